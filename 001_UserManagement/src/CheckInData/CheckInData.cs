@@ -1,0 +1,177 @@
+using CalnoRix.General;
+
+using System;
+using CalnoRix.Core.CalnoRix.Crypto.PasswordStore;
+
+namespace UserManagement.CheckInData
+{
+    /// <summary>
+    /// Usage figures packed into one semicolon-separated, encrypted string and read back by
+    /// GetCheckInDataFromString.
+    /// </summary>
+    public class CheckInData
+    {
+        public int CountGPServers { get; set; }
+        public int CountTerminalServers { get; set; }
+        public int CountWokStations { get; set; }
+        public int CountSessions { get; set; }
+        public bool IsCrossedLicenseRestriction { get; set; }
+        public bool UsedControllers { get; set; }
+        public bool UsedActions { get; set; }
+        public bool IsCheckInOnForeground { get; set; }
+        public bool IsActiveForm { get; set; }
+        public string CheckInType { get; set; }
+        public int TotalLicenseConsumption { get; set; }
+
+        public bool IsCheckInProcessOnForeground { get; set; }
+        public bool IsCheckInSessionOnForeground { get; set; }
+
+        public string ConfigurationService { get; set; }
+        
+        public bool HasSharedConfig { get; set; }
+        public bool IsSecuredOrg { get; set; }
+        public int TerminalServerSessions { get; set; }
+        public string PrefferedServerAccessError { get; set; }
+        public int PrefferedServerAccessErrorCount { get; set; }
+
+        /// <summary>
+        /// Field order here is the wire format; new fields must be appended at the end so older
+        /// readers still parse the prefix.
+        /// </summary>
+        public string GetCheckInDataEncryptedString()
+        {
+
+            try
+            {
+                
+                
+                // No value is escaped, so a semicolon inside CheckInType, ConfigurationService or
+                // PrefferedServerAccessError shifts every later field on read.
+                string sCheckInData = CountGPServers + ";" + CountTerminalServers + ";" + CountWokStations + ";" + CountSessions + ";" +
+                                IsCrossedLicenseRestriction + ";" + UsedControllers + ";" + UsedActions + ";" + IsCheckInOnForeground + ";" + IsActiveForm
+                                + ";" + CheckInType + ";" + TotalLicenseConsumption + ";" + IsCheckInProcessOnForeground + ";" + IsCheckInSessionOnForeground
+                                + ";" + ConfigurationService + ";" + HasSharedConfig + ";" + IsSecuredOrg + ";" + TerminalServerSessions + ";" 
+                                +PrefferedServerAccessError + ";" + PrefferedServerAccessErrorCount;
+
+                string sEecrypted = PasswordRegularEncryptor.EncryptString(sCheckInData);
+                return sEecrypted;
+
+            }
+            catch (Exception ex)
+            {
+                // On failure an empty string is returned instead of throwing, so callers must
+                // treat empty as "nothing to send".
+                System.Diagnostics.Trace.WriteLine("Error during GetCheckInDataEncryptedString in CheckInData. " + sxDebug.GetRecursiveException(ex));
+
+                return string.Empty;
+
+            }
+
+
+        }
+
+
+        /// <summary>
+        /// Reads the string built by GetCheckInDataEncryptedString; fields are read in the same
+        /// order they were written.
+        /// </summary>
+        public static CheckInData GetCheckInDataFromString(string sData)
+        {
+
+            
+
+            try
+            {
+
+
+                CheckInData result = new CheckInData();
+                string sDecrypted = PasswordRegularEncryptor.DecryptString(sData);
+                // Empty decryption gives a default object, not null.
+                if (string.IsNullOrEmpty(sDecrypted)) return result;
+
+
+                string[] data = sDecrypted.Split(';');
+
+                // Fewer than 8 fields also yields a default object with all counters zero and
+                // flags false.
+                if (data == null || data.Length < 8) return result;
+
+                result.CountGPServers = Convert.ToInt32(data[0]);
+                result.CountTerminalServers = Convert.ToInt32(data[1]);
+                result.CountWokStations = Convert.ToInt32(data[2]);
+                result.CountSessions = Convert.ToInt32(data[3]);
+                result.IsCrossedLicenseRestriction = Convert.ToBoolean(data[4]);
+                result.UsedControllers = Convert.ToBoolean(data[5]);
+                result.UsedActions = Convert.ToBoolean(data[6]);
+                result.IsCheckInOnForeground = Convert.ToBoolean(data[7]);
+                // Later fields are optional so strings written with fewer fields still load;
+                // missing ones keep their defaults.
+                if (data.Length >= 9) result.IsActiveForm = Convert.ToBoolean(data[8]);
+                if (data.Length >= 10) result.CheckInType = Convert.ToString(data[9]);
+
+                // Fields 10 to 13 are read only as a group; a string with 11 to 13 fields leaves
+                // all four at default.
+                if (data.Length >= 14)
+                {
+                    result.TotalLicenseConsumption = Convert.ToInt32(data[10]);
+                    result.IsCheckInProcessOnForeground = Convert.ToBoolean(data[11]);
+                    result.IsCheckInSessionOnForeground = Convert.ToBoolean(data[12]);
+                    result.ConfigurationService = Convert.ToString(data[13]);
+                }
+
+                // Same grouping rule for fields 14 to 16.
+                if (data.Length >= 17)
+                {                    
+                    result.HasSharedConfig = Convert.ToBoolean(data[14]);
+                    result.IsSecuredOrg = Convert.ToBoolean(data[15]);
+                    result.TerminalServerSessions = Convert.ToInt32(data[16]);
+                }
+
+                // A full string from GetCheckInDataEncryptedString has 19 fields, so every block
+                // is read.
+                if (data.Length >= 19)
+                {
+                    result.PrefferedServerAccessError = Convert.ToString(data[17]);
+                    result.PrefferedServerAccessErrorCount = Convert.ToInt32(data[18]);
+                }
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.WriteLine("Error during GetCheckInDataFromString in CheckInData. " + sxDebug.GetRecursiveException(ex));
+
+                // A malformed field (for example a non-number where an int is expected) makes this
+                // return null, unlike the empty and short cases above.
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Replaces the three server counters; sessions and other totals are left untouched.
+        /// </summary>
+        public void UpdateCounters(int countGPServers, int countTerminalServers, int countWokStations)
+        {
+            CountGPServers = countGPServers;
+            CountTerminalServers = countTerminalServers;
+            CountWokStations = countWokStations;
+        }
+
+        /// <summary>
+        /// Clears the per-check-in flags and puts CheckInType back to the free licence class;
+        /// counters and the later string fields keep their values.
+        /// </summary>
+        public void ResetBooleans()
+        {
+            IsCrossedLicenseRestriction = false;
+            UsedActions = false;
+            UsedControllers = false;
+            IsCheckInOnForeground = false;
+            IsCheckInProcessOnForeground = false;
+            IsCheckInSessionOnForeground = false;
+            IsActiveForm = false;
+            CheckInType = License.cuLicenseClass.Const_PROP_FreeLicenseClass;
+        }
+
+    }
+}

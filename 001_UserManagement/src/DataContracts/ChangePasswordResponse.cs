@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+using UserManagement.Common;
+
+namespace UserManagement.DataContracts
+{
+    /// <summary>
+    /// Response to a password change; carries only the BaseResponse fields.
+    /// </summary>
+    [DataContract]
+    public class ChangePasswordResponse : BaseResponse
+    {
+        public ChangePasswordResponse():base()
+        {
+        }
+    }
+}

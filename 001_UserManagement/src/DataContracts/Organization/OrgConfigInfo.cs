@@ -1,0 +1,86 @@
+using System.Runtime.Serialization;
+using CalnoRix.Collections;
+using UserManagement.DataContracts.Organization;
+
+
+namespace UserManagement.DataContracts.Organization
+{
+    /// <summary>
+    /// An organization's configuration policy as sent to clients.
+    /// </summary>
+    [DataContract]
+    public class OrgConfigInfo
+    {
+        /// <summary>
+        /// Starts with an empty server map so that callers can add to it at once.
+        /// </summary>
+        public OrgConfigInfo() { ConfigurationServers = new SynchronizedDictionary<int, string>(); }
+
+        [DataMember]
+        public string ConfigurationOwner { get; set; }
+
+        [DataMember]
+        public UserAccount ConfigurationOwnerInfo { get; set; }
+
+        [DataMember]
+        public SvcType SvcType { get; set; }
+
+        [DataMember]
+        public string LDSName { get; set; }
+
+        [DataMember]
+        public string PreferredServerUrl { get; set; }
+
+        [DataMember]
+        public string FallbackServerUrl { get; set; }
+        [DataMember]
+        public SynchronizedDictionary<int,string> ConfigurationServers { get; set; }
+
+        [DataMember]
+        public int MaxTimeDisconnectedConfig { get; set; }
+
+        [DataMember]
+        public string MinAppVersion { get; set; }
+
+        [DataMember]
+        public bool MustUseLocalConfig { get; set; }
+
+        [DataMember]
+        public bool HasSharedConfig { get; set; }
+
+        [DataMember]
+        public bool IsSecuredOrg { get; set; }
+
+        [DataMember]
+        public int SyncLoopInterval { get; set; }
+
+        [DataMember]
+        public ServicePolicy eServicePolicy { get; set; }
+
+        [DataMember]
+        public string ConfigurationServerUrl { get; set; }
+
+        /// <summary>
+        /// Not a data member, so it is never sent and arrives at its default value.
+        /// </summary>
+        public ConfigurationMode eConfigurationMode { get; set; }
+        /// <summary>
+        /// this is the default config if nothing is available
+        /// </summary>
+        public static OrgConfigInfo Default
+        {
+            get
+            {
+                OrgConfigInfo oDefault = new OrgConfigInfo();
+                oDefault.eConfigurationMode = ConfigurationMode.Offline;
+                // 3000 is presumably milliseconds, which would make 3 seconds; 1440 minutes make
+                // 24 hours.
+                oDefault.SyncLoopInterval = 3000;
+                oDefault.MaxTimeDisconnectedConfig = 1440; // one day;
+                return oDefault;
+
+            }
+        }
+        public const string V2_MinAppVersion = "2.0.0.0";
+        }
+}

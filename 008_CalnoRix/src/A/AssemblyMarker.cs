@@ -1,0 +1,7 @@
+namespace A
+{
+    class AssemblyMarker
+    {
+    }
+
+}

@@ -1,0 +1,12 @@
+namespace ZalriVio.Common.Enums
+{
+    /// <summary>
+    /// Ordered from least to most severe, so numeric comparison follows severity.
+    /// </summary>
+    public enum CounterErrorStressLevel
+    {
+        Green,
+        Yellow,
+        Red
+    }
+}

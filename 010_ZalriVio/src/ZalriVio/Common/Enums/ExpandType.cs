@@ -1,0 +1,12 @@
+namespace ZalriVio.Common.Enums
+{
+    /// <summary>
+    /// None is zero and is the default.
+    /// </summary>
+    public enum ExpandType
+    {
+        None,
+        Stress,
+        Score
+    }
+}

@@ -1,0 +1,13 @@
+namespace ZalriVio.Common.Enums
+{
+    /// <summary>
+    /// NotSet is zero, so an unset state is distinct from both Allow and Deny.
+    /// </summary>
+    public enum PermissionRoleState
+    {
+        NotSet,
+        Allow,
+        Deny,
+        Indeterminate
+    }
+}

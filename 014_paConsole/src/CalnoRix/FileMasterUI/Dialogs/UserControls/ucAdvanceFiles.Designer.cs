@@ -1,0 +1,97 @@
+namespace CalnoRix.FileMasterUI.Dialogs.UserControls {
+    partial class ucAdvanceFiles {
+        private System.ComponentModel.IContainer components = null;
+        protected override void Dispose(bool disposing) {
+            if (disposing && (components != null)) {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+        private void InitializeComponent() {
+            components = new System.ComponentModel.Container();
+            errPRV = new System.Windows.Forms.ErrorProvider(components);
+            instancesListView1 = new CalnoRix.FileMasterUI.Controls.FileSystemInstancesList();
+            columnHeader2 = new System.Windows.Forms.ColumnHeader();
+            filesListView1 = new CalnoRix.FileMasterUI.Controls.FilesListView();
+            columnHeader3 = new System.Windows.Forms.ColumnHeader();
+            label3 = new DevComponents.DotNetBar.LabelX();
+            label1 = new DevComponents.DotNetBar.LabelX();
+            cbxSelectAll = new DevComponents.DotNetBar.Controls.CheckBoxX();
+            ((System.ComponentModel.ISupportInitialize)errPRV).BeginInit();
+            SuspendLayout();
+            errPRV.ContainerControl = this;
+            instancesListView1.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+            instancesListView1.BackColor = System.Drawing.Color.White;
+            instancesListView1.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            instancesListView1.CheckBoxes = true;
+            instancesListView1.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] { columnHeader2 });
+            instancesListView1.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.None;
+            instancesListView1.Location = new System.Drawing.Point(232, 25);
+            instancesListView1.Name = "instancesListView1";
+            instancesListView1.Size = new System.Drawing.Size(180, 179);
+            instancesListView1.Sorting = System.Windows.Forms.SortOrder.Ascending;
+            instancesListView1.TabIndex = 1;
+            instancesListView1.UseCompatibleStateImageBehavior = false;
+            instancesListView1.View = System.Windows.Forms.View.Details;
+            instancesListView1.ItemChecked += new System.Windows.Forms.ItemCheckedEventHandler(instancesListView1_ItemChecked);
+            columnHeader2.Text = "";
+            columnHeader2.Width = 150;
+            filesListView1.BackColor = System.Drawing.Color.White;
+            filesListView1.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            filesListView1.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] { columnHeader3 });
+            filesListView1.CompareFilesParameters = null;
+            filesListView1.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.None;
+            filesListView1.Location = new System.Drawing.Point(10, 25);
+            filesListView1.MultiSelect = false;
+            filesListView1.Name = "filesListView1";
+            filesListView1.Size = new System.Drawing.Size(215, 179);
+            filesListView1.TabIndex = 0;
+            filesListView1.UseCompatibleStateImageBehavior = false;
+            filesListView1.View = System.Windows.Forms.View.Details;
+            columnHeader3.Text = "";
+            columnHeader3.Width = 210;
+            label3.AutoSize = true;
+            label3.BackgroundStyle.CornerType = DevComponents.DotNetBar.eCornerType.Square;
+            label3.Location = new System.Drawing.Point(233, 4);
+            label3.Name = "label3";
+            label3.Size = new System.Drawing.Size(53, 15);
+            label3.TabIndex = 30;
+            label3.Text = "Instances:";
+            label1.AutoSize = true;
+            label1.BackgroundStyle.CornerType = DevComponents.DotNetBar.eCornerType.Square;
+            label1.Location = new System.Drawing.Point(10, 4);
+            label1.Name = "label1";
+            label1.Size = new System.Drawing.Size(58, 15);
+            label1.TabIndex = 29;
+            label1.Text = "Target File:";
+            cbxSelectAll.BackgroundStyle.CornerType = DevComponents.DotNetBar.eCornerType.Square;
+            cbxSelectAll.Location = new System.Drawing.Point(233, 207);
+            cbxSelectAll.Name = "cbxSelectAll";
+            cbxSelectAll.Size = new System.Drawing.Size(100, 14);
+            cbxSelectAll.Style = DevComponents.DotNetBar.eDotNetBarStyle.VS2005;
+            cbxSelectAll.TabIndex = 31;
+            cbxSelectAll.Text = "Select All";
+            cbxSelectAll.CheckedChangedEx += new DevComponents.DotNetBar.Controls.CheckBoxXChangeEventHandler(cbxSelectAll_CheckedChangedEx);
+            AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            Controls.Add(cbxSelectAll);
+            Controls.Add(instancesListView1);
+            Controls.Add(filesListView1);
+            Controls.Add(label3);
+            Controls.Add(label1);
+            Name = "ucAdvanceFiles";
+            Size = new System.Drawing.Size(422, 224);
+            ((System.ComponentModel.ISupportInitialize)errPRV).EndInit();
+            ResumeLayout(false);
+            PerformLayout();
+        }
+        private System.Windows.Forms.ErrorProvider errPRV;
+        protected Controls.FileSystemInstancesList instancesListView1;
+        private System.Windows.Forms.ColumnHeader columnHeader2;
+        protected Controls.FilesListView filesListView1;
+        private System.Windows.Forms.ColumnHeader columnHeader3;
+        protected DevComponents.DotNetBar.LabelX label3;
+        protected DevComponents.DotNetBar.LabelX label1;
+        private DevComponents.DotNetBar.Controls.CheckBoxX cbxSelectAll;
+    }
+}

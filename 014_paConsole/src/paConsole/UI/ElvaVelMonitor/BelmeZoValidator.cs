@@ -1,0 +1,12 @@
+namespace paConsole.UI.ElvaVelMonitor
+{
+    public class BelmeZoValidator
+    {
+        public BelmeZoValidator(BelmeZoValidationItem validationItem)
+        {
+            
+        }
+
+    }
+
+}

@@ -1,0 +1,71 @@
+using System;
+using System.Windows.Forms;
+
+using Microsoft.Win32;
+using DevComponents.DotNetBar;
+using DevComponents.DotNetBar.Controls;
+using Framework = DevComponents.DotNetBar.Framework;
+
+using CalnoRix;
+using CalnoRix.Lib;
+using CalnoRix.General;
+using CalnoRix.Messengers;
+using CalnoRix.Controls.Transparent;
+using CalnoRix.GUI.Common.Grid;
+
+using paConsole.UI.Wizards;
+using paConsole.Core.Dal;
+using paConsole.Core.Security;
+using paConsole.Core.Library;
+using paConsole.Core.BurlapPendingActions;
+using paConsole.UI.WebService.GUI.LogInWizardEx;
+using paConsole.Core;
+
+namespace paConsole.UI.LoginWizards
+{
+	public partial class ucLogoff : UserControl, IWaitForService
+	{			
+		public ucLogoff()
+		{
+			InitializeComponent();
+		}
+
+		public void Init()
+		{
+		}
+		
+		public event EventHandler ExitClicked;
+		void RaiseExitClicked()
+		{
+			if (ExitClicked != null)
+				ExitClicked(this, EventArgs.Empty);
+		}
+
+		private void btnCancel_Click(object sender, EventArgs e)
+		{
+			RaiseExitClicked();
+		}
+
+		#region log in service related functions
+
+		public void StartWaiting()
+		{
+			if (sxGeneralHelper.QueueSafeInvoke(this))
+				return;
+
+			waitControl.Visible = true;
+			waitControl.IsRunning = true;
+		}
+
+		public void StopWaiting()
+		{
+			if (sxGeneralHelper.QueueSafeInvoke(this))
+				return;
+
+			waitControl.IsRunning = false;
+			waitControl.Visible = false;
+        }
+
+		#endregion
+	}
+}

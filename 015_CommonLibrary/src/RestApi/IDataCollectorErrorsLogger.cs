@@ -1,0 +1,34 @@
+namespace CommonLibrary.RestApi
+{
+    /// <summary>
+    /// Undefined is first, so it is the default value (0) of an unset field.
+    /// </summary>
+    public enum EntityType
+    {
+        Undefined,
+        Computers,
+        Sessions,
+        Applications,
+        ApplicationInstances,
+        Site,
+        Catalogs,
+        CloudConnectors,
+        ResourceLocations,
+        DeliveryGroups,
+        Users,
+        ConnectionFailureLogs,
+        Connections
+    }
+
+    /// <summary>
+    /// Reports one failed collection request together with the kind of data being collected.
+    /// </summary>
+    public interface IDataCollectorErrorsLogger
+    {
+        void LogError(
+            EntityType entityType,
+            string url,
+            int errorCode,
+            string errorMessage);
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+namespace AwsCollector.Workspaces.Models
+{
+
+    /// <summary>
+    /// Filled from the SDK's ConnectSettings. The lists pass through as given and may be null.
+    /// </summary>
+    public class AWSDirectoryDescriptionConnectionSettings
+    {
+        public ICollection<string> AvailabilityZones { get; set; }
+        public ICollection<string> ConnectIps { get; set; }
+        public string CustomerUserName { get; set; }
+        public string SecurityGroupId { get; set; }
+        public ICollection<string> SubnetIds { get; set; }
+        public string VpcId { get; set; }
+    }
+}

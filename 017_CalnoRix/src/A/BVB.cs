@@ -1,0 +1,10 @@
+namespace A
+{
+	internal interface BVB
+	{
+		/// <summary>
+		/// Returns a float value.
+		/// </summary>
+		float T();
+	}
+}

@@ -1,0 +1,10 @@
+namespace A
+{
+    /// <summary>
+    /// Decides whether the given name is allowed.
+    /// </summary>
+    internal interface IAccessChecker
+    {
+        bool IsAllowed(string name);
+    }
+}

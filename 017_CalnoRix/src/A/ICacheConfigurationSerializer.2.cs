@@ -1,0 +1,12 @@
+using CalnoRix.ZalriVio.CoreAdapter.Data;
+using System.IO;
+
+namespace A
+{
+    internal interface ICacheConfigurationSerializer
+	{
+		void Serialize(Stream stream, CacheConfigurationData data);
+
+		CacheConfigurationData Deserialize(Stream stream);
+	}
+}

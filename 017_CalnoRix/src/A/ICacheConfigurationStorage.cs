@@ -1,0 +1,11 @@
+using CalnoRix.ZalriVio.CoreAdapter.Data;
+
+namespace A
+{
+    internal interface ICacheConfigurationStorage
+	{
+		string GetCacheFilePath();
+
+		ICacheConfigurationSerializer GetSerializer();
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace A
+{
+    internal interface IIntervalProvider
+    {
+        TimeSpan Interval { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace A
+{
+    internal interface IMovable
+    {
+        bool IsMovable { get; set; }
+    }
+}

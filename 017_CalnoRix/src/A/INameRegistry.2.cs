@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace A
+{
+	internal interface INameRegistry
+	{
+		bool Contains(string name);
+
+		IReadOnlyCollection<string> GetNames(bool includeAll);
+	}
+}

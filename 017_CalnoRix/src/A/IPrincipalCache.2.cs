@@ -1,0 +1,14 @@
+using System.Security.Claims;
+
+namespace A
+{
+	/// <summary>
+	/// Principals are looked up by user name together with token.
+	/// </summary>
+	internal interface IPrincipalCache
+	{
+		bool TryGetPrincipal(string userName, string token, out ClaimsPrincipal principal);
+
+        void AddPrincipal(string userName, string token, ClaimsPrincipal principal);
+    }
+}

@@ -1,0 +1,7 @@
+namespace A
+{
+    internal interface IQueueExecutor
+    {
+        TResponse Execute<TResponse>(IQueuedRequest<TResponse> request);
+    }
+}

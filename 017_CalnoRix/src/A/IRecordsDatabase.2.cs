@@ -1,0 +1,13 @@
+using System;
+using CalnoRix.ZalriVio.Client.Records.DB;
+
+namespace A
+{
+	/// <summary>
+	/// Records database that must be initialised by calling Initialize before use.
+	/// </summary>
+	internal interface IRecordsDatabase : IRecordsDB, IServiceProvider, ICloneable, IDisposable
+	{
+		void Initialize();
+	}
+}

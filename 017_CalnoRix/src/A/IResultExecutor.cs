@@ -1,0 +1,10 @@
+namespace A
+{
+    /// <summary>
+    /// Runs the given source and returns its result.
+    /// </summary>
+    internal interface IResultExecutor
+    {
+        TResult Execute<TResult>(IResultSource<TResult> source);
+    }
+}

@@ -1,0 +1,12 @@
+using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.DataContracts;
+
+namespace A
+{
+    /// <summary>
+    /// Returns the solve configuration info response.
+    /// </summary>
+    internal interface ISolveConfigInfoProvider
+    {
+        GetCOPSolveConfigInfoResponse GetCOPSolveConfigInfo();
+    }
+}

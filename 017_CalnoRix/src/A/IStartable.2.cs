@@ -1,0 +1,9 @@
+namespace A
+{
+    internal interface IStartable
+    {
+        void Start();
+
+        void Stop();
+    }
+}

@@ -1,0 +1,10 @@
+namespace A
+{
+	internal interface IVB
+	{
+		/// <summary>
+		/// Returns whether the name is valid.
+		/// </summary>
+		bool W(string name);
+	}
+}

@@ -1,0 +1,7 @@
+namespace A
+{
+	internal interface IVersionProvider
+	{
+		float GetVersion();
+	}
+}

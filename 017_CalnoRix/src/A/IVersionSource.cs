@@ -1,0 +1,10 @@
+namespace A
+{
+    /// <summary>
+    /// Returns the version as a float.
+    /// </summary>
+    internal interface IVersionSource
+    {
+        float GetVersion();
+    }
+}

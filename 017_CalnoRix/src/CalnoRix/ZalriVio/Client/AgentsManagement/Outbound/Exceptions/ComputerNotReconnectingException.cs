@@ -1,0 +1,8 @@
+using System;
+
+namespace CalnoRix.ZalriVio.Client.AgentsManagement.Outbound.Exceptions
+{
+    public class ComputerNotReconnectingException : Exception
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalnoRix.ZalriVio.Client.AgentsManagement.WeightCalculation
+{
+    public interface IMonitorWeightServiceDataProvider : IMonitorWeightServiceBase
+    {
+        void UpdateAll();
+    }
+}

@@ -1,0 +1,6 @@
+namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
+{
+    public partial class ClusterQueryProvider : ClusterDataProvider
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Tree
+{
+    internal class GetTreeRequest: BaseJsonRequest
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+
+
+namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
+{
+	public class TreeNodeDescriptor
+	{
+		[JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
+		public string treeNodeId { get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+using CalnoRix.Configuration;
+
+namespace CalnoRix.ZalriVio.Client
+{
+    /// <summary>
+    /// Keyed configuration collection of counter stress descriptors, with no behaviour of its own.
+    /// </summary>
+    public class CounterStressDescriptorCollection : KeyedConfigurationCollection<CounterStressDescriptor>
+    {
+        public CounterStressDescriptorCollection()
+        {
+        }
+    }
+}

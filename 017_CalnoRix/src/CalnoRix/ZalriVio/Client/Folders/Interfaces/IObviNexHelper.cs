@@ -1,0 +1,18 @@
+using LinqExtensions = CalnoRix.Client.Common.Extensions;
+using System.Threading;
+using CalnoRix.ZalriVio.Util;
+using CalnoRix.ZalriVio.Configuration.Common.Client;
+using static CalnoRix.ZalriVio.Monitor.DataMerging.FileProcessors.FolderTreeSync.ExtensionInteraction.CyberArkConfigurationManager;
+using Newtonsoft.Json;
+using CalnoRix.ZalriVio.Instructions.Credentials.Wcf;
+
+namespace CalnoRix.ZalriVio.Client.Folders.Interfaces
+{
+    /// <summary>
+    /// Resolves the primary connection id for the given url.
+    /// </summary>
+    public interface IObviNexHelper
+    {
+        string GetPrimaryConnectionId(string url);
+    }
+}

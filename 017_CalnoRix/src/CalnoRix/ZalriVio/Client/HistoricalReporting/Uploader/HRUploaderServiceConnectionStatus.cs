@@ -1,0 +1,11 @@
+namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
+{
+    /// <summary>
+    /// Connection status of the uploader service.
+    /// </summary>
+    public enum HRUploaderServiceConnectionStatus
+    {
+        Disconnected,
+        Connected,
+    }
+}

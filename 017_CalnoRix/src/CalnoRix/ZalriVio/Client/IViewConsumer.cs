@@ -1,0 +1,12 @@
+using CalnoRix.ZalriVio.Client.ModelView.ViewModels;
+
+namespace CalnoRix.ZalriVio.Client
+{
+    /// <summary>
+    /// Supplies the view models currently shown.
+    /// </summary>
+    public interface IViewConsumer
+    {
+        ViewModel[] GetCurrent();
+    }
+}

@@ -1,0 +1,42 @@
+using CalnoRix.ZalriVio.Client.Incidents;
+using CalnoRix.ZalriVio.Client.Incidents.IncidentsPropertyProvider.EventArgs;
+using CalnoRix.ZalriVio.Incidents.Schema;
+using CalnoRix.Configuration.Lib.Interfaces;
+using System;
+using ZalriVio.ConfigurationModels.ApiModels.Incident;
+using System.Threading.Tasks;
+using ZalriVio.IncidentsReporter.Client;
+using CalnoRix.Communication;
+using CalnoRix.ZalriVio.Client.ProgramRuntime;
+using ZalriVio.ConfigurationModels.Models.Options;
+using CalnoRix.ZalriVio.Client.StressSettings;
+using CalnoRix.ZalriVio.Client.Records;
+
+namespace CalnoRix.ZalriVio.Client.Incidents.IncidentReporterDispatcher
+{
+    public partial class IncidentPublisher : IIncidentPublisher
+    {
+        public async Task Publish (IncidentUpserts incidentUpserts)
+        {
+            try
+            {
+                // A null client is logged and the publish is skipped, without throwing.
+                var client = GetIncidentsReporterClient();
+                if (client == null)
+                {
+                    logger.Error("Failed to find Incidents Reporter Client");
+                    return;
+                }
+
+                // Any status code is accepted here and only logged at debug level; an exception is
+                // logged and swallowed, so callers never see a failed publish.
+                var response = await client.SendIncidents(incidentUpserts);
+                logger.Debug($@"Publish Incidents, Response: {response.StatusCode}");
+            }
+            catch (Exception ex)
+            {
+                logger.Error($@"Failed to send request to {serviceUrl}", ex);
+            }
+        }
+    }
+}

@@ -1,0 +1,307 @@
+using ZalriVio.Common.Enums;
+using System;
+using System.Collections.Generic;
+
+namespace CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers
+{
+    public static class UIScheduledTriggersTriggerHelper
+    {
+        /// <summary>
+        /// Returns chosen week positions in fixed order, comma-separated. For example, first, third
+        /// and last give "1,3,Last". No flags give "".
+        /// </summary>
+        public static string WeeksFlagsToString(eWeeksFlags settingsWeeks)
+        {
+            var result = string.Empty;
+            if ((settingsWeeks & eWeeksFlags.deFirst) != 0)
+            {
+                result += "1,";
+            }
+            if ((settingsWeeks & eWeeksFlags.deSecond) != 0)
+            {
+                result += "2,";
+            }
+            if ((settingsWeeks & eWeeksFlags.deThird) != 0)
+            {
+                result += "3,";
+            }
+            if ((settingsWeeks & eWeeksFlags.deFourth) != 0)
+            {
+                result += "4,";
+            }
+            if ((settingsWeeks & eWeeksFlags.deLast) != 0)
+            {
+                result += "Last";
+            }
+            result = result.TrimEnd(',');
+            return result;
+        }
+
+        /// <summary>
+        /// Days are numbered 1 for Sunday through 7 for Saturday, in list order with duplicates
+        /// kept. With printNames the enum names are used instead, for example "Monday,Friday".
+        /// </summary>
+        public static string InitWeeklyDays(List<DayOfWeek> settingsWeeklyDays, bool printNames = false)
+        {
+            string allWeeklyDays = string.Empty;
+            foreach (var item in settingsWeeklyDays)
+            {
+                if (printNames)
+                {
+                    allWeeklyDays += item + ",";
+                }
+                else
+                {
+                    switch (item)
+                    {
+                        case DayOfWeek.Sunday:
+                            allWeeklyDays += "1,";
+                            break;
+                        case DayOfWeek.Monday:
+                            allWeeklyDays += "2,";
+                            break;
+                        case DayOfWeek.Tuesday:
+                            allWeeklyDays += "3,";
+                            break;
+                        case DayOfWeek.Wednesday:
+                            allWeeklyDays += "4,";
+                            break;
+                        case DayOfWeek.Thursday:
+                            allWeeklyDays += "5,";
+                            break;
+                        case DayOfWeek.Friday:
+                            allWeeklyDays += "6,";
+                            break;
+                        case DayOfWeek.Saturday:
+                            allWeeklyDays += "7,";
+                            break;
+
+                        default:
+                            break;
+                    }
+                }
+            }
+            allWeeklyDays = allWeeklyDays.TrimEnd(',');
+            return allWeeklyDays;
+        }
+
+        public static string MonthsFlagsToString(eMonthsFlags settingsMonths)
+        {
+            string result = string.Empty;
+
+            // 4095 is 0xFFF, meaning all twelve month bits are set, which prints as "All".
+            // Otherwise months are listed in order, for example "1,6,12".
+            if (settingsMonths == (eMonthsFlags)4095)
+            {
+                result += "All";
+            }
+            else
+            {
+                if ((settingsMonths & eMonthsFlags.deFirst) != 0)
+                {
+                    result += "1,";
+                }
+                if ((settingsMonths & eMonthsFlags.deSecond) != 0)
+                {
+                    result += "2,";
+                }
+                if ((settingsMonths & eMonthsFlags.deThird) != 0)
+                {
+                    result += "3,";
+                }
+                if ((settingsMonths & eMonthsFlags.deFourth) != 0)
+                {
+                    result += "4,";
+                }
+                if ((settingsMonths & eMonthsFlags.deFifth) != 0)
+                {
+                    result += "5,";
+                }
+                if ((settingsMonths & eMonthsFlags.deSixth) != 0)
+                {
+                    result += "6,";
+                }
+                if ((settingsMonths & eMonthsFlags.deSeventh) != 0)
+                {
+                    result += "7,";
+                }
+                if ((settingsMonths & eMonthsFlags.deEighth) != 0)
+                {
+                    result += "8,";
+                }
+                if ((settingsMonths & eMonthsFlags.deNinth) != 0)
+                {
+                    result += "9,";
+                }
+                if ((settingsMonths & eMonthsFlags.deTenth) != 0)
+                {
+                    result += "10,";
+                }
+                if ((settingsMonths & eMonthsFlags.deEleventh) != 0)
+                {
+                    result += "11,";
+                }
+                if ((settingsMonths & eMonthsFlags.deTwelfth) != 0)
+                {
+                    // There is no trailing comma here because this is the last entry. The TrimEnd
+                    // call below also covers the other cases.
+                    result += "12";
+                }
+
+            }
+
+
+            result = result.TrimEnd(',');
+            return result;
+        }
+
+        public static string MonthlyDaysFlagsToString(eDateInternalFlags monthlyDays)
+        {
+            string result = string.Empty;
+            // Only the value -1, with all bits set, prints "All". A mask with every day but not
+            // every bit is listed one by one.
+            if (monthlyDays == (eDateInternalFlags)(-1))
+            {
+                result += "All";
+            }
+            else
+            {
+                if ((monthlyDays & eDateInternalFlags.deFirst) != 0)
+                {
+                    result += "1,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deSecond) != 0)
+                {
+                    result += "2,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deThird) != 0)
+                {
+                    result += "3,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deFourth) != 0)
+                {
+                    result += "4,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deFifth) != 0)
+                {
+                    result += "5,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deSixth) != 0)
+                {
+                    result += "6,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deSeventh) != 0)
+                {
+                    result += "7,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deEighth) != 0)
+                {
+                    result += "8,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deNinth) != 0)
+                {
+                    result += "9,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deTenth) != 0)
+                {
+                    result += "10,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deEleventh) != 0)
+                {
+                    result += "11,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deTwelfth) != 0)
+                {
+                    result += "12,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deThirteen) != 0)
+                {
+                    result += "13,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deFourteen) != 0)
+                {
+                    result += "14,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deFifteen) != 0)
+                {
+                    result += "15,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deSixteenth) != 0)
+                {
+                    result += "16,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deSeventeenth) != 0)
+                {
+                    result += "17,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deEighteenth) != 0)
+                {
+                    result += "18,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deNineteenth) != 0)
+                {
+                    result += "19,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deTwentieth) != 0)
+                {
+                    result += "20,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deTwentyFirst) != 0)
+                {
+                    result += "21,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deTwentySecond) != 0)
+                {
+                    result += "22,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deTwentyThird) != 0)
+                {
+                    result += "23,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deTwentyFourth) != 0)
+                {
+                    result += "24,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deTwentyFifth) != 0)
+                {
+                    result += "25,";
+                }
+                // This member name starts with a capital letter, unlike its neighbours.
+                if ((monthlyDays & eDateInternalFlags.DeTwentySixth) != 0)
+                {
+                    result += "26,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deTwentySeventh) != 0)
+                {
+                    result += "27,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deTwentyEighth) != 0)
+                {
+                    result += "28,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deTwentyNinth) != 0)
+                {
+                    result += "29,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deThirtieth) != 0)
+                {
+                    result += "30,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deThirtyFirst) != 0)
+                {
+                    result += "31,";
+                }
+                if ((monthlyDays & eDateInternalFlags.deLast) != 0)
+                {
+                    result += "Last";
+                }
+
+
+            }
+
+            result = result.TrimEnd(',');
+            return result;
+        }
+
+    }
+}

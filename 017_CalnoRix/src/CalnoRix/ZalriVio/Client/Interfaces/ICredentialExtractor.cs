@@ -1,0 +1,14 @@
+using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
+using CalnoRix.ZalriVio.Security;
+using CalnoRix.Debug;
+
+namespace CalnoRix.ZalriVio.Client.Interfaces
+{
+    public interface ICredentialExtractor
+    {
+        /// <summary>
+        /// Turns a credential descriptor into a PasswordString.
+        /// </summary>
+        PasswordString GetPasswordString(CredentialDescriptor credentials);
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalnoRix.ZalriVio.Client.Interfaces
+{
+    public interface IDeactivatable
+    {
+        void Deactivate();
+    }
+}

@@ -1,0 +1,11 @@
+namespace CalnoRix.ZalriVio.Client.MasterService
+{
+    public enum MasterServiceConnectionStatus
+	{
+		/// <summary>
+		/// Connection states of the master service.
+		/// </summary>
+		Disconnected,
+		Connected
+	}
+}

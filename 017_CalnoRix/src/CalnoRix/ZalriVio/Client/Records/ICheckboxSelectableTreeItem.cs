@@ -1,0 +1,7 @@
+namespace CalnoRix.ZalriVio.Client.Records
+{
+    public interface ICheckboxSelectableTreeItem
+    {
+        bool CheckboxDisplayed { get; set; }
+    }
+}

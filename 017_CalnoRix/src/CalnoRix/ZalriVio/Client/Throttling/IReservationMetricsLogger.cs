@@ -1,0 +1,7 @@
+namespace CalnoRix.ZalriVio.Client.Throttling
+{
+    public interface IReservationMetricsLogger
+    {
+        void IncrementTotalReservations();
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using ZalriVio.ConfigurationModels.Models.BranchMapping;
+
+namespace CalnoRix.ZalriVio.CoreComponents
+{
+    public static class BranchMappingModelHelper
+    {
+        /// <summary>
+        /// An empty default: no name, a zero value and an empty item array, not null, so callers
+        /// can enumerate the items directly.
+        /// </summary>
+        public static BranchMappingModel DefaultModel
+        {
+            get
+            {
+                return new BranchMappingModel(
+                    String.Empty,
+                    0,
+                    new BranchMappingItemModel[0]);
+            }
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using ZalriVio.ConfigurationModels.Abstractions;
+using System;
+
+namespace CalnoRix.ZalriVio.CoreComponents
+{
+    /// <summary>
+    /// Event data for a configuration object removed from the store; the constructor guarantees
+    /// Object is never null for listeners.
+    /// </summary>
+    public class ObjectRemovedEventArgs<TModel> : EventArgs where TModel : class, ICoreKeyedModel, IEquatable<TModel>
+    {
+        private readonly TModel obj;
+
+        public ObjectRemovedEventArgs(TModel obj)
+        {
+            if (obj == null) { throw new ArgumentNullException(nameof(obj)); }
+            this.obj = obj;
+        }
+
+        public TModel Object { get => obj; }
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace CalnoRix.ZalriVio.CoreComponents
+{
+    public class PresetsUpdatedEventArgs : EventArgs
+    {
+    }
+}

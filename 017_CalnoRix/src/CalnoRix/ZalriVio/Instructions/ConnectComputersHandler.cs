@@ -1,0 +1,38 @@
+using System;
+using CalnoRix.General;
+using CalnoRix.ZalriVio.Client;
+using CalnoRix.ZalriVio.Client.InformationSources;
+using CalnoRix.ZalriVio.Client.Records.DB;
+using CalnoRix.ZalriVio.Client.Records;
+
+namespace CalnoRix.ZalriVio.Instructions
+{
+	/// <summary>
+	/// Connects the repository record the action targets; a missing record or manager is skipped
+	/// silently.
+	/// </summary>
+	public class ConnectComputersHandler : EngineActionHandler
+	{
+		#region CTOR
+		public ConnectComputersHandler() : base(){}
+		#endregion
+
+		public override void Run(paAction oAction)
+		{
+			try
+			{
+				IInformationSourceManager oInformationSourceManager = Engine.GetProvider<IInformationSourceManager>();
+
+				paRepositoryRecord record = Engine.GetProvider<IRecordsDB>().GetRecordByObjectId(oAction.RecordId) as paRepositoryRecord;
+				if(null != record && null != oInformationSourceManager)
+				{
+					oInformationSourceManager.Connect(record);
+				}
+			}
+			catch(Exception ex)
+			{
+				sxTrace.WriteEvent(System.Diagnostics.TraceEventType.Error, "Unexpected error occurred during connect computer.\r\n" + sxDebug.GetRecursiveException(ex));
+			}
+		}
+	}
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Diagnostics;
+using CalnoRix.General;
+
+namespace CalnoRix.ZalriVio.Instructions
+{
+    /// <summary>
+    /// Handler for deleting a folder; note its parameter is named folderName rather than path.
+    /// </summary>
+    public class FileSystemDeleteFolderEventHandler : FileSystemWorkerEventHandler
+    {
+        public FileSystemDeleteFolderEventHandler()
+        {
+        }
+
+        /// <summary>
+        /// Own properties go in first and base ones are added only where absent. On failure the
+        /// partial bag is returned after a warning.
+        /// </summary>
+        public override ActionPropertyBag CreateDefaultActionPropertyBag()
+        {
+            var result = new ActionPropertyBag();
+
+            try
+            {
+                var folderNameProperty = new ActionProperty("folderName", ActionPropertyType.String, false, "The folder name to delete.");
+                result.AddOrEdit(folderNameProperty);
+                var baseProperties = base.CreateDefaultActionPropertyBag();
+
+                foreach (var prop in baseProperties.Values)
+                {
+                    if (!result.ContainsKey(prop.Name.ToLower()))
+                    {
+                        result.AddOrEdit(prop);
+                    }
+                }
+
+                // Set after the merge so it wins over any base default; deleting is not a read.
+                var isReadProperty = result.TrySetValue("isRead", false);
+            }
+            catch (Exception ex)
+            {
+                sxTrace.WriteEvent(TraceEventType.Warning, string.Format("Unexpected error occurred during create default property bag for filesystem Get Folders.\r\nError: {0}", ex.Message));
+            }
+            return result;
+        }
+
+    }
+}

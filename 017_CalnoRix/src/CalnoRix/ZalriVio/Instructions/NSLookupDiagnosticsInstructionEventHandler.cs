@@ -1,0 +1,40 @@
+using log4net;
+using CalnoRix.ZalriVio.Client.Records;
+using CalnoRix.General;
+using System;
+using System.Reflection;
+
+namespace CalnoRix.ZalriVio.Instructions
+{
+  /// <summary>
+  /// Runs nslookup for the target machine as diagnostics type 3.
+  /// </summary>
+  public class NSLookupDiagnosticsInstructionEventHandler : BaseDiagnosticsInstructionEventHandler
+  {
+    private static readonly ILog fLog = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+
+    public NSLookupDiagnosticsInstructionEventHandler()
+    {
+    }
+
+    public override void OnActionCreated(ActionCreatedEventArgs e)
+    {
+      string machineOrVmFqdn = RecordUtils.GetMachineOrVMFqdn(e.Record as paRecord);
+      // The FQDN must be non-empty and a valid host name before it is placed in the command.
+      if (string.IsNullOrEmpty(machineOrVmFqdn) || Uri.CheckHostName(machineOrVmFqdn) == UriHostNameType.Unknown)
+      {
+        string format = "Unexpected error occurred during ping remote computer.\r\nComputer was not found.\r\nTime: {0}";
+        DateTime utcNow = DateTime.UtcNow;
+        utcNow = utcNow.ToLocalTime();
+        object obj = utcNow.ToString();
+        NSLookupDiagnosticsInstructionEventHandler.fLog.WarnFormat(format, obj);
+        throw new Exception("Target machine wasn't found");
+      }
+      // For example, host a.b gives "/k nslookup a.b".
+      string str = string.Format("/k nslookup {0}", (object) machineOrVmFqdn);
+      e.Action.SetProperty("diagnosticsArgs", (object) str);
+      e.Action.SetProperty("diagnosticsType", (object) 3);
+      base.OnActionCreated(e);
+    }
+  }
+}

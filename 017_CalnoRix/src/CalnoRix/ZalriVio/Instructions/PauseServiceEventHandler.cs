@@ -1,0 +1,66 @@
+using System;
+using CalnoRix.ZalriVio.Client.Records;
+using CalnoRix.ZalriVio.Client.ComponentsServices;
+using CalnoRix.ZalriVio.Client.Language;
+using CalnoRix.ZalriVio.Client.Actions;
+using CalnoRix.ServicesDashboardShared;
+
+namespace CalnoRix.ZalriVio.Instructions
+{
+    /// <summary>
+    /// Pauses a service by setting the pause operation code on the action.
+    /// </summary>
+    public class PauseServiceEventHandler : ActionEventHandler
+    {
+        public PauseServiceEventHandler() : base() { }
+
+        public override void OnActionCreated(ActionCreatedEventArgs e)
+        {
+            // The base handler runs first and opCode is set afterwards, so the pause code replaces
+            // any opCode the base may have set.
+            base.OnActionCreated(e);
+           // The enum value is stored as an int even though the opCode property is declared as a
+           // String.
+           e.Action.SetProperty("opCode", Convert.ToInt32(ServiceProviderOperationCode.OPCODE_SERVICE_PAUSE));
+        }
+
+        /// <summary>
+        /// Defines opCode and serviceName and then merges in the base defaults that are not already
+        /// present. Errors are logged and do not stop the bag from being returned.
+        /// </summary>
+        public override ActionPropertyBag CreateDefaultActionPropertyBag()
+        {
+            ActionPropertyBag oPropertyBag = new ActionPropertyBag();
+
+            try
+            {
+                ActionProperty oActionProperty1 = new ActionProperty("opCode", ActionPropertyType.String, false, "The operation code.");
+                oPropertyBag.AddOrEdit(oActionProperty1);
+
+                ActionProperty oActionProperty2 = new ActionProperty("serviceName", ActionPropertyType.String, false, "The name of the service to pause.");
+                oPropertyBag.AddOrEdit(oActionProperty2);
+
+                foreach (ActionProperty oActionProperty in base.CreateDefaultActionPropertyBag().Values)
+                {
+                    if (!oPropertyBag.ContainsKey(oActionProperty.Name.ToLower()))
+                    {
+                        oPropertyBag.AddOrEdit(oActionProperty);
+                    }
+                }
+            }
+            catch (Exception exc)
+            {
+                 CalnoRix.General.sxTrace.WriteEvent(System.Diagnostics.TraceEventType.Warning, "Unexpected error occurred during create propety bag for Pause Service./r/nError: " + exc.Message);
+            }
+            return oPropertyBag;
+        }
+
+        public override bool HasUIComponent
+        {
+            get
+            {
+                return true;
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace FolderTreeSync
+{
+    /// <summary>
+    /// Start and stop hooks for a component.
+    /// </summary>
+    internal interface ILifecycleHandler
+    {
+        void Initialize();
+
+        void Shutdown();
+    }
+}

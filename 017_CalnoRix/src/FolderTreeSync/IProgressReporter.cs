@@ -1,0 +1,10 @@
+namespace FolderTreeSync
+{
+    /// <summary>
+    /// Reports progress as a float.
+    /// </summary>
+    internal interface IProgressReporter
+    {
+        float GetProgress();
+    }
+}

@@ -1,0 +1,9 @@
+namespace FolderTreeSync
+{
+    /// <summary>
+    /// Empty class with no members; nothing here reads or creates it.
+    /// </summary>
+    class PolicyTreeDefaults
+    {
+    }
+}

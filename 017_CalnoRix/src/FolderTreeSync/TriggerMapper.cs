@@ -1,0 +1,1627 @@
+using ZalriVio.Common.Enums;
+using ZalriVio.ConfigurationModels.Models.Triggers;
+using ZalriVio.PowerShell.Common.Contract.Triggers;
+using ZalriVio.PowerShell.Common.Contract.Triggers.Data;
+using CalnoRix.Common;
+using CalnoRix.ZalriVio;
+using CalnoRix.ZalriVio.Client.IcidentsTriggers;
+using CalnoRix.ZalriVio.Incidents;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+
+
+namespace FolderTreeSync
+{
+    /// <summary>
+    /// Provides mapping functionality between Trigger DataObjects and AddTriggerRequests
+    /// </summary>
+    static class TriggerMapper
+    {
+        /// <summary>
+        /// This is the lower bound that ToBoundedTimeSpan applies to every duration taken from a
+        /// request.
+        /// </summary>
+        private static readonly TimeSpan _minRepetitionInterval = TimeSpan.FromSeconds(3);
+        /// <summary>
+        /// This is the default schedule interval, used when a request gives no interval.
+        /// </summary>
+        private static readonly TimeSpan _maxInterval = TimeSpan.FromDays(1);
+
+        /*  Add Trigger request */
+
+        /// <summary>
+        /// Add trigger request Data Dictionay for all the Dump to disk view types
+        /// </summary>
+        public static readonly IReadOnlyDictionary<DumpViewType, string> DumpViewTypeNames = new Dictionary<DumpViewType, string>
+        {
+            { DumpViewType.Folders , "HasFolders"           },
+            { DumpViewType.Computers , "HasComputers"       },
+            { DumpViewType.Sessions , "HasSessions"         },
+            { DumpViewType.Processes , "HasProcesses"       },
+            { DumpViewType.Accounts , "HasAccounts"         },
+            { DumpViewType.Executables , "HasExecutables"   },
+            { DumpViewType.Hosts , "HasHosts"               },
+            { DumpViewType.Datastores , "HasDatastores"     },
+            { DumpViewType.DataStoreHighAvailability , "HasDSHA"           },
+            { DumpViewType.VDisks , "HasVDisks"             },
+            { DumpViewType.LogicalDisks , "HasLogicalDisk"  },
+            { DumpViewType.FSLogixDisks , "HasFsLogixDisk"  },
+            { DumpViewType.Netscalers , "HasNetScalers"     },
+            { DumpViewType.LoadBalancers , "HasLoadBalancers"},
+            { DumpViewType.LoadBalancerServiceGroups , "HasLBServiceGroups"},
+            { DumpViewType.LoadBalancerServices , "HasLBServices"},
+            { DumpViewType.HDXSessions,"HasHDXSessions"},
+            { DumpViewType.Gateways , "HasGateways"         },
+            { DumpViewType.NICs , "HasNICs"                 },
+            { DumpViewType.STAs , "HasSTAs"                 }
+        };
+
+        /// <summary>
+        /// Add trigger request Data Dictionay for all HTTP methods
+        /// </summary>
+        public static readonly IReadOnlyDictionary<WebHookMethodType, string> WebHookMethodNames = new Dictionary<WebHookMethodType, string>
+        {
+            { WebHookMethodType.Post, "POST" },
+            { WebHookMethodType.Get, "GET" },
+            { WebHookMethodType.Put, "PUT" },
+            { WebHookMethodType.Delete, "DELETE" }
+        };
+
+        #region Trigger Data Object Level Mapping
+
+
+        /// <summary>
+        /// Maps <see cref="TriggerActionModel"/>s to Powshell <see cref="TriggerAction"/>s
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static List<TriggerAction> ToPowerShell(this IEnumerable<TriggerActionModel> source) => source?.Select(s => s.ToTriggerActionContract()).ToList() ?? new List<TriggerAction>();
+
+        /// <summary>
+        /// Maps <see cref="AdvancedTriggerSettingsModel"/> (<paramref name="source"/>) to Powershell <see cref="ZalriVio.PowerShell.Common.Contract.Triggers.Data.AdvancedTriggerSettings"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <param name="organizationName"></param>
+        /// <returns></returns>
+        public static ZalriVio.PowerShell.Common.Contract.Triggers.Data.AdvancedTriggerSettings ToAdvancedTriggerSettingsContract(this AdvancedTriggerSettingsModel source, string organizationName)
+        {
+            // Null input maps to null, and the same rule holds for every other single-object
+            // mapper in this class.
+            if (source == null)
+            {
+                return null;
+            }
+
+            // The filter XML is parsed into a descriptor before the contract filter nodes are
+            // built from it.
+            FilterNodeDescriptor filterNodeDescriptor = FilterNodeDescriptor.FromXml(source.FromFilter);
+
+            return new ZalriVio.PowerShell.Common.Contract.Triggers.Data.AdvancedTriggerSettings
+            {
+                TimeUnits = source.TimeUnits,
+                FromFilterNodes = TriggerFilterConverter2.BuildFilterNodes(organizationName, filterNodeDescriptor),
+                IncludeComputers = source.IncludeComputers,
+                TriggerStressMdt = source.TriggerStressMdt,
+                TriggerStressRecordType = source.TriggerStressRecordType
+            };
+        }
+
+        /// <summary>
+        /// Maps the <see cref="ZalriVio.PowerShell.Common.Contract.Triggers.AddAdvancedTriggerSettingsRequest"/> (<paramref name="source"/>) to console <see cref="AdvancedTriggerSettingsModel"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <param name="organizationName"></param>
+        /// <returns></returns>
+        public static AdvancedTriggerSettingsModel ToAdvancedTriggerSettingsModel(this ZalriVio.PowerShell.Common.Contract.Triggers.AddAdvancedTriggerSettingsRequest source, string organizationName)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+
+            // NicStates records always set IncludeComputers to true, whatever the request says.
+            // For any other record type, the request's IncludeComputers flag is used as given.
+            bool includeComputers = source.TriggerStressRecordType == IncidentTriggerRecordType.NicStates || source.IncludeComputers;
+            // The duration is clamped once and the result is reused below, so the model's duration
+            // and its TimeUnits always describe the same value.
+            TimeSpan triggerStressMdt = ToBoundedTimeSpan(source.TriggerStressMdt);
+
+            var advancedTriggerSettings = new AdvancedTriggerSettingsModel(
+                source.TriggerStressRecordType.ToEntityType(),
+                triggerStressMdt,
+                TriggerFilterConverter2.BuildFilterXml(organizationName, source.FromFilter),
+                includeComputers,
+                ToTimeUnits(triggerStressMdt));
+
+            return advancedTriggerSettings;
+
+        }
+
+        /// <summary>
+        /// Maps <see cref="ScheduleTriggerSettingsModel"/> (<paramref name="source"/>) to Powershell <see cref="ZalriVio.PowerShell.Common.Contract.Triggers.Data.ScheduleTriggerSettings"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static ZalriVio.PowerShell.Common.Contract.Triggers.Data.ScheduleTriggerSettings ToScheduleTriggerSettingsContract(this ScheduleTriggerSettingsModel source)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+
+            return new ZalriVio.PowerShell.Common.Contract.Triggers.Data.ScheduleTriggerSettings
+            {
+                Weeks = source.Weeks.ToPowerShell(),
+                Months = source.Months.ToPowerShell(),
+                EndTime = source.EndTime,
+                Interval = source.Interval,
+                MonthlyBy = source.MonthlyBy,
+                StartTime = source.StartTime,
+                TimeUnits = source.TimeUnits,
+                WeeklyDays = source.WeeklyDays.ToPowerShell(),
+                MonthlyDays = source.MonthlyDays.ToPowerShell(),
+                ScheduleType = source.ScheduleType,
+                TriggerStressMdt = source.TriggerStressMdt,
+                TriggerRecordType = source.TriggerRecordType
+            };
+        }
+
+        /// <summary>
+        /// Maps the <see cref="ZalriVio.PowerShell.Common.Contract.Triggers.AddScheduleTriggerSettingsRequest"/> (<paramref name="source"/>) to console <see cref="ScheduleTriggerSettingsModel"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static ScheduleTriggerSettingsModel ToScheduleTriggerSettingsModel(this ZalriVio.PowerShell.Common.Contract.Triggers.AddScheduleTriggerSettingsRequest source)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+
+            TimeSpan triggerStressMdt = ToBoundedTimeSpan(source.TriggerStressMdt);
+            // When no interval is given, it defaults to one day.
+            TimeSpan interval = source.Interval ?? _maxInterval;
+
+            var scheduleTriggerSettings = new ScheduleTriggerSettingsModel(
+                source.ScheduleType.ToSchedularType(),
+                ToTimeUnits(triggerStressMdt),
+                triggerStressMdt,
+                source.TriggerRecordType.ToEntityType(),
+                source.StartTime,
+                source.EndTime ?? DateTime.MinValue,
+                interval,
+                source.WeeklyDays.ToScheduledDayModels(),
+                source.MonthlyBy,
+                source.MonthlyDays.ToDateFlags(),
+                source.Weeks.ToWeeksFlags(),
+                source.Months.ToMonthsFlags()
+                );
+
+            return scheduleTriggerSettings;
+        }
+
+        /// <summary>
+        /// Maps <see cref="StressRecordTriggerSettingsModel"/> (<paramref name="source"/>) to Powershell <see cref="ZalriVio.PowerShell.Common.Contract.Triggers.Data.StressRecordTriggerSettings"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static ZalriVio.PowerShell.Common.Contract.Triggers.Data.StressRecordTriggerSettings ToStressRecordTriggerSettingsContract(this StressRecordTriggerSettingsModel source)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+
+            return new ZalriVio.PowerShell.Common.Contract.Triggers.Data.StressRecordTriggerSettings
+            {
+                TriggerStressMdt = source.TriggerStressMdt,
+                TriggerStressLevel = source.TriggerStressLevel,
+                TriggerStressRecordType = source.TriggerStressRecordType
+            };
+        }
+
+        /// <summary>
+        /// Maps the <see cref="ZalriVio.PowerShell.Common.Contract.Triggers.AddStressRecordTriggerSettingsRequest"/> (<paramref name="source"/>) to console <see cref="StressRecordTriggerSettingsModel"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static StressRecordTriggerSettingsModel ToStressRecordTriggerSettingsModel(this ZalriVio.PowerShell.Common.Contract.Triggers.AddStressRecordTriggerSettingsRequest source)
+        {
+            if (source != null)
+            {
+                var triggerStressRecordTriggerSettingsModel = new StressRecordTriggerSettingsModel(
+                    source.TriggerStressLevel.ToSeverityLevel(),
+                    ToBoundedTimeSpan(source.TriggerStressMdt),
+                    source.TriggerStressRecordType.ToEntityType());
+
+                return triggerStressRecordTriggerSettingsModel;
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Maps <see cref="ComputerDownSettingsModel"/> (<paramref name="source"/>) to Powershell <see cref="ZalriVio.PowerShell.Common.Contract.Triggers.Data.ComputerDownProperties"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static ZalriVio.PowerShell.Common.Contract.Triggers.Data.ComputerDownProperties ToComputerDownPropertiesContract(this ComputerDownSettingsModel source)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+
+            return new ZalriVio.PowerShell.Common.Contract.Triggers.Data.ComputerDownProperties
+            {
+                Reasons = source.Reason.ToComputerDownReasons(),
+                TriggerMdt = source.TriggerMdt
+            };
+        }
+
+        /// <summary>
+        /// Maps the <see cref="ZalriVio.PowerShell.Common.Contract.Triggers.AddComputerDownPropertiesRequest"/> (<paramref name="source"/>) to console <see cref="ComputerDownSettingsModel"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static ComputerDownSettingsModel ToComputerDownSettingsModel(this ZalriVio.PowerShell.Common.Contract.Triggers.AddComputerDownPropertiesRequest source)
+        {
+            if (source != null)
+            {
+                var addComputerDownSettingsModel = new ComputerDownSettingsModel(
+                    source.Reasons.ToComputerDownFlags(),
+                    ToBoundedTimeSpan(source.TriggerMdt)
+                    );
+                return addComputerDownSettingsModel;
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Maps <see cref="SessionStateChangedSettingsModel"/> (<paramref name="source"/>) to Powershell <see cref="ZalriVio.PowerShell.Common.Contract.Triggers.Data.SessionStateChangedProperties"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static ZalriVio.PowerShell.Common.Contract.Triggers.Data.SessionStateChangedProperties ToSessionStateChangedPropertiesContract(this SessionStateChangedSettingsModel source)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+
+            return new ZalriVio.PowerShell.Common.Contract.Triggers.Data.SessionStateChangedProperties
+            {
+                FromState = source.FromState,
+                ToState = source.ToState,
+                TriggerMdt = source.TriggerMdt
+            };
+        }
+
+        /// <summary>
+        /// Maps the enumerable <see cref="ZalriVio.PowerShell.Common.Contract.Triggers.ComputerDownReason"/> to <see cref="eComputerDownFlags"/>
+        /// </summary>
+        /// <param name="computerDownReasons"></param>
+        /// <returns></returns>
+        public static eComputerDownFlags ToComputerDownFlags(this List<ZalriVio.PowerShell.Common.Contract.Triggers.ComputerDownReason> computerDownReasons)
+        {
+            // A null list, or a list with no matching reasons, maps to the default value, which is
+            // zero or no flags.
+            var consoleComputerDownFlags = default(eComputerDownFlags);
+
+            if (computerDownReasons == null)
+            {
+                return consoleComputerDownFlags;
+            }
+
+            // Distinct removes repeated reasons, although repeating the same flag with OR would
+            // give the same result anyway. Any reason value not covered by this switch is silently
+            // dropped instead of throwing an exception.
+            foreach (var computerDownReason in computerDownReasons.Distinct())
+            {
+                switch (computerDownReason)
+                {
+                    case ZalriVio.PowerShell.Common.Contract.Triggers.ComputerDownReason.IcmpFailure:
+                        consoleComputerDownFlags |= eComputerDownFlags.IcmpFailure;
+                        break;
+                    case ZalriVio.PowerShell.Common.Contract.Triggers.ComputerDownReason.NoValidCert:
+                        consoleComputerDownFlags |= eComputerDownFlags.NoValidCert;
+                        break;
+                    case ZalriVio.PowerShell.Common.Contract.Triggers.ComputerDownReason.NoTCPConnect:
+                        consoleComputerDownFlags |= eComputerDownFlags.NoTCPConnect;
+                        break;
+                }
+            }
+
+            return consoleComputerDownFlags;
+        }
+
+        /// <summary>
+        /// Maps the <see cref="eComputerDownFlags"/> (<paramref name="computerDownReasons"/>) to <see cref="ZalriVio.PowerShell.Common.Contract.Triggers.ComputerDownReason"/>
+        /// </summary>
+        /// <param name="computerDownReasons"></param>
+        /// <returns></returns>
+        public static List<ZalriVio.PowerShell.Common.Contract.Triggers.ComputerDownReason> ToComputerDownReasons(this eComputerDownFlags computerDownReasons)
+        {
+            var computerDownFlags = new List<ZalriVio.PowerShell.Common.Contract.Triggers.ComputerDownReason>();
+            // Each flag is tested on its own, so the output list keeps a fixed order: ICMP, then
+            // certificate, then TCP. The list never holds a reason twice.
+            if (computerDownReasons.HasFlag(eComputerDownFlags.IcmpFailure))
+            {
+                computerDownFlags.Add(ZalriVio.PowerShell.Common.Contract.Triggers.ComputerDownReason.IcmpFailure);
+            }
+            if (computerDownReasons.HasFlag(eComputerDownFlags.NoValidCert))
+            {
+                computerDownFlags.Add(ZalriVio.PowerShell.Common.Contract.Triggers.ComputerDownReason.NoValidCert);
+            }
+            if (computerDownReasons.HasFlag(eComputerDownFlags.NoTCPConnect))
+            {
+                computerDownFlags.Add(ZalriVio.PowerShell.Common.Contract.Triggers.ComputerDownReason.NoTCPConnect);
+            }
+            return computerDownFlags;
+        }
+
+
+        /// <summary>
+        /// Maps the <see cref="ZalriVio.PowerShell.Common.Contract.Triggers.AddSessionStateChangedPropertiesRequest"/> (<paramref name="source"/>) to console <see cref="SessionStateChangedSettingsModel"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static SessionStateChangedSettingsModel ToSessionStateChangedSettingsModel(this ZalriVio.PowerShell.Common.Contract.Triggers.AddSessionStateChangedPropertiesRequest source)
+        {
+            if (source != null)
+            {
+                var sessionStateChangedTriggerContent = new SessionStateChangedSettingsModel(
+                    source.FromState,
+                    source.ToState,
+                    ToBoundedTimeSpan(source.TriggerMdt)
+                    );
+
+                return sessionStateChangedTriggerContent;
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Maps <see cref="TriggerActionResendBehavior"/> to <see cref="TriggerActionResendBehaviorModel"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static TriggerActionResendBehaviorModel ToResendBehaviorModel(this TriggerActionResendBehavior source)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+
+            var triggerActionResendBehaviorModel = new TriggerActionResendBehaviorModel(
+                source.Interval,
+                source.MaxRepetitions);
+
+            return triggerActionResendBehaviorModel;
+        }
+
+        /// <summary>
+        /// Maps the <see cref="IncidentTriggerRecordType"/> (<paramref name="source"/>) to <see cref="eIncidentType"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static eIncidentType ToIncidentType(this IncidentTriggerRecordType source)
+        {
+            switch (source)
+            {
+                case IncidentTriggerRecordType.Alerts:
+                    return eIncidentType.Alert;
+                case IncidentTriggerRecordType.Utilization:
+                    return eIncidentType.UtilizationSnapshot;
+                case IncidentTriggerRecordType.EventLog:
+                    return eIncidentType.EventLog;
+                case IncidentTriggerRecordType.Triggers:
+                    return eIncidentType.PredefinedTrigger;
+                case IncidentTriggerRecordType.NicStates:
+                    // NicStates and Utilization both map to UtilizationSnapshot. Because of this,
+                    // the mapping cannot be reversed without knowing the original record type.
+                    return eIncidentType.UtilizationSnapshot;
+                case IncidentTriggerRecordType.PoolHealthRule:
+                    return eIncidentType.PoolHealthRule;
+                case IncidentTriggerRecordType.CitrixLbServicesStateChanged:
+                    return eIncidentType.CitrixLbServicesStateChanged;
+                case IncidentTriggerRecordType.VirtualServerStateMismatch:
+                    return eIncidentType.LoadBalancerMismatch;
+                case IncidentTriggerRecordType.RawSessionState:
+                    return eIncidentType.RawSessionState;
+                case IncidentTriggerRecordType.DuplicatedHdxSessions:
+                    return eIncidentType.DuplicatedHdxSessions;
+                case IncidentTriggerRecordType.DuplicatedHostedSessions:
+                    return eIncidentType.DuplicatedHostedSessions;
+                case IncidentTriggerRecordType.UserTransactionSuccess:
+                    // UserTransactionSuccess maps to the FailureEnd incident type. The name
+                    // difference is kept exactly as the code has it.
+                    return eIncidentType.UserTransactionFailureEnd;
+                case IncidentTriggerRecordType.UserTransactionCrash:
+                    return eIncidentType.UserTransactionFailureCrash;
+                case IncidentTriggerRecordType.UserTransactionFailures:
+                    return eIncidentType.UserTransactionFailureFail;
+                case IncidentTriggerRecordType.UserTransactionCustomFailures:
+                    return eIncidentType.UserTransactionFailureCustom;
+                case IncidentTriggerRecordType.UserTransactionExecutionTooLong:
+                    return eIncidentType.UserTransactionFailureExecutionTooLong;
+                case IncidentTriggerRecordType.StateYellow:
+                    return eIncidentType.StateTransition2;
+                case IncidentTriggerRecordType.StateRed:
+                    return eIncidentType.StateTransition3;
+                case IncidentTriggerRecordType.StateGreen:
+                    return eIncidentType.StateTransition1;
+                case IncidentTriggerRecordType.Uniaction:
+                    return eIncidentType.UniActionEntity;
+                case IncidentTriggerRecordType.Computer:
+                    return eIncidentType.ComputerStateChanged;
+                case IncidentTriggerRecordType.ObviNexEventLog:
+                    return eIncidentType.ObviNexEventLog;
+                case IncidentTriggerRecordType.AzureVMInsightsLogAnalytics:
+                    return eIncidentType.AzureVMInsightsLogAnalytics;
+                case IncidentTriggerRecordType.AzureEventGridEvent:
+                    return eIncidentType.CloudTrigger;
+                case IncidentTriggerRecordType.ApplicationStartFailures:
+                    return eIncidentType.ApplicationStartFailure;
+                case IncidentTriggerRecordType.LogonDuration:
+                    return eIncidentType.UserLogonDuration;
+                case IncidentTriggerRecordType.AppLoadTime:
+                    return eIncidentType.AppLoadTime;
+                case IncidentTriggerRecordType.Anr:
+                    return eIncidentType.Anr;
+                // LogonHealth has no case in this switch, so it throws here, even though
+                // ToEntityType does accept it.
+                default:
+                    throw new System.NotSupportedException($"{source} record type is not supported");
+
+            }
+        }
+
+        /// <summary>
+        /// Maps <see cref="CalnoRix.ZalriVio.Client.IncidentTriggerConfig"/> to Powershell <see cref="IncidentTriggerType"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static IncidentTriggerType ToIncidentTriggerType(this CalnoRix.ZalriVio.Client.IncidentTriggerConfig source)
+        {
+            switch (source.TriggerTypeEnum)
+            {
+                case eIncidentType.Alert:
+                case eIncidentType.UtilizationSnapshot:
+                case eIncidentType.EventLog:
+                case eIncidentType.PredefinedTrigger:
+                case eIncidentType.ComputerUnIdentified:
+                case eIncidentType.PoolHealthRule:
+                case eIncidentType.CitrixLbServicesStateChanged:
+                case eIncidentType.LoadBalancerMismatch:
+                case eIncidentType.RawSessionState:
+                case eIncidentType.DuplicatedHdxSessions:
+                case eIncidentType.DuplicatedHostedSessions:
+                case eIncidentType.UserTransactionFailureEnd:
+                case eIncidentType.UserTransactionFailureCrash:
+                case eIncidentType.UserTransactionFailureFail:
+                case eIncidentType.UserTransactionFailureCustom:
+                case eIncidentType.UserTransactionFailureExecutionTooLong:
+                case eIncidentType.StateTransition2:
+                case eIncidentType.StateTransition3:
+                case eIncidentType.StateTransition1:
+                case eIncidentType.UniActionEntity:
+                case eIncidentType.ComputerStateChanged:
+                case eIncidentType.ObviNexEventLog:
+                case eIncidentType.AzureVMInsightsLogAnalytics:
+                case eIncidentType.CloudTrigger:
+                case eIncidentType.ApplicationStartFailure:
+                case eIncidentType.UserLogonDuration:
+                case eIncidentType.AppLoadTime:
+                case eIncidentType.Anr:
+                    // All of these incident types share one rule: the result is AdvancedTrigger
+                    // when the config has advanced settings, and Stress when it does not.
+                    return source.AdvancedTriggerSettings != null ? IncidentTriggerType.AdvancedTrigger : IncidentTriggerType.Stress;
+                case eIncidentType.ComputerDown:
+                    return IncidentTriggerType.ComupterDown;
+                case eIncidentType.SessionStateChanged:
+                    return IncidentTriggerType.SessionStateChanged;
+                case eIncidentType.ProcessStarted:
+                    return IncidentTriggerType.ProcessStarted;
+                case eIncidentType.ProcessEnded:
+                    return IncidentTriggerType.ProcessEnded;
+                case eIncidentType.ScheduleStateYellow:
+                    return IncidentTriggerType.ScheduleStateYellow;
+                case eIncidentType.ScheduleStateRed:
+                    return IncidentTriggerType.ScheduleStateRed;
+                case eIncidentType.ScheduleStateGreen:
+                    return IncidentTriggerType.ScheduleStateGreen;
+                case eIncidentType.IncidentRemoved:
+                    return IncidentTriggerType.IncidentRemoved;
+                // Any incident type not listed above falls back to Stress instead of throwing an
+                // exception.
+                default:
+                    return IncidentTriggerType.Stress;
+            }
+        }
+
+        /// <summary>
+        /// Maps the Powershell <see cref="IncidentTriggerRecordType"/> (<paramref name="source"/>) to console <see cref="eEntityType"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static eEntityType ToEntityType(this IncidentTriggerRecordType source)
+        {
+            switch (source)
+            {
+
+                case IncidentTriggerRecordType.RawSessionState:
+                    return eEntityType.Sessions;
+
+                case IncidentTriggerRecordType.NicStates:
+                    return eEntityType.Nics;
+
+                case IncidentTriggerRecordType.Alerts:
+                    return eEntityType.Alerts;
+
+                case IncidentTriggerRecordType.Triggers:
+                    return eEntityType.Triggers;
+
+                case IncidentTriggerRecordType.EventLog:
+                    return eEntityType.EventLog;
+
+                case IncidentTriggerRecordType.Utilization:
+                    return eEntityType.Snapshots;
+
+                case IncidentTriggerRecordType.Computer:
+                    return eEntityType.Computers;
+
+                case IncidentTriggerRecordType.PoolHealthRule:
+                    return eEntityType.PoolHealthCheckData;
+
+                case IncidentTriggerRecordType.CitrixLbServicesStateChanged:
+                    return eEntityType.LoadBalancerServices;
+
+                case IncidentTriggerRecordType.VirtualServerStateMismatch:
+                    return eEntityType.LoadBalancerMismatch;
+
+                case IncidentTriggerRecordType.DuplicatedHdxSessions:
+                    return eEntityType.HDXSession;
+
+                case IncidentTriggerRecordType.DuplicatedHostedSessions:
+                    return eEntityType.HostedSession;
+
+                case IncidentTriggerRecordType.UserTransactionSuccess:
+                    return eEntityType.UserTransactionEnd;
+
+                case IncidentTriggerRecordType.UserTransactionCrash:
+                    return eEntityType.UserTransactionCrash;
+
+                case IncidentTriggerRecordType.UserTransactionFailures:
+                    return eEntityType.UserTransactionFailure;
+
+                case IncidentTriggerRecordType.UserTransactionCustomFailures:
+                    return eEntityType.UserTransactionCustom;
+
+                case IncidentTriggerRecordType.UserTransactionExecutionTooLong:
+                    return eEntityType.UserTransactionExecutionTooLong;
+
+                case IncidentTriggerRecordType.StateYellow:
+                    return eEntityType.StateTransition2;
+
+                case IncidentTriggerRecordType.StateRed:
+                    return eEntityType.StateTransition3;
+
+                case IncidentTriggerRecordType.StateGreen:
+                    return eEntityType.StateTransition1;
+
+                case IncidentTriggerRecordType.Uniaction:
+                    return eEntityType.UniActionEntity;
+
+                case IncidentTriggerRecordType.ObviNexEventLog:
+                    return eEntityType.ObviNex;
+
+                case IncidentTriggerRecordType.AzureVMInsightsLogAnalytics:
+                    return eEntityType.AzureInsights;
+
+                case IncidentTriggerRecordType.AzureEventGridEvent:
+                    return eEntityType.CloudEvent;
+
+                case IncidentTriggerRecordType.ApplicationStartFailures:
+                    return eEntityType.ApplicationStartFailure;
+
+                case IncidentTriggerRecordType.LogonDuration:
+                    return eEntityType.LogonDuration;
+
+                case IncidentTriggerRecordType.AppLoadTime:
+                    return eEntityType.AppLoadTime;
+
+                case IncidentTriggerRecordType.Anr:
+                    return eEntityType.Anr;
+
+                case IncidentTriggerRecordType.LogonHealth:
+                    return eEntityType.LogonHealth;
+
+                // Unknown record types throw NotSupportedException, so a new contract value has to
+                // be added here before it can be used.
+                default:
+                    throw new System.NotSupportedException($"{source} record type is not supported");
+            }
+        }
+
+        /// <summary>
+        /// Calculates the largest whole <see cref="TimeUnits"/> that represents <paramref name="time"/>
+        /// </summary>
+        /// <param name="time"></param>
+        /// <returns></returns>
+        public static TimeUnits ToTimeUnits(TimeSpan time)
+        {
+            // The checks go from the largest unit down, so the first whole match wins. For
+            // example, 2 hours gives TotalDays 0.0833 (not whole), then TotalHours 2 (whole), so
+            // the result is Hours. 90 seconds gives TotalMinutes 1.5 (not whole), so the result is
+            // Seconds.
+            if (time.TotalDays.EqualsToRoundDouble())
+            {
+                return TimeUnits.Days;
+            }
+
+            if (time.TotalHours.EqualsToRoundDouble())
+            {
+                return TimeUnits.Hours;
+            }
+
+            if (time.TotalMinutes.EqualsToRoundDouble())
+            {
+                return TimeUnits.Minutes;
+            }
+
+            return TimeUnits.Seconds;
+        }
+
+        /// <summary>
+        /// Maps the Powershell <see cref="ComparisonOperator"/> (<paramref name="source"/>) to <see cref="eComparationOperator"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static eComparationOperator ToComparationOperator(this ComparisonOperator source)
+        {
+            switch (source)
+            {
+                case ComparisonOperator.Equal:
+                    return eComparationOperator.Equal;
+                case ComparisonOperator.GreaterThanOrEqual:
+                    return eComparationOperator.GreaterThanOrEqual;
+                case ComparisonOperator.LessThanOrEqual:
+                    return eComparationOperator.LessThanOrEqual;
+                case ComparisonOperator.GreaterThan:
+                    return eComparationOperator.GreaterThan;
+                case ComparisonOperator.LessThan:
+                    return eComparationOperator.LessThan;
+                // Unknown contract operators throw an exception. The reverse mapping below falls
+                // back to Equal instead.
+                default:
+                    throw new System.NotSupportedException($"{source} comparison operator is not supported");
+            }
+        }
+
+        /// <summary>
+        /// Maps the Console <see cref="eComparationOperator"/> (<paramref name="source"/>) to Powershell <see cref="ComparisonOperator"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static ComparisonOperator ToComparisonOperator(this eComparationOperator source)
+        {
+            switch (source)
+            {
+                case eComparationOperator.Equal:
+                    return ComparisonOperator.Equal;
+                case eComparationOperator.GreaterThanOrEqual:
+                    return ComparisonOperator.GreaterThanOrEqual;
+                case eComparationOperator.LessThanOrEqual:
+                    return ComparisonOperator.LessThanOrEqual;
+                case eComparationOperator.GreaterThan:
+                    return ComparisonOperator.GreaterThan;
+                case eComparationOperator.LessThan:
+                    return ComparisonOperator.LessThan;
+                // Unrecognised console operators fall back quietly to Equal, so the mapping never
+                // fails when reading from the console model.
+                default:
+                    return ComparisonOperator.Equal;
+            }
+        }
+
+        #endregion
+
+        #region Months
+
+        /// <summary>
+        /// Maps an enumerable <see cref="Month"/> Powershell value to console <see cref="eMonthsFlags"/> (<paramref name="monthsSource"/>)
+        /// </summary>
+        /// <param name="monthsSource"></param>
+        /// <returns></returns>
+        public static eMonthsFlags ToMonthsFlags(this List<Month> monthsSource)
+        {
+            var monthsTarget = default(eMonthsFlags);
+
+            // A null or empty list maps to the default flags value, which is zero or no months,
+            // not to an error.
+            if (monthsSource == null || !monthsSource.Any())
+            {
+                return monthsTarget;
+            }
+
+            // The months are combined with OR into one flags value. Any value that ToConsole does
+            // not know throws NotSupportedException.
+            foreach (var month in monthsSource.Distinct())
+            {
+                var result = month.ToConsole();
+                monthsTarget |= result;
+            }
+
+            return monthsTarget;
+        }
+
+        /// <summary>
+        /// Maps the Powershell <see cref="Month"/> value to console <see cref="eMonthsFlags"/> (<paramref name="month"/>)
+        /// </summary>
+        /// <param name="month"></param>
+        /// <returns></returns>
+        private static eMonthsFlags ToConsole(this Month month)
+        {
+            switch (month)
+            {
+                case Month.January: return eMonthsFlags.Jan;
+                case Month.February: return eMonthsFlags.Feb;
+                case Month.March: return eMonthsFlags.Mar;
+                case Month.April: return eMonthsFlags.Apr;
+                case Month.May: return eMonthsFlags.May;
+                case Month.June: return eMonthsFlags.Jun;
+                case Month.July: return eMonthsFlags.Jul;
+                case Month.August: return eMonthsFlags.Aug;
+                case Month.September: return eMonthsFlags.Sep;
+                case Month.October: return eMonthsFlags.Oct;
+                case Month.November: return eMonthsFlags.Nov;
+                case Month.December: return eMonthsFlags.Dec;
+                case Month.Last: return eMonthsFlags.Last;
+                default:
+                    throw new NotSupportedException($"'{month}' month is not supported");
+            }
+        }
+
+        /// <summary>
+        /// Maps the Console <see cref="eMonthsFlags"/> (<paramref name="monthsSource"/>) to enumerable <see cref="Month"/> Powershell values
+        /// </summary>
+        /// <param name="monthsSource"></param>
+        /// <returns></returns>
+        private static List<Month> ToPowerShell(this eMonthsFlags monthsSource)
+        {
+            var monthsTarget = new List<Month>();
+
+            // Each flag is tested separately, so the output always runs from January to December,
+            // with Last at the end, no matter which order the values were entered in.
+            if (monthsSource.HasFlag(eMonthsFlags.Jan))
+            {
+                monthsTarget.Add(Month.January);
+            }
+
+            if (monthsSource.HasFlag(eMonthsFlags.Feb))
+            {
+                monthsTarget.Add(Month.February);
+            }
+
+            if (monthsSource.HasFlag(eMonthsFlags.Mar))
+            {
+                monthsTarget.Add(Month.March);
+            }
+
+            if (monthsSource.HasFlag(eMonthsFlags.Apr))
+            {
+                monthsTarget.Add(Month.April);
+            }
+
+            if (monthsSource.HasFlag(eMonthsFlags.May))
+            {
+                monthsTarget.Add(Month.May);
+            }
+
+            if (monthsSource.HasFlag(eMonthsFlags.Jun))
+            {
+                monthsTarget.Add(Month.June);
+            }
+
+            if (monthsSource.HasFlag(eMonthsFlags.Jul))
+            {
+                monthsTarget.Add(Month.July);
+            }
+
+            if (monthsSource.HasFlag(eMonthsFlags.Aug))
+            {
+                monthsTarget.Add(Month.August);
+            }
+
+            if (monthsSource.HasFlag(eMonthsFlags.Sep))
+            {
+                monthsTarget.Add(Month.September);
+            }
+
+            if (monthsSource.HasFlag(eMonthsFlags.Oct))
+            {
+                monthsTarget.Add(Month.October);
+            }
+
+            if (monthsSource.HasFlag(eMonthsFlags.Nov))
+            {
+                monthsTarget.Add(Month.November);
+            }
+
+            if (monthsSource.HasFlag(eMonthsFlags.Dec))
+            {
+                monthsTarget.Add(Month.December);
+            }
+
+            if (monthsSource.HasFlag(eMonthsFlags.Last))
+            {
+                monthsTarget.Add(Month.Last);
+            }
+
+            return monthsTarget;
+        }
+
+        #endregion
+
+        #region MonthlyDays
+
+        /// <summary>
+        /// Maps an enumerable <see cref="DayOfMonth"/> Powershell values to console <see cref="eDateInternalFlags"/> (<paramref name="dayOfMonthSource"/>)
+        /// </summary>
+        /// <param name="dayOfMonthSource"></param>
+        /// <returns></returns>
+        public static eDateInternalFlags ToDateFlags(this List<DayOfMonth> dayOfMonthSource)
+        {
+            var dayOfMonthTarget = default(eDateInternalFlags);
+
+            // A null or empty list maps to the default flags value, which is zero or no days.
+            if (dayOfMonthSource == null || !dayOfMonthSource.Any())
+            {
+                return dayOfMonthTarget;
+            }
+
+            foreach (var dayOfMonth in dayOfMonthSource.Distinct())
+            {
+                var result = dayOfMonth.ToConsole();
+                dayOfMonthTarget |= result;
+            }
+
+            return dayOfMonthTarget;
+        }
+
+        /// <summary>
+        ///  Maps the powershell <see cref="DayOfMonth"/> value to console <see cref="eDateInternalFlags"/> (<paramref name="dayOfMonth"/>)
+        /// </summary>
+        /// <param name="dayOfMonth"></param>
+        /// <returns></returns>
+        private static eDateInternalFlags ToConsole(this DayOfMonth dayOfMonth)
+        {
+            switch (dayOfMonth)
+            {
+                case DayOfMonth.Day1:
+                    return eDateInternalFlags.Day1;
+                case DayOfMonth.Day2:
+                    return eDateInternalFlags.Day2;
+                case DayOfMonth.Day3:
+                    return eDateInternalFlags.Day3;
+                case DayOfMonth.Day4:
+                    return eDateInternalFlags.Day4;
+                case DayOfMonth.Day5:
+                    return eDateInternalFlags.Day5;
+                case DayOfMonth.Day6:
+                    return eDateInternalFlags.Day6;
+                case DayOfMonth.Day7:
+                    return eDateInternalFlags.Day7;
+                case DayOfMonth.Day8:
+                    return eDateInternalFlags.Day8;
+                case DayOfMonth.Day9:
+                    return eDateInternalFlags.Day9;
+                case DayOfMonth.Day10:
+                    return eDateInternalFlags.Day10;
+                case DayOfMonth.Day11:
+                    return eDateInternalFlags.Day11;
+                case DayOfMonth.Day12:
+                    return eDateInternalFlags.Day12;
+                case DayOfMonth.Day13:
+                    return eDateInternalFlags.Day13;
+                case DayOfMonth.Day14:
+                    return eDateInternalFlags.Day14;
+                case DayOfMonth.Day15:
+                    return eDateInternalFlags.Day15;
+                case DayOfMonth.Day16:
+                    return eDateInternalFlags.Day16;
+                case DayOfMonth.Day17:
+                    return eDateInternalFlags.Day17;
+                case DayOfMonth.Day18:
+                    return eDateInternalFlags.Day18;
+                case DayOfMonth.Day19:
+                    return eDateInternalFlags.Day19;
+                case DayOfMonth.Day20:
+                    return eDateInternalFlags.Day20;
+                case DayOfMonth.Day21:
+                    return eDateInternalFlags.Day21;
+                case DayOfMonth.Day22:
+                    return eDateInternalFlags.Day22;
+                case DayOfMonth.Day23:
+                    return eDateInternalFlags.Day23;
+                case DayOfMonth.Day24:
+                    return eDateInternalFlags.Day24;
+                case DayOfMonth.Day25:
+                    return eDateInternalFlags.Day25;
+                case DayOfMonth.Day26:
+                    return eDateInternalFlags.Day26;
+                case DayOfMonth.Day27:
+                    return eDateInternalFlags.Day27;
+                case DayOfMonth.Day28:
+                    return eDateInternalFlags.Day28;
+                case DayOfMonth.Day29:
+                    return eDateInternalFlags.Day29;
+                case DayOfMonth.Day30:
+                    return eDateInternalFlags.Day30;
+                case DayOfMonth.Day31:
+                    return eDateInternalFlags.Day31;
+                case DayOfMonth.Last:
+                    return eDateInternalFlags.Last;
+                default:
+                    throw new NotSupportedException($"'{dayOfMonth}' day of month not supported");
+            }
+        }
+
+        /// <summary>
+        /// Maps the console <see cref="eDateInternalFlags"/> (<paramref name="dayOfMonthSource"/>) to an enumerable <see cref="DayOfMonth"/> Powershell values
+        /// </summary>
+        /// <param name="dayOfMonthSource"></param>
+        /// <returns></returns>
+        private static List<DayOfMonth> ToPowerShell(this eDateInternalFlags dayOfMonthSource)
+        {
+            var dayOfMonthTarget = new List<DayOfMonth>();
+
+            // The output runs in day order, with Last at the end, and never holds a duplicate.
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day1))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day1);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day2))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day2);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day3))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day3);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day4))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day4);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day5))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day5);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day6))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day6);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day7))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day7);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day8))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day8);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day9))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day9);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day10))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day10);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day11))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day11);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day12))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day12);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day13))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day13);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day14))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day14);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day15))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day15);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day16))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day16);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day17))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day17);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day18))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day18);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day19))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day19);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day20))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day20);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day21))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day21);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day22))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day22);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day23))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day23);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day24))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day24);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day25))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day25);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day26))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day26);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day27))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day27);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day28))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day28);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day29))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day29);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day30))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day30);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day31))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Day31);
+            }
+
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Last))
+            {
+                dayOfMonthTarget.Add(DayOfMonth.Last);
+            }
+
+            return dayOfMonthTarget;
+        }
+
+        #endregion
+
+        #region WeeksOfMonth
+
+        /// <summary>
+        /// Maps an enumerable <see cref="WeekOfMonth"/> Powershel values to console <see cref="eWeeksFlags"/> (<paramref name="weekOfMonthSource"/>)
+        /// </summary>
+        /// <param name="weekOfMonthSource"></param>
+        /// <returns></returns>
+        public static eWeeksFlags ToWeeksFlags(this List<WeekOfMonth> weekOfMonthSource)
+        {
+            var weekOfMonthTarget = default(eWeeksFlags);
+
+            // A null or empty list maps to the default flags value, which is zero or no weeks.
+            if (weekOfMonthSource == null || !weekOfMonthSource.Any())
+            {
+                return weekOfMonthTarget;
+            }
+
+            foreach (var weekOfMonth in weekOfMonthSource.Distinct())
+            {
+                var result = weekOfMonth.ToConsole();
+                weekOfMonthTarget |= result;
+            }
+
+            return weekOfMonthTarget;
+        }
+
+        /// <summary>
+        /// Maps the Powershell <see cref="WeekOfMonth"/> value to <see cref="eWeeksFlags"/> (<paramref name="weekOfMonth"/>)
+        /// </summary>
+        /// <param name="weekOfMonth"></param>
+        /// <returns></returns>
+        private static eWeeksFlags ToConsole(this WeekOfMonth weekOfMonth)
+        {
+            switch (weekOfMonth)
+            {
+                case WeekOfMonth.FirstWeek:
+                    return eWeeksFlags.FirstWeek;
+                case WeekOfMonth.SecondWeek:
+                    return eWeeksFlags.SecondWeek;
+                case WeekOfMonth.ThirdWeek:
+                    return eWeeksFlags.ThirdWeek;
+                case WeekOfMonth.FourthWeek:
+                    return eWeeksFlags.FourthWeek;
+                case WeekOfMonth.LastWeek:
+                    return eWeeksFlags.LastWeek;
+                default:
+                    throw new NotSupportedException($"'{weekOfMonth}' week is not supported");
+            }
+        }
+
+        /// <summary>
+        /// Maps the console <see cref="eWeeksFlags"/> (<paramref name="weekOfMonthSource"/>) to Powershell <see cref="WeekOfMonth"/> values
+        /// </summary>
+        /// <param name="weekOfMonthSource"></param>
+        /// <returns></returns>
+        private static List<WeekOfMonth> ToPowerShell(this eWeeksFlags weekOfMonthSource)
+        {
+            var weekOfMonthTarget = new List<WeekOfMonth>();
+
+            if (weekOfMonthSource.HasFlag(eWeeksFlags.FirstWeek))
+            {
+                weekOfMonthTarget.Add(WeekOfMonth.FirstWeek);
+            }
+
+            if (weekOfMonthSource.HasFlag(eWeeksFlags.SecondWeek))
+            {
+                weekOfMonthTarget.Add(WeekOfMonth.SecondWeek);
+            }
+
+            if (weekOfMonthSource.HasFlag(eWeeksFlags.ThirdWeek))
+            {
+                weekOfMonthTarget.Add(WeekOfMonth.ThirdWeek);
+            }
+
+            if (weekOfMonthSource.HasFlag(eWeeksFlags.FourthWeek))
+            {
+                weekOfMonthTarget.Add(WeekOfMonth.FourthWeek);
+            }
+
+            if (weekOfMonthSource.HasFlag(eWeeksFlags.LastWeek))
+            {
+                weekOfMonthTarget.Add(WeekOfMonth.LastWeek);
+            }
+
+            return weekOfMonthTarget;
+        }
+
+        #endregion
+
+        #region TriggerAction
+
+
+        /// <summary>
+        /// Maps the <see cref="TriggerActionModel"/> (<paramref name="source"/>) to Powershell <see cref="TriggerAction"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static TriggerAction ToTriggerActionContract(this TriggerActionModel source)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+
+            var triggerAction = new TriggerAction
+            {
+                TemplateId = source.TemplateId,
+                FriendlyName = source.FriendlyName,
+                ResendBehavior = source.ResendBehavior.ToPowerShell(),
+                TriggerActionId = source.TriggerActionId,
+                TriggerActionType = source.TriggerActionType,
+                AddObjectNameToSubject = source.IsAddObjectNameToSubject,
+                AddTriggerNameToSubject = source.IsAddTriggerNameToSubject
+            };
+
+            // ToDictionary throws an exception if two property descriptors share the same name,
+            // and also if a name is null.
+            var propertiesDictionary = source.Properties.ToDictionary(descriptor => descriptor.Name, descriptor => descriptor.Value);
+
+            // Only the action types listed here get a settings object. Any other type comes back
+            // with just the common fields filled in.
+            switch (triggerAction.TriggerActionType)
+            {
+                case eIncidentTaskType.EmailReport:
+
+                    triggerAction.CloudEmail = new CloudEmailTriggerActionSettings();
+                    if (propertiesDictionary.TryGetValue("EmailTo", out var emailTo))
+                    {
+                        // The raw EmailTo value is passed to GetMemberEmails to get the recipient
+                        // list, instead of being copied as it stands.
+                        triggerAction.CloudEmail.EmailTo = CalnoRix.ZalriVio.Client.TriggerAction.GetMemberEmails(emailTo);
+                    }
+                    break;
+
+                case eIncidentTaskType.DumpToDisk:
+                    triggerAction.DumpToDisk = new DumpToDiskTriggerActionSettings();
+
+                    if (propertiesDictionary.TryGetValue("LocationPath", out var dumpLocationPath))
+                    {
+                        triggerAction.DumpToDisk.LocationPath = dumpLocationPath;
+                    }
+
+                    // A view type is added only when its stored value parses as true. Values that
+                    // are missing, not boolean, or false all leave the type out.
+                    foreach (var dumpToDiskSettingsModelViewType in DumpViewTypeNames)
+                    {
+                        if (propertiesDictionary.TryGetValue(dumpToDiskSettingsModelViewType.Value, out var val) &&
+                            bool.TryParse(val, out var boolVal) && boolVal)
+                        {
+                            triggerAction.DumpToDisk.Types.Add(dumpToDiskSettingsModelViewType.Key);
+                        }
+                    }
+                    break;
+
+                case eIncidentTaskType.LogToLocalEvents:
+                    triggerAction.RecordEventLog = new RecordEventLogTriggerActionSettings();
+
+                    if (propertiesDictionary.TryGetValue("EventType", out var eventType))
+                    {
+                        // Convert.ToInt32 throws an exception on text that is not numeric. The
+                        // resulting number is cast to EventLogEntryType without any check.
+                        triggerAction.RecordEventLog.EventType = (EventLogEntryType)Convert.ToInt32(eventType);
+                    }
+
+                    if (propertiesDictionary.TryGetValue("EventId", out var id))
+                    {
+                        triggerAction.RecordEventLog.EventId = id;
+                    }
+
+                    break;
+
+                case eIncidentTaskType.EmailNotification:
+                    triggerAction.SmtpEmail = new SmtpEmailTriggerActionSettings();
+
+                    if (propertiesDictionary.TryGetValue("To", out var to))
+                    {
+                        triggerAction.SmtpEmail.To = to;
+                    }
+
+                    if (propertiesDictionary.TryGetValue("CC", out var cc))
+                    {
+                        triggerAction.SmtpEmail.Cc = cc;
+                    }
+                    break;
+
+                case eIncidentTaskType.ScriptActionV2:
+                    triggerAction.ScriptAction = new ScriptActionTriggerActionSettings();
+
+                    if (propertiesDictionary.TryGetValue("ActionID", out var actionId))
+                    {
+                        triggerAction.ScriptAction.ActionId = actionId;
+                    }
+
+                    if (propertiesDictionary.TryGetValue("ActionType", out var actionType))
+                    {
+                        triggerAction.ScriptAction.ActionType = actionType;
+                    }
+
+                    if (propertiesDictionary.TryGetValue("ActionName", out var actionName))
+                    {
+                        triggerAction.ScriptAction.ActionName = actionName;
+                    }
+
+                    if (propertiesDictionary.TryGetValue("SendOutPut", out var sendOutput))
+                    {
+                        // A value that cannot be parsed counts as false, the same as an explicit
+                        // false.
+                        triggerAction.ScriptAction.SendOutPut = bool.TryParse(sendOutput, out var isTrue) && isTrue;
+                    }
+
+                    if (propertiesDictionary.TryGetValue("Modifier", out var modifier))
+                    {
+                        triggerAction.ScriptAction.Modifier = modifier;
+                    }
+                    break;
+                case eIncidentTaskType.WebHook:
+                    triggerAction.WebHook = new WebHookTriggerActionSettings();
+                    if (propertiesDictionary.TryGetValue("webHookHttpMethod", out var httpMethod))
+                    {
+                        // This is a reverse lookup by exact, case-sensitive match. A method that
+                        // is not in the table gives default(WebHookMethodType).
+                        triggerAction.WebHook.WebHookHttpMethod = WebHookMethodNames.FirstOrDefault(s => s.Value == httpMethod).Key;
+                    }
+
+                    if (propertiesDictionary.TryGetValue("webHookUri", out var uri))
+                    {
+                        triggerAction.WebHook.WebHookUri = uri;
+                    }
+                    break;
+            }
+
+            return triggerAction;
+        }
+
+        /// <summary>
+        /// Maps <see cref="TriggerActionResendBehaviorModel"/> (<paramref name="source"/>) to <see cref="TriggerActionResendBehavior"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        private static TriggerActionResendBehavior ToPowerShell(this TriggerActionResendBehaviorModel source)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+
+            var triggerActionResendBehavior = new TriggerActionResendBehavior
+            {
+                Interval = source.Interval,
+                MaxRepetitions = source.MaxRepetitions
+            };
+
+            return triggerActionResendBehavior;
+        }
+
+        #endregion
+
+        #region Schedule Trigger Data Object
+
+        /// <summary>
+        /// Maps an enumerable <see cref="ScheduledDayModel"/> (<paramref name="source"/>) to <see cref="ScheduledDay"/> Powershell values
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        private static List<ScheduledDay> ToPowerShell(this IEnumerable<ScheduledDayModel> source)
+        {
+            // A null sequence maps to an empty list, never to null.
+            return source?.Select(s => s.ToPowerShell()).ToList() ?? new List<ScheduledDay>();
+        }
+
+        /// <summary>
+        /// Maps an enumerable <see cref="ScheduledDay"/> (<paramref name="source"/>) to <see cref="ScheduledDayModel"/>  console values
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        public static List<ScheduledDayModel> ToScheduledDayModels(this List<ScheduledDay> source)
+        {
+            // A null list maps to an empty list, never to null.
+            if (source == null)
+            {
+                return new List<ScheduledDayModel>();
+            }
+
+            var scheduleDays = new List<ScheduledDayModel>();
+
+            // If any entry is Last, every entry is ignored and all seven days of the week are
+            // returned instead. For example, [Monday, Last] yields Sunday through Saturday.
+            if (source.Any(scheduled => scheduled.Day == IncidentDayOfWeek.Last))
+            {
+                // The days come back in the enum order of DayOfWeek, which starts at Sunday.
+                foreach (var day in (DayOfWeek[])Enum.GetValues(typeof(DayOfWeek)))
+                {
+                    scheduleDays.Add(new ScheduledDayModel(day));
+                }
+
+                return scheduleDays;
+            }
+
+            // Without Last, every entry is mapped one to one, with no deduplication. A null entry
+            // becomes a null model, and an unknown day throws NotSupportedException.
+            return source.Select(s => s.ToConsole()).ToList();
+        }
+
+        /// <summary>
+        /// Maps <see cref="ScheduledDayModel"/> (<paramref name="source"/>) to Powershell <see cref="ScheduledDay"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        private static ScheduledDay ToPowerShell(this ScheduledDayModel source)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+
+            IncidentDayOfWeek flag;
+            switch (source.Day)
+            {
+                case DayOfWeek.Sunday:
+                    flag = IncidentDayOfWeek.Sunday;
+                    break;
+                case DayOfWeek.Monday:
+                    flag = IncidentDayOfWeek.Monday;
+                    break;
+                case DayOfWeek.Tuesday:
+                    flag = IncidentDayOfWeek.Tuesday;
+                    break;
+                case DayOfWeek.Wednesday:
+                    flag = IncidentDayOfWeek.Wednesday;
+                    break;
+                case DayOfWeek.Thursday:
+                    flag = IncidentDayOfWeek.Thursday;
+                    break;
+                case DayOfWeek.Friday:
+                    flag = IncidentDayOfWeek.Friday;
+                    break;
+                case DayOfWeek.Saturday:
+                    flag = IncidentDayOfWeek.Saturday;
+                    break;
+                default:
+                    // Any value outside Sunday to Saturday throws NotSupportedException.
+                    throw new NotSupportedException($"'{source.Day}' day of week is not supported");
+
+            }
+
+            var ps = new ScheduledDay
+            {
+                Day = flag
+            };
+
+            return ps;
+        }
+
+        /// <summary>
+        /// Maps <see cref="ScheduledDay"/> (<paramref name="source"/>) to Console <see cref="ScheduledDayModel"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        private static ScheduledDayModel ToConsole(this ScheduledDay source)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+
+            DayOfWeek flag;
+
+            switch (source.Day)
+            {
+                case IncidentDayOfWeek.Sunday:
+                    flag = DayOfWeek.Sunday;
+                    break;
+                case IncidentDayOfWeek.Monday:
+                    flag = DayOfWeek.Monday;
+                    break;
+                case IncidentDayOfWeek.Tuesday:
+                    flag = DayOfWeek.Tuesday;
+                    break;
+                case IncidentDayOfWeek.Wednesday:
+                    flag = DayOfWeek.Wednesday;
+                    break;
+                case IncidentDayOfWeek.Thursday:
+                    flag = DayOfWeek.Thursday;
+                    break;
+                case IncidentDayOfWeek.Friday:
+                    flag = DayOfWeek.Friday;
+                    break;
+                case IncidentDayOfWeek.Saturday:
+                    flag = DayOfWeek.Saturday;
+                    break;
+                default:
+                    throw new NotSupportedException($"'{source.Day}' day of week is not supported");
+
+            }
+
+            return new ScheduledDayModel(flag);
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Maps the Powershell <see cref="IncidentTriggerStressLevel"/> (<paramref name="triggerStressLevel"/>) to <see cref="eRecordSeverityLevel"/>
+        /// </summary>
+        /// <param name="triggerStressLevel"></param>
+        /// <returns></returns>
+        public static eRecordSeverityLevel ToSeverityLevel(this IncidentTriggerStressLevel triggerStressLevel)
+        {
+            switch (triggerStressLevel)
+            {
+                case IncidentTriggerStressLevel.Information:
+                    return eRecordSeverityLevel.Information;
+                case IncidentTriggerStressLevel.Warning:
+                    return eRecordSeverityLevel.Warning;
+                case IncidentTriggerStressLevel.Error:
+                    return eRecordSeverityLevel.Error;
+                case IncidentTriggerStressLevel.Critical:
+                    return eRecordSeverityLevel.Critical ;
+                // Unknown stress levels throw NotSupportedException instead of falling back to a
+                // default level.
+                default:
+                    throw new NotSupportedException($"{triggerStressLevel} stress level is not supported");
+            }
+        }
+
+        /// <summary>
+        /// Maps the Powershell <see cref="IncidentTriggerScheduleType"/> (<paramref name="source"/>) to  <see  cref="SchedulerType"/>
+        /// </summary>
+        /// <param name="source"></param>
+        /// <returns></returns>
+        private static SchedulerType ToSchedularType(this IncidentTriggerScheduleType source)
+        {
+            switch (source)
+            {
+                case IncidentTriggerScheduleType.Daily:
+                    return SchedulerType.Daily;
+                case IncidentTriggerScheduleType.CustomDays:
+                    return SchedulerType.CustomDays;
+                case IncidentTriggerScheduleType.Weekly:
+                    return SchedulerType.Weekly;
+                case IncidentTriggerScheduleType.Monthly:
+                    return SchedulerType.Monthly;
+                case IncidentTriggerScheduleType.OneTime:
+                    return SchedulerType.OneTime;
+                // Unknown schedule types throw NotSupportedException.
+                default:
+                    throw new NotSupportedException($"{source} schedule type is not supported");
+            }
+        }
+        
+
+
+        /// <summary>
+        /// Returns <paramref name="triggerStressMdt"/>, or the minimal repetition interval when it is missing or shorter than that interval
+        /// </summary>
+        /// <param name="triggerStressMdt"></param>
+        /// <returns></returns>
+        public static TimeSpan ToBoundedTimeSpan(TimeSpan? triggerStressMdt)
+        {
+            // Clamps a missing or too-short duration up to the 3-second minimum, with no upper
+            // bound. For example, null or 1 second becomes 3 seconds, while 90 seconds stays 90
+            // seconds. Every add-request mapper passes its duration through here, so the console
+            // model never receives a duration under 3 seconds.
+            return !triggerStressMdt.HasValue || triggerStressMdt < _minRepetitionInterval ? _minRepetitionInterval : triggerStressMdt.Value;
+        }
+
+        /// <summary>
+        /// Validates if <paramref name="d"/> is round and represents a whole value
+        /// </summary>
+        /// <param name="d"></param>
+        /// <returns></returns>
+        private static bool EqualsToRoundDouble(this double d)
+        {
+            // The comparison is exact floating-point equality, so a value only counts as whole
+            // when its fraction is exactly zero.
+            return d % 1 == 0;
+        }
+    }
+}

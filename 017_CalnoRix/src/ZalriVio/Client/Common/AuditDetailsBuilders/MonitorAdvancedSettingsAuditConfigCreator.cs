@@ -1,0 +1,30 @@
+namespace ZalriVio.Client.Common.AuditDetailsBuilders
+{
+    using ZalriVio.Auditing.Models;
+    using ZalriVio.ConfigurationModels.Models.MonitorSharedConfig;
+
+    class MonitorAdvancedSettingsAuditConfigCreator
+    {
+        public AuditDetailsBuilderConfig<AdvancedSettingsModel> CreateConfig()
+        {
+            // Defaults are cleared, so only the eleven fields listed below are audited, each under
+            // the label given beside it.
+            var auditDetailsBuilderConfig = new AuditDetailsBuilderConfig<AdvancedSettingsModel>()
+                .ClearDefaultAuditProperties()
+                .WithEntityName("Monitor Advanced Settings")
+                .WithCustomAuditProperty(x => x.UpdatesLinuxIntervalInSec, "Initiate Agentless Data Collection Cycle via SSH Every, sec")
+                .WithCustomAuditProperty(x => x.SuggestPODLimit, "Maximum monitored processes view")
+                .WithCustomAuditProperty(x => x.SuggestPOD, "Suggest to disable processes view")
+                .WithCustomAuditProperty(x => x.ProcessDisabled, "Disable views that depend on process-level information")
+                .WithCustomAuditProperty(x => x.UpdatesConcurrency, "Maximum Concurrent Transactions")
+                .WithCustomAuditProperty(x => x.UpdatesIntervalInSec, "Initiate Agent Based Data Collection Cycle Every, sec:")
+                .WithCustomAuditProperty(x => x.IsMsaMode, "Is Msa Mode")
+                .WithCustomAuditProperty(x => x.IsMspMode, "Is Msp Mode")
+                .WithCustomAuditProperty(x => x.IsIndependentSiteMode, "Is Independent Site Mode")
+                .WithCustomAuditProperty(x => x.IsActiveMode, "Regulate Information Updates")
+                .WithCustomAuditProperty(x => x.IsMonitorMgmtAllowed, "Is Monitor Management Allowed Mode");
+
+            return auditDetailsBuilderConfig;
+        }
+    }
+}

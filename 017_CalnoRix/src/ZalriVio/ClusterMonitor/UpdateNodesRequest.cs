@@ -1,0 +1,9 @@
+namespace ZalriVio.ClusterMonitor
+{
+	/// <summary>
+	/// Request payload for updating nodes; it declares no members.
+	/// </summary>
+	public class UpdateNodesRequest
+	{
+	}
+}

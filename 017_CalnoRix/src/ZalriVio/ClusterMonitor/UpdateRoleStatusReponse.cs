@@ -1,0 +1,9 @@
+namespace ZalriVio.ClusterMonitor
+{
+    /// <summary>
+    /// Has no DataContract attribute and no members.
+    /// </summary>
+    public class UpdateRoleStatusReponse
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using e_RegistrationStatus = CalnoRix.ZalriVio.Client.Contracts.WelteTia.e_RegistrationStatus;
+
+namespace ZalriVio.WCFConnector.Engines
+{
+    /// <summary>
+    /// Starts a new-version download from the login flow, showing its progress in the given dialog.
+    /// </summary>
+    public interface IDownloadOperation
+    {
+        void DownloadNewVersionFromLogin(OperationRequest opRequest, IDownloadDialog formToShow);
+    }
+}

@@ -1,0 +1,10 @@
+namespace paClient.Core.Infrastructure
+{
+	/// <summary>
+	/// Decides whether a computer name matches this matcher.
+	/// </summary>
+	internal interface IComputerMatcher
+	{
+		bool IsMatch(string computerName);
+	}
+}

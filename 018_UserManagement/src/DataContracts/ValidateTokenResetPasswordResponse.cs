@@ -1,0 +1,10 @@
+using System.Runtime.Serialization;
+
+namespace UserManagement.DataContracts {
+
+    /// <summary>
+    /// Adds no fields; outcome travels only through the base response.
+    /// </summary>
+    [DataContract]
+    public class ValidateTokenResetPasswordResponse : BaseResponse {}
+}

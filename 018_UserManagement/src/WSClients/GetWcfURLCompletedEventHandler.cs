@@ -1,0 +1,7 @@
+using System.CodeDom.Compiler;
+
+namespace UserManagement.WSClients {
+    /// <remarks/>
+    [GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
+    public delegate void GetWcfURLCompletedEventHandler(object sender, GetWcfURLCompletedEventArgs e);
+}

@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+
+namespace HorizonViewAccessor.ViewApiService
+{
+	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.7.2612.0")]
+	[global::System.SerializableAttribute()]
+	[global::System.Diagnostics.DebuggerStepThroughAttribute()]
+	[global::System.ComponentModel.DesignerCategoryAttribute("code")]
+	[global::System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vdi")]
+	public partial class SecurityServerId : EntityId {
+	}
+
+}

@@ -1,0 +1,9 @@
+namespace ObviNex.API.Clients
+{
+    /// <summary>
+    /// Names which delivery group setting a change applies to.
+    /// </summary>
+    public enum ChangeDGOption {
+        Enable, MaintenanceMode
+    }
+}

@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace CalnoRix.UMPrivateCloud.Lib.Data
+{
+    [DataContract]
+    public class PrivateGetLicenseHistoryRequest
+    {
+    }
+}

@@ -1,0 +1,26 @@
+using ProtoBuf;
+using System.ComponentModel.DataAnnotations;
+using System.Runtime.Serialization;
+
+namespace ZalriVio.CuCatalog.Contracts
+{
+    /// <summary>
+    /// The TypeMapping DataContract represents a TypeMapping object.
+    /// </summary>
+    [DataContract]
+    public class TypeMappingOutputDataContract : TypeMappingDataContract
+    {
+
+        /// <summary>
+        /// Adds no members. ProtoInclude tag 500 on the base marks the payload as output.
+        /// </summary>
+        public TypeMappingOutputDataContract()
+            : base() { }
+
+        /// <summary>
+        /// Forwards the arguments unchanged, so the base sets IsActive to true.
+        /// </summary>
+        public TypeMappingOutputDataContract(string type, int cpu, double memory)
+            : base(type, cpu, memory) { }
+    }
+}

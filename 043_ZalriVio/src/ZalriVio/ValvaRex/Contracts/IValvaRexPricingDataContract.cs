@@ -1,0 +1,10 @@
+namespace ZalriVio.ValvaRex.Contracts
+{
+  public interface IValvaRexPricingDataContract : IValvaRexDataContract
+  {
+    /// <summary>
+    /// Null means the entry has no price.
+    /// </summary>
+    decimal? Price { get; set; }
+  }
+}

@@ -1,0 +1,17 @@
+namespace HorizonDataServices
+{
+    using ZalriVio.Horizon.API;
+    using ZalriVio.Horizon.API.Interfaces;
+    using ZalriVio.Horizon.API.Rest;
+
+    /// <summary>
+    /// Fetches remote-desktop servers and maps them through RdsServerConverter.
+    /// </summary>
+    internal class RdsServerDataService : DataService<RDSComputer, RDSServer>, IRdsServerDataService
+    {
+        public RdsServerDataService(IClientProvider clientProvider, IUrlProvider urlProvider)
+            : base(clientProvider, urlProvider, new RdsServerConverter())
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace ZalriVio.Horizon.API.Rest
+{
+    using ZalriVio.Horizon.API.Interfaces;
+
+    /// <summary>
+    /// Fetches desktop pools and maps them through PoolConverter.
+    /// </summary>
+    public class PoolDataService : DataService<Pool, DesktopPool>, IPoolDataService
+    {
+        public PoolDataService(IClientProvider clientProvider, IUrlProvider urlProvider) : base(clientProvider, urlProvider, new PoolConverter())
+        {
+        }
+    }
+}

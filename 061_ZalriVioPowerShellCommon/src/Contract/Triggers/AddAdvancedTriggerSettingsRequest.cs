@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Newtonsoft.Json;
+
+namespace ZalriVio.PowerShell.Common.Contract.Triggers
+{
+    using ProtoBuf;
+    using CalnoRix.ZalriVio;
+    using CalnoRix.ZalriVio.Utils;
+    using CalnoRix.ZalriVio.Common.Triggers;
+    using CalnoRix.ZalriVio.Common.Triggers.Filter;
+    /// <summary>
+    /// Used on creation only; IncludeComputers is a plain bool here.
+    /// </summary>
+    [DataContract]
+    [ProtoContract]
+    public class AddAdvancedTriggerSettingsRequest
+    {
+        /// <summary>
+        /// Trigger stress record type.
+        /// </summary>
+        [DataMember]
+        [ProtoMember(1)]
+        public IncidentTriggerRecordType TriggerStressRecordType { get; set; }
+
+
+        /// <summary>
+        /// The minimal stress duration as a time span to trigger the incident.
+        /// </summary>
+        [DataMember]
+        [ProtoMember(2)]
+        public TimeSpan? TriggerStressMdt { get; set; }
+
+        /// <summary>
+        /// Source type of the trigger. 
+        /// Required field in case Type is 'CuEvent' or 'DorveTia'.
+        /// </summary>
+        [DataMember]
+        [ProtoMember(3)]
+        public List<TriggerFilterNode> FromFilter { get; set; }
+
+        /// <summary>
+        /// Include computers filter.
+        /// </summary>
+        [DataMember]
+        [ProtoMember(4)]
+        public bool IncludeComputers { get; set; }
+    }
+}

@@ -1,0 +1,21 @@
+using System.Runtime.Serialization;
+using ZalriVio.PowerShell.Common.Contract.Triggers.Schedules.Data;
+using ProtoBuf;
+
+namespace ZalriVio.PowerShell.Common.Contract.Triggers.Schedules
+{
+    /// <summary>
+    /// Reply to a schedule update. The schedule may be null.
+    /// </summary>
+    [DataContract]
+    [ProtoContract]
+    public class UpdateTriggerScheduleResponse
+    {
+        /// <summary>
+        ///     The newly updated schedule.
+        /// </summary>
+        [DataMember(IsRequired = false)]
+        [ProtoMember(1)]
+        public TriggerSchedule Schedule { get; set; }
+    }
+}
