@@ -7,7 +7,7 @@ namespace UserManagement.DataContracts
     /// Response to a password change; carries only the BaseResponse fields.
     /// </summary>
     [DataContract]
-    public class ChangePasswordResponse : BaseResponse
+    public partial class ChangePasswordResponse : BaseResponse
     {
         public ChangePasswordResponse():base()
         {

@@ -3,7 +3,7 @@ using System.IO;
 
 namespace A
 {
-    internal interface ICacheConfigurationSerializer
+    internal partial interface ICacheConfigurationSerializer
 	{
 		void Serialize(Stream stream, CacheConfigurationData data);
 

@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Writes and reads the configuration through a caller-supplied stream.
     /// </summary>
-    internal interface ICacheConfigurationSerializer
+    internal partial interface ICacheConfigurationSerializer
     {
         void Save(Stream stream, CacheConfigurationData cacheConfiguration);
 

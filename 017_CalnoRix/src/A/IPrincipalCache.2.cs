@@ -5,7 +5,7 @@ namespace A
 	/// <summary>
 	/// Principals are looked up by user name together with token.
 	/// </summary>
-	internal interface IPrincipalCache
+	internal partial interface IPrincipalCache
 	{
 		bool TryGetPrincipal(string userName, string token, out ClaimsPrincipal principal);
 

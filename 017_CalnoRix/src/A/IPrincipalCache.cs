@@ -5,7 +5,7 @@ namespace A
     /// <summary>
     /// Entries are keyed by user name and domain; TryGet reports a miss by returning false.
     /// </summary>
-    internal interface IPrincipalCache
+    internal partial interface IPrincipalCache
     {
         bool TryGet(string userName, string domain, out ClaimsPrincipal principal);
 

@@ -6,7 +6,7 @@ namespace A
 	/// <summary>
 	/// Records database that must be initialised by calling Initialize before use.
 	/// </summary>
-	internal interface IRecordsDatabase : IRecordsDB, IServiceProvider, ICloneable, IDisposable
+	internal partial interface IRecordsDatabase : IRecordsDB, IServiceProvider, ICloneable, IDisposable
 	{
 		void Initialize();
 	}

@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// A records database that can be flushed, cloned and disposed.
     /// </summary>
-    internal interface IRecordsDatabase : IRecordsDB, IServiceProvider, ICloneable, IDisposable
+    internal partial interface IRecordsDatabase : IRecordsDB, IServiceProvider, ICloneable, IDisposable
     {
         void Flush();
     }

@@ -15,7 +15,7 @@ namespace Auditing
     /// Keeps one entry collection per storage provider type name and commits them on a timer tick
     /// or when a collection reaches its raw entries threshold.
     /// </summary>
-    public class AuditingAsyncDataCollector : AuditingBaseDataCollector
+    public partial class AuditingAsyncDataCollector : AuditingBaseDataCollector
     {
         // How long to wait for aggregation of entries before committing them
         private const int TIMEOUT_TO_COMMIT_MS = 30000;

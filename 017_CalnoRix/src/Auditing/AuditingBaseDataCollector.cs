@@ -19,7 +19,7 @@ namespace Auditing
     /// SKELETON CLASS, JUST TO SHOW THE BASIC IMPLEMENTATION
     /// DO NOT USE DIRECTLY
     /// </summary>
-    public class AuditingBaseDataCollector : IAuditingDataCollector
+    public partial class AuditingBaseDataCollector : IAuditingDataCollector
     {
         protected const string ERROR = "error";
         protected const string ORIGIN_CONSOLE = "Console";

@@ -9,7 +9,7 @@ namespace Auditing
 	/// Routes audit entries to the storage providers held by the base collector; completed or
 	/// failed action entries are committed in the background.
 	/// </summary>
-	public class AuditingDataCollector : AuditingBaseDataCollector
+	public partial class AuditingDataCollector : AuditingBaseDataCollector
 	{
 		public AuditingDataCollector(CalnoRix.ZalriVio.CoreComponents.IAuditSettingsComponent component) : base(component)
 		{

@@ -24,7 +24,7 @@ using CalnoRix.Core.Auditing;
 
 namespace Auditing
 {
-  public class AuditingManager : IActionAuditingManager
+  public partial class AuditingManager : IActionAuditingManager
   {
     private IAuditingDataCollector _auditingDataCollector;
 

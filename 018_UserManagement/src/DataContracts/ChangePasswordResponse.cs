@@ -9,7 +9,7 @@ namespace UserManagement.DataContracts
 	/// </summary>
 
 	[DataContract]
-	public class ChangePasswordResponse: BaseResponse
+	public partial class ChangePasswordResponse: BaseResponse
 	{
 		/// <summary>
 		///		The user's username.

@@ -19,7 +19,7 @@ namespace ZalriVio.ClusterMonitor
         InstanceContextMode = InstanceContextMode.Single,
         UseSynchronizationContext = false
     )]
-    public class ContinualNodeQueryService : IContinualQueryDataNodeService<ZalriVioRecordData>
+    public partial class ContinualNodeQueryService : IContinualQueryDataNodeService<ZalriVioRecordData>
     {
         private readonly ContinualQueryRunnersManager r_ContinualQueryRunnersManager;
         private readonly IContinualQueryDriverManager<QueryParams, ZalriVioRecordData> r_ContinualQueryDriverManager;

@@ -10,7 +10,7 @@ using Newtonsoft.Json;
 
 namespace ObviNex.API
 {
-    public static class HelperExtensions
+    public static partial class HelperExtensions
     {
         private static readonly ILog _logger = LogManager.GetLogger("ObviNex.API");
 

@@ -5,7 +5,7 @@ namespace ObviNex.API
     /// <summary>
     /// Extension helpers shared by the monitoring code.
     /// </summary>
-    public static class HelperExtensions
+    public static partial class HelperExtensions
     {
         /// <summary>
         /// Returns default(V) when the key is absent instead of throwing, so a missing state count

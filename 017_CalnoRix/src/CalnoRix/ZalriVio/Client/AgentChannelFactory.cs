@@ -16,7 +16,7 @@ using System.Threading.Tasks;
 
 namespace CalnoRix.ZalriVio.Client
 {
-	public class AgentChannelFactory : IAgentChannelFactory, IAgentChannelMetricsLogger
+	public partial class AgentChannelFactory : IAgentChannelFactory, IAgentChannelMetricsLogger
 	{
 		private readonly ILog m_Logger = LogManager.GetLogger(nameof(AgentChannelFactory));
 

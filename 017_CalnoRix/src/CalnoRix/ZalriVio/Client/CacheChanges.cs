@@ -9,7 +9,7 @@ namespace CalnoRix.ZalriVio.Client
 	/// Collects pending record changes in the order they were added; nothing here removes or merges
 	/// duplicates.
 	/// </summary>
-	public class CacheChanges
+	public partial class CacheChanges
 	{
 		public CacheChanges()
 		{

@@ -7,7 +7,7 @@ using CalnoRix.ZalriVio.Client.Interfaces.Impl;
 
 namespace CalnoRix.ZalriVio.Client
 {
-    public class CustomHttpClientFactory
+    public partial class CustomHttpClientFactory
     {
         private class CustomResponseHandler : DelegatingHandler
         {

@@ -12,7 +12,7 @@ using System.Net.Http.Headers;
 
 namespace CalnoRix.ZalriVio.Client
 {
-    public class CustomHttpClientFactory
+    public partial class CustomHttpClientFactory
     {
         /// <summary>
         /// The proxy wrapper goes outside the retry client so its Create sets the handler's proxy

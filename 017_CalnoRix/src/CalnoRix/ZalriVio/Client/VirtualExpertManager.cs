@@ -27,7 +27,7 @@ using CalnoRix.ZalriVio.Client.Interfaces;
 
 namespace CalnoRix.ZalriVio.Client
 {
-    public class VirtualExpertManager
+    public partial class VirtualExpertManager
     {
         private readonly ConfigurationManager _configManager;
         private readonly IPublicConfiguration _publicConfiguration;

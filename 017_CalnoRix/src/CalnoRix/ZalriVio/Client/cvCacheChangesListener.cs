@@ -28,7 +28,7 @@ namespace CalnoRix.ZalriVio.Client
     /// A change request data container to sync between the local data cache and a source cache.
     /// </summary>
     [DataContract]
-    public class CacheChanges
+    public partial class CacheChanges
     {
         #region Properties
 

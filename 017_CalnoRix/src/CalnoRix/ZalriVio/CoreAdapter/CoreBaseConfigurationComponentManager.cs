@@ -21,7 +21,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
     /// 'Core Configuration Component Manager' class that provide functions for reading and handling
     /// 'Core Configuration Component' classes using a 'Core Configuration Client'
     /// </summary>
-    public abstract class CoreBaseConfigurationComponentManager<TComponent, TLegacyComponent, TClient> 
+    public abstract partial class CoreBaseConfigurationComponentManager<TComponent, TLegacyComponent, TClient> 
         where TComponent : IBaseConfigurationComponent
         where TLegacyComponent : IBaseConfigurationComponentWithLegacyModeSupport
         where TClient : class

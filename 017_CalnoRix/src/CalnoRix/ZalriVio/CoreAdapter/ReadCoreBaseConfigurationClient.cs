@@ -20,7 +20,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
     /// Shared pending-updates logic; subclasses supply the logger and the typed call to the
     /// service.
     /// </summary>
-    public abstract class ReadCoreBaseConfigurationClient<TComponent, TClient> where TComponent : IBaseConfigurationComponent where TClient : class
+    public abstract partial class ReadCoreBaseConfigurationClient<TComponent, TClient> where TComponent : IBaseConfigurationComponent where TClient : class
     {
         private readonly object _syncRoot = new object();
         protected readonly IConfigurationServiceClientTimeOutsProvider _configurationServiceClientTimeOutsProvider;

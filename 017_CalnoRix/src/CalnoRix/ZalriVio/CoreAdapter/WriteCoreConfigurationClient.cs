@@ -31,7 +31,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
     /// messages and the Started, AuditFailed and Completed events. Activate must be called before
     /// any submit, and again after Deactivate.
     /// </summary>
-    public class WriteCoreConfigurationClient : IWriteCoreConfigurationClient, IDeactivatable
+    public partial class WriteCoreConfigurationClient : IWriteCoreConfigurationClient, IDeactivatable
     {
         private ICoreAuditLoggerFactory auditLoggerFactory;
         private IServiceClientFactory<IConfigurationServiceClient> configServiceClientFactory;

@@ -7,7 +7,7 @@ namespace CalnoRix.ZalriVio.Schema
     /// counters. Every counter that needs defaults gets its own descriptor here, built from scratch
     /// on each call.
     /// </summary>
-    public class ConsoleSchemaFactory : ZalriVioSchemaFactory
+    public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
     {
         /// <summary>
         /// Builds a new collection on every call, so callers never share descriptor instances

@@ -5,7 +5,7 @@ using CalnoRix.ZalriVio.Common;
 
 namespace CalnoRix.ZalriVio.Schema
 {
-	public class ConsoleSchemaFactory : ZalriVioSchemaFactory
+	public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 	{
 		/// <summary>
 		/// Builds one descriptor per datastore counter, each with its own display style and two

@@ -10,7 +10,7 @@ namespace CalnoRix.ZalriVio.Schema
   /// formatted, and its warning and critical levels. Each counter is configured completely before
   /// it is added, and the `counter` variable is then reused for the next one.
   /// </summary>
-  public class ConsoleSchemaFactory : ZalriVioSchemaFactory
+  public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
   {
     /// <summary>
     /// Returns a new collection on every call, so callers can change it without affecting later

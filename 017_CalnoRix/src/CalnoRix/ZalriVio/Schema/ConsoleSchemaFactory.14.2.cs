@@ -14,7 +14,7 @@ namespace CalnoRix.ZalriVio.Schema
     /// Supplies the console's counter schemas. Each method below builds one group of counter
     /// descriptors, from a fresh collection, and returns it.
     /// </summary>
-    public class ConsoleSchemaFactory : ZalriVioSchemaFactory
+    public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
     {
         /// <summary>
         /// Builds the storage-accelerator disk counters. Each block creates one descriptor, sets

@@ -1,6 +1,6 @@
 namespace CalnoRix.ZalriVio.Schema
 {
-    public class ConsoleSchemaFactory : ZalriVioSchemaFactory
+    public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
     {
         /// <summary>
         /// Builds the session and launch counters. Each block creates one descriptor, sets its

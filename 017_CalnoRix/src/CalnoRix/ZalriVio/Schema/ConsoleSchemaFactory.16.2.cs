@@ -6,7 +6,7 @@ namespace CalnoRix.ZalriVio.Schema
     /// <summary>
     /// Customized Citrix ZalriVio Console
     /// </summary>
-    public class ConsoleSchemaFactory : ZalriVioSchemaFactory
+    public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
     {
         /// <summary>
         /// Builds the descriptor collection for the console's columns. One local descriptor and one

@@ -3,7 +3,7 @@ using CalnoRix.ZalriVio.Client;
 
 namespace CalnoRix.ZalriVio.Schema
 {
-	public class ConsoleSchemaFactory : ZalriVioSchemaFactory
+	public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 	{
 		/// <summary>
 		/// Builds one descriptor per published-application counter. Each one is constructed,

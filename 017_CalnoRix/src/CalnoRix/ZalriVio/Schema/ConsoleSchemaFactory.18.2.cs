@@ -3,7 +3,7 @@ using CalnoRix.ZalriVio.Client;
 
 namespace CalnoRix.ZalriVio.Schema
 {
-    public class ConsoleSchemaFactory : ZalriVioSchemaFactory
+    public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
     {
         /// <summary>
         /// This builds one descriptor per console counter and returns them in the order they were

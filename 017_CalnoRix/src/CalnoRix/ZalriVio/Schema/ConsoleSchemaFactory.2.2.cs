@@ -1,6 +1,6 @@
 namespace CalnoRix.ZalriVio.Schema
 {
-    public class ConsoleSchemaFactory : ZalriVioSchemaFactory
+    public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
     {
         /// <summary>
         /// Builds one set of default counter descriptors. The set holds CPU, page faults, private

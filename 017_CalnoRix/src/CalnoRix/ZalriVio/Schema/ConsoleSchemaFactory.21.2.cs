@@ -4,7 +4,7 @@ using CalnoRix.ZalriVio.Client;
 
 namespace CalnoRix.ZalriVio.Schema
 {
-    public class ConsoleSchemaFactory : ZalriVioSchemaFactory
+    public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
     {
         /// <summary>
         /// Adds a 0-to-1 bar column with no warning levels. It takes no threshold values, so

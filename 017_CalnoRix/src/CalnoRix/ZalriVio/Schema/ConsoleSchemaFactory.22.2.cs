@@ -9,7 +9,7 @@ namespace CalnoRix.ZalriVio.Schema
 	/// own method. Every counter gets a paint style and a default stress descriptor whose high and
 	/// mid thresholds are set through createCounterTreshold.
 	/// </summary>
-	public class ConsoleSchemaFactory : ZalriVioSchemaFactory
+	public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 	{
 		/// <summary>Create schema descriptors.</summary>
 		private CounterDescriptorCollection createCloudCountersDescriptors()

@@ -8,7 +8,7 @@ namespace CalnoRix.ZalriVio.Schema
     /// Builds the counter descriptor sets used by the console. Each private method returns a new
     /// collection, so callers never share or change another call's descriptors.
     /// </summary>
-    public class ConsoleSchemaFactory : ZalriVioSchemaFactory
+    public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
     {
         /// <summary>
         /// Gateway traffic and user counters. Every counter here except the certificate one passes

@@ -9,7 +9,7 @@ namespace CalnoRix.ZalriVio.Schema
 	/// <summary>
 	/// Creates schema for the console.
 	/// </summary>
-	public class ConsoleSchemaFactory : ZalriVioSchemaFactory
+	public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 	{
 		#region Counters descriptors
 

@@ -8,7 +8,7 @@ namespace CalnoRix.ZalriVio.Schema {
     /// written, including the space in "Disk Capacity" and the slash in "I/OLatency". A renamed
     /// entry is just a different string, and nothing here checks it against anything.
     /// </summary>
-    public class ConsoleSchemaFactory : ZalriVioSchemaFactory {
+    public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
         /// <summary>
         /// Host network view. The first 16 columns never depend on the edition.
         /// </summary>

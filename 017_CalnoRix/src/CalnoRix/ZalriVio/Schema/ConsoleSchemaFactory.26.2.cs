@@ -12,7 +12,7 @@ namespace CalnoRix.ZalriVio.Schema
   /// Each view table is cloned from a source table, copies its fields through UH, and is added to
   /// the shared schema.
   /// </summary>
-  public class ConsoleSchemaFactory : ZalriVioSchemaFactory
+  public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
   {
     /// <summary>
     /// Describes four views. For each one it lists member tables with their merge position and

@@ -23,7 +23,7 @@ namespace CalnoRix.ZalriVio.Schema
     /// type, scale bounds, number format) and a default stress descriptor with a medium and a high
     /// condition.
     /// </summary>
-    public class ConsoleSchemaFactory : ZalriVioSchemaFactory
+    public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
     {
         #region Counters Descriptor
 

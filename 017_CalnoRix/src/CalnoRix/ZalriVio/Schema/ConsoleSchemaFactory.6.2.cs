@@ -9,7 +9,7 @@ namespace CalnoRix.ZalriVio.Schema {
 	/// Builds the disk counter schema: each block creates one descriptor, sets how it is painted,
 	/// then its default stress levels, and adds it to the collection.
 	/// </summary>
-	public class ConsoleSchemaFactory : ZalriVioSchemaFactory {
+	public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		CounterDescriptorCollection BW() {
 			CounterDescriptorCollection counters = new CounterDescriptorCollection();
 			CounterDescriptor counter = null;

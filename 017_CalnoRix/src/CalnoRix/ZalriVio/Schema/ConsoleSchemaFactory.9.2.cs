@@ -6,7 +6,7 @@ using CalnoRix.ZalriVio.Incidents;
 
 namespace CalnoRix.ZalriVio.Schema
 {
-    public class ConsoleSchemaFactory : ZalriVioSchemaFactory
+    public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
     {
         /// <summary>
         /// Builds one descriptor per physical GPU counter and returns them in a new collection.

@@ -43,7 +43,7 @@ namespace CalnoRix.ZalriVio.SessionProviders
     /// <summary>
     /// <see cref="ZalriVioSessionProvider"/> abstract class to control login/logoff process.
     /// </summary>
-    public abstract class ZalriVioSessionProvider : IZalriVioSessionProvider, IDisposable
+    public abstract partial class ZalriVioSessionProvider : IZalriVioSessionProvider, IDisposable
     {
         protected paConsoleEngine ConsoleEngine;
         private List<ICloudServicesConsumer> servicesConsumers;

@@ -42,7 +42,7 @@ using EnumUtil = CalnoRix.Configuration.EnumUtil;
 
 namespace ZalriVio.PowerShell.Server
 {
-    public class ConfigurationService : SecuredBasePowerShellService<ZalriVio.PowerShell.Configuration.IConfigurationService>
+    public partial class ConfigurationService : SecuredBasePowerShellService<ZalriVio.PowerShell.Configuration.IConfigurationService>
     {
         public void UpdateHorizonEucConnection(UpdateEucConnectionRequest request)
         {

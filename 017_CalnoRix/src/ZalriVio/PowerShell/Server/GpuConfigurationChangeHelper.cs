@@ -32,7 +32,7 @@ using System.Threading.Tasks;
 
 namespace ZalriVio.PowerShell.Server
 {
-    public class GpuConfigurationChangeHelper : IGpuConfigurationService
+    public partial class GpuConfigurationChangeHelper : IGpuConfigurationService
     {
         private static readonly ILog log = LogManager.GetLogger("GpuConfigurationChangeHelper");
 

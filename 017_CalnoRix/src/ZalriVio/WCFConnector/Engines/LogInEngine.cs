@@ -67,7 +67,7 @@ namespace ZalriVio.WCFConnector.Engines
     /// <summary>
     /// This class implements the Login engine.
     /// </summary>
-    public class LogInEngine : IDownloadOperation
+    public partial class LogInEngine : IDownloadOperation
     {
         #region Singleton
 

@@ -18,7 +18,7 @@ namespace AzureCloud.API.Extensions
     /// Provides extension methods for instances of <see cref="HttpClientFactoryBuilder"/> and
     /// <see cref="HttpClientConfigurationBuilder"/> related to <see cref="HttpClient"/>.
     /// </summary>
-    public static class HttpClientExtensions
+    public static partial class HttpClientExtensions
     {
         /// <summary>
         /// The name of the content header the defines how long to wait until retry.

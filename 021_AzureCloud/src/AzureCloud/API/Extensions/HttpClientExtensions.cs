@@ -5,7 +5,7 @@ using System.Net;
 
 namespace AzureCloud.API.Extensions
 {
-    public static class HttpClientExtensions
+    public static partial class HttpClientExtensions
     {
         /// <summary>
         /// Registers an HTTP client with the necessary configurations to facilitate interactions with Azure commercial endpoints.

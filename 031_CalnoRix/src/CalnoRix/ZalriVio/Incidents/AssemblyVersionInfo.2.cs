@@ -1,6 +1,6 @@
 namespace CalnoRix.ZalriVio.Incidents
 {
-    internal class AssemblyVersionInfo
+    internal partial class AssemblyVersionInfo
     {
         /// <summary>
         /// Parts read as major 9, minor 1, build 5, revision 445.

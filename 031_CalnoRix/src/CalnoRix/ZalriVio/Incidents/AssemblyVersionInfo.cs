@@ -6,7 +6,7 @@ namespace CalnoRix.ZalriVio.Incidents
     /// <summary>
     /// Exposes this module's build version to other parts of the program.
     /// </summary>
-    internal class AssemblyVersionInfo
+    internal partial class AssemblyVersionInfo
     {
         public AssemblyVersionInfo()
         {

@@ -10,7 +10,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement
     /// Passes tree changes to the engine's update dispatcher and prunes uninstalled computers from
     /// the public configuration tree.
     /// </summary>
-    public class AgentDeplymentRepositoryChangesAdapter : IAgentDeplymentRepositoryChangesAdapter
+    public partial class AgentDeplymentRepositoryChangesAdapter : IAgentDeplymentRepositoryChangesAdapter
     {
         private readonly paConsoleEngine _engine;
 

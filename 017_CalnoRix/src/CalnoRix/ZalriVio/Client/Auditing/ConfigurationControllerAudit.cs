@@ -13,7 +13,7 @@ namespace CalnoRix.ZalriVio.Client.Auditing
     /// Writes one audit entry per added, edited or removed item under a shared transaction id, then
     /// a completion entry once the server answers for the same ModelVersion.
     /// </summary>
-    public class ConfigurationControllerAudit : IConfigurationControllerAudit
+    public partial class ConfigurationControllerAudit : IConfigurationControllerAudit
     {
         private IAuditingManager _auditManager;
         /// <summary>

@@ -23,7 +23,7 @@ namespace CalnoRix.ZalriVio.Client.Auditing
     /// <summary>
     /// This class maintains all Auditing related tasks.
     /// </summary>
-    public class PublicConfigurationAudit : IPublicConfigurationAudit
+    public partial class PublicConfigurationAudit : IPublicConfigurationAudit
     {
         private static readonly ILog _log = LogManager.GetLogger("CalnoRix.ZalriVio.Client.Auditing.AuditingManager");
         private IAuditingManager _auditManager;

@@ -18,7 +18,7 @@ using CalnoRix.General;
 
 namespace CalnoRix.ZalriVio.Client.Incidents
 {
-    public class IncidentWebHookDispatcher : IAlertsDispatcher, IAlertsDispatcherTester
+    public partial class IncidentWebHookDispatcher : IAlertsDispatcher, IAlertsDispatcherTester
     {
         private static readonly log4net.ILog _logger = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
         private readonly IAuditingManager _auditingManager;

@@ -25,7 +25,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
     /// <summary>
     /// A class that Handle Incidents servers operations
     /// </summary>
-    public class IncidentsCloudDispatcher : IAlertsDispatcher, ICloudServicesConsumer
+    public partial class IncidentsCloudDispatcher : IAlertsDispatcher, ICloudServicesConsumer
     {
         /// <summary>
         /// Pairs a trigger id with the global id of an incident record.

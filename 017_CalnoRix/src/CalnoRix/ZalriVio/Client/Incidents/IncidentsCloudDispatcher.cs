@@ -32,7 +32,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
     /// <summary>
     /// Basically,it report incident to Incident Service and if needed, follow up it (i.e. resend email if continue=true).
     /// </summary>
-    public class IncidentsCloudDispatcher : IAlertsDispatcher, IIncidentsBuffer, ICloudServicesConsumer
+    public partial class IncidentsCloudDispatcher : IAlertsDispatcher, IIncidentsBuffer, ICloudServicesConsumer
     {
         private static readonly log4net.ILog _logger =
             log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);

@@ -27,7 +27,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
     /// or cancel. Members that touch canceled, isActive, the information source or the enumerator
     /// take _syncRoot.
     /// </summary>
-    public abstract class ExtensionSourceChannelState : BackwardCompatibilitySupport
+    public abstract partial class ExtensionSourceChannelState : BackwardCompatibilitySupport
     {
         private readonly IExtensionConnectionRecord _record;
 

@@ -30,7 +30,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
     /// records DB and repository tree, and keeps the storage-cluster folders used for error
     /// reporting.
     /// </summary>
-    public class HypervisorSourceEventHandler : BackwardCompatibilitySupport, IExtensionSourceEventHandler
+    public partial class HypervisorSourceEventHandler : BackwardCompatibilitySupport, IExtensionSourceEventHandler
     {
         /// <summary>
         /// Folder EntityType that marks a storage-cluster folder; matching folders are collected in

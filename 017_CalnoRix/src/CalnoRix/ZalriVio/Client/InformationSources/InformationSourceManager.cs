@@ -29,7 +29,7 @@ using ZalriVio.WCFConnector.Engines;
 namespace CalnoRix.ZalriVio.Client.InformationSources
 {
 
-  public class InformationSourceManager : RepetitiveJob, IInformationSourceManager
+  public partial class InformationSourceManager : RepetitiveJob, IInformationSourceManager
   {
     #region Data Members
 

@@ -11,7 +11,7 @@ namespace CalnoRix.ZalriVio.Client.Observables
     /// <summary>
     /// this observable will observe changes to an actual record in the DB
     /// </summary>
-    public class DBRecordObservable : DBObservable<paRecord,AddRecordEventArgs, RemoveRecordEventArgs, UpdateRecordEventArgs>
+    public partial class DBRecordObservable : DBObservable<paRecord,AddRecordEventArgs, RemoveRecordEventArgs, UpdateRecordEventArgs>
     {
 
         /// <summary>

@@ -6,7 +6,7 @@ namespace CalnoRix.ZalriVio.Client.Observables
     /// <summary>
     /// Raises add, remove and update events for single records of one resource.
     /// </summary>
-    public class DBRecordObservable :
+    public partial class DBRecordObservable :
         DBObservable<Records.paRecord,
             AddRecordEventArgs,
             RemoveRecordEventArgs,

@@ -2,7 +2,7 @@ using System;
 using CalnoRix.ZalriVio.Client.Records.BrowserURL;
 namespace CalnoRix.ZalriVio.Client.Records
 {
-    public class BrowserURLRecordIdentifier : LazyRecordIdentifier<paBrowserURLRecord>
+    public partial class BrowserURLRecordIdentifier : LazyRecordIdentifier<paBrowserURLRecord>
     {
         public BrowserURLRecordIdentifier(paBrowserURLRecord record) : 
             base(record)

@@ -4,7 +4,7 @@ using System.Collections.Concurrent;
 
 namespace CalnoRix.ZalriVio.Client.Records
 {
-    public class BrowserURLRecordIdentifier : LazyRecordIdentifier<BrowserURL.paBrowserURLRecord>
+    public partial class BrowserURLRecordIdentifier : LazyRecordIdentifier<BrowserURL.paBrowserURLRecord>
     {
         private readonly object lockObject = new object();
         public BrowserURLRecordIdentifier(BrowserURL.paBrowserURLRecord record) : base(record)

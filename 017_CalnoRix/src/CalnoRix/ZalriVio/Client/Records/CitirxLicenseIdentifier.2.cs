@@ -2,7 +2,7 @@ using CalnoRix.ZalriVio.Client.Records.CitrixLicensing;
 
 namespace CalnoRix.ZalriVio.Client.Records
 {
-    public class CitirxLicenseIdentifier : LazyRecordIdentifier<CitrixLicensingRecord>
+    public partial class CitirxLicenseIdentifier : LazyRecordIdentifier<CitrixLicensingRecord>
     {
         public CitirxLicenseIdentifier(CitrixLicensingRecord record) : base(record)
         {

@@ -2,7 +2,7 @@ using paClient.Core;
 
 namespace CalnoRix.ZalriVio.Client.Records
 {
-    public class CitirxLicenseIdentifier : LazyRecordIdentifier<CitrixLicensing.CitrixLicensingRecord>
+    public partial class CitirxLicenseIdentifier : LazyRecordIdentifier<CitrixLicensing.CitrixLicensingRecord>
     {
         public CitirxLicenseIdentifier(CitrixLicensing.CitrixLicensingRecord record) : base(record)
         {

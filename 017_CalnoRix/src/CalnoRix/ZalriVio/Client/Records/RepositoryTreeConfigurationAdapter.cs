@@ -17,7 +17,7 @@ using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 
 namespace CalnoRix.ZalriVio.Client.Records
 {
-    public class RepositoryTreeConfigurationAdapter : IRepositoryTreeConfigurationAdapter
+    public partial class RepositoryTreeConfigurationAdapter : IRepositoryTreeConfigurationAdapter
     {
         private readonly ILog Logger = LogManager.GetLogger("ClusterMonitor");
 

@@ -12,7 +12,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter.Auditing
     /// <summary>
     /// Core audit logger
     /// </summary>
-    public class CoreAuditLogger : ICoreAuditLogger
+    public partial class CoreAuditLogger : ICoreAuditLogger
     {
         private readonly IAuditingManager _auditingManager;
         private readonly IReadOnlyCollection<UpdateAuditDetails> _auditDetailsCollection;

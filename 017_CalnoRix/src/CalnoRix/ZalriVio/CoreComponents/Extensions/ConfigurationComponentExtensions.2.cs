@@ -6,7 +6,7 @@ using CalnoRix.ZalriVio.CoreComponents.Interfaces;
 
 namespace CalnoRix.ZalriVio.CoreComponents.Extensions
 {
-    public static class ConfigurationComponentExtensions
+    public static partial class ConfigurationComponentExtensions
     {
         #region Extensions
 

@@ -5,7 +5,7 @@ using CalnoRix.ZalriVio.CoreComponents.Interfaces;
 
 namespace CalnoRix.ZalriVio.CoreComponents.Extensions
 {
-    public static class ConfigurationComponentExtensions
+    public static partial class ConfigurationComponentExtensions
     {
         /// <summary>
         /// Components without legacy mode support are valid for any revision; the rest need the

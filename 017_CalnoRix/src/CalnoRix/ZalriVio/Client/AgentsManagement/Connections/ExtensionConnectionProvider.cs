@@ -11,7 +11,7 @@ using CalnoRix.Services;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 {
-	public class ExtensionConnectionProvider : IExtensionConnectionProvider
+	public partial class ExtensionConnectionProvider : IExtensionConnectionProvider
 	{
 		private const string CouldNotGetPasswordErrorMessage =
 			"The password was not yet synced to this Monitor. Another attempt will be performed in 5 minutes. In case this error continues, re-enter the password in the Monitors settings screen.";

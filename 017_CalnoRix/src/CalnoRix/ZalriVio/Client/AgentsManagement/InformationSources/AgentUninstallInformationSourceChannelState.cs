@@ -12,7 +12,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
     /// <summary>
     /// Uses the new extension adapter to get the Nvidia GPU information from the info source
     /// </summary>
-    public class NvidiaGpuSourceEventHandler : IExtensionSourceEventHandler
+    public partial class NvidiaGpuSourceEventHandler : IExtensionSourceEventHandler
     {
         private readonly IRecordsDB _recordsDB;
         private readonly IInformationSourceEngine _engine;

@@ -17,7 +17,7 @@ using CalnoRix.ZalriVio.CUCatalog.Contracts;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
 {
-    public class AwsEc2SourceEventHandler : AwsSourceEventHandlerBase
+    public partial class AwsEc2SourceEventHandler : AwsSourceEventHandlerBase
     {
         private readonly IInformationSourceEngine _engine;
         private readonly ICUCatalogProvider _cuCatalogProvider;

@@ -16,7 +16,7 @@ using CalnoRix.ZalriVio.Schema;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
 {
-    public abstract class AwsSourceEventHandlerBase : BackwardCompatibilitySupport , IExtensionSourceEventHandler
+    public abstract partial class AwsSourceEventHandlerBase : BackwardCompatibilitySupport , IExtensionSourceEventHandler
     {
         private readonly ILocationChangesDispatcher _locationDispatcher;
         private readonly BaseWeightCalculator _weightCalculator;

@@ -30,7 +30,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
     /// Turns snapshots and change events from one cloud extension channel into stored records and
     /// volatile folders, and keeps the channel's connection record and status up to date.
     /// </summary>
-    public class AzureSourceEventHandler
+    public partial class AzureSourceEventHandler
         : BackwardCompatibilitySupport, global::CalnoRix.ZalriVio.Client.InformationSources.IExtensionSourceEventHandler
     {
         private readonly IRecordsDB m_recordsDB;

@@ -21,7 +21,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
     /// Cluster engine that reference-counts agent connections per id and direction, so an agent
     /// shared by several extension sources is disconnected only when its last user releases it.
     /// </summary>
-    public class InformationSourceEngineCluster : InformationSourceEngine, IClusterDataSourceEngine
+    public partial class InformationSourceEngineCluster : InformationSourceEngine, IClusterDataSourceEngine
     {
         
         private ITreeFilter filter;

@@ -11,7 +11,7 @@ using CalnoRix.ZalriVio.Hypervisors;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
 {
-    public class NetScalerSourceEventHandler : BackwardCompatibilitySupport, IExtensionSourceEventHandler
+    public partial class NetScalerSourceEventHandler : BackwardCompatibilitySupport, IExtensionSourceEventHandler
     {
         /// <summary>
         /// Applies one snapshot: connectivity updates commit in one transaction before the

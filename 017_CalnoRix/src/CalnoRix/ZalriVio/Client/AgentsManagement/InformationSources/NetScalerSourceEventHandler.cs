@@ -23,7 +23,7 @@ using CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
 {
-    public class NetScalerSourceEventHandler : BackwardCompatibilitySupport, IExtensionSourceEventHandler
+    public partial class NetScalerSourceEventHandler : BackwardCompatibilitySupport, IExtensionSourceEventHandler
     {
         private IRecordsDB m_RecordDB;
         private ILocationChangesDispatcher m_locationDispatcher;

@@ -7,7 +7,7 @@ using CalnoRix.ZalriVio.Schema;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 {
-    public class FolderStatsDataCollector
+    public partial class FolderStatsDataCollector
     {
         /// <summary>
         /// Groups by path with trailing backslashes removed, so "a\b\" and "a\b" share a group.

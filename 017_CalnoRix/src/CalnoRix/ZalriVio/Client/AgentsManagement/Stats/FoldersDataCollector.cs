@@ -209,7 +209,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
         }
     }
 
-    public static class DataTransformationExtensions
+    public static partial class DataTransformationExtensions
     {
         /// <summary>
         /// Converts list of records into column oriented structure

@@ -13,7 +13,7 @@ using CalnoRix.Core.Auditing;
 
 namespace CalnoRix.ZalriVio.Client.Auditing.DataStorageProviders
 {
-    public class GraylogDataStorageProvider : IAuditingDataStorageProvider
+    public partial class GraylogDataStorageProvider : IAuditingDataStorageProvider
     {
         #region Members
         private readonly IWebClient m_webclient;

@@ -13,7 +13,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService.Core
     /// Adapts ICoreCuCatalogClient to ICuCatalogClient: each call gets its own correlation id, is
     /// logged at start and on success, and its contract data is mapped to catalog items.
     /// </summary>
-    public class CoreCuCatalogClientWrapper : ICuCatalogClient, IDisposable
+    public partial class CoreCuCatalogClientWrapper : ICuCatalogClient, IDisposable
     {
         // Define the CuCatalogService client to be used by the dependency injection
         private readonly ICoreCuCatalogClient _catalogService;

@@ -5,7 +5,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService.Wcf
     using System.Threading.Tasks;
     using CUCatalog.Contracts;
 
-    public class CuCatalogWSClientWrapper : ICuCatalogClient, IDisposable
+    public partial class CuCatalogWSClientWrapper : ICuCatalogClient, IDisposable
     {
         private readonly CuCatalogWSClient _cuCatalogService;
 

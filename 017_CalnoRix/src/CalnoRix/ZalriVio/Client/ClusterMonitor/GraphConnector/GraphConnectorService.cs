@@ -27,7 +27,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.GraphConnector
     /// by every request, and per-request state must stay in locals or in the request context.
     /// </summary>
     [ServiceBehavior(UseSynchronizationContext = false, InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
-    public class GraphConnectorService : IGraphConnectorService
+    public partial class GraphConnectorService : IGraphConnectorService
     {
         private static readonly log4net.ILog log = log4net.LogManager.GetLogger("ClusterMonitor.GraphConnector");
         private IClusterController _controller;

@@ -23,7 +23,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
     /// remediation request under a time limit using the current session's token, and deletes the
     /// file afterwards whether the upload succeeds or not.
     /// </summary>
-    public class AgentDataZipUploadService : IAgentDataZipUploadService
+    public partial class AgentDataZipUploadService : IAgentDataZipUploadService
     {
         protected static readonly ILog _logger = LogManager.GetLogger("AgentDataZipUploadService");
 

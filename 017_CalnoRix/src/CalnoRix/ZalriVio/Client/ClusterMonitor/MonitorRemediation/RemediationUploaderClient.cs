@@ -11,7 +11,7 @@ using CalnoRix.ZalriVio.ChangeLogLevelRemediation;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
 {
-  public class RemediationUploaderClient : WebClientBase, IRemediationUploaderClient, IDisposable
+  public partial class RemediationUploaderClient : WebClientBase, IRemediationUploaderClient, IDisposable
   {
     private readonly ILog _validationLog;
 

@@ -10,7 +10,7 @@ using ZalriVio.Client.Base;
 
 namespace CalnoRix.ZalriVio.Client.Incidents.IncidentReporterDispatcher
 {
-    public class IncidentPublisher : IIncidentPublisher
+    public partial class IncidentPublisher : IIncidentPublisher
     {
         string _incidentEndpoint;
         private IIncidentsReporterClient _IncidentsReporterClient;

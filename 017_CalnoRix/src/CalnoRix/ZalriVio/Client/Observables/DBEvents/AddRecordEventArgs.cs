@@ -5,7 +5,7 @@ namespace CalnoRix.ZalriVio.Client.Observables.DBEvents
     /// <summary>
     /// Event raised when a record is added; it carries only the record.
     /// </summary>
-    public class AddRecordEventArgs : RecordEventArgsBase
+    public partial class AddRecordEventArgs : RecordEventArgsBase
     {
         public AddRecordEventArgs(paRecord record) : base(record)
         {

@@ -26,14 +26,14 @@ namespace CalnoRix.ZalriVio.Client.Observables.DBEvents
     /// <summary>
     /// Adds no state; the event type alone tells an addition from a removal.
     /// </summary>
-    public class AddRecordEventArgs : RecordEventArgsBase
+    public partial class AddRecordEventArgs : RecordEventArgsBase
     {
         public AddRecordEventArgs(Records.paRecord record) : base(record)
         {
         }
     }
 
-    public class RemoveRecordEventArgs : RecordEventArgsBase
+    public partial class RemoveRecordEventArgs : RecordEventArgsBase
     {
         public RemoveRecordEventArgs(Records.paRecord record) : base(record)
         {

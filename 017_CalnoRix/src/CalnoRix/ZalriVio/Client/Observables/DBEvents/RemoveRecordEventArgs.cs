@@ -5,7 +5,7 @@ namespace CalnoRix.ZalriVio.Client.Observables.DBEvents
     /// <summary>
     /// Event raised when a record is removed; it carries only the record.
     /// </summary>
-    public class RemoveRecordEventArgs : RecordEventArgsBase
+    public partial class RemoveRecordEventArgs : RecordEventArgsBase
     {
         public RemoveRecordEventArgs(paRecord record) : base(record)
         {

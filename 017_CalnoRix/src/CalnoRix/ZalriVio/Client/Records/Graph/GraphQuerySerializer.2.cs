@@ -9,7 +9,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Graph;
 /// how to serialize the query result to be sent back to the client
 /// </summary>
 /// <seealso cref="ITraversalOperationSerializer" />
-public class GraphQuerySerializer : ITraversalOperationSerializer
+public partial class GraphQuerySerializer : ITraversalOperationSerializer
 {
     public async Task HandleQueryOperationHandler([NotNull] System.IO.Stream traversalPattern, [NotNull] IRecordGraph graph, [NotNull] Traversal traversal, [NotNull] TraversalOperationData data)
     {

@@ -8,7 +8,7 @@ using CalnoRix.ZalriVio.Schema;
 
 namespace CalnoRix.ZalriVio.Client.Records.Graph
 {
-    public class GraphQuerySerializer :
+    public partial class GraphQuerySerializer :
      ITraversalOperationSerializer
     {
         public GraphQuerySerializer()

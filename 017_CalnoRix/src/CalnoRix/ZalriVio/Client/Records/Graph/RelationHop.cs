@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace CalnoRix.ZalriVio.Client.Records.Graph
 {
-    public abstract class RelationHop
+    public abstract partial class RelationHop
     {
         private EntityNode _sourceNode;
         private EntityNode _targetNode;

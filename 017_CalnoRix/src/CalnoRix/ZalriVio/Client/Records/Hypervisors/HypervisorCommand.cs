@@ -13,7 +13,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Hypervisors
     /// Tracks one hypervisor command sent through an agent; Complete sets the wait handle and runs
     /// Callback at most once, whether the command succeeds, fails or is aborted.
     /// </summary>
-    public class HypervisorCommand : IAsyncResult
+    public partial class HypervisorCommand : IAsyncResult
     {
         #region Texts
 

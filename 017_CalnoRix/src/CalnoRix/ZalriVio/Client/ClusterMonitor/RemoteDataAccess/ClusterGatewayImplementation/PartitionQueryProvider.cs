@@ -17,7 +17,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ClusterGatewa
     /// Serves one cluster node as a partition by forwarding each call to that node's service proxy
     /// and converting the replies to gateway types.
     /// </summary>
-    public class PartitionQueryProvider : IPartitionQueryProvider<QueryParams, ZalriVioRecordData>
+    public partial class PartitionQueryProvider : IPartitionQueryProvider<QueryParams, ZalriVioRecordData>
     {
         private readonly IGatewayAdapter _gatewayAdapter;
         private readonly ClusterNode _node;

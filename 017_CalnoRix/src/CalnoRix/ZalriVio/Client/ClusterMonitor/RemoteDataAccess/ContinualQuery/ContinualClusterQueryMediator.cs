@@ -33,7 +33,7 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Messages.Cache.Re
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuery
 {
-    public class ContinualClusterQueryMediator : IClusterContinualQueryProvider
+    public partial class ContinualClusterQueryMediator : IClusterContinualQueryProvider
     {
         private readonly IClusterQueryProvider<QueryParams, ZalriVioRecordData> _continualClusterQueryProvider;
         private readonly IContinualQueryDriverManager<QueryParams, ZalriVioRecordData> _continualQueryDriverManager;

@@ -21,7 +21,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuer
 	/// <summary>
 	/// Represents a continual query instance that is currently running.
 	/// </summary>
-	public class ContinualQuery<TQuery, TRecord> : IContinualQuery<TRecord>, IRunner, IContinualQueryInfo, IDisposable
+	public partial class ContinualQuery<TQuery, TRecord> : IContinualQuery<TRecord>, IRunner, IContinualQueryInfo, IDisposable
 	{
 		#region Protected data members
 		private readonly ILogger _query_logger;

@@ -21,7 +21,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuer
     /// Registry of continual queries keyed by logical query id; each id holds at most one live
     /// query until it is stopped or expires.
     /// </summary>
-    public class ContinualQueryDriverManager : IContinualQueryDriverManager<QueryParams, ZalriVioRecordData>
+    public partial class ContinualQueryDriverManager : IContinualQueryDriverManager<QueryParams, ZalriVioRecordData>
     {
         private readonly ILogger _logger;
 

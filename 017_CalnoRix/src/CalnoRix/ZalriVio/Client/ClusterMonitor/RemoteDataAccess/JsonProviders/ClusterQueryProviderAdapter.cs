@@ -18,7 +18,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
 	/// Wraps a cluster query provider and copies its result into the response objects the console
 	/// returns, one field at a time.
 	/// </summary>
-	public class ClusterQueryProviderAdapter 
+	public partial class ClusterQueryProviderAdapter 
 	{
 		readonly IClusterQueryProvider<QueryParams, ZalriVioRecordData> m_ClusterQueryProvider;
 		protected static readonly ILog s_log = LogManager.GetLogger(nameof(ClusterQueryProviderAdapter));

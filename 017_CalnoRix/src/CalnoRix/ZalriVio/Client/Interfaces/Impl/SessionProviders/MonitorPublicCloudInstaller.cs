@@ -35,7 +35,7 @@ using UserManagement.DataContracts.ServiceUser;
 
 namespace CalnoRix.ZalriVio.Client.Interfaces.Impl.SessionProviders
 {
-    public class MonitorPublicCloudInstaller
+    public partial class MonitorPublicCloudInstaller
     {
         private readonly IMonitorMetadataProvider _dataProvider;
         private readonly LogInEngine _logineEngine;

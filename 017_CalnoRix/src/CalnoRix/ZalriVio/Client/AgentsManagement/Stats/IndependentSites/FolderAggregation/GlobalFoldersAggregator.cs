@@ -13,7 +13,7 @@ using CalnoRix.ZalriVio.Schema;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats.IndependentSites.FolderAggregation
 {
-	public class GlobalFoldersAggregator : IGlobalFoldersAggregator, IGlobalAggregator, IDisposable
+	public partial class GlobalFoldersAggregator : IGlobalFoldersAggregator, IGlobalAggregator, IDisposable
 	{
 		private static readonly ILog Log = LogManager.GetLogger(nameof(GlobalFoldersAggregator));
 

@@ -16,7 +16,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
     /// Can Iterate over the dataset supporting paging, during the object lifetime it can retrieve
     /// url for serialized data nodes.
     /// </summary>
-    public class QueryNodeIterator : INodeIterator, IEquatable<QueryNodeIterator>
+    public partial class QueryNodeIterator : INodeIterator, IEquatable<QueryNodeIterator>
     {
         #region Private fields
 
