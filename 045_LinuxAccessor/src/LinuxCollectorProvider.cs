@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Extensions;
 using System.IO;
 using System.Linq;
 using System.Reflection;

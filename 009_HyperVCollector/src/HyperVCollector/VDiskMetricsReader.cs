@@ -190,12 +190,12 @@ namespace HyperVCollector
 
                                     }
 
-                                    var ControllerSummary = WmiHelpers.GetPropertyValue<string>(controllerMatch, "ResourceSubType");
-                                    if (!string.IsNullOrEmpty(ControllerSummary))
+                                    var ControllerSubType = WmiHelpers.GetPropertyValue<string>(controllerMatch, "ResourceSubType");
+                                    if (!string.IsNullOrEmpty(ControllerSubType))
                                     {
                                         // ResourceSubType is colon-separated; the third field is
                                         // kept as the controller type.
-                                        var splits = ControllerSummary.Split(':');
+                                        var splits = ControllerSubType.Split(':');
                                         if ((splits?.Count() ?? 0) > 2)
                                         {
                                             controllerSummary[key] = splits[2];
