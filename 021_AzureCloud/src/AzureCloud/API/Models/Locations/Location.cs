@@ -1,6 +1,8 @@
 using Newtonsoft.Json;
 using System;
 
+using Azure_Base = AzureCloud.API.Models;
+
 namespace AzureCloud.API.Models.Locations
 {
     /// <summary>

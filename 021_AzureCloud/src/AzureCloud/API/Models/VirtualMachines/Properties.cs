@@ -1,4 +1,4 @@
-using AzureDataStructures;
+using static AzureCloud.API.Models.AzureDataStructures;
 
 namespace AzureCloud.API.Models.VirtualMachines {
     /// <summary>

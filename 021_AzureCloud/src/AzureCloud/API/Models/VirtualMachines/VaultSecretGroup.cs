@@ -1,4 +1,4 @@
-using AzureDataStructures;
+using static AzureCloud.API.Models.AzureDataStructures;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 

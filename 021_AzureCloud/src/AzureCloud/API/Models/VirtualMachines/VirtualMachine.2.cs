@@ -1,6 +1,6 @@
 using AzureCloud.API.Models.Costs;
 using AzureCloud.API.Utils;
-using AzureDataStructures;
+using static AzureCloud.API.Models.AzureDataStructures;
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
