@@ -30,6 +30,23 @@ namespace App
             // "/a/b/c".
             return slash + string.Join(forwardSlash, notEmptyPaths.Select(p => p.Trim('/')));
         }
+
+        /// <summary>
+        /// Joins the segments into one route, as JoinPaths does.
+        /// </summary>
+        public static string Combine(string[] paths)
+        {
+            return JoinPaths(paths);
+        }
+
+        /// <summary>
+        /// Joins the segments into one route, or gives null when any segment is missing, so that
+        /// no route with a hole in it is made.
+        /// </summary>
+        public static string SafeGetAzurePath(string[] paths)
+        {
+            return paths == null || paths.Any(string.IsNullOrWhiteSpace) ? null : JoinPaths(paths);
+        }
     }
 
 }
