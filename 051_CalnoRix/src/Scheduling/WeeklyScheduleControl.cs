@@ -154,7 +154,7 @@ namespace Scheduling
 			{
 				foreach (sxDay sxDay in sxWeekly.lDays)
 				{
-					if (sxDay.Enabled)
+					if (sxDay.Selected)
 					{
 						DayOfWeek eDay = sxDay.eDay;
 						// Only enabled days reach a day control; a disabled entry leaves that

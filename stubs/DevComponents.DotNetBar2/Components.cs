@@ -1,0 +1,128 @@
+// Stands in for the extender components of the DotNetBar control library (StyleManagerAmbient,
+// StyleManager, SuperTooltip): they keep, per control, what the screens set; SuperTooltip shows
+// its text through a Windows Forms ToolTip.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace DevComponents.DotNetBar
+{
+    /// <summary>Turns the ambient style of a control on or off (StyleManagerAmbient).</summary>
+    [ProvideProperty("EnableAmbientSettings", typeof(Control))]
+    public class StyleManagerAmbient : Component, IExtenderProvider
+    {
+        private readonly Dictionary<Control, eAmbientSettings> _settings = new Dictionary<Control, eAmbientSettings>();
+
+        public StyleManagerAmbient() { }
+        public StyleManagerAmbient(IContainer container) { container?.Add(this); }
+
+        public bool CanExtend(object extendee) => extendee is Control;
+
+        public eAmbientSettings GetEnableAmbientSettings(Control control)
+        {
+            eAmbientSettings value;
+            return _settings.TryGetValue(control, out value) ? value : eAmbientSettings.None;
+        }
+
+        public void SetEnableAmbientSettings(Control control, eAmbientSettings value) => _settings[control] = value;
+    }
+
+    /// <summary>The application's style (StyleManager).</summary>
+    public class StyleManager : Component
+    {
+        public StyleManager() { }
+        public StyleManager(IContainer container) { container?.Add(this); }
+        public eStyle ManagerStyle { get; set; }
+        public Color ManagerColorTint { get; set; }
+    }
+
+    public enum eStyle { Office2007Blue, Metro, VisualStudio2012Light, Office2010Blue }
+
+    /// <summary>What a super tooltip shows for a control.</summary>
+    public class SuperTooltipInfo
+    {
+        public SuperTooltipInfo() { }
+
+        public SuperTooltipInfo(string headerText, string footerText, string bodyText, Image bodyImage, Image footerImage, eTooltipColor color)
+        {
+            HeaderText = headerText;
+            FooterText = footerText;
+            BodyText = bodyText;
+            BodyImage = bodyImage;
+            FooterImage = footerImage;
+            Color = color;
+        }
+
+        public string HeaderText { get; set; } = "";
+        public string FooterText { get; set; } = "";
+        public string BodyText { get; set; } = "";
+        public Image BodyImage { get; set; }
+        public Image FooterImage { get; set; }
+        public eTooltipColor Color { get; set; }
+    }
+
+    /// <summary>Tooltips with a header and a body (SuperTooltip), shown through ToolTip.</summary>
+    [ProvideProperty("SuperTooltip", typeof(Control))]
+    public class SuperTooltip : Component, IExtenderProvider
+    {
+        private readonly Dictionary<Control, SuperTooltipInfo> _infos = new Dictionary<Control, SuperTooltipInfo>();
+        private readonly ToolTip _toolTip = new ToolTip();
+        private Control _shownFor;
+
+        public SuperTooltip() { }
+        public SuperTooltip(IContainer container) { container?.Add(this); }
+
+        public string LicenseKey { get; set; }
+        public bool AntiAlias { get; set; }
+        public bool ShowTooltipForFocusedControl { get; set; }
+        public SuperTooltipInfo DefaultTooltipSettings { get; set; }
+        public bool IsTooltipVisible => _shownFor != null;
+
+        public bool Enabled
+        {
+            get { return _toolTip.Active; }
+            set { _toolTip.Active = value; }
+        }
+
+        public bool CanExtend(object extendee) => extendee is Control;
+
+        public SuperTooltipInfo GetSuperTooltip(Control control)
+        {
+            SuperTooltipInfo info;
+            return _infos.TryGetValue(control, out info) ? info : null;
+        }
+
+        public void SetSuperTooltip(Control control, SuperTooltipInfo info)
+        {
+            if (info == null) { _infos.Remove(control); _toolTip.SetToolTip(control, null); return; }
+            _infos[control] = info;
+            _toolTip.SetToolTip(control, TextOf(info));
+        }
+
+        public void ShowTooltip(object control)
+        {
+            Control c = control as Control;
+            SuperTooltipInfo info = c == null ? null : GetSuperTooltip(c);
+            if (info == null) return;
+            _shownFor = c;
+            _toolTip.Show(TextOf(info), c, 0, c.Height);
+        }
+
+        public void HideTooltip()
+        {
+            if (_shownFor != null) _toolTip.Hide(_shownFor);
+            _shownFor = null;
+        }
+
+        private static string TextOf(SuperTooltipInfo info) =>
+            string.IsNullOrEmpty(info.HeaderText) ? info.BodyText : info.HeaderText + Environment.NewLine + info.BodyText;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) _toolTip.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+}
