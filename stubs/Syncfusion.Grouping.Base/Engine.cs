@@ -1,0 +1,124 @@
+// Stands in for the grouping engine of the Syncfusion grid (namespace Syncfusion.Grouping): a table
+// of records over a bound list (an IList, IListSource or DataTable); each record reads its fields
+// through the list's property descriptors.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace Syncfusion.Grouping
+{
+    public enum EngineCounters { YAmount, FilteredRecords, All }
+
+    public delegate void SelectedRecordsChangedEventHandler(object sender, SelectedRecordsChangedEventArgs e);
+
+    public class SelectedRecordsChangedEventArgs : EventArgs
+    {
+        public SelectedRecordsChangedEventArgs(Table table, Record record) { Table = table; Record = record; }
+        public Table Table { get; }
+        public Record Record { get; }
+    }
+
+    /// <summary>An element of a table.</summary>
+    public abstract class Element
+    {
+        protected Element(Table parentTable) { ParentTable = parentTable; }
+        public Table ParentTable { get; }
+    }
+
+    /// <summary>A record: one item of the bound list.</summary>
+    public class Record : Element
+    {
+        private readonly object _data;
+
+        public Record(Table parentTable, object data) : base(parentTable) { _data = data; }
+
+        /// <summary>The bound item itself.</summary>
+        public object GetData() => _data;
+
+        /// <summary>The value of a field (a property or column of the bound item).</summary>
+        public object GetValue(string fieldName)
+        {
+            PropertyDescriptor property = ParentTable.Properties.Find(fieldName, true);
+            if (property == null) throw new ArgumentException("No field named " + fieldName, nameof(fieldName));
+            return property.GetValue(_data);
+        }
+
+        public override string ToString() => _data?.ToString() ?? "";
+    }
+
+    /// <summary>The records of a table, in the order of the list.</summary>
+    public class RecordsInTableCollection : IEnumerable<Record>
+    {
+        private readonly List<Record> _records;
+        internal RecordsInTableCollection(List<Record> records) { _records = records; }
+        public int Count => _records.Count;
+        public Record this[int index] => _records[index];
+        public int IndexOf(Record record) => _records.IndexOf(record);
+        public bool Contains(Record record) => _records.Contains(record);
+        public IEnumerator<Record> GetEnumerator() => _records.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>The selected records of a table.</summary>
+    public class SelectedRecordsCollection : IEnumerable<Record>
+    {
+        private readonly List<Record> _records = new List<Record>();
+        internal List<Record> Items => _records;
+        public int Count => _records.Count;
+        public Record this[int index] => _records[index];
+        public bool Contains(Record record) => _records.Contains(record);
+        public IEnumerator<Record> GetEnumerator() => _records.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>A table of records built from a data source.</summary>
+    public class Table
+    {
+        private readonly List<Record> _records = new List<Record>();
+
+        public Table(string name) { Name = name; Records = new RecordsInTableCollection(_records); }
+
+        public event SelectedRecordsChangedEventHandler SelectedRecordsChanged;
+
+        public string Name { get; }
+        public RecordsInTableCollection Records { get; }
+        public RecordsInTableCollection FilteredRecords => Records;
+        public SelectedRecordsCollection SelectedRecords { get; } = new SelectedRecordsCollection();
+        public Record CurrentRecord { get; set; }
+        public IList List { get; private set; }
+        public PropertyDescriptorCollection Properties { get; private set; } = PropertyDescriptorCollection.Empty;
+
+        /// <summary>Reads the rows of a data source: an IList, an IListSource (such as a DataTable) or null.</summary>
+        public void Load(object dataSource)
+        {
+            IList list = dataSource is IListSource source ? source.GetList() : dataSource as IList;
+            List = list;
+            _records.Clear();
+            SelectedRecords.Items.Clear();
+            CurrentRecord = null;
+            if (list == null) { Properties = PropertyDescriptorCollection.Empty; return; }
+            Properties = list is ITypedList typed ? typed.GetItemProperties(null) : PropertiesOf(list);
+            foreach (object item in list) _records.Add(new Record(this, item));
+        }
+
+        private static PropertyDescriptorCollection PropertiesOf(IList list)
+        {
+            Type itemType = null;
+            foreach (Type i in list.GetType().GetInterfaces())
+                if (i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IList<>)) itemType = i.GetGenericArguments()[0];
+            if (itemType == null && list.Count > 0 && list[0] != null) itemType = list[0].GetType();
+            return itemType == null ? PropertyDescriptorCollection.Empty : TypeDescriptor.GetProperties(itemType);
+        }
+
+        /// <summary>Selects the given records, raising SelectedRecordsChanged when the set changes.</summary>
+        public void SetSelectedRecords(IEnumerable<Record> records)
+        {
+            List<Record> next = new List<Record>(records);
+            if (next.Count == SelectedRecords.Count && next.TrueForAll(SelectedRecords.Contains)) return;
+            SelectedRecords.Items.Clear();
+            SelectedRecords.Items.AddRange(next);
+            SelectedRecordsChanged?.Invoke(this, new SelectedRecordsChangedEventArgs(this, next.Count > 0 ? next[0] : null));
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Reflection;
+using CalnoRix.Controls.Schedule;
+using Xunit;
+
+namespace CalnoRix.Tests.ConsoleControls
+{
+    public class ScheduleControlTests
+    {
+        private static object Invoke(object target, string name, params object[] args) =>
+            target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+
+        private static object Get(object target, string name) =>
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+
+        private static bool IsDayChecked(object control, string day) =>
+            (bool)Get(control, day).GetType().GetProperty("IsDayChecked").GetValue(Get(control, day));
+
+        [Fact]
+        public void WeeklyScheduleKeepsTheDaysItLoads()
+        {
+            Type type = typeof(sxSchedWeekly).Assembly.GetType("Scheduling.WeeklyScheduleControl", true);
+            using (var control = (System.Windows.Forms.UserControl)Activator.CreateInstance(type))
+            {
+                DateTime nineThirty = DateTime.Today.AddHours(9).AddMinutes(30);
+                Invoke(control, "LoadSchedule", new sxSchedWeekly(2,
+                    new sxDay(DayOfWeek.Monday, true, nineThirty),
+                    new sxDay(DayOfWeek.Friday, false, nineThirty)));
+
+                Assert.True(IsDayChecked(control, "ucDayMonday"));
+                Assert.False(IsDayChecked(control, "ucDayFriday"));
+                Assert.False(IsDayChecked(control, "ucDaySunday"));
+            }
+        }
+    }
+}
