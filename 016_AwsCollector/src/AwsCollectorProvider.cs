@@ -21,7 +21,7 @@ using Image = Amazon.EC2.Model.Image;
 using Instance = Amazon.EC2.Model.Instance;
 using MetricAlarm = Amazon.CloudWatch.Model.MetricAlarm;
 using Snapshot = Amazon.EC2.Model.Snapshot;
-using CalnoRix.ZalriVio.CUCatalog.Contracts;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 
 namespace AwsCollector
 {

@@ -7,7 +7,7 @@ using AwsCollector.Workspaces;
 using AwsCollector.Workspaces.Models;
 using AwsCollector.Workspaces.RichAmazonEntitityHandlers;
 using log4net;
-using CalnoRix.ZalriVio.CUCatalog.Contracts;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,7 @@
 namespace AwsCollector
 {
 	using Newtonsoft.Json;
-	using CalnoRix.ZalriVio.CUCatalog.Contracts;
+	using CalnoRix.ZalriVio.ValvaRex.Contracts;
 	using System.Collections.Generic;
 	using System.Timers;
 	using System.Threading.Tasks;

@@ -152,6 +152,13 @@ namespace CalnoRix.Configuration
             // null.
             this.TypeName = dataObject == null ? type.FullName : dataObject.GetType().FullName;
         }
+
+        // The serializers name the type setter in these two forms.
+        internal void SetSerializationType(object dataObject, Type type) => TryToSetTypeNameFromType(dataObject, type);
+
+        internal void SetInstance(object dataObject, Type type) => TryToSetTypeNameFromType(dataObject, type);
+
+        internal void RemoveChild(ConfigurationElement child) => Children?.Remove(child.Name);
         
 
         /// <summary>

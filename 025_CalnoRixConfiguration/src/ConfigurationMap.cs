@@ -104,6 +104,31 @@ namespace CalnoRix.Configuration
 			}
 		}
 
+		// The serializers of the other versions add, merge, remove and move entries under these
+		// names.
+		internal void AddMappingItem(ConfigurationElementInfo info) => AddElement(info);
+
+		internal void AddElementEntry(ConfigurationElementInfo info) => AddElement(info);
+
+		internal void AddRange(ConfigurationMap other) => Merge(other);
+
+		internal void AddMap(ConfigurationMap other) => Merge(other);
+
+		internal void RemoveElementInfoEntry(ConfigurationElementInfo info) => RemoveElement(info.Path);
+
+		internal void UpdateConfigurationElementPath(ConfigurationElementInfo info, string path) => SetElementPath(info, path);
+
+		/// <summary>
+		/// The entries whose parent path is the given path.
+		/// </summary>
+		internal List<ConfigurationElementInfo> GetElementInfoReferences(string path) => FindElementInfoByParentPath(path);
+
+		internal List<ConfigurationElementInfo> FindElementInfoByParentPath(string path)
+		{
+			string parentPath = Convert.ToString(path).ToLower();
+			return pathMap.Where(pair => ConfigurationPath.GetParentPath(pair.Key) == parentPath).Select(pair => pair.Value).ToList();
+		}
+
 		public void Clear()
 		{
 			pathMap.Clear();

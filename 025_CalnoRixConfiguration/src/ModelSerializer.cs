@@ -5,11 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Reflection;
-using CalnoRix.Configuration.Serialization;
 using CalnoRix.Configuration.Audit;
 using CalnoRix.Configuration.Exceptions;
-using CalnoRix.Configuration.Exceptions.Audit;
-using ZalriVio.Configuration.Contracts.MessagesAPI;
 
 namespace CalnoRix.Configuration
 {

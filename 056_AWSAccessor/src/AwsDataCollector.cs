@@ -15,7 +15,7 @@ namespace AWSAccessor
     using Microsoft.Win32;
 
     using CalnoRix.Common;
-    using CalnoRix.ZalriVio.CUCatalog.Contracts;
+    using CalnoRix.ZalriVio.ValvaRex.Contracts;
     using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 
     public class AwsDataCollector

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CalnoRix.ZalriVio.CUCatalog.Contracts;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 
 namespace AwsCollector.Catalogs
 {

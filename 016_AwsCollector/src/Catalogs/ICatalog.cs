@@ -1,4 +1,4 @@
-using CalnoRix.ZalriVio.CUCatalog.Contracts;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 
 namespace AwsCollector.Catalogs
 {

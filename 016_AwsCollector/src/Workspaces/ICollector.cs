@@ -10,7 +10,7 @@ namespace AwsCollector.Workspaces
 	using Catalogs;
 	using Newtonsoft.Json;
 	using System.Threading.Tasks;
-	using CalnoRix.ZalriVio.CUCatalog.Contracts;
+	using CalnoRix.ZalriVio.ValvaRex.Contracts;
 	using AwsCollector.Metrics;
     using AWSCloudWatch;
 

@@ -24,7 +24,7 @@ namespace ZalriVio.ConfigurationModels.Models.ServicesMonitoring
             this.LastModified = lastModified;
         }
 
-        public override AgentConfigurationType Type => AgentConfigurationType.Process;
+        public override AgentConfigurationType Type => AgentConfigurationType.ServicesMonitoring;
 
         public IEnumerable<AgentConfigurationRuleModel> Rules => this.rules;
 
@@ -34,7 +34,7 @@ namespace ZalriVio.ConfigurationModels.Models.ServicesMonitoring
         public static ServicesConfigurationModel Default => new ServicesConfigurationModel(new List<AgentConfigurationRuleModel>(), 0);
 
         /// <summary>
-        /// Keyed by configuration type, giving one record per type. Process becomes "Process".
+        /// Keyed by configuration type, giving one record per type. ServicesMonitoring becomes "ServicesMonitoring".
         /// </summary>
         public string GetKey() => Type.ToString();
 

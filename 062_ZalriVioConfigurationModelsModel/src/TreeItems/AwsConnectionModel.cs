@@ -75,7 +75,7 @@ namespace ZalriVio.ConfigurationModels.Models.TreeItems
         /// Overrides the folder's AWSFolder type so code that switches on ItemType treats this node
         /// as a connection, not a plain folder.
         /// </summary>
-        public override FolderItemType ItemType => FolderItemType.AWSConnection;
+        public override FolderItemType ItemType => FolderItemType.AwsConnection;
         public string RegionDisplayName => _regionDisplayName;
         public string ServiceUrl => _serviceUrl;
         public string AccessKey => _accessKey;

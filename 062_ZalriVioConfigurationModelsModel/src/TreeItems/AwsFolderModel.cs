@@ -34,7 +34,7 @@ namespace ZalriVio.ConfigurationModels.Models.TreeItems
         /// Derived classes override this, so a connection is not reported as an AWSFolder even
         /// though it is an AwsFolderModel.
         /// </summary>
-        public override FolderItemType ItemType => FolderItemType.AWSFolder;
+        public override FolderItemType ItemType => FolderItemType.AwsFolder;
         public AWSFolderType FolderType => _folderType;
     }
 }

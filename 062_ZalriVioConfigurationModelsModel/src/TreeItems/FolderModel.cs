@@ -39,6 +39,6 @@ namespace ZalriVio.ConfigurationModels.Models.TreeItems
         /// Consumers tell folder kinds apart by this value, so a subclass must override it rather
         /// than inherit Basic.
         /// </summary>
-        public override FolderItemType ItemType => FolderItemType.Basic;
+        public override FolderItemType ItemType => FolderItemType.Folder;
     }
 }

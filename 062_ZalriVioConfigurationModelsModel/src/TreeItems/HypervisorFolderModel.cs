@@ -26,7 +26,7 @@ namespace ZalriVio.ConfigurationModels.Models.TreeItems
         /// Lets tree code tell this node apart without type checks. The value is fixed for every
         /// instance of the class.
         /// </summary>
-        public override FolderItemType ItemType => FolderItemType.Hypervisor;
+        public override FolderItemType ItemType => FolderItemType.HypervisorFolder;
 
         public HFolderType FolderType => _folderType;
         public string HyperObjectKey => _hyperObjectKey;

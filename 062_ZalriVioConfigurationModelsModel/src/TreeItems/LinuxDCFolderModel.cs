@@ -24,7 +24,7 @@ namespace ZalriVio.ConfigurationModels.Models.TreeItems
         /// Every plain instance reports itself as the root type. The FolderType property holds the
         /// finer distinction.
         /// </summary>
-        public override FolderItemType ItemType => FolderItemType.LinuxDCRoot;
+        public override FolderItemType ItemType => FolderItemType.LinuxDCFolder;
         public LinuxDCFolderType FolderType => _folderType;
         /// <summary>
         /// Stored as given. No ordering or range is enforced here.

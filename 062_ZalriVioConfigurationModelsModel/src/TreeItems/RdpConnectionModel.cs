@@ -14,6 +14,6 @@ namespace ZalriVio.ConfigurationModels.Models.TreeItems
         {
         }
 
-        public override FolderItemType ItemType => FolderItemType.RdpTerminal;
+        public override FolderItemType ItemType => FolderItemType.RdpConnection;
     }
 }

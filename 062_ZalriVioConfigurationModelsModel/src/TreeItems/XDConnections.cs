@@ -34,7 +34,7 @@ namespace ZalriVio.ConfigurationModels.Models.TreeItems
         {
         }
 
-        public override FolderItemType ItemType => FolderItemType.XDBrokerConnection;
+        public override FolderItemType ItemType => FolderItemType.XDBroker;
     }
 
     /// <summary>
@@ -60,7 +60,7 @@ namespace ZalriVio.ConfigurationModels.Models.TreeItems
         {
         }
 
-        public override FolderItemType ItemType => FolderItemType.XDEnvironmentConnection;
+        public override FolderItemType ItemType => FolderItemType.XDEnvironment;
     }
 
     /// <summary>
@@ -73,7 +73,7 @@ namespace ZalriVio.ConfigurationModels.Models.TreeItems
         {
         }
 
-        public override FolderItemType ItemType => FolderItemType.XDFarmConnection;
+        public override FolderItemType ItemType => FolderItemType.XDFarm;
     }
 
     /// <summary>
@@ -152,7 +152,7 @@ namespace ZalriVio.ConfigurationModels.Models.TreeItems
         /// <summary>
         /// Overrides XDFolder, so a site is never reported as a plain virtual desktop folder.
         /// </summary>
-        public override FolderItemType ItemType => FolderItemType.XDSite;
+        public override FolderItemType ItemType => FolderItemType.XDSiteConnection;
 
         public string Url => _url;
         public string AccountName => _accountName;

@@ -10,7 +10,7 @@ using Microsoft.Win32;
 
 using CalnoRix.Communication;
 
-using CalnoRix.ZalriVio.CUCatalog.Contracts;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 
 using CalnoRix.Core.Services;
 

@@ -1,3 +1,5 @@
+using CalnoRix.ZalriVio.Client;
+
 namespace ZalriVio.ConfigurationModels.Models.TreeItems.ObviNex
 {
     /// <summary>   

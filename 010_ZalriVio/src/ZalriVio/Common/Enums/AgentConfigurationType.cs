@@ -14,12 +14,12 @@ namespace ZalriVio.Common.Enums
         /// exchanged value is read.
         /// </summary>
         [EnumMember]
-        ProcessReductionConfiguration = 1,
+        ProcessReduction = 1,
         [EnumMember]
-        ServiceConfiguration = 2,
+        ServicesMonitoring = 2,
         [EnumMember]
-        OutboundConnectionConfiguration = 3,
+        OutboundConnection = 3,
         [EnumMember]
-        ChromiumDataCollectionConfiguration = 4
+        ChromiumDataCollection = 4
     }
 }

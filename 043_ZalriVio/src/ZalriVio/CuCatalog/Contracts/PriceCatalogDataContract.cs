@@ -2,6 +2,7 @@ using ProtoBuf;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
+using ZalriVio.ValvaRex.Contracts;
 
 namespace ZalriVio.CuCatalog.Contracts
 {
@@ -11,7 +12,7 @@ namespace ZalriVio.CuCatalog.Contracts
     [ProtoInclude(500, typeof(PriceCatalogOutputDataContract))]
     [DataContract]
     [ProtoInclude(501, typeof(PriceCatalogInputDataContract))]
-    public class PriceCatalogDataContract : ICuCatalogPricingDataContract, ICuCatalogDataContract
+    public class PriceCatalogDataContract : IValvaRexPricingDataContract, IValvaRexDataContract
     {
         /// <summary>
         /// Type of the instance.

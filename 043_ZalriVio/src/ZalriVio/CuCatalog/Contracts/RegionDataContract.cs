@@ -2,6 +2,7 @@ using ProtoBuf;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
+using ZalriVio.ValvaRex.Contracts;
 
 namespace ZalriVio.CuCatalog.Contracts
 {
@@ -11,7 +12,7 @@ namespace ZalriVio.CuCatalog.Contracts
     [DataContract]
     [ProtoInclude(501, typeof(RegionInputDataContract))]
     [ProtoInclude(500, typeof(RegionOutputDataContract))]
-    public class RegionDataContract : ICuCatalogDataContract
+    public class RegionDataContract : IValvaRexDataContract
     {
         /// <summary>
         /// Display name of the region.

@@ -1,6 +1,7 @@
 using ProtoBuf;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
+using ZalriVio.ValvaRex.Contracts;
 
 namespace ZalriVio.CuCatalog.Contracts
 {
@@ -10,7 +11,7 @@ namespace ZalriVio.CuCatalog.Contracts
     [DataContract]
     [ProtoInclude(501, typeof(SnapshotInputDataContract))]
     [ProtoInclude(500, typeof(SnapshotOutputDataContract))]
-    public class SnapshotDataContract : ICuCatalogPricingDataContract, ICuCatalogDataContract
+    public class SnapshotDataContract : IValvaRexPricingDataContract, IValvaRexDataContract
     {
         /// <summary>
         /// Name of the Region in which the snapshot is held.

@@ -1,6 +1,7 @@
 using ProtoBuf;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
+using ZalriVio.ValvaRex.Contracts;
 
 namespace ZalriVio.CuCatalog.Contracts
 {
@@ -10,7 +11,7 @@ namespace ZalriVio.CuCatalog.Contracts
     [ProtoInclude(501, typeof(StorageInputDataContract))]
     [DataContract]
     [ProtoInclude(500, typeof(StorageOutputDataContract))]
-    public class StorageDataContract : ICuCatalogPricingDataContract, ICuCatalogDataContract
+    public class StorageDataContract : IValvaRexPricingDataContract, IValvaRexDataContract
     {
         /// <summary>
         /// Name of the Region in which the instance type is held.

@@ -2,6 +2,7 @@ using ProtoBuf;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
+using ZalriVio.ValvaRex.Contracts;
 
 namespace ZalriVio.CuCatalog.Contracts
 {
@@ -11,7 +12,7 @@ namespace ZalriVio.CuCatalog.Contracts
     [ProtoInclude(501, typeof(TypeMappingInputDataContract))]
     [ProtoInclude(500, typeof(TypeMappingOutputDataContract))]
     [DataContract]
-    public class TypeMappingDataContract : ICuCatalogDataContract
+    public class TypeMappingDataContract : IValvaRexDataContract
     {
         /// <summary>
         /// Represents a type of an instance

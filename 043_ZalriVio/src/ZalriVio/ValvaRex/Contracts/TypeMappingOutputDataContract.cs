@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using ProtoBuf;
+using ZalriVio.CuCatalog.Contracts;
 
 namespace ZalriVio.ValvaRex.Contracts
 {

@@ -1,5 +1,5 @@
 using CalnoRix.ZalriVio.AWS;
-using CalnoRix.ZalriVio.CUCatalog.Contracts;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.MasterService.CuCatalogServices;
 using Common.Logging;
@@ -103,7 +103,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
                 // in the result while the other sections are still merged.
                 try
                 {
-                    var ec2List = SyncList<CalnoRix.ZalriVio.CUCatalog.Contracts.PriceCatalogItem>(catalog2Sync.EC2Catalog, syncWithCatalog.EC2Catalog);
+                    var ec2List = SyncList<CalnoRix.ZalriVio.ValvaRex.Contracts.PriceCatalogItem>(catalog2Sync.EC2Catalog, syncWithCatalog.EC2Catalog);
                     // An empty list from SyncList sends the merge to the key-based dictionary path
                     // instead. A null list is kept as it is.
                     if ((ec2List != null) && (ec2List.Count == 0))
@@ -122,7 +122,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
                 #region SyncRegions
                 try
                 {
-                    var regionList = SyncList<CalnoRix.ZalriVio.CUCatalog.Contracts.RegionItem>(catalog2Sync.Regions, syncWithCatalog.Regions);
+                    var regionList = SyncList<CalnoRix.ZalriVio.ValvaRex.Contracts.RegionItem>(catalog2Sync.Regions, syncWithCatalog.Regions);
                     if ((regionList != null) && (regionList.Count == 0))
                     {
                         var regionDic = SyncDictionary(DicFromRegionList(catalog2Sync.Regions), DicFromRegionList(syncWithCatalog.Regions));
@@ -139,7 +139,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
                 #region SyncSnapshot
                 try
                 {
-                    var snapshotList = SyncList<CalnoRix.ZalriVio.CUCatalog.Contracts.SnapshotItem>(catalog2Sync.Snapshots, syncWithCatalog.Snapshots);
+                    var snapshotList = SyncList<CalnoRix.ZalriVio.ValvaRex.Contracts.SnapshotItem>(catalog2Sync.Snapshots, syncWithCatalog.Snapshots);
                     if ((snapshotList != null) && (snapshotList.Count == 0))
                     {
                         var snapshotDic = SyncDictionary(GetSnapshotsDic(catalog2Sync.Snapshots), GetSnapshotsDic(syncWithCatalog.Snapshots));
@@ -156,7 +156,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
                 #region SyncStorage
                 try
                 {
-                    var storageList = SyncList<CalnoRix.ZalriVio.CUCatalog.Contracts.StorageItem>(catalog2Sync.Storage, syncWithCatalog.Storage);
+                    var storageList = SyncList<CalnoRix.ZalriVio.ValvaRex.Contracts.StorageItem>(catalog2Sync.Storage, syncWithCatalog.Storage);
                     if ((storageList != null) && (storageList.Count == 0))
                     {
                         var storageDic = SyncDictionary(GetStorageDic(catalog2Sync.Storage), GetStorageDic(syncWithCatalog.Storage));
@@ -173,7 +173,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
                 #region SyncMapping
                 try
                 {
-                    var mappingList = SyncList<CalnoRix.ZalriVio.CUCatalog.Contracts.TypeMappingItem>(catalog2Sync.Typemapping, syncWithCatalog.Typemapping);
+                    var mappingList = SyncList<CalnoRix.ZalriVio.ValvaRex.Contracts.TypeMappingItem>(catalog2Sync.Typemapping, syncWithCatalog.Typemapping);
                     if ((mappingList != null) && (mappingList.Count == 0))
                     {
                         var mappingDic = SyncDictionary(GetTypeMappingDic(catalog2Sync.Typemapping), GetTypeMappingDic(syncWithCatalog.Typemapping));

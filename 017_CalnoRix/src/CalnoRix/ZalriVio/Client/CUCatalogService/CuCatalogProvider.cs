@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using CalnoRix.ZalriVio.AWS;
-using CalnoRix.ZalriVio.CUCatalog.Contracts;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using System.Linq;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;

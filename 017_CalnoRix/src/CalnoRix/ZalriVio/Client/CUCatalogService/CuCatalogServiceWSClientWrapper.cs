@@ -2,7 +2,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
 {
     using CalnoRix.ZalriVio.CUCatalog;
     using CalnoRix.WebServices;
-    using CalnoRix.ZalriVio.CUCatalog.Contracts;
+    using CalnoRix.ZalriVio.ValvaRex.Contracts;
 
     /// <summary>
     /// WebService Wrapper class for the catalog service

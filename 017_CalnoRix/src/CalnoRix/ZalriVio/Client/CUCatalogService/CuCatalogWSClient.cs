@@ -6,7 +6,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
     using System;
     using System.Xml.Serialization;
     using CalnoRix.ZalriVio.CUCatalog;
-    using CalnoRix.ZalriVio.CUCatalog.Contracts;    
+    using CalnoRix.ZalriVio.ValvaRex.Contracts;    
     using CalnoRix.Core.WebServices;
     using CalnoRix.WebServices;
 
@@ -101,14 +101,14 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
 
         /// <remarks/>
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://calnorix.com/GetRegions", RequestNamespace="http://calnorix.com/", ResponseNamespace="http://calnorix.com/", ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped, Use=System.Web.Services.Description.SoapBindingUse.Literal)]
-        public CalnoRix.ZalriVio.CUCatalog.Contracts.CatalogResponse GetRegions(CalnoRix.ZalriVio.CUCatalog.Contracts.CatalogRequest request)
+        public CalnoRix.ZalriVio.ValvaRex.Contracts.CatalogResponse GetRegions(CalnoRix.ZalriVio.ValvaRex.Contracts.CatalogRequest request)
         {
             try
             {
                 object[] results = this.Invoke("GetRegions",
                     new object[] {
                         request});
-                return ((CalnoRix.ZalriVio.CUCatalog.Contracts.CatalogResponse)(results[0]));
+                return ((CalnoRix.ZalriVio.ValvaRex.Contracts.CatalogResponse)(results[0]));
             }
             catch (Exception)
             {
@@ -118,14 +118,14 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
 
         /// <remarks/>
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://calnorix.com/GetTypeMapping", RequestNamespace="http://calnorix.com/", ResponseNamespace="http://calnorix.com/", ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped, Use=System.Web.Services.Description.SoapBindingUse.Literal)]
-        public CalnoRix.ZalriVio.CUCatalog.Contracts.CatalogResponse GetTypeMapping(CalnoRix.ZalriVio.CUCatalog.Contracts.CatalogRequest request)
+        public CalnoRix.ZalriVio.ValvaRex.Contracts.CatalogResponse GetTypeMapping(CalnoRix.ZalriVio.ValvaRex.Contracts.CatalogRequest request)
         {
             try
             {
                 object[] results = this.Invoke("GetTypeMapping",
                     new object[] {
                         request});
-                return ((CalnoRix.ZalriVio.CUCatalog.Contracts.CatalogResponse)(results[0]));
+                return ((CalnoRix.ZalriVio.ValvaRex.Contracts.CatalogResponse)(results[0]));
             }
             catch (Exception)
             {
@@ -135,14 +135,14 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://calnorix.com/GetEc2Pricing", RequestNamespace="http://calnorix.com/", ResponseNamespace="http://calnorix.com/", ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped, Use=System.Web.Services.Description.SoapBindingUse.Literal)]
-        public CalnoRix.ZalriVio.CUCatalog.Contracts.CatalogResponse GetEc2Pricing(CalnoRix.ZalriVio.CUCatalog.Contracts.CatalogRequest request)
+        public CalnoRix.ZalriVio.ValvaRex.Contracts.CatalogResponse GetEc2Pricing(CalnoRix.ZalriVio.ValvaRex.Contracts.CatalogRequest request)
         {
             try
             {
                 object[] results = this.Invoke("GetEc2Pricing",
                     new object[] {
                         request});
-                return ((CalnoRix.ZalriVio.CUCatalog.Contracts.CatalogResponse)(results[0]));
+                return ((CalnoRix.ZalriVio.ValvaRex.Contracts.CatalogResponse)(results[0]));
             }
             catch (Exception)
             {
@@ -152,14 +152,14 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
 
         /// <remarks/>
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://calnorix.com/GetStoragePricing", RequestNamespace="http://calnorix.com/", ResponseNamespace="http://calnorix.com/", ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped, Use=System.Web.Services.Description.SoapBindingUse.Literal)]
-        public CalnoRix.ZalriVio.CUCatalog.Contracts.CatalogResponse GetStoragePricing(CalnoRix.ZalriVio.CUCatalog.Contracts.CatalogRequest request)
+        public CalnoRix.ZalriVio.ValvaRex.Contracts.CatalogResponse GetStoragePricing(CalnoRix.ZalriVio.ValvaRex.Contracts.CatalogRequest request)
         {
             try
             {
                 object[] results = this.Invoke("GetStoragePricing",
                     new object[] {
                         request});
-                return ((CalnoRix.ZalriVio.CUCatalog.Contracts.CatalogResponse)(results[0]));
+                return ((CalnoRix.ZalriVio.ValvaRex.Contracts.CatalogResponse)(results[0]));
             }
             catch (Exception)
             {
@@ -169,14 +169,14 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
 
         /// <remarks/>
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://calnorix.com/GetSnapshotPricing", RequestNamespace="http://calnorix.com/", ResponseNamespace="http://calnorix.com/", ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped, Use=System.Web.Services.Description.SoapBindingUse.Literal)]
-        public CalnoRix.ZalriVio.CUCatalog.Contracts.CatalogResponse GetSnapshotPricing(CalnoRix.ZalriVio.CUCatalog.Contracts.CatalogRequest request)
+        public CalnoRix.ZalriVio.ValvaRex.Contracts.CatalogResponse GetSnapshotPricing(CalnoRix.ZalriVio.ValvaRex.Contracts.CatalogRequest request)
         {
             try
             {
                 object[] results = this.Invoke("GetSnapshotPricing",
                     new object[] {
                         request});
-                return ((CalnoRix.ZalriVio.CUCatalog.Contracts.CatalogResponse)(results[0]));
+                return ((CalnoRix.ZalriVio.ValvaRex.Contracts.CatalogResponse)(results[0]));
             }
             catch (Exception)
             {

@@ -1,5 +1,5 @@
 using System.Threading.Tasks;
-using CalnoRix.ZalriVio.CUCatalog.Contracts;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 using CalnoRix.ZalriVio.Client.Interfaces;
 
 namespace CalnoRix.ZalriVio.Client.CUCatalogService

@@ -1,4 +1,4 @@
-using CalnoRix.ZalriVio.CUCatalog.Contracts;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;

@@ -6,6 +6,13 @@ using System.Collections.Generic;
 
 namespace CalnoRix.ZalriVio.CoreComponents.Interfaces
 {
+    /// <summary>
+    /// Any audit details builder, whatever model it audits; the registry keeps them under this.
+    /// </summary>
+    public interface IAuditDetailsBuilder
+    {
+    }
+
     public interface IAuditDetailsBuilder<TModel> : IAuditDetailsBuilder where TModel : class, ICoreKeyedModel
     {
         /// <summary>

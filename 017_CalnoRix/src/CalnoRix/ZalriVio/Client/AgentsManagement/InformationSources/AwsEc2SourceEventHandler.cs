@@ -12,7 +12,7 @@ using CalnoRix.ZalriVio.Schema;
 using System.Runtime.ExceptionServices;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.AWS;
-using CalnoRix.ZalriVio.CUCatalog.Contracts;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources

@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using CalnoRix.ZalriVio.AWS;
-using CalnoRix.ZalriVio.CUCatalog.Contracts;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 using CalnoRix.ZalriVio.Client.InformationSources;
 using CalnoRix.ZalriVio.AWS.Entities.Settings;
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources

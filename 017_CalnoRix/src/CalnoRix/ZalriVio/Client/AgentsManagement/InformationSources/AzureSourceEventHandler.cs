@@ -7,7 +7,7 @@ using AzureCommon.AzureObjects;
 using ZalriVio.Common.Enums;
 using FolderTreeSync;
 using log4net;
-using CalnoRix.ZalriVio.CUCatalog.Contracts;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 using CalnoRix.ZalriVio.Client.AgentsManagement;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Connections;
 using CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources;

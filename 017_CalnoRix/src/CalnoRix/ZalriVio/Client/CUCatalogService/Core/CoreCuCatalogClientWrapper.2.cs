@@ -10,13 +10,13 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ZalriVio.Utils;
-using CalnoRix.ZalriVio.CUCatalog.Contracts;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 namespace CalnoRix.ZalriVio.Client.CUCatalogService.Core
 {
     public partial class CoreCuCatalogClientWrapper : ICuCatalogClient, IDisposable
     {
         #region Private Methods
-        private async Task<List<CalnoRix.ZalriVio.CUCatalog.Contracts.PriceCatalogItem>> GetEc2PricingInternal(IInstanceConfig instanceConfig)
+        private async Task<List<CalnoRix.ZalriVio.ValvaRex.Contracts.PriceCatalogItem>> GetEc2PricingInternal(IInstanceConfig instanceConfig)
         {
             // A fresh correlation id per call ties the start and success log lines to this one
             // request; the success line logs the id the response carries, so a mismatch between
@@ -39,7 +39,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService.Core
         /// Same start/call/success logging pattern as the pricing request, aimed at the region
         /// list.
         /// </summary>
-        private async Task<List<CalnoRix.ZalriVio.CUCatalog.Contracts.RegionItem>> GetRegionsInternal(IInstanceConfig instanceConfig)
+        private async Task<List<CalnoRix.ZalriVio.ValvaRex.Contracts.RegionItem>> GetRegionsInternal(IInstanceConfig instanceConfig)
         {
             var correlationId = Guid.NewGuid();
             P.Debug($"Request {nameof(GetRegions)} request_state=start correlation_id={correlationId}");
@@ -53,7 +53,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService.Core
         /// Same request pattern for snapshot pricing; a null Data from the service reaches the
         /// conversion unchanged.
         /// </summary>
-        private async Task<List<CalnoRix.ZalriVio.CUCatalog.Contracts.SnapshotItem>> GetSnapshotPricingInternal(IInstanceConfig instanceConfig)
+        private async Task<List<CalnoRix.ZalriVio.ValvaRex.Contracts.SnapshotItem>> GetSnapshotPricingInternal(IInstanceConfig instanceConfig)
         {
             var correlationId = Guid.NewGuid();
             P.Debug($"Request {nameof(GetSnapshotPricing)} request_state=start correlation_id={correlationId}");
@@ -66,7 +66,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService.Core
         /// <summary>
         /// Same request pattern for storage pricing, with its own correlation id per call.
         /// </summary>
-        private async Task<List<CalnoRix.ZalriVio.CUCatalog.Contracts.StorageItem>> GetStoragePricingInternal(IInstanceConfig instanceConfig)
+        private async Task<List<CalnoRix.ZalriVio.ValvaRex.Contracts.StorageItem>> GetStoragePricingInternal(IInstanceConfig instanceConfig)
         {
             var correlationId = Guid.NewGuid();
             P.Debug($"Request {nameof(GetStoragePricing)} request_state=start correlation_id={correlationId}");
@@ -80,7 +80,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService.Core
         /// Same request pattern for type mappings, logged under the public method's name via
         /// nameof.
         /// </summary>
-        private async Task<List<CalnoRix.ZalriVio.CUCatalog.Contracts.TypeMappingItem>> GetTypeMappingInternal(IInstanceConfig instanceConfig)
+        private async Task<List<CalnoRix.ZalriVio.ValvaRex.Contracts.TypeMappingItem>> GetTypeMappingInternal(IInstanceConfig instanceConfig)
         {
             var correlationId = Guid.NewGuid();
             P.Debug($"Request {nameof(GetTypeMapping)} request_state=start correlation_id={correlationId}");

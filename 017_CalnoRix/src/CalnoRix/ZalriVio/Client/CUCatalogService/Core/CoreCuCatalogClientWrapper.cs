@@ -1,7 +1,7 @@
 using ZalriVio.CuCatalog.Client;
 using ZalriVio.CuCatalog.Contracts;
 using log4net;
-using CalnoRix.ZalriVio.CUCatalog.Contracts;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 using System;
 using System.Collections.Generic;
 using System.Linq;

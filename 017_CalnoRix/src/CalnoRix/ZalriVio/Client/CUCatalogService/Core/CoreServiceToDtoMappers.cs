@@ -1,5 +1,5 @@
 using ZalriVio.CuCatalog.Contracts;
-using CalnoRix.ZalriVio.CUCatalog.Contracts;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,5 @@
 using log4net;
-using CalnoRix.ZalriVio.CUCatalog.Contracts;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 using CalnoRix.ZalriVio.Utils.Adapter;
 using CalnoRix.Core;
 using CalnoRix.Core.Http;
