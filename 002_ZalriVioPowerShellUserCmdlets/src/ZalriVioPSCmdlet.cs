@@ -8,7 +8,6 @@ using ZalriVio.PowerShell.Configuration;
 using ZalriVio.PowerShell.User.Services.Proxies;
 using ZalriVio.PowerShell.Common;
 using ZalriVio.PowerShell.Common.Interfaces;
-using ZalriVio.PowerShell.User.Models.AddRoleForDesktops;
 using ZalriVio.Common.Enums;
 using System.Threading;
 
@@ -22,7 +21,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets
     {
         protected IConfigurationService configurationService;
 
-        protected abstract void WriteSuccessMessage();
+        protected virtual void WriteSuccessMessage() { }
 
         protected delegate ConfigurationResponse ConfigurationServiceMethod();
 
@@ -209,6 +208,24 @@ namespace ZalriVio.PowerShell.User.Cmdlets
         protected virtual void InvokeServiceMethod(Action<IGpuMonitoringService> action)
         {
             InvokeServiceMethod(ConfigurationServiceProxy.Instance, action);
+        }
+
+        /// <summary>
+        /// The service named by the type argument goes to its overload above, and so to that
+        /// service's proxy.
+        /// </summary>
+        protected void InvokeServiceMethod<TService>(Action<TService> action) where TService : class
+        {
+            switch (action)
+            {
+                case Action<IConfigurationService> configuration: InvokeServiceMethod(configuration); break;
+                case Action<IQueryMonitorService> queryMonitor: InvokeServiceMethod(queryMonitor); break;
+                case Action<IObservableTriggerService> observableTrigger: InvokeServiceMethod(observableTrigger); break;
+                case Action<IManagePartitionsService> managePartitions: InvokeServiceMethod(managePartitions); break;
+                case Action<IUmShadowAccountsService> umShadowAccounts: InvokeServiceMethod(umShadowAccounts); break;
+                case Action<IActionsManageService> actionsManage: InvokeServiceMethod(actionsManage); break;
+                default: throw new NotSupportedException("No service proxy for " + typeof(TService).Name);
+            }
         }
 
         /// <summary>

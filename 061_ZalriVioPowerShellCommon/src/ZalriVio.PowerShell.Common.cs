@@ -6,7 +6,6 @@ using ZalriVio.PowerShell.Common.Contract.NortaLor.Data;
 using ZalriVio.PowerShell.Common.Contract.ExportRule.Data;
 using ZalriVio.PowerShell.Common.Contract.Triggers;
 using ZalriVio.PowerShell.Common.Interfaces;
-using ZalriVio.PowerShell.Common.Utils;
 
 namespace ZalriVio.PowerShell.Common
 {

@@ -1,5 +1,4 @@
 using ZalriVio.PowerShell.Common.Contract.EucConnection.Data;
-using ZalriVio.PowerShell.Common.Services;
 using ZalriVio.PowerShell.Configuration;
 using System;
 using System.Linq;

@@ -11,7 +11,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.EucConnection
     {
         protected override void ProcessRecord()
         {
-            InvokeServiceMethod(svc => { IEucConnectionService eucConnection = (IEucConnectionService)svc;
+            InvokeServiceMethod((IConfigurationService svc) => { IEucConnectionService eucConnection = (IEucConnectionService)svc;
                 var outdata = eucConnection.GetEucConnections();
                 // The ?. keeps a null result from throwing here; the debug line then shows an
                 // empty count.

@@ -1,5 +1,4 @@
 using ZalriVio.PowerShell.Common.Contract.EucConnection;
-using ZalriVio.PowerShell.Common.Services;
 using ZalriVio.PowerShell.Configuration;
 using System.Collections.Generic;
 using System.Management.Automation;

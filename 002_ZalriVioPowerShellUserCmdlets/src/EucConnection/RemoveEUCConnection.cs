@@ -18,7 +18,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.EucConnection
 
         protected override void ProcessRecord()
         {
-            InvokeServiceMethod(svc => {
+            InvokeServiceMethod((IConfigurationService svc) => {
                 IEucConnectionService eucConnection = (IEucConnectionService)svc;
                 // Nothing is written on success.
                 eucConnection.RemoveEucConnections(Id);

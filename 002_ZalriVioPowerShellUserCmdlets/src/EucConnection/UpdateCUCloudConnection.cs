@@ -1,7 +1,6 @@
 using ZalriVio.PowerShell.Common.Contract.CloudConnection;
 using ZalriVio.PowerShell.Common.Contract.CloudConnection.Data;
 using ZalriVio.PowerShell.Common.Contract.EucConnection;
-using ZalriVio.PowerShell.Common.Services;
 using ZalriVio.PowerShell.Configuration;
 using System.Management.Automation;
 using Contract = ZalriVio.PowerShell.Common.Contract;

@@ -6,7 +6,7 @@ using ZalriVio.PowerShell.Common.Contract.EucConnection;
 
 namespace ZalriVio.PowerShell.User.Cmdlets.EucConnection
 {
-    [Cmdlet(VerbsCommon.Update, "HorizonEUCConnection")]
+    [Cmdlet(VerbsData.Update, "HorizonEUCConnection")]
     public class UpdateHorizonEUCConnection : ZalriVioPSCmdlet
     {
         [Parameter(
@@ -40,7 +40,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.EucConnection
 
         protected override void ProcessRecord()
         {
-            InvokeServiceMethod(svc =>
+            InvokeServiceMethod((IConfigurationService svc) =>
             {
                 // Only Id is required; optional parameters left unset reach the request as null,
                 // and the request is sent as is.

@@ -1,8 +1,6 @@
-using ZalriVio.Common.Enums.GatewayApi;
 using ZalriVio.PowerShell.Common.Contract.EventLog;
 using ZalriVio.PowerShell.Common.Contract.EventLog.Data;
 using ZalriVio.PowerShell.Configuration;
-using ZalriVio.PowerShell.Credentials.Interface;
 using System;
 using System.Collections.Generic;
 using System.Linq;

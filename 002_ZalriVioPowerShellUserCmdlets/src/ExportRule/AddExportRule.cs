@@ -1,6 +1,7 @@
 using ZalriVio.PowerShell.Common.Contract.ExportRule;
 using ZalriVio.PowerShell.Common.Contract.ExportRule.Data;
 using ZalriVio.PowerShell.Common.Interfaces;
+using ZalriVio.PowerShell.Configuration;
 using System;
 using System.Management.Automation;
 
@@ -64,7 +65,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.ExportRule
         /// rule returned by the service is written to the pipeline.
         /// </summary>
         protected override void ProcessRecord()
-            => InvokeServiceMethod(svc =>
+            => InvokeServiceMethod((IConfigurationService svc) =>
                {
                    var request = new AddExportRuleRequest
                    {

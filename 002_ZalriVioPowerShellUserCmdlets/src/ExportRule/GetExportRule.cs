@@ -1,6 +1,7 @@
 using ZalriVio.PowerShell.Common.Contract.ExportRule;
 using ZalriVio.PowerShell.Common.Contract.ExportRule.Data;
 using ZalriVio.PowerShell.Common.Interfaces;
+using ZalriVio.PowerShell.Configuration;
 using System;
 using System.Management.Automation;
 
@@ -27,7 +28,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.ExportRule
         public PsExportRuleView? View { get; set; }
 
         protected override void ProcessRecord()
-            => InvokeServiceMethod(svc =>
+            => InvokeServiceMethod((IConfigurationService svc) =>
                {
                    var request = new GetExportRuleRequest
                    {

@@ -1,11 +1,12 @@
 using ZalriVio.PowerShell.Common.Contract.ExportRule;
 using ZalriVio.PowerShell.Common.Interfaces;
+using ZalriVio.PowerShell.Configuration;
 using System;
 using System.Management.Automation;
 
 namespace ZalriVio.PowerShell.User.Cmdlets.ExportRule
 {
-    [Cmdlet(VerbsCommon.Remove, noun: "CUScheduledExportRule")]
+    [Cmdlet(VerbsCommon.Remove, nounName: "CUScheduledExportRule")]
     public class RemoveExportRule : ZalriVioPSCmdlet
     {
         [Parameter(
@@ -28,7 +29,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.ExportRule
             // user agrees.
             if (Force || ShouldContinue("Are you sure you want to remove this export rule?", "Warning!"))
             {
-                InvokeServiceMethod(svc =>
+                InvokeServiceMethod((IConfigurationService svc) =>
                                 {
                                     var request = new RemoveExportRuleRequest
                                     {

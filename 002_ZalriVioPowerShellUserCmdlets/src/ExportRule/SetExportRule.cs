@@ -1,13 +1,14 @@
 using ZalriVio.PowerShell.Common.Contract.ExportRule;
 using ZalriVio.PowerShell.Common.Contract.ExportRule.Data;
 using ZalriVio.PowerShell.Common.Interfaces;
+using ZalriVio.PowerShell.Configuration;
 using System;
 using System.Management.Automation;
 
 namespace ZalriVio.PowerShell.User.Cmdlets.ExportRule
 {
     [OutputType(typeof(PsExportRule))]
-    [Cmdlet(VerbsCommon.Set, noun: "CUScheduledExportRule")]
+    [Cmdlet(VerbsCommon.Set, nounName: "CUScheduledExportRule")]
     public class SetExportRule : ZalriVioPSCmdlet
     {
         /// <summary>
@@ -136,7 +137,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.ExportRule
         /// later record binds new ones.
         /// </summary>
         protected override void ProcessRecord()
-            => InvokeServiceMethod(svc =>
+            => InvokeServiceMethod((IConfigurationService svc) =>
                {
                    var response = ((IExportRuleService)svc).SetExportRule(_request);
 

@@ -1,9 +1,7 @@
 using ZalriVio.Common.Enums;
 using ZalriVio.PowerShell.Common;
 using ZalriVio.PowerShell.Common.Contract.GPUMonitoring;
-using ZalriVio.PowerShell.Common.Contract.GPUMonitoring.Data;
 using ZalriVio.PowerShell.Common.Interfaces;
-using ZalriVio.PowerShell.Common.Serialization;
 using ZalriVio.PowerShell.User.Cmdlets.QueryMonitorService.Results;
 
 namespace ZalriVio.PowerShell.User.Cmdlets.GPUMonitoring

@@ -1,6 +1,5 @@
 using ZalriVio.Common.Enums;
 using ZalriVio.PowerShell.Common.Helpers;
-using ZalriVio.PowerShell.Common.Services;
 using ZalriVio.PowerShell.Configuration;
 using System;
 using System.Management.Automation;

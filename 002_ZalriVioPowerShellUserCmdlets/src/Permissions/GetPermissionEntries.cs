@@ -17,7 +17,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.Permissions
             InvokeServiceMethod((IConfigurationService service) =>
             {
                 // A null permission argument is passed to ask for the whole operation list.
-                var collection = ((IPermissionsService)service).ListOperations(permission: null);
+                var collection = ((IPermissionsService)service).ListOperations(filterLike: null);
                 if (!GroupsOnly.IsPresent)
                 {
                     WriteObject(collection);

@@ -1,6 +1,4 @@
-using ZalriVio.PowerShell.Common.Enums;
 using ZalriVio.PowerShell.Common.Helpers;
-using ZalriVio.PowerShell.Common.Services;
 using ZalriVio.PowerShell.Configuration;
 using System.Management.Automation;
 using Contract = ZalriVio.PowerShell.Common.Contract;

@@ -76,7 +76,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.Triggers
             {
                 // A stress-record trigger is rejected unless TriggerStressRecordSettings is
                 // supplied.
-                case IncidentTriggerType.StressRecord:
+                case IncidentTriggerType.StressLevel:
                     if (TriggerStressRecordSettings == null)
                         throw new PSArgumentNullException($"The {nameof(TriggerStressRecordSettings)} property cannot be null in case when {nameof(TriggerType)} is {TriggerType}.");
                     break;

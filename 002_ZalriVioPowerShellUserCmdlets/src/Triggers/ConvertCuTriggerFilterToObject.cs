@@ -4,7 +4,6 @@ using System.Linq;
 using ZalriVio.PowerShell.Common;
 using ZalriVio.PowerShell.Common.Contract.Triggers;
 using ZalriVio.PowerShell.Common.Interfaces;
-using ZalriVio.PowerShell.Common.ValidationScripts;
 using ZalriVio.PowerShell.Configuration;
 
 namespace ZalriVio.PowerShell.User.Cmdlets.Triggers

@@ -3,7 +3,6 @@ using System.Management.Automation;
 using ZalriVio.PowerShell.Common;
 using ZalriVio.PowerShell.Common.Contract.Triggers;
 using ZalriVio.PowerShell.Common.Interfaces;
-using ZalriVio.PowerShell.Common.ValidationScripts;
 using ZalriVio.PowerShell.Configuration;
 
 namespace ZalriVio.PowerShell.User.Cmdlets.Triggers

@@ -40,7 +40,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.Triggers
                 // that belong to other types are dropped.
                 switch (resp.TriggerType)
                 {
-                    case Common.Contract.Triggers.IncidentTriggerType.Stress:
+                    case Common.Contract.Triggers.IncidentTriggerType.StressLevel:
                         details = new StressLevelIncidentTriggerDetails() { TriggerStressRecordSettings = resp.TriggerStressRecordSettings };
                         break;
                     case Common.Contract.Triggers.IncidentTriggerType.MachineDown:

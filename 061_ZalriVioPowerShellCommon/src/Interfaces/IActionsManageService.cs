@@ -1,6 +1,5 @@
 using System.ServiceModel;
 using System.Threading.Tasks;
-using ZalriVio.PowerShell.Common.Utils;
 
 namespace ZalriVio.PowerShell.Common.Interfaces
 {

@@ -1,7 +1,6 @@
 using System.ServiceModel;
 using ZalriVio.PowerShell.Common.Contract.ExportRule;
 using ZalriVio.PowerShell.Common.Contract.ExportRule.Data;
-using ZalriVio.PowerShell.Common.Utils;
 using ProtoBuf.ServiceModel;
 
 namespace ZalriVio.PowerShell.Common.Interfaces

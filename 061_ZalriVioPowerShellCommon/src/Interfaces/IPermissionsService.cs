@@ -3,7 +3,6 @@ using System.ServiceModel;
 using System.Threading.Tasks;
 using ZalriVio.PowerShell.Common.Contract.Permissions;
 using ZalriVio.PowerShell.Common.Contract.Permissions.Data;
-using ZalriVio.PowerShell.Common.Utils;
 
 namespace ZalriVio.PowerShell.Common.Interfaces
 {

@@ -15,7 +15,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.EucConnection.HorizonPod
         protected override void ProcessRecord()
         {
             // The task is blocked on so WriteObject stays on the pipeline thread.
-            InvokeServiceMethod(svc =>
+            InvokeServiceMethod((IConfigurationService svc) =>
             {
                 ((IEucConnectionService)svc).RemoveHorizonPod(Id).GetAwaiter().GetResult();
 

@@ -6,7 +6,7 @@ using ZalriVio.PowerShell.Configuration;
 
 namespace ZalriVio.PowerShell.User.Cmdlets.EucConnection.HorizonPod
 {
-    [Cmdlet(VerbsCommon.Update, "CUHorizonPod")]
+    [Cmdlet(VerbsData.Update, "CUHorizonPod")]
     public class UpdateCuHorizonPod : ZalriVioPSCmdlet
     {
         [Parameter(Mandatory = true, Position = 1)]
@@ -32,7 +32,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.EucConnection.HorizonPod
         /// </summary>
         protected override void ProcessRecord()
         {
-            InvokeServiceMethod(svc =>
+            InvokeServiceMethod((IConfigurationService svc) =>
             {
                 // Unlike the Obvinex update, no proxy is carried; the task is awaited
                 // synchronously and nothing is written on success.

@@ -30,7 +30,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.EucConnection.ObviNex
 
         protected override void ProcessRecord()
         {
-            InvokeServiceMethod(svc =>
+            InvokeServiceMethod((IConfigurationService svc) =>
             {
                 // SiteName and Proxy may still be null here.
                 var addConnectionRequest = new AddObviNexConnectionRequest()

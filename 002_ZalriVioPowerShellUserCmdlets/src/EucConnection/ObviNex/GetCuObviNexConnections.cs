@@ -12,7 +12,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.EucConnection.ObviNex
 
         protected override void ProcessRecord()
         {
-            InvokeServiceMethod(svc =>
+            InvokeServiceMethod((IConfigurationService svc) =>
             {
                 var response = ((IEucConnectionService)svc).GetObviNexConnections();
 

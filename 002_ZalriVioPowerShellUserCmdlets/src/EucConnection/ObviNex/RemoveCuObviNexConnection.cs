@@ -15,7 +15,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.EucConnection.ObviNex
         protected override void ProcessRecord()
         {
             // Blocks until removal completes, keeping the write below on the pipeline thread.
-            InvokeServiceMethod(svc =>
+            InvokeServiceMethod((IConfigurationService svc) =>
             {
                 ((IEucConnectionService)svc).RemoveObviNexConnection(ConnectionId).GetAwaiter().GetResult();
 

@@ -7,7 +7,7 @@ using ZalriVio.PowerShell.Configuration;
 
 namespace ZalriVio.PowerShell.User.Cmdlets.EucConnection.ObviNex
 {
-    [Cmdlet(VerbsCommon.Update, "CUObviNex")]
+    [Cmdlet(VerbsData.Update, "CUObviNex")]
     public class UpdateCuObviNexConnection : ZalriVioPSCmdlet
     {
         [Parameter(Mandatory = true, Position = 1)]
@@ -33,7 +33,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.EucConnection.ObviNex
         /// </summary>
         protected override void ProcessRecord()
         {
-            InvokeServiceMethod(svc =>
+            InvokeServiceMethod((IConfigurationService svc) =>
             {
                 // The call is awaited synchronously so errors surface through this ProcessRecord;
                 // nothing is written on success.

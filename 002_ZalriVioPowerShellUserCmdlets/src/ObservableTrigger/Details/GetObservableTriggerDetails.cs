@@ -22,7 +22,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.ObservableTrigger.Details
         {
             InvokeServiceMethod((IObservableTriggerService svc) =>
             {
-                GetObservableTriggerResponse result = svc.GetObservableTrigger(triggerName: Trigger);
+                GetObservableTriggerResponse result = svc.GetObservableTrigger(trigger: Trigger);
                 WriteObject(result);
             });
         }

@@ -40,7 +40,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.ObservableTrigger.Dump
         private GetObservableTriggerResponse GetObservableTrigger(IObservableTriggerService service)
         {
             WriteDebug("Retrieving Observable Trigger...");
-            var trigger = service.GetObservableTrigger(triggerName: Trigger);
+            var trigger = service.GetObservableTrigger(trigger: Trigger);
             WriteDebug("Observable Trigger has been retrieved successfully!");
             // A trigger with no filters or no folders is rejected because the query would have no
             // fields or no scope.

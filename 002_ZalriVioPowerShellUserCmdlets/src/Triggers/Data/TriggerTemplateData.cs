@@ -23,7 +23,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.Triggers.Data
     {
         public string Id { get; set; }
         public string Name { get; set; }
-        public TriggerTemplateType Type { get; } = TriggerTemplateType.Webhook;
+        public TriggerTemplateType Type { get; } = TriggerTemplateType.WebHook;
         public TriggerTemplateSource Source { get; set; }
         public string HttpHeaders { get; set; }
         public string Body { get; set; }

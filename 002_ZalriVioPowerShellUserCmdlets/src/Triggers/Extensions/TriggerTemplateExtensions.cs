@@ -26,7 +26,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.Triggers.Extensions
                         Subject = template.Subject,
                         Body = template.Body
                     };
-                case TriggerTemplateType.Webhook:
+                case TriggerTemplateType.WebHook:
                     return new WebHookTriggerTemplateData
                     {
                         Id = template.Id,

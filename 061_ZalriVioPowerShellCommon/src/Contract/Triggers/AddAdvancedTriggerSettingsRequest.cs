@@ -7,9 +7,6 @@ namespace ZalriVio.PowerShell.Common.Contract.Triggers
 {
     using ProtoBuf;
     using CalnoRix.ZalriVio;
-    using CalnoRix.ZalriVio.Utils;
-    using CalnoRix.ZalriVio.Common.Triggers;
-    using CalnoRix.ZalriVio.Common.Triggers.Filter;
     /// <summary>
     /// Used on creation only; IncludeComputers is a plain bool here.
     /// </summary>

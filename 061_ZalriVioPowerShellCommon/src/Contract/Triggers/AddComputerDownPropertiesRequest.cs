@@ -6,7 +6,6 @@ namespace ZalriVio.PowerShell.Common.Contract.Triggers
 {
     using ProtoBuf;
     using CalnoRix.ZalriVio;
-    using CalnoRix.ZalriVio.Common.Triggers.Monitor;
 
     /// <summary>
     /// Reasons can be null or empty; the list itself is optional.

@@ -8,9 +8,6 @@ namespace ZalriVio.PowerShell.Common.Contract.Triggers
 {
     using ProtoBuf;
     using CalnoRix.ZalriVio;
-    using CalnoRix.ZalriVio.Utils;
-    using CalnoRix.ZalriVio.Common.Triggers;
-    using CalnoRix.ZalriVio.Common.Triggers.Filter;
 
     /// <summary>
     /// Member tags differ from UpdateIncidentTriggerRequest, so the two classes cannot share

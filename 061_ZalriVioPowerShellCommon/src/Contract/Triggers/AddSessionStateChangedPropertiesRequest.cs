@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 namespace ZalriVio.PowerShell.Common.Contract.Triggers
 {
     using ProtoBuf;
-    using CalnoRix.ZalriVio.Common.Triggers;
 
     /// <summary>
     /// The states are non-nullable, so an unset state is sent as the enum default.

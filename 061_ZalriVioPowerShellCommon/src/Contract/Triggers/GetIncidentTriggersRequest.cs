@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 namespace ZalriVio.PowerShell.Common.Contract.Triggers
 {
     using ProtoBuf;
-    using CalnoRix.ZalriVio.Common.Triggers;
     /// <summary>
     /// Every filter is nullable, so null means the request does not filter on that field.
     /// </summary>

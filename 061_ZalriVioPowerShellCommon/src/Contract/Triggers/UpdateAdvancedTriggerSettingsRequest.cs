@@ -7,9 +7,6 @@ namespace ZalriVio.PowerShell.Common.Contract.Triggers
 {
     using ProtoBuf;
     using CalnoRix.ZalriVio;
-    using CalnoRix.ZalriVio.Utils;
-    using CalnoRix.ZalriVio.Common.Triggers;
-    using CalnoRix.ZalriVio.Common.Triggers.Filter;
     /// <summary>
     /// Nullable members let an update send only the advanced settings it sets.
     /// </summary>

@@ -6,7 +6,6 @@ namespace ZalriVio.PowerShell.Common.Contract.Triggers
 {
     using ProtoBuf;
     using CalnoRix.ZalriVio;
-    using CalnoRix.ZalriVio.Common.Triggers.Monitor;
 
     /// <summary>
     /// Same shape and tags as AddComputerDownPropertiesRequest, so both map one-to-one.

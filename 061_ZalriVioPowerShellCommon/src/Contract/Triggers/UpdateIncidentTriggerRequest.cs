@@ -8,9 +8,6 @@ namespace ZalriVio.PowerShell.Common.Contract.Triggers
 {
     using ProtoBuf;
     using CalnoRix.ZalriVio;
-    using CalnoRix.ZalriVio.Utils;
-    using CalnoRix.ZalriVio.Common.Triggers;
-    using CalnoRix.ZalriVio.Common.Triggers.Filter;
     /// <summary>
     /// Located by TriggerName, while the update and remove responses return an id as well.
     /// </summary>

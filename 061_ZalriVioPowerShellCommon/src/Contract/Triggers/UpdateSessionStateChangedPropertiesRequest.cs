@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 namespace ZalriVio.PowerShell.Common.Contract.Triggers
 {
     using ProtoBuf;
-    using CalnoRix.ZalriVio.Common.Triggers;
 
     /// <summary>
     /// Every member is nullable, so a request can leave any of them unset.

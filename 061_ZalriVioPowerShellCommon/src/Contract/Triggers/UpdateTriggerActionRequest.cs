@@ -4,8 +4,6 @@ using System.Runtime.Serialization;
 namespace ZalriVio.PowerShell.Common.Contract.Triggers
 {
     using ProtoBuf;
-    using CalnoRix.ZalriVio.Common.Triggers;
-    using CalnoRix.ZalriVio.Common.Triggers.Action;
 
     /// <summary>
     /// Each settings block configures one action kind; a null block sends nothing for that kind.

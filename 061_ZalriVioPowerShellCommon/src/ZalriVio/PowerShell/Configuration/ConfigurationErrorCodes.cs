@@ -29,5 +29,48 @@ namespace ZalriVio.PowerShell.Configuration
         InvalidDomain = 8, // the domain is invalid
         [EnumMember]
         InvalidDNSHostName = 9, // the DNSHostName is invalid
+        [EnumMember]
+        SYSTEM_ERROR = 10, // the service failed or could not be reached
+        [EnumMember]
+        USER_NOT_AUTHENTICATED = 11,
+        [EnumMember]
+        USER_NOT_AUTHORIZED = 12,
+        [EnumMember]
+        INVALID_INPUT = 13,
+        [EnumMember]
+        RESOURCE_EXISTS = 14,
+        [EnumMember]
+        RESOURCE_IN_USE = 15,
+        [EnumMember]
+        AD_OBJECT_ALREADY_IMPORTED = 16,
+        [EnumMember]
+        None = 17, // no service code: the cmdlet itself refused the input
+        [EnumMember]
+        InvalidFormat = 18,
+        [EnumMember]
+        InvalidParameters = 19,
+        [EnumMember]
+        ObjectNotFound = 20,
+        [EnumMember]
+        ObjectAlreadyExists = 21,
+        [EnumMember]
+        PathAlreadyInUse = 22,
+        [EnumMember]
+        InvalidParentFolderId = 23,
+        [EnumMember]
+        BatchChangeConfigurationError = 24,
+
+        // The names the monitor's folder checks use for the codes above.
+        ErrorCode_Code1_InvalidFolderName = InvalidCharacter,
+        ErrorCode_Code2_ReservedFolderName = ReservedName,
+        ErrorCode_Code3_InvalidParentFolderPath = NameNotFound,
+        ErrorCode_Code6_PauthCouldNotGivenPermission = InsufficientPermissions,
+        ErrorCode_Code7_ReservedFolderPath = ReservedFolder,
+        InvalidCharacterErrorCode = InvalidCharacter,
+        InvalidReservedNameErrorCode = ReservedName,
+        InvalidParentFolderPath = NameNotFound,
+        MissingPermissions = InsufficientPermissions,
+        InvalidDomainNameError = InvalidDomain,
+        InvalidComputerDomain = InvalidDomain,
     }
 }

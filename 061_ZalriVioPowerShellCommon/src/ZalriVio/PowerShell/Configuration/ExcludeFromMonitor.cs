@@ -10,8 +10,8 @@ namespace ZalriVio.PowerShell.Configuration
         [EnumMember]
         Inherit,
         [EnumMember]
-        True,
+        Exclude,
         [EnumMember]
-        False,
+        None,
     }
 }

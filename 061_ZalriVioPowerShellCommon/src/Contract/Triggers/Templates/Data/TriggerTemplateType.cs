@@ -15,6 +15,9 @@ namespace ZalriVio.PowerShell.Common.Contract.Triggers.Templates.Data
         General,
 
         [EnumMember]
-        WebHook
+        WebHook,
+
+        [EnumMember]
+        ServiceNowIncident
     }
 }

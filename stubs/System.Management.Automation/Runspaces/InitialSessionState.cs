@@ -1,0 +1,61 @@
+// Stands in for InitialSessionState of System.Management.Automation.Runspaces: the commands a
+// session starts with, here those of the binary modules imported into it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace System.Management.Automation.Runspaces
+{
+    public class InitialSessionState
+    {
+        internal readonly Dictionary<string, Type> Cmdlets = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
+
+        public static InitialSessionState Create() => new InitialSessionState();
+
+        public static InitialSessionState CreateDefault() => new InitialSessionState();
+
+        /// <summary>
+        /// Loads each binary module by its path, runs its module initializers, and adds each of
+        /// its cmdlets under the Verb-Noun name of its [Cmdlet] attribute.
+        /// </summary>
+        public void ImportPSModule(string[] name)
+        {
+            foreach (var path in name)
+            {
+                var module = Assembly.LoadFrom(path);
+                foreach (var type in LoadableTypes(module))
+                {
+                    try
+                    {
+                        var cmdlet = type.GetCustomAttribute<CmdletAttribute>(false);
+                        if (cmdlet != null && !type.IsAbstract && typeof(Cmdlet).IsAssignableFrom(type))
+                        {
+                            Cmdlets[cmdlet.VerbName + "-" + cmdlet.NounName] = type;
+                        }
+                        else if (type.GetInterfaces().Contains(typeof(IModuleAssemblyInitializer)) && !type.IsAbstract)
+                        {
+                            ((IModuleAssemblyInitializer)Activator.CreateInstance(type)).OnImport();
+                        }
+                    }
+                    catch (TypeLoadException)
+                    {
+                        // A class that needs engine parts this host lacks is no cmdlet of its.
+                    }
+                }
+            }
+        }
+
+        private static IEnumerable<Type> LoadableTypes(Assembly module)
+        {
+            try
+            {
+                return module.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null);
+            }
+        }
+    }
+}

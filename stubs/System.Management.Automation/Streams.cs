@@ -1,0 +1,66 @@
+// Stands in for the streams of System.Management.Automation: what a cmdlet writes besides its
+// output, as the host keeps it.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace System.Management.Automation
+{
+    public class PSDataCollection<T> : IEnumerable<T>
+    {
+        private readonly List<T> _items = new List<T>();
+
+        public int Count => _items.Count;
+
+        public T this[int index] => _items[index];
+
+        public void Add(T item) => _items.Add(item);
+
+        public IEnumerator<T> GetEnumerator() => _items.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public sealed class PSDataStreams
+    {
+        public PSDataCollection<ErrorRecord> Error { get; } = new PSDataCollection<ErrorRecord>();
+
+        public PSDataCollection<WarningRecord> Warning { get; } = new PSDataCollection<WarningRecord>();
+
+        public PSDataCollection<VerboseRecord> Verbose { get; } = new PSDataCollection<VerboseRecord>();
+
+        public PSDataCollection<DebugRecord> Debug { get; } = new PSDataCollection<DebugRecord>();
+    }
+
+    public abstract class InformationalRecord
+    {
+        internal InformationalRecord(string message)
+        {
+            Message = message;
+        }
+
+        public string Message { get; }
+
+        public override string ToString() => Message;
+    }
+
+    public class WarningRecord : InformationalRecord
+    {
+        public WarningRecord(string message) : base(message)
+        {
+        }
+    }
+
+    public class VerboseRecord : InformationalRecord
+    {
+        public VerboseRecord(string message) : base(message)
+        {
+        }
+    }
+
+    public class DebugRecord : InformationalRecord
+    {
+        public DebugRecord(string message) : base(message)
+        {
+        }
+    }
+}
