@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using System.Management.Automation;
+using Xunit;
+using ZalriVio.PowerShell.Common.ApiToken;
+using ZalriVio.PowerShell.Common.Contract.Permissions.Data;
+using ZalriVio.PowerShell.Configuration;
+using ZalriVio.PowerShell.User.Cmdlets;
+using ZalriVio.PowerShell.User.Services.Proxies;
+
+namespace CalnoRix.Tests.PowerShell
+{
+    // One cmdlet of each group, called by name as a user calls it. Local cmdlets give their
+    // output; a cmdlet that needs the monitor calls the service its group belongs to and, with
+    // no monitor, stops with its own SYSTEM_ERROR.
+    [Collection("PowerShell module")]
+    public class ModuleCmdletsTests
+    {
+        [Fact]
+        public void ApiTokenCmdletsSaveAProfileAndMakeItCurrent()
+        {
+            ModuleHost.Command("Set-CUAPIToken", "Token", "token-1", "Profile", "Lab").Invoke();
+
+            Assert.Equal("Lab", ModuleHost.Command("Get-CUAPIProfile").Invoke().Single().BaseObject);
+            Assert.Equal(false, ModuleHost.Command("Set-CUAPIProfile", "Profile", "Missing").Invoke().Single().BaseObject);
+        }
+
+        [Fact]
+        public void PermissionCmdletsBuildARoleLocally()
+        {
+            var role = (PolicyRoleDescriptor)ModuleHost.Command("New-CUPolicyRoleDescription", "RoleName", "Auditors").Invoke().Single().BaseObject;
+
+            ModuleHost.Command("New-CUPolicyRoleMember", "Role", role, "SecurityIdentifier", "S-1-5-32-544", "DisplayName", "Administrators").Invoke();
+
+            Assert.Equal("Auditors", role.RoleName);
+            Assert.Equal("Administrators", role.Members.Single().DisplayName);
+        }
+
+        [Fact]
+        public void FolderCmdletQueuesItsRequestInABatchThatThePublishCmdletSends()
+        {
+            var batch = (BatchUpdate)ModuleHost.Command("New-CUBatchUpdate").Invoke().Single().BaseObject;
+
+            ModuleHost.Command("Add-CUFolder", "Name", "Reports", "ParentPath", @"Org\Site", "ExcludeFromMonitor", true, "Batch", batch).Invoke();
+
+            var folder = batch.GetRequest().AddFolders.Single();
+            Assert.Equal(("Reports", @"Org\Site", (int)ExcludeFromMonitor.Exclude), (folder.Name, folder.ParentPath, folder.ExcludeOptions));
+            AssertMonitorNotReached(ModuleHost.Command("Publish-CUUpdates", "Batch", batch), "ConfigurationService");
+        }
+
+        [Theory]
+        [InlineData("ConfigurationService", "Get-CUSites")]
+        [InlineData("ConfigurationService", "Convert-CuTriggerFilterToObject", "RecordType", "Machine", "Filter", "Cpu -gt 90")]
+        [InlineData("TriggerService", "Get-CUObservableTriggerDetails", "Trigger", "High CPU")]
+        [InlineData("ActionsManageService", "Get-CUAvailableActions", "Table", "Machines")]
+        [InlineData("QueryMonitorService", "Invoke-CUQuery", "Table", "Machines", "Fields", "Name")]
+        [InlineData("ConfigurationService", "Get-EUCConnections")]
+        [InlineData("ConfigurationService", "Get-CUScheduledExportRules")]
+        [InlineData("ConfigurationService", "Get-CUSystemCredentials")]
+        [InlineData("PartitionsManageService", "Get-CUPartitions")]
+        [InlineData("UmShadowAccountsService", "Get-CUUsersList")]
+        [InlineData("ConfigurationService", "Get-ExtractLocal")]
+        public void MonitorCmdletCallsItsServiceAndReportsWhenNothingAnswers(string service, string command, params string[] parameters)
+        {
+            AssertMonitorNotReached(ModuleHost.Command(command, parameters), service);
+        }
+
+        [Fact]
+        public void SecuredCmdletSendsTheCurrentApiTokenWithItsRequests()
+        {
+            AssertMonitorNotReached(ModuleHost.Command("Get-CUSites"), "ConfigurationService");
+            Assert.True(ConfigurationServiceProxy.Instance.Endpoint.EndpointBehaviors.Contains(typeof(TokenAuthenticationBehavior)));
+        }
+
+        private static void AssertMonitorNotReached(System.Management.Automation.PowerShell ps, string service)
+        {
+            var error = Assert.ThrowsAny<RuntimeException>(() => ps.Invoke()).ErrorRecord;
+
+            Assert.StartsWith("SYSTEM_ERROR,", error.FullyQualifiedErrorId);
+            Assert.Equal(ErrorCategory.ConnectionError, error.CategoryInfo.Category);
+            Assert.Contains(ps.Streams.Debug, d => d.Message == $"Creating channel to net.pipe://localhost/ZalriVio/{service} ...");
+        }
+    }
+}
