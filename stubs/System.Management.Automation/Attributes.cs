@@ -30,8 +30,6 @@ namespace System.Management.Automation
         public bool SupportsShouldProcess { get; set; }
 
         public ConfirmImpact ConfirmImpact { get; set; }
-
-        public string DefaultParameterSetName { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -45,19 +43,14 @@ namespace System.Management.Automation
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = true)]
     public sealed class ParameterAttribute : Attribute
     {
-        public const string AllParameterSets = "__AllParameterSets";
-
         public ParameterAttribute()
         {
             Position = int.MinValue;
-            ParameterSetName = AllParameterSets;
         }
 
         public bool Mandatory { get; set; }
 
         public int Position { get; set; }
-
-        public string ParameterSetName { get; set; }
 
         public bool ValueFromPipeline { get; set; }
 

@@ -24,10 +24,6 @@ namespace System.Management.Automation
         {
         }
 
-        protected virtual void StopProcessing()
-        {
-        }
-
         internal void RunSteps()
         {
             BeginProcessing();
@@ -58,11 +54,6 @@ namespace System.Management.Automation
         public void WriteDebug(string text)
         {
             Processor.Streams.Debug.Add(new DebugRecord(text));
-        }
-
-        public void WriteVerbose(string text)
-        {
-            Processor.Streams.Verbose.Add(new VerboseRecord(text));
         }
 
         public void WriteWarning(string text)
@@ -111,7 +102,6 @@ namespace System.Management.Automation
         private ErrorRecord Qualify(ErrorRecord errorRecord)
         {
             errorRecord.FullyQualifiedErrorId += "," + GetType().FullName;
-            errorRecord.InvocationInfo = (this as PSCmdlet)?.MyInvocation;
             return errorRecord;
         }
     }
@@ -123,8 +113,6 @@ namespace System.Management.Automation
         public InvocationInfo MyInvocation { get; } = new InvocationInfo();
 
         public SessionState SessionState { get; } = new SessionState();
-
-        public string ParameterSetName => ParameterAttribute.AllParameterSets;
     }
 
     public class InvocationInfo

@@ -59,7 +59,6 @@ namespace System.Management.Automation
             Exception = exception;
             FullyQualifiedErrorId = errorId;
             CategoryInfo = new ErrorCategoryInfo(errorCategory);
-            TargetObject = targetObject;
         }
 
         public Exception Exception { get; }
@@ -70,10 +69,6 @@ namespace System.Management.Automation
         public string FullyQualifiedErrorId { get; internal set; }
 
         public ErrorCategoryInfo CategoryInfo { get; }
-
-        public object TargetObject { get; }
-
-        public InvocationInfo InvocationInfo { get; internal set; }
 
         public override string ToString() => Exception?.Message ?? FullyQualifiedErrorId;
     }

@@ -26,8 +26,6 @@ namespace System.Management.Automation
 
         public PSDataCollection<WarningRecord> Warning { get; } = new PSDataCollection<WarningRecord>();
 
-        public PSDataCollection<VerboseRecord> Verbose { get; } = new PSDataCollection<VerboseRecord>();
-
         public PSDataCollection<DebugRecord> Debug { get; } = new PSDataCollection<DebugRecord>();
     }
 
@@ -46,13 +44,6 @@ namespace System.Management.Automation
     public class WarningRecord : InformationalRecord
     {
         public WarningRecord(string message) : base(message)
-        {
-        }
-    }
-
-    public class VerboseRecord : InformationalRecord
-    {
-        public VerboseRecord(string message) : base(message)
         {
         }
     }

@@ -1,8 +1,6 @@
-// Stands in for the parameter value types of System.Management.Automation: switches and
-// credentials.
+// Stands in for SwitchParameter of System.Management.Automation: a parameter given by its name
+// alone.
 using System;
-using System.Net;
-using System.Security;
 
 namespace System.Management.Automation
 {
@@ -26,20 +24,5 @@ namespace System.Management.Automation
         public static implicit operator SwitchParameter(bool value) => new SwitchParameter(value);
 
         public override string ToString() => _isPresent.ToString();
-    }
-
-    public sealed class PSCredential
-    {
-        public PSCredential(string userName, SecureString password)
-        {
-            UserName = userName;
-            Password = password;
-        }
-
-        public string UserName { get; }
-
-        public SecureString Password { get; }
-
-        public NetworkCredential GetNetworkCredential() => new NetworkCredential(UserName, Password);
     }
 }
