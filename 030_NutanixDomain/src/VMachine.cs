@@ -1,6 +1,4 @@
 using System;
-using NutanixEnums;
-using NutanixPrometheusModel.Utility;
 
 namespace NutanixDomain
 {

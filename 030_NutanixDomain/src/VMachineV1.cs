@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using NutanixEnums;
 using Newtonsoft.Json;
 
 namespace NutanixDomain

@@ -1,6 +1,6 @@
 using Microsoft.Win32;
 using NutanixAccessor.Records;
-using NutanixAccessor.Records.Enums;
+using static NutanixAccessor.Records.Enums;
 using NutanixDomain;
 using System;
 using System.IO;
@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
-using NutanixDomain.NutanixEnums;
+using static NutanixDomain.NutanixEnums;
 using NutanixrAccessor;
 
 
@@ -232,7 +232,7 @@ namespace NutanixAccessor
         {
             // Only powered-on VMs receive host CPU details and disk statistics. Other VMs keep
             // whatever values they were polled with.
-            IEnumerable<VMachine> turnOnVMs = vMachine.Values.Where(c => c?.VMpowerState == PowerState.on);
+            IEnumerable<VMachine> turnOnVMs = vMachine.Values.Where(c => c?.VMpowerState == PowerState.ON);
 
             Dictionary<string, List<VDisk>> groupedVDisks = vdisk.Values
                 .GroupBy(c => c.VmUuid)
@@ -756,7 +756,7 @@ namespace NutanixAccessor
 
         private bool VerifyLoginSuccessWasMade(FolderResponse folderResponse)
         {
-            return folderResponse.StatusCode == StatusCode.Ok;
+            return folderResponse.StatusCode == StatusCode.OK;
         }
 
         private int GetRefreshCollectionTimeInSeconds()

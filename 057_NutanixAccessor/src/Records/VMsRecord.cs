@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using NutanixAccessor.Enums;
+using static NutanixAccessor.Records.Enums;
 using NutanixDomain;
-using NutanixDomain.NutanixEnums;
+using static NutanixDomain.NutanixEnums;
 
 namespace NutanixAccessor.Records
 {
@@ -56,7 +56,7 @@ namespace NutanixAccessor.Records
             // above carries disk configuration.
             var batchResponseV2 = GetBatchRequestV2(api, out StatusCode statusV2Batch);
 
-            if (responseV1.StatusCode == StatusCode.STATUS_200 || responseV2.StatusCode == StatusCode.STATUS_200 || batchResponseV2.StatusCode == StatusCode.STATUS_200)
+            if (responseV1.StatusCode == StatusCode.OK || responseV2.StatusCode == StatusCode.OK || batchResponseV2.StatusCode == StatusCode.OK)
             {
                 entities = MakeVMsResponse(responseV1, responseV2, batchResponseV2);
             }
@@ -65,7 +65,7 @@ namespace NutanixAccessor.Records
 
         private VMsResponseV2 GetBatchRequestV2(NutanixrAccessor.NutanixAPI api, out StatusCode statusV2Batch)
         {
-            statusV2Batch = StatusCode.STATUS_200;
+            statusV2Batch = StatusCode.OK;
             VMsResponseV2 batchResponse = new VMsResponseV2();
             // Starting at -1 means that if the first page fails, the loop condition (0 < -1) is
             // false and the loop stops after one attempt.
@@ -82,7 +82,7 @@ namespace NutanixAccessor.Records
                 string queryForOffset = $"offset={offset * BATCH_SIZE}";
                 var tmpVMsResponseV2 = api.GetData<VMsResponseV2>(VERSION_REQUEST, ApiVersion.VersionTwo, out statusV2Batch, "?" + QUERY_FOR_INCLUDE_VM_NIC_CONFIG + "&" + queryForLengh + "&" + queryForOffset);
                 tmpVMsResponseV2.StatusCode = statusV2Batch;
-                if (tmpVMsResponseV2.StatusCode == StatusCode.STATUS_200)
+                if (tmpVMsResponseV2.StatusCode == StatusCode.OK)
                 {
                     list.AddRange(tmpVMsResponseV2.Entities.ToList());
                     totalEntities = tmpVMsResponseV2.Metadata.Count;
@@ -106,15 +106,15 @@ namespace NutanixAccessor.Records
             VMsResponse response = null;
             // Order matters here. Older-version data seeds the entries, then each newer-version
             // response updates them, so values from the paged response win.
-            if (responseV1.StatusCode == StatusCode.STATUS_200)
+            if (responseV1.StatusCode == StatusCode.OK)
             {
                 MakeVMsV2UsingV1(responseV1);
             }
-            if (responseV2.StatusCode == StatusCode.STATUS_200)
+            if (responseV2.StatusCode == StatusCode.OK)
             {
                 UpdateVMsV2(responseV2);
             }
-            if (batchResponseV2.StatusCode == StatusCode.STATUS_200)
+            if (batchResponseV2.StatusCode == StatusCode.OK)
             {
                 UpdateVMsV2(batchResponseV2);
             }
