@@ -2,7 +2,6 @@ using log4net;
 using log4net.Config;
 using System.Collections.Generic;
 using XenAPI;
-using XenAdmin.Network;
 
 namespace XenServerAccessor
 {

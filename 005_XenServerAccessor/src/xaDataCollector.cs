@@ -1114,6 +1114,27 @@ namespace XenServerAccessor
             return false;
         }
         /// <summary>
+        /// Logs in at the current address and records it as attempted. When the URL named no
+        /// scheme and the host refuses https, the login is tried once more over http.
+        /// </summary>
+        private SessionDisposer TryConnect(Hashtable previousAddressesAttempted, string userName, string password)
+        {
+            previousAddressesAttempted[HostAddress] = null;
+            try
+            {
+                return Login(userName, password);
+            }
+            catch (Exception ex)
+            {
+                if (this.connectionProtocol != ConnectionProtocol.AutoDetect || !IsSecureFail(ex))
+                    throw;
+                this.connectionProtocol = ConnectionProtocol.Http;
+                Port = DEFPORTHTTP;
+                return Login(userName, password);
+            }
+        }
+
+        /// <summary>
         /// Recursion guard: every address tried is recorded in previousAddressesAttempted; a slave
         /// redirect to an address already in it ends in ThrowAddressLoopException instead of
         /// recursing without end.

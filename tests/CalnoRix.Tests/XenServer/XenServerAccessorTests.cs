@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Security;
+using Newtonsoft.Json.Linq;
+using XenServerAccessor;
+using XenServerStandIn;
+using Xunit;
+
+namespace CalnoRix.Tests.XenServer
+{
+    public class XenServerAccessorTests : IDisposable
+    {
+        private readonly XenServerHost _xen;
+
+        public XenServerAccessorTests()
+        {
+            var inventory = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "XenServer", "xenserver-inventory.json")));
+            _xen = new XenServerHost(inventory, "root", "secret");
+            _xen.Start();
+            inventory["host"]["OpaqueRef:h1"]["address"] = _xen.BaseAddress;
+        }
+
+        public void Dispose() => _xen.Stop();
+
+        private xaDataCollector Collector(string password = "secret")
+        {
+            var collector = new xaDataCollector { Interval = 0, PerformanceDataInterval = 60, PoolId = "pool-1" };
+            var secure = new SecureString();
+            foreach (char c in password)
+                secure.AppendChar(c);
+            collector.ApplyConnectionParameters(_xen.BaseAddress, "root", secure);
+            return collector;
+        }
+
+        [Fact]
+        public void Start_CollectsThePoolAndReadsPerformanceSamples()
+        {
+            var collector = Collector();
+            XenServerRepositoryRefreshEventArgs refreshed = null;
+            XenServerRRDUpdatesEventArgs sampled = null;
+            collector.RepositoryRefreshed += (s, e) => refreshed = e;
+            collector.RRDUpdatesSampled += (s, e) => sampled = e;
+            collector.Start();
+            collector.Stop();
+
+            Assert.Equal(new[] { "Host", "PBD", "Pool", "SR", "VBD", "VM", "VM" },
+                refreshed.SyncResult.NewItems.Select(i => i.TypeName).OrderBy(n => n));
+            Assert.Equal(new[] { "vm-1", "vm-2" }, refreshed.SyncResult.NewItems.Where(i => i.TypeName == "VM").Select(i => i.UUID).OrderBy(u => u));
+            Assert.Null(sampled.Exception);
+            Assert.True(sampled.RRDUpdates.Single().SamplesCount > 0);
+            Assert.True(collector.IsPoolHost(_xen.BaseAddress));
+        }
+
+        [Fact]
+        public void Poweron_StartsAHaltedVmAndRefusesARunningOne()
+        {
+            var collector = Collector();
+            collector.Poweron("vm-2", "", "");
+
+            Assert.Equal("Running", (string)_xen.Inventory["VM"]["OpaqueRef:vm2"]["power_state"]);
+            Assert.Throws<InvalidOperationException>(() => collector.Poweron("vm-1", "", ""));
+        }
+
+        [Fact]
+        public void Start_WithWrongPassword_FailsAtLogin()
+        {
+            var ex = Assert.Throws<XenServerDataCollectionException>(() => Collector("wrong").Start());
+            Assert.Equal(XenServerErrorType.Login, ex.ErrorType);
+        }
+
+        [Fact]
+        public void Start_OnAnEmptyPool_FindsNoPoolRecord()
+        {
+            foreach (var cls in _xen.Inventory.Properties().ToList())
+                cls.Value = new JObject();
+
+            var ex = Assert.Throws<XenServerDataCollectionException>(() => Collector().Start());
+            Assert.Equal("Failed to find pool record", ex.Message);
+        }
+
+        [Fact]
+        public void Start_WhenTheHostIsGone_ReportsTheAddress()
+        {
+            var collector = Collector();
+            _xen.Stop();
+
+            var ex = Assert.Throws<XenServerDataCollectionException>(() => collector.Start());
+            Assert.Equal(XenServerErrorType.Url, ex.ErrorType);
+            Assert.Equal("Failed to establish connection to 127.0.0.1", ex.Message);
+        }
+    }
+}
