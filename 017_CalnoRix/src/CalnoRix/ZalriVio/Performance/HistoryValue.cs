@@ -1,0 +1,34 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace CalnoRix.ZalriVio.Performance
+{
+    /// <summary>
+    /// One sample of a counter: its value and when it was taken.
+    /// </summary>
+    [DataContract]
+    public class HistoryValue
+    {
+        public HistoryValue()
+            : this(0f)
+        {
+        }
+
+        public HistoryValue(float value)
+        {
+            Value = value;
+            TimeStamp = DateTime.Now;
+        }
+
+        [DataMember]
+        public float Value { get; set; }
+
+        [DataMember]
+        public DateTime TimeStamp { get; set; }
+
+        public override string ToString()
+        {
+            return Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+}

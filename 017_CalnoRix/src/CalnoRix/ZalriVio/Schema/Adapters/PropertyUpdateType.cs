@@ -1,0 +1,10 @@
+namespace CalnoRix.ZalriVio.Schema.Adapters
+{
+    /// <summary>
+    /// Where an update of a property comes from.
+    /// </summary>
+    public enum PropertyUpdateType
+    {
+        InformationUpdate,
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace CalnoRix.ZalriVio.Schema.Properties
+{
+    [DataContract]
+    public class UInt64Update : PropertyUpdate<ulong?>
+    {
+    }
+}

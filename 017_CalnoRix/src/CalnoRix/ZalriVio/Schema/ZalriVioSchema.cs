@@ -1,0 +1,201 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace CalnoRix.ZalriVio.Schema
+{
+    /// <summary>
+    /// The set of tables a schema factory describes, with their secondary indexes, named
+    /// associations (views) and top-consumer views. Looking up a table that is not there gives
+    /// null.
+    /// </summary>
+    public class ZalriVioSchema
+    {
+        private readonly object locker = new object();
+        private readonly Dictionary<string, ZalriVioTableSchema> tables = new Dictionary<string, ZalriVioTableSchema>();
+        private readonly Dictionary<string, List<ZalriVioTableIndexDescriptor>> indexes = new Dictionary<string, List<ZalriVioTableIndexDescriptor>>();
+        private readonly Dictionary<string, NamedAssociationDescriptor> associations = new Dictionary<string, NamedAssociationDescriptor>();
+        private readonly Dictionary<string, TopDescriptor> topDescriptors = new Dictionary<string, TopDescriptor>();
+
+        public ZalriVioSchema()
+        {
+        }
+
+        public ZalriVioSchema(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; set; }
+
+        public ZalriVioTableSchema this[string tableName]
+        {
+            get
+            {
+                ZalriVioTableSchema table;
+                return TryGetTable(tableName, out table) ? table : null;
+            }
+        }
+
+        public bool TryGetTable(string tableName, out ZalriVioTableSchema table)
+        {
+            table = null;
+            if (tableName == null)
+            {
+                return false;
+            }
+            lock (locker)
+            {
+                return tables.TryGetValue(tableName, out table);
+            }
+        }
+
+        /// <summary>
+        /// Adds the table, or replaces the table of the same name.
+        /// </summary>
+        public void Add(ZalriVioTableSchema table)
+        {
+            lock (locker)
+            {
+                tables[table.Name] = table;
+            }
+        }
+
+        public ICollection<ZalriVioTableSchema> Tables
+        {
+            get
+            {
+                lock (locker)
+                {
+                    return tables.Values.ToList();
+                }
+            }
+        }
+
+        public ICollection<string> TableNames
+        {
+            get
+            {
+                lock (locker)
+                {
+                    return tables.Keys.ToList();
+                }
+            }
+        }
+
+        public ICollection<string> Keys
+        {
+            get { return TableNames; }
+        }
+
+        /// <summary>
+        /// The field of that table, or null when the table or the field is missing.
+        /// </summary>
+        public ZalriVioFieldDescriptor GetField(string tableName, string fieldName)
+        {
+            var table = this[tableName];
+            return table == null ? null : table[fieldName];
+        }
+
+        /// <summary>
+        /// Adds a secondary index; the indexed field is marked as indexed.
+        /// </summary>
+        public void AddIndex(ZalriVioTableIndexDescriptor index)
+        {
+            lock (locker)
+            {
+                List<ZalriVioTableIndexDescriptor> list;
+                if (!indexes.TryGetValue(index.TableName, out list))
+                {
+                    indexes[index.TableName] = list = new List<ZalriVioTableIndexDescriptor>();
+                }
+                list.RemoveAll(i => i.FieldName == index.FieldName);
+                list.Add(index);
+            }
+            var field = GetField(index.TableName, index.FieldName);
+            if (field != null)
+            {
+                field.IsIndexed = true;
+            }
+        }
+
+        /// <summary>
+        /// The indexes of the table; an empty list when it has none.
+        /// </summary>
+        public List<ZalriVioTableIndexDescriptor> GetTableIndex(string tableName)
+        {
+            lock (locker)
+            {
+                List<ZalriVioTableIndexDescriptor> list;
+                return tableName != null && indexes.TryGetValue(tableName, out list)
+                    ? new List<ZalriVioTableIndexDescriptor>(list)
+                    : new List<ZalriVioTableIndexDescriptor>();
+            }
+        }
+
+        public bool TryGetIndex(ZalriVioFieldDescriptor field, out ZalriVioTableIndexDescriptor index)
+        {
+            index = GetTableIndex(field.TableName).FirstOrDefault(i => i.FieldName == field.Name);
+            return index != null;
+        }
+
+        public void AddNamedAssoication(NamedAssociationDescriptor association)
+        {
+            lock (locker)
+            {
+                associations[association.Name] = association;
+            }
+        }
+
+        public NamedAssociationDescriptor GetNamedAssoication(string name)
+        {
+            lock (locker)
+            {
+                NamedAssociationDescriptor association;
+                return name != null && associations.TryGetValue(name, out association) ? association : null;
+            }
+        }
+
+        public List<NamedAssociationDescriptor> GetNamedAssoications()
+        {
+            lock (locker)
+            {
+                return associations.Values.ToList();
+            }
+        }
+
+        public void AddTopDescriptors(TopDescriptor descriptor)
+        {
+            lock (locker)
+            {
+                topDescriptors[descriptor.TargetTable] = descriptor;
+            }
+        }
+
+        public Dictionary<string, TopDescriptor> GetTopDescriptors()
+        {
+            lock (locker)
+            {
+                return new Dictionary<string, TopDescriptor>(topDescriptors);
+            }
+        }
+
+        /// <summary>
+        /// The display name of a table of the factory's schema; the name itself when the table is
+        /// unknown or has no display name.
+        /// </summary>
+        public static string TableNameToTableDisplayName(string tableName)
+        {
+            var table = ZalriVioSchemaFactory.Schema?[tableName];
+            return table?.DisplayName ?? tableName;
+        }
+
+        /// <summary>
+        /// The header a column is shown under; the column name when it has none.
+        /// </summary>
+        public static string GetHeaderFromColumnName(string tableName, string columnName)
+        {
+            var field = ZalriVioSchemaFactory.Schema?.GetField(tableName, columnName);
+            return string.IsNullOrEmpty(field?.Header) ? columnName : field.Header;
+        }
+    }
+}
