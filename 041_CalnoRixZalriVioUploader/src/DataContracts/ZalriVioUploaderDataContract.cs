@@ -10,16 +10,6 @@ using System.Text;
 namespace CalnoRix.ZalriVio.Uploader.DataContracts
 {
     [DataContract]
-    public class UploaderBaseRequest
-    {
-    }
-
-    [DataContract]
-    public class UploaderBaseResponse
-    {
-    }
-
-    [DataContract]
     public class CreatePackageUploadTicketRequest : UploaderBaseRequest
     {
         [DataMember]

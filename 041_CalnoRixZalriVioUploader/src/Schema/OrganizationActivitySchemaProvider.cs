@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Xml;
+using CalnoRix.ZalriVio.Client.Streaming.DataTypes;
 using CalnoRix.ZalriVio.Uploader.DataContracts;
 
 namespace CalnoRix.ZalriVio.Uploader.Schema

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using ProtoBuf;
 
 namespace CalnoRix.ZalriVio.Performance
 {
@@ -7,6 +8,7 @@ namespace CalnoRix.ZalriVio.Performance
     /// One sample of a counter: its value and when it was taken.
     /// </summary>
     [DataContract]
+    [ProtoContract]
     public class HistoryValue
     {
         public HistoryValue()
@@ -21,9 +23,11 @@ namespace CalnoRix.ZalriVio.Performance
         }
 
         [DataMember]
+        [ProtoMember(1)]
         public float Value { get; set; }
 
         [DataMember]
+        [ProtoMember(2)]
         public DateTime TimeStamp { get; set; }
 
         public override string ToString()

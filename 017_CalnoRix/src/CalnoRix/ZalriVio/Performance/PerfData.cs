@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
+using ProtoBuf;
 using CalnoRix.Common;
 
 namespace CalnoRix.ZalriVio.Performance
@@ -13,6 +14,7 @@ namespace CalnoRix.ZalriVio.Performance
     /// failed.
     /// </summary>
     [DataContract]
+    [ProtoContract]
     public class PerfData : IComparable
     {
         public const int DefaultHistoryLength = 50;
@@ -52,9 +54,11 @@ namespace CalnoRix.ZalriVio.Performance
         }
 
         [DataMember]
+        [ProtoMember(1)]
         public string Tag { get; set; }
 
         [DataMember]
+        [ProtoMember(2)]
         public HistoryValue LastValue { get; set; }
 
         public float fCurrentValue
@@ -63,23 +67,29 @@ namespace CalnoRix.ZalriVio.Performance
         }
 
         [DataMember]
+        [ProtoMember(3)]
         public float fMaxValue { get { return _fMaxValue; } set { _fMaxValue = value; } }
 
         [DataMember]
+        [ProtoMember(4)]
         public float fMinValue { get { return _fMinValue; } set { _fMinValue = value; } }
 
         [DataMember]
+        [ProtoMember(5)]
         public float fMaxInHistory { get { return _fMaxInHistory; } set { _fMaxInHistory = value; } }
 
         [DataMember]
+        [ProtoMember(6)]
         public float fAvarageValue { get { return _fAvarageValue; } set { _fAvarageValue = value; } }
 
         [DataMember]
+        [ProtoMember(7)]
         public float fAvarageInHistory { get { return _fAvarageInHistory; } set { _fAvarageInHistory = value; } }
 
         public eSeverityLevel SeverityLevel { get; set; }
 
         [DataMember]
+        [ProtoMember(8)]
         public int SeverityLevelValue
         {
             get { return (int)SeverityLevel; }
@@ -88,6 +98,7 @@ namespace CalnoRix.ZalriVio.Performance
 
         /// <summary>The most samples the history keeps.</summary>
         [DataMember]
+        [ProtoMember(9)]
         public int HistorySize
         {
             get { return _iHistoryLength; }
@@ -96,6 +107,7 @@ namespace CalnoRix.ZalriVio.Performance
 
         /// <summary>The kept samples, oldest first.</summary>
         [DataMember]
+        [ProtoMember(10)]
         public HistoryValue[] HistorySamples
         {
             get { return _History == null ? new HistoryValue[0] : _History.ToArray(); }

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
+using ProtoBuf;
 using System.Text;
 using CalnoRix.ZalriVio.Schema.Adapters;
 using CalnoRix.ZalriVio.Schema.Properties;
@@ -13,6 +14,7 @@ namespace CalnoRix.ZalriVio.Schema
     /// Each field has at most one update; setting a field again replaces its value.
     /// </summary>
     [DataContract]
+    [ProtoContract(IgnoreListHandling = true)]
     public class ZalriVioRecordData : IEnumerable<PropertyUpdate>
     {
         public ZalriVioRecordData()
@@ -33,12 +35,15 @@ namespace CalnoRix.ZalriVio.Schema
         }
 
         [DataMember]
+        [ProtoMember(1)]
         public string TableName { get; set; }
 
         [DataMember]
+        [ProtoMember(2)]
         public string RecordId { get; set; }
 
         [DataMember]
+        [ProtoMember(3)]
         public PropertyUpdateCollection Properties { get; set; }
 
         /// <summary>

@@ -34,10 +34,14 @@ namespace CalnoRix.ZalriVio.Schema.Adapters
 
         /// <summary>
         /// A number becomes a new sample of the held counter and clears its tag; a request sets
-        /// both the tag and the sample; a PerfData replaces the held one.
+        /// both the tag and the sample; a PerfData replaces the held one; null changes nothing.
         /// </summary>
         public override PropertyUpdateResult UpdateValue(RecordProperty property, object value, PropertyUpdateType updateType, PropertyUpdateContext context)
         {
+            if (value == null)
+            {
+                return PropertyUpdateResult.NoUpdate;
+            }
             var perf = value as PerfData;
             if (perf != null)
             {
@@ -92,7 +96,7 @@ namespace CalnoRix.ZalriVio.Schema.Adapters
 
         public override PropertyUpdate CreateSpecificUpdate(ZalriVioFieldDescriptor field, IPropertyUpdateFactory factory, string propName, object value)
         {
-            return new PerfDataUpdate { PropertyName = propName, InnerValue = value as PerfData };
+            return new PerfDataUpdate { PropertyName = propName, InnerValue = (PerfData)ConvertDataType(value, field) };
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using ProtoBuf;
 
 namespace CalnoRix.ZalriVio.Schema.Properties
 {
@@ -6,9 +7,11 @@ namespace CalnoRix.ZalriVio.Schema.Properties
     /// Carries a sum and a count that aggregate into an average.
     /// </summary>
     [DataContract]
+    [ProtoContract]
     public class AggPairUpdate : PropertyUpdate
     {
         [DataMember]
+        [ProtoMember(1)]
         public SumAndCount SumCount { get; set; }
 
         public override object Value

@@ -1,10 +1,21 @@
 using System;
 using System.Runtime.Serialization;
+using ProtoBuf;
 
 namespace CalnoRix.ZalriVio.Schema.Properties
 {
     [DataContract]
-    public class DateTimeUpdate : PropertyUpdate<DateTime?>
+    [ProtoContract]
+    public class DateTimeUpdate : PropertyUpdate
     {
+        [DataMember]
+        [ProtoMember(1)]
+        public DateTime? InnerValue { get; set; }
+
+        public override object Value
+        {
+            get { return InnerValue; }
+            set { InnerValue = (DateTime?)ConvertValue(value, typeof(DateTime?)); }
+        }
     }
 }

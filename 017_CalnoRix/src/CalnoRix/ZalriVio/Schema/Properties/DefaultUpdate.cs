@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using ProtoBuf;
 using Newtonsoft.Json;
 
 namespace CalnoRix.ZalriVio.Schema.Properties
@@ -9,12 +10,15 @@ namespace CalnoRix.ZalriVio.Schema.Properties
     /// the wire and comes back as the same type.
     /// </summary>
     [DataContract]
+    [ProtoContract]
     public class DefaultUpdate : PropertyUpdate
     {
         [DataMember]
+        [ProtoMember(1)]
         public string ObjectValueStr { get; set; }
 
         [DataMember]
+        [ProtoMember(2)]
         public string ObjectType { get; set; }
 
         public override object Value

@@ -1,10 +1,21 @@
 using System;
 using System.Runtime.Serialization;
+using ProtoBuf;
 
 namespace CalnoRix.ZalriVio.Schema.Properties
 {
     [DataContract]
-    public class FloatUpdate : PropertyUpdate<float?>
+    [ProtoContract]
+    public class FloatUpdate : PropertyUpdate
     {
+        [DataMember]
+        [ProtoMember(1)]
+        public float? InnerValue { get; set; }
+
+        public override object Value
+        {
+            get { return InnerValue; }
+            set { InnerValue = (float?)ConvertValue(value, typeof(float?)); }
+        }
     }
 }

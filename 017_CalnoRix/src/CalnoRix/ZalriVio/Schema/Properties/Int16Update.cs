@@ -1,10 +1,21 @@
 using System;
 using System.Runtime.Serialization;
+using ProtoBuf;
 
 namespace CalnoRix.ZalriVio.Schema.Properties
 {
     [DataContract]
-    public class Int16Update : PropertyUpdate<short?>
+    [ProtoContract]
+    public class Int16Update : PropertyUpdate
     {
+        [DataMember]
+        [ProtoMember(1)]
+        public short? InnerValue { get; set; }
+
+        public override object Value
+        {
+            get { return InnerValue; }
+            set { InnerValue = (short?)ConvertValue(value, typeof(short?)); }
+        }
     }
 }

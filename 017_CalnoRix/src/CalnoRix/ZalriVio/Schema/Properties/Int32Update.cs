@@ -1,10 +1,21 @@
 using System;
 using System.Runtime.Serialization;
+using ProtoBuf;
 
 namespace CalnoRix.ZalriVio.Schema.Properties
 {
     [DataContract]
-    public class Int32Update : PropertyUpdate<int?>
+    [ProtoContract]
+    public class Int32Update : PropertyUpdate
     {
+        [DataMember]
+        [ProtoMember(1)]
+        public int? InnerValue { get; set; }
+
+        public override object Value
+        {
+            get { return InnerValue; }
+            set { InnerValue = (int?)ConvertValue(value, typeof(int?)); }
+        }
     }
 }

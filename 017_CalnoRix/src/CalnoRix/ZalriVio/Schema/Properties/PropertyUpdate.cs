@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Runtime.Serialization;
+using ProtoBuf;
 
 namespace CalnoRix.ZalriVio.Schema.Properties
 {
@@ -9,6 +10,7 @@ namespace CalnoRix.ZalriVio.Schema.Properties
     /// subclass carries. Setting Value converts it to that type.
     /// </summary>
     [DataContract]
+    [ProtoContract]
     [KnownType(typeof(Int16Update))]
     [KnownType(typeof(Int32Update))]
     [KnownType(typeof(Int64Update))]
@@ -26,9 +28,27 @@ namespace CalnoRix.ZalriVio.Schema.Properties
     [KnownType(typeof(PerfDataUpdate))]
     [KnownType(typeof(AggPairUpdate))]
     [KnownType(typeof(DefaultUpdate))]
+    [ProtoInclude(10, typeof(Int16Update))]
+    [ProtoInclude(11, typeof(Int32Update))]
+    [ProtoInclude(12, typeof(Int64Update))]
+    [ProtoInclude(13, typeof(UInt16Update))]
+    [ProtoInclude(14, typeof(UInt32Update))]
+    [ProtoInclude(15, typeof(UInt64Update))]
+    [ProtoInclude(16, typeof(SingleUpdate))]
+    [ProtoInclude(17, typeof(FloatUpdate))]
+    [ProtoInclude(18, typeof(DoubleUpdate))]
+    [ProtoInclude(19, typeof(BooleanUpdate))]
+    [ProtoInclude(20, typeof(StringUpdate))]
+    [ProtoInclude(21, typeof(DateTimeUpdate))]
+    [ProtoInclude(22, typeof(TimeSpanUpdate))]
+    [ProtoInclude(23, typeof(GuidUpdate))]
+    [ProtoInclude(24, typeof(PerfDataUpdate))]
+    [ProtoInclude(25, typeof(AggPairUpdate))]
+    [ProtoInclude(26, typeof(DefaultUpdate))]
     public abstract class PropertyUpdate
     {
         [DataMember]
+        [ProtoMember(1)]
         public string PropertyName { get; set; }
 
         public abstract object Value { get; set; }
@@ -83,22 +103,6 @@ namespace CalnoRix.ZalriVio.Schema.Properties
                 return Convert.ToString(value, CultureInfo.InvariantCulture);
             }
             return Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
-        }
-    }
-
-    /// <summary>
-    /// An update carrying its value as T (a nullable type for value types).
-    /// </summary>
-    [DataContract]
-    public abstract class PropertyUpdate<T> : PropertyUpdate
-    {
-        [DataMember]
-        public T InnerValue { get; set; }
-
-        public override object Value
-        {
-            get { return InnerValue; }
-            set { InnerValue = (T)ConvertValue(value, typeof(T)); }
         }
     }
 }

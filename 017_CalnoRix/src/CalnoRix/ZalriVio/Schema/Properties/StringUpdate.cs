@@ -1,10 +1,21 @@
 using System;
 using System.Runtime.Serialization;
+using ProtoBuf;
 
 namespace CalnoRix.ZalriVio.Schema.Properties
 {
     [DataContract]
-    public class StringUpdate : PropertyUpdate<string>
+    [ProtoContract]
+    public class StringUpdate : PropertyUpdate
     {
+        [DataMember]
+        [ProtoMember(1)]
+        public string InnerValue { get; set; }
+
+        public override object Value
+        {
+            get { return InnerValue; }
+            set { InnerValue = (string)ConvertValue(value, typeof(string)); }
+        }
     }
 }

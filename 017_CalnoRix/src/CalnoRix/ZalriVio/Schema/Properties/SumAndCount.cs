@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using ProtoBuf;
 
 namespace CalnoRix.ZalriVio.Schema.Properties
 {
@@ -7,12 +8,15 @@ namespace CalnoRix.ZalriVio.Schema.Properties
     /// 330/6.
     /// </summary>
     [DataContract]
+    [ProtoContract]
     public class SumAndCount
     {
         [DataMember]
+        [ProtoMember(1)]
         public float Sum { get; set; }
 
         [DataMember]
+        [ProtoMember(2)]
         public float Count { get; set; }
 
         public override string ToString()

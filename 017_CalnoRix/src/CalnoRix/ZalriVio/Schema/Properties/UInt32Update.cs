@@ -1,10 +1,21 @@
 using System;
 using System.Runtime.Serialization;
+using ProtoBuf;
 
 namespace CalnoRix.ZalriVio.Schema.Properties
 {
     [DataContract]
-    public class UInt32Update : PropertyUpdate<uint?>
+    [ProtoContract]
+    public class UInt32Update : PropertyUpdate
     {
+        [DataMember]
+        [ProtoMember(1)]
+        public uint? InnerValue { get; set; }
+
+        public override object Value
+        {
+            get { return InnerValue; }
+            set { InnerValue = (uint?)ConvertValue(value, typeof(uint?)); }
+        }
     }
 }

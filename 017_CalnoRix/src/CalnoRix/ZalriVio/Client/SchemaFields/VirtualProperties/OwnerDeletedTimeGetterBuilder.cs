@@ -1,5 +1,6 @@
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Schema;
+using CalnoRix.ZalriVio.Schema.Common;
 using System;
 
 namespace CalnoRix.ZalriVio.Client.SchemaFields.VirtualProperties

@@ -1,4 +1,6 @@
-namespace CalnoRix.ZalriVio.Schema
+using CalnoRix.ZalriVio.Schema;
+
+namespace CalnoRix.ZalriVio.Schema.Common
 {
     /// <summary>
     /// The getter used when no record is at hand: it always yields null.
