@@ -6,7 +6,6 @@ using SFManager.Shared.DBHelper;
 using SFManager.Shared.DataContracts;
 using CalnoRix.General;
 using SFDataContracts;
-using ScorpioDBDataContracts;
 
 namespace SFManager.Shared
 {

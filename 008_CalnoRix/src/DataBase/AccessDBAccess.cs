@@ -378,6 +378,7 @@ namespace CalnoRix.DataBase
             {
                 using (var oADBCmd = new OleDbCommand(string.Format(CommonConsts.dbIsDataBaseExist, sDBName), oOLEDbConn))
                 {
+                    oADBCmd.Parameters.AddWithValue("?", sDBName);
                     OpenConnection();
                     var oRet = Convert.ToInt32(SecureSQLAccess.ExecuteScalar(oADBCmd));
                     CloseConnection();

@@ -344,6 +344,7 @@ namespace CalnoRix.DataBase
 			try
 			{
 				SqlCommand sqlCommand = new SqlCommand(string.Format(Resources.dbIsDataBaseExist, sDBName), this.m_oConnection);
+				sqlCommand.Parameters.AddWithValue("@DBName", sDBName);
 				bool result;
 				try
 				{

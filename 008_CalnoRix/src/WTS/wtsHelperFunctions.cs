@@ -299,17 +299,17 @@ namespace CalnoRix.WTS
 
         /// <summary>
         /// Overload for the client address. On failure it returns a default-constructed
-        /// WTS_CLIENT_ADDRESS instead of null.
+        /// CalnoRix_WTS_INFO_CLIENTADDRESS instead of null.
         /// </summary>
-        private static wtsSession.WTS_CLIENT_ADDRESS QuerySessionInfo(IntPtr hServer, Int32 iSessionID)
+        private static wtsSession.CalnoRix_WTS_INFO_CLIENTADDRESS QuerySessionInfo(IntPtr hServer, Int32 iSessionID)
         {
             IntPtr ppBuffer;
             uint uRet;
-            wtsSession.WTS_CLIENT_ADDRESS iSessionInfo = new wtsSession.WTS_CLIENT_ADDRESS();
+            wtsSession.CalnoRix_WTS_INFO_CLIENTADDRESS iSessionInfo = new wtsSession.CalnoRix_WTS_INFO_CLIENTADDRESS();
             if (WTSQuerySessionInformation(hServer, iSessionID, WTS_INFO_CLASS.WTSClientAddress, out ppBuffer, out uRet))
             {
 
-                iSessionInfo = (wtsSession.WTS_CLIENT_ADDRESS)Marshal.PtrToStructure(ppBuffer, typeof(wtsSession.WTS_CLIENT_ADDRESS));
+                iSessionInfo = (wtsSession.CalnoRix_WTS_INFO_CLIENTADDRESS)Marshal.PtrToStructure(ppBuffer, typeof(wtsSession.CalnoRix_WTS_INFO_CLIENTADDRESS));
                 WTSFreeMemory(ppBuffer);
             }
             return iSessionInfo;
@@ -528,7 +528,7 @@ namespace CalnoRix.WTS
                         retVal[i].sUserName = QuerySessionInfo(hServer, sessionInfo.iID, WTS_INFO_CLASS.WTSUserName);
                         retVal[i].sUserDomain = QuerySessionInfo(hServer, sessionInfo.iID, WTS_INFO_CLASS.WTSDomainName);
                         retVal[i].sApplication = QuerySessionInfo(hServer, sessionInfo.iID, WTS_INFO_CLASS.WTSApplicationName);
-                        retVal[i].oClientAddress = QuerySessionInfo(hServer, sessionInfo.iID);
+                        retVal[i].ClientIP = QuerySessionInfo(hServer, sessionInfo.iID);
                         retVal[i].sClientName = QuerySessionInfo(hServer, sessionInfo.iID, WTS_INFO_CLASS.WTSClientName);
 
                         WinstaInfo _oWinStationInfo = QueryWinStationInfo(hServer, Convert.ToUInt32(retVal[i].iID));
@@ -598,7 +598,7 @@ namespace CalnoRix.WTS
                     _oWTSSesion.sUserName = QuerySessionInfo(hServer, sessionInfo.iID, WTS_INFO_CLASS.WTSUserName);
                     _oWTSSesion.sUserDomain = QuerySessionInfo(hServer, sessionInfo.iID, WTS_INFO_CLASS.WTSDomainName);
                     _oWTSSesion.sApplication = QuerySessionInfo(hServer, sessionInfo.iID, WTS_INFO_CLASS.WTSApplicationName);
-                    _oWTSSesion.oClientAddress = QuerySessionInfo(hServer, sessionInfo.iID);
+                    _oWTSSesion.ClientIP = QuerySessionInfo(hServer, sessionInfo.iID);
                     _oWTSSesion.sClientName = QuerySessionInfo(hServer, sessionInfo.iID, WTS_INFO_CLASS.WTSClientName);
 
                     WinstaInfo _oWinStationInfo = QueryWinStationInfo(hServer, Convert.ToUInt32(_oWTSSesion.iID));
@@ -686,7 +686,7 @@ namespace CalnoRix.WTS
                         _oWTSSesion.sApplication = QuerySessionInfo(hServer, sessionInfo.iID, WTS_INFO_CLASS.WTSApplicationName);
                     }
 
-                    _oWTSSesion.oClientAddress = QuerySessionInfo(hServer, sessionInfo.iID);
+                    _oWTSSesion.ClientIP = QuerySessionInfo(hServer, sessionInfo.iID);
                     _oWTSSesion.sClientName = QuerySessionInfo(hServer, sessionInfo.iID, WTS_INFO_CLASS.WTSClientName);
 
                     WinstaInfo _oWinStationInfo = QueryWinStationInfo(hServer, Convert.ToUInt32(_oWTSSesion.iID));

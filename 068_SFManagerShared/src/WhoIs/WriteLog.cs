@@ -22,7 +22,7 @@ namespace SFManager.Shared.WhoIs
         /// <param name="errMsg">Event description</param>
         /// <param name="eSFEvent">SFEvent Type</param>
         /// <param name="errType">EventLogEntry Type</param>
-        public static void WriteEventLogEntry(string errMsg, CalnoRix.IDL.DataContracts.SFEvent eSFEvent, string logName, EventLogEntryType errType)
+        public static void WriteEventLogEntry(string errMsg, SFEvent eSFEvent, string logName, EventLogEntryType errType)
         {
             // Logging failures are caught here, so reporting an error never throws into the
             // caller.

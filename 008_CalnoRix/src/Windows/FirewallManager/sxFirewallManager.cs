@@ -26,7 +26,7 @@ namespace CalnoRix.Windows.FirewallManager
                 //create port object and set properties
                 NetFwTypeLib.INetFwOpenPort port = (NetFwTypeLib.INetFwOpenPort)getInstance("INetOpenPort");
                 port.Enabled = properties.bEnabled;
-                port.IpVersion = properties.eIpVersion;
+                port.IpVersion = properties.eIPVersion;
                 port.Name = properties.sName;
                 port.Port = properties.iPort;
                 port.Protocol = properties.eProtocol;

@@ -1,0 +1,7 @@
+namespace CalnoRix.Core.Handlers
+{
+    public interface IDirectoryHandler
+    {
+        bool IsExist(string path);
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Globalization;
+
+namespace CalnoRix.Reflection
+{
+    /// <summary>
+    /// Writes a simple value (a primitive, string, decimal, date, Guid, byte array or DBNull) as
+    /// text that keeps its type, and reads it back, so values can cross a web service as strings.
+    /// Null stays null.
+    /// </summary>
+    public static class PrimitiveTypeResolver
+    {
+        private const char Separator = ':';
+
+        public static string Serialize(object value)
+        {
+            if (value == null)
+                return null;
+            if (value is DBNull)
+                return "DBNull" + Separator;
+            if (value is Guid)
+                return "Guid" + Separator + ((Guid)value).ToString("D");
+            if (value is byte[])
+                return "Bytes" + Separator + Convert.ToBase64String((byte[])value);
+            if (value is DateTime)
+                return TypeCode.DateTime.ToString() + Separator + ((DateTime)value).ToString("o", CultureInfo.InvariantCulture);
+
+            IConvertible convertible = value as IConvertible;
+            if (convertible == null)
+                throw new ArgumentException("Only simple values can be serialized, not " + value.GetType().FullName);
+            return convertible.GetTypeCode().ToString() + Separator + convertible.ToString(CultureInfo.InvariantCulture);
+        }
+
+        public static object Desrialize(string text)
+        {
+            if (text == null)
+                return null;
+            int separator = text.IndexOf(Separator);
+            if (separator < 0)
+                throw new FormatException("Not a serialized value: " + text);
+            string kind = text.Substring(0, separator);
+            string value = text.Substring(separator + 1);
+
+            switch (kind)
+            {
+                case "DBNull":
+                    return DBNull.Value;
+                case "Guid":
+                    return new Guid(value);
+                case "Bytes":
+                    return Convert.FromBase64String(value);
+                case "DateTime":
+                    return DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+            }
+            TypeCode typeCode = (TypeCode)Enum.Parse(typeof(TypeCode), kind);
+            return Convert.ChangeType(value, typeCode, CultureInfo.InvariantCulture);
+        }
+    }
+}
