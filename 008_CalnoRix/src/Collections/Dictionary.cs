@@ -174,7 +174,7 @@ namespace CalnoRix.Collections
     public Dictionary<K2, T> GetInnerDictionary(K1 key)
     {
       // Returns null for a missing key, with no validation, unlike GetData.
-      return _dictionary.GetValueOrDefault(key);
+      return _dictionary.TryGetValue(key, out var inner) ? inner : null;
     }
 
     /// <summary>

@@ -33,7 +33,7 @@ namespace CalnoRix.General {
 
             //Give the top node the entire LDAP string, its owner and its parent node.
             _root.sLDAPString = sLDAPString;
-            // The owner is attached before ParseLDAPString runs so the node can reach the query
+            // The owner is attached before Analyze runs so the node can reach the query
             // string while parsing.
             _root.oOwner = this;
             // Built after _root exists because InitializeAttributesRegex calls _root.GetLocation;
@@ -41,7 +41,7 @@ namespace CalnoRix.General {
             _root.AttributesRegex = InitializeAttributesRegex(expressions, regexCanBeTransformed);
 
             //Parse the LDAP string.
-            _root.ParseLDAPString();
+            _root.Analyze();
         }
         #endregion Constructors
 
