@@ -1,0 +1,8 @@
+namespace ClusterGateway.Format;
+
+public class SortBy
+{
+    public string Field { get; set; }
+
+    public bool Descending { get; set; }
+}

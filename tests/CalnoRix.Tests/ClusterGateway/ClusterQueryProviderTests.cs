@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using ClusterGateway;
+using ClusterGateway.Driver;
+using ClusterGateway.Format;
+using ClusterGateway.Pages;
+using ClusterGateway.ResultCache;
+using Xunit;
+using Record = System.Collections.Generic.Dictionary<string, object>;
+
+namespace CalnoRix.Tests.ClusterGateway
+{
+    // The cluster query engine: a page of records merged in sort order from several partitions,
+    // read from the buffered first answers or by seeking through the partitions' cached pages.
+    public class ClusterQueryProviderTests
+    {
+        private static readonly int[][] Values =
+        {
+            new[] { 1, 4, 7, 10, 13, 16 },
+            new[] { 2, 5, 8, 11, 14, 17 },
+            new[] { 3, 6, 9, 12, 15, 18 },
+        };
+
+        [Theory]
+        [InlineData(0, 5)]
+        [InlineData(5, 4)]
+        [InlineData(12, 10)]
+        public async Task QueryMergesThePartitionsInSortOrder(int offset, int take)
+        {
+            var partitions = Values.Select((v, i) => new Partition("p" + i, v)).ToArray();
+            var provider = NewProvider(partitions);
+
+            var result = await provider.Query(new Query { Offset = offset, Size = take }, false, CancellationToken.None);
+
+            Assert.True(result.Success, result.Error);
+            Assert.Equal(18, result.Total);
+            var expected = Enumerable.Range(1, 18).Skip(offset).Take(take);
+            Assert.Equal(expected, result.Data.Select(r => (int)r["v"]));
+            Assert.Equal(expected.Count(), result.Returned);
+        }
+
+        [Fact]
+        public async Task AFailedPartitionAbortsTheQueryPastTheAcceptableDataLoss()
+        {
+            var partitions = Values.Select((v, i) => new Partition("p" + i, v)).ToArray();
+            partitions[1].Fails = true;
+
+            var aborted = await NewProvider(partitions).Query(new Query { Size = 5 }, false, CancellationToken.None);
+            var tolerated = await NewProvider(partitions, dataLossPerc: 50).Query(new Query { Size = 5 }, false, CancellationToken.None);
+
+            Assert.False(aborted.Success);
+            Assert.Equal(4, aborted.ErrorCode);
+            Assert.True(tolerated.Success);
+            Assert.Equal(new[] { 1, 3, 4, 6, 7 }, tolerated.Data.Select(r => (int)r["v"]));
+            Assert.Equal(new[] { "p1" }, tolerated.PartialDataWarning.MissingNodes);
+        }
+
+        private static ClusterQueryProvider<Query, Record> NewProvider(Partition[] partitions, int dataLossPerc = 0)
+        {
+            var reader = new Reader { DataLoss = new DataLossOptions { DataLossPerc = dataLossPerc } };
+            return new ClusterQueryProvider<Query, Record>(new Logger(), new Factory(partitions), reader, new Writer(), new Resolver(), new ViewNodeResultsCache<Query, Record>(reader));
+        }
+
+        private class Query
+        {
+            public int Offset;
+            public int Size;
+            public bool Single;
+        }
+
+        private class Page : IPageInfo
+        {
+            public string Node { get; set; }
+            public string QueryCacheId { get; set; }
+            public int Offset;
+            public Record[] Records;
+            public int PageOffset() => Offset;
+            public int Count() => Records.Length;
+            public IComparable MinValue() => (int)Records.First()["v"];
+            public IComparable MaxValue() => (int)Records.Last()["v"];
+        }
+
+        private class Result : PartitionQueryResult<Record>
+        {
+            public Record[] Records;
+            public Page[] PageList;
+            public override IEnumerable<IPageInfo> ReadPages() => PageList;
+            public override IEnumerable<Record> ReadData() => Records;
+            public override IEnumerable<IPartitionQueryPerfStats> ReadStats() => new[] { new PartitionPerfStats() };
+            public override bool HasDataEmptyReason(out global::ClusterGateway.Errors.QueryDataEmptyReason reason)
+            {
+                reason = default;
+                return false;
+            }
+        }
+
+        // A partition holding its records sorted by "v", cut into pages of two.
+        private class Partition : IPartitionQueryProvider<Query, Record>
+        {
+            private readonly Record[] _records;
+
+            public Partition(string id, int[] values)
+            {
+                PartitionId = id;
+                _records = values.Select(v => new Record { ["id"] = id + v, ["v"] = v }).ToArray();
+            }
+
+            public bool Fails;
+            public string PartitionId { get; }
+            public string PartitionName => PartitionId;
+
+            public Task<PartitionQueryResult<Record>> Query(Query query, CancellationToken cancellationToken)
+            {
+                if (Fails)
+                    throw new InvalidOperationException("node down");
+                return Task.FromResult<PartitionQueryResult<Record>>(new Result
+                {
+                    Total = _records.Length,
+                    Records = _records.Take(query.Offset + query.Size).ToArray(),
+                    PageList = Pages(0, _records.Length),
+                });
+            }
+
+            public Task ClearPartition(string nodeId, string queryCacheId, CancellationToken cancellationToken) => Task.CompletedTask;
+
+            public Task<IReadOnlyCollection<Record>> CollectQueryData(string nodeId, string queryCacheId, int offset, int count, CancellationToken cancellationToken)
+                => Task.FromResult<IReadOnlyCollection<Record>>(_records.Skip(offset).Take(count).ToArray());
+
+            public Task<IReadOnlyCollection<IPageInfo>> GetPages(string nodeId, string queryCacheId, int offset, int upperbound, int smallestPageSize, int maxPages, CancellationToken cancellationToken)
+                => Task.FromResult<IReadOnlyCollection<IPageInfo>>(Pages(offset, Math.Min(upperbound + 1, _records.Length)));
+
+            private Page[] Pages(int from, int to)
+            {
+                var pages = new List<Page>();
+                for (var o = from; o < to; o += 2)
+                    pages.Add(new Page { Node = PartitionId, QueryCacheId = "q-" + PartitionId, Offset = o, Records = _records.Skip(o).Take(Math.Min(2, to - o)).ToArray() });
+                return pages.ToArray();
+            }
+        }
+
+        private class Factory : IPartitionFactory<Query, Record>
+        {
+            private readonly Partition[] _partitions;
+            public Factory(Partition[] partitions) { _partitions = partitions; }
+            public IPartitionQueryProvider<Query, Record> Connect(string partition, Query query) => _partitions.Single(p => p.PartitionId == partition);
+            public IEnumerable<IPartitionQueryProvider<Query, Record>> GetPartitionsForQuery(Query query) => _partitions;
+        }
+
+        private class Reader : IQueryFormatReader<Query>
+        {
+            public DataLossOptions DataLoss;
+            public SortBy GetSortByPolicy(Query query) => new SortBy { Field = "v" };
+            public int GetQueryOffset(Query query) => query.Offset;
+            public int GetQuerySize(Query query) => query.Size;
+            public bool IsExport(Query query) => false;
+            public bool IsPrimaryKeyCondition(Query query) => false;
+            public Query MarkAsSingleNode(Query query) { query.Single = true; return query; }
+            public bool SinglePartition(Query query) => query.Single;
+            public DataLossOptions ReadDataLossOptions(Query query) => DataLoss;
+            public string ReadExpectedPartition(Query query) => null;
+            public string ReadQueryCacheIdentifier(Query query) => query.Offset + "/" + query.Size;
+            public string GetRequestId(Query query) => "r1";
+            public SubDriverMode GetSubDriverMode(Query query) => SubDriverMode.None;
+            public TimeSpan GetMaxCacheAge(Query query) => TimeSpan.FromMinutes(2);
+            public bool IsContinualQuery(Query query) => false;
+            public bool IncludeNodeId(Query query) => false;
+        }
+
+        private class Writer : IRecordWriter<Record>
+        {
+            public object GetField(Record record, string fieldName) => record.TryGetValue(fieldName, out var v) ? v : null;
+            public string GetKey(Record record) => (string)record["id"];
+            public void InjectDataSourceProperty(Record record, string propertyName, string value) => record[propertyName] = value;
+        }
+
+        private class Resolver : IDriverIDResolver<string>
+        {
+            public bool ShouldChangeDriverID(string currentDriverID, string newDriverID) => currentDriverID == null;
+        }
+
+        private class Logger : IQueryLogger
+        {
+            public void VerboseEvent(string eventName, params Tuple<string, object>[] args) { }
+            public void ErrorEvent(string eventName, params Tuple<string, object>[] args) { }
+            public void LogError(string message, Exception exception) { }
+        }
+    }
+}
