@@ -28,7 +28,7 @@ namespace UserManagement {
         [System.ServiceModel.OperationContractAttribute(Action="http://calnorix.com/IPublicUserManagementService/ApplicationLogIn", ReplyAction="http://calnorix.com/IPublicUserManagementService/ApplicationLogInResponse")]
         [System.ServiceModel.FaultContractAttribute(typeof(UserManagement.Exceptions.ErrorParameters), Action="http://calnorix.com/IPublicUserManagementService/ApplicationLogInErrorParametersFault" +
             "", Name="ErrorParameters", Namespace="http://schemas.datacontract.org/2004/07/UserManagement.Exceptions")]
-        UserManagement.DataContracts.ApplicationLogInResponse ApplicationLogIn(LibUserManagement.DataContracts.Login.ApplicationLogInRequest logInRequest);
+        UserManagement.DataContracts.ApplicationLogInResponse ApplicationLogIn(UserManagement.DataContracts.ApplicationLogInRequest logInRequest);
         
         /// <summary>
         /// The method, Action, ReplyAction and both type names spell Conrtol the same way. The

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using UserManagement.Common;
 
 namespace UserManagement.DataContracts
 {

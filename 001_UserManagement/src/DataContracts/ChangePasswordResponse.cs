@@ -1,12 +1,11 @@
 using System.Runtime.Serialization;
-using UserManagement.Common;
 
 namespace UserManagement.DataContracts
 {
     /// <summary>
-    /// Response to a password change; carries only the BaseResponse fields.
+    /// Response to a password change: the constructor of the class whose data contract and
+    /// members are declared in the other part.
     /// </summary>
-    [DataContract]
     public partial class ChangePasswordResponse : BaseResponse
     {
         public ChangePasswordResponse():base()

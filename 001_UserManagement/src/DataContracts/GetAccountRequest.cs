@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using UserManagement.DataContracts.Account;
 
 
 namespace UserManagement.DataContracts

@@ -1,6 +1,4 @@
 using System.Runtime.Serialization;
-using UserManagement.Computers;
-using UserManagement.Common;
 
 namespace UserManagement.DataContracts
 {

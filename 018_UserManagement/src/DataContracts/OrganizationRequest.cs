@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using UserManagement.DataContracts.Infrastructure.DataCollections;
 
 namespace UserManagement.DataContracts
 {

@@ -3,7 +3,6 @@ using License.WS.Shared.DataContracts;
 using UserManagement.DataContracts.Organization;
 using UserManagement.DataContracts.ServiceUser;
 using System.Runtime.Serialization;
-using UserManagement.DataContracts.AzureAD;
 
 namespace CalnoRix.UMPrivateCloud.Lib.Data
 {

@@ -1,6 +1,4 @@
 using UserManagement.DataContracts.Organization;
-using UserManagement.DataContracts.Notifications;
-using UserManagement.DataContracts.Users;
 using System.Runtime.Serialization;
 
 namespace CalnoRix.UMPrivateCloud.Lib.Data

@@ -1,6 +1,5 @@
 using System;
 using UserManagement.DataContracts;
-using UserManagement.DataContracts.Department;
 using UserManagement.DataContracts.cuAttributes;
 using System.Runtime.Serialization;
 

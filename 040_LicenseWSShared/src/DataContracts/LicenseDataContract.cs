@@ -1,11 +1,6 @@
 using System.Xml.Serialization;
 using System.Security.Cryptography;
 using System.Runtime.Serialization;
-using ZENMETIX.Common.Util;
-using ZENMETIX.Common.BLL;
-using ZENMETIX.Common.DataAccessObjects;
-using Smx.SmxAuth.Types;
-using ZENMETIX.Common.DataAccessObjects.Types;
 
 namespace License.WS.Shared.DataContracts
 {

@@ -1,7 +1,5 @@
 using License.WS.Shared.Base;
 using License.WS.Shared.DataContracts;
-using ZENMETIX.Common.BLL;
-using ZENMETIX.Common.DataAccessObjects.Types;
 using System;
 using System.Xml.Serialization;
 

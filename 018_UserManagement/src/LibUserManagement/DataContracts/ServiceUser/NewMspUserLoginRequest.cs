@@ -2,7 +2,6 @@ using CalnoRix.Core.CalnoRix.Security.Sessions.Data;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using UserManagement.DataContracts;
-using UserManagement.DataContracts.Abstracts;
 
 namespace LibUserManagement.DataContracts.ServiceUser
 {

@@ -1,0 +1,10 @@
+using System.Collections.ObjectModel;
+using System.Runtime.Serialization;
+
+namespace UserManagement.DataContracts
+{
+    [CollectionDataContract]
+    public class FriendInfoCollection : Collection<FriendInfo>
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace UserManagement.DataContracts.cuAttributes
+{
+    /// <summary>
+    /// The same mark as global::cuAttributes.EmailAttribute, under the name the contracts of the
+    /// store, incidents and private-cloud parts import.
+    /// </summary>
+    public class EmailAttribute : global::cuAttributes.EmailAttribute
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace UserManagement.DataContracts.cuAttributes
+{
+    /// <summary>
+    /// The same mark as global::cuAttributes.IPAddressAttribute, under the name the contracts of the
+    /// store, incidents and private-cloud parts import.
+    /// </summary>
+    public class IPAddressAttribute : global::cuAttributes.IPAddressAttribute
+    {
+    }
+}
