@@ -14,3 +14,19 @@ namespace AppLoadTimeTracer
     public delegate void TracerEventDelegate(int ProcessID, int EventType, UIntPtr p);
     public delegate void TracerErrorDelegate(int ErrorCode, string Error);
 }
+
+namespace AppLoadTimeTracer
+{
+    /// <summary>
+    /// What the tracer traces with: whether tracing is on, and this machine's own settings.
+    /// </summary>
+    [System.Runtime.Serialization.DataContract]
+    public class LoadTimeFullConfig
+    {
+        [System.Runtime.Serialization.DataMember]
+        public bool Enabled { get; set; }
+
+        [System.Runtime.Serialization.DataMember]
+        public LocalLoadTimeConfig LocalConfig { get; set; }
+    }
+}
