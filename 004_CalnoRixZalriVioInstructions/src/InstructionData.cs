@@ -348,17 +348,17 @@ namespace CalnoRix.ZalriVio.Instructions
     /// Names the class that implements an action and where its assembly is found.
     /// </summary>
     [DataContract]
-    public class ComponentData
+    public class ComponentInfo
     {
         string _ClassName;
         string _AssemblyPath;
         string _AssemblyContent;
 
-        public ComponentData()
+        public ComponentInfo()
         {
         }
 
-        public ComponentData(string sClassName)
+        public ComponentInfo(string sClassName)
         {
             ClassName = sClassName;
         }

@@ -1,0 +1,15 @@
+namespace CalnoRix.ZalriVio.Instructions
+{
+    /// <summary>
+    /// The kinds of item an instruction image is looked up for; the numbers are those the integer
+    /// form of IInstructionImageProvider.GetAnyImage takes.
+    /// </summary>
+    public enum InstructionType
+    {
+        Instruction = 0,
+        Procedure = 1,
+        InstructionV2 = 2,
+        Report = 3,
+        InstructionType_Count = 4
+    }
+}
