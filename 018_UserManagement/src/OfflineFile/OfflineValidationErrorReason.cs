@@ -37,7 +37,19 @@ namespace UserManagement.OfflineFile
         /// <summary>
         /// The file is valid but not assigned to this machine.
         /// </summary>
-        NotAssignedToMachine 
+        NotAssignedToMachine,
+
+        // The reasons the monitor's and the console's offline log-in report.
+        OfflineFileExpired,
+        OfflineFileFormatError,
+        OfflineFileDecryptionIssue,
+        OfflineFileValidationFailed,
+        OfflineFileInvalidComputerName,
+        ValidationCriteriaError,
+        NtAccountHashMismatch,
+        UnsupportedOfflineVersionCoversion,
+        UserAborted,
+        WrongPassword
     }
 
    
