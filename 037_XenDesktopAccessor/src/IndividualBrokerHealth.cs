@@ -53,7 +53,7 @@ public class IndividualBrokerHealth
         this.SetupInitialState();
         validator = new XdDataCollectorValidator();
         validator.Init(RunPSCommandsSync);
-        this.validator.FillValuesETC(credentials.User, credentials.Domain, credentials.Password);
+        this.validator.ValidateCredentials(credentials.User, credentials.Domain, credentials.Password);
     }
 
     public bool InProgress
@@ -345,7 +345,7 @@ public class IndividualBrokerHealth
     public void ApplyConnectionParamters(AdminCollectorCreds creds)
     {
         credentials = creds;
-        validator.FillValuesETC(credentials.User, creds.Domain, creds.Password);
+        validator.ValidateCredentials(credentials.User, creds.Domain, creds.Password);
     }
     /// <summary>
     /// This is an atomic check-and-set under xenConnectLock. Only one caller at a time gets true

@@ -564,7 +564,7 @@ namespace XenDesktopAccessor
             Domain = domain;
             this.Password = password;
 
-            _MonitorResources.SetCredentials(User, Domain, Password);
+            _MonitorResources.ValidateCredentials(User, Domain, Password);
 
             managmentConnectionCreds = new AdminCollectorCreds(User, Domain, Password);
 

@@ -259,7 +259,7 @@ namespace XenDesktopAccessor
         {
             // The user and domain are normalized before anything is stored, so the stored
             // properties and creds always agree.
-            XDUtilityClass.NormalizeCredentialParts(ref user, ref domain);
+            UserUtils.NormalizeCredentialParts(ref user, ref domain);
             User = user;
             Domain = domain;
             Password = password;

@@ -17,7 +17,23 @@ namespace CommonLibrary.RestApi
         DeliveryGroups,
         Users,
         ConnectionFailureLogs,
-        Connections
+        Connections,
+        // The names the monitor provider's calls use, for the same kinds of data.
+        Machine = Computers,
+        Session = Sessions,
+        Application = Applications,
+        ApplicationInstance = ApplicationInstances,
+        Catalog = Catalogs,
+        CloudConnector = CloudConnectors,
+        ResourceLocation = ResourceLocations,
+        DeliveryGroup = DeliveryGroups,
+        DesktopGroup = DeliveryGroups,
+        User = Users,
+        ConnectionFailureLog = ConnectionFailureLogs,
+        ConnectionFailure = ConnectionFailureLogs,
+        Connection = Connections,
+        Hypervisor,
+        Zone
     }
 
     /// <summary>

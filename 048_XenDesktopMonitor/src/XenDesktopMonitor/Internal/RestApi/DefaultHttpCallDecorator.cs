@@ -24,7 +24,10 @@ namespace XenDesktopMonitor.Internal.RestApi
             {EntityType.DeliveryGroup, new HttpCallsStat() },
             {EntityType.Catalog, new HttpCallsStat() },
             {EntityType.Zone, new HttpCallsStat() },
-            {EntityType.Connection, new HttpCallsStat() }
+            {EntityType.Connection, new HttpCallsStat() },
+            {EntityType.CloudConnector, new HttpCallsStat() },
+            {EntityType.ResourceLocation, new HttpCallsStat() },
+            {EntityType.User, new HttpCallsStat() }
         };
 
         /// <summary>

@@ -90,13 +90,70 @@ namespace XenDesktopMonitor.Internal.RestApi
 
         public async Task<Dictionary<Guid, Machine>> QueryComputers(IHttpCallDecorator decorator, int pageSize, DataCollectionFaultsState faultState)
         {
-            return await Query(decorator, pageSize, Machines, c => c.Id, EntityType.Machine, faultState);
+            return await Query<Guid, Machine>(decorator, pageSize, Machines, c => c.Id, EntityType.Machine, faultState);
         }
 
         public async Task<Dictionary<Guid, XenDesktopMonitor.Model.Session>> QuerySessions(IHttpCallDecorator decorator, int pageSize, DataCollectionFaultsState faultState)
         {
             var querySpecs = GetQuerySpecsWithFilterForTerminatedSessions(Sessions);
-            return await Query(decorator, pageSize, querySpecs, c => c.SessionKey, EntityType.Session, faultState);
+            return await Query<Guid, XenDesktopMonitor.Model.Session>(decorator, pageSize, querySpecs, c => c.SessionKey, EntityType.Session, faultState);
+        }
+
+        /// <summary>
+        /// Connections created within the maximum connection age. Their failure logs are expanded
+        /// until the server says a connection has no such property; from then on they are left out.
+        /// </summary>
+        public async Task<Dictionary<long, Connection>> QueryConnections(IHttpCallDecorator decorator, int pageSize, DataCollectionFaultsState faultState)
+        {
+            var querySpecs = Connections.Clone();
+            querySpecs.Filter = string.Format(Connections.Filter, $"{DateTimeOffset.UtcNow - SettingsProvider.MaxConnectionsAge:yyyy-MM-ddTHH:mm:ssZ}");
+            if (!_connectionsExpandSupportsConnectionFailureLog)
+            {
+                querySpecs.Expand = ConnectionsExpandWithoutFailureLog;
+            }
+
+            try
+            {
+                return await Query<long, Connection>(decorator, pageSize, querySpecs, c => c.Id, EntityType.Connection, faultState);
+            }
+            catch (RestException ex) when (_connectionsExpandSupportsConnectionFailureLog && IsConnectionFailureLogPropertyMissingError(ex))
+            {
+                Log.Warn("The server does not expand failure logs of connections; querying connections without them.", ex);
+                _connectionsExpandSupportsConnectionFailureLog = false;
+                querySpecs.Expand = ConnectionsExpandWithoutFailureLog;
+                return await Query<long, Connection>(decorator, pageSize, querySpecs, c => c.Id, EntityType.Connection, faultState);
+            }
+        }
+
+        /// <summary>
+        /// Connection failures within the maximum failure log age; with a modified date only those
+        /// modified after it. Session, machine and user are expanded until the server refuses it.
+        /// </summary>
+        public async Task<Dictionary<long, ConnectionFailureLog>> QueryConnectionFailureLogs(IHttpCallDecorator decorator, DateTimeOffset? modifiedAfter, int pageSize, DataCollectionFaultsState faultState)
+        {
+            var querySpecs = ConnectionFailureLogs.Clone();
+            querySpecs.Filter = ConnectionFailureLogs.Filter + $"{DateTimeOffset.UtcNow - SettingsProvider.MaxConnectionFailureLogsAge:yyyy-MM-ddTHH:mm:ssZ}";
+            if (modifiedAfter.HasValue)
+            {
+                querySpecs.Filter += $" and ModifiedDate gt {modifiedAfter.Value.ToUniversalTime():yyyy-MM-ddTHH:mm:ss.fffZ}";
+            }
+
+            if (!_connectionFailureLogsExpandSupported)
+            {
+                querySpecs.Expand = ConnectionFailureLogsNoExpand;
+            }
+
+            try
+            {
+                return await Query<long, ConnectionFailureLog>(decorator, pageSize, querySpecs, c => c.Id, EntityType.ConnectionFailureLog, faultState);
+            }
+            catch (RestException ex) when (_connectionFailureLogsExpandSupported && IsConnectionFailureLogExpandUnsupportedError(ex))
+            {
+                Log.Warn("The server does not expand connection failure logs; querying them without expansion.", ex);
+                _connectionFailureLogsExpandSupported = false;
+                querySpecs.Expand = ConnectionFailureLogsNoExpand;
+                return await Query<long, ConnectionFailureLog>(decorator, pageSize, querySpecs, c => c.Id, EntityType.ConnectionFailureLog, faultState);
+            }
         }
 
         private static bool IsConnectionFailureLogPropertyMissingError(RestException ex)
@@ -115,13 +172,13 @@ namespace XenDesktopMonitor.Internal.RestApi
 
         public async Task<Dictionary<string, XenDesktopMonitor.Model.Application>> QueryApplications(IHttpCallDecorator decorator, int pageSize, DataCollectionFaultsState faultState)
         {
-            return await Query(decorator, pageSize, Applications, c => c.Id.ToString(), EntityType.Application, faultState);
+            return await Query<string, XenDesktopMonitor.Model.Application>(decorator, pageSize, Applications, c => c.Id.ToString(), EntityType.Application, faultState);
         }
 
         public async Task<Dictionary<long, XenDesktopMonitor.Model.ApplicationInstance>> QueryApplicationInstances(IHttpCallDecorator decorator, int pageSize, DataCollectionFaultsState faultState)
         {
             var query = GetQuerySpecsWithFilterForTerminatedSessions(ApplicationInstances);
-            return await Query(decorator, pageSize, query, c => c.Id, EntityType.ApplicationInstance, faultState);
+            return await Query<long, XenDesktopMonitor.Model.ApplicationInstance>(decorator, pageSize, query, c => c.Id, EntityType.ApplicationInstance, faultState);
         }
 
         private static bool IsConnectionFailureLogExpandUnsupportedError(RestException ex)

@@ -1,0 +1,14 @@
+// Namespaces that files of this part import but none of whose classes they use: declared so that
+// those imports resolve.
+namespace XDAdminAccessor.DataUnits.XenMgmt
+{
+}
+namespace XenDesktopAccessor.ResourceUnits
+{
+}
+namespace XenDesktopAccessor.DataUnits.NetCOM
+{
+}
+namespace XenDesktopMonitor.DataObject
+{
+}

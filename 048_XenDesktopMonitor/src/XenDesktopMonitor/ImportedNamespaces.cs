@@ -1,0 +1,8 @@
+// Namespaces that files of this part import but none of whose classes they use: declared so that
+// those imports resolve.
+namespace XenDesktopMonitor.Internal.Commands
+{
+}
+namespace XenDesktopMonitor.Internal.WmiModel
+{
+}

@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Security;
+using CommonLibrary.CommonClass;
+using Microsoft.Win32;
+using ODataHost;
+using XenDesktopAccessor;
+using Xunit;
+
+namespace CalnoRix.Tests.Accessors
+{
+    // The delivery site's monitor collection against the OData stand-in: the site's ODataPort and
+    // ApiVersion settings point the provider at the stand-in's port and at the v4 API.
+    public class XenDesktopMonitorTests : IDisposable
+    {
+        private const string SettingsKey = @"SOFTWARE\CalnoRix\ZalriVio\Agent\XenDesktop Data Collection";
+        private static readonly Guid Unassigned = Guid.NewGuid();
+        private static readonly string Now = DateTime.UtcNow.AddMinutes(-5).ToString("yyyy-MM-ddTHH:mm:ssZ");
+        private const string Group = "11111111-1111-1111-1111-111111111111";
+        private const string MachineId = "22222222-2222-2222-2222-222222222222";
+        private const string SessionKey = "33333333-3333-3333-3333-333333333333";
+        private const string AppId = "44444444-4444-4444-4444-444444444444";
+
+        private readonly ODataServer host = new ODataServer { User = new NetworkCredential("admin", "secret") }.Start();
+
+        public XenDesktopMonitorTests()
+        {
+            using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
+            {
+                key.SetValue("ODataPort", host.Port, RegistryValueKind.DWord);
+                key.SetValue("ApiVersion", "4");
+            }
+
+            Set("Machines", "{\"Id\":\"" + MachineId + "\",\"Name\":\"CORP\\\\VDA01\",\"DnsName\":\"vda01.corp\",\"HostedMachineName\":\"vda01\",\"LifecycleState\":0,\"MachineRole\":0," +
+                "\"CurrentRegistrationState\":1,\"CatalogId\":\"55555555-5555-5555-5555-555555555555\",\"DesktopGroupId\":\"" + Group + "\",\"CreatedDate\":\"" + Now + "\",\"ModifiedDate\":\"" + Now + "\"," +
+                "\"CurrentLoadIndex\":{\"Id\":7,\"EffectiveLoadIndex\":2500},\"Catalog\":{\"Id\":\"55555555-5555-5555-5555-555555555555\",\"Name\":\"Pool\",\"SessionSupport\":2}," +
+                "\"DesktopGroup\":{\"Id\":\"" + Group + "\",\"Name\":\"Finance\",\"DeliveryType\":2}}");
+            Set("Sessions", "{\"SessionKey\":\"" + SessionKey + "\",\"MachineId\":\"" + MachineId + "\",\"ConnectionState\":5,\"SessionType\":1,\"UserId\":9,\"StartDate\":\"" + Now + "\"," +
+                "\"ConnectionStateChangeDate\":\"" + Now + "\",\"CreatedDate\":\"" + Now + "\",\"ModifiedDate\":\"" + Now + "\",\"CurrentConnection\":{\"Id\":1,\"ClientName\":\"LAPTOP7\",\"Protocol\":\"HDX\"}," +
+                "\"User\":{\"Id\":9,\"UserName\":\"jdoe\",\"Domain\":\"CORP\",\"Upn\":\"jdoe@corp\"}}");
+            Set("Connections", "{\"Id\":1,\"SessionKey\":\"" + SessionKey + "\",\"ClientName\":\"LAPTOP7\",\"EstablishmentDate\":\"" + Now + "\",\"CreatedDate\":\"" + Now + "\",\"ModifiedDate\":\"" + Now + "\"," +
+                "\"Session\":{\"SessionKey\":\"" + SessionKey + "\",\"MachineId\":\"" + MachineId + "\",\"Machine\":{\"Id\":\"" + MachineId + "\",\"DesktopGroupId\":\"" + Group + "\"}}}");
+            Set("ConnectionFailureLogs", "{\"Id\":3,\"SessionKey\":\"" + SessionKey + "\",\"MachineId\":\"" + MachineId + "\",\"ConnectionFailureEnumValue\":4,\"FailureDate\":\"" + Now + "\",\"CreatedDate\":\"" + Now + "\",\"ModifiedDate\":\"" + Now + "\"}");
+            Set("Applications", "{\"Id\":\"" + AppId + "\",\"Name\":\"Calc\",\"PublishedName\":\"Calculator\",\"ApplicationType\":0,\"Enabled\":true,\"CreatedDate\":\"" + Now + "\",\"ModifiedDate\":\"" + Now + "\",\"DesktopGroups\":[{\"Id\":\"" + Group + "\"}]}");
+            Set("ApplicationInstances", "{\"Id\":12,\"ApplicationId\":\"" + AppId + "\",\"SessionKey\":\"" + SessionKey + "\",\"StartDate\":\"" + Now + "\",\"CreatedDate\":\"" + Now + "\",\"ModifiedDate\":\"" + Now + "\"}");
+        }
+
+        public void Dispose()
+        {
+            Registry.LocalMachine.DeleteSubKey(SettingsKey, false);
+            host.Dispose();
+        }
+
+        private void Set(string entitySet, params string[] entities) => host.EntitySets[entitySet] = entities.ToList();
+
+        private static XdMonitorDataCollector Collector(string password)
+        {
+            var secret = new SecureString();
+            foreach (char c in password)
+                secret.AppendChar(c);
+            var collector = new XdMonitorDataCollector(new XDCollectingSettings());
+            collector.ApplyConnectionParameters("127.0.0.1", "admin", "", secret, Unassigned);
+            return collector;
+        }
+
+        [Fact]
+        public void CollectionBuildsMachineSessionAndApplicationRecords()
+        {
+            var data = Collector("secret").GetData(null, getPublishedApps: true);
+
+            var machine = data.Machines[MachineId];
+            Assert.Equal(("CORP\\VDA01", "Finance", Group, 2500, "Pool"), (machine.Name, machine.DesktopGroupName, machine.DesktopGroupID, machine.CurrentLoadIndexEffectiveLoadIndex, machine.CatalogName));
+            Assert.Equal((1, 1, "Calc"), (machine.PublishedApplicationsCount, machine.PublishedApplicationInstancesCount, string.Join(",", machine.NamesOfPublishedApplicationInUse)));
+            var session = data.Sessions[SessionKey];
+            Assert.Equal(("jdoe", "CORP\\VDA01", "Finance", "LAPTOP7", "Calc"), (session.UserUserName, session.MachineName, session.DeliveryGroup, session.CurrentConnectionClientName, session.ApplicationsInUse));
+            var instance = data.ApplicationInstances["12"];
+            Assert.Equal(("Calc", "CORP\\jdoe", "Finance", "vda01"), (instance.Name, instance.UPN, instance.DeliveryGroupName, instance.MachineName));
+            Assert.Equal(1, data.PublishedApps[AppId].PublishedOnMachinesCount);
+            Assert.Equal(new[] { "Calc" }, data.Accounts["CORP\\jdoe"].Applications);
+            Assert.Equal(1, data.SessionsFailuresCount[Group]);
+            Assert.Equal(4, data.ConnectionFailureLogs["3"].ConnectionFailureEnumValue);
+            Assert.Equal(1, data.DeliveryGroupConnectionStatistics[Group].Statistics15Min.SuccessfulConnections);
+        }
+
+        [Fact]
+        public void RefusedLoginFailsTheConnectionTest()
+        {
+            Assert.False(Collector("wrong").TestConnection());
+        }
+
+        [Fact]
+        public void EmptyAnswersGiveEmptyTables()
+        {
+            foreach (var set in host.EntitySets.Keys.ToList())
+                Set(set);
+
+            var data = Collector("secret").GetData(null, getPublishedApps: true);
+
+            Assert.Empty(data.Machines);
+            Assert.Empty(data.Sessions);
+            Assert.Empty(data.ConnectionFailureLogs);
+        }
+
+        [Fact]
+        public void MalformedAnswerFailsTheCollection()
+        {
+            var collector = Collector("secret");
+            Set("Sessions", "{\"SessionKey\":");
+
+            Assert.ThrowsAny<Newtonsoft.Json.JsonException>(() => collector.GetData(null, getPublishedApps: true));
+        }
+    }
+}
