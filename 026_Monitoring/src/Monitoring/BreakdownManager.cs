@@ -72,7 +72,7 @@ namespace Monitoring
                 // Only delivery groups can be scoped; any other subject fails the fetch and leaves
                 // Report unset.
                 BreakdownFilterSubject subject = this.breakdownSettings.FilterSubject;
-                if ((subject != BreakdownFilterSubject.DeliveryGroup))
+                if ((subject != BreakdownFilterSubject.DeliveryGroups))
                 {
                     throw new System.NotSupportedException(string.Format("Breakdown filter is not supported: {0}", this.breakdownSettings.FilterSubject));
                 }

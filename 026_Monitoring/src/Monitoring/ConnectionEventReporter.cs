@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using ObviNex.API;
+using MonitorData = ObviNex.API.MonitorData;
 
 namespace Monitoring
 {

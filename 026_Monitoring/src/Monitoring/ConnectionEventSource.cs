@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.Eventing;
 using System.Net;
 using ObviNex.API;
+using MonitorData = ObviNex.API.MonitorData;
 
 namespace Monitoring
 {

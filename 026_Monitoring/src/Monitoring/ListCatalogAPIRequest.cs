@@ -58,7 +58,7 @@ namespace Monitoring
     /// </summary>
     internal class TaskJob<TRequest> : Quartz.IJob    where TRequest: RequestBase, new()
     {
-        public void Execute(Quartz.IJobExecutionContext context)
+        public System.Threading.Tasks.Task Execute(Quartz.IJobExecutionContext context)
         {
             IDataMonitor monitor;
             // The monitor must be put in the job's data map under JobKeys.TaskProcessor when the
@@ -70,6 +70,7 @@ namespace Monitoring
                 // returns. An exception thrown here propagates out of Execute to the scheduler.
                 monitor.Collect<TRequest>();
             }
+            return System.Threading.Tasks.Task.CompletedTask;
         }
     }
     internal class UpdateRequestJob : TaskJob<UpdateRequest>

@@ -53,7 +53,7 @@ namespace Monitoring
         {
             _dataAggregator.DataCollected -= OnDataAggregatorDataCollected;
             
-            _scheduler?.Shutdown();
+            _scheduler?.Shutdown().Wait();
             
             _dataAggregator.Stop();
         }
@@ -69,8 +69,8 @@ namespace Monitoring
         {
             // Each call after Stop obtains a new scheduler, because a Quartz scheduler cannot be
             // restarted once it has been shut down.
-            _scheduler = _schedulerFactory.GetScheduler();
-            _scheduler.Start();
+            _scheduler = _schedulerFactory.GetScheduler().GetAwaiter().GetResult();
+            _scheduler.Start().Wait();
 
             ScheduleJob<ScheduleRequestJob>(_scheduler, _config.FullReloadIntervalInSec);
             ScheduleJob<ProcessRequestJob>(_scheduler, _config.PartialReloadIntervalInSec);
@@ -102,7 +102,7 @@ namespace Monitoring
                 .StartAt(DateTime.Now.AddSeconds(interval))
                 .Build();
 
-            scheduler.ScheduleJob(jobDetail, trigger);
+            scheduler.ScheduleJob(jobDetail, trigger).Wait();
         }
     }
 }

@@ -93,7 +93,7 @@ namespace Monitoring
             if (filter.TakesAll) return;
             // Only desktop group scoping is supported; any other subject throws instead of leaving
             // the snapshot unfiltered.
-            if (filter.FilterSubject != BreakdownFilterSubject.DesktopGroups)
+            if (filter.FilterSubject != BreakdownFilterSubject.DeliveryGroups)
             {
                 throw new NotSupportedException(string.Format("Breakdown filter subject is not supported: {0}", filter.FilterSubject));
             }

@@ -62,7 +62,7 @@ namespace Monitoring
                 // When the catalog filter narrows by delivery group, a change in groups can change
                 // which data is in scope, so the change check only runs here.
                 var filter = lazyCatalogClient.Value.Filter;
-                if (!filter.TakesAll && filter.FilterSubject == BreakdownFilterSubject.DeliveryGroup)
+                if (!filter.TakesAll && filter.FilterSubject == BreakdownFilterSubject.DeliveryGroups)
                 {
                     // An already-full reload is never triggered again, which avoids a reload loop
                     // right after a full reload.

@@ -14,7 +14,7 @@ namespace Stubs
         /// </summary>
         public override IObviNexAccessor CreateCloudAccessor(string version, ConnectionInfo connectionInfo)
         {
-            IObviNexAccessor rslt = new WelteRel.API.Services.ObviNexAccessor();
+            IObviNexAccessor rslt = new StubCloudAccessor();
             return rslt;
         }
     }

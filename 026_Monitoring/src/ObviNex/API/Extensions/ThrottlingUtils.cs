@@ -15,7 +15,7 @@ namespace ObviNex.API.Extensions
             return IsThrottlingStatusCode(response.StatusCode);
         }
 
-        public static bool IsThrottlingStatusCode(HttpStatusCode statusCode)
+        public static bool IsThrottlingStatusCode(this HttpStatusCode statusCode)
         {
             // .NET Framework 4.8's HttpStatusCode has no named member for 429, so the number is
             // cast.

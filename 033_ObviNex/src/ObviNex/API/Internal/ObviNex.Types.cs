@@ -27,7 +27,7 @@ namespace ObviNex.API.Internal
     }
 
     /// <summary>
-    /// Stands in when no real accessor is wanted: every call returns a new EmptyCloudAccessor,
+    /// Stands in when no real accessor is wanted: every call returns a new StubCloudAccessor,
     /// whatever the version or connection info passed.
     /// </summary>
     internal class EmptyCloudAccessorFactory : CloudAccessorFactory
@@ -37,7 +37,7 @@ namespace ObviNex.API.Internal
         /// <summary>
         /// Both arguments are ignored, so null values are accepted here.
         /// </summary>
-        public override IObviNexAccessor CreateCloudAccessor (string version, ConnectionInfo connectionInfo) => new EmptyCloudAccessor();
+        public override IObviNexAccessor CreateCloudAccessor (string version, ConnectionInfo connectionInfo) => new Stubs.StubCloudAccessor();
 
         /// <summary>
         /// Lets callers tell this factory apart from one that creates working accessors.

@@ -52,9 +52,9 @@ namespace Cloud.Obrotro.Monitor.Model {
         public Session Session { get; set; }
         public ConnectionFailureLog ConnectionFailureLog { get; set; }
         /// <summary>
-        /// The window comes from shared constants, so every Connection uses the same value.
+        /// The window comes from the shared age limits, so every Connection uses the same value.
         /// </summary>
-        public static TimeSpan MaxConnectionAge => Stubs.Constants.MaxConnectionAge;
+        public static TimeSpan MaxConnectionAge => ObviNex.API.Internal.AgeLimits.MaxConnectionsAge;
 
         /// <summary>
         /// A connection is included only if it has a Session and was created strictly after now

@@ -1,0 +1,11 @@
+// Namespaces that files of this part import but none of whose classes they use: declared so that
+// those imports resolve.
+namespace ObviNex.API.Session
+{
+}
+namespace ObviNex.Types.Model
+{
+}
+namespace Cloud.Obrotro.Monitor.Types
+{
+}
