@@ -8,7 +8,7 @@ namespace Cloud.Obrotro.Monitor.Model
     /// A published application record; Equals compares only its own scalar fields, so navigation
     /// lists and computed counts never count as a change.
     /// </summary>
-    public class Application : IEquatable<Application>
+    public partial class Application : IEquatable<Application>, WelteRel.API.ISnapshotEntity<string>
     {
         public Application() { }
 

@@ -7,7 +7,7 @@ namespace Cloud.Obrotro.Monitor.Model
     /// One running instance of an application inside a session; machine, user and delivery group
     /// are all read through Session.
     /// </summary>
-    public class ApplicationInstance : IEquatable<ApplicationInstance>
+    public partial class ApplicationInstance : IEquatable<ApplicationInstance>, WelteRel.API.ISnapshotEntity<long>
     {
         public ApplicationInstance() { }
 

@@ -6,7 +6,7 @@ namespace Cloud.Obrotro.Monitor.Model
     /// <summary>
     /// A single connection failure of a session. It is kept only while it is recent.
     /// </summary>
-    public class ConnectionFailureLog : IEquatable<ConnectionFailureLog>
+    public partial class ConnectionFailureLog : IEquatable<ConnectionFailureLog>, WelteRel.API.ISnapshotEntity<long>
     {
         /// <summary>
         /// The snapshot window in minutes. For example, 60 keeps failures newer than one hour

@@ -8,7 +8,7 @@ namespace Cloud.Obrotro.Monitor.Model
     /// Entity for one machine in the farm, with its raw state codes, links to catalog, desktop
     /// group and hypervisor, and per-machine usage, failure and hotfix history.
     /// </summary>
-    public class Machine: IEquatable<Machine>
+    public partial class Machine: IEquatable<Machine>, WelteRel.API.ISnapshotEntity<string>
     {
         public Machine()
         {

@@ -8,7 +8,7 @@ namespace Cloud.Obrotro.Monitor.Model
     /// A user session. Its change detection and update time also take in the current connection and
     /// the user.
     /// </summary>
-    public class Session : IEquatable<Session>
+    public partial class Session : IEquatable<Session>, WelteRel.API.ISnapshotEntity<string>
     {
         public Session() {}
 
