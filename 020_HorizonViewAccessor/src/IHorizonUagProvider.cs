@@ -12,6 +12,6 @@ namespace HorizonViewAccessor
     /// </summary>
     interface IHorizonUagProvider {
         Task<IReadOnlyCollection<HorizonUag>> GetUagsAsync(CancellationToken ct);
-        Task<IReadOnlyCollection<HorizonUagNic>> GetUagsNicsAsync(CancellationToken ct);
+        Task<IReadOnlyCollection<HorizonUagNic>> GetUagNicsAsync(CancellationToken ct);
     }
 }

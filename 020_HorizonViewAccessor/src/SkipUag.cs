@@ -10,7 +10,7 @@ namespace HorizonViewAccessor
     /// <summary>
     /// Source of gateway appliances that always reports none, for use where they are not queried.
     /// </summary>
-    internal class SkipUag : ISupportUag
+    internal class SkipUag : IHorizonUagProvider
     {
         /// <summary>
         /// Completes at once with an empty collection and ignores the cancellation token.

@@ -150,7 +150,7 @@ namespace HorizonRestProvider
             var connectionServersMonitoringInfoResult = await getConnectionServersMonitoringInfo;
             if (connectionServersMonitoringInfoResult is { IsSuccess: true })
             {
-                RestHorizonData.ConnectionServersMonitorInfo = new Data<ConnectionServerMonitorInfoV3>(connectionServersMonitoringInfoResult.Data, DateTime.Now);
+                RestHorizonData.ConnectionServersMonitorInfo = new Data<ConnectionServerMonitorInfo>(connectionServersMonitoringInfoResult.Data, DateTime.Now);
             }
 
             var licensesInfoResult = await getLicensesInfo;
@@ -305,9 +305,9 @@ namespace HorizonRestProvider
         {
             return await GetDataList<Certificate>($"/rest/config/v2/connection-servers/certificates", Token);
         }
-        public async Task<Result<List<ConnectionServerMonitorInfoV3>>> GetConnectionServersMonitoringInfo()
+        public async Task<Result<List<ConnectionServerMonitorInfo>>> GetConnectionServersMonitoringInfo()
         {
-            return await GetDataList<ConnectionServerMonitorInfoV3>($"/rest/monitor/v3/connection-servers", Token);
+            return await GetDataList<ConnectionServerMonitorInfo>($"/rest/monitor/v3/connection-servers", Token);
         }
         public async Task<Result<List<LicenseInfo>>> GetLicensesInfo()
         {

@@ -29,7 +29,7 @@ namespace HorizonRestProvider
         public Data<ApplicationPool> ApplicationPools { get; set; }
         public Data<ConnectionServerInfo> ConnectionServers { get; set; }
         public Data<Certificate> Certificates { get; set; }
-        public Data<ConnectionServerMonitorInfoV3> ConnectionServersMonitorInfo { get; set; }
+        public Data<ConnectionServerMonitorInfo> ConnectionServersMonitorInfo { get; set; }
         public Data<LicenseInfo> LicenseInfo { get; set; }
         public Data<FarmInfo> Farms { get; set; }
         public Data<SessionInfo> Sessions { get; set; }
@@ -103,7 +103,7 @@ namespace HorizonRestProvider
             httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
             _client = new RestHorizonClient(httpClient);
-            _connectionSelector = new HorizonViewConnectionServerSelector();
+            _connectionSelector = new DefaultConnectionServerSelector();
 
             _poods = new PodsManager();
             _pools = new PoolsManager();

@@ -11,8 +11,6 @@ namespace HorizonViewAccessor.ViewApiService {
     using System.CodeDom.Compiler;
     using System.ComponentModel;
 
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
     public partial class viewApiPortTypeClient : System.ServiceModel.ClientBase<HorizonViewAccessor.ViewApiService.viewApiPortType>, HorizonViewAccessor.ViewApiService.viewApiPortType {
 
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]

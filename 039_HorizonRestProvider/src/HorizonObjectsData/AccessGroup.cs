@@ -1,12 +1,13 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using ZalriVio.Horizon.API.Rest;
 
 namespace HorizonRestProvider.HorizonObjectsData
 {
     /// <summary>
     /// Access group as returned by the service; a desktop pool refers to it through AccessGroupId.
     /// </summary>
-    public class AccessGroup
+    public class AccessGroup : RestObject
     {
         /// <summary>
         /// False whenever the key is absent.
@@ -18,7 +19,7 @@ namespace HorizonRestProvider.HorizonObjectsData
         public string Description { get; set; }
 
         [JsonProperty("id")]
-        public string Id { get; set; }
+        public override string Id { get; set; }
 
         [JsonProperty("name")]
         public string Name { get; set; }

@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using ZalriVio.Horizon.API.Rest;
 
 namespace HorizonRestProvider.HorizonObjectsData
 {
@@ -40,7 +41,7 @@ namespace HorizonRestProvider.HorizonObjectsData
 /// Application pool as sent and received by the REST API; each JsonProperty name must match the
 /// server's snake_case field exactly.
 /// </summary>
-public class ApplicationPool
+public class ApplicationPool : RestObject
     {
         [JsonProperty("access_group_id")]
         public string AccessGroupId { get; set; }
@@ -109,7 +110,7 @@ public class ApplicationPool
         public List<string> IconIds { get; set; }
 
         [JsonProperty("id")]
-        public string Id { get; set; }
+        public override string Id { get; set; }
 
         /// <summary>
         /// Defaults to 0 when the field is absent from the JSON.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using ZalriVio.Horizon.API.Rest;
 
 namespace HorizonRestProvider.HorizonObjectsData
 {
@@ -468,7 +469,7 @@ namespace HorizonRestProvider.HorizonObjectsData
     /// <summary>
     /// Connection server status information
     /// </summary>
-    public class ConnectionServerMonitorInfoV3
+    public class ConnectionServerMonitorInfo : RestObject
     {
         /// <summary>
         /// This monitoring record is filled by Newtonsoft.Json from a v3 status answer, and all of
@@ -499,7 +500,7 @@ namespace HorizonRestProvider.HorizonObjectsData
         private int _unrecognizedRequestsCount;
         
         [JsonProperty("id")]
-        public string Id
+        public override string Id
         {
             get => _id;
             set => _id = value;

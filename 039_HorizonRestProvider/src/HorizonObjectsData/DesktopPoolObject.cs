@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using ZalriVio.Horizon.API.Rest;
 
 namespace HorizonRestProvider.HorizonObjectsData
 {
@@ -10,13 +11,13 @@ namespace HorizonRestProvider.HorizonObjectsData
     /// or zero when the key is absent, so a missing key cannot be told apart from an explicit false
     /// or zero.
     /// </summary>
-    public class DesktopPool
+    public class DesktopPool : RestObject
     {
         /// <summary>
         /// Desktop Pool identifier.
         /// </summary>
         [JsonProperty("id")]
-        public string Id { get; set; }
+        public override string Id { get; set; }
 
         /// <summary>
         /// The name of the resource. This name is used by Horizon Clients to identify the resource.

@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using ZalriVio.Horizon.API.Rest;
 namespace HorizonRestProvider.HorizonObjectsData
 {
 	/// <summary>
@@ -6,7 +7,7 @@ namespace HorizonRestProvider.HorizonObjectsData
 	/// non-nullable, so a missing field reads as 0 or false and cannot be told apart from a real 0
 	/// or false.
 	/// </summary>
-	public class GlobalSessionData
+	public class GlobalSessionData : RestObject
 	{
 		private string id;
 
@@ -70,7 +71,7 @@ namespace HorizonRestProvider.HorizonObjectsData
 		private SecurityGatewayData securityGatewayData;
 
 		[JsonProperty("id")]
-		public string Id
+		public override string Id
 		{
 			get
 			{

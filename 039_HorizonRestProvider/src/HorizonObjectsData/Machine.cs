@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using ZalriVio.Horizon.API.Rest;
 
 namespace HorizonRestProvider.HorizonObjectsData
 {
@@ -7,16 +8,19 @@ namespace HorizonRestProvider.HorizonObjectsData
     /// One machine as returned by the service; fields absent from the reply keep their defaults
     /// (null for strings and lists, false for bools).
     /// </summary>
-    public class Machine
+    public class Machine : RestObject
     {
         [JsonProperty("id")]
-        public string Id { get; set; }
+        public override string Id { get; set; }
 
         [JsonProperty("name")]
         public string Name { get; set; }
 
         [JsonProperty("dns_name")]
         public string DnsName { get; set; }
+
+        [JsonProperty("user_names")]
+        public List<string> UserNames { get; set; }
 
         [JsonProperty("desktop_pool_id")]
         public string DesktopPoolId { get; set; }

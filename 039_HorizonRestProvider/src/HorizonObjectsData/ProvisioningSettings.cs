@@ -18,6 +18,8 @@ namespace HorizonRestProvider.HorizonObjectsData
 
         [JsonProperty("base_snapshot_id")] public string BaseSnapshotId { get; set; }
 
+        [JsonProperty("vm_template_id")] public string VmTemplateId { get; set; }
+
         [JsonProperty("datacenter_id")] public string DatacenterId { get; set; }
 
         [JsonProperty("vm_folder_id")] public string VmFolderId { get; set; }

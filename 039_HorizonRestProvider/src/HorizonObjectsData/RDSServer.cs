@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using ZalriVio.Horizon.API.Rest;
 
 namespace HorizonRestProvider.HorizonObjectsData
 {
@@ -8,7 +9,7 @@ namespace HorizonRestProvider.HorizonObjectsData
     /// newer ones auto-properties; both bind the same way through JsonProperty, so the mix has no
     /// effect on deserialisation.
     /// </summary>
-    public class RDSServer
+    public class RDSServer : RestObject
     {
         /// <summary>
         /// All strings start as null and stay null for keys the response leaves out, including the
@@ -198,7 +199,7 @@ namespace HorizonRestProvider.HorizonObjectsData
         }
 
         [JsonProperty("id")]
-        public string Id
+        public override string Id
         {
             get
             {

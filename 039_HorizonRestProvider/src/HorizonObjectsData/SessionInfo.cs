@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using ZalriVio.Horizon.API.Rest;
 namespace HorizonRestProvider.HorizonObjectsData
 {
 	/// <summary>
@@ -7,7 +8,7 @@ namespace HorizonRestProvider.HorizonObjectsData
 	/// through the JsonProperty names. Every value type here is nullable, so a field the response
 	/// omits or sends as null stays null instead of becoming 0 or false.
 	/// </summary>
-	public class SessionInfo
+	public class SessionInfo : RestObject
 	{
 		private string accessGroupId;
 
@@ -206,7 +207,7 @@ namespace HorizonRestProvider.HorizonObjectsData
 		}
 
 		[JsonProperty("id")]
-		public string Id
+		public override string Id
 		{
 			get
 			{
@@ -217,6 +218,12 @@ namespace HorizonRestProvider.HorizonObjectsData
 				this.id = value;
 			}
 		}
+
+		/// <summary>
+		/// Encoded id that carries the Windows session id and the machine guid.
+		/// </summary>
+		[JsonProperty("internal_session_id")]
+		public string InternalSessionId { get; set; }
 
 		[JsonProperty("idle_duration")]
 		public int? IdleDuration

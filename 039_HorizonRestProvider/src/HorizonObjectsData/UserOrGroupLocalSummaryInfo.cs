@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using ZalriVio.Horizon.API.Rest;
 
 namespace HorizonRestProvider.HorizonObjectsData
 {
@@ -7,7 +8,7 @@ namespace HorizonRestProvider.HorizonObjectsData
     /// Summary of one user or group from the platform. The same shape serves both, and Group tells
     /// which one it is.
     /// </summary>
-    public class UserOrGroupLocalSummaryInfo
+    public class UserOrGroupLocalSummaryInfo : RestObject
     {
         /// <summary>
         /// Every list property here is null when its key is absent, so check for null before you
@@ -59,7 +60,7 @@ namespace HorizonRestProvider.HorizonObjectsData
         [JsonProperty("held_user")] public bool HeldUser { get; set; }
 
 
-        [JsonProperty("id")] public string Id { get; set; }
+        [JsonProperty("id")] public override string Id { get; set; }
 
         [JsonProperty("kiosk_user")] public bool KioskUser { get; set; }
 

@@ -5,7 +5,7 @@ namespace HorizonDataServices
 {
     internal class AccessGroupConverter : IConverter<
         NamedReference,
-        ZalriVio.Horizon.API.Rest.AccessGroup>
+        HorizonRestProvider.HorizonObjectsData.AccessGroup>
     {
         private static readonly ILog _logger = LogManager.GetLogger("ZalriVio.Horizon.API.AccessGroupConverter");
 
@@ -13,7 +13,7 @@ namespace HorizonDataServices
         /// A null source is logged as a warning and returns null, so callers must handle a null
         /// result.
         /// </summary>
-        public NamedReference Convert(ZalriVio.Horizon.API.Rest.AccessGroup source)
+        public NamedReference Convert(HorizonRestProvider.HorizonObjectsData.AccessGroup source)
         {
             if (source == null)
             {

@@ -1,6 +1,7 @@
 namespace HorizonDataServices {
     using ZalriVio.Horizon.API.Interfaces;
     using ZalriVio.Horizon.API.Rest;
+    using HorizonRestProvider.HorizonObjectsData;
     /// <summary>
     /// Adds no members; querying and conversion come from the DataService base, with
     /// AccessGroupConverter turning each AccessGroup into a NamedReference.

@@ -2,6 +2,7 @@ using System;
 using log4net;
 using ZalriVio.Horizon.API;
 using ZalriVio.Horizon.API.Rest;
+using HorizonRestProvider.HorizonObjectsData;
 
 namespace HorizonDataServices
 {

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
+using HorizonRestProvider.HorizonObjectsData;
 using log4net;
 
 namespace HorizonDataServices {

@@ -4,6 +4,7 @@ namespace HorizonDataServices {
     using log4net;
     using ZalriVio.Horizon.API.Rest;
     using ZalriVio.Horizon.API.Interfaces;
+    using HorizonRestProvider.HorizonObjectsData;
     /// <summary>
     /// Looks up one session by pod name and session id and reduces it to an IdentityRecord that
     /// carries only the id.

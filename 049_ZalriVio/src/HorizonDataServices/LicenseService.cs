@@ -5,6 +5,7 @@ namespace HorizonDataServices {
     using ZalriVio.Horizon.API.Rest;
     using ZalriVio.Horizon.API.Interfaces;
     using System.Linq;
+    using HorizonRestProvider.HorizonObjectsData;
     /// <summary>
     /// Reports the broker's license status as a LicenseInfo2 built from the first record the query
     /// returns.

@@ -1,6 +1,7 @@
 using log4net;
 using ZalriVio.Horizon.API;
 using ZalriVio.Horizon.API.Rest;
+using HorizonRestProvider.HorizonObjectsData;
 
 namespace HorizonDataServices
 {

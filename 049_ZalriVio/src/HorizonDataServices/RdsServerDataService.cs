@@ -3,6 +3,7 @@ namespace HorizonDataServices
     using ZalriVio.Horizon.API;
     using ZalriVio.Horizon.API.Interfaces;
     using ZalriVio.Horizon.API.Rest;
+    using HorizonRestProvider.HorizonObjectsData;
 
     /// <summary>
     /// Fetches remote-desktop servers and maps them through RdsServerConverter.

@@ -9,6 +9,7 @@ namespace HorizonDataServices
     using ZalriVio.Horizon.API.Interfaces;
     using ZalriVio.Horizon.API.Models;
     using ZalriVio.Horizon.API.Rest;
+    using HorizonRestProvider.HorizonObjectsData;
 
     /// <summary>
     /// Lists the applications published in one pool, using the URL template registered for

@@ -183,10 +183,7 @@ namespace ZalriVio.Horizon.API.DaevreMex
                     return new QueryResponse<T> { ErrorCode = (int)result.StatusCode, Error = result.ReasonPhrase };
                 }
 
-                return new QueryResponse<T>
-                {
-                    Items = items
-                };
+                return new QueryResponse<T>(items.ToArray(), options.KeySelector, options.Comparer);
             }
             catch (Exception ex)
             {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using log4net;
 using ZalriVio.Horizon.API;
+using HorizonRestProvider.HorizonObjectsData;
 
 namespace ZalriVio.Horizon.API.Rest
 {

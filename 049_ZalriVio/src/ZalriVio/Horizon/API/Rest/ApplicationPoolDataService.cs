@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Threading.Tasks;
 using ZalriVio.Horizon.API.Interfaces;
+using HorizonRestProvider.HorizonObjectsData;
 
 namespace ZalriVio.Horizon.API.Rest
 {

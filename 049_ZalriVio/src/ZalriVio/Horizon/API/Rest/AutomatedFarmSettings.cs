@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using HorizonRestProvider.HorizonObjectsData;
 
 namespace ZalriVio.Horizon.API.Rest
 {

@@ -1,6 +1,7 @@
 using System;
 using log4net;
 using ZalriVio.Horizon.API;
+using HorizonRestProvider.HorizonObjectsData;
 
 namespace ZalriVio.Horizon.API.Rest
 {

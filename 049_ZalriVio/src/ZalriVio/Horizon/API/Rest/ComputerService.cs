@@ -1,4 +1,5 @@
 using ZalriVio.Horizon.API.Interfaces;
+using HorizonRestProvider.HorizonObjectsData;
 
 namespace ZalriVio.Horizon.API.Rest
 {

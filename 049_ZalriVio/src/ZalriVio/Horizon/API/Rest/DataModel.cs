@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
+using HorizonRestProvider.HorizonObjectsData;
 
 namespace ZalriVio.Horizon.API.Rest {
 

@@ -1,6 +1,7 @@
 namespace ZalriVio.Horizon.API.Rest
 {
     using ZalriVio.Horizon.API.Interfaces;
+    using HorizonRestProvider.HorizonObjectsData;
 
     /// <summary>
     /// Fetches desktop pools and maps them through PoolConverter.

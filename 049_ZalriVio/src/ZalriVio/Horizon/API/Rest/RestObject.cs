@@ -11,6 +11,6 @@ namespace ZalriVio.Horizon.API.Rest
         /// Unique id of the object
         /// </summary>
         [JsonProperty("id")]
-        public string Id { get; set; }
+        public virtual string Id { get; set; }
     }
 }

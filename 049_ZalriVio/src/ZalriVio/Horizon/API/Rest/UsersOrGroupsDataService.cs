@@ -1,3 +1,4 @@
+using HorizonRestProvider.HorizonObjectsData;
 namespace ZalriVio.Horizon.API.Rest
 {
     /// <summary>

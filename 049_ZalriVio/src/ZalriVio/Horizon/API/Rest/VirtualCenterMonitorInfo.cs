@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using HorizonRestProvider.HorizonObjectsData;
 
 
 namespace ZalriVio.Horizon.API.Rest

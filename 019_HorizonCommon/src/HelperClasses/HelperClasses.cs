@@ -1,0 +1,4 @@
+// Namespace that the monitor's public cloud session provider imports.
+namespace HorizonCommon.HelperClasses
+{
+}

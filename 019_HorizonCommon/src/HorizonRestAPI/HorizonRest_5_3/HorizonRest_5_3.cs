@@ -1,0 +1,4 @@
+// Namespace that the console's environment settings dialog imports.
+namespace HorizonCommon.HorizonRestAPI.HorizonRest_5_3
+{
+}

@@ -1,0 +1,4 @@
+// Namespace that the console's computers repository imports.
+namespace HorizonCommon.Models
+{
+}

@@ -1,0 +1,4 @@
+// Namespace that the View API accessor imports.
+namespace HorizonCommon.ZalriVioEvents
+{
+}

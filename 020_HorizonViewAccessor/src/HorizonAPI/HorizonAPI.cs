@@ -1,0 +1,4 @@
+// Namespace that IHorizonApiRunner imports; the Services it names are HorizonViewAccessor.Services.
+namespace HorizonAPI
+{
+}

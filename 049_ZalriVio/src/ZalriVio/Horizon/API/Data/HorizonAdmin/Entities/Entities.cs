@@ -1,0 +1,4 @@
+// Namespace that the connection server collector imports; nothing of it is used there.
+namespace ZalriVio.Horizon.API.Data.HorizonAdmin.Entities
+{
+}

@@ -1,0 +1,4 @@
+// Namespace that ConnectionInfo imports; nothing of it is used there.
+namespace ZalriVio.Horizon.API.Remote
+{
+}

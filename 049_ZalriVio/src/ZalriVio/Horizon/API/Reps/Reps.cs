@@ -1,0 +1,4 @@
+// Namespace that 019's Horizon objects import; nothing of it is used there.
+namespace ZalriVio.Horizon.API.Reps
+{
+}

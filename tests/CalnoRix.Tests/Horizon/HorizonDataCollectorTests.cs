@@ -1,0 +1,145 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using HorizonRestStandIn;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using ZalriVio.Horizon.API;
+using ZalriVio.Horizon.API.Interfaces;
+using ZalriVio.Horizon.API.Models;
+
+namespace CalnoRix.Tests.Horizon
+{
+    /// <summary>
+    /// The REST data collector of 049, made by its factory and pointed at the connection server
+    /// stand-in by its connection setting.
+    /// </summary>
+    public class HorizonDataCollectorTests : IDisposable
+    {
+        private readonly HorizonRestServer _server;
+
+        public HorizonDataCollectorTests()
+        {
+            var inventory = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Horizon", "horizon-rest-inventory.json")));
+            _server = new HorizonRestServer(inventory, "admin", "secret", "CORP");
+            _server.Start();
+        }
+
+        public void Dispose() => _server.Stop();
+
+        private class Configuration : IConfigurationProvider
+        {
+            public DataCollectorConfiguration GetCollectorConfiguration() => new DataCollectorConfiguration();
+        }
+
+        /// <summary>
+        /// The collector's pool keeps server names without their port, so the clients it is handed
+        /// reach the stand-in's port and take its self-signed certificate.
+        /// </summary>
+        private class StandInClients : IHttpClientFactory
+        {
+            private readonly int _port;
+
+            public StandInClients(int port) => _port = port;
+
+            public HttpClient CreateHttpClient(bool ignoreSslErrors, string server) => new HttpClient(new ToPort(_port));
+
+            private class ToPort : DelegatingHandler
+            {
+                private readonly int _port;
+
+                public ToPort(int port) : base(new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true }) => _port = port;
+
+                protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token)
+                {
+                    request.RequestUri = new UriBuilder(request.RequestUri) { Port = _port }.Uri;
+                    return base.SendAsync(request, token);
+                }
+            }
+        }
+
+        private IDataCollector Collector(string password = "secret")
+        {
+            var setting = new ConnectionSetting
+            {
+                ConnectionServers = new Collection<string> { "127.0.0.1" },
+                Credentials = new ConnectionCredentials { Domain = "CORP", Username = "admin", Password = password }
+            };
+            var port = int.Parse(_server.Address.Split(':')[1]);
+            return new HorizonDataCollectorFactory().CreateHorizonDataCollector(new Configuration(), setting, new StandInClients(port));
+        }
+
+        [Fact]
+        public async Task Start_SamplesMachinesSessionsAndServersJoinedWithTheirPools()
+        {
+            var collector = Collector();
+            SampleEventArgs sample = null;
+            collector.DataSampled += e => sample = e;
+
+            Assert.True(await collector.Start());
+            await collector.Stop();
+
+            var computer = sample.ToAdd.OfType<Computer>().Single(c => c.Id == "m-1");
+            Assert.Equal("Win10", computer.PoolName);
+            Assert.Equal("CORP\\alice", computer.AssignedUser);
+            Assert.Equal("Pod-East", computer.PodName);
+            Assert.Equal("East", computer.SiteName);
+            var session = sample.ToAdd.OfType<Session>().Single();
+            Assert.Equal("win10-01.corp.local", session.MachineOrRDSServerDNS);
+            Assert.Equal("Alice", session.UserAndDomainName);
+            var pool = sample.ToAdd.OfType<Pool>().Single();
+            Assert.Equal(2, pool.NumMachines);
+            var server = sample.ToAdd.OfType<ConnectionServer>().Single();
+            Assert.Equal("OK", server.ConnectionServerHealthStatus);
+            Assert.Equal(50, server.MaxConnectionCount);
+        }
+
+        [Fact]
+        public async Task EnterMaintenanceMode_PutsTheMachineInMaintenanceOnTheServer()
+        {
+            var response = await Collector().EnterMaintenanceMode("m-2");
+
+            Assert.False(response.Failed);
+            Assert.Equal("MAINTENANCE", (string)_server.Inventory["/rest/inventory/machines"][1]["state"]);
+        }
+
+        [Fact]
+        public async Task Init_WithWrongPassword_FailsWithUnauthorized()
+        {
+            var response = await Collector("wrong").Init();
+
+            Assert.True(response.Failed);
+            Assert.Equal(401, response.ErrorCode);
+        }
+
+        [Fact]
+        public async Task Start_WithAnEmptyInventory_SamplesNoRecords()
+        {
+            foreach (var list in _server.Inventory.Properties().Where(p => p.Value is JArray && p.Name != "/rest/monitor/connection-servers").ToList())
+                list.Value = new JArray();
+            var collector = Collector();
+            SampleEventArgs sample = null;
+            collector.DataSampled += e => sample = e;
+
+            Assert.True(await collector.Start());
+            await collector.Stop();
+
+            Assert.Empty(sample.ToAdd);
+        }
+
+        [Fact]
+        public async Task TestConnection_WhenTheServerDropsTheConnection_ReportsNotConnected()
+        {
+            _server.DropConnections = true;
+
+            var info = await Collector().TestConnection();
+
+            Assert.False(info.IsConnected);
+            Assert.NotEqual(401, info.ErrorCode);
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using HorizonRestProvider;
+using HorizonRestStandIn;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace CalnoRix.Tests.Horizon
+{
+    /// <summary>
+    /// The REST client of 039 with the HTTP client it is given (as the console's gateway list
+    /// gives it one), aimed at the connection server stand-in.
+    /// </summary>
+    public class HorizonRestClientTests : IDisposable
+    {
+        private readonly HorizonRestServer _server;
+
+        public HorizonRestClientTests()
+        {
+            var inventory = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Horizon", "horizon-rest-inventory.json")));
+            _server = new HorizonRestServer(inventory, "admin", "secret", "CORP");
+            _server.Start();
+        }
+
+        public void Dispose() => _server.Stop();
+
+        private class FirstServer : IConnectionServerSelector
+        {
+            public string SelectConnectionServer(List<string> connectionServersList) => connectionServersList.First();
+        }
+
+        private RestHorizonClient Client()
+        {
+            var handler = new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true };
+            return new RestHorizonClient(new HttpClient(handler) { BaseAddress = new Uri("https://" + _server.Address) });
+        }
+
+        [Fact]
+        public async Task UpdateHorizonData_GivesThePodsWithTheirEndpointAndSite()
+        {
+            var client = Client();
+            Assert.True(await client.Login("CORP", "admin", "secret"));
+            await client.UpdateHorizonData();
+
+            var manager = new PodsManager();
+            var pods = await manager.GetPods(client, new FirstServer());
+
+            var pod = pods.Data.Single();
+            Assert.Equal("https://cs01.corp.local:443", pod.EndpointURL);
+            Assert.Equal("East", pod.SiteName);
+            Assert.Equal("pod-1", manager.LocalPodID);
+            Assert.Equal(2, client.RestHorizonData.Machines.ObjectsList.Count);
+        }
+
+        [Fact]
+        public async Task Login_WithWrongPassword_IsRefused()
+        {
+            Assert.False(await Client().Login("CORP", "admin", "wrong"));
+        }
+    }
+}
