@@ -29,6 +29,9 @@ namespace AwsCollector
     {
         private static readonly ILog _logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
+        // The code reads empty lists where the SDK found none, as the SDK did before version 4.
+        static AwsCollectorProvider() { AWSConfigs.InitializeCollections = true; }
+
         #region Fields
         private AmazonEC2Client _client;
         private AmazonCloudWatchClient _cloudWatchClient;
@@ -232,7 +235,7 @@ namespace AwsCollector
 
             //sort the instances root on their launch time, the next foreach will give them order.
             var instList = latestValues.ToList();
-            instList.Sort((left, right) => left.Value?.InstaceResponse?.LaunchTime.CompareTo(right.Value?.InstaceResponse?.LaunchTime) ?? -1);
+            instList.Sort((left, right) => left.Value?.InstaceResponse?.LaunchTime?.CompareTo(right.Value?.InstaceResponse?.LaunchTime) ?? -1);
 
             foreach (var entry in instList)
             {//order is not guaranteed.
@@ -304,6 +307,14 @@ namespace AwsCollector
 
             _logger.Debug("Finished current collection");
             return _awsUnitsMap;
+        }
+
+        /// <summary>
+        /// The collection is synchronous; the task carries GetData's result.
+        /// </summary>
+        public Task<Dictionary<string, AwsUnit>> GetDataAsync(FolderUnit folder)
+        {
+            return Task.FromResult(GetData(folder));
         }
 
         /// <summary>
@@ -504,7 +515,8 @@ namespace AwsCollector
         }
         public static ClientConfig CreateConfigWithURL(string URL, Proxy proxy, ClientConfig config)
         {
-            config.ServiceURL = URL;
+            // A service URL given with its scheme (such as a stand-in's http://127.0.0.1:port) is the endpoint itself.
+            config.ServiceURL = System.Text.RegularExpressions.Regex.Replace(URL, @"^https://[\w-]+\.(?=https?://)", "");
             return createConfig(proxy, config);
         }
         public static ClientConfig createConfig(Proxy proxy, ClientConfig config)
@@ -529,7 +541,7 @@ namespace AwsCollector
                     }
                     else if (proxy.Type == Proxy.ProxyType.SystemProxySettings)
                     {
-                        var clientConfigurationServiceUrl = new Uri(config.DetermineServiceURL());
+                        var clientConfigurationServiceUrl = new Uri(config.ServiceURL);
                         webproxy = new WebProxy(WebRequest.GetSystemWebProxy().GetProxy(clientConfigurationServiceUrl));
                         // When the system proxy settings bypass the endpoint, GetProxy returns the
                         // endpoint itself. In that case no proxy is set on the config.
@@ -604,7 +616,7 @@ namespace AwsCollector
                     result.StorageCost += getVolumePrice(volume);
                     result.SnapshotCost += getSnapshotPrice(pair.Value?.snapshot);
                     if (volumeAttachment.Device.Equals(result.RootDeviceName))
-                        result.RootDeviceSize = volume.Size;
+                        result.RootDeviceSize = volume.Size.GetValueOrDefault();
                 }
             }
         }
@@ -613,7 +625,7 @@ namespace AwsCollector
         {
             var ret = 0d;
             return volume != null && _CATALOG_PROVIDER != null ?
-                _CATALOG_PROVIDER.GetStoragePrice(_region.DisplayName, GetType(volume.VolumeType)) * volume.Size / HOURS_PER_MONTH //calc per hour, original catalog price is for month
+                _CATALOG_PROVIDER.GetStoragePrice(_region.DisplayName, GetType(volume.VolumeType)) * volume.Size.GetValueOrDefault() / HOURS_PER_MONTH //calc per hour, original catalog price is for month
                 : ret;
         }
 
@@ -643,7 +655,7 @@ namespace AwsCollector
             var result = _CATALOG_PROVIDER.GetSnapshotPrice(_region.DisplayName);
             // The snapshot price is per GB-month of the source volume size, converted to hourly
             // the same way as storage.
-            return snapshot != null ? result * snapshot.VolumeSize / HOURS_PER_MONTH/*calc per hour*/ : ret;
+            return snapshot != null ? result * snapshot.VolumeSize.GetValueOrDefault() / HOURS_PER_MONTH/*calc per hour*/ : ret;
         }
 
         private void FillInstanceStatus(AwsUnit result, InstanceStatusEvent instanceStatusEvent)
@@ -651,7 +663,7 @@ namespace AwsCollector
             if (instanceStatusEvent == null) return;
             result.ScheduledEventCode = instanceStatusEvent.Code;
             result.ScheduledEventDescription = instanceStatusEvent.Description;
-            result.ScheduledEventsDate = instanceStatusEvent.NotBefore;
+            result.ScheduledEventsDate = instanceStatusEvent.NotBefore.GetValueOrDefault();
         }
 
         private void FillReservationValues(AwsUnit result, Reservation reservation)
@@ -708,16 +720,16 @@ namespace AwsCollector
             result.PublicIp = instance.PublicIpAddress;
             result.PrivateDNS = instance.PrivateDnsName;
             result.KeyName = instance.KeyName;
-            result.LaunchTime = instance.LaunchTime;
+            result.LaunchTime = instance.LaunchTime.GetValueOrDefault();
             result.VPC_ID = instance.VpcId;
             result.SubnetId = instance.SubnetId;
-            result.EBSOptimized = instance.EbsOptimized;
+            result.EBSOptimized = instance.EbsOptimized.GetValueOrDefault();
             result.RootDeviceName = instance.RootDeviceName;
             result.AMI_ID = instance.ImageId;
             result.Platform = instance.Platform;
             result.KernelID = instance.KernelId;
             result.RAM_Disk_ID = instance.RamdiskId;
-            result.AMI_LaunchIndex = instance.AmiLaunchIndex;
+            result.AMI_LaunchIndex = instance.AmiLaunchIndex.GetValueOrDefault();
 
 
             int cpu = 0;
@@ -778,7 +790,7 @@ namespace AwsCollector
                 // Every network interface is expected to carry an attachment here.
                 eniAttachment.Append(eni.Attachment.Status + "\r\n");
                 eniMac.Append(eni.MacAddress + "\r\n");
-                bool SourceDestCheck = eni.SourceDestCheck;
+                bool SourceDestCheck = eni.SourceDestCheck.GetValueOrDefault();
                 enidestcheck.Append(SourceDestCheck.ToString() + "\r\n");
 
 
@@ -1002,7 +1014,7 @@ namespace AwsCollector
                         foreach (var item in status.Events)
                         {
                             // This keeps the status event with the earliest NotBefore time.
-                            if (instanceEvent.NotBefore.CompareTo(item.NotBefore) > 0)
+                            if (instanceEvent.NotBefore.GetValueOrDefault().CompareTo(item.NotBefore.GetValueOrDefault()) > 0)
                                 instanceEvent = item;
                         }
                         SetInstanceInLatestResponseMap(latestResponses, id);
@@ -1191,18 +1203,18 @@ namespace AwsCollector
                         // zone. GetEc2Price treats an empty zone as matching any zone.
                         var entryNew = new ReservedInstancePricing
                         {
-                            UsedInstances = ri.InstanceCount,
-                            UsagePrice = ri.UsagePrice,
-                            ExperiationTime = ri.End,
-                            StartTime = ri.Start,
-                            UpfrontPrice = ri.FixedPrice,
-                            Duration = ri.Duration / (long)3600,
+                            UsedInstances = ri.InstanceCount.GetValueOrDefault(),
+                            UsagePrice = ri.UsagePrice.GetValueOrDefault(),
+                            ExperiationTime = ri.End.GetValueOrDefault(),
+                            StartTime = ri.Start.GetValueOrDefault(),
+                            UpfrontPrice = ri.FixedPrice.GetValueOrDefault(),
+                            Duration = ri.Duration.GetValueOrDefault() / (long)3600,
                             AvailabiltyZone = zone
 
                     };
                         foreach (var recue in ri.RecurringCharges)
                         {
-                            entryNew.RecurringCharges += recue.Amount;
+                            entryNew.RecurringCharges += recue.Amount.GetValueOrDefault();
                         }
 
                         var newInstanceType = ri.InstanceType;

@@ -36,8 +36,8 @@ namespace AwsCollector
         {
             _clientConfig = clientConfig;
             _providerConfig = providerConfig;
-            _workspacesClient = _clientConfig.GetClient<Amazon.WorkSpaces.AmazonWorkSpacesClient>();
-            _ec2Client = _clientConfig.GetClient<Amazon.EC2.AmazonEC2Client>();
+            _workspacesClient = A.AwsClientFactory<Amazon.WorkSpaces.AmazonWorkSpacesClient>.CreateClient(_clientConfig);
+            _ec2Client = A.AwsClientFactory<Amazon.EC2.AmazonEC2Client>.CreateClient(_clientConfig);
             _awsEntitiesStateProvider = awsEntitiesStateProvider;
             _tagsCollector = new TagsCollector(_awsEntitiesStateProvider, _clientConfig, _providerConfig.TagsCollectionConfiguration);
             _directoryCollector = new DirectoriesCollector(_awsEntitiesStateProvider, _clientConfig, _providerConfig.DirectoriesCollectionConfiguration);
@@ -61,8 +61,8 @@ namespace AwsCollector
             _clientConfig.Credentials.AccessKey = accessKeyId;
             _clientConfig.Credentials.SecretKey = secretKey;
             _clientConfig.Proxy = proxy;
-            _workspacesClient = _clientConfig.GetClient<Amazon.WorkSpaces.AmazonWorkSpacesClient>();
-            _ec2Client = _clientConfig.GetClient<Amazon.EC2.AmazonEC2Client>();
+            _workspacesClient = A.AwsClientFactory<Amazon.WorkSpaces.AmazonWorkSpacesClient>.CreateClient(_clientConfig);
+            _ec2Client = A.AwsClientFactory<Amazon.EC2.AmazonEC2Client>.CreateClient(_clientConfig);
         }
 
         public bool CheckConnection(string accessKey, string secretKey, out string resultMsg, out string accountId, Proxy proxy, string serviceUrl)
@@ -152,14 +152,14 @@ namespace AwsCollector
                 // directory's order.
                 var subnets = workspaceDirectory.SubnetIds.Select(_awsEntitiesStateProvider.GetSubnet).ToList();
 
-                var mappedWorkspace = workspace.Map();
-                var mappedWorkspaceBundle = workspaceBundleState.Map();
-                var mappedWorkspaceConnectionStatuses = workspaceConnectionStatuses.Map();
-                var mappedWorkspaceTags = workspaceTags.Map();
-                var mappedMappedDirectoryDescription = directoryDescription.Map();
-                var mappedWorkspaceDirectory = workspaceDirectory.Map();
-                var mappedConnectionAliases = connectionAliases.Map();
-                var subnetsMapped = subnets.Map();
+                var mappedWorkspace = workspace.ToAWSWorkspace();
+                var mappedWorkspaceBundle = workspaceBundleState.ToAWSWorkspaceBundle();
+                var mappedWorkspaceConnectionStatuses = workspaceConnectionStatuses.ToAWSWorkspaceConnectionStatus();
+                var mappedWorkspaceTags = workspaceTags.ToAWSTags();
+                var mappedMappedDirectoryDescription = directoryDescription.ToAWSDirectoryDescription();
+                var mappedWorkspaceDirectory = workspaceDirectory.ToAWSWorkspaceDirectory();
+                var mappedConnectionAliases = connectionAliases.ToAWSWorkspaceDirectoryConnectionAlias();
+                var subnetsMapped = subnets.ToAWSSubnet();
 
                 // Aliases are attached to the directory and subnets to the directory description.
                 // Both are then attached to the desktop.

@@ -1,6 +1,5 @@
 namespace AwsCollector
 {
-	using AWSCloudWatch;
 	using System;
 	using System.Collections.Concurrent;
 	using System.Collections.Generic;

@@ -27,15 +27,15 @@ namespace AwsCollector
             {
                 SubnetId = subnet.SubnetId,
                 VpcId = subnet.VpcId,
-                AssignIpv6AddressOnCreation = subnet.AssignIpv6AddressOnCreation,
+                AssignIpv6AddressOnCreation = subnet.AssignIpv6AddressOnCreation.GetValueOrDefault(),
                 AvailabilityZone = subnet.AvailabilityZone,
                 AvailabilityZoneId = subnet.AvailabilityZoneId,
-                AvailableIpAddressCount = subnet.AvailableIpAddressCount,
+                AvailableIpAddressCount = subnet.AvailableIpAddressCount.GetValueOrDefault(),
                 CidrBlock = subnet.CidrBlock,
                 CustomerOwnedIpv4Pool = subnet.CustomerOwnedIpv4Pool,
-                DefaultForAz = subnet.DefaultForAz,
-                EnableDns64 = subnet.EnableDns64,
-                EnableLniAtDeviceIndex = subnet.EnableLniAtDeviceIndex,
+                DefaultForAz = subnet.DefaultForAz.GetValueOrDefault(),
+                EnableDns64 = subnet.EnableDns64.GetValueOrDefault(),
+                EnableLniAtDeviceIndex = subnet.EnableLniAtDeviceIndex.GetValueOrDefault(),
                 Ipv6CidrBlockAssociationSet = subnet.Ipv6CidrBlockAssociationSet?.Select(iv => new AWSSubnetIpv6CidrBlockAssociation
                 {
                     AssociationId = iv.AssociationId,
@@ -43,15 +43,15 @@ namespace AwsCollector
                     State = iv.Ipv6CidrBlockState?.State,
                     StatusMessage = iv.Ipv6CidrBlockState?.StatusMessage
                 }).ToList() ?? new List<AWSSubnetIpv6CidrBlockAssociation>(),
-                Ipv6Native = subnet.Ipv6Native,
-                MapCustomerOwnedIpOnLaunch = subnet.MapCustomerOwnedIpOnLaunch,
-                MapPublicIpOnLaunch = subnet.MapPublicIpOnLaunch,
+                Ipv6Native = subnet.Ipv6Native.GetValueOrDefault(),
+                MapCustomerOwnedIpOnLaunch = subnet.MapCustomerOwnedIpOnLaunch.GetValueOrDefault(),
+                MapPublicIpOnLaunch = subnet.MapPublicIpOnLaunch.GetValueOrDefault(),
                 OutpostArn = subnet.OutpostArn,
                 OwnerId = subnet.OwnerId,
                 PrivateDnsNameOptionsOnLaunch = subnet.PrivateDnsNameOptionsOnLaunch == null ? null: new AWSSubnetPrivateDnsNameOptionsOnLaunch
                 {
-                    EnableResourceNameDnsAAAARecord = subnet.PrivateDnsNameOptionsOnLaunch.EnableResourceNameDnsAAAARecord,
-                    EnableResourceNameDnsARecord = subnet.PrivateDnsNameOptionsOnLaunch.EnableResourceNameDnsARecord,
+                    EnableResourceNameDnsAAAARecord = subnet.PrivateDnsNameOptionsOnLaunch.EnableResourceNameDnsAAAARecord.GetValueOrDefault(),
+                    EnableResourceNameDnsARecord = subnet.PrivateDnsNameOptionsOnLaunch.EnableResourceNameDnsARecord.GetValueOrDefault(),
                     HostnameType = subnet.PrivateDnsNameOptionsOnLaunch.HostnameType
                 },
                 State = subnet.State,

@@ -224,7 +224,7 @@ namespace AWSAccessor
                     {
                         try
                         {
-                            units = collectorProvider.CollectMetaData(mainFolderCreated);
+                            units = collectorProvider.GetData(mainFolderCreated);
 
                             break;
                         }
@@ -443,7 +443,7 @@ namespace AWSAccessor
                 // The first collection runs synchronously on the caller's thread, including any
                 // retry sleeps, before CloudWatch collecting starts.
                 DoCollect();
-                collectorProvider.StartCloudWatchCollecting();
+                collectorProvider.Start();
             }
         }
 
@@ -473,7 +473,7 @@ namespace AWSAccessor
 
                 createProxy();
 
-                return AwsCollectorProvider.TestConnection(accessKey, secretKey, ref errorMsg, ref accountId, proxy, serviceUrl);
+                return new AwsCollectorProvider(accessKey, secretKey, null, serviceUrl, proxy).CheckConnection(accessKey, secretKey, out errorMsg, out accountId, proxy, serviceUrl);
             }
             catch (System.Net.WebException ex)
             {

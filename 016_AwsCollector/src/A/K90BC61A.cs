@@ -21,7 +21,7 @@ namespace A
         /// <param name="logger"></param>
         /// <param name="stringFunc"></param>
         /// <remarks>From stackoverflow: "How do I take advantage of Log4Net's lazy debug logging capabilities?"</remarks>
-        public static void DebugLazy(this log4net.ILog logger, Func<string> stringFunc)
+        public static void Debug(this log4net.ILog logger, Func<string> stringFunc)
         {
             // The delegate is called only when debug is enabled, so message building costs nothing
             // otherwise.
@@ -56,6 +56,7 @@ namespace A
         private static Amazon.Runtime.ClientConfig CreateClientConfig(AWSClientConfig config)
         {
             var clientConfig = CreateServiceConfig(config.Url);
+            AwsCollectorProvider.CreateConfigWithURL(clientConfig.ServiceURL, null, clientConfig);
 
             var proxy = config.Proxy;
             // Without a proxy object the client uses the config's default connection settings.
@@ -122,7 +123,7 @@ namespace A
         {
             // The proxy is resolved against the real service URL, because a system proxy can
             // differ per destination.
-            string serviceUrl = clientConfig.DetermineServiceURL();
+            string serviceUrl = clientConfig.ServiceURL;
             Uri serviceUri = new Uri(serviceUrl);
             WebProxy webProxy = GetWebProxy(proxy, serviceUri);
 

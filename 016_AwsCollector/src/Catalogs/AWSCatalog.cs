@@ -70,7 +70,7 @@ namespace AwsCollector.Catalogs
                     if (v2.TryGetValue(instanceType, out v3)) {
                         PriceCatalogItem v4;
                         if (v3.TryGetValue(tenancy, out v4)) {
-                            result = v4.Price;
+                            result = (double)v4.Price;
                         }
                     }
                 }
@@ -83,7 +83,7 @@ namespace AwsCollector.Catalogs
             // Returns PRICE_ERROR when snapshots were never loaded or the region is unknown.
             if (_snapshotDict == null || region == null) return PRICE_ERROR;
             double result = PRICE_ERROR;
-            if (_snapshotDict.TryGetValue(region, out SnapshotItem v1)) result = v1.Price;
+            if (_snapshotDict.TryGetValue(region, out SnapshotItem v1)) result = (double)v1.Price;
             return result;
         }
 
@@ -96,7 +96,7 @@ namespace AwsCollector.Catalogs
             {
                 if (v1.TryGetValue(storageType, out StorageItem v2))
                 {
-                    return v2.Price;
+                    return (double)v2.Price;
                 }
             }
             return PRICE_ERROR;

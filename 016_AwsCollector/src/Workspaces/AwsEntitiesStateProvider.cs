@@ -5,6 +5,8 @@ using Amazon.DirectoryService.Model;
 using Amazon.WorkSpaces.Model;
 using Amazon.EC2.Model;
 using log4net;
+using A;
+using Tag = Amazon.WorkSpaces.Model.Tag;
 using Newtonsoft.Json;
 
 namespace AwsCollector.Workspaces

@@ -3,7 +3,7 @@ using AwsCollector.Workspaces.Models;
 using AwsCollector.Workspaces.RichAmazonEntitityHandlers;
 using Amazon.WorkSpaces;
 using Amazon.WorkSpaces.Model;
-using AwsCollector.Helpers;
+using A;
 using log4net;
 using System;
 using System.Collections.Generic;
@@ -22,7 +22,7 @@ namespace AwsCollector.Workspaces
         private readonly AmazonWorkSpacesClient _workspacesClient;
         private readonly AwsEntitiesStateProvider _awsEntitiesStateProvider;
         private readonly Timer _workspacesQueryTimer;
-        private readonly ConcurrentRequestsLimiter _concurrentRequestsLimiter = new ConcurrentRequestsLimiter();
+        private readonly BatchRunner _concurrentRequestsLimiter = new BatchRunner();
         private static readonly ILog _logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
 
@@ -32,7 +32,7 @@ namespace AwsCollector.Workspaces
 		{
 			_config = config;
 			_collectorConfig = collectorConfig;
-			_workspacesClient = AwsClientFactory<AmazonWorkSpacesClient>.GetSdkClient(_config);
+			_workspacesClient = AwsClientFactory<AmazonWorkSpacesClient>.CreateClient(_config);
 			_awsEntitiesStateProvider = awsEntitiesStateProvider;
 			// The timer is created disarmed and only fires after Start sets a due time and period.
 			_workspacesQueryTimer = new Timer(OnTimerTick, null, Timeout.Infinite, Timeout.Infinite);
@@ -87,7 +87,7 @@ namespace AwsCollector.Workspaces
 
             // At most 10 describe requests run at once, to limit the load sent to the WorkSpaces
             // API.
-            var kvps = await _concurrentRequestsLimiter.WaitTasksWithLimitedConcurrencyAsync(
+            var kvps = await _concurrentRequestsLimiter.RunInBatchesAsync(
                 allRequests,
                 CONCURRENT_DESCRIBE_REQUESTS);
 

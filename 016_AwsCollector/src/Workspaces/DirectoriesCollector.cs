@@ -35,9 +35,9 @@ namespace AwsCollector.Workspaces
             _awsClientConfig = config;
             _awsCollectorConfig = collectorConfig;
 
-            _wsClient = Utils.AwsHelper<AmazonWorkSpacesClient>.GetAwsClient(_awsClientConfig);
-            _dsClient = Utils.AwsHelper<AmazonDirectoryServiceClient>.GetAwsClient(_awsClientConfig);
-            _ec2Client = Utils.AwsHelper<AmazonEC2Client>.GetAwsClient(_awsClientConfig);
+            _wsClient = A.AwsClientFactory<AmazonWorkSpacesClient>.CreateClient(_awsClientConfig);
+            _dsClient = A.AwsClientFactory<AmazonDirectoryServiceClient>.CreateClient(_awsClientConfig);
+            _ec2Client = A.AwsClientFactory<AmazonEC2Client>.CreateClient(_awsClientConfig);
             
             _awsEntitiesStateProvider = awsEntitiesStateProvider;
 

@@ -11,8 +11,6 @@ namespace AwsCollector.Workspaces
 	using Newtonsoft.Json;
 	using System.Threading.Tasks;
 	using CalnoRix.ZalriVio.ValvaRex.Contracts;
-	using AwsCollector.Metrics;
-    using AWSCloudWatch;
 
     public interface ICollector
 	{

@@ -9,6 +9,7 @@ using AwsCollector.Workspaces.Models;
 using Amazon.WorkSpaces;
 using Amazon.WorkSpaces.Model;
 using log4net;
+using A;
 
 namespace AwsCollector.Workspaces
 {
@@ -23,7 +24,7 @@ namespace AwsCollector.Workspaces
         private readonly AmazonWorkSpacesClient _waClient;
         private readonly AwsEntitiesStateProvider _awsEntitiesStateProvider;
         private readonly Timer _updateStateTimer;
-        private readonly AwsApiInvoker _awsApiInvoker;
+        private readonly BatchRunner _awsApiInvoker;
 
         public TagsCollector(AwsEntitiesStateProvider awsEntitiesStateProvider, AWSClientConfig config, AWSWorkspacesCollectorConfiguration collectorConfig)
         {
@@ -33,7 +34,7 @@ namespace AwsCollector.Workspaces
             _waClient = AwsClientFactory<AmazonWorkSpacesClient>.CreateClient(_awsClientConfig);
             _awsEntitiesStateProvider = awsEntitiesStateProvider;
             _updateStateTimer = new Timer(UpdateStateCallback, null, Timeout.Infinite, Timeout.Infinite);
-            _awsApiInvoker = new AwsApiInvoker();            
+            _awsApiInvoker = new BatchRunner();            
         }
 
         public void Start()
@@ -69,7 +70,7 @@ namespace AwsCollector.Workspaces
             var workspacesIds = _awsEntitiesStateProvider.GetWorkspacesState().Keys.ToList();
 
             var tasks = workspacesIds.Select(DescribeTagsForWorkspaceAsync).ToList();
-            var responses = await _awsApiInvoker.InvokeAllAsync(tasks, MaxDescribeTagsInstancesRequests);
+            var responses = await _awsApiInvoker.RunInBatchesAsync(tasks, MaxDescribeTagsInstancesRequests);
             
             return responses
                 .SelectMany(r => r.Value)

@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using AwsCollector;
+using AwsCollector.DataUnits;
+using AwsCollector.Models;
+using AwsCollector.Workspaces;
+using AwsStandIn;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace CalnoRix.Tests.Aws
+{
+    public class AwsCollectorTests : IDisposable
+    {
+        private const string AccessKey = "AKIDCOLLECTOR";
+        private const string SecretKey = "collector-secret";
+        private readonly AwsServer _aws;
+
+        public AwsCollectorTests()
+        {
+            var inventory = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Aws", "aws-inventory.json")));
+            _aws = new AwsServer(inventory, AccessKey, SecretKey);
+            _aws.Start();
+        }
+
+        public void Dispose() => _aws.Stop();
+
+        private AwsCollectorProvider Provider() => new AwsCollectorProvider(AccessKey, SecretKey, "USEast1", _aws.BaseAddress, null);
+
+        [Fact]
+        public void GetData_BuildsTheInstancesOfTheAccountWithTheirAddressesVolumesAndAlarms()
+        {
+            var folder = new FolderUnit();
+            var units = Provider().GetData(folder);
+
+            Assert.Equal("123456789012", folder.AccountName);
+            var web = units["i-0web"];
+            Assert.Equal("web-01", web.Name);
+            Assert.Equal("running", web.State);
+            Assert.Equal("t3.micro", web.InstanceType);
+            Assert.Equal("env = prod", web.Tags);
+            Assert.Equal("54.1.2.3\r\n54.1.2.4", web.ElasticIp);
+            Assert.Equal(0.005, web.ElasticIPCost, 6);
+            Assert.Equal(30, web.RootDeviceSize);
+            Assert.Equal("10.0.1.10", web.PrivateIP);
+            Assert.Equal(1, web.alarmAlarm);
+            Assert.Equal(1, web.alarmOk);
+            Assert.Equal(AwsPlatforms.Windows, web.ImagePlatform);
+            Assert.Equal("No name <i-0db>", units["i-0db"].Name);
+            Assert.Equal("stopped", units["i-0db"].State);
+        }
+
+        [Fact]
+        public void StopInstance_StopsTheInstanceOnTheAccount()
+        {
+            var provider = Provider();
+            provider.StopInstance(new List<string> { "i-0web" });
+
+            Assert.Equal("stopped", provider.GetData(new FolderUnit())["i-0web"].State);
+            Assert.Throws<Amazon.EC2.AmazonEC2Exception>(() => provider.RebootInstance(new List<string> { "i-missing" }));
+        }
+
+        [Fact]
+        public void CheckConnection_WithAWrongSecret_IsRefusedWithTheServiceMessage()
+        {
+            bool connected = Provider().CheckConnection(AccessKey, "wrong", out string message, out string account, null, _aws.BaseAddress);
+
+            Assert.False(connected);
+            Assert.Equal("The security token included in the request is invalid.", message);
+            Assert.True(Provider().CheckConnection(AccessKey, SecretKey, out message, out account, null, _aws.BaseAddress));
+            Assert.Equal("Connection OK 123456789012", message);
+        }
+
+        [Fact]
+        public void GetData_WithNoInstances_ReturnsNoUnits()
+        {
+            _aws.Inventory["ec2"]["reservationSet"] = new JArray();
+
+            Assert.Empty(Provider().GetData(new FolderUnit()));
+        }
+
+        [Fact]
+        public void GetData_WithAMalformedInstanceList_ReportsThatNoInstancesWereRetrieved()
+        {
+            _aws.RawAnswers["DescribeInstances"] = "<DescribeInstancesResponse><reservationSet><item>";
+
+            Assert.Throws<InstancesNotRetrivedException>(() => Provider().GetData(new FolderUnit()));
+        }
+
+        [Fact]
+        public async Task GetDataAsync_JoinsWorkspacesWithTheirBundleStatusTagsDirectoryAliasesAndSubnets()
+        {
+            var interval = new AWSWorkspacesCollectorConfiguration(TimeSpan.FromMinutes(5));
+            var provider = new AwsWorkspaceCollectorProvider(new AwsEntitiesStateProvider(), new AWSClientConfig(AccessKey, SecretKey, _aws.BaseAddress),
+                new AWSWorkspacesCollectorProviderConfig(interval, interval));
+            await provider.UpdateWorkspacesFullState();
+            await provider.ForceUpdateDirectoriesState();
+            await provider.ForceUpdateConnectionAliases();
+            await provider.ForceUpdateTagsState();
+
+            var workspace = (await provider.GetDataAsync(new WorkspaceFolderUnit()))["ws-1"];
+
+            Assert.Equal("alice", workspace.UserName);
+            Assert.Equal("Standard with Windows 10", workspace.Bundle.Name);
+            Assert.Equal("STANDARD", workspace.Bundle.ComputeType);
+            Assert.Equal("CONNECTED", workspace.ConnectionStatus.ConnectionState);
+            Assert.Equal("finance", workspace.Tags.Single(t => t.Key == "team").Value);
+            Assert.Equal("PERSONAL", workspace.WorkspaceDirectory.WorkspaceType);
+            Assert.Equal("desktop.example.com", workspace.WorkspaceDirectory.ConnectionAliases.Single().ConnectionString);
+            Assert.Equal("CORP", workspace.DirectoryDescription.ShortName);
+            Assert.Equal("10.0.1.0/24", workspace.DirectoryDescription.Subnets.Single().CidrBlock);
+        }
+
+        [Fact]
+        public void CheckConnection_OfWorkspaces_WithAWrongKey_IsRefused()
+        {
+            var provider = new AwsWorkspaceCollectorProvider(new AwsEntitiesStateProvider(), new AWSClientConfig("AKIDOTHER", SecretKey, _aws.BaseAddress),
+                new AWSWorkspacesCollectorProviderConfig(null, null));
+
+            Assert.False(provider.CheckConnection(null, null, out string message, out string account, null, null));
+            Assert.Equal("The security token included in the request is invalid.", message);
+        }
+    }
+}
