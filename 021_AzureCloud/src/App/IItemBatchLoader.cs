@@ -10,6 +10,6 @@ namespace App
         /// Returns one tuple per response with the items it produced; failures for single items go
         /// to errorAction instead of failing the whole batch.
         /// </summary>
-        System.Threading.Tasks.Task<IReadOnlyCollection<ValueTuple<AzureResponse,List<IAzureSourceItem>>>> LoadItemsBatch(IReadOnlyCollection<IAzureSourceItem> restItems, Action<Exception, AzureCloud.API.Models.IAzureSourceItem> errorAction, System.Threading.CancellationToken cancellationToken);
+        System.Threading.Tasks.Task<IReadOnlyCollection<(AzureResponse azureResponse, List<IAzureSourceItem> failedToRetryItems)>> LoadItemsBatch(IReadOnlyCollection<IAzureSourceItem> restItems, Action<Exception, AzureCloud.API.Models.IAzureSourceItem> errorAction, System.Threading.CancellationToken cancellationToken);
     }
 }

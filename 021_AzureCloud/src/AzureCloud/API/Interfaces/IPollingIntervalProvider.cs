@@ -8,7 +8,7 @@ namespace AzureCloud.API.Interfaces
     /// </summary>
     public interface IPollingIntervalProvider
     {
-        IEnumerable<(Type, TimeSpan)> GetPollingIntervals();
+        IEnumerable<(Type AzureSourceItemType, TimeSpan PollingInterval)> GetPollingIntervals();
         TimeSpan GetPollingInterval(Type azureSourceItemType);
     }
 }

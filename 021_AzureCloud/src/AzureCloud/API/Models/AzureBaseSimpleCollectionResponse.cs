@@ -17,7 +17,7 @@ namespace AzureCloud.API.Models
         public List<T> value = new List<T>();
         public override IReadOnlyCollection<AzureBaseDataItem> GetItems()
         {
-            return value;
+            return (IReadOnlyCollection<AzureBaseDataItem>)value;
         }
     }
 }
