@@ -568,7 +568,7 @@ namespace CalnoRix.Configuration
             return QueryAsyncProgress(request, false);
          }
       }
-      public Func<MigrationData, T, int, long> FillMigrationDataFunc { get => cb8a8e7f98e9d58453995e2f13474da96; set => cb8a8e7f98e9d58453995e2f13474da96 = value; }
+      public Func<T, int, long, MigrationData> FillMigrationDataFunc { get => cb8a8e7f98e9d58453995e2f13474da96; set => cb8a8e7f98e9d58453995e2f13474da96 = value; }
       /// <summary>
       /// Upgrades the server store to MaxRevision. When MaxRevision is greater than 1, the current
       /// server copy is turned into migration data that is sent with the request. Any failure

@@ -60,7 +60,7 @@ namespace CalnoRix.Configuration
 
 		private string _cacheFileName;
 
-		private Func<MigrationData, T, int, long> _migrationHandler;
+		private Func<T, int, long, MigrationData> _migrationHandler;
 
 		private bool _isSyncing;
 

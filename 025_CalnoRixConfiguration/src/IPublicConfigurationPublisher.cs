@@ -34,8 +34,8 @@ namespace CalnoRix.Configuration
 		bool AllowConfigurationUpgrade { get; set; }
 
 		/// <summary>
-		/// Hook that fills migration data from a T and an int, returning a long.
+		/// Hook that builds the migration data from a T, its revision and the highest revision.
 		/// </summary>
-		Func<MigrationData, T, int, long> FillMigrationDataFunc { get; set; }
+		Func<T, int, long, MigrationData> FillMigrationDataFunc { get; set; }
 	}
 }

@@ -110,7 +110,7 @@ using CalnoRix.Configuration.Security;
         {
             if (ModelsStatus != null && ModelsStatus.All != null)
             {
-                return ModelsStatus.All.Method != SyncMethod.Undefined;
+                return ModelsStatus.All.Method != SyncMethod.None;
             }
             else
             {
