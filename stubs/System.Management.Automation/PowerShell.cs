@@ -1,6 +1,7 @@
 // Stands in for System.Management.Automation's PowerShell class, the hosting side: it runs one
 // cmdlet that a module brought in, found by its Verb-Noun name, with named parameters, and gives
-// back what the cmdlet wrote. There is no script language.
+// back what the cmdlet wrote. There is no script language: a script is handed to the ScriptHost
+// the process sets, and without one it ends in an error that says so.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,6 +28,15 @@ namespace System.Management.Automation
         public static PowerShell Create(InitialSessionState initialSessionState) => new PowerShell(initialSessionState);
 
         public PSDataStreams Streams { get; } = new PSDataStreams();
+
+        /// <summary>
+        /// Runs a script's text and gives its output; null (no script engine) by default.
+        /// </summary>
+        public static Func<string, IEnumerable> ScriptHost { get; set; }
+
+        public PSCommand Commands { get; } = new PSCommand();
+
+        public RunspacePool RunspacePool { get; set; }
 
         public bool HadErrors { get; private set; }
 
@@ -74,6 +84,10 @@ namespace System.Management.Automation
         /// </summary>
         public Collection<PSObject> Invoke()
         {
+            if (Commands.Script != null)
+            {
+                return RunScript(Commands.Script);
+            }
             var cmdletType = _cmdletType;
             if (cmdletType == null && (_command == null || !_sessionState.Cmdlets.TryGetValue(_command, out cmdletType)))
             {
@@ -106,6 +120,31 @@ namespace System.Management.Automation
             }
 
             return new Collection<PSObject>(processor.Output.Select(PSObject.AsPSObject).ToList());
+        }
+
+        /// <summary>
+        /// A script's error is written to the error stream, as a script's own errors are.
+        /// </summary>
+        private Collection<PSObject> RunScript(string script)
+        {
+            try
+            {
+                if (ScriptHost == null)
+                {
+                    throw new NotSupportedException("This host has no script engine to run a script.");
+                }
+                return new Collection<PSObject>(ScriptHost(script).Cast<object>().Select(PSObject.AsPSObject).ToList());
+            }
+            catch (Exception e)
+            {
+                Streams.Error.Add(new ErrorRecord(e, e.GetType().Name, ErrorCategory.NotSpecified, script));
+                HadErrors = true;
+                return new Collection<PSObject>();
+            }
+        }
+
+        public void Stop()
+        {
         }
 
         public void Dispose()

@@ -148,7 +148,7 @@ namespace vCenterAccessor.VsanDataCollector
             {
                 // The session is disconnected before the manager is disposed, since the disconnect
                 // call needs the live manager.
-                _psMngr.DisconnectFromCV(_host);
+                _psMngr.DisconnectFromVC(_host);
                 _psMngr.Dispose();
             }
         }

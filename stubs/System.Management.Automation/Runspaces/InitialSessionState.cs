@@ -17,12 +17,17 @@ namespace System.Management.Automation.Runspaces
 
         /// <summary>
         /// Loads each binary module by its path, runs its module initializers, and adds each of
-        /// its cmdlets under the Verb-Noun name of its [Cmdlet] attribute.
+        /// its cmdlets under the Verb-Noun name of its [Cmdlet] attribute. A module given by name
+        /// only is one of scripts, whose commands are the script host's.
         /// </summary>
         public void ImportPSModule(string[] name)
         {
             foreach (var path in name)
             {
+                if (!path.EndsWith(".dll", StringComparison.OrdinalIgnoreCase) && path.IndexOfAny(new[] { '/', '\\' }) < 0)
+                {
+                    continue;
+                }
                 var module = Assembly.LoadFrom(path);
                 foreach (var type in LoadableTypes(module))
                 {

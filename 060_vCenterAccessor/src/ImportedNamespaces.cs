@@ -1,0 +1,11 @@
+// Namespaces that files of this part import but none of whose classes they use: declared so that
+// those imports resolve.
+namespace vCenterAccessor.Records.NSXEntities
+{
+}
+namespace vCenterAccessor.nsx_policy.model
+{
+}
+namespace vmAccessor
+{
+}

@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Linq;
+using NetScaler;
+using NetScalerStandIn;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace CalnoRix.Tests.NetScaler
+{
+    public class NetScalerAccessorTests : IDisposable
+    {
+        private readonly NitroHost _appliance;
+
+        public NetScalerAccessorTests()
+        {
+            var inventory = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NetScaler", "netscaler-inventory.json")));
+            _appliance = new NitroHost(inventory, "nsroot", "secret");
+            _appliance.Start();
+        }
+
+        public void Dispose() => _appliance.Stop();
+
+        private NetScalerCollectorProvider LoggedIn(string password = "secret")
+        {
+            var provider = new NetScalerCollectorProvider("ns-1", _appliance.Address, "http", "nsroot", password);
+            provider.LoginService(out NetScalerErrorType errorType);
+            Assert.Equal(NetScalerErrorType.Connected, errorType);
+            return provider;
+        }
+
+        [Fact]
+        public void GetFirstData_CollectsTheApplianceItsLoadBalancersGatewaysAndNics()
+        {
+            var appliance = LoggedIn().GetFirstData();
+
+            Assert.Equal("hostid-1", appliance.HostId);
+            Assert.Equal(3, appliance.DaysSinceLastSave);
+            Assert.False(appliance.SavedConfig);
+            Assert.Equal(12.5, appliance.PacketCPU);
+            Assert.Equal("Primary", appliance.HACurrentNodeState);
+            Assert.Equal(80, appliance.LoadBalancers.Single().PrimaryPort);
+            Assert.Equal(100, appliance.PercentageOfGwsUp);
+            Assert.Equal("0/1", appliance.NICs.Single().RecordName);
+            Assert.Equal(800, appliance.BytesIn);
+        }
+
+        [Fact]
+        public void DisableLoadBalancer_TakesItOutOfService()
+        {
+            var provider = LoggedIn();
+            provider.DisableLoadBalancer("lb-web", "", "");
+
+            var stats = provider.GetOnlyStatsData();
+            Assert.Equal("OUT OF SERVICE", stats.LoadBalancers.Single().State);
+            Assert.Equal(0, stats.PercentageOfLBsUp);
+        }
+
+        [Fact]
+        public void GetOnlyStatsData_AfterTheSessionExpires_LogsInAgain()
+        {
+            var provider = LoggedIn();
+            _appliance.ExpireSessions();
+
+            Assert.Equal(7, provider.GetOnlyStatsData().LBConnections);
+        }
+
+        [Fact]
+        public void LoginService_WithAWrongPassword_ReportsTheCredentials()
+        {
+            var provider = new NetScalerCollectorProvider("ns-1", _appliance.Address, "http", "nsroot", "wrong");
+
+            Assert.False(provider.LoginService(out NetScalerErrorType errorType));
+            Assert.Equal(NetScalerErrorType.Crendentials, errorType);
+        }
+
+        [Fact]
+        public void GetFirstData_OnAnEmptyAppliance_GivesEmptyLists()
+        {
+            foreach (var kind in _appliance.Inventory.Properties())
+                kind.Value = new JObject();
+
+            var appliance = LoggedIn().GetFirstData();
+
+            Assert.Empty(appliance.LoadBalancers);
+            Assert.Empty(appliance.NICs);
+            Assert.Null(appliance.PercentageOfGwsUp);
+        }
+
+        [Fact]
+        public void LoginService_WhenTheApplianceIsGone_ReportsTheAddress()
+        {
+            _appliance.Stop();
+            var provider = new NetScalerCollectorProvider("ns-1", _appliance.Address, "http", "nsroot", "secret");
+
+            Assert.False(provider.LoginService(out NetScalerErrorType errorType));
+            Assert.Equal(NetScalerErrorType.Url, errorType);
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Management.Automation;
+using Microsoft.Win32;
+using vCenterAccessor;
+using Xunit;
+
+namespace CalnoRix.Tests.vCenter
+{
+    // The vSAN collector runs PowerCLI scripts. No script engine runs here: the PowerShell stand-in
+    // hands each script to the ScriptHost a test sets, which answers as PowerCLI would.
+    public class VsanPSProviderTests : IDisposable
+    {
+        private readonly List<string> _scripts = new List<string>();
+
+        public VsanPSProviderTests()
+        {
+            // What a machine with .NET Framework 4.5 or later holds, as the collector checks it.
+            Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full").Dispose();
+        }
+
+        public void Dispose() => ScriptHost(null);
+
+        private static void ScriptHost(Func<string, IEnumerable> host) =>
+            typeof(System.Management.Automation.PowerShell).GetProperty("ScriptHost").SetValue(null, host);
+
+        private static PSObject Metric(string name, object value)
+        {
+            var metric = new PSObject();
+            metric.Properties.Add(new PSNoteProperty("Name", name));
+            metric.Properties.Add(new PSNoteProperty("Value", value));
+            return metric;
+        }
+
+        private IEnumerable PowerCli(string script)
+        {
+            _scripts.Add(script);
+            if (script.Contains("$PSVersionTable"))
+                return new[] { "5.1.19041" };
+            if (script.Contains("Get-Module VMware.VimAutomation.Core"))
+                return new[] { "@{Version=12.0.0}" };
+            if (script.Contains("Get-VsanStat") && script.Contains("VMConsumption.*"))
+                return new[] { Metric("VMConsumption.ReadIops", 120), Metric("VMConsumption.AverageReadLatency", "1.5") };
+            return new object[0];
+        }
+
+        [Fact]
+        public void GetDatastoreInfo_SendsPowerCliScriptsAndReadsTheirMetrics()
+        {
+            ScriptHost(PowerCli);
+            var provider = VsanFactory.GetVsanProvider(DataType.PSProvider, "administrator", "secret", "corp");
+            provider.ConnenctTovSAN("https://vc.corp.local/sdk");
+
+            var info = provider.GetDatastoreInfo("Cluster", "esx1");
+
+            Assert.True(provider.IsConnected);
+            Assert.Contains("Connect-VIServer -Server \"vc.corp.local\" -user \"administrator\" -password \"secret\" -Force -NotDefault", _scripts);
+            Assert.Contains(_scripts, s => s.Contains("Get-VsanStat -Server \"vc.corp.local\" -Entity \"Cluster\" -Name VMConsumption.*"));
+            Assert.Equal(120f, info.ReadIOPS);
+            Assert.Equal(1.5f, info.ReadLatency);
+        }
+
+        [Fact]
+        public void ConnenctTovSAN_WithoutAScriptEngine_ReportsTheMissingPowerShell()
+        {
+            var provider = VsanFactory.GetVsanProvider(DataType.PSProvider, "administrator", "secret", "corp");
+            provider.ConnenctTovSAN("https://vc.corp.local/sdk");
+
+            Assert.False(provider.IsConnected);
+            Assert.Equal("PowerShell version 5.0 or higher should be installed", provider.ErrorMsg);
+        }
+    }
+}
