@@ -7,6 +7,7 @@ using System.Xml.Serialization;
 using libSecureStream;
 using CalnoRix.Core.CalnoRix.Crypto.PasswordStore;
 using CalnoRix.Security;
+using ZalriVio.Common.Enums;
 
 namespace CalnoRix.Communication
 {

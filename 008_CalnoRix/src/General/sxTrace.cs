@@ -226,6 +226,14 @@
                     }
             
                     /// <summary>
+                    /// Writes the message as it is, at the Information level.
+                    /// </summary>
+                    public static void WriteLine(String Message)
+                    {
+                        WriteEventInternal(TraceEventType.Information, "{0}", Message);
+                    }
+
+                    /// <summary>
                     /// Writes to log4net directly rather than through a TraceSource, so neither
                     /// eLevel nor the notifier sees these messages.
                     /// </summary>

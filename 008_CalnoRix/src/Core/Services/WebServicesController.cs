@@ -44,7 +44,7 @@ namespace CalnoRix.Core.Services
 
         protected virtual void InitProxySettings()
         {
-            this.ProxySettings = CalnoRix.Communication.ProxySettings.Default;
+            this.ProxySettings = global::CalnoRix.Communication.ProxySettings.Default;
         }
 
         public event EventHandler<ProxySettingsChangedEventArgs> OnProxySettingsConfigurationUpdate;
@@ -317,7 +317,7 @@ namespace CalnoRix.Core.Services
         }
 
         string m_settingsPath;        
-        public CalnoRix.Communication.ProxySettings ProxySettings { get ; set; }
+        public global::CalnoRix.Communication.ProxySettings ProxySettings { get ; set; }
 
         public IWebProxy ApplyProxySettings(string destination)
         {
@@ -427,7 +427,7 @@ namespace CalnoRix.Core.Services
         /// </summary>
         public WebProxy GetProxy(Uri proxyAddress)
         {
-            CalnoRix.Communication.ProxySettings settings = WebServicesController.Controller.ProxySettings;
+            global::CalnoRix.Communication.ProxySettings settings = WebServicesController.Controller.ProxySettings;
             WebProxy proxy = null;
 
             if (settings != null)
@@ -468,14 +468,14 @@ namespace CalnoRix.Core.Services
         /// argument falls back to the defaults. The settings are always saved, but subscribers are
         /// told only when they changed.
         /// </summary>
-        public void SetProxySettings(CalnoRix.Communication.ProxySettings settings)
+        public void SetProxySettings(global::CalnoRix.Communication.ProxySettings settings)
         {
             this.webProxy = null;
-            bool proxySettingsChanged = !CalnoRix.Communication.ProxySettings.Equals(this.ProxySettings, settings);
+            bool proxySettingsChanged = !global::CalnoRix.Communication.ProxySettings.Equals(this.ProxySettings, settings);
             this.ProxySettings = settings;
             if (this.ProxySettings == null)
             {
-                this.ProxySettings = CalnoRix.Communication.ProxySettings.Default;
+                this.ProxySettings = global::CalnoRix.Communication.ProxySettings.Default;
             }            
             this.ProxySettings.Save(m_settingsPath);
 

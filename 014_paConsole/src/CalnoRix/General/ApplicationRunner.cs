@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
+using libCalnoRixCommon.CalnoRix.Threading;
 
 namespace CalnoRix.General
 {
@@ -10,7 +11,7 @@ namespace CalnoRix.General
     /// the main (UI) thread, and everything given to BeginInvoke or RunOnMainThread runs there.
     /// It also keeps the forms opened through ShowForm, by hash code, until they close.
     /// </summary>
-    public class ApplicationRunner
+    public class ApplicationRunner : IProvideRunspace
     {
         private static ApplicationRunner s_Current;
 
@@ -70,6 +71,17 @@ namespace CalnoRix.General
         public IAsyncResult BeginInvoke(Delegate method, params object[] args)
         {
             return m_Invoker.BeginInvoke(method, args);
+        }
+
+        /// <summary>
+        /// Runs the request on the UI thread: at once when called there, else queued to it.
+        /// </summary>
+        public void InvokeOnRunspace(sxExecutionRequest request)
+        {
+            if (InvokeRequired)
+                BeginInvoke(new Func<object>(request.Run));
+            else
+                request.Run();
         }
 
         /// <summary>

@@ -1,0 +1,22 @@
+using System.Security;
+
+namespace CalnoRix.Security
+{
+    /// <summary>
+    /// A Windows account's credentials: user, domain and password.
+    /// </summary>
+    public interface IsxCredential
+    {
+        string UserName { get; set; }
+
+        string UserDomain { get; set; }
+
+        void SetPassword(string password);
+
+        void SetPassword(SecureString password);
+
+        string GetPlainPassword();
+
+        SecureString GetSecurePassword();
+    }
+}

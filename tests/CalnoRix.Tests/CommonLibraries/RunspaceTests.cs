@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using CalnoRix.Threading;
+using CalnoRix.Threading.Runspaces;
+using Xunit;
+
+namespace CalnoRix.Tests.CommonLibraries
+{
+    // The job library under the runspaces: the throttled pool's capacity, the background worker's
+    // order and priorities, suspension, repeats, abort and the failure a job keeps.
+    public class RunspaceTests
+    {
+        [Fact]
+        public void ThrottledPoolRunsNoMoreJobsAtOnceThanItsCapacity()
+        {
+            var runspace = RunspaceFactory.Create<ThrottleThreadPoolRunspace>("throttle");
+            runspace.SetCapacity(1);
+            int running = 0, most = 0;
+            var jobs = new List<Job>();
+            for (int i = 0; i < 4; i++)
+            {
+                jobs.Add(runspace.Create(() =>
+                {
+                    int now = Interlocked.Increment(ref running);
+                    most = Math.Max(most, now);
+                    Thread.Sleep(30);
+                    Interlocked.Decrement(ref running);
+                }).Begin());
+            }
+            jobs.ForEach(j => j.WaitForCompletion());
+            runspace.Dispose();
+
+            Assert.Equal(1, most);
+            Assert.All(jobs, j => Assert.Equal(JobState.Completed, j.Context.State));
+        }
+
+        [Fact]
+        public void WorkerTakesTheChildWithTheLowestPriorityNumberFirstAndClearDropsWaitingJobs()
+        {
+            var parent = RunspaceFactory.Create<BackgroundWorkerRunspace>("parent");
+            var cleanup = (BackgroundWorkerRunspace)parent.CreateChildRunspace("cleanup");
+            cleanup.Priority = 99;
+            var order = new List<string>();
+            var started = new ManualResetEvent(false);
+            var gate = new ManualResetEvent(false);
+
+            parent.Create(() => { started.Set(); gate.WaitOne(); }).Begin();
+            started.WaitOne(5000);
+            var last = cleanup.Create(() => order.Add("cleanup"), "c");
+            last.Begin();
+            parent.Create(() => order.Add("dropped"), "d").Begin();
+            parent.Create(() => order.Add("first"), "f").Begin();
+            parent.Clear(job => (string)job.Tag == "d");
+            Assert.Equal(1, parent.Count);
+            gate.Set();
+            last.WaitForCompletion();
+            parent.Dispose();
+
+            Assert.Equal(new[] { "first", "cleanup" }, order);
+        }
+
+        [Fact]
+        public void SuspendedJobWaitsForResumeAndRepeatsUntilAborted()
+        {
+            var runspace = RunspaceFactory.Create<ThreadPoolRunspace>("repeat");
+            int runs = 0;
+            var job = runspace.Create(() => Interlocked.Increment(ref runs));
+            job.Suspend();
+            job.StartIn(TimeSpan.FromMilliseconds(10)).RepeatExecution(TimeSpan.FromMilliseconds(20));
+            job.Begin();
+            Thread.Sleep(150);
+            Assert.Equal(0, runs);
+
+            job.Resume();
+            SpinWait.SpinUntil(() => runs >= 3, 5000);
+            job.Abort(5000);
+            int after = runs;
+            Thread.Sleep(100);
+
+            Assert.True(after >= 3);
+            Assert.Equal(after, runs);
+            Assert.Equal(JobState.Aborted, job.Context.State);
+            runspace.Dispose();
+        }
+
+        [Fact]
+        public void FailureIsKeptAndThrownAgainOnRequest()
+        {
+            var runspace = RunspaceFactory.Create<CurrentThreadRunspace>("inline");
+            var job = runspace.Create<string>(s => { throw new InvalidOperationException(s); });
+            job.Begin("broken");
+            job.WaitForCompletion();
+
+            var e = Assert.Throws<InvalidOperationException>(() => job.ThrowExceptionIfNeeds());
+            Assert.Equal("broken", e.Message);
+            Assert.Throws<InvalidOperationException>(() => runspace.Create(() => { }).StartIn(TimeSpan.FromSeconds(1)).BeginCore());
+        }
+    }
+}
