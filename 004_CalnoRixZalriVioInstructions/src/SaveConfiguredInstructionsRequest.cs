@@ -35,7 +35,42 @@ namespace CalnoRix.ZalriVio.Instructions
         [EnumMember]
         Internal = 3,
         [EnumMember]
-        Messages = 4
+        Messages = 4,
+        [EnumMember] String,
+        [EnumMember] STRING,
+        [EnumMember] Text,
+        [EnumMember] Object,
+        [EnumMember] OBJECT,
+        [EnumMember] Int,
+        [EnumMember] Int32,
+        [EnumMember] Integer,
+        [EnumMember] UInt32,
+        [EnumMember] UInt64,
+        [EnumMember] Byte,
+        [EnumMember] Number,
+        [EnumMember] NUMBER,
+        [EnumMember] Boolean,
+        [EnumMember] BOOLEAN,
+        [EnumMember] Bool,
+        [EnumMember] BooleanAsText,
+        [EnumMember] HiddenBoolean,
+        [EnumMember] StringArray,
+        [EnumMember] CollectionOfStrings,
+        [EnumMember] Folder,
+        [EnumMember] iLong,
+        [EnumMember] iLabel,
+        [EnumMember] iString,
+        [EnumMember] INTERNAL,
+        [EnumMember] Predefined,
+        [EnumMember] Hidden,
+        [EnumMember] Visible,
+        [EnumMember] Optional,
+        [EnumMember] IsConfigurable,
+        [EnumMember] Setup,
+        [EnumMember] Output,
+        [EnumMember] PROVIDER_OUT,
+        [EnumMember] MULTIPLE_RESULTS,
+        [EnumMember] ReadCloudResponse
     }
 
 }

@@ -8,7 +8,6 @@
     using System.ServiceModel;
     
     using CalnoRix.General;
-    using CalnoRix.Conversion;
     using CalnoRix.Reflection;
 #endregion
 

@@ -1,8 +1,5 @@
 using System;
 using System.ComponentModel;
-using CalnoRix.ZalriVio.Data.Actions;
-using CalnoRix.ZalriVio.Instructions.Client;
-using CalnoRix.ZalriVio.Instructions.Client.Data.Actions;
 
 namespace CalnoRix.ZalriVio.Instructions
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using CalnoRix.ZalriVio.Instructions.Client;
-using CalnoRix.ZalriVio.Instructions.Client.Data.Actions;
 using CalnoRix.General;
 
 namespace CalnoRix.ZalriVio.Instructions

@@ -1,4 +1,3 @@
-using CalnoRix.ZalriVio.Instructions.Client;
 
 namespace CalnoRix.ZalriVio.Instructions
 {

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Text;
 
 using CalnoRix.General;
-using CalnoRix.Conversion;
 using CalnoRix.Reflection;
 
 namespace CalnoRix.ZalriVio.Instructions.Audit

@@ -3,13 +3,7 @@ using System.Windows.Forms;
 using Dashboards.Shared.Interfaces;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
-using CalnoRix.ZalriVio.Metrics;
-using CalnoRix.ZalriVio.Metrics.Interfaces;
-using CalnoRix.ZalriVio.Metrics.Widgets;
 using CalnoRix.ZalriVio.Schema;
-using CalnoRix.ZalriVio.UI;
-using CalnoRix.Modules.Messaging;
-using paCommon.Core;
 
 namespace Dashboards.Shared.Interfaces
 {

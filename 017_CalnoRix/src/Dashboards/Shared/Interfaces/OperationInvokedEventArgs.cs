@@ -1,4 +1,3 @@
-using Dashboards.Shared.Dtos;
 using System;
 
 namespace Dashboards.Shared.Interfaces

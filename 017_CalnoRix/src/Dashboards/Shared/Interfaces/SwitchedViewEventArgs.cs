@@ -1,4 +1,3 @@
-using Dashboards.Shared.Enums;
 using System;
 
 namespace Dashboards.Shared.Interfaces

@@ -1,0 +1,12 @@
+namespace Dashboards.Shared
+{
+    /// <summary>
+    /// The result of a dashboard action on one machine.
+    /// </summary>
+    public class ActionResultValue
+    {
+        public bool IsSuccess { get; set; }
+
+        public string ErrorDescription { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace Dashboards.Shared
+{
+    public delegate void OperationCompletedEventHandler(object sender, OperationCompletedEventArgs e);
+
+    /// <summary>
+    /// Passed to the completed handler once every provider of an operation has answered.
+    /// </summary>
+    public class OperationCompletedEventArgs : EventArgs
+    {
+        public OperationCompletedEventArgs(OperationPersistentData persistentData)
+        {
+            PersistentData = persistentData;
+        }
+
+        public OperationPersistentData PersistentData { get; private set; }
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+
+namespace Dashboards.Shared
+{
+    /// <summary>
+    /// Names the machine (or the user hive on a machine) that a dashboard provider serves. Two
+    /// descriptors of the same kind and unique name are equal, so a descriptor built afresh finds
+    /// the provider cached under an earlier one.
+    /// </summary>
+    public class ProviderDescriptor
+    {
+        public ProviderType Type { get; set; }
+
+        /// <summary>
+        /// The machine's name.
+        /// </summary>
+        public string Name { get; set; }
+
+        public string UserSid { get; set; }
+
+        public string UserName { get; set; }
+
+        public string UserAuthority { get; set; }
+
+        /// <summary>
+        /// The machine's name, followed by the user's SID when the descriptor names a user.
+        /// </summary>
+        public string UniqueName
+        {
+            get { return string.IsNullOrEmpty(UserSid) ? Name : Name + "\\" + UserSid; }
+        }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as ProviderDescriptor;
+            return other != null && other.Type == Type
+                && string.Equals(other.UniqueName, UniqueName, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public override int GetHashCode()
+        {
+            return (UniqueName ?? string.Empty).ToUpperInvariant().GetHashCode() ^ (int)Type;
+        }
+
+        public override string ToString()
+        {
+            return UniqueName;
+        }
+    }
+}

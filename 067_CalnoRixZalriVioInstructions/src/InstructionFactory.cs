@@ -1,0 +1,248 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace CalnoRix.ZalriVio.Instructions
+{
+    /// <summary>
+    /// The one instruction factory of the process: the catalogue of instructions and procedures,
+    /// the objects that handlers share by name, and the manager that action messages go to.
+    /// </summary>
+    public class InstructionFactory
+    {
+        /// <summary>
+        /// The product name, which names the action pipe and the persistent folder.
+        /// </summary>
+        public const string ProductName = "ZalriVio";
+
+        private static readonly object s_factoryLock = new object();
+        private static InstructionFactory s_factory;
+
+        private readonly object _lock = new object();
+        private readonly Dictionary<string, object> _storedObjects = new Dictionary<string, object>();
+        private InstructionCollection _instructions;
+        private ProcedureCollection _procedures;
+        private IInstructionImageProvider _imageProvider;
+        private IInsructionManager _manager;
+
+        /// <summary>
+        /// Raised when an atomic action of a procedure ends with an error.
+        /// </summary>
+        public event Action<paAction> AtomicActionEndedWithError;
+
+        /// <summary>
+        /// Raised when an action's report form is opened, closed or hidden.
+        /// </summary>
+        public event EventHandler<ActionReportEventArgs> ReportFormOpened;
+        public event EventHandler<ActionReportEventArgs> ReportFormClosed;
+        public event EventHandler<ActionReportEventArgs> ReportFormHided;
+
+        private InstructionFactory()
+        {
+        }
+
+        /// <summary>
+        /// Returns the factory of the process, creating it on the first call.
+        /// </summary>
+        public static InstructionFactory CreateFactory()
+        {
+            lock (s_factoryLock)
+            {
+                if (s_factory == null)
+                {
+                    s_factory = new InstructionFactory();
+                }
+
+                return s_factory;
+            }
+        }
+
+        /// <summary>
+        /// The folder that holds the product's configuration and plug-ins, under the machine's
+        /// common application data.
+        /// </summary>
+        public static string PersistentFolder
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ProductName); }
+        }
+
+        /// <summary>
+        /// The catalogue, built-in and plug-in instructions, loaded on first use.
+        /// </summary>
+        private InstructionCollection Instructions
+        {
+            get
+            {
+                lock (_lock)
+                {
+                    if (_instructions == null)
+                    {
+                        _instructions = new InstructionCollection();
+                    }
+
+                    return _instructions;
+                }
+            }
+        }
+
+        private ProcedureCollection Procedures
+        {
+            get
+            {
+                lock (_lock)
+                {
+                    if (_procedures == null)
+                    {
+                        _procedures = new ProcedureCollection();
+                    }
+
+                    return _procedures;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the provider of the instructions' images.
+        /// </summary>
+        public IInstructionImageProvider ImageProvider
+        {
+            get
+            {
+                lock (_lock)
+                {
+                    if (_imageProvider == null)
+                    {
+                        _imageProvider = new DefaultImageProvider();
+                    }
+
+                    return _imageProvider;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets an instruction by its id, or null when the catalogue has none.
+        /// </summary>
+        public Instruction GetInstruction(string sInstructionId)
+        {
+            Instruction oInstruction;
+            TryGetInstruction(sInstructionId, out oInstruction);
+            return oInstruction;
+        }
+
+        public bool TryGetInstruction(string sInstructionId, out Instruction oInstruction)
+        {
+            oInstruction = null;
+            if (sInstructionId == null)
+            {
+                return false;
+            }
+
+            return Instructions.TryGetValue(sInstructionId, out oInstruction);
+        }
+
+        public static Instruction GetInstructionByID(string sInstructionId)
+        {
+            return CreateFactory().GetInstruction(sInstructionId);
+        }
+
+        /// <summary>
+        /// Gets the event handler of an instruction, or null when the instruction is unknown or
+        /// has none.
+        /// </summary>
+        public ActionEventHandler GetActionEventHandler(string sInstructionId)
+        {
+            Instruction oInstruction = GetInstruction(sInstructionId);
+            return oInstruction == null ? null : oInstruction.GetActionEventHandler();
+        }
+
+        /// <summary>
+        /// Gets a procedure by its id, or null when there is none.
+        /// </summary>
+        public ProcedureConfig GetProcedure(string sProcedureId)
+        {
+            ProcedureConfig oConfig;
+            if (sProcedureId != null && Procedures.TryGetValue(sProcedureId, out oConfig))
+            {
+                return oConfig;
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Keeps an object under a name for the handlers that ask for it later; a second object
+        /// of the same name replaces the first.
+        /// </summary>
+        public void StoreObject(string sKey, object oValue)
+        {
+            lock (_storedObjects)
+            {
+                _storedObjects[sKey] = oValue;
+            }
+        }
+
+        /// <summary>
+        /// Gets the object stored under a name, or null.
+        /// </summary>
+        public object GetStoredObject(string sKey)
+        {
+            lock (_storedObjects)
+            {
+                object oValue;
+                _storedObjects.TryGetValue(sKey, out oValue);
+                return oValue;
+            }
+        }
+
+        public void RemoveStoredObjet(string sKey)
+        {
+            lock (_storedObjects)
+            {
+                _storedObjects.Remove(sKey);
+            }
+        }
+
+        /// <summary>
+        /// Sets the manager that runs the actions and receives their messages.
+        /// </summary>
+        public void RegisterManager(IInsructionManager oManager)
+        {
+            _manager = oManager;
+        }
+
+        /// <summary>
+        /// Posts an action's message to the registered manager.
+        /// </summary>
+        public void PostActionMessage(paAction oActionMessage)
+        {
+            IInsructionManager oManager = _manager;
+            if (oManager == null)
+            {
+                throw new InvalidOperationException("No instruction manager is registered to post the action message to.");
+            }
+
+            oManager.PostActionMessage(oActionMessage);
+        }
+
+        public void NotifyAtomicActionEndedWithError(paAction oAction)
+        {
+            AtomicActionEndedWithError?.Invoke(oAction);
+        }
+
+        public void NotifyReportFormOpened(ActionReportEventArgs e)
+        {
+            ReportFormOpened?.Invoke(this, e);
+        }
+
+        public void NotifyReportFormClosed(ActionReportEventArgs e)
+        {
+            ReportFormClosed?.Invoke(this, e);
+        }
+
+        public void NotifyReportFormHided(ActionReportEventArgs e)
+        {
+            ReportFormHided?.Invoke(this, e);
+        }
+    }
+}
