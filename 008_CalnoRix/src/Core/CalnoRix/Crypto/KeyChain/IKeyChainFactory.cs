@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace CalnoRix.Core.CalnoRix.Crypto.KeyChain
+{
+    /// <summary>
+    /// Finds credential sets across the key chains.
+    /// </summary>
+    public interface IKeyChainFactory
+    {
+        KeyChainItem FindKeyChainItemInShareAndPrimaryByKey(string key);
+
+        IReadOnlyCollection<KeyChainItem> GetAllItems(bool includeMonitorShared);
+    }
+}
