@@ -17,8 +17,8 @@ namespace ZalriVio.ClusterMonitor
     {
         NoAction,
         NoUnderloadedNodes,
-        NoMovablePartitions,
-        Rebalanced,
-        Partial
+        NoTransferableUnits,
+        Resolved,
+        PartiallyResolved
     }
 }
