@@ -142,7 +142,7 @@ namespace paServer.Communication.Grpc
             }
 
             var operationsClient =
-                new GrpcAgentOperationsServiceClient(
+                new Core.Grpc.Callback.GrpcMonitorCallbackClient(
                     new AgentOperationsService.AgentOperationsServiceClient(_channel.Value),
                     pat,
                     computerName,
@@ -150,7 +150,7 @@ namespace paServer.Communication.Grpc
 
             if (IsServiceVersionSupported("AgentCallbackService", "v1"))
             {
-                return new GrpcAgentCallbackServiceClient(
+                return new Core.Grpc.Callback.GrpcMonitorCallback(
                     new AgentCallbackService.AgentCallbackServiceClient(_channel.Value),
                     operationsClient,
                     agentService,
@@ -166,7 +166,7 @@ namespace paServer.Communication.Grpc
                     "SecurityService",
                     "v1"))
             {
-                return new GrpcSecurityServiceClient(
+                return new Core.Grpc.Client.V1.SecurityServiceClient(
                     new SecurityService.SecurityServiceClient(_channel.Value));
             }
 

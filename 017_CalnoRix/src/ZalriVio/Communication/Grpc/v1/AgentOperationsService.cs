@@ -4,7 +4,7 @@
 using grpc = global::Grpc.Core;
 
 namespace ZalriVio.Communication.Grpc.v1 {
-  public static class AgentOperationsService
+  public static partial class AgentOperationsService
   {
     /// <summary>
     /// The full name, including the proto package, forms the wire path

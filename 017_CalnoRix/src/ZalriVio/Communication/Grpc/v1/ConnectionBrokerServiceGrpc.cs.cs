@@ -7,7 +7,7 @@ namespace ZalriVio.Communication.Grpc.v1 {
   /// <summary>
   /// Service definition for the Connection Broker
   /// </summary>
-  public static class ConnectionBrokerService
+  public static partial class ConnectionBrokerService
   {
     /// <summary>
     /// Clients build call paths from this name, e.g.
