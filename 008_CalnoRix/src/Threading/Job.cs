@@ -193,10 +193,12 @@ namespace CalnoRix.Threading
                     _runningThread = null;
                     leaves = IsAborted || !Context.IsRepetative;
                     Context.State = IsAborted ? JobState.Aborted : (Context.IsRepetative ? JobState.Queued : JobState.Completed);
-                    _completed.Set();
                 }
+                // A waiter wakes only once the job has left its runspace, so a runspace disposed
+                // right after does not abort a job that has completed.
                 if (leaves)
                     Runspace.Remove(this);
+                _completed.Set();
             }
         }
 

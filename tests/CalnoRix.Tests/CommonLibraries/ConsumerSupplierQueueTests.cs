@@ -27,7 +27,7 @@ namespace CalnoRix.Tests.CommonLibraries
         public void DisposeReleasesAWaitingConsumer()
         {
             var queue = new ConsumerSupplierQueue<string>();
-            var consumer = Task.Run(() => queue.Dequeue());
+            var consumer = Task.Factory.StartNew(() => queue.Dequeue(), TaskCreationOptions.LongRunning);
             Assert.False(consumer.Wait(200));
 
             queue.Dispose();
