@@ -1,5 +1,20 @@
 // Namespaces of these common libraries that files import: declared so that those imports resolve.
+namespace CalnoRix.Core.Logging
+{
+}
+namespace CalnoRix.General.DAL
+{
+}
+namespace CalnoRix.General.Extensions
+{
+}
+namespace CalnoRix.General.libZalriVio
+{
+}
 namespace CalnoRix.Logging
+{
+}
+namespace CalnoRix.Services.Serialization.Deserialization
 {
 }
 namespace libCalnoRixCommon

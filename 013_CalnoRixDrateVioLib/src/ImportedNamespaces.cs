@@ -3,3 +3,18 @@
 namespace Metron
 {
 }
+namespace CalnoRixLibCommons
+{
+}
+namespace CalnoRixLibCommons.CommonApps
+{
+}
+namespace CalnoRix.DrateVio.Lib.KendoUI
+{
+}
+namespace CalnoRix.DrateVio.Lib.WorkerFunctions.ContentRetrievers
+{
+}
+namespace CalnoRix.DrateVio.Lib.WorkerFunctions.Schema
+{
+}

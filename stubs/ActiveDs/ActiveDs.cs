@@ -49,4 +49,14 @@ namespace ActiveDs
 
         int LowPart { get; set; }
     }
+
+    /// <summary>
+    /// The creatable large integer that a caller fills to set a 64-bit directory value.
+    /// </summary>
+    public class LargeIntegerClass : IADsLargeInteger
+    {
+        public int HighPart { get; set; }
+
+        public int LowPart { get; set; }
+    }
 }

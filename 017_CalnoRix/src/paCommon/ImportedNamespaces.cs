@@ -2,6 +2,9 @@
 namespace paCommon
 {
 }
+namespace paCommon.API.V1.Hypervisors
+{
+}
 namespace paCommon.CalnoRixCommon.Core.Utils
 {
 }
