@@ -131,3 +131,63 @@ namespace libCalnoRixCommonLIB.WMI
 namespace sxTraceLib
 {
 }
+namespace CalnoRix.Collections.Generic
+{
+}
+namespace CalnoRix.Communication.Schema
+{
+}
+namespace CalnoRix.Communications.Serialization.Binary
+{
+}
+namespace CalnoRix.Computers
+{
+}
+namespace CalnoRix.Core.ADM
+{
+}
+namespace CalnoRix.Core.ADM.Actions
+{
+}
+namespace CalnoRix.Core.ADM.Actions.SqlCommands
+{
+}
+namespace CalnoRix.Core.ADM.Liscences
+{
+}
+namespace CalnoRix.Core.ADM.Reports
+{
+}
+namespace CalnoRix.Core.CalnoRix.CloudLogger
+{
+}
+namespace CalnoRix.Core.CalnoRix.Crypto.Decryption
+{
+}
+namespace CalnoRix.Core.CalnoRix.Crypto.Security
+{
+}
+namespace CalnoRix.Core.CalnoRix.Infra
+{
+}
+namespace CalnoRix.Core.CalnoRix.Interfaces
+{
+}
+namespace CalnoRix.Core.CalnoRix.Schedule
+{
+}
+namespace CalnoRix.Core.CalnoRix.WinUI
+{
+}
+namespace CalnoRix.Core.Discovery
+{
+}
+namespace CalnoRix.Core.SMTPSettings
+{
+}
+namespace CalnoRix.ServicesWrapper
+{
+}
+namespace CalnoRix.Eventing
+{
+}

@@ -18,3 +18,9 @@ namespace CalnoRix.DrateVio.Lib.WorkerFunctions.ContentRetrievers
 namespace CalnoRix.DrateVio.Lib.WorkerFunctions.Schema
 {
 }
+namespace CalnoRix.DrateVio.Lib.Actions
+{
+}
+namespace CalnoRix.DrateVio.Lib.ActionsResults
+{
+}

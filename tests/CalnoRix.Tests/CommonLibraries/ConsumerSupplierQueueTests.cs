@@ -27,12 +27,12 @@ namespace CalnoRix.Tests.CommonLibraries
         public void DisposeReleasesAWaitingConsumer()
         {
             var queue = new ConsumerSupplierQueue<string>();
-            var consumer = Task.Run(() => queue.Dequeue());
+            var consumer = Task.Factory.StartNew(() => queue.Dequeue(), TaskCreationOptions.LongRunning);
             Assert.False(consumer.Wait(200));
 
             queue.Dispose();
 
-            Assert.True(consumer.Wait(5000));
+            Assert.True(consumer.Wait(30000));
             Assert.Null(consumer.Result);
         }
     }

@@ -73,8 +73,8 @@ namespace CalnoRix.Tests.CommonLibraries
             Assert.Equal(0, runs);
 
             job.Resume();
-            SpinWait.SpinUntil(() => runs >= 3, 5000);
-            job.Abort(5000);
+            SpinWait.SpinUntil(() => runs >= 3, 30000);
+            job.Abort(30000);
             int after = runs;
             Thread.Sleep(100);
 

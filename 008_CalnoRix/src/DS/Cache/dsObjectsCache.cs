@@ -480,7 +480,7 @@ namespace CalnoRix.DS.Cache
                     {
                         Boolean bRemoved = this._dictObjectsCache.Remove(oArgs.oCachedObject.sIndexValue);
                     }
-                    oArgs.oCachedObject.UpdateIndexValue(oArgs.oProperty);
+                    oArgs.oCachedObject.SetIndexValue(oArgs.oProperty);
                     _dictObjectsCache.Add(oArgs.oCachedObject.sIndexValue, oArgs.oCachedObject);
                 }
 

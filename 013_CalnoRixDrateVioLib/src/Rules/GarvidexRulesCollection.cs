@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace CalnoRix.DrateVio.Lib.Rules
+{
+    /// <summary>
+    /// The evaluation rules of a check.
+    /// </summary>
+    public class GarvidexRulesCollection : List<GarvidexRule>
+    {
+    }
+}

@@ -1,0 +1,52 @@
+using CalnoRix.DrateVio.Lib.Enums;
+using CalnoRix.DrateVio.Lib.Evaluation;
+using CalnoRix.DrateVio.Lib.Rules;
+using CalnoRix.DrateVio.Lib.Templates;
+using Xunit;
+
+namespace CalnoRix.Tests.CommonLibraries
+{
+    public class ServiceNameCheck : TemplateBase
+    {
+        public string ServiceName { get; set; }
+    }
+
+    public class RuleEvaluationTests
+    {
+        private static GarvidexRule Rule(int priority, Severity severity, params RuleExpressionBase[] expressions)
+        {
+            var collection = new RuleExpressionsCollection();
+            collection.RuleExpressions.AddRange(expressions);
+            return new GarvidexRule { Priority = priority, Severity = severity, RuleExpressions = collection };
+        }
+
+        private static RuleExpression Name(string op, string value, string logic = null)
+        {
+            return new RuleExpression { Prop = "ServiceName", Operator = op, Value = value, logic = logic };
+        }
+
+        [Fact]
+        public void TheLastRuleThatHoldsInPriorityOrderSetsTheScore()
+        {
+            var check = new ServiceNameCheck { ServiceName = "WinRM" };
+            check.RulesCollection.Add(Rule(2, Severity.High, Name("EndsWith", "RM")));
+            check.RulesCollection.Add(Rule(1, Severity.Low, Name("StartsWith", "Win")));
+            check.RulesCollection.Add(Rule(3, Severity.Critical, Name("Contains", "SQL")));
+
+            Assert.Equal((int)Severity.High, new ExpressionEvaluator().EvaluateScore(check).Score);
+        }
+
+        [Fact]
+        public void AnAndGroupHoldsOnlyWhenAllItsConditionsHold()
+        {
+            var check = new ServiceNameCheck { ServiceName = "WinRM" };
+            var group = new RuleExpressionGroup { logic = "and" };
+            group.Conditions.Add(Name("StartsWith", "Win", "and"));
+            group.Conditions.Add(Name("Contains", "SQL", "and"));
+            check.RulesCollection.Add(Rule(1, Severity.Low, Name("StartsWith", "W")));
+            check.RulesCollection.Add(Rule(2, Severity.Critical, group));
+
+            Assert.Equal((int)Severity.Low, new ExpressionEvaluator().EvaluateScore(check).Score);
+        }
+    }
+}
