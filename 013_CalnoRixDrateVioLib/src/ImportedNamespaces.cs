@@ -3,3 +3,24 @@
 namespace Metron
 {
 }
+namespace CalnoRixLibCommons
+{
+}
+namespace CalnoRixLibCommons.CommonApps
+{
+}
+namespace CalnoRix.DrateVio.Lib.KendoUI
+{
+}
+namespace CalnoRix.DrateVio.Lib.WorkerFunctions.ContentRetrievers
+{
+}
+namespace CalnoRix.DrateVio.Lib.WorkerFunctions.Schema
+{
+}
+namespace CalnoRix.DrateVio.Lib.Actions
+{
+}
+namespace CalnoRix.DrateVio.Lib.ActionsResults
+{
+}

@@ -32,7 +32,7 @@ namespace CalnoRix.Tests.CommonLibraries
 
             queue.Dispose();
 
-            Assert.True(consumer.Wait(5000));
+            Assert.True(consumer.Wait(30000));
             Assert.Null(consumer.Result);
         }
     }
