@@ -1,8 +1,8 @@
-namespace A {
+namespace paConsole.UI.Properties {
     using System;
     
     
-    internal partial class YDE {
+    public partial class Resources {
         
         internal static System.Drawing.Bitmap security {
             get {

@@ -1,7 +1,7 @@
-namespace A {
+namespace paConsole.UI.Properties {
     
     
-    internal partial class YDE {
+    public partial class Resources {
         
         /// <summary>
         ///   Returns a bitmap similar to (Bitmap).

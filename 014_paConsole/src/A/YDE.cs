@@ -1,16 +1,16 @@
-namespace A {
+namespace paConsole.UI.Properties {
     [System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
-    internal partial class YDE {
+    public partial class Resources {
         private static global::System.Resources.ResourceManager resourceMan;
         private static global::System.Globalization.CultureInfo resourceCulture;
-        internal YDE() {
+        internal Resources() {
         }
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("A.YDE", typeof(YDE).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("A.YDE", typeof(Resources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

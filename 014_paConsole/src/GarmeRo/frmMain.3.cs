@@ -1,4 +1,5 @@
 using System;
+using YDE = paConsole.UI.Properties.Resources;
 using System.Collections.Concurrent;
 using System.ComponentModel;
 using System.Drawing;

@@ -32,5 +32,22 @@ namespace CalnoRix.Tests.ConsoleControls
                 Assert.False(IsDayChecked(control, "ucDaySunday"));
             }
         }
+
+        [Fact]
+        public void DailyScheduleRoundsItsTimesToTheInterval()
+        {
+            Type type = typeof(sxSchedDaily).Assembly.GetType("Scheduling.DailyScheduleControl", true);
+            using (var control = (System.Windows.Forms.UserControl)Activator.CreateInstance(type))
+            {
+                DateTime today = DateTime.Today;
+                Invoke(control, "SetData", new sxSchedDaily(today.AddHours(9).AddMinutes(38), DateTime.MinValue, today.AddHours(17), DateTime.MinValue, 5));
+                type.GetProperty("Interval", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(control, 15);
+                Invoke(control, "ValidateTimes");
+
+                var schedule = (sxSchedDaily)type.GetProperty("Schedule", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(control);
+                Assert.Equal(new[] { today.AddHours(9).AddMinutes(45), today.AddHours(17) }, schedule.lTimes);
+                Assert.Equal(15, schedule.iIncrement);
+            }
+        }
     }
 }

@@ -46,8 +46,8 @@ namespace Dashboards.GUI
             // Both lists share one image list keyed "machine" and "user". Items copied between the
             // lists keep their image key, so the same icon shows on both sides.
             ImageList imageList = new ImageList { ImageSize = new Size(16, 16) };
-            imageList.Images.Add("machine", A.YDE.connected);
-            imageList.Images.Add("user", A.YDE.user);
+            imageList.Images.Add("machine", paConsole.UI.Properties.Resources.connected);
+            imageList.Images.Add("user", paConsole.UI.Properties.Resources.user);
             this.instancesList.SmallImageList = imageList;
             this.instancesList.LargeImageList = imageList;
             this.instancesList.View = View.List;

@@ -129,7 +129,7 @@ namespace Dashboards.GUI
             this.panel2.Location = new System.Drawing.Point(0, 0);
             this.panel2.Name = "panel1";
             this.panel2.Size = new System.Drawing.Size(550, 550);
-            this.panel2.Style.BackgroundImage = global::Dashboards.GUI.YDE.pat1;
+            this.panel2.Style.BackgroundImage = global::paConsole.UI.Properties.Resources.pat1;
             this.panel2.Style.BackgroundImagePosition = DevComponents.DotNetBar.eBackgroundImagePosition.Center;
             this.panel2.TabIndex = 3;
             this.panel2.Click += new System.EventHandler(this.OnLabelClick);

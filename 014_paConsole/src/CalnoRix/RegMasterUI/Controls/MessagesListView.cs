@@ -10,9 +10,9 @@ namespace CalnoRix.RegMasterUI.Controls
             // Images are keyed by name; AddMessage sets ImageKey to these exact keys.
             ImageList myImageList = new ImageList();
             myImageList.ImageSize = new System.Drawing.Size(16, 16);
-            myImageList.Images.Add("error", A.YDE.error);
-            myImageList.Images.Add("warning", A.YDE.Waiting_16);
-            myImageList.Images.Add("info", A.YDE.Information_16);
+            myImageList.Images.Add("error", paConsole.UI.Properties.Resources.error);
+            myImageList.Images.Add("warning", paConsole.UI.Properties.Resources.Waiting_16);
+            myImageList.Images.Add("info", paConsole.UI.Properties.Resources.Information_16);
             this.SmallImageList = myImageList;
             this.LargeImageList = myImageList;
         }

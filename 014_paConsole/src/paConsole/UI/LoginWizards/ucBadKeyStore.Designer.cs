@@ -38,7 +38,7 @@ namespace paConsole.UI.LoginWizards
             this.btnExit.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
             this.btnExit.FocusCuesEnabled = false;
             this.btnExit.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Underline;
-            this.btnExit.Image = global::A.YDE.Splash_Screen_Close;
+            this.btnExit.Image = global::paConsole.UI.Properties.Resources.Splash_Screen_Close;
             this.btnExit.Location = new System.Drawing.Point(684, 4);
             this.loginStyleManager1.SetLoginKeyComponent(this.btnExit, null);
             this.loginStyleManager1.SetLoginKeyControl(this.btnExit, null);
@@ -66,12 +66,12 @@ namespace paConsole.UI.LoginWizards
             this.btnResetKeyChain.Cursor = System.Windows.Forms.Cursors.Hand;
             this.btnResetKeyChain.FocusCuesEnabled = false;
             this.btnResetKeyChain.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Underline;
-            this.btnResetKeyChain.Image = global::A.YDE.Reset_Credentials_Srore_not_pressed;
+            this.btnResetKeyChain.Image = global::paConsole.UI.Properties.Resources.Reset_Credentials_Srore_not_pressed;
             this.btnResetKeyChain.Location = new System.Drawing.Point(304, 404);
             this.loginStyleManager1.SetLoginKeyComponent(this.btnResetKeyChain, null);
             this.loginStyleManager1.SetLoginKeyControl(this.btnResetKeyChain, null);
             this.btnResetKeyChain.Name = "btnResetKeyChain";
-            this.btnResetKeyChain.PressedImage = global::A.YDE.Reset_credentials_store_pressed;
+            this.btnResetKeyChain.PressedImage = global::paConsole.UI.Properties.Resources.Reset_credentials_store_pressed;
             this.btnResetKeyChain.Shape = new DevComponents.DotNetBar.RoundRectangleShapeDescriptor(2);
             this.btnResetKeyChain.Size = new System.Drawing.Size(199, 43);
             this.btnResetKeyChain.Style = DevComponents.DotNetBar.eDotNetBarStyle.StyleManagerControlled;
@@ -83,12 +83,12 @@ namespace paConsole.UI.LoginWizards
             this.btnManageKeyChain.Cursor = System.Windows.Forms.Cursors.Hand;
             this.btnManageKeyChain.FocusCuesEnabled = false;
             this.btnManageKeyChain.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Underline;
-            this.btnManageKeyChain.Image = global::A.YDE.Manage_Credentials_Store___not_pressed;
+            this.btnManageKeyChain.Image = global::paConsole.UI.Properties.Resources.Manage_Credentials_Store___not_pressed;
             this.btnManageKeyChain.Location = new System.Drawing.Point(498, 406);
             this.loginStyleManager1.SetLoginKeyComponent(this.btnManageKeyChain, null);
             this.loginStyleManager1.SetLoginKeyControl(this.btnManageKeyChain, null);
             this.btnManageKeyChain.Name = "btnManageKeyChain";
-            this.btnManageKeyChain.PressedImage = global::A.YDE.Manage_credentials_store_pressed;
+            this.btnManageKeyChain.PressedImage = global::paConsole.UI.Properties.Resources.Manage_credentials_store_pressed;
             this.btnManageKeyChain.Shape = new DevComponents.DotNetBar.RoundRectangleShapeDescriptor(2);
             this.btnManageKeyChain.Size = new System.Drawing.Size(199, 40);
             this.btnManageKeyChain.Style = DevComponents.DotNetBar.eDotNetBarStyle.StyleManagerControlled;
@@ -106,7 +106,7 @@ namespace paConsole.UI.LoginWizards
             this.spacedLabel1.TabIndex = 77;
             this.spacedLabel1.Text = resources.GetString("spacedLabel1.Text");
             // pictureBox1
-            this.pictureBox1.Image = global::A.YDE.CU_Login_Logo;
+            this.pictureBox1.Image = global::paConsole.UI.Properties.Resources.CU_Login_Logo;
             this.pictureBox1.Location = new System.Drawing.Point(24, 13);
             this.loginStyleManager1.SetLoginKeyComponent(this.pictureBox1, null);
             this.loginStyleManager1.SetLoginKeyControl(this.pictureBox1, null);

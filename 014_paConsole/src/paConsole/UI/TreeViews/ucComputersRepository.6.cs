@@ -1,4 +1,5 @@
 using A;
+using YDE = paConsole.UI.Properties.Resources;
 using ZalriVio.Common.Enums;
 using DevComponents.DotNetBar;
 using paConsole.UI.AWS;

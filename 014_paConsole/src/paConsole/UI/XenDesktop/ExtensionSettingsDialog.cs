@@ -36,10 +36,10 @@ namespace paConsole.UI.XenDesktop
         public ExtensionSettingsDialog()
         {
             // The collapse and expand images are chosen here, before any derived constructor runs.
-            _collapsedButton = A.YDE.Collapse_down;
-            _expandedButton = A.YDE.Collapse_up;
+            _collapsedButton = paConsole.UI.Properties.Resources.Collapse_down;
+            _expandedButton = paConsole.UI.Properties.Resources.Collapse_up;
 
-            this.Icon = A.YDE.Zalrivio;
+            this.Icon = paConsole.UI.Properties.Resources.Zalrivio;
         }
 
         #endregion

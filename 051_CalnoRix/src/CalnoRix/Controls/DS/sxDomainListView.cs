@@ -13,7 +13,6 @@ using CalnoRix.DS;
 using CalnoRix.DS.Cache;
 
 using CalnoRix.Controls;
-using CalnoRix.Controls.Wizards;
 
 namespace CalnoRix.Controls.DS
   {
