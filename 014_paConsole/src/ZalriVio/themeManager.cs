@@ -1,4 +1,5 @@
 using DevComponents.DotNetBar;
+using Properties = paConsole.UI.Properties;
 
 using System.Windows.Forms;
 

@@ -151,7 +151,7 @@ namespace ZalriVio.MultiDomainSupport
             this.btnAddCloudCredentials.AccessibleRole = System.Windows.Forms.AccessibleRole.CheckButton;
             this.btnAddCloudCredentials.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
             this.btnAddCloudCredentials.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.btnAddCloudCredentials.Image = global::Resources.Resources.Cloud;
+            this.btnAddCloudCredentials.Image = global::paConsole.UI.Properties.Resources.Cloud;
             this.btnAddCloudCredentials.Location = new System.Drawing.Point(246, 10);
             this.btnAddCloudCredentials.Margin = new System.Windows.Forms.Padding(4, 5, 4, 5);
             this.btnAddCloudCredentials.Name = "btnAddCloudCredentials";
@@ -167,7 +167,7 @@ namespace ZalriVio.MultiDomainSupport
             this.btnAddCredentialsSet.AccessibleRole = System.Windows.Forms.AccessibleRole.CheckButton;
             this.btnAddCredentialsSet.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
             this.btnAddCredentialsSet.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.btnAddCredentialsSet.Image = global::Resources.Resources.New_Report;
+            this.btnAddCredentialsSet.Image = global::paConsole.UI.Properties.Resources.New_Report;
             this.btnAddCredentialsSet.Location = new System.Drawing.Point(8, 10);
             this.btnAddCredentialsSet.Margin = new System.Windows.Forms.Padding(4, 5, 4, 5);
             this.btnAddCredentialsSet.Name = "btnAddCredentialsSet";
@@ -184,7 +184,7 @@ namespace ZalriVio.MultiDomainSupport
             this.btnValidate.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
             this.btnValidate.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
             this.btnValidate.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.btnValidate.Image = global::Resources.Resources.ok_16;
+            this.btnValidate.Image = global::paConsole.UI.Properties.Resources.ok_16;
             this.btnValidate.Location = new System.Drawing.Point(1058, 10);
             this.btnValidate.Margin = new System.Windows.Forms.Padding(4, 5, 4, 5);
             this.btnValidate.Name = "btnValidate";
@@ -202,7 +202,7 @@ namespace ZalriVio.MultiDomainSupport
             this.btnRemove.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
             this.btnRemove.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
             this.btnRemove.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.btnRemove.Image = global::Resources.Resources.Delete;
+            this.btnRemove.Image = global::paConsole.UI.Properties.Resources.Delete;
             this.btnRemove.Location = new System.Drawing.Point(922, 10);
             this.btnRemove.Margin = new System.Windows.Forms.Padding(4, 5, 4, 5);
             this.btnRemove.Name = "btnRemove";
@@ -221,7 +221,7 @@ namespace ZalriVio.MultiDomainSupport
             this.btnChange.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
             this.btnChange.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
             this.btnChange.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.btnChange.Image = global::Resources.Resources.Rename_16;
+            this.btnChange.Image = global::paConsole.UI.Properties.Resources.Rename_16;
             this.btnChange.Location = new System.Drawing.Point(812, 10);
             this.btnChange.Margin = new System.Windows.Forms.Padding(4, 5, 4, 5);
             this.btnChange.Name = "btnChange";
@@ -240,7 +240,7 @@ namespace ZalriVio.MultiDomainSupport
             this.btnAddSSHCredentials.AccessibleRole = System.Windows.Forms.AccessibleRole.CheckButton;
             this.btnAddSSHCredentials.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
             this.btnAddSSHCredentials.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.btnAddSSHCredentials.Image = global::Resources.Resources.SSH_Creds;
+            this.btnAddSSHCredentials.Image = global::paConsole.UI.Properties.Resources.SSH_Creds;
             this.btnAddSSHCredentials.Location = new System.Drawing.Point(512, 10);
             this.btnAddSSHCredentials.Margin = new System.Windows.Forms.Padding(4, 5, 4, 5);
             this.btnAddSSHCredentials.Name = "btnAddSSHCredentials";
@@ -376,7 +376,7 @@ namespace ZalriVio.MultiDomainSupport
             // 
             // addCredentialsSetMenuItem
             // 
-            this.addCredentialsSetMenuItem.Image = global::Resources.Resources.New_Report;
+            this.addCredentialsSetMenuItem.Image = global::paConsole.UI.Properties.Resources.New_Report;
             this.addCredentialsSetMenuItem.Name = "addCredentialsSetMenuItem";
             this.addCredentialsSetMenuItem.Size = new System.Drawing.Size(305, 30);
             this.addCredentialsSetMenuItem.Text = "Add Credentials Set...";
@@ -384,7 +384,7 @@ namespace ZalriVio.MultiDomainSupport
             // 
             // addCloudCredentialsMenuItem
             // 
-            this.addCloudCredentialsMenuItem.Image = global::Resources.Resources.Cloud;
+            this.addCloudCredentialsMenuItem.Image = global::paConsole.UI.Properties.Resources.Cloud;
             this.addCloudCredentialsMenuItem.Name = "addCloudCredentialsMenuItem";
             this.addCloudCredentialsMenuItem.Size = new System.Drawing.Size(305, 30);
             this.addCloudCredentialsMenuItem.Text = "Add Cloud Credentials";
@@ -392,7 +392,7 @@ namespace ZalriVio.MultiDomainSupport
             // 
             // changeMenuItem
             // 
-            this.changeMenuItem.Image = global::Resources.Resources.Rename_16;
+            this.changeMenuItem.Image = global::paConsole.UI.Properties.Resources.Rename_16;
             this.changeMenuItem.Name = "changeMenuItem";
             this.changeMenuItem.Size = new System.Drawing.Size(305, 30);
             this.changeMenuItem.Text = "Change";
@@ -400,7 +400,7 @@ namespace ZalriVio.MultiDomainSupport
             // 
             // removeMenuItem
             // 
-            this.removeMenuItem.Image = global::Resources.Resources.Delete;
+            this.removeMenuItem.Image = global::paConsole.UI.Properties.Resources.Delete;
             this.removeMenuItem.Name = "removeMenuItem";
             this.removeMenuItem.Size = new System.Drawing.Size(305, 30);
             this.removeMenuItem.Text = "Remove";
@@ -408,7 +408,7 @@ namespace ZalriVio.MultiDomainSupport
             // 
             // validateMenuItem
             // 
-            this.validateMenuItem.Image = global::Resources.Resources.ok_16;
+            this.validateMenuItem.Image = global::paConsole.UI.Properties.Resources.ok_16;
             this.validateMenuItem.Name = "validateMenuItem";
             this.validateMenuItem.Size = new System.Drawing.Size(305, 30);
             this.validateMenuItem.Text = "Validate";
@@ -420,7 +420,7 @@ namespace ZalriVio.MultiDomainSupport
             this.dataGridViewImageColumn1.DataPropertyName = "Image";
             this.dataGridViewImageColumn1.Frozen = true;
             this.dataGridViewImageColumn1.HeaderText = "";
-            this.dataGridViewImageColumn1.Image = global::Resources.Resources.agent_32;
+            this.dataGridViewImageColumn1.Image = global::paConsole.UI.Properties.Resources.agent_32;
             this.dataGridViewImageColumn1.ImageLayout = System.Windows.Forms.DataGridViewImageCellLayout.Zoom;
             this.dataGridViewImageColumn1.Name = "dataGridViewImageColumn1";
             this.dataGridViewImageColumn1.ReadOnly = true;
@@ -492,7 +492,7 @@ namespace ZalriVio.MultiDomainSupport
             // 
             // addKeyBasedCredentialsToolStripMenuItem
             // 
-            this.addKeyBasedCredentialsToolStripMenuItem.Image = global::Resources.Resources.SSH_Creds;
+            this.addKeyBasedCredentialsToolStripMenuItem.Image = global::paConsole.UI.Properties.Resources.SSH_Creds;
             this.addKeyBasedCredentialsToolStripMenuItem.Name = "addKeyBasedCredentialsToolStripMenuItem";
             this.addKeyBasedCredentialsToolStripMenuItem.Size = new System.Drawing.Size(305, 30);
             this.addKeyBasedCredentialsToolStripMenuItem.Text = "Add Key-Based Credentials";

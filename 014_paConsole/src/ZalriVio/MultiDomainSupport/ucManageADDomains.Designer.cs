@@ -379,7 +379,7 @@ namespace ZalriVio.MultiDomainSupport
             this.btnAddDomain.ColorTable = DevComponents.DotNetBar.eButtonColor.Office2007WithBackground;
             this.btnAddDomain.Dock = System.Windows.Forms.DockStyle.Fill;
             this.btnAddDomain.FocusCuesEnabled = false;
-            this.btnAddDomain.Image = global::ZalriVio.MultiDomainSupport.Properties.Resources.New_Report;
+            this.btnAddDomain.Image = global::paConsole.UI.Properties.Resources.New_Report;
             this.btnAddDomain.Location = new System.Drawing.Point(6, 6);
             this.btnAddDomain.Name = "btnAddDomain";
             this.btnAddDomain.Size = new System.Drawing.Size(189, 18);
@@ -396,7 +396,7 @@ namespace ZalriVio.MultiDomainSupport
             this.btnChange.ColorTable = DevComponents.DotNetBar.eButtonColor.Office2007WithBackground;
             this.btnChange.Dock = System.Windows.Forms.DockStyle.Fill;
             this.btnChange.FocusCuesEnabled = false;
-            this.btnChange.Image = global::ZalriVio.MultiDomainSupport.Properties.Resources.Rename_16;
+            this.btnChange.Image = global::paConsole.UI.Properties.Resources.Rename_16;
             this.btnChange.Location = new System.Drawing.Point(201, 6);
             this.btnChange.Name = "btnChange";
             this.btnChange.Size = new System.Drawing.Size(189, 18);
@@ -413,7 +413,7 @@ namespace ZalriVio.MultiDomainSupport
             this.btnRemove.ColorTable = DevComponents.DotNetBar.eButtonColor.Office2007WithBackground;
             this.btnRemove.Dock = System.Windows.Forms.DockStyle.Fill;
             this.btnRemove.FocusCuesEnabled = false;
-            this.btnRemove.Image = global::ZalriVio.MultiDomainSupport.Properties.Resources.Delete;
+            this.btnRemove.Image = global::paConsole.UI.Properties.Resources.Delete;
             this.btnRemove.Location = new System.Drawing.Point(396, 6);
             this.btnRemove.Name = "btnRemove";
             this.btnRemove.Size = new System.Drawing.Size(189, 18);
@@ -430,7 +430,7 @@ namespace ZalriVio.MultiDomainSupport
             this.btnTestConnection.ColorTable = DevComponents.DotNetBar.eButtonColor.Office2007WithBackground;
             this.btnTestConnection.Dock = System.Windows.Forms.DockStyle.Fill;
             this.btnTestConnection.FocusCuesEnabled = false;
-            this.btnTestConnection.Image = global::ZalriVio.MultiDomainSupport.Properties.Resources.ok_16;
+            this.btnTestConnection.Image = global::paConsole.UI.Properties.Resources.ok_16;
             this.btnTestConnection.Location = new System.Drawing.Point(591, 6);
             this.btnTestConnection.Name = "btnTestConnection";
             this.btnTestConnection.Size = new System.Drawing.Size(191, 18);

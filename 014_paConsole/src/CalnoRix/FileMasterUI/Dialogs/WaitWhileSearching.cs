@@ -1,4 +1,5 @@
 using System;
+using Properties = paConsole.UI.Properties;
 using System.ComponentModel;
 using System.Windows.Forms;
 using DevComponents.DotNetBar.Metro;

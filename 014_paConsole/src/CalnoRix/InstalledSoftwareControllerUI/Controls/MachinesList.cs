@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using ImageResources = paConsole.UI.Properties.Resources;
 using System.Collections.Generic;
 using System.Linq;
 using Dashboards.Shared;

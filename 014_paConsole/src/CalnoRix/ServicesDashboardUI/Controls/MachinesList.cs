@@ -3,7 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Dashboards.Shared;
 using CalnoRix.ServicesDashboardShared;
-using CalnoRix.ServicesDashboardUI.Properties;
+using paConsole.UI.Properties;
 
 namespace CalnoRix.ServicesDashboardUI.Controls
 {

@@ -59,9 +59,9 @@ namespace CalnoRix.ServicesDashboardUI.Controls
 
             // Insertion order fixes the image indexes used by the cell style handler: running is
             // 0, stopped is 1, paused is 2.
-            _imageList.Images.Add("running", CalnoRix.ServicesDashboardUI.Properties.Resources.Service_Running_16);
-            _imageList.Images.Add("stopped", CalnoRix.ServicesDashboardUI.Properties.Resources.Service_Stopped_16);
-            _imageList.Images.Add("paused", CalnoRix.ServicesDashboardUI.Properties.Resources.Service_Paused_16);
+            _imageList.Images.Add("running", paConsole.UI.Properties.Resources.Service_Running_16);
+            _imageList.Images.Add("stopped", paConsole.UI.Properties.Resources.Service_Stopped_16);
+            _imageList.Images.Add("paused", paConsole.UI.Properties.Resources.Service_Paused_16);
         }
         #endregion
         #region Public Methods

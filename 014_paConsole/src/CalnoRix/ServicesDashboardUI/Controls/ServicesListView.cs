@@ -34,11 +34,11 @@ namespace CalnoRix.ServicesDashboardUI.Controls
             var imageList = new ImageList { ImageSize = new Size(16, 16) };
 		    // Image keys follow the pattern "{all|some|one}_{same|different}" built by
 		    // GetImageKey; "one_different" is never added, so that key shows no image.
-		    imageList.Images.Add("all_same", CalnoRix.ServicesDashboardUI.Properties.Resources.service_on_all_machine);
-            imageList.Images.Add("all_different", CalnoRix.ServicesDashboardUI.Properties.Resources.Service_16_exclamation_mark);
-            imageList.Images.Add("some_same", CalnoRix.ServicesDashboardUI.Properties.Resources.service_16_blue);
-            imageList.Images.Add("some_different", CalnoRix.ServicesDashboardUI.Properties.Resources.services_differ);
-            imageList.Images.Add("one_same", CalnoRix.ServicesDashboardUI.Properties.Resources.service_16_pink);
+		    imageList.Images.Add("all_same", paConsole.UI.Properties.Resources.service_on_all_machine);
+            imageList.Images.Add("all_different", paConsole.UI.Properties.Resources.Service_16_exclamation_mark);
+            imageList.Images.Add("some_same", paConsole.UI.Properties.Resources.service_16_blue);
+            imageList.Images.Add("some_different", paConsole.UI.Properties.Resources.services_differ);
+            imageList.Images.Add("one_same", paConsole.UI.Properties.Resources.service_16_pink);
 
 		    SmallImageList = imageList;
             LargeImageList = imageList;

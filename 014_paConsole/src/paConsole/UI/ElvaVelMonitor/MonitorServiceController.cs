@@ -1,4 +1,5 @@
 using System;
+using ImageResources = paConsole.UI.Properties.Resources;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;

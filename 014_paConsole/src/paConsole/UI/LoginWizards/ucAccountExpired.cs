@@ -296,7 +296,7 @@ namespace paConsole.UI.LoginWizards
             this.btnExit.ColorTable = DevComponents.DotNetBar.eButtonColor.BlueOrb;
             this.btnExit.FocusCuesEnabled = false;
             this.btnExit.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Image;
-            this.btnExit.Image = global::Depoloyer.UI.Properties.Resources.Splash_Screen_Close;
+            this.btnExit.Image = global::paConsole.UI.Properties.Resources.Splash_Screen_Close;
             this.btnExit.Location = new System.Drawing.Point(684, 4);
             this.styleManager.SetLoginKeyComponent(this.btnExit, null);
             this.styleManager.SetLoginKeyControl(this.btnExit, null);
@@ -312,15 +312,15 @@ namespace paConsole.UI.LoginWizards
             this.btnRetry.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
             this.btnRetry.ColorTable = DevComponents.DotNetBar.eButtonColor.BlueOrb;
             this.btnRetry.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.btnRetry.DisabledImage = global::Depoloyer.UI.Properties.Resources.Retry_pressed;
+            this.btnRetry.DisabledImage = global::paConsole.UI.Properties.Resources.Retry_pressed;
             this.btnRetry.FocusCuesEnabled = false;
             this.btnRetry.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Image;
-            this.btnRetry.Image = global::Depoloyer.UI.Properties.Resources.Retry_not_pressed;
+            this.btnRetry.Image = global::paConsole.UI.Properties.Resources.Retry_not_pressed;
             this.btnRetry.Location = new System.Drawing.Point(590, 409);
             this.styleManager.SetLoginKeyComponent(this.btnRetry, null);
             this.styleManager.SetLoginKeyControl(this.btnRetry, null);
             this.btnRetry.Name = "btnRetry";
-            this.btnRetry.PressedImage = global::Depoloyer.UI.Properties.Resources.Retry_pressed;
+            this.btnRetry.PressedImage = global::paConsole.UI.Properties.Resources.Retry_pressed;
             this.btnRetry.Shape = new DevComponents.DotNetBar.RoundRectangleShapeDescriptor(2);
             this.btnRetry.Size = new System.Drawing.Size(115, 38);
             this.btnRetry.Style = DevComponents.DotNetBar.eDotNetBarStyle.StyleManagerControlled;
@@ -393,7 +393,7 @@ namespace paConsole.UI.LoginWizards
             // 
             // pictureBox1
             // 
-            this.pictureBox1.Image = global::Depoloyer.UI.Properties.Resources.CU_Login_Logo;
+            this.pictureBox1.Image = global::paConsole.UI.Properties.Resources.CU_Login_Logo;
             this.pictureBox1.Location = new System.Drawing.Point(24, 13);
             this.styleManager.SetLoginKeyComponent(this.pictureBox1, null);
             this.styleManager.SetLoginKeyControl(this.pictureBox1, null);
@@ -421,15 +421,15 @@ namespace paConsole.UI.LoginWizards
             this.btnResendLink.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
             this.btnResendLink.ColorTable = DevComponents.DotNetBar.eButtonColor.BlueOrb;
             this.btnResendLink.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.btnResendLink.DisabledImage = global::Depoloyer.UI.Properties.Resources.Resend_Link_smaller_pressed;
+            this.btnResendLink.DisabledImage = global::paConsole.UI.Properties.Resources.Resend_Link_smaller_pressed;
             this.btnResendLink.FocusCuesEnabled = false;
             this.btnResendLink.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Image;
-            this.btnResendLink.Image = global::Depoloyer.UI.Properties.Resources.Resend_Link_smaller;
+            this.btnResendLink.Image = global::paConsole.UI.Properties.Resources.Resend_Link_smaller;
             this.btnResendLink.Location = new System.Drawing.Point(592, 210);
             this.styleManager.SetLoginKeyComponent(this.btnResendLink, null);
             this.styleManager.SetLoginKeyControl(this.btnResendLink, null);
             this.btnResendLink.Name = "btnResendLink";
-            this.btnResendLink.PressedImage = global::Depoloyer.UI.Properties.Resources.Resend_Link_smaller_pressed;
+            this.btnResendLink.PressedImage = global::paConsole.UI.Properties.Resources.Resend_Link_smaller_pressed;
             this.btnResendLink.Shape = new DevComponents.DotNetBar.RoundRectangleShapeDescriptor(2);
             this.btnResendLink.Size = new System.Drawing.Size(104, 33);
             this.btnResendLink.Style = DevComponents.DotNetBar.eDotNetBarStyle.StyleManagerControlled;
@@ -505,7 +505,7 @@ namespace paConsole.UI.LoginWizards
             // 
             // pictureBox2
             // 
-            this.pictureBox2.Image = global::Depoloyer.UI.Properties.Resources.back_in_login;
+            this.pictureBox2.Image = global::paConsole.UI.Properties.Resources.back_in_login;
             this.pictureBox2.Location = new System.Drawing.Point(21, 423);
             this.styleManager.SetLoginKeyComponent(this.pictureBox2, null);
             this.styleManager.SetLoginKeyControl(this.pictureBox2, null);

@@ -200,7 +200,7 @@ namespace paConsole.UI.LoginWizards
             this.btnExit.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
             this.btnExit.FocusCuesEnabled = false;
             this.btnExit.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Default;
-            this.btnExit.Image = global::paConsole.UI.Properties.Resources.IHI.Splash_Screen_Close;
+            this.btnExit.Image = global::paConsole.UI.Properties.Resources.Splash_Screen_Close;
             this.btnExit.Location = new System.Drawing.Point(686, 0);
             this.styleManager.SetLoginKeyComponent(this.btnExit, null);
             this.styleManager.SetLoginKeyControl(this.btnExit, null);
@@ -274,12 +274,12 @@ namespace paConsole.UI.LoginWizards
             this.btnContinue.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
             this.btnContinue.FocusCuesEnabled = false;
             this.btnContinue.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Default;
-            this.btnContinue.Image = global::paConsole.UI.Properties.Resources.IHI.Continue_button;
+            this.btnContinue.Image = global::paConsole.UI.Properties.Resources.Continue_button;
             this.btnContinue.Location = new System.Drawing.Point(579, 396);
             this.styleManager.SetLoginKeyComponent(this.btnContinue, null);
             this.styleManager.SetLoginKeyControl(this.btnContinue, null);
             this.btnContinue.Name = "btnContinue";
-            this.btnContinue.PressedImage = global::paConsole.UI.Properties.Resources.IHI.Continue_pressed;
+            this.btnContinue.PressedImage = global::paConsole.UI.Properties.Resources.Continue_pressed;
             this.btnContinue.Shape = new DevComponents.DotNetBar.RoundRectangleShapeDescriptor(2);
             this.btnContinue.Size = new System.Drawing.Size(116, 36);
             this.btnContinue.Style = DevComponents.DotNetBar.eDotNetBarStyle.Office2007;

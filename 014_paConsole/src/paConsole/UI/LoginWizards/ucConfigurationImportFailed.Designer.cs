@@ -53,7 +53,7 @@ namespace paConsole.UI.LoginWizards
 			this.btnExit.ColorTable = DevComponents.DotNetBar.eButtonColor.Flat;
 			this.btnExit.FocusCuesEnabled = false;
 			this.btnExit.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Color;
-			this.btnExit.Image = global::paConsole.Core.Properties.Resources.Splash_Screen_Close;
+			this.btnExit.Image = global::paConsole.UI.Properties.Resources.Splash_Screen_Close;
 			this.btnExit.Location = new System.Drawing.Point(684, 4);
 			this.loginStyleManager1.SetLoginKeyComponent(this.btnExit, null);
 			this.loginStyleManager1.SetLoginKeyControl(this.btnExit, null);
@@ -69,15 +69,15 @@ namespace paConsole.UI.LoginWizards
 			this.btnWorkOffline.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
 			this.btnWorkOffline.ColorTable = DevComponents.DotNetBar.eButtonColor.Flat;
 			this.btnWorkOffline.Cursor = System.Windows.Forms.Cursors.Hand;
-			this.btnWorkOffline.DisabledImage = global::paConsole.Core.Properties.Resources.Work_Offline_pressed;
+			this.btnWorkOffline.DisabledImage = global::paConsole.UI.Properties.Resources.Work_Offline_pressed;
 			this.btnWorkOffline.FocusCuesEnabled = false;
 			this.btnWorkOffline.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Color;
-			this.btnWorkOffline.Image = global::paConsole.Core.Properties.Resources.Work_offline_not_pressed;
+			this.btnWorkOffline.Image = global::paConsole.UI.Properties.Resources.Work_offline_not_pressed;
 			this.btnWorkOffline.Location = new System.Drawing.Point(548, 406);
 			this.loginStyleManager1.SetLoginKeyComponent(this.btnWorkOffline, null);
 			this.loginStyleManager1.SetLoginKeyControl(this.btnWorkOffline, null);
 			this.btnWorkOffline.Name = "btnWorkOffline";
-			this.btnWorkOffline.PressedImage = global::paConsole.Core.Properties.Resources.Work_Offline_pressed;
+			this.btnWorkOffline.PressedImage = global::paConsole.UI.Properties.Resources.Work_Offline_pressed;
 			this.btnWorkOffline.Shape = new DevComponents.DotNetBar.RoundRectangleShapeDescriptor(2);
 			this.btnWorkOffline.Size = new System.Drawing.Size(157, 38);
 			this.btnWorkOffline.Style = DevComponents.DotNetBar.eDotNetBarStyle.Windows7;
@@ -117,15 +117,15 @@ namespace paConsole.UI.LoginWizards
 			this.btnRetry.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
 			this.btnRetry.ColorTable = DevComponents.DotNetBar.eButtonColor.Flat;
 			this.btnRetry.Cursor = System.Windows.Forms.Cursors.Hand;
-			this.btnRetry.DisabledImage = global::paConsole.Core.Properties.Resources.Retry_pressed;
+			this.btnRetry.DisabledImage = global::paConsole.UI.Properties.Resources.Retry_pressed;
 			this.btnRetry.FocusCuesEnabled = false;
 			this.btnRetry.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Color;
-			this.btnRetry.Image = global::paConsole.Core.Properties.Resources.Retry_not_pressed;
+			this.btnRetry.Image = global::paConsole.UI.Properties.Resources.Retry_not_pressed;
 			this.btnRetry.Location = new System.Drawing.Point(434, 406);
 			this.loginStyleManager1.SetLoginKeyComponent(this.btnRetry, null);
 			this.loginStyleManager1.SetLoginKeyControl(this.btnRetry, null);
 			this.btnRetry.Name = "btnRetry";
-			this.btnRetry.PressedImage = global::paConsole.Core.Properties.Resources.Retry_pressed;
+			this.btnRetry.PressedImage = global::paConsole.UI.Properties.Resources.Retry_pressed;
 			this.btnRetry.Shape = new DevComponents.DotNetBar.RoundRectangleShapeDescriptor(2);
 			this.btnRetry.Size = new System.Drawing.Size(116, 38);
 			this.btnRetry.Style = DevComponents.DotNetBar.eDotNetBarStyle.Windows7;
@@ -147,7 +147,7 @@ namespace paConsole.UI.LoginWizards
 			// 
 			// pictureBox1
 			// 
-			this.pictureBox1.Image = global::paConsole.Core.Properties.Resources.CU_Login_Logo;
+			this.pictureBox1.Image = global::paConsole.UI.Properties.Resources.CU_Login_Logo;
 			this.pictureBox1.Location = new System.Drawing.Point(24, 13);
 			this.loginStyleManager1.SetLoginKeyComponent(this.pictureBox1, null);
 			this.loginStyleManager1.SetLoginKeyControl(this.pictureBox1, null);

@@ -193,7 +193,7 @@ namespace paConsole.UI.LoginWizards
             this.btnExit.ColorTable = DevComponents.DotNetBar.eButtonColor.Flat;
             this.btnExit.FocusCuesEnabled = false;
             this.btnExit.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Image;
-            this.btnExit.Image = global::paConsole.Properties.Resources.Splash_Screen_Close_White;
+            this.btnExit.Image = global::paConsole.UI.Properties.Resources.Splash_Screen_Close_White;
             this.btnExit.Location = new System.Drawing.Point(1596, 9);
             this.loginStyleManager1.SetLoginKeyComponent(this.btnExit, null);
             this.loginStyleManager1.SetLoginKeyControl(this.btnExit, null);
@@ -211,16 +211,16 @@ namespace paConsole.UI.LoginWizards
             this.btnRegister.AllowDrop = true;
             this.btnRegister.ColorTable = DevComponents.DotNetBar.eButtonColor.Flat;
             this.btnRegister.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.btnRegister.DisabledImage = global::paConsole.Properties.Resources.SignUpForEvaluation_Pressed_2022;
+            this.btnRegister.DisabledImage = global::paConsole.UI.Properties.Resources.SignUpForEvaluation_Pressed_2022;
             this.btnRegister.FocusCuesEnabled = false;
             this.btnRegister.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Image;
-            this.btnRegister.Image = global::paConsole.Properties.Resources.SignUpForEvaluation_NotPresse_2022;
+            this.btnRegister.Image = global::paConsole.UI.Properties.Resources.SignUpForEvaluation_NotPresse_2022;
             this.btnRegister.Location = new System.Drawing.Point(425, 402);
             this.loginStyleManager1.SetLoginKeyComponent(this.btnRegister, null);
             this.loginStyleManager1.SetLoginKeyControl(this.btnRegister, null);
             this.btnRegister.Margin = new System.Windows.Forms.Padding(7);
             this.btnRegister.Name = "btnRegister";
-            this.btnRegister.PressedImage = global::paConsole.Properties.Resources.SignUpForEvaluation_Pressed_2022;
+            this.btnRegister.PressedImage = global::paConsole.UI.Properties.Resources.SignUpForEvaluation_Pressed_2022;
             this.btnRegister.Shape = new DevComponents.DotNetBar.RoundRectangleShapeDescriptor(2);
             this.btnRegister.Size = new System.Drawing.Size(744, 152);
             this.btnRegister.Style = DevComponents.DotNetBar.eDotNetBarStyle.Office2010;
@@ -258,7 +258,7 @@ namespace paConsole.UI.LoginWizards
             // 
             // pictureBox1
             // 
-            this.pictureBox1.Image = global::paConsole.Properties.Resources.Logo_Welcome;
+            this.pictureBox1.Image = global::paConsole.UI.Properties.Resources.Logo_Welcome;
             this.pictureBox1.Location = new System.Drawing.Point(524, 231);
             this.loginStyleManager1.SetLoginKeyComponent(this.pictureBox1, null);
             this.loginStyleManager1.SetLoginKeyControl(this.pictureBox1, null);
@@ -286,7 +286,7 @@ namespace paConsole.UI.LoginWizards
             // 
             // pictureBox2
             // 
-            this.pictureBox2.Image = global::paConsole.Properties.Resources.info;
+            this.pictureBox2.Image = global::paConsole.UI.Properties.Resources.info;
             this.pictureBox2.Location = new System.Drawing.Point(165, 589);
             this.loginStyleManager1.SetLoginKeyComponent(this.pictureBox2, null);
             this.loginStyleManager1.SetLoginKeyControl(this.pictureBox2, null);
@@ -320,7 +320,7 @@ namespace paConsole.UI.LoginWizards
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(14F, 29F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.BackgroundImage = global::paConsole.Properties.Resources.WelcomeScreen;
+            this.BackgroundImage = global::paConsole.UI.Properties.Resources.WelcomeScreen;
             this.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this.Controls.Add(this.mspLinkLabel);
             this.Controls.Add(this.labelX1);

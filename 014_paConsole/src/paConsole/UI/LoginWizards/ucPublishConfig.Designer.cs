@@ -59,7 +59,7 @@ namespace paConsole.UI.LoginWizards
             this.btnExit.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
             this.btnExit.FocusCuesEnabled = false;
             this.btnExit.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Underline;
-            this.btnExit.Image = global::paConsole.Properties.Resources.Splash_Screen_Close;
+            this.btnExit.Image = global::paConsole.UI.Properties.Resources.Splash_Screen_Close;
             this.btnExit.Location = new System.Drawing.Point(686, 0);
             this.styleManager.SetLoginKeyComponent(this.btnExit, null);
             this.styleManager.SetLoginKeyControl(this.btnExit, null);
@@ -99,7 +99,7 @@ namespace paConsole.UI.LoginWizards
             // 
             // pictureBox1
             // 
-            this.pictureBox1.Image = global::paConsole.Properties.Resources.CU_Login_Logo;
+            this.pictureBox1.Image = global::paConsole.UI.Properties.Resources.CU_Login_Logo;
             this.pictureBox1.Location = new System.Drawing.Point(24, 13);
             this.styleManager.SetLoginKeyComponent(this.pictureBox1, null);
             this.styleManager.SetLoginKeyControl(this.pictureBox1, null);

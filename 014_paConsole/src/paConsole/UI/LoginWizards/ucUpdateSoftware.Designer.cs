@@ -66,15 +66,15 @@ namespace paConsole.UI.LoginWizards
             this.btnYes.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
             this.btnYes.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
             this.btnYes.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.btnYes.DisabledImage = global::paConsole.Properties.Resources.Yes___pressed;
+            this.btnYes.DisabledImage = global::paConsole.UI.Properties.Resources.Yes___pressed;
             this.btnYes.FocusCuesEnabled = false;
             this.btnYes.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Underline;
-            this.btnYes.Image = global::paConsole.Properties.Resources.yes___not_pressed;
+            this.btnYes.Image = global::paConsole.UI.Properties.Resources.yes___not_pressed;
             this.btnYes.Location = new System.Drawing.Point(594, 405);
             this.styleManager.SetLoginKeyComponent(this.btnYes, null);
             this.styleManager.SetLoginKeyControl(this.btnYes, null);
             this.btnYes.Name = "btnYes";
-            this.btnYes.PressedImage = global::paConsole.Properties.Resources.Yes___pressed;
+            this.btnYes.PressedImage = global::paConsole.UI.Properties.Resources.Yes___pressed;
             this.btnYes.Shape = new DevComponents.DotNetBar.RoundRectangleShapeDescriptor(2);
             this.btnYes.Size = new System.Drawing.Size(112, 46);
             this.btnYes.Style = DevComponents.DotNetBar.eDotNetBarStyle.Flat;
@@ -101,7 +101,7 @@ namespace paConsole.UI.LoginWizards
             this.btnExit.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
             this.btnExit.FocusCuesEnabled = false;
             this.btnExit.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Underline;
-            this.btnExit.Image = global::paConsole.Properties.Resources.Splash_Screen_Close;
+            this.btnExit.Image = global::paConsole.UI.Properties.Resources.Splash_Screen_Close;
             this.btnExit.Location = new System.Drawing.Point(684, 4);
             this.styleManager.SetLoginKeyComponent(this.btnExit, null);
             this.styleManager.SetLoginKeyControl(this.btnExit, null);
@@ -202,15 +202,15 @@ namespace paConsole.UI.LoginWizards
             this.btnNo.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
             this.btnNo.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
             this.btnNo.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.btnNo.DisabledImage = global::paConsole.Properties.Resources.No___Pressed;
+            this.btnNo.DisabledImage = global::paConsole.UI.Properties.Resources.No___Pressed;
             this.btnNo.FocusCuesEnabled = false;
             this.btnNo.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Underline;
-            this.btnNo.Image = global::paConsole.Properties.Resources.No___not_Pressed;
+            this.btnNo.Image = global::paConsole.UI.Properties.Resources.No___not_Pressed;
             this.btnNo.Location = new System.Drawing.Point(483, 405);
             this.styleManager.SetLoginKeyComponent(this.btnNo, null);
             this.styleManager.SetLoginKeyControl(this.btnNo, null);
             this.btnNo.Name = "btnNo";
-            this.btnNo.PressedImage = global::paConsole.Properties.Resources.No___Pressed;
+            this.btnNo.PressedImage = global::paConsole.UI.Properties.Resources.No___Pressed;
             this.btnNo.Shape = new DevComponents.DotNetBar.RoundRectangleShapeDescriptor(2);
             this.btnNo.Size = new System.Drawing.Size(112, 46);
             this.btnNo.Style = DevComponents.DotNetBar.eDotNetBarStyle.Flat;
@@ -233,7 +233,7 @@ namespace paConsole.UI.LoginWizards
             // 
             // pictureBox1
             // 
-            this.pictureBox1.Image = global::paConsole.Properties.Resources.CU_Login_Logo;
+            this.pictureBox1.Image = global::paConsole.UI.Properties.Resources.CU_Login_Logo;
             this.pictureBox1.Location = new System.Drawing.Point(24, 13);
             this.styleManager.SetLoginKeyComponent(this.pictureBox1, null);
             this.styleManager.SetLoginKeyControl(this.pictureBox1, null);

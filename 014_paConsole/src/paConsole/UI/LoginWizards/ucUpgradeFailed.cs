@@ -33,14 +33,14 @@ namespace paConsole.UI.LoginWizards
             // is required the same button and its ContinueClicked event stand in for Exit.
             if (!bMustUpgrade)
             {
-                btnContinue.Image = global::paConsole.UI.Resources.Continue_button;
-                btnContinue.PressedImage = global::paConsole.UI.Resources.Continue_pressed;
+                btnContinue.Image = global::paConsole.UI.Properties.Resources.Continue_button;
+                btnContinue.PressedImage = global::paConsole.UI.Properties.Resources.Continue_pressed;
                 lblMoreText.Text = _continueMessage;
             }
             else
             {
-                btnContinue.Image = global::paConsole.UI.Resources.Exit_not_pressed1;
-                btnContinue.PressedImage = global::paConsole.UI.Resources.Exit___pressed;
+                btnContinue.Image = global::paConsole.UI.Properties.Resources.Exit_not_pressed1;
+                btnContinue.PressedImage = global::paConsole.UI.Properties.Resources.Exit___pressed;
                 lblMoreText.Text = _exitMessage;
             }
         }
@@ -187,7 +187,7 @@ namespace paConsole.UI.LoginWizards
             this.btnExit.ColorTable = DevComponents.DotNetBar.eButtonColor.Flat;
             this.btnExit.FocusCuesEnabled = false;
             this.btnExit.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Image;
-            this.btnExit.Image = global::paConsole.UI.Resources.Splash_Screen_Close;
+            this.btnExit.Image = global::paConsole.UI.Properties.Resources.Splash_Screen_Close;
             this.btnExit.Location = new System.Drawing.Point(684, 4);
             this.loginStyleManager1.SetLoginKeyComponent(this.btnExit, null);
             this.loginStyleManager1.SetLoginKeyControl(this.btnExit, null);
@@ -233,15 +233,15 @@ namespace paConsole.UI.LoginWizards
             this.btnContinue.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
             this.btnContinue.ColorTable = DevComponents.DotNetBar.eButtonColor.Flat;
             this.btnContinue.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.btnContinue.DisabledImage = global::paConsole.UI.Resources.Continue_pressed;
+            this.btnContinue.DisabledImage = global::paConsole.UI.Properties.Resources.Continue_pressed;
             this.btnContinue.FocusCuesEnabled = false;
             this.btnContinue.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Image;
-            this.btnContinue.Image = global::paConsole.UI.Resources.Continue_button;
+            this.btnContinue.Image = global::paConsole.UI.Properties.Resources.Continue_button;
             this.btnContinue.Location = new System.Drawing.Point(595, 412);
             this.loginStyleManager1.SetLoginKeyComponent(this.btnContinue, null);
             this.loginStyleManager1.SetLoginKeyControl(this.btnContinue, null);
             this.btnContinue.Name = "btnContinue";
-            this.btnContinue.PressedImage = global::paConsole.UI.Resources.Continue_pressed;
+            this.btnContinue.PressedImage = global::paConsole.UI.Properties.Resources.Continue_pressed;
             this.btnContinue.Shape = new DevComponents.DotNetBar.RoundRectangleShapeDescriptor(2);
             this.btnContinue.Size = new System.Drawing.Size(112, 39);
             this.btnContinue.Style = DevComponents.DotNetBar.eDotNetBarStyle.StyleManagerControlled;
@@ -292,7 +292,7 @@ namespace paConsole.UI.LoginWizards
             // 
             // pictureBox1
             // 
-            this.pictureBox1.Image = global::paConsole.UI.Resources.CU_Login_Logo;
+            this.pictureBox1.Image = global::paConsole.UI.Properties.Resources.CU_Login_Logo;
             this.pictureBox1.Location = new System.Drawing.Point(24, 13);
             this.loginStyleManager1.SetLoginKeyComponent(this.pictureBox1, null);
             this.loginStyleManager1.SetLoginKeyControl(this.pictureBox1, null);

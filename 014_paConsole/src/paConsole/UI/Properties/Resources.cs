@@ -231,6 +231,11 @@ namespace paConsole.UI.Properties
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Display_installed_software_16", T); }
         }
 
+        public static System.Drawing.Bitmap DistributeCert_16
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("DistributeCert_16", T); }
+        }
+
         public static System.Drawing.Bitmap dot_net_16
         {
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("dot_net_16", T); }
@@ -274,6 +279,11 @@ namespace paConsole.UI.Properties
         public static System.Drawing.Bitmap e_mail
         {
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("e_mail", T); }
+        }
+
+        public static System.Drawing.Bitmap edit_disable
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("edit_disable", T); }
         }
 
         public static System.Drawing.Bitmap Edit_file_attributes_16
@@ -341,6 +351,11 @@ namespace paConsole.UI.Properties
             get { return (System.Drawing.Icon)ResourceManager.GetObject("Error1", T); }
         }
 
+        public static System.Drawing.Bitmap error_01
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("error_01", T); }
+        }
+
         public static System.Drawing.Bitmap Error_mbox_32
         {
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Error_mbox_32", T); }
@@ -364,6 +379,11 @@ namespace paConsole.UI.Properties
         public static System.Drawing.Bitmap incidents
         {
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("incidents", T); }
+        }
+
+        public static System.Drawing.Bitmap IncidentsOffline_icon
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("IncidentsOffline_icon", T); }
         }
 
         public static System.Drawing.Bitmap info
@@ -476,6 +496,11 @@ namespace paConsole.UI.Properties
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Log_Off_Session", T); }
         }
 
+        public static System.Drawing.Bitmap Logo_Welcome
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Logo_Welcome", T); }
+        }
+
         public static System.Drawing.Bitmap Logon_Button_Normal
         {
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Logon_Button_Normal", T); }
@@ -489,6 +514,11 @@ namespace paConsole.UI.Properties
         public static System.Drawing.Bitmap Logout
         {
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Logout", T); }
+        }
+
+        public static System.Drawing.Bitmap Mail
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Mail", T); }
         }
 
         public static System.Drawing.Bitmap Manage_32
@@ -566,6 +596,11 @@ namespace paConsole.UI.Properties
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("mstsc_16", T); }
         }
 
+        public static System.Drawing.Bitmap NavigationRule
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("NavigationRule", T); }
+        }
+
         public static System.Drawing.Bitmap NetScaler
         {
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("NetScaler", T); }
@@ -594,6 +629,21 @@ namespace paConsole.UI.Properties
         public static System.Drawing.Bitmap New_Report_disabled
         {
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("New_Report_disabled", T); }
+        }
+
+        public static System.Drawing.Bitmap New_Site_Added
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("New_Site_Added", T); }
+        }
+
+        public static System.Drawing.Bitmap No___not_Pressed
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("No___not_Pressed", T); }
+        }
+
+        public static System.Drawing.Bitmap No___Pressed
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("No___Pressed", T); }
         }
 
         public static System.Drawing.Bitmap No_approval
@@ -679,6 +729,11 @@ namespace paConsole.UI.Properties
         public static System.Drawing.Bitmap open_in_new_window_16
         {
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("open_in_new_window_16", T); }
+        }
+
+        public static System.Drawing.Bitmap Orange_16x16
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Orange_16x16", T); }
         }
 
         public static System.Drawing.Bitmap Organization_action___B___16
@@ -786,6 +841,11 @@ namespace paConsole.UI.Properties
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("recommended2", T); }
         }
 
+        public static System.Drawing.Bitmap Red_16x16
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Red_16x16", T); }
+        }
+
         public static System.Drawing.Bitmap Refresh_16
         {
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Refresh_16", T); }
@@ -874,6 +934,16 @@ namespace paConsole.UI.Properties
         public static System.Drawing.Bitmap rerunfailed
         {
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("rerunfailed", T); }
+        }
+
+        public static System.Drawing.Bitmap Resend_Link_smaller
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Resend_Link_smaller", T); }
+        }
+
+        public static System.Drawing.Bitmap Resend_Link_smaller_pressed
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Resend_Link_smaller_pressed", T); }
         }
 
         public static System.Drawing.Bitmap Reset_Credentials_Srore_not_pressed
@@ -996,6 +1066,11 @@ namespace paConsole.UI.Properties
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Submit_offline_pressed", T); }
         }
 
+        public static System.Drawing.Bitmap success_01
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("success_01", T); }
+        }
+
         public static System.Drawing.Bitmap success_toast
         {
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("success_toast", T); }
@@ -1004,6 +1079,11 @@ namespace paConsole.UI.Properties
         public static System.Drawing.Bitmap Symbol_Add_2
         {
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Symbol_Add_2", T); }
+        }
+
+        public static System.Drawing.Bitmap Symbol_Information
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Symbol_Information", T); }
         }
 
         public static System.Drawing.Bitmap TemplatesButton
@@ -1034,6 +1114,11 @@ namespace paConsole.UI.Properties
         public static System.Drawing.Bitmap ZalriVio_logo___178_36
         {
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("ZalriVio_logo___178_36", T); }
+        }
+
+        public static System.Drawing.Bitmap ZalriVioTemplateIcon
+        {
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("ZalriVioTemplateIcon", T); }
         }
     }
 }

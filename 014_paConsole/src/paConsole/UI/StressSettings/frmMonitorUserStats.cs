@@ -1,4 +1,5 @@
 using CalnoRix.CommonLIB;
+using CommonResources = paConsole.UI.Properties.Resources;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Schema;

@@ -200,8 +200,8 @@ namespace paConsole.UI.TreeViews
             // No matching nodes for filter and disable the buttons.
             if (MP.Count == 0)
             {
-                 BE.Image = paConsole.Resources.btnDownDisabled;
-                 VE.Image = paConsole.Resources.btnUpDisabled;
+                 BE.Image = paConsole.UI.Properties.Resources.btnDownDisabled;
+                 VE.Image = paConsole.UI.Properties.Resources.btnUpDisabled;
 
                 return;
             }
@@ -209,22 +209,22 @@ namespace paConsole.UI.TreeViews
             // Set next button and disable previous button only on the first node.
             if (RP <= 1)
             {
-                BE.Image = paConsole.Resources.btnDownEnabled;
-                VE.Image = paConsole.Resources.btnUpDisabled;
+                BE.Image = paConsole.UI.Properties.Resources.btnDownEnabled;
+                VE.Image = paConsole.UI.Properties.Resources.btnUpDisabled;
                 return;
             }
 
             // Enable both buttons on a middle node.
             if ((RP > 1) && (RP < MP.Count))
             {
-                VE.Image = paConsole.Resources.btnUpEnabled;
-                BE.Image = paConsole.Resources.btnDownEnabled;
+                VE.Image = paConsole.UI.Properties.Resources.btnUpEnabled;
+                BE.Image = paConsole.UI.Properties.Resources.btnDownEnabled;
                 return;
             }
 
             // Last node: enable previous button and disable next button.
-            VE.Image = paConsole.Resources.btnUpEnabled;
-            BE.Image = paConsole.Resources.btnDownDisabled;
+            VE.Image = paConsole.UI.Properties.Resources.btnUpEnabled;
+            BE.Image = paConsole.UI.Properties.Resources.btnDownDisabled;
         }
 
         /// <summary>

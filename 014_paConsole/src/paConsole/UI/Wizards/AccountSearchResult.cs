@@ -72,12 +72,12 @@ namespace paConsole.UI.Wizards
         /// <summary>
         /// Image to be used with user accounts.
         /// </summary>
-        public static Image UserImage = A.IHI.user;
+        public static Image UserImage = paConsole.UI.Properties.Resources.user;
 
         /// <summary>
         /// Image to be used with group accounts.
         /// </summary>
-        public static Image GroupImage = A.IHI.users_16;
+        public static Image GroupImage = paConsole.UI.Properties.Resources.users_16;
 
         #endregion
 

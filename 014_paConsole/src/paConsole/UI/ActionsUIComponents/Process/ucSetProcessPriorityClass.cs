@@ -14,7 +14,7 @@ namespace paConsole.UI.ActionsUIComponents.Process
         {
             // Assigned before InitializeComponent so the panel has an image without any call to
             // InitFormPropertyBag.
-            this._image = paConsole.Properties.Resources.apply_16;
+            this._image = paConsole.UI.Properties.Resources.apply_16;
             InitializeComponent();
             this.cbxCls.Items.AddRange(new object[] {
             e_ProcessPriorityClass.AboveNormal,

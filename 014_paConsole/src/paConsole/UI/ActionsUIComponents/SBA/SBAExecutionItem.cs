@@ -35,9 +35,9 @@ namespace paConsole.UI.ActionsUIComponents.SBA
         /// The images are shared by all rows and loaded once for the type, so every row returns the
         /// same image instances.
         /// </summary>
-        private static System.Drawing.Image _sSuccessImage = paConsole.Resources.success_01;
-        private static System.Drawing.Image _sErrorImage = paConsole.Resources.error_01;
-        private static System.Drawing.Image _sWaitingImage = paConsole.Resources.waiting_01;
+        private static System.Drawing.Image _sSuccessImage = paConsole.UI.Properties.Resources.success_01;
+        private static System.Drawing.Image _sErrorImage = paConsole.UI.Properties.Resources.error_01;
+        private static System.Drawing.Image _sWaitingImage = paConsole.UI.Properties.Resources.waiting_01;
 
         public SBAExecutionItem(paAction action, paRecord record)
         {

@@ -1237,7 +1237,7 @@ namespace paConsole.UI.Dialogs.Drilldowns
             // 
             // pictureBox3
             // 
-            this.pictureBox3.Image = (System.Drawing.Image)paConsole.Properties.Resources.info;
+            this.pictureBox3.Image = (System.Drawing.Image)paConsole.UI.Properties.Resources.info;
             this.pictureBox3.Location = new System.Drawing.Point(189, 135);
             this.pictureBox3.Name = "pictureBox3";
             this.pictureBox3.Size = new System.Drawing.Size(23, 24);
@@ -1247,7 +1247,7 @@ namespace paConsole.UI.Dialogs.Drilldowns
             // 
             // pictureBox2
             // 
-            this.pictureBox2.Image = (System.Drawing.Image)paConsole.Properties.Resources.info;
+            this.pictureBox2.Image = (System.Drawing.Image)paConsole.UI.Properties.Resources.info;
             this.pictureBox2.Location = new System.Drawing.Point(204, 90);
             this.pictureBox2.Name = "pictureBox2";
             this.pictureBox2.Size = new System.Drawing.Size(23, 24);
@@ -1467,7 +1467,7 @@ namespace paConsole.UI.Dialogs.Drilldowns
             // 
             // pictureBox1
             // 
-            this.pictureBox1.Image = (System.Drawing.Image)paConsole.Properties.Resources.info;
+            this.pictureBox1.Image = (System.Drawing.Image)paConsole.UI.Properties.Resources.info;
             this.pictureBox1.Location = new System.Drawing.Point(165, 13);
             this.pictureBox1.Name = "pictureBox1";
             this.pictureBox1.Size = new System.Drawing.Size(23, 24);

@@ -470,7 +470,7 @@ namespace paConsole.UI.Dialogs.GalriRa
             // 
             // toolTipImage
             // 
-            this.toolTipImage.Image = global::CalnoRix.GarmeRo.Properties.Resources.info;
+            this.toolTipImage.Image = global::paConsole.UI.Properties.Resources.info;
             this.toolTipImage.Location = new System.Drawing.Point(393, 5);
             this.toolTipImage.Name = "toolTipImage";
             this.toolTipImage.Size = new System.Drawing.Size(29, 21);
@@ -686,7 +686,7 @@ namespace paConsole.UI.Dialogs.GalriRa
             // 
             // independentSitesModeToolTipImage
             // 
-            this.independentSitesModeToolTipImage.Image = global::CalnoRix.GarmeRo.Properties.Resources.info;
+            this.independentSitesModeToolTipImage.Image = global::paConsole.UI.Properties.Resources.info;
             this.independentSitesModeToolTipImage.Location = new System.Drawing.Point(239, 15);
             this.independentSitesModeToolTipImage.Name = "independentSitesModeToolTipImage";
             this.independentSitesModeToolTipImage.Size = new System.Drawing.Size(29, 21);

@@ -37,10 +37,10 @@ namespace paConsole.UI.ElvaVelMonitor.MonitorStatusView
     /// </summary>
     public class ucMonitorsStatusView : UserControl
     {
-        private static readonly Image RedLight = ZalriVio.Resources.Resources.Red_16x16;
-        private static readonly Image GreenImage = ZalriVio.Resources.Resources.Green_16x16;
-        private static readonly Image OrangeImage = ZalriVio.Resources.Resources.Orange_16x16;
-        private static readonly Image IncidentsOffline = ZalriVio.Resources.Resources.IncidentsOffline_icon;
+        private static readonly Image RedLight = paConsole.UI.Properties.Resources.Red_16x16;
+        private static readonly Image GreenImage = paConsole.UI.Properties.Resources.Green_16x16;
+        private static readonly Image OrangeImage = paConsole.UI.Properties.Resources.Orange_16x16;
+        private static readonly Image IncidentsOffline = paConsole.UI.Properties.Resources.IncidentsOffline_icon;
 
         IConsoleIndependentSitesHelper _independentSitesHelperConsole;
         IMonitorClientsComponent _monitorClientsComponent;

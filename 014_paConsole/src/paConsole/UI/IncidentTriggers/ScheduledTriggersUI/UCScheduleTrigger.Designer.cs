@@ -113,7 +113,7 @@ namespace paConsole.UI.IncidentTriggers.ScheduledTriggersUI
             // 
             // pbInfo1
             // 
-            this.pbInfo1.Image = global::paConsole.Properties.Resources.info;
+            this.pbInfo1.Image = global::paConsole.UI.Properties.Resources.info;
             this.pbInfo1.Location = new System.Drawing.Point(289, 35);
             this.pbInfo1.Name = "pbInfo1";
             this.pbInfo1.Size = new System.Drawing.Size(19, 19);

@@ -43,9 +43,9 @@ namespace paConsole.UI.IncidentTriggers.Templates
                 // does not block the actions.
                 if (TemplateModel.IsDefault)
                 {
-                    return paConsole.Properties.Resources.ZalriVioTemplateIcon;
+                    return paConsole.UI.Properties.Resources.ZalriVioTemplateIcon;
                 }
-                return paConsole.Properties.Resources.Local;
+                return paConsole.UI.Properties.Resources.Local;
             }
         }
 
@@ -57,9 +57,9 @@ namespace paConsole.UI.IncidentTriggers.Templates
                 // shows the mail icon.
                 if (TemplateModel.FormatType == TemplateFormatType.WebHook)
                 {
-                    return paConsole.Properties.Resources.Webhook;
+                    return paConsole.UI.Properties.Resources.Webhook;
                 }
-                return paConsole.Properties.Resources.Mail;
+                return paConsole.UI.Properties.Resources.Mail;
             }
         }
         
@@ -70,9 +70,9 @@ namespace paConsole.UI.IncidentTriggers.Templates
             {
                 if (TemplateModel.IsDefault)
                 {
-                    return paConsole.Properties.Resources.Delete_Disable;
+                    return paConsole.UI.Properties.Resources.Delete_Disable;
                 }
-                return paConsole.Properties.Resources.Delete;
+                return paConsole.UI.Properties.Resources.Delete;
             }
         }
 
@@ -83,9 +83,9 @@ namespace paConsole.UI.IncidentTriggers.Templates
             {
                 if (TemplateModel.IsDefault)
                 {
-                    return paConsole.Properties.Resources.edit_disable;
+                    return paConsole.UI.Properties.Resources.edit_disable;
                 }
-                return paConsole.Properties.Resources.Rename_16;
+                return paConsole.UI.Properties.Resources.Rename_16;
             }
         }
     }

@@ -77,7 +77,7 @@ namespace paConsole.UI.LoginWizards.SecuredLogin
             this.btnExit.ColorTable = DevComponents.DotNetBar.eButtonColor.Office2007WithBackground;
             this.btnExit.FocusCuesEnabled = false;
             this.btnExit.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Color;
-            this.btnExit.Image = global::paConsole.UI.Properties.SplashScreenResources.Splash_Screen_Close;
+            this.btnExit.Image = global::paConsole.UI.Properties.Resources.Splash_Screen_Close;
             this.btnExit.Location = new System.Drawing.Point(686, 4);
             this.loginStyleManager1.SetLoginKeyComponent(this.btnExit, null);
             this.loginStyleManager1.SetLoginKeyControl(this.btnExit, null);
@@ -105,7 +105,7 @@ namespace paConsole.UI.LoginWizards.SecuredLogin
             // pictureBox1
             // 
             this.pictureBox1.BackColor = System.Drawing.Color.Transparent;
-            this.pictureBox1.Image = global::paConsole.UI.Properties.SplashScreenResources.CU_Login_Logo;
+            this.pictureBox1.Image = global::paConsole.UI.Properties.Resources.CU_Login_Logo;
             this.pictureBox1.Location = new System.Drawing.Point(26, 13);
             this.loginStyleManager1.SetLoginKeyComponent(this.pictureBox1, null);
             this.loginStyleManager1.SetLoginKeyControl(this.pictureBox1, null);
@@ -198,12 +198,12 @@ namespace paConsole.UI.LoginWizards.SecuredLogin
             this.btnCancel.Cursor = System.Windows.Forms.Cursors.Default;
             this.btnCancel.FocusCuesEnabled = false;
             this.btnCancel.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Color;
-            this.btnCancel.Image = global::paConsole.UI.Properties.SplashScreenResources.Cancel;
+            this.btnCancel.Image = global::paConsole.UI.Properties.Resources.Cancel;
             this.btnCancel.Location = new System.Drawing.Point(603, 24);
             this.loginStyleManager1.SetLoginKeyComponent(this.btnCancel, null);
             this.loginStyleManager1.SetLoginKeyControl(this.btnCancel, null);
             this.btnCancel.Name = "btnCancel";
-            this.btnCancel.PressedImage = global::paConsole.UI.Properties.SplashScreenResources.Cancel_pressed;
+            this.btnCancel.PressedImage = global::paConsole.UI.Properties.Resources.Cancel_pressed;
             this.btnCancel.Shape = new DevComponents.DotNetBar.RoundRectangleShapeDescriptor(2);
             this.btnCancel.Size = new System.Drawing.Size(111, 33);
             this.btnCancel.Style = DevComponents.DotNetBar.eDotNetBarStyle.StyleManagerControlled;
@@ -266,7 +266,7 @@ namespace paConsole.UI.LoginWizards.SecuredLogin
             // panelImageLeftArrow
             // 
             this.panelImageLeftArrow.BackColor = System.Drawing.Color.Transparent;
-            this.panelImageLeftArrow.BackgroundImage = global::paConsole.UI.Properties.SplashScreenResources.Arrow_Left_BlueGreen;
+            this.panelImageLeftArrow.BackgroundImage = global::paConsole.UI.Properties.Resources.Arrow_Left_BlueGreen;
             this.panelImageLeftArrow.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this.panelImageLeftArrow.Cursor = System.Windows.Forms.Cursors.Hand;
             this.panelImageLeftArrow.Location = new System.Drawing.Point(22, 31);
@@ -281,7 +281,7 @@ namespace paConsole.UI.LoginWizards.SecuredLogin
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.BackgroundImage = global::paConsole.UI.Properties.SplashScreenResources.WelcomeScreensBKG_new;
+            this.BackgroundImage = global::paConsole.UI.Properties.Resources.WelcomeScreensBKG_new;
             this.Controls.Add(this.panel3);
             this.Controls.Add(this.contactUs);
             this.Controls.Add(this.KBreferral);

@@ -107,7 +107,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog.StatusDialog
             this.buttonUp.FlatAppearance.BorderSize = 0;
             this.buttonUp.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this.buttonUp.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.buttonUp.Image = global::paConsole.Properties.Resources.btnUpDisabled;
+            this.buttonUp.Image = global::paConsole.UI.Properties.Resources.btnUpDisabled;
             this.buttonUp.Location = new System.Drawing.Point(267, 7);
             this.buttonUp.Margin = new System.Windows.Forms.Padding(0, 7, 2, 0);
             this.buttonUp.Name = "buttonUp";
@@ -124,7 +124,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog.StatusDialog
             this.btnSearchClear.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
             this.btnSearchClear.FlatAppearance.BorderSize = 0;
             this.btnSearchClear.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnSearchClear.Image = global::paConsole.Properties.Resources.searchIcon;
+            this.btnSearchClear.Image = global::paConsole.UI.Properties.Resources.searchIcon;
             this.btnSearchClear.Location = new System.Drawing.Point(311, 0);
             this.btnSearchClear.Margin = new System.Windows.Forms.Padding(0);
             this.btnSearchClear.Name = "btnSearchClear";
@@ -144,7 +144,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog.StatusDialog
             this.buttonDown.FlatAppearance.BorderSize = 0;
             this.buttonDown.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this.buttonDown.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.buttonDown.Image = global::paConsole.Properties.Resources.btnDownDisabled;
+            this.buttonDown.Image = global::paConsole.UI.Properties.Resources.btnDownDisabled;
             this.buttonDown.Location = new System.Drawing.Point(289, 7);
             this.buttonDown.Margin = new System.Windows.Forms.Padding(0, 7, 2, 0);
             this.buttonDown.Name = "buttonDown";
