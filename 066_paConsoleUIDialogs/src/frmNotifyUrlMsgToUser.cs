@@ -37,7 +37,7 @@ namespace paConsole.UI.Dialogs
 
             DialogResult oDialogResult = DialogResult.Yes;
 
-            if (oTorraBexMessage.eShowUntil == ShowUntil.UntilFirstAnswer)
+            if (oTorraBexMessage.eShowUntil == ShowUntil.MessageDisplayOnce)
             {
                 // The answer is stored as Yes before anything is opened or shown, so a message
                 // limited to its first answer is marked answered even when the link is then

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using CalnoRix.General;
 using CalnoRix.Controls.AboutDialog;
 using DevComponents.DotNetBar;
-using CalnoRix.Viewer;
 using System.Diagnostics;
 using DevComponents.DotNetBar.Metro;
 using CalnoRix.Controls.Transparent;
@@ -51,14 +50,14 @@ namespace paConsole.UI.Dialogs
 
                 if (ret == System.Windows.Forms.DialogResult.None)
                 {
-                    // AppExecution and OnceUntilOk make the same registry check as
+                    // MessageDisplayOnce and UserPressOK make the same registry check as
                     // bAllowToDismiss, so a value saved under any of these rules suppresses the
                     // message under the others too.
-                    if (oTorraBexMessage.eShowUntil == UserManagement.DataContracts.ShowUntil.AppExecution)
+                    if (oTorraBexMessage.eShowUntil == UserManagement.DataContracts.ShowUntil.MessageDisplayOnce)
                     {
                         ret = GetRegistryValue(oTorraBexMessage, ret);
                     }
-                    else if (oTorraBexMessage.eShowUntil == UserManagement.DataContracts.ShowUntil.OnceUntilOk)
+                    else if (oTorraBexMessage.eShowUntil == UserManagement.DataContracts.ShowUntil.UserPressOK)
                     {
                         ret = GetRegistryValue(oTorraBexMessage, ret);
                     }
@@ -78,21 +77,21 @@ namespace paConsole.UI.Dialogs
                     frm.ShowInTaskbar = true;
                     ret = frm.ShowDialog();
                     // Saving can run twice for one dialog when the box is checked and eShowUntil
-                    // is AppExecution. Both writes store the same value, so the order does not
+                    // is MessageDisplayOnce. Both writes store the same value, so the order does not
                     // matter.
                     if (frm.ckbDontShowAgain.Checked)
                     {
                         SaveRegistryKey(oTorraBexMessage, ret);
                     }
-                    // AppExecution always stores the result. Even a close with the window's X
+                    // MessageDisplayOnce always stores the result. Even a close with the window's X
                     // (DialogResult.Cancel, non-zero) suppresses later showings.
-                    if (oTorraBexMessage.eShowUntil == UserManagement.DataContracts.ShowUntil.AppExecution)
+                    if (oTorraBexMessage.eShowUntil == UserManagement.DataContracts.ShowUntil.MessageDisplayOnce)
                     {
                         SaveRegistryKey(oTorraBexMessage, ret);
                     }
-                    if (oTorraBexMessage.eShowUntil == UserManagement.DataContracts.ShowUntil.OnceUntilOk)
+                    if (oTorraBexMessage.eShowUntil == UserManagement.DataContracts.ShowUntil.UserPressOK)
                     {
-                        // OnceUntilOk stores only the OK button's result (Yes), so closing any
+                        // UserPressOK stores only the OK button's result (Yes), so closing any
                         // other way shows the message again next time.
                         if(ret==System.Windows.Forms.DialogResult.Yes)
                             SaveRegistryKey(oTorraBexMessage, ret);
@@ -131,7 +130,7 @@ namespace paConsole.UI.Dialogs
         {
             try
             {
-                using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(CalnoRix.ZalriVio.Utils.NOTIFICATION_TO_USER))
+                using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(WelteTia.MessagesConsts.NOTIFICATION_TO_USER))
                 {
                     string key = oTorraBexMessage.sMessageId;
                     if (oTorraBexMessage.sMessageId != null)
@@ -151,7 +150,7 @@ namespace paConsole.UI.Dialogs
         /// </summary>
         private static DialogResult GetRegistryValue(UserManagement.DataContracts.TorraBexMessage oTorraBexMessage, DialogResult ret)
         {
-            using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(CalnoRix.ZalriVio.Utils.NOTIFICATION_TO_USER))
+            using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(WelteTia.MessagesConsts.NOTIFICATION_TO_USER))
             {
                 if (rk != null)
                 {
@@ -176,7 +175,7 @@ namespace paConsole.UI.Dialogs
             if (oTorraBexMessage.oMessageBody != null)
             {
                 this.Text = oTorraBexMessage.oMessageBody.sCaption;
-                if (oTorraBexMessage.oMessageBody.eTextType == UserManagement.DataContracts.ZalriVioMessageTextType.Text)
+                if (oTorraBexMessage.oMessageBody.eTextType == UserManagement.DataContracts.ZalriVioMessageTextType.Simple)
                 {
                     SetText(oTorraBexMessage.oMessageBody.sBody);
                 }
@@ -186,7 +185,7 @@ namespace paConsole.UI.Dialogs
                 }
                 switch (oTorraBexMessage.oMessageBody.eNotificationLevel)
                 {
-                    case UserManagement.DataContracts.NotificationLevel.Info:
+                    case UserManagement.DataContracts.NotificationLevel.Information:
                         icon = MessageBoxIcon.Asterisk;
                         break;
                     case UserManagement.DataContracts.NotificationLevel.Error:
@@ -263,7 +262,7 @@ namespace paConsole.UI.Dialogs
 
         private void InitButtons(UserManagement.DataContracts.TorraBexMessage oTorraBexMessage)
         {
-            // OK returns Yes, and OnceUntilOk depends on that value to save its acknowledgment.
+            // OK returns Yes, and UserPressOK depends on that value to save its acknowledgment.
             SetButton(buttonX1, DialogResult.Yes, "OK");
         }
 
