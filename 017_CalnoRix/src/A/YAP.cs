@@ -1,6 +1,6 @@
 using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio.Client;
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models.Config;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CalnoRix.ZalriVio.Client.FolderTreeSync;
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models.Config;
 using ZalriVio.PowerShell.Configuration;
 using System.Linq;

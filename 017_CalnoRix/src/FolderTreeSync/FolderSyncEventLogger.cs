@@ -1,5 +1,5 @@
 using System;
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models;
 using CalnoRix.ZalriVio.Stats;
 

@@ -7,7 +7,7 @@ using ZalriVio.PowerShell.Configuration;
 using log4net;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Interfaces;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models.Config;
 using CalnoRix.ZalriVio.Client.Interfaces;

@@ -1,7 +1,7 @@
 using log4net;
 using Newtonsoft.Json;
 using CalnoRix.ZalriVio.Client.FolderTreeSync;
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models.Config;
 using CalnoRix.ZalriVio.Client.Records;

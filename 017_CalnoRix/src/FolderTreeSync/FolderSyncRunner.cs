@@ -6,7 +6,7 @@ using System.Linq;
 using ZalriVio.PowerShell.Configuration;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Commands;
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Interfaces;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models.Config;

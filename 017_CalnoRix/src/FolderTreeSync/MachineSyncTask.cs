@@ -5,7 +5,7 @@ using System.Linq;
 using ZalriVio.Common.Enums;
 using libCalnoRixCommonLIB;
 using CalnoRix.ZalriVio.Client.FolderTreeSync;
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models.Config;
 using CalnoRix.ZalriVio.Client.Records;

@@ -1,6 +1,6 @@
 using ZalriVio.PowerShell.Configuration;
 using CalnoRix.ZalriVio.Client;
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models.Config;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.CoreComponents;

@@ -1,6 +1,6 @@
 using ZalriVio.PowerShell.Common.Enums;
 using CalnoRix.ZalriVio.Client.FolderTreeSync;
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using System;
 using System.Collections.Generic;
 using System.IO;

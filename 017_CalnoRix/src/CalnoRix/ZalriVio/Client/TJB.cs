@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using log4net;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 using CalnoRix.ZalriVio.Client.FolderTreeSync;
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Interfaces;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models.Config;
 using ZalriVio.PowerShell.Configuration;

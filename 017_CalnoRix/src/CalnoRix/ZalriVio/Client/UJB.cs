@@ -4,7 +4,7 @@ using ZalriVio.Common.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models.Config;
 using CalnoRix.ZalriVio.Client.Folders;
 using CalnoRix.ZalriVio.Client.Folders.Interfaces;

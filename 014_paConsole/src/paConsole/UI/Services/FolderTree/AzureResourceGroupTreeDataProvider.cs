@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using static paConsole.UI.Services.FolderTree.SyncFolderDetails;
 
 namespace paConsole.UI.Services.FolderTree

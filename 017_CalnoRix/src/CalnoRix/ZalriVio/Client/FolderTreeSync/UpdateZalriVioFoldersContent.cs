@@ -1,5 +1,5 @@
 using CalnoRix.ZalriVio.Client.Extensions;
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models.Config;
 using CalnoRix.ZalriVio.Client.Records;

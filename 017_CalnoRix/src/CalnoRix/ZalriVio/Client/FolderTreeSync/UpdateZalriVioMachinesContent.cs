@@ -1,5 +1,5 @@
 using ZalriVio.Common.Enums;
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.DNS.Abstractions;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.DNS.Models;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models;

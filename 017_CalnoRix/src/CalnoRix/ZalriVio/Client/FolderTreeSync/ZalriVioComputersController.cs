@@ -1,4 +1,4 @@
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using System;
 using System.Collections.Generic;
 using System.Linq;

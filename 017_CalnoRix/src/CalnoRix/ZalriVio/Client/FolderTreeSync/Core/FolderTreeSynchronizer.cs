@@ -1,7 +1,7 @@
 using ZalriVio.PowerShell.Configuration;
 using ZalriVio.PowerShell.User.Cmdlets;
 using CalnoRix.ZalriVio.Client.FolderTreeSync;
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models.Config;
 using System;
 using System.Collections.Generic;

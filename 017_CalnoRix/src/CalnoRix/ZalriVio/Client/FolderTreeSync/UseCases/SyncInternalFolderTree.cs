@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZalriVio.PowerShell.Configuration;
 using ZalriVio.PowerShell.User.Cmdlets;
-using CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
+using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models.Config;
 
