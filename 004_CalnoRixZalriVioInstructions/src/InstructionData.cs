@@ -383,5 +383,46 @@ namespace CalnoRix.ZalriVio.Instructions
             get { return _AssemblyContent; }
             set { _AssemblyContent = value; }
         }
+        /// <summary>
+        /// The full path of the component's assembly: a path relative to the PlugIns folder beside
+        /// the program, or null for a class of the program's own assemblies.
+        /// </summary>
+        private string GetFullAssemblyPath()
+        {
+            if (String.IsNullOrEmpty(AssemblyPath))
+                return null;
+            if (System.IO.Path.IsPathRooted(AssemblyPath))
+                return AssemblyPath;
+            return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PlugIns", AssemblyPath);
+        }
+
+        /// <summary>
+        /// Writes the assembly a remote console sent (base64 in AssemblyContent) into the PlugIns
+        /// folder, unless it is there already.
+        /// </summary>
+        public void Install()
+        {
+            string sPath = GetFullAssemblyPath();
+            if (sPath == null || String.IsNullOrEmpty(AssemblyContent) || System.IO.File.Exists(sPath))
+                return;
+
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(sPath));
+            System.IO.File.WriteAllBytes(sPath, Convert.FromBase64String(AssemblyContent));
+        }
+
+        /// <summary>
+        /// Creates the component: the named class from its plug-in assembly, or from the program's
+        /// loaded assemblies when it has none.
+        /// </summary>
+        public object CreateInstance()
+        {
+            string sPath = GetFullAssemblyPath();
+            Type oType = sPath != null
+                ? System.Reflection.Assembly.LoadFrom(sPath).GetType(ClassName, true)
+                : AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(ClassName, false)).FirstOrDefault(t => t != null);
+            if (oType == null)
+                throw new TypeLoadException("The component class '" + ClassName + "' was not found.");
+            return Activator.CreateInstance(oType);
+        }
     }
 }

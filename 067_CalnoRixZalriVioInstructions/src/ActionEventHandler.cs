@@ -200,7 +200,9 @@ namespace CalnoRix.ZalriVio.Instructions
         /// This Function will automatically called when the action is clicked or when the action is part of sequence.
         /// </summary>
         /// <param name="oAction">The current action.</param>
-        public abstract void OnActionDone(paAction oAction);
+        public virtual void OnActionDone(paAction oAction)
+        {
+        }
 
         #region // UI Methods
 
@@ -208,12 +210,18 @@ namespace CalnoRix.ZalriVio.Instructions
         /// Gets the UI component.
         /// </summary>
         /// <returns></returns>
-        public abstract IActionUIComponent GetUIComponent();
+        public virtual IActionUIComponent GetUIComponent()
+        {
+            return null;
+        }
 
         /// <summary>
         /// Determines if the current action has a Action UI component.
         /// </summary>
-        public abstract bool HasUIComponent { get; }
+        public virtual bool HasUIComponent
+        {
+            get { return false; }
+        }
       
         #endregion
 
@@ -231,5 +239,85 @@ namespace CalnoRix.ZalriVio.Instructions
             return oRet;
         }
         
+    
+        #region // Actions API
+
+        /// <summary>
+        /// Declares the parameters the action takes and gives through the actions API; none by
+        /// default.
+        /// </summary>
+        public virtual ISignatureBuilder CreateSignatureBuilder()
+        {
+            return new SignatureBuilder();
+        }
+
+        public ActionSignature GetSignature(string instructionId)
+        {
+            ISignatureBuilder builder = CreateSignatureBuilder();
+            return builder == null ? null : builder.Signature;
+        }
+
+        /// <summary>
+        /// Writes the input parameters the caller gave into the action's properties of the same
+        /// names.
+        /// </summary>
+        public virtual void WriteInputParam(UserInputEventArgs e)
+        {
+            CopyParams(e, e.Signature == null ? null : e.Signature.InParam);
+        }
+
+        /// <summary>
+        /// Writes the parameters of a message to the running action into its properties.
+        /// </summary>
+        public virtual void WriteMessageIn(UserInputEventArgs e)
+        {
+            CopyParams(e, e.Signature == null ? null : e.Signature.MessageInParam);
+        }
+
+        private static void CopyParams(UserInputEventArgs e, System.Collections.Generic.List<ActionParameter> parameters)
+        {
+            if (parameters == null || e.Parameters == null)
+            {
+                return;
+            }
+
+            foreach (ActionParameter parameter in parameters)
+            {
+                if (e.Parameters.ContainsKey(parameter.Name))
+                {
+                    e.CopyParam(parameter.Name, parameter.DefaultValue);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The outputs of the finished action; none by default.
+        /// </summary>
+        public virtual IActionOutputResult WriteOutputParam(UserOutputEventArgs e)
+        {
+            return null;
+        }
+
+        public virtual object WriteMessageOut(UserOutputEventArgs e)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Whether the action can run on the given record; any record by default.
+        /// </summary>
+        public virtual bool ValidateSingleAtomicRecord(object record)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Called when the running action is aborted.
+        /// </summary>
+        public virtual void Abort(paAction oAction)
+        {
+        }
+
+        #endregion
     }
 }

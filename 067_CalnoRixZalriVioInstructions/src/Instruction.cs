@@ -242,8 +242,8 @@ namespace CalnoRix.ZalriVio.Instructions
             // to oInfo's simple values are not seen by this instance, but the object itself is
             // kept through InstructionInfo.
             _ID = oInfo.ID;
-            _AllowedEntities = oInfo.AllowedEntities;
-            _AtomicEntity = oInfo.AtomicEntity;
+            _AllowedEntities = (uint)oInfo.AllowedEntities;
+            _AtomicEntity = (uint)oInfo.AtomicEntity;
             _ExecutionContext = oInfo.ExecutionContext;
             _EncrypteData = oInfo.EncrypteData;
             _Title = oInfo.Title;

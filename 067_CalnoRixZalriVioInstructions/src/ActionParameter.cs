@@ -1,0 +1,19 @@
+namespace CalnoRix.ZalriVio.Instructions
+{
+    /// <summary>
+    /// One input or output of an action as the actions API describes it.
+    /// </summary>
+    public class ActionParameter
+    {
+        public string Name { get; set; }
+
+        public ActionUIParameterType ParameterType { get; set; }
+
+        public string Description { get; set; }
+
+        /// <summary>
+        /// The value the action takes when the caller gives none; also the example the API shows.
+        /// </summary>
+        public object DefaultValue { get; set; }
+    }
+}

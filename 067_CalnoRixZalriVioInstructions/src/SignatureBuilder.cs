@@ -1,0 +1,36 @@
+namespace CalnoRix.ZalriVio.Instructions
+{
+    /// <summary>
+    /// Collects the parameters an action event handler declares into its signature.
+    /// </summary>
+    public class SignatureBuilder : ISignatureBuilder
+    {
+        private readonly ActionSignature _signature = new ActionSignature();
+
+        public ActionSignature Signature
+        {
+            get { return _signature; }
+        }
+
+        public ISignatureBuilder In(ActionParameter parameter)
+        {
+            _signature.InParam.Add(parameter);
+            return this;
+        }
+
+        public ISignatureBuilder Out(ActionParameter parameter)
+        {
+            _signature.OutParam.Add(parameter);
+            return this;
+        }
+
+        /// <summary>
+        /// The action runs with credentials that the caller passes under the given name.
+        /// </summary>
+        public ISignatureBuilder WithCreds(string name, string description = null)
+        {
+            _signature.Crednetials = new ActionParameter { Name = name, ParameterType = ActionUIParameterType.Object, Description = description };
+            return this;
+        }
+    }
+}
