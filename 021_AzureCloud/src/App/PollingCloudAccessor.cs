@@ -34,7 +34,7 @@ namespace App
     {
         private static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
         private CancellationTokenSource _cancellationTokenSource;
-        private readonly ISkuDetailsDataCacheManager _skuDetailsDataCacheManager;
+        private readonly ISkuDetailsDataCache _skuDetailsDataCacheManager;
         private readonly IWorkersManager _workersManager;
         private readonly IAzureManagementActionsApiService _managementService;
         private readonly IAzureResourceFetcher _azureService;
@@ -161,7 +161,7 @@ namespace App
             ISettingsAccessor settingsAccessor,
             IAzureResourceFetcher azureService,
             IRequestCounter requestCounter,
-            ISkuDetailsDataCacheManager skuDetailsDataCacheManager,
+            ISkuDetailsDataCache skuDetailsDataCacheManager,
             ICostFormatter costsManager,
             INetworkCostCache resourceNetworkCostsStore,
             INetworkInterfaceHandler networkInterfacesManager,

@@ -24,6 +24,18 @@ namespace App {
         /// Only null falls through, so BillingCurrencyCode wins over BillingCurrency, then the
         /// default.
         /// </summary>
+        public System.Collections.Generic.Dictionary<System.Guid, string> GetNamesById(System.Collections.Generic.IEnumerable<UsageRecord> records, params NamedRule[] rules) {
+            // Each meter takes the name of the first rule that one of its records matches; meters
+            // no rule matches are left out.
+            var names = new System.Collections.Generic.Dictionary<System.Guid, string>();
+            foreach (var record in records) {
+                var rule = names.ContainsKey(record.MeterId) ? null : rules.FirstOrDefault(m => m.Match.Invoke(record));
+                if (rule != null) {
+                    names[record.MeterId] = rule.Name;
+                }
+            }
+            return names;
+        }
         private string GetCurrencyCode(UsageRecord record) => record.BillingCurrencyCode ?? record.BillingCurrency ?? CurrencyConstants.DefaultCurrency;
         internal class Summary {
             private string resourceKey;

@@ -24,10 +24,20 @@ namespace AzureCloud.API
 
         /// <summary>
         /// The management API address of the connection's cloud, followed by the resource path.
+        /// The "ManagementApiUrl" value under the Azure Data Collection key, when set, takes the
+        /// place of the cloud's address (as for a management endpoint of one's own).
         /// </summary>
         public static string GetAbsoluteApiUrl(ConnectionType connectionType, string path)
         {
+            var managementApiUrl = App.RegistryReader.Instance.ReadRegistryValue(CollectionPath, "ManagementApiUrl", string.Empty);
+            if (!string.IsNullOrEmpty(managementApiUrl))
+            {
+                return managementApiUrl.TrimEnd('/') + path;
+            }
+
             return (connectionType == ConnectionType.UsGovernment ? UsGovernmentApiBaseUrl : AzureApiBaseUrl) + path;
         }
+
+        private const string CollectionPath = "Software\\CalnoRix\\ZalriVio\\Agent\\Azure Data Collection";
     }
 }

@@ -65,7 +65,7 @@ namespace AzureCloud.API.Models
             {
                 // The value is in seconds under "<DataType>Timeout", for example WorkspacesTimeout
                 // = 30 gives 30 seconds. The fallback truncates DefaultTimeout to whole seconds.
-                TimeSpan timeout = TimeSpan.FromSeconds(App.RegistryReader.Instance.GetKey<int>("Software\\Example Vendor\\Monitoring Suite\\Agent\\Azure Data Collection", $"{DataType}Timeout", (int)DefaultTimeout.TotalSeconds));
+                TimeSpan timeout = TimeSpan.FromSeconds(App.RegistryReader.Instance.GetKey<int>("Software\\CalnoRix\\ZalriVio\\Agent\\Azure Data Collection", $"{DataType}Timeout", (int)DefaultTimeout.TotalSeconds));
 
                 if (Settings.SettingsAccessor.HttpRequestTimeoutBoundaries.IsInRange(timeout))
                 {

@@ -172,7 +172,7 @@ namespace AzureCloud.API.Services
 
                     // A non-success status does not throw; the caller gets Faulty along with the
                     // status code and the response body.
-                    result.Status = response.IsSuccessStatusCode ? ItemStatus.Ok : ItemStatus.Faulty;
+                    result.Status = response.IsSuccessStatusCode ? ItemStatus.Valid : ItemStatus.Faulty;
                     result.StatusCode = response.StatusCode;
                     result.DataJSON = responseBody;
 

@@ -132,6 +132,14 @@ namespace AzureCloud.API.Models.Costs
         }
 
         /// <summary>
+        /// The job's status only tells where the report files are, so it has nothing to store.
+        /// </summary>
+        public override IReadOnlyCollection<AzureBaseDataItem> GetItems()
+        {
+            return new List<AzureBaseDataItem>();
+        }
+
+        /// <summary>
         /// Describes the produced report files: format, sizes and download links.
         /// </summary>
         public class ManifestObject

@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using App;
+using AzureCloud.API;
+using AzureCloud.API.Http;
+using AzureCloud.API.Extensions;
+using AzureCloud.API.Interfaces;
+using AzureCloud.API.Models;
+using AzureCloud.API.Models.ResourceGroups;
+using AzureCloud.API.Services;
+using AzureCloud.API.Settings;
+using AzureStandIn;
+using Microsoft.Win32;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace CalnoRix.Tests.Azure
+{
+    /// <summary>
+    /// The Azure accessor's services against the Azure stand-in: the management API address
+    /// setting points at it and the managed identity signs in at its token endpoint.
+    /// </summary>
+    public class AzureAccessorTests : IDisposable
+    {
+        private const string SettingsKey = @"Software\CalnoRix\ZalriVio\Agent\Azure Data Collection";
+        private const string Scope = "https://management.azure.com/.default";
+        private const string Groups = "/subscriptions/s1/resourcegroups";
+        private const string Machine = "/subscriptions/s1/resourceGroups/rg1/providers/Microsoft.Compute/virtualMachines/vm1";
+
+        // One server for all the tests: the sign-in library keeps its tokens between instances.
+        private static readonly AzureServer Server = StartServer();
+
+        private readonly SettingsAccessor settings = new SettingsAccessor(new Intervals(), new Intervals(), new CsvOptions(false));
+        private readonly IHttpClientFactory httpClientFactory = new HttpClientFactoryBuilder().AddCoreHttpClients(new Increases()).Build();
+
+        public AzureAccessorTests()
+        {
+            using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
+            {
+                key.SetValue("ManagementApiUrl", Server.BaseUrl);
+            }
+
+            Server.Lists.Clear();
+            Server.RawAnswers.Clear();
+            Server.PageSize = 100;
+            while (Server.Requests.TryDequeue(out _))
+            {
+            }
+
+            Server.Lists[Groups] = new[] { "rg1", "rg2", "rg3" }
+                .Select(n => JObject.FromObject(new { id = Groups + "/" + n, name = n, location = "westeurope", type = "Microsoft.Resources/resourceGroups" }))
+                .ToList();
+            Server.Lists["/subscriptions/s1/providers/microsoft.compute/virtualmachines"] = new List<JObject>
+            {
+                JObject.FromObject(new { id = Machine, name = "vm1", properties = new { status = new { powerState = "PowerState/deallocated" } } }),
+            };
+        }
+
+        public void Dispose()
+        {
+            using (var key = Registry.LocalMachine.OpenSubKey(SettingsKey, true))
+            {
+                key?.DeleteValue("ManagementApiUrl", false);
+            }
+        }
+
+        [Fact]
+        public async Task ResourceGroupsAreReadPageByPage()
+        {
+            Server.PageSize = 2;
+            var item = new ResourceGroupsSourceItem("s1", "Subscription 1");
+
+            var groups = await new ResourceHttpService(httpClientFactory, settings, ConnectionType.Commercial)
+                .GetResourceGroups(await SignIn(), new ListOptions(item), CancellationToken.None);
+
+            Assert.Equal(new[] { "rg1", "rg2", "rg3" }, groups.value.Select(g => g.Name));
+            Assert.Equal("westeurope", groups.value[2].Location);
+            Assert.Equal(HttpStatusCode.OK, groups.StatusCode);
+            Assert.Equal(2, Server.Requests.Count(r => r.StartsWith("GET " + Groups + "?")));
+        }
+
+        [Fact]
+        public async Task MachineIsStarted()
+        {
+            var balancer = new AuthServicePool(new[] { SystemIdentity() });
+
+            var result = await new AzureManagementActionsApiService(settings, balancer, httpClientFactory, ConnectionType.Commercial).MachinePowerOn(Machine);
+
+            Assert.Equal(ItemStatus.Valid, result.Status);
+            Assert.Equal(HttpStatusCode.Accepted, result.StatusCode);
+            Assert.Equal("PowerState/running", (string)Server.Find(Machine)["properties"]["status"]["powerState"]);
+        }
+
+        [Fact]
+        public async Task UnknownIdentityIsRefused()
+        {
+            var balancer = new AuthServicePool(new[] { new ManagedIdentityAuthService(IdentityType.UserAssignedManagedIdentity, "unknown-client", Scope) });
+
+            await Assert.ThrowsAsync<InvalidOperationException>(() =>
+                new AzureManagementActionsApiService(settings, balancer, httpClientFactory, ConnectionType.Commercial).MachinePowerOn(Machine));
+            Assert.Equal("PowerState/deallocated", (string)Server.Find(Machine)["properties"]["status"]["powerState"]);
+        }
+
+        [Fact]
+        public async Task EmptyAnswerGivesNoGroups()
+        {
+            Server.RawAnswers[Groups] = string.Empty;
+
+            var groups = await new ResourceHttpService(httpClientFactory, settings, ConnectionType.Commercial)
+                .GetResourceGroups(await SignIn(), new ListOptions(new ResourceGroupsSourceItem("s1", "Subscription 1")), CancellationToken.None);
+
+            Assert.Empty(groups.value);
+        }
+
+        [Fact]
+        public async Task MalformedAnswerFails()
+        {
+            Server.RawAnswers[Groups] = "{\"value\": [{\"id\": ";
+
+            await Assert.ThrowsAnyAsync<JsonException>(async () =>
+                await new ResourceHttpService(httpClientFactory, settings, ConnectionType.Commercial)
+                    .GetResourceGroups(await SignIn(), new ListOptions(new ResourceGroupsSourceItem("s1", "Subscription 1")), CancellationToken.None));
+        }
+
+        private static IAuthService SystemIdentity() => new ManagedIdentityAuthService(IdentityType.SystemAssignedManagedIdentity, null, Scope);
+
+        private static Task<System.Net.Http.Headers.AuthenticationHeaderValue> SignIn() => SystemIdentity().GetAccessToken(CancellationToken.None);
+
+        private static AzureServer StartServer()
+        {
+            var server = new AzureServer().Start();
+            Environment.SetEnvironmentVariable("IDENTITY_ENDPOINT", server.IdentityEndpoint);
+            Environment.SetEnvironmentVariable("IDENTITY_HEADER", server.IdentityHeader);
+            return server;
+        }
+
+        private sealed class Increases : IIncreasable
+        {
+            public void Increase()
+            {
+            }
+        }
+
+        private sealed class Intervals : IPollingIntervalProvider, IApiVersionProvider
+        {
+            public IEnumerable<(Type AzureSourceItemType, TimeSpan PollingInterval)> GetPollingIntervals() => Enumerable.Empty<(Type, TimeSpan)>();
+
+            public TimeSpan GetPollingInterval(Type azureSourceItemType) => TimeSpan.FromMinutes(5);
+
+            public string GetApiVersion(string defaultVersion) => defaultVersion;
+        }
+    }
+}
