@@ -236,6 +236,12 @@ namespace App
             using (var request = new HttpRequestMessage(method, url))
             {
                 request.Headers.Authorization = authenticationHeaderValue;
+                request.Properties[RequestCounterMessageHandler.SourceItemTypeProperty] = options.SourceItem.GetType();
+                if (options.SourceItem.ClientId != null)
+                {
+                    request.Properties[RequestCounterMessageHandler.ClientIdProperty] = options.SourceItem.ClientId;
+                }
+
                 if (body != null)
                 {
                     request.Content = new StringContent(body, Encoding.UTF8, "application/json");

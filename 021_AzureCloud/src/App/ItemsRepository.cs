@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AzureCloud.API.Models;
+using AzureCloud.API.Models.ManagedDisks;
+
+namespace App
+{
+    /// <summary>
+    /// The items the accessor has reported, by id (compared without regard to case). A refresh
+    /// marks every item it delivers, so the items of a type it did not deliver again can be swept.
+    /// Not thread-safe: the accessor uses it under its refresh lock.
+    /// </summary>
+    internal sealed class ItemsRepository
+    {
+        private readonly Dictionary<string, AzureBaseDataItem> _items = new Dictionary<string, AzureBaseDataItem>(StringComparer.OrdinalIgnoreCase);
+        private readonly HashSet<string> _marked = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
+        public void Clear()
+        {
+            _items.Clear();
+            _marked.Clear();
+        }
+
+        public void ResetMarks() => _marked.Clear();
+
+        /// <summary>
+        /// Stores and marks the item; false when an item of its id was known, which it replaces.
+        /// </summary>
+        public bool TryAddItem(AzureBaseDataItem item)
+        {
+            var isNew = !_items.ContainsKey(item.Id);
+            _items[item.Id] = item;
+            _marked.Add(item.Id);
+            return isNew;
+        }
+
+        /// <summary>Removes and returns the items of this type that the refresh did not mark.</summary>
+        public IEnumerable<AzureBaseDataItem> RemovedUnmarkedItems(string type)
+        {
+            var removed = _items.Values
+                .Where(i => string.Equals(i.Type, type, StringComparison.OrdinalIgnoreCase) && !_marked.Contains(i.Id))
+                .ToList();
+            removed.ForEach(i => _items.Remove(i.Id));
+            return removed;
+        }
+
+        /// <summary>Removes and returns the items found under the parent id (their ids start with its path).</summary>
+        public IEnumerable<AzureBaseDataItem> RemovedByParentId(string parentId)
+        {
+            var prefix = parentId.TrimEnd('/') + "/";
+            var removed = _items.Values
+                .Where(i => i.Id != null && i.Id.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
+                .ToList();
+            removed.ForEach(i =>
+            {
+                _items.Remove(i.Id);
+                _marked.Remove(i.Id);
+            });
+            return removed;
+        }
+
+        public bool TryGetAzureDataItemForCostUpdate(string id, out AzureBaseDataItem item) => _items.TryGetValue(id, out item);
+
+        public bool TryGetManagedDisk(string id, out ManagedDisk managedDisk)
+        {
+            managedDisk = id != null && _items.TryGetValue(id, out var item) ? item as ManagedDisk : null;
+            return managedDisk != null;
+        }
+    }
+}
