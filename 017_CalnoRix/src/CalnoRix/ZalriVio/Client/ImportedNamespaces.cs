@@ -16,6 +16,9 @@ namespace AppLoadTimeTracing.Common
 namespace Auditing.EntriesDataStorageProviders
 {
 }
+namespace Auditing.Extensions
+{
+}
 namespace Auditing.Models
 {
 }
@@ -61,6 +64,9 @@ namespace CalnoRix.Collections.AddRemove
 namespace CalnoRix.Collections.AddRemove.HashCodeKeyed
 {
 }
+namespace CalnoRix.Common.Events
+{
+}
 namespace CalnoRix.Common.LoggingUtils
 {
 }
@@ -97,6 +103,9 @@ namespace CalnoRix.ConfigurationAuditing
 namespace CalnoRix.ConfigurationModels
 {
 }
+namespace CalnoRix.ConfigurationModels.Models.SolveConfiguration
+{
+}
 namespace CalnoRix.ConfigurationServices.ProtocolBuffers
 {
 }
@@ -104,6 +113,9 @@ namespace CalnoRix.ControlXenAppWcfServices.Infrastructure
 {
 }
 namespace CalnoRix.Controls.Login
+{
+}
+namespace CalnoRix.Core.CalnoRix.CloudLogger
 {
 }
 namespace CalnoRix.Core.CalnoRix.CrossPlatform
@@ -127,6 +139,12 @@ namespace CalnoRix.Core.CalnoRix.Miscellaneous.Exceptions
 namespace CalnoRix.Core.CalnoRix.Schedule
 {
 }
+namespace CalnoRix.Core.CalnoRix.Security.Sessions.Data
+{
+}
+namespace CalnoRix.Core.CalnoRix.Security.Sessions.Services
+{
+}
 namespace CalnoRix.Core.CalnoRix.Threading
 {
 }
@@ -136,10 +154,19 @@ namespace CalnoRix.Core.CalnoRix.UM
 namespace CalnoRix.Core.Contract
 {
 }
+namespace CalnoRix.Core.Data.Interfaces
+{
+}
+namespace CalnoRix.Core.Factory
+{
+}
 namespace CalnoRix.Core.Http
 {
 }
 namespace CalnoRix.Core.Managers
+{
+}
+namespace CalnoRix.Core.Utils
 {
 }
 namespace CalnoRix.Core.WorkerPool
@@ -155,6 +182,12 @@ namespace CalnoRix.EndpointAdapter.Common
 {
 }
 namespace CalnoRix.EndpointAdapter.Contracts.Common.Agents
+{
+}
+namespace CalnoRix.EndpointAdapter.Contracts.Credentials
+{
+}
+namespace CalnoRix.EndpointAdapter.Contracts.Query
 {
 }
 namespace CalnoRix.EndpointAdapter.Models.Common.Agents
@@ -241,6 +274,12 @@ namespace CalnoRix.Perf.Reporting.Reflection
 namespace CalnoRix.Providers
 {
 }
+namespace CalnoRix.RemoteControl.Client.Implementation
+{
+}
+namespace CalnoRix.RemoteControl.Client.Interfaces
+{
+}
 namespace CalnoRix.Remoting
 {
 }
@@ -259,6 +298,15 @@ namespace CalnoRix.Services.AppServicesDirectory.Repository
 namespace CalnoRix.Services.Discovery.Interfaces
 {
 }
+namespace CalnoRix.Services.LicenseManager
+{
+}
+namespace CalnoRix.Services.UM.Client
+{
+}
+namespace CalnoRix.Services.UM.Client.FeatureFlags
+{
+}
 namespace CalnoRix.ServicesDashboardShared
 {
 }
@@ -274,6 +322,9 @@ namespace CalnoRix.SmartXUIControls.Login.WcfMonitorServices
 namespace CalnoRix.Stats.Contracts
 {
 }
+namespace CalnoRix.Threading.Diagnostics
+{
+}
 namespace CalnoRix.Threading.Jobs
 {
 }
@@ -287,6 +338,12 @@ namespace CalnoRix.UMPrivateCloud.Common.Config
 {
 }
 namespace CalnoRix.UMPrivateCloud.Common.Config.Curator
+{
+}
+namespace CalnoRix.UMPrivateCloud.Common.Config.Endpoint
+{
+}
+namespace CalnoRix.UMPrivateCloud.Common.Config.Machine
 {
 }
 namespace CalnoRix.UMPrivateCloud.Common.Config.RegularObjects
@@ -361,7 +418,13 @@ namespace CalnoRix.ZalriVio.Arci.Models
 namespace CalnoRix.ZalriVio.Audit
 {
 }
+namespace CalnoRix.ZalriVio.Auth.Data.Extensions
+{
+}
 namespace CalnoRix.ZalriVio.Authentication
+{
+}
+namespace CalnoRix.ZalriVio.Azure.Extensions
 {
 }
 namespace CalnoRix.ZalriVio.BLL
@@ -418,6 +481,9 @@ namespace CalnoRix.ZalriVio.Client.ApplicationViewModels
 namespace CalnoRix.ZalriVio.Client.AuthenticationServices
 {
 }
+namespace CalnoRix.ZalriVio.Client.BranchMapping
+{
+}
 namespace CalnoRix.ZalriVio.Client.Caching.Impl
 {
 }
@@ -425,6 +491,15 @@ namespace CalnoRix.ZalriVio.Client.CalnoRixFiles
 {
 }
 namespace CalnoRix.ZalriVio.Client.ClientServices.NetScalerHandling
+{
+}
+namespace CalnoRix.ZalriVio.Client.Cloud.Services
+{
+}
+namespace CalnoRix.ZalriVio.Client.Cloud.Services.Credentials
+{
+}
+namespace CalnoRix.ZalriVio.Client.Cloud.Services.Rest.API
 {
 }
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.ClusterHealthCheck
@@ -485,6 +560,9 @@ namespace CalnoRix.ZalriVio.Client.CustomActions
 {
 }
 namespace CalnoRix.ZalriVio.Client.CustomConnections
+{
+}
+namespace CalnoRix.ZalriVio.Client.Customer
 {
 }
 namespace CalnoRix.ZalriVio.Client.DataAccess
@@ -559,7 +637,13 @@ namespace CalnoRix.ZalriVio.Client.Incidents.Schema
 namespace CalnoRix.ZalriVio.Client.Incidents.WSProtocol
 {
 }
+namespace CalnoRix.ZalriVio.Client.Infra.Core.Settings
+{
+}
 namespace CalnoRix.ZalriVio.Client.Infra.Core.StatisticalReports.ConfigurationLoader
+{
+}
+namespace CalnoRix.ZalriVio.Client.Instructions.Extensions
 {
 }
 namespace CalnoRix.ZalriVio.Client.Interactions
@@ -608,6 +692,9 @@ namespace CalnoRix.ZalriVio.Client.LocalHost
 {
 }
 namespace CalnoRix.ZalriVio.Client.Localization
+{
+}
+namespace CalnoRix.ZalriVio.Client.Logging.Configuration
 {
 }
 namespace CalnoRix.ZalriVio.Client.Logging.Splunk
@@ -784,6 +871,9 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy.Repositories
 namespace CalnoRix.ZalriVio.Client.SelfServiceSupport.DataModels
 {
 }
+namespace CalnoRix.ZalriVio.Client.ServiceDiscoveryCommon.Extensions
+{
+}
 namespace CalnoRix.ZalriVio.Client.ServiceLocator
 {
 }
@@ -847,6 +937,9 @@ namespace CalnoRix.ZalriVio.Client.Validation
 namespace CalnoRix.ZalriVio.Client.Views
 {
 }
+namespace CalnoRix.ZalriVio.Client.Virtual.Services
+{
+}
 namespace CalnoRix.ZalriVio.Client.VirtualExpert
 {
 }
@@ -883,7 +976,16 @@ namespace CalnoRix.ZalriVio.Cloud
 namespace CalnoRix.ZalriVio.Common.Access
 {
 }
+namespace CalnoRix.ZalriVio.Common.CloudConnectors.Services.External
+{
+}
+namespace CalnoRix.ZalriVio.Common.Enums
+{
+}
 namespace CalnoRix.ZalriVio.Common.Exceptions
+{
+}
+namespace CalnoRix.ZalriVio.Common.Extensions
 {
 }
 namespace CalnoRix.ZalriVio.Common.GUI
@@ -901,6 +1003,9 @@ namespace CalnoRix.ZalriVio.Common.TriggerInstructions
 namespace CalnoRix.ZalriVio.Common.Uploader
 {
 }
+namespace CalnoRix.ZalriVio.Common.Utils
+{
+}
 namespace CalnoRix.ZalriVio.Common.YouTube
 {
 }
@@ -913,6 +1018,9 @@ namespace CalnoRix.ZalriVio.CommonExtensions
 namespace CalnoRix.ZalriVio.Communication.Contracts
 {
 }
+namespace CalnoRix.ZalriVio.Communication.Data
+{
+}
 namespace CalnoRix.ZalriVio.Communication.Exceptions
 {
 }
@@ -920,6 +1028,9 @@ namespace CalnoRix.ZalriVio.Communication.GRPC.Server
 {
 }
 namespace CalnoRix.ZalriVio.Communication.Models
+{
+}
+namespace CalnoRix.ZalriVio.Communication.Services
 {
 }
 namespace CalnoRix.ZalriVio.Components.Common.Interface
@@ -935,6 +1046,48 @@ namespace CalnoRix.ZalriVio.ConfigurationModels
 {
 }
 namespace CalnoRix.ZalriVio.ConfigurationModels.Models
+{
+}
+namespace CalnoRix.ZalriVio.ConfigurationModels.Models.ConnectionSettings
+{
+}
+namespace CalnoRix.ZalriVio.ConfigurationModels.Models.ContextualNavigationRules.AwsContextualNavigationConfiguration
+{
+}
+namespace CalnoRix.ZalriVio.ConfigurationModels.Models.ContextualNavigationRules.EscalateContextualNavigationConfiguration
+{
+}
+namespace CalnoRix.ZalriVio.ConfigurationModels.Models.ContextualNavigationRules.ExternalToolContextualNavigationConfiguration
+{
+}
+namespace CalnoRix.ZalriVio.ConfigurationModels.Models.ContextualNavigationRules.FetchConfigContextualNavigationConfiguration
+{
+}
+namespace CalnoRix.ZalriVio.ConfigurationModels.Models.ContextualNavigationRules.HttpContextualNavigationConfiguration
+{
+}
+namespace CalnoRix.ZalriVio.ConfigurationModels.Models.ContextualNavigationRules.MsGraphContextualNavigationConfiguration
+{
+}
+namespace CalnoRix.ZalriVio.ConfigurationModels.Models.ContextualNavigationRules.PowerShellContextualNavigationConfiguration
+{
+}
+namespace CalnoRix.ZalriVio.ConfigurationModels.Models.ContextualNavigationRules.ScriptActionContextualNavigationConfiguration
+{
+}
+namespace CalnoRix.ZalriVio.ConfigurationModels.Models.ContextualNavigationRules.ScriptFilter
+{
+}
+namespace CalnoRix.ZalriVio.ConfigurationModels.Models.ContextualNavigationRules.SignAssertionContextualNavigationConfiguration
+{
+}
+namespace CalnoRix.ZalriVio.ConfigurationModels.Models.ContextualNavigationRules.SshContextualNavigationConfiguration
+{
+}
+namespace CalnoRix.ZalriVio.ConfigurationModels.Models.ContextualNavigationRules.SsmContextualNavigationConfiguration
+{
+}
+namespace CalnoRix.ZalriVio.ConfigurationModels.Models.ContextualNavigationRules.WebContextualNavigationConfiguration
 {
 }
 namespace CalnoRix.ZalriVio.ConfigurationModels.Models.Widgets
@@ -1021,6 +1174,9 @@ namespace CalnoRix.ZalriVio.CoreAdapter.Components.Monitor.EnvironmentTypes
 namespace CalnoRix.ZalriVio.CoreAdapter.Exceptions
 {
 }
+namespace CalnoRix.ZalriVio.CoreAdapter.Interfaces.Configuration
+{
+}
 namespace CalnoRix.ZalriVio.CoreComponents.Abstract
 {
 }
@@ -1075,6 +1231,9 @@ namespace CalnoRix.ZalriVio.DeploymentTemplates
 namespace CalnoRix.ZalriVio.DesktopFeatureConfiguration.DesktopFeatureAccess.Utility
 {
 }
+namespace CalnoRix.ZalriVio.DiagnosticsView.Model
+{
+}
 namespace CalnoRix.ZalriVio.DiagnosticsView.View
 {
 }
@@ -1094,6 +1253,9 @@ namespace CalnoRix.ZalriVio.EntitlementPrecheck
 {
 }
 namespace CalnoRix.ZalriVio.Exceptions
+{
+}
+namespace CalnoRix.ZalriVio.Export.Data
 {
 }
 namespace CalnoRix.ZalriVio.ExpressionsEvaluator
@@ -1141,7 +1303,13 @@ namespace CalnoRix.ZalriVio.IncidentsAPI
 namespace CalnoRix.ZalriVio.Infrastructure
 {
 }
+namespace CalnoRix.ZalriVio.Infrastructure.Configuration
+{
+}
 namespace CalnoRix.ZalriVio.Installer
+{
+}
+namespace CalnoRix.ZalriVio.Installer.Data
 {
 }
 namespace CalnoRix.ZalriVio.Instructions.Devices
@@ -1169,6 +1337,9 @@ namespace CalnoRix.ZalriVio.InstructionsChannel
 {
 }
 namespace CalnoRix.ZalriVio.Interactive
+{
+}
+namespace CalnoRix.ZalriVio.Interactive.ViewModel
 {
 }
 namespace CalnoRix.ZalriVio.Interfaces
@@ -1201,7 +1372,16 @@ namespace CalnoRix.ZalriVio.MachineSetup
 namespace CalnoRix.ZalriVio.MainViews
 {
 }
+namespace CalnoRix.ZalriVio.Master.Client
+{
+}
 namespace CalnoRix.ZalriVio.MasterService.Contracts.Exceptions
+{
+}
+namespace CalnoRix.ZalriVio.MasterService.MonikerService.Data
+{
+}
+namespace CalnoRix.ZalriVio.MasterServiceClient
 {
 }
 namespace CalnoRix.ZalriVio.MasterShared.DTOs.Exporter
@@ -1214,6 +1394,9 @@ namespace CalnoRix.ZalriVio.MasterShared.DTOs.Master.Contracts
 {
 }
 namespace CalnoRix.ZalriVio.Miscellaneous
+{
+}
+namespace CalnoRix.ZalriVio.Miscellaneous.Extensions
 {
 }
 namespace CalnoRix.ZalriVio.Models.Templates
@@ -1273,6 +1456,9 @@ namespace CalnoRix.ZalriVio.Records
 namespace CalnoRix.ZalriVio.Reporting.Historical
 {
 }
+namespace CalnoRix.ZalriVio.Repositories.Client.Repositories
+{
+}
 namespace CalnoRix.ZalriVio.Schema.Expressions
 {
 }
@@ -1289,6 +1475,12 @@ namespace CalnoRix.ZalriVio.ScriptedDiagnostics
 {
 }
 namespace CalnoRix.ZalriVio.Security
+{
+}
+namespace CalnoRix.ZalriVio.Security.Certificate
+{
+}
+namespace CalnoRix.ZalriVio.ServiceDiscovery.Common.Configuration
 {
 }
 namespace CalnoRix.ZalriVio.ServiceInterfaces.ARM
@@ -1310,6 +1502,12 @@ namespace CalnoRix.ZalriVio.SharedCode.OpenTelemetry
 {
 }
 namespace CalnoRix.ZalriVio.Storage
+{
+}
+namespace CalnoRix.ZalriVio.Store.Client
+{
+}
+namespace CalnoRix.ZalriVio.Store.Client.Parsers
 {
 }
 namespace CalnoRix.ZalriVio.Store.DataAccess
@@ -1399,6 +1597,9 @@ namespace CalnoRix.ZalriVio.UI.Dialogs
 namespace CalnoRix.ZalriVio.UI.OrganizationTree
 {
 }
+namespace CalnoRix.ZalriVio.UI.Settings
+{
+}
 namespace CalnoRix.ZalriVio.UMPrivateCloud.ProxyManagement
 {
 }
@@ -1426,16 +1627,28 @@ namespace CalnoRix.ZalriVio.paTrace.ObjectTracing
 namespace CalnoRix.ZalriVioEvents.Lib
 {
 }
+namespace CalnoRix.ZalriVioEvents.Lib.Collection
+{
+}
 namespace CalnoRixConfigurationLIB
 {
 }
 namespace Calnorix.Exceptions
 {
 }
+namespace Calnorix.WCF.Framework
+{
+}
 namespace Calnorix.WindowsCryptoKeyChain
 {
 }
 namespace Calnorix.ZalriVio.Analytic
+{
+}
+namespace Calnorix.ZalriVio.Master.Client.Session
+{
+}
+namespace Common.Security.Impl.Configuration.Facade
 {
 }
 namespace Communication.DataContracts
@@ -1448,6 +1661,9 @@ namespace Dashboards.Shared.Helpers
 {
 }
 namespace EventsMicroService.WS.Shared.DataContracts
+{
+}
+namespace HistoricalReporting.Uploader.Settings
 {
 }
 namespace HistoricalReportingProtoMessages
@@ -1474,7 +1690,19 @@ namespace MasterService.Common
 namespace PowerShellCommonPortable
 {
 }
+namespace SC.Configuration.Client
+{
+}
 namespace SequentialGuid
+{
+}
+namespace SyslogNet.Client
+{
+}
+namespace SyslogNet.Client.Serialization
+{
+}
+namespace SyslogNet.Client.Transport
 {
 }
 namespace UserManagement.Clients
@@ -1504,6 +1732,9 @@ namespace ZalriVio.Auditing.Agent.Abstractions.Metrics
 namespace ZalriVio.Auditing.Infra
 {
 }
+namespace ZalriVio.BrokerDiscovery.Client
+{
+}
 namespace ZalriVio.Client.Base.AlertManager
 {
 }
@@ -1516,10 +1747,19 @@ namespace ZalriVio.Common.Alerts
 namespace ZalriVio.Common.Caching
 {
 }
+namespace ZalriVio.Common.DataContracts.Service
+{
+}
 namespace ZalriVio.Common.Deployment.RemoteInstallation
 {
 }
 namespace ZalriVio.Common.Enums
+{
+}
+namespace ZalriVio.Common.Enums.SecurityPolicy
+{
+}
+namespace ZalriVio.Common.Extensions
 {
 }
 namespace ZalriVio.Common.Interfaces
@@ -1535,6 +1775,27 @@ namespace ZalriVio.Common.Parameters
 {
 }
 namespace ZalriVio.Common.ValueObjects
+{
+}
+namespace ZalriVio.Configuration.Client
+{
+}
+namespace ZalriVio.Configuration.Client.EntityFlow
+{
+}
+namespace ZalriVio.Configuration.Client.Events
+{
+}
+namespace ZalriVio.Configuration.Client.SystemConfig
+{
+}
+namespace ZalriVio.Configuration.Common.Client
+{
+}
+namespace ZalriVio.Configuration.Common.Client.Abstractions
+{
+}
+namespace ZalriVio.Configuration.Common.Client.Abstractions.Models
 {
 }
 namespace ZalriVio.Configuration.Contracts.GetConfigurationVersion
@@ -1567,6 +1828,12 @@ namespace ZalriVio.ConfigurationModels.Base
 namespace ZalriVio.ConfigurationModels.ConfigsVersions
 {
 }
+namespace ZalriVio.ConfigurationModels.ConnectionSettings
+{
+}
+namespace ZalriVio.ConfigurationModels.Extensions
+{
+}
 namespace ZalriVio.ConfigurationModels.Helpers
 {
 }
@@ -1583,6 +1850,15 @@ namespace ZalriVio.ConfigurationModels.Models.AIConnections
 {
 }
 namespace ZalriVio.ConfigurationModels.Models.Accounts
+{
+}
+namespace ZalriVio.ConfigurationModels.Models.AgentActiveAppSettings
+{
+}
+namespace ZalriVio.ConfigurationModels.Models.AgentAppLoadTimeSettings
+{
+}
+namespace ZalriVio.ConfigurationModels.Models.AgentBrowserUrlsSettings
 {
 }
 namespace ZalriVio.ConfigurationModels.Models.AgentDeployment
@@ -1625,6 +1901,9 @@ namespace ZalriVio.ConfigurationModels.Models.EventLog
 {
 }
 namespace ZalriVio.ConfigurationModels.Models.EventLog.Models
+{
+}
+namespace ZalriVio.ConfigurationModels.Models.Events
 {
 }
 namespace ZalriVio.ConfigurationModels.Models.ExportScheduler
@@ -1687,10 +1966,16 @@ namespace ZalriVio.ConfigurationModels.Models.SharedModels
 namespace ZalriVio.ConfigurationModels.Models.TreeItems
 {
 }
+namespace ZalriVio.ConfigurationModels.Models.UserPreferences
+{
+}
 namespace ZalriVio.ConfigurationModels.Models.VirtualExpertConfigurations
 {
 }
 namespace ZalriVio.ConfigurationModels.Records.Base
+{
+}
+namespace ZalriVio.ConfigurationModels.Services.Client
 {
 }
 namespace ZalriVio.ConfigurationModels.VectorSharedConfig
@@ -1699,10 +1984,19 @@ namespace ZalriVio.ConfigurationModels.VectorSharedConfig
 namespace ZalriVio.Contracts.Security
 {
 }
+namespace ZalriVio.Core.AuditLog.Events.AccessRights
+{
+}
 namespace ZalriVio.Core.AuditLog.Models
 {
 }
 namespace ZalriVio.Core.AuditLog.Models.AccessRights
+{
+}
+namespace ZalriVio.Core.Configuration
+{
+}
+namespace ZalriVio.Core.Configuration.TemplateProcess
 {
 }
 namespace ZalriVio.Core.ConfigurationModels
@@ -1711,7 +2005,16 @@ namespace ZalriVio.Core.ConfigurationModels
 namespace ZalriVio.Core.Swagger
 {
 }
+namespace ZalriVio.CuCatalog.Client
+{
+}
 namespace ZalriVio.EX.Monitor.Common
+{
+}
+namespace ZalriVio.IncidentsReporter.Client
+{
+}
+namespace ZalriVio.IndependentSites.Client
 {
 }
 namespace ZalriVio.Licensing
@@ -1724,6 +2027,9 @@ namespace ZalriVio.Logging
 {
 }
 namespace ZalriVio.MasterService
+{
+}
+namespace ZalriVio.OutboundSecurity.Client
 {
 }
 namespace ZalriVio.PowerShell.Common.Broker.Helpers
@@ -1741,10 +2047,19 @@ namespace ZalriVio.PulsarClient.Models
 namespace ZalriVio.PulsarClient.Models.ServiceContracts
 {
 }
+namespace ZalriVio.SBA.Store.Client
+{
+}
+namespace ZalriVio.SDLBridge.Client.Exceptions
+{
+}
 namespace ZalriVio.ServiceDiscovery.Common
 {
 }
 namespace ZalriVio.ServiceDiscovery.Common.Consumer
+{
+}
+namespace ZalriVio.ServiceDiscovery.Common.Enums
 {
 }
 namespace ZalriVio.ServiceDiscovery.Common.Models
@@ -1754,6 +2069,18 @@ namespace ZalriVio.StreamingSchema.Clients
 {
 }
 namespace ZalriVio.Terminal.Common.DataContracts.To_Be_Deleted_Soon
+{
+}
+namespace ZalriVio.UM.ShadowAccounts.Client
+{
+}
+namespace ZalriVio.UM.ShadowAccounts.Client.Proto
+{
+}
+namespace ZalriVio.WCFConnector.Contracts.LicenseRestrictions
+{
+}
+namespace ZalriVio.WCFConnector.DataContracts.Extensions
 {
 }
 namespace ZalriVio.WCFConnector.Syslog
@@ -1772,6 +2099,9 @@ namespace ZalriVioEvents.Lib
 {
 }
 namespace ZalriVioEvents.Lib.Contract
+{
+}
+namespace ZalriVioEvents.Lib.Factory.Contract
 {
 }
 namespace ZalriVioEvents.Lib.Facts
@@ -1810,6 +2140,9 @@ namespace paClient.Core.Artifactory.DexManagement
 namespace paClient.Core.Artifactory.Impl
 {
 }
+namespace paClient.Core.ClientServices.SecurityPolicy
+{
+}
 namespace paClient.Core.Commands.Requests.MasterServiceAPI
 {
 }
@@ -1837,6 +2170,9 @@ namespace paClient.Core.ConnectionPropertyResolvers
 namespace paClient.Core.CoreComponents
 {
 }
+namespace paClient.Core.CoreComponents.Security.Configuration.Facade
+{
+}
 namespace paClient.Core.Engine
 {
 }
@@ -1861,7 +2197,13 @@ namespace paClient.Core.SARA.ConfigurationExtensions
 namespace paClient.Core.Security
 {
 }
+namespace paClient.Core.SecurityPolicy
+{
+}
 namespace paClient.Core.UMAdapter
+{
+}
+namespace paClient.Resources.Strings
 {
 }
 namespace paClient.Statistics
