@@ -46,7 +46,7 @@ namespace CalnoRix.ZalriVio.Client
         }
     }
 
-    public class CounterDescriptorCollection : KeyedConfigurationCollection<CounterDescriptor>
+    public partial class CounterDescriptorCollection : KeyedConfigurationCollection<CounterDescriptor>
     {
     }
 }

@@ -6,7 +6,7 @@ namespace CalnoRix.ZalriVio.Client
     /// <summary>
     /// Keyed configuration collection of counter descriptors, with no behaviour of its own.
     /// </summary>
-    public class CounterDescriptorCollection : KeyedConfigurationCollection<CounterDescriptor>
+    public partial class CounterDescriptorCollection : KeyedConfigurationCollection<CounterDescriptor>
     {
         public CounterDescriptorCollection()
         {

@@ -95,7 +95,7 @@ namespace CalnoRix.ZalriVio.Client
 		public CounterFormmaterName FormatterName { get; set; }
 	}
 
-	public class CounterPaintStyleCollection : KeyedConfigurationCollection<CounterPaintStyle>
+	public partial class CounterPaintStyleCollection : KeyedConfigurationCollection<CounterPaintStyle>
 	{
 	}
 }

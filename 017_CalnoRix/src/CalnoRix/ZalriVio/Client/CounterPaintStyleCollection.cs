@@ -5,7 +5,7 @@ namespace CalnoRix.ZalriVio.Client
     /// <summary>
     /// Keyed configuration collection of counter paint styles, with no behaviour of its own.
     /// </summary>
-    public class CounterPaintStyleCollection : KeyedConfigurationCollection<CounterPaintStyle>
+    public partial class CounterPaintStyleCollection : KeyedConfigurationCollection<CounterPaintStyle>
     {
         public CounterPaintStyleCollection()
         {

@@ -5,7 +5,7 @@ namespace CalnoRix.ZalriVio.Client
     /// <summary>
     /// Keyed configuration collection of counter stress descriptors, with no behaviour of its own.
     /// </summary>
-    public class CounterStressDescriptorCollection : KeyedConfigurationCollection<CounterStressDescriptor>
+    public partial class CounterStressDescriptorCollection : KeyedConfigurationCollection<CounterStressDescriptor>
     {
         public CounterStressDescriptorCollection()
         {

@@ -194,11 +194,11 @@ namespace CalnoRix.ZalriVio.Client
     }
 
 
-    public class CounterStressDescriptorExCollection : KeyedConfigurationCollection<CounterStressDescriptorEx>
+    public partial class CounterStressDescriptorExCollection : KeyedConfigurationCollection<CounterStressDescriptorEx>
     {
     }
 
-    public class CounterStressDescriptorCollection : KeyedConfigurationCollection<CounterStressDescriptor>
+    public partial class CounterStressDescriptorCollection : KeyedConfigurationCollection<CounterStressDescriptor>
     {
 
     }

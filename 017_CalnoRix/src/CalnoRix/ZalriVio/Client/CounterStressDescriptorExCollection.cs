@@ -5,7 +5,7 @@ namespace CalnoRix.ZalriVio.Client
     /// <summary>
     /// Keyed configuration collection of extended stress descriptors, with no behaviour of its own.
     /// </summary>
-    public class CounterStressDescriptorExCollection : KeyedConfigurationCollection<CounterStressDescriptorEx>
+    public partial class CounterStressDescriptorExCollection : KeyedConfigurationCollection<CounterStressDescriptorEx>
     {
         public CounterStressDescriptorExCollection()
         {
