@@ -25,8 +25,8 @@ namespace ZalriVio.ClusterMonitor.Shared.DataStructure
     /// <summary>
     /// The cluster as this node sees it: its databases, the nodes it knows (the local one among
     /// them), the coordinator, the tokens it holds for other nodes and the remote observables it
-    /// opened. The coordinator is the node whose record carries the ActiveCoordinator role; when it
-    /// appears the cluster is joined, when it goes the coordinator is unavailable.
+    /// opened. The coordinator is the master of the claim this member joined under; the state
+    /// machine sets it when the member takes a position and clears it when the member leaves.
     /// </summary>
     public class MonitorCluster : IMonitorCluster, IDisposable
     {
@@ -36,9 +36,7 @@ namespace ZalriVio.ClusterMonitor.Shared.DataStructure
         private readonly ConcurrentDictionary<string, string> _tokensByAddress = new ConcurrentDictionary<string, string>();
         private readonly List<ObservableClient> _observables = new List<ObservableClient>();
         private readonly object _coordinatorLock = new object();
-        private DBRecordObservable _nodesObservable;
         private string _coordinatorId;
-        private volatile bool _inStateChanges;
         private bool _isDisposed;
 
         public MonitorCluster(IRecordsDB recordsDB, IServiceFactory serviceFactory)
@@ -108,24 +106,22 @@ namespace ZalriVio.ClusterMonitor.Shared.DataStructure
         }
 
         /// <summary>
-        /// True from the moment the coordinator is lost until a coordinator is known again.
+        /// True while the member moves between cluster positions.
         /// </summary>
-        public bool InStateChanges
-        {
-            get { return _inStateChanges; }
-        }
+        public bool InStateChanges { get; internal set; }
 
         public ClusterNode Coordinator
         {
             get
             {
-                return Nodes.GetNodes().FirstOrDefault(n => n.Role.HasFlag(eRole.ActiveCoordinator));
+                string coordinatorId = _coordinatorId;
+                return coordinatorId == null ? null : Nodes.GetNode(coordinatorId);
             }
         }
 
         public string CoordinatorId
         {
-            get { return Coordinator?.ID; }
+            get { return _coordinatorId; }
         }
 
         public event EventHandler ClusterJoined;
@@ -144,7 +140,6 @@ namespace ZalriVio.ClusterMonitor.Shared.DataStructure
 
         /// <summary>
         /// Makes a node from its record data and adds it to the nodes (and so to the Nodes table).
-        /// The local node is built once; it starts watching the Nodes table for the coordinator.
         /// </summary>
         public ClusterNode BuildNode(bool isLocal, ZalriVioRecordData data)
         {
@@ -160,13 +155,7 @@ namespace ZalriVio.ClusterMonitor.Shared.DataStructure
                 node = new ClusterNode(this, record, ServiceFactory);
             }
 
-            node = Nodes.AddOrUpdateNode(node);
-            if (isLocal)
-            {
-                WatchNodes();
-            }
-            UpdateCoordinator();
-            return node;
+            return Nodes.AddOrUpdateNode(node);
         }
 
         /// <summary>
@@ -238,37 +227,20 @@ namespace ZalriVio.ClusterMonitor.Shared.DataStructure
             }
         }
 
-        private void WatchNodes()
-        {
-            if (_nodesObservable != null)
-            {
-                return;
-            }
-            _nodesObservable = _recordsDB.CreateRecordObservable(new ResourceDescriptor("Nodes", RecordsDBQueryType.Records));
-            _nodesObservable.OnDispatch(_ => UpdateCoordinator());
-            _nodesObservable.Activate();
-        }
-
         /// <summary>
-        /// Raises ClusterJoined when a coordinator becomes known or changes, and
-        /// CoordinatorIsUnavailable when the known one goes.
+        /// Sets the node this member now answers to (null when it answers to none). Raises
+        /// ClusterJoined when a coordinator is set, CoordinatorIsUnavailable when it is cleared.
         /// </summary>
-        private void UpdateCoordinator()
+        internal void SetCoordinator(string coordinatorId)
         {
-            EventHandler handler = null;
+            EventHandler handler;
             lock (_coordinatorLock)
             {
-                if (_isDisposed)
-                {
-                    return;
-                }
-                string coordinatorId = CoordinatorId;
-                if (coordinatorId == _coordinatorId)
+                if (_isDisposed || string.Equals(coordinatorId, _coordinatorId, StringComparison.OrdinalIgnoreCase))
                 {
                     return;
                 }
                 _coordinatorId = coordinatorId;
-                _inStateChanges = coordinatorId == null;
                 handler = coordinatorId == null ? CoordinatorIsUnavailable : ClusterJoined;
                 log.Info($"Cluster coordinator is now '{coordinatorId ?? "none"}'");
             }
@@ -285,7 +257,6 @@ namespace ZalriVio.ClusterMonitor.Shared.DataStructure
                 }
                 _isDisposed = true;
             }
-            _nodesObservable?.Dispose();
             foreach (var observable in GetRemoteObservables())
             {
                 observable.Disconnect();

@@ -72,6 +72,8 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager
 
         public ClusterBehaviourCollection Behaviors => _behaviors;
 
+        public IEnumerable<IClusterComponent> Components => _components;
+
         /// <summary>
         /// Returns the first component of type T in list order, or default when none matches.
         /// </summary>

@@ -49,6 +49,11 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager
         /// </summary>
         T FindComponent<T>() where T : IClusterComponent;
 
+        /// <summary>
+        /// Every registered component, in registration order.
+        /// </summary>
+        IEnumerable<IClusterComponent> Components { get; }
+
         event EventHandler Started;
 
         event EventHandler Stopping;

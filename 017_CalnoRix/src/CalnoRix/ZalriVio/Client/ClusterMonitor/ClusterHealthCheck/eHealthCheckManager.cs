@@ -1,0 +1,11 @@
+namespace CalnoRix.ZalriVio.Client.ClusterMonitor.ClusterHealthCheck
+{
+    /// <summary>
+    /// The component a health check report comes from.
+    /// </summary>
+    public enum eHealthCheckManager
+    {
+        PartitionManager,
+        RoleManager
+    }
+}
