@@ -7,7 +7,7 @@ using System.IdentityModel.Tokens.Jwt;
 using System.Linq;
 using System.Security.Claims;
 using System.Threading;
-using static CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
+using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 using ClusterNode = ZalriVio.ClusterMonitor.Shared.DataStructure.ClusterNode;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Security

@@ -9,7 +9,7 @@ using System.Threading;
 using System.Web.Security;
 using Microsoft.IdentityModel.Tokens;
 using Newtonsoft.Json;
-using static CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
+using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Security
 {

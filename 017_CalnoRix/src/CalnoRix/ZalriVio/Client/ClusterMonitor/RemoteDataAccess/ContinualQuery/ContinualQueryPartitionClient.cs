@@ -2,7 +2,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuer
 {
     using System;
     using System.Threading.Tasks;
-    using global::ZalriVio.ClusterMonitor.Shared.DataStructure.ClusterNode;
+    using static global::ZalriVio.ClusterMonitor.Shared.DataStructure.ClusterNode;
     using global::Polly;
     using global::Polly.Retry;
     using log4net;
