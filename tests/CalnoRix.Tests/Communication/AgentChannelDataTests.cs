@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using Google.Protobuf.Reflection;
 using ZalriVio.Communication.Grpc.v1;
 using Xunit;
@@ -11,7 +13,11 @@ namespace CalnoRix.Tests.Communication
         [Fact]
         public void EachAgentServiceMessagePointsAtItsOwnDescriptor()
         {
-            var files = typeof(CallbackResult).Assembly.GetTypes()
+            Type[] types;
+            // Other parts' types that Mono can't load (Windows-only framework types) don't matter here.
+            try { types = typeof(CallbackResult).Assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+            var files = types
                 .Where(t => t.Namespace != null && t.Namespace.StartsWith("ZalriVio.Communication.Grpc") && t.Name.EndsWith("Reflection"))
                 .Select(t => (FileDescriptor)t.GetProperty("Descriptor").GetValue(null))
                 .ToList();
