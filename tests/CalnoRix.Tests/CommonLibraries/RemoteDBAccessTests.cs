@@ -15,6 +15,11 @@ namespace CalnoRix.Tests.CommonLibraries
     // and the factory picks the remote path from the settings (which point at 127.0.0.1).
     public class RemoteDBAccessTests
     {
+        // The AWS and Azure client libraries' tests leave Mono's configuration reader without the
+        // test assembly's settings; the settings are read once as the assembly loads.
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void ReadSettings() => System.Configuration.ConfigurationManager.AppSettings.Get("UseRemoteDB");
+
         class RemoteDataBase : IRemoteDataBase
         {
             public List<DBParameterDescriptor> Received = new List<DBParameterDescriptor>();
@@ -66,4 +71,10 @@ namespace CalnoRix.Tests.CommonLibraries
                 Assert.IsType<sxRemoteDBAccess>(db);
         }
     }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    sealed class ModuleInitializerAttribute : Attribute { }
 }
