@@ -447,7 +447,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
             using (RecordPropertyUpdateContext updateContext = CreateUpdateContext())
             {
-                foreach (var t in e.Results.Z())
+                foreach (var t in e.Results.GetOldValues())
                 {
                     updateContext.HashTable[t.Key] = t.Value;
                     updateFacts.AddUpdatedProperty(t.Key, t.Value);

@@ -11,7 +11,7 @@ using log4net.Core;
 using Newtonsoft.Json;
 using CalnoRix.Collections;
 using CalnoRix.ZalriVio.Client.Contracts.AuditLog;
-using CalnoRix.ZalriVio.Client.Logging.PerformanceLogs;
+using static CalnoRix.ZalriVio.Client.Logging.PerformanceLogs;
 using CalnoRix.ZalriVio.Client.ModelPrivateCloud;
 using CalnoRix.ZalriVio.Client.Observables.DBEvents;
 using CalnoRix.ZalriVio.Client.Records.BaseClasses;
@@ -26,7 +26,7 @@ using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Performance.Collector;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.Properties;
-using CalnoRix.ZalriVioSchema.Properties;
+using CalnoRix.ZalriVio.Schema.Properties;
 using CalnoRix.General;
 using CalnoRix.ZalriVio.Schema.Data;
 using CalnoRix.ZalriVio.Schema.Data.SchemeIds;
@@ -1567,6 +1567,15 @@ namespace CalnoRix.ZalriVio.Client.Records
         {
             return Identity;
         }
+
+        public abstract eEntityType EntityType { get; }
+
+        public abstract string Identity { get; }
+
+        // The name column and the object name fall back to the identity where a record kind names none.
+        public virtual string NameColumn => Identity;
+
+        public virtual string ObjectName => NameColumn;
 
         internal object GetPropertyValue(string propertyName)
         {

@@ -56,7 +56,7 @@ namespace CalnoRix.ZalriVio.Schema.Properties
             }
         }
 
-        public ICollection<string> Keys
+        public virtual ICollection<string> Keys
         {
             get
             {

@@ -486,7 +486,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
                         foreach (var association in _associationManager.GetAssociations(record.ID))
                         {
                             var dict = new Dictionary<ZalriVioTableIndexDescriptor, IndexUpdateEffect>();
-                            var associationUpdate = association.ApplyUpdate(eventArgs);
+                            var associationUpdate = association.ApplyUpdateResults(eventArgs);
                             dirtyObservables = _dbLogger.GetAffectedObservables(associationUpdate, dict);
                             batchArgs.AddDirtyObservables(dirtyObservables);
 
@@ -578,7 +578,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
                                     }
                                 }
 
-                                var associationUpdate = association.ApplyUpdate(eventArgs);
+                                var associationUpdate = association.ApplyUpdateResults(eventArgs);
                                 dirtyObservables = _dbLogger.GetAffectedObservables(associationUpdate, dict);
                                 batchArgs.AddDirtyObservables(dirtyObservables);
 
