@@ -7,6 +7,9 @@ namespace CalnoRix.ZalriVio.Client.ModelPrivateCloud
 namespace CalnoRix.ZalriVio.EntityTypes
 {
 }
+namespace CalnoRix.ZalriVio.LocalComputer
+{
+}
 namespace CalnoRix.ZalriVio.Performance.Collector
 {
 }
