@@ -191,3 +191,12 @@ namespace CalnoRix.ServicesWrapper
 namespace CalnoRix.Eventing
 {
 }
+namespace CalnoRix.ADOHelperClasses
+{
+}
+namespace CalnoRix.LogIt
+{
+}
+namespace CalnoRixCommonLIB
+{
+}

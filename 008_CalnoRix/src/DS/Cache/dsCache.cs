@@ -45,9 +45,9 @@ namespace CalnoRix.DS.Cache
             // All registered caches share these four static handlers, so a subscriber to the
             // dsCache events hears from every cache and must use the sender or event args to tell
             // them apart.
-            pCache.evntObjectsCacheChanged += new dsObjectsCache.dlgObjectsCachesChanged (dsCache_evntObjectsCacheChanged);
-            pCache.evntObjectsCacheFlushed += new dsObjectsCache.dlgObjectsCacheFlushed (dsCache_evntObjectsCacheFlushed);
-            pCache.evntObjectsCacheInitDone += new dsObjectsCache.dlgObjectsCacheInitDone (dsCache_evntObjectsCacheInitDone);
+            pCache.evntObjectCacheChanged += new dsObjectsCache.dlgObjectsCachesChanged (dsCache_evntObjectsCacheChanged);
+            pCache.evntObjectCacheFlushed += new dsObjectsCache.dlgObjectsCacheFlushed (dsCache_evntObjectsCacheFlushed);
+            pCache.evntObjectCacheInitDone += new dsObjectsCache.dlgObjectsCacheInitDone (dsCache_evntObjectsCacheInitDone);
         }
         
         private static void dsCache_evntObjectsCacheInitDone (dsObjectsCache oSender, bool bSaveAction)

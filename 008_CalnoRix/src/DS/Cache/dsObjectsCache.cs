@@ -359,8 +359,8 @@ namespace CalnoRix.DS.Cache
                                 {
                                     _dictObjectsCache.Add(sIndexValue, oNewCacheObject);
                                 }
-                                oNewCacheObject.evntCacheObjectChanged += new dsCachedObject.dlgCacheObjectChanged(oCO_evntCacheObjectChanged);
-                                oNewCacheObject.evntCachedObjectFlushed += new dsCachedObject.dlgCachedObjectFlushed(oCO_evntCachedObjectFlushed);
+                                oNewCacheObject.OnCachedPropertyChanged += new dsCachedObject.dsCachedObjectChangedHandler(oCO_evntCacheObjectChanged);
+                                oNewCacheObject.OnCachedObjectFlushed += new dsCachedObject.dsCachedObjectFlushedHandler(oCO_evntCachedObjectFlushed);
                                 foreach (dsSeconderyIndex oSecondaryIndex in _oSecondaryIndexCollection)
                                 {
                                     oSecondaryIndex.AddObject(oNewCacheObject);
@@ -567,7 +567,7 @@ namespace CalnoRix.DS.Cache
                 {
                     if (oCachedObject.bHasChaned)
                     {
-                        oArgs.AddEventArgs(oCachedObject.Flush(true));
+                        oArgs.addObjectFlushed(oCachedObject.Flush(true));
                     }
                 }
                 catch (Exception ex)
@@ -598,7 +598,7 @@ namespace CalnoRix.DS.Cache
             {
                 seconderyIndex.AddObject(oCachedObject);
             }
-            oCachedObject.evntCacheObjectChanged += new dsCachedObject.dlgCacheObjectChanged(oCO_evntCacheObjectChanged);
+            oCachedObject.OnCachedPropertyChanged += new dsCachedObject.dsCachedObjectChangedHandler(oCO_evntCacheObjectChanged);
 
         }
         /// <summary>
@@ -612,7 +612,7 @@ namespace CalnoRix.DS.Cache
             {
                 seconderyIndex.AddObject(oCachedObject);
             }
-            oCachedObject.evntCacheObjectChanged += new dsCachedObject.dlgCacheObjectChanged(oCO_evntCacheObjectChanged);
+            oCachedObject.OnCachedPropertyChanged += new dsCachedObject.dsCachedObjectChangedHandler(oCO_evntCacheObjectChanged);
         }
         /// <summary>
         /// The object's index value is used as the key without lowercasing. The object is dropped
@@ -625,7 +625,7 @@ namespace CalnoRix.DS.Cache
                 return;
             }
             Boolean bRemoved = _dictObjectsCache.Remove(oCachedObject.sIndexValue);
-            oCachedObject.evntCacheObjectChanged -= oCO_evntCacheObjectChanged;
+            oCachedObject.OnCachedPropertyChanged -= oCO_evntCacheObjectChanged;
         }
         /// <summary>
         /// Indicates if the record is in the objects cache.
