@@ -1,4 +1,5 @@
 using System;
+using System.DirectoryServices;
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using CalnoRix.Security;
 
@@ -77,6 +78,21 @@ namespace CalnoRix.DS
         {
             KeyChainItem item = GetKeyChainItem();
             return item == null ? null : item.Creds;
+        }
+
+        /// <summary>
+        /// Makes the entry bind with the connection's account; without credentials it keeps the
+        /// account it has.
+        /// </summary>
+        public void ApplyCredential(DirectoryEntry oEntry)
+        {
+            IsxCredential cred = GetCredntials();
+            if (cred == null)
+                return;
+
+            oEntry.Username = libSecureStream.SecureDirectory.GetAccountName(cred);
+            oEntry.Password = cred.GetPlainPassword();
+            oEntry.AuthenticationType = AuthenticationTypes.Secure;
         }
 
         private KeyChainItem GetKeyChainItem()
