@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using CalnoRix.ZalriVio.Utils;
+using static CalnoRix.ZalriVio.Utils;
 using CalnoRix.Configuration;
 using CalnoRix.General;
 

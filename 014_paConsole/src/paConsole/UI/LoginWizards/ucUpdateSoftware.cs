@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Login;
-using CalnoRix.ZalriVio.Utils;
+using static CalnoRix.ZalriVio.Utils;
 using paConsole.UI.WebService.GUI.LogInWizardEx;
 using CalnoRix.General;
 

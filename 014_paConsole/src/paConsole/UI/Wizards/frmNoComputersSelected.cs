@@ -8,7 +8,7 @@ using DevComponents.DotNetBar.Controls;
 using Microsoft.Win32;
 using UserManagement.DataContracts;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
-using CalnoRix.ZalriVio.Utils;
+using static CalnoRix.ZalriVio.Utils;
 using libSecureStream;
 using paConsole.UI.LoginWizards;
 using CalnoRix.General;

@@ -4,7 +4,7 @@ using System.Globalization;
 using CalnoRix.Configuration;
 using CalnoRix.General;
 using CalnoRix.ZalriVio.Uploader;
-using CalnoRix.ZalriVio.Utils;
+using static CalnoRix.ZalriVio.Utils;
 using log4net;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting

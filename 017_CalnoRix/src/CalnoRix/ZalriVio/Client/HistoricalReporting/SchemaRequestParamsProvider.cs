@@ -1,5 +1,5 @@
 using CalnoRix.ZalriVio.Client.HistoricalReporting.Schema;
-using CalnoRix.ZalriVio.Utils;
+using static CalnoRix.ZalriVio.Utils;
 using System;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting

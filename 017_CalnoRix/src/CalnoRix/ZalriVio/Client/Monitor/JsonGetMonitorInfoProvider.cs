@@ -4,7 +4,7 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.DataContracts;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Interfaces;
-using CalnoRix.ZalriVio.Utils;
+using static CalnoRix.ZalriVio.Utils;
 
 namespace CalnoRix.ZalriVio.Client.Monitor
 {

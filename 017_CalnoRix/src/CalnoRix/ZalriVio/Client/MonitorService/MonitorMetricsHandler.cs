@@ -24,7 +24,7 @@ using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.Extensions;
 using CalnoRix.ZalriVio.Stats;
-using CalnoRix.ZalriVio.Utils;
+using static CalnoRix.ZalriVio.Utils;
 using CalnoRix.Services;
 using CalnoRix.WMI;
 using System;

@@ -2,7 +2,7 @@ namespace CalnoRix.ZalriVio.Incidents.Schema
 {
     using System;
     using CalnoRix.ZalriVio.Plugin;
-    using CalnoRix.ZalriVio.Utils;
+    using static CalnoRix.ZalriVio.Utils;
     using CalnoRix.ZalriVio.Schema;
     using CalnoRix.ZalriVio.Incidents;
     using CalnoRix.ZalriVio.Client;

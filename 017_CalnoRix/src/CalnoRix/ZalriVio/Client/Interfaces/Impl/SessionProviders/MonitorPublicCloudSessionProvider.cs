@@ -39,7 +39,7 @@ using CalnoRix.ZalriVio.Master.Client;
 using CalnoRix.ZalriVio.Security.Certificate;
 using CalnoRix.ZalriVio.SessionProviders;
 using CalnoRix.ZalriVio.SessionProviders.Login;
-using CalnoRix.ZalriVio.Utils;
+using static CalnoRix.ZalriVio.Utils;
 using CalnoRix.Core.Security;
 using CalnoRix.Core.CalnoRix.Security.Sessions.Data;
 using CalnoRix.Core.CalnoRix.Security.Sessions.Services;
