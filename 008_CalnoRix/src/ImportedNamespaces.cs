@@ -200,3 +200,18 @@ namespace CalnoRix.LogIt
 namespace CalnoRixCommonLIB
 {
 }
+namespace CalnoRix.Net
+{
+}
+namespace CalnoRix.Net.RemoteCalls
+{
+}
+namespace CalnoRix.Net.Connection.Tcp
+{
+}
+namespace CalnoRix.Net.Interfaces
+{
+}
+namespace CalnoRix.Net.Configuration
+{
+}
