@@ -191,3 +191,27 @@ namespace CalnoRix.ServicesWrapper
 namespace CalnoRix.Eventing
 {
 }
+namespace CalnoRix.ADOHelperClasses
+{
+}
+namespace CalnoRix.LogIt
+{
+}
+namespace CalnoRixCommonLIB
+{
+}
+namespace CalnoRix.Net
+{
+}
+namespace CalnoRix.Net.RemoteCalls
+{
+}
+namespace CalnoRix.Net.Connection.Tcp
+{
+}
+namespace CalnoRix.Net.Interfaces
+{
+}
+namespace CalnoRix.Net.Configuration
+{
+}
