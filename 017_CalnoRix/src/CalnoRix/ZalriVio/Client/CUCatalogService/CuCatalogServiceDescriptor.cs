@@ -33,7 +33,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
         private bool m_bestMasterService;
         private int m_maxTimeOfflineInMinutes;
         private SortedList<int, CuCatalogServiceProvider> m_availableCatalogServices;
-        ICuCatalogService m_catalogSvc;
+        ValvaRex.IValvaRexService m_catalogSvc;
         CuCatalogServiceProvider m_serviceProvider;
         public CuCatalogServiceDescriptor(Interfaces.Impl.ZalriVioSession session)
         {
@@ -100,7 +100,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
             private set { m_availableCatalogServices = value; }
         }
 
-        public ICuCatalogService CatalogSvc
+        public ValvaRex.IValvaRexService CatalogSvc
         {
             get { return m_catalogSvc; }
             set { m_catalogSvc = value; }
@@ -191,7 +191,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
             {
                 PopulateServices(newServices);
                 CuCatalogServiceProvider serviceProvider=null;
-                ICuCatalogService service;
+                ValvaRex.IValvaRexService service;
                 // Only priority 0 is taken as the provider to use; when none has that key, a null
                 // provider and service are applied.
                 if (AvailableCatalogServices.TryGetValue(0, out serviceProvider))
@@ -207,7 +207,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
             }
         }
 
-        public void ApplyServiceProvider(CuCatalogServiceProvider serviceProvider,ICuCatalogService service, CuCatalogServiceUnavaileableEventArgs e)
+        public void ApplyServiceProvider(CuCatalogServiceProvider serviceProvider,ValvaRex.IValvaRexService service, CuCatalogServiceUnavaileableEventArgs e)
         {
             this.ServiceProvider = serviceProvider;
             this.CatalogSvc = service;

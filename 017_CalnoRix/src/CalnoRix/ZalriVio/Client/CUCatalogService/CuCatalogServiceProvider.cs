@@ -39,7 +39,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
             set { m_priority = value; }
         }
 
-        public ICuCatalogService CreateService()
+        public ValvaRex.IValvaRexService CreateService()
         {
             // Each call builds a new client wrapper for the address.
             return new CuCatalogServiceWSClientWrapper(Address);

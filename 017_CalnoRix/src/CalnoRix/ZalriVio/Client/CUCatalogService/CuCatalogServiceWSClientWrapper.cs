@@ -7,7 +7,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
     /// <summary>
     /// WebService Wrapper class for the catalog service
     /// </summary>
-    public class CuCatalogServiceWSClientWrapper : ICuCatalogService, ITrackSoapMessageSize
+    public class CuCatalogServiceWSClientWrapper : ValvaRex.IValvaRexService, ITrackSoapMessageSize
     {
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
         }
         #endregion
 
-        #region Implementation of ICuCatalogService
+        #region Implementation of IValvaRexService
         /// <summary>
         /// Makes a web service request for the regions
         /// </summary>

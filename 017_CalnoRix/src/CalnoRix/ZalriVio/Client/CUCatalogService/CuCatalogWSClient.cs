@@ -18,7 +18,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService
     [System.Web.Services.WebServiceBindingAttribute(Name="CuCatalogSoap", Namespace="http://calnorix.com/")]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(CatalogResponse))]
     [SecureHttp(ExtensionType = typeof(ClientEncryptedSessionSoapExtension), Sid = "client")]
-    public class CuCatalogWSClient : StubbornWebClient, ICuCatalogService, ITrackSoapMessageSize, IRequireOrganizationPermissions
+    public class CuCatalogWSClient : StubbornWebClient, ValvaRex.IValvaRexService, ITrackSoapMessageSize, IRequireOrganizationPermissions
     {   
 
         private bool useDefaultCredentialsSetExplicitly;
