@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using CalnoRix.Configuration;
+using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Store.Domain;
 using Xunit;
 
