@@ -55,5 +55,48 @@ namespace CalnoRix.Reflection
             TypeCode typeCode = (TypeCode)Enum.Parse(typeof(TypeCode), kind);
             return Convert.ChangeType(value, typeCode, CultureInfo.InvariantCulture);
         }
+
+        /// <summary>
+        /// The code of a value's type: Empty for null, TimeSpan, the System.TypeCode of a primitive,
+        /// string, decimal or date, and Object for any other type (enums included).
+        /// </summary>
+        public static PrimitiveTypeCode GetTypeCode(object value)
+        {
+            if (value == null)
+                return PrimitiveTypeCode.Empty;
+            if (value is TimeSpan)
+                return PrimitiveTypeCode.TimeSpan;
+            Type type = value.GetType();
+            if (type.IsEnum || !(type.IsPrimitive || value is string || value is decimal || value is DateTime || value is DBNull))
+                return PrimitiveTypeCode.Object;
+            return (PrimitiveTypeCode)Type.GetTypeCode(type);
+        }
+
+        public static Type GetTypeFromCode(PrimitiveTypeCode typeCode)
+        {
+            switch (typeCode)
+            {
+                case PrimitiveTypeCode.Empty: return null;
+                case PrimitiveTypeCode.Object: return typeof(object);
+                case PrimitiveTypeCode.DBNull: return typeof(DBNull);
+                case PrimitiveTypeCode.Boolean: return typeof(bool);
+                case PrimitiveTypeCode.Char: return typeof(char);
+                case PrimitiveTypeCode.SByte: return typeof(sbyte);
+                case PrimitiveTypeCode.Byte: return typeof(byte);
+                case PrimitiveTypeCode.Int16: return typeof(short);
+                case PrimitiveTypeCode.UInt16: return typeof(ushort);
+                case PrimitiveTypeCode.Int32: return typeof(int);
+                case PrimitiveTypeCode.UInt32: return typeof(uint);
+                case PrimitiveTypeCode.Int64: return typeof(long);
+                case PrimitiveTypeCode.UInt64: return typeof(ulong);
+                case PrimitiveTypeCode.Single: return typeof(float);
+                case PrimitiveTypeCode.Double: return typeof(double);
+                case PrimitiveTypeCode.Decimal: return typeof(decimal);
+                case PrimitiveTypeCode.DateTime: return typeof(DateTime);
+                case PrimitiveTypeCode.String: return typeof(string);
+                case PrimitiveTypeCode.TimeSpan: return typeof(TimeSpan);
+                default: throw new ArgumentOutOfRangeException("typeCode", typeCode, "Unknown type code.");
+            }
+        }
     }
 }
