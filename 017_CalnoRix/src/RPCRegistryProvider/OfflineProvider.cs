@@ -1,6 +1,5 @@
 using Dashboards.Shared;
 using Microsoft.Win32;
-using RegistryProviderModel.Common.Data;
 using System;
 using System.Runtime.InteropServices;
 

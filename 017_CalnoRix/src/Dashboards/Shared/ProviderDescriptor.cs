@@ -23,6 +23,12 @@ namespace Dashboards.Shared
         public string UserAuthority { get; set; }
 
         /// <summary>
+        /// The local path the provider starts from: a hive file to load, or the folder a simulated
+        /// machine stands for.
+        /// </summary>
+        public string BasePath { get; set; }
+
+        /// <summary>
         /// The machine's name, followed by the user's SID when the descriptor names a user.
         /// </summary>
         public string UniqueName
