@@ -3,24 +3,23 @@ using System.Runtime.Serialization;
 namespace CalnoRix.ZalriVio.Instructions
 {
     /// <summary>
-    /// How an action ended; None until it has a result, Unset when its handler gave none.
+    /// How an action ended; None (also called Unset) until it has a result.
     /// </summary>
     [DataContract]
     public enum eActionResult
     {
         [EnumMember]
         None = 0,
+        Unset = None,
         [EnumMember]
-        Unset = 1,
+        Success = 1,
         [EnumMember]
-        Success = 2,
+        Warning = 2,
         [EnumMember]
-        Warning = 3,
+        Error = 3,
         [EnumMember]
-        Error = 4,
+        CompleteWithError = 4,
         [EnumMember]
-        CompleteWithError = 5,
-        [EnumMember]
-        Aborted = 6
+        Aborted = 5
     }
 }

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using CalnoRix.ServicesDashboardShared;
+using CalnoRix.ZalriVio.Instructions;
+using Xunit;
+
+namespace CalnoRix.Tests.Instructions
+{
+    public class InstructionHandlerTests
+    {
+        private const string StartService = "F7741AE0-B40D-11DF-AC17-B985DFD72085";
+
+        private class RecordingManager : IInsructionManager
+        {
+            public readonly List<paAction> Posted = new List<paAction>();
+            public void ProcessActionRequest(paAction oRequest) { }
+            public paAction QueryActionByPath(string sActionPath) { return null; }
+            public void PostActionStatus(paAction oAction) { Posted.Add(oAction); }
+            public void PostActionMessage(paAction oActionMessage) { }
+            public void AbortAction(paAction oAction) { }
+        }
+
+        private class FailingHandler : ActionHandler
+        {
+            public override void Run(paAction oAction)
+            {
+                throw new InvalidOperationException("service not found");
+            }
+        }
+
+        [Fact]
+        public void StartServiceInstructionBuildsItsRequestThroughItsEventHandler()
+        {
+            Instruction instruction = InstructionFactory.GetInstructionByID(StartService);
+            ActionEventHandler handler = instruction.GetActionEventHandler();
+            Assert.IsType<StartServiceEventHandler>(handler);
+
+            var action = new paAction { InstructionId = instruction.ID, PropertyBag = handler.CreateDefaultActionPropertyBag() };
+            action.SetProperty("ServiceName", "Spooler");
+            action.SetProperty("notDeclared", "ignored");
+            handler.OnActionCreated(new ActionCreatedEventArgs(null, action));
+
+            Assert.Equal((int)ServiceProviderOperationCode.Start, action.GetProperty("opCode"));
+            Assert.Equal("Spooler", action.GetProperty("serviceName"));
+            Assert.Equal(Environment.UserDomainName + "\\" + Environment.UserName, action.GetProperty("zalriVioUserId"));
+            Assert.Null(action.GetProperty("notDeclared"));
+        }
+
+        [Fact]
+        public void ActionPropertyValuesKeepTheirTypeThroughTheirText()
+        {
+            var property = new ActionProperty("p", ActionPropertyType.String, false, "");
+            property.SetValue(TimeSpan.FromMinutes(90));
+            Assert.Equal(TimeSpan.FromMinutes(90), property.GetValue());
+            property.SetValue(new DateTime(2020, 5, 1, 12, 0, 0));
+            Assert.Equal(new DateTime(2020, 5, 1, 12, 0, 0), property.GetValue());
+            property.SetValue(7.5);
+            Assert.Equal(7.5, property.GetValue());
+            property.SetValue(new[] { "a", "b" });
+            Assert.Equal(new[] { "a", "b" }, (string[])property.GetValue());
+            property.SetValue(null);
+            Assert.Null(property.GetValue());
+        }
+
+        [Fact]
+        public void HandlerReportsSuccessOrTheErrorOfItsRunToTheManager()
+        {
+            var manager = new RecordingManager();
+            var done = new paAction { InstructionId = StartService, PropertyBag = new ActionPropertyBag() };
+            new EmptyRunActionHandler().Start(done, manager, eActionExecutionContext.Agent);
+
+            var failed = new paAction { InstructionId = StartService, PropertyBag = new ActionPropertyBag() };
+            new FailingHandler().Start(failed, manager, eActionExecutionContext.Agent);
+
+            var unknown = new paAction { InstructionId = "not-an-instruction", PropertyBag = new ActionPropertyBag() };
+            Assert.Throws<Exception>(() => new EmptyRunActionHandler().Start(unknown, manager, eActionExecutionContext.Agent));
+
+            Assert.Equal(new[] { done, failed }, manager.Posted);
+            Assert.Equal("Start Service", done.Title);
+            Assert.Equal(eActionResult.Success, done.eResult);
+            Assert.Equal(eActionState.Done, done.eExecutionStatus);
+            Assert.Equal(eActionResult.Error, failed.eResult);
+            Assert.Equal(eActionState.Done, failed.eExecutionStatus);
+            Assert.Contains("service not found", failed.sMessage);
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Linq;
+using CalnoRix.RegMasterShared;
+using Dashboards.Shared;
+using Microsoft.Win32;
+using RPCRegistryProvider;
+using Xunit;
+
+namespace CalnoRix.Tests.Instructions
+{
+    public class RegistryProviderTests : IDisposable
+    {
+        private const string TestKey = @"Software\CalnoRixTests\RegistryProvider";
+
+        // The provider opens its root through the remote registry, which Mono lacks; like the
+        // offline provider, this one roots itself at a local key instead.
+        private class LocalProvider : RpcPovider
+        {
+            public LocalProvider() : base(new ProviderDescriptor { Type = ProviderType.Local, Name = Environment.MachineName })
+            {
+                _parentKey = Registry.CurrentUser.CreateSubKey(TestKey);
+            }
+        }
+
+        public RegistryProviderTests()
+        {
+            Registry.CurrentUser.DeleteSubKeyTree(TestKey, false);
+            using (var key = Registry.CurrentUser.CreateSubKey(TestKey + @"\Source"))
+            {
+                key.SetValue("Version", "1.2", RegistryValueKind.String);
+                key.SetValue("Count", 3, RegistryValueKind.DWord);
+            }
+            using (var key = Registry.CurrentUser.CreateSubKey(TestKey + @"\Target\Source"))
+                key.SetValue("Version", "kept", RegistryValueKind.String);
+        }
+
+        public void Dispose()
+        {
+            Registry.CurrentUser.DeleteSubKeyTree(TestKey, false);
+        }
+
+        [Fact]
+        public void RegistryReadRequestAnswersWithTheValueItsKindAndName()
+        {
+            using (var provider = new LocalProvider())
+            {
+                object answer = null;
+                var request = new DashboardOperationRequest<IRemoteHiveProvider>(new IRemoteHiveProvider[] { provider }, null, (s, e) => answer = e.ReturnValue);
+                provider.GetValueAsync(new AsyncOperationRequest<IRemoteHiveProvider>(request, provider), "Source", "Version");
+
+                var value = Assert.IsType<RegMasterRegistryValue>(answer);
+                Assert.Equal("Version", value.Name);
+                Assert.Equal("1.2", value.Value);
+                Assert.Equal(RegistryValueKind.String, value.Kind);
+                Assert.True(request.IsCompleted);
+
+                Assert.Equal(new[] { "count", "version" }, provider.GetValues("Source").Select(v => v.Name).OrderBy(n => n));
+                Assert.Null(provider.GetValue("Missing", "Version"));
+                Assert.Null(provider.GetValues("Missing"));
+                Assert.False(provider.CreateValue("Missing", new RegMasterRegistryValue { Name = "x", Value = "y", Kind = RegistryValueKind.String }).IsSuccess);
+            }
+        }
+
+        [Fact]
+        public void CopyingAKeyTreeKeepsExistingValuesUnlessOverwriting()
+        {
+            using (var provider = new LocalProvider())
+            {
+                Assert.True(provider.CopySubKeyTree("Source", "Target", false).IsSuccess);
+                Assert.Equal("kept", provider.GetValue(@"Target\Source", "Version").Value);
+                Assert.Equal(3, provider.GetValue(@"Target\Source", "Count").Value);
+
+                Assert.True(provider.MoveSubKeyTree("Source", "Target", true).IsSuccess);
+                Assert.Equal("1.2", provider.GetValue(@"Target\Source", "Version").Value);
+                Assert.DoesNotContain("Source", provider.GetSubKeysNames(""));
+            }
+        }
+    }
+}
