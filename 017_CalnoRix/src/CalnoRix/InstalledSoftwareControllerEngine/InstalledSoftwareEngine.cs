@@ -7,7 +7,7 @@ using CalnoRix.General;
 using CalnoRix.General.Timers;
 using Dashboards.Shared;
 using CalnoRix.InstalledSoftwareControllerShared;
-using CalnoRix.InstalledSoftwareControllerShared.InstalledSoftwareControllerProvider;
+using static CalnoRix.InstalledSoftwareControllerShared.InstalledSoftwareControllerProvider;
 
 namespace CalnoRix.InstalledSoftwareControllerEngine
 {

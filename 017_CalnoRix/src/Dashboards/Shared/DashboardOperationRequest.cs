@@ -10,7 +10,7 @@ namespace Dashboards.Shared
     /// through its own AsyncOperationRequest; every answer is handed to the response handler, and
     /// once every provider has answered (or been aborted) the completed handler runs once.
     /// </summary>
-    public class DashboardOperationRequest<T>
+    public class DashboardOperationRequest<T> : IDisposable
     {
         private readonly object _lock = new object();
         private readonly List<AsyncOperationRequest<T>> _requests = new List<AsyncOperationRequest<T>>();
@@ -92,6 +92,17 @@ namespace Dashboards.Shared
             }
 
             _completed?.Invoke(this, new OperationCompletedEventArgs(data));
+        }
+
+        /// <summary>
+        /// Drops the operation: it counts as completed, and the completed handler never runs.
+        /// </summary>
+        public void Dispose()
+        {
+            lock (_lock)
+            {
+                IsCompleted = true;
+            }
         }
     }
 }
