@@ -1,6 +1,7 @@
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.ClusterMonitor;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.ClusterHealthCheck;
+using CalnoRix.ZalriVio.Client.ClusterMonitor.DataStructure.Accessors;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 
 namespace ZalriVio.ClusterMonitor
@@ -33,5 +34,18 @@ namespace ZalriVio.ClusterMonitor
         void UpdateItem(cuTreeItem item, bool siteIdChanged = true, string nodeId = null);
 
         void HandleUpdateOfOutboundReady(cuComputerTreeItem computerTreeItem);
+
+        /// <summary>
+        /// Takes the node out of the targets and reassigns its partitions.
+        /// </summary>
+        void DeAllocateLoad(string nodeId);
+
+        bool DeallocatePartition(int partitionId, out string err);
+
+        void SyncPartitions();
+
+        void StopSyncing();
+
+        PartitionToRecordAccessor GetPartitionForItem(string item);
     }
 }

@@ -478,6 +478,14 @@ namespace ZalriVio.ClusterMonitor.Shared.DataStructure
             cluster.Diagnostics.SetResourceStatus(id, status);
         }
 
+        /// <summary>
+        /// Stores the status under its name, e.g. 'F' as "Fault".
+        /// </summary>
+        public void SetResourceStatus(string id, char status)
+        {
+            SetResourceStatus(id, ((Diagnostics.eDiagStatus)status).ToString());
+        }
+
         public void RemoveResource(IDisposable obj)
         {
             lock (disposableContainer)

@@ -53,7 +53,7 @@ using CalnoRix.UMPrivateCloud.Contracts.PropertyChange;
 using ZalriVio.ClusterMonitor.Shared.Interfaces;
 using EntityTypeSet = CalnoRix.ZalriVio.EntityTypeSet;
 using EntityType = CalnoRix.ZalriVio.EntityType;
-using MonitorCluster = CalnoRix.ZalriVio.Client.ClusterMonitor.DataContracts.MonitorCluster;
+using MonitorCluster = ZalriVio.ClusterMonitor.Shared.DataStructure.MonitorCluster;
 using System.Collections;
 using usageId = CalnoRix.UMPrivateCloud.Contracts.Drilldown.usageId;
 using UsageReference = CalnoRix.ZalriVio.Client.HorizonDM.Contracts.UsageReference;
