@@ -143,12 +143,14 @@ namespace CalnoRix.Tests.vCenter
             empty.Start();
             try
             {
-                var session = new vCenterSession(empty.Url);
-                session.Connect("administrator", "secret");
-                var contents = session.QueryContainerView(new[] { vCenterFactory.HostSpec, vCenterFactory.VMSpec });
+                using (var session = new vCenterSession(empty.Url))
+                {
+                    session.Connect("administrator", "secret");
+                    var contents = session.QueryContainerView(new[] { vCenterFactory.HostSpec, vCenterFactory.VMSpec });
 
-                Assert.Empty(contents);
-                Assert.Empty(vCenterFactory.CreateRecords(contents, null, out var vsanClusters));
+                    Assert.Empty(contents);
+                    Assert.Empty(vCenterFactory.CreateRecords(contents, null, out var vsanClusters));
+                }
             }
             finally
             {
@@ -159,11 +161,15 @@ namespace CalnoRix.Tests.vCenter
         [Fact]
         public void GetPerformaceCounters_AfterTheServerDropsTheConnection_ReportsThePerformanceManager()
         {
-            var session = Connect();
-            _vcenter.Stop();
+            // Disposed within the test: a session left to its finalizer logs out while the process
+            // ends, and under Mono that request waits out the ten-minute SOAP timeout.
+            using (var session = Connect())
+            {
+                _vcenter.Stop();
 
-            var error = Assert.Throws<VCenterConnectionException>(() => session.GetPerformaceCounters());
-            Assert.Equal(VCenterConnectionErrorType.QueryPerfManager, error.ErrorType);
+                var error = Assert.Throws<VCenterConnectionException>(() => session.GetPerformaceCounters());
+                Assert.Equal(VCenterConnectionErrorType.QueryPerfManager, error.ErrorType);
+            }
         }
     }
 }
