@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LinuxAccessor;
+using LinuxAccessor.Records;
+using SshHost;
+using Xunit;
+
+namespace CalnoRix.Tests.Accessors
+{
+    // The Linux collector against the SSH stand-in: the host answers each command whose text
+    // holds one of the keys below, and fails any other as a shell would.
+    public class LinuxCollectorProviderTests
+    {
+        private static readonly Dictionary<string, string> Outputs = new Dictionary<string, string>
+        {
+            ["nproc --all"] = "4\n",
+            ["ps aux | wc -l"] = "3\n",
+            ["rpm -E"] = "7\n",
+            ["/proc/uptime"] = "2,3,4\n",
+            ["cat /etc/system-release"] = "CentOS Linux release 7.9.2009 (Core)\n",
+            ["uname -m"] = "x86_64\n",
+            ["/proc/meminfo"] = "MemTotal:        8000 kB\nMemFree:         2000 kB\n",
+            ["/bin/ps axo"] = "  PID USER PPID NI %CPU RSS NLWP COMMAND STARTED\n" +
+                "    1 root 0 0 2.0 4096 1 systemd Sun Dec 13 08:00:00 2026\n" +
+                "  812 www 1 0 200.0 10240 4 nginx Sun Dec 13 08:01:00 2026\n" +
+                "  999 www 1 0 0.0 512 1 sleep Sun Dec 13 08:02:00 2026\n",
+            ["pidstat"] = "Average:      UID       PID   kB_rd/s   kB_wr/s kB_ccwr/s  Command\n" +
+                "Average:        0         1      0.00      1.00      0.00  systemd\n" +
+                "Average:     1000       812      2.00      3.00      0.00  nginx\n",
+            ["/proc/*/exe"] = "/proc/1/exe /usr/lib/systemd/systemd\n/proc/812/exe /usr/sbin/nginx\n",
+            ["df -P -k"] = "/dev/sda1 1000 630 37% /\n",
+        };
+
+        private static SshServer Host() =>
+            new SshServer("root", "secret", command => Outputs.Where(o => command.Contains(o.Key)).Select(o => new SshReply(0, o.Value))
+                .DefaultIfEmpty(new SshReply(127, "", command + ": command not found\n")).First()).Start();
+
+        [Fact]
+        public void RefreshBuildsTheMachineItsLiveProcessesAndDisks()
+        {
+            using (var host = Host())
+            {
+                var provider = new LinuxCollectorProvider();
+                Assert.True(provider.Start("127.0.0.1", host.Port, "root", "secret", false, out var error), error?.Message);
+                try
+                {
+                    var machine = provider.GetFirstData("web01.example.com").Computer;
+                    var data = provider.RefreshData();
+
+                    Assert.Same(machine, data.Computer);
+                    Assert.Equal(("web01", 4, 7, "x86_64"), (machine.Name, machine.CPULogicalProcessors, machine.OSMajorVersion, machine.SystemType));
+                    Assert.Equal((8000f * 1024, 75f), (machine.Memory, machine.MemoryUtilization));
+                    // pid 999 has neither a disk row nor an executable: it ended between the reads.
+                    Assert.Equal(2, machine.Processes);
+                    var nginx = data.Processes.Single(p => p.PID == "812");
+                    Assert.Equal((50f, 10240f * 1024, 2f * 1024, 3f * 1024, "/usr/sbin/nginx"), (nginx.CPU, nginx.MemoryWorkingSet, nginx.DiskRead, nginx.DiskWrite, nginx.ExePath));
+                    Assert.Equal(new DateTime(2026, 12, 13, 8, 1, 0), nginx.StartTime);
+                    var disk = data.LogicalDisks.Single();
+                    Assert.Equal(("sda1", 1000f * 1024, 630f * 1024, 63f, "/"), (disk.DiskName, disk.Capacity, disk.FreeSpace, disk.PrecentageFreeSpace, disk.MountPoint));
+                    Assert.Equal(disk.FreeSpace, machine.FreeSpaceOnSystemDrive);
+                }
+                finally
+                {
+                    provider.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void StartWithAWrongPasswordFails()
+        {
+            using (var host = Host())
+            {
+                var provider = new LinuxCollectorProvider();
+
+                Assert.False(provider.Start("127.0.0.1", host.Port, "root", "wrong", false, out var error));
+                Assert.NotNull(error);
+            }
+        }
+    }
+}
