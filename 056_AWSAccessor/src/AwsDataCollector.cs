@@ -556,7 +556,7 @@ namespace AWSAccessor
 
                 var creds = settingsControllerProxySettings.GetCredentials();
 
-                var proxyType = settingsControllerProxySettings.eProxyType;
+                var proxyType = (Proxy.ProxyType)settingsControllerProxySettings.eProxyType;
 
                 // The existing proxy object is kept when the address, port, credentials and type
                 // all match, so callers that already hold it stay consistent.

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using AwsAccessor.Collectors.Base;
+using AwsAccessor.Collectors.Ec2;
 using AwsCollector;
 using AwsCollector.DataUnits;
 using AwsCollector.Models;
@@ -51,6 +53,30 @@ namespace CalnoRix.Tests.Aws
             Assert.Equal(AwsPlatforms.Windows, web.ImagePlatform);
             Assert.Equal("No name <i-0db>", units["i-0db"].Name);
             Assert.Equal("stopped", units["i-0db"].State);
+        }
+
+        [Fact]
+        public void Ec2Collector_Start_ReportsTheInstancesAsAddedLeavingOutTerminatedOnes()
+        {
+            var instances = (JArray)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"];
+            instances.Add(new JObject { ["instanceId"] = "i-0old", ["instanceState"] = new JObject { ["code"] = 48, ["name"] = "terminated" } });
+            var collector = new AwsEc2DataCollector(new AwsDataCollectorCreationParams(AccessKey, SecretKey, "USEast1", _aws.BaseAddress, false));
+            AwsRepositoryRefreshEventArgs<AwsEc2ItemWrapper, AwsEc2FolderWrapper> refreshed = null;
+            collector.RepositoryRefreshed += (s, e) => refreshed = e;
+            try
+            {
+                collector.Start();
+            }
+            finally
+            {
+                collector.Stop();
+            }
+
+            Assert.Equal(new[] { "i-0db", "i-0web" }, refreshed.CollectionChanges.Select(c => c.Data.InstanceId).OrderBy(i => i));
+            Assert.All(refreshed.CollectionChanges, c => Assert.Equal(AwsChangesType.Add, c.Type));
+            var web = refreshed.CollectionChanges.Single(c => c.Data.InstanceId == "i-0web").Data;
+            Assert.Equal(("web-01", "t3.micro"), (web.Name, web.InstanceType));
+            Assert.NotEqual(Guid.Empty, web.CreatedGUID);
         }
 
         [Fact]

@@ -12,6 +12,7 @@ using CalnoRix.Core;
 using CalnoRix.Core.Security;
 using CalnoRix.Core.Parameters;
 using CalnoRix.Communication;
+using ZalriVio.Common.Enums;
 
 namespace CalnoRix.Core.Services
 {
@@ -330,7 +331,7 @@ namespace CalnoRix.Core.Services
 
         /// <summary>
         /// The built proxy is cached until SetProxySettings clears it, so every destination shares
-        /// the first result. ProxyType.None leaves the cache empty and returns null.
+        /// the first result. ProxyType.NoProxy leaves the cache empty and returns null.
         /// </summary>
         private IWebProxy RetrieveProxyAndSetCredentialsToProxy(string destination)
         {
@@ -341,7 +342,7 @@ namespace CalnoRix.Core.Services
             Uri uri = null;
             if (ProxySettings != null)
             {
-                if (ProxySettings.eProxyType != ProxyType.None)
+                if (ProxySettings.eProxyType != ProxyType.NoProxy)
                 {
                     switch (ProxySettings.eProxyType)
                     {
@@ -432,7 +433,7 @@ namespace CalnoRix.Core.Services
 
             if (settings != null)
             {
-                if (settings.eProxyType != ProxyType.None)
+                if (settings.eProxyType != ProxyType.NoProxy)
                 {
                     if (settings.eProxyType == ProxyType.SystemProxySettings)
                     {
@@ -479,7 +480,7 @@ namespace CalnoRix.Core.Services
             }            
             this.ProxySettings.Save(m_settingsPath);
 
-            if (this.ProxySettings.eProxyType == ProxyType.None)
+            if (this.ProxySettings.eProxyType == ProxyType.NoProxy)
             {
                 LogInfo("Proxy settings were updated. proxyType: " + this.ProxySettings.eProxyType.ToString());
             }
@@ -495,7 +496,7 @@ namespace CalnoRix.Core.Services
         public void InitProxySettings(string sProxySettingsPath)
         {
             m_settingsPath = sProxySettingsPath;
-            IConfigurationLoader loader = CalnoRix.Services.ServiceDirector.GetService<CalnoRix.Configuration.IConfigurationLoader>();
+            IConfigurationLoader loader = global::CalnoRix.Services.ServiceDirector.GetService<global::CalnoRix.Configuration.IConfigurationLoader>();
             this.ProxySettings = loader.LoadProxySettings(sProxySettingsPath);
         }
 

@@ -473,7 +473,7 @@ public abstract class AwsDataCollectorBase<TAwsItemWrapper, TAwsItem, TAwsFolder
             string address = WebServicesController.Controller.ProxySettings.sProxyAddress;
             int port = WebServicesController.Controller.ProxySettings.iProxyPort;
             var credentials = WebServicesController.Controller.ProxySettings.GetCredentials();
-            ProxyType type = WebServicesController.Controller.ProxySettings.eProxyType;
+            Proxy.ProxyType type = (Proxy.ProxyType)WebServicesController.Controller.ProxySettings.eProxyType;
             if (proxy != null && proxy.IpAddress == address && proxy.Port == port)
             {
                 // Credentials are compared by reference, so a GetCredentials result that returns a
