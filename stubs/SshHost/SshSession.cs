@@ -104,7 +104,11 @@ namespace SshHost
             var y = new BigInteger(RandomBytes(64).Concat(new byte[] { 0 }).ToArray());
             var f = BigInteger.ModPow(2, y, Prime);
             var k = BigInteger.ModPow(e, y, Prime);
-            var key = HostKey.ExportParameters(false);
+            RSAParameters key;
+            byte[] signed;
+            // The one host key is shared by every session; Mono's RSA provider is not safe to use from two threads.
+            lock (HostKey)
+                key = HostKey.ExportParameters(false);
             var hostKeyBlob = new Writer().Str("ssh-rsa").MPInt(Unsigned(key.Exponent)).MPInt(Unsigned(key.Modulus)).ToArray();
             var exchange = new Writer().Str(clientVersion).Str(serverVersion).Str(clientKexInit).Str(serverKexInit)
                 .Str(hostKeyBlob).U32(gexMin).U32(gexPreferred).U32(gexMax).MPInt(Prime).MPInt(2)
@@ -112,8 +116,10 @@ namespace SshHost
             byte[] h;
             using (var sha = SHA256.Create())
                 h = sha.ComputeHash(exchange);
+            lock (HostKey)
+                signed = HostKey.SignData(h, "SHA1");
             sessionId = sessionId ?? h;
-            var signature = new Writer().Str("ssh-rsa").Str(HostKey.SignData(h, "SHA1")).ToArray();
+            var signature = new Writer().Str("ssh-rsa").Str(signed).ToArray();
             Send(new Writer().Byte(33).Str(hostKeyBlob).MPInt(f).Str(signature).ToArray());
             Send(new Writer().Byte(21).ToArray());
 

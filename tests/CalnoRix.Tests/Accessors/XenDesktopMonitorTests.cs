@@ -13,6 +13,7 @@ namespace CalnoRix.Tests.Accessors
 {
     // The delivery site's monitor collection against the OData stand-in: the site's ODataPort and
     // ApiVersion settings point the provider at the stand-in's port and at the v4 API.
+    [Collection("Machine registry")]
     public class XenDesktopMonitorTests : IDisposable
     {
         private const string SettingsKey = @"SOFTWARE\CalnoRix\ZalriVio\Agent\XenDesktop Data Collection";

@@ -25,6 +25,7 @@ namespace CalnoRix.Tests.Azure
     /// The Azure accessor's services against the Azure stand-in: the management API address
     /// setting points at it and the managed identity signs in at its token endpoint.
     /// </summary>
+    [Collection("Machine registry")]
     public class AzureAccessorTests : IDisposable
     {
         private const string SettingsKey = @"Software\CalnoRix\ZalriVio\Agent\Azure Data Collection";

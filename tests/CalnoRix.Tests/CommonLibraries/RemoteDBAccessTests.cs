@@ -15,11 +15,6 @@ namespace CalnoRix.Tests.CommonLibraries
     // and the factory picks the remote path from the settings (which point at 127.0.0.1).
     public class RemoteDBAccessTests
     {
-        // The AWS and Azure client libraries' tests leave Mono's configuration reader without the
-        // test assembly's settings; the settings are read once as the assembly loads.
-        [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void ReadSettings() => System.Configuration.ConfigurationManager.AppSettings.Get("UseRemoteDB");
-
         class RemoteDataBase : IRemoteDataBase
         {
             public List<DBParameterDescriptor> Received = new List<DBParameterDescriptor>();
@@ -64,17 +59,22 @@ namespace CalnoRix.Tests.CommonLibraries
             Assert.Equal(DBNull.Value, back[2].Value);
         }
 
+        // Once a SOAP client has run in the test process, Mono's System.Web serves the configuration
+        // from web settings; the factory reads the test's own settings in a domain of its own.
         [Fact]
         public void FactoryUsesTheServiceNamedInTheSettings()
         {
-            using (var db = DBAccessFactory.GetDBAccess("Server=127.0.0.1"))
-                Assert.IsType<sxRemoteDBAccess>(db);
+            var domain = AppDomain.CreateDomain("settings", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(() =>
+                {
+                    using (var db = DBAccessFactory.GetDBAccess("Server=127.0.0.1"))
+                        AppDomain.CurrentDomain.SetData("type", db.GetType());
+                });
+                Assert.Equal(typeof(sxRemoteDBAccess), domain.GetData("type"));
+            }
+            finally { AppDomain.Unload(domain); }
         }
     }
-}
-
-namespace System.Runtime.CompilerServices
-{
-    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
-    sealed class ModuleInitializerAttribute : Attribute { }
 }

@@ -10,6 +10,7 @@ namespace CalnoRix.Tests.vCenter
 {
     // The vSAN collector runs PowerCLI scripts. No script engine runs here: the PowerShell stand-in
     // hands each script to the ScriptHost a test sets, which answers as PowerCLI would.
+    [Collection("Machine registry")]
     public class VsanPSProviderTests : IDisposable
     {
         private readonly List<string> _scripts = new List<string>();
