@@ -3,7 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Text;
 using CalnoRix.ZalriVio.Client;
-using CalnoRix.ZalriVio.Client.Schema.Adapters;
+using CalnoRix.ZalriVio.Client.SchemaFields;
 using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Miscellaneous;
 using CalnoRix.ZalriVio.Schema.FilterEditorInfos;

@@ -5,13 +5,12 @@ using CalnoRix.ZalriVio.Schema.Adapters;
 using CalnoRix.ZalriVio.Schema.Serialization;
 using CalnoRix.ZalriVio.Schema.Properties;
 using CalnoRix.ZalriVio.Performance;
-using CalnoRix.ZalriVio.Client.Schema;
 using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.SchemaFields;
 
-namespace CalnoRix.ZalriVio.Client.Schema.Adapters
+namespace CalnoRix.ZalriVio.Client.SchemaFields
 {
   public class PerfCounterFieldAdapter : PerfDataFieldAdapter
   {

@@ -8,7 +8,7 @@ using CalnoRix.ZalriVio.Schema.Properties;
 using CalnoRix.ZalriVio.Schema.Serialization;
 using log4net;
 using CalnoRix.ZalriVio.Client.SchemaFields;
-namespace CalnoRix.ZalriVio.Client.Schema.Adapters
+namespace CalnoRix.ZalriVio.Client.SchemaFields
 {
   public class SeverityLevelFieldAdapter : PerfCounterFieldAdapter
   {
