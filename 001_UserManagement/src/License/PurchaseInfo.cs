@@ -76,7 +76,7 @@ namespace UserManagement.License
         /// Does nothing when either argument is null; any directory error is wrapped and thrown
         /// again.
         /// </summary>
-        static public void SetInfo(DirectoryEntry oDE, PurchaseData purchaseData)
+        static public void SetInfo(DirectoryEntry oDE, PurchaseInformation purchaseData)
         {
             try
             {
