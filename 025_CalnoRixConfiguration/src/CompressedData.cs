@@ -52,5 +52,30 @@ namespace CalnoRix.Configuration
 				return (T)serializer.ReadObject(zip);
 			}
 		}
+
+		/// <summary>
+		/// Packs bytes with GZip, as the objects above are packed.
+		/// </summary>
+		public static byte[] Zip(byte[] data)
+		{
+			using (var buffer = new MemoryStream())
+			{
+				using (var zip = new GZipStream(buffer, CompressionMode.Compress, true))
+				{
+					zip.Write(data, 0, data.Length);
+				}
+				return buffer.ToArray();
+			}
+		}
+
+		public static byte[] UnZip(byte[] data)
+		{
+			using (var zip = new GZipStream(new MemoryStream(data), CompressionMode.Decompress))
+			using (var buffer = new MemoryStream())
+			{
+				zip.CopyTo(buffer);
+				return buffer.ToArray();
+			}
+		}
 	}
 }

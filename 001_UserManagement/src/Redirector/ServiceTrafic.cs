@@ -40,7 +40,7 @@ namespace UserManagement.Redirector
                 {
                     if (!ReadIPEntry("any", appVersion, out sUrl))
                     {
-                        sUrl = Configuration.HandshakeSection.GetConfiguration().DefaultURL;
+                        sUrl = Configuration.UserManagementSection.GetConfiguration().DefaultURL;
                     }
                 }
             }
