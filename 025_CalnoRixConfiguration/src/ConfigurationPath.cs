@@ -41,6 +41,53 @@ namespace CalnoRix.Configuration
         }
 
         /// <summary>
+        /// "Root\Items" and "Item1" give "Root\Items\Item1"; under the empty path the child's
+        /// name is its path.
+        /// </summary>
+        public static string GetChildPath(string path, string name)
+        {
+            return string.IsNullOrEmpty(path) ? name : path + "\\" + name;
+        }
+
+        /// <summary>
+        /// "CN=Item1,CN=Items,CN=Root" gives "Root\Items\Item1": the names of the relative
+        /// distinguished names, outermost first, with their escapes removed.
+        /// </summary>
+        public static string DistinguishedNameToPath(string dn)
+        {
+            List<string> names = new List<string>();
+            System.Text.StringBuilder name = new System.Text.StringBuilder();
+            bool inValue = false;
+            for (int i = 0; i < (dn ?? string.Empty).Length; i++)
+            {
+                char c = dn[i];
+                if (c == '\\' && i + 1 < dn.Length)
+                {
+                    name.Append(dn[++i]);
+                }
+                else if (c == ',')
+                {
+                    names.Insert(0, name.ToString());
+                    name.Length = 0;
+                    inValue = false;
+                }
+                else if (inValue)
+                {
+                    name.Append(c);
+                }
+                else if (c == '=')
+                {
+                    inValue = true;
+                }
+            }
+            if (inValue)
+            {
+                names.Insert(0, name.ToString());
+            }
+            return string.Join("\\", names.ToArray());
+        }
+
+        /// <summary>
         /// Orders objects by the depth of their paths, then by path without regard to case, so a
         /// parent comes before its children.
         /// </summary>
