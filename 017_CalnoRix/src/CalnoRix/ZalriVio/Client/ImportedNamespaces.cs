@@ -529,6 +529,9 @@ namespace CalnoRix.ZalriVio.Client.Commands
 namespace CalnoRix.ZalriVio.Client.Common.DataContracts
 {
 }
+namespace CalnoRix.ZalriVio.Client.Configuration
+{
+}
 namespace CalnoRix.ZalriVio.Client.Connect
 {
 }
@@ -1040,6 +1043,9 @@ namespace CalnoRix.ZalriVio.Config
 {
 }
 namespace CalnoRix.ZalriVio.Config.Interfaces
+{
+}
+namespace CalnoRix.ZalriVio.Configuration
 {
 }
 namespace CalnoRix.ZalriVio.ConfigurationModels
