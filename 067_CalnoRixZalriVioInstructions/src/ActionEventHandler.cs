@@ -204,6 +204,24 @@ namespace CalnoRix.ZalriVio.Instructions
         {
         }
 
+        /// <summary>
+        /// Called when the monitor starts the action; true when the start is to be sent on as a
+        /// message to the action's caller. None is sent by default.
+        /// </summary>
+        public virtual bool OnActionStarted(paAction oAction)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// The title shown for the instruction's actions; the instruction's own title by default.
+        /// </summary>
+        public virtual string GetActionTitle(string instructionId)
+        {
+            Instruction instruction;
+            return InstructionFactory.CreateFactory().TryGetInstruction(instructionId, out instruction) ? instruction.Title : null;
+        }
+
         #region // UI Methods
 
         /// <summary>
