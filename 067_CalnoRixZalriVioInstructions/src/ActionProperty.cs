@@ -77,11 +77,11 @@ namespace CalnoRix.ZalriVio.Instructions
             IsSecured = isSecured;
         }
 
-        public ActionProperty(string name, ActionPropertyType propertyType, string description)
+        public ActionProperty(string name, ActionPropertyType propertyType, string propDesc)
         {
             Name = name;
             PropertyType = propertyType;
-            Description = description;
+            Description = propDesc;
         }
 
         public ActionProperty(string name, ActionPropertyType propertyType, bool isSecured, string description)

@@ -12,13 +12,13 @@ namespace CalnoRix.ZalriVio.Instructions
             get { return _signature; }
         }
 
-        public ISignatureBuilder In(ActionParameter parameter)
+        public SignatureBuilder In(ActionParameter parameter)
         {
             _signature.InParam.Add(parameter);
             return this;
         }
 
-        public ISignatureBuilder Out(ActionParameter parameter)
+        public SignatureBuilder Out(ActionParameter parameter)
         {
             _signature.OutParam.Add(parameter);
             return this;
@@ -27,10 +27,25 @@ namespace CalnoRix.ZalriVio.Instructions
         /// <summary>
         /// The action runs with credentials that the caller passes under the given name.
         /// </summary>
-        public ISignatureBuilder WithCreds(string name, string description = null)
+        public SignatureBuilder WithCreds(string name, string description = null)
         {
             _signature.Crednetials = new ActionParameter { Name = name, ParameterType = ActionUIParameterType.Object, Description = description };
             return this;
+        }
+
+        ISignatureBuilder ISignatureBuilder.In(ActionParameter parameter)
+        {
+            return In(parameter);
+        }
+
+        ISignatureBuilder ISignatureBuilder.Out(ActionParameter parameter)
+        {
+            return Out(parameter);
+        }
+
+        ISignatureBuilder ISignatureBuilder.WithCreds(string name, string description)
+        {
+            return WithCreds(name, description);
         }
     }
 }

@@ -23,7 +23,7 @@ namespace CalnoRix.ZalriVio.Instructions
         /// <summary>
         /// Writes a parameter into the action's property of the same name.
         /// </summary>
-        public void CopyParam(string name, object defaultValue)
+        public void CopyParam(string name, object defaultValue = null)
         {
             CopyParam(name, name, defaultValue);
         }
