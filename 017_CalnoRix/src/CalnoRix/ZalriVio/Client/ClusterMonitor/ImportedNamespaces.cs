@@ -363,3 +363,6 @@ namespace ZalriVio.ClusterMonitor.Shared.Utilities
 namespace ZalriVio.ClusterMonitor.Shared.Utils
 {
 }
+namespace ZalriVio.WebSocket.Attributes
+{
+}

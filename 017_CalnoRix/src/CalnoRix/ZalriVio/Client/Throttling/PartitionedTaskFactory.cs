@@ -555,6 +555,30 @@ namespace CalnoRix.ZalriVio.Client.Throttling
                          cancellationToken);
         }
 
+        /// <summary>
+        /// A user action has no partition, so it goes straight to the concurrency-limited
+        /// scheduler; a follow-up action that its controller hands back is queued after it.
+        /// </summary>
+        public void StartNew(UserAction task)
+        {
+            Regulator.Increment();
+            _tf.StartNew(() =>
+            {
+                try
+                {
+                    if (!task.cancel.IsCancellationRequested)
+                        task.action();
+                }
+                finally
+                {
+                    Regulator.Decrement();
+                    UserAction next = task.Controller?.Dequeue(task);
+                    if (next != null)
+                        StartNew(next);
+                }
+            });
+        }
+
         private Task StartPartitionedTask(TPartition partition, Action<object> action, CancellationToken cancellationToken)
         {
             return this._tf.StartNew(action, partition, cancellationToken);

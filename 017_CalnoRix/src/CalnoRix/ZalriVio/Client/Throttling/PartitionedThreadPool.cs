@@ -166,6 +166,7 @@ namespace CalnoRix.ZalriVio.Client.Throttling
         public void StartNew(UserAction task)
         {
             // Queue new task
+            Regulator.Increment();
             _queues.Enqueue(task);
         }
 
