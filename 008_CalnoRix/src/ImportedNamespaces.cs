@@ -164,6 +164,9 @@ namespace CalnoRix.Core.CalnoRix.CloudLogger
 namespace CalnoRix.Core.CalnoRix.Crypto.Decryption
 {
 }
+namespace CalnoRix.Core.CalnoRix.Crypto.Encryption
+{
+}
 namespace CalnoRix.Core.CalnoRix.Crypto.Security
 {
 }

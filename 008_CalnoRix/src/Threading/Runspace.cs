@@ -86,6 +86,14 @@ namespace CalnoRix.Threading
         {
         }
 
+        /// <summary>
+        /// Logs a failure of the runspace's own (a job that could not be run) under its type.
+        /// </summary>
+        protected void LogError(string message, Exception ex)
+        {
+            log4net.LogManager.GetLogger(GetType()).Error((Name ?? GetType().Name) + ": " + message, ex);
+        }
+
         internal JobContext NewContext()
         {
             return CreateContext();

@@ -2269,3 +2269,6 @@ namespace paSettings
 namespace smartCommon.Helpers
 {
 }
+namespace CalnoRix.ZalriVio.TraceLog.enums
+{
+}

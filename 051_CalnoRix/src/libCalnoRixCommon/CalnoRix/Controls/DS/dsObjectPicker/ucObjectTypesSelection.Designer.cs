@@ -132,7 +132,7 @@ namespace libCalnoRixCommon.CalnoRix.Controls.DS.dsObjectPicker
             // 
             // picObjectTypeUser
             // 
-            this.picObjectTypeUser.BackgroundImage = global::Icons.AppResources.ActiveDirectoryUser16;
+            this.picObjectTypeUser.BackgroundImage = global::Scheduling.AppResources.ActiveDirectoryUser16;
             this.picObjectTypeUser.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
             this.picObjectTypeUser.Dock = System.Windows.Forms.DockStyle.Left;
             this.picObjectTypeUser.Location = new System.Drawing.Point(20, 0);
@@ -172,7 +172,7 @@ namespace libCalnoRixCommon.CalnoRix.Controls.DS.dsObjectPicker
             // 
             // picObjectTypesComputers
             // 
-            this.picObjectTypesComputers.BackgroundImage = global::Icons.AppResources.ActiveDirectoryComputer16;
+            this.picObjectTypesComputers.BackgroundImage = global::Scheduling.AppResources.ActiveDirectoryComputer16;
             this.picObjectTypesComputers.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
             this.picObjectTypesComputers.Dock = System.Windows.Forms.DockStyle.Left;
             this.picObjectTypesComputers.Location = new System.Drawing.Point(20, 0);
@@ -212,7 +212,7 @@ namespace libCalnoRixCommon.CalnoRix.Controls.DS.dsObjectPicker
             // 
             // picObjectTypesGroups
             // 
-            this.picObjectTypesGroups.BackgroundImage = global::Icons.AppResources.ActiveDirectoryGroup16;
+            this.picObjectTypesGroups.BackgroundImage = global::Scheduling.AppResources.ActiveDirectoryGroup16;
             this.picObjectTypesGroups.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
             this.picObjectTypesGroups.Dock = System.Windows.Forms.DockStyle.Left;
             this.picObjectTypesGroups.Location = new System.Drawing.Point(20, 0);
@@ -252,7 +252,7 @@ namespace libCalnoRixCommon.CalnoRix.Controls.DS.dsObjectPicker
             // 
             // picObjectTypeContainer
             // 
-            this.picObjectTypeContainer.BackgroundImage = global::Icons.AppResources.ActiveDirectoryContainer16;
+            this.picObjectTypeContainer.BackgroundImage = global::Scheduling.AppResources.ActiveDirectoryContainer16;
             this.picObjectTypeContainer.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
             this.picObjectTypeContainer.Dock = System.Windows.Forms.DockStyle.Left;
             this.picObjectTypeContainer.Location = new System.Drawing.Point(20, 0);
@@ -292,7 +292,7 @@ namespace libCalnoRixCommon.CalnoRix.Controls.DS.dsObjectPicker
             // 
             // picObjectTypesOU
             // 
-            this.picObjectTypesOU.BackgroundImage = global::Icons.AppResources.ActiveDirectoryOrganizationalUnit16;
+            this.picObjectTypesOU.BackgroundImage = global::Scheduling.AppResources.ActiveDirectoryOrganizationalUnit16;
             this.picObjectTypesOU.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
             this.picObjectTypesOU.Dock = System.Windows.Forms.DockStyle.Left;
             this.picObjectTypesOU.Location = new System.Drawing.Point(20, 0);
@@ -332,7 +332,7 @@ namespace libCalnoRixCommon.CalnoRix.Controls.DS.dsObjectPicker
             // 
             // picObjectTypesOthers
             // 
-            this.picObjectTypesOthers.BackgroundImage = global::Icons.AppResources.ADObjects2_16;
+            this.picObjectTypesOthers.BackgroundImage = global::Scheduling.AppResources.ADObjects2_16;
             this.picObjectTypesOthers.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
             this.picObjectTypesOthers.Dock = System.Windows.Forms.DockStyle.Left;
             this.picObjectTypesOthers.Location = new System.Drawing.Point(20, 0);
