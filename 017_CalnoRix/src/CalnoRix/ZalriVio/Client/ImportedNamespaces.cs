@@ -2275,3 +2275,6 @@ namespace paSettings
 namespace smartCommon.Helpers
 {
 }
+namespace CalnoRix.ZalriVio.TraceLog.enums
+{
+}
