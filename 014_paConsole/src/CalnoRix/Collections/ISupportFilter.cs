@@ -5,13 +5,6 @@ namespace CalnoRix.Collections
     /// </summary>
     public interface ISupportFilter
     {
-    /// An item of a list that can be filtered by a search text.
-    /// </summary>
-    public interface ISupportFilter
-    {
-        /// <summary>
-        /// Whether the item matches the filter text.
-        /// </summary>
         bool Satisfies(string filter);
     }
 }
