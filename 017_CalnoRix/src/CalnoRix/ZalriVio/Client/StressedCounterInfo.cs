@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CalnoRix.ZalriVio.Components;
 using CalnoRix.ZalriVio.Performance;
+using CalnoRix.Common;
 
 namespace CalnoRix.ZalriVio.Client
 {

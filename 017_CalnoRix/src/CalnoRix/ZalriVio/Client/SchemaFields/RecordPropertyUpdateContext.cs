@@ -7,6 +7,7 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Performance;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace CalnoRix.ZalriVio.Client.SchemaFields
 {

@@ -7,6 +7,7 @@ using Systm = System;
 using CalnoRix.Configuration;
 using System.Reflection;
 using CalnoRix.Collections;
+using eCounterProperties = ZalriVio.Common.Enums.CounterProperties;
 
 namespace CalnoRix.ZalriVio.Client.Config.CountersSettings
 {
