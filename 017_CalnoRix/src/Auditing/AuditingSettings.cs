@@ -52,7 +52,7 @@ namespace Auditing
 					IsSendToSysLogServer = false,
 					SysLogHostname = string.Empty,
 					SysLogHostPort = 514,
-					SysLogSelectedProtocol = AuditSysLogProtocols.TCP,
+					SysLogSelectedProtocol = AuditSysLogProtocols.Tcp,
                     MaxAsyncCollectionSize = 1000
 				};
             }

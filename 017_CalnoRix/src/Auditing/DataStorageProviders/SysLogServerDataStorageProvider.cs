@@ -86,7 +86,7 @@ namespace Auditing.DataStorageProviders
                 // which can be null, and Commit then returns false.
                 switch (AuditSettingsModel.SysLogProtocol)
                 {
-                    case AuditSysLogProtocols.TCP:
+                    case AuditSysLogProtocols.Tcp:
                     {
                         _sender = new SyslogTcpSender(AuditSettingsModel.SysLogHost, AuditSettingsModel.SysLogPort);
                         break;

@@ -17,7 +17,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
         /// 514 is the standard syslog port and goes with the UDP default below.
         /// </summary>
         private const int SysLogSnetDefultPort = 514;
-        private const AuditSysLogProtocols SysLogSnetDefultActiveProtocol = AuditSysLogProtocols.UDP;
+        private const AuditSysLogProtocols SysLogSnetDefultActiveProtocol = AuditSysLogProtocols.Udp;
         /// <summary>
         /// Passed to the model as its cut length.
         /// </summary>

@@ -1,6 +1,5 @@
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
 using CalnoRix.ZalriVio.Security;
-using CalnoRix.Debug;
 
 namespace CalnoRix.ZalriVio.Client.Interfaces
 {
