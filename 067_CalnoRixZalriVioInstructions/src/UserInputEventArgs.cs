@@ -21,6 +21,11 @@ namespace CalnoRix.ZalriVio.Instructions
         public object Record { get; set; }
 
         /// <summary>
+        /// The credentials the caller gave for the action, if any.
+        /// </summary>
+        public CalnoRix.Security.IsxCredential Credentials { get; set; }
+
+        /// <summary>
         /// Writes a parameter into the action's property of the same name.
         /// </summary>
         public void CopyParam(string name, object defaultValue = null)
