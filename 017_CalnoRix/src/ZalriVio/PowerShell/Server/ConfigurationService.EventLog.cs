@@ -34,7 +34,7 @@ namespace ZalriVio.PowerShell.Server
             // never null.
             IReadOnlyCollection<int> specificIds = eventIds != null ? eventIds.ToList().AsReadOnly() : Array.Empty<int>();
             IReadOnlyCollection<EventIdRangeModel> rangeCollection = ranges != null
-                ? ranges.Select(r => new EventIdRangeModel(r.Min, r.Max)).ToList().AsReadOnly()
+                ? ranges.Select(r => new EventIdRangeModel(r.Start, r.End)).ToList().AsReadOnly()
                 : Array.Empty<EventIdRangeModel>();
 
             return new EventFilterModel(specificIds, rangeCollection);
@@ -223,7 +223,7 @@ namespace ZalriVio.PowerShell.Server
                 // The existing ranges are converted back into contract objects so both sides go
                 // through BuildEventFilter, which rebuilds the domain model from contract values.
                 var ids = request.EventIds ?? (existingRule.Events?.SpecificIds != null ? existingRule.Events.SpecificIds.ToArray() : Array.Empty<int>());
-                var ranges = request.EventIdRanges ?? (existingRule.Events?.Ranges != null ? existingRule.Events.Ranges.Select(r => new EventIdRange { Min = r.Min, Max = r.Max }).ToArray() : Array.Empty<EventIdRange>());
+                var ranges = request.EventIdRanges ?? (existingRule.Events?.Ranges != null ? existingRule.Events.Ranges.Select(r => new EventIdRange { Start = r.From, End = r.To }).ToArray() : Array.Empty<EventIdRange>());
                 effectiveEvents = BuildEventFilter(ids, ranges);
             }
 
@@ -237,7 +237,7 @@ namespace ZalriVio.PowerShell.Server
             else
             {
                 var ids = request.ExcludeEventIds ?? (existingRule.ExcludeEvents?.SpecificIds != null ? existingRule.ExcludeEvents.SpecificIds.ToArray() : Array.Empty<int>());
-                var ranges = request.ExcludeEventIdRanges ?? (existingRule.ExcludeEvents?.Ranges != null ? existingRule.ExcludeEvents.Ranges.Select(r => new EventIdRange { Min = r.Min, Max = r.Max }).ToArray() : Array.Empty<EventIdRange>());
+                var ranges = request.ExcludeEventIdRanges ?? (existingRule.ExcludeEvents?.Ranges != null ? existingRule.ExcludeEvents.Ranges.Select(r => new EventIdRange { Start = r.From, End = r.To }).ToArray() : Array.Empty<EventIdRange>());
                 effectiveExcludeEvents = BuildEventFilter(ids, ranges);
             }
 
@@ -372,7 +372,7 @@ namespace ZalriVio.PowerShell.Server
                 return Array.Empty<EventIdRange>();
             }
 
-            return eventFilter.Ranges.Select(r => new EventIdRange { Min = r.Min, Max = r.Max }).ToArray();
+            return eventFilter.Ranges.Select(r => new EventIdRange { Start = r.From, End = r.To }).ToArray();
         }
 
         #endregion
