@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace CalnoRix.ZalriVio.Client.Throttling
+namespace CalnoRix.Threading
 {
     /// <summary>
     /// The processor time the calling thread has used so far; two samples taken on one thread
