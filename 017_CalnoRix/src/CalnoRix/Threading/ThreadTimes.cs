@@ -1,16 +1,18 @@
 using System;
+using System.Diagnostics;
 using System.Runtime.InteropServices;
 
 namespace CalnoRix.Threading
 {
     /// <summary>
-    /// The processor time the calling thread has used so far; two samples taken on one thread
-    /// subtract to the time it used in between.
+    /// The processor time the calling thread has used so far, and the clock's time; two samples
+    /// taken on one thread subtract to the time it used, and the time that passed, in between.
     /// </summary>
     public struct ThreadTimes
     {
         public TimeSpan KernelTime;
         public TimeSpan UserTime;
+        public TimeSpan TimeElapsed;
 
         public TimeSpan TotalCPUTime => KernelTime + UserTime;
 
@@ -18,21 +20,22 @@ namespace CalnoRix.Threading
         {
             get
             {
+                var elapsed = TimeSpan.FromTicks((long)(Stopwatch.GetTimestamp() * (double)TimeSpan.TicksPerSecond / Stopwatch.Frequency));
                 if (Environment.OSVersion.Platform == PlatformID.Win32NT)
                 {
                     GetThreadTimes(GetCurrentThread(), out long creation, out long exit, out long kernel, out long user);
-                    return new ThreadTimes { KernelTime = TimeSpan.FromTicks(kernel), UserTime = TimeSpan.FromTicks(user) };
+                    return new ThreadTimes { KernelTime = TimeSpan.FromTicks(kernel), UserTime = TimeSpan.FromTicks(user), TimeElapsed = elapsed };
                 }
 
                 // CLOCK_THREAD_CPUTIME_ID gives user and kernel time together.
                 clock_gettime(3, out Timespec ts);
-                return new ThreadTimes { UserTime = TimeSpan.FromTicks(ts.tv_sec * TimeSpan.TicksPerSecond + ts.tv_nsec / 100) };
+                return new ThreadTimes { UserTime = TimeSpan.FromTicks(ts.tv_sec * TimeSpan.TicksPerSecond + ts.tv_nsec / 100), TimeElapsed = elapsed };
             }
         }
 
         public static ThreadTimes operator -(ThreadTimes a, ThreadTimes b)
         {
-            return new ThreadTimes { KernelTime = a.KernelTime - b.KernelTime, UserTime = a.UserTime - b.UserTime };
+            return new ThreadTimes { KernelTime = a.KernelTime - b.KernelTime, UserTime = a.UserTime - b.UserTime, TimeElapsed = a.TimeElapsed - b.TimeElapsed };
         }
 
         [StructLayout(LayoutKind.Sequential)]
