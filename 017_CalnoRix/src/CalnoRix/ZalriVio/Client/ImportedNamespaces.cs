@@ -532,6 +532,9 @@ namespace CalnoRix.ZalriVio.Client.Common.DataContracts
 namespace CalnoRix.ZalriVio.Client.Configuration
 {
 }
+namespace CalnoRix.ZalriVio.Client.Configuration.DataStructure
+{
+}
 namespace CalnoRix.ZalriVio.Client.Connect
 {
 }
@@ -1048,6 +1051,18 @@ namespace CalnoRix.ZalriVio.Config.Interfaces
 namespace CalnoRix.ZalriVio.Configuration
 {
 }
+namespace CalnoRix.ZalriVio.Configuration.Client
+{
+}
+namespace CalnoRix.ZalriVio.Configuration.Common
+{
+}
+namespace CalnoRix.ZalriVio.Configuration.Components
+{
+}
+namespace CalnoRix.ZalriVio.Configuration.Utilities
+{
+}
 namespace CalnoRix.ZalriVio.ConfigurationModels
 {
 }
@@ -1237,6 +1252,9 @@ namespace CalnoRix.ZalriVio.DeploymentTemplates
 namespace CalnoRix.ZalriVio.DesktopFeatureConfiguration.DesktopFeatureAccess.Utility
 {
 }
+namespace CalnoRix.ZalriVio.Diagnostics
+{
+}
 namespace CalnoRix.ZalriVio.DiagnosticsView.Model
 {
 }
@@ -1352,6 +1370,9 @@ namespace CalnoRix.ZalriVio.Interfaces
 {
 }
 namespace CalnoRix.ZalriVio.Interfaces.Actions
+{
+}
+namespace CalnoRix.ZalriVio.Items
 {
 }
 namespace CalnoRix.ZalriVio.LBManagement

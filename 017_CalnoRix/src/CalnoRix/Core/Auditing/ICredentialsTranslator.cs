@@ -1,0 +1,9 @@
+namespace CalnoRix.Core.Auditing
+{
+    /// <summary>
+    /// Turns a shared credentials id into the credentials' name, for the audit log.
+    /// </summary>
+    public interface ICredentialsTranslator : IAuditValTRanlator
+    {
+    }
+}
