@@ -2,6 +2,7 @@ namespace CalnoRix.Core.Auditing
 {
     /// <summary>
     /// Turns a stored credentials id into the credentials' name, for the audit log.
+    /// Turns a shared credentials id into the credentials' name, for the audit log.
     /// </summary>
     public interface ICredentialsTranslator : IAuditValTRanlator
     {
