@@ -22,6 +22,9 @@ namespace LibCalnoRix.Core
 // Namespaces that the other record, record-event, schema-field, security-policy and performance
 // files import and that nothing declares (no code names them otherwise): declared so that those
 // files are listed under the types they really miss.
+namespace Common.Enums
+{
+}
 namespace CalnoRix.CUTransParser
 {
 }
@@ -86,6 +89,9 @@ namespace CalnoRix.ZalriVio.Client.Config.Convertors
 {
 }
 namespace CalnoRix.ZalriVio.Client.ConnectionCenter
+{
+}
+namespace CalnoRix.ZalriVio.Client.DataTypes
 {
 }
 namespace CalnoRix.ZalriVio.Client.DataManager

@@ -1,7 +1,7 @@
 using ZalriVio.Common.Enums;
 using ZalriVio.ConfigurationModels.Models.AuditPolicy;
 using ZalriVio.ConfigurationModels.Models.SecurityPolicies;
-using ZalriVio.PowerShell.Common.RunQuery;
+using ZalriVio.PowerShell.Common;
 using ZalriVio.UserManagement.Contracts.Models;
 using ZalriVio.Utilities;
 using log4net;
