@@ -59,7 +59,7 @@ namespace CalnoRix.ZalriVio
         public CounterProperties SeverityValue { get; set; }
 
         [ConfigAttribute]
-        public int iMinScale { get; set; }
+        public long iMinScale { get; set; }
 
         [ConfigAttribute]
         public int iMaxScale { get; set; }

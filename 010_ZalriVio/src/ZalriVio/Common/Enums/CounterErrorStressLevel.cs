@@ -7,6 +7,11 @@ namespace ZalriVio.Common.Enums
     {
         Green,
         Yellow,
-        Red
+        Red,
+        OK = Green,
+        Bad = Red,
+        NoStress = Green,
+        MidStress = Yellow,
+        HighStress = Red
     }
 }

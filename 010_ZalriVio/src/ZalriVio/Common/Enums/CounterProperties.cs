@@ -28,5 +28,12 @@ namespace ZalriVio.Common.Enums
         [EnumMember]
         [XmlEnum("AvarageInHistory")]
         AverageInHistory = -15,
+        PropertyMaxValue = Max,
+        fCurrentValue = CurrentValue,
+        fMaxValue = Max,
+        fMinValue = Min,
+        fMaxInHistory = MaxInHistory,
+        fAvarageValue = Avarage,
+        fAvarageInHistory = AverageInHistory,
     }
 }

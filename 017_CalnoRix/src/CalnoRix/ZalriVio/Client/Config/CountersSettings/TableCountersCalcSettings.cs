@@ -1,7 +1,6 @@
 using System.Xml.Serialization;
 using CalnoRix.Collections;
 using CalnoRix.Configuration;
-using CalnoRix.ZalriVio.Components.Filtering;
 
 namespace CalnoRix.ZalriVio.Client.Config.CountersSettings
 {
@@ -19,10 +18,10 @@ namespace CalnoRix.ZalriVio.Client.Config.CountersSettings
         [ConfigElement(IsCollection = true)]
         public SynchronizedDictionary<string, CounterConfig> CountersSettings { get; set; }
 
-        [Config(NotNull=true)]
+        [ConfigAttribute(NotNull=true)]
         public string TableName { get; set; }
 
-        [Config]
+        [ConfigAttribute]
         public bool IsTableStressByVisibility { get; set; }
 
         /// <summary>
