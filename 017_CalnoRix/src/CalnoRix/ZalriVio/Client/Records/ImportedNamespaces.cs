@@ -310,3 +310,56 @@ namespace ZalriVio.WebSocket.MicroServices.Common.Extensions
 namespace paClient.Core.TrayMonitor
 {
 }
+// Namespaces that the records' stress configuration adapter imports and that nothing declares
+// (it names none of their classes): declared so that it is listed under the types it really misses.
+namespace paClient.Core.Common
+{
+}
+namespace paClient.Core.Common.Helper
+{
+}
+namespace paClient.Core.Consts
+{
+}
+namespace paClient.Core.MetricInfo
+{
+}
+namespace paClient.Core.RecordTraits
+{
+}
+namespace paClient.Core.UserData
+{
+}
+namespace paClient.Core.VMStudio
+{
+}
+namespace paClient.Core.WebAccessManagement.ClientSideResourceManager
+{
+}
+namespace paClient.Core.WebAccessManagement.License
+{
+}
+namespace CalnoRix.ZalriVio.Client.Properties
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.BaseTypes
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.DB.Interface
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.Traits
+{
+}
+namespace CalnoRix.ZalriVio.Metrics.Interfaces
+{
+}
+namespace CalnoRix.ZalriVio.Store.osClient
+{
+}
+namespace CalnoRix.FormulaEng
+{
+}
+namespace CalnoRix.FormulaEng.BaseTypes
+{
+}
