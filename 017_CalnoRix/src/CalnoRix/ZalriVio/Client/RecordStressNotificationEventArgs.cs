@@ -18,7 +18,7 @@ namespace CalnoRix.ZalriVio.Client
             AlertsSettings = alertSettings;
             RecordSeverity = sev;
             RecordLoad = record.StressLoadValue;
-            initialStress = record.GetStressedCounters();
+            initialStress = record.GetActualStressedCounters();
         }
 
         public Records.paRecord Record
@@ -60,7 +60,7 @@ namespace CalnoRix.ZalriVio.Client
                 }
             }
             {
-                Dictionary<string, StressedCounterInfo> currentStress = Record.GetStressedCounters();
+                Dictionary<string, StressedCounterInfo> currentStress = Record.GetActualStressedCounters();
                 foreach (KeyValuePair<string, StressedCounterInfo> pair in currentStress)
                 {
                     if (!retVal.ContainsKey(pair.Key))

@@ -310,3 +310,17 @@ namespace ZalriVio.WebSocket.MicroServices.Common.Extensions
 namespace paClient.Core.TrayMonitor
 {
 }
+// Namespaces that the machine owner id and the record update event import and that nothing
+// declares (no code names them otherwise): declared so that those imports resolve.
+namespace CalnoRix.ZalriVio.Device
+{
+}
+namespace CalnoRix.ZalriVio.Grid
+{
+}
+namespace CalnoRix.ZalriVio.Schema.Entity
+{
+}
+namespace CalnoRix.ZalriVio.Schema.Fields
+{
+}

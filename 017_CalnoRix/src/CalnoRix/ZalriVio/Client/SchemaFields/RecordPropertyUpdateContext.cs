@@ -213,7 +213,7 @@ namespace CalnoRix.ZalriVio.Client.SchemaFields
                     {
                         // Hands this context back to its record; with no record there is nothing
                         // to release.
-                        this.Record.ReleaseUpdateContext(this);
+                        this.Record.OnRecordPropertyUpdateContextDisposed(this);
                     }
                     // Suppressed only on the disposing path, since the finalizer path has no
                     // further work.
