@@ -367,5 +367,17 @@ namespace CalnoRix.FormulaEng
 {
 }
 namespace CalnoRix.FormulaEng.BaseTypes
+// Namespaces that the machine owner id and the record update event import and that nothing
+// declares (no code names them otherwise): declared so that those imports resolve.
+namespace CalnoRix.ZalriVio.Device
+{
+}
+namespace CalnoRix.ZalriVio.Grid
+{
+}
+namespace CalnoRix.ZalriVio.Schema.Entity
+{
+}
+namespace CalnoRix.ZalriVio.Schema.Fields
 {
 }
