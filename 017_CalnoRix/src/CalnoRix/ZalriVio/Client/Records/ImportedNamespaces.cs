@@ -367,6 +367,8 @@ namespace CalnoRix.FormulaEng
 {
 }
 namespace CalnoRix.FormulaEng.BaseTypes
+{
+}
 // Namespaces that the machine owner id and the record update event import and that nothing
 // declares (no code names them otherwise): declared so that those imports resolve.
 namespace CalnoRix.ZalriVio.Device
