@@ -13,6 +13,8 @@ namespace CalnoRix.Configuration
 		[EnumMember]
 		All,
 		[EnumMember]
-		Explicit
+		Explicit,
+		Collection = ParentElement,
+		Folder = ParentElement
 	}
 }

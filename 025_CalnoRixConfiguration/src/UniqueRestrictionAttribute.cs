@@ -13,6 +13,18 @@ namespace CalnoRix.Configuration
         {
         }
 
+        /// <summary>
+        /// Unique across the whole configuration, for the elements under the given path.
+        /// </summary>
+        public UniqueRestrictionAttribute(string restrictionId, string scopePath) : this(restrictionId, RestrictionScope.All)
+        {
+            ScopePath = scopePath;
+        }
+
+        public UniqueRestrictionAttribute(string[] restrictionIds, RestrictionScope scope) : this(string.Join(",", restrictionIds), scope)
+        {
+        }
+
         public UniqueRestrictionAttribute(string restrictionId, RestrictionScope scope)
         {
             RestrictionId = restrictionId;
@@ -22,6 +34,8 @@ namespace CalnoRix.Configuration
         public string RestrictionId { get; }
 
         public RestrictionScope Scope { get; }
+
+        public string ScopePath { get; }
 
         public string ErrorDescription { get; set; }
 

@@ -7,6 +7,7 @@ namespace ZalriVio.Common.Enums
     {
         None,
         Permission,
-        Right
+        Right,
+        Delegation
     }
 }

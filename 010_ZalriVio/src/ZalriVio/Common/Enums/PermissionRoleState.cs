@@ -6,6 +6,7 @@ namespace ZalriVio.Common.Enums
     public enum PermissionRoleState
     {
         NotSet,
+        None = NotSet,
         Allow,
         Deny,
         Indeterminate
