@@ -2083,6 +2083,9 @@ namespace ZalriVio.UM.ShadowAccounts.Client
 namespace ZalriVio.UM.ShadowAccounts.Client.Proto
 {
 }
+namespace ZalriVio.UserManagement.Contracts
+{
+}
 namespace ZalriVio.WCFConnector.Contracts.LicenseRestrictions
 {
 }
