@@ -28,6 +28,16 @@ namespace ZalriVio.Common.Enums
         [EnumMember]
         PhysicalGPUs,
         [EnumMember]
-        VirtualGPUs
+        VirtualGPUs,
+        [EnumMember]
+        Folder,
+        [EnumMember]
+        HypervisorConnection,
+        [EnumMember]
+        Root,
+        [EnumMember]
+        DatastoreRoot,
+        [EnumMember]
+        Host
     }
 }

@@ -86,7 +86,7 @@ namespace CalnoRix.ZalriVio.Performance
         [ProtoMember(7)]
         public float fAvarageInHistory { get { return _fAvarageInHistory; } set { _fAvarageInHistory = value; } }
 
-        public eSeverityLevel SeverityLevel { get; set; }
+        public virtual eSeverityLevel SeverityLevel { get; set; }
 
         [DataMember]
         [ProtoMember(8)]

@@ -1,6 +1,5 @@
 using ZalriVio.Common.Enums;
 using CalnoRix.Common.Collections;
-using CalnoRix.Common.Constants;
 using CalnoRix.Common.Schema;
 using CalnoRix.Common.Statistics;
 using CalnoRix.Configuration;

@@ -1,12 +1,9 @@
 using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio.Client;
-using CalnoRix.ZalriVio.Type;
-using CalnoRix.ZalriVio.Utils;
 
 using static CalnoRix.ZalriVio.Schema.SchemaManager;
 using static CalnoRix.ZalriVio.Utils.CoreExtenders;
 using CalnoRix.ZalriVio.Mtd;
-using CalnoRix.ZalriVio.Base;
 
 namespace CalnoRix.ZalriVio.Schema
 {

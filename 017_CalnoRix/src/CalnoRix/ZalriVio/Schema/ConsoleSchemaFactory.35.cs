@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalnoRix.ZalriVio.Core.Factory;
 using CalnoRix.ZalriVio.Client.Presets;
 
 namespace CalnoRix.ZalriVio.Schema

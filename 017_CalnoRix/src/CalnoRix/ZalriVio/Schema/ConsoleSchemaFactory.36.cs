@@ -8,7 +8,6 @@ using CalnoRix;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Common;
 using CalnoRix.Collections;
-using CalnoRix.Extensions.Core;
 
 using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio.Schema.Adapters;

@@ -1,8 +1,5 @@
 using ZalriVio.Common.Enums;
 using ZalriVio.ConfigurationModels.Enums;
-using ZalriVio.Manage.Base;
-using ZalriVio.Manage.Base.Contracts;
-using ZalriVio.Manage.PowerShell;
 using ZalriVio.ServiceDiscovery.SchemaCondition.Contracts;
 using log4net;
 using Calnorix.ZalriVio.Master.Client;
@@ -13,8 +10,6 @@ using CalnoRix.ZalriVio.Configuration;
 using CalnoRix.ZalriVio.Incidents;
 using CalnoRix.ZalriVio.MasterService;
 using CalnoRix.ZalriVio.Store;
-using CalnoRix.Utils;
-using Splunk.Client;
 
 namespace CalnoRix.ZalriVio.Schema
 {

@@ -1,6 +1,4 @@
 using CalnoRix.ZalriVio.Client.Streaming.DataTypes;
-using CalnoRix.ZalriVio.Client.Streaming.Equality;
-using CalnoRix.ZalriVio.Client.Streaming.Settings;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,5 @@
 using CalnoRix.ZalriVio.Client.Cache;
 using CalnoRix.ZalriVio.Client.Streaming.DataTypes;
-using CalnoRix.ZalriVio.Client.Streaming.Equality;
-using CalnoRix.ZalriVio.Client.Streaming.Settings;
 using CalnoRix.ZalriVio.Schema.Properties;
 using System;
 using System.Collections.Generic;

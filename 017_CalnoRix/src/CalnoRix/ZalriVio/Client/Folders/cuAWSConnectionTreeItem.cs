@@ -10,7 +10,6 @@ using ZalriVio.Common.Enums;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 using CalnoRix.ZalriVio.Common;
-using CalnoRix.ZalriVio.DataCollector;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.Core.Auditing;
 using FolderTreeSync;

@@ -8,7 +8,6 @@ using ZalriVio.Common.Enums;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 using CalnoRix.ZalriVio.Common;
-using CalnoRix.ZalriVio.DataCollector;
 
 namespace CalnoRix.ZalriVio.Client.Folders
 {

@@ -4,9 +4,10 @@ namespace CalnoRix.ZalriVio.Client.Folders
 
     using global::ZalriVio.Common.Enums;
 
-    using Config.Interfaces;
+    using CalnoRix.ZalriVio.Config.Interfaces;
 
     using Configuration;
+    using CalnoRix.Configuration;
 
     using FolderPresetsDefinitions;
     using FolderPresetsDefinitions.Azure;

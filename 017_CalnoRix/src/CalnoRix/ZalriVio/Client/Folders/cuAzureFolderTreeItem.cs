@@ -9,7 +9,6 @@ using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Client.Folders.FolderPresetsDefinitions;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 using CalnoRix.ZalriVio.Common;
-using CalnoRix.ZalriVio.DataCollector;
 using FolderTreeSync;
 
 namespace CalnoRix.ZalriVio.Client.Folders

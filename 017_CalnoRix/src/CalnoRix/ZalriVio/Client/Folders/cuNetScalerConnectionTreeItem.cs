@@ -26,22 +26,22 @@ namespace CalnoRix.ZalriVio.Client.Folders
         
         }
 
-        [Configuration.ConfigAttribute(Category = "NetScalerConnection")]
+        [CalnoRix.Configuration.ConfigAttribute(Category = "NetScalerConnection")]
         public string ServiceIP { get; set; }
 
-        [Configuration.ConfigAttribute(Category = "NetScalerConnection")]
+        [CalnoRix.Configuration.ConfigAttribute(Category = "NetScalerConnection")]
         public string ManagementIP { get; set; }
 
-        [Configuration.ConfigAttribute(Category = "NetScalerConnection")]
+        [CalnoRix.Configuration.ConfigAttribute(Category = "NetScalerConnection")]
         public string Protocol { get; set; }
 
-        [Configuration.ConfigAttribute(Category = "NetScalerConnection")]
+        [CalnoRix.Configuration.ConfigAttribute(Category = "NetScalerConnection")]
         public string UserName { get; set; }
 
-        [Configuration.ConfigAttribute(IsShouldAudit = false, Category = "NetScalerConnection")]
+        [CalnoRix.Configuration.ConfigAttribute(IsShouldAudit = false, Category = "NetScalerConnection")]
         public string RunActionUserID { get; set; }
 
-        [Configuration.ConfigAttribute(IsShouldAudit = false)]
+        [CalnoRix.Configuration.ConfigAttribute(IsShouldAudit = false)]
         public UInt16 nsFolderType { get; set; }
 
         [XmlIgnore]
@@ -73,7 +73,7 @@ namespace CalnoRix.ZalriVio.Client.Folders
             get { return UserName; }
         }
 
-        [Configuration.ConfigAttribute(IsShouldAudit = false, Category = "KeyChainConnectionPreferences")]
+        [CalnoRix.Configuration.ConfigAttribute(IsShouldAudit = false, Category = "KeyChainConnectionPreferences")]
         public string KeyChainId { get; set; }
 
         /// <summary>

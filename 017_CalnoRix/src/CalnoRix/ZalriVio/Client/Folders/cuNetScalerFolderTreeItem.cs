@@ -17,10 +17,10 @@ namespace CalnoRix.ZalriVio.Client.Folders
             ActivityValue = "Netscaler Folder";
         }
 
-        [Configuration.ConfigAttribute(IsShouldAudit = false)]
+        [CalnoRix.Configuration.ConfigAttribute(IsShouldAudit = false)]
         public UInt16 FolderTypeCode { get; set; }
 
-        [Configuration.ConfigAttribute(IsShouldAudit = false)]
+        [CalnoRix.Configuration.ConfigAttribute(IsShouldAudit = false)]
         public Int64 LastChangeSet { get; set; }
 
         /// <summary>

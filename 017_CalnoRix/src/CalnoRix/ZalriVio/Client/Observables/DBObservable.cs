@@ -9,7 +9,6 @@ using System.Threading;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Throttling;
 using CalnoRix.Core.Benchmarks;
-using CalnoRix.Resources;
 using CalnoRix.Services;
 using CalnoRix.ZalriVio.Stats;
 using ZalriVio.ConfigurationModels;

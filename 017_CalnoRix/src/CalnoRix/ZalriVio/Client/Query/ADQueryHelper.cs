@@ -10,7 +10,6 @@ using CalnoRix.DS.Cache;
 using CalnoRix.Security;
 using System.Threading;
 using System.Reflection;
-using CloudLogger;
 using CalnoRix.Core.CalnoRix.CloudLogger;
 using libSecureStream;
 

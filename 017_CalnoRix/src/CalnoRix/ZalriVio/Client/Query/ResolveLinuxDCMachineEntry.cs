@@ -1,5 +1,4 @@
 using System;
-using System.Extensions;
 using ZalriVio.ServiceDiscovery.Common.Types;
 using log4net;
 using Renci.SshNet;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using CalnoRix.ZalriVio.Data;
 using CalnoRix.General;
 using Infralution.Localization.Wpf;
 

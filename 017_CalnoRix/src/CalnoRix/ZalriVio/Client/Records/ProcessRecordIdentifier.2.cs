@@ -1,6 +1,5 @@
 using CalnoRix.ZalriVio.Stats;
 using System;
-using CalnoRix.ZalriVio.Client.Records.Process;
 
 namespace CalnoRix.ZalriVio.Client.Records
 {

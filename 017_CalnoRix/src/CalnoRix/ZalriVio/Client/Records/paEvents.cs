@@ -5,7 +5,6 @@ using System.Linq;
 using CalnoRix.ConfigPluginPkg.ServerContracts;
 using CalnoRix.Configuration;
 using System.Collections;
-using CalnoRix.ZalriVio.Logger;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using System.Windows.Forms;

@@ -8,8 +8,6 @@ using CalnoRix.ZalriVio.Client.Attributes;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
 using CalnoRix.Common;
 using CalnoRix.ZalriVio.Client.DataTypes;
-using CalnoRix.ZalriVio.App.WMI;
-using CalnoRix.ZalriVio.Extension.IOpaqueInfoHolder;
 using CalnoRix.ZalriVio.Client.SchemaFields.MicroSoft.SCVMM;
 using CalnoRix.ZalriVio.Performance;
 using CalnoRix.Collections;
@@ -23,7 +21,7 @@ namespace CalnoRix.ZalriVio.Client.Records
     /// Defines a single folder.
     /// </summary>
     [MeasureClass(IncludeProperty = "oData")]
-    public class paFolderRecord : paTreeContainerEntityRecord, FolderTreeSync.IMovableItem
+    public class paFolderRecord : paTreeContainerEntityRecord, global::FolderTreeSync.IMovableItem
     {
         private bool _repositioning = false;
         private paMachineRecordSet _oMachinesInDescendents;
@@ -621,7 +619,7 @@ namespace CalnoRix.ZalriVio.Client.Records
         }
 
 
-        bool FolderTreeSync.IMovableItem.IsMovable { get => isMovable; set => isMovable = value; }
+        bool global::FolderTreeSync.IMovableItem.IsMovable { get => IsMovable; set => IsMovable = value; }
 
         /// <summary>
         /// Returns an empty string rather than null when the folder has no name.

@@ -1,7 +1,5 @@
 using ZalriVio.ServiceDiscovery.Common;
 using Newtonsoft.Json.Linq;
-using CalnoRix.AWS;
-using CalnoRix.AWS.Configuration;
 using CalnoRix.ConfigPluginPkg.Connection.Model;
 using CalnoRix.ConfigPluginPkg.ServerContracts;
 using CalnoRix.ConfigPluginPkg.Service;
@@ -15,7 +13,6 @@ using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.CoreComponents.Dialogs;
 using CalnoRix.ZalriVio.Hypervisors;
 using CalnoRix.ZalriVio.Instructions;
-using CalnoRix.ZalriVio.Logger;
 using CalnoRix.ZalriVio.VMwareClient;
 using System;
 using System.Collections.Concurrent;

@@ -9,7 +9,6 @@ using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Client.Folders;
 using CalnoRix.ZalriVio.Client.MachineSetup;
 using CalnoRix.ZalriVio.Client.ConnectionCenter;
-using CalnoRix.ZalriVio.Client.Files;
 using CalnoRix.ZalriVio.Client.HyperApps;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
@@ -20,9 +19,6 @@ using Common.Logging;
 using ZalriVio.Common.Enums;
 using paCommon.Core;
 using CalnoRix.Collections;
-using CalnoRix.ZalriVio.Client.Infrastructure;
-using CalnoRix.ZalriVio.Client.Administration.ESX;
-using CalnoRix.ZalriVio.Client.Administration.Functions;
 
 namespace CalnoRix.ZalriVio.Client.Records
 {

@@ -20,12 +20,9 @@ using paDBAccessor;
 using paDBAccessor.DTO;
 using paTools.CommunicationInterface.CalnoRixServer;
 using paTools.CommunicationInterface.CalnoRixServer.paRDAccessor;
-using CalnoRix.MasterService.Common.RDAgents;
-using CalnoRix.ZalriVio.Client.RDP;
 using CalnoRix.ZalriVio.Client.Logging;
 using CalnoRix.ZalriVio.Client.Cloud;
 using paCommon.Core.Utils.DateTimeExtensions;
-using CalnoRix.ZalriVio.Client.Records.Transaction;
 using CalnoRix.ZalriVio.Client.Records.LinuxDC;
 using paCommon.Core.Utils.Threading;
 using paCommon.Core.Utils.Collections;
@@ -34,7 +31,6 @@ using CalnoRix.ZalriVio.Client.Folders;
 using paClient.Core.Artifactory.Consts;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.Configuration.Lib;
-using CalnoRix.Lib.Services;
 
 namespace CalnoRix.ZalriVio.Client.Records
 {

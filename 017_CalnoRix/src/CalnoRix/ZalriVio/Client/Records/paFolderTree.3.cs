@@ -13,10 +13,8 @@ using CalnoRix.ZalriVio.Client.MonitoredMetrics;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Configuration;
 using CalnoRix.ZalriVio.EventLogger;
-using CalnoRix.ZalriVio.General;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.Configuration;
-using CalnoRix.ZalriVio.ClusterMonitor.Common.Interfaces;
 using CalnoRix.ZalriVio.ConfigurationModels.Impl;
 using CalnoRix.General;
 

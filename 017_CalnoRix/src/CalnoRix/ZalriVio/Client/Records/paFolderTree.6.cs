@@ -23,23 +23,16 @@ using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.LinuxDC;
 using CalnoRix.ZalriVio.Client.Records.ManagementBackup;
 using CalnoRix.ZalriVio.Client.Records.Migration;
-using CalnoRix.ZalriVio.Client.Resources;
 using CalnoRix.ZalriVio.Common;
-using CalnoRix.ZalriVio.Computer.Entities.Transform;
 using CalnoRix.ZalriVio.ZalriVio_cloud.MasterService;
 using CalnoRix.ZalriVio.Incidents.Transport;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Master.GUI.MachineGroup;
-using CalnoRix.ZalriVio.Registry;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.Entities;
 using CalnoRix.ZalriVio.Schema.Properties;
 using CalnoRix.ZalriVio.Store.MachineSetup;
-using CalnoRix.ZalriVio.UserManagement.ObjectDecorator;
 using CalnoRix.ZalriVio.Config.Interfaces;
-using CalnoRix.ZalriVio.UserManagement.ObjectDecorator.Decorator;
-using CalnoRix.ZalriVio.UserManagement.ObjectDecorator.CommercialMode;
-using CalnoRix.ZalriVio.UserManagement.ObjectDecorator.ShadowCopy;
 using sxcuStore = CalnoRix.ZalriVio.Store;
 
 

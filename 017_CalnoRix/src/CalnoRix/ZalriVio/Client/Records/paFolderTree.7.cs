@@ -13,7 +13,6 @@ using CalnoRix.ZalriVio.Client.Records.Folders;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVioEvents.Interfaces;
 using CalnoRix.ZalriVioTasks;
-using CalnoRix.Lib;
 using CalnoRix.UMPrivateCloud.Lib;
 using System;
 using System.Collections.Generic;
@@ -22,7 +21,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using ZalriVioEvents.Lib.Interfaces;
 using CalnoRix.ZalriVio.Client.Records.LinuxDC;
-using CalnoRix.ZalriVio.Client.Records.Windows;
 
 namespace CalnoRix.ZalriVio.Client.Records
 {

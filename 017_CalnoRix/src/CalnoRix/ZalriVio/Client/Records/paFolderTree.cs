@@ -19,13 +19,11 @@ using CalnoRix.ZalriVio.Client.Records.LinuxDC;
 using CalnoRix.ZalriVio.Client.Records.NetScaler;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.Master.Client;
-using CalnoRix.ZalriVio.UserManagement;
 using Google.Protobuf;
 using ZalriVio.UM.Contracts.Users.Enums;
 using ZalriVio.UM.Contracts.Users.Models;
 using ZalriVio.UserManagement.Contracts.Users.Model;
 using ZalriVio.WebSocket.MicroServices.Common.Extensions;
-using ZalriVio.PowerShell.Common.Environment.Model;
 using ZalriVio.PowerShell.Common.Objects;
 
 namespace CalnoRix.ZalriVio.Client.Records

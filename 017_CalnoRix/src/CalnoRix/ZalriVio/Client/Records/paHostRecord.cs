@@ -3,6 +3,7 @@ namespace CalnoRix.ZalriVio.Client.Records
     using System.Collections.Concurrent;
 
     using CalnoRix.ZalriVio.Client.Records.DB;
+    using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 
     /// <summary>
     /// A hypervisor host. It sits in a host container of its hypervisor (a cluster, a data centre
@@ -21,7 +22,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
         public override eEntityType EntityType
         {
-            get { return eEntityType.Host; }
+            get { return eEntityType.Hosts; }
         }
 
         public override string Identity

@@ -10,9 +10,7 @@ using CalnoRix.ZalriVio.Client.Packs;
 using CalnoRix.ZalriVio.Client.Records.Azure;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
-using CalnoRix.ZalriVio.Client.Records.PowerShell;
 using CalnoRix.ZalriVio.Client.Reports;
-using CalnoRix.ZalriVio.Client.Services;
 using CalnoRix.ZalriVio.Client.Utils;
 using CalnoRix.ZalriVio.Hypervisors;
 using CalnoRix.ZalriVio.MasterClient;
@@ -34,7 +32,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
 		protected override eFolderType GetFolderType()
 		{
-			return eFolderType.Connection;
+			return eFolderType.HypervisorConnection;
 		}
 
 		private DateTime _LastTimeStateChnged;

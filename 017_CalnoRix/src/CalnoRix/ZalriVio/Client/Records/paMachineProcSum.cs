@@ -1,12 +1,10 @@
 using CalnoRix.XYGraph;
-using CalnoRix.Performance.Counters;
 using System.Security.Cryptography;
 using CalnoRix.Interfaces;
 using System.Runtime.Serialization.Formatters.Binary;
 using CalnoRix.General;
 using CUCrypt;
 using CalnoRix.ZalriVio.Instructions;
-using CalnoRix.ZalriVio.Notifications;
 
 namespace CalnoRix.ZalriVio.Client.Records
 {

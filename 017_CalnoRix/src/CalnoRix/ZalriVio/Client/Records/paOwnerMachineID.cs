@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using CalnoRix.ZalriVio.Device;
-using CalnoRix.Records.FE;
 using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Grid;
 using CalnoRix.ZalriVio.Schema;
@@ -11,7 +10,6 @@ using CalnoRix.CUTransParser;
 using CalnoRix.ZalriVio.Schema.Properties;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.RecordsTable;
-using CalnoRix.ZalriVio.Settings;
 
 namespace CalnoRix.ZalriVio.Client.Records
 {

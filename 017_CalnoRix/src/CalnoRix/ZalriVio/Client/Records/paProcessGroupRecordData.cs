@@ -1,6 +1,5 @@
 using System;
 using CalnoRix;
-using CalnoRix.Records;
 using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.Collections;

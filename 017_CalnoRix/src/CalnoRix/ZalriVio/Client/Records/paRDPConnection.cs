@@ -1,7 +1,6 @@
 using CalnoRix.ConfigPluginPkg.Connection.Model;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
-using CalnoRix.ZalriVio.Logger;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;

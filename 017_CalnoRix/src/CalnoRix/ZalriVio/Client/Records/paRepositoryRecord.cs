@@ -10,11 +10,8 @@ using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.Diagnostics;
 using CalnoRix.ZalriVio.EntityTypes;
 using CalnoRix.ZalriVio.Instructions;
-using CalnoRix.ZalriVio.Schema.Instances;
 using CalnoRix.ZalriVio.Schema.Properties;
-using CalnoRix.Diagnostics;
 using CalnoRix.Security;
-using CalnoRix.SecurityPolicy.schema;
 using sxCommon.Security;
 using System;
 using System.IO;
@@ -23,7 +20,7 @@ using System.Security.Permissions;
 
 namespace CalnoRix.ZalriVio.Client.Records
 {
-    public partial class paRepositoryRecord : paRecord, IInformationSource, ICheckboxSelectableTreeItem
+    public abstract partial class paRepositoryRecord : paRecord, IInformationSource, ICheckboxSelectableTreeItem
     {
         protected cuTreeItem treeItem;
 

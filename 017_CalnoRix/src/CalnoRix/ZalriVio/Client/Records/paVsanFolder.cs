@@ -12,6 +12,6 @@ namespace CalnoRix.ZalriVio.Client.Records
             IsMovable = false;
         }
 
-        public override eEntityType EntityType => eEntityType.VCenterVsanCluster;
+        public override eEntityType EntityType => eEntityType.vSan;
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CalnoRix.ZalriVio.Client.Records;
 using System.Diagnostics;
 using CalnoRix.ZalriVio.Client.Config.Convertors;
-using CalnoRix.Xml;
 using CalnoRix.ZalriVio.Instructions;
 using System.Xml.Serialization;
 

@@ -8,7 +8,6 @@ using CalnoRix.ZalriVio.Client.Instructions;
 using CalnoRix.ZalriVio.Client.WcfMonitor;
 using CalnoRix.ZalriVio.Client.WcfMonitor.Models;
 using CalnoRix.ZalriVio.Configuration.Common.Client;
-using CalnoRix.ZalriVio.Instructions.Common;
 using CalnoRix.ZalriVio.MasterService.Contracts;
 using CalnoRix.ZalriVio.MasterService.Contracts.DataMergingService;
 using CalnoRix.ZalriVio.MasterService.Contracts.Datasets;

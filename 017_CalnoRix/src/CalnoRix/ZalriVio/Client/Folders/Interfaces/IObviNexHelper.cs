@@ -4,7 +4,6 @@ using CalnoRix.ZalriVio.Util;
 using CalnoRix.ZalriVio.Configuration.Common.Client;
 using static CalnoRix.ZalriVio.Monitor.DataMerging.FileProcessors.FolderTreeSync.ExtensionInteraction.CyberArkConfigurationManager;
 using Newtonsoft.Json;
-using CalnoRix.ZalriVio.Instructions.Credentials.Wcf;
 
 namespace CalnoRix.ZalriVio.Client.Folders.Interfaces
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CalnoRix.ZalriVio.Client.UserControlSupport;
 
 namespace CalnoRix.ZalriVio.Client.ModelView.ViewModels
 {

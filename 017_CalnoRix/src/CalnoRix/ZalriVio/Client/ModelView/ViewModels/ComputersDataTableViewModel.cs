@@ -1,7 +1,6 @@
 using CalnoRix.ZalriVio.Client.UI;
 
 
-using CalnoRix.ZalriVio.Client.UserControlSupport;
 using CalnoRix.ZalriVio.Client.ModelView.ViewModels;
 
 namespace CalnoRix.ZalriVio.Client.ModelView.ViewModels

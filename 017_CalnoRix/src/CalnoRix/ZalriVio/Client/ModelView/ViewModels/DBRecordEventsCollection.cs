@@ -1,4 +1,3 @@
-using CalnoRix.ZalriVio.Client.UserControlSupport;
 
 namespace CalnoRix.ZalriVio.Client.ModelView.ViewModels
 {

@@ -10,11 +10,8 @@ using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 using CalnoRix.ZalriVio.Client.SecurityPolicy.Enforcers;
 using CalnoRix.ZalriVio.Client.SecurityPolicy.Enforcers.ExtensionConnection;
 using CalnoRix.ZalriVio.Common;
-using CalnoRix.ZalriVio.Controls.ItemControls.ExtensionsControl;
 using CalnoRix.ZalriVio.Diagnostics;
 using CalnoRix.ZalriVio.Hypervisors;
-using CalnoRix.ZalriVio.Logger;
-using CalnoRix.ZalriVio.Register;
 using ConnectionType = CalnoRix.ZalriVio.ConnectionType;
 using CalnoRix.ZalriVio.Schema.Properties;
 

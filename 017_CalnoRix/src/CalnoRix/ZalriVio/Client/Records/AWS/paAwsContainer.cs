@@ -9,8 +9,6 @@ using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 using CalnoRix.ZalriVio.Client.Records.Shadowing;
 using CalnoRix.ZalriVio.Client.SecurityPolicy.Enforcers;
 using CalnoRix.ZalriVio.Common;
-using CalnoRix.ZalriVio.Core;
-using CalnoRix.ZalriVio.Logger;
 using CalnoRix.ZalriVio.Shadowing;
 using CalnoRix.ZalriVio.Shadowing.Messaging;
 using CalnoRix.ZalriVio.UI.AppWindow;

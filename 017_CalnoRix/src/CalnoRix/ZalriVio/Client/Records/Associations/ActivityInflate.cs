@@ -6,7 +6,6 @@ using CalnoRix.ZalriVio.Client.ModelView;
 using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.Properties;
-using CalnoRix.ZalriVio.Threads;
 using CalnoRix.Services;
 using System;
 using System.Collections.Generic;

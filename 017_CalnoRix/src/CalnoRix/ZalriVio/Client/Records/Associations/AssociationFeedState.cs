@@ -7,12 +7,10 @@ using System.Threading;
 using log4net;
 using Newtonsoft.Json;
 using CalnoRix.ZalriVio.Client.Common;
-using CalnoRix.ZalriVio.Client.Common.Diagnostics;
 using CalnoRix.ZalriVio.Client.Common.Records;
 using CalnoRix.ZalriVio.Client.Common.Records.StatRecords;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.Extensions;
-using CalnoRix.Extensions;
 
 namespace CalnoRix.ZalriVio.Client.Records.Associations
 {

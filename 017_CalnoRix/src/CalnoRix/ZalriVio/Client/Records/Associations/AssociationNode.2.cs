@@ -8,7 +8,6 @@ using CalnoRix.CSharp.Extensions;
 using CalnoRix.CSharp.Rendezvous;
 using CalnoRix.Linq;
 using CalnoRix.Vmac.Extentions;
-using CalnoRix.WCF;
 using FolderTreeSync;
 using System;
 using System.Collections.Concurrent;

@@ -5,12 +5,8 @@ using CalnoRix.Collections;
 using CalnoRix.ZalriVio.Client.Records.Associations.Requests;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.DB.Collections;
-using CalnoRix.ZalriVio.Client.Records.Entities;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
-using CalnoRix.ZalriVio.Component;
-using CalnoRix.ZalriVio.Client.Records.Extensions;
 using CalnoRix.ZalriVio.Client.Records.DB.Observers;
-using CalnoRix.ZalriVio.Client.Records.Actions;
 using CalnoRix.ZalriVio.ZalriVioServices;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.Abstractions;
@@ -25,7 +21,6 @@ using System.Linq;
 using System.Threading;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors.Visitors;
 using CalnoRix.Configuration;
-using CalnoRix.Container;
 namespace CalnoRix.ZalriVio.Client.Records.Associations
 {
     public partial class AssociationNode : DBObserver, IAssociationNode

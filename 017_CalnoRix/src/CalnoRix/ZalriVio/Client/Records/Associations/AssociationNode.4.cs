@@ -3,7 +3,6 @@ namespace CalnoRix.ZalriVio.Client.Records.Associations
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using CalnoRix.ZalriVio.Client.PA;
     using CalnoRix.ZalriVio.Client.Records.DB;
 
     public partial class AssociationNode : DBObserver, IAssociationNode, IAssociationObserver, IDBObserver, IDisposable

@@ -8,8 +8,6 @@ using CalnoRix.ZalriVio.Client.InformationSources;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 using CalnoRix.ZalriVio.ConnectionMonitor;
-using CalnoRix.ZalriVio.Core;
-using CalnoRix.ZalriVio.Core.Records;
 using CalnoRix.ZalriVio.Hypervisors;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Azure.Enums;

@@ -1,12 +1,10 @@
 using System;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.SchemaFields;
-using CalnoRix.ZalriVio.Core;
 using CalnoRix.ZalriVio.Hypervisors;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Azure.Models;
 using CalnoRix.ZalriVio.Client.Records.BaseClasses;
-using CalnoRix.ZalriVio.Client.Records.Entities;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 using CalnoRix.Common;
 

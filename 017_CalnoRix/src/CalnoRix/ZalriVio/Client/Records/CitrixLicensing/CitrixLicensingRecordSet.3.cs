@@ -2,8 +2,6 @@ using ZalriVio.Common.Enums;
 using CalnoRix.Collections;
 using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Instructions;
-using CalnoRix.ZalriVio.Providers.Docker;
-using CalnoRix.ZalriVio.Schema.Columns;
 using CalnoRix.ZalriVio.Schema.References;
 
 namespace CalnoRix.ZalriVio.Client.Records.CitrixLicensing

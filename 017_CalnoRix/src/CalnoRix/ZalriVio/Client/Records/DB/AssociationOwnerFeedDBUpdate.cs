@@ -1,4 +1,3 @@
-using CalnoRix.ZalriVio.Client.Performance.DataTranslation;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Schema;

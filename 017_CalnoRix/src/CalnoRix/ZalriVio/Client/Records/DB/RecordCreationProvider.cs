@@ -664,7 +664,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
 						return new ClusteredHypervisorConnection(p);
 					}
 					return new paHypervisorConnection(p);
-				case HFolderType.vSan:
+				case HFolderType.vSAN:
 					return new paVsanFolder(p);
 				default:
 					return new paHypervisorFolder(p);

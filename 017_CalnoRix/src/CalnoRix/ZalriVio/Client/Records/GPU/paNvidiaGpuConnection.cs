@@ -1,8 +1,6 @@
 using ZalriVio.ConfigurationModels;
 using ZalriVio.ConfigurationModels.Enum;
 using ZalriVio.Mechanics.Common;
-using CalnoRix.Client.Configuration.Folders;
-using CalnoRix.Client.Configuration.Folders.Gpu;
 using CalnoRix.ZalriVio.Client.Folders.Gpu;
 using CalnoRix.ZalriVio.Client.InformationSources;
 using CalnoRix.ZalriVio.Client.Records.DB;

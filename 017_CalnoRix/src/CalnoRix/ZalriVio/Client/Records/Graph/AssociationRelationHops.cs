@@ -2,7 +2,6 @@ using CalnoRix.ZalriVio.Client.AgentsManagement.Stats;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Predicates;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.QueryBatchRows;
-using CalnoRix.ZalriVio.Client.Forms.Helper;
 using CalnoRix.ZalriVio.Client.InformationSources;
 using CalnoRix.ZalriVio.Client.Records.Associations;
 using CalnoRix.ZalriVio.Client.Records.DB;

@@ -1,14 +1,12 @@
 using CalnoRix.ZalriVio.Client.Records.Associations;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.DB.SQLite;
-using CalnoRix.ZalriVio.Client.Workspace;
 using CalnoRix.ZalriVio.Schema;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.Actions;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
-using CalnoRix.ZalriVio.Client.Graph;
 
 namespace CalnoRix.ZalriVio.Client.Records.Graph
 {

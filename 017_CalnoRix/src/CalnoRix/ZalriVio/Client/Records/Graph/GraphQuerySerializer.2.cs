@@ -1,5 +1,4 @@
 using ProtoBuf;
-using ProtoBuf.Programs.Stream.Restful.Library.Messages;
 using CalnoRix.ZalriVio.Schema;
 
 namespace CalnoRix.ZalriVio.Client.Records.Graph;

@@ -1,4 +1,3 @@
-using ProtoBuf.Programs.Stream.Restful.Library.Messages;
 
 namespace CalnoRix.ZalriVio.Client.Records.Graph;
 

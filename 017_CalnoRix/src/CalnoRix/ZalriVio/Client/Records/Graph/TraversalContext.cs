@@ -1,15 +1,12 @@
 using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 using CalnoRix.ZalriVio.Schema;
-using CalnoRix.Framework.Core.Log;
 using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Web;
-using PA.Common;
 using ProtoBuf;
-using PA.Common.InformationSources.MDMInformationSource.Records;
 using CalnoRix.ZalriVio.Client.InformationSources;
 using CalnoRix.ZalriVio.Client.Records.NetScaler;
 using CalnoRix.ZalriVio.Client.Security;

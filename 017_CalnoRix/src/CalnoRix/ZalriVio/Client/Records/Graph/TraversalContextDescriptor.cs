@@ -1,6 +1,5 @@
 using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 using CalnoRix.ZalriVio.Schema;
-using CalnoRix.Framework.Core.Log;
 using System.IO;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -12,9 +11,6 @@ using ZalriVio.ConfigurationModels.MDM;
 using CalnoRix.ZalriVio.Client.Records.NetScaler;
 using Metric = CalnoRix.ZalriVio.Schema.Metric;
 using System.Runtime.Serialization;
-using PA.Common;
-using PA.Common.InformationSources.MDMInformationSource.Records;
-using PA.Common.Graph;
 using ProtoBuf;
 
 namespace CalnoRix.ZalriVio.Client.Records.Graph

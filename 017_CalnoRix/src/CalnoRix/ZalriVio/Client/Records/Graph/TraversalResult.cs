@@ -1,6 +1,5 @@
 using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 using CalnoRix.ZalriVio.Schema;
-using CalnoRix.Framework.Core.Log;
 using System;
 using System.Net.Http;
 using System.Runtime.Serialization;
@@ -13,7 +12,6 @@ using ZalriVio.ConfigurationModels.MDM;
 using CalnoRix.ZalriVio.Client.Records.Graph;
 using CalnoRix.ZalriVio.Client.Records.NetScaler;
 using Metric = CalnoRix.ZalriVio.Schema.Metric;
-using PA.Common.Graph;
 using ProtoBuf;
 using Placeholders = CalnoRix.ZalriVio.Schema.Placeholders;
 

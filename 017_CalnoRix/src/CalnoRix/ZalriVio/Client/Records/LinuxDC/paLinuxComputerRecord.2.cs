@@ -5,7 +5,6 @@ using CalnoRix.ZalriVio.Client.InformationSources;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 using CalnoRix.ZalriVio.Hypervisors;
-using CalnoRix.ZalriVio.LinuxDC;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.Services;
 

@@ -2,7 +2,6 @@ using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Common.Extensions;
-using CalnoRix.ZalriVio.Providers.GetData.DB;
 using System;
 
 namespace CalnoRix.ZalriVio.Client.Records.NetScaler

@@ -9,7 +9,6 @@ using CalnoRix.ZalriVio.Client.SchemaFields;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
 using CalnoRix.ZalriVio.Client.UserInterface;
 using CalnoRix.ZalriVio.Hypervisors;
-using CalnoRix.ZalriVio.Providers.Json.Mapping;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Store;
 using System;

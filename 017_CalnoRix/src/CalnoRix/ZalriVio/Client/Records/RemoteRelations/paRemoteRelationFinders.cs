@@ -144,7 +144,7 @@ namespace CalnoRix.ZalriVio.Client.Records.RemoteRelations
     /// </summary>
     internal class VirtualMachineToHostRelationFinder : RemoteRelationFinderAbs
     {
-        private const eEntityType outputEntityType = eEntityType.Host;
+        private const eEntityType outputEntityType = eEntityType.Hosts;
 
         public VirtualMachineToHostRelationFinder()
         {

@@ -1,4 +1,3 @@
-using CalnoRix.ZalriVio.Helpers;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 

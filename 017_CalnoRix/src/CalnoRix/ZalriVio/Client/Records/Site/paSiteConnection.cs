@@ -2,14 +2,12 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 using CalnoRix.ZalriVio.Client.Common;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Schema;
-using CalnoRix.Framework.Core.Log;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Sockets;
 using System.Web;
 using CalnoRix.ZalriVio.Client.Commands.AgentAPI.Folders;
 using CalnoRix.ZalriVio.Client.Commands.Publisher.Folders.Models;
-using CalnoRix.ZalriVio.Client.Infrastructure.Assignment;
 using CalnoRix.ZalriVio.Client.ManagementAppAPI.Configuration.Data;
 
 namespace CalnoRix.ZalriVio.Client.Records.Site

@@ -1,12 +1,10 @@
 using CalnoRix.Common;
-using CalnoRix.ZalriVio.Client.Agent.XenDesktop;
 using CalnoRix.ZalriVio.Client.DBManager;
 using CalnoRix.ZalriVio.Client.SchemaFields;
 using System;
 using System.Data.Common;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
-using CalnoRix.ZalriVio.XenDesktop;
 
 namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
 {

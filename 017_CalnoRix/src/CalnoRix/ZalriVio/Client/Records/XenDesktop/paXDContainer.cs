@@ -1,6 +1,5 @@
 using System;
 using ZalriVio.Common.Enums;
-using CalnoRix.ZalriVio.Client.Agent.XenDesktop;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.Folders;
 using CalnoRix.ZalriVio.Client.SchemaFields;

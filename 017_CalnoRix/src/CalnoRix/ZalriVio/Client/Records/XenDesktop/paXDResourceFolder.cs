@@ -1,6 +1,5 @@
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.Folders;
-using CalnoRix.ZalriVio.XenDesktop;
 using System;
 
 namespace CalnoRix.ZalriVio.Client.Records.XenDesktop

@@ -10,7 +10,6 @@ using CalnoRix.ZalriVio.Client.Station;
 using CalnoRix.ZalriVio.Hypervisors;
 using CalnoRix.ZalriVio.Schema.Properties;
 using CalnoRix.ZalriVio.Store;
-using CalnoRix.ZalriVio.XenDesktop;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,6 @@ using System;
 using CalnoRix.ZalriVio.Client.SchemaFields;
 using CalnoRix.ZalriVio.Schema.Properties;
 using CalnoRix.Collections;
-using CalnoRix.ZalriVio.XenDesktop;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 namespace CalnoRix.ZalriVio.Client.Records.XenDesktop

@@ -1,7 +1,6 @@
 using System;
 using CalnoRix.ZalriVio.Schema.Common;
 using CalnoRix.ZalriVio.Client.Records;
-using CalnoRix.ZalriVio.Client.Records.Common;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.Properties;

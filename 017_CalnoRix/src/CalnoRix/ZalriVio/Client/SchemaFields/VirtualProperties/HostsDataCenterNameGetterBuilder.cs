@@ -59,7 +59,7 @@ namespace CalnoRix.ZalriVio.Client.SchemaFields.VirtualProperties
                 if (parent == null)
                     return null;
 
-                if(parent.FolderType == global::ZalriVio.Common.Enums.HFolderType.DataCenter)
+                if(parent.FolderType == global::ZalriVio.Common.Enums.HFolderType.Datacenter)
                 {
                     return parent.sName;
                 }

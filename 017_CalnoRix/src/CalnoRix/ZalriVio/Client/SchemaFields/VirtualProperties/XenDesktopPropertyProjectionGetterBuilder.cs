@@ -1,6 +1,5 @@
 using CalnoRix.ZalriVio.Schema.Common;
 using CalnoRix.ZalriVio.Client.Records;
-using CalnoRix.ZalriVio.Client.Records.Common;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.Properties;

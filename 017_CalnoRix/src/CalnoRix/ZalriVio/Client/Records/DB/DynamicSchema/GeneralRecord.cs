@@ -1,6 +1,5 @@
 using CalnoRix.ZalriVio.Schema;
 using System;
-using UMPrivateCloud.UI;
 
 namespace CalnoRix.ZalriVio.Client.Records.DB.DynamicSchema
 {

@@ -11,18 +11,12 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.Observers
     using CalnoRix.ZalriVio.Client.Records.Hypervisors;
     using CalnoRix.ZalriVio.Pipeline;
     using System.Security.Cryptography;
-    using Events;
     using System.Runtime.Remoting;
     using ZalriVio.ServiceDiscovery.Common;
-    using CalnoRix.ZalriVio.UserManagement;
-    using CalnoRix.ZalriVio.UserManagement.Services;
     using CalnoRix.ZalriVio;
     using CalnoRix.ZalriVio.Client.Records;
-    using CalnoRix.ZalriVio.Client.Events;
     using CalnoRix.ZalriVio.Client.LocalUsers;
     using CalnoRix.ZalriVio.UI.AD;
-    using CalnoRix.ZalriVio.UserManagement.Contracts.Plugins;
-    using CalnoRix.ZalriVio.Client.Records.Computers;
     using CalnoRix.ZalriVio.Client.Records.AWS;
     using CalnoRix.ZalriVio.Client.Records.XenDesktop;
 

@@ -8,7 +8,6 @@ using CalnoRix.ZalriVio.Configuration;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.CoreService;
 using CalnoRix.ZalriVio.Schema;
-using CalnoRix.ZalriVio.Server;
 using CalnoRix.Services;
 
 namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalnoRix.Client.Config;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.VirtualTableTools;
 using CalnoRix.ZalriVio.Store;

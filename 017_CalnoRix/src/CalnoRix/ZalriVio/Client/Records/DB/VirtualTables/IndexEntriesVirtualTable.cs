@@ -1,6 +1,5 @@
 using FolderTreeSync;
 using CalnoRix.ZalriVio.Schema;
-using CalnoRix.ZalriVio.Shared;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -49,7 +49,6 @@ using paCommon.Interfaces.ClientTools;
 using paCommon.Interfaces.SessionProcessing;
 using paRemoteContent;
 using CalnoRix.Services;
-using Win32;
 using System.Security.Principal;
 using CalnoRix.ZalriVio.Client.Records.DB.Procedures;
 using CalnoRix.ZalriVio.Client.Records.DB.Procedures.OrgSettings;
