@@ -1,4 +1,4 @@
-using ZalriVio.ClusterMonitor.Client;
+using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 using ZalriVio.ClusterMonitor.Shared.Interfaces;
 using CalnoRix.ZalriVio.Client.ClusterMonitor;
 using CalnoRix.ZalriVio.Client.Records;
@@ -11,7 +11,7 @@ namespace ZalriVio.ClusterMonitor
     /// Assigns, activates and tracks roles on worker nodes, and takes part in the cluster as a
     /// component.
     /// </summary>
-    public interface IRoleManager : NodesManager.IClusterComponent, IDisposable
+    public interface IRoleManager : IClusterComponent, IDisposable
     {
         /// <summary>
         /// Returns false when the assignment is not made.

@@ -17,7 +17,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using System.Threading.Tasks.Schedulers;
 using CalnoRix.ZalriVio.Client.ClusterMonitor;
 using CalnoRix.ZalriVio.Client.Observables.DBEvents;
 using System.Diagnostics.CodeAnalysis;

@@ -21,7 +21,6 @@ using System.ServiceModel;
 using System.Threading;
 using ZalriVio.ClusterMonitor.Shared.DataStructure;
 using ZalriVio.ClusterMonitor.Shared.Exceptions;
-using CalnoRix.ZalriVio.Client.ClusterMonitor.Services;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Outbound;
 using ZalriVio.ClusterMonitor.Shared;
 using ZalriVio.ClusterMonitor.Shared.Interfaces;

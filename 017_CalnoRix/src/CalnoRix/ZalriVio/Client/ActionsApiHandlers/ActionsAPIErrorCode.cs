@@ -11,6 +11,10 @@ namespace CalnoRix.ZalriVio.Client.ActionsApiHandlers
     {
         [Description("")]
         NONE = 0,
+        [Description("")]
+        None = NONE,
+        [Description("")]
+        NoErrors = NONE,
         [Description("Instruction Not Found")]
         ActionNotFound = 1001,
         [Description("Record Not Found")]

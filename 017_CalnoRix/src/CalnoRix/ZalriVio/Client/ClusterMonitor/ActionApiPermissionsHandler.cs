@@ -4,7 +4,6 @@ using log4net;
 using CalnoRix.ZalriVio.Client.ActionsApiHandlers;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
 using CalnoRix.ZalriVio.Client.Records;
-using CalnoRix.ZalriVio.Extensions;
 using CalnoRix.ZalriVio.Instructions;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor

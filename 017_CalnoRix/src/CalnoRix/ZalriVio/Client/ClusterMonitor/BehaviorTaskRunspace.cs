@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using CalnoRix.Threading;
 using CalnoRix.Threading.Runspaces;
-
+using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor
 {

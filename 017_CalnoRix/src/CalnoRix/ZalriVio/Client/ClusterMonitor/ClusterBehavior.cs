@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using CalnoRix.ZalriVio.Stats;
 using CalnoRix.Threading;
-
+using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 
 using ZalriVio.ClusterMonitor.Shared.DataStructure;
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor

@@ -1,3 +1,4 @@
+using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor
 {
     /// <summary>

@@ -11,7 +11,6 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ClusterGatewayImp
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.Presets;
 using CalnoRix.MasterLib;
-using CalnoRix.ZalriVio.ClusterMonitor.DataContracts.Registry;
 using CalnoRix.ZalriVio.Stats;
 using ZalriVio.ClusterMonitor.Shared.Interfaces;
 using System.Threading;

@@ -3,7 +3,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
     using System;
     using System.Linq;
     using System.Windows.Forms;
-    using ZalriVio.ClusterMonitor;
+    using global::ZalriVio.ClusterMonitor;
     using log4net;
     using CalnoRix.Configuration;
     using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;

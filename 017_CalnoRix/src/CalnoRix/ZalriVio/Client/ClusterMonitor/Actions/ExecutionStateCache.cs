@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalnoRix.ZalriVio.Instructions.Client.Contracts;
 using CalnoRix.ZalriVio.Instructions.Common.Models;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions

@@ -1,7 +1,6 @@
 using System;
 using CalnoRix.ZalriVio.Client.AgentApi;
 using ZalriVio.ConfigurationModels.Abstractions;
-using ZalriVio.ConfigurationModels.Common;
 using ZalriVio.ConfigurationModels.Models.MonitorCloudConnectors;
 using ZalriVio.Configuration.Contracts.MonitorConfiguration;
 using ZalriVio.Configuration.Contracts.MonitorConfiguration.IndependentSite;
@@ -14,7 +13,6 @@ using ZalriVio.ConfigurationModels.Models.MonitorRemediation;
 using ZalriVio.ConfigurationModels.Models.MonitorRemediation.MonitorRemediations;
 using ZalriVio.ConfigurationModels.Models.MonitorRemediation.ManualRemediations;
 using ZalriVio.Common.Enums;
-using ZalriVio.ConfigurationModels.Common.Contracts;
 
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions

@@ -1,6 +1,5 @@
 using System;
 using ZalriVio.ConfigurationModels.Abstractions;
-using ZalriVio.ConfigurationModels.Common;
 using ZalriVio.ConfigurationModels.Models.MonitorCloudConnectors;
 using ZalriVio.Configuration.Contracts.MonitorConfiguration;
 using ZalriVio.Configuration.Contracts.MonitorConfiguration.IndependentSite;
@@ -12,8 +11,8 @@ using ZalriVio.ConfigurationModels.Models.MonitorTrees.TriggerTypes;
 using ZalriVio.ConfigurationModels.Models.MonitorRemediation;
 using ZalriVio.ConfigurationModels.Models.MonitorRemediation.MonitorRemediations;
 using ZalriVio.ConfigurationModels.Models.MonitorRemediation.ManualRemediations;
-using ZalriVio.ConfigurationModels.Common.Contracts;
 using ZalriVio.Common.Enums;
+using CalnoRix.ZalriVio.TelemetryReportHelper.DataStructure;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
 {

@@ -25,7 +25,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
     /// <summary>
     /// Parameters for telemetry report: verify queue
     /// </summary>
-    public class ReportComposeParameters : CalnoRix.ZalriVio.TelemetryReportHelper.DataStructure.ReportEventParametersBase
+    public class ReportComposeParameters : ReportEventParametersBase
     {
         /// <summary>
         /// Total and Failures are plain counts set by the caller; nothing here keeps Failures at or
@@ -40,7 +40,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
     /// <summary>
     /// Parameters for telemetry report: request received
     /// </summary>
-    public class ReportRequestReceivedParameters : CalnoRix.ZalriVio.TelemetryReportHelper.DataStructure.ReportEventParametersBase
+    public class ReportRequestReceivedParameters : ReportEventParametersBase
     {
         public string InstructionId { get; set; }
         public string[] RecordIds { get; set; }

@@ -6,7 +6,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager
     /// <summary>
     /// Catalog to manages requests and answers for nodes attempting to join active cluster
     /// </summary>
-    public interface IClusterJoinProvider : IClusterComponent, IDisposable
+    public interface IClusterJoinProvider : IClusterComponent, IClusterControllerComponent, IDisposable
     {
         /// <summary>
         /// The node passes its current membership state together with the transition it is making.

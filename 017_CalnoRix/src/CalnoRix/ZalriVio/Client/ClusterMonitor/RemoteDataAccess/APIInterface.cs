@@ -19,11 +19,8 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.WebTemplates;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.Security;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.UserAccounts;
-using CalnoRix.ZalriVio.Client.ClusterMonitor.Utils;
-using CalnoRix.ZalriVio.Client.HorizonDM.Client;
 using CalnoRix.ZalriVio.Client.HorizonDM.Contracts;
 using CalnoRix.ZalriVio.Client.HorizonDM.DrilldownProxy;
-using CalnoRix.ZalriVio.Client.HorizonDM.DrilldownProxy.Plan;
 using CalnoRix.ZalriVio.Client.HorizonDM.StressProxy;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.Graph;
@@ -32,9 +29,7 @@ using CalnoRix.ZalriVio.InfluxD;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.Properties;
 using CalnoRix.ZalriVio.SPJsonAPIModels;
-using CalnoRix.ZalriVio.StressDataSync.Client;
 using CalnoRix.UMPrivateCloud.Contracts.Drilldown;
-using CalnoRix.UMPrivateCloud.Contracts.Query;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,12 +47,8 @@ using CalnoRix.ZalriVio.TriState;
 using CalnoRix.UMPrivateCloud.Contracts.PropertyChange;
 using ZalriVio.ClusterMonitor.Shared.Interfaces;
 using EntityTypeSet = CalnoRix.ZalriVio.EntityTypeSet;
-using EntityType = CalnoRix.ZalriVio.EntityType;
 using MonitorCluster = ZalriVio.ClusterMonitor.Shared.DataStructure.MonitorCluster;
 using System.Collections;
-using usageId = CalnoRix.UMPrivateCloud.Contracts.Drilldown.usageId;
-using UsageReference = CalnoRix.ZalriVio.Client.HorizonDM.Contracts.UsageReference;
-using UserFolderMetadata = CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.UserFolderMetadata;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 {

@@ -48,6 +48,14 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.DataStructure.Accessors
         }
 
         /// <summary>
+        /// Forgets the changes collected so far, so the next GetDirtyData holds only later ones.
+        /// </summary>
+        public void ResetUpdates()
+        {
+            data = new ZalriVioRecordData(data.TableName, data.RecordId);
+        }
+
+        /// <summary>
         /// The record as the database now holds it, when the accessor was made from a database.
         /// </summary>
         public paRecord GetRecord()

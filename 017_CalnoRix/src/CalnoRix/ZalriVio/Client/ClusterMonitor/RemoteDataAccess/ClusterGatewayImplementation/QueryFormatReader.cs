@@ -6,7 +6,7 @@ using CalnoRix.ZalriVio.Schema;
 using GatewayDataLossOptions = ClusterGateway.Format.DataLossOptions;
 using GatewaySortBy = ClusterGateway.Format.SortBy;
 using GatewaySubDriverMode = ClusterGateway.Format.SubDriverMode;
-using GatewayQueryFormatReader = ClusterGateway.Format.IQueryFormatReader<CalnoRix.ZalriVio.Schema.QueryParams>;
+using GatewayQueryFormatReader = ClusterGateway.Format.IQueryFormatReader<CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.QueryParams>;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ClusterGatewayImplementation
 {

@@ -4,6 +4,7 @@ using System;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuery
 {
+    using DataLossOptions = ClusterGateway.Format.DataLossOptions;
     public class ContinualQueryFormatReader : QueryFormatReader, IContinualQueryFormatReader<QueryParams>
     {
         public const int AcceptableDataLossPercentage = 100;
