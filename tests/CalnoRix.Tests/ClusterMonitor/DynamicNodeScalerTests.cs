@@ -1,0 +1,52 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Xunit;
+using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuery;
+
+namespace CalnoRix.Tests.ClusterMonitor
+{
+    // A continual query follows the nodes: each node that joins gets the query started on it,
+    // retried each period until it starts; a node that leaves is no longer tried.
+    public class DynamicNodeScalerTests
+    {
+        private static readonly TimeSpan Retry = TimeSpan.FromMilliseconds(20);
+
+        [Fact]
+        public async Task AJoiningNodeIsRetriedUntilItsQueryStarts()
+        {
+            int calls = 0;
+            var started = new TaskCompletionSource<string>();
+            var scaler = new DynamicNodeScaler<object, object>("q1", Retry, TimeSpan.FromHours(1),
+                node => ++calls < 3 ? throw new InvalidOperationException("node busy") : Task.CompletedTask);
+            scaler.NodeInitSucceeded += node => started.TrySetResult(node);
+
+            scaler.RunQueryOnNodes("n1");
+
+            Assert.Same(started.Task, await Task.WhenAny(started.Task, Task.Delay(5000)));
+            Assert.Equal("n1", started.Task.Result);
+            Assert.Equal(3, calls);
+            Assert.False(scaler.IsRunning("n1"));
+        }
+
+        [Fact]
+        public async Task ALeavingNodeIsNoLongerTried()
+        {
+            int calls = 0;
+            var scaler = new DynamicNodeScaler<object, object>("q2", Retry, TimeSpan.FromHours(1),
+                node => { Interlocked.Increment(ref calls); throw new InvalidOperationException("node down"); });
+
+            scaler.RunQueryOnNodes("n1");
+            await Task.Delay(150);
+            Assert.True(scaler.IsRunning("n1"));
+
+            scaler.StopQueryOnNodes("n1");
+            int afterStop = Volatile.Read(ref calls);
+            await Task.Delay(150);
+
+            Assert.False(scaler.IsRunning("n1"));
+            Assert.True(afterStop > 1);
+            Assert.InRange(Volatile.Read(ref calls), afterStop, afterStop + 1);
+        }
+    }
+}
