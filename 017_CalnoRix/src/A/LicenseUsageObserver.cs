@@ -10,6 +10,7 @@ using CalnoRix.ZalriVio.Client.Records.Storage;
 using CalnoRix.ZalriVio.Client.Records.XenDesktop;
 using CalnoRix.ZalriVio.Client.RestrictionsManager;
 using CalnoRix.ZalriVio.Schema.Properties;
+using DBEvents = CalnoRix.ZalriVio.Client.Observables.DBEvents;
 
 namespace A
 {

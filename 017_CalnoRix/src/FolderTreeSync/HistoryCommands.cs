@@ -9,7 +9,7 @@ namespace FolderTreeSync
     /// This pairs a configuration change request with the batch result it produced. Both stay null
     /// until they are assigned.
     /// </summary>
-    internal class ConfigurationChangeSet
+    public class ConfigurationChangeSet
     {
         private ChangeConfigurationRequest _request;
         private BatchResult _result;

@@ -1678,9 +1678,6 @@ namespace Calnorix.ZalriVio.Master.Client.Session
 namespace Common.Security.Impl.Configuration.Facade
 {
 }
-namespace Communication.DataContracts
-{
-}
 namespace Dashboards.Shared.ControlletsRibbon
 {
 }

@@ -141,7 +141,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement
             Hypervisors.ExtensionErrorReason reason = default(Hypervisors.ExtensionErrorReason);
             // If the password cannot be completed from the user, only the returned message is
             // logged; the source is not faulted.
-            if (!settings.TryCompletePasswordFromUser(ref message, ref reason))
+            if (!settings.TryCompletePasswordFromUser(out message, out reason))
                 log.Error(message);
         }
 

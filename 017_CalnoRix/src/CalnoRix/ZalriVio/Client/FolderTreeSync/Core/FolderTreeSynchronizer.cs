@@ -4,6 +4,7 @@ using CalnoRix.ZalriVio.Client.FolderTreeSync;
 using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models.Config;
 using System;
+using ConfigurationChangeSet = FolderTreeSync.ConfigurationChangeSet;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -59,7 +60,7 @@ namespace CalnoRix.ZalriVio.Client.FolderTreeSync.Core
             };
         }
 
-        private (bool IsSuccess, List<ChangeConfigurationResult> Results) ApplyBatchUpdates(IEnumerable<BatchUpdate> batchUpdates)
+        private (bool IsSuccess, List<ConfigurationChangeSet> Results) ApplyBatchUpdates(IEnumerable<BatchUpdate> batchUpdates)
         {
             bool isSuccess = true;
             // The lambda updates isSuccess as a side effect. ToList runs every batch before
@@ -80,7 +81,7 @@ namespace CalnoRix.ZalriVio.Client.FolderTreeSync.Core
                     _log.Warn(log);
                 }
 
-                var idk = new ChangeConfigurationResult()
+                var idk = new ConfigurationChangeSet()
                 {
                     Request = request,
                     Result = response
@@ -124,7 +125,7 @@ namespace CalnoRix.ZalriVio.Client.FolderTreeSync.Core
 
         public class FolderTreeSynchronizerResult
         {
-            public List<ChangeConfigurationResult> ChangeConfigurationResults { get; set; }
+            public List<ConfigurationChangeSet> ChangeConfigurationResults { get; set; }
         }
     }
 }

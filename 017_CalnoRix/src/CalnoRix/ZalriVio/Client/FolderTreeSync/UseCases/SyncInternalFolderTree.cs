@@ -1,4 +1,5 @@
 using System;
+using ConfigurationChangeSet = FolderTreeSync.ConfigurationChangeSet;
 using System.Collections.Generic;
 using System.Linq;
 using ZalriVio.PowerShell.Configuration;
@@ -64,7 +65,7 @@ namespace CalnoRix.ZalriVio.Client.FolderTreeSync.UseCases
             };
         }
 
-        internal static FolderSyncCounts GetAppliedCounts(IEnumerable<ChangeConfigurationResult> results)
+        internal static FolderSyncCounts GetAppliedCounts(IEnumerable<ConfigurationChangeSet> results)
         {
             var counts = new FolderSyncCounts();
 
@@ -103,7 +104,7 @@ namespace CalnoRix.ZalriVio.Client.FolderTreeSync.UseCases
             return Math.Max(0, successCount);
         }
 
-        private (bool isFullSuccess, List<ChangeConfigurationResult> changeConfigurationResults) GetChangeConfigurationResults(IEnumerable<BatchUpdate> batchUpdates)
+        private (bool isFullSuccess, List<ConfigurationChangeSet> changeConfigurationResults) GetChangeConfigurationResults(IEnumerable<BatchUpdate> batchUpdates)
         {
             var isFullSuccess = true;
             // ToList forces every batch to be sent once, in order, before the success flag is
@@ -125,7 +126,7 @@ namespace CalnoRix.ZalriVio.Client.FolderTreeSync.UseCases
                         Logger.LogError(message);
                     }
 
-                    return new ChangeConfigurationResult
+                    return new ConfigurationChangeSet
                     {
                         Request = request,
                         Result = result
@@ -172,7 +173,7 @@ namespace CalnoRix.ZalriVio.Client.FolderTreeSync.UseCases
 
         public class Result
         {
-            public List<ChangeConfigurationResult> ChangeConfigurationResults { get; set; }
+            public List<ConfigurationChangeSet> ChangeConfigurationResults { get; set; }
             public FolderSyncCounts AppliedCounts { get; set; }
         }
     }
