@@ -10,7 +10,7 @@ namespace CalnoRix.ZalriVio
     /// the user of this process (Empty until someone signs in).
     /// </summary>
     [Serializable]
-    public class paUserInfo
+    public partial class paUserInfo
     {
         public static readonly paUserInfo Empty = new paUserInfo();
 

@@ -594,3 +594,39 @@ namespace ZalriVio.UserManagement.Client
 namespace paClient.Code
 {
 }
+namespace CalnoRix.ZalriVio.XenDesktop
+{
+}
+namespace ZalriVio.Configuration.Client.Common
+{
+}
+namespace ZalriVio.Configuration.Client.Common.Models
+{
+}
+namespace ZalriVio.Configuration.Contracts.Common
+{
+}
+namespace CalnoRix.Configuration.Models.Common
+{
+}
+namespace CalnoRix.ZalriVio.Azure.Communication
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.XenApp
+{
+}
+namespace CalnoRix.ZalriVio.Infrastructure.Common.Client
+{
+}
+namespace CalnoRix.ZalriVio.Infrastructure.Common.Agent.Tasks
+{
+}
+namespace CalnoRix.ZalriVio.Infrastructure.Common.Compoennts
+{
+}
+namespace ZalriVio.WebSocket.Common
+{
+}
+namespace CalnoRix.Logging.Common
+{
+}

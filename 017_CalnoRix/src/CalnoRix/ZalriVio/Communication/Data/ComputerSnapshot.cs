@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization;
 using ProtoBuf;
 using CalnoRix.ZalriVio.Schema;
@@ -60,5 +62,20 @@ namespace CalnoRix.ZalriVio.Communication.Data
         [DataMember]
         [ProtoMember(12)]
         public RecordDataCollection NetworkDrives { get; set; }
+
+        /// <summary>
+        /// Turns the values of every record received (the machine, each collection and each
+        /// extension table) back into the form their field adapters hold.
+        /// </summary>
+        public void PrepareSnapshotAfterDeserializations()
+        {
+            var collections = new[] { Sessions, Processes, LogicalDisks, BrowserURLs, FsLogixDisks, Services, NetworkDrives }
+                .Concat(ExtentionData?.Select(table => table.Records) ?? Enumerable.Empty<RecordDataCollection>());
+            IEnumerable<ZalriVioRecordData> records = collections.Where(c => c != null).SelectMany(c => c);
+            if (Machine != null)
+                records = records.Concat(new[] { Machine });
+            foreach (var record in records.Where(r => r != null))
+                record.PrepareUpdatesAfterDeserializations();
+        }
     }
 }

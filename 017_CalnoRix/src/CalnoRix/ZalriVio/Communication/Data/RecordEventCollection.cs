@@ -27,5 +27,14 @@ namespace CalnoRix.ZalriVio.Communication.Data
         [DataMember]
         [ProtoMember(3)]
         public string InstanceId { get; set; }
+
+        /// <summary>
+        /// Turns the values of each event's record back into the form their field adapters hold.
+        /// </summary>
+        public void PrepareEventsAfterDeserializations()
+        {
+            foreach (var recordEvent in Events)
+                recordEvent?.Data?.PrepareUpdatesAfterDeserializations();
+        }
     }
 }
