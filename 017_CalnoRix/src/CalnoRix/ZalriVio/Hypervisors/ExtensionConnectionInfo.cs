@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using HorizonCommon.HorizonObjects;
 using CalnoRix.ZalriVio.Instructions;
 
 namespace CalnoRix.ZalriVio.Hypervisors
@@ -28,6 +29,11 @@ namespace CalnoRix.ZalriVio.Hypervisors
         public string SiteSecret { get; set; }
 
         public List<FailOverItem> FailOverList { get; set; }
+
+        /// <summary>
+        /// The pods of a Horizon connection server the extension reached.
+        /// </summary>
+        public List<HorizonPodData> PodList { get; set; }
 
         public bool IsDifferentAgentVersion { get; set; }
 
