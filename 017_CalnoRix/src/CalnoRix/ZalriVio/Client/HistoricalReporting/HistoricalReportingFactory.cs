@@ -36,7 +36,6 @@ using CalnoRix.ZalriVio.Client.MonitorService;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.ScheduleElements;
-using CalnoRix.ZalriVio.Client.Services;
 using CalnoRix.ZalriVio.Client.WcfMonitor.Contracts;
 using CalnoRix.ZalriVio.Configuration.Client.Utils;
 using CalnoRix.ZalriVio.CoreComponents;

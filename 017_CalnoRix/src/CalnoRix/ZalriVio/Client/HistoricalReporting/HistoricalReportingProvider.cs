@@ -10,7 +10,6 @@ using CalnoRix.ZalriVio.Client.HistoricalReporting.FSDataBackup;
 using System.IO;
 using System.Reflection;
 using CoreServices=CalnoRix.ZalriVio.Common.Lib.Core.Services;
-using zalrivio.calnorix.common.corelib.business.services.watchdog;
 using CalnoRix.ZalriVio.AmazonServices;
 using System.Collections.Concurrent;
 using CalnoRix.ZalriVio.Common;

@@ -6,7 +6,6 @@ using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
 using CalnoRix.ZalriVio.Client.Streaming;
 using CalnoRix.ZalriVio.Client.Utils;
-using CalnoRix.ZalriVio.Client.Utils.AppData;
 using CalnoRix.ZalriVio.Client.WcfMonitor;
 using CalnoRix.ZalriVio.Client.WcfMonitor.Contracts;
 using CalnoRix.ZalriVio.MasterService.Contracts;

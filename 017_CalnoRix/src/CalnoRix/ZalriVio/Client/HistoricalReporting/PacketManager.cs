@@ -9,7 +9,6 @@ using CalnoRix.ZalriVio.Client.HistoricalReporting.Services;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director;
-using CalnoRix.ZalriVio.Client.Policy;
 using CalnoRix.ZalriVio.Client.TableCreation;
 using CalnoRix.ZalriVio.Uploader.DataContracts;
 using CalnoRix.Threading;

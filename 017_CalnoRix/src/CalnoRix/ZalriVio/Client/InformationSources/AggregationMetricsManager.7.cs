@@ -7,7 +7,6 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.XenDesktop;
 using CalnoRix.ZalriVio.Client.Records.XenDesktop.HorizonServer;
 using CalnoRix.ZalriVio.Common;
-using CalnoRix.ZalriVio.Formatting;
 using CalnoRix.ZalriVio.ServiceModel;
 using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Schema.Adapters;

@@ -3,7 +3,6 @@ using CalnoRix.ZalriVio.Client.AgentsManagement;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Interfaces;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Instructions;
-using CalnoRix.Debug;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

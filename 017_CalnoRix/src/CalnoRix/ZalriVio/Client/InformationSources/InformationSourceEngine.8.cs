@@ -16,7 +16,6 @@ using CalnoRix.ZalriVio.Client.AgentsManagement.Outbound.Exceptions;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Outbound.Tasks;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Tasks;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Telemetry;
-using CalnoRix.ZalriVio.Client.Azure;
 using CalnoRix.ZalriVio.Client.Extensions.DataTransferProtocols;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.Records;

@@ -30,7 +30,6 @@ using CalnoRix.ZalriVio.Client.AgentsManagement.WeightCalculation;
 using CalnoRix.ZalriVio.Client.AgentsManagement.AgentStateReporting;
 using CalnoRix.ZalriVio.Client.AgentsManagement.LicenseManagement;
 using CalnoRixConfig;
-using ZalriVio.Utilities.Extensions;
 using CalnoRix.ZalriVio.Client.CUCatalogService;
 
 namespace CalnoRix.ZalriVio.Client.InformationSources

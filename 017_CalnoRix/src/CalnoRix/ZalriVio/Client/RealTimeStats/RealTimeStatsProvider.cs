@@ -94,6 +94,11 @@ namespace CalnoRix.ZalriVio.Client.RealTimeStats
       OnSessionStart(session);
     }
 
+    public void OnSessionInitialized(ZalriVioSession session)
+    {
+      OnSessionStart(session);
+    }
+
     public void OnSessionEnded(ZalriVioSession session)
     {
     }

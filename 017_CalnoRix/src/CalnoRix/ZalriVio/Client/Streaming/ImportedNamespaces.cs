@@ -3,3 +3,14 @@
 namespace CalnoRix.ZalriVio.Client.Streaming.Converters.NumberConverters
 {
 }
+// Namespaces that the streaming components and schema adapters files import but none of whose classes they use:
+// declared so that those files are listed under the types they really miss.
+namespace CalnoRix.ZalriVio.Client.DBEvent
+{
+}
+namespace CalnoRix.ZalriVio.Client.Streaming.Schemas
+{
+}
+namespace ZalriVio.StreamingSchema.Contracts
+{
+}

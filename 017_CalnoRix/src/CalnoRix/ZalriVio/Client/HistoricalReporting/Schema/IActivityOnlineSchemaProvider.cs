@@ -4,8 +4,6 @@ using CalnoRix.ZalriVio.Uploader;
 using CalnoRix.ZalriVio.Uploader.DataContracts;
 using Calnorix.ZalriVio.Master.Client;
 using ZalriVio.ConfigurationModels.Enums;
-using CalnoRix.ZalriVio.Client.Services.Agreggators.Repository;
-using CalnoRix.ZalriVio.Client.Services.Interfaces;
 using CalnoRix.ZalriVio.MasterService.Contracts;
 using CalnoRix.ZalriVio.MasterService.Contracts.Exceptions;
 using CalnoRix.Crypto;

@@ -26,8 +26,6 @@ using CalnoRix.ZalriVio.Uploader.DataContracts;
 using CalnoRix.ZalriVio.Client.Interfaces.CommonInfo;
 using Keys = CalnoRix.GroupRules.Keys;
 using Polly;
-using CalnoRix.ZalriVio.Client.Services.Agreggators.Repository;
-using CalnoRix.ZalriVio.Client.Services.Interfaces;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Services
 {

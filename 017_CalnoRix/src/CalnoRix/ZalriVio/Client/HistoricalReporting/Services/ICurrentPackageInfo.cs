@@ -1,7 +1,6 @@
 using log4net;
 using Newtonsoft.Json;
 using CalnoRix.ZalriVio.Client.HistoricalReporting.Configuration;
-using CalnoRix.ZalriVio.Client.Utils.AppData;
 using CalnoRix.ZalriVio.Uploader;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.ServiceModel;

@@ -1,4 +1,3 @@
-using sl;
 using CalnoRix.ZalriVio.Client.Automation.Triggers;
 using CalnoRix.ZalriVio.Client.Monitors;
 using CalnoRix.ZalriVio.IocContainer;

@@ -1,0 +1,8 @@
+// Namespaces that the analytics client files import and that nothing declares (no class of
+// them is used): declared so that the imports resolve and those files are listed under the types they really miss.
+namespace CalnoRix.ZalriVio.Client.Interfaces.Exceptions
+{
+}
+namespace CalnoRix.ZalriVio.Definitions
+{
+}

@@ -1,0 +1,9 @@
+namespace CalnoRix.ZalriVio.Infra
+{
+    public interface IStartStop
+    {
+        void Start();
+
+        void Stop();
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Calnorix.ZalriVio.Analytic
+{
+    [Serializable]
+    [XmlType(Namespace = "http://vendor.example")]
+    public class ReportEntryRequest
+    {
+        public AnalyticData Data { get; set; }
+    }
+}
