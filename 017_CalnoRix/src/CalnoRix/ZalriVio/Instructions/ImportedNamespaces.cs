@@ -1,0 +1,219 @@
+// Namespaces that the instruction handlers, the file, registry and services dashboard engines,
+// the script-based actions and the PowerShell server's services import and that nothing declares
+// (their files name no class of them otherwise): declared so that those imports resolve.
+namespace CalnoRix.Common.Logs
+{
+}
+namespace CalnoRix.Common.Processes
+{
+}
+namespace CalnoRix.Configuration.Cache
+{
+}
+namespace CalnoRix.Configuration.Lib.Models
+{
+}
+namespace CalnoRix.Core.Serialization
+{
+}
+namespace CalnoRix.CtrlUp
+{
+}
+namespace CalnoRix.FileMasterShared.FilesHandler
+{
+}
+namespace CalnoRix.FileMasterShared.FilesProvider
+{
+}
+namespace CalnoRix.FileMasterShared._local
+{
+}
+namespace CalnoRix.Launcher
+{
+}
+namespace CalnoRix.LibUI
+{
+}
+namespace CalnoRix.RPCFileProvider
+{
+}
+namespace CalnoRix.Remote
+{
+}
+namespace CalnoRix.Serialization
+{
+}
+namespace CalnoRix.SyslogNet
+{
+}
+namespace CalnoRix.ZalriVio.Agent
+{
+}
+namespace CalnoRix.ZalriVio.Author
+{
+}
+namespace CalnoRix.ZalriVio.BL
+{
+}
+namespace CalnoRix.ZalriVio.CPUThrottling
+{
+}
+namespace CalnoRix.ZalriVio.Client.Actions
+{
+}
+namespace CalnoRix.ZalriVio.Client.Base
+{
+}
+namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.SerializableModels
+{
+}
+namespace CalnoRix.ZalriVio.Client.Common.Util
+{
+}
+namespace CalnoRix.ZalriVio.Client.ComponentsServices
+{
+}
+namespace CalnoRix.ZalriVio.Client.ExtensionMethods
+{
+}
+namespace CalnoRix.ZalriVio.Client.FolderTreeSync.ConsoleServices
+{
+}
+namespace CalnoRix.ZalriVio.Client.Language
+{
+}
+namespace CalnoRix.ZalriVio.Client.PowerShellServer.ComponentsHelpers
+{
+}
+namespace CalnoRix.ZalriVio.Client.Providers
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.Desktops
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.Providers
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.VMware
+{
+}
+namespace CalnoRix.ZalriVio.Client.RemoteActions
+{
+}
+namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Models
+{
+}
+namespace CalnoRix.ZalriVio.Client.SecurityPolicy.Models
+{
+}
+namespace CalnoRix.ZalriVio.Client.SecurityPolicy.PermissionEntriesIds
+{
+}
+namespace CalnoRix.ZalriVio.Client.Store
+{
+}
+namespace CalnoRix.ZalriVio.Client.UI.ActionsManagement
+{
+}
+namespace CalnoRix.ZalriVio.Client.Web
+{
+}
+namespace CalnoRix.ZalriVio.Client.ZalriVioObjects
+{
+}
+namespace CalnoRix.ZalriVio.Configuration.Client.Common
+{
+}
+namespace CalnoRix.ZalriVio.Configuration.Client.PresentationObjects
+{
+}
+namespace CalnoRix.ZalriVio.ConsoleEngine
+{
+}
+namespace CalnoRix.ZalriVio.Contracts
+{
+}
+namespace CalnoRix.ZalriVio.DataProviders
+{
+}
+namespace CalnoRix.ZalriVio.Instructions.Abstractions
+{
+}
+namespace CalnoRix.ZalriVio.Instructions.VMPowerManagement
+{
+}
+namespace CalnoRix.ZalriVio.Instructions.Validators
+{
+}
+namespace CalnoRix.ZalriVio.InstructionsExecutor
+{
+}
+namespace CalnoRix.ZalriVio.RepositoryProviders
+{
+}
+namespace CalnoRix.ZalriVio.Store.Models
+{
+}
+namespace CalnoRix.ZalriVio.Store.Repositories
+{
+}
+namespace Dashboards.Shared.ProtocolBuffers
+{
+}
+namespace ZalriVio.Auditing.Library
+{
+}
+namespace ZalriVio.Client.Base.Records
+{
+}
+namespace ZalriVio.Common.Contracts
+{
+}
+namespace ZalriVio.Common.Core
+{
+}
+namespace ZalriVio.Common.Logging
+{
+}
+namespace ZalriVio.ConfigClient
+{
+}
+namespace ZalriVio.Configuration.Contracts.Interfaces.ChangesSynchronization
+{
+}
+namespace ZalriVio.ConfigurationModels.Abstractions.Validation
+{
+}
+namespace ZalriVio.ConfigurationModels.Models.Triggers.Serialization
+{
+}
+namespace ZalriVio.ConfigurationModels.Serialization
+{
+}
+namespace ZalriVio.ConfigurationModels.Validation
+{
+}
+namespace ZalriVio.CoreConfiguration
+{
+}
+namespace ZalriVio.PowerShell.Common.Attributes
+{
+}
+namespace ZalriVio.SBA.Store.Contracts.GetSbaActions
+{
+}
+namespace ZalriVio.UserManagement.Contracts.ListAccounts
+{
+}
+namespace ZalriVio.UserManagement.Contracts.Models
+{
+}
+namespace ZalriVio.UserManagement.Contracts.Servicing
+{
+}
+namespace ZalriVio.UserManagement.ObjectModels
+{
+}
+namespace ZalriVio.WebSocket.Common
+{
+}
