@@ -423,6 +423,16 @@ namespace CalnoRix.ZalriVio.Instructions
         }
 
         /// <summary>
+        /// Whether the instruction runs a script action, the category such an action is listed
+        /// under, and the entity types it may run on; as the instruction's information holds them.
+        /// </summary>
+        public bool IsSBA => _instructionInfo.IsSBA;
+
+        public string ActionCategory => _instructionInfo.ActionCategory;
+
+        public ulong[] AllowedEntityTypes => _instructionInfo.AllowedEntityTypes;
+
+        /// <summary>
         /// Gets whether the instruction requires a persistent connection, the processing of such instructions should be done on the server.
         /// A persistent connection is one with which we keep our TCP connection open.
         /// </summary>

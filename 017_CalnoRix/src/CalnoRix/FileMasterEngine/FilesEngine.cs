@@ -11,7 +11,7 @@ using System.Threading;
 using CalnoRix.General;
 using CalnoRix.FileMasterShared;
 using CalnoRix.Launcher.ZalriVio;
-using CalnoRix.FileMasterShared.FilesProvider;
+using static CalnoRix.FileMasterShared.FilesProvider;
 using ZalriVio.Common.Contracts.ConfigurationShell;
 using CalnoRix.FileMasterShared._local;
 

@@ -17,6 +17,7 @@ using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Instructions.Core.Actions;
 
 using DBShared=Dashboards.Shared;
+using ActionResultValue = Dashboards.Shared.ActionResultValue;
 
 namespace CalnoRix.RegMasterEngine
 {

@@ -28,6 +28,15 @@ namespace CalnoRix.ZalriVio
         private const int Release4_8 = 528040;
 
         /// <summary>
+        /// The name of the Windows session this process runs in (such as "console", "rdp-tcp#3"
+        /// or "ica-tcp#1"), in lower case; empty when the system names none.
+        /// </summary>
+        public static string GetSessionName()
+        {
+            return (Environment.GetEnvironmentVariable("SESSIONNAME") ?? string.Empty).ToLowerInvariant();
+        }
+
+        /// <summary>
         /// True unless Windows' FIPS policy ("Enabled" under the LSA FipsAlgorithmPolicy key) is on.
         /// </summary>
         public static bool ValidateFIBS()

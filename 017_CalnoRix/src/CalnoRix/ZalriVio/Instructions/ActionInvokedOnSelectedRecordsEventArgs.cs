@@ -41,5 +41,10 @@ namespace CalnoRix.ZalriVio.Instructions
         /// Set by a handler that changed the selection.
         /// </summary>
         public bool CollectionChanged { get; set; }
+
+        /// <summary>
+        /// The operation the action runs in, which a handler may hide from the progress bar.
+        /// </summary>
+        public Operation Operation { get; set; }
     }
 }

@@ -22,9 +22,6 @@ namespace CalnoRix.CtrlUp
 namespace CalnoRix.FileMasterShared.FilesHandler
 {
 }
-namespace CalnoRix.FileMasterShared.FilesProvider
-{
-}
 namespace CalnoRix.FileMasterShared._local
 {
 }

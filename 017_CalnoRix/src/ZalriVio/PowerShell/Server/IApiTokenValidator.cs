@@ -7,6 +7,6 @@ namespace ZalriVio.PowerShell.Server
     /// </summary>
     public interface IApiTokenValidator
     {
-        User IsTokenValid(string token);
+        paClient.Core.Identities.User IsTokenValid(string token);
     }
 }

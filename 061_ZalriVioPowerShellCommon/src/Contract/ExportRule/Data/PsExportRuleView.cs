@@ -17,4 +17,8 @@ public enum PsExportRuleView
     Processes = 4,
     Accounts = 5,
     Applications = 6,
+    ApplicationProcesses = 7,
+    Disks = 8,
+    Networks = 9,
+    UserProfiles = 10,
 }

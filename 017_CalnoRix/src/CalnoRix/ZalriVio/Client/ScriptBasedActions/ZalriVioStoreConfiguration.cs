@@ -7,7 +7,6 @@ using CalnoRix.ZalriVio.Client.Auditing;
 using CalnoRix.ZalriVio.Client.ScriptBasedActions.Domain;
 using CalnoRix.ZalriVio.Store;
 using CalnoRix.ZalriVio.Store.Domain;
-using CalnoRix.ZalriVio.Store.Utils;
 
 namespace CalnoRix.ZalriVio.Client.ScriptBasedActions
 {
