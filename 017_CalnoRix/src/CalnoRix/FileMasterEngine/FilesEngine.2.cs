@@ -3,7 +3,7 @@ namespace CalnoRix.FileMasterEngine
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
-    using System.Extensions;
+    using static System.Extensions;
     using System.Globalization;
     using System.IO;
     using System.Linq;

@@ -13,10 +13,16 @@ namespace CalnoRix.Configuration.Cache
 namespace CalnoRix.Configuration.Lib.Models
 {
 }
+namespace CalnoRix.Configuration.Model
+{
+}
 namespace CalnoRix.Core.Serialization
 {
 }
 namespace CalnoRix.CtrlUp
+{
+}
+namespace CalnoRix.CtrlUp.StatusObject
 {
 }
 namespace CalnoRix.FileMasterShared.FilesHandler
@@ -28,6 +34,9 @@ namespace CalnoRix.FileMasterShared._local
 namespace CalnoRix.Launcher
 {
 }
+namespace CalnoRix.Launcher.ZalriVio
+{
+}
 namespace CalnoRix.LibUI
 {
 }
@@ -37,10 +46,16 @@ namespace CalnoRix.RPCFileProvider
 namespace CalnoRix.Remote
 {
 }
+namespace CalnoRix.Remote.Action
+{
+}
 namespace CalnoRix.Serialization
 {
 }
 namespace CalnoRix.SyslogNet
+{
+}
+namespace CalnoRix.Windows.Credentials
 {
 }
 namespace CalnoRix.ZalriVio.Agent
@@ -58,13 +73,25 @@ namespace CalnoRix.ZalriVio.CPUThrottling
 namespace CalnoRix.ZalriVio.Client.Actions
 {
 }
+namespace CalnoRix.ZalriVio.Client.Actions.Instructions
+{
+}
 namespace CalnoRix.ZalriVio.Client.Base
+{
+}
+namespace CalnoRix.ZalriVio.Client.Base.Actions
+{
+}
+namespace CalnoRix.ZalriVio.Client.Base.Instructions
 {
 }
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.SerializableModels
 {
 }
 namespace CalnoRix.ZalriVio.Client.Common.Util
+{
+}
+namespace CalnoRix.ZalriVio.Client.Common.Util.cuCommon
 {
 }
 namespace CalnoRix.ZalriVio.Client.ComponentsServices
@@ -103,10 +130,16 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Models
 namespace CalnoRix.ZalriVio.Client.SecurityPolicy.Models
 {
 }
+namespace CalnoRix.ZalriVio.Client.SecurityPolicy.Models.SecuritySettingsModels
+{
+}
 namespace CalnoRix.ZalriVio.Client.SecurityPolicy.PermissionEntriesIds
 {
 }
 namespace CalnoRix.ZalriVio.Client.Store
+{
+}
+namespace CalnoRix.ZalriVio.Client.Store.Records
 {
 }
 namespace CalnoRix.ZalriVio.Client.UI.ActionsManagement
@@ -124,6 +157,9 @@ namespace CalnoRix.ZalriVio.Configuration.Client.Common
 namespace CalnoRix.ZalriVio.Configuration.Client.PresentationObjects
 {
 }
+namespace CalnoRix.ZalriVio.Configuration.Client.PresentationObjects.Configurations
+{
+}
 namespace CalnoRix.ZalriVio.ConsoleEngine
 {
 }
@@ -134,6 +170,12 @@ namespace CalnoRix.ZalriVio.DataProviders
 {
 }
 namespace CalnoRix.ZalriVio.Instructions.Abstractions
+{
+}
+namespace CalnoRix.ZalriVio.Instructions.Events
+{
+}
+namespace CalnoRix.ZalriVio.Instructions.Extensions
 {
 }
 namespace CalnoRix.ZalriVio.Instructions.VMPowerManagement
@@ -154,7 +196,16 @@ namespace CalnoRix.ZalriVio.Store.Models
 namespace CalnoRix.ZalriVio.Store.Repositories
 {
 }
+namespace CalnoRix.ZalriVio.Trigers
+{
+}
+namespace Dashboards.Shared.DashboardOperation
+{
+}
 namespace Dashboards.Shared.ProtocolBuffers
+{
+}
+namespace ZalriVio.AdvancedAudit
 {
 }
 namespace ZalriVio.Auditing.Library
@@ -172,6 +223,12 @@ namespace ZalriVio.Common.Core
 namespace ZalriVio.Common.Logging
 {
 }
+namespace ZalriVio.Common.Service
+{
+}
+namespace ZalriVio.Common.WebSocket
+{
+}
 namespace ZalriVio.ConfigClient
 {
 }
@@ -179,6 +236,12 @@ namespace ZalriVio.Configuration.Contracts.Interfaces.ChangesSynchronization
 {
 }
 namespace ZalriVio.ConfigurationModels.Abstractions.Validation
+{
+}
+namespace ZalriVio.ConfigurationModels.Models.BuiltIn
+{
+}
+namespace ZalriVio.ConfigurationModels.Models.Email
 {
 }
 namespace ZalriVio.ConfigurationModels.Models.Triggers.Serialization
@@ -196,6 +259,12 @@ namespace ZalriVio.CoreConfiguration
 namespace ZalriVio.PowerShell.Common.Attributes
 {
 }
+namespace ZalriVio.PowerShell.Common.Configuration
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.ConfigurationService
+{
+}
 namespace ZalriVio.SBA.Store.Contracts.GetSbaActions
 {
 }
@@ -209,6 +278,9 @@ namespace ZalriVio.UserManagement.Contracts.Servicing
 {
 }
 namespace ZalriVio.UserManagement.ObjectModels
+{
+}
+namespace ZalriVio.WebSocket.Client
 {
 }
 namespace ZalriVio.WebSocket.Common

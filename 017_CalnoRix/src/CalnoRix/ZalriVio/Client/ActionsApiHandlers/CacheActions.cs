@@ -23,7 +23,7 @@ namespace CalnoRix.ZalriVio.Client.ActionsApiHandlers
         {
         }
 
-        protected override bool ActionFilter(Instructions.Instruction i)
+        protected override bool ActionFilter(CalnoRix.ZalriVio.Instructions.Instruction i)
         {
             var isValidInstruction = i != null &&
                                      (i.Browsable || _guidFilter.IsSecondaryGuid(i.ID)) &&
