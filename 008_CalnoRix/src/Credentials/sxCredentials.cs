@@ -37,6 +37,13 @@ namespace CalnoRix.Credentials
             return PasswordStore.SecureStringToString(_password);
         }
 
+        public bool HasPassword()
+        {
+            return _password.Length > 0;
+        }
+
+        public bool KeepOriginalPassword { get; set; }
+
         public SecureString GetSecurePassword()
         {
             return _password.Copy();

@@ -18,5 +18,12 @@ namespace CalnoRix.Security
         string GetPlainPassword();
 
         SecureString GetSecurePassword();
+
+        bool HasPassword();
+
+        /// <summary>
+        /// Set when the password is left empty on purpose: the stored password stays.
+        /// </summary>
+        bool KeepOriginalPassword { get; set; }
     }
 }

@@ -9,6 +9,6 @@ namespace CalnoRix.Core.CalnoRix.Crypto.KeyChain
     {
         KeyChainItem FindKeyChainItemInShareAndPrimaryByKey(string key);
 
-        IReadOnlyCollection<KeyChainItem> GetAllItems(bool includeMonitorShared);
+        List<KeyChainItem> GetAllItems(bool includeMonitorShared);
     }
 }

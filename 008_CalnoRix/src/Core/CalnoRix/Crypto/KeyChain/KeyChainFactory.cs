@@ -64,7 +64,7 @@ namespace CalnoRix.Core.CalnoRix.Crypto.KeyChain
         /// <summary>
         /// The items of the primary and shared chains, and of the monitor shared chain when asked.
         /// </summary>
-        public IReadOnlyCollection<KeyChainItem> GetAllItems(bool includeMonitorShared)
+        public List<KeyChainItem> GetAllItems(bool includeMonitorShared)
         {
             var items = PrimaryChain.GetItems().Concat(SharedChain.GetItems());
             if (includeMonitorShared)

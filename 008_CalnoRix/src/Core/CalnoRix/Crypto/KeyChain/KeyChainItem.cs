@@ -74,6 +74,11 @@ namespace CalnoRix.Core.CalnoRix.Crypto.KeyChain
             return IsCloud || IsSSH ? UserName : GetAccount();
         }
 
+        /// <summary>
+        /// What a secret box shows for the stored password: a fixed mask, never the password.
+        /// </summary>
+        public string DisplayPassword => HasPassword ? "********" : string.Empty;
+
         public string getClearTextPassword()
         {
             return Creds?.GetPlainPassword();
