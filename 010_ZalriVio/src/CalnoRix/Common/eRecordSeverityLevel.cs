@@ -9,5 +9,6 @@ namespace CalnoRix.Common
         High,
         Critical,
         Advanced,
+        ResolutionSummary,
     }
 }

@@ -100,6 +100,10 @@ namespace CalnoRix.ZalriVio.Incidents
     GpuStress = 0x00000025,
     [EnumMember, Description("vGPU Stress")]
     VGpuStress = 0x00000026,
+    [EnumMember, Description("Trigger Output Arrived")]
+    TriggerOutputArrived = 0x00000027,
+    [EnumMember, Description("Host Availability")]
+    HostAvailability = 0x00000028,
   }
 
   /// <summary>

@@ -3,7 +3,6 @@ using System.Linq;
 using CalnoRix.ZalriVio.Incidents.Contracts;
 using CalnoRix.ZalriVio.Incidents.Schema;
 using CalnoRix.Common;
-using CalnoRix.Trace;
 using CalnoRix.Security.Sessions;
 using CalnoRix.Services;
 

@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace CalnoRix.ZalriVio.Store.Services
+{
+    [DataContract]
+    public class GetSBAExecutionDescriptorResponse : StoreBaseResponse
+    {
+    }
+}
