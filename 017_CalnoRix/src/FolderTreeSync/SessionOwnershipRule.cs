@@ -57,7 +57,7 @@ namespace FolderTreeSync
                 }
             }
             // The result maps one node to one machine ID, for example "N1" to ["M7"].
-            string nodeIp = assRecord.GetRecordPropertyValue("NodeId").ToString();
+            string nodeIp = assRecord.GetPropertyValue("NodeId").ToString();
             nodes2IDs.Add(nodeIp, new List<string> { machine.ID });
 
             if (nodes2IDs.Count > 0)

@@ -11,6 +11,7 @@ namespace CalnoRix.ZalriVio
         Bar,
         MeterBar,
         bar_horizontal_simple,
-        eCounterDisplayStatus
+        eCounterDisplayStatus,
+        Percentage
     }
 }

@@ -584,7 +584,7 @@ namespace CalnoRix.ZalriVio.Client
         private bool TryGetRecordProperty(string propertyID, out string propertyValue)
         {
             propertyValue = string.Empty;
-            var result = Record.GetRecordPropertyValue(propertyID);
+            var result = Record.GetPropertyValue(propertyID);
             if (result == null)
                 return false;
             var propertyStringValue = result.ToString();
@@ -2363,7 +2363,7 @@ namespace CalnoRix.ZalriVio.Client
         private void AddRecordPropertyValueToMessageBodyEnableDisableVariables(
             StringBuilder stp, string property, string alertPropertyString)
         {
-            var recordPropertyValue = Record.GetRecordPropertyValue(property);
+            var recordPropertyValue = Record.GetPropertyValue(property);
             if (recordPropertyValue != null)
             {
                 if (float.TryParse(recordPropertyValue.ToString(), out var iHyperthreading))
@@ -2381,7 +2381,7 @@ namespace CalnoRix.ZalriVio.Client
         private void AddRecordPropertyValueToMessageBody(
             StringBuilder stp, string property, string alertPropertyString)
         {
-            var recordPropertyValue = Record.GetRecordPropertyValue(property);
+            var recordPropertyValue = Record.GetPropertyValue(property);
             if (recordPropertyValue != null)
             {
                 stp.AppendLine($"\t{alertPropertyString}: {recordPropertyValue}");

@@ -1,8 +1,6 @@
 using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio.Client;
 
-using static CalnoRix.ZalriVio.Schema.SchemaManager;
-using static CalnoRix.ZalriVio.Utils.CoreExtenders;
 using CalnoRix.ZalriVio.Mtd;
 
 namespace CalnoRix.ZalriVio.Schema

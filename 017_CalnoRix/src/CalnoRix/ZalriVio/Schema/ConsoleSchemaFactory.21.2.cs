@@ -13,7 +13,7 @@ namespace CalnoRix.ZalriVio.Schema
         private static void CounterDescriptorColAdd001(CounterDescriptorCollection AUD, string desc_name, bool is_time)
         {
             CounterDescriptor col_desc = new CounterDescriptor(desc_name);
-            col_desc.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            col_desc.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             col_desc.PaintStyle.DisplayBy = CounterProperties.Value;
             col_desc.PaintStyle.MaxScale = 1;
             col_desc.PaintStyle.MinScale = 0;
@@ -55,7 +55,7 @@ namespace CalnoRix.ZalriVio.Schema
         /// Adds a value column and returns its stress descriptor for the caller to adjust. The
         /// scale range depends on the display style, and BAR is the default.
         /// </summary>
-        private static CounterStressDescriptor CounterDescriptorColAdd003(CounterDescriptorCollection AUD, string desc_name, eCounterDisplayType display_style = eCounterDisplayType.BAR)
+        private static CounterStressDescriptor CounterDescriptorColAdd003(CounterDescriptorCollection AUD, string desc_name, eCounterDisplayType display_style = eCounterDisplayType.Bar)
         {
             CounterDescriptor descriptor_col = new CounterDescriptor(desc_name);
             descriptor_col.PaintStyle.DisplayType = display_style;
@@ -115,7 +115,7 @@ namespace CalnoRix.ZalriVio.Schema
             JB(descriptorCollection, "AzureTotalDiskCost", null, null);
 
             CounterDescriptor descriptor_col = new CounterDescriptor("AzureDiskState");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = 1;
             descriptor_col.PaintStyle.MinScale = 0;
@@ -134,7 +134,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzureEncryptionState");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = 1;
             descriptor_col.PaintStyle.MinScale = 0;
@@ -148,7 +148,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzureProvisioningState");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = 1;
             descriptor_col.PaintStyle.MinScale = 0;
@@ -273,7 +273,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzureTotalDiskCapacity");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = -15;
             descriptor_col.PaintStyle.MinScale = 50;
@@ -288,7 +288,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzStatus");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = 1;
             descriptor_col.PaintStyle.MinScale = 0;
@@ -305,7 +305,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzureProvState");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = 1;
             descriptor_col.PaintStyle.MinScale = 0;
@@ -320,7 +320,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzRateLimitUsagePercentage");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = 100;
             descriptor_col.PaintStyle.MinScale = 0;
@@ -334,7 +334,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzRetriesPastHour");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = 100;
             descriptor_col.PaintStyle.MinScale = 0;
@@ -349,7 +349,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AvdAverageLogonDuration");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = -17;
             descriptor_col.PaintStyle.MinScale = 60;
@@ -363,7 +363,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzureAipVariancePercentage");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = 100;
             descriptor_col.PaintStyle.MinScale = 0;
@@ -384,7 +384,7 @@ namespace CalnoRix.ZalriVio.Schema
             CounterDescriptorColAdd004(descriptorCollection, "AvdDataDiskCost");
 
             descriptor_col = new CounterDescriptor("AvdLowStressedSessions");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = 100;
             descriptor_col.PaintStyle.MinScale = 100;
@@ -397,7 +397,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AvdMedStressedSessions");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = 100;
             descriptor_col.PaintStyle.MinScale = 100;
@@ -408,7 +408,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AvdHighStressedSessions");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = 100;
             descriptor_col.PaintStyle.MinScale = 100;
@@ -419,7 +419,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AvdCriticalStressedSessions");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = 100;
             descriptor_col.PaintStyle.MinScale = 100;
@@ -430,7 +430,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzBudgetState");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = 1;
             descriptor_col.PaintStyle.MinScale = 0;
@@ -445,7 +445,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzBudgetCount");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = -17;
             descriptor_col.PaintStyle.MinScale = 0;
@@ -457,7 +457,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzBudgetPercentRemaining");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = 100;
             descriptor_col.PaintStyle.MinScale = 0;
@@ -471,7 +471,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzBudgetDaysToExpiration");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = -17;
             descriptor_col.PaintStyle.MinScale = 0;
@@ -485,7 +485,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzBudgetPercentOfSubscriptions");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = 100;
             descriptor_col.PaintStyle.MinScale = 0;
@@ -500,7 +500,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("CitrixProvisioningLimit");
-            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.BAR;
+            descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor_col.PaintStyle.DisplayBy = CounterProperties.Value;
             descriptor_col.PaintStyle.MaxScale = 100;
             descriptor_col.PaintStyle.MinScale = 0;

@@ -60,7 +60,7 @@ namespace CalnoRix.ZalriVio.Client.ModelView
         public bool IsRelation { get; set; }
         
         [System.Runtime.Serialization.DataMember]
-        public CalnoRix.ZalriVio.Client.Records.RecordIdentity RecordId { get; set; }
+        public CalnoRix.ZalriVio.Client.RecordIdentity RecordId { get; set; }
         
         [System.Runtime.Serialization.DataMember]
         public string RelationName { get; set; }

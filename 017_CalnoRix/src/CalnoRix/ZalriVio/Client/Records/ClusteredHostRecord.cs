@@ -24,7 +24,7 @@ namespace CalnoRix.ZalriVio.Client.Records
             {
                 // Built from the Name property, e.g. "esx01" gives "ClusteredHost esx01". A
                 // missing name leaves just "ClusteredHost " with its trailing space.
-                return "ClusteredHost " + GetRecordPropertyValue("Name")?.ToString();  
+                return "ClusteredHost " + GetPropertyValue("Name")?.ToString();  
             }
         }
     }

@@ -466,9 +466,6 @@ namespace CalnoRix.ZalriVio.Azure.Models
 namespace CalnoRix.ZalriVio.Client.COM
 {
 }
-namespace CalnoRix.ZalriVio.Client.Cache.ConsoleActivity.MemoryPipeObjects
-{
-}
 namespace CalnoRix.ZalriVio.Client.Commands.Publisher.Folders.Models
 {
 }

@@ -48,7 +48,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 				osRecord.Process = proc;
 
 				// Convert.ToString turns a missing value into an empty string rather than null.
-				osRecord.sAccountSid = Convert.ToString(proc.GetRecordPropertyValue("sAccountSid"));
+				osRecord.sAccountSid = Convert.ToString(proc.GetPropertyValue("sAccountSid"));
 			}
 
 			var os = _recordsDB.CreateRecord(osRecord);

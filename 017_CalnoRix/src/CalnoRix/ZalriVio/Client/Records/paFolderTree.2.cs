@@ -542,8 +542,8 @@ namespace CalnoRix.ZalriVio.Client.Records
             // in addRecordToRepository.
             lock (syncRoot)
             {
-                Configuration.Tree<cuTreeItem> oClonedTree = configuration.CreateTree();
-                List<Tuple<Configuration.TreeNode<cuTreeItem>, bool>> pendingChanges = new List<Tuple<Configuration.TreeNode<cuTreeItem>, bool>>();
+                CalnoRix.Configuration.Tree<cuTreeItem> oClonedTree = configuration.CreateTree();
+                List<Tuple<CalnoRix.Configuration.TreeNode<cuTreeItem>, bool>> pendingChanges = new List<Tuple<CalnoRix.Configuration.TreeNode<cuTreeItem>, bool>>();
 
                 Dictionary<string, string> guidFilter = null;
 
@@ -626,7 +626,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
                     foreach (var ct in pendingChanges)
                     {
-                        Configuration.TreeNode<cuTreeItem> oTreeNode = ct.Item1;
+                        CalnoRix.Configuration.TreeNode<cuTreeItem> oTreeNode = ct.Item1;
                         cuTreeItem oTreeItem = oTreeNode.Data;
 
                         // Item2 false means the item must be hidden, so its record subtree is
@@ -679,8 +679,8 @@ namespace CalnoRix.ZalriVio.Client.Records
             }
         }
 
-        private void CreateLinuxDCConnectionsTreeNodes(Configuration.Tree<cuTreeItem> tree,
-            List<Tuple<Configuration.TreeNode<cuTreeItem>, bool>> pendingChanges)
+        private void CreateLinuxDCConnectionsTreeNodes(CalnoRix.Configuration.Tree<cuTreeItem> tree,
+            List<Tuple<CalnoRix.Configuration.TreeNode<cuTreeItem>, bool>> pendingChanges)
         {
             if (this.rootNode != null)
             {
@@ -692,7 +692,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
                 this.isTreeReadyFlag = anyStateSet;
 
-                Configuration.TreeNode<cuTreeItem> rootTreeNode =
+                CalnoRix.Configuration.TreeNode<cuTreeItem> rootTreeNode =
                     tree.GetNode(this.rootNode.Data);
 
                 // Entries are de-duplicated by object name, ignoring case. A node that is already
@@ -700,7 +700,7 @@ namespace CalnoRix.ZalriVio.Client.Records
                 if (pendingChanges.FirstOrDefault(ci =>
                     ci.Item1.Data.ObjectName.Equals(rootTreeNode.Data.ObjectName,
                         StringComparison.InvariantCultureIgnoreCase)) == null)
-                    pendingChanges.Add(new Tuple<Configuration.TreeNode<cuTreeItem>, bool>(rootTreeNode, anyStateSet));
+                    pendingChanges.Add(new Tuple<CalnoRix.Configuration.TreeNode<cuTreeItem>, bool>(rootTreeNode, anyStateSet));
 
                 foreach (var ci in this.configuration.LinuxDCConnections)
                 {
@@ -712,7 +712,7 @@ namespace CalnoRix.ZalriVio.Client.Records
                         if (this.hypervisorNameStates.ContainsKey(ci.Key))
                         {
                             bool state = this.hypervisorNameStates[ci.Key];
-                            pendingChanges.Add(new Tuple<Configuration.TreeNode<cuTreeItem>, bool>(child, state));
+                            pendingChanges.Add(new Tuple<CalnoRix.Configuration.TreeNode<cuTreeItem>, bool>(child, state));
                         }
                     }
                 }

@@ -32,7 +32,6 @@ using System.Linq;
 using System.Security.AccessControl;
 using System.Threading;
 using System.Threading.Tasks;
-using static CalnoRix.ZalriVio.Client.Records.DB.IDBAccessProvider;
 
 namespace CalnoRix.ZalriVio.Client.Records {
 	/// <summary>

@@ -104,7 +104,7 @@ namespace CalnoRix.ZalriVio.Client.Records
         {
             // True only when the property holds a boxed bool true. Missing values and values of
             // other types give false.
-            object property = GetRecordPropertyValue(propName);
+            object property = GetPropertyValue(propName);
             bool isVsan = false;
             if (property != null)
             {

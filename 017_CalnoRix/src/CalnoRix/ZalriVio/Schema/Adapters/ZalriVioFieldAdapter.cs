@@ -178,6 +178,23 @@ namespace CalnoRix.ZalriVio.Schema.Adapters
         }
 
         /// <summary>
+        /// Orders a value against a parsed filter term: null before anything else, then the
+        /// value's own ordering.
+        /// </summary>
+        protected virtual int CompareExpressionObjects(object value, object expressionObject)
+        {
+            if (value == null)
+            {
+                return expressionObject == null ? 0 : -1;
+            }
+            if (expressionObject == null)
+            {
+                return 1;
+            }
+            return ((IComparable)value).CompareTo(expressionObject);
+        }
+
+        /// <summary>
         /// The update that carries the value of this field over the wire.
         /// </summary>
         public virtual PropertyUpdate CreateSpecificUpdate(ZalriVioFieldDescriptor field, IPropertyUpdateFactory factory, string propName, object value)

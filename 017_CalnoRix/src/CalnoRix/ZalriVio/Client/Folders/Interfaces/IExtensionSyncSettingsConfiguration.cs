@@ -15,7 +15,6 @@ using CalnoRix.ZalriVio.MasterService.Contracts.FolderTreeSync;
 using CalnoRix.ZalriVio.Monitor.DataMerging.FileProcessors.FolderTreeSync.ExtensionInteraction;
 using CalnoRix.ZalriVio.Util;
 using CalnoRix.GroupRules;
-using LinqExtensions = CalnoRix.Client.Common.Extensions;
 
 namespace CalnoRix.ZalriVio.Client.Folders.Interfaces
 {

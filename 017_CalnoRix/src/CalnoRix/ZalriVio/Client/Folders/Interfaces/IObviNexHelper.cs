@@ -1,8 +1,6 @@
-using LinqExtensions = CalnoRix.Client.Common.Extensions;
 using System.Threading;
 using CalnoRix.ZalriVio.Util;
 using CalnoRix.ZalriVio.Configuration.Common.Client;
-using static CalnoRix.ZalriVio.Monitor.DataMerging.FileProcessors.FolderTreeSync.ExtensionInteraction.CyberArkConfigurationManager;
 using Newtonsoft.Json;
 
 namespace CalnoRix.ZalriVio.Client.Folders.Interfaces

@@ -36,15 +36,15 @@ namespace CalnoRix.ZalriVio.Client.ModelView.ViewModels
             // gets false.
             switch (item.ChangeType)
             {
-                case UserControlSupport.CacheChangeType.Add:
+                case CacheChangeType.Add:
                     // Indexer assignment overwrites an earlier pending addition for the same
                     // record id.
                     this.AddRequestes[item.oRecord.recordGuid] = item;
                     break;
-                case UserControlSupport.CacheChangeType.Remove:
+                case CacheChangeType.Remove:
                     this.RemoveRequestes[item.oRecord.recordGuid] = item;
                     break;
-                case UserControlSupport.CacheChangeType.FlushSpecific:
+                case CacheChangeType.FlushSpecific:
                     this.UpdateRequestes[item.oRecord.recordGuid] = item;
                     break;
                 default:

@@ -66,7 +66,7 @@ namespace CalnoRix.ZalriVio.Client.Records.AWS
         {
             get
             {
-                object privateIps = GetRecordPropertyValue("AwsPrivateIP");
+                object privateIps = GetPropertyValue("AwsPrivateIP");
                 if (privateIps == null)
                 {
                     return string.Empty;
@@ -79,7 +79,7 @@ namespace CalnoRix.ZalriVio.Client.Records.AWS
         {
             get
             {
-                object publicIps = GetRecordPropertyValue("AwsPublicIp");
+                object publicIps = GetPropertyValue("AwsPublicIp");
                 if (publicIps == null)
                 {
                     return string.Empty;
@@ -92,7 +92,7 @@ namespace CalnoRix.ZalriVio.Client.Records.AWS
         {
             // A missing or unrecognised state fails the parse and returns default(InstanceState),
             // the enum's zero value.
-            Enum.TryParse<InstanceState>(Convert.ToString(GetRecordPropertyValue("AwsState")), out var instanceState);
+            Enum.TryParse<InstanceState>(Convert.ToString(GetPropertyValue("AwsState")), out var instanceState);
             return instanceState;
         }
 

@@ -9,7 +9,6 @@ using CalnoRix.ZalriVio.Client.Records.DB.LocalDBStores;
 using CalnoRix.ZalriVio.EventMgmt;
 using CalnoRix.ZalriVio.Monitor;
 using CalnoRix.ZalriVio.Monitor.Tools;
-using InterpreterRecordStore = CalnoRix.ZalriVio.Client.Records.DB.VirtualStore.InterpreterRecordStore;
 
 
 namespace CalnoRix.ZalriVio.Client.Records.Associations

@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Downstream.Client;
 using CalnoRix.ZalriVio.Schema;
-using static CalnoRix.ZalriVio.Schema.ZalriVioRecordData.PropertyNames;
 
 namespace CalnoRix.ZalriVio.Client.Records.Associations
 {

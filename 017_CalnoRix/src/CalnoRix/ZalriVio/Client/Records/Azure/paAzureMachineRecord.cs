@@ -92,7 +92,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Azure
         {
             get
             {
-                var value = GetRecordPropertyValue("AwsPrivateIP");
+                var value = GetPropertyValue("AwsPrivateIP");
                 if (value == null)
                 {
                     return "";
@@ -106,7 +106,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Azure
         {
             get
             {
-                var value = GetRecordPropertyValue("AwsPublicIp");
+                var value = GetPropertyValue("AwsPublicIp");
                 if (value == null)
                 {
                     return "";

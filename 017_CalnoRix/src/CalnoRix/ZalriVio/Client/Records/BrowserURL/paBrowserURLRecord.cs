@@ -49,9 +49,9 @@ namespace CalnoRix.ZalriVio.Client.Records.BrowserURL
         /// Missing properties become empty strings through Convert.ToString. Example: "URL: x on
         /// Process id: 12 on Tab id: 3 on Computer: ...".
         /// </summary>
-        public override string Identity => "URL: " + Convert.ToString(GetRecordPropertyValue("URL"))
-        + " on Process id: " + Convert.ToString(GetRecordPropertyValue("ProcessID"))
-        + " on Tab id: " + Convert.ToString(GetRecordPropertyValue("TabId"))
+        public override string Identity => "URL: " + Convert.ToString(GetPropertyValue("URL"))
+        + " on Process id: " + Convert.ToString(GetPropertyValue("ProcessID"))
+        + " on Tab id: " + Convert.ToString(GetPropertyValue("TabId"))
         + " on Computer: " + base.oMachine.Identity + ".";
 
         public override int GetResourceId()

@@ -19,7 +19,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Graph
 
         protected override IEnumerable<paRecord> GetRelatedRecords(paRecord current) {
             var db = Source.Graph.RecordsDB;
-            var value = current.GetRecordPropertyValue(ValueFieldOnSource);
+            var value = current.GetPropertyValue(ValueFieldOnSource);
             IEnumerable<paRecord> records = null;
             // An empty field name or "ObjectGuid" means a direct lookup by record id. The value is
             // formatted to text, so a null value becomes an empty id.

@@ -11,7 +11,6 @@ using CalnoRix.ZalriVio.Client.InformationSources;
 using CalnoRix.ZalriVio.Client.Records.NetScaler;
 using CalnoRix.ZalriVio.Client.Security;
 using CalnoRix.ZalriVio.Client.Utils;
-using static CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager.NodesTableGetterWrapper;
 
 // ReSharper disable ConvertIfStatementToSwitchStatement
 

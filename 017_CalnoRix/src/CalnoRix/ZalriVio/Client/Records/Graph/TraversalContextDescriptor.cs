@@ -9,7 +9,6 @@ using CalnoRix.ZalriVio.Client.InformationSources;
 using CalnoRix.ZalriVio.Client.Security;
 using ZalriVio.ConfigurationModels.MDM;
 using CalnoRix.ZalriVio.Client.Records.NetScaler;
-using Metric = CalnoRix.ZalriVio.Schema.Metric;
 using System.Runtime.Serialization;
 using ProtoBuf;
 

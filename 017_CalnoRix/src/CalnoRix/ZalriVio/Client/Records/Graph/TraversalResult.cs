@@ -11,9 +11,7 @@ using CalnoRix.ZalriVio.Client.Security;
 using ZalriVio.ConfigurationModels.MDM;
 using CalnoRix.ZalriVio.Client.Records.Graph;
 using CalnoRix.ZalriVio.Client.Records.NetScaler;
-using Metric = CalnoRix.ZalriVio.Schema.Metric;
 using ProtoBuf;
-using Placeholders = CalnoRix.ZalriVio.Schema.Placeholders;
 
 namespace CalnoRix.ZalriVio.Client.Records.Graph
 {

@@ -86,7 +86,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Hypervisors
         {
             get
             {
-                return Convert.ToString(GetRecordPropertyValue("VMUUID"));
+                return Convert.ToString(GetPropertyValue("VMUUID"));
             }
         }
 

@@ -19,7 +19,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Storage
         {
             // Example: disk "Profile1" on machine "PC01" gives "FSLogix Disk: Profile1 on
             // Computer: PC01."
-            get { return "FSLogix Disk: " + Convert.ToString(GetRecordPropertyValue("DiskName")) + " on Computer: " + oMachine.sName + "."; }
+            get { return "FSLogix Disk: " + Convert.ToString(GetPropertyValue("DiskName")) + " on Computer: " + oMachine.sName + "."; }
         }
 
         public override string NameColumn

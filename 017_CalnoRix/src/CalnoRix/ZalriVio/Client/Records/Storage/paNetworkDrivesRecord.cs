@@ -19,9 +19,9 @@ namespace CalnoRix.ZalriVio.Client.Records.Storage
         {
             // Combines drive name, session ID, computer and user, so drives with the same name in
             // different sessions can be told apart.
-            get { return $"Network Drive: {Convert.ToString(GetRecordPropertyValue("DiskName"))} Session Id = {GetRecordPropertyValue(Convert.ToString("NetworkDriveSessionId"))} " +
-                        $"MachineName= {GetRecordPropertyValue(Convert.ToString("Computer"))}  " +
-                        $"UserName= {GetRecordPropertyValue(Convert.ToString("NetworkDriveUserName"))} "; }
+            get { return $"Network Drive: {Convert.ToString(GetPropertyValue("DiskName"))} Session Id = {GetPropertyValue(Convert.ToString("NetworkDriveSessionId"))} " +
+                        $"MachineName= {GetPropertyValue(Convert.ToString("Computer"))}  " +
+                        $"UserName= {GetPropertyValue(Convert.ToString("NetworkDriveUserName"))} "; }
         }
 
         public override string NameColumn

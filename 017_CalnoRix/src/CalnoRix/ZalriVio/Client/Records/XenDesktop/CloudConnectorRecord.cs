@@ -26,7 +26,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
             {
                 // Formatting with "{0}" turns a null property into an empty string, so this is
                 // never null.
-                return String.Format("{0}", GetRecordPropertyValue("sName"));
+                return String.Format("{0}", GetPropertyValue("sName"));
             }
         }
 
@@ -35,7 +35,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
             get
             {
                 // Never null either, so the IndexOf call below cannot throw on a missing value.
-                return String.Format("{0}", GetRecordPropertyValue("ConnectorType"));
+                return String.Format("{0}", GetPropertyValue("ConnectorType"));
             }
         }
 

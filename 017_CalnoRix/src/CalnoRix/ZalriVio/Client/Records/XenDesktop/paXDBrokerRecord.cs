@@ -5,6 +5,7 @@ using System;
 using System.Data.Common;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
+using CalnoRix.ZalriVio.XenDesktop;
 
 namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
 {

@@ -42,7 +42,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
         {
             // Convert.ToString turns a missing value into an empty string, so this never returns
             // null.
-            return Convert.ToString(GetRecordPropertyValue("Name"));
+            return Convert.ToString(GetPropertyValue("Name"));
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
         /// </summary>
         public string GetObjectGuid()
         {
-            return Convert.ToString(GetRecordPropertyValue("ObjectGuid"));
+            return Convert.ToString(GetPropertyValue("ObjectGuid"));
         }
 
         public string GetParentGuid()

@@ -35,7 +35,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
 
         public override string GetRecordName()
         {
-            return Convert.ToString(GetRecordPropertyValue("Name"));
+            return Convert.ToString(GetPropertyValue("Name"));
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
         public bool GetAppEnabled()
         {
             // Many properties are stored as string "Enabled"/"Disabled" so this is used instead of Convert.ToBoolean(..)
-            return Convert.ToString(GetRecordPropertyValue("XDApplicationEnabled")) == "Enabled";
+            return Convert.ToString(GetPropertyValue("XDApplicationEnabled")) == "Enabled";
         }
 
         public override string NameColumn

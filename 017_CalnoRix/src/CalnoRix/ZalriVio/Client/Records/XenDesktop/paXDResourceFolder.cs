@@ -1,6 +1,7 @@
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.Folders;
 using System;
+using CalnoRix.ZalriVio.XenDesktop;
 
 namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
 {

@@ -13,6 +13,7 @@ using CalnoRix.ZalriVio.Store;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CalnoRix.ZalriVio.XenDesktop;
 
 namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
 {
@@ -95,6 +96,10 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
         public string ConnectionError {
             get; set;
         }
+
+        public ExtensionConnectionState State { get; private set; }
+
+        public ConnectionType ConnectionType { get; set; }
 
         public bool IsVolatile {
             get {

@@ -5,6 +5,7 @@ using CalnoRix.ZalriVio.Schema.Properties;
 using CalnoRix.Collections;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
+using CalnoRix.ZalriVio.XenDesktop;
 namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
 {
     /// <summary>

@@ -136,7 +136,7 @@ namespace CalnoRix.ZalriVio.Client.SchemaFields
       return base.CompareSimpleExpression(expressionTerm, value, fieldDescriptor, out res);
     }
 
-    protected override object ConvertDataType(object data, ZalriVioFieldDescriptor fieldDescriptor)
+    public override object ConvertDataType(object data, ZalriVioFieldDescriptor fieldDescriptor)
     {
       // -1 stands for a value that is not a configurable severity counter.
       eConfigurableSeverityLevel level = (eConfigurableSeverityLevel)(int)-1; 

@@ -60,6 +60,9 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.Observers
 
     public event Action<IRecordEventArgs> UpdatedRecordsEvent;
 
+    /// <summary>The summary of the uploader this activity hands its packages to; null before one is set.</summary>
+    public override UploaderStatus UploaderSummary => HRUploaderManagement?.UploaderSummary;
+
     public override void EnterRedundancyMode()
     {
     }

@@ -6,7 +6,7 @@ using CalnoRix.ZalriVio.Schema.VirtualTableTools;
 using CalnoRix.ZalriVio.Store;
 using CalnoRix.ZalriVio.Store.Domain;
 using CalnoRix.Services;
-using paConsoleEngine = CalnoRix.Client.Engine.paConsoleEngine;
+using paConsoleEngine = CalnoRix.ZalriVio.Client.paConsoleEngine;
 
 namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
 {
