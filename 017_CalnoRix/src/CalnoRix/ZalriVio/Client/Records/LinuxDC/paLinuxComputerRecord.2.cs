@@ -7,6 +7,7 @@ using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 using CalnoRix.ZalriVio.Hypervisors;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.Services;
+using CalnoRix.ZalriVio.LinuxDC;
 
 namespace CalnoRix.ZalriVio.Client.Records.LinuxDC
 {
