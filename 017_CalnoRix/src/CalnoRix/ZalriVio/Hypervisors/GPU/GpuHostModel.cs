@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace CalnoRix.ZalriVio.Hypervisors.GPU
 {
@@ -18,6 +19,28 @@ namespace CalnoRix.ZalriVio.Hypervisors.GPU
 
         public int SshPort { get; set; }
 
+    /// A host the agent collects GPU data from: its address, whether it is enabled, and the
+    /// key of the SSH credentials to reach it with.
+    /// </summary>
+    [DataContract]
+    public class GpuHostModel
+    {
+        [DataMember]
+        public string HostName { get; set; }
+
+        [DataMember]
+        public string IP { get; set; }
+
+        [DataMember]
+        public bool Enable { get; set; }
+
+        [DataMember]
+        public string SshCredentials { get; set; }
+
+        [DataMember]
+        public int SshPort { get; set; }
+
+        [DataMember]
         public string CredentialsFriendlyName { get; set; }
     }
 }
