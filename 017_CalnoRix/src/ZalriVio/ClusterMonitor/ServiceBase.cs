@@ -18,7 +18,7 @@ namespace ZalriVio.ClusterMonitor
         public event EventHandler<object> Faulted;
 
         private TraceMessageTimeInspector MessageInspector { get; set; }
-        public DateTime LastTimeMessageSent => MessageInspector?.lastSentMessageTime ?? DateTime.MinValue;
+        public DateTime LastTimeMessageSent => (DateTime)(MessageInspector?.lastSentMessageTime ?? DateTime.MinValue);
         protected readonly IStatsController statsLog = ServiceDirector.TryGetService<IStatsController>();
 
         public ServiceBase(ICommunicationObject commObject, string address, TraceMessageTimeInspector messageTimeInspector = null)

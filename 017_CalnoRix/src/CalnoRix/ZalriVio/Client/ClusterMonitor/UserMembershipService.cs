@@ -9,7 +9,7 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
 using CalnoRix.ZalriVio.Client.SecurityPolicy.Exceptions;
 using CalnoRix.DS.Cache;
-using CalnoRix.Extentions;
+using static CalnoRix.Extentions;
 using CalnoRix.DS;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
 using CalnoRix.ZalriVio.Client.Extensions;

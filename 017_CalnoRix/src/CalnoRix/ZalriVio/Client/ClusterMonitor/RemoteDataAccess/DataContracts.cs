@@ -2,11 +2,9 @@ using Google.Protobuf;
 using Newtonsoft.Json;
 using ProtoBuf;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.CmWsEndpoint;
-using CalnoRix.ZalriVio.MasterService.Data;
 using System.Net.Http;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
-using Query = CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.CmWsEndpoint.Query;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 {

@@ -2,17 +2,13 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using System.Windows.Forms;
-using AJ.Utility.PowerUtil;
 using ClusterGateway.Model;
 using log4net;
 using Newtonsoft.Json.Linq;
-using CalnoRix.Common.Extensions;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.Browser;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.Browser.Itemizers;
-using CalnoRix.ZalriVio.Client.ClusterMonitor.Constants;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataMapping;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataMapping.CPResultsRemoteEntities.UI;
-using CalnoRix.ZalriVio.Core.Instructions;
 using Console = System.Console;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
