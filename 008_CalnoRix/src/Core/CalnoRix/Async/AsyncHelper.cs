@@ -15,5 +15,10 @@ namespace CalnoRix.Core.CalnoRix.Async
         {
             return Task.Run(asyncFunc, token).GetAwaiter().GetResult();
         }
+
+        public static T RunThreadPoolHack<T>(Func<Task<T>> asyncFunc)
+        {
+            return RunThreadPoolHack(asyncFunc, CancellationToken.None);
+        }
     }
 }

@@ -36,7 +36,7 @@ using CalnoRix.ZalriVio.Logging;
 using CalnoRix.ZalriVio.Protos;
 using CalnoRix.ZalriVioAppLoadTime.AppTracingCommon;
 using CalnoRix.DataModels;
-using CalnoRix.Extentions;
+using static CalnoRix.Extentions;
 using System;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;

@@ -11,7 +11,7 @@ using CalnoRix.ZalriVio.Common.Data;
 using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Hypervisors;
 using CalnoRix.ZalriVio.Logging;
-using CalnoRix.Extentions;
+using static CalnoRix.Extentions;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

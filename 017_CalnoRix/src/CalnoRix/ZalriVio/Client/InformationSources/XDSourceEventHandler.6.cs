@@ -8,7 +8,7 @@ using CalnoRix.ZalriVio.Client.Records.XenDesktop;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.Schema;
 using ZalriVio.Common.Enums;
-using System.Extensions;
+using static System.Extensions;
 using System.IO;
 using CalnoRix.Common;
 

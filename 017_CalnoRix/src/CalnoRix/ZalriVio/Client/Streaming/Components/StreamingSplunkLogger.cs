@@ -317,7 +317,7 @@ namespace CalnoRix.ZalriVio.Client.Streaming.Components
         /// <param name="packetDescription">The packet description</param>
         /// <param name="fileForUpload">The file for upload</param>
         /// <param name="uploadFileResult">The upload result containing latency details</param>
-        public void ReportFileStatusWithUploadResult(PacketDescription packetDescription, FileForUpload fileForUpload, FileUploader.UploadFileResult uploadFileResult)
+        public void ReportFileStatusWithUploadResult(PacketDescription packetDescription, FileForUpload fileForUpload, UploadFileResult uploadFileResult)
         {
             // Nothing is reported when either the file or the result is missing.
             if (fileForUpload == null || uploadFileResult == null)

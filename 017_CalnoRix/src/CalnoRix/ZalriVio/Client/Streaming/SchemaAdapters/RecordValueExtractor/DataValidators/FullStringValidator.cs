@@ -1,3 +1,4 @@
+using System;
 using CalnoRix.ZalriVio.Client.Streaming.DataTypes;
 
 namespace CalnoRix.ZalriVio.Client.Streaming.SchemaAdapters.RecordValueExtractor.DataValidators
