@@ -32,6 +32,13 @@ namespace CalnoRix.Configuration
         /// Starts with an offline service and no descriptor, so HasSharedProvider is false until a
         /// provider is applied.
         /// </summary>
+        /// <summary>
+        /// No name, service or renderer; the caller sets them (see Default).
+        /// </summary>
+        public ConfigurationInstanceDescriptor()
+        {
+            AvailableConfigurationServices = new SortedList<int, ServiceProviderDescriptor>();
+        }
         public ConfigurationInstanceDescriptor(string name) :
             this(name, new OfflineConfigurationService(), new InstanceEncryptionDataRederer(name), null)
         {

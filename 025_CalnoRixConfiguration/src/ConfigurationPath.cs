@@ -88,6 +88,65 @@ namespace CalnoRix.Configuration
         }
 
         /// <summary>
+        /// The distinguished name without its first relative name: "CN=a,CN=b,O=c" gives
+        /// "CN=b,O=c", and a name with one part gives the empty string. Escaped commas stay in
+        /// their part.
+        /// </summary>
+        public static string GetParentDN(string dn)
+        {
+            int comma = FirstSeparator(dn);
+            return comma < 0 ? string.Empty : dn.Substring(comma + 1);
+        }
+
+        /// <summary>
+        /// The value of the first relative name, as written: "CN=a,CN=b" gives "a".
+        /// </summary>
+        public static string GetLastChunk(string dn)
+        {
+            if (string.IsNullOrEmpty(dn))
+            {
+                return string.Empty;
+            }
+            int comma = FirstSeparator(dn);
+            string first = comma < 0 ? dn : dn.Substring(0, comma);
+            int equals = first.IndexOf('=');
+            return equals < 0 ? first : first.Substring(equals + 1);
+        }
+
+        private static int FirstSeparator(string dn)
+        {
+            for (int i = 0; i < (dn ?? string.Empty).Length; i++)
+            {
+                if (dn[i] == '\\')
+                {
+                    i++;
+                }
+                else if (dn[i] == ',')
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// The name right below the root path: for the root "Store\Product" the path
+        /// "Store\Product\1234\Root\Items" gives "1234". A path outside the root gives the empty
+        /// string.
+        /// </summary>
+        public static string GetInstanceId(string rootPath, string path)
+        {
+            string prefix = rootPath + "\\";
+            if (path == null || !path.StartsWith(prefix, System.StringComparison.OrdinalIgnoreCase))
+            {
+                return string.Empty;
+            }
+            string rest = path.Substring(prefix.Length);
+            int index = rest.IndexOf('\\');
+            return index < 0 ? rest : rest.Substring(0, index);
+        }
+
+        /// <summary>
         /// Orders objects by the depth of their paths, then by path without regard to case, so a
         /// parent comes before its children.
         /// </summary>

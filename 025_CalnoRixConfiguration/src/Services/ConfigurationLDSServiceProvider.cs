@@ -271,11 +271,11 @@ namespace CalnoRix.Configuration.Services
         {
             string serviceLdapPath = string.Format("{0}/{1}", LDAPConnectionString, ContainerDN);
             DirectoryEntry dn;
-            if (!LDSBaseElement.TryGetExistingDE(serviceLdapPath, out dn))
+            if (!LDSBaseElement.TryCreateDirectoryEntry(serviceLdapPath, out dn))
             {
                 CreateMissingContainer(ContainerDN);
             }
-            return LDSBaseElement.GetElement(serviceLdapPath);
+            return LDSBaseElement.CreateDirectoryEntry(serviceLdapPath);
         }
 
         public DirectoryEntry GetDeletedOrganizationsDE()
@@ -283,11 +283,11 @@ namespace CalnoRix.Configuration.Services
             var DeletedOrganizations = string.Format("CN=DeletedOrganizations,{0}", ContainerDN);
             string serviceLdapPath = string.Format("{0}/{1}", LDAPConnectionString, DeletedOrganizations);
             DirectoryEntry dn;
-            if (!LDSBaseElement.TryGetExistingDE(serviceLdapPath, out dn))
+            if (!LDSBaseElement.TryCreateDirectoryEntry(serviceLdapPath, out dn))
             {
                 CreateMissingContainer(DeletedOrganizations);
             }
-            return LDSBaseElement.GetElement(serviceLdapPath);
+            return LDSBaseElement.CreateDirectoryEntry(serviceLdapPath);
         }
 
         /// <summary>
@@ -306,11 +306,11 @@ namespace CalnoRix.Configuration.Services
 
             DirectoryEntry dnParent;
             string parentLdapPath = string.Format("{0}/{1}", LDAPConnectionString, parentPath);
-            bool isParentExists = LDSBaseElement.TryGetExistingDE(parentLdapPath, out dnParent);
+            bool isParentExists = LDSBaseElement.TryCreateDirectoryEntry(parentLdapPath, out dnParent);
             if (!isParentExists)
             {
                 CreateMissingContainer(parentPath);
-                isParentExists = LDSBaseElement.TryGetExistingDE(parentLdapPath, out dnParent);
+                isParentExists = LDSBaseElement.TryCreateDirectoryEntry(parentLdapPath, out dnParent);
             }
             if (!isParentExists)
             {
@@ -328,7 +328,7 @@ namespace CalnoRix.Configuration.Services
 
         DirectoryEntry GetOrganizationDE(string productKey)
         {
-            return LDSBaseElement.GetElement(string.Format("{0}/{1}/{2}", LDAPConnectionString, ContainerDN, productKey));
+            return LDSBaseElement.CreateDirectoryEntry(string.Format("{0}/{1}/{2}", LDAPConnectionString, ContainerDN, productKey));
 
         }
 
@@ -347,7 +347,7 @@ namespace CalnoRix.Configuration.Services
 
             var productPath = string.Format("CN={0},{1}", EscapeRdnValue(product), ContainerDN);
             DirectoryEntry productDE;
-            if (!LDSBaseElement.TryGetExistingDE(string.Format("{0}/{1}", LDAPConnectionString, productPath), out productDE))
+            if (!LDSBaseElement.TryCreateDirectoryEntry(string.Format("{0}/{1}", LDAPConnectionString, productPath), out productDE))
             {
                 productDE = GetContainerDE().Children.Add("CN=" + EscapeRdnValue(product), "sx-Configuration-Root");
                 productDE.CommitChanges();
@@ -387,7 +387,7 @@ namespace CalnoRix.Configuration.Services
             string strFilter = string.Format("(&(objectClass={0}))", "sx-Configuration-Instance");
             string path = string.Format("CN={0},{1}", EscapeRdnValue(productID), ContainerDN); 
             DirectoryEntry oProductContainer;
-            if (!LDSBaseElement.TryGetExistingDE(string.Format("{0}/{1}", LDAPConnectionString, path), out oProductContainer))
+            if (!LDSBaseElement.TryCreateDirectoryEntry(string.Format("{0}/{1}", LDAPConnectionString, path), out oProductContainer))
             {
                 return ret;
             }
@@ -944,7 +944,7 @@ namespace CalnoRix.Configuration.Services
                         // WaitForLatestVersion.
                         ContainerEntry.StatPublishAnnotation();
 
-                        AsyncInitalizationHandler state = new AsyncInitalizationHandler
+                        LDSUpdateContext state = new LDSUpdateContext
                         {
                             Config = config,
                             RequestId = request.GetHashCode(),
@@ -1015,7 +1015,7 @@ namespace CalnoRix.Configuration.Services
         /// Runs on the thread pool with no completion signal. Progress is visible only through the
         /// instance's PublishProgress and IsReady flags.
         /// </summary>
-        private void RunParallelInitialize(AsyncInitalizationHandler state)
+        private void RunParallelInitialize(LDSUpdateContext state)
         {
             ThreadPool.QueueUserWorkItem(new WaitCallback(RunInitializeCallback), state);
         }
@@ -1026,7 +1026,7 @@ namespace CalnoRix.Configuration.Services
         /// </summary>
         private void RunInitializeCallback(object state)
         {
-            AsyncInitalizationHandler ourState = state as AsyncInitalizationHandler;
+            LDSUpdateContext ourState = state as LDSUpdateContext;
             if (ourState == null)
             {
                 return;
@@ -1059,7 +1059,7 @@ namespace CalnoRix.Configuration.Services
         /// publish logs can be correlated. Failures are ignored so that logging can never stop the
         /// publish.
         /// </summary>
-        private void InitThreadLogContext(AsyncInitalizationHandler state)
+        private void InitThreadLogContext(LDSUpdateContext state)
         {
             try
             {
@@ -1083,7 +1083,7 @@ namespace CalnoRix.Configuration.Services
             {
                 ldsNamingContextPath = string.Format("{0}/CN={1}{2}", LDAPConnectionString, LDSInstanceName, GetPartitionSuffix());
                 DirectoryEntry serviceRoot;
-                if (LDSBaseElement.TryGetExistingDE(ldsNamingContextPath, out serviceRoot))
+                if (LDSBaseElement.TryCreateDirectoryEntry(ldsNamingContextPath, out serviceRoot))
                 {
                     serviceRoot.Dispose();
                 }
@@ -1188,7 +1188,7 @@ namespace CalnoRix.Configuration.Services
                             }
 
                             classMap.IndexAttributes();
-                            instanceRepository.RegisterClass(classMap);
+                            instanceRepository.Add(classMap);
                         }
                     }
                 }

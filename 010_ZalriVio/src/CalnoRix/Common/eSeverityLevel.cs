@@ -5,6 +5,6 @@ namespace CalnoRix.Common
     /// </summary>
     public enum eSeverityLevel
     {
-        None, Normal, Warning, Error, Advanced
+        None, Normal, Warning, Error, Advanced, Resolved
     }
 }

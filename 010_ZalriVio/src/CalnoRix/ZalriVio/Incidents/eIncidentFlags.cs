@@ -102,8 +102,6 @@ namespace CalnoRix.ZalriVio.Incidents
     VGpuStress = 0x00000026,
     [EnumMember, Description("Trigger Output Arrived")]
     TriggerOutputArrived = 0x00000027,
-    [EnumMember, Description("Host Availability")]
-    HostAvailability = 0x00000028,
   }
 
   /// <summary>
