@@ -15,6 +15,8 @@ namespace CalnoRix.Configuration
 		[EnumMember]
 		Explicit,
 		Collection = ParentElement,
-		Folder = ParentElement
+		Folder = ParentElement,
+		Parent = ParentElement,
+		Clone = ParentElement
 	}
 }

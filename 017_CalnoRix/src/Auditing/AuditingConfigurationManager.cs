@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Auditing.Interfaces;
 using CalnoRix.ZalriVio.Client.Interfaces;
-using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
+using static CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Client;
 using Auditing;

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.ServiceModel;
 using CalnoRix.ZalriVio.WCF;
-using CalnoRix.ZalriVio.DataContracts;
 using CalnoRix.Security;
 using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;

@@ -7,7 +7,6 @@ using CalnoRix.ZalriVio.WCF;
 using CalnoRix.Security;
 using CalnoRix.General;
 using CalnoRix.General.Timers;
-using CalnoRix.ZalriVio.DataContracts;
 using System.Management;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
 using CalnoRix.ZalriVio.Client.Records;

@@ -3,7 +3,7 @@ namespace Dashboards.Shared
     /// <summary>
     /// The result of a dashboard action on one machine.
     /// </summary>
-    public class ActionResultValue
+    public class ActionResultValue : global::Auditing.IActionResultValue
     {
         public bool IsSuccess { get; set; }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Interfaces;
-using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
+using static CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
 using CalnoRix.Collections;
 
 namespace CalnoRix.Configuration.Convertes

@@ -11,7 +11,6 @@ using CalnoRix.ZalriVio.Client.Config.Users;
 using CalnoRix.ZalriVio.Client.PasswordAndCreds;
 using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Config;
-using CalnoRix.ZalriVio.Dashboards.Shared;
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using CalnoRix.DS;
 using CalnoRix.DS.Cache;

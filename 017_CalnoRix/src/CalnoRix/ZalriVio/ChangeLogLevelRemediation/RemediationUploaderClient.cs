@@ -11,7 +11,6 @@ using CalnoRix.ZalriVio.ChangeLogLevelRemediation;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
 using ZalriVio.ClusterMonitor.Shared.DataStructure;
 using CalnoRix.ZalriVio.Client;
-using CalnoRix.ZalriVio.DataContracts;
 using CalnoRix.Common;
 
 namespace CalnoRix.ZalriVio.ChangeLogLevelRemediation

@@ -5,9 +5,6 @@ using System.ServiceModel;
 using System.ServiceModel.Security;
 using System.Threading.Tasks;
 using CalnoRix.ZalriVio.Client.Configuration;
-using CalnoRix.ZalriVio.Core.Communication;
-using CalnoRix.ZalriVio.Core.Communication.Channel;
-using CalnoRix.ZalriVio.Core.Communication.Channel.Wcf;
 using ZalriVio.Auditing.Agent.Abstractions.Metrics;
 
 namespace CalnoRix.ZalriVio.Client

@@ -4,7 +4,6 @@ using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Security;
 using CalnoRix.ZalriVio.Common;
-using CalnoRix.ZalriVio.Data;
 using CalnoRix.General;
 using log4net;
 using System.Collections.Generic;

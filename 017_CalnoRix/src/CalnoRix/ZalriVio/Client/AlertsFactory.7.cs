@@ -6,22 +6,15 @@ using CalnoRix.ZalriVio.Client.Incidents;
 using CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Triggers;
-using CalnoRix.ZalriVio.Connection;
-using CalnoRix.ZalriVio.Connection.ZalriVioMaster;
-using CalnoRix.ZalriVio.Connection.Security;
-using CalnoRix.ZalriVio.Core.ParsingFunctions;
 using CalnoRix.ZalriVio.Incidents;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.LogServer;
 using CalnoRix.ZalriVio.MasterService;
 using CalnoRix.ZalriVio.Records;
-using CalnoRix.ZalriVio.Resources.Configuration;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Stats;
-using CalnoRix.ZalriVio.Utilities;
 using CalnoRix.ZalriVio.DesktopFeatureConfiguration.DesktopFeatureAccess.Utility;
 using CalnoRix.ZalriVio.Client.GroupPolicy;
-using CalnoRix.ZalriVio.Resources;
 
 namespace CalnoRix.ZalriVio.Client
 {

@@ -24,7 +24,7 @@ using CalnoRix.ZalriVio.MachineSetup;
 using CalnoRix.ZalriVio.Provision;
 using CalnoRix.ZalriVio.ScriptBasedActions;
 using CalnoRix.ZalriVio.ScriptBasedActions.Domain;
-using CalnoRix.ZalriVio.Utils;
+using static CalnoRix.ZalriVio.Utils;
 using CalnoRix.UMPrivateCloud.Lib;
 using File = System.IO.File;
 

@@ -16,7 +16,7 @@ using CalnoRix.ZalriVio.Diagnostics;
 using CalnoRix.ZalriVio.DiagnosticsView.View;
 using CalnoRix.ZalriVio.Installer;
 using CalnoRix.ZalriVio.LBManagement;
-using CalnoRix.ZalriVio.Utils;
+using static CalnoRix.ZalriVio.Utils;
 using CalnoRix.ZalriVio.DiagnosticsView.Model;
 using CalnoRix.ZalriVio.WCF;
 using CalnoRix.ZalriVio.ApplicationCore.View;

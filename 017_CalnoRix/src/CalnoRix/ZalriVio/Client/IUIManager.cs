@@ -1,6 +1,4 @@
 using CalnoRix.ZalriVio.Client.ClientServices.NetScalerHandling;
-using CalnoRix.ZalriVio.Client.Dashboards.Shared;
-using CalnoRix.ZalriVio.Client.Dashboards.Shared.Interfaces;
 using CalnoRix.ZalriVio.Client.Enums;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.MonitorService;

@@ -3,7 +3,6 @@
 using System.Drawing;
 using CalnoRix.Common;
 using CalnoRix.ZalriVio.Performance;
-using CalnoRix.ZalriVio.StaticResources.LightColorThemeResources;
 
 #endregion
 

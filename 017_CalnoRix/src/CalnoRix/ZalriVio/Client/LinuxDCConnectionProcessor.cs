@@ -1,4 +1,3 @@
-using ZalriVio.ConfigurationModels.Models.Common;
 using ZalriVio.ConfigurationModels.Models.TreeItems;
 using CalnoRix.ZalriVio.BundleActions;
 using CalnoRix.ZalriVio.Client.InformationSources;
@@ -9,8 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZalriVio.ConfigurationModels.Models.SharedModels;
 using CalnoRix.ZalriVio.Client.Folders;
-using CalnoRix.ZalriVio.Extensions.Manager;
-using CalnoRix.ZalriVio.Extensions.Models;
 
 namespace CalnoRix.ZalriVio.Client
 {

@@ -7,13 +7,12 @@ using log4net;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
 using CalnoRix.ZalriVio.SessionProviders;
-using CalnoRix.ZalriVio.Utils;
+using static CalnoRix.ZalriVio.Utils;
 using CalnoRix.General;
 using CalnoRix.Services;
 using UserManagement.DataContracts;
 using UserManagement.DataContracts.Organization;
 using UserManagement.DataContracts.ServiceUser;
-using Version = CalnoRix.ZalriVio.Utils.Version;
 
 namespace CalnoRix.ZalriVio.Client
 {

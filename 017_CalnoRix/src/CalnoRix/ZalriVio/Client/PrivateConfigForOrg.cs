@@ -8,7 +8,6 @@ using ZalriVio.Common.Enums;
 using log4net;
 using CalnoRix.Collections;
 using CalnoRix.ZalriVio.ADConnections;
-using CalnoRix.ZalriVio.Client.Preset.Models;
 using CalnoRix.ZalriVio.Client.Presets;
 using CalnoRix.ZalriVio.Logging;
 using CalnoRix.ZalriVio.Schema;

@@ -2,7 +2,7 @@ namespace CalnoRix.ZalriVio.Client
 {
     using Auditing;
     using BestPractices;
-    using Configuration;
+    using global::CalnoRix.Configuration;
     using HistoricalReporting.Uploader.Settings;
     using IdentityManagement.Config;
     using ScheduleElements;

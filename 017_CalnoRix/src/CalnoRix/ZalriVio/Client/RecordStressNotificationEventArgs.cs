@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using CalnoRix.Common;
 
 namespace CalnoRix.ZalriVio.Client
 {

@@ -1,6 +1,5 @@
 namespace CalnoRix.ZalriVio.Client
 {
-	using CalnoRix.ZalriVio.Core.Common.Services.ThreadDispatcher;
 	using CalnoRix.Threading;
 	using System.Collections.Generic;
 	using System.Linq;

@@ -49,7 +49,6 @@ using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.CoreComponents.CommonConfig;
 using CalnoRix.ZalriVio.CoreInterfaces;
 using CalnoRix.ZalriVio.CoreInterfaces.CommonConfig;
-using CalnoRix.ZalriVio.Events;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using CalnoRix.Core.CalnoRix.Security.Sessions;
@@ -64,7 +63,6 @@ using UserManagement.Clients.Contract;
 using UserManagement.DataContracts;
 using UserManagement.DataContracts.Models;
 using ZalriVio.Client.Base;
-using CalnoRix.ZalriVio.Client.Services.Security.ClientCertificate;
 
 namespace CalnoRix.ZalriVio.Client
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Performance;
-using CalnoRix.ZalriVio.Data;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Client.Config;
 

@@ -7,7 +7,6 @@ using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.CoreComponents.Interfaces;
 using ZalriVio.Configuration.Contracts;
 using CalnoRix.ZalriVio.CoreComponents.Auditing;
-using CalnoRix.ZalriVio.Enums;
 using CalnoRix.ZalriVioEvents.Lib.Collection;
 using ICoreClient = ZalriVio.Configuration.Common.Client.ICommonConfigurationServiceClient;
 

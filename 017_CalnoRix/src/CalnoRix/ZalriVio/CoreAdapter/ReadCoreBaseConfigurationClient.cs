@@ -74,7 +74,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
         /// Returns a null response on any failure instead of throwing; exceptions are logged and
         /// never propagate to the caller.
         /// </summary>
-        public async Task<(PendingUpdatesResponse pendingUpdatesResponse, Guid correlationId)> GetPendingUpdates(RequestMode requestMode, IReadOnlyCollection<TComponent> activeComponents)
+        public async Task<(PendingUpdatesResponse pendingUpdates, Guid correlationId)> GetPendingUpdates(RequestMode requestMode, IReadOnlyCollection<TComponent> activeComponents)
         {
             var pendingUpdatesResponse = default(PendingUpdatesResponse);
             Guid correlationId;

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using ZalriVio.Client.Base;
 using ZalriVio.Configuration.Contracts;
 using ZalriVio.ConfigurationModels.Abstractions;
-using ZalriVio.CalnoRix.ZalriVioService.Client.Base;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.CoreAdapter.Auditing;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;

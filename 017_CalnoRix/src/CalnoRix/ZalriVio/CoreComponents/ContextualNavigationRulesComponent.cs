@@ -10,7 +10,6 @@ using CalnoRix.Collections;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
-using CalnoRix.Extensions;
 using CalnoRix.Configuration;
 using CalnoRix.Configuration.Communicaton.Models;
 using DrillDownCellModel = ZalriVio.ConfigurationModels.Models.DrillDownConfiguration.DrillDownCellModel;

@@ -11,7 +11,7 @@ using ZalriVio.ConfigurationModels.Abstractions;
 using ZalriVio.ConfigurationModels.Models.OrganizationSettings;
 using ZalriVio.ConfigurationModels.Models.SharedModels;
 using ZalriVio.Common.Enums;
-using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
+using static CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.CoreComponents.Events;

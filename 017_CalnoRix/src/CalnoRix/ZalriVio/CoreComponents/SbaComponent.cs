@@ -11,7 +11,6 @@ using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.ScriptBasedActions;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
-using CalnoRix.ZalriVio.CoreComponents.Sba;
 using CalnoRix.ZalriVio.Store.Domain;
 
 namespace CalnoRix.ZalriVio.CoreComponents

@@ -7,7 +7,6 @@ using ZalriVio.ConfigurationModels.Models.SolveConfiguration;
 using FolderTreeSync;
 using CalnoRix.ConfigurationModels.Models.SolveConfiguration;
 using CalnoRix.Configuration;
-using CalnoRix.Configuration.Configuration;
 using CalnoRix.Configuration.Communicaton.Models;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Interfaces;

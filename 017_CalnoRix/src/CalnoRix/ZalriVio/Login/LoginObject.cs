@@ -9,7 +9,6 @@ using System.Management;
 using libCalnoRixCommonLIB;
 using ZalriVio.WCFConnector;
 using ZalriVio.WCFConnector.Engines;
-using ZalriVio.WCFConnector.Service.Server;
 using ZalriVio.WCFConnector.DataContracts.Base;
 using ZalriVio.WCFConnector.DataContracts.Performance.DataCompression;
 

@@ -1,7 +1,6 @@
 using CalnoRix.Common;
 using CalnoRix.ZalriVio.Client.Machines;
 using CalnoRix.ZalriVio.Client.Records;
-using CalnoRix.ZalriVio.PowerShell.Common;
 
 namespace CalnoRix.ZalriVio.Performance
 {

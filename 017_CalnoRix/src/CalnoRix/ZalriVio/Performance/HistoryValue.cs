@@ -30,6 +30,15 @@ namespace CalnoRix.ZalriVio.Performance
         [ProtoMember(2)]
         public DateTime TimeStamp { get; set; }
 
+        /// <summary>
+        /// Whether this sample differs from the other (a sample before it) by no more than delta;
+        /// nothing is insignificant against no sample.
+        /// </summary>
+        public bool IsInsignificant(HistoryValue other, float delta)
+        {
+            return other != null && Math.Abs(Value - other.Value) <= delta;
+        }
+
         public override string ToString()
         {
             return Value.ToString(System.Globalization.CultureInfo.InvariantCulture);

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using ProtoBuf;
 using CalnoRix.Common;
+using CalnoRix.ZalriVio.Schema;
 
 namespace CalnoRix.ZalriVio.Performance
 {
@@ -42,6 +43,35 @@ namespace CalnoRix.ZalriVio.Performance
 
         /// <summary>The last sample pushed out of the history.</summary>
         public HistoryValue _oLastRemovedFromQueue;
+
+        /// <summary>What an update changed.</summary>
+        [Flags]
+        public enum PropertyChangeFlags
+        {
+            None = 0,
+            CurrentValue = 1,
+            AverageValue = 2,
+            AverageValueInHistory = 4,
+            MaxValue = 8,
+            MinValue = 16,
+            MaxInHistory = 32,
+        }
+
+        /// <summary>The largest sample in the history and when it was taken.</summary>
+        protected struct MaxInHistoryRef
+        {
+            public float Value;
+            public DateTime TimeStamp;
+        }
+
+        protected MaxInHistoryRef maxInHistRef;
+        protected int sampleSize;
+        protected float lastSignificantAVG;
+
+        /// <summary>A change of the value by no more than this is not a new sample.</summary>
+        protected float fCriticalValueDelta;
+
+        protected bool _isCounfigurableStressCounter;
 
         public PerfData()
             : this(DefaultHistoryLength)
@@ -86,7 +116,7 @@ namespace CalnoRix.ZalriVio.Performance
         [ProtoMember(7)]
         public float fAvarageInHistory { get { return _fAvarageInHistory; } set { _fAvarageInHistory = value; } }
 
-        public eSeverityLevel SeverityLevel { get; set; }
+        public virtual eSeverityLevel SeverityLevel { get; set; }
 
         [DataMember]
         [ProtoMember(8)]
@@ -125,14 +155,43 @@ namespace CalnoRix.ZalriVio.Performance
         }
 
         /// <summary>
-        /// Takes a new sample: it becomes the current value, enters the history (the oldest
-        /// sample leaves once the history is full) and updates the statistics. The tag is left as
-        /// it is. Returns whether the current value changed.
+        /// Takes a new sample (see UpdateValueInternal). Returns whether the current value changed.
         /// </summary>
-        public virtual bool UpdateValue(float fValue)
+        public bool UpdateValue(float fValue)
         {
-            bool changed = LastValue == null || LastValue.Value != fValue;
-            LastValue = new HistoryValue(fValue);
+            return UpdateValue(fValue, null);
+        }
+
+        public virtual bool UpdateValue(float fValue, ITimeProvider timeProvider)
+        {
+            return (UpdateValueInternal(fValue, fCriticalValueDelta, timeProvider) & PropertyChangeFlags.CurrentValue) != 0;
+        }
+
+        /// <summary>How the counter's updates are rated (the field's CounterUpdateBehavior setting).</summary>
+        protected void Init(CounterUpdateBehavior behavior)
+        {
+            _isCounfigurableStressCounter = behavior != null && behavior.IsCounfigurableStressCounter;
+        }
+
+        /// <summary>
+        /// Takes a new sample stamped by the time provider (the local clock without one): a value
+        /// within criticalDelta of the current one is no new sample. Otherwise it becomes the
+        /// current value, enters the history (the oldest sample leaves once the history is full)
+        /// and updates the statistics. The tag is left as it is. Returns what changed.
+        /// </summary>
+        protected PropertyChangeFlags UpdateValueInternal(float fValue, float criticalDelta, ITimeProvider timeProvider)
+        {
+            var sample = new HistoryValue(fValue);
+            if (timeProvider != null)
+            {
+                sample.TimeStamp = timeProvider.Now();
+            }
+            if (sample.IsInsignificant(LastValue, criticalDelta))
+            {
+                return PropertyChangeFlags.None;
+            }
+            var changed = LastValue == null || LastValue.Value != fValue ? PropertyChangeFlags.CurrentValue : PropertyChangeFlags.None;
+            LastValue = sample;
 
             if (_History == null)
             {
@@ -145,13 +204,49 @@ namespace CalnoRix.ZalriVio.Performance
             }
 
             samples++;
-            _fMaxValue = samples == 1 ? fValue : Math.Max(_fMaxValue, fValue);
-            _fMinValue = samples == 1 ? fValue : Math.Min(_fMinValue, fValue);
-            _fAvarageValue += (fValue - _fAvarageValue) / samples;
-            _fMaxInHistory = _History.Max(h => h.Value);
-            _fAvarageInHistory = _History.Average(h => h.Value);
+            sampleSize = _History.Count;
+            float max = samples == 1 ? fValue : Math.Max(_fMaxValue, fValue);
+            float min = samples == 1 ? fValue : Math.Min(_fMinValue, fValue);
+            float avg = _fAvarageValue + (fValue - _fAvarageValue) / samples;
+            var top = _History.OrderByDescending(h => h.Value).First();
+            float avgInHistory = _History.Average(h => h.Value);
+            changed |= Set(ref _fMaxValue, max, PropertyChangeFlags.MaxValue)
+                | Set(ref _fMinValue, min, PropertyChangeFlags.MinValue)
+                | Set(ref _fAvarageValue, avg, PropertyChangeFlags.AverageValue)
+                | Set(ref _fMaxInHistory, top.Value, PropertyChangeFlags.MaxInHistory)
+                | Set(ref _fAvarageInHistory, avgInHistory, PropertyChangeFlags.AverageValueInHistory);
+            maxInHistRef = new MaxInHistoryRef { Value = top.Value, TimeStamp = top.TimeStamp };
+            lastSignificantAVG = _fAvarageInHistory;
             OnUpdateValue();
             return changed;
+        }
+
+        private static PropertyChangeFlags Set(ref float field, float value, PropertyChangeFlags flag)
+        {
+            if (field == value)
+            {
+                return PropertyChangeFlags.None;
+            }
+            field = value;
+            return flag;
+        }
+
+        /// <summary>
+        /// Takes the statistics that came with a sample (the sender keeps its own history).
+        /// Returns whether any of them changed.
+        /// </summary>
+        protected bool UpdateHistoryStatistics(PerfData oPerf)
+        {
+            var changed = Set(ref _fMaxValue, oPerf.fMaxValue, PropertyChangeFlags.MaxValue)
+                | Set(ref _fMinValue, oPerf.fMinValue, PropertyChangeFlags.MinValue)
+                | Set(ref _fAvarageValue, oPerf.fAvarageValue, PropertyChangeFlags.AverageValue)
+                | Set(ref _fMaxInHistory, oPerf.fMaxInHistory, PropertyChangeFlags.MaxInHistory)
+                | Set(ref _fAvarageInHistory, oPerf.fAvarageInHistory, PropertyChangeFlags.AverageValueInHistory);
+            if (changed != PropertyChangeFlags.None)
+            {
+                lastSignificantAVG = _fAvarageInHistory;
+            }
+            return changed != PropertyChangeFlags.None;
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace CalnoRix.ZalriVio.SessionProviders
         /// <summary>
         /// resetUserGuid is optional and defaults to false.
         /// </summary>
-        void Checkin(ZalriVioSession session, RestrictionsManager.LicenseCachedObject licenseCache, global::ZalriVio.WCFConnector.Engines.LicenseRestrictionsManager restrictionsManager, bool resetUserGuid = false);
+        void Checkin(ZalriVioSession session, Client.RestrictionsManager.LicenseCachedObject licenseCache, global::ZalriVio.WCFConnector.Engines.LicenseRestrictionsManager restrictionsManager, bool resetUserGuid = false);
 
         void SimulateLogin(ZalriVioSession session);
 

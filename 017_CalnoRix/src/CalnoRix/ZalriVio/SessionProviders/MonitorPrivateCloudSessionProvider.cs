@@ -14,14 +14,12 @@ using CalnoRix.ZalriVio.Client.MonitorService;
 using CalnoRix.ZalriVio.Client.WcfMonitor.Contracts;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.Configuration.Events;
-using CalnoRix.ZalriVio.Helpers;
 using CalnoRix.Core.Security;
 using ZalriVio.ConfigurationModels.Models.CredentialProfiles;
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using CalnoRix.DS;
 using CalnoRix.DS.Cache;
 using CalnoRix.DS.Cache.Delegates;
-using CalnoRix.Extensions;
 using CalnoRix.Security;
 using CalnoRix.Services;
 using ZalriVio.ConfigurationModels.Models.MonitorClients;
@@ -34,7 +32,7 @@ using System.Net.Http;
 using ZalriVio.ConfigurationModels.Models.Credentials;
 using CalnoRix.Common;
 using CalnoRix.UMPrivateCloud.Lib.Data;
-using CalnoRix.ZalriVio.Utils;
+using static CalnoRix.ZalriVio.Utils;
 
 namespace CalnoRix.ZalriVio.SessionProviders
 {

@@ -19,7 +19,7 @@ using CalnoRix.ZalriVio.Client.Interfaces.Impl;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl.SessionProviders;
 using CalnoRix.ZalriVio.Client.Login;
 using CalnoRix.ZalriVio.Client.LicenseManager;
-using CalnoRix.ZalriVio.Client.OrganizationManagerAdapter;
+using static CalnoRix.ZalriVio.Client.OrganizationManagerAdapter;
 using CalnoRix.ZalriVio.Client.RestrictionsManager;
 using CalnoRix.ZalriVio.SessionProviders;
 using CalnoRix.ZalriVio.Stats;

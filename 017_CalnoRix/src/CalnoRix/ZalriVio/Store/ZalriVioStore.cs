@@ -18,8 +18,7 @@ using System.Linq;
 using CalnoRix.Common.EmailTypes;
 using Newtonsoft.Json;
 using LibUserManagement.DataContracts.User;
-using CalnoRix.ZalriVio.Client.OrganizationManagerAdapter;
-using CalnoRix.Notifications;
+using static CalnoRix.ZalriVio.Client.OrganizationManagerAdapter;
 using UserManagement.DataContracts.ServiceUser;
 
 namespace CalnoRix.ZalriVio.Store

@@ -18,7 +18,7 @@ using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.Properties;
-using CalnoRix.Extentions;
+using static CalnoRix.Extentions;
 
 namespace GarvoRa.Core.IncidentManagement;
 

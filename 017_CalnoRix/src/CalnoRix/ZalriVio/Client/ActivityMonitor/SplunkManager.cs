@@ -8,9 +8,8 @@ using log4net;
 using log4net.Repository.Hierarchy;
 using Newtonsoft.Json.Linq;
 using CalnoRix.ZalriVio.Client.Interfaces;
-using CalnoRix.ZalriVio.Core.Configuration;
 using CalnoRix.ZalriVio.Stats;
-using CalnoRix.ZalriVio.Utils;
+using static CalnoRix.ZalriVio.Utils;
 using SplunkReporter;
 
 namespace CalnoRix.ZalriVio.Client.ActivityMonitor

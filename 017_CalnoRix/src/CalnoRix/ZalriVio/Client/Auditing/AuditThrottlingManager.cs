@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
 using log4net;
-using CalnoRix.Auditing;
 using CalnoRix.ZalriVio.Instructions;
 
 namespace CalnoRix.ZalriVio.Client.Auditing

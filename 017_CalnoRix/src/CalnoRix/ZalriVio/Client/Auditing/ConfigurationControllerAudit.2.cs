@@ -10,7 +10,6 @@ using Auditing.SharedLogic;
 using log4net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using CalnoRix.Common.Extensions;
 using CalnoRix.Configuration.Communicaton.Models;
 
 namespace CalnoRix.ZalriVio.Client.Auditing

@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using CalnoRix.Common.Extensions;
 using CalnoRix.ZalriVio.Auth.Data.Extensions;
 using static ZalriVio.Auditing.CuAuditer;
 

@@ -1,12 +1,10 @@
 using System;
 using log4net;
 using libCalnoRixCommonLIB;
-using CalnoRix.Auditing;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Client.Auditing;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.WcfMonitor;
-using CalnoRix.ZalriVio.TriggerConfig;
 using CalnoRix.ZalriVio.UIInfrastructure;
 using CalnoRix.ZalriVio.UIInfrastructure.TypeConverters;
 using CalnoRix.Services;

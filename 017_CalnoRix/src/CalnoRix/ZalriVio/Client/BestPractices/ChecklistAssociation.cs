@@ -7,6 +7,7 @@ namespace CalnoRix.ZalriVio.Client.BestPractices
 		public ChecklistAssociation()
 		{
 			BehaviorsCollection = new KeyedConfigurationCollection<BPBehaviorSettings>();
+			GARVIDEXAssociationCollection = new KeyedConfigurationCollection<GARVIDEXRecordAssoication>();
 		}
 
 		[ConfigAttribute( NotNull = true, IsCollectionKey = true )]
@@ -17,6 +18,8 @@ namespace CalnoRix.ZalriVio.Client.BestPractices
 		public KeyedConfigurationCollection<BPBehaviorSettings> BehaviorsCollection { get; set; }
 		[ConfigAttribute]
 		public string InheritId { get; set; }
+		[ConfigElement( Category = "GarvidexRecordAssociation", IsCollection = true )]
+		public KeyedConfigurationCollection<GARVIDEXRecordAssoication> GARVIDEXAssociationCollection { get; set; }
 
 		/// <summary>
 		/// Throws if RecordId or ChecklistId is null.

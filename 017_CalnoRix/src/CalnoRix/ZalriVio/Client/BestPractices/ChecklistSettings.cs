@@ -1,7 +1,7 @@
 namespace CalnoRix.ZalriVio.Client.BestPractices
 {
     using global::CalnoRix.Configuration;
-    using global::CalnoRix.ZalriVio.Client.IncidentSchedule;
+    using static global::CalnoRix.ZalriVio.Client.IncidentSchedule;
     using global::CalnoRix.Configuration.Lib.Icons;
     using System;
 

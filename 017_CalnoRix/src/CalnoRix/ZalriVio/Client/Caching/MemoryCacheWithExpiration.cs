@@ -110,7 +110,7 @@ public class MemoryCacheWithExpiration<TInput, TOutput> : ICacheWithExpiration<T
         }
     }
 
-    public System.Collections.Generic.List<(TInput OriginalKey, TOutput Value)> GetAllItems()
+    public System.Collections.Generic.List<(TInput Input, TOutput Output)> GetAllItems()
     {
         var stopwatch = Stopwatch.StartNew();
         var result = new System.Collections.Generic.List<(TInput OriginalKey, TOutput Value)>();

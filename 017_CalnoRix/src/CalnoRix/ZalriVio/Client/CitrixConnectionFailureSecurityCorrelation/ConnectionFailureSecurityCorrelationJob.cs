@@ -11,10 +11,7 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
-using CalnoRix.ZalriVio.Citrix;
-using CalnoRix.ZalriVio.Citrix.Extensions;
 using CalnoRix.ZalriVio.Schema;
-using CalnoRix.ZalriVio.XenDesktop;
 using C = CalnoRix.ZalriVio.Schema.Properties;
 
 namespace CalnoRix.ZalriVio.Client.CitrixConnectionFailureSecurityCorrelation

@@ -2,14 +2,13 @@ using System.Xml.Serialization;
 using CalnoRix.ZalriVio.Client.Config.CountersSettings;
 using CalnoRix.ZalriVio.Client.SchemaFields;
 using CalnoRix.General;
+using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Components;
 using CalnoRix.ZalriVio.Instructions;
 using System.Windows.Forms;
 using CalnoRix.ZalriVio.Components.Filtering;
-using CalnoRix.Xml.Serialization;
 using CalnoRix.XMAP.Configuration;
-using CalnoRix.ZalriVio.Collections;
 using CalnoRix.XMAP;
 using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
@@ -27,12 +26,12 @@ namespace CalnoRix.ZalriVio.Client.Config
         public AgentSettings()
         { }
 
-        [Config]public int DefaultPort { get; set; }
-        [Config]public bool CheckPing { get; set; }
-        [Config]public bool CheckPreRequisites { get; set; }
-        [Config]public bool IsTemporaryMode { get; set; }
-        [Config]public bool AutUpgrade { get; set; }
-        [Config]public int KeepConnectedInterval { get; set; }
+        [ConfigAttribute]public int DefaultPort { get; set; }
+        [ConfigAttribute]public bool CheckPing { get; set; }
+        [ConfigAttribute]public bool CheckPreRequisites { get; set; }
+        [ConfigAttribute]public bool IsTemporaryMode { get; set; }
+        [ConfigAttribute]public bool AutUpgrade { get; set; }
+        [ConfigAttribute]public int KeepConnectedInterval { get; set; }
 
         public AgentSettings(cuAgentSettings galriRa)
         {

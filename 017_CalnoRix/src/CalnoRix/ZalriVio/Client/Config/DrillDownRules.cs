@@ -9,7 +9,6 @@ using CalnoRix;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Store;
-using CalnoRix.Common.Extensions;
 using CalnoRix.Core.Auditing;
 
 

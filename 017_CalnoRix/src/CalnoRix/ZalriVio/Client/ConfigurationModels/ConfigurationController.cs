@@ -11,7 +11,6 @@ using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.Configuration;
 using CalnoRix.Configuration.Communicaton.Models;
 using CalnoRix.Services;
-using CalnoRix.Utilities;
 
 namespace CalnoRix.ZalriVio.Client.ConfigurationModels
 {

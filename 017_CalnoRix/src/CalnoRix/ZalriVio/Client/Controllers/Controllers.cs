@@ -2,7 +2,6 @@ using System.Drawing.Design;
 using CalnoRix.ZalriVio.Store;
 using CalnoRix.ZalriVio.Store.Attributes;
 using CalnoRix.ZalriVio.Instructions;
-using CalnoRix.ZalriVio.Instructions.Parameters;
 using CalnoRix.ZalriVio.Client.Enums;
 
 namespace CalnoRix.ZalriVio.Client.Controllers

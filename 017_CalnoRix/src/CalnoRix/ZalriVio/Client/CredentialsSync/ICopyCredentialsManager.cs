@@ -1,11 +1,9 @@
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using CalnoRix.ZalriVio.Client.WcfMonitor;
 using CalnoRix.ZalriVio.Client.WcfMonitor.Contracts;
-using CalnoRix.ZalriVio.Client.Services.Contracts;
 using Calnorix.WCF.Framework;
 using Calnorix.WindowsCryptoKeyChain;
 using ZalriVio.Client.Common;
-using CalnoRix.Client.Common;
 using System.Security;
 using Polly;
 using CalnoRix.Enterprise.Exceptions;

@@ -1,13 +1,11 @@
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using CalnoRix.ZalriVio.Client.WcfMonitor;
 using CalnoRix.ZalriVio.Client.WcfMonitor.Contracts;
-using CalnoRix.ZalriVio.Client.Services.Contracts;
 using Calnorix.WCF.Framework;
 using System.Threading.Tasks;
 using Calnorix.WindowsCryptoKeyChain;
 using System.Collections.Generic;
 using ZalriVio.Client.Common;
-using CalnoRix.Client.Common;
 using System.Security;
 using Polly;
 using CalnoRix.Enterprise.Exceptions;

@@ -1,7 +1,6 @@
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using CalnoRix.ZalriVio.Client.WcfMonitor;
 using CalnoRix.ZalriVio.Client.WcfMonitor.Contracts;
-using CalnoRix.ZalriVio.Client.Services.Contracts;
 using Calnorix.WCF.Framework;
 using Calnorix.WindowsCryptoKeyChain;
 using CalnoRix.ZalriVio.Client.CredentialsSync;

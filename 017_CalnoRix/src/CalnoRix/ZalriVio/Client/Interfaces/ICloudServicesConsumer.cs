@@ -14,8 +14,6 @@ using ZalriVio.ConfigurationModels.Models;
 using ZalriVio.ConfigurationModels.Models.Templates;
 using ZalriVio.ConfigurationModels.Models.Extensions;
 using ZalriVio.ConfigurationModels.Options;
-using ZalriVio.Shared.Common.Configuration.Models;
-using ZalriVio.Shared.Common.Configuration.Models.AgentsPermissions;
 using ZalriVio.ConfigurationModels.Models.ActiveRoles;
 using ZalriVio.ConfigurationModels.Models.Triggers;
 using ZalriVio.ConfigurationModels.Models.AlertRules;

@@ -3,7 +3,6 @@ using CalnoRix.Security;
 using System;
 using System.Collections.Generic;
 using CalnoRix.General;
-using CalnoRix.Log;
 using CalnoRix.Services;
 using static CalnoRix.ZalriVio.Utils;
 using System.Diagnostics;

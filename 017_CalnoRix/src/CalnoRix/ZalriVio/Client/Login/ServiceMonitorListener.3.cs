@@ -19,7 +19,6 @@ using CalnoRix.ZalriVio.Client.WcfMonitor.Server;
 using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Incidents.ConfigurationMapper.CustomLocationMapper;
 using CalnoRix.ZalriVio.Schema;
-using CalnoRix.Enum;
 using CalnoRix.Services;
 using CalnoRix.DS;
 using CalnoRix.DS.Cache;

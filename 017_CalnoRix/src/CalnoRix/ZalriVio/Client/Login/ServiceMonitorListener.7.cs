@@ -15,16 +15,12 @@ namespace CalnoRix.ZalriVio.Client.Login
    using CalnoRix.Licensing;
    using CalnoRix.SmartXUIControls.Login;
    using CalnoRix.Controls.Login;
-   using CalnoRix.Logger;
-   using CalnoRix.Logger.Contracts;
    using CalnoRix.ZalriVio.Client.Contracts;
    using CalnoRix.ZalriVio.Client.Commands;
-   using CalnoRix.ZalriVio.Client.Utilities;
+   using static CalnoRix.ZalriVio.Client.Utilities;
    using CalnoRix.ZalriVio.Client.Collections;
    using CalnoRix.ZalriVio.Client.Credentials;
    using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
-   using CalnoRix.ZalriVio.Client.Core.Utilities;
-   using CalnoRix.ZalriVio.Client.Core.Properties;
    using CalnoRix.SmartXUIControls.Common;
    using CalnoRix.SmartXUIControls.Login.WcfMonitorServices;
    using System.Threading.Tasks;

@@ -7,11 +7,10 @@ using System.ServiceModel;
 using System.ServiceModel.Description;
 using CalnoRix.ZalriVio.MasterService;
 using CalnoRix.Configuration.Models;
-using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
+using static CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
 using UserManagement.DataContracts;
 using UserManagement.DataContracts.Organization;
 using UserManagement.DataContracts.Processor;
-using CalnoRix.ZalriVio.Client.UserManagement;
 using log4net;
 using System.Reflection;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using log4net;
 using CalnoRix.ZalriVio.Client.Caching;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
-using CalnoRix.ZalriVio.Client.License;
 using CalnoRix.ZalriVio.Client.SecurityPolicy.Exceptions;
 using CalnoRix.ZalriVio.Client.Users;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;

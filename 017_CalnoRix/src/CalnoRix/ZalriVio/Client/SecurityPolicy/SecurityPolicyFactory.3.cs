@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZalriVio.Common.Enums;
 using log4net;
 using CalnoRix.Collections;
-using CalnoRix.ZalriVio.Client.Core;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
 using CalnoRix.ZalriVio.Client.Records.Azure;

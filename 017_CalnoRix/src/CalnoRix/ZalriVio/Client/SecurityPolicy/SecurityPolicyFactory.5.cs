@@ -16,7 +16,6 @@ using CalnoRix.ZalriVio.Client.ScriptBasedActions.UI.RunActions;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.Engine;
 using CalnoRix.ZalriVio.Instructions;
-using CalnoRix.ZalriVio.PowerShell;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.ServiceInterfaces.ARM;
 using CalnoRix.ZalriVio.Store;

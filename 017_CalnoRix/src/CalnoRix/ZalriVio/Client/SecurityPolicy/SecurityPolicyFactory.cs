@@ -11,7 +11,6 @@ using CalnoRix.ZalriVio.EUC.CoreComponents;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Instructions.SBA;
 using CalnoRix.UMPrivateCloud.Models;
-using CalnoRix.Utilities;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using CalnoRix.Common.Runspace;
 using log4net;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.Threading.Runspaces;
-using CalnoRix.ZalriVio.Client.Records.Extensions;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.BestPractices.Repository;

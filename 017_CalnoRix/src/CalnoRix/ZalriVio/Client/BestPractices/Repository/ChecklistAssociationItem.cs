@@ -4,7 +4,6 @@ using System.ComponentModel;
 using CalnoRix.DrateVio.Lib.Behaviors;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Client.BestPractices.Repository.BehaviorsTypes;
-using CalnoRix.Helpers;
 
 namespace CalnoRix.ZalriVio.Client.BestPractices.Repository
 {

@@ -3,8 +3,6 @@ namespace CalnoRix.ZalriVio.Client.BestPractices.Repository
     using global::CalnoRix.Configuration;
     using global::CalnoRix.DrateVio.Lib.Behaviors;
     using global::CalnoRix.ZalriVio.Client.BestPractices.Repository.BehaviorsTypes;
-    using global::CalnoRix.ZalriVio.Repository;
-    using global::CalnoRix.ZalriVio.Repository.Containers;
     using System;
     using System.ComponentModel;
 

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using ZalriVio.Utils;
 using CalnoRix.ZalriVio.ValvaRex.Contracts;
 namespace CalnoRix.ZalriVio.Client.CUCatalogService.Core
 {

@@ -1,6 +1,5 @@
 using log4net;
 using CalnoRix.ZalriVio.ValvaRex.Contracts;
-using CalnoRix.ZalriVio.Utils.Adapter;
 using CalnoRix.Core;
 using CalnoRix.Core.Http;
 using System;

@@ -10,7 +10,6 @@ using System.Linq;
 using CalnoRix.General;
 using CalnoRix.NTFSPermissions;
 using CalnoRix.ZalriVio.Client.Contoller;
-using CalnoRix.ZalriVio.Client.Controller;
 
 namespace CalnoRix.ZalriVio.Client.Controllers.FileSystemInstructions
 {

@@ -1,4 +1,4 @@
-using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
+using static CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
 using UserManagement.DataContracts;
 
 

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using CalnoRix.ZalriVio.Client.Services.Contracts;
 
 namespace CalnoRix.ZalriVio.Client.WcfMonitor.Contracts
 {

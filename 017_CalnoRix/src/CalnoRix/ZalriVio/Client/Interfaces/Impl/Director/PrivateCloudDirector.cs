@@ -2,7 +2,6 @@ using log4net;
 
 using CalnoRix.Collections;
 using CalnoRix.ZalriVio.Client.Interfaces.Data;
-using CalnoRix.ZalriVio.Core.Interfaces;
 using CalnoRix.ZalriVio.SessionProviders;
 using CalnoRix.Core.Services;
 using CalnoRix.Security.Sessions;

@@ -7,7 +7,6 @@ using ZalriVio.ConfigurationModels.Models.TreeItems;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Folders;
-using CalnoRix.ZalriVio.Client.GRPC;
 using CalnoRix.ZalriVio.Client.InformationSources;
 using CalnoRix.ZalriVio.Client.PasswordAndCreds;
 using CalnoRix.ZalriVio.Client.Records.Azure;
