@@ -45,5 +45,9 @@ namespace ZalriVio.Common.Enums
         /// All 24 hour bits, value 0xFFFFFF, which is the union of the two sets above.
         /// </summary>
         All = Zero | One | Two | Three | Four | Five | Six | Seven | Eight | Nine | Ten | Eleven | Twelve | Thirteen | Fourteen | Fifteen | Sixteen | Seventeen | Eighteen | Nineteen | Twenty | TwentyOne | TwentyTwo | TwentyThree,
+        /// <summary>
+        /// The whole day: the name the incident schedules use for All.
+        /// </summary>
+        ScheduleAll = All,
     }
 }

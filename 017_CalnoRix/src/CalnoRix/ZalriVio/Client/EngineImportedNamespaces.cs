@@ -378,3 +378,12 @@ namespace ZalriVio.WCFConnector.DataContracts.Base
 namespace ZalriVio.WCFConnector.DataContracts.Performance.DataCompression
 {
 }
+namespace CalnoRix.ZalriVio.Client.Analytics
+{
+}
+namespace CalnoRix.ZalriVio.Client.Auditing.DataStorageProviders
+{
+}
+namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Configuration
+{
+}

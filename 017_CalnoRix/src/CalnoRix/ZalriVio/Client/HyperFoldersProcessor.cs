@@ -65,7 +65,7 @@ namespace CalnoRix.ZalriVio.Client
             SetProperties(configItem, item);
         }
 
-        protected override ZalriVio.ConfigurationModels.Models.SharedModels.FolderItemModel CreateItemModel(cuHyperFolderTreeItem configItem)
+        protected override global::ZalriVio.ConfigurationModels.Models.SharedModels.FolderItemModel CreateItemModel(cuHyperFolderTreeItem configItem)
         {
             return CreateFolderItemModel(configItem);
         }

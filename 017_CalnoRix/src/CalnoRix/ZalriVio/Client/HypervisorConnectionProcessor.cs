@@ -50,7 +50,7 @@ namespace CalnoRix.ZalriVio.Client
             SetProperties(configItem, item);
         }
 
-        protected override ZalriVio.ConfigurationModels.Models.SharedModels.FolderItemModel CreateItemModel(cuHypervisorConnectionItem configItem)
+        protected override global::ZalriVio.ConfigurationModels.Models.SharedModels.FolderItemModel CreateItemModel(cuHypervisorConnectionItem configItem)
         {
             return CreateFolderItemModel(configItem);
         }

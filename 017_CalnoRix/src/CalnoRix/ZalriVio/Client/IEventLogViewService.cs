@@ -1,13 +1,13 @@
 namespace CalnoRix.ZalriVio.Client
 {
     using System.ServiceModel;
-    using ZalriVio.Configuration.Client.EntityFlow;
-    using ZalriVio.ConfigurationModels;
-    using ZalriVio.ConfigurationModels.Models;
-    using ZalriVio.ConfigurationModels.Models.EventLog;
-    using ZalriVio.ConfigurationModels.Models.EventLog.Models;
-    using ZalriVio.ConfigurationModels.Models.ExportScheduler;
-    using ZalriVio.WidgetFramework.Common.DataModel;
+    using global::ZalriVio.Configuration.Client.EntityFlow;
+    using global::ZalriVio.ConfigurationModels;
+    using global::ZalriVio.ConfigurationModels.Models;
+    using global::ZalriVio.ConfigurationModels.Models.EventLog;
+    using global::ZalriVio.ConfigurationModels.Models.EventLog.Models;
+    using global::ZalriVio.ConfigurationModels.Models.ExportScheduler;
+    using global::ZalriVio.WidgetFramework.Common.DataModel;
     using ModelView;
     using global::ZalriVio.WCFConnector.Engines;
     using Monitor;

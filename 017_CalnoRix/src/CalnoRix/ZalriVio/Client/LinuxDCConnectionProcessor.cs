@@ -50,7 +50,7 @@ namespace CalnoRix.ZalriVio.Client
             SetProperties(configItem, item);
         }
 
-        protected override ZalriVio.ConfigurationModels.Models.SharedModels.FolderItemModel CreateItemModel(cuLinuxDCConnectionTreeItem configItem)
+        protected override global::ZalriVio.ConfigurationModels.Models.SharedModels.FolderItemModel CreateItemModel(cuLinuxDCConnectionTreeItem configItem)
         {
             return new LinuxDCConnectionModel(
                 configItem.ParentGuid,

@@ -62,7 +62,7 @@ namespace CalnoRix.ZalriVio.Client
         /// Builds the model from the config item's fields; unlike the connection model, no user
         /// name, key chain or via data is passed.
         /// </summary>
-        protected override ZalriVio.ConfigurationModels.Models.SharedModels.FolderItemModel CreateItemModel(cuLinuxDCFolderTreeItem configItem)
+        protected override global::ZalriVio.ConfigurationModels.Models.SharedModels.FolderItemModel CreateItemModel(cuLinuxDCFolderTreeItem configItem)
         {
             return new LinuxDCFolderModel(
                 configItem.ParentGuid,

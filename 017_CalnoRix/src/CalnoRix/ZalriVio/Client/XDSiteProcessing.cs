@@ -3,9 +3,9 @@ namespace CalnoRix.ZalriVio.Client
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using ZalriVio.Common.Enums;
-    using ZalriVio.ConfigurationModels.Models.SharedModels;
-    using ZalriVio.ConfigurationModels.Models.TreeItems;
+    using global::ZalriVio.Common.Enums;
+    using global::ZalriVio.ConfigurationModels.Models.SharedModels;
+    using global::ZalriVio.ConfigurationModels.Models.TreeItems;
     using CalnoRix.ZalriVio.Client.Extensions;
     using CalnoRix.ZalriVio.Client.Folders;
     using CalnoRix.ZalriVio.Client.InformationSources;

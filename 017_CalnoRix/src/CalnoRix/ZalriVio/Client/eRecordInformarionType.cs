@@ -10,7 +10,6 @@ using ZalriVio.WS.Shared;
 using System.ServiceModel;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
-using Services;
 using System.ServiceModel.Channels;
 using CalnoRix.ZalriVio.UI.Dialogs;
 using CalnoRix.ZalriVio.Common;

@@ -4,7 +4,6 @@ using CalnoRix.Collections;
 using CalnoRix.Configuration.Models;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Miscellaneous;
-using Triggers.Configuration;
 
 namespace CalnoRix.ZalriVio.Client.StressSettings
 {

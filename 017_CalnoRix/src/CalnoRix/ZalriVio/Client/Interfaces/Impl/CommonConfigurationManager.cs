@@ -8,7 +8,6 @@ using System;
 using System.Configuration;
 using System.Diagnostics;
 using System.Reflection;
-using static CalnoRix.General.CommonConstants;
 using CalnoRix.ZalriVio.Common;
 using System.Web;
 using System.Windows.Forms;
