@@ -8,9 +8,6 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
 using CalnoRix.ZalriVio.Cloud;
 using CalnoRix.ZalriVio.CoreComponents;
-using CalnoRix.ZalriVio.Extensions.Manager;
-using CalnoRix.ZalriVio.Extensions.Models;
-using CalnoRix.ZalriVio.Extensions.Services;
 using CalnoRix.Configuration;
 using System;
 using System.Collections.Generic;
@@ -53,7 +50,7 @@ namespace CalnoRix.ZalriVio.Client
             SetProperties(configItem, item);
         }
 
-        protected override ZalriVio.ConfigurationModels.Models.SharedModels.FolderItemModel CreateItemModel(cuHypervisorConnectionItem configItem)
+        protected override global::ZalriVio.ConfigurationModels.Models.SharedModels.FolderItemModel CreateItemModel(cuHypervisorConnectionItem configItem)
         {
             return CreateFolderItemModel(configItem);
         }
