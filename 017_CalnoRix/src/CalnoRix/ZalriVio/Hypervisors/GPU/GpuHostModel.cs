@@ -1,24 +1,8 @@
-using System;
 using System.Runtime.Serialization;
 
 namespace CalnoRix.ZalriVio.Hypervisors.GPU
 {
     /// <summary>
-    /// One GPU host reached over SSH, with the key of its keychain credentials.
-    /// </summary>
-    [Serializable]
-    public class GpuHostModel
-    {
-        public string HostName { get; set; }
-
-        public string IP { get; set; }
-
-        public bool Enable { get; set; }
-
-        public string SshCredentials { get; set; }
-
-        public int SshPort { get; set; }
-
     /// A host the agent collects GPU data from: its address, whether it is enabled, and the
     /// key of the SSH credentials to reach it with.
     /// </summary>

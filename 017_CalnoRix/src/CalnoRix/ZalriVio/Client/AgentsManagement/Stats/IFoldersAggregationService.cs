@@ -5,7 +5,6 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
     /// <summary>
     /// WCF contract of the folder aggregation role's node: the partial folder stats that other
     /// nodes read through their client of it.
-    /// The cluster service a monitor offers the others for the partial folder stats it holds.
     /// </summary>
     [ServiceContract]
     public interface IFoldersAggregationService : IPartialFolderStatsProvider

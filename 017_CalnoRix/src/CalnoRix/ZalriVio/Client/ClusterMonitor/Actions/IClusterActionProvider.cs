@@ -29,13 +29,6 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
 
         ExecuteActionResponse[] SendMessages(CreateMessageRequest requests);
 
-    /// The cluster component that turns instructions into actions on records: the table an
-    /// instruction acts on, and the action created for one record.
-    /// </summary>
-    public interface IClusterActionProvider : IClusterComponent
-    {
-        string GetAtomicTable(Instruction inst);
-
         CreatedActionDescriptor CreateAtomicAction(paRecord record, ActionRequestContext context);
     }
 }
