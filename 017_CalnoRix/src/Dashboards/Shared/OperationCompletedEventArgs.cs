@@ -7,7 +7,7 @@ namespace Dashboards.Shared
     /// <summary>
     /// Passed to the completed handler once every provider of an operation has answered.
     /// </summary>
-    public class OperationCompletedEventArgs : EventArgs
+    public class OperationCompletedEventArgs : EventArgs, IDashboardOperationRequest
     {
         public OperationCompletedEventArgs(OperationPersistentData persistentData)
         {
