@@ -37,7 +37,7 @@ namespace CalnoRix.Tests.ClusterMonitor
                 node => { Interlocked.Increment(ref calls); throw new InvalidOperationException("node down"); });
 
             scaler.RunQueryOnNodes("n1");
-            await Task.Delay(150);
+            Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref calls) > 1, 5000));
             Assert.True(scaler.IsRunning("n1"));
 
             scaler.StopQueryOnNodes("n1");
