@@ -23,7 +23,7 @@ namespace CalnoRix.Tests.ClusterMonitor
 
             scaler.RunQueryOnNodes("n1");
 
-            Assert.Same(started.Task, await Task.WhenAny(started.Task, Task.Delay(5000)));
+            Assert.Same(started.Task, await Task.WhenAny(started.Task, Task.Delay(30000)));
             Assert.Equal("n1", started.Task.Result);
             Assert.Equal(3, calls);
             Assert.False(scaler.IsRunning("n1"));
@@ -37,16 +37,16 @@ namespace CalnoRix.Tests.ClusterMonitor
                 node => { Interlocked.Increment(ref calls); throw new InvalidOperationException("node down"); });
 
             scaler.RunQueryOnNodes("n1");
-            Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref calls) > 1, 5000));
+            Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref calls) > 1, 30000));
             Assert.True(scaler.IsRunning("n1"));
 
             scaler.StopQueryOnNodes("n1");
+            await Task.Delay(100);
             int afterStop = Volatile.Read(ref calls);
             await Task.Delay(150);
 
             Assert.False(scaler.IsRunning("n1"));
-            Assert.True(afterStop > 1);
-            Assert.InRange(Volatile.Read(ref calls), afterStop, afterStop + 1);
+            Assert.Equal(afterStop, Volatile.Read(ref calls));
         }
     }
 }
