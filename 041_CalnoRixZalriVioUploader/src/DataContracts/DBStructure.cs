@@ -17,13 +17,14 @@ namespace CalnoRix.ZalriVio.Uploader
 {
     public enum InputTablesColumnsType
     {
-        Property,
-        IdentityKey,
-        OrganizationKey,
-        ChannelKey,
-        EventsCommandFields,
+        General,
+        Id,
+        Organization,
+        Channel,
+        EntityEventType,
         Time,
-        RuntimeKey,
-        FolderPath
+        RuntimeID,
+        CRC,
+        MaxTime
     }
 }

@@ -6,6 +6,8 @@ using CalnoRix.General;
 using CalnoRix.ZalriVio.Uploader;
 using static CalnoRix.ZalriVio.Utils;
 using log4net;
+using InputColumnMap = CalnoRix.ZalriVio.Client.Streaming.DataTypes.InputColumnMap;
+using IActivityFormatter = CalnoRix.ZalriVio.Client.Streaming.FieldDataBuilders.IActivityFormatter;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting
 {
@@ -64,6 +66,14 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
             }
 
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// The object form of a value: it is kept as it is, with no text formatting.
+        /// </summary>
+        public virtual object GetValue(object value, InputColumnMap col)
+        {
+            return value;
         }
 
         /// <summary>

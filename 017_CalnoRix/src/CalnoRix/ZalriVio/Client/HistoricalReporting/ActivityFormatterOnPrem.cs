@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using log4net;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Auxiliary;
 using CalnoRix.ZalriVio.Uploader;
+using InputColumnMap = CalnoRix.ZalriVio.Client.Streaming.DataTypes.InputColumnMap;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting
 {

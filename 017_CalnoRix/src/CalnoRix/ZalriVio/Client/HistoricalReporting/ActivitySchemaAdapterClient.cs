@@ -10,6 +10,7 @@ using log4net;
 using System.Reflection;
 using CalnoRix.ZalriVio.Client.HistoricalReporting.Factories;
 using CalnoRix.ZalriVio.Client.HistoricalReporting.Models;
+using InputColumnMap = CalnoRix.ZalriVio.Client.Streaming.DataTypes.InputColumnMap;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting
 {

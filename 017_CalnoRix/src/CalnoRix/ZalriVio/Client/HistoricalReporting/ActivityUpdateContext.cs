@@ -11,6 +11,7 @@ using CalnoRix.ZalriVio.Client.Cache;
 using CalnoRix.ZalriVio.Client.Base.SqlHandlers;
 using CalnoRix.ZalriVio.Schema.Properties;
 using CalnoRix.Net.RemoteCalls;
+using InputColumnMap = CalnoRix.ZalriVio.Client.Streaming.DataTypes.InputColumnMap;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting
 {

@@ -20,6 +20,7 @@ using Calnorix.Contracts;
 using CalnoRix.ZalriVio.Client.HistoricalReporting.ValueConverters;
 using CalnoRix.ZalriVio.Uploader;
 using CalnoRix.ZalriVio.SessionProviders;
+using InputColumnMap = CalnoRix.ZalriVio.Client.Streaming.DataTypes.InputColumnMap;
 
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using CalnoRix.ZalriVio.Uploader;
 using CalnoRix.ZalriVio.Uploader.DataContracts;
+using InputColumnMap = CalnoRix.ZalriVio.Client.Streaming.DataTypes.InputColumnMap;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting
 {

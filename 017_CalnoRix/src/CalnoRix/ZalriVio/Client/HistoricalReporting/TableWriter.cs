@@ -5,6 +5,7 @@ using System.IO.Compression;
 using System.Text;
 using A;
 using CalnoRix.ZalriVio.Uploader;
+using InputColumnMap = CalnoRix.ZalriVio.Client.Streaming.DataTypes.InputColumnMap;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting
 {

@@ -1,6 +1,7 @@
 using CalnoRix.ZalriVio.Uploader;
 using System;
 using System.Collections.Generic;
+using InputColumnMap = CalnoRix.ZalriVio.Client.Streaming.DataTypes.InputColumnMap;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting
 {

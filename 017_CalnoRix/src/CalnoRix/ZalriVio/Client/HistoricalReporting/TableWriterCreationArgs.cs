@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using CalnoRix.ZalriVio.Uploader;
+using InputColumnMap = CalnoRix.ZalriVio.Client.Streaming.DataTypes.InputColumnMap;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting
 {

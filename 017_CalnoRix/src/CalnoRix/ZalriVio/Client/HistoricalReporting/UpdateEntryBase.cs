@@ -3,6 +3,7 @@ using CalnoRix.ZalriVio.Schema.Properties;
 using CalnoRix.ZalriVio.Uploader;
 using CalnoRix.Net.RemoteCalls;
 using System.Collections.Generic;
+using InputColumnMap = CalnoRix.ZalriVio.Client.Streaming.DataTypes.InputColumnMap;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting
 {

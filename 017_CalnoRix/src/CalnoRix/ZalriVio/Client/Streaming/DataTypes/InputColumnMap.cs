@@ -14,9 +14,14 @@ namespace CalnoRix.ZalriVio.Client.Streaming.DataTypes
 
 		#region Properties
 
-		public InputTablesColumnsType ColumnType { get; set; }
+		public CalnoRix.ZalriVio.Uploader.InputTablesColumnsType ColumnType { get; set; }
 
 		public string ZalriVioField { get; set; }
+
+		/// <summary>
+		/// The column's name in the upload table, which is its Name.
+		/// </summary>
+		public string DBField => Name;
 
 		public string DefaultVal { get; set; }
 
@@ -47,7 +52,7 @@ namespace CalnoRix.ZalriVio.Client.Streaming.DataTypes
 		/// <summary>
 		/// Keyed by source value; a null dictionary means no mapping.
 		/// </summary>
-		public Dictionary<string, ValueMappingInfo> ValuesMapping { get; set; }
+		public Dictionary<string, CalnoRix.ZalriVio.Uploader.ValueMappingInfo> ValuesMapping { get; set; }
 
 		#endregion
 	}

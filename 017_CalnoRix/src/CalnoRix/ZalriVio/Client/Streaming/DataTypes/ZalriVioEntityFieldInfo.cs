@@ -15,5 +15,15 @@ namespace CalnoRix.ZalriVio.Client.Streaming.DataTypes
 		public Type Type => Type.GetType(TypeString);
 
 		public string TypeString { get; set; }
+
+		public string DBField { get; set; }
+
+		public bool IsCounter { get; set; }
+
+		public bool IsAnonymous { get; set; }
+
+		public bool NAEnableMode { get; set; }
+
+		public bool IsEncrypted { get; set; }
 	}
 }
