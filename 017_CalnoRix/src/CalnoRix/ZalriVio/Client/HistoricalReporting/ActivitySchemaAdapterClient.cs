@@ -338,7 +338,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
                     var wildCardsBlackList = new HashSet<BlackListItem>();
                     var entityBlackList = new HashSet<BlackListItem>();
 
-                    blackListEntity.Values.ForEach(v =>
+                    blackListEntity.Values.ToList().ForEach(v =>
                     {
                         if (string.IsNullOrEmpty(v))
                             return;
