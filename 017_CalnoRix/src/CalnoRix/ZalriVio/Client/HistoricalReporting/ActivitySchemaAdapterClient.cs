@@ -10,6 +10,7 @@ using log4net;
 using System.Reflection;
 using CalnoRix.ZalriVio.Client.HistoricalReporting.Factories;
 using CalnoRix.ZalriVio.Client.HistoricalReporting.Models;
+using InputColumnMap = CalnoRix.ZalriVio.Client.Streaming.DataTypes.InputColumnMap;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting
 {
@@ -337,7 +338,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
                     var wildCardsBlackList = new HashSet<BlackListItem>();
                     var entityBlackList = new HashSet<BlackListItem>();
 
-                    blackListEntity.Values.ForEach(v =>
+                    blackListEntity.Values.ToList().ForEach(v =>
                     {
                         if (string.IsNullOrEmpty(v))
                             return;
