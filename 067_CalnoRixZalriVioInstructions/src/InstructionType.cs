@@ -10,6 +10,9 @@ namespace CalnoRix.ZalriVio.Instructions
         Procedure = 1,
         InstructionV2 = 2,
         Report = 3,
-        InstructionType_Count = 4
+        InstructionType_Count = 4,
+        // The kinds an interactive operation is given when it is no instruction.
+        interactive_notification,
+        CustomOperation
     }
 }

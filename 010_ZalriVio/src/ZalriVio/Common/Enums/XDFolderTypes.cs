@@ -44,5 +44,20 @@ namespace ZalriVio.Common.Enums
         /// </summary>
         [EnumMember]
         UagContainer = 13,
+        // The folder types that the folder preset definitions name.
+        [EnumMember]
+        XDBroker = 14,
+        [EnumMember]
+        XDDeliveryGroup = 15,
+        [EnumMember]
+        XDPublishedApplicationFolder = 16,
+        [EnumMember]
+        HorizonConnectionServer = 17,
+        [EnumMember]
+        HorizonMachine = 18,
+        [EnumMember]
+        HorizonPod = 19,
+        [EnumMember]
+        HorizonPool = 20,
     }
 }

@@ -238,6 +238,9 @@ namespace CalnoRix.InstalledSoftwareControllerShared
 namespace CalnoRix.Interfaces
 {
 }
+namespace CalnoRix.Intero
+{
+}
 namespace CalnoRix.Kernel
 {
 }

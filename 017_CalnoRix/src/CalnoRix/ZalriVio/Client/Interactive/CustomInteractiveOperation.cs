@@ -15,7 +15,7 @@ namespace CalnoRix.ZalriVio.Client.Interactive
             var res = new CustomInteractiveOperation
             {
                 bEnabled = true,
-                iOperationType = Instructions.InstructionType.CustomOperation,
+                iOperationType = ZalriVio.Instructions.InstructionType.CustomOperation,
                 oOperationId = resolveAction,
                 sTitle = getTitle(resolveAction)
             };
