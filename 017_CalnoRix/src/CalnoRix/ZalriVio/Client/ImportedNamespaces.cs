@@ -370,6 +370,9 @@ namespace CalnoRix.UMPrivateCloud.Models
 namespace CalnoRix.UserManagementLib.SxUserManagement
 {
 }
+namespace CalnoRix.Utilities
+{
+}
 namespace CalnoRix.W3
 {
 }
@@ -665,6 +668,9 @@ namespace CalnoRix.ZalriVio.Client.Interfaces.Impl.Components
 {
 }
 namespace CalnoRix.ZalriVio.Client.Interfaces.Impl.LocalInstructions
+{
+}
+namespace CalnoRix.ZalriVio.Client.Interfaces.Impl.Paths
 {
 }
 namespace CalnoRix.ZalriVio.Client.Interfaces.Impl.TriggerMappers
@@ -1763,6 +1769,9 @@ namespace ZalriVio.BrokerDiscovery.Client
 {
 }
 namespace ZalriVio.Client.Base.AlertManager
+{
+}
+namespace ZalriVio.Client.Base.Interfaces
 {
 }
 namespace ZalriVio.ClusterMonitor.RemoteDataAccess.Shared
