@@ -238,6 +238,9 @@ namespace CalnoRix.InstalledSoftwareControllerShared
 namespace CalnoRix.Interfaces
 {
 }
+namespace CalnoRix.Intero
+{
+}
 namespace CalnoRix.Kernel
 {
 }
@@ -365,6 +368,9 @@ namespace CalnoRix.UMPrivateCloud.Models
 {
 }
 namespace CalnoRix.UserManagementLib.SxUserManagement
+{
+}
+namespace CalnoRix.Utilities
 {
 }
 namespace CalnoRix.W3
@@ -662,6 +668,9 @@ namespace CalnoRix.ZalriVio.Client.Interfaces.Impl.Components
 {
 }
 namespace CalnoRix.ZalriVio.Client.Interfaces.Impl.LocalInstructions
+{
+}
+namespace CalnoRix.ZalriVio.Client.Interfaces.Impl.Paths
 {
 }
 namespace CalnoRix.ZalriVio.Client.Interfaces.Impl.TriggerMappers
@@ -1760,6 +1769,9 @@ namespace ZalriVio.BrokerDiscovery.Client
 {
 }
 namespace ZalriVio.Client.Base.AlertManager
+{
+}
+namespace ZalriVio.Client.Base.Interfaces
 {
 }
 namespace ZalriVio.ClusterMonitor.RemoteDataAccess.Shared
