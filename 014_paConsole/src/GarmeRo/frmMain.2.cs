@@ -683,7 +683,7 @@ namespace GarmeRo
         {
             try
             {
-                if (e.UpdateType == eSBAUpdateType.Remove)
+                if (e.UpdateType == eSBAUpdateType.SBAInstructionRemoved)
                 {
                     foreach (BaseItem item in btnActionsMenu.SubItems)
                     {
@@ -746,7 +746,7 @@ namespace GarmeRo
             {
                 // A first Add to an empty menu, or any Remove, rebuilds the whole Actions menu
                 // instead of patching it.
-                if ((btnActionsMenu.SubItems.Count <= 0 && e.UpdateType == eSBAUpdateType.Add) || e.UpdateType == eSBAUpdateType.Remove)
+                if ((btnActionsMenu.SubItems.Count <= 0 && e.UpdateType == eSBAUpdateType.SBAInstructionAdded) || e.UpdateType == eSBAUpdateType.SBAInstructionRemoved)
                 {
                     itsViewManager.ReloadActionsMenu();
                     return;
