@@ -9,7 +9,6 @@ using CalnoRix.Core.Auditing;
 using CalnoRix.ZalriVio.Client.Validation;
 using System.Configuration;
 using CalnoRix.ZalriVio.Schema;
-using CalnoRix.Expressions;
 using CalnoRix.ConfigurationAuditing;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.XenDesktop;

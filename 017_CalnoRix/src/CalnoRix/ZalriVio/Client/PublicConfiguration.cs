@@ -12,6 +12,7 @@ namespace CalnoRix.ZalriVio.Client
     using System;
     using System.Diagnostics.CodeAnalysis;
     using XenApp.Registration;
+    using AuditingSettings = global::Auditing.AuditingSettings;
 
     /// <summary>
     /// Contains the publicly available configuration of the CalnoRix. This object will
