@@ -12,6 +12,6 @@ namespace Dashboards.Shared
             Instance = instance;
         }
 
-        public RootInstance Instance { get; }
+        public RootInstance Instance { get; set; }
     }
 }
