@@ -10,6 +10,7 @@ namespace CalnoRix.Tests.Accessors
 {
     // The Linux collector against the SSH stand-in: the host answers each command whose text
     // holds one of the keys below, and fails any other as a shell would.
+    [Collection("SSH hosts")]
     public class LinuxCollectorProviderTests
     {
         private static readonly Dictionary<string, string> Outputs = new Dictionary<string, string>

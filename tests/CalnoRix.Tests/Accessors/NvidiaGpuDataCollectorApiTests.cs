@@ -10,8 +10,13 @@ using Xunit;
 
 namespace CalnoRix.Tests.Accessors
 {
+    // The SSH stand-in's sessions time out when the thread pool is busy with other tests: these run alone.
+    [CollectionDefinition("SSH hosts", DisableParallelization = true)]
+    public class SshHostsCollection { }
+
     // The GPU collector against the SSH stand-in: the host answers each nvidia-smi query from the
     // outputs a test gives it.
+    [Collection("SSH hosts")]
     public class NvidiaGpuDataCollectorApiTests
     {
         private const string Bus = "00000000:3B:00.0";

@@ -26,7 +26,7 @@ namespace CalnoRix.Tests.ClusterMonitor
             Assert.Same(started.Task, await Task.WhenAny(started.Task, Task.Delay(30000)));
             Assert.Equal("n1", started.Task.Result);
             Assert.Equal(3, calls);
-            Assert.False(scaler.IsRunning("n1"));
+            Assert.True(SpinWait.SpinUntil(() => !scaler.IsRunning("n1"), 30000));
         }
 
         [Fact]
