@@ -13,7 +13,7 @@ namespace System.Collections.Concurrent
     {
         private readonly object _sync = new object();
         private readonly SortedDictionary<TPriority, Queue<KeyValuePair<TPriority, TValue>>> _items =
-            new SortedDictionary<TPriority, Queue<KeyValuePair<TPriority, TValue>>>(Comparer<TPriority>.Create((a, b) => a.CompareTo(b)));
+            new SortedDictionary<TPriority, Queue<KeyValuePair<TPriority, TValue>>>();
         private int _count;
 
         public void Enqueue(KeyValuePair<TPriority, TValue> item)
