@@ -18,5 +18,16 @@ namespace CalnoRix.ZalriVio
         public BrowserURLSettings BrowserURLSettings { get; set; }
 
         public ActiveWindowSettings ActiveWindowSettings { get; set; }
+
+        /// <summary>
+        /// New settings that measure and monitor nothing, with empty rule lists.
+        /// </summary>
+        public static AppLoadTimeMonitoringConfig Default => new AppLoadTimeMonitoringConfig
+        {
+            Timestamp = DateTime.MinValue,
+            Rules = new List<AppLoadTimeRule>(),
+            BrowserURLSettings = new BrowserURLSettings { URLRules = new List<BrowserURLRule>() },
+            ActiveWindowSettings = new ActiveWindowSettings { TitleRules = new List<ActiveWindowRule>() }
+        };
     }
 }

@@ -27,13 +27,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             get
             {
-                var config = new AppLoadTimeMonitoringConfig
-                {
-                    Timestamp = DateTime.MinValue,
-                    Rules = new List<AppLoadTimeRule>(),
-                    BrowserURLSettings = new BrowserURLSettings { URLRules = new List<BrowserURLRule>() },
-                    ActiveWindowSettings = new ActiveWindowSettings { TitleRules = new List<ActiveWindowRule>() }
-                };
+                var config = AppLoadTimeMonitoringConfig.Default;
                 return new AppLoadTimeConfigElement { ConfigJson = JsonConvert.SerializeObject(config) };
             }
         }

@@ -334,7 +334,7 @@ namespace CalnoRix.ZalriVio.Client.Interfaces.Impl
             {
                 // TCP uses single instances made now; any other protocol uses a lazily built
                 // channel factory and a separate API handler for the extension provider.
-                if (settings.GetVirtualSettings().Protocol == VirtualSettingsProtocol.TCP)
+                if (settings.GetVirtualSettings().Protocol == VirtualAgentProtocol.Tcp)
                 {
                     ServiceDirector.SetService<IAgentChannelFactory>(
                         new VirtualTcpChannelFactory(settings));
