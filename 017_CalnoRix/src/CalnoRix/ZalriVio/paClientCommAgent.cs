@@ -12,6 +12,7 @@ using System.Management;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.General;
 using CalnoRix.General.Timers;
+using CalnoRix.ZalriVio.Communication.DataContracts;
 
 namespace CalnoRix.ZalriVio {
 	[CallbackBehavior(ConcurrencyMode = ConcurrencyMode.Multiple, MaxItemsInObjectGraph = int.MaxValue, UseSynchronizationContext = false)]

@@ -15,6 +15,7 @@ using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using CalnoRix.DS;
 using CalnoRix.DS.Cache;
 using CalnoRix.General;
+using Dashboards.Shared;
 
 namespace CalnoRix.ZalriVio.ADConnections
 {

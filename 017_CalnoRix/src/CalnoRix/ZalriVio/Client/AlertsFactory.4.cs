@@ -13,6 +13,7 @@ using System.Windows.Forms;
 
 using log4net;
 using CalnoRix.Collections;
+using PRINENOR.Package;
 
 namespace CalnoRix.ZalriVio.Client
 {

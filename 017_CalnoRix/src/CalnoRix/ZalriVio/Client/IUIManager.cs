@@ -11,6 +11,8 @@ using CalnoRix.ZalriVio.Client.Records.LinuxDC;
 using CalnoRix.ZalriVio.MonikerService;
 using System;
 using System.Windows.Forms;
+using Dashboards.Shared.Interfaces;
+using Dashboards.Shared;
 
 namespace CalnoRix.ZalriVio.Client
 {

@@ -3,6 +3,7 @@ using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Client.Auditing;
 using CalnoRix.Core.Auditing;
 using CalnoRix.Communication;
+using ZalriVio.Common.Enums;
 
 namespace CalnoRix.ZalriVio.Client
 {

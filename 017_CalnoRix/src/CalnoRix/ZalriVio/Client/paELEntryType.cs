@@ -1,5 +1,6 @@
 using System;
 using CalnoRix.ZalriVio.Common;
+using PRINENOR.Package;
 
 namespace CalnoRix.ZalriVio.Client
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using log4net;
 using System;
 using CalnoRix.Perf.Reporting;
+using CalnoRix.Threading;
 
 namespace CalnoRix.ZalriVio.Components
 {

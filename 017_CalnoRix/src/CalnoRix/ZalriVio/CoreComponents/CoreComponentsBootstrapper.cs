@@ -4,6 +4,7 @@ using CalnoRix.ZalriVio.CoreComponents.DrilldownConfiguration.Interfaces;
 using CalnoRix.ZalriVio.CoreComponents.Interfaces;
 using ZalriVio.Auditing;
 using ZalriVio.Common.Enums;
+using CalnoRix.Configuration;
 
 namespace CalnoRix.ZalriVio.CoreComponents
 {

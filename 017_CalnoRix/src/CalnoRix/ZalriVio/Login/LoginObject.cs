@@ -22,6 +22,7 @@ using UserManagement.Promotions;
 using CalnoRix.Configuration;
 using CalnoRix.Configuration.Events;
 using CalnoRix.ZalriVio.Client.Login;
+using CalnoRix.Core.Security;
 
 namespace CalnoRix.ZalriVio.Login
 {

@@ -1,6 +1,7 @@
 using CalnoRix.General;
 using System;
 using System.Diagnostics;
+using CalnoRix.ZalriVio.Client;
 
 namespace CalnoRix.ZalriVio.Performance
 {

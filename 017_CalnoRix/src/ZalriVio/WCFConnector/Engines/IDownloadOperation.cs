@@ -1,4 +1,3 @@
-using e_RegistrationStatus = CalnoRix.ZalriVio.Client.Contracts.WelteTia.e_RegistrationStatus;
 
 namespace ZalriVio.WCFConnector.Engines
 {

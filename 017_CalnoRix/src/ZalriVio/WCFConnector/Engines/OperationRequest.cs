@@ -6,8 +6,6 @@ using System.Diagnostics;
 using UserManagement.DataContracts;
 using UserManagement.Exceptions;
 using paSettings;
-using SecurityInfo = UserManagement.DataContracts.SecurityInfo;
-using LoginInfo = UserManagement.DataContracts.LoginInfo;
 using System.ServiceModel;
 using paEncryption;
 using CalnoRix.General;

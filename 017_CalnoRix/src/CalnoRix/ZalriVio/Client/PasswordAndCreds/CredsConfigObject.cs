@@ -1,4 +1,5 @@
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
+using ZalriVio.PowerShell.Common;
 
 namespace CalnoRix.ZalriVio.Client.PasswordAndCreds
 {

@@ -1,3 +1,4 @@
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 namespace CalnoRix.ZalriVio.Client.CUCatalogService.Wcf
 {
     using System;

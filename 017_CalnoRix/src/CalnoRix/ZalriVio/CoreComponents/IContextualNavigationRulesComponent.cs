@@ -1,0 +1,9 @@
+namespace CalnoRix.ZalriVio.CoreComponents
+{
+    /// <summary>
+    /// The organization's contextual navigation (drill-down) rules.
+    /// </summary>
+    public interface IContextualNavigationRulesComponent : IBaseDrilldownConfigurationComponent
+    {
+    }
+}
