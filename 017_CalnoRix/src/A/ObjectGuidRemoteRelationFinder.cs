@@ -11,6 +11,7 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.RemoteRelations;
 using CalnoRix.ZalriVio.Schema;
+using CalnoRix.ZalriVio.Instructions.SBA;
 
 namespace A
 {

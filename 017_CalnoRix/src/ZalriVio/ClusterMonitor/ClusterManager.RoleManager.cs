@@ -12,7 +12,6 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.Schema.Extensions;
-using CalnoRix.Environment;
 using CalnoRix.HealthCheck;
 using CalnoRix.Services;
 using System;
@@ -32,8 +31,6 @@ using ZalriVio.ConfigurationModels.Models.MonitorClients;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Outbound;
 using CalnoRix.Collections;
 using ZalriVio.SDK.Common;
-using CalnoRix.ZalriVio.Client.AgentsManagement.Utils;
-using CalnoRix.ZalriVio.Client.WebClient.OutboundAgents;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Providers;
 
 namespace ZalriVio.ClusterMonitor

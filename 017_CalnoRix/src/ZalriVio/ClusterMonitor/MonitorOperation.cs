@@ -10,7 +10,6 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.DataContracts;
 using CalnoRix.ZalriVio.Client.UI.DataContracts;
-using CalnoRix.ZalriVio.Client.WCF;
 using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Components;
 using CalnoRix.ZalriVio.Incidents;
@@ -20,7 +19,6 @@ using CalnoRix.ZalriVio.Instructions.Actions;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Store;
 using CalnoRix.ZalriVio.Store.Domain;
-using CalnoRix.ZalriVio.Store.Extensions;
 using CalnoRix.ZalriVio.UI.Extesnsions;
 using CalnoRix.Services;
 using System;
@@ -30,6 +28,7 @@ using System.Linq;
 using System.ServiceModel;
 using System.Threading;
 using System.Timers;
+using CalnoRix.ZalriVio.Instructions.SBA;
 
 namespace ZalriVio.ClusterMonitor
 {

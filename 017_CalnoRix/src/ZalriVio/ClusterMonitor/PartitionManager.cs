@@ -23,6 +23,7 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.IndependentSites;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager.Leader;
 using CalnoRix.ZalriVio.Client.Observables;
+using DBEvents = CalnoRix.ZalriVio.Client.Observables.DBEvents;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.CoreComponents;

@@ -88,6 +88,7 @@ using Array = System.Array;
 using CreditionalsType = CalnoRix.ZalriVio.Client.Roles.CreditionalsType;
 using ProtoDataType = CalnoRix.ZalriVio.Communication.Models.Type;
 using paClient.Core.Models;
+using CalnoRix.ZalriVio.Instructions.SBA;
 
 namespace CalnoRix.ZalriVio.Client {
 	public partial class paConsoleEngine : IServiceProvider, ISystem, IComponentDependenciesProvider, IEventLog, ICloudServicesConsumer {

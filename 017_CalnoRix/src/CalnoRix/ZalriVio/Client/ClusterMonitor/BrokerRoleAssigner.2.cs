@@ -7,7 +7,6 @@ using System.Linq;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.DataStructure.Accessors;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.CoreComponents.Events;
-using CalnoRix.ZalriVio.Client.ClusterMonitor.RoleManager;
 using log4net;
 using ZalriVio.ClusterMonitor.Shared.Interfaces;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZalriVio.ClusterMonitor;
 using ZalriVio.ClusterMonitor.Shared.DataStructure;
-using ZalriVio.Roles.Citrix.Configuration;
 using FolderTreeSync;
 using log4net;
 using Newtonsoft.Json;

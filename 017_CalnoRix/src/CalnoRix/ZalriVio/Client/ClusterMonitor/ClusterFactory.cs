@@ -22,7 +22,6 @@ using CalnoRix.ZalriVio.Client.MasterService;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.Associations;
 using CalnoRix.ZalriVio.Client.Records.DB;
-using CalnoRix.ZalriVio.Core.Interfaces;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.Services;
 

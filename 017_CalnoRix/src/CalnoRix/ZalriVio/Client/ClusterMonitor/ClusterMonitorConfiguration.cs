@@ -1,9 +1,6 @@
-using ZalriVio.ConfigurationModels.Models.Common;
 using ZalriVio.ConfigurationModels.Models.MonitorClients;
 using CalnoRix.ZalriVio.Client.Admin.Licensing.Clusters;
 using CalnoRix.ZalriVio.Client.Common;
-using CalnoRix.ZalriVio.Client.DataProvider;
-using CalnoRix.ZalriVio.Client.DataProvider.Configuration;
 using CalnoRix.ZalriVio.Client.Login;
 using CalnoRix.ZalriVio.Client.Support;
 using System;

@@ -9,8 +9,6 @@ using ZalriVio.Common.Enums;
 using ZalriVio.ConfigurationModels.Engine;
 using log4net;
 using CalnoRix.ZalriVio.Client;
-using CalnoRix.ZalriVio.Client.AgentsManagement.CloudEdition.AtlasPipeline.Services;
-using CalnoRix.ZalriVio.Client.AgentsManagement.CloudEdition.EventsPipeline.Services.LogForwarding.LogForwarders;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Stats;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Stats.CustomFolderStats;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Stats.IndependentSites;
@@ -22,16 +20,10 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders;
 using CalnoRix.ZalriVio.Client.InfrastructureAlerts.Communications;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.ServiceClientFactories;
-using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.Web.Metadata.Internal.System;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.Web.Verticalization;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.Web.ZeroTrust;
-using CalnoRix.ZalriVio.Client.Interfaces.Interfaces.Supports.License;
-using CalnoRix.ZalriVio.Client.InventoryManagement.Performance;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.ReVerification.ReportingPolicy;
-using CalnoRix.ZalriVio.Client.ReVerification.ReportingPolicy.Service;
-using CalnoRix.ZalriVio.Client.Services.Impl;
-using CalnoRix.ZalriVio.Client.Settings;
 using CalnoRix.Services;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor

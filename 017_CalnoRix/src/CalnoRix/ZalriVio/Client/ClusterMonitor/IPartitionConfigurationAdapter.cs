@@ -5,20 +5,16 @@ using System.Collections.Concurrent;
 using CalnoRix.Locking;
 using CalnoRix.Globalization;
 using CalnoRix.ZalriVio.Client.Configuration.Repository;
-using CalnoRix.ZalriVio.Client.Hypervisors;
 using CalnoRix.ZalriVio.Client.Auxiliaries;
 using CalnoRix.ZalriVio.Client.Configuration;
 using CalnoRix.ZalriVio.Client.Configuration.WCT;
 using CalnoRix.ZalriVio.Client.Contracts;
-using CalnoRix.ZalriVio.Client.XenDesktop;
-using CalnoRix.ZalriVio.Client.XenDesktop.SQLProxy;
 using CalnoRix.ZalriVio.View.Screens;
 using CalnoRix.ZalriVio.NutanixMonitor;
 using CalnoRix.ZalriVio.Client.Contracts.Master;
 
 
 
-using CalnoRix.ZalriVio.Client.XenDesktop.Configuration;
 
 
 
@@ -28,7 +24,6 @@ using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 using CalnoRix.ZalriVio.Client.Configuration.Nutanix;
 
-using CalnoRix.ZalriVio.Client.Contracts.Query;
 using CalnoRix.ZalriVio.Client.Contracts.XenDesktop.LinkedClone;
 using ZalriVio.Client.Base.Contracts;
 using ZalriVio.ClusterMonitor;

@@ -6,7 +6,6 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 using CalnoRix.ZalriVio.Client.HistoricalReporting;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.CoreComponents;
-using CalnoRix.ZalriVio.Logger;
 using CalnoRix.ZalriVio.SessionProviders;
 using CalnoRix.ZalriVio.Stats;
 using CalnoRix.Services;

@@ -3,6 +3,7 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Store.Domain;
 using System.Collections.Generic;
+using CalnoRix.ZalriVio.Instructions.SBA;
 using ActionArgs = global::ZalriVio.ClusterMonitor.ActionArgs;
 
 namespace CalnoRix.ZalriVio.Client.Instructions

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Calnorix.ZalriVio.MasterService.Enums;
 using CalnoRix.ZalriVio.Nodes.Common.Messages;
 using CalnoRix.Core.Services;
-using Action = CalnoRix.ZalriVio.Nodes.Common.Messages.Action;
 using log4net;
 using CalnoRix.ZalriVio.Client.ActionsApiHandlers;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;

@@ -1,8 +1,6 @@
 #pragma warning disable 109
 
 
-using CalnoRix.ZalriVio.ZalriVioEvents;
-using CalnoRix.ZalriVio.ZalriVioEvents.Lib.Proto;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CalnoRix.ZalriVio.Nodes.Common.Models;
 using CalnoRix.Core.Services;
-using Notification = CalnoRix.ZalriVio.Nodes.Common.Messages.Notification;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
 {

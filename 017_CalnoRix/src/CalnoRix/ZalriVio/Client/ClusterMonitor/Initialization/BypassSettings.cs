@@ -12,7 +12,6 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager.ClusterBehaviors;
 using UserManagement.DataContracts;
 using UserManagement.DataContracts.Organization;
 using UserManagement.DataContracts.ServiceUser;
-using UserManagement.DataContracts.User;
 using System.Xml.Serialization;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Initialization

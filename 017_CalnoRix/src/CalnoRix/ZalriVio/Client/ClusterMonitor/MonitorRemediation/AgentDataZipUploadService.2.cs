@@ -19,7 +19,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 using ZalriVio.Auditing.Sinks;
-using ZalriVio.Common.Security.Encryption;
 using ZalriVio.Interop.ProtectedAPI;
 using ZalriVio.Interop.ProtectedAPI.ExtendedSynchronization;
 using CalnoRix.ZalriVio.ChangeLogLevelRemediation;
@@ -29,7 +28,6 @@ using CalnoRix.ZalriVio.Client.Infra;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
 using CalnoRix.ZalriVio.Client.RBAC;
 using CalnoRix.ZalriVio.Logging;
-using CalnoRix.ZalriVio.MasterModels.Security;
 using CalnoRix.ZalriVio.OpcUa;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation

@@ -4,7 +4,6 @@ using ZalriVio.ClusterMonitor.Shared.DataStructure;
 using ZalriVio.ClusterMonitor.Shared.UploadFiles;
 using Newtonsoft.Json;
 using CalnoRix.ZalriVio.DataContracts;
-using ZalriVio.ReportingDataService.Lib.Client;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
 {

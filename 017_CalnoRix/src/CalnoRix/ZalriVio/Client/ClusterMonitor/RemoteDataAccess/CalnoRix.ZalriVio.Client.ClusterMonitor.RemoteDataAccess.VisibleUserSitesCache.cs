@@ -7,7 +7,6 @@ using CalnoRix.ZalriVio.Client.Caching;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.IndependentSites;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 using CalnoRix.ZalriVio.Client.Exceptions;
-using CalnoRix.ZalriVio.Client.PerformanceLogger;
 using CalnoRix.ZalriVio.Common.TenantSupport;
 using CalnoRix.ZalriVio.Schema.Importers;
 

@@ -4,7 +4,6 @@ using ZalriVio.Instructions.Shared.Schema;
 using log4net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using CalnoRix.ZalriVio.Client.PowerShell.GraphConnector;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.DB.DynamicSchema;
 using CalnoRix.ZalriVio.Client.Records.Graph;

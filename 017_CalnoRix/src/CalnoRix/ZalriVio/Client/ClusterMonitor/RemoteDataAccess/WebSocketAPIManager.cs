@@ -17,9 +17,7 @@ using CalnoRix.Core.Common.Helpers;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Websocket;
 using ZalriVio.ClusterMonitor.Shared.DataStructure;
 using ZalriVio.ClusterMonitor.RemoteDataAccess.Websocket;
-using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ID;
 using Microsoft.Win32;
-using ZalriVio.EventLogsManagerServer.Utils;
 using System.Diagnostics;
 using System.Collections.Concurrent;
 
@@ -28,7 +26,6 @@ using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;
 using CalnoRix.Core.Services;
-using CalnoRix.Core.Log;
 using CalnoRix.Configuration.Models;
 using ZalriVio.WebSocket;
 using CalnoRix.Core.Security;

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using FolderTreeSync;
 using log4net;
 using Newtonsoft.Json.Linq;
-using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ZalriVio;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Interfaces;
 using CalnoRix.ZalriVio.Client.Presets;
 

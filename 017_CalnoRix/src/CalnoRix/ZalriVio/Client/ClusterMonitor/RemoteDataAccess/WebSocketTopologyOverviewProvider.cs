@@ -1,7 +1,6 @@
 using ZalriVio.DataAccessLayer.Contracts;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using QueryParams = CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.DataContracts.QueryParams;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.DataContracts;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Interfaces;
 using CalnoRix.ZalriVio.Client.DataCollection.DataAccessLayer.DTO;

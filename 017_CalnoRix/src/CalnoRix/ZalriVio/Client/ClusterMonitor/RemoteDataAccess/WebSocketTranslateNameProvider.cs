@@ -11,7 +11,6 @@ using CalnoRix.ZalriVio.Common.EventLogging.Models;
 using CalnoRix.ZalriVio.Client.AgentsManagement.RemoteControl.CommandResult.Class;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Stats;
 using CalnoRix.ZalriVio.Common.SiteStructure.Class;
-using CalnoRix.ZalriVio.License.Shared;
 using CalnoRix.Services;
 using CalnoRix.UM.Clients;
 using System;

@@ -1,5 +1,4 @@
 using System;
-using ZalriVio.ConfigurationModels.Common;
 using ZalriVio.ConfigurationModels.Models.MonitorClients;
 using log4net;
 using Microsoft.Win32;

@@ -1,7 +1,5 @@
 using System;
 using System.Diagnostics;
-using libMsgPacker.MsgPack45;
-using libZipLib;
 using log4net;
 using Newtonsoft.Json.Linq;
 

@@ -15,7 +15,6 @@ using CalnoRix.ZalriVio.Client.SecurityPolicy;
 using CalnoRix.ZalriVio.Client.Security.Log;
 using CalnoRix.ZalriVio.Framework.FreeVersionLimitations.RemoteData;
 using CalnoRix.ZalriVio.Schema;
-using Apm.ZalriVio.Plugin;
 using ClusterGateway;
 using ClusterGateway.Driver;
 using ClusterGateway.Model;

@@ -5,15 +5,12 @@ using System.Linq;
 using System.Runtime.Caching;
 using System.Threading.Tasks;
 using ClusterGateway.Contract;
-using ClusterGateway.Data;
 using ClusterGateway.Errors;
-using ClusterGateway.Events;
 using ClusterGateway.Model;
 using ClusterGateway.NodeLocation;
 using ClusterGateway.Pages;
 using log4net;
 using CalnoRix.ZalriVio.Schema;
-using ItemsQueryResult = CalnoRix.UMPrivateCloud.Lib.ExtensionMethods.IEnumerables.ItemsQueryResult;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuery
 {

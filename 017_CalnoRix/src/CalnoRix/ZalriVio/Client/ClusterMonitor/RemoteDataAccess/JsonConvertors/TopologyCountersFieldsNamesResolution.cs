@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CalnoRix.ZalriVio.Instructions;
 using Newtonsoft.Json.Linq;
-using static CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonConvertors.RemoteDataAccessJsonConvertorHelpers;
-using ToolsJsonConvertor = CalnoRix.ZalriVio.Client.ClusterMonitor.ConnectionTools.JsonConverters;
 using CalnoRix.ZalriVio.Instructions.LogicalFunctions;
 using CalnoRix.ZalriVio.Instructions.Literals;
 using CalnoRix.ZalriVio.Client.ConnectionTools;

@@ -6,7 +6,6 @@ using CalnoRix.ZalriVio.Client.SecurityPolicy;
 using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Common.Json;
 using CalnoRix.ZalriVio.Schema.Queries;
-using CalnoRix.ZalriVio.Core;
 using System;
 using System.Security.Principal;
 

@@ -9,7 +9,6 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Interfaces;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Tree;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
-using CalnoRix.ZalriVio.EntityType;
 using CalnoRix.Services;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.DB.Serialization;
 using CalnoRix.ZalriVio.Client.Records.Folders;
 using CalnoRix.Services;
-using CalnoRix.CalnoRix;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.QueryHelpers
 {

@@ -11,7 +11,6 @@ using ZalriVio.ClusterMonitor.Shared.DataStructure;
 
 using CalnoRix.ZalriVio.Client.Records.Azure;
 using CalnoRix.ZalriVio.Client.Records.XenDesktop;
-using static CalnoRix.ZalriVio.Client.ClusterMonitor.Shared.Constants;
 using CalnoRix.ZalriVio.Client.Records;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology

@@ -12,7 +12,6 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.Base;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.OS;
-using CalnoRix.ZalriVio.Client.Records.Reader;
 using CalnoRix.ZalriVio.Client.Records.SystemApp;
 using CalnoRix.ZalriVio.Client.Records.SystemHardware;
 using CalnoRix.ZalriVio.Client.Records.XenDesktop;

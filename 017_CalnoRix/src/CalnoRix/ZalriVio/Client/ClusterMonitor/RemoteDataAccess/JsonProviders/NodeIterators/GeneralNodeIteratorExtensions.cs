@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using FolderTreeSync;
-using Game = CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Game;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders.NodeIterators
 {
@@ -108,7 +107,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
             // the comparer.
             IComparable GetProp(Schema.ZalriVioRecordData record) =>
                 record.GetPropertyValueOrDefault(sort.FieldName, null) as IComparable;
-            return sort.SortDirection == Game.EntitySortDirection.Ascending
+            return sort.SortDirection == QuerySortDirection.Asc
                 ? tmp.OrderBy(record => GetProp(record))
                 : tmp.OrderByDescending(record => GetProp(record));
         }
