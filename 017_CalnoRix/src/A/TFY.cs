@@ -1,6 +1,7 @@
 using System.IO;
 using CalnoRix.ZalriVio.Client.FolderTreeSync;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models;
+using AzureMachineDetails = CalnoRix.ZalriVio.Client.FolderTreeSync.Models.AzureMachineDetails;
 
 namespace A
 {

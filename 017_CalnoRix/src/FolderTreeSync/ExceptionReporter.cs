@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using log4net;
-using CalnoRix.Extentions;
+using static CalnoRix.Extentions;
 using CalnoRix.ZalriVio.Store.Contracts.Stats;
 using CalnoRix.ZalriVio.Stats;
 

@@ -1,6 +1,7 @@
 using log4net;
 using CalnoRix.ZalriVio.Client.FolderTreeSync;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models;
+using AzureMachineDetails = CalnoRix.ZalriVio.Client.FolderTreeSync.Models.AzureMachineDetails;
 using System;
 using System.IO;
 

@@ -6,6 +6,7 @@ using ZalriVio.Auditing.Models;
 using ZalriVio.ConfigurationModels.Models.Triggers;
 using CalnoRix.ZalriVio.CoreComponents.Auditing;
 using ZalriVio.Common.Enums;
+using TimeUnits = ZalriVio.Common.Enums.TimeUnits;
 using CalnoRix.Common;
 using CalnoRix.Core.Auditing;
 using CalnoRix.ZalriVio;

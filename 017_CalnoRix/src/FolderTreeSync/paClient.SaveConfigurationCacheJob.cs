@@ -4,7 +4,7 @@ using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces.Threading;
 using log4net;
 using System;
-using static CalnoRix.Threading.Declarations;
+using CalnoRix.Threading.Declarations;
 
 namespace FolderTreeSync
 {

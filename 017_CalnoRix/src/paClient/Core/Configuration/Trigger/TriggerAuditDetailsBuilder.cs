@@ -1,6 +1,7 @@
 using ZalriVio.Auditing.Interfaces;
 using ZalriVio.Auditing.Models;
 using ZalriVio.Common.Enums;
+using TimeUnits = ZalriVio.Common.Enums.TimeUnits;
 using ZalriVio.ConfigurationModels.Models.Triggers;
 using ZalriVio.Configuration.Common.Client;
 using CalnoRix.ZalriVio;

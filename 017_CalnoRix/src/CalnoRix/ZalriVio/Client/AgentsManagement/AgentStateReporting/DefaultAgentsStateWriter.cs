@@ -26,12 +26,12 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.AgentStateReporting
 
         public async Task ReportAgentsState(UpdateAgentsStateRequest request, CancellationToken cancellationToken)
         {
-            await GetAgentStateServiceClient().UpdateAgentsState(request, cancellationToken);
+            await GetAgentStateServiceClient().UpdateAgentsState(request, Guid.NewGuid(), cancellationToken);
         }
 
         public async Task ReportAgentErrors(ReportAgentErrorsRequest request, CancellationToken cancellationToken)
         {
-            await GetAgentStateServiceClient().ReportAgentErrors(request, cancellationToken);
+            await GetAgentStateServiceClient().ReportAgentErrors(request, Guid.NewGuid(), cancellationToken);
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
-using System.Extensions;
+using static System.Extensions;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Reflection;

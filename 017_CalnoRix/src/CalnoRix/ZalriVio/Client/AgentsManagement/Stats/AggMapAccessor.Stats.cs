@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 using CalnoRix.ZalriVio.Azure;
 using CalnoRix.ZalriVio.Azure.Extensions;
 using CalnoRix.ZalriVio.Schema;
-using CalnoRix.ZalriVio.Utils;
+using static CalnoRix.ZalriVio.Utils;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 {

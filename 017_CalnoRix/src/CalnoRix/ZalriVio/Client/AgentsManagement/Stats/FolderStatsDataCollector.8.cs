@@ -7,7 +7,7 @@ using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Schema;
 using System;
 using System.Collections.Generic;
-using System.Extensions;
+using static System.Extensions;
 using System.Linq;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats {

@@ -1,4 +1,5 @@
 using System;
+using CalnoRix.ZalriVio.Client.AgentsManagement;
 
 namespace paClient.Core.Infrastructure.AgentsManagement.AgentStateReporting
 {
