@@ -5,6 +5,7 @@ namespace FolderTreeSync
     using CalnoRix.ZalriVio.Client.Common;
     using CalnoRix.ZalriVio.Communication.Data;
     using CalnoRix.ZalriVio.Schema;
+    using RecordEventType = PRINENOR.Package.RecordEventType;
 
     /// <summary>
     /// This class provides comparison services between records to determine in which order to update table in the db
@@ -34,14 +35,14 @@ namespace FolderTreeSync
 
         private static readonly Dictionary<RecordEventType, int> eventTypeToInt = new Dictionary<RecordEventType, int>()
         {
-            [RecordEventType.SET] = 0,
-            [RecordEventType.CREATE] = 1,
-            [RecordEventType.UPDATE] = 2,
-            [RecordEventType.DELETE] = 3,
+            [RecordEventType.Snapshot] = 0,
+            [RecordEventType.Add] = 1,
+            [RecordEventType.Update] = 2,
+            [RecordEventType.Remove] = 3,
         };
 
         /// <summary>
-        /// SET sorts before CREATE, UPDATE and DELETE; any unlisted type gets 4, after all of them.
+        /// A snapshot sorts before additions, updates and removals; any unlisted type gets 4, after all of them.
         /// </summary>
         public static int GetEventTypeOrder(RecordEventType type)
         {
@@ -74,7 +75,7 @@ namespace FolderTreeSync
             }
 
             // For deletion operation need to reverse the order of the tables, i.e. from the lowest priority to the highest
-            if (eventType == RecordEventType.DELETE)
+            if (eventType == RecordEventType.Remove)
             {
                 // Deletes run from the last table to the first so dependent rows go before the
                 // rows they rely on, mirroring creation order.

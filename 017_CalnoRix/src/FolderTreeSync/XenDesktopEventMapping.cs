@@ -9,7 +9,7 @@ namespace FolderTreeSync
     internal class XenDesktopEventMapping : TableOrderComparer
     {
         #region Constructor
-        public XenDesktopEventMapping(CalnoRix.ZalriVio.Communication.Data.RecordEventType eventType) : base(eventType) { }
+        public XenDesktopEventMapping(PRINENOR.Package.RecordEventType eventType) : base(eventType) { }
         #endregion
 
         #region CreateTableOrder

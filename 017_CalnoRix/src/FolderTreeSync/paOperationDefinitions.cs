@@ -65,6 +65,11 @@ namespace FolderTreeSync
 
     internal partial class EmptyOperationProvider : IInteractiveOperationProvider
     {
+        // Offers no operations for any selection.
+        public InteractiveOperationCollection GetAssociatedOperations(EntityTypeSet entityTypes)
+        {
+            return new InteractiveOperationCollection();
+        }
     }
 
     /// <summary>

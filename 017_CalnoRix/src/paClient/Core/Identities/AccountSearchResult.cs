@@ -35,8 +35,8 @@ namespace paClient.Core.Identities
         public static string ColumnNameEmail = "email";
 
 
-        protected static Image _userImage = FolderTreeSync.ClientResources.user;
-        protected static Image _groupImage = FolderTreeSync.ClientResources.users_16;
+        protected static Image _userImage = global::FolderTreeSync.ClientResources.user;
+        protected static Image _groupImage = global::FolderTreeSync.ClientResources.users_16;
 
        
 

@@ -296,7 +296,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
             // Computers, then Processes, then LogicalDisks. The loop below depends on the
             // dictionary yielding groups in insertion order, which holds while no key is removed.
             var orderedEvents = informationEvents.Events.GroupBy(e => e.EventType, e => e.Data)
-                .OrderBy(g => FolderTreeSync.TableOrderComparer.GetEventTypeOrder(g.Key))
+                .OrderBy(g => global::FolderTreeSync.TableOrderComparer.GetEventTypeOrder(g.Key))
                 .ToDictionary(g => g.Key, g => g.OrderBy(r => r, new TableOrderComparer(g.Key)));
 
             var clsRecords = new HashSet<paRecord>();
@@ -473,7 +473,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
         /// Tables missing from this map fall back to whatever ordering the base comparer gives
         /// them.
         /// </summary>
-        internal class TableOrderComparer : FolderTreeSync.TableOrderComparer
+        internal class TableOrderComparer : global::FolderTreeSync.TableOrderComparer
         {
             public TableOrderComparer(RecordEventType eventType) : base(eventType)
             {

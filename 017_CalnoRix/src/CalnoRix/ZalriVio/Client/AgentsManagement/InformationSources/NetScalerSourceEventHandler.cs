@@ -217,7 +217,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
             // records are sorted by the table order declared in TableOrderComparer. For example, a
             // NetScalers record (order 0) is handled before a LoadBalancers record (order 1),
             // which comes before an LBServices record (order 7).
-            var recordsPerType = informationEvents.Events.GroupBy(it => it.EventType, it => it.Data).OrderBy(it => FolderTreeSync.TableOrderComparer.GetEventTypeOrder(it.Key)).ToDictionary(it => it.Key, it => it.OrderBy(record => record, new TableOrderComparer(it.Key)));
+            var recordsPerType = informationEvents.Events.GroupBy(it => it.EventType, it => it.Data).OrderBy(it => global::FolderTreeSync.TableOrderComparer.GetEventTypeOrder(it.Key)).ToDictionary(it => it.Key, it => it.OrderBy(record => record, new TableOrderComparer(it.Key)));
             // affectedRecords is never filled here, so the dispatcher always receives an empty
             // set.
             HashSet<paRecord> affectedRecords = new HashSet<paRecord>();
@@ -339,7 +339,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
         /// The base comparer uses this table order to sort records within one event type. Parents
         /// come first, so dependent resources are handled after them.
         /// </summary>
-        internal class TableOrderComparer : FolderTreeSync.TableOrderComparer
+        internal class TableOrderComparer : global::FolderTreeSync.TableOrderComparer
         {
             public TableOrderComparer(RecordEventType recordEventType) : base(recordEventType) { }
 
