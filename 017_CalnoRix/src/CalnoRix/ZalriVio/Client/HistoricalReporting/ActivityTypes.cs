@@ -7,7 +7,6 @@ using CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Uploader;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
-using CalnoRix.ZalriVio.Client.Utils;
 using CalnoRix.ZalriVio.Client.WcfMonitor;
 using CalnoRix.ZalriVio.Client.WcfMonitor.Contracts;
 using Calnorix.ZalriVio.Master.Client;

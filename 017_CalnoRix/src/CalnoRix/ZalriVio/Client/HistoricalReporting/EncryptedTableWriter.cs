@@ -16,14 +16,14 @@ using InputColumnMap = CalnoRix.ZalriVio.Client.Streaming.DataTypes.InputColumnM
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting
 {
     /// <summary>
-    /// Text rows go through StreamWriter, then gzip, then the counting EncryptionStream, then the
+    /// Text rows go through StreamWriter, then gzip, then the counting A.OMW, then the
     /// crypto stream, and finally the file.
     /// </summary>
     public class EncryptedTableWriter : StreamTableWriter
     {
 
         private GZipStream _gzCompressStream;
-        EncryptionStream _tableStream;
+        A.OMW _tableStream;
         private Stream _cryptoStream;
         public object writerLocker = new object();
         // Constructor 
@@ -31,7 +31,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
         {
             _baseStream = SecureStream.GetFileStream(_path, FileMode.OpenOrCreate);
             _cryptoStream = args.Factory.GetEncryptoCryptoStream(_baseStream);
-            _tableStream = new EncryptionStream(_cryptoStream);
+            _tableStream = new A.OMW(_cryptoStream);
             // The gzip stream is created with leaveOpen set, so disposing it does not close the
             // encryption stream. Dispose reads the final length from that stream afterwards.
             _gzCompressStream = new GZipStream(_tableStream, CompressionMode.Compress, true);

@@ -9,7 +9,6 @@ using CalnoRix.ZalriVio.Client.HistoricalReporting.Services;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
 using CalnoRix.ZalriVio.Client.Streaming;
-using CalnoRix.ZalriVio.Client.Utils;
 using CalnoRix.ZalriVio.Client.WcfMonitor;
 using CalnoRix.ZalriVio.Client.WcfMonitor.Contracts;
 using CalnoRix.ZalriVio.MasterService.Contracts;

@@ -8,7 +8,6 @@ using CalnoRix.ZalriVio.Client.Streaming.Attributes;
 using CalnoRix.ZalriVio.Client.Streaming.CounterStatistics;
 using CalnoRix.ZalriVio.Client.Streaming.FieldDataBuilders;
 using CalnoRix.ZalriVio.Client.Streaming.SchemaAdapters;
-using CalnoRix.ZalriVio.Client.Utils;
 using CalnoRix.ZalriVio.Uploader;
 using CalnoRix.ZalriVio.Uploader.DataContracts;
 

@@ -3,6 +3,9 @@
 namespace CalnoRix.AccountManager.Client
 {
 }
+namespace CalnoRix.Client.Common.Extensions
+{
+}
 namespace CalnoRix.Common.AppInitialization
 {
 }
@@ -28,6 +31,9 @@ namespace CalnoRix.FSData.Setting.Lib
 {
 }
 namespace CalnoRix.GroupRules
+{
+}
+namespace CalnoRix.GroupRules.Keys
 {
 }
 namespace CalnoRix.GroupRules.Messages

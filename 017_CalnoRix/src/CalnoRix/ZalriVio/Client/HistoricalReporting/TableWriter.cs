@@ -21,7 +21,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
     private readonly string _file;
     protected Stream baseStream;
     private GZipStream _gzipStream;
-    private AuthenticationStream _authStream;
+    private A.OMW _authStream;
     protected StreamWriter writer;
     private Stream _fileCrpytoStream;
     protected long count;
@@ -63,7 +63,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
       // OpenOrCreate does not truncate. A shorter new file leaves old bytes after the new end.
       baseStream = new FileStream(_file, FileMode.OpenOrCreate);
       _fileCrpytoStream = args.Factory.GetEncryptoCryptoStream(baseStream);
-      _authStream = new AuthenticationStream(_fileCrpytoStream);
+      _authStream = new A.OMW(_fileCrpytoStream);
       // leaveOpen is true, so disposing gzip does not close the authentication stream. Dispose
       // closes each layer itself.
       _gzipStream = new GZipStream(_authStream, CompressionMode.Compress, true);

@@ -54,6 +54,9 @@ namespace CalnoRix.ZalriVio.IocContainer
 namespace CalnoRix.ZalriVio.Lib.EnumTypes.Automation
 {
 }
+namespace ZalriVio.Common.Enums.EnumWorkerTypes
+{
+}
 namespace ZalriVio.ConfigurationModels.Abstractions.Data.Enums
 {
 }
@@ -70,6 +73,9 @@ namespace ZalriVio.Core.Communication.DataTypes.Rest
 {
 }
 namespace ZalriVio.Core.StressSettings
+{
+}
+namespace ZalriVio.Core.Users.Horizon.CalnoRixEntityService.EnumTypes
 {
 }
 namespace ZalriVio.PowerShell.Common.Utilities

@@ -24,7 +24,6 @@ using CalnoRix.ZalriVio.Client.Stats;
 using CalnoRix.ZalriVio.Client.SyslogClients;
 using CalnoRix.ZalriVio.Client.Throttling;
 using CalnoRix.ZalriVio.Client.Updates;
-using CalnoRix.ZalriVio.Client.Utils;
 using CalnoRix.ZalriVio.Client.WorkItems;
 using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Common.Data;

@@ -5,7 +5,6 @@ using CalnoRix.ZalriVio.Client.AgentsManagement.Tree;
 using CalnoRix.ZalriVio.Client.Monitoring;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
-using CalnoRix.ZalriVio.Client.Utils;
 using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Common.Data;
 using CalnoRix.ZalriVio.Communication.Data;

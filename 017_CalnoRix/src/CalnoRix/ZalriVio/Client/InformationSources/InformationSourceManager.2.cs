@@ -27,7 +27,6 @@ using CalnoRix.ZalriVio.Client.Stats;
 using CalnoRix.ZalriVio.Client.SyslogClients;
 using CalnoRix.ZalriVio.Client.Throttling;
 using CalnoRix.ZalriVio.Client.Updates;
-using CalnoRix.ZalriVio.Client.Utils;
 using CalnoRix.ZalriVio.Client.WorkItems;
 using CalnoRix.ZalriVio.Common.Data;
 using CalnoRix.ZalriVio.Common.DataPrimitives.Models;

@@ -11,6 +11,3 @@ namespace CalnoRix.ZalriVio.Client.DBEvent
 namespace CalnoRix.ZalriVio.Client.Streaming.Schemas
 {
 }
-namespace ZalriVio.StreamingSchema.Contracts
-{
-}

@@ -9,7 +9,6 @@ using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
 using CalnoRix.ZalriVio.Client.MVP.Common.Models.UpdatableConfig;
 using CalnoRix.ZalriVio.Client.MVP.Controllers.RDViewer;
-using CalnoRix.ZalriVio.Client.Utils;
 using CalnoRix.ZalriVio.Client.WcfMonitor;
 using CalnoRix.ZalriVio.Configuration.Common.Client;
 using CalnoRix.ZalriVio.MasterService.Contracts;

@@ -5,8 +5,6 @@ using CalnoRix.ZalriVio.Lib.EnumTypes.Automation;
 using CalnoRix.General;
 using System;
 using System.Linq;
-using UMTriggeringConfig = ZalriVio.Core.Users.Horizon.CalnoRixEntityService.EnumTypes.UMTriggeringConfig;
-using eTriggerConfiguration = CalnoRix.ZalriVio.Lib.EnumTypes.Automation.eTriggerConfiguration;
 
 namespace CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers
 {

@@ -12,9 +12,9 @@ namespace CalnoRix.ZalriVio.Client.Streaming.Adapters
     /// </summary>
     public class AggregatedDataToSchemaAdapter : Interfaces.IAggregatedDataToSchemaAdapter
     {
-        private readonly DataUpdaters.RecordDataUpdateFactory _recordDataUpdateFactory;
+        private readonly RecordDataUpdateFactory _recordDataUpdateFactory;
 
-        public AggregatedDataToSchemaAdapter(DataUpdaters.RecordDataUpdateFactory recordDataUpdateFactory)
+        public AggregatedDataToSchemaAdapter(RecordDataUpdateFactory recordDataUpdateFactory)
         {
             this._recordDataUpdateFactory = recordDataUpdateFactory;
         }
