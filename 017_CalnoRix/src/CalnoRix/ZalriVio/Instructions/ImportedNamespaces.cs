@@ -76,7 +76,13 @@ namespace CalnoRix.ZalriVio.Client.Actions
 namespace CalnoRix.ZalriVio.Client.Actions.Instructions
 {
 }
+namespace CalnoRix.ZalriVio.Client.Actions.Nik
+{
+}
 namespace CalnoRix.ZalriVio.Client.Base
+{
+}
+namespace CalnoRix.ZalriVio.Client.Base.Registration
 {
 }
 namespace CalnoRix.ZalriVio.Client.Base.Actions
@@ -98,9 +104,6 @@ namespace CalnoRix.ZalriVio.Client.ComponentsServices
 {
 }
 namespace CalnoRix.ZalriVio.Client.ExtensionMethods
-{
-}
-namespace CalnoRix.ZalriVio.Client.FolderTreeSync.ConsoleServices
 {
 }
 namespace CalnoRix.ZalriVio.Client.Language
@@ -167,6 +170,12 @@ namespace CalnoRix.ZalriVio.Contracts
 {
 }
 namespace CalnoRix.ZalriVio.DataProviders
+{
+}
+namespace CalnoRix.ZalriVio.DataProviders.Common
+{
+}
+namespace CalnoRix.ZalriVio.Enums
 {
 }
 namespace CalnoRix.ZalriVio.Instructions.Abstractions

@@ -11,7 +11,6 @@ using CalnoRix.ZalriVio.Client.Actions.Nik;
 using CalnoRix.ZalriVio.Client.Actions.Instructions;
 using CalnoRix.ZalriVio.Client.UI.ActionsManagement;
 using CalnoRix.ZalriVio.Client.ExtensionMethods;
-using ActionParameterType = CalnoRix.ZalriVio.Client.Actions.ActionParameterType;
 
 namespace CalnoRix.ZalriVio.Instructions
 {

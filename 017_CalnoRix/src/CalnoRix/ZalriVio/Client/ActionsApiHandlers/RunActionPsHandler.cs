@@ -1,7 +1,6 @@
 using ZalriVio.ClusterMonitor.Shared.DataStructure;
 using Newtonsoft.Json;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.Actions;
-using CalnoRix.ZalriVio.Logger;
 using System;
 using System.Threading.Tasks;
 

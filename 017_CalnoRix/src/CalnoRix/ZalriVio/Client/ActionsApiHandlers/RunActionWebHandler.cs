@@ -8,8 +8,7 @@ using CalnoRix.ZalriVio.Client.Presets;
 using CalnoRix.ZalriVio.Client.ScriptBasedActions;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Instructions.SBA;
-using CalnoRix.ZalriVio.Logger;
-using CalnoRix.Extentions;
+using static CalnoRix.Extentions;
 using System.Linq;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.IndependentSites;
 

@@ -1,8 +1,7 @@
 using CalnoRix.ZalriVio.Client.ScriptBasedActions.Domain;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Instructions.SBA;
-using CalnoRix.ZalriVio.Logger;
-using CalnoRix.Extentions;
+using static CalnoRix.Extentions;
 
 namespace CalnoRix.ZalriVio.Client.ActionsApiHandlers
 {

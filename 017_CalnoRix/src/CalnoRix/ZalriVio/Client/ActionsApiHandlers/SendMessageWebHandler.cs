@@ -7,7 +7,6 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.Actions;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.InstructionsExecutor;
-using CalnoRix.ZalriVio.PowerShell;
 using CalnoRix.ZalriVio.TelemetryReportHelper.DataStructure;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -11,7 +11,7 @@ namespace CalnoRix.ZalriVio.Client.Instructions
     /// Locates the instructions service and, once found, registers it with the instruction factory.
     /// </summary>
     public class InstructionsServiceProvider : ServiceProvider<InstructionsServiceWSClientWrapper>,
-        FolderTreeSync.ConsoleServices, ICloudServicesConsumer
+        global::FolderTreeSync.ConsoleServices, ICloudServicesConsumer
     {
         private readonly ILog _logger = LogManager.GetLogger("CalnoRix.ZalriVio.Client.Instructions");
 

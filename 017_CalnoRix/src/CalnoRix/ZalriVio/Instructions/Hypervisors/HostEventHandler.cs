@@ -12,7 +12,7 @@ namespace CalnoRix.ZalriVio.Instructions.Hypervisors
     /// </summary>
     public class HostEventHandler : EngineActionEventHandler
     {
-        protected Core.CalnoRix.Crypto.KeyChain.KeyChainItem _keyChainItem = null;
+        protected global::CalnoRix.Core.CalnoRix.Crypto.KeyChain.KeyChainItem _keyChainItem = null;
 
         /// <summary>
         /// Constructor
