@@ -502,7 +502,7 @@ namespace CalnoRix.FileMasterEngine
                 OnFolderSizeFinished(new FolderSizeEventArgs() { Path = path, AbsoulotePath = sender.GetAbsoulotePathFromRelativePath(path) });
                 // The size is queued with the machine's descriptor so updates are applied per
                 // machine.
-                QueueFolderSizeUpdate(new FolderSizeRetrivedEventArgs((GetFolderSizeRequest)null, path, Convert.ToInt64(value.Value), desc));
+                QueueFolderSizeUpdate(new FolderSizeRetrivedEventArgs((FolderSizeRequest)null, path, Convert.ToInt64(value.Value), desc));
             }
             catch (Exception ex)
             {
