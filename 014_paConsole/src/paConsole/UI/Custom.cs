@@ -4,11 +4,9 @@ using System;
 using System.Collections.Generic;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Config;
-using CalnoRix.ZalriVio.Client.Records.General;
 using CalnoRix.ZalriVio.Client.Utilities;
 using paCommon.Core.Utilities;
 using paCommon.Core;
-using CalnoRix.ZalriVio.Client.General;
 using paCommon.Core.OsHelpers;
 
 

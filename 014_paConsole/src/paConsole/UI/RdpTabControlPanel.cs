@@ -5,7 +5,6 @@ namespace paConsole.UI
     using Auditing.Interfaces;
     using DevComponents.DotNetBar;
     using Microsoft.Win32;
-    using ZalriVio.Core.Principal;
     using paConsole.UI.AuditingReporting;
     using CalnoRix.ZalriVio.Client.Records;
     using CalnoRix.General;

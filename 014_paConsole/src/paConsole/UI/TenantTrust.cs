@@ -14,12 +14,9 @@ using CalnoRix.ZalriVio.Client.CertificatesModel;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl.SessionProviders;
-using CalnoRix.Common.Telemetry;
 using CalnoRix.ZalriVio.SessionProviders;
 using CalnoRix.Services;
 using UserManagement.DataContracts;
-using UserManagement.CalnoRix.WebServices;
-using UserManagement.DataContracts.Responses;
 using Newtonsoft.Json.Linq;
 
 namespace paConsole.UI

@@ -4,9 +4,7 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using Dashboards.GUI;
 using Dashboards.Shared;
-using Dashboards.Shared.Entities;
 using Dashboards.Shared.Interfaces;
-using Dashboards.Shared.Variables;
 using DevComponents.DotNetBar;
 using log4net;
 using libUMGUI;
@@ -17,7 +15,6 @@ using CalnoRix.General;
 using CalnoRix.NTFSPermissions;
 using CalnoRix.RegMasterUI.Controls;
 using CalnoRix.ServicesDashboardUI.Controls;
-using CalnoRix.ServicesDashboardUI.Shared.Entities;
 using CalnoRix.InstalledSoftwareControllerUI.Controls;
 
 namespace paConsole.UI

@@ -26,7 +26,6 @@ using CalnoRix.ZalriVio.Client.Presets;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Enums;
 using CalnoRix.ZalriVio.Client.ModelView.ViewModels;
-using CalnoRix.ZalriVio.Client.ModelView.ViewModels.Record;
 using CalnoRix.ZalriVio.Client.ModelView;
 
 using paConsole.UI.ModelView;
@@ -34,7 +33,6 @@ using paConsole.UI.ModelView;
 using CalnoRix.General;
 using CalnoRix.API;
 using CalnoRix.Configuration;
-using CalnoRix.ZalriVio.Client.Dal;
 using CalnoRix.ZalriVio.Client.AddSessionDialog;
 
 using paConsole.UI.EventLog;

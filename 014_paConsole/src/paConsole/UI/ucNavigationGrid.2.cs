@@ -8,12 +8,7 @@ using paConsole.UI.AlertOnStatus;
 using paConsole.UI.Instructions;
 using paConsole.UI.ListsDataCollection;
 using paConsole.UI.ModelView;
-using paConsole.UI.Notifications;
 using paConsole.UI.Properties;
-using paConsole.UI.ScheduledReports;
-using paConsole.UI.Tabs;
-using paConsole.UI.Utils;
-using CalnoRix.ZalriVio.Generic.Alerts.Model;
 using CalnoRix.Core.ADM;
 using CalnoRix.Core.ADM.Actions;
 using CalnoRix.Core.ADM.Actions.SqlCommands;
@@ -21,14 +16,12 @@ using CalnoRix.Core.ADM.Liscences;
 using CalnoRix.Core.ADM.Reports;
 using log4net;
 using CalnoRix.ZalriVio;
-using CalnoRix.ZalriVio.Enums;
 
 
 
 
 using System.Threading;
 using System.Xml.Serialization;
-using paConsole.Properties;
 using CalnoRix;
 using CalnoRix.ZalriVio.Incidents;
 using CalnoRix.ZalriVio.Instructions;
@@ -44,7 +37,6 @@ using Taggers = CalnoRix.ZalriVio.Gateway.Taggers;
 
 using System.ServiceProcess;
 using License.WS.Shared;
-using CalnoRix.UMPrivateCloud.Schema;
 
 namespace paConsole.UI
 {

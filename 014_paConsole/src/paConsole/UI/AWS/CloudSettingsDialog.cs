@@ -1,16 +1,13 @@
-using AzureCommon.AzureObjects;
 using ZalriVio.Common.Enums;
 using System.ComponentModel;
 using paConsole.UI.AWS.CollectionRules.FolderTree;
 using paConsole.UI.GoogleCloud;
-using paConsole.UI.Hypervisors.CloudProvisioning;
 using paConsole.UI.XenDesktop;
 using paCommon.Core;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Hypervisors;
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
-using CalnoRix.Core.CalnoRix.Helpers.Generics;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

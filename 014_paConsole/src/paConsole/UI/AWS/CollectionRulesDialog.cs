@@ -1,4 +1,3 @@
-using AzureCommon.AzureObjects;
 using ZalriVio.Common.Enums;
 using paConsole.UI.AWS.CollectionRules.FolderTree;
 using paConsole.UI.AWS.CollectionRules.Models;
@@ -9,7 +8,6 @@ using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Hypervisors;
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
-using CalnoRix.Core.CalnoRix.Helpers.Generics;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using System.Collections.Generic;
 using System.Linq;
-using AzureCommon.AzureObjects;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Client.Folders;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;

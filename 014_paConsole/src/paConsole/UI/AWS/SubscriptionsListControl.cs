@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using AzureCommon.AzureObjects;
 using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.Validator;
 using CalnoRix.Configuration;

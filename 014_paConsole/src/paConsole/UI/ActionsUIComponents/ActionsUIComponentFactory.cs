@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using paConsole.UI.ActionsUIComponents.Process;
 using paConsole.UI.ActionsUIComponents.RegistrySettings;
 using paConsole.UI.ActionsUIComponents.SBA;
-using paConsole.UI.ActionsUIComponents.Services;
 using CalnoRix.ZalriVio.Instructions;
 
 namespace paConsole.UI.ActionsUIComponents

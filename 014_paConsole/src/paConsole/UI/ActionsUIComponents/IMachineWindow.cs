@@ -1,4 +1,3 @@
-using paConsole.UI.OfflineRequests.AccessRequestCommand;
 using System;
 
 

@@ -8,7 +8,6 @@ using System.Diagnostics;
 using CalnoRix;
 using CalnoRix.Collections;
 using CalnoRix.ZalriVio;
-using CalnoRix.ZalriVio.ActionTypes;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Client;

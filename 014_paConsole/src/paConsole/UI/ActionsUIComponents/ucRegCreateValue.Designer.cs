@@ -1,4 +1,3 @@
-using Be.Windows.Forms;
 using paConsole.UI.ActionsUIComponents.Regsitry;
 
 namespace paConsole.UI.ActionsUIComponents

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
 using CalnoRix.ZalriVio.Instructions;
-using CalnoRix.ZalriVio.Forms;
 using System.Windows.Forms;
 using CalnoRix.ZalriVio.Client.Records;
 using System.DirectoryServices;

@@ -1,5 +1,4 @@
 using DevComponents.DotNetBar;
-using DevComponents.DotNetBar.Schedule;
 using CalnoRix.ZalriVio.Analytic;
 using System.Windows.Forms;
 

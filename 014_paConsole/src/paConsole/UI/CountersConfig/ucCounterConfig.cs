@@ -6,7 +6,6 @@ using System.Diagnostics;
 using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Records;
-using CalnoRix.Detect.Schema;
 using paConsole.UI.Settings;
 using CalnoRix.ZalriVio.Client.ServerWS;
 using CalnoRix.ZalriVio.Schema;

@@ -5,8 +5,6 @@ using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
 using CalnoRix.ZalriVio.CoreComponents;
-using CalnoRix.ZalriVio.paConsole;
-using CalnoRix.ZalriVio.VcenterCommon.Enums;
 using CalnoRix.Core.ADM;
 using CalnoRix.General;
 using System;

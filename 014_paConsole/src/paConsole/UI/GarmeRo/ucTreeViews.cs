@@ -14,7 +14,6 @@ using paConsole.UI.Procedures;
 using paConsole.UI.Properties;
 using paConsole.UI.SecurityPolicy;
 using paConsole.UI.TreeViews;
-using paConsole.UI.TreeViews.Incidents;
 using paConsole.UI.Views.Events;
 using paConsole.UI.Views.RDP;
 using paConsole.UI.Wizards;

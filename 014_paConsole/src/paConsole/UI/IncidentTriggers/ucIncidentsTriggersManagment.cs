@@ -36,7 +36,6 @@ using CalnoRix.Services;
 using CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories;
 using CalnoRix.ZalriVio.Client.ScriptBasedActions.Domain;
 using CalnoRix.ZalriVio.ScriptBasedActions.UI;
-using CalnoRix.Core.CalnoRix.Collections;
 using CalnoRix.ZalriVio.CoreAdapter;
 using static CalnoRix.ZalriVio.CoreComponents.TemplatesComponentExtension;
 using CalnoRix.ZalriVio.Client.IcidentsTriggers.ServicesTriggerValidator;

@@ -5,7 +5,6 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using log4net;
-using Syncfusion.Collections;
 using Syncfusion.Grouping;
 using paConsole.UI.IncidentsViewer.IncidentClasses;
 using paConsole.UI.IncidentsViewer.Communication;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using Syncfusion.Windows.Forms;
-using Syncfusion.Windows.Forms.Tools;
 using CalnoRix.ZalriVio.Incidents.Contracts.Info;
 using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio.Incidents;

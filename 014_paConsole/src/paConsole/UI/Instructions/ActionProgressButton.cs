@@ -4,7 +4,6 @@ using CalnoRix.General;
 using CalnoRix.ZalriVio.Instructions;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using CalnoRix.Common.Localization;
 using System.ComponentModel;
 using System.Windows.Forms;
 

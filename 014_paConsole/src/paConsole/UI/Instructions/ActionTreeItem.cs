@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using CalnoRix.ZalriVio.Instructions;
-using ZalriVio.Controls.Tree.NodeControls;
 using ZalriVio.Controls.Tree;
 
 namespace paConsole.UI.Instructions

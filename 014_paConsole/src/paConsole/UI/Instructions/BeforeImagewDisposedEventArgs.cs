@@ -4,11 +4,8 @@ using CalnoRix.ZalriVio.Instructions;
 using System.Windows.Forms;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.Common;
-using Syncfusion.Windows.Forms.Core;
 using CalnoRix.General;
 using System.Management;
-using CalnoRix.Common.Localization;
-using CalnoRix.ZalriVio.Instructions.Exceptions;
 using ZalriVio.ConfigurationModels;
 using CalnoRix.ZalriVio.Analytic;
 

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Client;
-using CalnoRix.Common.Localization;
 using DevComponents.DotNetBar.Metro;
 using DevComponents.DotNetBar.Controls;
 

@@ -7,12 +7,9 @@ using CalnoRix.Common;
 using CalnoRix.General;
 using System.Collections.Generic;
 using System.Management;
-using CalnoRix.Common.Localization;
-using CalnoRix.ZalriVio.Instructions.Exceptions;
 using ZalriVio.ConfigurationModels;
 using CalnoRix.ZalriVio.Analytic;
 using ZalriVio.Controls.Tree;
-using ZalriVio.Controls.Tree.NodeControls;
 using System.ComponentModel;
 using System.Drawing.Imaging;
 

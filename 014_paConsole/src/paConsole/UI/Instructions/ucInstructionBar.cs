@@ -9,7 +9,6 @@ using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Store;
 using CalnoRix.ZalriVio.Store.Domain;
 using CalnoRix.General;
-using CalnoRix.UI;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using log4net;
 using ZalriVio.ConfigurationModels;
-using ZalriVio.ConfigurationModels.WCF.Login;
 using ZalriVio.WCFConnector.Engines;
 
 namespace paConsole.UI.LoginWizards

@@ -7,15 +7,12 @@ using libCalnoRixCommonGUI.CalnoRix;
 using CalnoRix.ZalriVio;
 using CalnoRix.Core.CalnoRix.Nullables;
 using CalnoRix.ZalriVio.Client;
-using CalnoRix.Traces;
 using CalnoRix.Licensing;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.Common;
 using UserManagement.DataContracts;
-using Exceptions = libCalnoRixCommon.CalnoRix.Exceptions;
 using Timer = System.Threading.Timer;
-using ZalriVio.WCFConnector.Engines.ZalriVioSession;
 
 namespace paConsole.UI.LoginWizards
 {

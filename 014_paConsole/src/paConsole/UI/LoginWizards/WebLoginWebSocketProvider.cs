@@ -1,4 +1,3 @@
-using ZalriVio.ConfigurationModels.CalnoRix;
 using log4net;
 using Newtonsoft.Json;
 using paConsole.UI.LoginWizards.WebLogin;

@@ -14,7 +14,6 @@ using ZalriVio.WCFConnector.Engines;
 using DevComponents.DotNetBar;
 using log4net;
 using Microsoft.Win32;
-using paConsole.UI.ConsoleComponent.XmlTree.XmlTreeGUI;
 using paConsole.UI.PublicCloud.ApplicationLoginService;
 using paConsole.UI.ToasPopMessage;
 using paConsole.UI.WebService.GUI;

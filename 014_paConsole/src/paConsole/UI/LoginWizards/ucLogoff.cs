@@ -4,22 +4,14 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.Controls;
-using Framework = DevComponents.DotNetBar.Framework;
 
 using CalnoRix;
-using CalnoRix.Lib;
 using CalnoRix.General;
 using CalnoRix.Messengers;
 using CalnoRix.Controls.Transparent;
-using CalnoRix.GUI.Common.Grid;
 
 using paConsole.UI.Wizards;
-using paConsole.Core.Dal;
-using paConsole.Core.Security;
-using paConsole.Core.Library;
-using paConsole.Core.BurlapPendingActions;
 using paConsole.UI.WebService.GUI.LogInWizardEx;
-using paConsole.Core;
 
 namespace paConsole.UI.LoginWizards
 {

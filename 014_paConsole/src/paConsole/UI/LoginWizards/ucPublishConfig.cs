@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using static CalnoRix.ZalriVio.Utils;
 using CalnoRix.Configuration;
+using CalnoRix.Configuration.Events;
 using CalnoRix.General;
 
 namespace paConsole.UI.LoginWizards

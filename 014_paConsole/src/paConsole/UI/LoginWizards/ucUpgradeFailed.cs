@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using CalnoRix.Controls.Forms;
 using CalnoRix.General;
 
 namespace paConsole.UI.LoginWizards

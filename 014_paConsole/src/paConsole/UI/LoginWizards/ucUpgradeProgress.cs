@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CalnoRix.Controls.Forms;
 using CalnoRix.General;
 
 namespace paConsole.UI.LoginWizards

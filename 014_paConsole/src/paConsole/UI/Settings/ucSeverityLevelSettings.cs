@@ -9,7 +9,6 @@ using CalnoRix.ZalriVio.Client;
 using CalnoRix.General;
 using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.Controls;
-using CalnoRix.Controls.Framework;
 
 
 namespace paConsole.UI.Settings

@@ -12,8 +12,6 @@ using paCommon.Core.NsLookup;
 using paConsole.UI.CompaniesSummary;
 using paConsole.UI.Forms;
 using paConsole.UI.ResourcesMonitoring;
-using paConsole.UI.Resources.Strings;
-using paConsole.UI.Subscriptions;
 using paConsole.UI.TreeOperations;
 using paConsole.UI.Views;
 using paSetupLogicLayer;
@@ -32,14 +30,12 @@ using CalnoRix.ZalriVio.Client.Records.XenDesktop;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
 using CalnoRix.ZalriVio.Diagnostics;
 using CalnoRix.ZalriVio.Instructions;
-using CalnoRix.ZalriVio.Resources.Strings;
 using CalnoRix.ZalriVio.Store.Domain;
 using CalnoRix.ZalriVio.SystemManagement;
 using CalnoRix.ZalriVio.Client.InformationSources;
 using CalnoRix.Controls;
 using CalnoRix.Controls.Templates;
 using CalnoRix.General;
-using CalnoRix.Monitoring.Common.Interfaces;
 
 namespace paConsole.UI.TreeViews;
 

@@ -23,7 +23,6 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.XenDesktop;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
 using CalnoRix.General;
-using CalnoRix.UI.Common.Extensions;
 
 namespace paConsole.UI.TreeViews
 {

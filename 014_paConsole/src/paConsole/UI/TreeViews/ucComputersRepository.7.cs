@@ -9,25 +9,19 @@ using System.Windows.Forms;
 using DevComponents.AdvTree;
 using DevComponents.DotNetBar;
 
-using CalnoRix.AD;
 using CalnoRix.General;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio;
-using CalnoRix.ZalriVio.General;
 using CalnoRix.ZalriVio.CoreComponents;
-using CalnoRix.ZalriVio.CoreComponents.Advanced;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.NetScaler;
-using CalnoRix.ZalriVio.Client.Records.XD;
 using CalnoRix.ZalriVio.Client.Folders;
 using paConsole.UI;
 using paConsole.UI.Forms;
-using paConsole.UI.Xml.Serialization;
 using paConsole.UI.Hypervisors;
 using paConsole.UI.XenDesktop.XDService;
 using paConsole.UI.LinuxDC;
-using paConsole.UI.NetScaler;
 using paConsole.UI.AWS;
 using paConsole.UI.Wizards;
 

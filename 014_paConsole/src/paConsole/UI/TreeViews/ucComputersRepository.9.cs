@@ -7,7 +7,6 @@ using DevComponents.DotNetBar;
 using paConsole.UI.AWS;
 using paConsole.UI.Dialogs;
 using paConsole.UI.Hypervisors;
-using paConsole.UI.NetScaler;
 using paConsole.UI.Properties;
 using paConsole.UI.XenDesktop;
 using CalnoRix.ZalriVio.Client;
@@ -18,7 +17,6 @@ using CalnoRix.ZalriVio.Client.Records.LinuxDC;
 using CalnoRix.ZalriVio.Client.Records.NetScaler;
 using CalnoRix.ZalriVio.Client.Records.XenDesktop;
 using CalnoRix.ZalriVio.CoreComponents;
-using CalnoRix.ZalriVio.CoreComponents.Folders;
 using CalnoRix.General;
 
 namespace paConsole.UI.TreeViews

@@ -8,6 +8,7 @@ using CalnoRix.Security;
 using CalnoRix.ZalriVio;
 using System.Net.NetworkInformation;
 using CalnoRix.General;
+using CalnoRix.ZalriVio.Client.Query.Interfaces;
 
 namespace paConsole.UI.Wizards
 {

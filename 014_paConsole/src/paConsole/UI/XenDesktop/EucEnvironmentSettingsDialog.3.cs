@@ -24,8 +24,6 @@ using License.WS.Shared;
 using CalnoRix.Common;
 using ZalriVio.Zipper;
 using CalnoRix.Configuration;
-using paConsole.Common.ObviNex.RestProxy;
-using CalnoRix.ZalriVio.Common.Services;
 using CalnoRix.ZalriVio.Utils;
 namespace paConsole.UI.XenDesktop
 {

@@ -8,7 +8,6 @@ using DevComponents.DotNetBar;
 using paConsole.UI.Dialogs;
 using paConsole.UI.Dialogs.ExtensionsSettings;
 using paConsole.UI.Hypervisors;
-using paConsole.UI.XenDesktop.CollectionRules;
 using paConsole.UI.XenDesktop.UAG.UagPlugIn;
 using paClient.Core;
 using CalnoRix.ZalriVio.Client;

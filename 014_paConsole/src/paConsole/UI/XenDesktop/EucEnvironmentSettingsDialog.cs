@@ -22,7 +22,6 @@ using paConsole.UI.XenDesktop.UAG;
 using CalnoRix.Controls.Credentials;
 using CalnoRix.ZalriVio.Config.Interfaces;
 using CalnoRix.ZalriVio.Client.Extensions;
-using paConsole.UI.Controllers.UserControls;
 using CalnoRix.ZalriVio.Client.PasswordAndCreds;
 using paConsole.UI.Hypervisors;
 

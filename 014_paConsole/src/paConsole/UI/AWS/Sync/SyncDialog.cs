@@ -8,7 +8,6 @@ using DevComponents.DotNetBar.Controls;
 using DevComponents.DotNetBar.Metro;
 using DevComponents.Editors;
 using paConsole.UI.AWS.Sync.CustomControls;
-using paConsole.UI.AWS.Sync.Utils;
 using paConsole.UI.Properties;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Folders;

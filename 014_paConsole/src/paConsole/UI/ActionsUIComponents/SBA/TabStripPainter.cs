@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using DevComponents.DotNetBar;
 using CalnoRix.ZalriVio.Client;
-using GarmeRo.Management;
 using CalnoRix.ZalriVio.Client.ModelView.ViewModels;
 
 namespace paConsole.UI.ActionsUIComponents.SBA

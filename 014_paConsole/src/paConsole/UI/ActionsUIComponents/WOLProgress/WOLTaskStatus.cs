@@ -1,4 +1,3 @@
-using paConsole.UI.Interfaces;
 
 namespace paConsole.UI.ActionsUIComponents.WOLProgress
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using CalnoRix.ZalriVio.ServiceComm.Based;
 
 using CalnoRix.Controls.Transparent;
 using CalnoRix.General;
@@ -18,8 +17,6 @@ using CalnoRix.ZalriVio.Client.BestPractices;
 using CalnoRix.ZalriVio.Client.BestPractices.Repository;
 using CalnoRix.ZalriVio.Client.Records;
 
-using CalnoRix.Configuration.Building;
-using CalnoRix.Controls.Configuration.BuildingBlocks;
 
 using paConsole.UI.BestPractices.Checklist;
 using paConsole.UI.ActionsUIComponents;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Config;
-using CalnoRix.ZalriVio.Graphics;
 using CalnoRix.ZalriVio.Schema;
 
 namespace paConsole.UI.Dialogs.Drilldowns

@@ -1,8 +1,3 @@
-using ZalriVio.Common.Drilldowns;
-using ZalriVio.Common.Drilldowns.Abstracts;
-using ZalriVio.Common.Drilldowns.Interfaces;
-using ZalriVio.Common.Drilldowns.Items;
-using CalnoRix.Configuration.Abstractions;
 
 namespace paConsole.UI.Dialogs.Drilldowns
 {

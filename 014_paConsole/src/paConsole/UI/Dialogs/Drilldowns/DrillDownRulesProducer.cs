@@ -5,7 +5,6 @@ using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Client.Config;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Store.Domain;
-using CalnoRix.UMPrivateCloud.Lib.PaAgentUtilities.Repositories;
 using Extensions = CalnoRix.ZalriVio.Extensions;
 
 namespace paConsole.UI.Dialogs.Drilldowns { 

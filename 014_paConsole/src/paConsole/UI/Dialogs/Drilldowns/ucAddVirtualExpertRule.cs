@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using CalnoRix.ZalriVio.Client;
 using DevComponents.DotNetBar;
-using CalnoRix.ZalriVio.Converter;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.General;
 using CalnoRix.ZalriVio.Client.Config;

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 
 using DevComponents.DotNetBar;
 using CalnoRix.Core.ADM;
-using CalnoRix.UMPrivateCloud.Library.CloudApiModels;
 using CalnoRix.ZalriVio.Client;
 using ResourcesStrings = paConsole.UI.Properties.Resources;
 using _DevComponents = DevComponents.Editors;

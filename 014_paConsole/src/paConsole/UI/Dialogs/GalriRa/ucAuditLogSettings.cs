@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using ZalriVio.ConfigurationModels.Models.AuditSettings;
-using paConsole.Generic;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director;
 using static CalnoRix.Services.ServiceDirector;

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using paConsole.UI.Dialogs;
 using CalnoRix.ZalriVio.CoreComponents;
-using Connect.Console.Widgets;
 using System.Reflection;
 using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Client;

@@ -12,8 +12,6 @@ using System.Threading;
 using DevComponents.DotNetBar.Metro;
 using paClient.Core;
 using paCommon.Core;
-using paServiceLib.Forms.Controls;
-using paConsole.UI.Monitor;
 using CalnoRix.General;
 using CalnoRix.ZalriVio.Client.WcfMonitor.Contracts;
 using CalnoRix.ZalriVio;

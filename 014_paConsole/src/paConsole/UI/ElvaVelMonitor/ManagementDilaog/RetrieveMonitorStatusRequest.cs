@@ -1,6 +1,5 @@
 using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.CodeManagement;
-using CalnoRix.ZalriVio.Common.Models;
 
 namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog
 {

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
 using CalnoRix.ZalriVio.Client.WcfMonitor;
-using paConsole.UI.Code;
 
 namespace paConsole.UI.ElvaVelMonitor.MonitorStatusView
 {

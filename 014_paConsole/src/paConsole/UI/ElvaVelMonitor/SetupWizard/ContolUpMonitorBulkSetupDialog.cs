@@ -12,7 +12,6 @@ using CalnoRix.ZalriVio.Client.Query;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.General;
-using CalnoRix.libCalnoRixCommon;
 using CalnoRix.Services;
 using MessageBoxWithState = paConsole.UI.Dialogs.MessageBoxWithState;
 

@@ -4,7 +4,6 @@ using paClient.Core.Common;
 using paCommon.Core;
 using paConsole.UI.ElvaVelLicenseManagement;
 using paConsole.UI.TreeViews;
-using paConsole.UI.Utils;
 using CalnoRix;
 using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Client;

@@ -7,7 +7,6 @@ using CalnoRix.ZalriVio.Incidents;
 using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Client;
-using CalnoRix.ZalriVio.Store.Incidents;
 using System.ComponentModel.DataAnnotations;
 using CalnoRix.ZalriVio.Client.Incidents;
 using System.Reflection;

@@ -1,4 +1,3 @@
-using paConsole.UI.TreeViews.Incidents;
 
 namespace paConsole.UI.IncidentsViewer.Controls
 {

@@ -14,8 +14,6 @@ using CalnoRix.ZalriVio.Incidents;
 using CalnoRix.ZalriVio.MonikerService;
 using CalnoRix.General;
 using paConsole.UI.Incidents;
-using paConsole.UI.TreeViews.Incidents;
-using IncidentsViewer.Communication;
 using CalnoRix.Controls;
 using System.Linq;
 

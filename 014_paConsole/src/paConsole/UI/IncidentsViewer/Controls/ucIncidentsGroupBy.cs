@@ -9,8 +9,6 @@ using DevComponents.DotNetBar.Controls;
 using CalnoRix.ZalriVio.Incidents;
 using CalnoRix.General;
 using paConsole.UI.Common;
-using IncidentsViewer.Communication;
-using IncidentsViewer.EventsArgs;
 using log4net;
 
 namespace paConsole.UI.IncidentsViewer.Controls

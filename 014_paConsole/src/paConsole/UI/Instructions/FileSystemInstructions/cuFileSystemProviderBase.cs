@@ -8,7 +8,6 @@ using paConsole.UI.Instructions;
 using CalnoRix.ZalriVio.Instructions;
 using System.DirectoryServices;
 using CalnoRix.General;
-using FileMasterD.Forms;
 using CalnoRix.NTFSPermissions;
 using System.Diagnostics;
 using CalnoRix.ZalriVio;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Common;
-using Common.Alerts;
 using log4net;
 using CalnoRix.ZalriVio.Client;
 

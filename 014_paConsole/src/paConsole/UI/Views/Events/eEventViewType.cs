@@ -3,8 +3,6 @@ using paConsole.UI;
 using CalnoRix;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Client;
-using CalnoRix.ZalriVio.Client.Messages;
-using CalnoRix.ZalriVio.Client.Profiles;
 using CalnoRix.ZalriVio.Client.Query;
 using System.Runtime.Serialization.Json;
 using System.Windows.Forms;
@@ -12,7 +10,6 @@ using CalnoRix.ZalriVio.SmartGroups;
 using CalnoRix.ZalriVio.Client.Folders;
 using CalnoRix.Common;
 using libCalnoRixCommon;
-using ZalriVio.WCFConnector.Engines.ZalriVioSession;
 namespace paConsole.UI.Views.Events
 {
   /// <summary>

@@ -1,6 +1,5 @@
 using CommonControls;
 using log4net;
-using paConsole.Properties;
 using paConsole.UI.ElvaVelMonitor.StatusDialog;
 using CalnoRix.ZalriVio.Client.WcfMonitor.Contracts;
 using CalnoRix.ZalriVio.Client.WcfMonitor;

@@ -1,6 +1,5 @@
 using DevComponents.DotNetBar.Metro;
 using CalnoRix.ZalriVio.Client;
-using CalnoRix.ZalriVio.Client.OrganizationManagerAdapter;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

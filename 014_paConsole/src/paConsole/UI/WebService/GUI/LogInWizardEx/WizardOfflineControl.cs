@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using System.IO;
-using Instructions.UI;
 
 namespace paConsole.UI.WebService.GUI.LogInWizardEx
 {
