@@ -1,5 +1,5 @@
 // Stands in for the extender components of the DotNetBar control library (StyleManagerAmbient,
-// StyleManager, SuperTooltip): they keep, per control, what the screens set; SuperTooltip shows
+// StyleManager, SuperTooltip, BalloonTip): they keep, per control, what the screens set; SuperTooltip shows
 // its text through a Windows Forms ToolTip.
 using System;
 using System.Collections.Generic;
@@ -62,6 +62,9 @@ namespace DevComponents.DotNetBar
         public Image FooterImage { get; set; }
         public eTooltipColor Color { get; set; }
     }
+
+    /// <summary>Balloon tips beside controls (BalloonTip); the screens only create one.</summary>
+    public class BalloonTip : Component { }
 
     /// <summary>Tooltips with a header and a body (SuperTooltip), shown through ToolTip.</summary>
     [ProvideProperty("SuperTooltip", typeof(Control))]

@@ -4,7 +4,6 @@ using System;
 using LibUserManagement;
 using CalnoRix.ZalriVio.Store;
 using DevComponents.DotNetBar;
-using DevComponents.DotNetBar.Charting;
 using CalnoRix.LIB;
 using log4net.Core;
 namespace CalnoRix.FileMasterUI.Controls

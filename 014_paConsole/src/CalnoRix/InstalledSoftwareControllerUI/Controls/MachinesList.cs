@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Dashboards.Shared;
 using CalnoRix.InstalledSoftwareControllerShared;
-using CalnoRix.InstalledSoftwareControllerUI.Properties;
 
 namespace CalnoRix.InstalledSoftwareControllerUI.Controls
 {

@@ -109,11 +109,11 @@ namespace CalnoRix.ZalriVio.Instructions
             }
         }
 
-        public override void OnActionDone(CalnoRix.ZalriVio.Client.Adapters.paAction oAction)
+        public override void OnActionDone(paAction oAction)
         {
         }
 
-        public override CalnoRix.ZalriVio.Client.Adapters.IActionUIComponent GetUIComponent()
+        public override IActionUIComponent GetUIComponent()
         {
             return null;
         }

@@ -47,7 +47,7 @@ namespace CalnoRix.ZalriVio.Instructions
             UIManager.SwitchToView(eUserView.RegistryDifferenceView, true);
         }
 
-        public override void OnActionDone(CalnoRix.ZalriVio.Client.paAction oAction)
+        public override void OnActionDone(paAction oAction)
         {
 
         }

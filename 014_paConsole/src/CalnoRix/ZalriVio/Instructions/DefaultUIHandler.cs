@@ -9,7 +9,6 @@ using CalnoRix.LibUserManagement;
 
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.ExtentionEvents;
-using paClient.Core.Utils;
 
 
 namespace CalnoRix.ZalriVio.Instructions

@@ -26,7 +26,7 @@ namespace CalnoRix.ZalriVio.Instructions
             e.Operation.DismissFromActionProgressBar = true;
         }
 
-        public override void OnActionDone(ZalriVio.Client.Adapters.paAction oAction)
+        public override void OnActionDone(paAction oAction)
         {
         }
 

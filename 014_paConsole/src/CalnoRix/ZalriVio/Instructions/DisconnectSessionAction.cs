@@ -37,14 +37,14 @@ namespace CalnoRix.ZalriVio.Instructions
             return bag;
         }
 
-        public override void OnActionDone(CalnoRix.Services.paAction oAction)
+        public override void OnActionDone(paAction oAction)
         {
         }
 
         /// <summary>
         /// No settings panel; HasUIComponent returns false to match the null returned here.
         /// </summary>
-        public override Services.IActionUIComponent GetUIComponent()
+        public override IActionUIComponent GetUIComponent()
         {
             return null;
         }
@@ -83,12 +83,12 @@ namespace CalnoRix.ZalriVio.Instructions
             return bag;
         }
 
-        public override void OnActionDone(CalnoRix.Services.paAction oAction)
+        public override void OnActionDone(paAction oAction)
         {
         }
 
 
-        public override Services.IActionUIComponent GetUIComponent()
+        public override IActionUIComponent GetUIComponent()
         {
             return null;
         }

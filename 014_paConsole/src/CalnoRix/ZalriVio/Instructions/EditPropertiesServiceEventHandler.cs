@@ -5,7 +5,7 @@ namespace CalnoRix.ZalriVio.Instructions
 {
     public class EditPropertiesServiceEventHandler : ActionEventHandler
     {
-        public override void OnActionDone(CalnoRix.ZalriVio.Client.paAction oAction)
+        public override void OnActionDone(paAction oAction)
         {
         }
 

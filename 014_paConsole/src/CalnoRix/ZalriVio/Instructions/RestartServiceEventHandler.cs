@@ -49,7 +49,7 @@ namespace CalnoRix.ZalriVio.Instructions
             return bag;
         }
 
-        public override Services.IActionUIComponent GetUIComponent()
+        public override IActionUIComponent GetUIComponent()
         {
             return new paConsole.UI.ActionsUIComponents.Services.ucRestartService();
         }

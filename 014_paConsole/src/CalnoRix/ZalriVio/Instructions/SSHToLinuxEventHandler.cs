@@ -1,4 +1,4 @@
-using paActions = ZalriVio.Client.BLL.Business.paActions;
+using paActions = CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Client.Records;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;

@@ -363,7 +363,7 @@ namespace CalnoRix.RegMasterUI.Dialogs.RegistryUserControls
 
             // "Select All" stays ticked only while every hive is checked. Any uncheck clears it,
             // and checking the last hive ticks it.
-            if (targetHivesListView.AllItemsChecked())
+            if (targetHivesListView.IsAllChecked())
             {
                 cbxSelectAllTarget.Checked = e.Item.Checked;
             }
@@ -378,7 +378,7 @@ namespace CalnoRix.RegMasterUI.Dialogs.RegistryUserControls
             // When the box is set from code, as in hivesListView_ItemChecked, this skips the mass
             // select, so syncing the box state does not recheck or uncheck every hive.
             if (e.EventSource != DevComponents.DotNetBar.eEventSource.Code)
-                this.targetHivesListView.SelectDeselectAllInstances(cbxSelectAllTarget.Checked);
+                this.targetHivesListView.SelectAll(cbxSelectAllTarget.Checked);
         }
 
         protected override void Dispose(bool disposing)

@@ -21,7 +21,7 @@ namespace CalnoRix.ZalriVio.Instructions.AWS
             base.OnActionCreated(e);
         }
 
-        public override void OnActionDone(CalnoRix.ZalriVio.Client.paAction oAction)
+        public override void OnActionDone(paAction oAction)
         {
             // Disconnects the machines queued at creation, then lets the base class finish.
             DisconnectMachines(oAction);

@@ -20,7 +20,7 @@ namespace CalnoRix.ZalriVio.Instructions.AWS
 			base.OnActionCreated(e);
 		}
 
-        public override void OnActionDone(CalnoRix.ZalriVio.Client.paAction oAction)
+        public override void OnActionDone(paAction oAction)
         {
             // Machines queued at creation are disconnected once the stop finishes, before the base
             // completion logic.

@@ -8,6 +8,7 @@ using paConsole.UI.SBA;
 using paCore.Utilities;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Store.Domain;
+using EmptyBehavior = CalnoRix.ZalriVio.Store.Domain.EmptyBehavior;
 using CalnoRix.ZalriVio.Store;
 
 #endregion Using Directives

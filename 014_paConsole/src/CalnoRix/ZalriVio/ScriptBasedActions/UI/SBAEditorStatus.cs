@@ -5,6 +5,8 @@ using DevComponents.DotNetBar.Validator;
 using ZalriVio.Common.Enums;
 using System.Collections.Generic;
 using CalnoRix.ZalriVio.Store.Domain;
+using ScriptType = CalnoRix.ZalriVio.Store.Domain.ScriptType;
+using ScriptTimeoutPolicy = CalnoRix.ZalriVio.Store.Domain.ScriptTimeoutPolicy;
 
 namespace CalnoRix.ZalriVio.ScriptBasedActions.UI
 {

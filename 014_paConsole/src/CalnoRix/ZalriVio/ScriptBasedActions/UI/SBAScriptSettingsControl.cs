@@ -4,6 +4,8 @@ using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio.Client.ScriptBasedActions;
 using CalnoRix.ZalriVio.Store;
 using CalnoRix.ZalriVio.Store.Domain;
+using ScriptType = CalnoRix.ZalriVio.Store.Domain.ScriptType;
+using ScriptTimeoutPolicy = CalnoRix.ZalriVio.Store.Domain.ScriptTimeoutPolicy;
 using DevComponents.DotNetBar;
 using System;
 using System.ComponentModel;
