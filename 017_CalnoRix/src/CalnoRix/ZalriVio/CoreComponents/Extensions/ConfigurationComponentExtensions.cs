@@ -17,7 +17,7 @@ namespace CalnoRix.ZalriVio.CoreComponents.Extensions
                    || revision >= componentWithLegacy.MinSupportedRevision;
         }
 
-        public static ModelWrapper<TModel> Wrap<TModel>(this TModel model, bool deleted) where TModel : class
+        public static ModelWrapper<TModel> Wrap<TModel>(this TModel model, bool deleted = false) where TModel : class
         {
             return new ModelWrapper<TModel>(model, deleted);
         }

@@ -300,7 +300,7 @@ namespace CalnoRix.ZalriVio.Client.WcfMonitor.Contracts
             }
             catch (Exception ex)
             {
-                CalnoRix.General.sxTrace.WriteEvent(eventType: System.Diagnostics.TraceEventType.Warning, message: $"Unexpected error occurred during desirialize property\r\nError: {ex.Message}");
+                CalnoRix.General.sxTrace.WriteEvent(eEventType: System.Diagnostics.TraceEventType.Warning, MessageFormat: $"Unexpected error occurred during desirialize property\r\nError: {ex.Message}");
                 return default(UserManagement.OfflineFile.SignedOfflineFile);
             }
         }

@@ -1,0 +1,31 @@
+using System;
+
+namespace CalnoRix.ZalriVio.Client.SecurityPolicy
+{
+    /// <summary>
+    /// Who a user is on the sign-in side: the e-mail and the organization's infrastructure id. Two
+    /// identifiers with the same values are the same key of the roles-by-e-mail cache.
+    /// </summary>
+    public class DexUserIdentifiers : IEquatable<DexUserIdentifiers>
+    {
+        public string Email { get; set; }
+
+        public string OrgInfraGuid { get; set; }
+
+        public bool Equals(DexUserIdentifiers other)
+        {
+            return other != null &&
+                   string.Equals(Email, other.Email, StringComparison.OrdinalIgnoreCase) &&
+                   string.Equals(OrgInfraGuid, other.OrgInfraGuid, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public override bool Equals(object obj) => Equals(obj as DexUserIdentifiers);
+
+        public override int GetHashCode()
+        {
+            return (Email?.ToLowerInvariant().GetHashCode() ?? 0) ^ (OrgInfraGuid?.ToLowerInvariant().GetHashCode() ?? 0);
+        }
+
+        public override string ToString() => $"{Email} ({OrgInfraGuid})";
+    }
+}
