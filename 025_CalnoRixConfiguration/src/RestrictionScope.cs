@@ -17,6 +17,7 @@ namespace CalnoRix.Configuration
 		Collection = ParentElement,
 		Folder = ParentElement,
 		Parent = ParentElement,
-		Clone = ParentElement
+		Clone = ParentElement,
+		Section = ParentElement
 	}
 }
