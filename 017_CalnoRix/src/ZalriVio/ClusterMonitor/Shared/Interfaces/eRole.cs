@@ -23,6 +23,7 @@ namespace ZalriVio.ClusterMonitor.Shared.Interfaces
         AssocIndex = 16,
         LicenseAggregation = 32,
         ViewNode = 64,
+        UploaderDriver = 128,
         MonitorsManager = 256,
         Broker = 512,
         GlobalAggregation = 1024,

@@ -13,6 +13,8 @@ using CalnoRix.ZalriVio.Schema;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ClusterGatewayImplementation
 {
+    using IPageInfo = ClusterGateway.Pages.IPageInfo;
+
     /// <summary>
     /// Serves one cluster node as a partition by forwarding each call to that node's service proxy
     /// and converting the replies to gateway types.

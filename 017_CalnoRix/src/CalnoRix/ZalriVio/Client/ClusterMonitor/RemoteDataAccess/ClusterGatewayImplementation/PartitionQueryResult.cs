@@ -12,6 +12,9 @@ using QueryResult = ClusterGateway.Model.QueryResult<CalnoRix.ZalriVio.Schema.Za
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ClusterGatewayImplementation
 {
+    using IPageInfo = ClusterGateway.Pages.IPageInfo;
+    using QueryDataEmptyReason = ClusterGateway.Errors.QueryDataEmptyReason;
+
     /// <summary>
     /// Wraps one node's query result with its paging, timing and continual-query figures so the
     /// cluster gateway can merge results across nodes.

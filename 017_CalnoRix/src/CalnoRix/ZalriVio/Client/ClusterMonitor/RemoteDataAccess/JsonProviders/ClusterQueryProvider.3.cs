@@ -84,7 +84,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
             return output;
         }
 
-        public async override Task<QueryResponse> Query(QueryParams qparams, CancellationToken cToken)
+        public async Task<QueryResponse> Query(QueryParams qparams, CancellationToken cToken)
         {
             var csorter = new QuerySortParams(ZalriVioQueryProvider.GetQueryBuilderId(qparams));
 

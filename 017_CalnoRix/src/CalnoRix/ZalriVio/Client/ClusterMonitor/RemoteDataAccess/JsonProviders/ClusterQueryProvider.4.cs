@@ -26,7 +26,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
         /// QueryResponse. Failures are written into the response rather than thrown, and per-node
         /// iterators are cleared in the finally block whatever path returns.
         /// </summary>
-        public async override Task<QueryResponse> QueryDataWithSort(QueryParams query, QuerySortParams sortParams, CancellationToken cancelToken)
+        public async Task<QueryResponse> QueryDataWithSort(QueryParams query, QuerySortParams sortParams, CancellationToken cancelToken)
         {
             // CurrentTime is stamped here so that early error returns still carry a time. It is
             // stamped again once records are collected.

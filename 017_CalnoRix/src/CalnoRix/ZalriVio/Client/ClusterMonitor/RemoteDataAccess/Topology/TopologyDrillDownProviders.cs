@@ -1,3 +1,4 @@
+using static CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology.CUEntityTypes;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
