@@ -33,7 +33,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
             _uploaderClient = uploaderClient;
         }
 
-        public LogLevelRequestToMonitor Request { get; set; }
+        public LogLevelRequest Request { get; set; }
 
         public void Init(IRemediationZipFileUploadParameters parameters)
         {

@@ -53,7 +53,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
         private LocalClusterNode _localClusterNode;
         private EventReportHelper _eventReportHelper;
         private MonitorRemediationReportsManager _monitorRemediationReportsManager;
-        private LogLevelRequestToMonitor _logLevelRequestToMonitor;
+        private LogLevelRequest _logLevelRequestToMonitor;
         private LogLevel _loglevelInEffectBeforeRemediation;
 
 
@@ -75,7 +75,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
         #endregion local members
 
         #region public members
-        public event Action<LogLevelRequestToMonitor> LogChangesCompleted;
+        public event Action<LogLevelRequest> LogChangesCompleted;
 
         public RemediationLogManager(IRemediationLogManagerParameters parameters, IZalriVioSessionProvider sessionProvider, IWebServicesController webServicesController)
         {
@@ -99,7 +99,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
         /// <param name="jwt">JWT value to use in the upload API request</param>
         /// 
         /// <returns>always returns true; an initialization failure is reported and allows a later retry</returns>
-        public bool Init(LogLevelRequestToMonitor request, string jwt)
+        public bool Init(LogLevelRequest request, string jwt)
         {
             // The lock and the initiated flag make only the first successful Init take effect.
             // Later calls keep the first request and JWT until Init fails and clears the flag.
@@ -192,10 +192,10 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
         }
 
         /// <summary>
-        /// returns true if <see cref="LogLevelRequestToMonitor"/> object contais a request to stop log
+        /// returns true if <see cref="LogLevelRequest"/> object contais a request to stop log
         /// level arising, otherwise returns false.
         /// </summary>
-        public static bool IsRequestToStop(LogLevelRequestToMonitor request)
+        public static bool IsRequestToStop(LogLevelRequest request)
         {
             // A substring match is used, so any level or loggers text that contains "OFF" or
             // "STOP" in any letter case counts as a stop request.
@@ -233,7 +233,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
         }
 
         /// <summary>
-        /// Checks if the current <see cref="LogLevelRequestToMonitor"/> request's parameters is valid, otherwise returns false
+        /// Checks if the current <see cref="LogLevelRequest"/> request's parameters is valid, otherwise returns false
         /// </summary>
         /// 
         /// <returns>returns true the current request's log level and log duration settings are valid, otherwise returns false
@@ -1650,7 +1650,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
         #endregion IDisposable members
 
         #region events
-        private void RaiseLogChangesCompleted(LogLevelRequestToMonitor newRequest)
+        private void RaiseLogChangesCompleted(LogLevelRequest newRequest)
         {
             LogChangesCompleted?.Invoke(newRequest);
         }

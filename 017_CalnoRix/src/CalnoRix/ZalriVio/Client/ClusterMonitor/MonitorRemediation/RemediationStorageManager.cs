@@ -21,7 +21,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
     public class RemediationZipFileUploadParameters : IRemediationZipFileUploadParameters
     {
         //================================================================Properties
-        public LogLevelRequestToMonitor Request
+        public LogLevelRequest Request
         {
             get => _request;
             set => _request = value;
@@ -66,7 +66,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
         }
 
         //================================================================Members
-        private LogLevelRequestToMonitor _request;
+        private LogLevelRequest _request;
         private MonitorRemediationReportsManager _reportsManager;
         private LocalClusterNode _localNode;
         private string _path;

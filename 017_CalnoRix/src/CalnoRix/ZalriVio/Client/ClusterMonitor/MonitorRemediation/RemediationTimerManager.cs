@@ -24,9 +24,9 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
 
         private static Action _callback = null;
         private static ILog _log;
-        private static DataContracts.LogLevelRequestToMonitor _thinRequest;
+        private static global::CalnoRix.ZalriVio.DataContracts.LogLevelRequest _thinRequest;
 
-        public RemediationTimer(DataContracts.LogLevelRequestToMonitor thinRequest, Action callback, int tickSeconds, ILog log = null)
+        public RemediationTimer(global::CalnoRix.ZalriVio.DataContracts.LogLevelRequest thinRequest, Action callback, int tickSeconds, ILog log = null)
         {
             _thinRequest = thinRequest;
             // Clamps the tick to 5000..60000 ms. For example, 10 s gives 10000 ms, 2 s gives 5000
@@ -40,7 +40,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
         }    
 
         public int TickSeconds => (int) (_tickMilliseconds / 1000);                    
-        public DataContracts.LogLevelRequestToMonitor ThinRequest => _thinRequest;
+        public global::CalnoRix.ZalriVio.DataContracts.LogLevelRequest ThinRequest => _thinRequest;
 
         public void Start()
         {            
@@ -145,10 +145,10 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
         /// instance.
         /// </summary>
         private static log4net.ILog _log;
-        private DataContracts.LogLevelRequestToMonitor _request;
+        private global::CalnoRix.ZalriVio.DataContracts.LogLevelRequest _request;
         private bool _isTimerStarted;
 
-        public RemediationTimerManager(DataContracts.LogLevelRequestToMonitor request, log4net.ILog log = null)
+        public RemediationTimerManager(global::CalnoRix.ZalriVio.DataContracts.LogLevelRequest request, log4net.ILog log = null)
         {
             _log = log;            
             _request = request;
