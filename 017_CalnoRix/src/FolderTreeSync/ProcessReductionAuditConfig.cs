@@ -2,6 +2,7 @@ using ZalriVio.Auditing.Models;
 using ZalriVio.ConfigurationModels.Models.ProcessReduction;
 using CalnoRix.ZalriVio.CoreComponents.Auditing;
 using System.Collections.Generic;
+using System.Linq;
 
 
 namespace FolderTreeSync

@@ -1,6 +1,7 @@
 using ZalriVio.Communication.Grpc.v1;
 using Google.Protobuf;
 using System.Linq;
+using CalnoRix.ZalriVio.Communication.Outbound.Grpc;
 
 namespace FolderTreeSync
 {

@@ -9,7 +9,7 @@ namespace paClient.Core.Identities
         /// <summary>
         /// When visible is not given, a field is shown only if it has a non-empty header.
         /// </summary>
-        public ProviderField(string key, string header, bool? visible = null)
+        public ProviderField(string key, string header = null, bool? visible = null)
         {
             this.key = key;
             this.header = header;

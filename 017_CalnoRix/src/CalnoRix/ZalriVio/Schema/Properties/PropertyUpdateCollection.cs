@@ -16,6 +16,11 @@ namespace CalnoRix.ZalriVio.Schema.Properties
             return this.FirstOrDefault(u => u != null && u.PropertyName == propertyName);
         }
 
+        /// <summary>
+        /// The named update, as GetProperty finds it; null when there is none.
+        /// </summary>
+        public PropertyUpdate this[string propertyName] => GetProperty(propertyName);
+
         public bool ContainsProperty(string propertyName)
         {
             return GetProperty(propertyName) != null;
