@@ -9,6 +9,9 @@ namespace CalnoRix.Client.Common.Extensions
 namespace CalnoRix.Common.AppInitialization
 {
 }
+namespace CalnoRix.CommonLIB.GroupsLayout
+{
+}
 namespace CalnoRix.Configuration.Storage
 {
 }
@@ -52,6 +55,9 @@ namespace CalnoRix.Security.Sessions.Utils
 {
 }
 namespace CalnoRix.ZalriVio.AmazonServices
+{
+}
+namespace CalnoRix.ZalriVio.Client.Base.SqlHandlers
 {
 }
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting.FSDataBackup

@@ -17,7 +17,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
         {
             this.instance = instance;
             syncRoot = new object();
-            Monitor.Enter(this.instance);
+            System.Threading.Monitor.Enter(this.instance);
         }
 
         ~InstanceLock()
@@ -45,7 +45,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
                 isDisposed = true;
             }
 
-            Monitor.Exit(instance);
+            System.Threading.Monitor.Exit(instance);
 
             if (fromDecline)
             {
