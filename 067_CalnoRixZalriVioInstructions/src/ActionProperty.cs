@@ -32,6 +32,13 @@ namespace CalnoRix.ZalriVio.Instructions
         [DataMember]
         public string TypeName { get; set; }
 
+        /// <summary>
+        /// True for a property that sets the action up (filled when the action is composed, not
+        /// asked of the user when it runs).
+        /// </summary>
+        [DataMember]
+        public bool IsSetupProperty { get; set; }
+
         public string Description { get; set; }
 
         #endregion
@@ -439,7 +446,8 @@ namespace CalnoRix.ZalriVio.Instructions
                 PropertyType = this.PropertyType,
                 StringValue = this.StringValue,
                 TypeCode = this.TypeCode,
-                TypeName = this.TypeName
+                TypeName = this.TypeName,
+                IsSetupProperty = this.IsSetupProperty
 
             };
         }

@@ -430,7 +430,14 @@ namespace CalnoRix.ZalriVio.Instructions
 
         public string ActionCategory => _instructionInfo.ActionCategory;
 
-        public ulong[] AllowedEntityTypes => _instructionInfo.AllowedEntityTypes;
+        public EntityTypeSet AllowedEntityTypes =>
+            EntityTypeSet.For((_instructionInfo.AllowedEntityTypes ?? new ulong[0]).Select(et => (eEntityType)et));
+
+        /// <summary>
+        /// What the instruction's information carries for its handlers (a script action's
+        /// version, an entity configuration).
+        /// </summary>
+        public object Tag => _instructionInfo.Tag;
 
         /// <summary>
         /// Gets whether the instruction requires a persistent connection, the processing of such instructions should be done on the server.

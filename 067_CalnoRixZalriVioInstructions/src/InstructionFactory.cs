@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using CalnoRix.ZalriVio.Instructions.SBA;
 
 namespace CalnoRix.ZalriVio.Instructions
 {
@@ -36,6 +37,15 @@ namespace CalnoRix.ZalriVio.Instructions
         public event EventHandler<ActionReportEventArgs> ReportFormOpened;
         public event EventHandler<ActionReportEventArgs> ReportFormClosed;
         public event EventHandler<ActionReportEventArgs> ReportFormHided;
+
+        /// <summary>
+        /// Raised when a script action's instruction is added to, removed from or updated in the
+        /// catalogue, and when a shared script action's instruction is added or replaced.
+        /// </summary>
+        public event EventHandler<SBAInstructionEventArgs> SBAInstructionAdded;
+        public event EventHandler<SBAInstructionEventArgs> SBAInstructionRemoved;
+        public event EventHandler<SBAInstructionEventArgs> SBAInstructionUpdated;
+        public event EventHandler<SBAInstructionEventArgs> SharedSBAInstructionAdded;
 
         private InstructionFactory()
         {
@@ -121,6 +131,12 @@ namespace CalnoRix.ZalriVio.Instructions
         }
 
         /// <summary>
+        /// Closes the console's windows on machines that an action shuts down or restarts; null
+        /// where no console window manager is set.
+        /// </summary>
+        public IMachineWindowCloser MachineWindowCloser { get; set; }
+
+        /// <summary>
         /// Gets an instruction by its id, or null when the catalogue has none.
         /// </summary>
         public Instruction GetInstruction(string sInstructionId)
@@ -144,6 +160,69 @@ namespace CalnoRix.ZalriVio.Instructions
         public static Instruction GetInstructionByID(string sInstructionId)
         {
             return CreateFactory().GetInstruction(sInstructionId);
+        }
+
+        public bool Contains(string sInstructionId)
+        {
+            Instruction oInstruction;
+            return TryGetInstruction(sInstructionId, out oInstruction);
+        }
+
+        /// <summary>
+        /// Adds a script action's instruction to the catalogue (replacing one of the same id) and
+        /// tells the listeners.
+        /// </summary>
+        public Instruction AddSBAInstruction(InstructionInfo oInfo)
+        {
+            Instruction oInstruction = PutInstruction(oInfo);
+            SBAInstructionAdded?.Invoke(this, new SBAInstructionEventArgs(oInfo, eSBAUpdateType.SBAInstructionAdded));
+            return oInstruction;
+        }
+
+        /// <summary>
+        /// Adds (or replaces) the instruction of a script action shared with the organization.
+        /// </summary>
+        public void AddSharedSBAInstruction(InstructionInfo oInfo)
+        {
+            PutInstruction(oInfo);
+            SharedSBAInstructionAdded?.Invoke(this, new SBAInstructionEventArgs(oInfo, eSBAUpdateType.SBAInstructionAdded));
+        }
+
+        public void UpdateSBAInstruction(InstructionInfo oInfo)
+        {
+            PutInstruction(oInfo);
+            SBAInstructionUpdated?.Invoke(this, new SBAInstructionEventArgs(oInfo, eSBAUpdateType.SBAInstructionUpdated));
+        }
+
+        /// <summary>
+        /// Removes a script action's instruction; nothing happens (and no one is told) when the
+        /// catalogue has none of that id.
+        /// </summary>
+        public void RemoveSBAInstruction(string sInstructionId)
+        {
+            Instruction oInstruction;
+            lock (_lock)
+            {
+                if (!Instructions.TryGetValue(sInstructionId, out oInstruction))
+                {
+                    return;
+                }
+
+                Instructions.Remove(sInstructionId);
+            }
+
+            SBAInstructionRemoved?.Invoke(this, new SBAInstructionEventArgs(oInstruction.InstructionInfo, eSBAUpdateType.SBAInstructionRemoved));
+        }
+
+        private Instruction PutInstruction(InstructionInfo oInfo)
+        {
+            Instruction oInstruction = new Instruction(oInfo);
+            lock (_lock)
+            {
+                Instructions[oInfo.ID] = oInstruction;
+            }
+
+            return oInstruction;
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio.Store;
 using CalnoRix.ZalriVio.Store.Domain;
+using SBAStatus = CalnoRix.ZalriVio.Store.Domain.SBAStatus;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories;
 using log4net;

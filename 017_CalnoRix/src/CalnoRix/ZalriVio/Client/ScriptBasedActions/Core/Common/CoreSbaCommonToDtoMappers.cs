@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using A;
 
 namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Core.Common
 {
