@@ -30,6 +30,14 @@ namespace CalnoRix.ZalriVio.Instructions
         }
 
         /// <summary>
+        /// This provider holds no images.
+        /// </summary>
+        public bool HasImage(string sInstructionId)
+        {
+            return false;
+        }
+
+        /// <summary>
         /// Gets the any image.
         /// </summary>
         /// <param name="iType">Type of the i.</param>

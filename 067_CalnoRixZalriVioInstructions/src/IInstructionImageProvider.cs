@@ -14,5 +14,10 @@ namespace CalnoRix.ZalriVio.Instructions
         Image GetAnyImage(int iType, string sId);
 
         Image GetAnyImage(InstructionType eType, string sId);
+
+        /// <summary>
+        /// True when the provider holds an image of its own for the instruction.
+        /// </summary>
+        bool HasImage(string sInstructionId);
     }
 }

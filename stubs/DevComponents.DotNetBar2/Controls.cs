@@ -97,6 +97,7 @@ namespace DevComponents.DotNetBar.Controls
         public bool Enabled { get; set; } = true;
         public Image Image { get; set; }
         public string Text { get; set; } = "";
+        public eShortcut Shortcut { get; set; }
     }
 
     /// <summary>A text box with a watermark (TextBoxX) on TextBox.</summary>

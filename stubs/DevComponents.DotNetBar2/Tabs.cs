@@ -150,12 +150,14 @@ namespace DevComponents.DotNetBar
         public BaseItem CloseBox { get; } = new BaseItem();
     }
 
-    /// <summary>The tab strip of a SuperTabControl.</summary>
-    public class SuperTabStrip
+    /// <summary>The tab strip of a SuperTabControl: a control of its own, whose tabs and selected
+    /// tab are the owner's.</summary>
+    public class SuperTabStrip : Control
     {
         internal SuperTabStrip(SuperTabControl owner) { Owner = owner; }
         public SuperTabControl Owner { get; }
         public SubItemsCollection Tabs => Owner.Tabs;
+        public SuperTabItem SelectedTab => Owner.SelectedTab;
     }
 
     /// <summary>Tabs of panels (SuperTabControl) on TabControl.</summary>

@@ -78,6 +78,7 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
     public class GridRelationDescriptor
     {
         public string Name { get; set; } = "";
+        public string ChildTableName { get; set; } = "";
         public GridTableDescriptor ChildTableDescriptor { get; set; }
     }
 
@@ -120,6 +121,12 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
     {
         public GridTable(GridTableDescriptor descriptor) : base(descriptor.Name) { TableDescriptor = descriptor; }
         public GridTableDescriptor TableDescriptor { get; }
+    }
+
+    /// <summary>The options of the groups of child tables; kept, the stand-in shows no child tables.</summary>
+    public class GridGroupOptionsStyleInfo
+    {
+        public bool ShowColumnHeaders { get; set; }
     }
 
     /// <summary>The options of the grid's tables.</summary>
@@ -177,6 +184,7 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
         public GridTableDescriptor TableDescriptor { get; } = new GridTableDescriptor();
         public GridTable Table { get; }
         public GridTableOptions TableOptions { get; } = new GridTableOptions();
+        public GridGroupOptionsStyleInfo ChildGroupOptions { get; } = new GridGroupOptionsStyleInfo();
         public GridTableDescriptorAppearance Appearance => TableDescriptor.Appearance;
         public Panel GroupDropPanel { get; }
         public GridVisualStyles GridVisualStyles { get; set; }

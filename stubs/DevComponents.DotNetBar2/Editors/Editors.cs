@@ -34,7 +34,8 @@ namespace DevComponents.Editors
         public ElementStyle BackgroundStyle { get; } = new ElementStyle();
         public eDotNetBarStyle Style { get; set; }
         public bool ShowUpDown { get; set; }
-        public string ButtonFreeText { get; set; }
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public DevComponents.DotNetBar.Controls.InputButtonSettings ButtonFreeText { get; } = new DevComponents.DotNetBar.Controls.InputButtonSettings();
 
         public new int Value
         {

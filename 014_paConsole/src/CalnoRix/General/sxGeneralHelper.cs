@@ -20,7 +20,7 @@ namespace CalnoRix.General
         /// caller returns at once; on the control's thread it returns false and the caller goes on.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool QueueSafeInvoke(Control control, params object[] args)
+        public static bool QueueSafeInvoke(this Control control, params object[] args)
         {
             if (control == null || !control.InvokeRequired)
                 return false;

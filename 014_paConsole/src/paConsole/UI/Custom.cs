@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Config;
-using CalnoRix.ZalriVio.Client.Utilities;
+using static CalnoRix.ZalriVio.Client.Utilities;
 using paCommon.Core.Utilities;
 using paCommon.Core;
 using paCommon.Core.OsHelpers;

@@ -454,6 +454,14 @@ namespace paConsole.UI.Instructions
         }
 
         /// <summary>
+        /// True only for ids with an image of their own, not the shared default icon.
+        /// </summary>
+        public bool HasImage(string sInstructionId)
+        {
+            return _imagesDict.ContainsKey(sInstructionId);
+        }
+
+        /// <summary>
         /// The ID is ignored, so every procedure shows the same icon.
         /// </summary>
         public Image GetProcedureImage(string sProcedureId)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Extensions;
+using static System.Extensions;
 using System.Linq;
 using System.Net;
 using System.Runtime.InteropServices;
@@ -20,7 +20,7 @@ using paConsole.UI.WebService.GUI;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
 using CalnoRix.ZalriVio.SessionProviders;
-using CalnoRix.ZalriVio.Utils;
+using static CalnoRix.ZalriVio.Utils;
 using CalnoRix.Core.Services;
 using CalnoRix.DS;
 using CalnoRix.DS.Cache;

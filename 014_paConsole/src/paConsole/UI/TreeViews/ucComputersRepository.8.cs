@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
-using CalnoRix.Controls.msTreeView;
+using static CalnoRix.Controls.msTreeView;
 using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.AWS;

@@ -24,7 +24,7 @@ using License.WS.Shared;
 using CalnoRix.Common;
 using ZalriVio.Zipper;
 using CalnoRix.Configuration;
-using CalnoRix.ZalriVio.Utils;
+using static CalnoRix.ZalriVio.Utils;
 namespace paConsole.UI.XenDesktop
 {
     /// <summary>

@@ -44,6 +44,11 @@ namespace CalnoRix.Core.CalnoRix.Crypto.KeyChain
         /// </summary>
         public bool IsDenied { get; set; }
 
+        /// <summary>
+        /// How many times the item's credentials were obtained; the credential pickers reset it.
+        /// </summary>
+        public int ObtainingCount { get; set; }
+
         public string UserName => Creds?.UserName;
 
         public string UserDomain => Creds?.UserDomain;

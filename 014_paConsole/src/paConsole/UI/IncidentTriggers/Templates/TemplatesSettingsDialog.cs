@@ -1,7 +1,7 @@
 using log4net;
 using paClient.Core;
 using System;
-using System.Extensions;
+using static System.Extensions;
 using System.Linq;
 using System.Windows.Forms;
 using ZalriVio.ConfigurationModels.Models.Templates;
