@@ -28,6 +28,10 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
         public int Width { get; set; } = 100;
         public bool ReadOnly { get; set; }
         public GridStyleInfo Appearance { get; } = new GridStyleInfo();
+        internal GridTableDescriptor TableDescriptor { get; set; }
+
+        /// <summary>The position of the column among its table's shown columns; -1 when it is not shown.</summary>
+        public int GetRelativeColumnIndex() => TableDescriptor?.VisibleColumns.IndexOf(Name) ?? -1;
     }
 
     /// <summary>A shown column, naming a column of the table.</summary>
@@ -40,11 +44,13 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
     public class GridColumnDescriptorCollection : IEnumerable<GridColumnDescriptor>
     {
         private readonly List<GridColumnDescriptor> _columns = new List<GridColumnDescriptor>();
+        private readonly GridTableDescriptor _owner;
+        internal GridColumnDescriptorCollection(GridTableDescriptor owner) { _owner = owner; }
         internal event EventHandler Changed;
         public int Count => _columns.Count;
         public GridColumnDescriptor this[int index] => _columns[index];
         public GridColumnDescriptor this[string name] => _columns.FirstOrDefault(c => c.Name == name);
-        public int Add(GridColumnDescriptor column) { _columns.Add(column); Changed?.Invoke(this, EventArgs.Empty); return _columns.Count - 1; }
+        public int Add(GridColumnDescriptor column) { column.TableDescriptor = _owner; _columns.Add(column); Changed?.Invoke(this, EventArgs.Empty); return _columns.Count - 1; }
         public int Add(string name) => Add(new GridColumnDescriptor(name));
         public void Remove(string name) { _columns.RemoveAll(c => c.Name == name); Changed?.Invoke(this, EventArgs.Empty); }
         public void Clear() { _columns.Clear(); Changed?.Invoke(this, EventArgs.Empty); }
@@ -103,7 +109,8 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
     public class GridTableDescriptor
     {
         public string Name { get; set; } = "";
-        public GridColumnDescriptorCollection Columns { get; } = new GridColumnDescriptorCollection();
+        public GridColumnDescriptorCollection Columns { get; }
+        public GridTableDescriptor() { Columns = new GridColumnDescriptorCollection(this); }
         public GridVisibleColumnDescriptorCollection VisibleColumns { get; } = new GridVisibleColumnDescriptorCollection();
         public GridRelationDescriptorCollection Relations { get; } = new GridRelationDescriptorCollection();
         public GridTableDescriptorAppearance Appearance { get; } = new GridTableDescriptorAppearance();
