@@ -66,7 +66,13 @@ namespace CalnoRix.ZalriVio.Instructions.Logic.Definitions
 namespace CalnoRix.ZalriVio.UI.Instructions
 {
 }
+namespace paConsole.UI.actions.ActionsUIComponents
+{
+}
 namespace paGUITools.utils
+{
+}
+namespace sZalriVio.UI.ActionsUIComponents
 {
 }
 namespace ZalriVio.Common.EventHandlers

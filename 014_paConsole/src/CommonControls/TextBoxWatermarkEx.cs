@@ -5,9 +5,7 @@ namespace CommonControls
     using System;
     using System.Data.OleDb;
     using CalnoRix.Agent.Common;
-    using CalnoRix.Common.ModelData;
     using CalnoRix.Agent.General;
-    using CalnoRix.ZalriVio.ModelData;
 
     public class TextBoxWatermarkEx : TextBox
     {

@@ -220,6 +220,17 @@ namespace CalnoRix.ZalriVio
             return true;
         }
 
+        /// <summary>
+        /// Turns bare LF line breaks into CR LF (as a multiline text box shows them); CR LF pairs
+        /// are left alone.
+        /// </summary>
+        public static string LF2CRLF(string value)
+        {
+            if (String.IsNullOrEmpty(value))
+                return value;
+            return Regex.Replace(value, "(?<!\r)\n", "\r\n");
+        }
+
         #endregion
 
         #region Monitor service settings
