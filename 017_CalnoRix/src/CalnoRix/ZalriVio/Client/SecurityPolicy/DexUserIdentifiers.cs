@@ -5,13 +5,10 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
     /// <summary>
     /// Identifies a user for a role lookup by email, within the organization's infrastructure.
     /// The role cache keys on it, so two identifiers with the same values are equal.
-    /// Who a user is on the sign-in side: the e-mail and the organization's infrastructure id. Two
-    /// identifiers with the same values are the same key of the roles-by-e-mail cache.
     /// </summary>
     public class DexUserIdentifiers : IEquatable<DexUserIdentifiers>
     {
         public string Email { get; set; }
-
         public string OrgInfraGuid { get; set; }
 
         public bool Equals(DexUserIdentifiers other)
@@ -19,9 +16,6 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
             return other != null
                 && string.Equals(Email, other.Email, StringComparison.OrdinalIgnoreCase)
                 && string.Equals(OrgInfraGuid, other.OrgInfraGuid, StringComparison.OrdinalIgnoreCase);
-            return other != null &&
-                   string.Equals(Email, other.Email, StringComparison.OrdinalIgnoreCase) &&
-                   string.Equals(OrgInfraGuid, other.OrgInfraGuid, StringComparison.OrdinalIgnoreCase);
         }
 
         public override bool Equals(object obj) => Equals(obj as DexUserIdentifiers);
@@ -30,9 +24,5 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
         {
             return ((Email?.ToLowerInvariant().GetHashCode() ?? 0) * 397) ^ (OrgInfraGuid?.ToLowerInvariant().GetHashCode() ?? 0);
         }
-            return (Email?.ToLowerInvariant().GetHashCode() ?? 0) ^ (OrgInfraGuid?.ToLowerInvariant().GetHashCode() ?? 0);
-        }
-
-        public override string ToString() => $"{Email} ({OrgInfraGuid})";
     }
 }
