@@ -1,6 +1,5 @@
 using System;
 using CalnoRix.ZalriVio.Common;
-using PRINENOR.Package;
 
 namespace CalnoRix.ZalriVio.Client
 {
