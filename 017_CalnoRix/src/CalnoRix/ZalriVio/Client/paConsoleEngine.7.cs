@@ -1,7 +1,6 @@
 using CalnoRix.ZalriVio.Client.Interfaces.Impl.Components;
 using CalnoRix.ZalriVio.Client.Incidents;
 using CalnoRix.ZalriVio.Client.PowerShellHost;
-using ZalriVioStore;
 using CalnoRix.ZalriVio.Store;
 using CalnoRix.ZalriVio.Store.Domain;
 using CalnoRix.ZalriVio.Store.Services;
@@ -85,8 +84,6 @@ using CalnoRix.Services;
 using CalnoRix.Threading;
 using CalnoRix.Threading.Diagnostics;
 using Array = System.Array;
-using CreditionalsType = CalnoRix.ZalriVio.Client.Roles.CreditionalsType;
-using ProtoDataType = CalnoRix.ZalriVio.Communication.Models.Type;
 using paClient.Core.Models;
 using CalnoRix.ZalriVio.Instructions.SBA;
 

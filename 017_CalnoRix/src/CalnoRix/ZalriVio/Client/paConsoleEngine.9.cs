@@ -22,8 +22,8 @@ namespace CalnoRix.ZalriVio.Client
             internal AutoExportManager CreateAutoExportManager() {
                 return new AutoExportManager( Engine, Engine.recordCsvProvider );
             }
-            internal FolderTreeSync.RecordsClientObserver CreateConnector() {
-                return new FolderTreeSync.RecordsClientObserver( Engine.recordsDb, Engine.licenseRestrictionsManager );
+            internal global::FolderTreeSync.RecordsClientObserver CreateConnector() {
+                return new global::FolderTreeSync.RecordsClientObserver( Engine.recordsDb, Engine.licenseRestrictionsManager );
             }
             internal TriggersStore CreateTriggersStore() {
                 return new TriggersStore( Engine );
