@@ -8,7 +8,6 @@ using CalnoRix.Configuration;
 using CalnoRix.Core.Auditing;
 using CalnoRix.General;
 using CalnoRix.Intero;
-using CalnoRix.License;
 using CalnoRix.Utilities;
 using System;
 using System.Collections.Generic;
