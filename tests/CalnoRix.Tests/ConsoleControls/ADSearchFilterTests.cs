@@ -4,6 +4,7 @@ using Xunit;
 
 namespace CalnoRix.Tests.ConsoleControls
 {
+    [Collection("Windows Forms")]
     public class ADSearchFilterTests
     {
         [Fact]

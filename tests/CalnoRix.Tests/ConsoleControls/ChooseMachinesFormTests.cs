@@ -8,6 +8,7 @@ namespace CalnoRix.Tests.ConsoleControls
 {
     // The dialog that asks on which machines an installed-software action runs: every machine
     // starts checked, and OK hands back those still checked.
+    [Collection("Windows Forms")]
     public class ChooseMachinesFormTests
     {
         [Fact]

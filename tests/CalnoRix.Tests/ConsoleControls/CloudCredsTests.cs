@@ -7,6 +7,7 @@ using Xunit;
 
 namespace CalnoRix.Tests.ConsoleControls
 {
+    [Collection("Windows Forms")]
     public class CloudCredsTests
     {
         [Fact]

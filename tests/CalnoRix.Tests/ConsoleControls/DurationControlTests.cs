@@ -6,6 +6,7 @@ using Xunit;
 
 namespace CalnoRix.Tests.ConsoleControls
 {
+    [Collection("Windows Forms")]
     public class DurationControlTests
     {
         private static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true)[0];

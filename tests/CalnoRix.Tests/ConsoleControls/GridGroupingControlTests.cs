@@ -5,6 +5,7 @@ using Xunit;
 
 namespace CalnoRix.Tests.ConsoleControls
 {
+    [Collection("Windows Forms")]
     public class GridGroupingControlTests
     {
         public class Machine

@@ -10,6 +10,7 @@ using Xunit;
 
 namespace CalnoRix.Tests.ConsoleControls
 {
+    [Collection("Windows Forms")]
     public class NotifyUrlMessageTests
     {
         [Fact]

@@ -8,6 +8,7 @@ namespace CalnoRix.Tests.ConsoleControls
 {
     // The set-priority action's panel shows the priority of the action it opens and keeps the old
     // one beside it; what is chosen goes back into the action's properties.
+    [Collection("Windows Forms")]
     public class ProcessPriorityActionTests
     {
         [Fact]

@@ -5,6 +5,11 @@ using Xunit;
 
 namespace CalnoRix.Tests.ConsoleControls
 {
+    // Mono's Windows Forms and its font measuring are not safe from several threads: the tests that open controls run one at a time.
+    [CollectionDefinition("Windows Forms", DisableParallelization = true)]
+    public class WindowsFormsCollection { }
+
+    [Collection("Windows Forms")]
     public class ScheduleControlTests
     {
         private static object Invoke(object target, string name, params object[] args) =>

@@ -6,6 +6,7 @@ namespace CalnoRix.Tests.ConsoleControls
 {
     // The editor of an active-window title rule shows the rule it opens with, and what the user
     // types in its title box becomes the title of the rule it hands back.
+    [Collection("Windows Forms")]
     public class WindowTitleRuleEditorTests
     {
         [Fact]

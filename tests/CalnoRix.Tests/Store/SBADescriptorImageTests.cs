@@ -7,6 +7,7 @@ using Xunit;
 
 namespace CalnoRix.Tests.Store
 {
+    [Collection("Windows Forms")]
     public class SBADescriptorImageTests
     {
         [Fact]
