@@ -15,7 +15,7 @@ namespace CalnoRix.Configuration.Internal
 	/// Cache of element infos keyed by ElementID; setting an info with an existing ID replaces the
 	/// earlier entry.
 	/// </summary>
-	internal class ElementInfoDictionary : Dictionary<Guid, ConfigurationElementInfo>
+	internal class ElementInfoDictionary : Dictionary<string, ConfigurationElementInfo>
 	{
 		
 		public ElementInfoDictionary() : base()

@@ -16,6 +16,14 @@ namespace CalnoRix.ZalriVio.Schema
 {
     public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
     {
+        /// <summary>
+        /// A column of a reverse severity counter (ReverseSeverityPerfCounter or a type derived from
+        /// it), whose lower values are the worse ones.
+        /// </summary>
+        public static bool IsReverseCounter(Type columnType)
+        {
+            return columnType != null && typeof(ReverseSeverityPerfCounter).IsAssignableFrom(columnType);
+        }
 
         /// <summary>
         /// Sets column types, display adapters, filter editors and computed-column getters for the

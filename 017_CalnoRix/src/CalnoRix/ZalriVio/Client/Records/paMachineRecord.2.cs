@@ -227,6 +227,8 @@ namespace CalnoRix.ZalriVio.Client.Records
 
 		}
 
+		public ConnectionType ConnectionType { get; set; }
+
 		public string ConnectionTypeString()
 		{
 			// A machine in state None always reports the None connection type, whatever

@@ -308,8 +308,8 @@ namespace CalnoRix.ZalriVio.Client.Records.Associations
 				remote_records.ForEach(r => DetachRecord(feed_transaction, r, result));
 				feed_transaction.Commit();
 
-				result.IncomingByNode = remote_members.GroupBy(m => m.NodeId).ToDictionary(g => g.Key, g => g.Count());
-				foreach (KeyValuePair<string, int> incoming in result.IncomingByNode)
+				result.IncomingPerNode = remote_members.GroupBy(m => m.NodeId).ToDictionary(g => g.Key, g => g.Count());
+				foreach (KeyValuePair<string, int> incoming in result.IncomingPerNode)
 				{
 					feedState.IncrementIncomming(incoming.Key, -incoming.Value);
 				}

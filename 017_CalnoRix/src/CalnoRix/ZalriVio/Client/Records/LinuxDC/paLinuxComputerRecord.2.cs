@@ -51,6 +51,8 @@ namespace CalnoRix.ZalriVio.Client.Records.LinuxDC
             }
         }
 
+        public ExtensionConnectionState State { get; private set; }
+
         public bool IsVolatile {
             get {
                 return false;
