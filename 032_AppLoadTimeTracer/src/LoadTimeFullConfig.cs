@@ -18,7 +18,7 @@ namespace AppLoadTimeTracer
 namespace AppLoadTimeTracer
 {
     /// <summary>
-    /// What the tracer traces with: whether tracing is on, and this machine's own settings.
+    /// What the tracer traces with: whether tracing is on, the rules, and this machine's own settings.
     /// </summary>
     [System.Runtime.Serialization.DataContract]
     public class LoadTimeFullConfig
@@ -28,5 +28,14 @@ namespace AppLoadTimeTracer
 
         [System.Runtime.Serialization.DataMember]
         public LocalLoadTimeConfig LocalConfig { get; set; }
+
+        /// <summary>
+        /// The load-time rules to trace by, and the browser URL settings.
+        /// </summary>
+        [System.Runtime.Serialization.DataMember]
+        public System.Collections.Generic.List<AppLoadTimeRule> AllRules { get; set; }
+
+        [System.Runtime.Serialization.DataMember]
+        public BrowserURLSettings BrowserURLSettings { get; set; }
     }
 }
