@@ -147,7 +147,7 @@ public class IndividualBrokerHealth
                 }
                 // A key with no entry in BrokerInfo or HealthActions throws here, and the whole
                 // check ends in the catch block without storing a result in dict.
-                if (!BrokerInfo[key].TryToConnect(null))
+                if (!BrokerInfo[key].isPenalty(null))
                 {
                     XDAdminExecutionContext xec = new XDAdminExecutionContext(HealthActions[key].Command + " " + info.Info.Name, credentials, rp, info, RunPSCommandsSync);
                     eventList.Add(xec.RunAdminCommand(HealthActions[key].Action));
