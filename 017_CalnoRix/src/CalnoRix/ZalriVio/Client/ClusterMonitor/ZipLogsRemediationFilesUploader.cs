@@ -2,6 +2,7 @@ using libSecureStream;
 using log4net;
 using Newtonsoft.Json;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation;
+using CalnoRix.ZalriVio.ChangeLogLevelRemediation;
 using CalnoRix.Common;
 using CalnoRix.ZalriVio.DataContracts;
 using CalnoRix.ZalriVio.DataContracts.Inventory;

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using CalnoRix.ZalriVio.Client.AgentsManagement;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Connections;
 using CalnoRix.ZalriVio.Client.InformationSources;
+using CalnoRix.ZalriVio.DataContracts;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
 {
@@ -17,6 +18,9 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
     {
         Task<Version> getMonitorAgentVersion(MonitorRequest request);
         Task<string> getMonitorStatus(MonitorRequest request);
+        MonitorRequestResponse CheckIfTheRequestIsPossible(RequestToMonitor request);
+        void ForwardRequestToMonitor(RequestToMonitor request);
+        string GetMonitorServiceStatus(RequestToMonitor request);
     }
 
     public partial class MonitorManagementService: IMonitorManagementService, IDisposable

@@ -16,6 +16,7 @@ using log4net.Core;
 using log4net.Repository;
 using log4net.Repository.Hierarchy;
 using CalnoRix.Core.Services;
+using CalnoRix.ZalriVio.ChangeLogLevelRemediation;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.Actions;
 using CalnoRix.ZalriVio.DataContracts;
 using CalnoRix.ZalriVio.Logging;
@@ -64,7 +65,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
         private string _region;
         private string _jwt;
         private RemediationTimerManager _remediationTimerManager;
-        private RemediationZipFileUploadFactory _remediationLogsUploadZipFactory;
+        private ZipLogsRemediationFilesUploader _remediationLogsUploadZipFactory;
         private IRemediationUploaderClient _remediationLogsUploaderConsumer;
         private IRemediationLogManagerParameters _remediationLogManagerParameters;
         private bool _isDisposed = false;
@@ -127,7 +128,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
                     _log4NetAppDataFolderPath = Log4NetConfigurationManager.GetLog4NetFolderPath();
                     _failedUploadsPath = Path.Combine(_log4NetAppDataFolderPath, "FailedUploads");
                     _remediationTimerManager = new RemediationTimerManager(_logLevelRequestToMonitor, _log);
-                    _remediationLogsUploadZipFactory = new RemediationZipFileUploadFactory(_remediationLogsUploaderConsumer, _log);
+                    _remediationLogsUploadZipFactory = new ZipLogsRemediationFilesUploader(_remediationLogsUploaderConsumer, _log);
                     var parameters = new RemediationZipFileUploadParameters
                     {
                         JwtToken = _jwt,
