@@ -78,7 +78,7 @@ namespace FolderTreeSync
             return new CalnoRix.ZalriVio.Communication.Data.GetBufferedEventsResponse
             {
                 IsFirstEvent = response.IsFirstEvent,
-                Snapshots = SnapshotMappingExtensions.ToSnapshot(response.Snapshots),
+                Snapshots = SnapshotMappingExtensions.ToSnapshots(response.Snapshots),
                 Events = RecordEventMapper.ToInformationSourceEvents(response.Events),
                 ErrorCode = response.ErrorCode,
                 ErrorDescription = StringExtensions.FromGrpcString(response.ErrorDescription),

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Schema.Properties;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace FolderTreeSync
 {
@@ -23,13 +24,13 @@ namespace FolderTreeSync
                 // Only an update that follows a still-queued update is merged. Any other type, or
                 // an update after another event type, is queued on its own and becomes the
                 // record's latest event.
-                if (recordEvent.EventType == RecordEventType.RecordUpdated)
+                if (recordEvent.EventType == RecordEventType.Update)
                 {
                     if (m_recordIdToLatestEvent.TryGetValue(recordId, out RecordEvent latestEventFound))
                     {
                         switch (latestEventFound.EventType)
                         {
-                            case RecordEventType.RecordUpdated:
+                            case RecordEventType.Update:
                                 // Mutates the event already in the queue, so the merged values go
                                 // out at that event's original place in the queue.
                                 MergeProperites(latestEventFound.Data.Properties, recordEvent.Data.Properties);

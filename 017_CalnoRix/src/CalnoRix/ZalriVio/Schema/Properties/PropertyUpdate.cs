@@ -63,6 +63,12 @@ namespace CalnoRix.ZalriVio.Schema.Properties
             return PropertyName + "=" + Value;
         }
 
+        public string GetStringValue()
+        {
+            object current = Value;
+            return current == null ? string.Empty : current.ToString();
+        }
+
         /// <summary>
         /// Converts a value to the given type: null stays null, enums and nullable types are
         /// handled, text is parsed with the invariant culture. A value that cannot be converted

@@ -25,6 +25,8 @@ namespace paClient.Core.Agents.AgentsStateReporting
         /// </summary>
         private const int MaxErrorsInPull = 10;
 
+        private readonly LinkedList<AgentErrorData> _errorsToReport;
+
         public DefaultAgentErrorsReporter()
         {
             _errorsToReport = new LinkedList<AgentErrorData>();
