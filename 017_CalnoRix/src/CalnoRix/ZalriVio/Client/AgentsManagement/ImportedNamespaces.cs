@@ -630,3 +630,15 @@ namespace ZalriVio.WebSocket.Common
 namespace CalnoRix.Logging.Common
 {
 }
+namespace CalnoRix.Common.Extensions
+{
+}
+namespace CalnoRix.ZalriVio.Client.AWS
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.Events
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.Members
+{
+}

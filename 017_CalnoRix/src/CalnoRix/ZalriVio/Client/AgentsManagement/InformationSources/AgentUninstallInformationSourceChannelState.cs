@@ -6,6 +6,7 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Schema;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
 {
@@ -65,14 +66,14 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                 return;
             }
             foreach (var tb in e.Events) {
-                // Add and RecordChanged both write through Update. Any other event type is
+                // Add and Update both write through Update. Any other event type is
                 // ignored.
                 switch (tb.EventType) {
                     case RecordEventType.Add:
-                    case RecordEventType.RecordChanged:
+                    case RecordEventType.Update:
                         transaction.Update(tb.Data);
                         break;
-                    case RecordEventType.RecordDeleted:
+                    case RecordEventType.Remove:
                         transaction.RemoveRecord(tb.Data.TableName, tb.Data.RecordId, true);
                         break;
                 }

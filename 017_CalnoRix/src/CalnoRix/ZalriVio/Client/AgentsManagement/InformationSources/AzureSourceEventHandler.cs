@@ -23,6 +23,7 @@ using CalnoRix.ZalriVio.Hypervisors;
 using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.Properties;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
 {
@@ -238,18 +239,18 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
         {
             var endpointEvents = new RecordEventCollection();
 
-            // Without sync, every snapshot row becomes a Create event and no stored record is
+            // Without sync, every snapshot row becomes an Add event and no stored record is
             // deleted.
             if (shouldSyncSnapshot == false)
             {
                 endpointEvents.Events.AddMany(
                     computerSnapshot.ExtentionData.SelectMany(
-                        record => record.Records, (record, row) => new RecordEvent(RecordEventType.Create, row)));
+                        record => record.Records, (record, row) => new RecordEvent(RecordEventType.Add, row)));
             }
             else
             {
                 // The stored records and the snapshot rows are compared by ID, ignoring case.
-                // Example: stored {A, B} and snapshot {a, C} give Update a, Create C and Delete B.
+                // Example: stored {A, B} and snapshot {a, C} give Update a, Add C and Remove B.
                 var currentRecordIds = m_recordsDB
                     .GetInformationSourceRecords(Channel.oGuid)
                     .ToDictionary(item => item.ID, StringComparer.InvariantCultureIgnoreCase);
@@ -263,14 +264,14 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
 
                 var createEvents = snapshotRecordIds
                     .Select(record => currentRecordIds.ContainsKey(record.Key) == false
-                                          ? new RecordEvent(RecordEventType.Create, record.Value)
+                                          ? new RecordEvent(RecordEventType.Add, record.Value)
                                           : new RecordEvent(RecordEventType.Update, record.Value));
 
                 var deleteEvents = currentRecordIds
                     .Where(record => snapshotRecordIds.ContainsKey(record.Key) == false)
                     .Select(
                         record => new RecordEvent(
-                            RecordEventType.Delete,
+                            RecordEventType.Remove,
                             new ZalriVioRecordData(record.Value.EntityName, record.Value.ID)));
 
                 endpointEvents.Events.AddMany(createEvents);
@@ -317,7 +318,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
             #region Process generic records
 
             // Handle here only the events that are not deletions
-            var positiveEvents = informationEvents.Events.Where(e => e.EventType != RecordEventType.Delete).ToList();
+            var positiveEvents = informationEvents.Events.Where(e => e.EventType != RecordEventType.Remove).ToList();
 
             // Folders
             ProcessEvents(positiveEvents, "AzureFolder", (data, dataTransaction) => HandleAzureFolderEvent(data, state, dataTransaction));
@@ -349,7 +350,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
 
             // Now handle here only the delete events
             var negativeEvents =
-                informationEvents.Events.Where(e => e.EventType == RecordEventType.Delete).ToList();
+                informationEvents.Events.Where(e => e.EventType == RecordEventType.Remove).ToList();
 
             // Remote apps
             ProcessEvents(negativeEvents, "AvdRemoteApps", (data, dataTransaction) => HandleAvdRemoteAppEvent(data, state, dataTransaction));
@@ -483,7 +484,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
         {
             switch (eventData.EventType)
             {
-                case RecordEventType.Create:
+                case RecordEventType.Add:
                     // A workspace is stamped with the connection's name as its subscription before
                     // the record is built.
                     eventData.Data.AddOrUpdateProperty("AzSubscription", ((paAzureConnection)state.ExtensionConnection).sName);
@@ -493,7 +494,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                 case RecordEventType.Update:
                     transaction.Update(eventData.Data);
                     break;
-                case RecordEventType.Delete:
+                case RecordEventType.Remove:
                     state.ProcessRecordRemoval(transaction, eventData.Data);
                     break;
             }
@@ -503,13 +504,13 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
         {
             switch (eventData.EventType)
             {
-                case RecordEventType.Create:
+                case RecordEventType.Add:
                     transaction.AddRecord(CreateAzureResourceRecordWithFolderPath<paAvdHostPoolRecord>(eventData.Data), false);
                     break;
                 case RecordEventType.Update:
                     transaction.Update(eventData.Data);
                     break;
-                case RecordEventType.Delete:
+                case RecordEventType.Remove:
                     state.ProcessRecordRemoval(transaction, eventData.Data);
                     break;
             }
@@ -519,7 +520,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
         {
             switch (eventData.EventType)
             {
-                case RecordEventType.Create:
+                case RecordEventType.Add:
                     // Associate parent workspace
                     var avdWorkspaceGuid = eventData.Data.GetPropertyValueOrDefault("AvdWorkspaceGuid", null)?.ToString();
                     var workspace = AzureRecordLookup.GetAvdWorkspace(m_recordsDB, avdWorkspaceGuid);
@@ -530,7 +531,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                 case RecordEventType.Update:
                     transaction.Update(eventData.Data);
                     break;
-                case RecordEventType.Delete:
+                case RecordEventType.Remove:
                     state.ProcessRecordRemoval(transaction, eventData.Data);
                     break;
             }
@@ -540,7 +541,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
         {
             switch (eventData.EventType)
             {
-                case RecordEventType.Create:
+                case RecordEventType.Add:
                     var connection = state.ExtensionConnection as paAzureConnection;
 
                     // The resource group path is used only as a gate here. A session without
@@ -563,7 +564,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                 case RecordEventType.Update:
                     transaction.Update(eventData.Data);
                     break;
-                case RecordEventType.Delete:
+                case RecordEventType.Remove:
                     // The table name is set before removal so the delete goes to the user session
                     // table whatever the event carried.
                     eventData.Data.TableName = "AvdUserSessions";
@@ -576,7 +577,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
         {
             switch (eventData.EventType)
             {
-                case RecordEventType.Create:
+                case RecordEventType.Add:
                     var remoteAppRecord = CreateAvdRemoteAppRecord(eventData.Data) as paAvdRemoteApp;
 
                     if (remoteAppRecord == null)
@@ -594,7 +595,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                     eventData.Data.TableName = "ProcessGroups";
                     transaction.Update(eventData.Data);
                     break;
-                case RecordEventType.Delete:
+                case RecordEventType.Remove:
                     eventData.Data.TableName = "ProcessGroups";
                     state.ProcessRecordRemoval(transaction, eventData.Data);
                     break;
@@ -685,7 +686,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
         {
             switch (eventData.EventType)
             {
-                case RecordEventType.Create:
+                case RecordEventType.Add:
                     var connection = state.ExtensionConnection as paAzureConnection;
 
                     var succeeded = TryGetFolderPath(
@@ -724,7 +725,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                 case RecordEventType.Update:
                     transaction.Update(eventData.Data);
                     break;
-                case RecordEventType.Delete:
+                case RecordEventType.Remove:
                     // A delete for a machine that is not stored does nothing. Otherwise it is
                     // detached from its resource group before removal.
                     var record = m_recordsDB.GetRecord("AzureComputer", eventData.Data.RecordId) as paAzureMachineRecord;
@@ -747,7 +748,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
         {
             switch (eventData.EventType)
             {
-                case RecordEventType.Create:
+                case RecordEventType.Add:
                     var connection = state.ExtensionConnection as paAzureConnection;
 
                     var succeeded = TryGetFolderPath(
@@ -781,7 +782,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                     eventData.Data.TableName = "vDisks";
                     transaction.Update(eventData.Data);
                     break;
-                case RecordEventType.Delete:
+                case RecordEventType.Remove:
                     eventData.Data.TableName = "vDisks";
                     state.ProcessRecordRemoval(transaction, eventData.Data);
                     var vdiskRecordRecordToDelete = m_recordsDB.GetRecord(eventData.Data.TableName, eventData.Data.RecordId) as paAzureDiskRecord;
@@ -820,7 +821,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
         {
             switch (eventData.EventType)
             {
-                case RecordEventType.Create:
+                case RecordEventType.Add:
                     var connection = state.ExtensionConnection as paAzureConnection;
                     // Each resource group folder is parented to this channel's guid.
                     var resourceGroup = CreateFolderTreeItemFromRecordData<cuAzureResourceGroupTreeItem>(eventData.Data, Channel.oGuid.ToString());
@@ -842,7 +843,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                 case RecordEventType.Update:
                     transaction.Update(eventData.Data);
                     break;
-                case RecordEventType.Delete:
+                case RecordEventType.Remove:
                     var folderPaths = new List<string>();
                     // The record ID is what is passed as the folder identifier for removal.
                     folderPaths.Add(eventData.Data.RecordId);

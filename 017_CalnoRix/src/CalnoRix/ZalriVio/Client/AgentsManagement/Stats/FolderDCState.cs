@@ -5,6 +5,7 @@ using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.Adapters;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
@@ -13,7 +14,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 
     /// <summary>
     /// Tracks, per folder ID, which non-identity properties were last reported, so later rounds can
-    /// reset counters that stop arriving and emit Removed for folders that vanish.
+    /// reset counters that stop arriving and emit Remove for folders that vanish.
     /// </summary>
     public class FolderDCState
     {
@@ -33,7 +34,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
         }
 
         /// <summary>
-        /// Builds one event per aggregated record plus one Removed event per tracked folder absent
+        /// Builds one event per aggregated record plus one Remove event per tracked folder absent
         /// from this round; updates the tracked state as it goes.
         /// </summary>
         public List<RecordEvent> CompleteDataAccordingToState(IEnumerable<ZalriVioRecordData> aggregation, IEnumerable<paFolderRecord> systemFolders)
@@ -55,8 +56,8 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                 if (!propertyState.TryGetValue(data.RecordId, out var state))
                 {
                     // A folder first seen here but already present in the system folders is
-                    // reported as Modified, not Added.
-                    var evType = actualSchemaFolders.Contains(data.RecordId) ? RecordEventType.Modified : RecordEventType.Added;
+                    // reported as Update, not Add.
+                    var evType = actualSchemaFolders.Contains(data.RecordId) ? RecordEventType.Update : RecordEventType.Add;
                     state = new HashSet<string>(currProps);
                     propertyState[data.RecordId] = state;
                     res.Add(new RecordEvent(evType, data));
@@ -68,7 +69,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                     AppendResetData(data, state.Where(x => !data.HasProperty(x)));
                     state.Clear();
                     state.AddMany(currProps);
-                    res.Add(new RecordEvent(RecordEventType.Modified, data));
+                    res.Add(new RecordEvent(RecordEventType.Update, data));
                 }
                 folderIDsFromState.Remove(data.RecordId);
             }
@@ -79,12 +80,12 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                 var data = new ZalriVioRecordData(_table, unknownID);
                 if (propertyState.TryGetValue(unknownID, out var state))
                     AppendResetData(data, state);
-                res.Add(new RecordEvent(RecordEventType.Removed, data));
+                res.Add(new RecordEvent(RecordEventType.Remove, data));
             }
-            // State is dropped only after all events are built, so the Removed records above could
+            // State is dropped only after all events are built, so the Remove records above could
             // still read it.
             foreach (var record in res)
-                if (record.EventType == RecordEventType.Removed)
+                if (record.EventType == RecordEventType.Remove)
                     propertyState.Remove(record.Data.RecordId);
             return res;
         }

@@ -13,6 +13,7 @@ using CalnoRix.ZalriVio.Client.Records.Members;
 using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.Properties;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats;
 
@@ -132,8 +133,8 @@ public partial class FolderStatsDataCollector
 			case RecordEventType.Update:
 				dBTransaction.Update(item.Data);
 				break;
-			case RecordEventType.Create:
-				// A Create event is written only for a folder already in the table; unknown IDs
+			case RecordEventType.Add:
+				// An Add event is written only for a folder already in the table; unknown IDs
 				// are dropped. Volatile folders are pulled from the tree instead of being stored,
 				// and other known folders are stored as an update.
 				if (dictionary.TryGetValue(item.Data.RecordId, out var value))

@@ -5,6 +5,7 @@ using log4net;
 using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Client.AgentsManagement;
 using CalnoRix.ZalriVio.Client.AgentsManagement.AgentStateReporting;
+using AgentErrorHistory = global::FolderTreeSync.AgentErrorHistory;
 
 namespace paClient.Core.Infrastructure.AgentsManagement.AgentStateReporting
 {
@@ -17,7 +18,7 @@ namespace paClient.Core.Infrastructure.AgentsManagement.AgentStateReporting
 		private static readonly ILog log = LogManager.GetLogger("AgentsStateRepository");
 		private readonly ISystemClock _systemClock;
 		private readonly Dictionary<AgentConnectionKey, AgentStateData> _agentsState = new Dictionary<AgentConnectionKey, AgentStateData>();
-		private readonly Dictionary<AgentErrorsKey, AgentErrors> _agentErrors = new Dictionary<AgentErrorsKey, AgentErrors>();
+		private readonly Dictionary<AgentErrorsKey, AgentErrorHistory> _agentErrors = new Dictionary<AgentErrorsKey, AgentErrorHistory>();
 
 		public AgentsStateRepository(ISystemClock systemClock)
 		{
@@ -137,7 +138,7 @@ namespace paClient.Core.Infrastructure.AgentsManagement.AgentStateReporting
 				// errors append to it with the clock's current time.
 				if (!_agentErrors.TryGetValue(key, out var errors))
 				{
-					errors = new AgentErrors();
+					errors = new AgentErrorHistory();
 					_agentErrors.Add(key, errors);
 				}
 
@@ -157,7 +158,7 @@ namespace paClient.Core.Infrastructure.AgentsManagement.AgentStateReporting
 				{
 					if (_agentErrors.TryGetValue(error.Key, out var errorList))
 					{
-						errorList.Remove(error.Value);
+						errorList.RemoveErrors(error.Value);
 						// A key whose list becomes empty is dropped, so GetAgentErrors never
 						// returns empty collections.
 						if (!errorList.HasErrors)
@@ -175,7 +176,7 @@ namespace paClient.Core.Infrastructure.AgentsManagement.AgentStateReporting
 			{
 				// Materialises each list with GetAll inside the lock so the result does not depend
 				// on later changes.
-				return _agentErrors.ToDictionary(kvp => kvp.Key, kvp => kvp.Value.GetAll());
+				return _agentErrors.ToDictionary(kvp => kvp.Key, kvp => kvp.Value.ToList());
 			}
 		}
 	}
