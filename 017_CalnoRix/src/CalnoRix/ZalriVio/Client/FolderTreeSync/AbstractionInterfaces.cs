@@ -75,7 +75,7 @@ namespace CalnoRix.ZalriVio.Client.FolderTreeSync
         /// </summary>
         private string GetFullMessage(string mainMessage)
         {
-            string mandatoryPart = $"event_name={LogEventTags.EventName} command_name={_methodName} message='{mainMessage}'";
+            string mandatoryPart = $"event_name={ExtensionInfo.ExtensionName} command_name={_methodName} message='{mainMessage}'";
             IEnumerable<string> keyValuePairs = _extraProperties.Select(lambda => lambda()).Select(logProperty => $"{logProperty.Key}='{logProperty.Value}'");
             string logProperties = string.Join(" ", keyValuePairs);
 
