@@ -2717,7 +2717,7 @@ namespace CalnoRix.ZalriVio.Client
                     var actions = trigger.TriggerActions.ToArray();
                     foreach (var action in actions)
                     {
-                        if (action.TriggerActionType == (int)eIncidentTaskType.SMTP)
+                        if (action.TriggerActionType == (int)eIncidentTaskType.SendSMTP)
                         {
                             // Disable equal to 1 marks a disabled action. The same rule is applied
                             // in every action collector.
@@ -2760,7 +2760,7 @@ namespace CalnoRix.ZalriVio.Client
                     var actions = trigger.TriggerActions.ToArray();
                     foreach (var action in actions)
                     {
-                        if (action.TriggerActionType == (int)eIncidentTaskType.AUDIBLE_ALERTS)
+                        if (action.TriggerActionType == (int)eIncidentTaskType.AudibleAlerts)
                         {
                             if (action.Disable == 1)
                                 continue;
@@ -2789,7 +2789,7 @@ namespace CalnoRix.ZalriVio.Client
                     var actions = trigger.TriggerActions.ToArray();
                     foreach (var action in actions)
                     {
-                        if (action.TriggerActionType == (int)eIncidentTaskType.EVENT_LOG_ENTRY)
+                        if (action.TriggerActionType == (int)eIncidentTaskType.EventLogEntry)
                         {
                             if (action.Disable == 1)
                                 continue;
@@ -2817,7 +2817,7 @@ namespace CalnoRix.ZalriVio.Client
             // rather than looking the trigger up again, and it has no exception guard.
             foreach (var action in Trigger.TriggerActions)
             {
-                if (action.TriggerActionType != (int)eIncidentTaskType.AUTO_ACTION)
+                if (action.TriggerActionType != (int)eIncidentTaskType.RunAction)
                     continue;
                 if (action.Disable == 1)
                     continue;
@@ -2837,7 +2837,7 @@ namespace CalnoRix.ZalriVio.Client
                     var actions = trigger.TriggerActions.ToArray();
                     foreach (var action in actions)
                     {
-                        if (action.TriggerActionType == (int)eIncidentTaskType.DUMP_TO_DISK)
+                        if (action.TriggerActionType == (int)eIncidentTaskType.DumpToDisk)
                         {
                             if (action.Disable == 1)
                                 continue;
@@ -2865,7 +2865,7 @@ namespace CalnoRix.ZalriVio.Client
                     var actions = trigger.TriggerActions.ToArray();
                     foreach (var action in actions)
                     {
-                        if (action.TriggerActionType == (int)eIncidentTaskType.SNAPSHOT)
+                        if (action.TriggerActionType == (int)eIncidentTaskType.RecordSnapshot)
                         {
                             if (action.Disable == 1)
                                 continue;
@@ -2898,12 +2898,12 @@ namespace CalnoRix.ZalriVio.Client
                     {
                         switch ((eIncidentTaskType)action.TriggerActionType)
                         {
-                            case eIncidentTaskType.EMAIL:
+                            case eIncidentTaskType.Email:
                                 // The result flag is always true, so any EMAIL or SMTP action sets
                                 // its flag.
                                 recipents.hasCloudEmails = recipents.hasCloudEmails || result;
                                 break;
-                            case eIncidentTaskType.SMTP:
+                            case eIncidentTaskType.SendSMTP:
                                 if (action.Properties.TryGetValue("To", out actionProperty))
                                 {
                                     recipents.smtpTo = actionProperty.Value;
@@ -2914,7 +2914,7 @@ namespace CalnoRix.ZalriVio.Client
                                 }
                                 recipents.hasSMTP = recipents.hasSMTP || result;
                                 break;
-                            case eIncidentTaskType.AUTO_ACTION:
+                            case eIncidentTaskType.RunAction:
                                 if (action.Properties.TryGetValue("SendOutPut", out actionProperty))
                                 {
                                     sendOutput = Convert.ToBoolean(actionProperty.Value);
@@ -2953,7 +2953,7 @@ namespace CalnoRix.ZalriVio.Client
                     var actions = trigger.TriggerActions.ToArray();
                     foreach (var action in actions)
                     {
-                        if (action.TriggerActionType == (int)eIncidentTaskType.EMAIL)
+                        if (action.TriggerActionType == (int)eIncidentTaskType.Email)
                         {
                             if (action.Disable == 1)
                                 continue;
@@ -2981,7 +2981,7 @@ namespace CalnoRix.ZalriVio.Client
                     var actions = trigger.TriggerActions.ToArray();
                     foreach (var action in actions)
                     {
-                        if (action.TriggerActionType == (int)eIncidentTaskType.CLOUD_PUSH_NOTIFICATION)
+                        if (action.TriggerActionType == (int)eIncidentTaskType.SendPushNotification)
                         {
                             if (action.Disable == 1)
                                 continue;

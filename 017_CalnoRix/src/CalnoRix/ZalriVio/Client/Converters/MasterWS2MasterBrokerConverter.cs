@@ -10,7 +10,7 @@ namespace CalnoRix.ZalriVio.Client.Converters
         public static CalnoRix.ZalriVio.MasterService.Contracts.MasterIdentifier Convert2MasterWSType(Calnorix.ZalriVio.Master.Client.Identifier identifier)
         {
             // ClientId is mapped onto CallerId; the other fields keep their names.
-            return new MasterService.Contracts.MasterIdentifier()
+            return new CalnoRix.ZalriVio.MasterService.Contracts.MasterIdentifier()
             {
                 CallerId = identifier.ClientId,
                 IsMonitor = identifier.IsMonitor,

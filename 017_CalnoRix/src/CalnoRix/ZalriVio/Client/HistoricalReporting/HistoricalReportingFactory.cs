@@ -44,7 +44,6 @@ using CalnoRix.ZalriVio.Credentials;
 using CalnoRix.ZalriVio.Credentials.Encryption;
 using CalnoRix.ZalriVio.Credentials.Encryption.Readers;
 using CalnoRix.ZalriVio.Entity;
-using CalnoRix.ZalriVio.General;
 using CalnoRix.ZalriVio.Persistence.File;
 using CalnoRix.ZalriVio.Routing.AWS.Client;
 using CalnoRix.ZalriVio.Routing.AWS.Client.Endpoints.Ssm;

@@ -9,7 +9,7 @@ using CalnoRix.Core.Services;
 using CalnoRix.ZalriVio.Client.Cache;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
-using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
+using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director;
 using ZalriVio.ConfigurationModels.Models.UploaderSettings;
 using CalnoRix.Services;
 using CalnoRix.ZalriVio.Client.Records.DB;

@@ -24,7 +24,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
             switch (me) {
                 case SBAExecutionContext.TargetComputer:
                     return TargetComputer;
-                case SBAExecutionContext.ConsoleMonitor:
+                case SBAExecutionContext.Console:
                     return ConsoleMonitor;
                 case SBAExecutionContext.UserSession:
                     return UserSession;

@@ -4,7 +4,6 @@ using CalnoRix.ZalriVio.Client.Incidents.IncidentsPropertyProvider;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Incidents.Schema;
 using CalnoRix.Core.Exceptions;
-using CalnoRix.Core.Interfaces;
 using CalnoRix.Core.Services;
 using ZalriVio.Configuration.Contracts;
 using CalnoRix.Core.WebServices;

@@ -70,37 +70,37 @@ namespace CalnoRix.ZalriVio.Client.Incidents
             return new Dictionary<eEntityType, string>
             {
                 { eEntityType.Folder, "Folders" },
-                { eEntityType.Computer, "Computers" },
+                { eEntityType.Machine, "Computers" },
                 { eEntityType.Session, "Sessions" },
                 { eEntityType.Process, "Processes" },
                 { eEntityType.Service, "Services" },
                 { eEntityType.Account, "Accounts" },
-                { eEntityType.Application, "ProcessGroups" },
-                { eEntityType.Host, "Hosts" },
+                { eEntityType.ProcessGroup, "ProcessGroups" },
+                { eEntityType.Hosts, "Hosts" },
                 { eEntityType.Hypervisor, "Hosts" },
                 { eEntityType.Datastore, "Datastores" },
-                { eEntityType.DatastoreOnHost, "Datastores on Hosts" },
-                { eEntityType.vDisk, "vDisks" },
+                { eEntityType.DSHA, "Datastores on Hosts" },
+                { eEntityType.VDisk, "vDisks" },
                 { eEntityType.LogicalDisk, "LogicalDisks" },
                 { eEntityType.FsLogixDisk, "FsLogixDisks" },
                 { eEntityType.NetScaler, "NetScalers" },
-                { eEntityType.NetScalerLb, "LoadBalancers" },
-                { eEntityType.NetScalerLbServiceGroup, "LBServiceGroups" },
-                { eEntityType.NetScalerLbService, "LBServices" },
-                { eEntityType.NetScalerGateway, "Gateways" },
+                { eEntityType.LoadBalancer, "LoadBalancers" },
+                { eEntityType.LBServiceGroup, "LBServiceGroups" },
+                { eEntityType.LBService, "LBServices" },
+                { eEntityType.Gateway, "Gateways" },
                 { eEntityType.NIC, "NICs" },
                 { eEntityType.STA, "STAs" },
-                { eEntityType.Licensing, "Citrix Licenses" },
-                { eEntityType.AVDHostPool, "AvdHostPools" },
-                { eEntityType.AVDWorkspace, "AvdWorkspaces" },
-                { eEntityType.AVDApplicationGroup, "AvdApplicationGroups" },
-                { eEntityType.CitrixConnectionFailureLogs, "CitrixConnectionFailureLog" },
+                { eEntityType.CitrixLicensing, "Citrix Licenses" },
+                { eEntityType.AvdHostPool, "AvdHostPools" },
+                { eEntityType.AvdWorkspace, "AvdWorkspaces" },
+                { eEntityType.AvdApplicationGroup, "AvdApplicationGroups" },
+                { eEntityType.CitrixConnectionFailureLog, "CitrixConnectionFailureLog" },
                 { eEntityType.CitrixConnections, "CitrixConnectionAttempts" },
-                { eEntityType.CVADRegistrationFailureEvents, "RegistrationFailureEvents" },
-                { eEntityType.CVADRegistrationFailureIncidents, "RegistrationFailureIncidents" },
-                { eEntityType.UAG, "UAGs" },
-                { eEntityType.GPU, "GPUs" },
-                { eEntityType.vGPU, "vGPUs" },
+                { eEntityType.RegistrationFailureEvents, "RegistrationFailureEvents" },
+                { eEntityType.RegistrationFailureIncident, "RegistrationFailureIncidents" },
+                { eEntityType.Uag, "UAGs" },
+                { eEntityType.Gpu, "GPUs" },
+                { eEntityType.VGpu, "vGPUs" },
             };
         }
 
@@ -126,7 +126,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
             var entityTypesDictionary = new Dictionary<eEntityType, InternalEntityType>
             {
                 {eEntityType.Folder, new InternalEntityType(eEntityType.Folder, "Folder")},
-                {eEntityType.Computer, new InternalEntityType(eEntityType.Computer, "Machine")},
+                {eEntityType.Machine, new InternalEntityType(eEntityType.Machine, "Machine")},
             };
             // Session and Account are left out in the virtual-servers console mode. Their
             // positions in the sequence keep the remaining order stable either way.
@@ -141,54 +141,54 @@ namespace CalnoRix.ZalriVio.Client.Incidents
                     new InternalEntityType(eEntityType.Account, "Account"));
             }
 
-            entityTypesDictionary.Add(eEntityType.Application,
-                new InternalEntityType(eEntityType.Application, "Application"));
+            entityTypesDictionary.Add(eEntityType.ProcessGroup,
+                new InternalEntityType(eEntityType.ProcessGroup, "Application"));
             // Hypervisor is shown as "Host". The separate Host type has a table name but is never
             // offered here.
             entityTypesDictionary.Add(eEntityType.Hypervisor, new InternalEntityType(eEntityType.Hypervisor, "Host"));
             entityTypesDictionary.Add(eEntityType.Datastore,
                 new InternalEntityType(eEntityType.Datastore, "Datastore"));
-            entityTypesDictionary.Add(eEntityType.DatastoreOnHost,
-                new InternalEntityType(eEntityType.DatastoreOnHost, "Datastores on Host"));
-            entityTypesDictionary.Add(eEntityType.vDisk,
-                new InternalEntityType(eEntityType.vDisk, "Virtual Disks"));
+            entityTypesDictionary.Add(eEntityType.DSHA,
+                new InternalEntityType(eEntityType.DSHA, "Datastores on Host"));
+            entityTypesDictionary.Add(eEntityType.VDisk,
+                new InternalEntityType(eEntityType.VDisk, "Virtual Disks"));
             entityTypesDictionary.Add(eEntityType.LogicalDisk,
                 new InternalEntityType(eEntityType.LogicalDisk, "Logical Disk"));
             entityTypesDictionary.Add(eEntityType.FsLogixDisk,
                 new InternalEntityType(eEntityType.FsLogixDisk, "FSLogix Disk"));
             entityTypesDictionary.Add(eEntityType.NetScaler,
                 new InternalEntityType(eEntityType.NetScaler, "NetScaler"));
-            entityTypesDictionary.Add(eEntityType.NetScalerLb,
-                new InternalEntityType(eEntityType.NetScalerLb, "Load Balancer"));
-            entityTypesDictionary.Add(eEntityType.NetScalerLbServiceGroup,
-                new InternalEntityType(eEntityType.NetScalerLbServiceGroup, "LB Service Group"));
-            entityTypesDictionary.Add(eEntityType.NetScalerLbService,
-                new InternalEntityType(eEntityType.NetScalerLbService, "LB Service"));
-            entityTypesDictionary.Add(eEntityType.NetScalerGateway,
-                new InternalEntityType(eEntityType.NetScalerGateway, "Gateway"));
+            entityTypesDictionary.Add(eEntityType.LoadBalancer,
+                new InternalEntityType(eEntityType.LoadBalancer, "Load Balancer"));
+            entityTypesDictionary.Add(eEntityType.LBServiceGroup,
+                new InternalEntityType(eEntityType.LBServiceGroup, "LB Service Group"));
+            entityTypesDictionary.Add(eEntityType.LBService,
+                new InternalEntityType(eEntityType.LBService, "LB Service"));
+            entityTypesDictionary.Add(eEntityType.Gateway,
+                new InternalEntityType(eEntityType.Gateway, "Gateway"));
             entityTypesDictionary.Add(eEntityType.NIC,
                 new InternalEntityType(eEntityType.NIC, "NIC"));
             entityTypesDictionary.Add(eEntityType.STA,
                 new InternalEntityType(eEntityType.STA, "STA"));
-            entityTypesDictionary.Add(eEntityType.Licensing,
-                new InternalEntityType(eEntityType.Licensing, "Citrix Licensing"));
-            entityTypesDictionary.Add(eEntityType.CitrixConnectionFailureLogs,
-                new InternalEntityType(eEntityType.CitrixConnectionFailureLogs, "Citrix Connection Failure Log"));
+            entityTypesDictionary.Add(eEntityType.CitrixLicensing,
+                new InternalEntityType(eEntityType.CitrixLicensing, "Citrix Licensing"));
+            entityTypesDictionary.Add(eEntityType.CitrixConnectionFailureLog,
+                new InternalEntityType(eEntityType.CitrixConnectionFailureLog, "Citrix Connection Failure Log"));
             entityTypesDictionary.Add(eEntityType.CitrixConnections,
                 new InternalEntityType(eEntityType.CitrixConnections, "Citrix Connections"));
-            entityTypesDictionary.Add(eEntityType.AVDHostPool,
-                new InternalEntityType(eEntityType.AVDHostPool, "AVD Host Pool"));
-            entityTypesDictionary.Add(eEntityType.AVDWorkspace,
-                new InternalEntityType(eEntityType.AVDWorkspace, "AVD Workspace"));
-            entityTypesDictionary.Add(eEntityType.AVDApplicationGroup,
-                new InternalEntityType(eEntityType.AVDApplicationGroup, "AVD Application Group"));
-            entityTypesDictionary.Add(eEntityType.CVADRegistrationFailureEvents,
-                new InternalEntityType(eEntityType.CVADRegistrationFailureEvents, "CVAD Registration Failure Event"));
-            entityTypesDictionary.Add(eEntityType.CVADRegistrationFailureIncidents,
-                new InternalEntityType(eEntityType.CVADRegistrationFailureIncidents, "CVAD Registration Failure Incident"));
-            entityTypesDictionary.Add(eEntityType.UAG, new InternalEntityType(eEntityType.UAG, "UAG"));
-            entityTypesDictionary.Add(eEntityType.GPU, new InternalEntityType(eEntityType.GPU, "GPU"));
-            entityTypesDictionary.Add(eEntityType.vGPU, new InternalEntityType(eEntityType.vGPU, "vGPU"));
+            entityTypesDictionary.Add(eEntityType.AvdHostPool,
+                new InternalEntityType(eEntityType.AvdHostPool, "AVD Host Pool"));
+            entityTypesDictionary.Add(eEntityType.AvdWorkspace,
+                new InternalEntityType(eEntityType.AvdWorkspace, "AVD Workspace"));
+            entityTypesDictionary.Add(eEntityType.AvdApplicationGroup,
+                new InternalEntityType(eEntityType.AvdApplicationGroup, "AVD Application Group"));
+            entityTypesDictionary.Add(eEntityType.RegistrationFailureEvents,
+                new InternalEntityType(eEntityType.RegistrationFailureEvents, "CVAD Registration Failure Event"));
+            entityTypesDictionary.Add(eEntityType.RegistrationFailureIncident,
+                new InternalEntityType(eEntityType.RegistrationFailureIncident, "CVAD Registration Failure Incident"));
+            entityTypesDictionary.Add(eEntityType.Uag, new InternalEntityType(eEntityType.Uag, "UAG"));
+            entityTypesDictionary.Add(eEntityType.Gpu, new InternalEntityType(eEntityType.Gpu, "GPU"));
+            entityTypesDictionary.Add(eEntityType.VGpu, new InternalEntityType(eEntityType.VGpu, "vGPU"));
             return entityTypesDictionary;
         }
 

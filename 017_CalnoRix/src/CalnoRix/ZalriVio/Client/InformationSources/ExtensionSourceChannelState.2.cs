@@ -44,7 +44,6 @@ using paCommon.Core.Models;
 using paCommon.Core.Providers;
 using paCommon.Core.StaticStoreProviders;
 using BellaTra.ZalriVio.Common.LogManager.Hypervisors;
-using CalnoRix.ZalriVio.Extensions.Hypervisors.proto;
 using ZalriVio.UserManagement.Protos;
 using paCommon.Core.Connections;
 using ZalriVio.ConfigurationModels.Server;

@@ -19,7 +19,6 @@ using CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources;
 using CalnoRix.ZalriVio.Client.MetricsTransferring;
 using CalnoRix.ZalriVio.Client.Triggers;
 using CalnoRix.ZalriVio.ClientConnection;
-using CalnoRix.ZalriVio.Connection.AgentStore;
 using CalnoRix.ZalriVio.Hypervisors;
 using CalnoRix.General;
 using CalnoRix.HorizonAPI;

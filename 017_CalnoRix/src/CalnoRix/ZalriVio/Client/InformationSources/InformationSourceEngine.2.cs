@@ -31,7 +31,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using ClientShell;
 using ZalriVio.Auditing.Svc.Model;
-using ZalriVio.Events.Adapter;
 using ZalriVio.ServiceDiscovery;
 using ZalriVio.WCFConnector;
 using ZalriVio.WCFConnector.Contracts.NonWCF;

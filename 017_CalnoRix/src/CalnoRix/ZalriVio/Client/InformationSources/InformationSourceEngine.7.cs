@@ -14,7 +14,6 @@ using System.Collections.Concurrent;
 using System.ServiceModel;
 using System.Threading.Tasks;
 using CalnoRix.Common;
-using CalnoRix.ZalriVio.Client.AgentsManagement.Extensions;
 
 namespace CalnoRix.ZalriVio.Client.InformationSources
 {

@@ -5,13 +5,11 @@ using CalnoRix.ZalriVio.Client.AgentsManagement.Connections;
 using CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources;
 using CalnoRix.ZalriVio.Client.Factories;
 using CalnoRix.ZalriVio.Client.Helpers;
-using CalnoRix.ZalriVio.Client.Infrastructure;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.UniqueID;
 using CalnoRix.ZalriVio.Instructions;
 using log4net;
 using paClient.Core.Outbound;
-using CalnoRix.ZalriVio.Remote.ServerStream;
 using ProtoBuf;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Outbound;
 

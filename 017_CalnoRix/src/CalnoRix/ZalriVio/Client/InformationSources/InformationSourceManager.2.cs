@@ -39,7 +39,7 @@ using CalnoRix.ZalriVio.Hypervisors;
 using CalnoRix.ZalriVio.Instructions.Clients;
 using CalnoRix.ZalriVio.Logging;
 using CalnoRix.ZalriVio.TelemetryCollector;
-using CalnoRix.Extentions;
+using static CalnoRix.Extentions;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

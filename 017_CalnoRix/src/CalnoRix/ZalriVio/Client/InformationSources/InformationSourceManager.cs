@@ -13,7 +13,6 @@ using CalnoRix.ZalriVio.Client.SecurityPolicy;
 using CalnoRix.ZalriVio.Config.Interfaces;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.CoreComponents.Events;
-using CalnoRix.ZalriVio.Extensions;
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using CalnoRix.ZalriVio.WCFConnector.Engines;
 using CalnoRix.Services;

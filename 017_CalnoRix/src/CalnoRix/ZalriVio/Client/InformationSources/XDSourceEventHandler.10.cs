@@ -1,8 +1,6 @@
 namespace CalnoRix.ZalriVio.Client.InformationSources
 {
     using AgentDataFlow.DataFlow.Session;
-    using ClusterMonitor.Shared.DataStructure;
-    using Entities.InformationSources.Settings;
     using global::ZalriVio.Core;
     using LogFileManager.Interfaces;
     using Newtonsoft.Json;

@@ -11,7 +11,6 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.XenDesktop;
 using CalnoRix.ZalriVio.Communication.Data;
-using CalnoRix.ZalriVio.Data.Services.Client.Lib.Masters;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.Adapters;
 

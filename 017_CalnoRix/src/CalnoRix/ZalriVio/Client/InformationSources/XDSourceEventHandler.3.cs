@@ -23,7 +23,6 @@ using CalnoRix.ZalriVio.Schema;
 using CalnoRix.General;
 using CalnoRix.SmartAudit;
 using CalnoRix.SmartAudit.ZalriVioAudit;
-using IncidentsTypes = CalnoRix.ZalriVio.Incidents.Incident.IncidentsTypes;
 using CalnoRix.ZalriVio.PACServiceSystem.Productivity;
 using CalnoRix.ZalriVio.PAForSBC.QoE;
 using CalnoRix.ZalriVio.UpdatesDataSender;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources;
-using CalnoRix.ZalriVio.Citrix;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.XenDesktop;

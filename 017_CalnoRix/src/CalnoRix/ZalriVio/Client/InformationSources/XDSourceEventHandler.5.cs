@@ -8,7 +8,6 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Client.Records.HorizonUag;
 using CalnoRix.ZalriVio.Client.Records.XenDesktop;
-using CalnoRix.ZalriVio.Citrix;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.General;
 

@@ -1,31 +1,17 @@
 using System;
 using System.Linq;
-using CommunicationDataV2;
 using ZalriVio.Common.Enums;
-using ZalriVio.Common.Registry;
-using ZalriVio.Logger;
-using ZalriVio.XenDesktop.Common.Data;
 using CalnoRix;
-using CalnoRix.ZalriVio.Client.AgentsManagement.ExternalV1;
 using CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources;
 using CalnoRix.ZalriVio.Client.Common;
-using CalnoRix.ZalriVio.Client.InformationSources.Processing;
-using CalnoRix.ZalriVio.Client.Infra.Detectors;
-using CalnoRix.ZalriVio.Client.Infra.Hypervisors;
-using CalnoRix.ZalriVio.Client.Infra.Networks;
 using CalnoRix.ZalriVio.Client.Instructions;
-using CalnoRix.ZalriVio.Client.Instructions.XenDesktop;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
-using CalnoRix.ZalriVio.Client.Records.Diagnostics;
 using CalnoRix.ZalriVio.Client.Records.HorizonUag;
 using CalnoRix.ZalriVio.Client.Records.XenDesktop;
 using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Console;
 using CalnoRix.ZalriVio.Schema;
-using CalnoRix.ZalriVio.Client.KeyFields;
-using CalnoRix.ZalriVio.Client.InformationSources.AzureVirtualDesktop;
-using CalnoRix.Extensions;
 
 namespace CalnoRix.ZalriVio.Client.InformationSources
 {

@@ -38,7 +38,6 @@ using CalnoRix.General;
 using CalnoRix.Threading.Jobs;
 using Calnorix.ZalriVio.Master.Client;
 using UserManagement.DataContracts;
-using SXLog = CalnoRix.sxLogAdapter;
 using CalnoRix.Common.AppInitialization;
 
 

@@ -5,7 +5,7 @@ using CalnoRix.ZalriVio.Uploader;
 using UserManagement.DataContracts;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
 using CalnoRix.ZalriVio.Incidents.Interfaces;
-using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
+using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
 {

@@ -6,14 +6,12 @@ using CalnoRix.Configuration;
 using CalnoRix.Configuration.Exceptions;
 using CalnoRix.Configuration.Utilities;
 using CalnoRix.ConfigurationModels;
-using CalnoRix.ZalriVio.Core.Exceptions;
 using CalnoRix.ZalriVio.ClusterUploader;
 using CalnoRix.ZalriVio.Common.Utilities.Environment;
 using CalnoRix.ZalriVio.Infrastructure;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Instructions.CommandsRequests;
 using CalnoRix.ZalriVio.Instructions.DriverCommandsRequestsManager;
-using CalnoRix.ZalriVio.Resources;
 using CalnoRix.ZalriVio.UploaderManagement;
 using CalnoRix.ZalriVio.Uploader.DataContracts;
 using CalnoRix.Core;
@@ -38,8 +36,6 @@ using CalnoRix.ZalriVio.Uploader.Common.Requests;
 using CalnoRix.ZalriVio.Uploader.Entities.Db;
 using CalnoRix.Security;
 using CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader.B2BProvider;
-using CalnoRix.ZalriVio.Core.Exceptions.NetworkRelated;
-using NetworkOperationKind = CalnoRix.ZalriVio.Core.Exceptions.NetworkRelated.NetworkOperationKind;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader;
 

@@ -24,21 +24,21 @@ namespace CalnoRix.ZalriVio.Client.IcidentsTriggers.IncidentsActions
             {
                 case eIncidentTaskType.Email:
                     return string.Format("Send an e-mail alert");
-                case eIncidentTaskType.CloudNotification:
+                case eIncidentTaskType.SendPushNotification:
                     return string.Format("Send a mobile push notification");
                 case eIncidentTaskType.RecordSnapshot:
                     return string.Format("Record a snapshot");
-                case eIncidentTaskType.DumpViewsToDisk:
+                case eIncidentTaskType.DumpToDisk:
                     return string.Format("Dump view/s to disk");
-                case eIncidentTaskType.SendEventToWindowsEventLog:
+                case eIncidentTaskType.EventLogEntry:
                     return "Record an event in the Application Log";
-                case eIncidentTaskType.PlaySoundInBrowser:
+                case eIncidentTaskType.AudibleAlerts:
                     return "Play a sound alert in the console";
-                case eIncidentTaskType.EmailViaLocalSMTP:
+                case eIncidentTaskType.SendSMTP:
                     return "Send an e-mail alert using a local SMTP server";
-                case eIncidentTaskType.ExternalAction:
+                case eIncidentTaskType.RunAction:
 	                return "Run an action";
-                case eIncidentTaskType.InvokeRestApiAction:
+                case eIncidentTaskType.WebHook:
 	                return "Send a RESTful API request";
             }
             return string.Empty;

@@ -13,23 +13,23 @@ namespace CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers
         public static string WeeksFlagsToString(eWeeksFlags settingsWeeks)
         {
             var result = string.Empty;
-            if ((settingsWeeks & eWeeksFlags.deFirst) != 0)
+            if ((settingsWeeks & eWeeksFlags.First) != 0)
             {
                 result += "1,";
             }
-            if ((settingsWeeks & eWeeksFlags.deSecond) != 0)
+            if ((settingsWeeks & eWeeksFlags.Second) != 0)
             {
                 result += "2,";
             }
-            if ((settingsWeeks & eWeeksFlags.deThird) != 0)
+            if ((settingsWeeks & eWeeksFlags.Third) != 0)
             {
                 result += "3,";
             }
-            if ((settingsWeeks & eWeeksFlags.deFourth) != 0)
+            if ((settingsWeeks & eWeeksFlags.Fourth) != 0)
             {
                 result += "4,";
             }
-            if ((settingsWeeks & eWeeksFlags.deLast) != 0)
+            if ((settingsWeeks & eWeeksFlags.Last) != 0)
             {
                 result += "Last";
             }
@@ -97,51 +97,51 @@ namespace CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers
             }
             else
             {
-                if ((settingsMonths & eMonthsFlags.deFirst) != 0)
+                if ((settingsMonths & eMonthsFlags.January) != 0)
                 {
                     result += "1,";
                 }
-                if ((settingsMonths & eMonthsFlags.deSecond) != 0)
+                if ((settingsMonths & eMonthsFlags.February) != 0)
                 {
                     result += "2,";
                 }
-                if ((settingsMonths & eMonthsFlags.deThird) != 0)
+                if ((settingsMonths & eMonthsFlags.March) != 0)
                 {
                     result += "3,";
                 }
-                if ((settingsMonths & eMonthsFlags.deFourth) != 0)
+                if ((settingsMonths & eMonthsFlags.April) != 0)
                 {
                     result += "4,";
                 }
-                if ((settingsMonths & eMonthsFlags.deFifth) != 0)
+                if ((settingsMonths & eMonthsFlags.May) != 0)
                 {
                     result += "5,";
                 }
-                if ((settingsMonths & eMonthsFlags.deSixth) != 0)
+                if ((settingsMonths & eMonthsFlags.June) != 0)
                 {
                     result += "6,";
                 }
-                if ((settingsMonths & eMonthsFlags.deSeventh) != 0)
+                if ((settingsMonths & eMonthsFlags.July) != 0)
                 {
                     result += "7,";
                 }
-                if ((settingsMonths & eMonthsFlags.deEighth) != 0)
+                if ((settingsMonths & eMonthsFlags.August) != 0)
                 {
                     result += "8,";
                 }
-                if ((settingsMonths & eMonthsFlags.deNinth) != 0)
+                if ((settingsMonths & eMonthsFlags.September) != 0)
                 {
                     result += "9,";
                 }
-                if ((settingsMonths & eMonthsFlags.deTenth) != 0)
+                if ((settingsMonths & eMonthsFlags.October) != 0)
                 {
                     result += "10,";
                 }
-                if ((settingsMonths & eMonthsFlags.deEleventh) != 0)
+                if ((settingsMonths & eMonthsFlags.November) != 0)
                 {
                     result += "11,";
                 }
-                if ((settingsMonths & eMonthsFlags.deTwelfth) != 0)
+                if ((settingsMonths & eMonthsFlags.December) != 0)
                 {
                     // There is no trailing comma here because this is the last entry. The TrimEnd
                     // call below also covers the other cases.
@@ -160,138 +160,138 @@ namespace CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers
             string result = string.Empty;
             // Only the value -1, with all bits set, prints "All". A mask with every day but not
             // every bit is listed one by one.
-            if (monthlyDays == (eDateInternalFlags)(-1))
+            if (monthlyDays == unchecked((eDateInternalFlags)(-1)))
             {
                 result += "All";
             }
             else
             {
-                if ((monthlyDays & eDateInternalFlags.deFirst) != 0)
+                if ((monthlyDays & eDateInternalFlags.One) != 0)
                 {
                     result += "1,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deSecond) != 0)
+                if ((monthlyDays & eDateInternalFlags.Two) != 0)
                 {
                     result += "2,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deThird) != 0)
+                if ((monthlyDays & eDateInternalFlags.Three) != 0)
                 {
                     result += "3,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deFourth) != 0)
+                if ((monthlyDays & eDateInternalFlags.Four) != 0)
                 {
                     result += "4,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deFifth) != 0)
+                if ((monthlyDays & eDateInternalFlags.Five) != 0)
                 {
                     result += "5,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deSixth) != 0)
+                if ((monthlyDays & eDateInternalFlags.Six) != 0)
                 {
                     result += "6,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deSeventh) != 0)
+                if ((monthlyDays & eDateInternalFlags.Seven) != 0)
                 {
                     result += "7,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deEighth) != 0)
+                if ((monthlyDays & eDateInternalFlags.Eight) != 0)
                 {
                     result += "8,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deNinth) != 0)
+                if ((monthlyDays & eDateInternalFlags.Nine) != 0)
                 {
                     result += "9,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deTenth) != 0)
+                if ((monthlyDays & eDateInternalFlags.Ten) != 0)
                 {
                     result += "10,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deEleventh) != 0)
+                if ((monthlyDays & eDateInternalFlags.Eleven) != 0)
                 {
                     result += "11,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deTwelfth) != 0)
+                if ((monthlyDays & eDateInternalFlags.Twelve) != 0)
                 {
                     result += "12,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deThirteen) != 0)
+                if ((monthlyDays & eDateInternalFlags.Thirteen) != 0)
                 {
                     result += "13,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deFourteen) != 0)
+                if ((monthlyDays & eDateInternalFlags.Fourteen) != 0)
                 {
                     result += "14,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deFifteen) != 0)
+                if ((monthlyDays & eDateInternalFlags.Fifteen) != 0)
                 {
                     result += "15,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deSixteenth) != 0)
+                if ((monthlyDays & eDateInternalFlags.Sixteen) != 0)
                 {
                     result += "16,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deSeventeenth) != 0)
+                if ((monthlyDays & eDateInternalFlags.Seventeen) != 0)
                 {
                     result += "17,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deEighteenth) != 0)
+                if ((monthlyDays & eDateInternalFlags.Eighteen) != 0)
                 {
                     result += "18,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deNineteenth) != 0)
+                if ((monthlyDays & eDateInternalFlags.Nineteen) != 0)
                 {
                     result += "19,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deTwentieth) != 0)
+                if ((monthlyDays & eDateInternalFlags.Twenty) != 0)
                 {
                     result += "20,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deTwentyFirst) != 0)
+                if ((monthlyDays & eDateInternalFlags.TwentyOne) != 0)
                 {
                     result += "21,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deTwentySecond) != 0)
+                if ((monthlyDays & eDateInternalFlags.TwentyTwo) != 0)
                 {
                     result += "22,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deTwentyThird) != 0)
+                if ((monthlyDays & eDateInternalFlags.TwentyThree) != 0)
                 {
                     result += "23,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deTwentyFourth) != 0)
+                if ((monthlyDays & eDateInternalFlags.TwentyFour) != 0)
                 {
                     result += "24,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deTwentyFifth) != 0)
+                if ((monthlyDays & eDateInternalFlags.TwentyFive) != 0)
                 {
                     result += "25,";
                 }
                 // This member name starts with a capital letter, unlike its neighbours.
-                if ((monthlyDays & eDateInternalFlags.DeTwentySixth) != 0)
+                if ((monthlyDays & eDateInternalFlags.TwentySix) != 0)
                 {
                     result += "26,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deTwentySeventh) != 0)
+                if ((monthlyDays & eDateInternalFlags.TwentySeven) != 0)
                 {
                     result += "27,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deTwentyEighth) != 0)
+                if ((monthlyDays & eDateInternalFlags.TwentyEight) != 0)
                 {
                     result += "28,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deTwentyNinth) != 0)
+                if ((monthlyDays & eDateInternalFlags.TwentyNine) != 0)
                 {
                     result += "29,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deThirtieth) != 0)
+                if ((monthlyDays & eDateInternalFlags.Thirty) != 0)
                 {
                     result += "30,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deThirtyFirst) != 0)
+                if ((monthlyDays & eDateInternalFlags.ThirtyOne) != 0)
                 {
                     result += "31,";
                 }
-                if ((monthlyDays & eDateInternalFlags.deLast) != 0)
+                if ((monthlyDays & eDateInternalFlags.Last) != 0)
                 {
                     result += "Last";
                 }

@@ -1,5 +1,4 @@
 using ZalriVio.ClusterMonitor.Shared.DataStructure;
-using ZalriVio.Utils;
 using CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader.UploadRoutine

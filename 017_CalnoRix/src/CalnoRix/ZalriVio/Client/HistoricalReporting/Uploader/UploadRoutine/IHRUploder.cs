@@ -19,7 +19,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader.UploadRoutine
         /// Closing a package needs the identifier, database name, cluster and schema version so the
         /// server can match it.
         /// </summary>
-        CloseTicketResponse ClosePackage(ZalriVioPackageDescriptor packageDescriptor,MasterService.Contracts.MasterIdentifier identifier, string dbFriendlyName, string clusterName, SchemaVersion version, CloseTicketReason reason);
+        CloseTicketResponse ClosePackage(ZalriVioPackageDescriptor packageDescriptor,CalnoRix.ZalriVio.MasterService.Contracts.MasterIdentifier identifier, string dbFriendlyName, string clusterName, SchemaVersion version, CloseTicketReason reason);
 
 
         SchemaVersion GetPackageSchemaVersion(ZalriVioPackageDescriptor packageDescriptor);

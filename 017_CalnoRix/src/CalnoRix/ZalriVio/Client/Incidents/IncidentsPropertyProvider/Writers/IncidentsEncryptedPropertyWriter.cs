@@ -2,7 +2,6 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Incidents;
 using CalnoRix.ZalriVio.Incidents.Schema;
 using CalnoRix.ZalriVio.SessionProviders;
-using CalnoRix.ZalriVio.Users.AuthorizationManager;
 using CalnoRix.Security.Sessions;
 using CalnoRix.Services;
 using System;
