@@ -1,0 +1,22 @@
+using CalnoRix.ZalriVio.Client;
+using CalnoRix.ZalriVio.Schema.Properties;
+using Xunit;
+
+namespace CalnoRix.Tests.Incidents
+{
+    // An advanced trigger's "from" filter is checked against the values a record had before its
+    // update: a property is found by name in any case, and a missing one matches as having no value.
+    public class TriggerFromFilterTests
+    {
+        [Fact]
+        public void TheFromFilterReadsTheRecordsEarlierValues()
+        {
+            var before = new RecordPropertyCollection();
+            before.Add("SessionState", new RecordProperty(null) { Value = "Active" });
+
+            Assert.True(new RecordLDAPFromFilter("(sessionstate=Active)").Satisfies(before));
+            Assert.False(new RecordLDAPFromFilter("(sessionstate=Idle)").Satisfies(before));
+            Assert.False(new RecordLDAPFromFilter("(&(SessionState=Active)(ClientName=*))").Satisfies(before));
+        }
+    }
+}
