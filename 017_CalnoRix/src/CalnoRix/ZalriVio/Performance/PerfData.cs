@@ -155,6 +155,14 @@ namespace CalnoRix.ZalriVio.Performance
         }
 
         /// <summary>
+        /// A measured value: a sample was taken and the data is neither N/A nor ERR.
+        /// </summary>
+        public bool IsRealData()
+        {
+            return LastValue != null && !IsDisabled() && !IsFaulted();
+        }
+
+        /// <summary>
         /// Takes a new sample (see UpdateValueInternal). Returns whether the current value changed.
         /// </summary>
         public bool UpdateValue(float fValue)
