@@ -36,9 +36,6 @@ namespace CalnoRix.FileMasterUI.Utils
 namespace CalnoRix.LibUserManagement
 {
 }
-namespace CalnoRix.Log
-{
-}
 namespace CalnoRix.Management
 {
 }

@@ -14,7 +14,6 @@ namespace ZalriVio.WCFConnector.Engines
 	using System.Data.OleDb;
 	using CalnoRix.Management;
 	using CalnoRix.Common.ContentTypes;
-	using CalnoRix.Log;
 	using CalnoRix.General;
 	using DevComponents.DotNetBar;
 

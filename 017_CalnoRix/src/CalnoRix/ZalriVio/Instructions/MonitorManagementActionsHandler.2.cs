@@ -8,7 +8,6 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.DataContracts;
-using CalnoRix.ZalriVio.Operations;
 using CalnoRix.Services;
 
 namespace CalnoRix.ZalriVio.Instructions
