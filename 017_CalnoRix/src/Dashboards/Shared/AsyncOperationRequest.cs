@@ -34,10 +34,16 @@ namespace Dashboards.Shared
             get { return OperationRequest.SharedData; }
         }
 
+        /// <summary>
+        /// The operation's audit entries unless this provider's part was given its own.
+        /// </summary>
         public AuditingInformationBag AuditingData
         {
-            get { return OperationRequest.AuditingData; }
+            get { return _auditingData ?? OperationRequest.AuditingData; }
+            set { _auditingData = value; }
         }
+
+        private AuditingInformationBag _auditingData;
 
         public bool IsCompleted { get; private set; }
 

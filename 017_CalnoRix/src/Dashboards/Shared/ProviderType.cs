@@ -21,6 +21,8 @@ namespace Dashboards.Shared
         Recovery,
         RpcProvider,
         FSRPC,
-        OnPremiseProviderSimulator
+        OnPremiseProviderSimulator,
+        WindowsMachine,
+        File
     }
 }

@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using CalnoRix.ServicesDashboardEngine;
+using CalnoRix.ServicesDashboardShared;
+using Dashboards.Shared;
+using Xunit;
+
+namespace CalnoRix.Tests.Instructions
+{
+    public class ServicesEngineTests
+    {
+        private class MachineProvider : IServicesProvider
+        {
+            public ServiceData[] Services;
+            public ProviderDescriptor ProviderDescriptor { get; set; }
+            public void GetAllServicesAsync(AsyncOperationRequest<IServicesProvider> request) { request.SetProviderResponse(this, Services); }
+            public void StartAsync(AsyncOperationRequest<IServicesProvider> request, string serviceName) { }
+            public void StopAsync(AsyncOperationRequest<IServicesProvider> request, string serviceName) { }
+            public void PauseAsync(AsyncOperationRequest<IServicesProvider> request, string serviceName) { }
+            public void RestartAsync(AsyncOperationRequest<IServicesProvider> request, string serviceName) { }
+            public void RemoveAsync(AsyncOperationRequest<IServicesProvider> request, string serviceName) { }
+            public void EditPropertiesAsync(AsyncOperationRequest<IServicesProvider> request, string serviceName, ServiceProperties oServiceProperties) { }
+            public void ChangeLogLevel(AsyncOperationRequest<IServicesProvider> request, string serviceName) { }
+            public void SetMonitorGcServerMode(AsyncOperationRequest<IServicesProvider> request, string serviceName) { }
+            public void Dispose() { }
+        }
+
+        private class Machines : IServicesDashboardProvider
+        {
+            public readonly Dictionary<string, MachineProvider> Known = new Dictionary<string, MachineProvider>();
+            public IServicesProvider Create(ProviderDescriptor descriptor)
+            {
+                if (!Known.ContainsKey(descriptor.Name)) throw new InvalidOperationException("unreachable");
+                Known[descriptor.Name].ProviderDescriptor = descriptor;
+                return Known[descriptor.Name];
+            }
+            public string[] EnumNetworkMachines() { return new string[0]; }
+        }
+
+        private static ServiceData Service(string name, string status)
+        {
+            return new ServiceData { Name = name, DisplayName = name + " service", Status = status, StartupType = "Automatic", ExePath = @"C:\svc\" + name + ".exe" };
+        }
+
+        [Fact]
+        public void ServicesOfSeveralMachinesAreJoinedByDisplayNameAndTheirDifferencesMarked()
+        {
+            var machines = new Machines();
+            machines.Known["pc1"] = new MachineProvider { Services = new[] { Service("spool", "Running"), Service("w32time", "Running") } };
+            machines.Known["pc2"] = new MachineProvider { Services = new[] { Service("spool", "Stopped"), Service("w32time", "Running") } };
+            ServicesProvider.Provider = machines;
+
+            var engine = new ServicesEngine();
+            GetServicesResults results = null;
+            var unavailable = new List<string>();
+            var done = new ManualResetEvent(false);
+            engine.ServicesRetrieved += (s, e) => { results = e.Results; done.Set(); };
+            engine.MachineUnavailable += (s, e) => unavailable.Add(e.Descriptor.Name);
+            try
+            {
+                engine.GetServicesAsync(new[]
+                {
+                    new ProviderDescriptor { Type = ProviderType.Machine, Name = "pc1" },
+                    new ProviderDescriptor { Type = ProviderType.Machine, Name = "pc2" },
+                    new ProviderDescriptor { Type = ProviderType.Machine, Name = "offline" }
+                });
+                Assert.True(done.WaitOne(5000));
+            }
+            finally
+            {
+                engine.Dispose();
+            }
+
+            Assert.Equal(new[] { "offline" }, unavailable);
+            Assert.Equal(2, results.Services.Count);
+            Assert.Equal(2, results.Services["spool service"].Instances.Count);
+            Assert.Equal("spool", results.Services["spool service"].Name);
+            Assert.False(results.Services["spool service"].IsPropertiesIdentical);
+            Assert.True(results.Services["w32time service"].IsPropertiesIdentical);
+        }
+    }
+}
