@@ -32,7 +32,7 @@ namespace paConsole.UI.CountersConfig
             stressDesc = config;
         }
 
-        protected override CounterStressDescriptor GetCounterStressDescriptor(out bool isInherited, out paFolderRecord definedOn)
+        protected override CounterStressDescriptor GetCounterStressDescriptor(out bool isInherited, out paTreeContainerEntityRecord definedOn)
         {
             isInherited = false;
             definedOn = null;

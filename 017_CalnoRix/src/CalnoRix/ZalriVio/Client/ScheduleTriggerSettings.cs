@@ -29,6 +29,13 @@ namespace CalnoRix.ZalriVio.Client
             First = 1, Second, Third, Fourth, Fifth, Sixth, Last
         }
 
+        /// <summary>The days of a week as flags, Sunday the lowest bit, so several days combine.</summary>
+        [Flags]
+        public enum eDayOfWeek
+        {
+            None = 0, Sunday = 0x1, Monday = 0x2, Tuesday = 0x4, Wednesday = 0x8, Thursday = 0x10, Friday = 0x20, Saturday = 0x40
+        }
+
         /// <summary>The days of a month, numbered from the first; Last and All stand apart from the numbers.</summary>
         public enum eDateInternalEnum
         {

@@ -10,6 +10,7 @@ using CalnoRix.ZalriVio.Incidents;
 using CalnoRix.General;
 using paConsole.UI.Common;
 using log4net;
+using IncidentsViewer.EventsArgs;
 
 namespace paConsole.UI.IncidentsViewer.Controls
 {

@@ -11,6 +11,8 @@ using CalnoRix.ZalriVio.Client.Helpers;
 
 namespace paConsole.UI.Wizards.QueryControls
 {
+    using ResultMachineInfo = CalnoRix.ZalriVio.Client.Query.ResultMachineInfo;
+    using ResultMachineInfoCollection = CalnoRix.ZalriVio.Client.Query.ResultMachineInfoCollection;
     /// <summary>
     /// Contains the results of the browse computer
     /// </summary>

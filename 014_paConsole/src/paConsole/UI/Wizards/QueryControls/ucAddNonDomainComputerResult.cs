@@ -9,6 +9,8 @@ using CalnoRix.General;
 
 namespace paConsole.UI.Wizards.QueryControls
 {
+    using ResultMachineInfo = CalnoRix.ZalriVio.Client.Query.ResultMachineInfo;
+    using ResultMachineInfoCollection = CalnoRix.ZalriVio.Client.Query.ResultMachineInfoCollection;
     public class ucAddNonDomainComputerResult : ucBaseComputerResults, IResolveList
     {
         public ucAddNonDomainComputerResult()

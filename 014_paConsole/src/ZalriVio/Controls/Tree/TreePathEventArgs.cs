@@ -1,0 +1,22 @@
+using System;
+
+namespace ZalriVio.Controls.Tree
+{
+    /// <summary>
+    /// Tells a tree that the part of its model under a path has changed.
+    /// </summary>
+    public class TreePathEventArgs : EventArgs
+    {
+        public TreePathEventArgs()
+        {
+            Path = TreePath.Empty;
+        }
+
+        public TreePathEventArgs(TreePath path)
+        {
+            Path = path ?? TreePath.Empty;
+        }
+
+        public TreePath Path { get; private set; }
+    }
+}
