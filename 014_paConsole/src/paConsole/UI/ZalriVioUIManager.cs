@@ -1,5 +1,6 @@
 using Dashboards.Shared;
 using Dashboards.Shared.Interfaces;
+using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Enums;
 using CalnoRix.ZalriVio.Client.Interfaces;

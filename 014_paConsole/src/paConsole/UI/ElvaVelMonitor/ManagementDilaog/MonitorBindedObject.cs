@@ -70,7 +70,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog
         /// "Running" on reconnect. An empty description gets the suffix with a leading space and no
         /// comma.
         /// </summary>
-        private void MonitorClientManager_PreferredServerChanged(object sender, WcfMonitor.PreferredServerChangedEventArgs e)
+        private void MonitorClientManager_PreferredServerChanged(object sender, CalnoRix.ZalriVio.Client.WcfMonitor.PreferredServerChangedEventArgs e)
         {
             if (e.IsConnected)
             {
@@ -104,7 +104,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog
 
         }
 
-        private void MonitorClientManager_StateDescriptionChanged(object sender, WcfMonitor.StateChangedEventArgs e)
+        private void MonitorClientManager_StateDescriptionChanged(object sender, CalnoRix.ZalriVio.Client.WcfMonitor.StateChangedEventArgs e)
         {
             // This replaces the whole description, so a configuration-disconnected suffix added
             // earlier is dropped until the next preferred-server event.
@@ -138,7 +138,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog
 
 
 
-        private void MonitorClientManager_RunningStateChanged(object sender, WcfMonitor.RunningStateChangedEventArgs e)
+        private void MonitorClientManager_RunningStateChanged(object sender, CalnoRix.ZalriVio.Client.WcfMonitor.RunningStateChangedEventArgs e)
         {
             IsRunning = e.IsRunning;
         }

@@ -37,7 +37,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
         /// Starts non-null so the catch blocks can set HasErrors on it even when the manager call
         /// threw before returning a response.
         /// </summary>
-        private StatusDialog.MonitorStatusResponse                         m_retrieveMonitorStatusResult        = new StatusDialog.MonitorStatusResponse();
+        private ElvaVelMonitor.StatusDialog.MonitorStatusResponse                         m_retrieveMonitorStatusResult        = new ElvaVelMonitor.StatusDialog.MonitorStatusResponse();
         private Collection<CalnoRix.ZalriVio.Client.WcfMonitor.Contracts.CertificateInfo> m_serverCertificatesToApprove;
         private BelmeZoManager                                    m_monitorManager;
         private MonitorBindedObject                                        m_monitor;
@@ -310,7 +310,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
             }
         }
 
-        private void OnAfterRetrieveMonitorStatus(StatusDialog.MonitorStatusResponse response, string nodeTitle) {
+        private void OnAfterRetrieveMonitorStatus(ElvaVelMonitor.StatusDialog.MonitorStatusResponse response, string nodeTitle) {
             log.Debug("'OnAfterRetrieveMonitorStatus' is called :"+ new StackTrace().ToString());
             if (sxGeneralHelper.QueueSafeInvoke(this, new object[] { response, nodeTitle }))
                 return;
@@ -322,7 +322,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
                 response.Status.Add(new StatusDialog.MonitorStatus(exceptionMessage, DateTime.Now.ToString()));
             }
             else if (response == null) {
-                response = new StatusDialog.MonitorStatusResponse() {
+                response = new ElvaVelMonitor.StatusDialog.MonitorStatusResponse() {
                     HasErrors = true,
                     ExceptionData = new ExceptionDetail(new NullReferenceException()),
                     HasConnectionFailure = false,
@@ -374,7 +374,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
             sxGeneralHelper.QueueSafeInvoke(this, new object[] { flag });
         }
 
-        private string GetLicenseInfo(StatusDialog.MonitorStatusResponse monitorManagement) {
+        private string GetLicenseInfo(ElvaVelMonitor.StatusDialog.MonitorStatusResponse monitorManagement) {
             string licenseInfo = string.Empty;
 
             if (monitorManagement.License != null) {
@@ -413,7 +413,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
             return licenseInfo;
         }
 
-        private string BuildConnectionCounterString(StatusDialog.MonitorStatusResponse monitorManagement) {
+        private string BuildConnectionCounterString(ElvaVelMonitor.StatusDialog.MonitorStatusResponse monitorManagement) {
             StringBuilder str = new StringBuilder();
 
             int computerCount = monitorManagement.ComputerCount;

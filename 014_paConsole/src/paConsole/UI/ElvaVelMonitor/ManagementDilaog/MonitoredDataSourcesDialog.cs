@@ -84,7 +84,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
             MonitorBindedObject monitor = retrieveMonitorStatusData.MonitorBoundObject;
             // Starts non-null so the catch blocks can record the error even when the manager call
             // threw.
-            StatusDialog.MonitorStatusResponse respone = new StatusDialog.MonitorStatusResponse();
+            ElvaVelMonitor.StatusDialog.MonitorStatusResponse respone = new ElvaVelMonitor.StatusDialog.MonitorStatusResponse();
             string clientId = string.Empty;
             bool cancel = false;
 
@@ -183,7 +183,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
             }
         }
 
-        private void OnAfterRetrieveMonitorStatus(StatusDialog.MonitorStatusResponse response, string nodeTitle) {
+        private void OnAfterRetrieveMonitorStatus(ElvaVelMonitor.StatusDialog.MonitorStatusResponse response, string nodeTitle) {
             // When called from the worker thread, this re-posts itself to the UI thread and
             // returns.
             if (sxGeneralHelper.QueueSafeInvoke(this, new object[] { response, nodeTitle }))
@@ -197,7 +197,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
                 response.Status.Add(new StatusDialog.MonitorStatus(exceptionMessage, DateTime.Now.ToString()));
             }
             else if (response == null) {
-                response = new StatusDialog.MonitorStatusResponse() {
+                response = new ElvaVelMonitor.StatusDialog.MonitorStatusResponse() {
                     HasErrors = true,
                     ExceptionData = new ExceptionDetail(new NullReferenceException()),
                     HasConnectionFailure = false,
@@ -213,7 +213,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
             m_statusControl.Init(m_monitorManager, response.AgentStatus, nodeTitle);
         }
 
-        private string GetLicenseInfo(StatusDialog.MonitorStatusResponse monitorManagement) {
+        private string GetLicenseInfo(ElvaVelMonitor.StatusDialog.MonitorStatusResponse monitorManagement) {
             string licenseInfo = string.Empty;
 
             if (monitorManagement.License != null) {
@@ -252,7 +252,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
             return licenseInfo;
         }
 
-        private string BuildConnectionCounterString(StatusDialog.MonitorStatusResponse monitorManagement) {
+        private string BuildConnectionCounterString(ElvaVelMonitor.StatusDialog.MonitorStatusResponse monitorManagement) {
             StringBuilder str = new StringBuilder();
 
             int computerCount = monitorManagement.ComputerCount;
