@@ -269,6 +269,38 @@ namespace paConsole.UI.ElvaVelMonitor
             return TryGetClientManager(clientId, out manager);
         }
 
+        /// <summary>
+        /// Whether the monitor's service process was last seen running.
+        /// </summary>
+        public bool CheckServiceProcessState(string clientId)
+        {
+            WcfDorveTiaClientManager manager;
+            return TryGetClientManager(clientId, out manager) && manager.IsRunning;
+        }
+
+        /// <summary>
+        /// Takes monitors out of the configuration; each leaves the manager when the configuration
+        /// reports it deleted. deleteProfileFolder asks the monitor to remove its profile folder.
+        /// </summary>
+        public void RemoveMonitorClients(List<Guid> clientIds, bool deleteProfileFolder)
+        {
+            foreach (Guid id in clientIds)
+            {
+                string clientId = id.ToString();
+                WcfDorveTiaClientManager manager;
+                if (TryGetClientManager(clientId, out manager))
+                    manager.DeleteProfile = deleteProfileFolder;
+
+                if (_monitorClientsComponent == null)
+                {
+                    RemoveMonitor(clientId);
+                    continue;
+                }
+                _monitorClientsComponent.DeleteMonitorClient(clientId, false).ContinueWith(t =>
+                    log.Error("Error while removing monitor " + clientId, t.Exception), System.Threading.Tasks.TaskContinuationOptions.OnlyOnFaulted);
+            }
+        }
+
         #endregion
 
         #region Monitor requests

@@ -798,7 +798,7 @@ namespace paConsole.UI.IncidentTriggers
      if (!string.IsNullOrEmpty(actionId))
      {
       SharedRepository sharedRepository = engine.ZalriVioStore.SharedRepository;
-      SBA sbaAction = null;
+      CalnoRix.ZalriVio.Client.ScriptBasedActions.Domain.SBA sbaAction = null;
       if (!sharedRepository.SBACollection.TryGetValue(actionId, out sbaAction) || sbaAction.LatestInstalledVersion == null)
       {
        // In the silent pass, the first missing action fails the whole check.

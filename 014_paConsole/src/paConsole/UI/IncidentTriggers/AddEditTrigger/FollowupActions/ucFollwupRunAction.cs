@@ -1193,7 +1193,7 @@ namespace paConsole.UI.IncidentTriggers.AddEditTrigger.FollowupActions
             return result;
         }
 
-        private bool InitAction(SBA action, string currentActionId = null)
+        private bool InitAction(CalnoRix.ZalriVio.Client.ScriptBasedActions.Domain.SBA action, string currentActionId = null)
         {
             bool result = false;
             try
@@ -1278,7 +1278,7 @@ namespace paConsole.UI.IncidentTriggers.AddEditTrigger.FollowupActions
             log.Info($"Init actions list took {stopwatch.ElapsedMilliseconds} ms");
         }
 
-        private void InitActionWithoutSecurutyPolicy(SBA action)
+        private void InitActionWithoutSecurutyPolicy(CalnoRix.ZalriVio.Client.ScriptBasedActions.Domain.SBA action)
         {
             try
             {
