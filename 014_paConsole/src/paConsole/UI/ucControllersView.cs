@@ -279,7 +279,7 @@ namespace paConsole.UI
 			HideWaitSpinner();
 		}
 
-		private void instanceViewPanelFileSystem_FolderChanged(object sender, FolderChangedEventArgs e)
+		private void instanceViewPanelFileSystem_FolderChanged(object sender, CalnoRix.FileMasterUI.Controls.FolderChangedEventArgs e)
 		{
 		}
 

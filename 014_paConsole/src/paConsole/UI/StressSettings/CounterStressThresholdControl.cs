@@ -19,6 +19,7 @@ using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Common;
 
 using ZalriVio.Common.Enums;
+using TimeUnits = CalnoRix.ZalriVio.Client.TimeUnits;
 
 namespace paConsole.UI.StressSettings
 {

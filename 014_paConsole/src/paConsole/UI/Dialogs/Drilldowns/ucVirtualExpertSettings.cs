@@ -24,6 +24,7 @@ using CalnoRix.ZalriVio.CoreComponents.CommonConfig;
 using DrillDownCell = CalnoRix.ZalriVio.Client.Config.DrillDownCell;
 using DrillDownRules = CalnoRix.ZalriVio.Client.Config.DrillDownRules;
 using DrillDownToCell = CalnoRix.ZalriVio.Client.Config.DrillDownToCell;
+using DefaultRunAction = ZalriVio.Common.Enums.DefaultRunAction;
 
 namespace paConsole.UI.Dialogs.Drilldowns
 {

@@ -237,7 +237,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
                         string timestamp = monitor.State == eMonitorStatus.Running.ToString() ? m_retrieveMonitorStatusResult.LoginInfo.LoginInfo.LastLoginDateTime.ToString() : monitor.LastTimeStamp.ToString();
                         // The current state is appended as the newest entry. Its time is the last
                         // login when Running, or the monitor's own last time stamp otherwise.
-                        m_retrieveMonitorStatusResult.Status.Add(new StatusDialog.MonitorStatus(monitor.State + " " + monitor.StateDescription, timestamp));
+                        m_retrieveMonitorStatusResult.Status.Add(new ElvaVelMonitor.StatusDialog.MonitorStatus(monitor.State + " " + monitor.StateDescription, timestamp));
 
                         m_serverCertificatesToApprove = m_retrieveMonitorStatusResult.CertificatesToApprove;
 
@@ -319,7 +319,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
             // An exception is shown as an extra grid row stamped with the current local time.
             if (response != null && response.ExceptionData != null) {
                 exceptionMessage = response.ExceptionData.Message;
-                response.Status.Add(new StatusDialog.MonitorStatus(exceptionMessage, DateTime.Now.ToString()));
+                response.Status.Add(new ElvaVelMonitor.StatusDialog.MonitorStatus(exceptionMessage, DateTime.Now.ToString()));
             }
             else if (response == null) {
                 response = new ElvaVelMonitor.StatusDialog.MonitorStatusResponse() {
@@ -329,7 +329,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
                     License = new LicenseInfo(),
                     LoginInfo = new LoginInfoResponse(),
                     Restrictions = new LicenseRestrictions(),
-                    Status = new List<StatusDialog.MonitorStatus>(),
+                    Status = new List<ElvaVelMonitor.StatusDialog.MonitorStatus>(),
                     Summary = new StatusDialog.MonitorStatusSummary("N/A", "N/A", "N/A", "N/A", "N/A", true, "N/A", null)
                 };
             }
@@ -345,9 +345,9 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
         /// <summary>
         /// Convert all dates in list to local times.
         /// </summary>
-        private void ConvertDateToLocalTime(List<StatusDialog.MonitorStatus> response) {
+        private void ConvertDateToLocalTime(List<ElvaVelMonitor.StatusDialog.MonitorStatus> response) {
             log.Debug("'ConvertDateToLocalTime' is called");
-            foreach (StatusDialog.MonitorStatus ms in response) {
+            foreach (ElvaVelMonitor.StatusDialog.MonitorStatus ms in response) {
 
                 // Marks an entry that has already been shifted; converting it twice would apply
                 // the UTC offset twice.

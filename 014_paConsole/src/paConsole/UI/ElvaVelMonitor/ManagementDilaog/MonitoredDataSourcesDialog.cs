@@ -141,10 +141,10 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
                     string timestamp = monitor.MonitorClientManager.State == eMonitorStatus.Running ? respone.LoginInfo.LoginInfo.LastLoginDateTime.ToString(CultureInfo.CurrentCulture) : monitor.LastTimeStamp.ToString(CultureInfo.CurrentCulture);
                     // A stored error description replaces the plain state text in the new row.
                     if (string.IsNullOrEmpty(monitor.ErrorDescription)) {
-                        respone.Status.Add(new StatusDialog.MonitorStatus(monitor.State, timestamp));
+                        respone.Status.Add(new ElvaVelMonitor.StatusDialog.MonitorStatus(monitor.State, timestamp));
                     }
                     else {
-                        respone.Status.Add(new StatusDialog.MonitorStatus(monitor.ErrorDescription, timestamp));
+                        respone.Status.Add(new ElvaVelMonitor.StatusDialog.MonitorStatus(monitor.ErrorDescription, timestamp));
                     }
                 }
             }
@@ -194,7 +194,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
                 exceptionMessage = response.ExceptionData.Message;
                 // The error row goes into Status, but only AgentStatus is handed to the grid
                 // below.
-                response.Status.Add(new StatusDialog.MonitorStatus(exceptionMessage, DateTime.Now.ToString()));
+                response.Status.Add(new ElvaVelMonitor.StatusDialog.MonitorStatus(exceptionMessage, DateTime.Now.ToString()));
             }
             else if (response == null) {
                 response = new ElvaVelMonitor.StatusDialog.MonitorStatusResponse() {
@@ -204,7 +204,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
                     License = new LicenseInfo(),
                     LoginInfo = new LoginInfoResponse(),
                     Restrictions = new LicenseRestrictions(),
-                    Status = new List<StatusDialog.MonitorStatus>(),
+                    Status = new List<ElvaVelMonitor.StatusDialog.MonitorStatus>(),
                     Summary = new StatusDialog.MonitorStatusSummary("N/A", "N/A", "N/A", "N/A", "N/A", true, "N/A", null)
                 };
             }
