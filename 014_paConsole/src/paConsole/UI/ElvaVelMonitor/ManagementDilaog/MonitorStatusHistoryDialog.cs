@@ -37,7 +37,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
         /// Starts non-null so the catch blocks can set HasErrors on it even when the manager call
         /// threw before returning a response.
         /// </summary>
-        private StatusDialog.MonitorStatusResponse                         m_retrieveMonitorStatusResult        = new StatusDialog.MonitorStatusResponse();
+        private ElvaVelMonitor.StatusDialog.MonitorStatusResponse                         m_retrieveMonitorStatusResult        = new ElvaVelMonitor.StatusDialog.MonitorStatusResponse();
         private Collection<CalnoRix.ZalriVio.Client.WcfMonitor.Contracts.CertificateInfo> m_serverCertificatesToApprove;
         private BelmeZoManager                                    m_monitorManager;
         private MonitorBindedObject                                        m_monitor;
@@ -237,7 +237,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
                         string timestamp = monitor.State == eMonitorStatus.Running.ToString() ? m_retrieveMonitorStatusResult.LoginInfo.LoginInfo.LastLoginDateTime.ToString() : monitor.LastTimeStamp.ToString();
                         // The current state is appended as the newest entry. Its time is the last
                         // login when Running, or the monitor's own last time stamp otherwise.
-                        m_retrieveMonitorStatusResult.Status.Add(new StatusDialog.MonitorStatus(monitor.State + " " + monitor.StateDescription, timestamp));
+                        m_retrieveMonitorStatusResult.Status.Add(new ElvaVelMonitor.StatusDialog.MonitorStatus(monitor.State + " " + monitor.StateDescription, timestamp));
 
                         m_serverCertificatesToApprove = m_retrieveMonitorStatusResult.CertificatesToApprove;
 
@@ -310,7 +310,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
             }
         }
 
-        private void OnAfterRetrieveMonitorStatus(StatusDialog.MonitorStatusResponse response, string nodeTitle) {
+        private void OnAfterRetrieveMonitorStatus(ElvaVelMonitor.StatusDialog.MonitorStatusResponse response, string nodeTitle) {
             log.Debug("'OnAfterRetrieveMonitorStatus' is called :"+ new StackTrace().ToString());
             if (sxGeneralHelper.QueueSafeInvoke(this, new object[] { response, nodeTitle }))
                 return;
@@ -319,17 +319,17 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
             // An exception is shown as an extra grid row stamped with the current local time.
             if (response != null && response.ExceptionData != null) {
                 exceptionMessage = response.ExceptionData.Message;
-                response.Status.Add(new StatusDialog.MonitorStatus(exceptionMessage, DateTime.Now.ToString()));
+                response.Status.Add(new ElvaVelMonitor.StatusDialog.MonitorStatus(exceptionMessage, DateTime.Now.ToString()));
             }
             else if (response == null) {
-                response = new StatusDialog.MonitorStatusResponse() {
+                response = new ElvaVelMonitor.StatusDialog.MonitorStatusResponse() {
                     HasErrors = true,
                     ExceptionData = new ExceptionDetail(new NullReferenceException()),
                     HasConnectionFailure = false,
                     License = new LicenseInfo(),
                     LoginInfo = new LoginInfoResponse(),
                     Restrictions = new LicenseRestrictions(),
-                    Status = new List<StatusDialog.MonitorStatus>(),
+                    Status = new List<ElvaVelMonitor.StatusDialog.MonitorStatus>(),
                     Summary = new StatusDialog.MonitorStatusSummary("N/A", "N/A", "N/A", "N/A", "N/A", true, "N/A", null)
                 };
             }
@@ -345,9 +345,9 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
         /// <summary>
         /// Convert all dates in list to local times.
         /// </summary>
-        private void ConvertDateToLocalTime(List<StatusDialog.MonitorStatus> response) {
+        private void ConvertDateToLocalTime(List<ElvaVelMonitor.StatusDialog.MonitorStatus> response) {
             log.Debug("'ConvertDateToLocalTime' is called");
-            foreach (StatusDialog.MonitorStatus ms in response) {
+            foreach (ElvaVelMonitor.StatusDialog.MonitorStatus ms in response) {
 
                 // Marks an entry that has already been shifted; converting it twice would apply
                 // the UTC offset twice.
@@ -374,7 +374,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
             sxGeneralHelper.QueueSafeInvoke(this, new object[] { flag });
         }
 
-        private string GetLicenseInfo(StatusDialog.MonitorStatusResponse monitorManagement) {
+        private string GetLicenseInfo(ElvaVelMonitor.StatusDialog.MonitorStatusResponse monitorManagement) {
             string licenseInfo = string.Empty;
 
             if (monitorManagement.License != null) {
@@ -413,7 +413,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
             return licenseInfo;
         }
 
-        private string BuildConnectionCounterString(StatusDialog.MonitorStatusResponse monitorManagement) {
+        private string BuildConnectionCounterString(ElvaVelMonitor.StatusDialog.MonitorStatusResponse monitorManagement) {
             StringBuilder str = new StringBuilder();
 
             int computerCount = monitorManagement.ComputerCount;

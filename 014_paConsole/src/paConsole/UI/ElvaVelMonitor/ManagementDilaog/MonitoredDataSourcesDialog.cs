@@ -84,7 +84,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
             MonitorBindedObject monitor = retrieveMonitorStatusData.MonitorBoundObject;
             // Starts non-null so the catch blocks can record the error even when the manager call
             // threw.
-            StatusDialog.MonitorStatusResponse respone = new StatusDialog.MonitorStatusResponse();
+            ElvaVelMonitor.StatusDialog.MonitorStatusResponse respone = new ElvaVelMonitor.StatusDialog.MonitorStatusResponse();
             string clientId = string.Empty;
             bool cancel = false;
 
@@ -141,10 +141,10 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
                     string timestamp = monitor.MonitorClientManager.State == eMonitorStatus.Running ? respone.LoginInfo.LoginInfo.LastLoginDateTime.ToString(CultureInfo.CurrentCulture) : monitor.LastTimeStamp.ToString(CultureInfo.CurrentCulture);
                     // A stored error description replaces the plain state text in the new row.
                     if (string.IsNullOrEmpty(monitor.ErrorDescription)) {
-                        respone.Status.Add(new StatusDialog.MonitorStatus(monitor.State, timestamp));
+                        respone.Status.Add(new ElvaVelMonitor.StatusDialog.MonitorStatus(monitor.State, timestamp));
                     }
                     else {
-                        respone.Status.Add(new StatusDialog.MonitorStatus(monitor.ErrorDescription, timestamp));
+                        respone.Status.Add(new ElvaVelMonitor.StatusDialog.MonitorStatus(monitor.ErrorDescription, timestamp));
                     }
                 }
             }
@@ -183,7 +183,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
             }
         }
 
-        private void OnAfterRetrieveMonitorStatus(StatusDialog.MonitorStatusResponse response, string nodeTitle) {
+        private void OnAfterRetrieveMonitorStatus(ElvaVelMonitor.StatusDialog.MonitorStatusResponse response, string nodeTitle) {
             // When called from the worker thread, this re-posts itself to the UI thread and
             // returns.
             if (sxGeneralHelper.QueueSafeInvoke(this, new object[] { response, nodeTitle }))
@@ -194,17 +194,17 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
                 exceptionMessage = response.ExceptionData.Message;
                 // The error row goes into Status, but only AgentStatus is handed to the grid
                 // below.
-                response.Status.Add(new StatusDialog.MonitorStatus(exceptionMessage, DateTime.Now.ToString()));
+                response.Status.Add(new ElvaVelMonitor.StatusDialog.MonitorStatus(exceptionMessage, DateTime.Now.ToString()));
             }
             else if (response == null) {
-                response = new StatusDialog.MonitorStatusResponse() {
+                response = new ElvaVelMonitor.StatusDialog.MonitorStatusResponse() {
                     HasErrors = true,
                     ExceptionData = new ExceptionDetail(new NullReferenceException()),
                     HasConnectionFailure = false,
                     License = new LicenseInfo(),
                     LoginInfo = new LoginInfoResponse(),
                     Restrictions = new LicenseRestrictions(),
-                    Status = new List<StatusDialog.MonitorStatus>(),
+                    Status = new List<ElvaVelMonitor.StatusDialog.MonitorStatus>(),
                     Summary = new StatusDialog.MonitorStatusSummary("N/A", "N/A", "N/A", "N/A", "N/A", true, "N/A", null)
                 };
             }
@@ -213,7 +213,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
             m_statusControl.Init(m_monitorManager, response.AgentStatus, nodeTitle);
         }
 
-        private string GetLicenseInfo(StatusDialog.MonitorStatusResponse monitorManagement) {
+        private string GetLicenseInfo(ElvaVelMonitor.StatusDialog.MonitorStatusResponse monitorManagement) {
             string licenseInfo = string.Empty;
 
             if (monitorManagement.License != null) {
@@ -252,7 +252,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
             return licenseInfo;
         }
 
-        private string BuildConnectionCounterString(StatusDialog.MonitorStatusResponse monitorManagement) {
+        private string BuildConnectionCounterString(ElvaVelMonitor.StatusDialog.MonitorStatusResponse monitorManagement) {
             StringBuilder str = new StringBuilder();
 
             int computerCount = monitorManagement.ComputerCount;
