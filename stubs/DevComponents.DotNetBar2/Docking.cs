@@ -18,7 +18,8 @@ namespace DevComponents.DotNetBar
         public DotNetBarManager() { }
         public DotNetBarManager(IContainer container) { container?.Add(this); }
 
-        public bool AutoDispatchShortcuts { get; set; }
+        /// <summary>The shortcuts the manager passes on to the bars' items; kept, the stand-in dispatches none itself.</summary>
+        public System.Collections.Generic.List<eShortcut> AutoDispatchShortcuts { get; } = new System.Collections.Generic.List<eShortcut>();
         public bool EnableFullSizeDock { get; set; }
         public string LicenseKey { get; set; }
         public Form ParentForm { get; set; }

@@ -9,6 +9,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Syncfusion.Drawing;
 using Syncfusion.Grouping;
 using Syncfusion.Windows.Forms.Grid;
 
@@ -24,10 +25,13 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
         public GridColumnDescriptor(string name) { Name = name; MappingName = name; HeaderText = name; }
         public string Name { get; set; } = "";
         public string MappingName { get; set; } = "";
-        public string HeaderText { get; set; } = "";
-        public int Width { get; set; } = 100;
+        private string _headerText = "";
+        private int _width = 100;
+        public string HeaderText { get { return _headerText; } set { _headerText = value; TableDescriptor?.OnColumnChanged(); } }
+        public int Width { get { return _width; } set { _width = value; TableDescriptor?.OnColumnChanged(); } }
         public bool ReadOnly { get; set; }
-        public GridStyleInfo Appearance { get; } = new GridStyleInfo();
+        public bool SortByDisplayMember { get; set; }
+        public GridTableDescriptorAppearance Appearance { get; } = new GridTableDescriptorAppearance();
         internal GridTableDescriptor TableDescriptor { get; set; }
 
         /// <summary>The position of the column among its table's shown columns; -1 when it is not shown.</summary>
@@ -113,12 +117,18 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
         public GridTableDescriptor() { Columns = new GridColumnDescriptorCollection(this); }
         public GridVisibleColumnDescriptorCollection VisibleColumns { get; } = new GridVisibleColumnDescriptorCollection();
         public GridRelationDescriptorCollection Relations { get; } = new GridRelationDescriptorCollection();
+        public SortColumnDescriptorCollection SortedColumns { get; } = new SortColumnDescriptorCollection();
+        /// <summary>The grouped columns; the stand-in shows its records ungrouped.</summary>
+        public SortColumnDescriptorCollection GroupedColumns { get; } = new SortColumnDescriptorCollection();
         public GridTableDescriptorAppearance Appearance { get; } = new GridTableDescriptorAppearance();
         public GridTableDescriptorTableOptions TableOptions { get; } = new GridTableDescriptorTableOptions();
         public bool AllowEdit { get; set; } = true;
         public bool AllowNew { get; set; } = true;
         public bool AllowRemove { get; set; } = true;
         public bool ForceEmptyColumns { get; set; }
+        /// <summary>Raised when a column's header text or width changes.</summary>
+        internal event EventHandler ColumnChanged;
+        internal void OnColumnChanged() => ColumnChanged?.Invoke(this, EventArgs.Empty);
         public bool ForceEmptyRelations { get; set; }
         public bool ForceEmptyVisibleColumns { get; set; }
     }
@@ -133,12 +143,60 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
     /// <summary>The options of the groups of child tables; kept, the stand-in shows no child tables.</summary>
     public class GridGroupOptionsStyleInfo
     {
+        private string _captionText = "";
+        internal event EventHandler Changed;
         public bool ShowColumnHeaders { get; set; }
+        /// <summary>The caption shown above the group's records.</summary>
+        public string CaptionText
+        {
+            get { return _captionText; }
+            set { _captionText = value ?? ""; Changed?.Invoke(this, EventArgs.Empty); }
+        }
+    }
+
+    /// <summary>The sorted (or grouped) columns of a table, by name.</summary>
+    public class SortColumnDescriptorCollection : IEnumerable<GridColumnDescriptor>
+    {
+        private readonly List<GridColumnDescriptor> _columns = new List<GridColumnDescriptor>();
+        internal event EventHandler Changed;
+        public int Count => _columns.Count;
+        public GridColumnDescriptor this[int index] => _columns[index];
+        public void Add(string name) { _columns.Add(new GridColumnDescriptor(name)); Changed?.Invoke(this, EventArgs.Empty); }
+        public void Clear() { _columns.Clear(); Changed?.Invoke(this, EventArgs.Empty); }
+        public IEnumerator<GridColumnDescriptor> GetEnumerator() => _columns.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>The grouping engine of a grid: its table descriptor.</summary>
+    public class GridEngine
+    {
+        internal GridEngine(GridTableDescriptor tableDescriptor) { TableDescriptor = tableDescriptor; }
+        public GridTableDescriptor TableDescriptor { get; }
+    }
+
+    /// <summary>The current cell of a table control, in the grid's indexes (a header row and column at 0).</summary>
+    public class GridCurrentCell
+    {
+        private readonly DataGridView _grid;
+        internal GridCurrentCell(DataGridView grid) { _grid = grid; }
+        public int RowIndex => _grid.CurrentCell == null ? -1 : _grid.CurrentCell.RowIndex + 1;
+        public int ColIndex => _grid.CurrentCell == null ? -1 : _grid.CurrentCell.ColumnIndex + 1;
     }
 
     /// <summary>The options of the grid's tables.</summary>
     public class GridTableOptions
     {
+        internal DataGridView Grid { get; set; }
+        public bool ShowRowHeader
+        {
+            get { return Grid != null && Grid.RowHeadersVisible; }
+            set { if (Grid != null) Grid.RowHeadersVisible = value; }
+        }
+        public int RowHeaderWidth
+        {
+            get { return Grid?.RowHeadersWidth ?? 0; }
+            set { if (Grid != null && value >= 4) Grid.RowHeadersWidth = value; }
+        }
         public Color SelectionBackColor { get; set; }
         public Color SelectionTextColor { get; set; }
         public bool AllowMultiColumnSort { get; set; }
@@ -154,12 +212,42 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
     /// <summary>The grid that shows the records (the grouping grid's TableControl).</summary>
     public class GridTableControl : GridControlBase
     {
+        public GridTableControl() : base(new GridTableModel()) { }
+        public new GridTableModel Model => (GridTableModel)base.Model;
+        public new GridCurrentCell CurrentCell => new GridCurrentCell(this);
         public ToolTip CellToolTip { get; } = new ToolTip();
+        internal GridGroupingControl GroupingControl { get { return Model.Owner; } set { Model.Owner = value; } }
+        public GridTableDescriptor TableDescriptor => GroupingControl?.TableDescriptor;
+        public GridTable Table => GroupingControl?.Table;
+
+        /// <summary>The row and column at a point (a header row and column at 0); false off the cells.</summary>
+        public bool PointToRowCol(Point pt, out int rowIndex, out int colIndex)
+        {
+            HitTestInfo hit = HitTest(pt.X, pt.Y);
+            rowIndex = hit.RowIndex + 1;
+            colIndex = hit.ColumnIndex + 1;
+            return hit.Type == DataGridViewHitTestType.Cell || hit.Type == DataGridViewHitTestType.ColumnHeader;
+        }
+    }
+
+    /// <summary>The model of a table control.</summary>
+    public class GridTableModel : GridModel
+    {
+        /// <summary>The field (shown column) of a column index: column 0 is the header column.</summary>
+        public int ColIndexToField(int colIndex) => colIndex - 1;
+        internal GridGroupingControl Owner { get; set; }
+        public GridTable Table => Owner?.Table;
+        /// <summary>The style of a shown cell, with its text: row 0 holds the column headers.</summary>
+        public GridStyleInfo this[int rowIndex, int colIndex] => Owner.CellStyleAt(rowIndex, colIndex);
     }
 
     /// <summary>A grid of a bound list's records (GridGroupingControl) on DataGridView.</summary>
-    public class GridGroupingControl : UserControl
+    public class GridGroupingControl : UserControl, ISupportInitialize
     {
+        /// <summary>Designer batching; the stand-in applies each setting as it is made.</summary>
+        public void BeginInit() { }
+        public void EndInit() { }
+
         private object _dataSource;
         private bool _syncing;
 
@@ -182,16 +270,123 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
             TableDescriptor.VisibleColumns.Changed += (s, e) => { if (!_syncing) ShowColumns(); };
             TableControl.SelectionChanged += (s, e) => Table.SetSelectedRecords(SelectedRowRecords());
             Table.SelectedRecordsChanged += (s, e) => SelectedRecordsChanged?.Invoke(this, e);
+            TableControl.GroupingControl = this;
+            Engine = new GridEngine(TableDescriptor);
+            Table.RowIndexOf = record => TableControl.Rows.Cast<DataGridViewRow>().Where(r => RecordOf(r.Index) == record).Select(r => r.Index + 1).DefaultIfEmpty(-1).First();
+            TableOptions.Grid = TableControl;
+            CaptionLabel = new Label { Dock = DockStyle.Top, Visible = false, AutoSize = false, Height = 22, TextAlign = ContentAlignment.MiddleLeft };
+            Controls.Add(CaptionLabel);
+            Controls.SetChildIndex(CaptionLabel, 1);
+            TopLevelGroupOptions.Changed += (s, e) => { CaptionLabel.Text = TopLevelGroupOptions.CaptionText; CaptionLabel.Visible = CaptionLabel.Text.Length > 0; };
+            TableDescriptor.SortedColumns.Changed += (s, e) => ApplySort();
+            TableDescriptor.ColumnChanged += (s, e) => { if (!_syncing) ShowColumns(); };
+            RaiseTableControlEvents();
         }
 
         public event SelectedRecordsChangedEventHandler SelectedRecordsChanged;
+        public event GridTableControlMouseEventHandler TableControlMouseDown;
+        public event GridTableControlKeyEventHandler TableControlCurrentCellKeyUp;
+        public event GridTableControlCellClickEventHandler TableControlCellClick;
+        public event GridTableControlCellClickEventHandler TableControlCellDoubleClick;
+        public event GridTableControlCurrentCellActivatingEventHandler TableControlCurrentCellActivating;
+        public event GridTableControlCancelEventHandler TableControlCurrentCellStartEditing;
+        public event GridTableControlDrawCellDisplayTextEventHandler TableControlDrawCellDisplayText;
+        public event GridTableControlDrawCellEventHandler TableControlCellDrawn;
+        public event GridTableControlResizingColumnsEventHandler TableControlResizingColumns;
+        public event GridTableControlResizingRowsEventHandler TableControlResizingRows;
+        public event GridTableCellStyleInfoEventHandler QueryCellStyleInfo;
+        /// <summary>Raised before a cell's drop-down list shows; the stand-in's cells have no drop-down lists.</summary>
+        public event GridTableControlCurrentCellShowingDropDownEventHandler TableControlCurrentCellShowingDropDown { add { } remove { } }
+
+        /// <summary>Raises the table control's events from the DataGridView's: mouse, keys, clicks, editing,
+        /// formatting (QueryCellStyleInfo), painting (display text, cell drawn) and resizing.</summary>
+        private void RaiseTableControlEvents()
+        {
+            GridTableControl t = TableControl;
+            t.MouseDown += (s, e) => TableControlMouseDown?.Invoke(this, new GridTableControlMouseEventArgs(t, e));
+            t.KeyUp += (s, e) => TableControlCurrentCellKeyUp?.Invoke(this, new GridTableControlKeyEventArgs(t, e));
+            t.CellMouseClick += (s, e) => TableControlCellClick?.Invoke(this, new GridTableControlCellClickEventArgs(t, new GridCellClickEventArgs(e.RowIndex + 1, e.ColumnIndex + 1, e)));
+            t.CellMouseDoubleClick += (s, e) => TableControlCellDoubleClick?.Invoke(this, new GridTableControlCellClickEventArgs(t, new GridCellClickEventArgs(e.RowIndex + 1, e.ColumnIndex + 1, e)));
+            t.CellBeginEdit += (s, e) =>
+            {
+                GridCurrentCellActivatingEventArgs activating = new GridCurrentCellActivatingEventArgs(e.RowIndex + 1, e.ColumnIndex + 1);
+                TableControlCurrentCellActivating?.Invoke(this, new GridTableControlCurrentCellActivatingEventArgs(t, activating));
+                if (activating.Cancel) { e.Cancel = true; return; }
+                TableControlCurrentCellStartEditing?.Invoke(this, new GridTableControlCancelEventArgs(t, e));
+            };
+            t.ResizingColumns += (s, e) => TableControlResizingColumns?.Invoke(this, new GridTableControlResizingColumnsEventArgs(t, e));
+            t.RowHeightChanged += (s, e) =>
+            {
+                GridResizingRowsEventArgs inner = new GridResizingRowsEventArgs(GridRangeInfo.Rows(e.Row.Index + 1, e.Row.Index + 1), e.Row.Height, GridResizeCellsReason.MouseUp);
+                TableControlResizingRows?.Invoke(this, new GridTableControlResizingRowsEventArgs(t, inner));
+                if (!inner.Cancel && inner.Height != e.Row.Height) e.Row.Height = inner.Height;
+            };
+            t.CellFormatting += (s, e) =>
+            {
+                if (QueryCellStyleInfo == null || e.RowIndex < 0 || e.ColumnIndex < 0) return;
+                GridTableCellStyleInfo style = CellStyle(e.RowIndex, e.ColumnIndex, e.Value);
+                QueryCellStyleInfo(this, new GridTableCellStyleInfoEventArgs(style));
+                bool picture = t.Columns[e.ColumnIndex] is DataGridViewImageColumn;
+                if (!picture) e.Value = style.Text;
+                if (!style.BackColor.IsEmpty) e.CellStyle.BackColor = style.BackColor;
+                else if (style.Interior != null) e.CellStyle.BackColor = style.Interior.BackColor;
+                if (!style.TextColor.IsEmpty) e.CellStyle.ForeColor = style.TextColor;
+                if (style.Font != null) e.CellStyle.Font = style.Font;
+                t.Rows[e.RowIndex].Cells[e.ColumnIndex].ToolTipText = style.CellTipText;
+                e.FormattingApplied = !picture;
+            };
+            t.CellPainting += (s, e) =>
+            {
+                if (e.RowIndex < 0 || e.ColumnIndex < 0 || (TableControlDrawCellDisplayText == null && TableControlCellDrawn == null)) return;
+                GridTableCellStyleInfo style = CellStyle(e.RowIndex, e.ColumnIndex, e.Value);
+                style.Text = Convert.ToString(e.FormattedValue);
+                style.Font = e.CellStyle.Font;
+                style.TextColor = e.CellStyle.ForeColor;
+                GridDrawCellDisplayTextEventArgs text = new GridDrawCellDisplayTextEventArgs(e.Graphics, style, style.Text, e.CellBounds);
+                TableControlDrawCellDisplayText?.Invoke(this, new GridTableControlDrawCellDisplayTextEventArgs(t, text));
+                // A handler that cancels has drawn the text itself; one that changed DisplayText has it drawn here.
+                e.Paint(e.ClipBounds, text.Cancel || text.DisplayText != style.Text ? e.PaintParts & ~DataGridViewPaintParts.ContentForeground : e.PaintParts);
+                if (!text.Cancel && text.DisplayText != style.Text)
+                    TextRenderer.DrawText(e.Graphics, text.DisplayText, style.GdipFont, e.CellBounds, style.TextColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
+                e.Handled = true;
+                TableControlCellDrawn?.Invoke(this, new GridTableControlDrawCellEventArgs(t, new GridDrawCellEventArgs(e.Graphics, e.RowIndex + 1, e.ColumnIndex + 1, e.CellBounds, style)));
+            };
+        }
+
+        /// <summary>The style of a shown cell, with its column, record and kind (every other record row alternates).</summary>
+        private GridTableCellStyleInfo CellStyle(int row, int column, object value)
+        {
+            GridColumnDescriptor descriptor = TableDescriptor.Columns[TableControl.Columns[column].Name];
+            Record record = RecordOf(row);
+            GridTableCellType type = row % 2 == 1 ? GridTableCellType.AlternateRecordFieldCell : GridTableCellType.RecordFieldCell;
+            GridTableCellStyleInfo style = new GridTableCellStyleInfo(new GridTableCellStyleInfoIdentity(Table, descriptor, record, type, row + 1, column + 1));
+            style.CellValue = value;
+            style.Text = Convert.ToString(value);
+            style.ImageList = descriptor?.Appearance.AnyRecordFieldCell.ImageList;
+            return style;
+        }
 
         public GridTableControl TableControl { get; }
-        public GridModel TableModel => TableControl.Model;
+        public GridTableModel TableModel => TableControl.Model;
         public GridTableDescriptor TableDescriptor { get; } = new GridTableDescriptor();
         public GridTable Table { get; }
         public GridTableOptions TableOptions { get; } = new GridTableOptions();
         public GridGroupOptionsStyleInfo ChildGroupOptions { get; } = new GridGroupOptionsStyleInfo();
+        public GridGroupOptionsStyleInfo TopLevelGroupOptions { get; } = new GridGroupOptionsStyleInfo();
+        public GridEngine Engine { get; }
+        public string VersionInfo { get; set; }
+        /// <summary>Kept; the DataGridView scrolls as its thumb is dragged.</summary>
+        public bool HorizontalThumbTrack { get; set; }
+        public bool VerticalThumbTrack { get; set; }
+        public bool WantTabKey
+        {
+            get { return !TableControl.StandardTab; }
+            set { TableControl.StandardTab = !value; }
+        }
+        private Label CaptionLabel { get; }
+
+        /// <summary>The table control of a table: this grid's own, under its descriptor's name.</summary>
+        public GridTableControl GetTableControl(string name) => name == TableDescriptor.Name ? TableControl : null;
         public GridTableDescriptorAppearance Appearance => TableDescriptor.Appearance;
         public Panel GroupDropPanel { get; }
         public GridVisualStyles GridVisualStyles { get; set; }
@@ -236,6 +431,7 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
                 finally { _syncing = false; }
                 ShowColumns();
                 TableControl.DataSource = Table.List;
+                ApplySort();
             }
         }
 
@@ -249,24 +445,64 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
 
         private void ShowColumns()
         {
+            BrushInfo headerInterior = Appearance.ColumnHeaderCell.Interior;
+            if (headerInterior != null)
+            {
+                TableControl.EnableHeadersVisualStyles = false;
+                TableControl.ColumnHeadersDefaultCellStyle.BackColor = headerInterior.BackColor;
+            }
             TableControl.Columns.Clear();
             foreach (GridVisibleColumnDescriptor visible in TableDescriptor.VisibleColumns)
             {
                 GridColumnDescriptor column = TableDescriptor.Columns[visible.Name];
                 if (column == null) continue;
-                TableControl.Columns.Add(new DataGridViewTextBoxColumn
-                {
-                    Name = column.Name,
-                    DataPropertyName = column.MappingName,
-                    HeaderText = column.HeaderText,
-                    Width = column.Width,
-                });
+                // Fields of pictures (an Image, or its bytes) show as pictures, the others as text.
+                Type type = Table.Properties.Find(column.MappingName, true)?.PropertyType;
+                DataGridViewColumn shown = type == typeof(byte[]) || typeof(Image).IsAssignableFrom(type ?? typeof(object))
+                    ? (DataGridViewColumn)new DataGridViewImageColumn() : new DataGridViewTextBoxColumn();
+                shown.Name = column.Name;
+                shown.DataPropertyName = column.MappingName;
+                shown.HeaderText = column.HeaderText;
+                shown.Width = TableControl.Model.ColWidth(TableControl.Columns.Count + 1, column.Width);
+                TableControl.Columns.Add(shown);
             }
         }
 
         private IEnumerable<Record> SelectedRowRecords() =>
-            TableControl.SelectedRows.Cast<DataGridViewRow>().Where(r => r.Index >= 0 && r.Index < Table.Records.Count)
-                .OrderBy(r => r.Index).Select(r => Table.Records[r.Index]);
+            TableControl.SelectedRows.Cast<DataGridViewRow>().OrderBy(r => r.Index).Select(r => RecordOf(r.Index)).Where(r => r != null);
+
+        /// <summary>The record shown on a row of the table control (rows follow the sort, records the list).</summary>
+        private Record RecordOf(int row)
+        {
+            object item = row >= 0 && row < TableControl.Rows.Count ? TableControl.Rows[row].DataBoundItem : null;
+            return item == null ? null : Table.Records.FirstOrDefault(r => ReferenceEquals(r.GetData(), item) || Equals(r.GetData(), item));
+        }
+
+        /// <summary>Sorts the bound list by the first sorted column, where the list can sort.</summary>
+        private void ApplySort()
+        {
+            IBindingList list = Table.List as IBindingList;
+            if (list == null || !list.SupportsSorting) return;
+            PropertyDescriptor property = TableDescriptor.SortedColumns.Count == 0 ? null : Table.Properties.Find(TableDescriptor.SortedColumns[0].Name, true);
+            if (property != null) list.ApplySort(property, ListSortDirection.Ascending);
+            else if (list.IsSorted) list.RemoveSort();
+        }
+
+        /// <summary>The style of a shown cell in the grid's indexes: row 0 is the column headers.</summary>
+        internal GridTableCellStyleInfo CellStyleAt(int rowIndex, int colIndex)
+        {
+            DataGridViewColumn column = TableControl.Columns[colIndex - 1];
+            if (rowIndex == 0)
+            {
+                GridTableCellStyleInfo header = new GridTableCellStyleInfo(new GridTableCellStyleInfoIdentity(Table, TableDescriptor.Columns[column.Name], null, GridTableCellType.ColumnHeaderCell, 0, colIndex));
+                header.Text = column.HeaderText;
+                return header;
+            }
+            DataGridViewCell cell = TableControl.Rows[rowIndex - 1].Cells[colIndex - 1];
+            GridTableCellStyleInfo style = CellStyle(rowIndex - 1, colIndex - 1, cell.Value);
+            style.Text = Convert.ToString(cell.FormattedValue);
+            return style;
+        }
     }
 
     /// <summary>The colours of the Metro look of the grid.</summary>

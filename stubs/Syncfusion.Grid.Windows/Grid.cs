@@ -1,10 +1,20 @@
-// Stands in for the Syncfusion grid (namespaces Syncfusion.Windows.Forms and
+// Stands in for the Syncfusion grid (namespaces Syncfusion.Drawing, Syncfusion.Windows.Forms and
 // Syncfusion.Windows.Forms.Grid): the grid model, the cell models and renderers that the console
 // derives from, and the style and option values it sets.
 using System;
 using System.Drawing;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
+
+namespace Syncfusion.Drawing
+{
+    /// <summary>A solid background of a colour.</summary>
+    public class BrushInfo
+    {
+        public BrushInfo(Color backColor) { BackColor = backColor; }
+        public Color BackColor { get; }
+    }
+}
 
 namespace Syncfusion.Windows.Forms
 {
@@ -40,6 +50,13 @@ namespace Syncfusion.Windows.Forms.Grid
         public GridVerticalAlignment VerticalAlignment { get; set; }
         public GridHorizontalAlignment HorizontalAlignment { get; set; }
         public int ImageIndex { get; set; } = -1;
+        /// <summary>The cell's background brush.</summary>
+        public Syncfusion.Drawing.BrushInfo Interior { get; set; }
+        public ImageList ImageList { get; set; }
+        /// <summary>The font text is drawn with: Font, or the default font.</summary>
+        public Font GdipFont => Font ?? Control.DefaultFont;
+        /// <summary>Which cell the style is of (set by the grid that made it).</summary>
+        public object Identity { get; set; }
     }
 
     /// <summary>The options of a grid model.</summary>
@@ -51,6 +68,17 @@ namespace Syncfusion.Windows.Forms.Grid
     /// <summary>The model of a grid: its options and its cell models by cell type.</summary>
     public class GridModel
     {
+        /// <summary>Asks the width of each column as the grid lays its columns out.</summary>
+        public event GridRowColSizeEventHandler QueryColWidth;
+
+        /// <summary>The width of a column: what a QueryColWidth handler gives, else the given width.</summary>
+        public int ColWidth(int colIndex, int width)
+        {
+            GridRowColSizeEventArgs e = new GridRowColSizeEventArgs(colIndex, width);
+            QueryColWidth?.Invoke(this, e);
+            return e.Handled ? e.Size : width;
+        }
+
         public GridModelOptions Options { get; } = new GridModelOptions();
         public System.Collections.Generic.Dictionary<string, GridCellModelBase> CellModels { get; } = new System.Collections.Generic.Dictionary<string, GridCellModelBase>();
     }
@@ -58,7 +86,40 @@ namespace Syncfusion.Windows.Forms.Grid
     /// <summary>The base of the grid controls: a DataGridView with a grid model.</summary>
     public class GridControlBase : DataGridView
     {
-        public GridModel Model { get; } = new GridModel();
+        public GridControlBase() : this(new GridModel()) { }
+        protected GridControlBase(GridModel model)
+        {
+            Model = model;
+            ColumnAdded += (s, e) => _widths[e.Column] = e.Column.Width;
+            ColumnWidthChanged += (s, e) => OnResizingColumns(e.Column, e.Column.Width, GridResizeCellsReason.MouseUp);
+            ColumnDividerDoubleClick += (s, e) => e.Handled = OnResizingColumns(Columns[e.ColumnIndex], Columns[e.ColumnIndex].Width, GridResizeCellsReason.DoubleClick);
+        }
+
+        public GridModel Model { get; }
+
+        /// <summary>A column's width changed by the user (or asked to fit, on a double click).</summary>
+        public event GridResizingColumnsEventHandler ResizingColumns;
+
+        private int _resizing;
+        private readonly System.Collections.Generic.Dictionary<DataGridViewColumn, int> _widths = new System.Collections.Generic.Dictionary<DataGridViewColumn, int>();
+
+        /// <summary>Raises ResizingColumns; a cancelled resize puts the column back to its former width.</summary>
+        private bool OnResizingColumns(DataGridViewColumn column, int width, GridResizeCellsReason reason)
+        {
+            if (_resizing > 0) return false;
+            GridResizingColumnsEventArgs e = new GridResizingColumnsEventArgs(GridRangeInfo.Cols(column.Index + 1, column.Index + 1), width, reason);
+            ResizingColumns?.Invoke(this, e);
+            _resizing++;
+            try
+            {
+                int former;
+                if (e.Cancel && reason == GridResizeCellsReason.MouseUp && _widths.TryGetValue(column, out former)) column.Width = former;
+                else if (!e.Cancel && e.Width != column.Width) column.Width = e.Width;
+            }
+            finally { _resizing--; }
+            _widths[column] = column.Width;
+            return e.Cancel;
+        }
     }
 
     /// <summary>The model of a kind of cell; it formats a value to the cell's text.</summary>

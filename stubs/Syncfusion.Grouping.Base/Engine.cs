@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 
 namespace Syncfusion.Grouping
 {
@@ -24,6 +25,8 @@ namespace Syncfusion.Grouping
     {
         protected Element(Table parentTable) { ParentTable = parentTable; }
         public Table ParentTable { get; }
+        /// <summary>The bound item of a record; other elements (captions, headers) have none.</summary>
+        public virtual object GetData() => null;
     }
 
     /// <summary>A record: one item of the bound list.</summary>
@@ -34,7 +37,10 @@ namespace Syncfusion.Grouping
         public Record(Table parentTable, object data) : base(parentTable) { _data = data; }
 
         /// <summary>The bound item itself.</summary>
-        public object GetData() => _data;
+        public override object GetData() => _data;
+
+        /// <summary>The row of the grid that shows this record; -1 when no grid shows it.</summary>
+        public int GetRowIndex() => ParentTable.RowIndexOf?.Invoke(this) ?? -1;
 
         /// <summary>The value of a field (a property or column of the bound item).</summary>
         public object GetValue(string fieldName)
@@ -60,15 +66,23 @@ namespace Syncfusion.Grouping
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
+    /// <summary>A selected record of a table.</summary>
+    public class SelectedRecord
+    {
+        public SelectedRecord(Record record) { Record = record; }
+        public Record Record { get; }
+    }
+
     /// <summary>The selected records of a table.</summary>
-    public class SelectedRecordsCollection : IEnumerable<Record>
+    public class SelectedRecordsCollection : IEnumerable<SelectedRecord>
     {
         private readonly List<Record> _records = new List<Record>();
         internal List<Record> Items => _records;
         public int Count => _records.Count;
-        public Record this[int index] => _records[index];
+        public SelectedRecord this[int index] => new SelectedRecord(_records[index]);
         public bool Contains(Record record) => _records.Contains(record);
-        public IEnumerator<Record> GetEnumerator() => _records.GetEnumerator();
+        public void CopyTo(SelectedRecord[] array, int index) { foreach (SelectedRecord selected in this) array[index++] = selected; }
+        public IEnumerator<SelectedRecord> GetEnumerator() => _records.Select(r => new SelectedRecord(r)).GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
@@ -87,6 +101,8 @@ namespace Syncfusion.Grouping
         public SelectedRecordsCollection SelectedRecords { get; } = new SelectedRecordsCollection();
         public Record CurrentRecord { get; set; }
         public IList List { get; private set; }
+        /// <summary>Set by the grid that shows the table: the row that shows a record.</summary>
+        public Func<Record, int> RowIndexOf { get; set; }
         public PropertyDescriptorCollection Properties { get; private set; } = PropertyDescriptorCollection.Empty;
 
         /// <summary>Reads the rows of a data source: an IList, an IListSource (such as a DataTable) or null.</summary>

@@ -415,7 +415,7 @@ namespace CalnoRix.RegMasterUI.Controls
 
         private void RightGrid_TableControlDrawCellDisplayText(object sender, GridTableControlDrawCellDisplayTextEventArgs e)
         {
-            GridTableCellViewStyleInfoIdentity identity = e.Inner.Style.Identity as GridTableCellViewStyleInfoIdentity;
+            GridTableCellStyleInfoIdentity identity = e.Inner.Style.Identity as GridTableCellStyleInfoIdentity;
             // Only image cells are drawn here; all other cells keep the default drawing.
             if (identity == null || identity.TableCellType != GridTableCellType.ImageCell)
             {

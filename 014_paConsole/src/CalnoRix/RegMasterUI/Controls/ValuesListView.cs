@@ -38,26 +38,26 @@ namespace CalnoRix.RegMasterUI.Controls
                 // (yellow/blue/red) and identical/different; GetImageID builds keys only from
                 // these parts.
                 var imageList = new ImageList {ImageSize = new Size(16, 16)};
-                imageList.Images.Add("dword_blue_different", UI.Properties.Resources.dword_blue_different);
-                imageList.Images.Add("dword_blue_identical", UI.Properties.Resources.dword_blue_identical);
-                imageList.Images.Add("dword_red_different", UI.Properties.Resources.dword_red_different);
-                imageList.Images.Add("dword_red_identical", UI.Properties.Resources.dword_red_identical);
-                imageList.Images.Add("dword_yellow_different", UI.Properties.Resources.dword_yellow_different);
-                imageList.Images.Add("dword_yellow_identical", UI.Properties.Resources.dword_yellow_identical);
+                imageList.Images.Add("dword_blue_different", paConsole.UI.Properties.Resources.dword_blue_different);
+                imageList.Images.Add("dword_blue_identical", paConsole.UI.Properties.Resources.dword_blue_identical);
+                imageList.Images.Add("dword_red_different", paConsole.UI.Properties.Resources.dword_red_different);
+                imageList.Images.Add("dword_red_identical", paConsole.UI.Properties.Resources.dword_red_identical);
+                imageList.Images.Add("dword_yellow_different", paConsole.UI.Properties.Resources.dword_yellow_different);
+                imageList.Images.Add("dword_yellow_identical", paConsole.UI.Properties.Resources.dword_yellow_identical);
 
-                imageList.Images.Add("string_blue_different", UI.Properties.Resources.string_blue_different);
-                imageList.Images.Add("string_blue_identical", UI.Properties.Resources.string_blue_identical);
-                imageList.Images.Add("string_red_different", UI.Properties.Resources.string_red_different);
-                imageList.Images.Add("string_red_identical", UI.Properties.Resources.string_red_identical);
-                imageList.Images.Add("string_yellow_different", UI.Properties.Resources.string_yellow_different);
-                imageList.Images.Add("string_yellow_identical", UI.Properties.Resources.string_yellow_identical);
+                imageList.Images.Add("string_blue_different", paConsole.UI.Properties.Resources.string_blue_different);
+                imageList.Images.Add("string_blue_identical", paConsole.UI.Properties.Resources.string_blue_identical);
+                imageList.Images.Add("string_red_different", paConsole.UI.Properties.Resources.string_red_different);
+                imageList.Images.Add("string_red_identical", paConsole.UI.Properties.Resources.string_red_identical);
+                imageList.Images.Add("string_yellow_different", paConsole.UI.Properties.Resources.string_yellow_different);
+                imageList.Images.Add("string_yellow_identical", paConsole.UI.Properties.Resources.string_yellow_identical);
 
-                imageList.Images.Add("notype_blue_different", UI.Properties.Resources.notype_blue_different);
-                imageList.Images.Add("notype_blue_identical", UI.Properties.Resources.notype_blue_identical);
-                imageList.Images.Add("notype_red_different", UI.Properties.Resources.notype_red_different);
-                imageList.Images.Add("notype_red_identical", UI.Properties.Resources.notype_red_identical);
-                imageList.Images.Add("notype_yellow_different", UI.Properties.Resources.notype_yellow_different);
-                imageList.Images.Add("notype_yellow_identical", UI.Properties.Resources.notype_yellow_identical);
+                imageList.Images.Add("notype_blue_different", paConsole.UI.Properties.Resources.notype_blue_different);
+                imageList.Images.Add("notype_blue_identical", paConsole.UI.Properties.Resources.notype_blue_identical);
+                imageList.Images.Add("notype_red_different", paConsole.UI.Properties.Resources.notype_red_different);
+                imageList.Images.Add("notype_red_identical", paConsole.UI.Properties.Resources.notype_red_identical);
+                imageList.Images.Add("notype_yellow_different", paConsole.UI.Properties.Resources.notype_yellow_different);
+                imageList.Images.Add("notype_yellow_identical", paConsole.UI.Properties.Resources.notype_yellow_identical);
 
                 SmallImageList = imageList;
                 LargeImageList = imageList;
