@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using CalnoRix.RegMasterShared;
+using CalnoRix.RegMasterUI.Controls;
+using Dashboards.Shared;
+using Microsoft.Win32;
+using Xunit;
+
+namespace CalnoRix.Tests.RegMaster
+{
+    [Collection("Windows Forms")]
+    public class RegistryValuesGridTests
+    {
+        [Fact]
+        public void ShowValuesListsEveryMachineByNameAndTheCurrentRowGivesItsMachine()
+        {
+            var pc1 = new ProviderDescriptor { Name = "PC1", Type = ProviderType.Machine };
+            var pc2 = new ProviderDescriptor { Name = "PC2", Type = ProviderType.Machine };
+            var pc3 = new ProviderDescriptor { Name = "PC3", Type = ProviderType.Machine };
+            var values = new Dictionary<ProviderDescriptor, RegMasterRegistryValue>
+            {
+                [pc2] = new RegMasterRegistryValue { Value = 10, Kind = RegistryValueKind.DWord },
+                [pc1] = new RegMasterRegistryValue { Value = new[] { "a", "b" }, Kind = RegistryValueKind.MultiString },
+            };
+            using (var form = new Form())
+            using (var grid = new RightGrid { Dock = DockStyle.Fill })
+            {
+                form.Controls.Add(grid);
+                form.Show();
+                grid.ShowValues(@"HKEY_LOCAL_MACHINE\Software", "App", "Level", values, new List<ProviderDescriptor> { pc3, pc2, pc1 }, true, false);
+
+                DataGridView rows = grid.TableControl;
+                Assert.Equal(new[] { "PC1", "PC2", "PC3" }, rows.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["RootKey"].FormattedValue));
+                Assert.Equal(new[] { "a\r\nb", "0x0000000a", "N/A" }, rows.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Data"].FormattedValue));
+                Assert.Equal(new[] { "REG_MULTI_SZ", "REG_DWORD", "N/A" }, rows.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ValueType"].FormattedValue));
+
+                rows.CurrentCell = rows.Rows[1].Cells["Data"];
+                Assert.Same(pc2, grid.SelectedHive);
+
+                var copied = new RegMasterRegistryValue();
+                Assert.Equal(new[] { pc3, pc1 }, grid.GetValueCopyData(ref copied));
+                Assert.Equal(10, copied.Value);
+            }
+        }
+    }
+}
