@@ -33,9 +33,6 @@ namespace CalnoRix.FileMasterUI.UC
 namespace CalnoRix.FileMasterUI.Utils
 {
 }
-namespace CalnoRix.LibUserManagement
-{
-}
 namespace CalnoRix.Log
 {
 }

@@ -5,7 +5,6 @@ using paGUITools.utils;
 
 using paCommon.Core.Security;
 using paCommon.Core;
-using CalnoRix.LibUserManagement;
 
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.ExtentionEvents;

@@ -21,7 +21,7 @@ using CalnoRix.ZalriVio.Client.Records.Alerts;
 using log4net;
 using System.Runtime.InteropServices.ComTypes;
 using CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers;
-using IncidentSchedule = CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers.Schedules.IncidentSchedule;
+using IncidentSchedule = CalnoRix.ZalriVio.Client.IncidentSchedule;
 
 namespace CalnoRix.ZalriVio.Client
 {

@@ -287,6 +287,20 @@ namespace CalnoRix.ZalriVio.Client
 		private ServiceErrorStats serviceErrorStats;
 		#endregion
 
+		/// <summary>
+		/// Set by LoadPrivateConfiguration; null before it runs.
+		/// </summary>
+		public PrivateConfigMngr PrivateConfig
+		{
+			get { return privateConfigManager; }
+			private set { privateConfigManager = value; }
+		}
+
+		public void SavePrivateConfiguration()
+		{
+			PrivateConfig.Save();
+		}
+
 		#region Interfaces implementation
 
 		private EventHandler privateConfigUpdatedHandler;

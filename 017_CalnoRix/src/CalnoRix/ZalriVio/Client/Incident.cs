@@ -2760,7 +2760,7 @@ namespace CalnoRix.ZalriVio.Client
                     var actions = trigger.TriggerActions.ToArray();
                     foreach (var action in actions)
                     {
-                        if (action.TriggerActionType == (int)eIncidentTaskType.AUDIBLE_ALERTS)
+                        if (action.TriggerActionType == (int)eIncidentTaskType.AudibleAlerts)
                         {
                             if (action.Disable == 1)
                                 continue;

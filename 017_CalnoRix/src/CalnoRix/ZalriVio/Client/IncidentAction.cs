@@ -99,7 +99,7 @@ namespace CalnoRix.ZalriVio.Client
 
         public String Sound { get; private set; }
 
-        public override eIncidentTaskType TaskType { get { return eIncidentTaskType.AUDIBLE_ALERTS; } }
+        public override eIncidentTaskType TaskType { get { return eIncidentTaskType.AudibleAlerts; } }
 
         /// <summary>
         /// If there is no "Sound" property, Sound stays null.
@@ -144,7 +144,7 @@ namespace CalnoRix.ZalriVio.Client
 
         public string FilePath { get; private set; }
 
-        public override eIncidentTaskType TaskType { get { return eIncidentTaskType.DUMP_TO_DISK; } }
+        public override eIncidentTaskType TaskType { get { return eIncidentTaskType.DumpToDisk; } }
 
         /// <summary>
         /// A flag whose property is missing stays false. Only the names listed here are read, so
@@ -208,7 +208,7 @@ namespace CalnoRix.ZalriVio.Client
             }
         }
 
-        public override eIncidentTaskType TaskType { get { return eIncidentTaskType.SEND_EMAIL; } }
+        public override eIncidentTaskType TaskType { get { return eIncidentTaskType.Email; } }
 
         public TriggerActionResendBehavior ResendBehavior { get; private set; } 
 
@@ -241,7 +241,7 @@ namespace CalnoRix.ZalriVio.Client
         public string Message { get; set; }
         public UInt16 EventId { get; private set; }
 
-        public override eIncidentTaskType TaskType { get { return eIncidentTaskType.POST_EVENT_LOG; } }
+        public override eIncidentTaskType TaskType { get { return eIncidentTaskType.EventLogEntry; } }
 
         protected override void SetProperties()
         {
@@ -276,7 +276,7 @@ namespace CalnoRix.ZalriVio.Client
             this.ResendBehavior =  _action.ResendBehavior;
         }
 
-        public override eIncidentTaskType TaskType { get { return eIncidentTaskType.PUSH_NOTIFICATION; } }
+        public override eIncidentTaskType TaskType { get { return eIncidentTaskType.SendPushNotification; } }
 
         public TriggerActionResendBehavior ResendBehavior { get; private set; }
 
@@ -311,7 +311,7 @@ namespace CalnoRix.ZalriVio.Client
         public string Message { get; set; }
         public string Attachment { get; set; }
         public string AttachmentName { get; set; }
-        public override eIncidentTaskType TaskType { get { return eIncidentTaskType.NOTIFY_SMTP; } }
+        public override eIncidentTaskType TaskType { get { return eIncidentTaskType.SendSMTP; } }
         public Dictionary<string, string> ActionParameters { get; private set; }
 
         /// <summary>
@@ -341,7 +341,7 @@ namespace CalnoRix.ZalriVio.Client
             : base(action, record)
         { }
 
-        public override eIncidentTaskType TaskType { get { return eIncidentTaskType.TAKE_SNAPSHOT; } }
+        public override eIncidentTaskType TaskType { get { return eIncidentTaskType.RecordSnapshot; } }
 
         /// <summary>
         /// A snapshot reads no settings from the rule.

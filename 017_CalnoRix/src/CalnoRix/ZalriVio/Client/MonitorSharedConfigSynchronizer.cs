@@ -26,7 +26,7 @@ using System.Diagnostics;
 using System.DirectoryServices.ActiveDirectory;
 using System.Linq;
 using System.Text;
-using MonitorSharedConfig = ZalriVio.ConfigurationModels.Models.MonitorSharedConfig;
+using SharedConfigModels = ZalriVio.ConfigurationModels.Models.MonitorSharedConfig;
 
 namespace CalnoRix.ZalriVio.Client
 {
@@ -51,7 +51,7 @@ namespace CalnoRix.ZalriVio.Client
         private readonly IExportScheduleCredentialsComponent _exportScheduleCredentialsComponent;
         private readonly ISharedCredentialsComponent _sharedCredentialsComponent;
         private ConfigurationManager _configurationManager;
-        private readonly Dictionary<string, List<DS.ADConnection>> _failedADConnectionSync = new Dictionary<string, List<DS.ADConnection>>();
+        private readonly Dictionary<string, List<global::CalnoRix.DS.ADConnection>> _failedADConnectionSync = new Dictionary<string, List<global::CalnoRix.DS.ADConnection>>();
         private readonly Dictionary<string, List<LocalSMTPServerSettings>> _failedSMTPSettingsSync = new Dictionary<string, List<LocalSMTPServerSettings>>();
         private readonly Dictionary<string, List<ExportAutomaticConfig>> _failedExportScheduleSettingsSync = new Dictionary<string, List<ExportAutomaticConfig>>();
         private BackgroundWorkerRunspace _monitorSharedConfigSynchronizerRunspace;
@@ -334,7 +334,7 @@ namespace CalnoRix.ZalriVio.Client
         }
 
 
-        private bool HandleAddOrEditPrimaryADConnection(MonitorSharedConfig.ADConnectionModel ad)
+        private bool HandleAddOrEditPrimaryADConnection(SharedConfigModels.ADConnectionModel ad)
         {
             bool isMspMode = false;
             try
@@ -353,7 +353,7 @@ namespace CalnoRix.ZalriVio.Client
                 // the computer's own domain. A site-specific entry for this monitor's site wins
                 // over one with no site id. Any other domain is ignored.
                 var primaryDomainName = Domain.GetComputerDomain().Name;
-                List<MonitorSharedConfig.ADConnectionModel> ads = GetMonitorADConnection().ToList();
+                List<SharedConfigModels.ADConnectionModel> ads = GetMonitorADConnection().ToList();
                 string monitorSiteId = SiteMap.GetMonitorSiteId();
                 ad = ads.FirstOrDefault(x => x.DomainFQDN.Equals(primaryDomainName, StringComparison.CurrentCultureIgnoreCase) && monitorSiteId == x.SiteId)
                     ??
@@ -365,7 +365,7 @@ namespace CalnoRix.ZalriVio.Client
                 }
             }
 
-            DS.ADConnection adSync = ad.Map(true);
+            global::CalnoRix.DS.ADConnection adSync = ad.Map(true);
             // If the credential item is missing, the primary is not applied. The pending flag then
             // keeps the retry loop running.
             if (KeyChainFactory.PrimaryChain.GetItem(adSync.CredentialKey) == null)
@@ -412,7 +412,7 @@ namespace CalnoRix.ZalriVio.Client
             return true;
         }
 
-        public void LoadADConnections(IEnumerable<MonitorSharedConfig.ADConnectionModel> adConnections)
+        public void LoadADConnections(IEnumerable<SharedConfigModels.ADConnectionModel> adConnections)
         {
             if (adConnections == null)
             {
@@ -425,7 +425,7 @@ namespace CalnoRix.ZalriVio.Client
             {
 
                 // Map(false) builds a non-primary connection. The primary path uses Map(true).
-                DS.ADConnection adSync = ad.Map(false);
+                global::CalnoRix.DS.ADConnection adSync = ad.Map(false);
 
                 try
                 {
@@ -465,7 +465,7 @@ namespace CalnoRix.ZalriVio.Client
             }
         }
 
-        public MonitorSharedConfig.ADConnectionModel GetPrimaryADConnection()
+        public SharedConfigModels.ADConnectionModel GetPrimaryADConnection()
         {
             return _adConnectionsComponent.PrimaryAdConnection;
         }
@@ -475,7 +475,7 @@ namespace CalnoRix.ZalriVio.Client
         /// Next, the stored primary, if its domain matches. Last, a site-specific match, then a
         /// site-less match. The result may be null.
         /// </summary>
-        public MonitorSharedConfig.ADConnectionModel GetPrimaryADConnectionInMsp(MonitorSharedConfig.ADConnectionModel primaryDomainConfig = null)
+        public SharedConfigModels.ADConnectionModel GetPrimaryADConnectionInMsp(SharedConfigModels.ADConnectionModel primaryDomainConfig = null)
         {
             var primaryDomainName = Domain.GetComputerDomain().Name;
             if (primaryDomainConfig != null)
@@ -507,7 +507,7 @@ namespace CalnoRix.ZalriVio.Client
 
         }
 
-        public IEnumerable<MonitorSharedConfig.ADConnectionModel> GetMonitorADConnection()
+        public IEnumerable<SharedConfigModels.ADConnectionModel> GetMonitorADConnection()
         {
             return _adConnectionsComponent.Objects.Where(IsInScope);
         }
@@ -524,7 +524,7 @@ namespace CalnoRix.ZalriVio.Client
             {
                 // Finished entries are collected first and removed afterwards, because changing
                 // the dictionary or its lists while enumerating them would throw.
-                List<Tuple<string, DS.ADConnection>> completedSyncAds = new List<Tuple<string, DS.ADConnection>>();
+                List<Tuple<string, global::CalnoRix.DS.ADConnection>> completedSyncAds = new List<Tuple<string, global::CalnoRix.DS.ADConnection>>();
                 lock (_failedADConnectionSync)
                 {
                     foreach (var key in _failedADConnectionSync)
@@ -540,7 +540,7 @@ namespace CalnoRix.ZalriVio.Client
                                 case null:
                                     continue;
                                 case KeyChainItem _ when creds.HasPassword:
-                                    completedSyncAds.Add(System.Tuple.Create<string, DS.ADConnection>(keyChainId, ad));
+                                    completedSyncAds.Add(System.Tuple.Create<string, global::CalnoRix.DS.ADConnection>(keyChainId, ad));
                                     _errorProvider.ErrorBuffer.RemoveSyncError(creds.Key, eErrorStatus.ADConnection);
                                     break;
                             }
@@ -587,17 +587,17 @@ namespace CalnoRix.ZalriVio.Client
             }
         }
 
-        private void OnADConnectionObjectAdded(object sender, ObjectAddedEventArgs<MonitorSharedConfig.ADConnectionModel> e)
+        private void OnADConnectionObjectAdded(object sender, ObjectAddedEventArgs<SharedConfigModels.ADConnectionModel> e)
         {
             SyncAdConnectionsOnConfigurationUpdate(e.Object);
         }
 
-        private void OnADConnectionObjectUpdated(object sender, ObjectUpdatedEventArgs<MonitorSharedConfig.ADConnectionModel> e)
+        private void OnADConnectionObjectUpdated(object sender, ObjectUpdatedEventArgs<SharedConfigModels.ADConnectionModel> e)
         {
             SyncAdConnectionsOnConfigurationUpdate(e.NewObject);
         }
 
-        private void SyncAdConnectionsOnConfigurationUpdate(MonitorSharedConfig.ADConnectionModel adConnectionsConfig)
+        private void SyncAdConnectionsOnConfigurationUpdate(SharedConfigModels.ADConnectionModel adConnectionsConfig)
         {
             if (!isMonitor)
                 return;
@@ -606,7 +606,7 @@ namespace CalnoRix.ZalriVio.Client
             if (IsInScope(adConnectionsConfig.ResourceId))
             {
                 var allAds = dsCache.Domains.GetADConnections();
-                DS.ADConnection adSync = adConnectionsConfig.Map(false);
+                global::CalnoRix.DS.ADConnection adSync = adConnectionsConfig.Map(false);
                 // For an item that is out of scope or tied to a deleted site, every cached
                 // connection with the same FQDN is removed. Nothing is added. The check passes
                 // true as the monitor flag, unlike the other scope checks, which pass
@@ -638,7 +638,7 @@ namespace CalnoRix.ZalriVio.Client
             }
         }
 
-        private void OnADConnectionsObjectRemoved(object sender, ObjectRemovedEventArgs<MonitorSharedConfig.ADConnectionModel> e)
+        private void OnADConnectionsObjectRemoved(object sender, ObjectRemovedEventArgs<SharedConfigModels.ADConnectionModel> e)
         {
             if (!isMonitor)
                 return;
@@ -646,7 +646,7 @@ namespace CalnoRix.ZalriVio.Client
             log.Debug($"Sync AD connections configuration updates");
             if (IsInScope(e.Object.ResourceId))
             {
-                DS.ADConnection adSync = e.Object.Map(false);
+                global::CalnoRix.DS.ADConnection adSync = e.Object.Map(false);
                 // The current primary connection is never removed by a delete event. Only
                 // non-primary FQDNs leave the cache. The comparison is OrdinalIgnoreCase, and a
                 // null primary compares unequal to any FQDN.
@@ -662,7 +662,7 @@ namespace CalnoRix.ZalriVio.Client
             }
         }
 
-        private bool HandleAddOrEditADConnection(MonitorSharedConfig.ADConnectionModel ad, DS.ADConnection adSync)
+        private bool HandleAddOrEditADConnection(SharedConfigModels.ADConnectionModel ad, global::CalnoRix.DS.ADConnection adSync)
         {
             try
             {
@@ -702,13 +702,13 @@ namespace CalnoRix.ZalriVio.Client
         /// Failed items are grouped by ResourceId. Adding the same resource twice appends a second
         /// entry rather than replacing the first.
         /// </summary>
-        private void AddToFailedAdConnectionSettings(MonitorSharedConfig.ADConnectionModel ad, DS.ADConnection adSync)
+        private void AddToFailedAdConnectionSettings(SharedConfigModels.ADConnectionModel ad, global::CalnoRix.DS.ADConnection adSync)
         {
             lock (_failedADConnectionSync)
             {
                 if (!_failedADConnectionSync.ContainsKey(ad.ResourceId))
                 {
-                    _failedADConnectionSync[ad.ResourceId] = new List<DS.ADConnection>();
+                    _failedADConnectionSync[ad.ResourceId] = new List<global::CalnoRix.DS.ADConnection>();
                 }
                 _failedADConnectionSync[ad.ResourceId].Add(adSync);
                 _pendingAdsCredentials = true;
@@ -723,7 +723,7 @@ namespace CalnoRix.ZalriVio.Client
         /// The SMTP changed notification fires once after the loop, and only if at least one item
         /// reached the private collection.
         /// </summary>
-        public void LoadSMTPSettings(IEnumerable<MonitorSharedConfig.SMTPSettingsModel> SMTPSettingsByResources)
+        public void LoadSMTPSettings(IEnumerable<SharedConfigModels.SMTPSettingsModel> SMTPSettingsByResources)
         {
             bool isUpdate = false;
             if (SMTPSettingsByResources == null)
@@ -746,7 +746,7 @@ namespace CalnoRix.ZalriVio.Client
             }
         }
 
-        public IEnumerable<MonitorSharedConfig.SMTPSettingsModel> GetMonitorSMTPSettings()
+        public IEnumerable<SharedConfigModels.SMTPSettingsModel> GetMonitorSMTPSettings()
         {
             return _smtpSettingsComponent.Objects.Where(IsInScope);
         }
@@ -818,17 +818,17 @@ namespace CalnoRix.ZalriVio.Client
             }
         }
 
-        private void OnSMTPSettingsObjectUpdated(object sender, ObjectUpdatedEventArgs<MonitorSharedConfig.SMTPSettingsModel> e)
+        private void OnSMTPSettingsObjectUpdated(object sender, ObjectUpdatedEventArgs<SharedConfigModels.SMTPSettingsModel> e)
         {
             SyncSmtpSettingsOnConfigurationUpdate(e.NewObject);
         }
 
-        private void OnSMTPSettingsObjectAdded(object sender, ObjectAddedEventArgs<MonitorSharedConfig.SMTPSettingsModel> e)
+        private void OnSMTPSettingsObjectAdded(object sender, ObjectAddedEventArgs<SharedConfigModels.SMTPSettingsModel> e)
         {
             SyncSmtpSettingsOnConfigurationUpdate(e.Object);
         }
 
-        private void SyncSmtpSettingsOnConfigurationUpdate(MonitorSharedConfig.SMTPSettingsModel smtpSettingsConfig)
+        private void SyncSmtpSettingsOnConfigurationUpdate(SharedConfigModels.SMTPSettingsModel smtpSettingsConfig)
         {
             if (!isMonitor)
                 return;
@@ -845,7 +845,7 @@ namespace CalnoRix.ZalriVio.Client
             }
         }
 
-        private void OnSMTPSettingsObjectRemoved(object sender, ObjectRemovedEventArgs<MonitorSharedConfig.SMTPSettingsModel> e)
+        private void OnSMTPSettingsObjectRemoved(object sender, ObjectRemovedEventArgs<SharedConfigModels.SMTPSettingsModel> e)
         {
             if (!isMonitor)
                 return;
@@ -866,7 +866,7 @@ namespace CalnoRix.ZalriVio.Client
         }
 
 
-        private bool HandleAddOrEditSMTPSettings(MonitorSharedConfig.SMTPSettingsModel smtpSettingsConfigElement)
+        private bool HandleAddOrEditSMTPSettings(SharedConfigModels.SMTPSettingsModel smtpSettingsConfigElement)
         {
             LocalSMTPServerSettings smtpLocal = smtpSettingsConfigElement.MapToLocalSMTPServerSettings();
             // Anonymous servers skip the credential check and always apply.
@@ -904,7 +904,7 @@ namespace CalnoRix.ZalriVio.Client
             return true;
         }
 
-        private void AddToFailedSmtpSettings(MonitorSharedConfig.SMTPSettingsModel smtpSettingsConfigElement, LocalSMTPServerSettings smtpLocal)
+        private void AddToFailedSmtpSettings(SharedConfigModels.SMTPSettingsModel smtpSettingsConfigElement, LocalSMTPServerSettings smtpLocal)
         {
             lock (_failedSMTPSettingsSync)
             {
@@ -1236,16 +1236,16 @@ namespace CalnoRix.ZalriVio.Client
             LoadAdvancedSettings(GetMonitorAdvancedSettings());
         }
 
-        public void LoadAdvancedSettings(MonitorSharedConfig.AdvancedSettingsModel advancedSettingsConfigElement)
+        public void LoadAdvancedSettings(SharedConfigModels.AdvancedSettingsModel advancedSettingsConfigElement)
         {
             // GetMonitorAdvancedSettings never returns null. It falls back to the default model.
             AgentAdvancedSettings agentAdvancedSettings = advancedSettingsConfigElement.Map();
             SetAdvancedSettings(agentAdvancedSettings);
         }
 
-        public MonitorSharedConfig.AdvancedSettingsModel GetMonitorAdvancedSettings()
+        public SharedConfigModels.AdvancedSettingsModel GetMonitorAdvancedSettings()
         {
-            MonitorSharedConfig.AdvancedSettingsModel advancedSettingsConfigElement = _advancedSettingsComponent.Object;
+            SharedConfigModels.AdvancedSettingsModel advancedSettingsConfigElement = _advancedSettingsComponent.Object;
             if (advancedSettingsConfigElement != null)
             {
                 return advancedSettingsConfigElement;
@@ -1254,7 +1254,7 @@ namespace CalnoRix.ZalriVio.Client
             return AdvancedSettingsModelHelper.Default;
         }
 
-        private void OnAdvancedSettingsObjectUpdated(object sender, ObjectUpdatedEventArgs<MonitorSharedConfig.AdvancedSettingsModel> e)
+        private void OnAdvancedSettingsObjectUpdated(object sender, ObjectUpdatedEventArgs<SharedConfigModels.AdvancedSettingsModel> e)
         {
             if (!isMonitor)
                 return;
@@ -1302,7 +1302,7 @@ namespace CalnoRix.ZalriVio.Client
             LoadExportScheduleSettings(exportScheduleConfig);
         }
 
-        public void LoadExportScheduleSettings(IEnumerable<MonitorSharedConfig.ExportScheduleModel> exportScheduleConfig)
+        public void LoadExportScheduleSettings(IEnumerable<SharedConfigModels.ExportScheduleModel> exportScheduleConfig)
         {
             if (exportScheduleConfig == null)
             {
@@ -1316,7 +1316,7 @@ namespace CalnoRix.ZalriVio.Client
             {
                 foreach (var t in exportScheduleConfig)
                 {
-                    MonitorSharedConfig.ExportScheduleModel exportScheduleConfigElement = t;
+                    SharedConfigModels.ExportScheduleModel exportScheduleConfigElement = t;
                     ExportAutomaticConfig exportAutomaticConfig = exportScheduleConfigElement.MapToExportAutomaticConfig();
                     AddToFailedExportScheduleSettings(exportScheduleConfigElement.ResourceId, exportAutomaticConfig);
                 }
@@ -1324,7 +1324,7 @@ namespace CalnoRix.ZalriVio.Client
             else
             {
                 log.Debug($"Load export schedule settings");
-                foreach (MonitorSharedConfig.ExportScheduleModel exportScheduleConfigElement in exportScheduleConfig)
+                foreach (SharedConfigModels.ExportScheduleModel exportScheduleConfigElement in exportScheduleConfig)
                 {
                     _privateConfiguration.PrivateConfig.CommonPrivateConfig.ExportAutomaticConfigList.AddSettings(exportScheduleConfigElement.MapToExportAutomaticConfig());
                     log.Debug($"Added export schedule settings to cache.");
@@ -1332,7 +1332,7 @@ namespace CalnoRix.ZalriVio.Client
             }
         }
 
-        public IEnumerable<MonitorSharedConfig.ExportScheduleModel> GetMonitorExportScheduleSettings(string monitorId)
+        public IEnumerable<SharedConfigModels.ExportScheduleModel> GetMonitorExportScheduleSettings(string monitorId)
         {
             return _exportScheduleConfigComponent.Objects.Where(IsInScope);
         }
@@ -1367,17 +1367,17 @@ namespace CalnoRix.ZalriVio.Client
             }
         }
 
-        private void OnExportScheduleConfigObjectUpdated(object sender, ObjectUpdatedEventArgs<MonitorSharedConfig.ExportScheduleModel> e)
+        private void OnExportScheduleConfigObjectUpdated(object sender, ObjectUpdatedEventArgs<SharedConfigModels.ExportScheduleModel> e)
         {
             SyncExportSchedulesOnConfigurationUpdate(e.NewObject);
         }
 
-        private void OnExportScheduleConfigObjectAdded(object sender, ObjectAddedEventArgs<MonitorSharedConfig.ExportScheduleModel> e)
+        private void OnExportScheduleConfigObjectAdded(object sender, ObjectAddedEventArgs<SharedConfigModels.ExportScheduleModel> e)
         {
             SyncExportSchedulesOnConfigurationUpdate(e.Object);
         }
 
-        private void SyncExportSchedulesOnConfigurationUpdate(MonitorSharedConfig.ExportScheduleModel exportScheduleConfig)
+        private void SyncExportSchedulesOnConfigurationUpdate(SharedConfigModels.ExportScheduleModel exportScheduleConfig)
         {
             if (!isMonitor)
                 return;
@@ -1391,7 +1391,7 @@ namespace CalnoRix.ZalriVio.Client
             }
         }
 
-        private void OnExportScheduleConfigObjectRemoved(object sender, ObjectRemovedEventArgs<MonitorSharedConfig.ExportScheduleModel> e)
+        private void OnExportScheduleConfigObjectRemoved(object sender, ObjectRemovedEventArgs<SharedConfigModels.ExportScheduleModel> e)
         {
             if (!isMonitor)
                 return;
@@ -1409,7 +1409,7 @@ namespace CalnoRix.ZalriVio.Client
         }
 
 
-        private bool HandleAddOrEditExportScheduleSettings(MonitorSharedConfig.ExportScheduleModel exportScheduleConfigElement)
+        private bool HandleAddOrEditExportScheduleSettings(SharedConfigModels.ExportScheduleModel exportScheduleConfigElement)
         {
             ExportAutomaticConfig exportAutomaticConfig = exportScheduleConfigElement.MapToExportAutomaticConfig();
             try
@@ -1453,10 +1453,10 @@ namespace CalnoRix.ZalriVio.Client
 
         public void LoadExportScheduleCreds()
         {
-            MonitorSharedConfig.ExportScheduleCredentialsModel exportScheduleConfigElement = GetMonitorExportScheduleCreds(_monitorId);
+            SharedConfigModels.ExportScheduleCredentialsModel exportScheduleConfigElement = GetMonitorExportScheduleCreds(_monitorId);
             LoadExportScheduleCreds(exportScheduleConfigElement);
         }
-        public void LoadExportScheduleCreds(MonitorSharedConfig.ExportScheduleCredentialsModel exportScheduleCredsConfigElement)
+        public void LoadExportScheduleCreds(SharedConfigModels.ExportScheduleCredentialsModel exportScheduleCredsConfigElement)
         {
             if (exportScheduleCredsConfigElement == null)
             {
@@ -1487,7 +1487,7 @@ namespace CalnoRix.ZalriVio.Client
             }
         }
 
-        public MonitorSharedConfig.ExportScheduleCredentialsModel GetMonitorExportScheduleCreds(string monitorId)
+        public SharedConfigModels.ExportScheduleCredentialsModel GetMonitorExportScheduleCreds(string monitorId)
         {
             var exportScheduleCredsConfigElement = _exportScheduleCredentialsComponent.Object;
             // A missing element passes a null resource id, which IsInScope treats as in scope. A
@@ -1528,7 +1528,7 @@ namespace CalnoRix.ZalriVio.Client
             }
         }
 
-        private void OnExportScheduleCredentialsConfigObjectUpdated(object sender, ObjectUpdatedEventArgs<MonitorSharedConfig.ExportScheduleCredentialsModel> e)
+        private void OnExportScheduleCredentialsConfigObjectUpdated(object sender, ObjectUpdatedEventArgs<SharedConfigModels.ExportScheduleCredentialsModel> e)
         {
             if (!isMonitor)
                 return;
@@ -1548,7 +1548,7 @@ namespace CalnoRix.ZalriVio.Client
         }
 
 
-        private bool HandleAddOrEditExportScheduleCreds(MonitorSharedConfig.ExportScheduleCredentialsModel exportScheduleCredsConfigElement)
+        private bool HandleAddOrEditExportScheduleCreds(SharedConfigModels.ExportScheduleCredentialsModel exportScheduleCredsConfigElement)
         {
             try
             {
@@ -1572,7 +1572,7 @@ namespace CalnoRix.ZalriVio.Client
         /// The report file name prefix is this node's FQDN, captured at startup. It is empty if the
         /// local config had no FQDN.
         /// </summary>
-        private void SetExportScheduleCreds(MonitorSharedConfig.ExportScheduleCredentialsModel exportScheduleCredsConfigElement)
+        private void SetExportScheduleCreds(SharedConfigModels.ExportScheduleCredentialsModel exportScheduleCredsConfigElement)
         {
             ExportScheduleCreds exportScheduleCreds = exportScheduleCredsConfigElement.MapToExportScheduleCreds();
             _privateConfiguration.PrivateConfig.CommonPrivateConfig.ReportsDirectory = exportScheduleCreds.Path;
@@ -1607,17 +1607,17 @@ namespace CalnoRix.ZalriVio.Client
             return _configurationManager.LocalNodeConfig != null;
         }
 
-        private bool IsInScope(MonitorSharedConfig.ADConnectionModel adConnectionsConfigElement)
+        private bool IsInScope(SharedConfigModels.ADConnectionModel adConnectionsConfigElement)
         {
             return IsInScope(adConnectionsConfigElement.ResourceId);
         }
 
-        private bool IsInScope(MonitorSharedConfig.SMTPSettingsModel smtpSettingsConfigElement)
+        private bool IsInScope(SharedConfigModels.SMTPSettingsModel smtpSettingsConfigElement)
         {
             return IsInScope(smtpSettingsConfigElement.ResourceId);
         }
 
-        private bool IsInScope(MonitorSharedConfig.ExportScheduleModel exportScheduleConfigElement)
+        private bool IsInScope(SharedConfigModels.ExportScheduleModel exportScheduleConfigElement)
         {
             return IsInScope(exportScheduleConfigElement.ResourceId);
         }

@@ -115,7 +115,7 @@ namespace CalnoRix.ZalriVio.Client
 
             // The same connections pool found or created above is also registered under the
             // generic partitioned task factory interface, so both names give the same instance.
-            this.InitializeService<IPartitionedTaskFactory<Guid>, IPartitionedTaskFactory<Guid>>(ref partitionedTaskFactory, connectionsTaskFactory);
+            this.InitializeService<IPartitionedTaskFactory<Guid>, IPartitionedTaskFactory<Guid>>(ref partitionedTaskFactory, () => connectionsTaskFactory);
 
             this.InitializeService<ISchemaProvider, SchemaProvider>(ref schemaProvider, () => new SchemaProvider());
             this.InitializeService<IOrganizationProvider, OrganizationHashProvider>(ref organizationProvider, () => new OrganizationHashProvider());

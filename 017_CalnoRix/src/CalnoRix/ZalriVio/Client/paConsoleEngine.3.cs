@@ -202,7 +202,7 @@ namespace CalnoRix.ZalriVio.Client
 		/// Prefers an instance already registered with ServiceDirector, so a test or host can
 		/// supply its own provider and the factory never runs.
 		/// </summary>
-		private void RegisterProvider<TInterface, TImplementation>(ref TInterface target, Func<TImplementation> factory) where TImplementation : TInterface
+		private void InitializeService<TInterface, TImplementation>(ref TInterface target, Func<TImplementation> factory) where TImplementation : TInterface
 		{
 			TInterface provider = ServiceDirector.TryGetService<TInterface>(null);
 			if (provider != null)

@@ -1,6 +1,7 @@
 using System;
 using ZalriVio.ConfigurationModels.Models.ProcessReduction;
 using CalnoRix.ZalriVio.AgentConfiguration.Models;
+using CalnoRix.ZalriVio.AgentConfiguration.ProcessReduction.ProcessReductionRules;
 using CalnoRix.ZalriVio.CoreAdapter;
 
 namespace CalnoRix.ZalriVio.CoreComponents

@@ -64,16 +64,16 @@ namespace CalnoRix.ZalriVio.Client.Login
             return null;
         }
 
-        private DS.ADConnection FindADConnection(KeyChainItem keyChainItem)
+        private global::CalnoRix.DS.ADConnection FindADConnection(KeyChainItem keyChainItem)
         {
-            DS.ADConnection[] connections = DS.Cache.dsCache.Domains.GetADConnections();
+            global::CalnoRix.DS.ADConnection[] connections = global::CalnoRix.DS.Cache.dsCache.Domains.GetADConnections();
 
             if (connections == null)
             {
                 return null;
             }
 
-            foreach (DS.ADConnection item in connections)
+            foreach (global::CalnoRix.DS.ADConnection item in connections)
             {
                 if (item.CredentialKey == keyChainItem.Key)
                 {
