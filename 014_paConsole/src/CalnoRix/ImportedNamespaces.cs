@@ -34,6 +34,7 @@ namespace CalnoRix.FileMasterUI.Utils
 {
 }
 namespace CalnoRix.LibUserManagement
+namespace CalnoRix.Log
 {
 }
 namespace CalnoRix.Management
