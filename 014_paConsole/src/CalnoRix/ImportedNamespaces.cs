@@ -33,10 +33,6 @@ namespace CalnoRix.FileMasterUI.UC
 namespace CalnoRix.FileMasterUI.Utils
 {
 }
-namespace CalnoRix.LibUserManagement
-namespace CalnoRix.Log
-{
-}
 namespace CalnoRix.Management
 {
 }
