@@ -131,6 +131,17 @@ namespace CalnoRix.ZalriVio.Instructions
             if (PropertyBag.TryGetValue(sPropertyName.ToLower(), out oRetVal)) return oRetVal.GetValue();
             else return null;
         }
+        /// <summary>
+        /// The property's value as T: default(T) when it is missing, else the value itself or its
+        /// conversion (so a stored "4" reads as 4).
+        /// </summary>
+        public T GetProperty<T>(string sPropertyName)
+        {
+            object oValue = GetProperty(sPropertyName);
+            if (oValue == null) return default(T);
+            if (oValue is T) return (T)oValue;
+            return (T)Convert.ChangeType(oValue, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+        }
         public void SetProperty(string sPropertyName, object oValue)
         {
             if (PropertyBag == null || string.IsNullOrEmpty(sPropertyName)) return;

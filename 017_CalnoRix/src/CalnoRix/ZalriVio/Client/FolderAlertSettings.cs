@@ -85,11 +85,11 @@ namespace CalnoRix.ZalriVio.Client
         /// <summary>
         /// Levels are checked from Critical down, so the highest threshold at or below the load
         /// wins. With the defaults, a load of 4 returns High and a load of 0 returns null with
-        /// severity Information. Null levels are skipped.
+        /// severity None. Null levels are skipped.
         /// </summary>
         internal FolderStressLevelSettings GetLevelForLoad(int loadValue, out eRecordSeverityLevel severity)
         {
-            severity = eRecordSeverityLevel.Information;
+            severity = eRecordSeverityLevel.None;
             FolderStressLevelSettings level = null;
 
             if (Critical != null)

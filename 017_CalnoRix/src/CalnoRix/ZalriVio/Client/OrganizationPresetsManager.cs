@@ -17,6 +17,7 @@ using ZalriVio.ConfigurationModels.Models.Presets;
 using ZalriVio.Common.Enums;
 using CalnoRix.Collections;
 using CalnoRix.Common;
+using ExpandType = CalnoRix.ZalriVio.Client.Config.ExpandType;
 
 namespace CalnoRix.ZalriVio.Client
 {
@@ -929,7 +930,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             string currentPreset;
 
-            if (toCell.ExpandType != ExpandType.NoExpand)
+            if (toCell.ExpandType != ExpandType.None)
             {
                 if (m_AvailablePresets.TryGetValue(toCell.TableName, out currentPreset))
                 {
@@ -988,7 +989,7 @@ namespace CalnoRix.ZalriVio.Client
                 }
             }
 
-            if (toCell.ExpandType != ExpandType.NoExpand)
+            if (toCell.ExpandType != ExpandType.None)
             {
                 return string.Empty;
             }
@@ -1142,7 +1143,7 @@ namespace CalnoRix.ZalriVio.Client
         /// </summary>
         private bool ManageCustomExpandDrillDown(DrillDownToCell toCell, string callerColumnName, TableLayoutDescriptor fromPreset, TableLayoutDescriptor currentTablePreset, paRecord paRecord, bool isTheSameExpandCustomPreset)
         {
-            if (toCell.ExpandType == ExpandType.NoExpand || isTheSameExpandCustomPreset)
+            if (toCell.ExpandType == ExpandType.None || isTheSameExpandCustomPreset)
             {
                 return false;
             }
@@ -1162,7 +1163,7 @@ namespace CalnoRix.ZalriVio.Client
 
             Dictionary<string, ColumnLayoutDescriptor> descriptorsList;
 
-            if (toCell.ExpandType == ExpandType.RecordExpandType)
+            if (toCell.ExpandType == ExpandType.Stress)
             {
                 descriptorsList = GetTriggeringCountersByCounter(toCell.TableName, callerColumnName, counterInfo, fromPreset);
             }
@@ -1180,11 +1181,11 @@ namespace CalnoRix.ZalriVio.Client
             // drill on the same record or column.
             expandType = toCell.ExpandType;
 
-            if (toCell.ExpandType == ExpandType.RecordExpandType)
+            if (toCell.ExpandType == ExpandType.Stress)
             {
                 lastObject = paRecord;
             }
-            else if (toCell.ExpandType == ExpandType.ColumnExpandType)
+            else if (toCell.ExpandType == ExpandType.Score)
             {
                 lastObjectGuid = callerColumnName;
             }
@@ -1208,14 +1209,14 @@ namespace CalnoRix.ZalriVio.Client
             {
                 if (!RemoveSortByColumn)
                 {
-                    if (toCell.ExpandType == ExpandType.RecordExpandType && this.expandType == ExpandType.RecordExpandType && lastObject != null)
+                    if (toCell.ExpandType == ExpandType.Stress && this.expandType == ExpandType.Stress && lastObject != null)
                     {
                         if (lastObject.recordGuid == paRecord.recordGuid)
                         {
                             return true;
                         }
                     }
-                    if (toCell.ExpandType == ExpandType.ColumnExpandType && this.expandType == ExpandType.ColumnExpandType)
+                    if (toCell.ExpandType == ExpandType.Score && this.expandType == ExpandType.Score)
                     {
                         if (!(lastObjectGuid.IsNullOrEmpty()) && lastObjectGuid.CompareTo(fromCellColumn) == 0)
                         {

@@ -11,7 +11,7 @@ namespace CalnoRix.ZalriVio.Components
 
 	using Client.ModelView.ViewModels;
 
-	using Threading.Declarations;
+	using CalnoRix.Threading.Declarations;
 
 	using CalnoRix.ZalriVio.Client.Components;
 

@@ -335,7 +335,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
                 {
                     var permSet = GetLegacyPermissionSetForItem(group.Key, group);
 
-                    treeItem.PermissionSet = treeItem.PermissionSet.WithRefSafe(permSet, WithModelWrappers);
+                    treeItem.PermissionSet = global::FolderTreeSync.ModelExtensions.UpdateOrCreate(treeItem.PermissionSet, permSet, WithModelWrappers);
                 }
             }
         }
@@ -461,7 +461,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
                             var updatedPermSetEntry = permSet.PermissionEntries.Values.FirstOrDefault(q =>
                                 q.RecordId == lookup.ParentId && q.Id == lookup.EntryId);
 
-                            var model = updatedPermSetEntry?.ToCsModel();
+                            var model = updatedPermSetEntry == null ? null : global::FolderTreeSync.SecurityPolicyMapper.ToEntryModel(updatedPermSetEntry);
 
                             if (model != null)
                             {
@@ -527,7 +527,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
                 .Where(q => q != null)
                 .SelectMany(q =>
                 {
-                    var permissionEntries = q.ToCsModels(out var unparsedEntries);
+                    var permissionEntries = global::FolderTreeSync.SecurityPolicyMapper.ToPermissionEntryModels(q, out var unparsedEntries);
 
                     unparsedEntryIds.AddRange(unparsedEntries);
 

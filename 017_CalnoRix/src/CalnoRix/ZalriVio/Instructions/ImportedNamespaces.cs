@@ -166,6 +166,9 @@ namespace CalnoRix.ZalriVio.Configuration.Client.PresentationObjects.Configurati
 namespace CalnoRix.ZalriVio.ConsoleEngine
 {
 }
+namespace CalnoRix.ZalriVio.ConsoleEngine.AppData
+{
+}
 namespace CalnoRix.ZalriVio.Contracts
 {
 }
@@ -206,6 +209,9 @@ namespace CalnoRix.ZalriVio.Store.Repositories
 {
 }
 namespace CalnoRix.ZalriVio.Trigers
+{
+}
+namespace CalnoRix.ZalriVio.Utility
 {
 }
 namespace Dashboards.Shared.DashboardOperation

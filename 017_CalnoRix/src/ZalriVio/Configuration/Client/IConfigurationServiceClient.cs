@@ -28,5 +28,7 @@ namespace ZalriVio.Configuration.Client
             Guid? correlationId = null,
             TimeSpan? timeout = null,
             CancellationToken cancellationToken = default);
+
+        Task<ServiceResponse> GetHealthLive(Guid? correlationId, CancellationToken cancellationToken);
     }
 }

@@ -103,7 +103,7 @@ namespace ZalriVio.Core.Services
                     DontDisplayHighlightsForUnstressedMetrics = true,
                     EnableFeedbackCollection = true,
 
-                    DefaultBehaviorRunAction = DefaultRunAction.RunImmediately,
+                    DefaultBehaviorRunAction = global::ZalriVio.Common.Enums.DefaultRunAction.RunTheAction,
 
                     DrilldownCustomConfigurationUserApprovedCommonConfig = 1,
                     DrilldownCustomConfigurationIsScriptActionCollection = 0,

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Schema;

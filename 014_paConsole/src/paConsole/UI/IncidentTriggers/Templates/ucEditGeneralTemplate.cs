@@ -51,7 +51,7 @@ namespace paConsole.UI.IncidentTriggers.Templates
             // them.
             if (template == null)
                 return;
-            if (template.FormatType == TemplateFormatType.Email)
+            if (template.FormatType == TemplateFormatType.General)
             {
                 tbSubject.Text = template.Subject;
                 rtbBody.Text = template.Body;

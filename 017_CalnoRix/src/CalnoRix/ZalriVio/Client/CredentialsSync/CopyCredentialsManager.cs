@@ -90,7 +90,7 @@ namespace CalnoRix.ZalriVio.Client.CredentialsSync
                                 isAssociatedWithDeletedSite: existingCredential.IsAssociatedWithDeletedSite,
                                 isShared: existingCredential.IsShared,
                                 copiedFrom: existingCredential.CopiedFrom,
-                                isRedundant: isRedundant
+                                isRedundante: isRedundant
                             );
                             credentialsThatBelongsToSite.Add(updatedCredential);
                         }
@@ -124,7 +124,7 @@ namespace CalnoRix.ZalriVio.Client.CredentialsSync
                             isAssociatedWithDeletedSite: credential.IsAssociatedWithDeletedSite,
                             isShared: credential.IsShared,
                             copiedFrom: credential.CopiedFrom,
-                            isRedundant: false
+                            isRedundante: false
                         );
                         credentialsThatBelongsToSite.Add(updatedCredential);
                     }

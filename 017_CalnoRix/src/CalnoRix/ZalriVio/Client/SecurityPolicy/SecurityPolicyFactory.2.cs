@@ -170,7 +170,7 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
             remove { policyChangeNotified -= value; }
         }
 
-        private void OnSecurityPolicyChanged(SecurityPolicyChangedEventArgs e)
+        public void NotifyOnSecurityPolicyChanged(SecurityPolicyChangedEventArgs e)
         {
             policyChangeNotified?.Invoke(this, e);
             // Every change reaches SecurityPolicyChanged first; the two narrower events below fire

@@ -69,7 +69,7 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
         private EventHandler settingsRefreshed;
         private EventHandler<DisabledEntriesListChangedEventArgs> disabledEntriesChanged;
         private EventHandler<SecurityPolicyUpdatedRecordsEventArgs> policyRecordsUpdated;
-        private EventHandler<RolesChangeEventArgs> rolesChanged;
+        private EventHandler<SecurityRolesUpdatedEventArgs> rolesChanged;
 
         #region Singleton
 

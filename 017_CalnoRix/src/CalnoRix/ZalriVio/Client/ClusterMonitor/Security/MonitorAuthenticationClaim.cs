@@ -75,7 +75,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Security
             byte[] signBytes = null;
             signBytes = authProvider.SignHash(
                     hash: hashBytes,
-                    hashAlgorithmOid: algorithmOid);
+                    hashOid: algorithmOid);
             Signature = Convert.ToBase64String(signBytes);
         }
 
@@ -89,8 +89,8 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Security
 
             return authProvider.ValidateHashSign(
                         hash: hash,
-                        hashAlgorithmOid: CryptoConfig.MapNameToOID(c_claimHashAlgoName),
-                        signature: sign);
+                        hashOid: CryptoConfig.MapNameToOID(c_claimHashAlgoName),
+                        sign: sign);
         }
 
         public string WrapClaim()

@@ -258,7 +258,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
         /// <summary>
         /// On public configuration unloaded, we need to disconnect
         /// </summary>
-        private void PublicConfiguration_PublicConfigurationUnloaded(object sender, Configuration.ConfigurationEventArgs<Configuration.Model.PublicConfiguration> e)
+        private void PublicConfiguration_PublicConfigurationUnloaded(object sender, global::CalnoRix.Configuration.ConfigurationEventArgs<PublicConfiguration> e)
         {
             this.Disconnect();
         }
