@@ -10,15 +10,6 @@ namespace UserManagement.ScreenShotRestrictionLevel
     /// </summary>
     public class ScreenShotRestrictionObject
     {
-        public ScreenShotRestrictionObject()
-        {
-        }
-
-        public ScreenShotRestrictionObject(ScreenshotRestriction restriction)
-        {
-            Restriction = restriction;
-        }
-
         public event EventHandler<RestrictionResponseEventArgs> ScreenshotPolicyResponse;
 
         public ScreenshotRestriction Restriction { get; set; }
