@@ -17,7 +17,7 @@ namespace CalnoRix.FileMasterShared
         public FolderSizeRequest(string path, List<string> excludeList)
         {
             Path = path;
-            ExcludeList = excludeList ?? new List<string>();
+            ExcludeList = excludeList;
         }
 
         public string Path { get; set; }

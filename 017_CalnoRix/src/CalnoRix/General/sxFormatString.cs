@@ -6,12 +6,11 @@ namespace CalnoRix.General
     public static class sxFormatString
     {
         /// <summary>
-        /// Replaces every character of the given code with the replacement character. A null value
-        /// is returned as it is.
+        /// Replaces every character of the given code with the replacement character.
         /// </summary>
         public static string ReplaceAsciiChar(int asciiCode, char replacement, string value)
         {
-            return value?.Replace((char)asciiCode, replacement);
+            return value.Replace((char)asciiCode, replacement);
         }
     }
 }

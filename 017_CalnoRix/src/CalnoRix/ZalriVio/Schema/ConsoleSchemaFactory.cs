@@ -22,7 +22,7 @@ namespace CalnoRix.ZalriVio.Schema
         /// </summary>
         public static bool IsReverseCounter(Type columnType)
         {
-            return columnType != null && typeof(ReverseSeverityPerfCounter).IsAssignableFrom(columnType);
+            return typeof(ReverseSeverityPerfCounter).IsAssignableFrom(columnType);
         }
 
         /// <summary>
