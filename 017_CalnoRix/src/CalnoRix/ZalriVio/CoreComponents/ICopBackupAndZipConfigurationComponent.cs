@@ -1,4 +1,5 @@
 using ZalriVio.ConfigurationModels.Models.CopBackupAndZipConfiguration;
+
 namespace CalnoRix.ZalriVio.CoreComponents
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using CalnoRix.ZalriVio.CoreComponents.Interfaces;
 using ZalriVio.ConfigurationModels.Models.MonitorSharedConfig;
 
 namespace CalnoRix.ZalriVio.CoreComponents

@@ -1,4 +1,5 @@
 using ZalriVio.ConfigurationModels.Models.Templates;
+
 namespace CalnoRix.ZalriVio.CoreComponents
 {
     /// <summary>

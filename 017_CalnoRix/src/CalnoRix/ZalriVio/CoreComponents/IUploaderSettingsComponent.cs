@@ -1,4 +1,5 @@
 using ZalriVio.ConfigurationModels.Models.UploaderSettings;
+
 namespace CalnoRix.ZalriVio.CoreComponents
 {
     /// <summary>

@@ -1,4 +1,5 @@
 using ZalriVio.ConfigurationModels.Models.VirtualExpertConfiguration;
+
 namespace CalnoRix.ZalriVio.CoreComponents
 {
     /// <summary>
