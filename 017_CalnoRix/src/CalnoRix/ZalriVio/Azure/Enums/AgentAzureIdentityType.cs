@@ -1,10 +1,8 @@
 namespace CalnoRix.ZalriVio.Azure.Enums
 {
     /// <summary>
-    /// The identity an agent signs in to Azure with, as the agent is told it. The code names it
-    /// in the forms of several versions (the directory and managed identities, the system- and
-    /// user-assigned ones, the service principal, the storage-file and VM identities); all are
-    /// members here.
+    /// The identity an agent signs in to Azure with, as the agent is told it; the members are the
+    /// names that the several versions of the code use.
     /// </summary>
     public enum AgentAzureIdentityType
     {

@@ -174,7 +174,7 @@ namespace paClient.Core.Infrastructure.AgentsManagement.AgentStateReporting
 		{
 			lock (_agentErrors)
 			{
-				// Materialises each list with GetAll inside the lock so the result does not depend
+				// Materialises each list with ToList inside the lock so the result does not depend
 				// on later changes.
 				return _agentErrors.ToDictionary(kvp => kvp.Key, kvp => kvp.Value.ToList());
 			}
