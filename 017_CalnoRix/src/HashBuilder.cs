@@ -17,7 +17,7 @@ public struct HashBuilder
 
     public HashBuilder AddItem<T>(T item)
     {
-        return new HashBuilder(unchecked(_hash * 31 + (item == null ? 0 : EqualityComparer<T>.Default.GetHashCode(item))));
+        return new HashBuilder(unchecked(_hash * 31 + EqualityComparer<T>.Default.GetHashCode(item)));
     }
 
     public int Hash => _hash;
