@@ -78,7 +78,6 @@ using CalnoRix.ZalriVio.CoreComponents.Interfaces;
 using CalnoRix.ZalriVio.Incidents.Clients;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
-using CalnoRix.ZalriVio.DS;
 using CalnoRix.ZalriVio.FolderTreeCommon.TableColumnConfigs;
 using CalnoRix.ZalriVio.MasterServiceClient;
 using CalnoRix.ZalriVio.ProductManagement;

@@ -1246,9 +1246,6 @@ namespace CalnoRix.ZalriVio.CoreInterfaces.CommonConfig
 namespace CalnoRix.ZalriVio.DB
 {
 }
-namespace CalnoRix.ZalriVio.DS
-{
-}
 namespace CalnoRix.ZalriVio.Database
 {
 }

@@ -51,7 +51,7 @@ namespace CalnoRix.ZalriVio.Client
         private readonly IExportScheduleCredentialsComponent _exportScheduleCredentialsComponent;
         private readonly ISharedCredentialsComponent _sharedCredentialsComponent;
         private ConfigurationManager _configurationManager;
-        private readonly Dictionary<string, List<global::CalnoRix.DS.ADConnection>> _failedADConnectionSync = new Dictionary<string, List<global::CalnoRix.DS.ADConnection>>();
+        private readonly Dictionary<string, List<DS.ADConnection>> _failedADConnectionSync = new Dictionary<string, List<DS.ADConnection>>();
         private readonly Dictionary<string, List<LocalSMTPServerSettings>> _failedSMTPSettingsSync = new Dictionary<string, List<LocalSMTPServerSettings>>();
         private readonly Dictionary<string, List<ExportAutomaticConfig>> _failedExportScheduleSettingsSync = new Dictionary<string, List<ExportAutomaticConfig>>();
         private BackgroundWorkerRunspace _monitorSharedConfigSynchronizerRunspace;
@@ -365,7 +365,7 @@ namespace CalnoRix.ZalriVio.Client
                 }
             }
 
-            global::CalnoRix.DS.ADConnection adSync = ad.Map(true);
+            DS.ADConnection adSync = ad.Map(true);
             // If the credential item is missing, the primary is not applied. The pending flag then
             // keeps the retry loop running.
             if (KeyChainFactory.PrimaryChain.GetItem(adSync.CredentialKey) == null)
@@ -425,7 +425,7 @@ namespace CalnoRix.ZalriVio.Client
             {
 
                 // Map(false) builds a non-primary connection. The primary path uses Map(true).
-                global::CalnoRix.DS.ADConnection adSync = ad.Map(false);
+                DS.ADConnection adSync = ad.Map(false);
 
                 try
                 {
@@ -524,7 +524,7 @@ namespace CalnoRix.ZalriVio.Client
             {
                 // Finished entries are collected first and removed afterwards, because changing
                 // the dictionary or its lists while enumerating them would throw.
-                List<Tuple<string, global::CalnoRix.DS.ADConnection>> completedSyncAds = new List<Tuple<string, global::CalnoRix.DS.ADConnection>>();
+                List<Tuple<string, DS.ADConnection>> completedSyncAds = new List<Tuple<string, DS.ADConnection>>();
                 lock (_failedADConnectionSync)
                 {
                     foreach (var key in _failedADConnectionSync)
@@ -540,7 +540,7 @@ namespace CalnoRix.ZalriVio.Client
                                 case null:
                                     continue;
                                 case KeyChainItem _ when creds.HasPassword:
-                                    completedSyncAds.Add(System.Tuple.Create<string, global::CalnoRix.DS.ADConnection>(keyChainId, ad));
+                                    completedSyncAds.Add(System.Tuple.Create<string, DS.ADConnection>(keyChainId, ad));
                                     _errorProvider.ErrorBuffer.RemoveSyncError(creds.Key, eErrorStatus.ADConnection);
                                     break;
                             }
@@ -606,7 +606,7 @@ namespace CalnoRix.ZalriVio.Client
             if (IsInScope(adConnectionsConfig.ResourceId))
             {
                 var allAds = dsCache.Domains.GetADConnections();
-                global::CalnoRix.DS.ADConnection adSync = adConnectionsConfig.Map(false);
+                DS.ADConnection adSync = adConnectionsConfig.Map(false);
                 // For an item that is out of scope or tied to a deleted site, every cached
                 // connection with the same FQDN is removed. Nothing is added. The check passes
                 // true as the monitor flag, unlike the other scope checks, which pass
@@ -646,7 +646,7 @@ namespace CalnoRix.ZalriVio.Client
             log.Debug($"Sync AD connections configuration updates");
             if (IsInScope(e.Object.ResourceId))
             {
-                global::CalnoRix.DS.ADConnection adSync = e.Object.Map(false);
+                DS.ADConnection adSync = e.Object.Map(false);
                 // The current primary connection is never removed by a delete event. Only
                 // non-primary FQDNs leave the cache. The comparison is OrdinalIgnoreCase, and a
                 // null primary compares unequal to any FQDN.
@@ -662,7 +662,7 @@ namespace CalnoRix.ZalriVio.Client
             }
         }
 
-        private bool HandleAddOrEditADConnection(SharedConfigModels.ADConnectionModel ad, global::CalnoRix.DS.ADConnection adSync)
+        private bool HandleAddOrEditADConnection(SharedConfigModels.ADConnectionModel ad, DS.ADConnection adSync)
         {
             try
             {
@@ -702,13 +702,13 @@ namespace CalnoRix.ZalriVio.Client
         /// Failed items are grouped by ResourceId. Adding the same resource twice appends a second
         /// entry rather than replacing the first.
         /// </summary>
-        private void AddToFailedAdConnectionSettings(SharedConfigModels.ADConnectionModel ad, global::CalnoRix.DS.ADConnection adSync)
+        private void AddToFailedAdConnectionSettings(SharedConfigModels.ADConnectionModel ad, DS.ADConnection adSync)
         {
             lock (_failedADConnectionSync)
             {
                 if (!_failedADConnectionSync.ContainsKey(ad.ResourceId))
                 {
-                    _failedADConnectionSync[ad.ResourceId] = new List<global::CalnoRix.DS.ADConnection>();
+                    _failedADConnectionSync[ad.ResourceId] = new List<DS.ADConnection>();
                 }
                 _failedADConnectionSync[ad.ResourceId].Add(adSync);
                 _pendingAdsCredentials = true;

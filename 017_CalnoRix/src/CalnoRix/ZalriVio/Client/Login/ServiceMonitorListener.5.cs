@@ -64,16 +64,16 @@ namespace CalnoRix.ZalriVio.Client.Login
             return null;
         }
 
-        private global::CalnoRix.DS.ADConnection FindADConnection(KeyChainItem keyChainItem)
+        private DS.ADConnection FindADConnection(KeyChainItem keyChainItem)
         {
-            global::CalnoRix.DS.ADConnection[] connections = global::CalnoRix.DS.Cache.dsCache.Domains.GetADConnections();
+            DS.ADConnection[] connections = DS.Cache.dsCache.Domains.GetADConnections();
 
             if (connections == null)
             {
                 return null;
             }
 
-            foreach (global::CalnoRix.DS.ADConnection item in connections)
+            foreach (DS.ADConnection item in connections)
             {
                 if (item.CredentialKey == keyChainItem.Key)
                 {
