@@ -266,7 +266,6 @@ namespace CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers
                 {
                     result += "25,";
                 }
-                // This member name starts with a capital letter, unlike its neighbours.
                 if ((monthlyDays & eDateInternalFlags.TwentySix) != 0)
                 {
                     result += "26,";
