@@ -782,7 +782,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
         /// Returns true if the <paramref name="logLevelStr"/> is a valid loglevel str
         /// Valid log levels: ALL, VERBOSE, DEBUG, INFO, WARN, ERROR, FATAL, OFF, STOP
         /// </summary>
-        private bool IsValidLogLevel(string logLevelStr)
+        internal static bool IsValidLogLevel(string logLevelStr)
         {
             switch (logLevelStr)
             {

@@ -6,6 +6,7 @@ using ZalriVio.ClusterMonitor.Shared.Interfaces;
 using ZalriVio.ConfigurationModels.Models.MonitorClients;
 using CalnoRix.Services;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.Actions;
+using CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.DataContracts;
 
@@ -45,24 +46,6 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Websocket
             return JsonConvert.SerializeObject(new MonitorRequestResponse { Status = status, Error = error });
         }
 
-        /// <summary>
-        /// Valid log levels: ALL, VERBOSE, DEBUG, INFO, WARN, ERROR, FATAL, OFF, STOP.
-        /// </summary>
-        public bool IsValidLogLevel(string logLevel)
-        {
-            switch (logLevel)
-            {
-                case "ALL":
-                case "VERBOSE":
-                case "DEBUG":
-                case "INFO":
-                case "WARN":
-                case "ERROR":
-                case "FATAL":
-                case "OFF":
-                case "STOP": return true;
-                default: return false;
-            }
-        }
+        public bool IsValidLogLevel(string logLevel) => RemediationLogManager.IsValidLogLevel(logLevel);
     }
 }
