@@ -176,9 +176,9 @@ namespace CalnoRix.ZalriVio.Client
 
         /// <summary>
         /// Writes the table's records with one column per schema field that the DB keeps, headed
-        /// by the field's header (its name when it has none). Returns the file's path.
+        /// by the field's header (its name when it has none).
         /// </summary>
-        internal string ExportTable(string tableName, string folder)
+        private void ExportTable(string tableName, string folder)
         {
             ZalriVioTableSchema tableSchema = ZalriVioSchemaFactory.Schema[tableName];
             List<ZalriVioFieldDescriptor> fields = tableSchema.ColumnNames
@@ -194,7 +194,6 @@ namespace CalnoRix.ZalriVio.Client
                 foreach (Records.paRecord record in RecordsDb.GetTableRecords(tableName).Values)
                     writer.WriteLine(CsvProvider.GetCsvEntryForRecord(fields, record));
             }
-            return path;
         }
 
         private static void DeleteOldExports(string tableName, string folder, TimeSpan age)
