@@ -249,9 +249,6 @@ namespace CalnoRix.ZalriVio.Client.Records.VMWareHorizon
 namespace CalnoRix.ZalriVio.Client.RepetitiveJobProcessing
 {
 }
-namespace CalnoRix.ZalriVio.Client.Restrictions
-{
-}
 namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Fields
 {
 }

@@ -12,7 +12,6 @@ using System.Windows.Forms;
 using CalnoRix.ZalriVio.Client.Tracers;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
 using System.ServiceModel.Web;
-using CalnoRix.ZalriVio.Client.Restrictions;
 using CalnoRix.ZalriVio.Client.RestrictionsManager;
 using CalnoRix.Common;
 using CalnoRix.ZalriVio.Client.Configuration.Restrictions;

@@ -52,7 +52,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
         void AddSession(AssociationRecord oSessionRecord);
         void RemoveSession(AssociationRecord oSessionRecord);
         void UpdateSession(AssociationRecord oSessionRecord);
-        global::ZalriVio.WCFConnector.Engines.Restrictions CurrentStatus { get; }
+        Restrictions CurrentStatus { get; }
         RestrictionsManagerEvents RestrictionsManagerEvents { get; }
         event EventHandler Hasx86WarningChanged;
         event EventHandler LicenseWasSet;

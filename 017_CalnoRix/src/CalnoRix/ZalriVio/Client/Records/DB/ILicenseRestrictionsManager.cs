@@ -49,7 +49,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
         void RemoveSession(AssociationRecord oSessionRecord);
         void UpdateSession(AssociationRecord oSessionRecord);
 
-        global::ZalriVio.WCFConnector.Engines.Restrictions CurrentStatus { get; }
+        Restrictions CurrentStatus { get; }
         RestrictionsManagerEvents RestrictionsManagerEvents { get; }
 
         event System.EventHandler Hasx86WarningChanged;
