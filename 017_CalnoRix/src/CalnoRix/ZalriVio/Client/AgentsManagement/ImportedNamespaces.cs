@@ -303,9 +303,6 @@ namespace CalnoRix.ZalriVio.ConfigurationModels.Settings
 namespace CalnoRix.ZalriVio.ConfigurationModels.Tree
 {
 }
-namespace CalnoRix.ZalriVio.ConnectionInfo
-{
-}
 namespace CalnoRix.ZalriVio.ConnectivityTest
 {
 }

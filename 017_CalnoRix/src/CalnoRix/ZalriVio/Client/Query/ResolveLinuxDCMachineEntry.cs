@@ -105,12 +105,12 @@ namespace CalnoRix.ZalriVio.Client.Query
             }
 		}
 
-        private Renci.SshNet.ConnectionInfo GetConnectionInfo(string host, int port, string username, string credential, bool isSshKeyUsed)
+        private ConnectionInfo GetConnectionInfo(string host, int port, string username, string credential, bool isSshKeyUsed)
         {
-            Renci.SshNet.ConnectionInfo authenticationMethod = null;
+            ConnectionInfo authenticationMethod = null;
             if (!isSshKeyUsed)
             {
-                authenticationMethod = new Renci.SshNet.ConnectionInfo(host, port, username, 
+                authenticationMethod = new ConnectionInfo(host, port, username, 
                     new PasswordAuthenticationMethod(username, credential));
             }
             else
@@ -125,7 +125,7 @@ namespace CalnoRix.ZalriVio.Client.Query
 
                     authenticationMethods.Add(new PrivateKeyAuthenticationMethod(username, keyFiles));
                     
-                    authenticationMethod = new Renci.SshNet.ConnectionInfo(host, port, username, authenticationMethods.ToArray());
+                    authenticationMethod = new ConnectionInfo(host, port, username, authenticationMethods.ToArray());
                 }
             }
 

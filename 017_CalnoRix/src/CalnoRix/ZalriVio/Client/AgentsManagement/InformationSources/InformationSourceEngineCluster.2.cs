@@ -7,7 +7,6 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
 {
     using System.Security.Authentication;
     using CalnoRix.ZalriVio.Client.InformationSources;
-    using CalnoRix.ZalriVio.ConnectionInfo;
     using CalnoRix.ZalriVio.Hypervisors;
     using CalnoRix.ZalriVio.Logging;
 
