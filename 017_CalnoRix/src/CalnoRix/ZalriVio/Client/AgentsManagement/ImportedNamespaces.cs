@@ -249,9 +249,6 @@ namespace CalnoRix.ZalriVio.Client.Records.VMWareHorizon
 namespace CalnoRix.ZalriVio.Client.RepetitiveJobProcessing
 {
 }
-namespace CalnoRix.ZalriVio.Client.Restrictions
-{
-}
 namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Fields
 {
 }
@@ -304,9 +301,6 @@ namespace CalnoRix.ZalriVio.ConfigurationModels.Settings
 {
 }
 namespace CalnoRix.ZalriVio.ConfigurationModels.Tree
-{
-}
-namespace CalnoRix.ZalriVio.ConnectionInfo
 {
 }
 namespace CalnoRix.ZalriVio.ConnectivityTest
