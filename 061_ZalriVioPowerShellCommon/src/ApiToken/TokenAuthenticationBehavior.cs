@@ -31,8 +31,9 @@ namespace ZalriVio.PowerShell.Common.ApiToken
         public void ApplyClientBehavior(ServiceEndpoint endpoint, ClientRuntime clientRuntime)
         {
             // The same inspector instance is shared by every client runtime this behavior is
-            // applied to.
-            clientRuntime.ClientMessageInspectors.Add(_tokenAuthenticationMessageInspector);
+            // applied to. MessageInspectors is the collection that ClientMessageInspectors wraps;
+            // Mono's WCF has only the former.
+            clientRuntime.MessageInspectors.Add(_tokenAuthenticationMessageInspector);
         }
     }
 }

@@ -76,6 +76,8 @@ namespace CalnoRix.Tests.PowerShell
         {
             var error = Assert.ThrowsAny<RuntimeException>(() => ps.Invoke()).ErrorRecord;
 
+            // The cmdlet's own client got as far as opening the channel: the failure is the pipe's.
+            Assert.IsNotType<NotImplementedException>(error.Exception);
             Assert.StartsWith("SYSTEM_ERROR,", error.FullyQualifiedErrorId);
             Assert.Equal(ErrorCategory.ConnectionError, error.CategoryInfo.Category);
             Assert.Contains(ps.Streams.Debug, d => d.Message == $"Creating channel to net.pipe://localhost/ZalriVio/{service} ...");
