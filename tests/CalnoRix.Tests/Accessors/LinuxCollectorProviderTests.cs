@@ -33,8 +33,8 @@ namespace CalnoRix.Tests.Accessors
             ["df -P -k"] = "/dev/sda1 1000 630 37% /\n",
         };
 
-        private static SshServer Host() =>
-            new SshServer("root", "secret", command => Outputs.Where(o => command.Contains(o.Key)).Select(o => new SshReply(0, o.Value))
+        private static SshServer Host(Dictionary<string, string> outputs = null) =>
+            new SshServer("root", "secret", command => (outputs ?? Outputs).Where(o => command.Contains(o.Key)).Select(o => new SshReply(0, o.Value))
                 .DefaultIfEmpty(new SshReply(127, "", command + ": command not found\n")).First()).Start();
 
         [Fact]
@@ -77,6 +77,58 @@ namespace CalnoRix.Tests.Accessors
 
                 Assert.False(provider.Start("127.0.0.1", host.Port, "root", "wrong", false, out var error));
                 Assert.NotNull(error);
+            }
+        }
+
+        [Fact]
+        public void EmptyAnswersGiveNoProcessesNoDisksAndNoCounterData()
+        {
+            using (var host = Host(Outputs.ToDictionary(o => o.Key, o => "")))
+            {
+                var provider = new LinuxCollectorProvider();
+                Assert.True(provider.Start("127.0.0.1", host.Port, "root", "secret", false, out var error), error?.Message);
+                var machine = provider.GetFirstData("web01.example.com").Computer;
+                var data = provider.RefreshData();
+                provider.Stop();
+
+                // -2 is the collector's "no data" value; the process count is that of the empty list.
+                Assert.Equal((-2, 0, -2f), (machine.CPULogicalProcessors, machine.Processes, machine.MemoryUtilization));
+                Assert.Empty(data.Processes);
+                Assert.Empty(data.LogicalDisks);
+            }
+        }
+
+        [Fact]
+        public void MalformedCountersAreReadAsNoData()
+        {
+            var outputs = new Dictionary<string, string>(Outputs)
+            {
+                ["nproc --all"] = "four\n",
+                ["/proc/meminfo"] = "MemTotal:        8000 kB\nMemFree:         lots kB\n",
+            };
+            using (var host = Host(outputs))
+            {
+                var provider = new LinuxCollectorProvider();
+                Assert.True(provider.Start("127.0.0.1", host.Port, "root", "secret", false, out var error), error?.Message);
+                var machine = provider.GetFirstData("web01.example.com").Computer;
+                provider.RefreshData();
+                provider.Stop();
+
+                // The total still reads; the utilization, which needs the free memory, keeps the
+                // machine's "not read" value (-1).
+                Assert.Equal((-2, 8000f * 1024, -1f), (machine.CPULogicalProcessors, machine.Memory, machine.MemoryUtilization));
+            }
+        }
+
+        [Fact]
+        public void InstallWithoutScpOnTheHostIsRefused()
+        {
+            using (var host = Host())
+            {
+                var provider = new LinuxCollectorProvider();
+
+                Assert.False(provider.Install("127.0.0.1", host.Port, "root", "secret", false, out var message, out _));
+                Assert.Equal("Failed to copy file to 127.0.0.1: No SCP installed", message);
             }
         }
     }
