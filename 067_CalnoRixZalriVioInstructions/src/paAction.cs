@@ -60,6 +60,20 @@ namespace CalnoRix.ZalriVio.Instructions
         [DataMember]
         public ActionPropertyBag PropertyBag { get; set; }
         /// <summary>
+        /// Where the request came from ("Automated Actions" for runs started by a trigger), who
+        /// asked for it, and what its audit entry is made from.
+        /// </summary>
+        [DataMember]
+        public string Origin { get; set; }
+        [DataMember]
+        public bool IsFromApiOrPowerShell { get; set; }
+        [DataMember]
+        public CalnoRix.ZalriVio.Instructions.UserScope RequestingUser { get; set; }
+        [DataMember]
+        public CalnoRix.ZalriVio.Client.Contracts.AuditLog.AuditingInformation AuditingInfo { get; set; }
+        [DataMember]
+        public System.Collections.Generic.Dictionary<string, string> AuditingPropertyBag { get; set; }
+        /// <summary>
         /// Not a DataMember, so it is not serialized and not carried over by Clone.
         /// </summary>
         public int iExecutionOrder { get; set; }

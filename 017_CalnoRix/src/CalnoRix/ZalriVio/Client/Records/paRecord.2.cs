@@ -32,6 +32,8 @@ using CalnoRix.ZalriVio.Schema.Data;
 using CalnoRix.ZalriVio.Schema.Data.SchemeIds;
 using CalnoRix.ZalriVio.Store.Domain;
 using CalnoRix.Common;
+using CalnoRix.ZalriVio.Schema.Adapters;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace CalnoRix.ZalriVio.Client.Records
 {
@@ -49,7 +51,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
         protected readonly object identfierGuard = new object();
         protected readonly object updateContextGuard = new object();
-        protected eRecordSeverityLevel RecordSeverityLevel = eRecordSeverityLevel.GreenNoStress;
+        protected eRecordSeverityLevel RecordSeverityLevel = eRecordSeverityLevel.None;
         protected int _iObjectId;
         protected IStressProvider stressProvider;
         protected RecordPropertyUpdateContext currentUpdateContext;
@@ -621,7 +623,7 @@ namespace CalnoRix.ZalriVio.Client.Records
         private void ReCalculateRecordSeverityLevel(RecordUpdateResult result, SeverityLevelCounter sevCounter, int StressLoadValue)
         {
             eRecordSeverityLevel oldLevel = RecordSeverityLevel;
-            eRecordSeverityLevel newLevel = eRecordSeverityLevel.GreenNoStress;
+            eRecordSeverityLevel newLevel = eRecordSeverityLevel.None;
 
             // The caller must ensure stressProvider is not null. If no folder settings are
             // returned, the stress load has already been stored but the level and severity counter
@@ -630,7 +632,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
             if (folderSettings != null)
             {
-                FolderStressLevelSettings folderStressLevelSettings = folderSettings.GetStressLevelSettings(StressLoadValue, out newLevel);
+                FolderStressLevelSettings folderStressLevelSettings = folderSettings.GetLevelForLoad(StressLoadValue, out newLevel);
                 if (newLevel != oldLevel)
                 {
                     RecordSeverityLevel = newLevel;
@@ -696,10 +698,10 @@ namespace CalnoRix.ZalriVio.Client.Records
                     // The static context is set only for the duration of RecieveInformationUpdate,
                     // so property code can reach the update in progress. It is cleared immediately
                     // afterwards.
-                    RecordPropertyUpdateContext.CurrentlyUpdatingContext = context;
+                    RecordPropertyUpdateContext.CurrentThreadContext = context;
                     PropertyUpdateResult updateResult = property.RecieveInformationUpdate(value, context);
                     bool hasUpdate = updateResult.HasUpdate;
-                    RecordPropertyUpdateContext.CurrentlyUpdatingContext = null;
+                    RecordPropertyUpdateContext.CurrentThreadContext = null;
 
                     if (hasUpdate)
                     {
@@ -708,7 +710,7 @@ namespace CalnoRix.ZalriVio.Client.Records
                         // Only indexed properties report a metadata change to the context.
                         if (property.IsIndexed)
                         {
-                            context.HandlePropertyMetaDataChange(property.MetaData);
+                            context.AddDirtyField(property.MetaData);
                         }
                     }
                 }
@@ -765,7 +767,7 @@ namespace CalnoRix.ZalriVio.Client.Records
             try
             {
                 RecordUpdateResult result = UpdateRecordData(recordEvent);
-                delta.AddUpdatedRecord(this, result);
+                delta.ApplyUpdateResult(this, result);
 
             }
             catch (Exception ex)
@@ -972,7 +974,7 @@ namespace CalnoRix.ZalriVio.Client.Records
             // Activity name precedence: AuditActionName from the property bag first, then the
             // instruction's auditing name, then the action title.
             string activityName = (action.AuditingPropertyBag != null && action.AuditingPropertyBag.ContainsKey("AuditActionName")) ? action.AuditingPropertyBag["AuditActionName"] :
-                oInstruction.AuditingActionName ?? action.Title;
+                oInstruction.InstructionInfo.AuditingActionName ?? action.Title;
             return new AuditingInformation
             {
                 RecordId = this.ID,
@@ -982,7 +984,7 @@ namespace CalnoRix.ZalriVio.Client.Records
                 TargetName = this.NameColumn,
                 TargetType = this.EntityType.ToString(),
                 Activity = activityName,
-                IsShouldAudit = oInstruction.IsShouldAudit,
+                IsShouldAudit = oInstruction.InstructionInfo.IsShouldAudit,
                 Details = new Dictionary<string, string>(),
                 Arguments = new List<string>(),
 
@@ -1222,7 +1224,7 @@ namespace CalnoRix.ZalriVio.Client.Records
             {
                 if (currentUpdateContext != null)
                 {
-                    currentUpdateContext.OnCounterSeverityChanged(args);
+                    currentUpdateContext.AddCounterSeverityChange(args);
                 }
             }
         }

@@ -105,6 +105,32 @@ namespace CalnoRix.ZalriVio.Schema.Properties
             }
         }
 
+        /// <summary>
+        /// The value of the named property, or null when the record has no such field.
+        /// </summary>
+        public object GetPropertyValue(string name)
+        {
+            RecordProperty property;
+            return TryGetValue(name, out property) ? property.Value : null;
+        }
+
+        /// <summary>
+        /// Releases the stored values that hold resources (counters) and empties the collection.
+        /// </summary>
+        public void Dispose()
+        {
+            List<RecordProperty> stored;
+            lock (syncRoot)
+            {
+                stored = properties.Values.Where(p => p.IsValueProperty()).ToList();
+                properties.Clear();
+            }
+            foreach (var property in stored)
+            {
+                (property.Value as IDisposable)?.Dispose();
+            }
+        }
+
         protected virtual bool TryGetValueInternal(string name, out RecordProperty property)
         {
             return properties.TryGetValue(name, out property);
