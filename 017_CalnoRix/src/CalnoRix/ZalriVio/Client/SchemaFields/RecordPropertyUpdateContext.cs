@@ -227,7 +227,7 @@ namespace CalnoRix.ZalriVio.Client.SchemaFields
             {
                 get 
                 {
-                    return this.UpdateType == RecordEventType.RecordAdded;
+                    return this.UpdateType == RecordEventType.Add;
                 }
             } //IsAddUpdate
             #endregion

@@ -364,7 +364,7 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
 
         public override object GetVal(object val)
         {
-            CalnoRix.ZalriVio.Client.SecurityPolicyRolesCollectionConfig spr = this.PublicConfiguration.SecurityPolicyRoles;
+            SecurityPolicyRolesCollectionConfig spr = this.PublicConfiguration.SecurityPolicyRoles;
 
             // if this is a custom role return its name
             if (spr.Roles.ContainsKey(val.ToString()))
