@@ -11,6 +11,7 @@ using CalnoRix.ZalriVio.Schema.Extensions;
 using CalnoRix.Services;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.CoreComponents.Extensions;
+using CounterErrorStressLevel = ZalriVio.Common.Enums.CounterErrorStressLevel;
 
 namespace CalnoRix.ZalriVio.Performance
 {
@@ -94,9 +95,9 @@ namespace CalnoRix.ZalriVio.Performance
         {
             switch (severity)
             {
-                case eSeverityLevel.high:
+                case eSeverityLevel.Warning:
                     return WarningThresholdInfo;
-                case eSeverityLevel.critical:
+                case eSeverityLevel.Error:
                     return ErrorThresholdInfo;
                 default:
                     return null;
@@ -107,10 +108,10 @@ namespace CalnoRix.ZalriVio.Performance
         {
             switch (severity)
             {
-                case eSeverityLevel.high:
-                    return WarningThresholdInfo ?? (WarningThresholdInfo = new CounterThresholdInfo(eSeverityLevel.high));
-                case eSeverityLevel.critical:
-                    return ErrorThresholdInfo ?? (ErrorThresholdInfo = new CounterThresholdInfo(eSeverityLevel.critical));
+                case eSeverityLevel.Warning:
+                    return WarningThresholdInfo ?? (WarningThresholdInfo = new CounterThresholdInfo(eSeverityLevel.Warning));
+                case eSeverityLevel.Error:
+                    return ErrorThresholdInfo ?? (ErrorThresholdInfo = new CounterThresholdInfo(eSeverityLevel.Error));
                 default:
                     return null;
             }
@@ -120,7 +121,7 @@ namespace CalnoRix.ZalriVio.Performance
         {
             var nNaturalStressLevel = CounterErrorStressLevel.NoStress;
             iLoadValue = 0;
-            eSeverityLevel = eSeverityLevel.normal;
+            eSeverityLevel = eSeverityLevel.Normal;
             eScoringValue = eScoringValue.NA;
             if (PerfDataStressToCheck == null)
             {
@@ -144,13 +145,13 @@ namespace CalnoRix.ZalriVio.Performance
                 {
                     nNaturalStressLevel = CounterErrorStressLevel.HighStress;
                     eScoringValue = eScoringValue.High;
-                    eSeverityLevel = eSeverityLevel.critical;
+                    eSeverityLevel = eSeverityLevel.Error;
                 }
                 else
                 {
                     nNaturalStressLevel = CounterErrorStressLevel.NoStress;
                     eScoringValue = eScoringValue.Low;
-                    eSeverityLevel = eSeverityLevel.normal;
+                    eSeverityLevel = eSeverityLevel.Normal;
                 }
 
                 return true;
@@ -173,20 +174,20 @@ namespace CalnoRix.ZalriVio.Performance
 
                     // In mid stress, any active critical threshold is cleared first, so a counter
                     // cannot report warning and error at once.
-                    ITresholdInfo = this.GetThresholdInfoOfSeverity(eSeverityLevel.critical);
+                    ITresholdInfo = this.GetThresholdInfoOfSeverity(eSeverityLevel.Error);
                     if(ITresholdInfo != null)
-                        if (ITresholdInfo.ThresholdStatus != ThresholdStatus.Normal)
+                        if (ITresholdInfo.ThresholdStatus != ThresholdStatus.None)
                             ITresholdInfo.Reset();
 
                     if (PerfDataStressToCheck.MidValue != null && PerfDataStressToCheck.MidValue.Enabled)
                     {
-                        ITresholdInfo = GetThresholdInfoOfSeverity_OrCreate(eSeverityLevel.high);
+                        ITresholdInfo = GetThresholdInfoOfSeverity_OrCreate(eSeverityLevel.Warning);
                         ITresholdInfo.Update(this, PerfDataStressToCheck.MidValue, true, sActionDefinitionGuid);
-                        eSeverityLevel = eSeverityLevel.high;
+                        eSeverityLevel = eSeverityLevel.Warning;
                         iLoadValue = ITresholdInfo.LoadValue;
                     }
                     else
-                        this.GetThresholdInfoOfSeverity(eSeverityLevel.high)?.Reset();
+                        this.GetThresholdInfoOfSeverity(eSeverityLevel.Warning)?.Reset();
 
                     break;
 
@@ -194,13 +195,13 @@ namespace CalnoRix.ZalriVio.Performance
 
                     if (PerfDataStressToCheck.HighValue != null && PerfDataStressToCheck.HighValue.Enabled)
                     {
-                        ITresholdInfo = GetThresholdInfoOfSeverity_OrCreate(eSeverityLevel.critical);
+                        ITresholdInfo = GetThresholdInfoOfSeverity_OrCreate(eSeverityLevel.Error);
                         ITresholdInfo.Update(this, PerfDataStressToCheck.HighValue, true, sActionDefinitionGuid);
-                        eSeverityLevel = eSeverityLevel.critical;
+                        eSeverityLevel = eSeverityLevel.Error;
                         iLoadValue = ITresholdInfo.LoadValue;
                     }
                     else
-                        this.GetThresholdInfoOfSeverity(eSeverityLevel.critical)?.Reset();
+                        this.GetThresholdInfoOfSeverity(eSeverityLevel.Error)?.Reset();
                     break;
             }
 
@@ -228,7 +229,7 @@ namespace CalnoRix.ZalriVio.Performance
                     return true;
                 else if (isReverseCounter && value < columnLimit.Limit)
                 {
-                    if(SeverityLevel == eSeverityLevel.critical)
+                    if(SeverityLevel == eSeverityLevel.Error)
                     {
                         eGetScoringValue = true;
                         return true;
@@ -250,7 +251,7 @@ namespace CalnoRix.ZalriVio.Performance
                 }
             }
             var iCurrLoadValue = 0;
-            var eCurrSeverity = eSeverityLevel.normal;
+            var eCurrSeverity = eSeverityLevel.Normal;
             var eCurrScoringValue = eScoringValue.NA;
             var eAffectingScoringValue = eScoringValue.NA;
             var iAffectingLoadValue = 0;
@@ -299,7 +300,7 @@ namespace CalnoRix.ZalriVio.Performance
                     // Threshold info objects are created only when the matching threshold is
                     // enabled; otherwise an existing one is still updated so it can leave its
                     // stressed state.
-                    var ITresholdInfo = (stressDescriptor.MidValue == null || !stressDescriptor.MidValue.Enabled) ? this.GetThresholdInfoOfSeverity(eSeverityLevel.high) : this.GetThresholdInfoOfSeverity_OrCreate(eSeverityLevel.high);
+                    var ITresholdInfo = (stressDescriptor.MidValue == null || !stressDescriptor.MidValue.Enabled) ? this.GetThresholdInfoOfSeverity(eSeverityLevel.Warning) : this.GetThresholdInfoOfSeverity_OrCreate(eSeverityLevel.Warning);
                     if (ITresholdInfo != null)
                     {
                         ITresholdInfo.Update(this, stressDescriptor.MidValue, fStressToCheckValue, actionDefinitionGuid);
@@ -312,7 +313,7 @@ namespace CalnoRix.ZalriVio.Performance
                     }
 
                     ITresholdInfo =
-                        (stressDescriptor.HighValue == null || !stressDescriptor.HighValue.Enabled) ? this.GetThresholdInfoOfSeverity(eSeverityLevel.critical) : this.GetThresholdInfoOfSeverity_OrCreate(eSeverityLevel.critical);
+                        (stressDescriptor.HighValue == null || !stressDescriptor.HighValue.Enabled) ? this.GetThresholdInfoOfSeverity(eSeverityLevel.Error) : this.GetThresholdInfoOfSeverity_OrCreate(eSeverityLevel.Error);
                     if (ITresholdInfo != null)
                     {
                         ITresholdInfo.Update(this, stressDescriptor.HighValue, fStressToCheckValue, actionDefinitionGuid);
@@ -350,7 +351,7 @@ namespace CalnoRix.ZalriVio.Performance
 
         protected virtual void NotifySeverityChanged(CounterSeverityChangedEventArgs e)
         {
-            Record?.OnCounterSeverityChanged(e);
+            Record?.SetSeverityChange(e);
         }
 
         protected virtual CounterStressDescriptor GetCounterStressDescriptor(out bool isInherited,
@@ -376,7 +377,7 @@ namespace CalnoRix.ZalriVio.Performance
                 return null;
             }
 
-            return this.Record.GetStressSettings(CounterName, out _settingsFolderGuid);
+            return this.Record.getStressSetting(CounterName, out _settingsFolderGuid);
         }
 
         private void ResetCounterScoreValue()
@@ -392,20 +393,20 @@ namespace CalnoRix.ZalriVio.Performance
             lock (this)
             {
                 iSeverityWeight = 0;
-                var ct = this.GetThresholdInfoOfSeverity(eSeverityLevel.high);
+                var ct = this.GetThresholdInfoOfSeverity(eSeverityLevel.Warning);
                 if (ct != null)
                 {
-                    if(ct.ThresholdStatus != ThresholdStatus.Normal)
+                    if(ct.ThresholdStatus != ThresholdStatus.None)
                         ct.Reset();
                 }
 
-                ct = this.GetThresholdInfoOfSeverity(eSeverityLevel.critical);
+                ct = this.GetThresholdInfoOfSeverity(eSeverityLevel.Error);
                 if (ct != null)
                 {
-                    if (ct.ThresholdStatus != ThresholdStatus.Normal)
+                    if (ct.ThresholdStatus != ThresholdStatus.None)
                         ct.Reset();
                 }
-                SeverityLevel = eSeverityLevel.normal;
+                SeverityLevel = eSeverityLevel.Normal;
             }
         }
 
@@ -424,7 +425,7 @@ namespace CalnoRix.ZalriVio.Performance
             // by a column limit), an empty info of that severity is used so a summary can still be
             // built.
             var thresholdInfo = this.GetThresholdInfoOfSeverity(this.SeverityLevel);
-            if (thresholdInfo == null && (this.SeverityLevel == eSeverityLevel.high || this.SeverityLevel == eSeverityLevel.critical))
+            if (thresholdInfo == null && (this.SeverityLevel == eSeverityLevel.Warning || this.SeverityLevel == eSeverityLevel.Error))
                 thresholdInfo = new CounterThresholdInfo(this.SeverityLevel);
 
             return GetStressedCounterInfo(thresholdInfo);
@@ -432,9 +433,9 @@ namespace CalnoRix.ZalriVio.Performance
 
         public virtual StressedCounterInfo GetSimulatedCounterThresholdInfo(paRecord record = null)
         {
-            var thresholdInfo = this.GetThresholdInfoOfSeverity(eSeverityLevel.critical);
+            var thresholdInfo = this.GetThresholdInfoOfSeverity(eSeverityLevel.Error);
             if (thresholdInfo == null)
-                thresholdInfo = new CounterThresholdInfo(eSeverityLevel.critical);
+                thresholdInfo = new CounterThresholdInfo(eSeverityLevel.Error);
             return GetStressedCounterInfo(thresholdInfo, record);
         }
 
@@ -564,7 +565,7 @@ namespace CalnoRix.ZalriVio.Performance
             // already critical, so this line takes effect only if the base class starts the
             // counter at that level.
             if (GetReversedThresholdCheckConditionValue(out var v) && v)
-                SeverityLevel = eSeverityLevel.critical;
+                SeverityLevel = eSeverityLevel.Error;
 
             ShouldAffectGeneralStress = !_isCounfigurableStressCounter && !fieldDescriptor.IsAffectConfigurableStressColumn;
         }
@@ -937,7 +938,7 @@ namespace CalnoRix.ZalriVio.Performance
         public virtual bool HasMoreInfo()
         {
             var curSev = this.SeverityLevel;
-            return curSev == eSeverityLevel.critical || curSev == eSeverityLevel.high;
+            return curSev == eSeverityLevel.Error || curSev == eSeverityLevel.Warning;
         }
 
         public PerfData ToPerfData()
