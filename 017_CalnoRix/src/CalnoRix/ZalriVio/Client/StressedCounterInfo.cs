@@ -24,6 +24,10 @@ namespace CalnoRix.ZalriVio.Client
         public string SettingsFolderGuid { get; set; }
         public string RecordFilter { get; set; }
 
+        public string ProblemDescription { get; set; }
+        public string CurrentValue { get; set; }
+        public double dValue { get; set; }
+        public string Tag { get; set; }
         public int TotalWeight { get; set; }
         public List<StressedCounterInfo> CountersForThreshhold { get; set; }
     }

@@ -36,6 +36,18 @@ namespace CalnoRix.ZalriVio.Schema
             }
         }
 
+        /// <summary>
+        /// The named field of the named table, or null when either is unknown.
+        /// </summary>
+        public ZalriVioFieldDescriptor this[string tableName, string fieldName]
+        {
+            get
+            {
+                ZalriVioTableSchema table = this[tableName];
+                return table == null ? null : table[fieldName];
+            }
+        }
+
         public bool TryGetTable(string tableName, out ZalriVioTableSchema table)
         {
             table = null;
