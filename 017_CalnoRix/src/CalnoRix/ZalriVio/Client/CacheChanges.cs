@@ -62,7 +62,7 @@ namespace CalnoRix.ZalriVio.Client
 		{
 			if (result.Count > 0)
 			{
-				this.ChangeRequests.AddLast(new RecordChangeRequest(record, CacheChangeType.FlushSpecific, result.GetChangedProperties()));
+				this.ChangeRequests.AddLast(new RecordChangeRequest(record, CacheChangeType.FlushSpecific, result.GetOldValues()));
 			}
 
 			if (result.HasAddionalChanges)

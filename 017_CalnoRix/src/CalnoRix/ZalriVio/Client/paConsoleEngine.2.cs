@@ -131,7 +131,7 @@ namespace CalnoRix.ZalriVio.Client
             this.InitializeService<ILocationChangesDispatcher, LocationChangesDispatcher>(ref locationChangesDispatcher, () => new LocationChangesDispatcher());
             this.InitializeService<IRepositoryTreeAdapter, RepositoryTreeAdapter>(ref repositoryTreeAdapter, () => new RepositoryTreeAdapter());
             this.InitializeService<IRepositoryTree, paFolderTree>(ref repositoryTree, () => new paFolderTree());
-            this.InitializeService<IRecordsStressConfigurationAdapter, RecordsStressConfigurationAdapter>(ref recordsStressConfigurationAdapter, () => new RecordsStressConfigurationAdapter());
+            this.InitializeService<IRecordsStressConfigurationAdapter, RecordsStressConfigurationAdapter>(ref recordsStressConfigurationAdapter, () => new RecordsStressConfigurationAdapter(recordsDb, repositoryTree));
             this.InitializeService<IAllowedFolderPathProvider, AllowedFolderPathProvider>(ref allowedFolderPathProvider, () => new AllowedFolderPathProvider());
 
             this.InitializeService<IPermissionsEvaluationProvider, PermissionsEvaluationProvider>(ref permissionsEvaluator, () => new PermissionsEvaluationProvider());

@@ -51,7 +51,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
         protected readonly object identfierGuard = new object();
         protected readonly object updateContextGuard = new object();
-        protected eRecordSeverityLevel RecordSeverityLevel = eRecordSeverityLevel.None;
+        public eRecordSeverityLevel RecordSeverityLevel = eRecordSeverityLevel.None;
         protected int _iObjectId;
         protected IStressProvider stressProvider;
         protected RecordPropertyUpdateContext currentUpdateContext;

@@ -659,7 +659,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
                             // A record that arrives already in a non-Needed level raises an alert
                             // from its folder's settings right away. A record with no folder
                             // settings raises nothing.
-                            if (newRecord.RecordSeverityLevel != eRecordSeverityLevel.Needed)
+                            if (newRecord.RecordSeverityLevel != eRecordSeverityLevel.None)
                             {
                                 // there is no real need to do it in 'if', but this prevents unnecessary logs
                                 var folderSettings = _stressProvider.GetSeveritySettings(newRecord);
