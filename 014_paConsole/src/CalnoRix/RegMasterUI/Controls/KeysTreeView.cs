@@ -53,11 +53,8 @@ namespace CalnoRix.RegMasterUI.Controls
                 }
                 level = found.Nodes;
             }
-            if (found != null)
-            {
-                SelectedNode = found;
-                found.EnsureVisible();
-            }
+            SelectedNode = found;
+            found.EnsureVisible();
         }
     }
 }

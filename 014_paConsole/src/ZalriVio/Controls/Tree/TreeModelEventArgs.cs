@@ -14,8 +14,8 @@ namespace ZalriVio.Controls.Tree
         public TreeModelEventArgs(TreePath parent, int[] indices, object[] children)
             : base(parent)
         {
-            Indices = indices ?? new int[0];
-            Children = children ?? new object[0];
+            Indices = indices;
+            Children = children;
         }
 
         public object[] Children { get; private set; }

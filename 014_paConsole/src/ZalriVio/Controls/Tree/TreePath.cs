@@ -1,5 +1,3 @@
-using System;
-
 namespace ZalriVio.Controls.Tree
 {
     /// <summary>
@@ -8,28 +6,13 @@ namespace ZalriVio.Controls.Tree
     /// </summary>
     public class TreePath
     {
-        public static readonly TreePath Empty = new TreePath();
+        public static readonly TreePath Empty = new TreePath(new object[0]);
 
         private readonly object[] _path;
 
-        public TreePath()
-        {
-            _path = new object[0];
-        }
-
-        public TreePath(object node)
-        {
-            _path = new object[] { node };
-        }
-
         public TreePath(object[] path)
         {
-            _path = path ?? new object[0];
-        }
-
-        public object[] FullPath
-        {
-            get { return _path; }
+            _path = path;
         }
 
         /// <summary>
@@ -38,11 +21,6 @@ namespace ZalriVio.Controls.Tree
         public object LastNode
         {
             get { return _path.Length > 0 ? _path[_path.Length - 1] : null; }
-        }
-
-        public object FirstNode
-        {
-            get { return _path.Length > 0 ? _path[0] : null; }
         }
 
         public bool IsEmpty()

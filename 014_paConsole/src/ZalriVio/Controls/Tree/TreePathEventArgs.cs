@@ -7,14 +7,9 @@ namespace ZalriVio.Controls.Tree
     /// </summary>
     public class TreePathEventArgs : EventArgs
     {
-        public TreePathEventArgs()
-        {
-            Path = TreePath.Empty;
-        }
-
         public TreePathEventArgs(TreePath path)
         {
-            Path = path ?? TreePath.Empty;
+            Path = path;
         }
 
         public TreePath Path { get; private set; }

@@ -10,8 +10,6 @@ namespace paConsole.UI.TreeViews
     {
         public PropagateSettingsEventArgs(TreeViewSelectedNodes nodes)
         {
-            if (nodes == null)
-                throw new ArgumentNullException("nodes");
 
             SelectedNodes = nodes;
         }
