@@ -10,7 +10,6 @@ using CalnoRix.ZalriVio.MonikerService;
 using paConsole.UI.TreeViews;
 using UserManagement.EventSearcher;
 using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace paConsole.UI
@@ -18,13 +17,10 @@ namespace paConsole.UI
     /// <summary>
     /// The console's UI manager: it ties the engine to the main window's views, toolbar operations,
     /// selection and sub-managers. Switching to a view asks the ViewChanged handlers first; a
-    /// disabled view, or a handler's Cancel, keeps the current pane.
+    /// handler's Cancel keeps the current pane.
     /// </summary>
     public class ZalriVioUIManager : IUIManager, IUISecurityRestrictionManager, IMonikerService, ICloudServicesConsumer
     {
-        private readonly HashSet<eUserView> _disabledViews = new HashSet<eUserView>();
-        private int _actionsAvailabilitySuspendCount;
-
         public event EventHandler<ChangeViewEventArgs> ViewChanged;
 
         /// <summary>
@@ -86,11 +82,6 @@ namespace paConsole.UI
 
         public EntityTypeSet CurrentSelectedView { get; private set; } = EntityTypeSet.For();
 
-        public bool ActionsAvailabilityEventsSuspended
-        {
-            get { return _actionsAvailabilitySuspendCount > 0; }
-        }
-
         public EventSearchCollection GetEventSearchCollection()
         {
             return EventSearchCollection;
@@ -98,9 +89,6 @@ namespace paConsole.UI
 
         public void SwitchToView(eUserView eView, object arg)
         {
-            if (_disabledViews.Contains(eView))
-                return;
-
             var args = new ChangeViewEventArgs(eView, arg);
             ViewChanged?.Invoke(this, args);
             if (!args.Cancel)
@@ -109,21 +97,14 @@ namespace paConsole.UI
 
         public void EnableView(eUserView view, bool enable)
         {
-            if (enable)
-                _disabledViews.Remove(view);
-            else
-                _disabledViews.Add(view);
         }
 
         public void SuspendActionsAvailabiltyEvents()
         {
-            _actionsAvailabilitySuspendCount++;
         }
 
         public void ResumeActionsAvailabilityEvents()
         {
-            if (_actionsAvailabilitySuspendCount > 0)
-                _actionsAvailabilitySuspendCount--;
         }
 
         public void SwitchControllersView(ControllersViewType type)

@@ -55,11 +55,6 @@ namespace paConsole.UI.ElvaVelMonitor
 
         public paConsoleEngine AP => paConsoleEngine;
 
-        /// <summary>
-        /// Whether the incidents service last answered in monitor mode.
-        /// </summary>
-        public bool IsMonitorMode { get; private set; }
-
         public int RefreshMonitorsInterval
         {
             get { return _refreshMonitorsInterval; }
@@ -112,14 +107,10 @@ namespace paConsole.UI.ElvaVelMonitor
 
         public void OnIncidentsServiceResponse(bool isMonitor)
         {
-            IsMonitorMode = isMonitor;
         }
 
         private void AddMonitor(MonitorClientModel client)
         {
-            if (client == null)
-                return;
-
             WcfDorveTiaClientManager manager;
             lock (_sync)
             {
@@ -133,9 +124,6 @@ namespace paConsole.UI.ElvaVelMonitor
 
         private void UpdateMonitor(MonitorClientModel client)
         {
-            if (client == null)
-                return;
-
             lock (_sync)
             {
                 WcfDorveTiaClientManager old;
@@ -161,9 +149,6 @@ namespace paConsole.UI.ElvaVelMonitor
 
         private void AddSite(ZalriVio.ConfigurationModels.Models.ClusterSites.ClusterSiteModel site)
         {
-            if (site == null)
-                return;
-
             lock (_sync)
             {
                 if (_sites.ContainsKey(site.SiteId))
@@ -291,11 +276,6 @@ namespace paConsole.UI.ElvaVelMonitor
                 if (TryGetClientManager(clientId, out manager))
                     manager.DeleteProfile = deleteProfileFolder;
 
-                if (_monitorClientsComponent == null)
-                {
-                    RemoveMonitor(clientId);
-                    continue;
-                }
                 _monitorClientsComponent.DeleteMonitorClient(clientId, false).ContinueWith(t =>
                     log.Error("Error while removing monitor " + clientId, t.Exception), System.Threading.Tasks.TaskContinuationOptions.OnlyOnFaulted);
             }
