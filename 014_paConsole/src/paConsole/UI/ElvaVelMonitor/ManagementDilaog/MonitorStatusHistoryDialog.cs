@@ -223,7 +223,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
                         }
                         catch { }
                         // Summary...
-                        m_retrieveMonitorStatusResult.Summary = new StatusDialog.MonitorStatusSummary(
+                        m_retrieveMonitorStatusResult.Summary = new ElvaVelMonitor.StatusDialog.MonitorStatusSummary(
                             monitor.ServerFQDN,
                             monitor.State,
                             connectionCounter,
@@ -330,7 +330,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
                     LoginInfo = new LoginInfoResponse(),
                     Restrictions = new LicenseRestrictions(),
                     Status = new List<ElvaVelMonitor.StatusDialog.MonitorStatus>(),
-                    Summary = new StatusDialog.MonitorStatusSummary("N/A", "N/A", "N/A", "N/A", "N/A", true, "N/A", null)
+                    Summary = new ElvaVelMonitor.StatusDialog.MonitorStatusSummary("N/A", "N/A", "N/A", "N/A", "N/A", true, "N/A", null)
                 };
             }
 

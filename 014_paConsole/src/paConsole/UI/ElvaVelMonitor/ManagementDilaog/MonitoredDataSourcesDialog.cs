@@ -127,7 +127,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
                     }
                     catch { }
                     // Summary...
-                    respone.Summary = new StatusDialog.MonitorStatusSummary(
+                    respone.Summary = new ElvaVelMonitor.StatusDialog.MonitorStatusSummary(
                         monitor.ServerFQDN,
                         monitor.State,
                         connectionCounter,
@@ -205,7 +205,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog {
                     LoginInfo = new LoginInfoResponse(),
                     Restrictions = new LicenseRestrictions(),
                     Status = new List<ElvaVelMonitor.StatusDialog.MonitorStatus>(),
-                    Summary = new StatusDialog.MonitorStatusSummary("N/A", "N/A", "N/A", "N/A", "N/A", true, "N/A", null)
+                    Summary = new ElvaVelMonitor.StatusDialog.MonitorStatusSummary("N/A", "N/A", "N/A", "N/A", "N/A", true, "N/A", null)
                 };
             }
             // A null response becomes a placeholder with "N/A" values. Its AgentStatus is whatever
