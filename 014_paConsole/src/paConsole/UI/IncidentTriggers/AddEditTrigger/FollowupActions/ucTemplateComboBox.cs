@@ -28,10 +28,6 @@ namespace paConsole.UI.IncidentTriggers.AddEditTrigger.FollowupActions
 
         public void Init(paConsoleEngine engine, string templateId, TemplateFormatType formatType)
         {
-            cbxTemplates.DataSource = null;
-            if (engine == null || engine.EmailTemplateManager == null)
-                return;
-
             var templates = engine.EmailTemplateManager.GetSortedTemplates(formatType);
             cbxTemplates.DataSource = templates;
             int index = templates.FindIndex(t => t.TemplateId == templateId);
