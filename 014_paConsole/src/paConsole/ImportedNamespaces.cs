@@ -3,10 +3,25 @@
 namespace CalnoRix.ActionJobs
 {
 }
+namespace CalnoRix.Agent.Common
+{
+}
+namespace CalnoRix.Agent.General
+{
+}
+namespace CalnoRix.Agent.Messages
+{
+}
+namespace CalnoRix.Agent.Messages.CalnoRixService
+{
+}
 namespace CalnoRix.Common.Additional_Methods
 {
 }
 namespace CalnoRix.Common.ContentTypes
+{
+}
+namespace CalnoRix.Common.Dictionaries
 {
 }
 namespace CalnoRix.CommonLIB
@@ -27,6 +42,9 @@ namespace CalnoRix.Core.CalnoRix.Nullables
 namespace CalnoRix.Core.SxVersion
 {
 }
+namespace CalnoRix.Designers
+{
+}
 namespace CalnoRix.FileMasterFSP
 {
 }
@@ -34,6 +52,21 @@ namespace CalnoRix.FileMasterModel
 {
 }
 namespace CalnoRix.FileMasterUI.ControlObjects
+{
+}
+namespace CalnoRix.FileMasterUI.Definitions
+{
+}
+namespace CalnoRix.FileMasterUI.Dialogs.Forms
+{
+}
+namespace CalnoRix.FileMasterUI.Interfaces
+{
+}
+namespace CalnoRix.FileMasterUI.UC
+{
+}
+namespace CalnoRix.FileMasterUI.Utils
 {
 }
 namespace CalnoRix.General.ReadmeCustomizationLogic
@@ -48,6 +81,12 @@ namespace CalnoRix.LIB
 namespace CalnoRix.LogParser
 {
 }
+namespace CalnoRix.Management
+{
+}
+namespace CalnoRix.MasterService
+{
+}
 namespace CalnoRix.Messengers
 {
 }
@@ -55,6 +94,9 @@ namespace CalnoRix.NativeMethods
 {
 }
 namespace CalnoRix.RegMasterRunAgent
+{
+}
+namespace CalnoRix.RegMasterShared.ResponseObjects
 {
 }
 namespace CalnoRix.Services.IDManager
@@ -67,6 +109,9 @@ namespace CalnoRix.UMPrivateCloudLib
 {
 }
 namespace CalnoRix.ZalriVio.AccessPolicy
+{
+}
+namespace CalnoRix.ZalriVio.Client.Adapters
 {
 }
 namespace CalnoRix.ZalriVio.Client.AddSessionDialog
@@ -141,6 +186,18 @@ namespace CalnoRix.ZalriVio.HelperLibs
 namespace CalnoRix.ZalriVio.HorizonView
 {
 }
+namespace CalnoRix.ZalriVio.Incidents.Logic
+{
+}
+namespace CalnoRix.ZalriVio.Incidents.Logic.Definitions
+{
+}
+namespace CalnoRix.ZalriVio.Instructions.Logic
+{
+}
+namespace CalnoRix.ZalriVio.Instructions.Logic.Definitions
+{
+}
 namespace CalnoRix.ZalriVio.Interoperability
 {
 }
@@ -169,6 +226,9 @@ namespace CalnoRix.ZalriVio.SystemManagement
 {
 }
 namespace CalnoRix.ZalriVio.Taggers
+{
+}
+namespace CalnoRix.ZalriVio.UI.Instructions
 {
 }
 namespace CalnoRix.ZalriVio.WindowsManager
@@ -213,7 +273,16 @@ namespace ZalriVio.Common.BugReport
 namespace ZalriVio.Common.Enums.RootFolder
 {
 }
+namespace ZalriVio.Common.EventHandlers
+{
+}
 namespace ZalriVio.TrayMessage
+{
+}
+namespace ZalriVio.Workspaces.Common.UI.Layout.VisualElements
+{
+}
+namespace ZalriVio.Workspaces.Common.UI.SupportZalriVioRssFeeds
 {
 }
 namespace libServices
@@ -333,6 +402,9 @@ namespace paConsole.UI.XenDesktop.UAG.UagPlugIn
 namespace paConsole.UI.XenDesktop.XDService
 {
 }
+namespace paConsole.UI.actions.ActionsUIComponents
+{
+}
 namespace paConsole.UI.ucMainViewTreeSystem
 {
 }
@@ -342,7 +414,13 @@ namespace paCore
 namespace paGUITools
 {
 }
+namespace paGUITools.utils
+{
+}
 namespace paSetupLogicLayer
+{
+}
+namespace sZalriVio.UI.ActionsUIComponents
 {
 }
 namespace xCommon
