@@ -1,3 +1,4 @@
+using Be.Windows.Forms;
 using paConsole.UI.ActionsUIComponents.Regsitry;
 
 namespace paConsole.UI.ActionsUIComponents

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using System.Globalization;
 using CalnoRix.ZalriVio.Instructions;
+using Be.Windows.Forms;
 using CalnoRix.Common;
 using CalnoRix.RegMasterShared;
 using paConsole.UI.ActionsUIComponents.Regsitry;
