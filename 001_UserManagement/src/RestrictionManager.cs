@@ -91,10 +91,10 @@ namespace UserManagement
 
                 key = key.CreateKey("ScreenshotRestriction");
                 // Time is stored as the server's local time, not UTC.
-                key.CreateValue("Time", dsDirectoryValue.e_DirectoryValueType.DateTime, DateTime.Now);
-                key.CreateValue("UserName", dsDirectoryValue.e_DirectoryValueType.String, requestingUser.UserName);
-                key.CreateValue("UserId", dsDirectoryValue.e_DirectoryValueType.String, requestingUser.UserId.ToString());
-                key.CreateValue("Value", dsDirectoryValue.e_DirectoryValueType.Int, (int)restriction);
+                key.CreateValue("Time", dsDirectoryValue.e_DirectoryValueType.TYPE_DATETIME, DateTime.Now);
+                key.CreateValue("UserName", dsDirectoryValue.e_DirectoryValueType.TYPE_STRING, requestingUser.UserName);
+                key.CreateValue("UserId", dsDirectoryValue.e_DirectoryValueType.TYPE_STRING, requestingUser.UserId.ToString());
+                key.CreateValue("Value", dsDirectoryValue.e_DirectoryValueType.TYPE_INT, (int)restriction);
             }
             catch (Exception ex)
             {

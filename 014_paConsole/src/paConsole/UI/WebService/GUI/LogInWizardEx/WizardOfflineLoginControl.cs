@@ -129,7 +129,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
                 }
 
                 // An empty or empty-GUID account hash skips the account check and is only traced.
-                if (string.IsNullOrEmpty(offlineFile.EnvironmentId.NtAccountHash) || offlineFile.EnvironmentId.NtAccountHash == cuEnvirionment.EmptyGuidHash)
+                if (string.IsNullOrEmpty(offlineFile.EnvironmentId.NtAccountHash) || offlineFile.EnvironmentId.NtAccountHash == EnvironmentHashInfo.EmptyGuidHash)
                     Trace.WriteLine("Empty NtAccountHash in file");
                 
                 else if (!offlineFile.EnvironmentId.NtAccountHash.Equals(envInfo.NtAccountHash))
