@@ -1,4 +1,5 @@
 using CalnoRix.ZalriVio.AgentConfiguration;
+using CalnoRix.ZalriVio.AgentConfiguration.ProcessReduction.ProcessReductionRules;
 using System.Linq;
 using ZalriVio.Common.Enums;
 using ZalriVio.Communication.Grpc.v1;
@@ -54,7 +55,7 @@ namespace FolderTreeSync
                     // mismatched element throws InvalidCastException.
                     result.ProcessReductionSettings = ((ProcessReductionSettings) source.ConfigurationElement).ToProcessReductionSettingsData();
                     break;
-                case AgentConfigurationType.Services:
+                case AgentConfigurationType.ServicesMonitoring:
                     result.ServicesConfigurationSettings = ((ServicesConfigurationSettings) source.ConfigurationElement).ToServicesConfigurationSettingsData();
                     break;
                 case AgentConfigurationType.OutboundConnection:

@@ -162,7 +162,7 @@ namespace FolderTreeSync
                 if (_independentSitesHelper.IsIndependentSiteMode)
                 {
                     var biLicenseRestrictions = ciLicenseRestrictions.Concat(ciLicenseCache);
-                    _licenseAggregationDataStorage.StoreLicenseData(biLicenseRestrictions.ToArray());
+                    _licenseAggregationDataStorage.SaveRecords(biLicenseRestrictions.ToArray());
                 }
                 else
                 {

@@ -3,6 +3,7 @@ using Auditing.Interfaces;
 using log4net;
 using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Client.AgentsManagement.AgentStateReporting;
+using CalnoRix.ZalriVio.Client.AgentsManagement.Outbound;
 using CalnoRix.ZalriVio.Stats;
 using CalnoRix.Core.Auditing;
 using CalnoRix.General;
@@ -14,7 +15,7 @@ using System.Threading.Tasks;
 
 namespace FolderTreeSync
 {
-    class OutboundConnectionErrorReporter : IOperationFailureLogger
+    class OutboundConnectionErrorReporter : IOperationFailureLogger, IOutboundConnectionErrorReporter
     {
         private readonly IEventLog _eventLog;
         private readonly IAuditingManager _auditingManager;
@@ -61,6 +62,9 @@ namespace FolderTreeSync
                 ex,
                 new Tuple<string, object>("Server Address", serverAddress));
         }
+
+        void IOutboundConnectionErrorReporter.Report(string message, string computerGuid, string computerName, Exception ex)
+            => LogOperationFailureDetails(message, computerGuid, computerName, ex);
 
         public void LogOperationFailureDetails(string message, string computerGuid, string computerName, Exception ex)
         {

@@ -8,7 +8,7 @@ namespace ZalriVio.ConfigurationModels.Models.AgentSettings
     /// </summary>
     public class ChromiumDataCollectionAgentConfigurationModel : BaseDynamicAgentConfigurationModel, IEquatable<ChromiumDataCollectionAgentConfigurationModel>
     {
-        public ChromiumDataCollectionAgentConfigurationModel(long lastModified, bool enableBrowserTabsCollection, int listenerPortNumber, string listenerUrl, int tabDataCollectionPeriodInSeconds, string chromeExtensionId, string edgeExtensionId)
+        public ChromiumDataCollectionAgentConfigurationModel(long lastModified, bool enableBrowserTabsCollection, uint listenerPortNumber, string listenerUrl, int tabDataCollectionPeriodInSeconds, string chromeExtensionId, string edgeExtensionId)
         {
             LastModified = lastModified;
             EnableBrowserTabsCollection = enableBrowserTabsCollection;
@@ -23,7 +23,7 @@ namespace ZalriVio.ConfigurationModels.Models.AgentSettings
 
         public bool EnableBrowserTabsCollection { get; }
 
-        public int ListenerPortNumber { get; }
+        public uint ListenerPortNumber { get; }
 
         public string ListenerUrl { get; }
 
@@ -62,7 +62,7 @@ namespace ZalriVio.ConfigurationModels.Models.AgentSettings
             unchecked
             {
                 int hashCode = EnableBrowserTabsCollection.GetHashCode();
-                hashCode = hashCode * -1521134295 + ListenerPortNumber;
+                hashCode = hashCode * -1521134295 + (int)ListenerPortNumber;
                 hashCode = hashCode * -1521134295 + (ListenerUrl != null ? ListenerUrl.GetHashCode() : 0);
                 hashCode = hashCode * -1521134295 + TabDataCollectionPeriodInSeconds;
                 hashCode = hashCode * -1521134295 + (ChromeExtensionId != null ? ChromeExtensionId.GetHashCode() : 0);

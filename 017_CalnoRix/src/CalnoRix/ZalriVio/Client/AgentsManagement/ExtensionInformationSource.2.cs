@@ -197,7 +197,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement
         }
        
 
-        public async Task<ActionInvocationContext> StartActionAsync(Instructions.paAction action)
+        public async Task<ActionInvocationContext> StartActionAsync(ZalriVio.Instructions.paAction action)
         {
             return await this.Connection.StartActionAsync(action);
         }

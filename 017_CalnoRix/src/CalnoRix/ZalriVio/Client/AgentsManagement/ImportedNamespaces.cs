@@ -183,6 +183,9 @@ namespace CalnoRix.ZalriVio.Client.Diagnostics
 namespace CalnoRix.ZalriVio.Client.Entities.Business
 {
 }
+namespace CalnoRix.ZalriVio.Client.Events.Logging
+{
+}
 namespace CalnoRix.ZalriVio.Client.Extension
 {
 }

@@ -22,6 +22,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace CalnoRix.ZalriVio.Client.InformationSources
 {
@@ -213,7 +214,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                 // records already known are modified, the rest are added
                 IEnumerable<RecordEvent> snapshotRecordEvents = snapshotRecordsById.Select(p =>
                     connectedRecordsById.ContainsKey(p.Key)
-                        ? new RecordEvent(RecordEventType.Modify, p.Value)
+                        ? new RecordEvent(RecordEventType.Snapshot, p.Value)
                         : new RecordEvent(RecordEventType.Add, p.Value));
 
                 // known records missing from the snapshot are removed
@@ -309,7 +310,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             }
 
             // update the modified folders as regular folders...
-            foreach (var eventRec in eventsByType.GetValueOrDefault(RecordEventType.Modify, null) ?? new List<RecordEvent>())
+            foreach (var eventRec in eventsByType.GetValueOrDefault(RecordEventType.Snapshot, null) ?? new List<RecordEvent>())
             {
                 // Modified host folders are written through the regular "Folders" table rather
                 // than recreated as volatile folders.
@@ -339,7 +340,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                     case RecordEventType.Update:
                         state.ProcessRecordAdditions(transaction, recList.Value, fromSnapshot);
                         break;
-                    case RecordEventType.Modify:// sometimes we are getting this event - we will handle it as update...
+                    case RecordEventType.Snapshot:// sometimes we are getting this event - we will handle it as update...
                         // A queue is used so that a modified host can push rows for its VMs. Those
                         // rows are then processed in the same pass with the host's new folder
                         // path.
@@ -445,7 +446,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
         }
 
         /// <summary>
-        /// Handles a Modify row by re-parenting hosts to their container and VMs to their host or
+        /// Handles a Snapshot row by re-parenting hosts to their container and VMs to their host or
         /// fallback container, then writes the row in every case.
         /// </summary>
         private void HandleModifiedRecord(ExtensionSourceChannelState state, DBTransaction transaction, ZalriVioRecordData cu,
@@ -591,7 +592,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
         /// <summary>
         /// Orders records within one event type so Hosts come before VMs.
         /// </summary>
-        private class TableOrderComparer : FolderTreeSync.TableOrderComparer
+        private class TableOrderComparer : global::FolderTreeSync.TableOrderComparer
         {
             public TableOrderComparer(RecordEventType eventType) : base(eventType)
             {

@@ -24,6 +24,7 @@ using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.ConfigurationManagement;
 using CalnoRix.ZalriVio.Hypervisors;
 using CalnoRix.ZalriVio.LinuxDC;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
 {
@@ -251,20 +252,20 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                 var snapshotRecords = snapshot.ExtentionData.SelectMany(t => t.Records)
                     .ToDictionary(r => r.RecordId, StringComparer.InvariantCultureIgnoreCase);
 
-                // A snapshot record that is already stored becomes a PushSetVal, which overwrites
+                // A snapshot record that is already stored becomes a Snapshot event, which overwrites
                 // its values. A record not yet stored becomes an Add.
                 var add = snapshotRecords.Select(r =>
                 {
                     if (!exitingRecords.ContainsKey(r.Key))
                         return new RecordEvent(RecordEventType.Add, r.Value);
-                    return new RecordEvent(RecordEventType.PushSetVal, r.Value);
+                    return new RecordEvent(RecordEventType.Snapshot, r.Value);
                 });
 
                 // Stored records that are absent from the snapshot are deleted, so after a full
                 // sync the store mirrors the snapshot. An empty snapshot deletes every stored
                 // record of this source.
                 var remove = exitingRecords.Where(r => !snapshotRecords.ContainsKey(r.Key))
-                    .Select(r => new RecordEvent(RecordEventType.Delete,
+                    .Select(r => new RecordEvent(RecordEventType.Remove,
                         new ZalriVioRecordData(r.Value.EntityName, r.Value.ID)));
                 informationEvents.Events.AddMany(add);
                 informationEvents.Events.AddMany(remove);
@@ -309,7 +310,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                     case RecordEventType.Update:
                         HandleAddOrUpdate(transaction, state, kvp.Value, fromSnapshot);
                         break;
-                    case RecordEventType.PushSetVal:
+                    case RecordEventType.Snapshot:
                     {
                         var queue = new ZalriVioRecordQueue();
                         queue.EnqueueAll(kvp.Value);
@@ -331,7 +332,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                         break;
                             
                     }
-                    case RecordEventType.Delete:
+                    case RecordEventType.Remove:
                         state.ProcessRecordRemovals(transaction, kvp.Value, fromSnapshot);
                         break;
                 }

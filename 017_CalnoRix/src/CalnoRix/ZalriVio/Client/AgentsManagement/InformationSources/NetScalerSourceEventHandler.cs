@@ -20,6 +20,7 @@ using CalnoRix.ZalriVio.Hypervisors;
 using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
 {
@@ -159,7 +160,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
             // for the first time - just add all records without filtering
             if (!shouldSync)
             {
-                events.Events.AddMany(snapshot.ExtentionData.SelectMany(rt => rt.Records, (rt, dr) => new RecordEvent(RecordEventType.NewRecord, dr)));
+                events.Events.AddMany(snapshot.ExtentionData.SelectMany(rt => rt.Records, (rt, dr) => new RecordEvent(RecordEventType.Add, dr)));
             }
             else
             {
@@ -169,12 +170,12 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                 var newSnapshotRecordsDictionary = snapshot.ExtentionData.SelectMany(rt => rt.Records, (rt, dr) => dr).ToDictionary(it => it.RecordId, StringComparer.InvariantCultureIgnoreCase);
 
                 // A snapshot record whose id is already stored for this channel becomes a
-                // RecordProperties event, and an unseen id becomes a NewRecord event. Ids match
+                // Snapshot event, and an unseen id becomes an Add event. Ids match
                 // case-insensitively, so "LB1" and "lb1" count as the same record.
-                var newRecords = newSnapshotRecordsDictionary.Select(it => snapshotRecordsDictionary.ContainsKey(it.Key) ? new RecordEvent(RecordEventType.RecordProperties, it.Value) : new RecordEvent(RecordEventType.NewRecord, it.Value));
-                // A stored record that is absent from the new snapshot becomes a RecordRemove
+                var newRecords = newSnapshotRecordsDictionary.Select(it => snapshotRecordsDictionary.ContainsKey(it.Key) ? new RecordEvent(RecordEventType.Snapshot, it.Value) : new RecordEvent(RecordEventType.Add, it.Value));
+                // A stored record that is absent from the new snapshot becomes a Remove
                 // event. That event carries only the entity name and id.
-                var removedRecords = snapshotRecordsDictionary.Where(it => !newSnapshotRecordsDictionary.ContainsKey(it.Key)).Select(it => new RecordEvent(RecordEventType.RecordRemove, new ZalriVioRecordData(it.Value.EntityName, it.Value.ID)));
+                var removedRecords = snapshotRecordsDictionary.Where(it => !newSnapshotRecordsDictionary.ContainsKey(it.Key)).Select(it => new RecordEvent(RecordEventType.Remove, new ZalriVioRecordData(it.Value.EntityName, it.Value.ID)));
                 events.Events.AddMany(newRecords);
                 events.Events.AddMany(removedRecords);
 
@@ -227,11 +228,11 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                 var records = recordsOfType.Value;
                 switch (recordsOfType.Key)
                 {
-                    case RecordEventType.NewRecord:
-                    case RecordEventType.RecordUpdate:
+                    case RecordEventType.Add:
+                    case RecordEventType.Update:
                         this.HandleDataRecords(transaction, state, records);
                         break;
-                    case RecordEventType.RecordProperties:
+                    case RecordEventType.Snapshot:
                         ZalriVioRecordQueue recordsQueue = new ZalriVioRecordQueue();
                         recordsQueue.EnqueueAll(records);
                         while (recordsQueue.Count > 0)
@@ -253,7 +254,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                             transaction.Update(recordData);
                         }
                         break;
-                    case RecordEventType.RecordRemove:
+                    case RecordEventType.Remove:
                         // Removals get fromSnapshot, so ProcessRecordRemovals can tell a snapshot
                         // merge apart from a live event.
                         state.ProcessRecordRemovals(transaction, records, fromSnapshot);
