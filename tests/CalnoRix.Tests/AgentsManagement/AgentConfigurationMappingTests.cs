@@ -1,30 +1,23 @@
 using System.Reflection;
 using CalnoRix.ZalriVio.AgentConfiguration;
-using CalnoRix.ZalriVio.AgentConfiguration.Models;
-using ZalriVio.Common.Enums;
+using CalnoRix.ZalriVio.Client.AgentConfiguration;
+using CalnoRix.ZalriVio.CoreComponents.AgentConfigurationModels;
+using CalnoRix.ZalriVio.CoreComponents.Extentions;
 using ZalriVio.Communication.Grpc.v1;
 using Xunit;
 
 namespace CalnoRix.Tests.AgentsManagement
 {
-    // The monitor sends each agent configuration as one gRPC update: the header fields, then the
-    // settings block that the configuration's type selects.
+    // The outbound switch of the agent settings reaches the agents as the outbound block of the
+    // gRPC configuration update that the monitor sends for a folder.
     public class AgentConfigurationMappingTests
     {
         [Fact]
-        public void OutboundSettingTravelsInTheOutboundBlockOfTheUpdate()
+        public void OutboundSwitchTravelsInTheOutboundBlockOfTheFoldersUpdate()
         {
-            var module = new AgentConfigurationUpdateModule
-            {
-                Type = AgentConfigurationType.OutboundConnection,
-                LastModified = 42,
-                ConfigurationElement = new OutboundConnectionSettings
-                {
-                    Type = AgentConfigurationType.OutboundConnection,
-                    LastModified = 42,
-                    OutboundEnabled = true
-                }
-            };
+            var provider = new OutboundEngineAgentConfigurationProvider();
+            provider.LoadConfiguration(new OutboundConnectionAgentConfigurationModel(42, true).ToAgentConfiguration());
+            var module = provider.GetAgentConfigurationByFolderId("folder-1");
             var type = typeof(AgentConfigurationUpdateModule).Assembly.GetType("FolderTreeSync.AgentConfigurationMappingExtensions", true);
             var toData = type.GetMethod("ToUpdateModuleData", BindingFlags.Static | BindingFlags.Public);
 
@@ -32,8 +25,8 @@ namespace CalnoRix.Tests.AgentsManagement
 
             Assert.Equal(AgentConfigurationUpdateModuleData.ConfigurationElementOneofCase.OutboundConnectionSettings, data.ConfigurationElementCase);
             Assert.True(data.OutboundConnectionSettings.OutboundEnable);
-            Assert.Equal(3, data.OutboundConnectionSettings.Type);
-            Assert.Equal(string.Empty, data.FolderId);
+            Assert.Equal(42, data.OutboundConnectionSettings.LastModified);
+            Assert.Equal(3, data.Type);
         }
     }
 }

@@ -76,7 +76,7 @@ namespace CalnoRix.ZalriVio.CoreComponents.Extentions
         public static OutboundConnectionAgentConfigurationModel ToAgentConfigurationModel(this AgentSettingsModel agentSettingsModel)
         {
             return new OutboundConnectionAgentConfigurationModel(
-                modifiedDateUtcSqn: agentSettingsModel.EnableOutboundLastChangeSqn,
+                lastModified: agentSettingsModel.EnableOutboundLastChangeSqn,
                 isOutboundEnabled: agentSettingsModel.EnableOutboundCommunication);
         }
     }
