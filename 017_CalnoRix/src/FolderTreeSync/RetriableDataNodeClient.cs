@@ -1,5 +1,5 @@
 using ZalriVio.ClusterMonitor;
-using ZalriVio.ClusterMonitor.Shared.DataStructure.ClusterNode;
+using static ZalriVio.ClusterMonitor.Shared.DataStructure.ClusterNode;
 using log4net;
 using Polly;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
