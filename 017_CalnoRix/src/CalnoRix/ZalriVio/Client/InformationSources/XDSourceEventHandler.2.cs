@@ -13,6 +13,7 @@ using CalnoRix.ZalriVio.Client.Records.XenDesktop;
 using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.Adapters;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace CalnoRix.ZalriVio.Client.InformationSources
 {
@@ -62,7 +63,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
 
                 // Prefers an added root folder event and falls back to any Folders event. The site
                 // properties are copied only from whichever folder event is found.
-                var folderRecordEvent = informationEvents.Events.Where(e => e.EventType == RecordEventType.RecordAdded && e.IsRootFolder).FirstOrDefault(x=> x.RecordTable== "Folders") ??
+                var folderRecordEvent = informationEvents.Events.Where(e => e.EventType == RecordEventType.Add && e.IsRootFolder).FirstOrDefault(x=> x.RecordTable== "Folders") ??
                                         informationEvents.Events.Where(e=> e.RecordTable=="Folders").FirstOrDefault();
                 if (folderRecordEvent != null)
                     if (folderRecordEvent.Data != null)
@@ -121,12 +122,12 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             {//Events of added, updated and removed are separated, without any spacific overlap order
                 switch (ExtensionTypeRecord.Key)
                 {
-                    case RecordEventType.RecordAdded:
-                    case RecordEventType.RecordPropertiesChanged:
+                    case RecordEventType.Add:
+                    case RecordEventType.Snapshot:
 //handle new \ updated events
                             AddRecordsToDb(transaction, state, ExtensionTypeRecord.Value, fromSnapshot);
 	                    break;
-                    case RecordEventType.RecordUpdated:
+                    case RecordEventType.Update:
                         // Updated records are drained through a queue one at a time.
                         // ProcessXdRecord receives each record in queue order.
                         var recordQueue = new ZalriVioRecordQueue();
@@ -137,7 +138,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                             ProcessXdRecord(state, transaction, updatedRecord);
                         }
                         break;
-                    case RecordEventType.RecordRemoved:
+                    case RecordEventType.Remove:
                         foreach (var remRecord in ExtensionTypeRecord.Value)// removed
                         {
                             // The cached record is read before it is evicted from the cache,

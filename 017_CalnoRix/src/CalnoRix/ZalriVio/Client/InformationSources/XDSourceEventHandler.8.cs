@@ -14,6 +14,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace CalnoRix.ZalriVio.Client.InformationSources
 {
@@ -33,7 +34,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             /// </summary>
             internal RecordEvent CreateRecordEvent(KeyValuePair<string, paRecord> entry)
             {
-                return new RecordEvent(RecordEventType.RecordDelete, new ZalriVioRecordData(entry.Value.EntityName, entry.Value.ID));
+                return new RecordEvent(RecordEventType.Remove, new ZalriVioRecordData(entry.Value.EntityName, entry.Value.ID));
             }
 
             internal bool IsBrokerRecord(RecordEvent recordEvent)
@@ -277,9 +278,9 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             {
                 if (!PreviousRecords.ContainsKey(entry.Key))
                 {
-                    return new RecordEvent(RecordEventType.RecordInsert, entry.Value);
+                    return new RecordEvent(RecordEventType.Add, entry.Value);
                 }
-                return new RecordEvent(RecordEventType.RecordUpdate, entry.Value);
+                return new RecordEvent(RecordEventType.Update, entry.Value);
             }
 
             /// <summary>

@@ -2,6 +2,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources.Factories
 {
     using CalnoRix.ZalriVio.Communication.Data;
     using System.Collections.Generic;
+    using RecordEventType = PRINENOR.Package.RecordEventType;
 
     /// <summary>
     /// Maps data-source activity type names to integer codes for queries.
