@@ -30,6 +30,6 @@ namespace paConsole.UI.ActionsUIComponents
         /// null here.
         /// </summary>
         public ActionSignature GetSignature(string id) =>
-            _signatureBuilder != null ? _signatureBuilder.CreateSignature(id) : new ActionSignature();
+            _signatureBuilder != null ? _signatureBuilder.Signature : new ActionSignature();
     }
 }

@@ -68,7 +68,7 @@ namespace paConsole.UI.Dialogs
             // 
             // picAuditFailure
             // 
-            this.picAuditFailure.Image = global::paConsole.UI.Resources._16x16.Winnet_16;
+            this.picAuditFailure.Image = global::paConsole.UI.Properties.Resources.Winnet_16;
             this.picAuditFailure.Location = new System.Drawing.Point(66, 76);
             this.picAuditFailure.Name = "picAuditFailure";
             this.picAuditFailure.Size = new System.Drawing.Size(23, 20);
@@ -79,7 +79,7 @@ namespace paConsole.UI.Dialogs
             // 
             // picWarning
             // 
-            this.picWarning.Image = global::paConsole.UI.Resources._16x16.events_warnings_16;
+            this.picWarning.Image = global::paConsole.UI.Properties.Resources.events_warnings_16;
             this.picWarning.Location = new System.Drawing.Point(66, 44);
             this.picWarning.Name = "picWarning";
             this.picWarning.Size = new System.Drawing.Size(23, 20);
@@ -89,7 +89,7 @@ namespace paConsole.UI.Dialogs
             // 
             // picError
             // 
-            this.picError.Image = global::paConsole.UI.Resources._16x16.Deny2_16;
+            this.picError.Image = global::paConsole.UI.Properties.Resources.Deny2_16;
             this.picError.Location = new System.Drawing.Point(66, 12);
             this.picError.Name = "picError";
             this.picError.Size = new System.Drawing.Size(23, 20);

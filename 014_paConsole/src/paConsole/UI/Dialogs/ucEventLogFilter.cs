@@ -26,9 +26,9 @@ namespace paConsole.UI.Dialogs
 
         static ucEventLogFilter()
         {
-            s_imgError = global::paConsole.UI.Resources._16x16.Deny2_16;
-            s_imgWarning = global::paConsole.UI.Resources._16x16.events_warnings_16;
-            s_imgAuditFailure = global::paConsole.UI.Resources._16x16.Winnet_16;
+            s_imgError = global::paConsole.UI.Properties.Resources.Deny2_16;
+            s_imgWarning = global::paConsole.UI.Properties.Resources.events_warnings_16;
+            s_imgAuditFailure = global::paConsole.UI.Properties.Resources.Winnet_16;
         }
 
         /// <summary>

@@ -110,7 +110,7 @@ namespace paConsole.UI.Dialogs
             this.btnAdd.ColorTable = DevComponents.DotNetBar.eButtonColor.Flat;
             this.btnAdd.Dock = System.Windows.Forms.DockStyle.Fill;
             this.btnAdd.FocusCuesEnabled = false;
-            this.btnAdd.Image = global::paConsole.UI.Resources._16x16.New_Report;
+            this.btnAdd.Image = global::paConsole.UI.Properties.Resources.New_Report;
             this.btnAdd.Location = new System.Drawing.Point(6, 6);
             this.btnAdd.Name = "btnAdd";
             this.btnAdd.Size = new System.Drawing.Size(104, 15);
@@ -127,7 +127,7 @@ namespace paConsole.UI.Dialogs
             this.btnChange.ColorTable = DevComponents.DotNetBar.eButtonColor.Flat;
             this.btnChange.Dock = System.Windows.Forms.DockStyle.Fill;
             this.btnChange.FocusCuesEnabled = false;
-            this.btnChange.Image = global::paConsole.UI.Resources._16x16.Rename_16;
+            this.btnChange.Image = global::paConsole.UI.Properties.Resources.Rename_16;
             this.btnChange.Location = new System.Drawing.Point(116, 6);
             this.btnChange.Name = "btnChange";
             this.btnChange.Size = new System.Drawing.Size(104, 15);
@@ -144,7 +144,7 @@ namespace paConsole.UI.Dialogs
             this.btnDel.ColorTable = DevComponents.DotNetBar.eButtonColor.Flat;
             this.btnDel.Dock = System.Windows.Forms.DockStyle.Fill;
             this.btnDel.FocusCuesEnabled = false;
-            this.btnDel.Image = global::paConsole.UI.Resources._16x16.Delete;
+            this.btnDel.Image = global::paConsole.UI.Properties.Resources.Delete;
             this.btnDel.Location = new System.Drawing.Point(226, 6);
             this.btnDel.Name = "buttonX1";
             this.btnDel.Size = new System.Drawing.Size(112, 15);

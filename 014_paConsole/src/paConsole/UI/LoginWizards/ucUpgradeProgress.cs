@@ -106,7 +106,7 @@ namespace paConsole.UI.LoginWizards
             this.btnExit.ColorTable = DevComponents.DotNetBar.eButtonColor.Flat;
             this.btnExit.FocusCuesEnabled = false;
             this.btnExit.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Image;
-            this.btnExit.Image = global::paConsole.UI.Resources.Splash_Screen_Close;
+            this.btnExit.Image = global::paConsole.UI.Properties.Resources.Splash_Screen_Close;
             this.btnExit.Location = new System.Drawing.Point(684, 4);
             this.loginStyleManager1.SetLoginKeyComponent(this.btnExit, null);
             this.loginStyleManager1.SetLoginKeyControl(this.btnExit, null);
@@ -143,7 +143,7 @@ namespace paConsole.UI.LoginWizards
             // 
             // pictureBox1
             // 
-            this.pictureBox1.Image = global::paConsole.UI.Resources.CU_Login_Logo;
+            this.pictureBox1.Image = global::paConsole.UI.Properties.Resources.CU_Login_Logo;
             this.pictureBox1.Location = new System.Drawing.Point(24, 13);
             this.loginStyleManager1.SetLoginKeyComponent(this.pictureBox1, null);
             this.loginStyleManager1.SetLoginKeyControl(this.pictureBox1, null);

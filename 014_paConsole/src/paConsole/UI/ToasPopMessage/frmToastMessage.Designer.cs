@@ -32,7 +32,7 @@ namespace paConsole.UI.ToasPopMessage
             this.btnExit.Cursor = System.Windows.Forms.Cursors.Hand;
             this.btnExit.FocusCuesEnabled = false;
             this.btnExit.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Color;
-            this.btnExit.Image = Resources.Splash_Screen_Close;
+            this.btnExit.Image = Properties.Resources.Splash_Screen_Close;
             this.btnExit.Location = new System.Drawing.Point(434, 8);
             this.btnExit.Name = "btnExit";
             this.btnExit.Shape = new DevComponents.DotNetBar.RoundRectangleShapeDescriptor(2);
@@ -145,10 +145,10 @@ namespace paConsole.UI.ToasPopMessage
             this.btnAgree.Cursor = System.Windows.Forms.Cursors.Hand;
             this.btnAgree.FocusCuesEnabled = false;
             this.btnAgree.HotTrackingStyle = DevComponents.DotNetBar.eHotTrackingStyle.Color;
-            this.btnAgree.Image = Resources.OK_REG;
+            this.btnAgree.Image = Properties.Resources.OK_REG;
             this.btnAgree.Location = new System.Drawing.Point(189, 287);
             this.btnAgree.Name = "btnAgree";
-            this.btnAgree.PressedImage = Resources.OK_Pressed;
+            this.btnAgree.PressedImage = Properties.Resources.OK_Pressed;
             this.btnAgree.Shape = new DevComponents.DotNetBar.RoundRectangleShapeDescriptor(2);
             this.btnAgree.Size = new System.Drawing.Size(112, 36);
             this.btnAgree.Style = DevComponents.DotNetBar.eDotNetBarStyle.Office2010;

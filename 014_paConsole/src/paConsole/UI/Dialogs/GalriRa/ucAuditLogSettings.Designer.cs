@@ -23,7 +23,7 @@ namespace paConsole.UI.Dialogs.GalriRa
         {
             this.components = new System.ComponentModel.Container();
             this.pnlTop = new System.Windows.Forms.Panel();
-            this.ucLabelHeader1 = new paConsole.UI.ucLabelHeader();
+            this.ucLabelHeader1 = new paConsole.UI.Dialogs.GalriRa.ucLabelHeader();
             this.styleManagerAmbient1 =
                 new DevComponents.DotNetBar.StyleManagerAmbient(this.components);
             this.chkEnableLogging = new DevComponents.DotNetBar.Controls.CheckBoxX();

@@ -13,6 +13,7 @@ namespace paConsole.UI.Wizards.QueryControls
 {
     using ResultMachineInfo = CalnoRix.ZalriVio.Client.Query.ResultMachineInfo;
     using ResultMachineInfoCollection = CalnoRix.ZalriVio.Client.Query.ResultMachineInfoCollection;
+    using MachineDoubleClickEventArgs = CalnoRix.ZalriVio.Client.Query.MachineDoubleClickEventArgs;
     /// <summary>
     /// Contains the results of the browse computer
     /// </summary>
