@@ -82,7 +82,7 @@ namespace CalnoRix.ZalriVio
         /// The message shows both the found version and the running version; a null oVersion
         /// formats as an empty string.
         /// </summary>
-        public OldVersionException(Version oVersion) : base(string.Format("Agent version does not match this running version of ZalriVio.\r\nVersion found {0}\r\nRunning version {1}", oVersion, paCommon.Core.Utils.Version))
+        public OldVersionException(Version oVersion) : base(string.Format("Agent version does not match this running version of ZalriVio.\r\nVersion found {0}\r\nRunning version {1}", oVersion, Utils.Version))
         {
             VersionFound = oVersion;
         }

@@ -1,4 +1,5 @@
 using ZalriVio.ConfigurationModels.Models.Presets;
+using PresetChanges = ZalriVio.ConfigurationModels.Models.Presets.PresetChanges;
 using CalnoRix.Collections;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Schema;

@@ -90,7 +90,7 @@ namespace CalnoRix.ZalriVio.Instructions
         {
             // Only machine records carry a computer name; any other record kind is logged and
             // leaves ComputerName unset.
-            BaseRecord rcd = e.Record;
+            object rcd = e.Record;
             paMachineRecord rcdMachine = rcd as paMachineRecord;
             if (rcdMachine == null)
             {

@@ -55,7 +55,7 @@ namespace CalnoRix.ZalriVio.Instructions
     /// </summary>
     private bool CachedCredentialInDomain(string domain, out IsxCredential isxCredential)
     {
-      ADConnection assosicatedConnection = Cache.dsCache.Domains.GetAssosicatedConnection(domain);
+      ADConnection assosicatedConnection = CalnoRix.DS.Cache.dsCache.Domains.GetAssosicatedConnection(domain);
       isxCredential = (IsxCredential) null;
       return assosicatedConnection != null && (isxCredential = assosicatedConnection.GetCredntials()) != null;
     }

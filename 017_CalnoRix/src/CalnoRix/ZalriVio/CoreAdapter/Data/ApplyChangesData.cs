@@ -1,3 +1,4 @@
+using CalnoRix.ZalriVio.Config.Interfaces;
 using ZalriVio.ConfigurationModels.Abstractions;
 
 namespace CalnoRix.ZalriVio.CoreAdapter.Data
@@ -8,6 +9,8 @@ namespace CalnoRix.ZalriVio.CoreAdapter.Data
     public class ApplyChangesData<TModel> where TModel : class, ICoreKeyedModel
     {
         public string ModuleName { get; set; }
+
+        public ConfigurationItemIconType ModuleIconType { get; set; }
 
         public int ConfigurationVersion { get; set; }
 

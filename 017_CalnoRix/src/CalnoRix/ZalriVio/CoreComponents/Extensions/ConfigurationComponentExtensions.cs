@@ -17,9 +17,9 @@ namespace CalnoRix.ZalriVio.CoreComponents.Extensions
                    || revision >= componentWithLegacy.MinSupportedRevision;
         }
 
-        public static ModelWrapper<TModel> Wrap<TModel>(this TModel model, bool deleted = false) where TModel : class
+        public static ModelWrapper<TModel> Wrap<TModel>(this TModel model, bool isDeleted = false) where TModel : class
         {
-            return new ModelWrapper<TModel>(model, deleted);
+            return new ModelWrapper<TModel>(model, isDeleted);
         }
 
         public static bool TryGetValue<TConfigurationComponentModel>(this IReadOnlyCollection<TConfigurationComponentModel> objects, string key, out TConfigurationComponentModel result) where TConfigurationComponentModel : ICoreKeyedModel
