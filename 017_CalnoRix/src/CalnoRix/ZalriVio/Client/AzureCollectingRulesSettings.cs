@@ -69,11 +69,11 @@ namespace CalnoRix.ZalriVio.Client
         /// </summary>
         public void SynchronizeChanges(AzureCollectingRulesSettings copy)
         {
-            Regions = FolderTreeSync.ChangesetMerger.MergeAzureCollectingRegions(Regions, copy.Regions);
+            Regions = global::FolderTreeSync.ChangesetMerger.MergeAzureCollectingRegions(Regions, copy.Regions);
             SelectedAllRegions = copy.SelectedAllRegions;
             WildcardFilter = copy.WildcardFilter;
-            IncludedResourceGroups = FolderTreeSync.ChangesetMerger.MergeAzureExcludedResourceGroups(IncludedResourceGroups, copy.IncludedResourceGroups);
-            ExcludedResourceGroups = FolderTreeSync.ChangesetMerger.MergeAzureExcludedResourceGroups(ExcludedResourceGroups, copy.ExcludedResourceGroups);
+            IncludedResourceGroups = global::FolderTreeSync.ChangesetMerger.MergeAzureExcludedResourceGroups(IncludedResourceGroups, copy.IncludedResourceGroups);
+            ExcludedResourceGroups = global::FolderTreeSync.ChangesetMerger.MergeAzureExcludedResourceGroups(ExcludedResourceGroups, copy.ExcludedResourceGroups);
         }
     }
 }

@@ -62,9 +62,9 @@ namespace CalnoRix.ZalriVio.Client
         public void SynchronizeChanges(ObviNexCollectionRulesSettings copy)
         {
             FilterSubject = copy.FilterSubject;
-            InclusionFilter = FolderTreeSync.ChangesetMerger.MergeObviNexFilter(InclusionFilter, copy.InclusionFilter);
-            ExclusionFilter = FolderTreeSync.ChangesetMerger.MergeObviNexFilter(ExclusionFilter, copy.ExclusionFilter);
-            CloudConnectorsInclusionFilter = FolderTreeSync.ChangesetMerger.MergeObviNexFilter(CloudConnectorsInclusionFilter,
+            InclusionFilter = global::FolderTreeSync.ChangesetMerger.MergeObviNexFilter(InclusionFilter, copy.InclusionFilter);
+            ExclusionFilter = global::FolderTreeSync.ChangesetMerger.MergeObviNexFilter(ExclusionFilter, copy.ExclusionFilter);
+            CloudConnectorsInclusionFilter = global::FolderTreeSync.ChangesetMerger.MergeObviNexFilter(CloudConnectorsInclusionFilter,
                 copy.CloudConnectorsInclusionFilter);
             IncludeUnassignedMachines = copy.IncludeUnassignedMachines;
         }

@@ -83,7 +83,7 @@ namespace CalnoRix.ZalriVio.Client
         /// </summary>
         public void SynchronizeChanges(FolderSyncSettings copy)
         {
-            Exclusions = FolderTreeSync.ChangesetMerger.MergeFolderSyncExclusions(Exclusions, copy.Exclusions);
+            Exclusions = global::FolderTreeSync.ChangesetMerger.MergeFolderSyncExclusions(Exclusions, copy.Exclusions);
             DnsMappings = copy.DnsMappings;
             SiteMappings = copy.SiteMappings;
             FolderMappings = copy.FolderMappings;

@@ -1,6 +1,6 @@
 namespace CalnoRix.ZalriVio.Client
 {
-    using FolderTreeSync;
+    using global::FolderTreeSync;
     using CalnoRix.Collections;
     using CalnoRix.Common;
     using CalnoRix.Configuration;

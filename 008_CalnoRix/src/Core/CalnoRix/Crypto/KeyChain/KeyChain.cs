@@ -23,6 +23,11 @@ namespace CalnoRix.Core.CalnoRix.Crypto.KeyChain
 
         public KeyChainSource KeyChainSource { get; set; }
 
+        /// <summary>
+        /// True for the shared chains (shared and monitor shared).
+        /// </summary>
+        public bool isShared => KeyChainSource == KeyChainSource.Shared || KeyChainSource == KeyChainSource.Monitor;
+
         public event EventHandler<KeyChainListChangedEventArgs> ListChanged;
 
         public KeyChainItem GetItem(string key)

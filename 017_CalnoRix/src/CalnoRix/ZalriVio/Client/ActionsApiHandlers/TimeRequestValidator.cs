@@ -1,6 +1,7 @@
 using CalnoRix.ZalriVio;
 using System;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
+using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Auxiliary;
 
 
 

@@ -123,7 +123,7 @@ namespace CalnoRix.ZalriVio.Client.BestPractices
             ChecklistSettings item = new ChecklistSettings { Id = Guid.NewGuid().ToString() };
 
             BPBehaviorSettings behavior = new BPBehaviorSettings(
-                (int)global::CalnoRix.DrateVio.Lib.Behaviors.BPBehavior.BehaviorTypes.ScheduleBehavior, Weekdays.ID);
+                (int)global::CalnoRix.DrateVio.Lib.Behaviors.BPBehaviorConsts.Schedule, Weekdays.ID);
             item.BehaviorsCollection.Add(behavior);
 
             return item;

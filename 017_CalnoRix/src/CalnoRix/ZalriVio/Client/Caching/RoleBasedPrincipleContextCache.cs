@@ -21,7 +21,7 @@ namespace CalnoRix.ZalriVio.Client.Caching
             if (context == null)
                 throw new ArgumentNullException(nameof(context));
 
-            if (context.PrincipleType == PrincipleType.ReadOnly)
+            if (context.PrincipleType == PrincipleContext.PrincipleTypeCUReadOnly)
                 return "CUReadOnlyKey";
 
             // A null role list falls back to ToString, so it never shares the empty-roles entry.

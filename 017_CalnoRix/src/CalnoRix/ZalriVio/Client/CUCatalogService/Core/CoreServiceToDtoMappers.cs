@@ -1,5 +1,6 @@
 using ZalriVio.CuCatalog.Contracts;
 using CalnoRix.ZalriVio.ValvaRex.Contracts;
+using TypeMappingOutputDataContract = ZalriVio.ValvaRex.Contracts.TypeMappingOutputDataContract;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -75,9 +75,9 @@ namespace CalnoRix.ZalriVio.Client.Records.Hypervisors
         public HypervisorConnectViaOptions OptionsFlags { get => (HypervisorConnectViaOptions)Flags; set => Flags = (ushort)value; }
 
         /// <summary>
-        /// Sets or clears only the ConnectToRemotePowerShell bit; every other bit in Flags is kept.
+        /// Sets or clears only the UseRemoteAgent bit; every other bit in Flags is kept.
         /// </summary>
-        public bool ConnectToRemoteComponent { get => OptionsFlags.HasFlag(HypervisorConnectViaOptions.ConnectToRemotePowerShell); set { if(value) OptionsFlags |= HypervisorConnectViaOptions.ConnectToRemotePowerShell; else OptionsFlags &= ~HypervisorConnectViaOptions.ConnectToRemotePowerShell; } }
+        public bool ConnectToRemoteComponent { get => OptionsFlags.HasFlag(HypervisorConnectViaOptions.UseRemoteAgent); set { if(value) OptionsFlags |= HypervisorConnectViaOptions.UseRemoteAgent; else OptionsFlags &= ~HypervisorConnectViaOptions.UseRemoteAgent; } }
 
         public bool StartAgent { get => OptionsFlags.HasFlag(HypervisorConnectViaOptions.StartAgent); set { if (value) OptionsFlags |= HypervisorConnectViaOptions.StartAgent; else OptionsFlags &= ~HypervisorConnectViaOptions.StartAgent; } }
 

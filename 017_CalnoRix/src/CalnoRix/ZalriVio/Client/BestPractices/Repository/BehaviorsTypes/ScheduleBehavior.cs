@@ -19,7 +19,7 @@ namespace CalnoRix.ZalriVio.Client.BestPractices.Repository.BehaviorsTypes
 
         public override int BehaviorId
         {
-            get { return (int) BehaviorTypes.Schedule; }
+            get { return (int) BPBehaviorConsts.Schedule; }
         }
 
         public string ScheduleId

@@ -15,7 +15,7 @@ namespace CalnoRix.ZalriVio.Client.BestPractices.Repository.BehaviorsTypes
 
         public override int BehaviorId
         {
-            get { return (int) BehaviorTypes.Verbose; }
+            get { return (int) BPBehaviorConsts.Verbose; }
         }
 
         protected override object InternalClone()
