@@ -64,6 +64,10 @@ namespace CalnoRix.ZalriVio.Instructions
         /// </summary>
         public int iExecutionOrder { get; set; }
         public string SourceComputer { get; set; }
+        [DataMember]
+        public ushort ActionFlags { get; set; }
+        [DataMember]
+        public string ChannelUUID { get; set; }
         #endregion
 
         /// <summary>

@@ -23,10 +23,10 @@ namespace Auditing
 
             foreach (var prov in pr)
             {
-                // Creates the per-provider-type processor on first use, so the dictionary lookup
+                // Creates the per-provider-type collection on first use, so the dictionary lookup
                 // on the next line finds an entry.
-                EnsureEntryProcessor(prov.TypeName);
-                await entryProcessors[prov.TypeName].AddEntry(entry);
+                EnsureCollection(prov.TypeName);
+                await _synchronizedAuditEntryCollections[prov.TypeName].AddEntry(entry);
             }
 
             return true;

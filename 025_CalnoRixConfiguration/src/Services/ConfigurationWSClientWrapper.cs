@@ -245,7 +245,7 @@ namespace CalnoRix.Configuration.Services
                 {
                     // The timeout scales with the client change count before the request is sent.
                     service.Timeout =
-                        GetApplyChangesTimeout(changes.ClientChanges);
+                        GetApplyChangesTimeout(changes.ChangeCount);
                     return service.ApplyChanges(changes);
                 }
                 finally

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Schema.Properties;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace ZalriVio.ClusterMonitor.ClusterMonitor.Client
 {
