@@ -152,7 +152,7 @@ namespace Monitoring
                 throw new System.InvalidOperationException("Failed to gather site info. Login info is missing.");
             }
 
-            return await _monitorDataCollector.LoadSitesAsync();
+            return await _monitorDataCollector.GetSites();
         }
 
         public async Task EnableDisableDesktopGroup(string nameKey, bool value)
