@@ -64,7 +64,7 @@ namespace paConsole.UI.LoginWizards
 
 				// Coming straight from the login page, declining ends the application; from any
 				// other page the user can pick another organization, so the text differs.
-				if (loginState.ePreviousPage == PreviousPage.CheckForNewVersion)
+				if (loginState.ePreviousPage == LoginStateObject.eWizardPageReturn.Login)
 					lblDown.Text = _midTextMustUpgradeNotOrgAdmin;
 				else
 					lblDown.Text = _midTextMustUpgrade;
