@@ -49,7 +49,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             m_pIncidentTriggerProviderParent = triggerProvider;
             m_ConnectionCheckProvider = connectionCheckProvider;
-            IncidentType = eIncidentType.MachineDown;
+            IncidentType = eIncidentType.ComputerDown;
             SetProperties(properties);
             SetupMachineStateChangedObserver(oRecord);
             // TriggerMDT is the delay before the incident is raised; when it is zero the

@@ -27,9 +27,9 @@ namespace CalnoRix.ZalriVio.Client
         {
             _triggerProvider = triggerProvider;
             _associationRecord = assocRecord;
-            // The MDT comes from the trigger's schedule settings. The trigger and its
+            // The stress duration (MDT) comes from the trigger's schedule settings. The trigger and its
             // ConfigElement must not be null.
-            MDT = trigger.ConfigElement.TriggerScheduleSettings.TriggerStressMDT;
+            StressDuration = trigger.ConfigElement.TriggerScheduleSettings.TriggerStressMDT;
             CountersInfo = countersInfo;
         }
 

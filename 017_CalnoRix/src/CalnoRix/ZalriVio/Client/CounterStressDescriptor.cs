@@ -16,7 +16,7 @@ namespace CalnoRix.ZalriVio.Client
         /// </summary>
         public CounterStressDescriptor()
         {
-            ErrStressLevel = CounterErrorStressLevel.Bad;
+            ErrStressLevel = global::ZalriVio.Common.Enums.CounterErrorStressLevel.Bad;
             m_objectGuid = System.Guid.NewGuid().ToString();
         }
 
@@ -28,8 +28,8 @@ namespace CalnoRix.ZalriVio.Client
             MidValue = new CounterThresholdDescriptor { Enabled = true, LoadValue = 1 };
             HighValue = new CounterThresholdDescriptor { Enabled = true, LoadValue = 2 };
             SeverityBy = CounterProperties.PropertyMaxValue;
-            ErrStressLevel = CounterErrorStressLevel.Bad;
-            NAStressLevel = CounterErrorStressLevel.OK;
+            ErrStressLevel = global::ZalriVio.Common.Enums.CounterErrorStressLevel.Bad;
+            NAStressLevel = global::ZalriVio.Common.Enums.CounterErrorStressLevel.OK;
 
             m_objectGuid = System.Guid.NewGuid().ToString();
         }
@@ -55,10 +55,10 @@ namespace CalnoRix.ZalriVio.Client
         public CounterThresholdDescriptor HighValue { get; set; }
 
         [ConfigAttribute]
-        public CounterErrorStressLevel ErrStressLevel { get; set; }
+        public global::ZalriVio.Common.Enums.CounterErrorStressLevel ErrStressLevel { get; set; }
 
         [ConfigAttribute]
-        public CounterErrorStressLevel NAStressLevel { get; set; }
+        public global::ZalriVio.Common.Enums.CounterErrorStressLevel NAStressLevel { get; set; }
 
         /// <summary>
         /// Keyed by filter, not counter name, because one counter holds several filters.

@@ -99,7 +99,7 @@ namespace CalnoRix.ZalriVio.Client
             switch (counter.CounterName)
             {
                 case "CPUScore":
-                    // Only Normal, Warning and Error have icons here; NoData or any other level
+                    // Only Normal, Warning and Error have icons here; None or any other level
                     // breaks out and yields null, unlike GetSeverityIcon.
                     switch (counter.SeverityLevel)
                     {
@@ -183,7 +183,7 @@ namespace CalnoRix.ZalriVio.Client
         }
 
         /// <summary>
-        /// NoData is drawn like Normal, so a counter without data looks healthy.
+        /// None is drawn like Normal, so a counter without data looks healthy.
         /// </summary>
         public Color GetSeverityColor(PerfCounter counter, bool grayScale)
         {
@@ -191,7 +191,7 @@ namespace CalnoRix.ZalriVio.Client
                 return StaticResources.DarkColorThemeResources.Colors.SeverityColor.GrayScaleColor;
             switch (counter.SeverityLevel)
             {
-                case CalnoRix.Common.eSeverityLevel.NoData:
+                case CalnoRix.Common.eSeverityLevel.None:
                 case CalnoRix.Common.eSeverityLevel.Normal:
                     return StaticResources.DarkColorThemeResources.Colors.SeverityColor.Green;
                 case CalnoRix.Common.eSeverityLevel.Warning:
@@ -211,14 +211,14 @@ namespace CalnoRix.ZalriVio.Client
                 return StaticResources.DarkColorThemeResources.SeverityIcons.Severity_Gray;
             switch (counter.SeverityLevel)
             {
-                case CalnoRix.Common.eSeverityLevel.NoData:
+                case CalnoRix.Common.eSeverityLevel.None:
                 case CalnoRix.Common.eSeverityLevel.Normal:
                     return StaticResources.DarkColorThemeResources.SeverityIcons.Severity_Green;
                 case CalnoRix.Common.eSeverityLevel.Warning:
                     return StaticResources.DarkColorThemeResources.SeverityIcons.Severity_Yellow;
                 case CalnoRix.Common.eSeverityLevel.Error:
                     return StaticResources.DarkColorThemeResources.SeverityIcons.Severity_Red;
-                // Unlisted levels fall back to the green icon, matching the NoData and Normal
+                // Unlisted levels fall back to the green icon, matching the None and Normal
                 // case.
                 default:
                     return StaticResources.DarkColorThemeResources.SeverityIcons.Severity_Green;

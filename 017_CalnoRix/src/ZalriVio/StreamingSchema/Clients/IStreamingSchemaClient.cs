@@ -8,7 +8,7 @@ namespace ZalriVio.StreamingSchema.Clients
     /// <summary>
     /// The streaming schema service: the current schema version, and the schema itself.
     /// </summary>
-    public interface IStreamingSchemaClient
+    public interface IStreamingSchemaClient : IDisposable
     {
         Uri ServiceUri { get; }
 

@@ -99,12 +99,12 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
 
         internal void EnterWriteLock()
         {
-            Monitor.Enter(writerLocker);
+            System.Threading.Monitor.Enter(writerLocker);
         }
 
         internal void ExitWriteLock()
         {
-            Monitor.Exit(writerLocker);
+            System.Threading.Monitor.Exit(writerLocker);
         }
     }
 

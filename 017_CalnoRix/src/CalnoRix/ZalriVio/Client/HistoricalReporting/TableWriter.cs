@@ -106,7 +106,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
       // quoted.
       for (int i = 0; i < update.ItemsArray.Length; i++)
       {
-        writer.Write(update.GetItemValue(i));
+        writer.Write(update.GetFormattedValue(i));
         if (i < lastAllowedIndex)
           writer.Write(',');
       }

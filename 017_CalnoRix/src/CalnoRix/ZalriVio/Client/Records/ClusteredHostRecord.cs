@@ -14,7 +14,7 @@ namespace CalnoRix.ZalriVio.Client.Records
             get
             {
                 // Always reported as a host entity.
-                return eEntityType.Host;
+                return eEntityType.Hosts;
             }
         }
 

@@ -776,7 +776,7 @@ namespace CalnoRix.ZalriVio.Client.Records
             }
         }
 
-        private object _idLocker = new object();
+        protected object _idLocker = new object();
         public virtual RecordIdentifier GetRecordIdentifier()
         {
             // Double-checked creation: only one RecordIdentifier is ever created per record, even
@@ -1594,6 +1594,24 @@ namespace CalnoRix.ZalriVio.Client.Records
                 Logger.Error(string.Format("An error occurred while reading record property value. Property {0}, record {1}", propertyName, Identity), ex);
             }
                 return null;
+        }
+
+        public object GetPropertyData(string propertyName)
+        {
+            return GetPropertyValue(propertyName);
+        }
+
+        /// <summary>
+        /// The named property's value as T, default(T) when the record has no such property.
+        /// </summary>
+        public T GetPropertyData<T>(string propertyName)
+        {
+            RecordProperty property;
+            if (Properties != null && Properties.TryGetValue(propertyName, out property))
+            {
+                return property.GetProeprtyData<T>();
+            }
+            return default(T);
         }
 
         public virtual Guid GetConnectionId()

@@ -52,7 +52,7 @@ namespace CalnoRix.ZalriVio.Client.Records.AWS
 
         public override eEntityType EntityType
         {
-            get { return (eEntityType.AwsComputer); }
+            get { return (eEntityType.AWSComputer); }
         }
 
         public VMStatus Status

@@ -30,7 +30,7 @@ namespace CalnoRix.ZalriVio.Client.Records.AWS
 
         public override eEntityType EntityType
         {
-            get { return (eEntityType.AwsContainer); }
+            get { return (eEntityType.AWSFolder); }
         }
 
         protected override eFolderType GetFolderType()

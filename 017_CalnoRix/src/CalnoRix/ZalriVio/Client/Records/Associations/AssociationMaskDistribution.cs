@@ -50,7 +50,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Associations
 
             // A record that is null or has no AssociationMask counts under mask 0; a non-int value
             // makes the cast throw. Masks 3,3,5 give "3:2,5:1".
-            Dictionary<int,int> masks =  records?.Select(r => (int)(r?.get("AssociationMask") ?? (object)0))?.GroupBy(x => x)?.ToDictionary(g => g.Key, g => g.Count());
+            Dictionary<int,int> masks =  records?.Select(r => (int)(r?.GetPropertyData("AssociationMask") ?? (object)0))?.GroupBy(x => x)?.ToDictionary(g => g.Key, g => g.Count());
 
             if(masks == null || masks.Count < 1)
             {

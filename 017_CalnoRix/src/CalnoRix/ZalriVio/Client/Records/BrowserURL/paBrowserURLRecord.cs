@@ -43,7 +43,7 @@ namespace CalnoRix.ZalriVio.Client.Records.BrowserURL
             return this._recordIdentifier;
         }
 
-        public override eEntityType EntityType => eEntityType.paBrowserURLRecord;
+        public override eEntityType EntityType => eEntityType.BrowserURL;
 
         /// <summary>
         /// Missing properties become empty strings through Convert.ToString. Example: "URL: x on

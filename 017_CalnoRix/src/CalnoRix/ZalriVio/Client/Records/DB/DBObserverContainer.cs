@@ -66,7 +66,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
 
         public T Find<T>() where T : IDBObserver
         {
-            return OfType<T>().FirstOrDefault();
+            return this.OfType<T>().FirstOrDefault();
         }
 
         /// <summary>
