@@ -40,7 +40,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Associations
                 this.TheDistribution = "";
                 return;
             }
-            IEnumerable<paRecord> records = mainDB.QueryTable<paRecord>(AssocName);
+            IEnumerable<paRecord> records = mainDB.GetTableRecords(AssocName).Values;
 
             if ((records == null) || (records.Any() == false))
             {
