@@ -85,6 +85,14 @@ namespace System
             item = value as T;
             return result && item != null;
         }
+
+        public static List<T> ItemToList<T>(this T item, bool skipNull)
+        {
+            var list = new List<T>();
+            if (!skipNull || item != null)
+                list.Add(item);
+            return list;
+        }
     }
 
     public static class NumericExtensions

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using log4net;
+using CalnoRix.Common;
 using CalnoRix.ZalriVio.Client.ActionsApiHandlers;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
 using CalnoRix.ZalriVio.Client.Records;
@@ -53,7 +54,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
                 return new ActionsApiValidationResponse
                 {
                     ErrorCode = ActionsAPIErrorCode.PermissionError,
-                    ErrorMessage = $"{ActionsAPIErrorCode.PermissionError.Description()}.{Environment.NewLine + e.Message}"
+                    ErrorMessage = $"{ActionsAPIErrorCode.PermissionError.GetDescription()}.{Environment.NewLine + e.Message}"
                 };
             }
         }

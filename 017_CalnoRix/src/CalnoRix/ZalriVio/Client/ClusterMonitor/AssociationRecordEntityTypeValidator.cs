@@ -1,4 +1,5 @@
 using System.Linq;
+using CalnoRix.Common;
 using CalnoRix.ZalriVio.Client.ActionsApiHandlers;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
 using CalnoRix.ZalriVio.Client.Records;
@@ -29,7 +30,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
             return new ActionsApiValidationResponse
             {
                 ErrorCode = code,
-                ErrorMessage = code.Description()
+                ErrorMessage = code.GetDescription()
             };
         }
 

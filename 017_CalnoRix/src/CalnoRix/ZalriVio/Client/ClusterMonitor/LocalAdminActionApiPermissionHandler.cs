@@ -1,4 +1,5 @@
 using ZalriVio.ConfigurationModels.Models.SecurityPolicies;
+using CalnoRix.Common;
 using CalnoRix.ZalriVio.Client.ActionsApiHandlers;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
 using CalnoRix.ZalriVio.Client.Records;
@@ -37,12 +38,12 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
             // other state lets it through.
             if (perm.TryGetStateForRole("BC436F70-3E1F-466F-962F-0918569CEA53",
                    out var roleState) &&
-               roleState == global::ZalriVio.Common.Enums.PermissionRoleState.Denied)
+               roleState == global::ZalriVio.Common.Enums.PermissionRoleState.Deny)
             {
                 return new ActionsApiValidationResponse
                 {
                     ErrorCode = ErrorCode,
-                    ErrorMessage = ErrorCode.Description()
+                    ErrorMessage = ErrorCode.GetDescription()
                 };
             }
 

@@ -1,3 +1,4 @@
+using CalnoRix.Common;
 using CalnoRix.ZalriVio.Client.ActionsApiHandlers;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
 using CalnoRix.ZalriVio.Client.Records;
@@ -26,7 +27,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
             return new ActionsApiValidationResponse
             {
                 ErrorCode = ActionsAPIErrorCode.PermissionError,
-                ErrorMessage = ActionsAPIErrorCode.PermissionError.Description() + "." + Environment.NewLine +
+                ErrorMessage = ActionsAPIErrorCode.PermissionError.GetDescription() + "." + Environment.NewLine +
                 "User must have a valid upn or email:  upn=" + user?.GetUPN() + " email=" + user?.GetEmail()
             };
         }

@@ -1596,6 +1596,12 @@ namespace CalnoRix.ZalriVio.Client.Records
                 return null;
         }
 
+        public T GetPropertyData<T>(string propertyName)
+        {
+            RecordProperty property = Properties[propertyName];
+            return property == null ? default(T) : property.GetProeprtyData<T>();
+        }
+
         public virtual Guid GetConnectionId()
         {
             return _informationSourceId;

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Runtime.Serialization;
 using CalnoRix.ZalriVio.Nodes.Common.Messages;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
@@ -93,7 +94,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
             var context = new DispatchNotificationContext();
             // Messages and compose requests are not sent to nodes; they are reported as done at
             // once.
-            context.ReportCompleted(completed: true, csNotificationParameters?.NodeID);
+            context.ReportCompleted(result: true, csNotificationParameters?.NodeID);
 
             return context;
         }
@@ -102,7 +103,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
         {
             var csNotificationParameters = notificationParameters as ClusterNotificationParams;
             var context = new DispatchNotificationContext();
-            context.ReportCompleted(completed: true, csNotificationParameters?.NodeID);
+            context.ReportCompleted(result: true, csNotificationParameters?.NodeID);
 
             return context;
         }

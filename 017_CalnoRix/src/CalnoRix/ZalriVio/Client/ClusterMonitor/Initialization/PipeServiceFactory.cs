@@ -208,7 +208,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Initialization
 
             public bool HandleError(Exception error)
             {
-                Console.WriteLine(error.Message);
+                System.Console.WriteLine(error.Message);
                 // Returning false keeps WCF's default of aborting the session; the error is only
                 // echoed to the console.
                 return false;

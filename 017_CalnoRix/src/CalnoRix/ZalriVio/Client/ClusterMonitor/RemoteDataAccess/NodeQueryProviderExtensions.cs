@@ -3,6 +3,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 	using ClusterGateway.Search;
 	using CalnoRix.Collections;
 	using CalnoRix.ZalriVio.Client.Records;
+	using CalnoRix.ZalriVio.Schema.Adapters;
 	using CalnoRix.ZalriVio.Schema.Properties;
 	using CalnoRix.ZalriVio.Schema.Serialization;
 
@@ -19,7 +20,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
             // The record must contain the sort field; the indexer lookup is not guarded here.
             var rp = record.Properties[sortWith.FieldName];
 
-            return rp.MetaData.Adapter.CreateSpecificUpdate(rp.MetaData, PropertyUpdateFactory.Instance, rp.PropertyName, rp.Value);
+            return rp.MetaData.Adapter.CreateSpecificUpdate(rp.MetaData, PropertyUpdateFactory.Default, rp.PropertyName, rp.Value);
         }
 
     }

@@ -41,7 +41,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
                 throw new Exception("Repository tree was not provided..");
             }
 
-            Record repoFolder = tree.FindRecordByPath(path);
+            paRepositoryRecord repoFolder = tree.FindRecordByPath(path);
             return (repoFolder != null);
         }
     }

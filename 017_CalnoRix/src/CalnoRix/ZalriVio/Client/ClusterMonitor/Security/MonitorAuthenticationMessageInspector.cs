@@ -215,7 +215,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Security
 
                     return obj;
                 }
-                catch (CalnoRix.ZalriVio.SerializationException ex)
+                catch (SerializationException ex)
                 {
                     return new CommunicationException(nameof(SerializationException), ex);
                 }

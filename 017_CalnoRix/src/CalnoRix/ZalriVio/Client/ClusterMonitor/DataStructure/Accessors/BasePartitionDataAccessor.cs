@@ -12,6 +12,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.DataStructure.Accessors
     {
         public const string PartitionIdProp = "PartitionId";
         public const string NodeIdProp = "NodeObjectGuid";
+        public const string StatusProp = "Status";
 
         protected BasePartitionDataAccessor(paRecord record) : base(record) { }
 

@@ -15,6 +15,11 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuer
         private readonly Object _lockObj = new Object();
         private event PartitionsCollectedEventHandler PartitionsCollectedEvent;
 
+        public ContinualPartitionFactory(global::ZalriVio.ClusterMonitor.Shared.DataStructure.IMonitorCluster cluster, log4net.ILog log = null)
+            : base(cluster, log)
+        {
+        }
+
         public event PartitionsCollectedEventHandler PartitionsCollected
         {
             add

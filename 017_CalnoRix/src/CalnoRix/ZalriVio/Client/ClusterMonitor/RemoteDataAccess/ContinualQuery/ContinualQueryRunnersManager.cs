@@ -120,7 +120,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuer
             {
                 _logger.Info($"function=StopContinualQueryAsync request_id={requestId} query_id={queryId} has been removed. Calling Stop()..");
                 // The query will be disposed when it has finished stopping
-                await runner.Stop(requestId).ConfigureAwait(false);
+                await runner.Stop(requestId, CancellationToken.None).ConfigureAwait(false);
                 // Dispose runs only after Stop has finished; if Stop throws, the runner is already
                 // removed but is not disposed.
                 runner.Dispose();

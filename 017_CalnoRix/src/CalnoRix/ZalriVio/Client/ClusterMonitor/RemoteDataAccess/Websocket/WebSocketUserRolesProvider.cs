@@ -66,7 +66,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Websocket
             {
                 Log.Error("event_name=UserByUpnNotFoundException");
                 response.ErrorMessage = "User by upn was not found";
-                response.ErrorCode = (int)SolveMonitorErrorCode.UserByUpnWasNotFound;
+                response.ErrorCode = (int)SolveMonitorErrorCode.UserByUpnNotFound;
             }
             catch (Exception ex)
             {

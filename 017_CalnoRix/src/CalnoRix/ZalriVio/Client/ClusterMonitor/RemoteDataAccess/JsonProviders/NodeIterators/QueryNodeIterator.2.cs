@@ -42,7 +42,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
             var pages = pagesInContinuousRange.OrderBy(pageInfo => pageInfo.PageOffset()).ToArray();
             // Example: pages of 100 and 50 records starting at offset 200 give a request with
             // Offset 200 and Count 150.
-            var totalRecords = pages.Sum(pageInfo => pageInfo.RecordsCount);
+            var totalRecords = pages.Sum(pageInfo => pageInfo.Count());
             // Counted before the request, so the total grows even if the request fails or returns
             // fewer records.
             TotalRecordsCollected += totalRecords;

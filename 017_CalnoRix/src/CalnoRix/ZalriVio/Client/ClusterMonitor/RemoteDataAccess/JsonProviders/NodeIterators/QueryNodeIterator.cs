@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using ClusterGateway.Extensions;
 using FolderTreeSync;
 using log4net;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders.Pipelines;
