@@ -15,5 +15,6 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
         }
 
         public string[] Errors { get; set; } = Array.Empty<string>();
+        public NotificationDispatcherTypes NotificationDispatcherType { get; set; }
     }
 }

@@ -52,7 +52,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
                 QueryAPIPerformanceLogger.ReportEventExplicitly(
                     "RecievedQuery",
                     default(String),
-                    default(Exception),
+                    default(String),
                     new Tuple<string, Object>("API", APIName),
                     new Tuple<string, Object>("requestId", request.headers.requestId),
                     new Tuple<string, Object>("MonitorId", request.MonitorId));
@@ -100,7 +100,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
                 QueryAPIPerformanceLogger.ReportEventExplicitly(
                     "ReturnFromQuery",
                     default(String),
-                    default(Exception),
+                    default(String),
                     new Tuple<string, Object>("API", APIName),
                     new Tuple<string, Object>("requestId", request?.headers?.requestId),
                     new Tuple<string, Object>("MonitorId", request?.MonitorId));
