@@ -1612,6 +1612,10 @@ namespace CalnoRix.ZalriVio.Client.Records
                 return property.GetProeprtyData<T>();
             }
             return default(T);
+        public T GetPropertyData<T>(string propertyName)
+        {
+            RecordProperty property = Properties[propertyName];
+            return property == null ? default(T) : property.GetProeprtyData<T>();
         }
 
         public virtual Guid GetConnectionId()
