@@ -22,6 +22,11 @@ namespace ZalriVio.ConfigurationModels.Models.ClusterSites
             this.IsGlobal = false;
         }
         
+        public ClusterSiteModel(string siteId, string siteName)
+            : this(siteId, siteName, string.Empty, false)
+        {
+        }
+
         /// <summary>
         /// Json.NET uses this overload, so a stored siteId is kept when the site is read back
         /// instead of being regenerated.

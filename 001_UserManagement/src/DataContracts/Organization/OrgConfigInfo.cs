@@ -37,6 +37,9 @@ namespace UserManagement.DataContracts.Organization
         public SynchronizedDictionary<int,string> ConfigurationServers { get; set; }
 
         [DataMember]
+        public SynchronizedDictionary<string, string> ServicesUrl { get; set; }
+
+        [DataMember]
         public int MaxTimeDisconnectedConfig { get; set; }
 
         [DataMember]

@@ -165,7 +165,7 @@ namespace CalnoRix.ZalriVio.Client
 
                     if (Config.EventLogFilter == null)
                    {
-                       Config.EventLogFilter = Common.EventLogFilter.Default;
+                       Config.EventLogFilter = EventLogFilter.Default;
                    }
                     else if(Config.EventLogFilter.FilterIn == null)
                     {
@@ -240,7 +240,7 @@ namespace CalnoRix.ZalriVio.Client
                 config.oAgentConfig = cuAgentConfig.DefaultConfig;
                 config.oInstructionsConfig = InstructionsConfig.Default;
                 config.UserPreferences = UserPreferences.Default;
-                config.EventLogFilter = Common.EventLogFilter.Default;
+                config.EventLogFilter = EventLogFilter.Default;
                 // The value 5 is the auto-connect interval for new users; the unit is not set in
                 // this code.
                 config.iAutoConnectInterval = 5;

@@ -59,7 +59,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
 		public float GetCounterValue(string propName)
 		{
-			return (this.record.GetCounterValue(propName, CounterProperties.None));
+			return (this.record.GetCounterValue(propName, CounterProperties.Default));
 		}
 
 		public string[] GetMultiStringProperty(string propName)

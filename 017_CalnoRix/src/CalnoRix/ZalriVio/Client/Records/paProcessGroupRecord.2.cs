@@ -27,7 +27,7 @@ namespace CalnoRix.ZalriVio.Client.Records
         /// </summary>
         public override string NameColumn => ((SynchronizedDictionary<string, RecordProperty>)Properties)["Name"].Value.ToString();
 
-        public override eEntityType EntityType => eEntityType.eExecutable;
+        public override eEntityType EntityType => eEntityType.ProcessGroup;
 
         /// <summary>
         /// Identity and IncidentSubject share the same key but differ in prefix, "Executable"

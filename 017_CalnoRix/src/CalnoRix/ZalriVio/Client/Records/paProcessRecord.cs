@@ -87,5 +87,15 @@ namespace CalnoRix.ZalriVio.Client.Records
         {
             return oData.iPID;
         }
+
+        public string TryGetPropertiesValue(string colName)
+        {
+            if (!Properties.TryGetValue(colName, out var prop))
+            {
+                return string.Empty;
+            }
+
+            return prop.Value?.ToString();
+        }
     }
 }

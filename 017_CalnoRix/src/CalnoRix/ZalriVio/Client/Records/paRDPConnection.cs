@@ -23,7 +23,7 @@ namespace CalnoRix.ZalriVio.Client.Records
         {
             get
             {
-                return eEntityType.RDPConnection;
+                return eEntityType.RDPCnnection;
             }
         }
 

@@ -675,6 +675,12 @@ namespace CalnoRix.ZalriVio.Client.Records
             return counter;
         }
 
+        public float GetCounterValue(string propertyName, global::ZalriVio.Common.Enums.CounterProperties counterProp = global::ZalriVio.Common.Enums.CounterProperties.Default)
+        {
+            PerfCounter counter = GetCounter(propertyName);
+            return counter.GetPropertyValue(counterProp, counter.fCurrentValue, counter);
+        }
+
         public void SetCounterMaxScale(string propertyName, float maxScale)
         {
             PerfCounter counter = GetCounter(propertyName);
@@ -1594,6 +1600,16 @@ namespace CalnoRix.ZalriVio.Client.Records
                 Logger.Error(string.Format("An error occurred while reading record property value. Property {0}, record {1}", propertyName, Identity), ex);
             }
                 return null;
+        }
+
+        public T GetPropertyData<T>(string propertyName)
+        {
+            RecordProperty property;
+            if (Properties != null && Properties.TryGetValue(propertyName, out property))
+            {
+                return property.GetProeprtyData<T>();
+            }
+            return default(T);
         }
 
         public virtual Guid GetConnectionId()

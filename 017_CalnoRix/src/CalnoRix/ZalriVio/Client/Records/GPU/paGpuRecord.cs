@@ -24,7 +24,7 @@ namespace CalnoRix.ZalriVio.Client.Records.GPU
         }
         #endregion
 
-        public override eEntityType EntityType => eEntityType.GPU;
+        public override eEntityType EntityType => eEntityType.Gpu;
         public override string Identity
         {
             get { return "GPU " + oData.sName + " UUID " + oData.UUID + " Host " + oData.HostName + ")"; }

@@ -22,7 +22,7 @@ namespace CalnoRix.ZalriVio.Client.Records.GPU
             oData = new paVGpuRecordData(this);
         }
         #endregion
-        public override eEntityType EntityType => eEntityType.VIRTUAL_GPU;
+        public override eEntityType EntityType => eEntityType.VGpu;
         public override string Identity
         {
             get { return "vGPU " + oData.sName + " UUID " + oData.VGpuId + " Host " + oData.HostName + ")"; }

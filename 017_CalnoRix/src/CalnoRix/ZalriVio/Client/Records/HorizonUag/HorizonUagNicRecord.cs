@@ -25,7 +25,7 @@ namespace CalnoRix.ZalriVio.Client.Records.HorizonUag
         /// string.
         /// </summary>
         public override string Identity { get { return "Horizon UAG NIC: " + Convert.ToString(Properties["IpV4Address"].Value);} }
-        public override eEntityType EntityType { get { return eEntityType.HorizonUAGNIC; } }
+        public override eEntityType EntityType { get { return eEntityType.UagNic; } }
 
         private paFolderRecord ParentFolder
         {

@@ -28,7 +28,7 @@ namespace CalnoRix.ZalriVio.Client.Records.HorizonUag
         /// </summary>
         public override string Identity { get { return "Horizon UAG: " + Convert.ToString(Properties["Name"].Value); } }
          
-        public override eEntityType EntityType { get { return eEntityType.HorizonUAG; } }
+        public override eEntityType EntityType { get { return eEntityType.Uag; } }
 
         public paFolderRecord ParentFolder
         {

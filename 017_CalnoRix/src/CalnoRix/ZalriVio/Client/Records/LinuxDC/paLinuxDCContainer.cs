@@ -14,7 +14,7 @@ namespace CalnoRix.ZalriVio.Client.Records.LinuxDC
             IsMovable = false;
         }
 
-        public override eEntityType EntityType => eEntityType.paLinuxDCRoot;
+        public override eEntityType EntityType => eEntityType.LinuxDCFolder;
 
         /// <summary>
         /// ToList builds a new list, so callers can change it without changing Children.

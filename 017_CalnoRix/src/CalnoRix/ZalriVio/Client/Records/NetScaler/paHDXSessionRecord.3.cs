@@ -11,7 +11,7 @@ namespace CalnoRix.ZalriVio.Client.Records.NetScaler
         public paHDXSessionRecord(NetScalerCreationParams p) : base(p)
         { }
 
-        public override eEntityType EntityType => eEntityType.HDXSessionRecord;
+        public override eEntityType EntityType => eEntityType.HDXSession;
 
         public override string Identity
         {

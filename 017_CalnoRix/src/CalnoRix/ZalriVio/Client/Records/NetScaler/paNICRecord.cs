@@ -13,7 +13,7 @@ namespace CalnoRix.ZalriVio.Client.Records.NetScaler
 
         #endregion Constructor
 
-        public override eEntityType EntityType => eEntityType.eEntityNetScalerNIC;
+        public override eEntityType EntityType => eEntityType.NIC;
 
         /// <summary>
         /// A null NICID becomes empty text, giving "NIC ID: ".

@@ -21,7 +21,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Storage
         {
             get
             {
-                return CalnoRix.ZalriVio.eEntityType.DataStore;
+                return CalnoRix.ZalriVio.eEntityType.Datastore;
             }
         }
 

@@ -33,7 +33,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
 
         public override eEntityType EntityType
         {
-            get { return eEntityType.Connection; }
+            get { return eEntityType.CitrixConnections; }
         }
 
         public paFolderRecord ParentFolder

@@ -21,7 +21,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
     /// <summary>
     /// For ZalriVio UI entity type. Can be changed if neccessery.
     /// </summary>
-    public override eEntityType EntityType => eEntityType.ConnectionFailureLog;
+    public override eEntityType EntityType => eEntityType.CitrixConnectionFailureLog;
 
     /// <summary>
     /// Unique identifier of each `paRecord` object.

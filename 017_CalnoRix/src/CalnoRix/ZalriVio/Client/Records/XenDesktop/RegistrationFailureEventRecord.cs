@@ -14,7 +14,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
     /// <summary>
     /// For ZalriVio UI entity type. Can be changed if neccessery.
     /// </summary>
-    public override eEntityType EntityType => eEntityType.RegistrationFailureEvent;
+    public override eEntityType EntityType => eEntityType.RegistrationFailureEvents;
 
     /// <summary>
     /// Unique identifier of each `paRecord` object.

@@ -29,7 +29,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
 			{
 				// Fixed per class, so every site user row reports the same entity type whatever
 				// its columns hold.
-				return eEntityType.ET_XD_SITEUSER;
+				return eEntityType.XDSiteUser;
 			}
 		}
 		

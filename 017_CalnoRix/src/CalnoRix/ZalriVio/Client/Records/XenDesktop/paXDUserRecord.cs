@@ -27,7 +27,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
 			get
 			{
 				// Constant for all rows; the prefix in Identity tells users apart from site users.
-				return eEntityType.ET_XD_USER;
+				return eEntityType.XDUser;
 			}
 		}
 		

@@ -190,7 +190,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.Observers
             string table = GetLinkProperty(record.EntityName);
             if (string.IsNullOrEmpty(table) == false)
             {
-                return record.GetTargetPropertyValue(table);
+                return record.GetPropertyValue(table);
             }
             return null;
         }
