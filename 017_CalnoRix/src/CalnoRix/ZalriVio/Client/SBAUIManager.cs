@@ -45,7 +45,7 @@ namespace CalnoRix.ZalriVio.Client
             m_sbaComponent.SbaUpdated += SbaComponent_SbaUpdated;
         }
 
-        private void PublicConfiguration_PublicConfigurationLoaded(object sender, CalnoRix.Configuration.ConfigurationEventArgs<CalnoRix.Configuration.PublicConfiguration> e)
+        private void PublicConfiguration_PublicConfigurationLoaded(object sender, CalnoRix.Configuration.ConfigurationEventArgs<PublicConfiguration> e)
         {
             UpdateScriptInTriggerList();
         }
