@@ -675,6 +675,12 @@ namespace CalnoRix.ZalriVio.Client.Records
             return counter;
         }
 
+        public float GetCounterValue(string propertyName, global::ZalriVio.Common.Enums.CounterProperties counterProp = global::ZalriVio.Common.Enums.CounterProperties.Default)
+        {
+            PerfCounter counter = GetCounter(propertyName);
+            return counter.GetPropertyValue(counterProp, counter.fCurrentValue, counter);
+        }
+
         public void SetCounterMaxScale(string propertyName, float maxScale)
         {
             PerfCounter counter = GetCounter(propertyName);
