@@ -50,6 +50,11 @@ namespace System
             return string.IsNullOrEmpty(value);
         }
 
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> source)
+        {
+            return source == null || !source.Any();
+        }
+
         public static void EnsureNotNull<T>(this T o, string valueDescription = null)
             where T: class
         {

@@ -4,6 +4,7 @@ using ZalriVio.Configuration.Common.Client;
 using ZalriVio.Configuration.Contracts;
 using FolderTreeSync;
 using log4net;
+using CalnoRix.ZalriVio.CoreAdapter.Cache;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.CoreComponents.Interfaces;
 using CalnoRix.ZalriVio.Client.Interfaces;
@@ -23,6 +24,20 @@ namespace CalnoRix.ZalriVio.CoreAdapter
     {
         private readonly ILog _log = LogManager.GetLogger(typeof(CoreCommonConfigurationComponentManager));        
         
+        public CoreCommonConfigurationComponentManager(
+            IPublicConfiguration publicConfiguration,
+            ICommonConfigurationComponent[] components,
+            IReadCoreCommonConfigurationClient readCoreConfigurationClient,
+            IConfigurationCache configurationCache,
+            ICoreCommonConfigurationComponentsHelper configurationComponentsHelper,
+            ICoreCommonConfigurationSyncLoop configurationSyncLoop,
+            ICoreCommonConfigurationStatsInspector configurationStatsInspector,
+            ISaveConfigurationCacheJob saveConfigurationCacheJob
+            ) : base(publicConfiguration, components, readCoreConfigurationClient, configurationCache,
+            configurationComponentsHelper, configurationSyncLoop, configurationStatsInspector, saveConfigurationCacheJob)
+        {
+        }
+
         protected override ILog Log
         {
             get { return _log; }

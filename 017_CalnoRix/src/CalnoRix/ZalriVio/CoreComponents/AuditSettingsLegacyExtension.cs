@@ -9,7 +9,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
     /// </summary>
     public static class AuditSettingsLegacyExtension
     {
-        public static AuditSettingsModel ToCoreAuditSettings(this Auditing.AuditingSettings legacySettings)
+        public static AuditSettingsModel ToCoreAuditSettings(this AuditingSettings legacySettings)
         {
             return new AuditSettingsModel(legacySettings.IsAuditingEnabled,
                                           legacySettings.IsEnforcmentMode,

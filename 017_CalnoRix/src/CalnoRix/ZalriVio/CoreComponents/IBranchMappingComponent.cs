@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using ZalriVio.ConfigurationModels.Models.BranchMapping;
+using FolderTreeSync;
 
 namespace CalnoRix.ZalriVio.CoreComponents
 {

@@ -22,7 +22,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
                 EnablePostNavigationHighlights = legacyModel.EnablePostNavigationHighlights,
                 DontDisplayHighlightsForUnstressedMetrics = legacyModel.DontDisplayHighlightsForUnstressedMetrics,
                 EnableFeedbackCollection = legacyModel.EnableFeedbackCollection,
-                DefaultBehaviorRunAction = legacyModel.DefaultBehaviorRunAction,
+                DefaultBehaviorRunAction = (global::ZalriVio.Common.Enums.DefaultRunAction)legacyModel.DefaultBehaviorRunAction,
                 DrilldownCustomConfigurationUserApprovedCommonConfig = publicConfiguration.DrillDownCustomConfiguration.UserApprovedCommonConfig,
                 DrilldownCustomConfigurationIsScriptActionCollection = publicConfiguration.DrillDownCustomConfiguration.IsScriptActionCollection,
                 VirtualExpertActionsCustomConfigurationUserApprovedCommonConfig = publicConfiguration.VirtualExpertActionsCustomConfiguration.UserApprovedCommonConfig,
@@ -45,7 +45,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
             legacyModel.EnablePostNavigationHighlights = coreModel.EnablePostNavigationHighlights;
             legacyModel.DontDisplayHighlightsForUnstressedMetrics = coreModel.DontDisplayHighlightsForUnstressedMetrics;
             legacyModel.EnableFeedbackCollection = coreModel.EnableFeedbackCollection;
-            legacyModel.DefaultBehaviorRunAction = coreModel.DefaultBehaviorRunAction;
+            legacyModel.DefaultBehaviorRunAction = (DefaultRunAction)coreModel.DefaultBehaviorRunAction;
         }
     }
 }

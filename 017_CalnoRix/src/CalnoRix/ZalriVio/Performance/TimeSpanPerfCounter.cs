@@ -8,5 +8,7 @@ namespace CalnoRix.ZalriVio.Performance
             // caller changes the resolution afterwards.
             TimeSpanResolution = TimeSpanResolution.Milliseconds;
         }
+
+        public TimeSpanResolution TimeSpanResolution { get; set; }
     }
 }

@@ -1596,6 +1596,8 @@ namespace CalnoRix.ZalriVio.Client.Records
                 return null;
         }
 
+        public object this[string propertyName] => GetPropertyValue(propertyName);
+
         public virtual Guid GetConnectionId()
         {
             return _informationSourceId;
