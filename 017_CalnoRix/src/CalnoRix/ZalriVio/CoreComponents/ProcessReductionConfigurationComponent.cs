@@ -146,7 +146,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
             {
                 // Reloads only if an update actually carries a ProcessReductionSettings instance.
                 // Other dynamic agent settings in the same category are ignored.
-                if (e.ElementUpdates.Any(u => (FindElementInstance(u, "DynamicAgentConfiguration", typeof(ProcessReductionSettings)) as ProcessReductionSettings) != null))
+                if (e.ElementUpdates.Any(u => (ConfigurationAdapter<PublicConfiguration>.FindElementInstance(u, "DynamicAgentConfiguration", typeof(ProcessReductionSettings)) as ProcessReductionSettings) != null))
                 {
                     var coreModel = GetModelsFromLegacyConfiguration(PublicConfiguration);
                     UpdateObject(coreModel);
@@ -168,7 +168,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
             // Null input keeps the current object. If there is none yet, the default is used, so
             // UpdateObject and SubmitChanges never receive null.
             var prrm = newObject ?? Object ?? ProcessReductionModel.Default;
-            UpdateObject(prrm);
+            UpdateObject(new[] { prrm });
             var changesboard = this.SubmitChanges(prrm);
         }
 
