@@ -1623,6 +1623,7 @@ namespace CalnoRix.ZalriVio.Client.Records
             RecordProperty property = Properties[propertyName];
             return property == null ? default(T) : property.GetProeprtyData<T>();
         }
+        public object this[string propertyName] => GetPropertyValue(propertyName);
 
         public virtual Guid GetConnectionId()
         {
