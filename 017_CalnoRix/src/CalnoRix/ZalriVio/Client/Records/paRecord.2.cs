@@ -1618,11 +1618,8 @@ namespace CalnoRix.ZalriVio.Client.Records
                 return property.GetProeprtyData<T>();
             }
             return default(T);
-        public T GetPropertyData<T>(string propertyName)
-        {
-            RecordProperty property = Properties[propertyName];
-            return property == null ? default(T) : property.GetProeprtyData<T>();
         }
+
         public object this[string propertyName] => GetPropertyValue(propertyName);
 
         public virtual Guid GetConnectionId()
