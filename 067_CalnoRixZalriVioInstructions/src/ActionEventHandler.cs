@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using CalnoRix.General;
+using CalnoRix.Services;
 
 namespace CalnoRix.ZalriVio.Instructions
 {
@@ -27,6 +28,22 @@ namespace CalnoRix.ZalriVio.Instructions
         {
             get { return _instructionId; }
             internal set { _instructionId = value; }
+        }
+
+        /// <summary>
+        /// The manager that the starting engine registered, which finds the interaction handlers.
+        /// </summary>
+        protected IActionInteractionActivityManager InteractionManager
+        {
+            get { return ServiceDirector.GetService<IActionInteractionActivityManager>(); }
+        }
+
+        /// <summary>
+        /// The handler that shows this instruction's actions to the user where they were started.
+        /// </summary>
+        public virtual IActionInteractionHandler ActionInteractionHandler
+        {
+            get { return InteractionManager.GetActionInteractionHandler(InstructionId); }
         }
 
         /// <summary>

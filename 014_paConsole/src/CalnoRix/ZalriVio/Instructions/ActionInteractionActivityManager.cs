@@ -8,7 +8,7 @@ namespace CalnoRix.ZalriVio.Instructions
     /// taken once when the manager is made. Ids are matched exactly as written; the first handler
     /// of an id wins. An unknown id gives null, which the console and monitor managers replace.
     /// </summary>
-    public class ActionInteractionActivityManager
+    public class ActionInteractionActivityManager : IActionInteractionActivityManager
     {
         private readonly Dictionary<string, IActionInteractionHandler> _handlers =
             new Dictionary<string, IActionInteractionHandler>(StringComparer.Ordinal);

@@ -50,10 +50,10 @@ namespace CalnoRix.ZalriVio.Instructions
             string names = strb.ToString();
             string confirmMessage = string.Format("The following published application{0} will be disabled:\n\n{1}\nAre you sure?", oneSelectedRecord ? "" : "s", names);
             UserOptions action = e.Prompt(confirmMessage, "Disable Published Application",
-                PromptLevel.Modal, UserOptions.PROMPT_RESPONSE_YES | UserOptions.PROMPT_RESPONSE_CANCEL, null);
+                PromptLevel.Warning, UserOptions.Yes | UserOptions.No, null);
             // Any answer other than Yes hides the operation from the progress bar and aborts by
             // throwing; no false result is returned.
-            if (action != UserOptions.PROMPT_RESPONSE_YES)
+            if (action != UserOptions.Yes)
             {
                 e.Operation.DismissFromActionProgressBar = true;
                 throw new ActionAbortedException("Operation aborted");

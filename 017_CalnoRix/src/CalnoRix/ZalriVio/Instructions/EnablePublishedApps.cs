@@ -49,7 +49,7 @@ namespace CalnoRix.ZalriVio.Instructions {
 
 			var mssg = $"The following published application{(isSingleRecord ? "" : "s")} will be enabled:\n\n{recordNames}\nAre you sure?";
 
-			UserOptions userOption = e.Prompt(mssg, "Enable Published Application", PromptLevel.Warning, UserOptions.OKCancel);
+			UserOptions userOption = e.Prompt(mssg, "Enable Published Application", PromptLevel.Warning, UserOptions.OK | UserOptions.Cancel);
 
 			// Only OK continues; Cancel or closing the dialog aborts and hides the operation from
 			// the progress bar.

@@ -214,7 +214,7 @@ namespace CalnoRix.ZalriVio.Instructions
                 e.Prompt(
                     promptMessage,
                     "ZalriVio",
-                        PromptLevel.Critical | PromptLevel.Info,
+                        PromptLevel.Question,
                         UserOptions.Yes | UserOptions.No,
                         null);
 

@@ -11,7 +11,7 @@ namespace CalnoRix.ZalriVio.Instructions
         public override void OnActionInvokedOnSelectedRecords(ActionInvokedOnSelectedRecordsEventArgs e)
         {
             string message = string.Format("You are about to Reboot/Abort PsReboot machine, if you want to continue click Yes.");
-            UserOptions userOption = e.Prompt(message, "PsReboot machine", PromptLevel.Alert, UserOptions.Yes | UserOptions.No, null);
+            UserOptions userOption = e.Prompt(message, "PsReboot machine", PromptLevel.Warning, UserOptions.Yes | UserOptions.No, null);
             if (userOption != UserOptions.Yes)
             {
                 e.Cancel = true;

@@ -38,7 +38,7 @@ namespace CalnoRix.ZalriVio.Instructions
             }
 
             string msg = "You are about to reboot the selected machines, if you want to continue click Yes.";
-            UserOptions choice = e.Prompt(msg, "Reboot machine", PromptLevel.Critical, UserOptions.No | UserOptions.Yes);
+            UserOptions choice = e.Prompt(msg, "Reboot machine", PromptLevel.Warning, UserOptions.No | UserOptions.Yes);
 
             // Any answer other than Yes cancels the action, and in that case no windows are
             // closed.

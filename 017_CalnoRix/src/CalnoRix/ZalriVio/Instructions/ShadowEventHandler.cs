@@ -208,7 +208,7 @@ namespace CalnoRix.ZalriVio.Instructions
         public override void OnActionDone(paAction oAction)
         {
             // Only failures are shown; a successful shadow reports nothing back.
-            if (oAction.eResult == eActionResult.Failed)
+            if (oAction.eResult == eActionResult.Error)
                 ActionInteractionHandler.OnActionDone(oAction);
         }
 

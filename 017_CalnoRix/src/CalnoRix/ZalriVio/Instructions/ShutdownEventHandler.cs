@@ -23,7 +23,7 @@ namespace CalnoRix.ZalriVio.Instructions
                 ap.SetValue(true);
             }
             var msg = $"You are about to shutdown the selected machines, if you want to continue click Yes.";
-            var r = e.Prompt(msg, "Shutdown machine", PromptLevel.Alert, UserOptions.Yes | UserOptions.No);
+            var r = e.Prompt(msg, "Shutdown machine", PromptLevel.Warning, UserOptions.Yes | UserOptions.No);
             if (r != UserOptions.Yes)
             {
                 e.Cancel = true;

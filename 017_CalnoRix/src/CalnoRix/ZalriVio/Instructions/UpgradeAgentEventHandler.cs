@@ -54,7 +54,7 @@ namespace CalnoRix.ZalriVio.Instructions
                 e.Cancel = true;
                 e.CancleReason = UPToDate;
 
-                e.Prompt(UPToDate, "Upgrade Agents", PromptLevel.Info, UserOptions.Ok, null);
+                e.Prompt(UPToDate, "Upgrade Agents", PromptLevel.Info, UserOptions.OK, null);
             }
         }
 
@@ -72,10 +72,10 @@ namespace CalnoRix.ZalriVio.Instructions
             {
                 Path = @"Software\CalnoRix\ZalriVio\Instructions\UpgradeAgent",
                 Name = "upgradeWarning",
-                SaveCacheOnlyFor = UserOptions.Ok
+                SaveCacheOnlyFor = UserOptions.OK
             };
-            var result = e.Prompt(message, "ZalriVio", PromptLevel.Warn, UserOptions.OkCancel, reply);
-            return (UserOptions.Ok == result);
+            var result = e.Prompt(message, "ZalriVio", PromptLevel.Warning, UserOptions.OK | UserOptions.Cancel, reply);
+            return (UserOptions.OK == result);
         }
     }
 }

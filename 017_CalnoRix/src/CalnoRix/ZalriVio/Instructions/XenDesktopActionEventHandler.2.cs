@@ -161,8 +161,8 @@ namespace CalnoRix.ZalriVio.Instructions
 
             // Anything but OK hides the action from the progress bar and aborts by throwing, not
             // by returning false.
-            UserOptions res = e.Prompt(messageText, "ZalriVio", PromptLevel.Informative, UserOptions.OkCancel, null);
-            if (res != UserOptions.Okay)
+            UserOptions res = e.Prompt(messageText, "ZalriVio", PromptLevel.Info, UserOptions.OK | UserOptions.Cancel, null);
+            if (res != UserOptions.OK)
             {
                 e.Operation.DismissFromActionProgressBar = true;
                 throw new ActionAbortedException("Operation aborted");

@@ -116,7 +116,7 @@ namespace CalnoRix.ZalriVio.Instructions.Azure
             
             // Anything other than Ok aborts by exception, so the base handler runs only after
             // explicit confirmation.
-            if (e.Prompt(promptText) != UserOptions.Ok)
+            if (e.Prompt(promptText) != UserOptions.OK)
             {
                 e.Operation.DismissFromActionProgressBar = true;
                 throw new ActionAbortedException("Operation aborted");
