@@ -18,9 +18,9 @@ namespace FolderTreeSync
             {
                 // Only sessions, processes, applications, services and accounts resolve to an
                 // owning computer, and only when a computer is the requested target.
-                if (record.EntityType == eEntityType.Session || record.EntityType == eEntityType.Process || record.EntityType == eEntityType.Application || record.EntityType == eEntityType.Service || record.EntityType == eEntityType.Account)
+                if (record.EntityType == eEntityType.Session || record.EntityType == eEntityType.Process || record.EntityType == eEntityType.ProcessGroup || record.EntityType == eEntityType.Service || record.EntityType == eEntityType.Account)
                 {
-                    if (atomic == eEntityType.Computer)
+                    if (atomic == eEntityType.Machine)
                     {
                         return true;
                     }
@@ -54,7 +54,7 @@ namespace FolderTreeSync
             if (nodes2Id.Count > 0)
             {
                 relation.Nodes2IDs = nodes2Id;
-                relation.InputEntityType = eEntityType.Computer;
+                relation.InputEntityType = eEntityType.Machine;
             }
             return relation;
         }

@@ -16,7 +16,7 @@ namespace FolderTreeSync
 
         private bool IsValid(paRecord record, eEntityType atomic)
         {
-            if (record != null && record.EntityType == eEntityType.Node && atomic == eEntityType.Host)
+            if (record != null && record.EntityType == eEntityType.Node && atomic == eEntityType.Hosts)
             {
                 return true;
             }
@@ -44,7 +44,7 @@ namespace FolderTreeSync
             {
                 foreach (paRecord rec in associationRecord.Records)
                 {
-                    if (rec.EntityType == eEntityType.Host)
+                    if (rec.EntityType == eEntityType.Hosts)
                     {
                         // A Host member that is not a paFolderRecord leaves folderRecord null, and
                         // the loop still stops, so an empty relation is returned.
@@ -65,7 +65,7 @@ namespace FolderTreeSync
                 if (node2ids.Count > 0)
                 {
                     remoteRelation.Nodes2IDs = node2ids;
-                    remoteRelation.InputEntityType = eEntityType.Host;
+                    remoteRelation.InputEntityType = eEntityType.Hosts;
                 }
             }
 

@@ -25,7 +25,7 @@ namespace FolderTreeSync
         {
             if (record != null)
             {
-                if (record.EntityType == eEntityType.XenDesktopComputer && ( atomic == eEntityType.XDAppLib || atomic == eEntityType.Computer || atomic == eEntityType.XenAppServer ||
+                if (record.EntityType == eEntityType.XenDesktopComputer && ( atomic == eEntityType.XDAppLib || atomic == eEntityType.Machine || atomic == eEntityType.XenAppServer ||
                     atomic == eEntityType.XenAppFarm || atomic == eEntityType.XenDesktopDeliveryGroup))
                 {
                     return true;

@@ -28,7 +28,7 @@ namespace FolderTreeSync
         {
             if (record != null)
             {
-                if (record.EntityType == eEntityType.Host && atomic == eEntityType.Node)
+                if (record.EntityType == eEntityType.Hosts && atomic == eEntityType.Node)
                 {
                     return true;
                 }

@@ -26,7 +26,7 @@ namespace FolderTreeSync
         {
             if (record != null)
             {
-                if (record.EntityType == eEntityType.Node && (atomic == eEntityType.Computer || atomic == eEntityType.XDAppLib || atomic == eEntityType.XenAppServer ||
+                if (record.EntityType == eEntityType.Node && (atomic == eEntityType.Machine || atomic == eEntityType.XDAppLib || atomic == eEntityType.XenAppServer ||
                     atomic == eEntityType.XenAppFarm || atomic == eEntityType.XenDesktopComputer || atomic == eEntityType.XenDesktopDeliveryGroup))
                 {
                     return true;

@@ -16,7 +16,7 @@ namespace FolderTreeSync
     /// </summary>
     class VirtualMachineHostRelationFinder : RemoteRelationFinderAbs
     {
-        private const eEntityType MemberEntityType = eEntityType.Host;
+        private const eEntityType MemberEntityType = eEntityType.Hosts;
         public VirtualMachineHostRelationFinder()
         {
         }
@@ -27,7 +27,7 @@ namespace FolderTreeSync
             {
                 // Matched on the Computer type, but only paVirtualMachineRecord instances give a
                 // result.
-                if (record.EntityType == eEntityType.Computer && atomic == eEntityType.Host)
+                if (record.EntityType == eEntityType.Machine && atomic == eEntityType.Hosts)
                 {
                     return true;
                 }

@@ -166,6 +166,12 @@ namespace CalnoRix.ZalriVio
     Uag = 4785074604081152,
     [EnumMember]
     UagNic = 5066549580791808,
+    /// <summary>
+    /// A hypervisor's virtual machine, apart from the computer (Machine) that runs in it. The
+    /// value is the next step of the sequence above and matches no member before it.
+    /// </summary>
+    [EnumMember]
+    VirtualMachine = 5348024557502464,
   }
 
   /// <summary>

@@ -42,7 +42,7 @@ namespace CalnoRix.ZalriVio.Instructions
                     e.Action.SetProperty("tableName", "Folders");
                     break;
 
-                case eEntityType.Computer:
+                case eEntityType.Machine:
                     e.Action.SetProperty("tableName", "Computers");
                     // Computers are identified by their agent guid; sessions and processes use
                     // their resource guid.

@@ -76,11 +76,11 @@ namespace CalnoRix.ZalriVio.Instructions
                         }
                         break;
 
-                    case eEntityType.Application:
+                    case eEntityType.ProcessGroup:
                     case eEntityType.AppGroup:
                     case eEntityType.User:
                     case eEntityType.DcEndpoint:
-                    case eEntityType.Host:
+                    case eEntityType.Hosts:
                     case eEntityType.Cluster:
                     case eEntityType.Datastore:
                         if (record.Properties.TryGetValue("Name", out recordProperty))
@@ -117,7 +117,7 @@ namespace CalnoRix.ZalriVio.Instructions
                             filterStringBuilder.Append(recordProperty.GetStringValue() + " | ");
                         }
                         break;
-                    case eEntityType.Virtualmachine:
+                    case eEntityType.VirtualMachine:
                         if (record.Properties.TryGetValue("Name", out recordProperty))
                         {
                             filterStringBuilder.Append(recordProperty.GetStringValue() + " | ");

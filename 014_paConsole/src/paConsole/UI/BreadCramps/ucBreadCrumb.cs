@@ -117,7 +117,7 @@ namespace paConsole.UI.BreadCramps
                             btnBreadCrumb.Image = imageList1.Images[3];
                             break;
                         }
-                    case eEntityType.Application:
+                    case eEntityType.ProcessGroup:
                         {
                             btnBreadCrumb.Image = imageList1.Images[4];
                             break;

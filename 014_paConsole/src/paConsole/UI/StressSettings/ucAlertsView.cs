@@ -238,7 +238,7 @@ namespace paConsole.UI.StressSettings
                 log.Debug("Start Stress after configuration loaded");
 
                 CheckFlatViewButton(btnComputers);
-                SwitchViewTab(eEntityType.Computer);
+                SwitchViewTab(eEntityType.Machine);
 
                 paFolderRecord folder = _engine.FolderTree.RootFolder;
                 if (folder != null)
@@ -279,7 +279,7 @@ namespace paConsole.UI.StressSettings
             SetTableExplicit("Folders", !explicitly);
 
             explicitly = true;
-            foreach (var info in GetEntityCounterInfos(eEntityType.Computer))
+            foreach (var info in GetEntityCounterInfos(eEntityType.Machine))
             {
                 cellInherit = CheckInheritState(info);
                 explicitly = explicitly & cellInherit;
@@ -510,7 +510,7 @@ namespace paConsole.UI.StressSettings
             // that are enabled only there.
             SaveSettings(eEntityType.Folder);
 
-            SaveSettings(eEntityType.Computer);
+            SaveSettings(eEntityType.Machine);
 
             SaveSettings(eEntityType.Process);
 
@@ -649,7 +649,7 @@ namespace paConsole.UI.StressSettings
             // is.
             string viewName = string.Empty;
 
-            if (currentView == eEntityType.Computer)
+            if (currentView == eEntityType.Machine)
                 viewName = "Computers";
             else if (currentView == eEntityType.ProcessGroup)
                 viewName = "Executables";
@@ -733,7 +733,7 @@ namespace paConsole.UI.StressSettings
                     currentView == eEntityType.ProcessGroup)
                 {
                     CheckFlatViewButton(btnComputers);
-                    SwitchViewTab(eEntityType.Computer);
+                    SwitchViewTab(eEntityType.Machine);
                 }
             }
         }
@@ -943,7 +943,7 @@ namespace paConsole.UI.StressSettings
 
         private void btnComputers_Click(object sender, EventArgs e)
         {
-            SwitchToView(eEntityType.Computer);
+            SwitchToView(eEntityType.Machine);
         }
 
         private void btnSessions_Click(object sender, EventArgs e)
@@ -979,7 +979,7 @@ namespace paConsole.UI.StressSettings
                     lblHeader.Text = "Folders";
                     CheckFlatViewButton(btnFolders);
                     break;
-                case eEntityType.Computer:
+                case eEntityType.Machine:
                     lblHeader.Text = "Computers";
                     CheckFlatViewButton(btnComputers);
                     break;
@@ -1010,8 +1010,8 @@ namespace paConsole.UI.StressSettings
         {
             switch (type)
             {
-                case eEntityType.Computer:
-                    currentView = eEntityType.Computer;
+                case eEntityType.Machine:
+                    currentView = eEntityType.Machine;
                     superTabControl1.SelectedTab = tabComputers;
                     break;
                 case eEntityType.Session:

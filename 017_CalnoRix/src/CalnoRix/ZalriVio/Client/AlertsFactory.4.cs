@@ -141,7 +141,7 @@ namespace CalnoRix.ZalriVio.Client
                     stressIncidentType = eIncidentType.ResourceStress;
                     break;
                 case eEntityType.VirtualMachine:
-                case eEntityType.Host:
+                case eEntityType.Hosts:
                 case eEntityType.CloudMachine:
                     stressIncidentType = eIncidentType.StressBased;
                     break;
@@ -284,8 +284,8 @@ namespace CalnoRix.ZalriVio.Client
 
             switch (record.EntityType)
             {
-                case eEntityType.Computer:
-                case eEntityType.Host:
+                case eEntityType.Machine:
+                case eEntityType.Hosts:
                     var repositoryRecord = (record as paRepositoryRecord) ?? (record as AssociationRecord)?.Owner as paRepositoryRecord;
                     result = repositoryRecord?.Parent;
                     break;
@@ -452,7 +452,7 @@ namespace CalnoRix.ZalriVio.Client
                         case eEntityType.Process:
                             ExamineTriggersForRecord(record, eIncidentType.ProcessStarted);
                             return;
-                        case eEntityType.Application:
+                        case eEntityType.ProcessGroup:
                             // Application launches go straight to ExamineTriggers and skip the
                             // delayed user-account handling used for sessions.
                             ExamineTriggers(record, eIncidentType.ApplicationLaunched, false);

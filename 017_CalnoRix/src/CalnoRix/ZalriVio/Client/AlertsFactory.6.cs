@@ -256,7 +256,7 @@ namespace CalnoRix.ZalriVio.Client
             switch (record.EntityType)
             {
                 case eEntityType.Repository:
-                case eEntityType.Computer:
+                case eEntityType.Machine:
                     // Association records are resolved through their owner so that they share the
                     // owner's folder.
                     paRepositoryRecord oRepository = record as paRepositoryRecord ?? (record as AssociationRecord)?.Owner as paRepositoryRecord;
@@ -410,7 +410,7 @@ namespace CalnoRix.ZalriVio.Client
             {
                 switch (record.EntityType)
                 {
-                    case eEntityType.Computer:
+                    case eEntityType.Machine:
                         {
                             paMachineRecord oMachine = record as paMachineRecord;
                             if (null != oMachine)

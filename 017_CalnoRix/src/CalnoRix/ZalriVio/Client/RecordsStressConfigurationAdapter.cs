@@ -120,7 +120,7 @@ namespace CalnoRix.ZalriVio.Client
                 case eEntityType.Cluster:
                 case eEntityType.BrokerSite:
                 case eEntityType.CloudSubscription: return "Folders";
-                case eEntityType.Computer:
+                case eEntityType.Machine:
                 case eEntityType.VirtualMachine:
                 case eEntityType.BrokerMachine:
                 case eEntityType.CloudInstance: return "Computers";
@@ -129,7 +129,7 @@ namespace CalnoRix.ZalriVio.Client
                 case eEntityType.Process: return "Processes";
                 case eEntityType.BrokerUser: return "Accounts";
                 case eEntityType.Executable: return "Executables";
-                case eEntityType.Host: return "Hosts";
+                case eEntityType.Hosts: return "Hosts";
                 case eEntityType.Datastore: return "Datastores";
                 case eEntityType.DatastoreHost: return "Datastores on Hosts";
                 case eEntityType.vDisk: return "vDisks";

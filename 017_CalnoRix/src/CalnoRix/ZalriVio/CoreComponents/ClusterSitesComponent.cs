@@ -15,7 +15,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
         private readonly Configuration.Communicaton.Models.ModelDescriptor _modelDescriptor = new Configuration.Communicaton.Models.ModelDescriptor
         {
             ModelName = "cluster-sites",
-            Priority = ModelPriorities.IndexSequence.MinIndex
+            Priority = FolderTreeSync.IndexSequence.MinIndex
         };
 
         public ClusterSitesComponent(Client.Interfaces.IPublicConfiguration publicConfiguration,

@@ -27,7 +27,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
         private readonly ModelDescriptor _modelDescriptor = new ModelDescriptor()
         {
             ModelName = "presets",
-            Priority = ModelPriorities.IndexSequence.MinIndex
+            Priority = FolderTreeSync.IndexSequence.MinIndex
         };
 
         /// <summary>

@@ -96,7 +96,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
         private readonly ModelDescriptor _modelDescriptor = new ModelDescriptor()
         {
             ModelName = ModuleNames.ProcessReduction,
-            Priority = ModelPriorities.IndexSequence.MinIndex
+            Priority = FolderTreeSync.IndexSequence.MinIndex
         };
         
         public ProcessReductionConfigurationComponent(IPublicConfiguration publicConfiguration, IConfigurationAdapter<PublicConfiguration> legacyConfigurationAdapter, IWriteCoreConfigurationClient coreConfigurationClient, IJsonSerializer jsonSerializer) : base(publicConfiguration, legacyConfigurationAdapter, coreConfigurationClient, jsonSerializer)

@@ -98,7 +98,7 @@ namespace CalnoRix.ZalriVio.Instructions
 				case eEntityType.Process:
 				case eEntityType.DesktopAccessSession:
 					return "sUserAccount";
-				case eEntityType.Application:
+				case eEntityType.ProcessGroup:
 					return "sName";
 				case eEntityType.Account:
 					return "Account";

@@ -192,6 +192,100 @@ namespace CalnoRix.ZalriVio.Schema
         }
 
         /// <summary>
+        /// The schema the factory built.
+        /// </summary>
+        public static ZalriVioSchema Current
+        {
+            get { return ZalriVioSchemaFactory.Schema; }
+        }
+
+        /// <summary>
+        /// The fields of the table; an empty list when the table is unknown.
+        /// </summary>
+        public List<ZalriVioFieldDescriptor> GetFields(string tableName)
+        {
+            var table = this[tableName];
+            return table == null ? new List<ZalriVioFieldDescriptor>() : table.GetFields();
+        }
+
+        /// <summary>
+        /// Each entity kind that has a table of its own, with that table (the incidents' table of
+        /// entities). One table per kind, so the map reads both ways.
+        /// </summary>
+        private static readonly Dictionary<eEntityType, string> entityTables = new Dictionary<eEntityType, string>
+        {
+            { eEntityType.Folder, "Folders" },
+            { eEntityType.Machine, "Computers" },
+            { eEntityType.Session, "Sessions" },
+            { eEntityType.Process, "Processes" },
+            { eEntityType.Service, "Services" },
+            { eEntityType.Account, "Accounts" },
+            { eEntityType.ProcessGroup, "ProcessGroups" },
+            { eEntityType.Hosts, "Hosts" },
+            { eEntityType.Datastore, "Datastores" },
+            { eEntityType.DSHA, "Datastores on Hosts" },
+            { eEntityType.VDisk, "vDisks" },
+            { eEntityType.LogicalDisk, "LogicalDisks" },
+            { eEntityType.FsLogixDisk, "FsLogixDisks" },
+            { eEntityType.NetScaler, "NetScalers" },
+            { eEntityType.LoadBalancer, "LoadBalancers" },
+            { eEntityType.LBServiceGroup, "LBServiceGroups" },
+            { eEntityType.LBService, "LBServices" },
+            { eEntityType.Gateway, "Gateways" },
+            { eEntityType.NIC, "NICs" },
+            { eEntityType.STA, "STAs" },
+            { eEntityType.CitrixLicensing, "Citrix Licenses" },
+            { eEntityType.AvdHostPool, "AvdHostPools" },
+            { eEntityType.AvdWorkspace, "AvdWorkspaces" },
+            { eEntityType.AvdApplicationGroup, "AvdApplicationGroups" },
+            { eEntityType.CitrixConnectionFailureLog, "CitrixConnectionFailureLog" },
+            { eEntityType.CitrixConnections, "CitrixConnectionAttempts" },
+            { eEntityType.RegistrationFailureEvents, "RegistrationFailureEvents" },
+            { eEntityType.RegistrationFailureIncident, "RegistrationFailureIncidents" },
+            { eEntityType.Uag, "UAGs" },
+            { eEntityType.Gpu, "GPUs" },
+            { eEntityType.VGpu, "vGPUs" },
+        };
+
+        /// <summary>
+        /// Kinds whose records sit in another kind's table: a hypervisor is shown among the hosts.
+        /// </summary>
+        private static readonly Dictionary<eEntityType, string> sharedTables = new Dictionary<eEntityType, string>
+        {
+            { eEntityType.Hypervisor, "Hosts" },
+        };
+
+        private static readonly Dictionary<string, eEntityType> tableEntities =
+            entityTables.ToDictionary(p => p.Value, p => p.Key);
+
+        /// <summary>
+        /// The table of the entity kind; null when the kind has no table of its own.
+        /// </summary>
+        public static string EntityTypeToTableName(eEntityType entityType)
+        {
+            string tableName;
+            return entityTables.TryGetValue(entityType, out tableName) ? tableName : null;
+        }
+
+        /// <summary>
+        /// The table that holds records of the kind, its own or the one it shares; null when none.
+        /// </summary>
+        public static string EntityTypeToAssociatedTableName(eEntityType entityType)
+        {
+            string tableName;
+            return sharedTables.TryGetValue(entityType, out tableName) ? tableName : EntityTypeToTableName(entityType);
+        }
+
+        /// <summary>
+        /// The entity kind whose own table this is; None for any other name.
+        /// </summary>
+        public static eEntityType TableNameToEntityType(string tableName)
+        {
+            eEntityType entityType;
+            return tableName != null && tableEntities.TryGetValue(tableName, out entityType) ? entityType : eEntityType.None;
+        }
+
+        /// <summary>
         /// The display name of a table of the factory's schema; the name itself when the table is
         /// unknown or has no display name.
         /// </summary>

@@ -95,7 +95,7 @@ namespace ZalriVio.PowerShell.Server
                 case PsExportRuleView.Machines: return eEntityType.Machine;
                 case PsExportRuleView.Sessions: return eEntityType.Session;
                 case PsExportRuleView.ApplicationProcesses: return eEntityType.ApplicationProcess;
-                case PsExportRuleView.Applications: return eEntityType.Application;
+                case PsExportRuleView.Applications: return eEntityType.ProcessGroup;
                 case PsExportRuleView.Disks: return eEntityType.Disk;
                 case PsExportRuleView.Networks: return eEntityType.Network;
                 case PsExportRuleView.UserProfiles: return eEntityType.UserProfile;
@@ -112,7 +112,7 @@ namespace ZalriVio.PowerShell.Server
                 case eEntityType.Machine : return PsExportRuleView.Machines;
                 case eEntityType.Session: return PsExportRuleView.Sessions;
                 case eEntityType.ApplicationProcess: return PsExportRuleView.ApplicationProcesses;
-                case eEntityType.Application: return PsExportRuleView.Applications;
+                case eEntityType.ProcessGroup: return PsExportRuleView.Applications;
                 case eEntityType.Disk: return PsExportRuleView.Disks;
                 case eEntityType.Network: return PsExportRuleView.Networks;
                 case eEntityType.UserProfile: return PsExportRuleView.UserProfiles;

@@ -47,7 +47,7 @@ namespace paClient.Core.Licensing
         private void OnChannelConnected(ChannelInfo channel)
         {
             var entityType = channel.Record.EntityType;
-            if (entityType == eEntityType.Computer)
+            if (entityType == eEntityType.Machine)
             {
                 var machine = channel.Record as paMachineRecord;
                 if (machine == null)
@@ -149,7 +149,7 @@ namespace paClient.Core.Licensing
         private void OnChannelDisconnected(ChannelInfo channel)
         {
             var entityType = channel.Record.EntityType;
-            if (entityType == eEntityType.Computer)
+            if (entityType == eEntityType.Machine)
             {
                 var machine = channel.Record as paMachineRecord;
                 if (machine == null)

@@ -35,7 +35,7 @@ namespace paConsole.UI.IncidentTriggers.AddEditTrigger
                 internalDict.Add(eEntityType.Account,  new InternalEntityType(eEntityType.Account,     "Account"));
             }
 
-            internalDict.Add(eEntityType.Application,  new InternalEntityType(eEntityType.Application,     "Application"));
+            internalDict.Add(eEntityType.ProcessGroup,  new InternalEntityType(eEntityType.ProcessGroup,     "Application"));
             internalDict.Add(eEntityType.HostResource,  new InternalEntityType(eEntityType.HostResource,    "Host"));
             internalDict.Add(eEntityType.Datastore,  new InternalEntityType(eEntityType.Datastore,     "Datastore"));
             internalDict.Add(eEntityType.DatastoresOnHost, new InternalEntityType(eEntityType.DatastoresOnHost,      "Datastores on Host"));

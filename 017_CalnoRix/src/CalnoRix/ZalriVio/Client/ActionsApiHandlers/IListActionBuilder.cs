@@ -72,7 +72,7 @@ namespace CalnoRix.ZalriVio.Client.ActionsApiHandlers
                 var schema = ZalriVioSchemaFactory.Schema;
                 // Table names come out in schema order, keeping only those whose entity type is in
                 // the allowed set.
-                foreach (var table in schema.TablesNames)
+                foreach (var table in schema.TableNames)
                 {
                     var entityType = ZalriVioSchema.TableNameToEntityType(table);
                     if (allowedEntityTypes.Contains(entityType))

@@ -1614,16 +1614,16 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement
 					{
 						if (runtime.StartsWith("v2"))
 						{
-							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "Vim25Service.dll", AssemblyName = "Vim25Service, Version=1.0.0.0, Culture=neutral, PublicKeyToken=0c6d6415a9f5b477", Content = ModelPriorities.ClientResources.Vim25Service });
-							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "Vim25Service.XmlSerializers.dll", AssemblyName = "Vim25Service.XmlSerializers.dll, Version=1.0.0.0, Culture=neutral, PublicKeyToken=0c6d6415a9f5b477", Content = ModelPriorities.ClientResources.Vim25Service_XmlSerializers });
+							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "Vim25Service.dll", AssemblyName = "Vim25Service, Version=1.0.0.0, Culture=neutral, PublicKeyToken=0c6d6415a9f5b477", Content = global::FolderTreeSync.ClientResources.Vim25Service });
+							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "Vim25Service.XmlSerializers.dll", AssemblyName = "Vim25Service.XmlSerializers.dll, Version=1.0.0.0, Culture=neutral, PublicKeyToken=0c6d6415a9f5b477", Content = global::FolderTreeSync.ClientResources.Vim25Service_XmlSerializers });
 						}
 						else
 						{
 							if (!runtime.StartsWith("v4"))
 								throw new ExtensionNotInstalledException(string.Format("Error while installing extension. Failed to find Vim25Service files for runtime {0}", runtime));
 
-							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "Vim25Service.dll", AssemblyName = "Vim25Service, Version=1.0.0.0, Culture=neutral, PublicKeyToken=0c6d6415a9f5b477", Content = ModelPriorities.ClientResources.Vim25Service45 });
-							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "Vim25Service.XmlSerializers.dll", AssemblyName = "Vim25Service.XmlSerializers.dll, Version=1.0.0.0, Culture=neutral, PublicKeyToken=0c6d6415a9f5b477", Content = ModelPriorities.ClientResources.Vim25Service_XmlSerializers45 });
+							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "Vim25Service.dll", AssemblyName = "Vim25Service, Version=1.0.0.0, Culture=neutral, PublicKeyToken=0c6d6415a9f5b477", Content = global::FolderTreeSync.ClientResources.Vim25Service45 });
+							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "Vim25Service.XmlSerializers.dll", AssemblyName = "Vim25Service.XmlSerializers.dll, Version=1.0.0.0, Culture=neutral, PublicKeyToken=0c6d6415a9f5b477", Content = global::FolderTreeSync.ClientResources.Vim25Service_XmlSerializers45 });
 						}
 						break;
 					}
@@ -1631,16 +1631,16 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement
 					{
 						if (runtime.StartsWith("v2"))
 						{
-							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "XenServer.dll", AssemblyName = "XenServer, Version=6.5.0.0, Culture=neutral, PublicKeyToken=a9122cc80fba8740", Content = ModelPriorities.ClientResources.XenServer });
-							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "CookComputing.XmlRpcV2.dll", AssemblyName = "CookComputing.XmlRpcV2.dll, Version=2.1.0.6, Culture=neutral, PublicKeyToken=0291d06f112bdfad", Content = ModelPriorities.ClientResources.CookComputing_XmlRpcV2 });
+							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "XenServer.dll", AssemblyName = "XenServer, Version=6.5.0.0, Culture=neutral, PublicKeyToken=a9122cc80fba8740", Content = global::FolderTreeSync.ClientResources.XenServer });
+							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "CookComputing.XmlRpcV2.dll", AssemblyName = "CookComputing.XmlRpcV2.dll, Version=2.1.0.6, Culture=neutral, PublicKeyToken=0291d06f112bdfad", Content = global::FolderTreeSync.ClientResources.CookComputing_XmlRpcV2 });
 						}
 						else
 						{
 							if (!runtime.StartsWith("v4"))
 								throw new ExtensionNotInstalledException(string.Format("Error while installing extension. Failed to find XenServer files for runtime {0}", runtime));
 
-							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "XenServer.dll", AssemblyName = "XenServer, Version=6.5.0.0, Culture=neutral, PublicKeyToken=a9122cc80fba8740", Content = ModelPriorities.ClientResources.XenServer45 });
-							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "CookComputing.XmlRpcV2.dll", AssemblyName = "CookComputing.XmlRpcV2.dll, Version=2.1.0.6, Culture=neutral, PublicKeyToken=0291d06f112bdfad", Content = ModelPriorities.ClientResources.CookComputing_XmlRpcV245 });
+							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "XenServer.dll", AssemblyName = "XenServer, Version=6.5.0.0, Culture=neutral, PublicKeyToken=a9122cc80fba8740", Content = global::FolderTreeSync.ClientResources.XenServer45 });
+							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "CookComputing.XmlRpcV2.dll", AssemblyName = "CookComputing.XmlRpcV2.dll, Version=2.1.0.6, Culture=neutral, PublicKeyToken=0291d06f112bdfad", Content = global::FolderTreeSync.ClientResources.CookComputing_XmlRpcV245 });
 						}
 						break;
 					}
@@ -1648,18 +1648,18 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement
 					{
 						if (runtime.StartsWith("v2"))
 						{
-							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "AWSSDK.CloudWatch.dll", AssemblyName = "AWSSDK.CloudWatch, Version=3.3.0.0, Culture=neutral, PublicKeyToken=885c28607f98e604", Content = ModelPriorities.ClientResources.AWSSDK_CloudWatch35 });
-							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "AWSSDK.EC2.dll", AssemblyName = "AWSSDK.EC2, Version=3.3.0.0, Culture=neutral, PublicKeyToken=885c28607f98e604", Content = ModelPriorities.ClientResources.AWSSDK_EC235 });
-							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "AWSSDK.SecurityToken.dll", AssemblyName = "AWSSDK.SecurityToken, Version=3.3.0.0, Culture=neutral, PublicKeyToken=885c28607f98e604", Content = ModelPriorities.ClientResources.AWSSDK_SecurityToken35 });
+							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "AWSSDK.CloudWatch.dll", AssemblyName = "AWSSDK.CloudWatch, Version=3.3.0.0, Culture=neutral, PublicKeyToken=885c28607f98e604", Content = global::FolderTreeSync.ClientResources.AWSSDK_CloudWatch35 });
+							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "AWSSDK.EC2.dll", AssemblyName = "AWSSDK.EC2, Version=3.3.0.0, Culture=neutral, PublicKeyToken=885c28607f98e604", Content = global::FolderTreeSync.ClientResources.AWSSDK_EC235 });
+							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "AWSSDK.SecurityToken.dll", AssemblyName = "AWSSDK.SecurityToken, Version=3.3.0.0, Culture=neutral, PublicKeyToken=885c28607f98e604", Content = global::FolderTreeSync.ClientResources.AWSSDK_SecurityToken35 });
 						}
 						else
 						{
 							if (!runtime.StartsWith("v4"))
 								throw new ExtensionNotInstalledException(string.Format("Error while installing extension. Failed to find AWS files for runtime {0}", runtime));
 
-							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "AWSSDK.CloudWatch.dll", AssemblyName = "AWSSDK.CloudWatch, Version=3.3.0.0, Culture=neutral, PublicKeyToken=885c28607f98e604", Content = ModelPriorities.ClientResources.AWSSDK_CloudWatch });
-							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "AWSSDK.EC2.dll", AssemblyName = "AWSSDK.EC2, Version=3.3.0.0, Culture=neutral, PublicKeyToken=885c28607f98e604", Content = ModelPriorities.ClientResources.AWSSDK_EC2 });
-							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "AWSSDK.SecurityToken.dll", AssemblyName = "AWSSDK.SecurityToken, Version=3.3.0.0, Culture=neutral, PublicKeyToken=885c28607f98e604", Content = ModelPriorities.ClientResources.AWSSDK_SecurityToken });
+							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "AWSSDK.CloudWatch.dll", AssemblyName = "AWSSDK.CloudWatch, Version=3.3.0.0, Culture=neutral, PublicKeyToken=885c28607f98e604", Content = global::FolderTreeSync.ClientResources.AWSSDK_CloudWatch });
+							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "AWSSDK.EC2.dll", AssemblyName = "AWSSDK.EC2, Version=3.3.0.0, Culture=neutral, PublicKeyToken=885c28607f98e604", Content = global::FolderTreeSync.ClientResources.AWSSDK_EC2 });
+							extensionAssemblies.Add(new ExtensionAssemblyData { FileName = "AWSSDK.SecurityToken.dll", AssemblyName = "AWSSDK.SecurityToken, Version=3.3.0.0, Culture=neutral, PublicKeyToken=885c28607f98e604", Content = global::FolderTreeSync.ClientResources.AWSSDK_SecurityToken });
 						}
 						break;
 					}

@@ -936,7 +936,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
                     return new Dictionary<Guid, paRepositoryRecord>();
                 }
 
-                var extractedRecords = rootFolder.ExtractRecords(EntityTypes.TreeContainer.With(new[] { eEntityType.Computer, eEntityType.Host }));
+                var extractedRecords = rootFolder.ExtractRecords(EntityTypes.TreeContainer.With(new[] { eEntityType.Machine, eEntityType.Hosts }));
                 var catalog = new Dictionary<Guid, paRepositoryRecord>();
                 // The root folder goes through the same table filter as the extracted records.
                 // Duplicate guids are overwritten, so the last record wins.

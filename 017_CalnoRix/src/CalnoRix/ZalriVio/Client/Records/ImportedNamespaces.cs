@@ -4,9 +4,6 @@
 namespace CalnoRix.ZalriVio.Client.ModelPrivateCloud
 {
 }
-namespace CalnoRix.ZalriVio.EntityTypes
-{
-}
 namespace CalnoRix.ZalriVio.LocalComputer
 {
 }

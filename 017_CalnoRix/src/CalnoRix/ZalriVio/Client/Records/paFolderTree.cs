@@ -455,7 +455,7 @@ namespace CalnoRix.ZalriVio.Client.Records
                     {
                         throw new CalnoRixFriendlyException("Unable to rename the item, connection to originating machine is missing");
                     }
-                    if (oRecord.eType == eEntityType.Computer && !InstructionsInterface.GetInstructionsInterfaceByComputerGuid(oRecord.ID).AllowedToExecuteComputerCommand(oRecord))
+                    if (oRecord.eType == eEntityType.Machine && !InstructionsInterface.GetInstructionsInterfaceByComputerGuid(oRecord.ID).AllowedToExecuteComputerCommand(oRecord))
                     {
                         throw new CalnoRixFriendlyException("Operation cancelled as the agent may be installed on this machine, it may be later added to the ZalriVio repository under a different folder");
                     }
@@ -526,7 +526,7 @@ namespace CalnoRix.ZalriVio.Client.Records
         public static bool IsAllowedRenameType(eEntityType type)
         {
             if (type == eEntityType.Folder ||
-            type == eEntityType.Computer ||
+            type == eEntityType.Machine ||
                 type == eEntityType.Command ||
                 type == eEntityType.VMHost ||
                     type == eEntityType.Connection ||

@@ -924,7 +924,7 @@ namespace CalnoRix.ZalriVio.Client.Records
         {
             get
             {
-                return eEntityType.Computer;
+                return eEntityType.Machine;
             }
         }
         #region shorten old date

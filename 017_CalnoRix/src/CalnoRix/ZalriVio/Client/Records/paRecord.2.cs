@@ -20,7 +20,6 @@ using CalnoRix.ZalriVio.Client.ScriptBasedActions.Domain;
 using CalnoRix.ZalriVio.Client.SchemaFields;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
 using CalnoRix.ZalriVio.Communication.Data;
-using CalnoRix.ZalriVio.EntityTypes;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Performance.Collector;

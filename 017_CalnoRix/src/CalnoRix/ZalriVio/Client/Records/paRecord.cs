@@ -24,7 +24,6 @@ using CalnoRix.ZalriVio.Client.Observables.DBEvents;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.SchemaFields;
 using System.IO;
-using CalnoRix.ZalriVio.EntityTypes;
 using Microsoft.ServiceModel.Samples;
 using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Client.ScriptBasedActions.Domain;

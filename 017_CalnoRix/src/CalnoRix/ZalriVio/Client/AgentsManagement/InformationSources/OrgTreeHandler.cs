@@ -154,7 +154,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                     itemType = eEntityType.LinuxDataCollectorConnection;
                     break;
                 case eItemType.Computer:
-                    itemType = eEntityType.Computer;
+                    itemType = eEntityType.Machine;
                     break;
                 case eItemType.RDP:
                     itemType = eEntityType.RDPConnection;
@@ -177,11 +177,11 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                 case HFolderType.Cluster:
                     return eEntityType.Cluster;
                 case HFolderType.Host:
-                    return eEntityType.Host;
+                    return eEntityType.Hosts;
                 case HFolderType.ZalriVio:
                     return eEntityType.vCenter;
                 default:
-                    return eEntityType.VM;
+                    return eEntityType.VirtualMachine;
             }
         }
 

@@ -55,8 +55,8 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
         {
             if (record != null)
             {
-                if (record.EntityType == eEntityType.Computer ||
-                    record.EntityType == eEntityType.Host ||
+                if (record.EntityType == eEntityType.Machine ||
+                    record.EntityType == eEntityType.Hosts ||
                     record.EntityType == eEntityType.Hypervisor ||
                     record.EntityType == eEntityType.CloudConnection)
                 {

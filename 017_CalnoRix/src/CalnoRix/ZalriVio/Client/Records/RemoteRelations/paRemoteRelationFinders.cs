@@ -22,7 +22,7 @@ namespace CalnoRix.ZalriVio.Client.Records.RemoteRelations
 
         private bool IsSupported(paRecord record, eEntityType atomic)
         {
-            return record != null && record.EntityType == eEntityType.Folder && atomic == eEntityType.Computer;
+            return record != null && record.EntityType == eEntityType.Folder && atomic == eEntityType.Machine;
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace CalnoRix.ZalriVio.Client.Records.RemoteRelations
 
             // The result is always non-null and may hold no nodes.
             relation.Nodes2IDs = nodesToIds;
-            relation.InputEntityType = eEntityType.Computer;
+            relation.InputEntityType = eEntityType.Machine;
             return relation;
         }
     }
@@ -113,7 +113,7 @@ namespace CalnoRix.ZalriVio.Client.Records.RemoteRelations
 
         private bool IsSupported(paRecord record, eEntityType atomic)
         {
-            if (record == null || record.EntityType != eEntityType.Computer)
+            if (record == null || record.EntityType != eEntityType.Machine)
             {
                 return false;
             }
@@ -304,7 +304,7 @@ namespace CalnoRix.ZalriVio.Client.Records.RemoteRelations
                 || record.EntityType == eEntityType.XDMachine
                 || record.EntityType == eEntityType.HorizonMachine
                 || record.EntityType == eEntityType.CloudInstance
-                || record.EntityType == eEntityType.Computer;
+                || record.EntityType == eEntityType.Machine;
 
             return isMachine && atomic == eEntityType.ComputerView;
         }

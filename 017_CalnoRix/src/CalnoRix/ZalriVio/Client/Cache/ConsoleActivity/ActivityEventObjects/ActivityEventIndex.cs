@@ -35,7 +35,7 @@ namespace CalnoRix.ZalriVio.Client.Cache.ConsoleActivity.ActivityEventObjects
 
             switch (type)
             {
-                case eEntityType.Computer:
+                case eEntityType.Machine:
                 {
                     EventRelation relatedStuff;
                     // The relation for a computer is created on its first event and then reused
@@ -66,7 +66,7 @@ namespace CalnoRix.ZalriVio.Client.Cache.ConsoleActivity.ActivityEventObjects
 
             switch (type)
             {
-                case eEntityType.Computer:
+                case eEntityType.Machine:
                 {
                     EventRelation relatedStuff;
                     if (m_ComputerIndex.TryGetValue(recordId, out relatedStuff))

@@ -99,7 +99,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.DataStructure.Accessors
             }
 
             // A service still in the Created state is never removable, whatever the grace period.
-            if (this.Status == ModelPriorities.StateNames.Created) {
+            if (this.Status == global::FolderTreeSync.StateNames.Created) {
                 return false;
             }
 

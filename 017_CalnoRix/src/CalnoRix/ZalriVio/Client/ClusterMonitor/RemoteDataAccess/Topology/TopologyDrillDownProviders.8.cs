@@ -256,7 +256,7 @@ public partial class TopologyDrillDownProviders
     /// </summary>
     private IEnumerable<paRecord> QueryRecords(IRecordsDB db, RecordQuery relationQuery)
     {
-        ResourceDescriptor rd = ModelPriorities.QueryResourceResolver.BuildResourceDescriptor(relationQuery.Table, relationQuery.Predicate);
+        ResourceDescriptor rd = global::FolderTreeSync.QueryResourceResolver.BuildResourceDescriptor(relationQuery.Table, relationQuery.Predicate);
         var dbResult = db.Query(rd);
         if (dbResult is not null)
         {
