@@ -307,7 +307,7 @@ namespace CalnoRix.ZalriVio.Client
                         sb.Append(tmpMachineResRec.ResourceGuid.ToString());
                         break;
 
-                    case eEntityType.MACHINE:
+                    case eEntityType.Machine:
                         // MACHINE does not fall back to an association owner, unlike DESKTOP; an
                         // association record here makes the cast null and ends up in the catch.
                         var tmpMachineResRecord = oRecord as paMachineResourceRecord;

@@ -132,7 +132,7 @@ namespace CalnoRix.ZalriVio.Client
                 case eEntityType.Hosts: return "Hosts";
                 case eEntityType.Datastore: return "Datastores";
                 case eEntityType.DatastoreHost: return "Datastores on Hosts";
-                case eEntityType.vDisk: return "vDisks";
+                case eEntityType.VDisk: return "vDisks";
                 case eEntityType.LogicalDisk: return "LogicalDisks";
                 case eEntityType.FsLogixDisk: return "FsLogixDisks";
                 case eEntityType.NetScaler: return "NetScalers";
@@ -149,10 +149,10 @@ namespace CalnoRix.ZalriVio.Client
                 case eEntityType.CitrixConnectionFailureLog: return "CitrixConnectionFailureLog";
                 case eEntityType.RegistrationFailureEvents: return "RegistrationFailureEvents";
                 case eEntityType.RegistrationFailureIncidents: return "RegistrationFailureIncidents";
-                case eEntityType.UAG: return "UAGs";
-                case eEntityType.UAG_NIC: return "UAG_NICs";
-                case eEntityType.GPU: return "GPUs";
-                case eEntityType.vGPU: return "vGPUs";
+                case eEntityType.Uag: return "UAGs";
+                case eEntityType.UagNic: return "UAG_NICs";
+                case eEntityType.Gpu: return "GPUs";
+                case eEntityType.VGpu: return "vGPUs";
                 default: return string.Empty;
             }
         }

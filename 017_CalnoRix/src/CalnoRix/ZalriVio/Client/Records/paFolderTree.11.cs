@@ -105,7 +105,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 							};
 						break;
 
-					case eEntityType.AwsFolder:
+					case eEntityType.AWSFolder:
 						folder =
 							new cuAwsFolderTreeItem
 							{

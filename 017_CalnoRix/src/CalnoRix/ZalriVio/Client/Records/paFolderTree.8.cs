@@ -163,7 +163,7 @@ namespace CalnoRix.ZalriVio.Client.Records
           case eEntityType.XDSiteConnection:
             item = new cuXDFolderTreeItem { FolderType = XDFolderTypes.Folder, ParentGuid = folder.oGuid.ToString() };
             break;
-          case eEntityType.AwsConnection:
+          case eEntityType.AWSConnection:
             item = new cuAwsFolderTreeItem { FolderType = AWSFolderType.Folder, ParentGuid = folder.oGuid.ToString() };
             break;
           case eEntityType.NetScalerConnection:

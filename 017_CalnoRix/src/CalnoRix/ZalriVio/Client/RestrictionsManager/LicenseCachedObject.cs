@@ -329,7 +329,7 @@ namespace CalnoRix.ZalriVio.Client.RestrictionsManager {
 					}
 
 					break;
-				case eEntityType.Azure_ResourceGroup:
+				case eEntityType.AzureResourceGroup:
 					AzureResourceGroups += counterValue;
 					break;
 				case eEntityType.AvdWorkspaceStore:

@@ -118,7 +118,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                     }
                     else
                     {
-                        itemType = eEntityType._XD_Site;
+                        itemType = eEntityType.XDSite;
                     }
                     break;
                 case eItemType.Folder:
@@ -139,13 +139,13 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                     itemType = eEntityType.AzureVmsFolderNoTransport;
                     break;
                 case eItemType.AwsConnection:
-                    itemType = eEntityType.AwsConnection;
+                    itemType = eEntityType.AWSConnection;
                     break;
                 case eItemType.AwsFolder:
                     itemType = eEntityType.AwsVmsFolder;
                     break;
                 case eItemType.NetScalerFolder:
-                    itemType = eEntityType.NetscalerFolder;
+                    itemType = eEntityType.NetScalerFolder;
                     break;
                 case eItemType.LinuxDataCollectorFolder:
                     itemType = eEntityType.LinuxDataCollectorFolder;

@@ -41,7 +41,7 @@ namespace CalnoRix.ZalriVio.Client.Records.AWS
 
         public override eEntityType EntityType
         {
-            get { return eEntityType.AwsConnection; }
+            get { return eEntityType.AWSConnection; }
         }
 
         protected override eFolderType GetFolderType()

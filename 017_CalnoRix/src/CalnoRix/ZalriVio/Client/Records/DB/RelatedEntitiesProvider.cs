@@ -892,17 +892,17 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
             remoteRelationsMap[Tuple.Create(eEntityType.VDisk, eEntityType.Machine)] = new VirtualDiskMachineRelationFinder();
             remoteRelationsMap[Tuple.Create(eEntityType.VM, eEntityType.Host)] = new VirtualMachineHostRelationFinder();
             remoteRelationsMap[Tuple.Create(eEntityType.VM, eEntityType.Machine)] = new ComputerRemoteRelationFinder();
-            remoteRelationsMap[Tuple.Create(eEntityType.AwsComputer, eEntityType.Machine)] = new ComputerRemoteRelationFinder();
+            remoteRelationsMap[Tuple.Create(eEntityType.AWSComputer, eEntityType.Machine)] = new ComputerRemoteRelationFinder();
             remoteRelationsMap[Tuple.Create(eEntityType.AwsWorkspace, eEntityType.Machine)] = new ComputerRemoteRelationFinder();
             remoteRelationsMap[Tuple.Create(eEntityType.AzureComputer, eEntityType.Machine)] = new ComputerRemoteRelationFinder();
-            remoteRelationsMap[Tuple.Create(eEntityType.XD_VDA, eEntityType.Machine)] = new ComputerRemoteRelationFinder();
+            remoteRelationsMap[Tuple.Create(eEntityType.XDVDA, eEntityType.Machine)] = new ComputerRemoteRelationFinder();
             remoteRelationsMap[Tuple.Create(eEntityType.Computer, eEntityType.Machine)] = new ComputerRemoteRelationFinder();
-            remoteRelationsMap[Tuple.Create(eEntityType.XD_Session, eEntityType.Session)] = new XenDesktopSessionRelationFinder();
+            remoteRelationsMap[Tuple.Create(eEntityType.XDSession, eEntityType.Session)] = new XenDesktopSessionRelationFinder();
             remoteRelationsMap[Tuple.Create(eEntityType.Machine, eEntityType.VM)] = new MemberEntityRelationFinder(eEntityType.VM);
-            remoteRelationsMap[Tuple.Create(eEntityType.Machine, eEntityType.AwsComputer)] = new MemberEntityRelationFinder(eEntityType.AwsComputer);
+            remoteRelationsMap[Tuple.Create(eEntityType.Machine, eEntityType.AWSComputer)] = new MemberEntityRelationFinder(eEntityType.AWSComputer);
             remoteRelationsMap[Tuple.Create(eEntityType.Machine, eEntityType.AwsWorkspace)] = new MemberEntityRelationFinder(eEntityType.AwsWorkspace);
             remoteRelationsMap[Tuple.Create(eEntityType.Machine, eEntityType.AzureComputer)] = new MemberEntityRelationFinder(eEntityType.AzureComputer);
-            remoteRelationsMap[Tuple.Create(eEntityType.Machine, eEntityType.XD_VDA)] = new MemberEntityRelationFinder(eEntityType.XD_VDA);
+            remoteRelationsMap[Tuple.Create(eEntityType.Machine, eEntityType.XDVDA)] = new MemberEntityRelationFinder(eEntityType.XDVDA);
             // Pairs with no entry here produce no relation link, even when the traversal passes
             // through them.
             remoteRelationsMap[Tuple.Create(eEntityType.Machine, eEntityType.Computer)] = new MemberEntityRelationFinder(eEntityType.Computer);

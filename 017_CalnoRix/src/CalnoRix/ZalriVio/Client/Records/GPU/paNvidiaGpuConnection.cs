@@ -29,7 +29,7 @@ namespace CalnoRix.ZalriVio.Client.Records.GPU
         #region Props
         public override eEntityType EntityType
         {
-            get { return eEntityType.GPU; }
+            get { return eEntityType.Gpu; }
         }
         public override string sFolderPath
         {

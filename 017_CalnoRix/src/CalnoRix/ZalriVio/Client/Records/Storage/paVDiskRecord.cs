@@ -24,7 +24,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Storage
         {
             get
             {
-                return CalnoRix.ZalriVio.eEntityType.vDisk;
+                return CalnoRix.ZalriVio.eEntityType.VDisk;
             }
         }
 
