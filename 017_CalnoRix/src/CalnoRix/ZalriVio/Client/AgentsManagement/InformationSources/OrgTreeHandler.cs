@@ -118,7 +118,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                     }
                     else
                     {
-                        itemType = eEntityType._XD_Site;
+                        itemType = eEntityType.XDSite;
                     }
                     break;
                 case eItemType.Folder:
@@ -139,13 +139,13 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                     itemType = eEntityType.AzureVmsFolderNoTransport;
                     break;
                 case eItemType.AwsConnection:
-                    itemType = eEntityType.AwsConnection;
+                    itemType = eEntityType.AWSConnection;
                     break;
                 case eItemType.AwsFolder:
                     itemType = eEntityType.AwsVmsFolder;
                     break;
                 case eItemType.NetScalerFolder:
-                    itemType = eEntityType.NetscalerFolder;
+                    itemType = eEntityType.NetScalerFolder;
                     break;
                 case eItemType.LinuxDataCollectorFolder:
                     itemType = eEntityType.LinuxDataCollectorFolder;
@@ -154,7 +154,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                     itemType = eEntityType.LinuxDataCollectorConnection;
                     break;
                 case eItemType.Computer:
-                    itemType = eEntityType.Computer;
+                    itemType = eEntityType.Machine;
                     break;
                 case eItemType.RDP:
                     itemType = eEntityType.RDPConnection;
@@ -177,11 +177,11 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                 case HFolderType.Cluster:
                     return eEntityType.Cluster;
                 case HFolderType.Host:
-                    return eEntityType.Host;
+                    return eEntityType.Hosts;
                 case HFolderType.ZalriVio:
                     return eEntityType.vCenter;
                 default:
-                    return eEntityType.VM;
+                    return eEntityType.VirtualMachine;
             }
         }
 
