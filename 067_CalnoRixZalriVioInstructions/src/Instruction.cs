@@ -428,6 +428,8 @@ namespace CalnoRix.ZalriVio.Instructions
         /// </summary>
         public bool IsSBA => _instructionInfo.IsSBA;
 
+        public bool IsSharedCredentials => _instructionInfo.IsSharedCredentials;
+
         public string ActionCategory => _instructionInfo.ActionCategory;
 
         public EntityTypeSet AllowedEntityTypes =>

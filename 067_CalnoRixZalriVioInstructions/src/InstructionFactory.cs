@@ -180,6 +180,14 @@ namespace CalnoRix.ZalriVio.Instructions
         }
 
         /// <summary>
+        /// Adds (or replaces) the instruction of shared credentials; the caller tells its listeners.
+        /// </summary>
+        public Instruction AddCredentialsInstruction(InstructionInfo oInfo)
+        {
+            return PutInstruction(oInfo);
+        }
+
+        /// <summary>
         /// Adds (or replaces) the instruction of a script action shared with the organization.
         /// </summary>
         public void AddSharedSBAInstruction(InstructionInfo oInfo)

@@ -366,6 +366,20 @@ namespace CalnoRix.ZalriVio.Client
 
 		#region Events
 
+		public event EventHandler<ConnectionStatusEventArgs> ConnectionStatusChanged
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				connectionStatusHandler += value;
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				connectionStatusHandler -= value;
+			}
+		}
+
 		public event EventHandler<CommitingChangesEventArgs> ApplyChangesStarted
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]

@@ -131,7 +131,7 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
 			schemeItem.EntityType = (CalnoRix.ZalriVio.eEntityType)instruction.InstructionInfo.AtomicEntity;
 			schemeItem.Id = id;
 			schemeItem.ParentId = schemeParentItem.Id;
-			schemeItem.EntryType = PermissionEntryType.ext;
+			schemeItem.EntryType = PermissionEntryType.Right;
 			schemeItem.Description = instruction.Description;
 			schemeItem.IsSBA = true;
 			schemeItem.IsSBAConsole = instruction.InstructionInfo.ExecutionContext == eActionExecutionContext.Console;
@@ -216,7 +216,7 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
 				Title = instruction.InstructionInfo.Title,
 				Id = itemId,
 				ParentId = parentItem.Id,
-				EntryType = PermissionEntryType.ext,
+				EntryType = PermissionEntryType.Right,
 				Description = instruction.Description,
 				IsSBA = true,
 				IsSBAConsole = instruction.InstructionInfo.ExecutionContext == eActionExecutionContext.Console,

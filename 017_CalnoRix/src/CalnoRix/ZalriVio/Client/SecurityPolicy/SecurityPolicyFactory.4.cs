@@ -138,7 +138,7 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
 
                 //Reset all permission entries
                 SecurityPoliciesComponent.InitializeDefaultPermissions(Scheme,
-                    SecurityRolesComponent.DefaultRoles.Select(item => item.Uid).ToList());
+                    SecurityRolesComponent.DefaultRoles.Select(item => item.RoleId).ToList());
 
                 // Role and permission resets are submitted together and awaited as a pair. A
                 // failure in either one reaches the catch below and is only traced.
@@ -320,22 +320,22 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
                 case RecordNotFound:
                     // For RecordNotFound, the instruction's atomic entity type selects which
                     // object the message names.
-                    var iInstruction = Instructions.InstructionFactory.CreateFactory().GetInstruction(oAction.InstructionId);
+                    var iInstruction = CalnoRix.ZalriVio.Instructions.InstructionFactory.CreateFactory().GetInstruction(oAction.InstructionId);
                     switch ((ZalriVio.eEntityType)iInstruction.AtomicEntity)
                     {
-                        case ZalriVio.eEntityType.ctFolder:
+                        case ZalriVio.eEntityType.Folder:
                             failureMessage = string.Format(
                                 "The folder you are trying to access no longer exists or is in a state that does not permit access.");
                             break;
-                        case ZalriVio.eEntityType.ctComputer:
+                        case ZalriVio.eEntityType.Machine:
                             failureMessage = string.Format(
                                 "The machine you are trying to access no longer exists or is in a state that does not permit access.");
                             break;
-                        case ZalriVio.eEntityType.ctSession:
+                        case ZalriVio.eEntityType.Session:
                             failureMessage = string.Format(
                                 "The user session you are trying to access no longer exists or is in a state that does not permit access.\r\nPlease try again when this session is active.");
                             break;
-                        case ZalriVio.eEntityType.ctProcess:
+                        case ZalriVio.eEntityType.Process:
                             failureMessage = string.Format(
                                 "The process you are trying to access no longer exists or is in a state that does not permit access.\r\nPlease try again when this process is running.");
                             break;

@@ -391,7 +391,7 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
         }
 
         /// <summary>
-        /// Each shared credentials item becomes a Manage entry under the group, keyed by the
+        /// Each shared credentials item becomes a Right entry under the group, keyed by the
         /// credentials key and enabled only for the CREDS entity type. AddMembers runs before the
         /// caller inserts the item into the group.
         /// </summary>
@@ -403,7 +403,7 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
                 Title = sharedCredentials.FriendlyName,
                 Id = sharedCredentials.Key,
                 ParentId = credentialsPolicySchemeItem.Id,
-                EntryType = global::ZalriVio.Common.Enums.PermissionEntryType.Manage,
+                EntryType = global::ZalriVio.Common.Enums.PermissionEntryType.Right,
                 Description = sharedCredentials.FriendlyName,
                 EnableFor = EntityTypeSet.For(eEntityType.CREDS),
                 IsCredentialsPermission = true

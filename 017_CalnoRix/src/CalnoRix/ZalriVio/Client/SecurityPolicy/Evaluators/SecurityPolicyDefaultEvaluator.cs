@@ -155,21 +155,21 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy.Evaluators
 				LogInTrace($"threadId: {Environment.CurrentManagedThreadId} entryId:{entryId} upn:{user?.GetUPN()} permissionEntry:{permissionEntry.Name} message=found {roleIds.Count} roles for this user");
 			}
 
-			// Disable wins over Enable: the first Disable stops the loop, while Enable only clears
+			// Deny wins over Allow: the first Deny stops the loop, while Allow only clears
 			// the denial and later roles can still disable. Roles with no state leave the decision
 			// unchanged.
 			foreach (string roleId in roleIds)
 			{
 				bool foundRoleId = permissionEntry.TryGetStateForRole(roleId, out var roleState);
 				s_log.VerboseFormat($"threadId: {Environment.CurrentManagedThreadId} entryId:{entryId} upn:{user?.GetUPN()} roleId:{roleId} state:{roleState}");
-				if (roleState == global::ZalriVio.Common.Enums.PermissionRoleState.Disable)
+				if (roleState == global::ZalriVio.Common.Enums.PermissionRoleState.Deny)
 				{
 					SecurityPolicyFactory.Instance.SecurityRolesState.TryGetCustomOrBuiltInRole(roleId, out var role);
-					decision = EvaluationFailedException.CreateInstance(role?.Name ?? string.Empty, permissionEntry.Name, global::ZalriVio.Common.Enums.PermissionRoleState.Disable);
+					decision = EvaluationFailedException.CreateInstance(role?.Name ?? string.Empty, permissionEntry.Name, global::ZalriVio.Common.Enums.PermissionRoleState.Deny);
 					break;
 				}
 
-				if (roleState == global::ZalriVio.Common.Enums.PermissionRoleState.Enable)
+				if (roleState == global::ZalriVio.Common.Enums.PermissionRoleState.Allow)
 				{
 					decision = null;
 				}
@@ -192,7 +192,7 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy.Evaluators
 		}
 
 		/// <summary>
-		/// Anything other than an explicit Enable for this role throws; an unknown role id also
+		/// Anything other than an explicit Allow for this role throws; an unknown role id also
 		/// throws, using the entry name in place of the role name.
 		/// </summary>
 		private bool InternalEvaluateForTheRole(CalnoRix.ZalriVio.CoreComponents.ISecurityPoliciesComponent securityPoliciesComponent, ISecurableRecord oSecurableRecord, string entryId, string roleId)
@@ -225,7 +225,7 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy.Evaluators
 			}
 
 			var foundRoleId = permissionEntry.TryGetStateForRole(roleId, out var roleState);
-			if (roleState != global::ZalriVio.Common.Enums.PermissionRoleState.Enable)
+			if (roleState != global::ZalriVio.Common.Enums.PermissionRoleState.Allow)
 			{
 				LogInTrace($"threadId:  {Environment.CurrentManagedThreadId} entryId: {entryId}  roleState:");
 				throw EvaluationFailedException.CreateInstance(role.Name, permissionEntry.Name, global::ZalriVio.Common.Enums.PermissionRoleState.None);
