@@ -13,6 +13,8 @@ namespace CalnoRix.ZalriVio.Instructions
         InstructionType_Count = 4,
         // The kinds an interactive operation is given when it is no instruction.
         interactive_notification,
-        CustomOperation
+        CustomOperation,
+        // The name the operation filters and StartOperation callers give a plain instruction (0).
+        Basic = Instruction
     }
 }

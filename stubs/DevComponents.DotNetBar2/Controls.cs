@@ -115,6 +115,7 @@ namespace DevComponents.DotNetBar.Controls
         public Color WatermarkColor { get; set; } = SystemColors.GrayText;
         public Font WatermarkFont { get; set; }
         public eWatermarkBehavior WatermarkBehavior { get; set; }
+        public ContentAlignment WatermarkImageAlignment { get; set; }
         public Color FocusHighlightColor { get; set; }
         public bool FocusHighlightEnabled { get; set; }
 

@@ -96,7 +96,7 @@ namespace DevComponents.DotNetBar
             SubItems = new SubItemsCollection(null);
         }
 
-        public event DotNetBarManager.PopupOpenEventHandler PopupOpen;
+        public event EventHandler PopupOpen;
 
         public eButtonColor ColorTable { get; set; }
         public eDotNetBarStyle Style { get; set; }

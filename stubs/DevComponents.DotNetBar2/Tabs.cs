@@ -219,6 +219,26 @@ namespace DevComponents.DotNetBar
         public SuperTabItemColorTable TabColor { get; set; }
         public ImageAlignment ImageAlignment { get; set; }
         public bool CloseButtonVisible { get; set; } = true;
+
+        /// <summary>The tab's header rectangle on its control; empty while the tab is on none.</summary>
+        public Rectangle DisplayRectangle
+        {
+            get
+            {
+                TabControlBase control = AttachedControl?.Parent as TabControlBase;
+                int index = control == null ? -1 : control.TabPages.IndexOf((TabPage)AttachedControl);
+                return index < 0 ? Rectangle.Empty : control.GetTabRect(index);
+            }
+        }
+
+        public bool IsMouseOver
+        {
+            get
+            {
+                Control control = AttachedControl?.Parent;
+                return control != null && DisplayRectangle.Contains(control.PointToClient(Control.MousePosition));
+            }
+        }
     }
 
     /// <summary>The colours of a DotNetBar TabControl's tabs and panels.</summary>

@@ -36,6 +36,7 @@ namespace Syncfusion.Windows.Forms.Grid
         public object CellValue { get; set; }
         public string Text { get; set; } = "";
         public string CellType { get; set; } = "Static";
+        public GridDropDownStyle DropDownStyle { get; set; }
         public string CellTipText { get; set; } = "";
         public string Format { get; set; } = "";
         public bool ReadOnly { get; set; }

@@ -1,3 +1,4 @@
+using System.Management;
 using System.Security;
 using CalnoRix.Core.CalnoRix.Crypto.PasswordStore;
 using CalnoRix.Security;
@@ -47,6 +48,12 @@ namespace CalnoRix.Credentials
         public SecureString GetSecurePassword()
         {
             return _password.Copy();
+        }
+
+        public void ApplyDomainCredentials(ConnectionOptions options)
+        {
+            options.Username = libSecureStream.SecureDirectory.GetAccountName(this);
+            options.SecurePassword = GetSecurePassword();
         }
     }
 }

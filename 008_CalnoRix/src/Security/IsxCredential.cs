@@ -1,3 +1,4 @@
+using System.Management;
 using System.Security;
 
 namespace CalnoRix.Security
@@ -25,5 +26,10 @@ namespace CalnoRix.Security
         /// Set when the password is left empty on purpose: the stored password stays.
         /// </summary>
         bool KeepOriginalPassword { get; set; }
+
+        /// <summary>
+        /// Makes a WMI connection log on with these credentials ("domain\user" and the password).
+        /// </summary>
+        void ApplyDomainCredentials(ConnectionOptions options);
     }
 }

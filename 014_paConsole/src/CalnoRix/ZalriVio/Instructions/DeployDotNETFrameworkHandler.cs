@@ -20,7 +20,7 @@ namespace CalnoRix.ZalriVio.Instructions
         {
             try
             {
-                paConsoleEngine oEngine = this.Engine;
+                ISystem oEngine = this.Engine;
                 IRecordsDB oRecordsDB = oEngine.GetProvider<IRecordsDB>();
                 IInformationSourceEngine oInformationSourceEngine = oEngine.GetProvider<IInformationSourceEngine>();
 

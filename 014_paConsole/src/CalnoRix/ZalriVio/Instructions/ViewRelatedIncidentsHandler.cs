@@ -1,5 +1,6 @@
 using paConsole.UI;
 using CalnoRix.ZalriVio.MonikerService;
+using CalnoRix.ZalriVio.Client;
 using System;
 
 namespace CalnoRix.ZalriVio.Instructions

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio;
+using paConsole.UI.Properties;
 
 namespace paConsole.UI.ActionsUIComponents
 {

@@ -127,7 +127,7 @@ public class EventLogFilterManagerDialog : MetroForm
     /// </summary>
     private void ucFrequestEventsFilter1_FilterEntryAdded(object sender, EventLog.EventLogFilterEventArgs e)
     {
-        ucEventLogFilterIn1.addNewEntryFromFrequestEvents(e.FilterRule);
+        ucEventLogFilterIn1.AddToList(e.FilterRule);
     }
 
     protected override void Dispose(bool disposing)

@@ -4,6 +4,7 @@ using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.ComponentModel;
+using paConsole.UI.Properties;
 
 namespace paConsole.UI.ToasPopMessage
 {

@@ -25,6 +25,10 @@ namespace paConsole.UI.XenDesktop
 
         protected paConsoleEngine _engine;
 
+        // The arrow images of the collapsible sections, set by the constructor.
+        protected System.Drawing.Image _collapsedButton;
+        protected System.Drawing.Image _expandedButton;
+
         /// <summary>
         /// One logger for the whole hierarchy, named after this base class.
         /// </summary>

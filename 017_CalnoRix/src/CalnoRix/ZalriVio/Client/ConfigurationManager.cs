@@ -296,6 +296,10 @@ namespace CalnoRix.ZalriVio.Client
 			private set { privateConfigManager = value; }
 		}
 
+		public IIncidentScheduleConfigsComponent IncidentScheduleConfigsComponent => incidentScheduleConfigsComponent;
+		public ICopBackupAndZipConfigurationComponent CopBackupAndZipConfigurationComponent => copBackupAndZipConfigurationComponent;
+		public IUploaderSettingsComponent UploaderSettingsComponent => uploaderSettingsComponent;
+
 		public void SavePrivateConfiguration()
 		{
 			PrivateConfig.Save();

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using CalnoRix.ZalriVio.Store.Domain;
 using ScriptType = CalnoRix.ZalriVio.Store.Domain.ScriptType;
 using ScriptTimeoutPolicy = CalnoRix.ZalriVio.Store.Domain.ScriptTimeoutPolicy;
+using ScriptConcurrencyMode = CalnoRix.ZalriVio.Store.Domain.ScriptConcurrencyMode;
 
 namespace CalnoRix.ZalriVio.ScriptBasedActions.UI
 {

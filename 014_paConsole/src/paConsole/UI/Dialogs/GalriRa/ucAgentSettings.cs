@@ -31,6 +31,8 @@ namespace paConsole.UI.Dialogs.GalriRa
         private ZalriVioUIManager uiManager;
 
         private bool isRolesManager;
+        // The chat icon the user picked, kept until the settings are applied.
+        private Image useIconImage;
 
         #endregion member variables
 

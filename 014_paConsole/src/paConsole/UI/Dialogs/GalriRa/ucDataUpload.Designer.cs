@@ -30,7 +30,7 @@ namespace paConsole.UI.Dialogs.GalriRa
         {
             this.components = new System.ComponentModel.Container();
             this.pnlTop = new System.Windows.Forms.Panel();
-            this.ucLabelHeader1 = new paConsole.UI.ucLabelHeader();
+            this.ucLabelHeader1 = new paConsole.UI.Dialogs.GalriRa.ucLabelHeader();
             this.m_oStyleManagerAmbient = new DevComponents.DotNetBar.StyleManagerAmbient(this.components);
             this.gpIncidents = new System.Windows.Forms.GroupBox();
             this.cbxIncidents = new System.Windows.Forms.CheckBox();

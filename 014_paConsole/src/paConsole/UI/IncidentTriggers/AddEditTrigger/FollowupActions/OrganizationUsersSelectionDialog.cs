@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using UserManagement.DataContracts.ServiceUser;
 using DevComponents.DotNetBar;
+using static CalnoRix.ZalriVio.Client.OrganizationManagerAdapter;
 
 
 namespace paConsole.UI.IncidentTriggers.AddEditTrigger.FollowupActions
