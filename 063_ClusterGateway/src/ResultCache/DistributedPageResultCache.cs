@@ -41,6 +41,11 @@ public class DistributedPageResultCache<TRecord> : IDistributedPageResultCache<I
         };
     }
 
+    public void RemoveResult(string partitionId)
+    {
+        _entries.TryRemove(partitionId, out _);
+    }
+
     public IEnumerable<PageResultEntry<TRecord>> FromCache(IEnumerable<string> partitionIds)
     {
         var oldestUpdated = DateTime.UtcNow.Subtract(MaxAge);

@@ -9,6 +9,8 @@ public interface IDistributedPageResultCache<TResult, TRecord>
 {
     void AppendResult(TResult result);
 
+    void RemoveResult(string partitionId);
+
     /// <summary>
     /// The entries of the requested partitions that are still young enough.
     /// </summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq.Expressions;
 
 namespace CalnoRix.ZalriVio.Stats
 {
@@ -36,6 +37,14 @@ namespace CalnoRix.ZalriVio.Stats
         {
             _keys.Add(new KeyValuePair<string, Func<T, object>>(key, m => value(m)));
             return this;
+        }
+
+        /// <summary>
+        /// The key takes the name of the member that the expression reads.
+        /// </summary>
+        public ModelBuilder<T> AppendKeyValue<TValue>(Expression<Func<T, TValue>> member)
+        {
+            return AppendKeyValue(((MemberExpression)member.Body).Member.Name, member.Compile());
         }
 
         public StatModel<T> BuildStatModel()

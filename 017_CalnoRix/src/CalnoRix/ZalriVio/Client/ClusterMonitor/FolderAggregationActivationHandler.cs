@@ -108,7 +108,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
 			// Reports 0 when there is no root folder, no perf data, or no last value.
 			float errorCount = 0f;
 			paFolderRecord rootFolder = repositoryTree.GetRootFolder();
-			PerfData perfData = ((rootFolder != null) ? rootFolder.GetPerformanceData("ClientSessionsErrorCount") : null) as PerfData;
+			PerfData perfData = ((rootFolder != null) ? rootFolder.GetPropertyData("ClientSessionsErrorCount") : null) as PerfData;
 			if (perfData != null && perfData.LastValue != null)
 			{
 				errorCount = perfData.LastValue.Value;

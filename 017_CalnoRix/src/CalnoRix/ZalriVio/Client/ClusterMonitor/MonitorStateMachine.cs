@@ -426,7 +426,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
             }
             else
             {
-                coordinatorDb.Update(localData);
+                coordinatorDb.UpdateRecord(localData);
             }
         }
 

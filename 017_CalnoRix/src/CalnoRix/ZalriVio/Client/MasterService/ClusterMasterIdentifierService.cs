@@ -140,7 +140,7 @@ namespace CalnoRix.ZalriVio.Client.MasterService
             if (masterMonitorId != Guid.Empty)
             {
                 var mcm = _engine.MonitorClientsComponent.GetMonitorClient(masterMonitorId.ToString());
-                return mcm.ServrFQDN + ":" + mcm.ClusterPort;
+                return mcm.ServrFQDN + ":" + mcm.Port;
             }
             return null;
         }

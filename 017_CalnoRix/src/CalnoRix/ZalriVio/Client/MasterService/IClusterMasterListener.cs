@@ -6,6 +6,7 @@ namespace CalnoRix.ZalriVio.Client.MasterService
 {
     public interface IClusterMasterListener : IClusterBehavior
 	{
+		void WaiveMasterRole();
 		/// <summary>
 		/// Checks the master claim against the live service, whereas GetCachedClaim returns the
 		/// last known one.

@@ -5,7 +5,6 @@ using CalnoRix.ZalriVio.InstructionsModel.Interfaces;
 using CalnoRix.ZalriVio.LicensingModel.Contracts;
 using CalnoRix.ZalriVio.MinuteCache.Log;
 using CalnoRix.ZalriVio.MinuteCache.Sessions;
-using CalnoRix.ZalriVio.Performance.Client;
 using CalnoRix.ZalriVio.SQLite;
 using CalnoRix.ZalriVio.T1.Manager;
 using CalnoRix.ZalriVio.T1.Manager.Client.Managers;

@@ -159,7 +159,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 
         object GetPropValue(string colName, paRecord match, bool isStatsJob)
         {
-            object result = match.GetRecordValue(colName);
+            object result = match.GetPropertyData(colName);
 
             // Values pass through unchanged unless this is a stats job and the column is a
             // counter.

@@ -121,7 +121,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
         {
             try
             {
-                var system = ServiceDirector.TryGetService<CalnoRix.ZalriVio.Stats.ISystem>();
+                var system = ServiceDirector.TryGetService<CalnoRix.ZalriVio.Client.ISystem>();
                 if (system != null)
                 {
                     _podObserver =system.GetProvider<ISugguestPoDObserver>();

@@ -221,7 +221,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
         /// <summary>
         /// Queries the local and all remote nodes for license usage.
         /// </summary>
-        protected override void DoJob()
+        protected override void DoJob(System.Threading.CancellationToken token)
         {
             try
             {

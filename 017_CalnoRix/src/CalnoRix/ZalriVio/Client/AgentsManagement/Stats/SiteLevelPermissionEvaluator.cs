@@ -10,7 +10,7 @@ using CalnoRix.ZalriVio.Client.Caching;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.IndependentSites;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
-using CalnoRix.ZalriVio.Client.Extentions;
+using CalnoRix.ZalriVio.Client.Extensions;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
@@ -195,7 +195,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                     }
 
                     // Site-type folders never grant visibility by themselves.
-                    if (currentFolder == null || currentFolder.EntityType == paEntityType.Site)
+                    if (currentFolder == null || currentFolder.EntityType == eEntityType.Site)
                     {
                         continue;
                     }

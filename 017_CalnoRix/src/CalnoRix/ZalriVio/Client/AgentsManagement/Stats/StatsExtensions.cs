@@ -24,7 +24,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 		{
 			// Indexing throws when the record has no property with this name; there is no
 			// fallback.
-			RecordProperty property = ((SynchronizedDictionary<string, RecordProperty>)record.Properties)[field];
+			RecordProperty property = record.Properties[field];
 			if (property.MetaData.IsCounter)
 			{
 				return ((PerfData)property.Value).Stat();
@@ -200,7 +200,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 				}
 				if (Calcfunc(currentValue, ((PerfData)counter).fCurrentValue))
 				{
-					currentValue = (float)(PerfData)counter;
+					currentValue = ((PerfData)counter).fCurrentValue;
 					taggedValue = item.GetValue(tagProp) as string;
 				}
 				result.Count++;

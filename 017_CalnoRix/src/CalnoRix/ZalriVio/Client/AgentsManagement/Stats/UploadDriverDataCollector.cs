@@ -141,7 +141,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                     {
                         DBFriendlyName = dbName,
                         Identifier = MasterWS2MasterBrokerConverter.Convert2MasterWSType(indentifier),
-                        AppVersion = Utils.Version.ToString(),
+                        AppVersion = CalnoRix.ZalriVio.Utils.Version.ToString(),
                         Nodes = nodesInfo,
                         OrganizationHashTime = 0
                     };

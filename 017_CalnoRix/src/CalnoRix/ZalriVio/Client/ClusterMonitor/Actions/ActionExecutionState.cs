@@ -108,8 +108,8 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
             this.ActionEntry.RequestingMonitor = e.RequestingMonitor;
             this.ActionEntry.InvokeError = null;
             this.ActionEntry.Location = e.Location;
-            this.ActionEntry.ActionResult = eActionResult.eFailed;
-            this.ActionEntry.ActionStatus = eActionState.eQueued;
+            this.ActionEntry.ActionResult = eActionResult.Error;
+            this.ActionEntry.ActionStatus = eActionState.Waiting;
             this.ActionEntry.Message = null;
             this.ActionEntry.Source = Action.Origin;
             // Insert takes the full record, not dirty data; ResetUpdates then clears the fields

@@ -1,6 +1,7 @@
 using BelmeZo;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 using CalnoRix.ZalriVio.Client.Interfaces;
+using CalnoRix.ZalriVio.Client.Interfaces.Data;
 using CalnoRix.Services;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Initialization

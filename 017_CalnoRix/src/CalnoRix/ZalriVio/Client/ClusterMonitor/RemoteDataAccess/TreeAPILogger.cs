@@ -22,7 +22,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
         {
             if (TreeAPILogger.isEnabled)
             {
-                StatsController controller = StatsController.GetController();
+                IStatsController controller = StatsController.GetController();
                 if (controller != null)
                 {
                     controller.ReportEvent(eventName, TreeAPILogger.logContext, null, args);

@@ -24,7 +24,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Hypervisors
             {
                 // A missing Name still yields "ClusteredHost " with a trailing space rather than
                 // throwing.
-                return "ClusteredHost " + GetProperty("Name")?.ToString();
+                return "ClusteredHost " + GetPropertyData("Name")?.ToString();
             }
         }
 

@@ -11,7 +11,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats.Extensions
         /// </summary>
         public static bool IsShortPathSession(this paRecord session)
         {
-            if (session.GetProperty("AVDRdpSessionConnectionType") is CalnoRix.ZalriVio.Performance.PerfCounter perfData && perfData.Tag != PerfData.NA.Tag)
+            if (session.GetPropertyData("AVDRdpSessionConnectionType") is CalnoRix.ZalriVio.Performance.PerfCounter perfData && perfData.Tag != PerfData.NA.Tag)
             {
                 return perfData.fCurrentValue == 1f;
             }

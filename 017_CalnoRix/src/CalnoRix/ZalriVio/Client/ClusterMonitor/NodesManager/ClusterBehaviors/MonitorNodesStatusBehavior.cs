@@ -3,6 +3,7 @@ using System.Linq;
 using CalnoRix.Threading.Declarations;
 using CalnoRix.Threading.Jobs;
 using ZalriVio.ClusterMonitor.Shared.DataStructure;
+using ZalriVio.ClusterMonitor.Shared.Interfaces;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.DataStructure.Accessors;
 using CalnoRix.ZalriVio.Schema.Extensions;
 using CalnoRix.ZalriVio.Stats;
@@ -83,7 +84,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager.ClusterBehaviors
             foreach (var node in cluster.Nodes.GetNodes().Where(x => !(x is LocalClusterNode)).ToArray())
             {
                 var monitorNode = new NodeDataAccessor(node.NodeRecord);
-                if (monitorNode.Status != ClusterNodeStatus.Active)
+                if (monitorNode.Status != eNodeState.Ready)
                 {
                     // With the default 120 seconds, a node last seen at 10:00:00 UTC is removed on
                     // the first sweep after 10:02:00. LastSeen is compared with UtcNow, so it has

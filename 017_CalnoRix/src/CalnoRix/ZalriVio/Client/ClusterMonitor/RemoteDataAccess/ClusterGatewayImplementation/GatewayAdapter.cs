@@ -4,6 +4,8 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ClusterGatewayImplementation
 {
+    using IPageInfo = ClusterGateway.Pages.IPageInfo;
+
     /// <summary>
     /// Stateless adapter, so one instance can serve any number of calls.
     /// </summary>
@@ -32,7 +34,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ClusterGatewa
             {
                 QueryCacheID = res.PartitionId,
                 Data = res.Data,
-                DataEmptyReason = res.DataEmptyReason,
+                DataEmptyReason = (ClusterGateway.Errors.QueryDataEmptyReason)res.DataEmptyReason,
                 DataFilePath = res.DataFilePath,
                 elapsed = res.elapsed,
                 FilterPermissionsTime = res.FilterPermissionsTime,

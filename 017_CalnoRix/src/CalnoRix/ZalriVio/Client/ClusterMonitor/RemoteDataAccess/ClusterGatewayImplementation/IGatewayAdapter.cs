@@ -6,6 +6,8 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuery;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ClusterGatewayImplementation
 {
+    using IPageInfo = ClusterGateway.Pages.IPageInfo;
+
     /// <summary>
     /// Converts gateway paging and partition results into this client's types, tagging each with
     /// the node it came from.

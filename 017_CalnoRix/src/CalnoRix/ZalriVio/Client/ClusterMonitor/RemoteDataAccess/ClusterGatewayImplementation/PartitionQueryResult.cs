@@ -8,12 +8,12 @@ using ClusterGateway.Pages;
 using CalnoRix.ZalriVio.Schema;
 using GatewayPartitionQueryResult = ClusterGateway.PartitionQueryResult<CalnoRix.ZalriVio.Schema.ZalriVioRecordData>;
 using IContinualQueryResult = ClusterGateway.Model.IContinualQueryResult;
-using QueryResult = ClusterGateway.Model.QueryResult<CalnoRix.ZalriVio.Schema.ZalriVioRecordData>;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ClusterGatewayImplementation
 {
     using IPageInfo = ClusterGateway.Pages.IPageInfo;
     using QueryDataEmptyReason = ClusterGateway.Errors.QueryDataEmptyReason;
+    using QueryResult = ClusterGateway.Model.QueryResult<CalnoRix.ZalriVio.Schema.ZalriVioRecordData>;
 
     /// <summary>
     /// Wraps one node's query result with its paging, timing and continual-query figures so the

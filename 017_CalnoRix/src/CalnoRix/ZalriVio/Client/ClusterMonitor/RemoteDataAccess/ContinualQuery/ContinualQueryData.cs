@@ -10,6 +10,8 @@ using System.Linq;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuery
 {
+    using ExecutionStats = ClusterGateway.Model.ExecutionStats;
+
     #region ContinualQuriesStuff
 
     /// <summary>

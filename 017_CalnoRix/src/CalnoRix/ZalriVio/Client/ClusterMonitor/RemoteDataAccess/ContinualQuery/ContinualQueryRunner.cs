@@ -11,6 +11,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuer
     using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ClusterGatewayImplementation;
     using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuery.Store.Indexer;
     using CalnoRix.ZalriVio.Schema;
+    using PartitionQueryResult = CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.PartitionQueryResult;
 
     public class ContinualQueryRunner : IContinualQueryRunner, IRunner, IContinualQueryInfo, IDisposable
     {

@@ -13,6 +13,7 @@ using ProfilingInfo = CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.J
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
 {
+    using IPageInfo = ClusterGateway.Pages.IPageInfo;
 
 	/// <summary>
 	/// Wraps a cluster query provider and copies its result into the response objects the console

@@ -124,8 +124,8 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
                 sw.Stop();
                 // Elapsed time is logged before the null check, so a node that returns no response
                 // still gets a timing entry.
-                QueryAPIPerformanceLogger.ReportEvent("SearchOnAllNodes", tag: null, handlerName: null,
-                    additionalInformation: new[]{
+                QueryAPIPerformanceLogger.ReportEvent("SearchOnAllNodes", module: null, message: null,
+                    args: new[]{
                         Tuple.Create("requestId", (object)query.requestId),
                         Tuple.Create("nodeId", (object)NodeId),
                         Tuple.Create("nodeName", (object)NodeName),
