@@ -67,6 +67,11 @@ namespace System
             return value ? "Yes" : "No";
         }
 
+        public static string Description(this Enum value)
+        {
+            return CalnoRix.Common.EnumUtils.GetDescription(value);
+        }
+
         public static IO.Stream ToStream(this string str, Encoding enc = null)
         {
             enc = enc ?? Encoding.UTF8;

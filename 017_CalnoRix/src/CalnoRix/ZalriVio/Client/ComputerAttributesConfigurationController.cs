@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using cuComputerAttributes = ZalriVio.ConfigurationModels.ComputerAttributes;
+using cuComputerAttributes = CalnoRix.ZalriVio.Client.cuComputerAttributes;
 using ZalriVio.ConfigurationModels.Helpers;
 using CalnoRix.Configuration;
 using CalnoRix.Configuration.Communicaton.Models;

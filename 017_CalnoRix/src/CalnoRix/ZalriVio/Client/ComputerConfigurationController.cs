@@ -4,7 +4,7 @@ using CalnoRix.Collections;
 using CalnoRix.Configuration;
 using CalnoRix.Configuration.Communicaton.Models;
 using CalnoRix.Configuration.Models;
-using cuComputerTreeItem = ZalriVio.ConfigurationModels.ComputerTreeItem;
+using cuComputerTreeItem = CalnoRix.ZalriVio.Client.cuComputerTreeItem;
 using CalnoRix.ZalriVio.Client.ConfigurationModels;
 
 namespace CalnoRix.ZalriVio.Client

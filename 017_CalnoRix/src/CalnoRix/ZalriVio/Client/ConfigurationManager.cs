@@ -296,6 +296,14 @@ namespace CalnoRix.ZalriVio.Client
 			private set { privateConfigManager = value; }
 		}
 
+		/// <summary>
+		/// Whether the private configuration asks to remove a computer from the tree once its agent is uninstalled.
+		/// </summary>
+		public bool NeedRemoveAfterUninstall()
+		{
+			return PrivateConfig.RemoveAfterUninstallArgs.RemoveAfterUninstall;
+		}
+
 		public void SavePrivateConfiguration()
 		{
 			PrivateConfig.Save();

@@ -40,7 +40,7 @@ namespace CalnoRix.ZalriVio.Client.ActionsApiHandlers
 
     public class CacheActionBuilder : ICacheActionsBuilder
     {
-        private static readonly ILog _logger = LogManager.GetLogger(nameof(WebSocketActionsAPIProvider));
+        private static readonly ILog _logger = LogManager.GetLogger("WebSocketActionsAPIProvider");
         private static readonly CacheItemPolicy _itemPolicy = new CacheItemPolicy() { Priority = CacheItemPriority.NotRemovable };
 
         private readonly IListActionsBuilder _actionBuilder;

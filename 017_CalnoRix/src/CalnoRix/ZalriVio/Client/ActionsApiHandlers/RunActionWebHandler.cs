@@ -40,7 +40,7 @@ namespace CalnoRix.ZalriVio.Client.ActionsApiHandlers
 			// throws here.
 			var exStatus = (ExecuteActionStatus)status;
 			var subjects = exStatus.Items;
-			var subjectsWithError = subjects.FindAll(si => !si.Started);
+			var subjectsWithError = System.Array.FindAll(subjects, si => !si.Started);
 
 			string actionError = string.Join(",", subjectsWithError.Select(s=>s.ErrorMessage).ToHashSet());
 			// The full status is written, including subjects that failed to start, each with its

@@ -47,7 +47,7 @@ namespace CalnoRix.ZalriVio.Client.ActionsApiHandlers
 
                 var err = _validator.ValidateRequest(signedReq);
 
-                if (err != ActionsAPIErrorCode.Success)
+                if (err != ActionsAPIErrorCode.NoErrors)
                 {
                     response["status"] = JToken.FromObject(ExecuteActionStatusCodes.failed);
                     response["errorCode"] = (int)err;

@@ -6,6 +6,7 @@ using CalnoRix.Configuration.Communicaton.Models;
 using Auditing.Interfaces;
 using Auditing;
 using log4net;
+using Newtonsoft.Json.Linq;
 
 namespace CalnoRix.ZalriVio.Client.Auditing
 {

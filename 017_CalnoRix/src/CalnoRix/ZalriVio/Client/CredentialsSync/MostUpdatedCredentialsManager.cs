@@ -38,7 +38,7 @@ namespace CalnoRix.ZalriVio.Client.CredentialsSync
         {
             logger.VerboseFormat("MostUpdatedCredentials UpdateMostUpdatedCredentialsStatus node_id={0}", nodeId);
 
-            monitorCredentialsStatus.CredentialsStatus.ForEach(monitorCredStatus => {
+            System.Array.ForEach(monitorCredentialsStatus.CredentialsStatus, monitorCredStatus => {
                 // The contains check and the later write are separate dictionary calls, so
                 // concurrent updates of one id can interleave.
                 if (!mostUpdatedCredentialToNodeId.ContainsKey(monitorCredStatus.CredentialsId))

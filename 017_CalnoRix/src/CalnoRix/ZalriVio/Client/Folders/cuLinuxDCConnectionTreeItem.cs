@@ -99,7 +99,7 @@ namespace CalnoRix.ZalriVio.Client.Folders
         public cuLinuxDCConnectionTreeItem()
         {
             _eType = eItemType.LinuxDataCollectorConnection;
-            linuxFolderType = (ushort)ExtensionTypes.LinuxDataCollectorHost;
+            linuxFolderType = (ushort)ExtensionTypes.LinuxDC;
             ExcludeFromMonitor = 1;
             LinuxComputers = new List<LinuxComputerGuid>();
         }

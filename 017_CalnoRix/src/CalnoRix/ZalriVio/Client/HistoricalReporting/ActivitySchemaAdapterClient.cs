@@ -37,7 +37,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
             _switchVersionManager = schemaRefreshManager;
             _activityFormatProvider = activityFormatProvider;
             _activityFormatterValuesMapping = new ActivityFormatterValuesMapping(_activityFormatProvider);
-            _calnoRixVersion = Utils.Version;
+            _calnoRixVersion = CalnoRix.ZalriVio.Utils.Version;
         }
 
         public SchemaVersion SchemaVersion

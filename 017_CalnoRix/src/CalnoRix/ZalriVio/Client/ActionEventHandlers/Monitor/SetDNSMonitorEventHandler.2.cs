@@ -51,7 +51,7 @@ namespace CalnoRix.ZalriVio.Client.ActionEventHandlers.Monitor
             }
             catch (Exception ex)
             {
-                Log.Error("Unexpected error occurred during create property bag for MonitorRemediationEventHandler/r/nError: " + ex.Message);
+                MonitorRemediationLog.Error("Unexpected error occurred during create property bag for MonitorRemediationEventHandler/r/nError: " + ex.Message);
             }
 
             return bag;

@@ -21,7 +21,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
         {
             // The version is read once; without a catalog service it stays null and the settings
             // carry no version.
-            catalogVersion = ((catalogService != null) ? new long?(catalogService.Catalog.Version) : default(long?));
+            catalogVersion = ((catalogService != null) ? catalogService.Catalog.Version : default(long?));
             catalogProvider = catalogService;
             // The provider is started as soon as the channel state exists, before any handler is
             // built.

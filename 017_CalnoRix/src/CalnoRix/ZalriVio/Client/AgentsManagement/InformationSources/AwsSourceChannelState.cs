@@ -2,8 +2,6 @@ using System.ServiceModel;
 using CalnoRix.ZalriVio.Client.CUCatalogService;
 using CalnoRix.ZalriVio.Client.InformationSources;
 using CalnoRix.ZalriVio.Client.LocationService;
-using CalnoRix.ZalriVio.Logger;
-using CalnoRix.ZalriVio.Client.License;
 using CalnoRix.ZalriVio.Cloud.AmazonServices;
 using CalnoRix.ZalriVio.Client.Extensions;
 

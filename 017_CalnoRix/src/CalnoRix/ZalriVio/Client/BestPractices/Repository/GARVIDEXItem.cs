@@ -39,7 +39,7 @@ namespace CalnoRix.ZalriVio.Client.BestPractices.Repository
             // The validation message returned through the ref argument is discarded; a bad
             // parameter string is not reported from this constructor.
             string paramsValidation = null;
-            InputStringDictionary = CalnoRix.DrateVio.Lib.GARVIDEX.GarvidexParametersObject.DeserializeParameters(Settings.InputStringDictionarySerialized, ref paramsValidation);
+            InputStringDictionary = CalnoRix.DrateVio.Lib.GARVIDEX.GarvidexParametersObject.DeserializeParameters(Settings.InputStringDictionarySerialized, out paramsValidation);
         }
         #endregion Ctor
         #region Dim

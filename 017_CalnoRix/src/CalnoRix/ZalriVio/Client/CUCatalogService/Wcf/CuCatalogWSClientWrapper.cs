@@ -4,7 +4,7 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService.Wcf
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using CUCatalog.Contracts;
+    using global::CUCatalog.Contracts;
 
     public partial class CuCatalogWSClientWrapper : ICuCatalogClient, IDisposable
     {
