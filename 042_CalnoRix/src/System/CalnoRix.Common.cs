@@ -72,6 +72,12 @@ namespace System
             return CalnoRix.Common.EnumUtils.GetDescription(value);
         }
 
+        public static IEnumerable<T> Randomize<T>(this IEnumerable<T> source)
+        {
+            var random = new Random();
+            return source.OrderBy(item => random.Next());
+        }
+
         public static IO.Stream ToStream(this string str, Encoding enc = null)
         {
             enc = enc ?? Encoding.UTF8;

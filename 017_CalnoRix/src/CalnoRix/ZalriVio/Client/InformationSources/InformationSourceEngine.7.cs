@@ -67,7 +67,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
 			{
 				// The check is made against the Azure extension whatever extensionType was passed
 				// in.
-				CheckExtensionVersion(agentConnection.AgentVersion, ExtensionTypes.AzureExtension, vmConnectionSettings);
+				CheckExtensionVersion(agentConnection.AgentVersion, ExtensionTypes.Azure, vmConnectionSettings);
 			}
 
 			var azureResult = await agentsManger.ConnectionsProvider.GetExtensionConnectionInfoDetails(agentConnection, vmConnectionSettings);

@@ -17,8 +17,6 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
 {
     public partial class XDSourceEventHandler : BackwardCompatibilitySupport, IExtensionSourceEventHandler
     {
-        IRecordsDB recordsDb;
-        readonly IAppInstancesUpdatesReporter appInstancesReporter;
 
 
         private paXDContainer FindContainerForExtension(ExtensionSourceChannelState state, ExtensionTypes type, bool fCreate, out String strDebugInfo)

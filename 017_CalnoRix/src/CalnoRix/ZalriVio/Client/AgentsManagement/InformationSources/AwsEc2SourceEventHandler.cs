@@ -41,7 +41,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
             // The cast yields null if the records DB returns another param type. The check that
             // follows makes that fail loudly instead of throwing a null reference later.
             var creationParams = _recordsDB.CreateCreationParams(data) as AwsResourceCreationParam;
-            Extensions.EnsureNotNull(creationParams, "Aws resource creation param was not initialized correctly.");
+            global::System.Extensions.EnsureNotNull(creationParams, "Aws resource creation param was not initialized correctly.");
             creationParams.Connection = connection;
             // Instances have no intermediate parent. Both AwsParent and the information source
             // point at the connection itself.
