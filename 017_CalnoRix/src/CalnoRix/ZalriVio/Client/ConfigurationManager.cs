@@ -299,6 +299,13 @@ namespace CalnoRix.ZalriVio.Client
 		public IIncidentScheduleConfigsComponent IncidentScheduleConfigsComponent => incidentScheduleConfigsComponent;
 		public ICopBackupAndZipConfigurationComponent CopBackupAndZipConfigurationComponent => copBackupAndZipConfigurationComponent;
 		public IUploaderSettingsComponent UploaderSettingsComponent => uploaderSettingsComponent;
+		/// <summary>
+		/// Whether the private configuration asks to remove a computer from the tree once its agent is uninstalled.
+		/// </summary>
+		public bool NeedRemoveAfterUninstall()
+		{
+			return PrivateConfig.RemoveAfterUninstallArgs.RemoveAfterUninstall;
+		}
 
 		public void SavePrivateConfiguration()
 		{
