@@ -1,3 +1,4 @@
+using System;
 using CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources;
 using CalnoRix.ZalriVio.Client.AgentsManagement.WeightCalculation;
 using CalnoRix.ZalriVio.Client.InformationSources;

@@ -88,7 +88,7 @@ namespace A
         /// <returns>Counter threshold model</returns>
         private static CounterThresholdDescriptorModel ToModel(this CounterThresholdDescriptor uiDescriptor)
         {
-            return new CounterThresholdDescriptorModel(uiDescriptor.Threshold, uiDescriptor.DurationInSeconds, uiDescriptor.TimeUnits, uiDescriptor.LoadValue, uiDescriptor.Enabled);
+            return new CounterThresholdDescriptorModel(uiDescriptor.Threshold, uiDescriptor.DurationInSeconds, (ZalriVio.Common.Enums.TimeUnits)uiDescriptor.TimeUnits, uiDescriptor.LoadValue, uiDescriptor.Enabled);
         }
 
         /// <summary>

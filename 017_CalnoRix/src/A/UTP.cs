@@ -46,7 +46,7 @@ namespace A
                     ?.ReportEvent(
                         eventName,
                         "AppInstanceUpdates",
-                        statValueType: null,
+                        message: null,
                         eventData);
 
                 // Example output: Name='x' Id='5'. A null Item2 renders as ''.

@@ -9,6 +9,7 @@ using ZalriVio.ConfigurationModels.Models.VirtualExpertConfiguration;
 using CalnoRix.Core.Auditing;
 using CalnoRix.ZalriVio.Client;
 using System.Linq;
+using DefaultRunAction = ZalriVio.Common.Enums.DefaultRunAction;
 
 
 namespace FolderTreeSync

@@ -1,6 +1,7 @@
 using System;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Schema;
+using CalnoRix.ZalriVio.Schema.Common;
 
 namespace FolderTreeSync
 {

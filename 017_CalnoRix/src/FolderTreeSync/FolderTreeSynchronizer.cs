@@ -169,7 +169,7 @@ namespace FolderTreeSync
                             TreeNode<cuFolderTreeItem> existingNode = null;
                             // B may already have been linked under its old parent, so it is
                             // detached before being placed under the root.
-                            if (tree.TryGetNode(parentNode.Data, ref existingNode))
+                            if (tree.TryGetNode(parentNode.Data, out existingNode))
                             {
                                 tree.RemoveNode(existingNode.Data, parentNode.Data);
                             }
@@ -181,7 +181,7 @@ namespace FolderTreeSync
                             TreeNode<cuFolderTreeItem> existingNode = null;
                             // A folder already placed, for example under the root when a loop was
                             // broken, is not linked a second time.
-                            if (!tree.TryGetNode(folderNode.Data, ref existingNode))
+                            if (!tree.TryGetNode(folderNode.Data, out existingNode))
                             {
                                 tree.AddNode(parentNode, folderNode);
                             }

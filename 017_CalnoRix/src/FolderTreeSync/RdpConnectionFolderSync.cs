@@ -34,7 +34,7 @@ using ZalriVio.ConfigurationModels.Models.TreeItems;
             {
                 // The only type reported, so this handler is not asked about folders or other item
                 // kinds.
-                yield return ZalriVio.Common.Enums.FolderItemType.RDPConnection;
+                yield return ZalriVio.Common.Enums.FolderItemType.RdpConnection;
             }
         }
 

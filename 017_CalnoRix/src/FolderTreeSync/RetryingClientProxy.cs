@@ -60,7 +60,7 @@ namespace FolderTreeSync
         {
             // Replaces the proxy before the next attempt, but work closes over whatever it
             // captured; it must read ClientProxy on each call to use the recreated client.
-            ClientProxy = Getter.TryGetClient<TClient>(shouldRecreateClient: true).Proxy;
+            ClientProxy = Getter.TryGetClient<TClient>(forceNew: true).Proxy;
         }
     }
 }

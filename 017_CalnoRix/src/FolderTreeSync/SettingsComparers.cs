@@ -28,7 +28,7 @@ namespace FolderTreeSync
                     featureSettings => featureSettings
                 ),
                 (legacyModel, modernModel) => modernModel.DisplayName == legacyModel.DisplayName
-                        && modernModel.Flags == legacyModel.OptionsFlags
+                        && (HypervisorConnectViaOptions)modernModel.Flags == legacyModel.OptionsFlags
                         && modernModel.Priority == legacyModel.Priority
             );
         }

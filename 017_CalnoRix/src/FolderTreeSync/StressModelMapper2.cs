@@ -71,7 +71,7 @@ namespace FolderTreeSync
             return new CounterThresholdDescriptorModel(
                 descriptor.Threshold,
                 descriptor.DurationInSeconds,
-                descriptor.TimeUnits,
+                (global::ZalriVio.Common.Enums.TimeUnits)descriptor.TimeUnits,
                 descriptor.LoadValue,
                 descriptor.Enabled);
         }

@@ -176,7 +176,7 @@ namespace Dashboards.Shared
                 descriptors[i] = new ProviderDescriptor() 
                 {
                     BasePath = machine.Name,
-                    Type = ProviderType.Shares
+                    Type = ProviderType.Share
                 };
                 i++;
             }

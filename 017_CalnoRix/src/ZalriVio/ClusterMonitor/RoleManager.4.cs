@@ -119,7 +119,7 @@ namespace ZalriVio.ClusterMonitor
             Dictionary<string, NodeDataAccessor> nodes = recordsDb
                 .Query("Nodes")
                 .Select(x => new NodeDataAccessor(x))
-                .ToDictionary(x => x.NodeId, StringComparer.OrdinalIgnoreCase);
+                .ToDictionary(x => x.Id, StringComparer.OrdinalIgnoreCase);
 
             foreach (IGrouping<eRole, RoleDataAccessor> group in persistRoles)
             {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Schema;
+using CalnoRix.ZalriVio.Schema.Common;
 
 namespace paClient.Core
 {

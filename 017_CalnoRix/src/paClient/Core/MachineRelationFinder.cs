@@ -10,6 +10,8 @@ namespace paClient.Core
 	/// </summary>
 	internal class MachineRelationFinder : RemoteRelationFinderAbs
 	{
+		private readonly eEntityType outputEntityType;
+
 		public MachineRelationFinder(eEntityType outputEntityType)
 		{
 			this.outputEntityType = outputEntityType;

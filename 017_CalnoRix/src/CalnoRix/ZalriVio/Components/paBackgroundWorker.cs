@@ -3,6 +3,7 @@ using System.Threading;
 using CalnoRix.Threading;
 using CalnoRix.General;
 using CalnoRix.ZalriVio.Client.Records;
+using dlgNonCriticalErrorOccured = CalnoRix.WMI.wmiHelperFunctions.dlgNonCriticalErrorOccured;
 
 
 namespace CalnoRix.ZalriVio.Components

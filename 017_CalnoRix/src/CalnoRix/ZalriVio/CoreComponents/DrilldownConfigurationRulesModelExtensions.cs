@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Collections.Generic;
 using ZalriVio.ConfigurationModels.Models.DrilldownConfigurationRules;
 using ZalriVio.ConfigurationModels.Models.DrillDownConfiguration;
 using ZalriVio.Common.Enums;

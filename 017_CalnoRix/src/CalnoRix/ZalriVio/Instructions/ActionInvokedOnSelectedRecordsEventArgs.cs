@@ -19,7 +19,7 @@ namespace CalnoRix.ZalriVio.Instructions
         /// <summary>
         /// The records the action was invoked on.
         /// </summary>
-        public IEnumerable SelectedRecords { get; private set; }
+        public IEnumerable SelectedRecords { get; set; }
 
         /// <summary>
         /// The properties the action will run with.

@@ -12,7 +12,7 @@ namespace CalnoRix.ZalriVio.Instructions
     {
         static DisableMaintenanceModeEventHandler()
         {
-            Log = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
+            LOG = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
         }
 
         #region Action Events

@@ -18,6 +18,8 @@ namespace CalnoRix.ZalriVio.Instructions
     /// </summary>
     public class MonitorManagementActionsHandler : EngineActionHandler
     {
+        private static readonly log4net.ILog log = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
+
         public MonitorManagementActionsHandler() : base()
         {
         }

@@ -79,7 +79,7 @@ namespace CalnoRix.ZalriVio.Instructions
             //Set the old affinity
             ProcessAffinityClass processAffinity = process.oData.GetPropertyValue<ProcessAffinityClass>("sAffinity");
             // The current affinity is saved as oldAffinity.
-            long affinityValue = processAffinity.GetAffinity();
+            long affinityValue = (long)processAffinity.GetAffinity();
             e.Config.SetProperty("oldAffinity", affinityValue);
         }
 
@@ -165,7 +165,7 @@ namespace CalnoRix.ZalriVio.Instructions
             if (recordsSelected.Count == 1)
             {
                 ProcessAffinityClass processAffinity = selectedProcess.oData.GetPropertyValue<ProcessAffinityClass>("sAffinity");
-                affinityValue = processAffinity.GetAffinity();
+                affinityValue = (long)processAffinity.GetAffinity();
             }
             e.PropertyBag.TrySetValue("oldAffinity", affinityValue);
         }

@@ -37,6 +37,8 @@ namespace CalnoRix.ZalriVio.Instructions
             public const string FLAG = "Flag";
         }
 
+        protected static ILog LOG;
+
         #region Constructors
         public XenDesktopActionEventHandler()
         {

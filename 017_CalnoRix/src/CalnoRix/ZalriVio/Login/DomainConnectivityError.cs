@@ -13,8 +13,8 @@ using System.Net.NetworkInformation;
 using System.Net.Http;
 using System.Net.Sockets;
 using ZalriVio.Common.Enums;
-using LogLevel = SyslogNet.Client.Serialization.Level;
-using Facility = SyslogNet.Client.Serialization.Facility;
+using LogLevel = SyslogNet.Client.Severity;
+using Facility = SyslogNet.Client.Facility;
 
 namespace CalnoRix.ZalriVio.Login
 {

@@ -1,6 +1,7 @@
 using ZalriVio.ConfigurationModels.DataObjects;
 using CalnoRix.ZalriVio.Client.WebClients;
 using System;
+using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Newtonsoft.Json;

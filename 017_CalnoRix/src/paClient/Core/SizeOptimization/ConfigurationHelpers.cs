@@ -17,7 +17,7 @@ namespace paClient.Core.SizeOptimization
         {
             // ToDictionary throws ArgumentException if two models share an ObjectGuid, so
             // duplicate server keys fail here instead of comparing as different.
-            return !ConfigurationHelpers.HaveSameItems<HypervisorConnectViaSettings, DataCollectorSettingsModel>(settings, (models != null ? models.ToDictionary((DataCollectorSettingsModel model) => model.ObjectGuid, (DataCollectorSettingsModel model) => model) : null), (HypervisorConnectViaSettings setting, DataCollectorSettingsModel model) => model.DisplayName == setting.DisplayName && model.Flags == setting.OptionsFlags && model.Priority == setting.Priority);
+            return !ConfigurationHelpers.HaveSameItems<HypervisorConnectViaSettings, DataCollectorSettingsModel>(settings, (models != null ? models.ToDictionary((DataCollectorSettingsModel model) => model.ObjectGuid, (DataCollectorSettingsModel model) => model) : null), (HypervisorConnectViaSettings setting, DataCollectorSettingsModel model) => model.DisplayName == setting.DisplayName && (HypervisorConnectViaOptions)model.Flags == setting.OptionsFlags && model.Priority == setting.Priority);
         }
 
         /// <summary>

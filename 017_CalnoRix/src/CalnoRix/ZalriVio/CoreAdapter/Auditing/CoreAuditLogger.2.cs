@@ -28,7 +28,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter.Auditing
                 var initiatedBy = GetInitiatedBy();
                 string guid = Guid.NewGuid().ToString();
                 var actionAudit = AuditEntryCreator.CreateAuditEntry<ActionAuditLogEntry>(guid, updateAuditDetails.Activity);
-                actionAudit.GroupId = _groupId;
+                actionAudit.GroupId = _groupdId;
                 actionAudit.ObjectGuid = updateAuditDetails.ObjectGuid;
                 actionAudit.ObjectType = updateAuditDetails.ObjectType;
                 actionAudit.ObjectFolderPath = updateAuditDetails.ObjectFolderPath;
@@ -39,7 +39,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter.Auditing
                 actionAudit.Details = new Core.Auditing.AuditObjectDetails((Dictionary<string, object>)updateAuditDetails.Details);
                 // Uses &= rather than stopping early, so a failed insert does not prevent the rest
                 // being written.
-                retVal &= await _auditLogComponentClient.InsertLogEntry(actionAudit).ConfigureAwait(false);
+                retVal &= await _auditingManager.InsertLogEntry(actionAudit).ConfigureAwait(false);
             }
 
             return retVal;

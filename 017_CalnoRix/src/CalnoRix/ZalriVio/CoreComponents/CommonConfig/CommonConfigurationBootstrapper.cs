@@ -19,11 +19,11 @@ namespace CalnoRix.ZalriVio.CoreComponents.CommonConfig
             // Each component is a single global instance registered under its specific interface
             // and both common configuration interfaces, so the same object receives both module
             // data and legacy events.
-            director.SetService<ICommonIncidentTriggersComponent, ICommonConfigurationComponent, ICommonConfigurationComponentWithLegacyModeSupport, IncidentTriggersConfig>(isGlobal: true);
+            director.SetService<ICommonIncidentTriggersComponent, ICommonConfigurationComponent, ICommonConfigurationComponentWithLegacyModeSupport, IncidentTriggersConfig>(singleton: true);
 
-			director.SetService<ICommonContextualNavigationRulesComponent, ICommonConfigurationComponent, ICommonConfigurationComponentWithLegacyModeSupport, CommonDrilldownRulesComponent>(isGlobal: true);
+			director.SetService<ICommonContextualNavigationRulesComponent, ICommonConfigurationComponent, ICommonConfigurationComponentWithLegacyModeSupport, CommonDrilldownRulesComponent>(singleton: true);
 
-			director.SetService<ICommonScriptActionRulesComponent, ICommonConfigurationComponent, ICommonConfigurationComponentWithLegacyModeSupport, CommonDrilldownRulesConfig>(isGlobal: true);
+			director.SetService<ICommonScriptActionRulesComponent, ICommonConfigurationComponent, ICommonConfigurationComponentWithLegacyModeSupport, CommonDrilldownRulesConfig>(singleton: true);
 		}
     }
 }

@@ -14,6 +14,8 @@ namespace paClient.Core.FolderTreeSync.Mappings
         /// Used during construction, so it is assigned before the mapping records are parsed.
         /// </summary>
         protected readonly IDnsNameMappingLogger _logger;
+
+        private readonly List<(BuiltInSyncMappingMode mode, string from, string to)> _mappings;
         
         /// <summary>
         /// An empty return means the machine is left out of the folder.
