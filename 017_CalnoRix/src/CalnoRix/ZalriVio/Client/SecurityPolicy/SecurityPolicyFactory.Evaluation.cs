@@ -48,7 +48,7 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
         /// </summary>
         private void EvaluateFromMonitor(ISecurableRecord record, string entryId, bool includeSubFolders)
         {
-            EvaluateRightOrCustomPermission(record, entryId);
+            EvaluateOrThrow(record, entryId);
 
             if (!includeSubFolders || !(record is paFolderRecord folder))
             {
@@ -59,8 +59,16 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
             {
                 if (subFolder.SecurableRecord != null)
                 {
-                    EvaluateRightOrCustomPermission(subFolder.SecurableRecord, entryId);
+                    EvaluateOrThrow(subFolder.SecurableRecord, entryId);
                 }
+            }
+        }
+
+        private void EvaluateOrThrow(ISecurableRecord record, string entryId)
+        {
+            if (!EvaluateRightOrCustomPermission(record, entryId))
+            {
+                throw new EvaluationFailedException("Entry " + entryId + " is not allowed.");
             }
         }
 
