@@ -63,6 +63,8 @@ namespace License.WS.Shared.DataContracts
         [DataMember]
         public int NetScalerRestrictions { get; set; }
         [DataMember]
+        public int InsightsHistoryDepth { get; set; }
+        [DataMember]
         public int LinuxRestrictions { get; set; }
         [DataMember]
         public bool AutomatedActions { get; set; }

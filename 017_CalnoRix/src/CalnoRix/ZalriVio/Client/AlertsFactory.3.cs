@@ -123,6 +123,11 @@ namespace CalnoRix.ZalriVio.Client
             return null;
         }
 
+        public paFolderRecord FindFolder(string folderGuid)
+        {
+            return ConsoleEngine.FolderTree.FindRecordByGuid(folderGuid) as paFolderRecord;
+        }
+
         [IncidentsManager]
         protected override void ConfigurationManager_PublicConfigurationUnloaded(object sender, ConfigurationEventArgs<PublicConfiguration> e)
         {

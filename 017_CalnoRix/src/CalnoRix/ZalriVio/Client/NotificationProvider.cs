@@ -50,11 +50,11 @@ namespace CalnoRix.ZalriVio.Client
 
         /// <summary>
         /// Push and e-mail management are enabled only when the current session logged in with
-        /// OnlineStatus.Full; this assumes CurrentSession is set.
+        /// OnlineStatus.Online; this assumes CurrentSession is set.
         /// </summary>
-        public bool IsPushNotificationsManagerEnabled => m_SessionProvider.CurrentSession.LoginMode == OnlineStatus.Full;
+        public bool IsPushNotificationsManagerEnabled => m_SessionProvider.CurrentSession.LoginMode == OnlineStatus.Online;
 
-        public bool IsEmailNotificationsManagerEnabled => m_SessionProvider.CurrentSession.LoginMode == OnlineStatus.Full;
+        public bool IsEmailNotificationsManagerEnabled => m_SessionProvider.CurrentSession.LoginMode == OnlineStatus.Online;
 
         /// <summary>
         /// Replaces the device list without raising OnFireUserDevicesChanged, unlike
@@ -177,7 +177,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             foreach (UserDeviceInfo device in this.UserDevices)
             {
-                if (device.eStatus == global::Notifications.Lib.eDeviceStatus.Active)
+                if (device.eStatus == global::Notifications.Lib.eDeviceStatus.Activated)
                 {
                     return true;
                 }

@@ -119,7 +119,7 @@ namespace CalnoRix.ZalriVio.Client
                     else
                     {
 
-                        var responseProx = OpEngine.Response as UMPrivateCloud.Lib.Data.PrivateGetOrgMembersResponse;
+                        var responseProx = OpEngine.Response as CalnoRix.UMPrivateCloud.Lib.Data.PrivateGetOrgMembersResponse;
                         if (responseProx != null)
                         {
                             _orgMembersList.AddRange(responseProx.OrgUsers);
@@ -289,7 +289,7 @@ namespace CalnoRix.ZalriVio.Client
             var opReq = new OperationRequest
             {
                 Type = OperationType.GetOrgMembers,
-                Request = new GetOrgMembersRequest { AppVersion = Version.ToString() },
+                Request = new GetOrgMembersRequest { AppVersion = CalnoRix.ZalriVio.Utils.Version.ToString() },
                 CallBack = OnGetOrgMembers,
                 Tag = callback
             };

@@ -100,7 +100,7 @@ namespace CalnoRix.ZalriVio.Client
             return triggers
                 .Where(trigger => trigger.Enabled)
                 .SelectMany(trigger => trigger.Actions)
-                .Where(action => action.TriggerActionType == eIncidentTaskType.ExecuteSbaScript)
+                .Where(action => action.TriggerActionType == eIncidentTaskType.RunAction)
                 .SelectMany(action => action.Properties)
                 .Where(property => string.Equals(property.Name, OUTPUT_DESTINATION_ACTION_ID_FIELD))
                 .Select(property => property.Value)

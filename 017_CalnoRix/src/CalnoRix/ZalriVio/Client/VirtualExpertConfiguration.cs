@@ -29,7 +29,7 @@ namespace CalnoRix.ZalriVio.Client
                     EnablePostNavigationHighlights = true,
                     DontDisplayHighlightsForUnstressedMetrics = true,
                     EnableFeedbackCollection = true,
-                    DefaultBehaviorRunAction = DefaultRunAction.DisplayPopUpDialog
+                    DefaultBehaviorRunAction = DefaultRunAction.AskTheUser
 
                 };
             }
@@ -95,7 +95,7 @@ namespace CalnoRix.ZalriVio.Client
                 }
                 catch
                 {
-                    return DefaultRunAction.DisplayPopUpDialog;
+                    return DefaultRunAction.AskTheUser;
                 }
 
             }
@@ -124,8 +124,8 @@ namespace CalnoRix.ZalriVio.Client
         }
 
         /// <summary>
-        /// A boxed value of another type fails the cast and is reported as View, which is not the
-        /// same fallback as the property getter's DisplayPopUpDialog.
+        /// A boxed value of another type fails the cast and is reported as DefaultDrillDown, which is not the
+        /// same fallback as the property getter's AskTheUser.
         /// </summary>
         public override object GetVal(object val)
         {
@@ -135,7 +135,7 @@ namespace CalnoRix.ZalriVio.Client
             }
             catch
             {
-                return DefaultRunAction.View.ToString();
+                return DefaultRunAction.DefaultDrillDown.ToString();
             }
         }
     }

@@ -56,7 +56,7 @@ namespace CalnoRix.ZalriVio.Client
 
         public bool IsSameValues(sxColumnConfig otherColumnConfig)
         {
-            return Utils.AreObjectsEqual<sxColumnConfig>(this, otherColumnConfig);
+            return CalnoRix.ZalriVio.Utils.AreObjectsEqual<sxColumnConfig>(this, otherColumnConfig);
         }
 
         #endregion

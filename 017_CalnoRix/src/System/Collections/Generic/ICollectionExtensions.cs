@@ -10,5 +10,15 @@ namespace System.Collections.Generic
             foreach (T item in items)
                 collection.Add(item);
         }
+
+        /// <summary>
+        /// Adds the given items in their order, skipping the null ones.
+        /// </summary>
+        public static void AddNonNullItems<T>(this ICollection<T> collection, params T[] items) where T : class
+        {
+            foreach (T item in items)
+                if (item != null)
+                    collection.Add(item);
+        }
     }
 }

@@ -45,7 +45,7 @@ namespace CalnoRix.ZalriVio.Client.Login
             {
                // Keeps the first identity per FQDN, compared case-insensitively, then keeps those
                // whose domain connection applied; the resulting dictionary is not read afterwards.
-               var monitorSettingsDataGrouppedByFQDN = monitorCachedSettings.AllIdentities.GroupBy(setting => setting.FQDN).ToDictionary(group => group.Key, group => group.First(), StringComparer.OrdinalIgnoreCase).Values.Where(this.TryApplyDomainConnection).ToDictionary(identity => identity.FQDN, StringComparer.OrdinalIgnoreCase);
+               var monitorSettingsDataGrouppedByFQDN = monitorCachedSettings.AllIdentities.GroupBy(setting => setting.ComputerDomainFQDN).ToDictionary(group => group.Key, group => group.First(), StringComparer.OrdinalIgnoreCase).Values.Where(this.TryApplyDomainConnection).ToDictionary(identity => identity.ComputerDomainFQDN, StringComparer.OrdinalIgnoreCase);
                // Cleared only after all connections were tried, even if some failed to apply.
                this.errorsBuffer.RemoveByType(eErrorStatus.PrimaryDomain);
             }

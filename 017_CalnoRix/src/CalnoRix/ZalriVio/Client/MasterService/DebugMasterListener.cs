@@ -7,7 +7,7 @@ using CalnoRix.ZalriVio.Client.Interfaces;
 using ZalriVio.ClusterMonitor;
 namespace CalnoRix.ZalriVio.Client.MasterService
 {
-    public class DebugMasterListener : ClusterMonitor.NodesManager.ClusterBehavior
+    public class DebugMasterListener : ClusterMonitor.ClusterBehavior
     {
         private IClusterController _clusterController;
         private string _masterAddress;

@@ -30,6 +30,11 @@ namespace CalnoRix.ZalriVio.Client.MasterService
       return response;
     }
 
+    public CheckMasterStatusResponse GetMasterStatus(CheckMasterStatusRequest request)
+    {
+      return CheckMasterStatus(request);
+    }
+
     /// <summary>
     /// Checkout needs no action here.
     /// </summary>

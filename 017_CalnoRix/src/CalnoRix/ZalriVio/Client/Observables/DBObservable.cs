@@ -347,7 +347,7 @@ namespace CalnoRix.ZalriVio.Client.Observables
         {
             try
             {
-                _stat.Dispose();
+                ServiceDirector.TryGetService<IStatsController>()?.RemoveStat(_stat);
             }
             catch { }
 

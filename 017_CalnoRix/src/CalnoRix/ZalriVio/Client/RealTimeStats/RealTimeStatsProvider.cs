@@ -42,7 +42,7 @@ namespace CalnoRix.ZalriVio.Client.RealTimeStats
               if (response != null)
               {
                 // A null response keeps the previous upload method.
-                _uploadMethod = response.UploadMethod;
+                _uploadMethod = (RealTimeStatsUploadMethod)response.UploadMethod;
               }
 
               return response;

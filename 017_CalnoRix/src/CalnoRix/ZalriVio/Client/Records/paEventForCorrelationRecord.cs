@@ -27,7 +27,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
         public override eEntityType EntityType
         {
-            get { return eEntityType.EventForCorrelation; }
+            get { return eEntityType.EventsForCorrelation; }
         }
 
         public override String sFolderPath

@@ -22,10 +22,9 @@ namespace CalnoRix.ZalriVio.Client.Records
         }
 
         /// <summary>
-        /// Casts Properties to SynchronizedDictionary and indexes "Name", so a missing entry throws
-        /// rather than yielding null, unlike the key.
+        /// Indexes "Name", so a missing entry throws rather than yielding null, unlike the key.
         /// </summary>
-        public override string NameColumn => ((SynchronizedDictionary<string, RecordProperty>)Properties)["Name"].Value.ToString();
+        public override string NameColumn => Properties["Name"].Value.ToString();
 
         public override eEntityType EntityType => eEntityType.ProcessGroup;
 

@@ -17,16 +17,13 @@ namespace CalnoRix.ZalriVio.Client.Records
         public List<paProcessRecord> GetSessionProcesses(int sessionId)
         {
             List<paProcessRecord> ret = new List<paProcessRecord>();
-            // Locks the same dictionary that other members of the record set use, so the scan
-            // never sees it mid-update.
-            lock (_dict)
+            // Values is a copy taken under the record set's lock, so the scan never sees it
+            // mid-update.
+            foreach (paProcessRecord record in Values)
             {
-                foreach (paProcessRecord record in _dict.Values)
+                if (record.oData.iSessionID == sessionId)
                 {
-                    if (record.oData.iSessionID == sessionId)
-                    {
-                        ret.Add(record);
-                    }
+                    ret.Add(record);
                 }
             }
             return ret;

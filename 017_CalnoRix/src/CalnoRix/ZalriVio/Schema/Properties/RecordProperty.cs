@@ -81,6 +81,14 @@ namespace CalnoRix.ZalriVio.Schema.Properties
             return MetaData.Adapter.UpdateValue(this, newValue, PropertyUpdateType.InformationUpdate, context);
         }
 
+        /// <summary>
+        /// Sets the stored value directly, without the field's adapter.
+        /// </summary>
+        public void UpdateValue(object newValue)
+        {
+            Value = newValue;
+        }
+
         public override string ToString()
         {
             return PropertyName + "=" + GetStringValue();

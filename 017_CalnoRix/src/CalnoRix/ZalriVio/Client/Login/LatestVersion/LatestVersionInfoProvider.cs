@@ -23,7 +23,7 @@ namespace CalnoRix.ZalriVio.Client.Login.LatestVersion
         public CheckForNewVersionResponse FetchLatestVersion()
         {
             var versionInfoWrapper = new CheckForNewVersionResponse();
-            var currentVersion = Utils.Version;
+            var currentVersion = CalnoRix.ZalriVio.Utils.Version;
             var response = _latestVersionService.GetLatestVersionData();
 
             // Only a strictly newer version fills oNewVersionInfo; for an equal or older one the

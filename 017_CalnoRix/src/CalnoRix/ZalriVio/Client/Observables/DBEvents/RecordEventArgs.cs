@@ -47,9 +47,8 @@ namespace CalnoRix.ZalriVio.Client.Observables.DBEvents
         /// </summary>
         public virtual ICollection<string> AffectedProperties
         {
-            // This cast requires Record.Properties to be a SynchronizedDictionary; any other type
-            // throws InvalidCastException, and a null Record throws before the cast.
-            get { return ((SynchronizedDictionary<string, CalnoRix.ZalriVio.Schema.Properties.RecordProperty>)Record.Properties).Keys; }
+            // A null Record throws.
+            get { return Record.Properties.Keys; }
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace CalnoRix.ZalriVio.Client.Records.AWS
 
         public override eEntityType EntityType
         {
-            get { return (eEntityType.AwsConnection); }
+            get { return (eEntityType.AWSConnection); }
         }
 
         protected override eFolderType GetFolderType()
@@ -193,7 +193,7 @@ namespace CalnoRix.ZalriVio.Client.Records.AWS
             var configuration = AwsConfiguration;
 
             connectSettings.ConnectionId = oGuid.ToString();
-            connectSettings.ExtensionType = eExtensionType.Aws;
+            connectSettings.ExtensionType = (int)global::ZalriVio.Common.Enums.ExtensionTypes.AWS;
             connectSettings.RegionDisplayName = configuration.RegionDisplayName;
             connectSettings.Url = configuration.ServiceUrl;
             connectSettings.User = configuration.AccessKey;

@@ -36,7 +36,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Azure
 
         /// <summary>
         /// The folder path is always updated. A null parent means the current parent is kept. When
-        /// the parent is unchanged, AddComputer is skipped, so the machine is not added twice.
+        /// the parent is unchanged, AddAzureComputer is skipped, so the machine is not added twice.
         /// </summary>
         public void AssociateToParent(string parentPath, paAzureResourceGroup parent)
         {
@@ -52,7 +52,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Azure
                 return;
             }
 
-            parent.AddComputer(this);
+            parent.AddAzureComputer(this);
             Parent = parent;
         }
 
@@ -69,7 +69,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Azure
         {
             get
             {
-                return eEntityType.AzureMachine;
+                return eEntityType.AzureComputer;
             }
 
         }

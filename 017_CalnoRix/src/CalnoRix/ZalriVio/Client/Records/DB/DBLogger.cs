@@ -366,7 +366,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
             {
                 while (_pendingDispatches > 0)
                 {
-                    Monitor.Wait(_pendingLock);
+                    System.Threading.Monitor.Wait(_pendingLock);
                 }
             }
         }
@@ -376,7 +376,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
             lock (_pendingLock)
             {
                 _pendingDispatches--;
-                Monitor.PulseAll(_pendingLock);
+                System.Threading.Monitor.PulseAll(_pendingLock);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 
 namespace CalnoRix.ZalriVio.Client.Records.DB
@@ -45,7 +46,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
                 {
                     return result;
                 }
-                var tempBytes = m_orgByteArrayID.Merge(Encoding.Unicode.GetBytes(value.ToLower()));
+                var tempBytes = m_orgByteArrayID.Concat(Encoding.Unicode.GetBytes(value.ToLower())).ToArray();
                 tempBytes = m_md5.ComputeHash(tempBytes);
                 // MD5 gives 16 bytes, exactly the length a Guid needs.
                 result = new Guid(tempBytes);

@@ -23,7 +23,7 @@ namespace CalnoRix.ZalriVio.Client.Records.LinuxDC
         public event EventHandler ConnectionErrorChanged;
         public event EventHandler StateChanged;
 
-        public override eEntityType EntityType => eEntityType.paLinuxDCConnection;
+        public override eEntityType EntityType => eEntityType.LinuxDC;
         /// <summary>
         /// The getter returns Path and ignores the stored value. A value that was set is therefore
         /// not what is read back.

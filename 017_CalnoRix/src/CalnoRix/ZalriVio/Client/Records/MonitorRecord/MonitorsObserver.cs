@@ -106,7 +106,7 @@ namespace CalnoRix.ZalriVio.Client.Records.MonitorRecord
                     // The exception is logged and reported, not rethrown, so it does not propagate
                     // back into the observable's add callback.
                     _log.Error("Failed to add monitor record to monitor table in main schema model", ex);
-                    _statsController.ReportError("MonitorMetricsError", $"Failed to add monitor:{monitorName} record to the monitor table in the main schema model", ex:ex);
+                    _statsController.ReportError("MonitorMetricsError", $"Failed to add monitor:{monitorName} record to the monitor table in the main schema model", exp:ex);
                 }
 
             }

@@ -46,7 +46,7 @@ namespace CalnoRix.ZalriVio.Client.Records.NetScaler
             UpdateRecordProperties();
         }
 
-        public override eEntityType EntityType => eEntityType.eEntityNetScaler;
+        public override eEntityType EntityType => eEntityType.NetScaler;
 
         #endregion Constructor
         public override string Identity => "NetScaler: " + Convert.ToString(Properties["NetScalerName"].Value);
@@ -154,7 +154,7 @@ namespace CalnoRix.ZalriVio.Client.Records.NetScaler
             var retVal = new VMConnectionSettings()
             {
                 ConnectionId = oGuid.ToString(),
-                ExtensionType = eExtensionType.eNetScaler,
+                ExtensionType = (int)global::ZalriVio.Common.Enums.ExtensionTypes.NetScaler,
                 Url = cs.ServiceIP,
                 User = cs.UserName,
                 Name = cs.sName,

@@ -17,13 +17,13 @@ namespace CalnoRix.ZalriVio.Client.Records.NetScaler
         {
             get
             {
-                return eEntityType.NetScaler_Class;
+                return eEntityType.NetScalerFolder;
             }
         }
 
         protected override eFolderType GetFolderType()
         {
-            return eFolderType.NetScaler_Class;
+            return eFolderType.NetScalerContainer;
         }
 
         public override ICollection<paRecord> GetChildrens()

@@ -47,7 +47,7 @@ namespace CalnoRix.ZalriVio.Client.Records.NetScaler
         {
             return Connection;
         }
-        public override eEntityType EntityType => eEntityType.eEntityNetScaler;
+        public override eEntityType EntityType => eEntityType.NetScaler;
         /// <summary>
         /// This is empty unless a subclass supplies its own identity.
         /// </summary>

@@ -29,11 +29,11 @@ namespace CalnoRix.ZalriVio.Client.Records.Site
             return this.Children.Values.Cast<paRecord>().ToList();
         }
 
-        public override eEntityType EntityType => eEntityType.SiteConnection;
+        public override eEntityType EntityType => eEntityType.Site;
 
         protected override eFolderType GetFolderType()
         {
-            return eFolderType.SiteFarm;
+            return eFolderType.Site;
         }
     }
 }

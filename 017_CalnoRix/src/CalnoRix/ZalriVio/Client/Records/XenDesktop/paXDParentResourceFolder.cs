@@ -35,7 +35,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
 
         protected override eFolderType GetFolderType()
         {
-            return eFolderType.paXDParentResourceFolder;
+            return eFolderType.XDRFolder;
         }
 
         override public string GetRecordName()

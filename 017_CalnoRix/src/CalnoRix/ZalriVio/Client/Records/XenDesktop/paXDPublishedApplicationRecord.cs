@@ -15,7 +15,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
 
         public override eEntityType EntityType
         {
-            get { return eEntityType.XDPublishedApplication; }
+            get { return eEntityType.XDPublishedApplications; }
         }
 
         public override string Identity

@@ -50,7 +50,7 @@ namespace CalnoRix.ZalriVio.Client.SchemaFields.VirtualProperties
                 if (sessionRecord == null)
                     return null;
 
-                return sessionRecord.GetProperty("SessionCreateTime");
+                return sessionRecord.GetPropertyValue("SessionCreateTime");
             }
         }
     }

@@ -51,7 +51,7 @@ namespace CalnoRix.ZalriVio.Client.SchemaFields.VirtualProperties
                 if(sessionRecord == null)
                     return null;
 
-                return sessionRecord.GetProperty("dtLoginTime");
+                return sessionRecord.GetPropertyValue("dtLoginTime");
 
             }
         }

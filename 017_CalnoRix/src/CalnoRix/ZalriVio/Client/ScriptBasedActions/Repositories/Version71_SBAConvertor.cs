@@ -20,7 +20,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
         {
             // Stamping the version makes ShouldConvert false afterwards, so this runs only once
             // per store.
-            store.AppVersion = Utils.Version.ToString();
+            store.AppVersion = CalnoRix.ZalriVio.Utils.Version.ToString();
 
             foreach (KeyValuePair<string, SBADescriptor> pair in scriptCollection)
             {

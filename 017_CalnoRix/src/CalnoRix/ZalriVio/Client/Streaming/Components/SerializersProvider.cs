@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using CalnoRix.ZalriVio.Client.HistoricalReporting;
 using CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader.IOProvider;
 using CalnoRix.ZalriVio.Client.Streaming.Interfaces;
+using CalnoRix.ZalriVio.Client.Streaming.DataTypes;
 using CalnoRix.ZalriVio.Uploader;
 
 namespace CalnoRix.ZalriVio.Client.Streaming.Components

@@ -103,8 +103,8 @@ namespace CalnoRix.ZalriVio.Client.Streaming.FieldDataBuilders
                 }
             }
 
-            // Line is combined with the record's own event type so both flags travel together.
-            return EventTypeEnum.Line | recordEventArgs.EventType;
+            // Event is combined with the record's own event type so both flags travel together.
+            return EventTypeEnum.Event | recordEventArgs.EventType;
         }
 
         public override EventTypeEnum GetRelevantEventType(EventTypeEnum eventTypes)

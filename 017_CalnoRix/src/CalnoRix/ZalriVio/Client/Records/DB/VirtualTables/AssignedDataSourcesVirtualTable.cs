@@ -52,7 +52,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
         public override IEnumerable Discover()
         {
             MonitorCluster cluster = _clusterController.Value.Cluster;
-            DBCatalog catalog = cluster.DBCatalog;
+            var catalog = cluster.DBCatalog;
             IRecordsDB table = catalog["Main"];
             ITreeFilter treeFilter = _treeFilter.Value;
             IEnumerable<paRecord> folders = table.Query("Folders");

@@ -145,8 +145,8 @@ namespace CalnoRix.ZalriVio.Client.Streaming.SchemaAdapters.AdapterBuilder
         {
             // default
             IThresholdFilter thresholdItemFilter;
-            // Every Link value other than Any, including unknown ones, falls back to All.
-            if (link == LinkEnum.Any)
+            // Every Link value other than Or, including unknown ones, falls back to All.
+            if (link == LinkEnum.Or)
             {
                 thresholdItemFilter = new AnyThresholdFilter();
             }
