@@ -29,6 +29,12 @@ namespace CalnoRix.DS
 
         public bool IsPrimary { get; set; }
 
+        public string SiteId { get; set; }
+
+        public string SiteName { get; set; }
+
+        public bool IsAssociatedWithDeletedSite { get; set; }
+
         /// <summary>
         /// The friendly name of the key chain item, or null when there is none.
         /// </summary>

@@ -1622,6 +1622,16 @@ namespace CalnoRix.ZalriVio.Client.Records
 
         public object this[string propertyName] => GetPropertyValue(propertyName);
 
+        /// <summary>
+        /// When this record object was made (UTC).
+        /// </summary>
+        public DateTime dWhenRecordCreated => CreatedAt;
+
+        /// <summary>
+        /// When this record was disposed (UTC); DateTime.MinValue while it stands.
+        /// </summary>
+        public DateTime DeletedTime => DisposedAt;
+
         public virtual Guid GetConnectionId()
         {
             return _informationSourceId;
