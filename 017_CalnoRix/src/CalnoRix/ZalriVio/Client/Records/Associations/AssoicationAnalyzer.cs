@@ -98,7 +98,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Associations
             }
 
 
-            Console.WriteLine(report.ToString());
+            System.Console.WriteLine(report.ToString());
             // The report always goes to the console. It is written to the file only when a path is
             // given and the report is not empty.
             if (file != null && report.Length > 0)
