@@ -13,7 +13,7 @@ namespace CalnoRix.General
         /// The messages of the exception and of every inner exception, outermost first, one per
         /// line (or joined by the given separator).
         /// </summary>
-        public static string GetRecursiveException(Exception ex, string separator = "\r\n")
+        public static string GetRecursiveException(this Exception ex, string separator = "\r\n")
         {
             StringBuilder sb = new StringBuilder();
             for (Exception current = ex; current != null; current = current.InnerException)

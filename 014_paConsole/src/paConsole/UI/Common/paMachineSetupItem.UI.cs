@@ -10,7 +10,7 @@ namespace paConsole.UI.Common {
 	/// </summary>
 	class paMachineSetupItemUI : CalnoRix.ZalriVio.Client.paMachineSetupItem {
 		private string _errorDescription;
-		private CalnoRix.ZalriVio.Client.eTestState _testStatus = CalnoRix.ZalriVio.Client.eTestState.eNotRun;
+		private CalnoRix.ZalriVio.Client.eTestState _testStatus = CalnoRix.ZalriVio.Client.eTestState.Skip;
 
 		// define images
 		public static readonly Image ResultSuccess = paConsole.UI.Properties.Resources.Vi;
@@ -40,19 +40,19 @@ namespace paConsole.UI.Common {
 
 		[Browsable( true )]
 		public Image TestStatusImage {
-			// eNotRun and any unknown state show no icon.
+			// Skip and any unknown state show no icon.
 			get {
 				switch ( _testStatus ) {
-					case CalnoRix.ZalriVio.Client.eTestState.eNotRun:
+					case CalnoRix.ZalriVio.Client.eTestState.Skip:
 						return null;
 
-					case CalnoRix.ZalriVio.Client.eTestState.eRunning:
+					case CalnoRix.ZalriVio.Client.eTestState.Waiting:
 						return paMachineSetupItemUI.ResultRunning;
 
-					case CalnoRix.ZalriVio.Client.eTestState.eSuccessful:
+					case CalnoRix.ZalriVio.Client.eTestState.Success:
 						return paMachineSetupItemUI.ResultSuccess;
 
-					case CalnoRix.ZalriVio.Client.eTestState.eFailed:
+					case CalnoRix.ZalriVio.Client.eTestState.Failed:
 						return ResultFail;
 
 					default:

@@ -60,7 +60,7 @@ namespace paConsole.UI.Dialogs
 
         public void Init(paFolderRecord rootFolder, ZalriVioUIManager uiManager, IAuditingManager audit, IAdvancedAuthenticationController advancedAuthenticationController)
         {
-            _isOrganizationUna = Director.CloudDirector.Director.ZalriVioOfflineOrOnPremises;
+            _isOrganizationUna = CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector.Director.ZalriVioOfflineOrOnPremises;
             this.btnApply.Enabled = btnAddEmail.Enabled = btnRemove.Enabled = false;
             // Stays true for the rest of Init so the grid's click and formatting handlers ignore
             // events raised while columns are removed and the data source is bound.

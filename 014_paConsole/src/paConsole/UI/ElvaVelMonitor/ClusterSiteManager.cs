@@ -233,7 +233,7 @@ namespace paConsole.UI.ElvaVelMonitor
 
         private bool isOutboundReadyComputer( cuComputerTreeItem dataSource )
         {
-            return dataSource.IsOutboundReadyComputer( _monitorMgr._mainForm.AgentSettingsComponent );
+            return dataSource.IsOutboundReadyComputer( _monitorMgr.paConsoleEngine.AgentSettingsComponent );
         }
         /// <summary>
         /// Overlapping refreshes are skipped rather than queued, so a call made while one is
@@ -273,7 +273,7 @@ namespace paConsole.UI.ElvaVelMonitor
             int totalMonitorsInt = 0 ;
             try
             {
-                var master = _monitorMgr._mainForm.MasterSvc;
+                var master = _monitorMgr.paConsoleEngine.MasterSvc;
                 if( master != null )
                 {
                     var masterId = master.CurrentMasterDescriptor;
@@ -309,7 +309,7 @@ namespace paConsole.UI.ElvaVelMonitor
                 }
                 // Configured monitors are counted even when no master is known, which can give
                 // "0/N".
-                totalMonitorsInt = _monitorMgr._mainForm.MonitorClientsComponent.Model.Count( isConnectedMonitor );
+                totalMonitorsInt = _monitorMgr.paConsoleEngine.MonitorClientsComponent.Model.Count( isConnectedMonitor );
             }
             catch {
                 // Any failure resets both figures, so the caption shows "0/0" instead of a partial
@@ -348,7 +348,7 @@ namespace paConsole.UI.ElvaVelMonitor
                         connectedOutboundAgentsSum   += monitor.ConnectedOutboundAgents;
                     }
 
-                var folderTreeContainer = _monitorMgr._mainForm.PublicConfiguration.PublicConfig.FolderTree;
+                var folderTreeContainer = _monitorMgr.paConsoleEngine.PublicConfiguration.PublicConfig.FolderTree;
                 // Every kind of data source is counted, including hypervisors and cloud
                 // connections, not only computers.
                 totalDataSourcesInConfig = folderTreeContainer.Computers.Values.Concat<cuTreeItem>(

@@ -254,7 +254,7 @@ namespace paConsole.UI.LinuxDC
          }
          catch (Exception ex)
          {
-            sxTrace.WriteEvent(TraceEventType.Error, sxDebug.GetRecursiveException(ex), null);
+            sxTrace.WriteEvent(TraceEventType.Error, sxDebug.GetRecursiveException(ex), (object[])null);
          }
       }
 

@@ -74,7 +74,7 @@ namespace paConsole.UI.LoginWizards
                 // for any later ChangeEmail or Retry event that passes the same request. It is set
                 // only when a handler is attached.
                 ActivateRequest.AlternativeEmail.ResendLink = true;
-                handler(this, new AccountExpiredEventArgs() { activateUserRequest = ActivateRequest});
+                handler(this, new AccountExpiredEventArgs() { ActivateUserRequest = ActivateRequest});
             }
         }
 
@@ -89,7 +89,7 @@ namespace paConsole.UI.LoginWizards
             EventHandler<AccountExpiredEventArgs> handler = m_ChangeEmailClicked;
             if (handler != null)
             {
-                handler(this, new AccountExpiredEventArgs() { activateUserRequest = ActivateRequest });
+                handler(this, new AccountExpiredEventArgs() { ActivateUserRequest = ActivateRequest });
             }
         }
 
@@ -104,7 +104,7 @@ namespace paConsole.UI.LoginWizards
             EventHandler<AccountExpiredEventArgs> handler = m_RetryClicked;
             if (handler != null)
             {
-                handler(this, new AccountExpiredEventArgs() { activateUserRequest = ActivateRequest });
+                handler(this, new AccountExpiredEventArgs() { ActivateUserRequest = ActivateRequest });
             }
         }
         event EventHandler m_BackToLogin;

@@ -6,6 +6,7 @@ using CalnoRix.ZalriVio.Store;
 using CalnoRix.ZalriVio.Store.Domain;
 using ScriptType = CalnoRix.ZalriVio.Store.Domain.ScriptType;
 using ScriptTimeoutPolicy = CalnoRix.ZalriVio.Store.Domain.ScriptTimeoutPolicy;
+using ScriptConcurrencyMode = CalnoRix.ZalriVio.Store.Domain.ScriptConcurrencyMode;
 using DevComponents.DotNetBar;
 using System;
 using System.ComponentModel;
@@ -152,8 +153,8 @@ namespace CalnoRix.ZalriVio.ScriptBasedActions.UI
 			ComboItem<ScriptTimeoutPolicy> timeoutItem = cmbTimoutPolicy.SelectedItem as ComboItem<ScriptTimeoutPolicy>;
 			ed.eTimeoutPolicy = timeoutItem.Value;
 			ed.Timeout = (int)numTimout.Value;
-			// Checked means Single; unchecked means Unlimited concurrent runs.
-			ed.eConcurrencyMode = ckbDenyMultiple.Checked ? ScriptConcurrencyMode.Single : ScriptConcurrencyMode.Unlimited;
+			// Checked means Single; unchecked means Multiple concurrent runs.
+			ed.eConcurrencyMode = ckbDenyMultiple.Checked ? ScriptConcurrencyMode.Single : ScriptConcurrencyMode.Multiple;
 			ed.UseSdk = ckbUseSdk.Checked;
 		}
 		private int _Index;

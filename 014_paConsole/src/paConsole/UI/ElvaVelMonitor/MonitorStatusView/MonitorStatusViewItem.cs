@@ -84,7 +84,7 @@ namespace paConsole.UI.ElvaVelMonitor.MonitorStatusView
             }
             switch (status)
             {
-                case eMonitorClientState.OK:
+                case eMonitorClientState.Ready:
                     this.Img = m_imgGreen;
                     break;
                 case eMonitorClientState.Warning:

@@ -231,7 +231,7 @@ namespace paConsole.UI.IncidentTriggers.AddEditTrigger
             var repositoryRecord = node.Tag as paRepositoryRecord;
             // Null is passed through when the Tag is not a paRepositoryRecord.
             return _redesingedMachineExporerImages.GetImageIndexByTypeWithMark(
-                repositoryRecord, addWarningMarkOnFolderIsNeeded: true);
+                repositoryRecord, inherit: false);
         }
 
 

@@ -125,11 +125,11 @@ namespace paConsole.UI.StressSettings.AlertsSettings
                 // Only e-mail and phone-number alerts are offered. Other alert types are skipped.
                 switch (item.AlertType)
                 {
-                    case AlertType.E_Mail:
+                    case AlertType.Mail:
                         cbxMail.Items.Add(item);
                         MailList[item.AlertId] = item;
                         break;
-                    case AlertType.PhoneNumber:
+                    case AlertType.SMS:
                         cbxSMS.Items.Add(item);
                         SMSList[item.AlertId] = item;
                         break;
