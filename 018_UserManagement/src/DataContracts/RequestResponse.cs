@@ -962,6 +962,12 @@ namespace UserManagement.DataContracts
                 this.token = value;
             }
         }
+
+        /// <summary>
+        /// May be null when no alternative email is supplied.
+        /// </summary>
+        [DataMember()]
+        public ActivationAlternativeEmail AlternativeEmail { get; set; }
     }
 
     /// <summary>
