@@ -264,6 +264,24 @@ namespace CalnoRix.ZalriVio.Instructions
             
             return oClone;
         }
+
+        /// <summary>
+        /// A plain copy: the same [DataMember] properties and a deep copy of the property bag, with
+        /// the id, status and result kept (Clone resets them).
+        /// </summary>
+        public virtual paAction CloneSimple()
+        {
+            paAction oClone = this.CreateCloneInstance();
+            foreach (PropertyInfo oPI in this.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (oPI.CanRead && oPI.CanWrite && oPI.GetCustomAttributes(typeof(DataMemberAttribute), true).Length != 0)
+                {
+                    oPI.SetValue(oClone, oPI.GetValue(this, null), null);
+                }
+            }
+            oClone.PropertyBag = this.PropertyBag.Clone();
+            return oClone;
+        }
         #endregion
 
         #region "Path manipulation"

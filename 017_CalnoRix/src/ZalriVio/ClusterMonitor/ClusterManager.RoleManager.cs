@@ -83,7 +83,7 @@ namespace ZalriVio.ClusterMonitor
                 foreach (var roleActivationStatus in rolesActivationStatus)
                 {
                     log.Info($@"event_name=activeRoleStatus role_name={roleActivationStatus.Role} activation_status={roleActivationStatus.ActivationStatus} last_update={roleActivationStatus.RequestProperties.UpdateTime}");
-                    var shouldCheckDBActiveState = activeRoles.FirstOrDefault(r => r.ID == roleActivationStatus.RequestProperties.RoleAssignmentId) == null;
+                    var shouldCheckDBActiveState = activeRoles.FirstOrDefault(r => r.ID == roleActivationStatus.RequestProperties.RoleAssignmentId.ToString()) == null;
                     // A status counts as stale when its last update is more than 30 seconds older
                     // than the last replication pull; e.g. pulled at 12:00:40, updated at 12:00:05
                     // gives 35 seconds, so it is stale.
@@ -345,7 +345,7 @@ namespace ZalriVio.ClusterMonitor
                             ActivateNodeRoles(node);
                         }
                         break;
-                    case eNodeState.Offline:
+                    case eNodeState.Disconnected:
                         RemoveRolesFromNode(node);
                         break;
                     default:

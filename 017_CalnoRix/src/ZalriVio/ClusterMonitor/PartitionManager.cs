@@ -71,7 +71,7 @@ namespace ZalriVio.ClusterMonitor
         public PartitionManager(PartitionStorage partitionStorage, MonitorCluster cluster, IPartitionAssigner assigner, IPartitionDivider divider)
         {
             _cluster = cluster;
-            _partitionRecordsDb = cluster.DBCatalog[DBNames.Coordinator];
+            _partitionRecordsDb = cluster.DBCatalog["Coordinator"];
             _partitionStorage = partitionStorage;
             _divider = divider;
             _usageAligner = new UsageAligner(StatsController.GetController());
@@ -535,7 +535,7 @@ namespace ZalriVio.ClusterMonitor
 
         public PartitionToRecordAccessor GetPartitionForItem(string item)
         {
-            return new PartitionToRecordAccessor(_cluster.DBCatalog[DBNames.Coordinator].GetRecord(nameof(PartitionToRecord), item));
+            return new PartitionToRecordAccessor(_cluster.DBCatalog["Coordinator"].GetRecord("PartitionToRecord", item));
         }
 
         public override void EnterCoordinatorState(MembershipState state)
@@ -574,7 +574,7 @@ namespace ZalriVio.ClusterMonitor
         public override void ValidateCoordinatorSchema()
         {
             base.ValidateCoordinatorSchema();
-            var database = _cluster.DBCatalog[DBNames.Coordinator];
+            var database = _cluster.DBCatalog["Coordinator"];
             var parsedNodes = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             database.Query("Nodes").ForEach(c => parsedNodes.Add(c.ID));
             // Node ids are matched case-insensitively. Partitions with no node are also selected
@@ -937,7 +937,7 @@ namespace ZalriVio.ClusterMonitor
                 if (!IsCoordinator()) { return; }
                 try
                 {
-                    var partitionStorageDB = _cluster.DBCatalog[DBNames.Coordinator];
+                    var partitionStorageDB = _cluster.DBCatalog["Coordinator"];
                     // Aligned partition weights are written back in one bulk update.
                     var updatedPartitions = _usageAligner.AlignPartitionsWeight(partitionStorageDB);
                     partitionStorageDB.BulkUpdate(updatedPartitions);

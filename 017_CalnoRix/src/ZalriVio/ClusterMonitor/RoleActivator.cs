@@ -112,7 +112,7 @@ namespace ZalriVio.ClusterMonitor
             role.EnsureNotNull($"Role {request.Role} handler");
 
             m_statsControler?.ReportEvent("ActivateRoleAccepted", "RoleActivator",
-                parameters: buildReportStatsOnActivateDeactivateParams(request, true));
+                args: buildReportStatsOnActivateDeactivateParams(request, true));
 
             lock (role)
             {
@@ -168,7 +168,7 @@ namespace ZalriVio.ClusterMonitor
             catch (Exception ex)
             {
                 StatsController.GetController()?.ReportError("ActiveRoleFailed", "RoleActivator",
-                                parameters: buildReportStatsOnActivateDeactivateParams(request, false));
+                                args: buildReportStatsOnActivateDeactivateParams(request, false));
                 Logger.Error($"failed to activate role {request.Role}", ex);
                 return new ActivateRoleResponse()
                 {
@@ -182,7 +182,7 @@ namespace ZalriVio.ClusterMonitor
             try
             {
                 StatsController.GetController()?.ReportEvent("DeActiveRoleAccepted", "RoleActivator",
-                    parameters: buildReportStatsOnActivateDeactivateParams(request, true));
+                    args: buildReportStatsOnActivateDeactivateParams(request, true));
                 IRoleActivationHandler role = m_roleHandlerFactory.GetRoleHandler(request.Role);
                 role.EnsureNotNull($"Role {request.Role} handler");
 
@@ -219,7 +219,7 @@ namespace ZalriVio.ClusterMonitor
             catch (Exception ex)
             {
                 StatsController.GetController()?.ReportError("DeActiveRoleFailed", "RoleActivator",
-                    parameters: buildReportStatsOnActivateDeactivateParams(request, false));
+                    args: buildReportStatsOnActivateDeactivateParams(request, false));
                 Logger.Error($"failed to Deactivate role {request.Role}", ex);
 
                 return new DeActivateRoleResponse()
@@ -282,7 +282,7 @@ namespace ZalriVio.ClusterMonitor
                 // A stats event is reported only when a deactivation actually happened; the early
                 // returns skip it. Failures are logged and swallowed.
                 StatsController.GetController()?.ReportEvent("DeActiveRoleLocally", "RoleActivator", 
-                                  parameters: buildReportStatsOnActivateDeactivateParams(activationData, reason));
+                                  args: buildReportStatsOnActivateDeactivateParams(activationData, reason));
             }
             catch (Exception ex)
             {

@@ -31,12 +31,12 @@ namespace ZalriVio.ClusterMonitor
             roleEventsChunk.Run(
                 (eventData) =>
                 {
-                    var roleDataAccessor = new RoleDataAccessor(eventData.RecordAdded);
+                    var roleDataAccessor = new RoleDataAccessor(eventData.Record);
                     removedRoles.Add(new Tuple<RoleDataAccessor, bool>(roleDataAccessor, false));
                 },
                 (eventData) =>
                 {
-                    var roleDataAccessor = new RoleDataAccessor(eventData.RecordRemoved);
+                    var roleDataAccessor = new RoleDataAccessor(eventData.Record);
                     removedRoles.Add(new Tuple<RoleDataAccessor, bool>(roleDataAccessor, true));
                 },
                 null

@@ -89,7 +89,7 @@ namespace ZalriVio.ClusterMonitor
         {
             try
             {
-                StatsController.GetController()?.ReportEvent("ActivateRole", nameof(RoleManager), reportData: BuildActivationEventData(role));
+                StatsController.GetController()?.ReportEvent("ActivateRole", nameof(RoleManager), args: BuildActivationEventData(role));
                 log.Info($"Activating role{role.Role} on Node {role.NodeId}");
 
                 var claim = stateMachine.GetMasterPerception();
@@ -142,7 +142,7 @@ namespace ZalriVio.ClusterMonitor
         {
             try
             {
-                StatsController.GetController()?.ReportEvent("DeActivateRole", nameof(RoleManager), reportData: BuildActivationEventData(role));
+                StatsController.GetController()?.ReportEvent("DeActivateRole", nameof(RoleManager), args: BuildActivationEventData(role));
                 log.Info($"DeActivating role{role.Role} on Node {role.NodeId}");
 
                 // When the node is no longer in the cluster there is nothing to call, so the
@@ -210,7 +210,7 @@ namespace ZalriVio.ClusterMonitor
                 role.UpdateTime = DateTime.UtcNow;
                 recordsDb.Update(role.GetDirtyData());
             }
-            StatsController.GetController()?.ReportEvent("RoleStatus", nameof(RoleManager), reportData: BuildRoleStatusEventData(role, status, comment));
+            StatsController.GetController()?.ReportEvent("RoleStatus", nameof(RoleManager), args: BuildRoleStatusEventData(role, status, comment));
         }
 
         /// <summary>
@@ -312,7 +312,7 @@ namespace ZalriVio.ClusterMonitor
                 // assignments instead of throwing.
                 return
                     monitorCluster.DBCatalog["Coordinator"].Query("RoleAssignment")
-                    .Select(r => new RoleDataAccessor(monitorCluster.Diagnostics, r, recordsDb));
+                    .Select(r => new RoleDataAccessor(r));
             }
             catch (Exception ex)
             {

@@ -12,6 +12,7 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.MasterService;
+using CalnoRix.ZalriVio.Client.MasterService;
 
 namespace ZalriVio.ClusterMonitor
 {

@@ -413,7 +413,8 @@ namespace ZalriVio.ClusterMonitor
         public enum RemidiationOperation
         {
             Activate,
-            Deactivate
+            Deactivate,
+            Promote
         }
     }
 }

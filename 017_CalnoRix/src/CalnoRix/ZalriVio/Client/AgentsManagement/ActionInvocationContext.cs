@@ -50,7 +50,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement
         public ActionInvocationContext OnActionStatusChanged(Action<paAction,DateTime> callback)
         {
             _onActionStatusChanged = callback;
-            if (_action.eExecutionStatus == eActionState.eActionStateCompleted && _onActionStatusChanged != null)
+            if (_action.eExecutionStatus == eActionState.Done && _onActionStatusChanged != null)
             {
                 _onActionStatusChanged(_action, DateTime.Now);
             }
@@ -87,12 +87,12 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement
             var log = $"event_name=actionIsAborted target_id={_action.sTargetAgent} id={_action.ActionId} status={clonedAction.eExecutionStatus} sourceComputer={clonedAction.SourceComputer}";
             // The completion callback runs only for a completed, non-aborted status; an abort
             // never reaches it.
-            if (clonedAction.eExecutionStatus == eActionState.eActionStateCompleted && !isAborted)
+            if (clonedAction.eExecutionStatus == eActionState.Done && !isAborted)
             {
                 _actionsLogger.Debug(log);
                 _onComplete(clonedAction);
             }
-            else if (clonedAction.eExecutionStatus == eActionState.eActionStateCompleted && isAborted)
+            else if (clonedAction.eExecutionStatus == eActionState.Done && isAborted)
             {
                 // This message uses the original action's status, while the other branches log the
                 // clone's.

@@ -256,9 +256,9 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
 			// handle stale member nodes:
 
 			var nodeState = (eNodeState)updatedNodeData.GetPropertyValueOrDefault("Status", eNodeState.Ready);
-			// A missing "Status" property counts as Ready, so only an explicit Offline disconnects
+			// A missing "Status" property counts as Ready, so only an explicit Disconnected disconnects
 			// the node.
-			if (nodeState == eNodeState.Offline)
+			if (nodeState == eNodeState.Disconnected)
 			{
 				var nodeToRemove = cluster.GetNode(updatedNodeData.RecordId);
 				OnNodeDisconnected(nodeToRemove);
@@ -267,7 +267,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
 
 		private static ZalriVioRecordData UpdateRecordData(UpdateRecordEventArgs update)
 		{
-			var resultRec = update.Record.CreateRecordData();
+			var resultRec = update.Record.GetRecordData();
 			// The update context holds only the changed properties; they are laid over the current
 			// record so UpdateNode gets a full record.
 			foreach (var kvp in update.Context.HashTable)

@@ -356,6 +356,16 @@ namespace CalnoRix.ZalriVio.Client.Records
             return arg;
         }
 
+        /// <summary>
+        /// Sets one property in data and applies data to this record as an update; true when that
+        /// property changed.
+        /// </summary>
+        public bool UpdateRecordProperty(ZalriVioRecordData data, string propertyName, object value)
+        {
+            data.AddOrUpdateProperty(propertyName, value);
+            return Update(data).Results.HasPropertyUpdate(propertyName);
+        }
+
         protected RecordUpdateResult CreateUpdateResult()
         {
             return new RecordUpdateResult(this);

@@ -219,6 +219,14 @@ namespace ZalriVio.ClusterMonitor.Shared.DataStructure
             }
         }
 
+        public void RemoveObservable(ObservableClient observable)
+        {
+            lock (_observables)
+            {
+                _observables.Remove(observable);
+            }
+        }
+
         public IEnumerable<ObservableClient> GetRemoteObservables()
         {
             lock (_observables)

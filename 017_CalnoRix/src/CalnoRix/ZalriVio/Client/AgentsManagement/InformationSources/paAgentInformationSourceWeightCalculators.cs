@@ -28,27 +28,27 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                 var firstComputer = computersTable?.Records.FirstOrDefault();
                 if (firstComputer == null)
                 {
-                    // A missing table or an empty table falls back to the base interval rather
+                    // A missing table or an empty table falls back to the minimum weight rather
                     // than failing.
-                    return BaseIntervalSeconds;
+                    return MinimumWeight;
                 }
 
                 var totalProcessesValue = firstComputer.GetPropertyValueOrDefault(totalProcesses) as PerfData;
                 if (totalProcessesValue == null)
                 {
-                    return BaseIntervalSeconds;
+                    return MinimumWeight;
                 }
 
                 int totalProcessesNumber;
                 // A value that cannot be parsed leaves 0, which is then treated the same as
                 // missing; for example a current value of 57 gives a weight of 57.
                 int.TryParse(totalProcessesValue.fCurrentValue.ToString(), out totalProcessesNumber);
-                return totalProcessesNumber == 0 ? BaseIntervalSeconds : totalProcessesNumber;
+                return totalProcessesNumber == 0 ? MinimumWeight : totalProcessesNumber;
             }
             catch (Exception exc)
             {
                 _log.Error("Failed to calculate weight for " + snapshot.InstanceId, exc);
-                return BaseIntervalSeconds;
+                return MinimumWeight;
             }
         }
     }
@@ -69,7 +69,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                 int processesCount = snapshot.Processes.Count;
                 if (processesCount == 0)
                 {
-                    // An empty process list returns -1, not the base interval as the catch below
+                    // An empty process list returns -1, not the minimum weight as the catch below
                     // does.
                     return -1;
                 }
@@ -78,7 +78,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
             catch (Exception exc)
             {
                 _log.Error("Failed to calculate weight for " + snapshot.InstanceId, exc);
-                return BaseIntervalSeconds;
+                return MinimumWeight;
             }
         }
     }

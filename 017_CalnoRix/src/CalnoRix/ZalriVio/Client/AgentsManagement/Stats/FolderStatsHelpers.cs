@@ -131,7 +131,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
             var parentRecordId = Convert.ToString(data.GetPropertyValueOrDefault("vParent", null));
 
             cuFolderTreeItem stubRecord = null;
-            HFolderType hyperfolderType = HFolderType.UnknownHyperfolder;
+            HFolderType hyperfolderType = HFolderType.None;
             bool stubHyperfolder = false;
 
             if (folderKind != null)
@@ -142,14 +142,14 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                         stubRecord = new VolatileHypervisorConnectionItem
                         { 
                         eHypervisorType = ExtensionTypes.HyperV,
-                        FolderType = HFolderType.HyperVHost,
+                        FolderType = HFolderType.Hypervisor,
                         };
                         break; 
                     case "hfolder":
                     // "hfolder" and "datacenter" both produce a DataCenter hyperfolder.
                     case "datacenter":
                         stubHyperfolder = true;
-                        hyperfolderType = HFolderType.DataCenter;
+                        hyperfolderType = HFolderType.Datacenter;
                         break;
 
                     case "cluster":
@@ -174,16 +174,16 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                         break;
 
                     case "Farm":
-                        stubRecord = new cuXDFolderTreeItem { FolderType = XDFolderTypes.XenFarm};
+                        stubRecord = new cuXDFolderTreeItem { FolderType = XDFolderTypes.Farm};
                         break;
 
                     case "vsan":
                         stubHyperfolder = true;
-                        hyperfolderType = HFolderType.HyperVDataCenter;
+                        hyperfolderType = HFolderType.vSAN;
                         break;
 
                     case "azureResourceGroup":
-                        stubRecord = new cuAzureResourceGroupTreeItem { FolderType = AzureFolderType.AzureResourceGroup};
+                        stubRecord = new cuAzureResourceGroupTreeItem { FolderType = AzureFolderType.ResourceGroup};
                         break;
 
                 }

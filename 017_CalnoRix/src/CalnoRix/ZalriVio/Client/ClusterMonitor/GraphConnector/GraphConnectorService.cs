@@ -21,6 +21,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.GraphConnector
     using CalnoRix.ZalriVio.Instructions;
     using CalnoRix.ZalriVio.Schema;
     using CalnoRix.Services;
+    using CalnoRix.Common;
 
     /// <summary>
     /// A single instance serves concurrent calls, so the fields set in the constructor are shared
@@ -158,7 +159,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.GraphConnector
         {
             try
             {
-                eRole mask = this._controller.RoleManager.GetRoleActivator().GetActiveRoleMask();
+                eRole mask = (eRole)this._controller.RoleManager.GetRoleActivator().GetActiveRoleMask();
                 return mask.HasFlag(eRole.FolderAggregation);
             }
             catch
@@ -249,7 +250,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.GraphConnector
                                 Record = subjectActions.Subject,
                                 RecordDescriptive = subjectActions.SubjectDescriptive,
                                 ErrorCode = (int)ActionsAPIErrorCode.ErrorOnCreate,
-                                ErrorMessage = ActionsAPIErrorCode.ErrorOnCreate.Description()
+                                ErrorMessage = ActionsAPIErrorCode.ErrorOnCreate.GetDescription()
                             }
                     };
             }
@@ -261,7 +262,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.GraphConnector
                             Record = subjectActions.Subject,
                             RecordDescriptive = subjectActions.SubjectDescriptive,
                             ErrorCode = (int)ActionsAPIErrorCode.EmptyAction,
-                            ErrorMessage = ActionsAPIErrorCode.EmptyAction.Description()
+                            ErrorMessage = ActionsAPIErrorCode.EmptyAction.GetDescription()
                         }
                     };
         }

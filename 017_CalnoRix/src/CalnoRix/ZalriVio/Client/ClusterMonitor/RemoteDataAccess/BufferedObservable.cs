@@ -6,6 +6,7 @@ using System.Linq;
 using FolderTreeSync;
 using CalnoRix.ZalriVio.Client.Observables.DBEvents;
 using CalnoRix.ZalriVio.Client.Records;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 {
@@ -124,7 +125,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
         private void OnUpdate(UpdateRecordEventArgs args)
         {
             var recordEvent = new RecordEvent(RecordEventType.Update,
-                                              args.Record.GetRecordData(args.Results.AffectedProperties, null, false));
+                                              args.Record.GetRecordData(args.Results.AffectedProperties));
 
             _instanceBuffer.AddEvent(recordEvent);
         }

@@ -5,6 +5,7 @@ using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Schema;
 using System;
 using System.Collections.Generic;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 {
     /// <summary>
@@ -176,23 +177,23 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
             {
                 switch (ev.EventType)
                 {
-                    case RecordEventType.AddRecord:
+                    case RecordEventType.Add:
                         _initialBuffer.EnqueueAdd(ev.Data);
                         break;
-                    case RecordEventType.UpdateRecord:
+                    case RecordEventType.Update:
                         _initialBuffer.EnqueueUpdate(ev.Data);
                         break;
-                    case RecordEventType.RemoveRecord:
+                    case RecordEventType.Remove:
                         _initialBuffer.EnqueueRemove(ev.Data);
                         break;
-                    case RecordEventType.InitialReplay:
+                    case RecordEventType.Snapshot:
                         _initialList.Add(ev.Data);
                         break;
                 }
 
-                // Acts once only; later AllInitialReplied events are ignored because the flag is
+                // Acts once only; later end-of-snapshot (None) events are ignored because the flag is
                 // already cleared.
-                if (ev.EventType == RecordEventType.AllInitialReplied && _awaitingInitial)
+                if (ev.EventType == RecordEventType.None && _awaitingInitial)
                 {
                     _awaitingInitial = false;
                     lock (_lock)
@@ -209,7 +210,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 
                         _onInitial?.Invoke(_initialList);
                     }
-                    // The snapshot list is released after delivery; any later InitialReplay event
+                    // The snapshot list is released after delivery; any later Snapshot event
                     // would fail on the null list.
                     _initialList = null;
                 }

@@ -62,7 +62,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
                 QueryAPIPerformanceLogger.ReportEventExplicitly(
                     "RecievedQuery",
                     moduleName,
-                    default(Exception),
+                    default(String),
                     new Tuple<string, Object>("API", APINAME),
                     new Tuple<string, Object>("objectType", request.body.objectType),   
                     new Tuple<string, Object>("requestId", request.headers.requestId));
@@ -70,7 +70,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
                 QueryAPIPerformanceLogger.ReportEvent(
                     "QueryEngineStarted",
                     default(String),
-                    default(Exception),               
+                    default(String),               
                     new Tuple<string, Object>("requestId", request.headers.requestId),
                     new Tuple<string, Object>("API", APINAME));
 
@@ -81,7 +81,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
                 QueryAPIPerformanceLogger.ReportEventExplicitly(
                         "QueryFinished",
                         moduleName,
-                        default(Exception),
+                        default(String),
                         new Tuple<string, Object>("objectType", request.body.objectType),
                         new Tuple<string, Object>("API", APINAME),
                         new Tuple<string, Object>("requestId", request.headers.requestId),
@@ -104,7 +104,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
                 QueryAPIPerformanceLogger.ReportEventExplicitly(
                     "ReturnFromQuery",
                     default(String),
-                    default(Exception),
+                    default(String),
                     new Tuple<string, Object>("API", APINAME),
                     new Tuple<string, Object>("requestId", request?.headers?.requestId));
             }

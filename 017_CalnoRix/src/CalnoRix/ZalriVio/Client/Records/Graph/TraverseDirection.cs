@@ -8,7 +8,11 @@ namespace CalnoRix.ZalriVio.Client.Records.Graph
         None,
         Up,
         Down,
-        Side
+        Side,
+        /// <summary>
+        /// Both directions: callers take the path search without a direction for it.
+        /// </summary>
+        All
     }
 
     public enum TraverseOperation
