@@ -24,6 +24,62 @@ namespace System
 
     public static class Extensions
     {
+        /// <summary>
+        /// The text of the member's DescriptionAttribute, the member name when it has none.
+        /// </summary>
+        public static string Description(this Enum value)
+        {
+            return CalnoRix.Common.EnumUtils.GetDescription(value);
+        }
+
+        /// <summary>
+        /// Whole seconds from 1970-01-01 00:00:00 to the time, which is taken as UTC.
+        /// </summary>
+        public static long ToUnixTime(this DateTime time)
+        {
+            return (long) (time - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+        }
+
+        /// <summary>
+        /// Splits the items, in their order, into runs of neighbours: an item joins the run of the
+        /// one before it while sameSegment(previous, item) holds.
+        /// </summary>
+        public static IEnumerable<List<T>> Segment<T>(this IEnumerable<T> items, Func<T, T, bool> sameSegment)
+        {
+            List<T> segment = null;
+            foreach (var item in items)
+            {
+                if (segment != null && !sameSegment(segment[segment.Count - 1], item))
+                {
+                    yield return segment;
+                    segment = null;
+                }
+                if (segment == null)
+                {
+                    segment = new List<T>();
+                }
+                segment.Add(item);
+            }
+            if (segment != null)
+            {
+                yield return segment;
+            }
+        }
+
+        /// <summary>
+        /// Adds those of the items that are not null, in their order.
+        /// </summary>
+        public static void AddNonNullItems<T>(this List<T> list, params T[] items) where T : class
+        {
+            foreach (var item in items)
+            {
+                if (item != null)
+                {
+                    list.Add(item);
+                }
+            }
+        }
+
         public static Nullable<T> ToNullable<T>(this object dbValue) where T : struct
         {
             // Unboxing needs the exact boxed type: a boxed long with T = int throws

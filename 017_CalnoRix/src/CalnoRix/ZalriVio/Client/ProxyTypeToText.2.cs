@@ -1,5 +1,6 @@
 using CalnoRix.Communication;
 using System;
+using ZalriVio.Common.Enums;
 
 namespace CalnoRix.ZalriVio.Client
 {
@@ -24,7 +25,7 @@ namespace CalnoRix.ZalriVio.Client
                     return "Manual proxy settings";
                 case ProxyType.NoProxy:
                     return "Using no proxy";
-                case ProxyType.System:
+                case ProxyType.SystemProxySettings:
                 // Any defined value outside the two named modes is shown as system proxy settings.
                 default:
                     return "Use system proxy settings";

@@ -191,6 +191,15 @@ namespace CalnoRix.ZalriVio.Schema
         }
 
         /// <summary>
+        /// The virtual table added under the name; null when there is none.
+        /// </summary>
+        public IVirtualTableDescriptor TryGetVirtualTable(string tableName)
+        {
+            IVirtualTableDescriptor virtualTable;
+            return virtualTables.TryGetValue(tableName, out virtualTable) ? virtualTable : null;
+        }
+
+        /// <summary>
         /// A property for each field of the table; null for a table the schema does not have.
         /// </summary>
         public RecordPropertyCollection TryCreatePropertyCollection(string tableName)

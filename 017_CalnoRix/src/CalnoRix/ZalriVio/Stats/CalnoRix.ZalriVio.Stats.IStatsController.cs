@@ -44,6 +44,14 @@ namespace CalnoRix.ZalriVio.Stats
         Debug
     }
 
+    public static class LogLevelExtensions
+    {
+        public static bool IsDebug(this LogLevel level)
+        {
+            return level == LogLevel.Debug;
+        }
+    }
+
     /// <summary>
     /// Full selects IStatModel.FillJson and Delta selects FillStatsJson.
     /// </summary>

@@ -107,26 +107,26 @@ namespace CalnoRix.ZalriVio.Client.AgentConfiguration
 
         private void OnChromiumDataCollectionSettingsUpdated(object sender, ChromiumDataCollectionSettingsUpdatedEventArgs e)
         {
-            if (ConfigurationModules.TryGetValue(AgentConfigurationType.ChromiumDataCollectionSettings, out var agentConfigurationProvider))
+            if (ConfigurationModules.TryGetValue(AgentConfigurationType.ChromiumDataCollection, out var agentConfigurationProvider))
             {
                 if (agentConfigurationProvider is IEngineAgentConfigurationProvider engineProvider)
                 {
                     engineProvider.EngineUpdateConfigurationFromRevision(e.ChromiumDataCollectionAgentConfigurationModel);
                     // The ticks are recorded only after the provider has accepted the model, so a
                     // failed update does not advertise a new version.
-                    LatestUpdateModule.UpdatesDictionary[AgentConfigurationType.ChromiumDataCollectionSettings] = e.ChromiumDataCollectionAgentConfigurationModel.LastModified;
+                    LatestUpdateModule.UpdatesDictionary[AgentConfigurationType.ChromiumDataCollection] = e.ChromiumDataCollectionAgentConfigurationModel.LastModified;
                 }
             }
         }
 
         private void OnOutboundConnectionSettingsUpdated(object sender, OutboundConnectionSettingsUpdatedEventArgs e)
         {
-            if (ConfigurationModules.TryGetValue(AgentConfigurationType.OutboundConnectionSettings, out var agentConfigurationProvider))
+            if (ConfigurationModules.TryGetValue(AgentConfigurationType.OutboundConnection, out var agentConfigurationProvider))
             {
                 if (agentConfigurationProvider is IEngineAgentConfigurationProvider engineProvider)
                 {
                     engineProvider.EngineUpdateConfigurationFromRevision(e.OutboundConnectionAgentConfigurationModel);
-                    LatestUpdateModule.UpdatesDictionary[AgentConfigurationType.OutboundConnectionSettings] = e.OutboundConnectionAgentConfigurationModel.LastModified;
+                    LatestUpdateModule.UpdatesDictionary[AgentConfigurationType.OutboundConnection] = e.OutboundConnectionAgentConfigurationModel.LastModified;
                 }
             }
         }

@@ -1608,6 +1608,14 @@ namespace CalnoRix.ZalriVio.Client.Records
         }
 
         /// <summary>
+        /// The named property's value; null when the record has no such property.
+        /// </summary>
+        public object GetProperty(string propertyName)
+        {
+            return GetPropertyValue(propertyName);
+        }
+
+        /// <summary>
         /// The named property's value as T, default(T) when the record has no such property.
         /// </summary>
         public T GetPropertyData<T>(string propertyName)

@@ -23,7 +23,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Service
 
         #region Public Functions
         
-        public override eEntityType EntityType { get { return eEntityType.Services; } }
+        public override eEntityType EntityType { get { return eEntityType.Service; } }
         
         #endregion
         

@@ -8,7 +8,7 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy.SecurityPolicyTree
     /// </summary>
     public class SecurityPolicyTreeInstance
     {
-        Tree<FolderTreeSync.SecurityPolicyTreeNode> tree = new Tree<FolderTreeSync.SecurityPolicyTreeNode>();
+        Tree<global::FolderTreeSync.SecurityPolicyTreeNode> tree = new Tree<global::FolderTreeSync.SecurityPolicyTreeNode>();
 
         public SecurityPolicyTreeInstance()
         {
@@ -22,7 +22,7 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy.SecurityPolicyTree
         {
             foreach (var item in scheme.Items.Values)
             {
-                this.tree.AddNode(null, new TreeNode<FolderTreeSync.SecurityPolicyTreeNode>(new FolderTreeSync.SecurityPolicyTreeNode(item)));
+                this.tree.AddNode(null, new TreeNode<global::FolderTreeSync.SecurityPolicyTreeNode>(new global::FolderTreeSync.SecurityPolicyTreeNode(item)));
             }
         }
 
