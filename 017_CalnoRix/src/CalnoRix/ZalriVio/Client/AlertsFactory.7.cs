@@ -283,7 +283,7 @@ namespace CalnoRix.ZalriVio.Client
             {
                 // The field value is converted with ToString before the empty check, so a null
                 // field value would throw here rather than count as missing.
-                return (!string.IsNullOrEmpty(Record.GetFieldValue("sUserAccount").ToString()));
+                return (!string.IsNullOrEmpty(Record.GetPropertyData("sUserAccount").ToString()));
             }
 
             /// <summary>
@@ -300,7 +300,7 @@ namespace CalnoRix.ZalriVio.Client
                 // up for it.
                 if (!record.IsDisposed)
                 {
-                    string username = record.GetFieldValue("sUserAccount").ToString();
+                    string username = record.GetPropertyData("sUserAccount").ToString();
                     return (string.IsNullOrEmpty(username));
                 }
                 return false;

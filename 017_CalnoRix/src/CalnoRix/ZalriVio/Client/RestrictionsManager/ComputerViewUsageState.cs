@@ -82,7 +82,7 @@ namespace CalnoRix.ZalriVio.Client.RestrictionsManager
                 int newVMGrade = 0;
                 int newCloudGrade = 0;
 
-                object objMask = record.GetFieldValue("AssociationMask");
+                object objMask = record.GetPropertyData("AssociationMask");
                 // With no mask, both grades go to zero and any earlier counts are taken back out.
                 if (objMask != null)
                 {
@@ -109,7 +109,7 @@ namespace CalnoRix.ZalriVio.Client.RestrictionsManager
                     // other status falls through to the session and VM checks.
                     if (maskPublish)
                     {
-                        object objStatus = record.GetFieldValue("Status");
+                        object objStatus = record.GetPropertyData("Status");
                         if (objStatus != null)
                         {
                             string state = (string)objStatus;
@@ -128,7 +128,7 @@ namespace CalnoRix.ZalriVio.Client.RestrictionsManager
                     // powered on, even if the managed bit is set as well.
                     if (maskSession)
                     {
-                        object objPowerState = record.GetFieldValue("vmPowerState");
+                        object objPowerState = record.GetPropertyData("vmPowerState");
                         if (objPowerState != null)
                         {
                             string state = (string)objPowerState;
@@ -147,7 +147,7 @@ namespace CalnoRix.ZalriVio.Client.RestrictionsManager
                     // the cloud total at most once.
                     if (maskAwsVM)
                     {
-                        object objState = record.GetFieldValue("AwsState");
+                        object objState = record.GetPropertyData("AwsState");
                         if (objState != null)
                         {
                             string state = (string)objState;
