@@ -39,10 +39,10 @@ namespace CalnoRix.ZalriVio.Schema
             stressDescriptor.SeverityBy = SchemaConstantsForUI.CounterStressLInkedWith.ActiveMemory;
             // 4000000000LU is 4,000,000,000 bytes, a decimal count and not a power of two. The LU
             // suffix types it as ulong, since the value is above int.MaxValue.
-            SetStressDescriptor(stressDescriptor.HighValue, true, 4000000000LU, 0);
+            ApplyThreshold(stressDescriptor.HighValue, true, 4000000000LU, 0);
             // 1 * 1000000000LU is 1,000,000,000 bytes. The mid level stays below the 4,000,000,000
             // high level, so the mid warning is reached before the critical one.
-            SetStressDescriptor(stressDescriptor.MidValue, false, 1 * 1000000000LU, 0);
+            ApplyThreshold(stressDescriptor.MidValue, false, 1 * 1000000000LU, 0);
             _CounterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor(SchemaCounter.CounterNames.CPUUsage);
@@ -81,9 +81,9 @@ namespace CalnoRix.ZalriVio.Schema
             stressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             // 8 * 1000000000LU is 8,000,000,000 bytes, which is larger than uint.MaxValue. The LU
             // suffix keeps the multiplication in ulong so it cannot overflow.
-            SetStressDescriptor(stressDescriptor.HighValue, true, 8 * 1000000000LU, 0);
+            ApplyThreshold(stressDescriptor.HighValue, true, 8 * 1000000000LU, 0);
             // 4 * 1000000000LU is 4,000,000,000 bytes, half of the high level.
-            SetStressDescriptor(stressDescriptor.MidValue, false, 4 * 1000000000LU, 0);
+            ApplyThreshold(stressDescriptor.MidValue, false, 4 * 1000000000LU, 0);
             _CounterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor(SchemaCounter.CounterNames.DynamicMemoryAvgPressure);
@@ -98,9 +98,9 @@ namespace CalnoRix.ZalriVio.Schema
             stressDescriptor.SeverityBy = SchemaConstantsForUI.CounterStressLInkedWith.DynamicMemoryAvgPressure;
             // Pressure thresholds are percentages: 150 for high and 100 for mid. Both are passed
             // as true here, unlike most blocks, where only the high level gets true.
-            SetStressDescriptor(stressDescriptor.HighValue, true, 150, 2);
+            ApplyThreshold(stressDescriptor.HighValue, true, 150, 2);
             // 100 sits below the high level of 150, which keeps the order the severities rely on.
-            SetStressDescriptor(stressDescriptor.MidValue, true, 100, 1);
+            ApplyThreshold(stressDescriptor.MidValue, true, 100, 1);
             _CounterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor(SchemaCounter.CounterNames.MemoryMaximum);
@@ -254,8 +254,8 @@ namespace CalnoRix.ZalriVio.Schema
             stressDescriptor.SeverityBy = SchemaConstantsForUI.CounterStressLInkedWith.SwapOutRateMem;
             // Same KB/s levels as the swap-in rate, 5 and 1. Here they are set through
             // SetStressDescriptor with true for both levels.
-            SetStressDescriptor(stressDescriptor.HighValue, true, 5, 2);
-            SetStressDescriptor(stressDescriptor.MidValue, true, 1, 1);
+            ApplyThreshold(stressDescriptor.HighValue, true, 5, 2);
+            ApplyThreshold(stressDescriptor.MidValue, true, 1, 1);
             _CounterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor(SchemaCounter.CounterNames.vDiskReadOpsPerSec);
@@ -275,8 +275,8 @@ namespace CalnoRix.ZalriVio.Schema
             stressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor.SeverityBy = SchemaConstantsForUI.CounterStressLInkedWith.vDiskReadOpsPerSec;
             // Read operations per second: high at 300, mid at 150.
-            SetStressDescriptor(stressDescriptor.HighValue, true, 300, 0);
-            SetStressDescriptor(stressDescriptor.MidValue, false, 150, 0);
+            ApplyThreshold(stressDescriptor.HighValue, true, 300, 0);
+            ApplyThreshold(stressDescriptor.MidValue, false, 150, 0);
             _CounterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor(SchemaCounter.CounterNames.vDiskWriteOpsPerSec);
@@ -290,8 +290,8 @@ namespace CalnoRix.ZalriVio.Schema
             stressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor.SeverityBy = SchemaConstantsForUI.CounterStressLInkedWith.vDiskWriteOpsPerSec;
             // The write levels, 150 and 100, are lower than the read levels.
-            SetStressDescriptor(stressDescriptor.HighValue, true, 150, 0);
-            SetStressDescriptor(stressDescriptor.MidValue, false, 100, 0);
+            ApplyThreshold(stressDescriptor.HighValue, true, 150, 0);
+            ApplyThreshold(stressDescriptor.MidValue, false, 100, 0);
             _CounterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor(SchemaCounter.CounterNames.vDiskReadPerSec);
@@ -307,8 +307,8 @@ namespace CalnoRix.ZalriVio.Schema
             stressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor.SeverityBy = SchemaConstantsForUI.CounterStressLInkedWith.vDiskReadPerSec;
             // KB/s levels: 5000 for high and 3000 for mid.
-            SetStressDescriptor(stressDescriptor.HighValue, true, 5000, 0);
-            SetStressDescriptor(stressDescriptor.MidValue, false, 3000, 0);
+            ApplyThreshold(stressDescriptor.HighValue, true, 5000, 0);
+            ApplyThreshold(stressDescriptor.MidValue, false, 3000, 0);
             _CounterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor(SchemaCounter.CounterNames.vDiskWritePerSec);
@@ -321,8 +321,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.TagDisplayFormat = " ({0})";
             stressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor.SeverityBy = SchemaConstantsForUI.CounterStressLInkedWith.vDiskWritePerSec;
-            SetStressDescriptor(stressDescriptor.HighValue, true, 5000, 0);
-            SetStressDescriptor(stressDescriptor.MidValue, false, 3000, 0);
+            ApplyThreshold(stressDescriptor.HighValue, true, 5000, 0);
+            ApplyThreshold(stressDescriptor.MidValue, false, 3000, 0);
             _CounterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor(SchemaCounter.CounterNames.vDiskReadLatency);
@@ -374,8 +374,8 @@ namespace CalnoRix.ZalriVio.Schema
             stressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor.SeverityBy = SchemaConstantsForUI.CounterStressLInkedWith.VirtualDiskAverageLatency;
             // A wide gap between the levels: mid at 10 ms and high at 100 ms.
-            SetStressDescriptor(stressDescriptor.HighValue, true, 100, 0);
-            SetStressDescriptor(stressDescriptor.MidValue, false, 10, 0);
+            ApplyThreshold(stressDescriptor.HighValue, true, 100, 0);
+            ApplyThreshold(stressDescriptor.MidValue, false, 10, 0);
             _CounterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor(SchemaCounter.CounterNames.VirtualMachineMemoryBallooning);
@@ -394,8 +394,8 @@ namespace CalnoRix.ZalriVio.Schema
             // The high and mid values are written first, and DisableThresholds runs afterwards on
             // the same descriptor. Moving that call above these lines would let these calls run
             // after it.
-            SetStressDescriptor(stressDescriptor.HighValue, true, 2, 0);
-            SetStressDescriptor(stressDescriptor.MidValue, false, 1, 0);
+            ApplyThreshold(stressDescriptor.HighValue, true, 2, 0);
+            ApplyThreshold(stressDescriptor.MidValue, false, 1, 0);
             stressDescriptor.DisableThresholds();
             _CounterDescriptorCollection.Add(counterDescriptor);
 
@@ -473,8 +473,8 @@ namespace CalnoRix.ZalriVio.Schema
             stressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             // Day counts: 30 or more days suspended reaches high, and 7 or more reaches mid. Both
             // are enabled.
-            SetStressDescriptor(stressDescriptor.HighValue, true, 30, 0);
-            SetStressDescriptor(stressDescriptor.MidValue, true, 7, 0);
+            ApplyThreshold(stressDescriptor.HighValue, true, 30, 0);
+            ApplyThreshold(stressDescriptor.MidValue, true, 7, 0);
             _CounterDescriptorCollection.Add(counterDescriptor);
             
            
@@ -529,8 +529,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.FormatterName = CounterFormmaterName.DaysCounterFormatter;
             stressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             // Both levels are passed false with 0 values, so uptime raises no alert by default.
-            SetStressDescriptor(stressDescriptor.HighValue, false, 0, 0);
-            SetStressDescriptor(stressDescriptor.MidValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor.HighValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor.MidValue, false, 0, 0);
             _CounterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor(SchemaCounter.CounterNames.CPUShares);
@@ -541,8 +541,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.FormatterName = CounterFormmaterName.TagOnlyFormat;
             stressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             // Shares values carry no alert levels.
-            SetStressDescriptor(stressDescriptor.HighValue, false, 0, 0);
-            SetStressDescriptor(stressDescriptor.MidValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor.HighValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor.MidValue, false, 0, 0);
             _CounterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor(SchemaCounter.CounterNames.MemoryShares);
@@ -550,8 +550,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.DisplayBy = SchemaConstantsForUI.CounterPaintStyleLInkedWith.MemoryShares;
             counterDescriptor.PaintStyle.FormatterName = CounterFormmaterName.TagOnlyFormat;
             stressDescriptor = counterDescriptor.StressDescriptorEx.Default;
-            SetStressDescriptor(stressDescriptor.HighValue, false, 0, 0);
-            SetStressDescriptor(stressDescriptor.MidValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor.HighValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor.MidValue, false, 0, 0);
             _CounterDescriptorCollection.Add(counterDescriptor);
             
             counterDescriptor = new CounterDescriptor(SchemaCounter.CounterNames.vCPUsRunnableAny);

@@ -46,8 +46,8 @@ namespace CalnoRix.ZalriVio.Schema
             stressDescriptorEx.SeverityBy = CounterProperties.Value;
             // This sets critical at 90 and warning at 80. The critical value must stay above the
             // warning value for this rising counter.
-            SetStressValue(stressDescriptorEx.HighValue, true, 90ul, 2);
-            SetStressValue(stressDescriptorEx.MidValue, true, 80ul, 1);
+            ApplyThreshold(stressDescriptorEx.HighValue, true, 90ul, 2);
+            ApplyThreshold(stressDescriptorEx.MidValue, true, 80ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("AvgHostMem");
@@ -58,8 +58,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             CounterStressDescriptor stressDescriptorEx9 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx9.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx9.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx9.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx9.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx9.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("HostCount");
@@ -74,8 +74,8 @@ namespace CalnoRix.ZalriVio.Schema
             stressDescriptorEx8.SeverityBy = CounterProperties.Value;
             // An error reading on this counter is rated eNormal, so a failed read raises no alarm.
             stressDescriptorEx8.ErrStressLevel = CounterErrorStressLevel.eNormal;
-            SetStressValue(stressDescriptorEx8.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx8.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx8.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx8.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("GPUs");
@@ -87,8 +87,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor stressDescriptorEx7 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx7.SeverityBy = CounterProperties.Value;
             stressDescriptorEx7.ErrStressLevel = CounterErrorStressLevel.eNormal;
-            SetStressValue(stressDescriptorEx7.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx7.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx7.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx7.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("vGPUs");
@@ -100,8 +100,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor stressDescriptorEx6 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx6.SeverityBy = CounterProperties.Value;
             stressDescriptorEx6.ErrStressLevel = CounterErrorStressLevel.eNormal;
-            SetStressValue(stressDescriptorEx6.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx6.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx6.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx6.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("VMCount");
@@ -114,8 +114,8 @@ namespace CalnoRix.ZalriVio.Schema
             // Thresholds are disabled before the SetStressValue calls. Both calls still pass
             // false.
             stressDescriptorEx5.DisableThresholds();
-            SetStressValue(stressDescriptorEx5.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx5.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx5.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx5.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("CriticalStressedVMs");
@@ -125,8 +125,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.MinScale = 100u;
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             CounterStressDescriptor stressDescriptorEx4 = counterDescriptor.StressDescriptorEx.Default;
-            SetStressValue(stressDescriptorEx4.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx4.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx4.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx4.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("HighStressedVMs");
@@ -137,8 +137,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             CounterStressDescriptor stressDescriptorEx3 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx3.DisableThresholds();
-            SetStressValue(stressDescriptorEx3.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx3.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx3.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx3.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("MidStressedVMs");
@@ -148,8 +148,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.MinScale = 100u;
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             CounterStressDescriptor stressDescriptorEx2 = counterDescriptor.StressDescriptorEx.Default;
-            SetStressValue(stressDescriptorEx2.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx2.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx2.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx2.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("LowStressedVMs");
@@ -160,8 +160,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             CounterStressDescriptor stressDescriptorEx1 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx1.DisableThresholds();
-            SetStressValue(stressDescriptorEx1.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx1.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx1.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx1.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("CriticalStressedHosts");
@@ -173,8 +173,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor stressDescriptorEx24 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx24.SeverityBy = CounterProperties.Value;
             // Critical is 20 and warning is 10, lower than the 50/25 used for HighStressedHosts.
-            SetStressValue(stressDescriptorEx24.HighValue, true, 20ul, 2);
-            SetStressValue(stressDescriptorEx24.MidValue, true, 10ul, 1);
+            ApplyThreshold(stressDescriptorEx24.HighValue, true, 20ul, 2);
+            ApplyThreshold(stressDescriptorEx24.MidValue, true, 10ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("HighStressedHosts");
@@ -185,8 +185,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             CounterStressDescriptor stressDescriptorEx23 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx23.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx23.HighValue, true, 50ul, 2);
-            SetStressValue(stressDescriptorEx23.MidValue, true, 25ul, 1);
+            ApplyThreshold(stressDescriptorEx23.HighValue, true, 50ul, 2);
+            ApplyThreshold(stressDescriptorEx23.MidValue, true, 25ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("MidStressedHosts");
@@ -196,8 +196,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.MinScale = 100u;
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             CounterStressDescriptor stressDescriptorEx22 = counterDescriptor.StressDescriptorEx.Default;
-            SetStressValue(stressDescriptorEx22.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx22.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx22.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx22.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("LowStressedHosts");
@@ -207,8 +207,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.MinScale = 100u;
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             CounterStressDescriptor stressDescriptorEx21 = counterDescriptor.StressDescriptorEx.Default;
-            SetStressValue(stressDescriptorEx21.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx21.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx21.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx21.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("CriticalStressedGpus");
@@ -219,8 +219,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             CounterStressDescriptor stressDescriptorEx20 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx20.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx20.HighValue, true, 20ul, 2);
-            SetStressValue(stressDescriptorEx20.MidValue, true, 10ul, 1);
+            ApplyThreshold(stressDescriptorEx20.HighValue, true, 20ul, 2);
+            ApplyThreshold(stressDescriptorEx20.MidValue, true, 10ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("HighStressedGpus");
@@ -231,8 +231,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             CounterStressDescriptor stressDescriptorEx19 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx19.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx19.HighValue, true, 50ul, 2);
-            SetStressValue(stressDescriptorEx19.MidValue, true, 25ul, 1);
+            ApplyThreshold(stressDescriptorEx19.HighValue, true, 50ul, 2);
+            ApplyThreshold(stressDescriptorEx19.MidValue, true, 25ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("MidStressedGpus");
@@ -242,8 +242,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.MinScale = 100u;
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             CounterStressDescriptor stressDescriptorEx18 = counterDescriptor.StressDescriptorEx.Default;
-            SetStressValue(stressDescriptorEx18.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx18.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx18.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx18.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("LowStressedGpus");
@@ -253,8 +253,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.MinScale = 100u;
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             CounterStressDescriptor stressDescriptorEx17 = counterDescriptor.StressDescriptorEx.Default;
-            SetStressValue(stressDescriptorEx17.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx17.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx17.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx17.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("HAStatus");
@@ -267,10 +267,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.FormatterName = CounterFormmaterName.ReveresedCleanLabeledCounterFormatter;
             CounterStressDescriptor stressDescriptorEx16 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx16.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx16.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx16.HighValue, false, 0ul, 2);
             // Only the warning level is enabled, at 1, with a load of 2. That load is the same as
             // the critical level's load.
-            SetStressValue(stressDescriptorEx16.MidValue, true, 1ul, 2);
+            ApplyThreshold(stressDescriptorEx16.MidValue, true, 1ul, 2);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DRSStatus");
@@ -280,9 +280,9 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.MinScale = 0u;
             counterDescriptor.PaintStyle.FormatterName = CounterFormmaterName.CleanLabeledCounterFormatter;
             CounterStressDescriptor stressDescriptorEx15 = counterDescriptor.StressDescriptorEx.Default;
-            SetStressValue(stressDescriptorEx15.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx15.HighValue, false, 0ul, 2);
             // Unlike HAStatus, the warning level here is passed false, and SeverityBy is not set.
-            SetStressValue(stressDescriptorEx15.MidValue, false, 1ul, 2);
+            ApplyThreshold(stressDescriptorEx15.MidValue, false, 1ul, 2);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("VMHostCount");
@@ -293,8 +293,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor stressDescriptorEx14 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx14.ErrStressLevel = CounterErrorStressLevel.eNormal;
             // The load value is 0 on both levels, unlike the 2/1 pair used elsewhere.
-            SetStressValue(stressDescriptorEx14.HighValue, false, 0ul, 0);
-            SetStressValue(stressDescriptorEx14.MidValue, false, 0ul, 0);
+            ApplyThreshold(stressDescriptorEx14.HighValue, false, 0ul, 0);
+            ApplyThreshold(stressDescriptorEx14.MidValue, false, 0ul, 0);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("RunningVMCount");
@@ -303,8 +303,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.MaxScale = 20L;
             counterDescriptor.PaintStyle.MinScale = 1u;
             CounterStressDescriptor stressDescriptorEx13 = counterDescriptor.StressDescriptorEx.Default;
-            SetStressValue(stressDescriptorEx13.HighValue, false, 0ul, 0);
-            SetStressValue(stressDescriptorEx13.MidValue, false, 0ul, 0);
+            ApplyThreshold(stressDescriptorEx13.HighValue, false, 0ul, 0);
+            ApplyThreshold(stressDescriptorEx13.MidValue, false, 0ul, 0);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("HostAverageDiskIOPS");
@@ -315,8 +315,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor stressDescriptorEx12 = counterDescriptor.StressDescriptorEx.Default;
             // The limits of 1500 and 750 are passed with a load of 0, unlike the other enabled
             // counters.
-            SetStressValue(stressDescriptorEx12.HighValue, true, 1500ul, 0);
-            SetStressValue(stressDescriptorEx12.MidValue, true, 750ul, 0);
+            ApplyThreshold(stressDescriptorEx12.HighValue, true, 1500ul, 0);
+            ApplyThreshold(stressDescriptorEx12.MidValue, true, 750ul, 0);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("ReadWriteAverageDiskLatency");
@@ -333,8 +333,8 @@ namespace CalnoRix.ZalriVio.Schema
             stressDescriptorEx11.SeverityBy = CounterProperties.Value;
             // Critical is 22 and warning is 17. DatastoreWriteLatency uses 20/15, and the VM
             // virtual-disk latencies use 22/15.
-            SetStressValue(stressDescriptorEx11.HighValue, true, 22ul, 2);
-            SetStressValue(stressDescriptorEx11.MidValue, true, 17ul, 1);
+            ApplyThreshold(stressDescriptorEx11.HighValue, true, 22ul, 2);
+            ApplyThreshold(stressDescriptorEx11.MidValue, true, 17ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("HostNICaverageusage");
@@ -350,8 +350,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.EditTresholdFactor = MemorySize.MEGA;
             CounterStressDescriptor stressDescriptorEx10 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx10.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx10.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx10.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx10.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx10.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("HostNICdroppedpackets");
@@ -362,8 +362,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor stressDescriptorEx25 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx25.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx25.HighValue, true, 10ul, 2);
-            SetStressValue(stressDescriptorEx25.MidValue, true, 1ul, 1);
+            ApplyThreshold(stressDescriptorEx25.HighValue, true, 10ul, 2);
+            ApplyThreshold(stressDescriptorEx25.MidValue, true, 1ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DatastoreCount");
@@ -372,8 +372,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.MaxScale = 50L;
             counterDescriptor.PaintStyle.MinScale = 0u;
             CounterStressDescriptor stressDescriptorEx26 = counterDescriptor.StressDescriptorEx.Default;
-            SetStressValue(stressDescriptorEx26.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx26.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx26.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx26.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("TotalDatastoresCapacity");
@@ -383,8 +383,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.MinScale = 0u;
             counterDescriptor.PaintStyle.NumberFormat = "Bytes";
             CounterStressDescriptor stressDescriptorEx27 = counterDescriptor.StressDescriptorEx.Default;
-            SetStressValue(stressDescriptorEx27.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx27.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx27.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx27.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DatastoreFreeSpace");
@@ -405,8 +405,8 @@ namespace CalnoRix.ZalriVio.Schema
             // The critical limit, 500 MiB, is smaller than the warning limit, 1000 MiB. This order
             // is the reverse of the latency and IOPS counters, where the critical number is the
             // larger one.
-            SetStressValue(stressDescriptorEx28.HighValue, true, 524288000ul, 2);
-            SetStressValue(stressDescriptorEx28.MidValue, true, 1048576000ul, 1);
+            ApplyThreshold(stressDescriptorEx28.HighValue, true, 524288000ul, 2);
+            ApplyThreshold(stressDescriptorEx28.MidValue, true, 1048576000ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DatastoreReadIOPS");
@@ -417,8 +417,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor stressDescriptorEx29 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx29.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx29.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx29.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx29.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx29.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DatastoreWriteIOPS");
@@ -429,8 +429,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor stressDescriptorEx30 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx30.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx30.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx30.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx30.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx30.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DatastoreReadLatency");
@@ -441,8 +441,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0 ms";
             CounterStressDescriptor stressDescriptorEx31 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx31.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx31.HighValue, true, 22ul, 2);
-            SetStressValue(stressDescriptorEx31.MidValue, true, 17ul, 1);
+            ApplyThreshold(stressDescriptorEx31.HighValue, true, 22ul, 2);
+            ApplyThreshold(stressDescriptorEx31.MidValue, true, 17ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DatastoreWriteLatency");
@@ -453,8 +453,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0 ms";
             CounterStressDescriptor stressDescriptorEx32 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx32.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx32.HighValue, true, 20ul, 2);
-            SetStressValue(stressDescriptorEx32.MidValue, true, 15ul, 1);
+            ApplyThreshold(stressDescriptorEx32.HighValue, true, 20ul, 2);
+            ApplyThreshold(stressDescriptorEx32.MidValue, true, 15ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DatastoreReadRate");
@@ -465,8 +465,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0 KB/s";
             CounterStressDescriptor stressDescriptorEx33 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx33.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx33.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx33.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx33.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx33.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DatastoreWriteRate");
@@ -477,8 +477,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0 KB/s";
             CounterStressDescriptor stressDescriptorEx34 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx34.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx34.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx34.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx34.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx34.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("VMHostCPUUsage");
@@ -491,8 +491,8 @@ namespace CalnoRix.ZalriVio.Schema
             // Severity for this counter is taken from the AvgHostCPU property, not from Value,
             // even though the bar is drawn from Value.
             stressDescriptorEx35.SeverityBy = CounterProperties.AvgHostCPU;
-            SetStressValue(stressDescriptorEx35.HighValue, true, 90ul, 2);
-            SetStressValue(stressDescriptorEx35.MidValue, true, 80ul, 1);
+            ApplyThreshold(stressDescriptorEx35.HighValue, true, 90ul, 2);
+            ApplyThreshold(stressDescriptorEx35.MidValue, true, 80ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("VMCPUReady");
@@ -505,8 +505,8 @@ namespace CalnoRix.ZalriVio.Schema
             // Like VMHostCPUUsage, severity comes from AvgHostCPU while the display uses Value.
             // The 10 and 5 limits are therefore matched against that property.
             stressDescriptorEx36.SeverityBy = CounterProperties.AvgHostCPU;
-            SetStressValue(stressDescriptorEx36.HighValue, true, 10ul, 2);
-            SetStressValue(stressDescriptorEx36.MidValue, true, 5ul, 1);
+            ApplyThreshold(stressDescriptorEx36.HighValue, true, 10ul, 2);
+            ApplyThreshold(stressDescriptorEx36.MidValue, true, 5ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("VMPhysicalMemoryUsed");
@@ -517,8 +517,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "Bytes";
             counterDescriptor.EditTresholdFactor = MemorySize.MEGA;
             CounterStressDescriptor stressDescriptorEx37 = counterDescriptor.StressDescriptorEx.Default;
-            SetStressValue(stressDescriptorEx37.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx37.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx37.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx37.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("VMActiveMemory");
@@ -529,8 +529,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "Bytes";
             CounterStressDescriptor stressDescriptorEx38 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx38.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx38.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx38.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx38.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx38.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("VMVirtualDiskReadIOPS");
@@ -543,8 +543,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.TagDisplayFormat = " ({0})";
             CounterStressDescriptor stressDescriptorEx39 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx39.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx39.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx39.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx39.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx39.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("VMVirtualDiskWriteIOPS");
@@ -557,8 +557,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.TagDisplayFormat = " ({0})";
             CounterStressDescriptor stressDescriptorEx40 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx40.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx40.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx40.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx40.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx40.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("VMVirtualDiskReadsKBps");
@@ -571,8 +571,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.TagDisplayFormat = " ({0})";
             CounterStressDescriptor stressDescriptorEx41 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx41.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx41.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx41.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx41.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx41.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("VMVirtualDiskWritesKBps");
@@ -585,8 +585,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.TagDisplayFormat = " ({0})";
             CounterStressDescriptor stressDescriptorEx42 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx42.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx42.HighValue, false, 0ul, 2);
-            SetStressValue(stressDescriptorEx42.MidValue, false, 0ul, 1);
+            ApplyThreshold(stressDescriptorEx42.HighValue, false, 0ul, 2);
+            ApplyThreshold(stressDescriptorEx42.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("VMVirtualDiskReadLatency");
@@ -599,8 +599,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.TagDisplayFormat = " ({0})";
             CounterStressDescriptor stressDescriptorEx43 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx43.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx43.HighValue, true, 22ul, 2);
-            SetStressValue(stressDescriptorEx43.MidValue, true, 15ul, 1);
+            ApplyThreshold(stressDescriptorEx43.HighValue, true, 22ul, 2);
+            ApplyThreshold(stressDescriptorEx43.MidValue, true, 15ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("VMVirtualDiskWritLatency");
@@ -613,8 +613,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.TagDisplayFormat = " ({0})";
             CounterStressDescriptor stressDescriptorEx44 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx44.SeverityBy = CounterProperties.Value;
-            SetStressValue(stressDescriptorEx44.HighValue, true, 22ul, 2);
-            SetStressValue(stressDescriptorEx44.MidValue, true, 15ul, 1);
+            ApplyThreshold(stressDescriptorEx44.HighValue, true, 22ul, 2);
+            ApplyThreshold(stressDescriptorEx44.MidValue, true, 15ul, 1);
             collection.Add(counterDescriptor);
             counterDescriptor = new CounterDescriptor("vSANFreeCapacity");
             counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eChart;
@@ -632,8 +632,8 @@ namespace CalnoRix.ZalriVio.Schema
             // The byte limits are 209715200 = 200 * 1048576 (200 MiB) for critical and 524288000 =
             // 500 * 1048576 (500 MiB) for warning. As with DatastoreFreeSpace, the critical number
             // is the smaller one.
-            SetStressValue(cd.HighValue, true, 209715200ul, 2);
-            SetStressValue(cd.MidValue, true, 524288000ul, 1);
+            ApplyThreshold(cd.HighValue, true, 209715200ul, 2);
+            ApplyThreshold(cd.MidValue, true, 524288000ul, 1);
 
             collection.Add(counterDescriptor);
 
@@ -666,8 +666,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             cd.ErrStressLevel = CounterErrorStressLevel.eNormal;
 
-            SetStressValue(cd.HighValue, true, 90ul, 2);
-            SetStressValue(cd.MidValue, true, 95ul, 1);
+            ApplyThreshold(cd.HighValue, true, 90ul, 2);
+            ApplyThreshold(cd.MidValue, true, 95ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("vSANCongestions");
@@ -696,8 +696,8 @@ namespace CalnoRix.ZalriVio.Schema
             // Both N/A and error readings are rated eNormal, so neither raises an alarm.
             cd.NAStressLevel = CounterErrorStressLevel.eNormal;
             cd.ErrStressLevel = CounterErrorStressLevel.eNormal;
-            SetStressValue(cd.HighValue, true, 30ul, 2);
-            SetStressValue(cd.MidValue, true, 10ul, 1);
+            ApplyThreshold(cd.HighValue, true, 30ul, 2);
+            ApplyThreshold(cd.MidValue, true, 10ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("vSANInboundPacketLossRate");
@@ -719,7 +719,7 @@ namespace CalnoRix.ZalriVio.Schema
             cd.MidValue.LoadValue = 0;
 
             cd.HighValue.Enabled = true;
-            // The threshold of 0 written here is followed by SetStressValue(HighValue, true, 1ul,
+            // The threshold of 0 written here is followed by ApplyThreshold(HighValue, true, 1ul,
             // 2). That call writes to the same level after this one.
             cd.HighValue.Threshold = 0ul;
             cd.HighValue.DurationInSeconds = 0;
@@ -728,8 +728,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.NAStressLevel = CounterErrorStressLevel.eNormal;
             cd.ErrStressLevel = CounterErrorStressLevel.eNormal;
             // The only alarm level is critical at 1. The warning level is passed false with 0.
-            SetStressValue(cd.HighValue, true, 1ul, 2);
-            SetStressValue(cd.MidValue, false, 0ul, 1);
+            ApplyThreshold(cd.HighValue, true, 1ul, 2);
+            ApplyThreshold(cd.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("vSANOutboundPacketLossRate");
@@ -754,8 +754,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.HighValue.TimeUnits = TimeUnits.Minutes;
             cd.NAStressLevel = CounterErrorStressLevel.eNormal;
             cd.ErrStressLevel = CounterErrorStressLevel.eNormal;
-            SetStressValue(cd.HighValue, true, 1ul, 2);
-            SetStressValue(cd.MidValue, false, 0ul, 1);
+            ApplyThreshold(cd.HighValue, true, 1ul, 2);
+            ApplyThreshold(cd.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("vSANCacheHitRate");
@@ -781,8 +781,8 @@ namespace CalnoRix.ZalriVio.Schema
             // Both levels are passed false with a load of 0. The 25 and 35 values are recorded,
             // but the flags match those of counters with no alarm. For this hit-rate counter,
             // critical is again below warning.
-            SetStressValue(cd.HighValue, false, 25ul, 0);
-            SetStressValue(cd.MidValue, false, 35ul, 0);
+            ApplyThreshold(cd.HighValue, false, 25ul, 0);
+            ApplyThreshold(cd.MidValue, false, 35ul, 0);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("ReadCacheHitRate");
@@ -803,8 +803,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.ErrStressLevel = CounterErrorStressLevel.eNormal;
             // As with vSANCacheHitRate, both levels are passed false with a load of 0. The
             // thresholds of 75 and 95 place critical below warning.
-            SetStressValue(cd.HighValue, false, 75ul, 0);
-            SetStressValue(cd.MidValue, false, 95ul, 0);
+            ApplyThreshold(cd.HighValue, false, 75ul, 0);
+            ApplyThreshold(cd.MidValue, false, 95ul, 0);
             collection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("WriteBufferMinFreePercentage");
@@ -825,8 +825,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.ErrStressLevel = CounterErrorStressLevel.eNormal;
             // Critical is 10 and warning is 30, so a lower free-buffer percentage is the more
             // severe one.
-            SetStressValue(cd.HighValue, true, 10ul, 2);
-            SetStressValue(cd.MidValue, true, 30ul, 1);
+            ApplyThreshold(cd.HighValue, true, 10ul, 2);
+            ApplyThreshold(cd.MidValue, true, 30ul, 1);
             collection.Add(counterDescriptor);
 
             // Every descriptor added above is returned in the order it was added.

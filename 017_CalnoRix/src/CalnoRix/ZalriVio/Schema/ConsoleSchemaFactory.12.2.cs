@@ -35,11 +35,11 @@ namespace CalnoRix.ZalriVio.Schema
             // 209,715,200 bytes, and 500 * 1024 * 1024 = 524,288,000 bytes. Both are below
             // int.MaxValue (2,147,483,647). A threshold of a few GiB written the same way would
             // overflow, so it would need long arithmetic.
-            SetStressLevel(stress.HighValue, true, 200 * 1024 * 1024, 2);
+            ApplyThreshold(stress.HighValue, true, 200 * 1024 * 1024, 2);
             // Here the mid threshold (500 MiB) is larger than the high one (200 MiB), the reverse
             // of the latency and IOPS counters. Less free space is the worse case, so the stricter
             // level sits at the smaller value.
-            SetStressLevel(stress.MidValue, true, 500 * 1024 * 1024, 1);
+            ApplyThreshold(stress.MidValue, true, 500 * 1024 * 1024, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("WriteLatency");
@@ -53,8 +53,8 @@ namespace CalnoRix.ZalriVio.Schema
             // ErrStressLevel is set to NotSet on some counters and left at its default on others,
             // for example SDRSWriteIOPS and the SDRS latency counters.
             stress2.ErrStressLevel = CounterErrorStressLevel.NotSet;
-            SetStressLevel(stress2.HighValue, true, 20, 2);
-            SetStressLevel(stress2.MidValue, true, 15, 1);
+            ApplyThreshold(stress2.HighValue, true, 20, 2);
+            ApplyThreshold(stress2.MidValue, true, 15, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("IOPS");
@@ -72,8 +72,8 @@ namespace CalnoRix.ZalriVio.Schema
             stress3.ErrStressLevel = CounterErrorStressLevel.NotSet;
             // The last argument is 0 for both levels here, while WriteIOPS uses 2 for its high
             // level with the same thresholds.
-            SetStressLevel(stress3.HighValue, true, 2000, 0);
-            SetStressLevel(stress3.MidValue, true, 1000, 0);
+            ApplyThreshold(stress3.HighValue, true, 2000, 0);
+            ApplyThreshold(stress3.MidValue, true, 1000, 0);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("WriteIOPS");
@@ -85,8 +85,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor stress4 = descriptor.StressDescriptorEx.Default;
             stress4.SeverityBy = CounterProperties.ESXAdvConfig;
             stress4.ErrStressLevel = CounterErrorStressLevel.NotSet;
-            SetStressLevel(stress4.HighValue, true, 2000, 2);
-            SetStressLevel(stress4.MidValue, true, 1000, 0);
+            ApplyThreshold(stress4.HighValue, true, 2000, 2);
+            ApplyThreshold(stress4.MidValue, true, 1000, 0);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("WriteRate");
@@ -101,8 +101,8 @@ namespace CalnoRix.ZalriVio.Schema
             // is displayed without default alerting.
             stress5.DisableThresholds();
             stress5.ErrStressLevel = CounterErrorStressLevel.NotSet;
-            SetStressLevel(stress5.HighValue, false, 0, 2);
-            SetStressLevel(stress5.MidValue, false, 0, 1);
+            ApplyThreshold(stress5.HighValue, false, 0, 2);
+            ApplyThreshold(stress5.MidValue, false, 0, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("SDRSWriteIOPS");
@@ -113,8 +113,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor stress8 = descriptor.StressDescriptorEx.Default;
             stress8.SeverityBy = CounterProperties.ESXAdvConfig;
-            SetStressLevel(stress8.HighValue, false, 0, 2);
-            SetStressLevel(stress8.MidValue, false, 0, 1);
+            ApplyThreshold(stress8.HighValue, false, 0, 2);
+            ApplyThreshold(stress8.MidValue, false, 0, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("SDRSReadLatency");
@@ -125,8 +125,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0 ms";
             CounterStressDescriptor stress9 = descriptor.StressDescriptorEx.Default;
             stress9.SeverityBy = CounterProperties.ESXAdvConfig;
-            SetStressLevel(stress9.HighValue, true, 20, 0);
-            SetStressLevel(stress9.MidValue, true, 15, 0);
+            ApplyThreshold(stress9.HighValue, true, 20, 0);
+            ApplyThreshold(stress9.MidValue, true, 15, 0);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("I/OLatency");
@@ -137,8 +137,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0 ms";
             CounterStressDescriptor stress10 = descriptor.StressDescriptorEx.Default;
             stress10.SeverityBy = CounterProperties.ESXAdvConfig;
-            SetStressLevel(stress10.HighValue, true, 22, 2);
-            SetStressLevel(stress10.MidValue, true, 17, 1);
+            ApplyThreshold(stress10.HighValue, true, 22, 2);
+            ApplyThreshold(stress10.MidValue, true, 17, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("SDRSReadRate");
@@ -149,8 +149,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor stress11 = descriptor.StressDescriptorEx.Default;
             stress11.SeverityBy = CounterProperties.ESXAdvConfig;
-            SetStressLevel(stress11.HighValue, false, 0, 2);
-            SetStressLevel(stress11.MidValue, false, 0, 1);
+            ApplyThreshold(stress11.HighValue, false, 0, 2);
+            ApplyThreshold(stress11.MidValue, false, 0, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("ActiveTime");
@@ -165,8 +165,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor stress12 = descriptor.StressDescriptorEx.Default;
             stress12.SeverityBy = CounterProperties.ESXAdvConfig;
             // The thresholds are 10 and 5 in the same units as the displayed percentage.
-            SetStressLevel(stress12.HighValue, true, 10, 2);
-            SetStressLevel(stress12.MidValue, true, 5, 1);
+            ApplyThreshold(stress12.HighValue, true, 10, 2);
+            ApplyThreshold(stress12.MidValue, true, 5, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("DatastoreMaxQueueDepth");
@@ -179,8 +179,8 @@ namespace CalnoRix.ZalriVio.Schema
             stress13.SeverityBy = CounterProperties.ESXAdvConfig;
             // As with WriteRate, thresholds are disabled and both levels are passed false and 0.
             stress13.DisableThresholds();
-            SetStressLevel(stress13.HighValue, false, 0, 2);
-            SetStressLevel(stress13.MidValue, false, 0, 1);
+            ApplyThreshold(stress13.HighValue, false, 0, 2);
+            ApplyThreshold(stress13.MidValue, false, 0, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("ReadRate");
@@ -192,8 +192,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor stress14 = descriptor.StressDescriptorEx.Default;
             stress14.SeverityBy = CounterProperties.ESXAdvConfig;
             stress14.ErrStressLevel = CounterErrorStressLevel.NotSet;
-            SetStressLevel(stress14.HighValue, false, 0, 2);
-            SetStressLevel(stress14.MidValue, false, 0, 1);
+            ApplyThreshold(stress14.HighValue, false, 0, 2);
+            ApplyThreshold(stress14.MidValue, false, 0, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("SDRSWriteLatency");
@@ -204,8 +204,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0 ms";
             CounterStressDescriptor stress15 = descriptor.StressDescriptorEx.Default;
             stress15.SeverityBy = CounterProperties.ESXAdvConfig;
-            SetStressLevel(stress15.HighValue, true, 20, 0);
-            SetStressLevel(stress15.MidValue, true, 15, 0);
+            ApplyThreshold(stress15.HighValue, true, 20, 0);
+            ApplyThreshold(stress15.MidValue, true, 15, 0);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("ReadLatency");
@@ -220,8 +220,8 @@ namespace CalnoRix.ZalriVio.Schema
             // and 22). Keep both places equal when editing.
             stress16.MidValue.Threshold = 17; stress16.HighValue.Threshold = 22;
             stress16.ErrStressLevel = CounterErrorStressLevel.NotSet;
-            SetStressLevel(stress16.HighValue, true, 22, 2);
-            SetStressLevel(stress16.MidValue, true, 17, 1);
+            ApplyThreshold(stress16.HighValue, true, 22, 2);
+            ApplyThreshold(stress16.MidValue, true, 17, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("ReadIOPS");
@@ -233,8 +233,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor stress17 = descriptor.StressDescriptorEx.Default;
             stress17.SeverityBy = CounterProperties.ESXAdvConfig;
             stress17.ErrStressLevel = CounterErrorStressLevel.NotSet;
-            SetStressLevel(stress17.HighValue, true, 2000, 0);
-            SetStressLevel(stress17.MidValue, true, 1000, 0);
+            ApplyThreshold(stress17.HighValue, true, 2000, 0);
+            ApplyThreshold(stress17.MidValue, true, 1000, 0);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("FreeSpacePercentage");
@@ -246,8 +246,8 @@ namespace CalnoRix.ZalriVio.Schema
             stress18.SeverityBy = CounterProperties.ESXAdvConfig;
             // The high level is 5% and the mid level is 10%. A lower free percentage is the
             // stricter level, mirroring FreeSpace.
-            SetStressLevel(stress18.HighValue, true, 5, 2);
-            SetStressLevel(stress18.MidValue, true, 10, 1);
+            ApplyThreshold(stress18.HighValue, true, 5, 2);
+            ApplyThreshold(stress18.MidValue, true, 10, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("vSANCongestions");
@@ -266,8 +266,8 @@ namespace CalnoRix.ZalriVio.Schema
             // Both the NA and the error stress levels are set to NotSet for this counter.
             stress19.NAStressLevel = CounterErrorStressLevel.NotSet;
             stress19.ErrStressLevel = CounterErrorStressLevel.NotSet;
-            SetStressLevel(stress19.HighValue, true, 30, 2);
-            SetStressLevel(stress19.MidValue, true, 10, 1);
+            ApplyThreshold(stress19.HighValue, true, 30, 2);
+            ApplyThreshold(stress19.MidValue, true, 10, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("vSANOutstandingIO");
@@ -277,8 +277,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor stress20 = descriptor.StressDescriptorEx.Default;
             stress20.SeverityBy = CounterProperties.ESXAdvConfig;
             stress20.ErrStressLevel = CounterErrorStressLevel.NotSet;
-            SetStressLevel(stress20.HighValue, false, 0, 2);
-            SetStressLevel(stress20.MidValue, false, 0, 1);
+            ApplyThreshold(stress20.HighValue, false, 0, 2);
+            ApplyThreshold(stress20.MidValue, false, 0, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("vSANTotalUsedCapacity");
@@ -288,8 +288,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor stress21 = descriptor.StressDescriptorEx.Default;
             stress21.SeverityBy = CounterProperties.ESXAdvConfig;
             stress21.ErrStressLevel = CounterErrorStressLevel.NotSet;
-            SetStressLevel(stress21.HighValue, false, 0, 2);
-            SetStressLevel(stress21.MidValue, false, 0, 1);
+            ApplyThreshold(stress21.HighValue, false, 0, 2);
+            ApplyThreshold(stress21.MidValue, false, 0, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("vSANTotalUsedPhysicallyWritten");
@@ -299,8 +299,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor stress22 = descriptor.StressDescriptorEx.Default;
             stress22.SeverityBy = CounterProperties.ESXAdvConfig;
             stress22.ErrStressLevel = CounterErrorStressLevel.NotSet;
-            SetStressLevel(stress22.HighValue, false, 0, 2);
-            SetStressLevel(stress22.MidValue, false, 0, 1);
+            ApplyThreshold(stress22.HighValue, false, 0, 2);
+            ApplyThreshold(stress22.MidValue, false, 0, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("vSANTotalUsedVMOverreserved");
@@ -310,8 +310,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor stress23 = descriptor.StressDescriptorEx.Default;
             stress23.SeverityBy = CounterProperties.ESXAdvConfig;
             stress23.ErrStressLevel = CounterErrorStressLevel.NotSet;
-            SetStressLevel(stress23.HighValue, false, 0, 2);
-            SetStressLevel(stress23.MidValue, false, 0, 1);
+            ApplyThreshold(stress23.HighValue, false, 0, 2);
+            ApplyThreshold(stress23.MidValue, false, 0, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("vSANTotalSystemOverhead");
@@ -321,8 +321,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor stress24 = descriptor.StressDescriptorEx.Default;
             stress24.SeverityBy = CounterProperties.ESXAdvConfig;
             stress24.ErrStressLevel = CounterErrorStressLevel.NotSet;
-            SetStressLevel(stress24.HighValue, false, 0, 2);
-            SetStressLevel(stress24.MidValue, false, 0, 1);
+            ApplyThreshold(stress24.HighValue, false, 0, 2);
+            ApplyThreshold(stress24.MidValue, false, 0, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("vSANFreeCapacity");
@@ -339,8 +339,8 @@ namespace CalnoRix.ZalriVio.Schema
             stress25.ErrStressLevel = CounterErrorStressLevel.NotSet;
             // These are the same byte thresholds as FreeSpace: 209,715,200 for high and
             // 524,288,000 for mid. The high level again sits at the smaller free amount.
-            SetStressLevel(stress25.HighValue, true, 200 * 1024 * 1024, 2);
-            SetStressLevel(stress25.MidValue, true, 500 * 1024 * 1024, 1);
+            ApplyThreshold(stress25.HighValue, true, 200 * 1024 * 1024, 2);
+            ApplyThreshold(stress25.MidValue, true, 500 * 1024 * 1024, 1);
             descriptors.Add(descriptor);
 
             descriptor = new CounterDescriptor("vSANHealth");
@@ -360,8 +360,8 @@ namespace CalnoRix.ZalriVio.Schema
             stress26.ErrStressLevel = CounterErrorStressLevel.NotSet;
             // The thresholds are written as 100 minus a margin: 100-10 = 90 for high and 100-5 =
             // 95 for mid. The high level is the lower health percentage.
-            SetStressLevel(stress26.HighValue, true, 100-10, 2);
-            SetStressLevel(stress26.MidValue, true, 100-5, 1);
+            ApplyThreshold(stress26.HighValue, true, 100-10, 2);
+            ApplyThreshold(stress26.MidValue, true, 100-5, 1);
             descriptors.Add(descriptor);
 
             return descriptors;

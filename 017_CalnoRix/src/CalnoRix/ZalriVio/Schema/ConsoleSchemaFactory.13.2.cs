@@ -35,8 +35,8 @@ namespace CalnoRix.ZalriVio.Schema
         // For free space the critical value, 200 * MB, is smaller than the warning value, 500 *
         // MB. Less free space is the worse state here, the reverse of IOPS, where the critical
         // value is the larger one.
-        SetSeverity(s.HighValue, true, 200 * MB, 2);
-        SetSeverity(s.MidValue, true, 500 * MB, 1);
+        ApplyThreshold(s.HighValue, true, 200 * ByteUnitScale, 2);
+        ApplyThreshold(s.MidValue, true, 500 * ByteUnitScale, 1);
       counters.Add(counter);
 
 
@@ -51,8 +51,8 @@ namespace CalnoRix.ZalriVio.Schema
       s_2.SeverityBy = CounterProperties.EntityIndex;
       // The last argument is 0 on both calls here, while most counters pass 2 for high and 1 for
       // mid. SDRSOutstandingReadRequests and the read and write IOPS counters share this pattern.
-      SetSeverity(s_2.HighValue, true, 5, 0);
-      SetSeverity(s_2.MidValue, true, 1, 0);
+      ApplyThreshold(s_2.HighValue, true, 5, 0);
+      ApplyThreshold(s_2.MidValue, true, 1, 0);
       counters.Add(counter);
 
 
@@ -71,8 +71,8 @@ namespace CalnoRix.ZalriVio.Schema
       s_3.MidValue.LoadValue = 0;
       s_3.HighValue.Threshold = 20; 
       s_3.ErrStressLevel = CounterErrorStressLevel.OK;
-      SetSeverity(s_3.HighValue, true, 20, 2);
-      SetSeverity(s_3.MidValue, true, 15, 1);
+      ApplyThreshold(s_3.HighValue, true, 20, 2);
+      ApplyThreshold(s_3.MidValue, true, 15, 1);
 
       counters.Add(counter);
 
@@ -86,8 +86,8 @@ namespace CalnoRix.ZalriVio.Schema
       counter.PaintStyle.NumberFormat = "#0";
       CounterStressDescriptor s_4 = counter.StressDescriptorEx.Default;
       s_4.SeverityBy = CounterProperties.EntityIndex;
-      SetSeverity(s_4.HighValue, true, 2000, 2);
-      SetSeverity(s_4.MidValue, true, 1000, 1);
+      ApplyThreshold(s_4.HighValue, true, 2000, 2);
+      ApplyThreshold(s_4.MidValue, true, 1000, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("WriteIOPS");
@@ -101,8 +101,8 @@ namespace CalnoRix.ZalriVio.Schema
       s_5.ErrStressLevel = CounterErrorStressLevel.OK;
       // Error readings map to OK, and both levels are enabled at 1000 and 2000 with a last
       // argument of 0.
-      SetSeverity(s_5.HighValue, true, 2000, 0);
-      SetSeverity(s_5.MidValue, true, 1000, 0);
+      ApplyThreshold(s_5.HighValue, true, 2000, 0);
+      ApplyThreshold(s_5.MidValue, true, 1000, 0);
       counters.Add(counter);
 
       counter = new CounterDescriptor("WriteRate");
@@ -116,8 +116,8 @@ namespace CalnoRix.ZalriVio.Schema
       s_6.ErrStressLevel = CounterErrorStressLevel.OK;
       // Both levels are passed false with a value of 0. This pattern is used by every rate,
       // throughput and outstanding-IO counter that has no thresholds.
-      SetSeverity(s_6.HighValue, false, 0, 2);
-      SetSeverity(s_6.MidValue, false, 0, 1);
+      ApplyThreshold(s_6.HighValue, false, 0, 2);
+      ApplyThreshold(s_6.MidValue, false, 0, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("ActiveTime");
@@ -133,8 +133,8 @@ namespace CalnoRix.ZalriVio.Schema
       s_7.SeverityBy = CounterProperties.EntityIndex;
       // ActiveTime is drawn as a progress bar with a literal %. The critical level is 10 and the
       // warning level 5, so a higher value is worse.
-      SetSeverity(s_7.HighValue, true, 10, 2);
-      SetSeverity(s_7.MidValue, true, 5, 1);
+      ApplyThreshold(s_7.HighValue, true, 10, 2);
+      ApplyThreshold(s_7.MidValue, true, 5, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("MaxQueueDepth");
@@ -145,8 +145,8 @@ namespace CalnoRix.ZalriVio.Schema
       counter.PaintStyle.NumberFormat = "#0";
       CounterStressDescriptor s_8 = counter.StressDescriptorEx.Default;
       s_8.SeverityBy = CounterProperties.EntityIndex;
-      SetSeverity(s_8.HighValue, false, 0, 2);
-      SetSeverity(s_8.MidValue, false, 0, 1);
+      ApplyThreshold(s_8.HighValue, false, 0, 2);
+      ApplyThreshold(s_8.MidValue, false, 0, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("ReadRate");
@@ -158,8 +158,8 @@ namespace CalnoRix.ZalriVio.Schema
       CounterStressDescriptor s_9 = counter.StressDescriptorEx.Default;
       s_9.SeverityBy = CounterProperties.EntityIndex;
       s_9.ErrStressLevel = CounterErrorStressLevel.OK;
-      SetSeverity(s_9.HighValue, false, 0, 2);
-      SetSeverity(s_9.MidValue, false, 0, 1);
+      ApplyThreshold(s_9.HighValue, false, 0, 2);
+      ApplyThreshold(s_9.MidValue, false, 0, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("SDRSOutstandingReadRequests");
@@ -170,8 +170,8 @@ namespace CalnoRix.ZalriVio.Schema
       counter.PaintStyle.NumberFormat = "#0";
       CounterStressDescriptor s_10 = counter.StressDescriptorEx.Default;
       s_10.SeverityBy = CounterProperties.EntityIndex;
-      SetSeverity(s_10.HighValue, true, 5, 0);
-      SetSeverity(s_10.MidValue, true, 1, 0);
+      ApplyThreshold(s_10.HighValue, true, 5, 0);
+      ApplyThreshold(s_10.MidValue, true, 1, 0);
       counters.Add(counter);
 
       counter = new CounterDescriptor("ReadLatency");
@@ -187,8 +187,8 @@ namespace CalnoRix.ZalriVio.Schema
       s_11.MidValue.Threshold = 17;
       s_11.HighValue.Threshold = 22;
       s_11.ErrStressLevel = CounterErrorStressLevel.OK;
-      SetSeverity(s_11.HighValue, true, 22, 2);
-      SetSeverity(s_11.MidValue, true, 17, 1);
+      ApplyThreshold(s_11.HighValue, true, 22, 2);
+      ApplyThreshold(s_11.MidValue, true, 17, 1);
 
       counters.Add(counter);
 
@@ -201,8 +201,8 @@ namespace CalnoRix.ZalriVio.Schema
       CounterStressDescriptor s_12 = counter.StressDescriptorEx.Default;
       s_12.SeverityBy = CounterProperties.EntityIndex;
       s_12.ErrStressLevel = CounterErrorStressLevel.OK;
-      SetSeverity(s_12.HighValue, true, 2000, 0);
-      SetSeverity(s_12.MidValue, true, 1000, 0);
+      ApplyThreshold(s_12.HighValue, true, 2000, 0);
+      ApplyThreshold(s_12.MidValue, true, 1000, 0);
       counters.Add(counter);
 
       counter = new CounterDescriptor("FreeSpacePercentage");
@@ -217,8 +217,8 @@ namespace CalnoRix.ZalriVio.Schema
       s_13.SeverityBy = CounterProperties.EntityIndex;
       // Same direction as FreeSpace: 5% is the critical level and 10% the warning level. Swapping
       // the two would raise a warning before the critical state instead of after it.
-      SetSeverity(s_13.HighValue, true, 5, 2);
-      SetSeverity(s_13.MidValue, true, 10, 1);
+      ApplyThreshold(s_13.HighValue, true, 5, 2);
+      ApplyThreshold(s_13.MidValue, true, 10, 1);
       counters.Add(counter);
 
       // From here on MaxScale and MinScale are not set, so these counters keep the descriptor's
@@ -238,8 +238,8 @@ namespace CalnoRix.ZalriVio.Schema
       s_14.HighValue.TimeUnits = TimeUnits.None;
       s_14.NAStressLevel = CounterErrorStressLevel.OK;
       s_14.ErrStressLevel = CounterErrorStressLevel.OK;
-      SetSeverity(s_14.HighValue, true, 30, 2);
-      SetSeverity(s_14.MidValue, true, 10, 1);
+      ApplyThreshold(s_14.HighValue, true, 30, 2);
+      ApplyThreshold(s_14.MidValue, true, 10, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("vSANOutstandingIO");
@@ -249,8 +249,8 @@ namespace CalnoRix.ZalriVio.Schema
       CounterStressDescriptor s_15 = counter.StressDescriptorEx.Default;
       s_15.SeverityBy = CounterProperties.EntityIndex;
       s_15.ErrStressLevel = CounterErrorStressLevel.OK;
-      SetSeverity(s_15.HighValue, false, 0, 2);
-      SetSeverity(s_15.MidValue, false, 0, 1);
+      ApplyThreshold(s_15.HighValue, false, 0, 2);
+      ApplyThreshold(s_15.MidValue, false, 0, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("vSANCacheHitIOPS");
@@ -260,8 +260,8 @@ namespace CalnoRix.ZalriVio.Schema
       CounterStressDescriptor s_16 = counter.StressDescriptorEx.Default;
       s_16.SeverityBy = CounterProperties.EntityIndex;
       s_16.ErrStressLevel = CounterErrorStressLevel.OK;
-      SetSeverity(s_16.HighValue, false, 0, 2);
-      SetSeverity(s_16.MidValue, false, 0, 1);
+      ApplyThreshold(s_16.HighValue, false, 0, 2);
+      ApplyThreshold(s_16.MidValue, false, 0, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("vSANCacheHitRate");
@@ -278,8 +278,8 @@ namespace CalnoRix.ZalriVio.Schema
       s_17.ErrStressLevel = CounterErrorStressLevel.OK;
       // HighValue is 25 and MidValue 35, so a lower hit rate is the worse state. Both calls pass
       // false and a last argument of 0.
-      SetSeverity(s_17.HighValue, false, 25, 0);
-      SetSeverity(s_17.MidValue, false, 35, 0);
+      ApplyThreshold(s_17.HighValue, false, 25, 0);
+      ApplyThreshold(s_17.MidValue, false, 35, 0);
       counters.Add(counter);
 
       counter = new CounterDescriptor("vSANInboundIOThroughput");
@@ -291,8 +291,8 @@ namespace CalnoRix.ZalriVio.Schema
       CounterStressDescriptor s_18 = counter.StressDescriptorEx.Default;
       s_18.SeverityBy = CounterProperties.EntityIndex;
       s_18.ErrStressLevel = CounterErrorStressLevel.OK;
-      SetSeverity(s_18.HighValue, false, 0, 2);
-      SetSeverity(s_18.MidValue, false, 0, 1);
+      ApplyThreshold(s_18.HighValue, false, 0, 2);
+      ApplyThreshold(s_18.MidValue, false, 0, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("vSANOutboundIOThroughput");
@@ -302,8 +302,8 @@ namespace CalnoRix.ZalriVio.Schema
       CounterStressDescriptor s_19 = counter.StressDescriptorEx.Default;
       s_19.SeverityBy = CounterProperties.EntityIndex;
       s_19.ErrStressLevel = CounterErrorStressLevel.OK;
-      SetSeverity(s_19.HighValue, false, 0, 2);
-      SetSeverity(s_19.MidValue, false, 0, 1);
+      ApplyThreshold(s_19.HighValue, false, 0, 2);
+      ApplyThreshold(s_19.MidValue, false, 0, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("vSANInboundPacketsPerSecond");
@@ -313,8 +313,8 @@ namespace CalnoRix.ZalriVio.Schema
       CounterStressDescriptor s_20 = counter.StressDescriptorEx.Default;
       s_20.SeverityBy = CounterProperties.EntityIndex;
       s_20.ErrStressLevel = CounterErrorStressLevel.OK;
-      SetSeverity(s_20.HighValue, false, 0, 2);
-      SetSeverity(s_20.MidValue, false, 0, 1);
+      ApplyThreshold(s_20.HighValue, false, 0, 2);
+      ApplyThreshold(s_20.MidValue, false, 0, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("vSANOutboundPacketsPerSecond");
@@ -324,8 +324,8 @@ namespace CalnoRix.ZalriVio.Schema
       CounterStressDescriptor s_21 = counter.StressDescriptorEx.Default;
       s_21.SeverityBy = CounterProperties.EntityIndex;
       s_21.ErrStressLevel = CounterErrorStressLevel.OK;
-      SetSeverity(s_21.HighValue, false, 0, 2);
-      SetSeverity(s_21.MidValue, false, 0, 1);
+      ApplyThreshold(s_21.HighValue, false, 0, 2);
+      ApplyThreshold(s_21.MidValue, false, 0, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("vSANInboundPacketLossRate");
@@ -345,8 +345,8 @@ namespace CalnoRix.ZalriVio.Schema
       s_22.ErrStressLevel = CounterErrorStressLevel.Err;
       // Only the HighValue level is enabled, at 1%. MidValue is switched off, so there is no
       // warning stage for packet loss.
-      SetSeverity(s_22.HighValue, true, 1, 2);
-      SetSeverity(s_22.MidValue, false, 0, 1);
+      ApplyThreshold(s_22.HighValue, true, 1, 2);
+      ApplyThreshold(s_22.MidValue, false, 0, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("vSANOutboundPacketLossRate");
@@ -361,8 +361,8 @@ namespace CalnoRix.ZalriVio.Schema
       s_23.ErrStressLevel = CounterErrorStressLevel.Err;
       // Mirrors the inbound packet-loss counter: errors map to Err, only the high level is enabled
       // at 1%, and the mid level is off.
-      SetSeverity(s_23.HighValue, true, 1, 2);
-      SetSeverity(s_23.MidValue, false, 0, 1);
+      ApplyThreshold(s_23.HighValue, true, 1, 2);
+      ApplyThreshold(s_23.MidValue, false, 0, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("ReadCacheReadLatency");
@@ -380,8 +380,8 @@ namespace CalnoRix.ZalriVio.Schema
       // applied afterwards. Moving this call below them changes the result.
       s_24.DisableThresholds();
       s_24.ErrStressLevel = CounterErrorStressLevel.OK;
-      SetSeverity(s_24.HighValue, false, 0, 2);
-      SetSeverity(s_24.MidValue, false, 0, 1);
+      ApplyThreshold(s_24.HighValue, false, 0, 2);
+      ApplyThreshold(s_24.MidValue, false, 0, 1);
       counters.Add(counter);
 
       // Unlike the other three latency counters in this group, ErrStressLevel is not set here, so
@@ -393,8 +393,8 @@ namespace CalnoRix.ZalriVio.Schema
       counter.PaintStyle.DevideFactor = 1000;
       CounterStressDescriptor s_25 = counter.StressDescriptorEx.Default;
       s_25.SeverityBy = CounterProperties.EntityIndex;
-      SetSeverity(s_25.HighValue, false, 0, 2);
-      SetSeverity(s_25.MidValue, false, 0, 1);
+      ApplyThreshold(s_25.HighValue, false, 0, 2);
+      ApplyThreshold(s_25.MidValue, false, 0, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("WriteBufferReadLatency");
@@ -405,8 +405,8 @@ namespace CalnoRix.ZalriVio.Schema
       CounterStressDescriptor s_26 = counter.StressDescriptorEx.Default;
       s_26.SeverityBy = CounterProperties.EntityIndex;
       s_26.ErrStressLevel = CounterErrorStressLevel.OK;
-      SetSeverity(s_26.HighValue, false, 0, 2);
-      SetSeverity(s_26.MidValue, false, 0, 1);
+      ApplyThreshold(s_26.HighValue, false, 0, 2);
+      ApplyThreshold(s_26.MidValue, false, 0, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("WriteBufferWriteLatency");
@@ -417,8 +417,8 @@ namespace CalnoRix.ZalriVio.Schema
       CounterStressDescriptor s_27 = counter.StressDescriptorEx.Default;
       s_27.SeverityBy = CounterProperties.EntityIndex;
       s_27.ErrStressLevel = CounterErrorStressLevel.OK;
-      SetSeverity(s_27.HighValue, false, 0, 2);
-      SetSeverity(s_27.MidValue, false, 0, 1);
+      ApplyThreshold(s_27.HighValue, false, 0, 2);
+      ApplyThreshold(s_27.MidValue, false, 0, 1);
       counters.Add(counter);
 
       counter = new CounterDescriptor("ReadCacheHitRate");
@@ -436,8 +436,8 @@ namespace CalnoRix.ZalriVio.Schema
       // As with vSANCacheHitRate, the cut-offs run downward: 75 for HighValue and 95 for MidValue.
       // The second argument is false for both, so this differs from the levels enabled with true
       // above.
-      SetSeverity(s_28.HighValue, false, 75, 0);
-      SetSeverity(s_28.MidValue, false, 95, 0);
+      ApplyThreshold(s_28.HighValue, false, 75, 0);
+      ApplyThreshold(s_28.MidValue, false, 95, 0);
       counters.Add(counter);
 
       counter = new CounterDescriptor("WriteBufferMinFreePercentage");
@@ -455,8 +455,8 @@ namespace CalnoRix.ZalriVio.Schema
       // WriteBufferMinFreePercentage has its high level at 10 and its mid level at 30, so a lower
       // free percentage is worse. The display format is a plain number with a literal %, not a
       // progress bar.
-      SetSeverity(s_29.HighValue, true, 10, 2);
-      SetSeverity(s_29.MidValue, true, 30, 1);
+      ApplyThreshold(s_29.HighValue, true, 10, 2);
+      ApplyThreshold(s_29.MidValue, true, 30, 1);
       counters.Add(counter);
 
       // Every counter above is added exactly once, and each name appears only once in the

@@ -38,8 +38,8 @@ namespace CalnoRix.ZalriVio.Schema
             // DisableThresholds is called before the two SetThresholdAscending calls, so the
             // values set afterwards are what remain on the descriptor.
             descriptor7.DisableThresholds();
-            SetThresholdAscending(descriptor7.HighValue, false, 0, 0);
-            SetThresholdAscending(descriptor7.MidValue, false, 0, 0);
+            ApplyThreshold(descriptor7.HighValue, false, 0, 0);
+            ApplyThreshold(descriptor7.MidValue, false, 0, 0);
             items.Add(item);
 
             item = new CounterDescriptor("ReadLatency");
@@ -54,8 +54,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor8.SeverityBy = CounterProperties.Name;
             // For read latency the high level is 20 and the mid level is 15, so the high level
             // sits above the mid one. Keep that order if either number changes.
-            SetThresholdAscending(descriptor8.HighValue, true, 20, 2);
-            SetThresholdAscending(descriptor8.MidValue, true, 15, 1);
+            ApplyThreshold(descriptor8.HighValue, true, 20, 2);
+            ApplyThreshold(descriptor8.MidValue, true, 15, 1);
             items.Add(item);
 
             item = new CounterDescriptor("WriteRequestSize");
@@ -68,8 +68,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor descriptor9 = item.StressDescriptorEx.Default;
             descriptor9.SeverityBy = CounterProperties.Name;
-            SetThresholdAscending(descriptor9.HighValue, false, 0, 2);
-            SetThresholdAscending(descriptor9.MidValue, false, 0, 1);
+            ApplyThreshold(descriptor9.HighValue, false, 0, 2);
+            ApplyThreshold(descriptor9.MidValue, false, 0, 1);
             items.Add(item);
 
             item = new CounterDescriptor("OutstandingWriteRequests");
@@ -80,8 +80,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor descriptor10 = item.StressDescriptorEx.Default;
             descriptor10.SeverityBy = CounterProperties.Name;
-            SetThresholdAscending(descriptor10.HighValue, false, 0, 2);
-            SetThresholdAscending(descriptor10.MidValue, false, 0, 1);
+            ApplyThreshold(descriptor10.HighValue, false, 0, 2);
+            ApplyThreshold(descriptor10.MidValue, false, 0, 1);
             items.Add(item);
 
             item = new CounterDescriptor("ReadIOPS");
@@ -92,8 +92,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor descriptor11 = item.StressDescriptorEx.Default;
             descriptor11.SeverityBy = CounterProperties.Name;
-            SetThresholdAscending(descriptor11.HighValue, false, 0, 2);
-            SetThresholdAscending(descriptor11.MidValue, false, 0, 1);
+            ApplyThreshold(descriptor11.HighValue, false, 0, 2);
+            ApplyThreshold(descriptor11.MidValue, false, 0, 1);
             items.Add(item);
 
             item = new CounterDescriptor("MediumSeeks");
@@ -104,8 +104,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor descriptor12 = item.StressDescriptorEx.Default;
             descriptor12.SeverityBy = CounterProperties.Name;
-            SetThresholdAscending(descriptor12.HighValue, false, 0, 0);
-            SetThresholdAscending(descriptor12.MidValue, false, 0, 0);
+            ApplyThreshold(descriptor12.HighValue, false, 0, 0);
+            ApplyThreshold(descriptor12.MidValue, false, 0, 0);
             items.Add(item);
 
             item = new CounterDescriptor("SmallSeeks");
@@ -116,8 +116,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor descriptor13 = item.StressDescriptorEx.Default;
             descriptor13.SeverityBy = CounterProperties.Name;
-            SetThresholdAscending(descriptor13.HighValue, false, 0, 0);
-            SetThresholdAscending(descriptor13.MidValue, false, 0, 0);
+            ApplyThreshold(descriptor13.HighValue, false, 0, 0);
+            ApplyThreshold(descriptor13.MidValue, false, 0, 0);
             items.Add(item);
 
             item = new CounterDescriptor("WriteLoadMetric");
@@ -130,8 +130,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor14.SeverityBy = CounterProperties.Name;
             // For the load metrics, the high level is 5 and the mid level is 1. The same pair is
             // used for ReadLoadMetric below.
-            SetThresholdAscending(descriptor14.HighValue, true, 5, 2);
-            SetThresholdAscending(descriptor14.MidValue, true, 1, 1);
+            ApplyThreshold(descriptor14.HighValue, true, 5, 2);
+            ApplyThreshold(descriptor14.MidValue, true, 1, 1);
             items.Add(item);
 
             item = new CounterDescriptor("ReadRequestSize");
@@ -144,8 +144,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor descriptor15 = item.StressDescriptorEx.Default;
             descriptor15.SeverityBy = CounterProperties.Name;
-            SetThresholdAscending(descriptor15.HighValue, false, 0, 2);
-            SetThresholdAscending(descriptor15.MidValue, false, 0, 1);
+            ApplyThreshold(descriptor15.HighValue, false, 0, 2);
+            ApplyThreshold(descriptor15.MidValue, false, 0, 1);
             items.Add(item);
 
             item = new CounterDescriptor("WriteLatency");
@@ -158,8 +158,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor16.SeverityBy = CounterProperties.Name;
             // Write latency uses the same 20 and 15 levels as read latency. Its mid call passes 0
             // as the last argument, where ReadLatency passes 1.
-            SetThresholdAscending(descriptor16.HighValue, true, 20, 2);
-            SetThresholdAscending(descriptor16.MidValue, true, 15, 0);
+            ApplyThreshold(descriptor16.HighValue, true, 20, 2);
+            ApplyThreshold(descriptor16.MidValue, true, 15, 0);
             items.Add(item);
 
             item = new CounterDescriptor("WriteIOPS");
@@ -170,8 +170,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor descriptor17 = item.StressDescriptorEx.Default;
             descriptor17.SeverityBy = CounterProperties.Name;
-            SetThresholdAscending(descriptor17.HighValue, false, 0, 2);
-            SetThresholdAscending(descriptor17.MidValue, false, 0, 1);
+            ApplyThreshold(descriptor17.HighValue, false, 0, 2);
+            ApplyThreshold(descriptor17.MidValue, false, 0, 1);
             items.Add(item);
 
             item = new CounterDescriptor("ReadLoadMetric");
@@ -182,8 +182,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor descriptor18 = item.StressDescriptorEx.Default;
             descriptor18.SeverityBy = CounterProperties.Name;
-            SetThresholdAscending(descriptor18.HighValue, true, 5, 2);
-            SetThresholdAscending(descriptor18.MidValue, true, 1, 1);
+            ApplyThreshold(descriptor18.HighValue, true, 5, 2);
+            ApplyThreshold(descriptor18.MidValue, true, 1, 1);
             items.Add(item);
 
             item = new CounterDescriptor("OutstandingReadRequests");
@@ -194,8 +194,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor descriptor19 = item.StressDescriptorEx.Default;
             descriptor19.SeverityBy = CounterProperties.Name;
-            SetThresholdAscending(descriptor19.HighValue, false, 0, 2);
-            SetThresholdAscending(descriptor19.MidValue, false, 0, 1);
+            ApplyThreshold(descriptor19.HighValue, false, 0, 2);
+            ApplyThreshold(descriptor19.MidValue, false, 0, 1);
             items.Add(item);
 
             item = new CounterDescriptor("ReadRate");
@@ -208,8 +208,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.NumberFormat = "#0 KB/s";
             CounterStressDescriptor descriptor20 = item.StressDescriptorEx.Default;
             descriptor20.SeverityBy = CounterProperties.Name;
-            SetThresholdAscending(descriptor20.HighValue, false, 0, 2);
-            SetThresholdAscending(descriptor20.MidValue, false, 0, 1);
+            ApplyThreshold(descriptor20.HighValue, false, 0, 2);
+            ApplyThreshold(descriptor20.MidValue, false, 0, 1);
             items.Add(item);
 
             item = new CounterDescriptor("WriteRate");
@@ -220,8 +220,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.NumberFormat = "#0 KB/s";
             CounterStressDescriptor descriptor21 = item.StressDescriptorEx.Default;
             descriptor21.SeverityBy = CounterProperties.Name;
-            SetThresholdAscending(descriptor21.HighValue, false, 0, 2);
-            SetThresholdAscending(descriptor21.MidValue, false, 0, 1);
+            ApplyThreshold(descriptor21.HighValue, false, 0, 2);
+            ApplyThreshold(descriptor21.MidValue, false, 0, 1);
             items.Add(item);
 
             item = new CounterDescriptor("OutstandingRequests");
@@ -232,8 +232,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor descriptor22 = item.StressDescriptorEx.Default;
             descriptor22.SeverityBy = CounterProperties.Name;
-            SetThresholdAscending(descriptor22.HighValue, false, 0, 2);
-            SetThresholdAscending(descriptor22.MidValue, false, 0, 1);
+            ApplyThreshold(descriptor22.HighValue, false, 0, 2);
+            ApplyThreshold(descriptor22.MidValue, false, 0, 1);
             items.Add(item);
             // This is the only storage counter shown as a Size, and it uses the tag-only formatter
             // instead of a NumberFormat. Its stress descriptor gets no SeverityBy setting here.
@@ -242,8 +242,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.DisplayBy = CounterProperties.Name;
             item.PaintStyle.FormatterName = CounterFormmaterName.TagOnlyFormat;
             CounterStressDescriptor descriptor23 = item.StressDescriptorEx.Default;
-            SetThresholdAscending(descriptor23.HighValue, false, 0, 0);
-            SetThresholdAscending(descriptor23.MidValue, false, 0, 0);
+            ApplyThreshold(descriptor23.HighValue, false, 0, 0);
+            ApplyThreshold(descriptor23.MidValue, false, 0, 0);
             items.Add(item);
 
             return items;
@@ -269,8 +269,8 @@ namespace CalnoRix.ZalriVio.Schema
             // None of the first five licence counters sets SeverityBy. Only the certificate-expiry
             // counter below does.
             CounterStressDescriptor descriptor2 = item.StressDescriptorEx.Default;
-            SetThresholdAscending(descriptor2.HighValue, false, 0, 2);
-            SetThresholdAscending(descriptor2.MidValue, false, 0, 1);
+            ApplyThreshold(descriptor2.HighValue, false, 0, 2);
+            ApplyThreshold(descriptor2.MidValue, false, 0, 1);
             items.Add(item);
 
             item = new CounterDescriptor("ctxLicensePool");
@@ -280,8 +280,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.MinScale = 100;
             item.PaintStyle.NumberFormat = "";
             CounterStressDescriptor descriptor3 = item.StressDescriptorEx.Default;
-            SetThresholdAscending(descriptor3.HighValue, false, 0, 2);
-            SetThresholdAscending(descriptor3.MidValue, false, 0, 1);
+            ApplyThreshold(descriptor3.HighValue, false, 0, 2);
+            ApplyThreshold(descriptor3.MidValue, false, 0, 1);
             items.Add(item);
 
             item = new CounterDescriptor("ctxLicensesUsedPrecent");
@@ -293,8 +293,8 @@ namespace CalnoRix.ZalriVio.Schema
             // multiplying by 100. With this format, 42 shows as "42%", not "4200%".
             item.PaintStyle.NumberFormat = "#0\\%";
             CounterStressDescriptor descriptor4 = item.StressDescriptorEx.Default;
-            SetThresholdAscending(descriptor4.HighValue, false, 0, 2);
-            SetThresholdAscending(descriptor4.MidValue, false, 0, 1);
+            ApplyThreshold(descriptor4.HighValue, false, 0, 2);
+            ApplyThreshold(descriptor4.MidValue, false, 0, 1);
             items.Add(item);
 
             item = new CounterDescriptor("ctxOverdraft");
@@ -306,8 +306,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.MinScale = 1;
             item.PaintStyle.NumberFormat = "";
             CounterStressDescriptor descriptor5 = item.StressDescriptorEx.Default;
-            SetThresholdAscending(descriptor5.HighValue, false, 0, 2);
-            SetThresholdAscending(descriptor5.MidValue, false, 0, 1);
+            ApplyThreshold(descriptor5.HighValue, false, 0, 2);
+            ApplyThreshold(descriptor5.MidValue, false, 0, 1);
             items.Add(item);
             item = new CounterDescriptor("ctxCount");
             item.PaintStyle.DisplayType = eCounterDisplayType.UsageBar;
@@ -316,8 +316,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.MinScale = 1;
             item.PaintStyle.NumberFormat = "";
             CounterStressDescriptor descriptor6 = item.StressDescriptorEx.Default;
-            SetThresholdAscending(descriptor6.HighValue, false, 0, 2);
-            SetThresholdAscending(descriptor6.MidValue, false, 0, 1);
+            ApplyThreshold(descriptor6.HighValue, false, 0, 2);
+            ApplyThreshold(descriptor6.MidValue, false, 0, 1);
             items.Add(item);
 
             // Days until certificate expiry use the ExpirationDays formatter, so no NumberFormat
@@ -335,8 +335,8 @@ namespace CalnoRix.ZalriVio.Schema
             // For expiry, the high level is the smaller number: 14 days against 30 for the mid
             // level. Fewer remaining days means a more severe state, so keep the high value below
             // the mid value.
-            SetThresholdAscending(descriptor7.HighValue, true, 14, 2);
-            SetThresholdAscending(descriptor7.MidValue, true, 30, 1);
+            ApplyThreshold(descriptor7.HighValue, true, 14, 2);
+            ApplyThreshold(descriptor7.MidValue, true, 30, 1);
             items.Add(item);
 
             return items;
@@ -367,8 +367,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor2.SeverityBy = CounterProperties.Name;
             // Brokering uses 1000 for the high level and 100 for the mid level. The two calls pass
             // different boolean arguments, and that pattern is repeated for authentication.
-            SetThresholdAscending(descriptor2.HighValue, true, 1000, 0);
-            SetThresholdAscending(descriptor2.MidValue, false, 100, 0);
+            ApplyThreshold(descriptor2.HighValue, true, 1000, 0);
+            ApplyThreshold(descriptor2.MidValue, false, 100, 0);
             items.Add(item);
 
             item = new CounterDescriptor("xdVMStartDuration");
@@ -394,8 +394,8 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.NumberFormat = "#0 ms";
             CounterStressDescriptor descriptor4 = item.StressDescriptorEx.Default;
             descriptor4.SeverityBy = CounterProperties.Name;
-            SetThresholdAscending(descriptor4.HighValue, true, 1000, 0);
-            SetThresholdAscending(descriptor4.MidValue, false, 100, 0);
+            ApplyThreshold(descriptor4.HighValue, true, 1000, 0);
+            ApplyThreshold(descriptor4.MidValue, false, 100, 0);
             items.Add(item);
 
             item = new CounterDescriptor("xdGPOLoadTime");
@@ -477,8 +477,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor descriptor11 = item.StressDescriptorEx.Default;
             // Thresholds are disabled first, then the high and mid values are filled in with 0.
             descriptor11.DisableThresholds();
-            SetThresholdAscending(descriptor11.HighValue, false, 0, 2);
-            SetThresholdAscending(descriptor11.MidValue, false, 0, 1);
+            ApplyThreshold(descriptor11.HighValue, false, 0, 2);
+            ApplyThreshold(descriptor11.MidValue, false, 0, 1);
             items.Add(item);
             // Applications in use is scaled from 1 to 5.
             item = new CounterDescriptor("ApplicationsInUseCount");

@@ -51,8 +51,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterStressDescriptor.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.Value;
             // The values passed for this counter fall from 60 with 2 to 30 with 1 for the next
             // call.
-            this.GP(counterStressDescriptor.HighValue, true, 60UL, 2);
-            this.GP(counterStressDescriptor.MidValue, true, 30UL, 1);
+            ApplyThreshold(counterStressDescriptor.HighValue, true, 60UL, 2);
+            ApplyThreshold(counterStressDescriptor.MidValue, true, 30UL, 1);
 
             counterDescriptorCollection.Add(counterDescriptor);
 
@@ -78,8 +78,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterStressDescriptor.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.Value;
             // This call passes false and 0, and the MidValue call below passes true and 0, the
             // same pattern used for XDPublishedApplicationsCount.
-            this.GP(counterStressDescriptor.HighValue, false, 0UL, 2);
-            this.GP(counterStressDescriptor.MidValue, true, 0UL, 1);
+            ApplyThreshold(counterStressDescriptor.HighValue, false, 0UL, 2);
+            ApplyThreshold(counterStressDescriptor.MidValue, true, 0UL, 1);
 
             counterDescriptorCollection.Add(counterDescriptor);
 
@@ -104,8 +104,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.MinScale = 0u;
             counterStressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             counterStressDescriptor.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.Value;
-            this.GP(counterStressDescriptor.HighValue, false, 0UL, 2);
-            this.GP(counterStressDescriptor.MidValue, true, 0UL, 1);
+            ApplyThreshold(counterStressDescriptor.HighValue, false, 0UL, 2);
+            ApplyThreshold(counterStressDescriptor.MidValue, true, 0UL, 1);
 
             counterDescriptorCollection.Add(counterDescriptor);
 
@@ -125,8 +125,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterStressDescriptor.ErrStressLevel = global::ZalriVio.Common.Enums.CounterErrorStressLevel.None;
             // The values passed here are reversed compared with the failure-rate counters:
             // HighValue gets 0 and MidValue gets 100, both with 0 as the last argument.
-            this.GP(counterStressDescriptor.HighValue, true, 0UL, 0);
-            this.GP(counterStressDescriptor.MidValue, true, 100UL, 0);
+            ApplyThreshold(counterStressDescriptor.HighValue, true, 0UL, 0);
+            ApplyThreshold(counterStressDescriptor.MidValue, true, 100UL, 0);
 
             counterDescriptorCollection.Add(counterDescriptor);
 
@@ -140,8 +140,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterStressDescriptor.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.Value;
             // The 5-minute and 15-minute failure rates share the thresholds 20 and 10. They differ
             // only in the last argument, which is 0 here and 2 and 1 for the 15-minute counter.
-            this.GP(counterStressDescriptor.HighValue, true, 20UL, 0);
-            this.GP(counterStressDescriptor.MidValue, true, 10UL, 0);
+            ApplyThreshold(counterStressDescriptor.HighValue, true, 20UL, 0);
+            ApplyThreshold(counterStressDescriptor.MidValue, true, 10UL, 0);
 
             counterDescriptorCollection.Add(counterDescriptor);
 
@@ -154,8 +154,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0\\%";
             counterStressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             counterStressDescriptor.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.Value;
-            this.GP(counterStressDescriptor.HighValue, true, 20UL, 2);
-            this.GP(counterStressDescriptor.MidValue, true, 10UL, 1);
+            ApplyThreshold(counterStressDescriptor.HighValue, true, 20UL, 2);
+            ApplyThreshold(counterStressDescriptor.MidValue, true, 10UL, 1);
 
             counterDescriptorCollection.Add(counterDescriptor);
 
@@ -197,7 +197,7 @@ namespace CalnoRix.ZalriVio.Schema
             // (threshold 1) therefore reaches the high level straight away, with no intermediate
             // step.
             counterStressDescriptor.MidValue.Enabled = false;
-            this.GP(counterStressDescriptor.HighValue, true, 1UL, 0);
+            ApplyThreshold(counterStressDescriptor.HighValue, true, 1UL, 0);
 
             counterDescriptorCollection.Add(counterDescriptor);
 
@@ -212,7 +212,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterStressDescriptor.MidValue.Enabled = false;
             // This matches the 5-minute failure counter except for the last argument (2 instead of
             // 0).
-            this.GP(counterStressDescriptor.HighValue, true, 1UL, 2);
+            ApplyThreshold(counterStressDescriptor.HighValue, true, 1UL, 2);
 
             counterDescriptorCollection.Add(counterDescriptor);
 
@@ -248,8 +248,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterStressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             counterStressDescriptor.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.Value;
             // Consecutive failures use two steps: 1 for mid and 4 for high.
-            this.GP(counterStressDescriptor.HighValue, true, 4UL, 2);
-            this.GP(counterStressDescriptor.MidValue, true, 1UL, 1);
+            ApplyThreshold(counterStressDescriptor.HighValue, true, 4UL, 2);
+            ApplyThreshold(counterStressDescriptor.MidValue, true, 1UL, 1);
 
             counterDescriptorCollection.Add(counterDescriptor);
 
@@ -281,8 +281,8 @@ namespace CalnoRix.ZalriVio.Schema
             // MidValue is configured before HighValue here, the reverse of the order used in the
             // earlier blocks. Each call targets its own level, so the order between them does not
             // change which level gets which value.
-            this.GP(counterStressDescriptor.MidValue, true, 4UL, 1);
-            this.GP(counterStressDescriptor.HighValue, true, 5UL, 2);
+            ApplyThreshold(counterStressDescriptor.MidValue, true, 4UL, 1);
+            ApplyThreshold(counterStressDescriptor.HighValue, true, 5UL, 2);
 
             counterDescriptorCollection.Add(counterDescriptor);
 
@@ -297,8 +297,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterStressDescriptor.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.Value;
             // Health values 2 and 3 map to mid and high. The same pair is used for
             // HzServerHealthStatus and HzSubscriptionLicenseHealth.
-            this.GP(counterStressDescriptor.MidValue, true, 2UL, 1);
-            this.GP(counterStressDescriptor.HighValue, true, 3UL, 2);
+            ApplyThreshold(counterStressDescriptor.MidValue, true, 2UL, 1);
+            ApplyThreshold(counterStressDescriptor.HighValue, true, 3UL, 2);
 
             counterDescriptorCollection.Add(counterDescriptor);
             return counterDescriptorCollection;
@@ -398,8 +398,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.FormatterName = global::CalnoRix.ZalriVio.Client.CounterFormmaterName.CleanLabeledCounterFormatter;
             counterStressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             counterStressDescriptor.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.Value;
-            this.GP(counterStressDescriptor.MidValue, true, 2UL, 1);
-            this.GP(counterStressDescriptor.HighValue, true, 3UL, 2);
+            ApplyThreshold(counterStressDescriptor.MidValue, true, 2UL, 1);
+            ApplyThreshold(counterStressDescriptor.HighValue, true, 3UL, 2);
 
             counterDescriptorCollection.Add(counterDescriptor);
 
@@ -416,8 +416,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.FormatterName = global::CalnoRix.ZalriVio.Client.CounterFormmaterName.ReveresedCleanLabeledCounterFormatter;
             counterStressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             counterStressDescriptor.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.Value;
-            this.GP(counterStressDescriptor.MidValue, false, 0UL, 0);
-            this.GP(counterStressDescriptor.HighValue, true, 1UL, 1);
+            ApplyThreshold(counterStressDescriptor.MidValue, false, 0UL, 0);
+            ApplyThreshold(counterStressDescriptor.HighValue, true, 1UL, 1);
 
             counterDescriptorCollection.Add(counterDescriptor);
 
@@ -431,8 +431,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.FormatterName = global::CalnoRix.ZalriVio.Client.CounterFormmaterName.CleanLabeledCounterFormatter;
             counterStressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             counterStressDescriptor.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.Value;
-            this.GP(counterStressDescriptor.MidValue, true, 2UL, 1);
-            this.GP(counterStressDescriptor.HighValue, true, 3UL, 2);
+            ApplyThreshold(counterStressDescriptor.MidValue, true, 2UL, 1);
+            ApplyThreshold(counterStressDescriptor.HighValue, true, 3UL, 2);
 
             counterDescriptorCollection.Add(counterDescriptor);
 
@@ -444,8 +444,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.FormatterName = global::CalnoRix.ZalriVio.Client.CounterFormmaterName.ReveresedCleanLabeledCounterFormatter;
             counterStressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             counterStressDescriptor.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.Value;
-            this.GP(counterStressDescriptor.MidValue, false, 0UL, 0);
-            this.GP(counterStressDescriptor.HighValue, true, 1UL, 1);
+            ApplyThreshold(counterStressDescriptor.MidValue, false, 0UL, 0);
+            ApplyThreshold(counterStressDescriptor.HighValue, true, 1UL, 1);
 
             counterDescriptorCollection.Add(counterDescriptor);
             return counterDescriptorCollection;

@@ -34,8 +34,8 @@ namespace CalnoRix.ZalriVio.Schema
             // of the disabled state. Swapping the order would let DisableThresholds act last on
             // both levels.
             stress.DisableThresholds();
-            SetStressValue(stress.HighValue, false, 0, 2);
-            SetStressValue(stress.MidValue, false, 0, 1);
+            ApplyThreshold(stress.HighValue, false, 0, 2);
+            ApplyThreshold(stress.MidValue, false, 0, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("xdUnmanagedComputers");
@@ -56,8 +56,8 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.MinScale = 0;
             dsc.PaintStyle.NumberFormat = "";
             stress = dsc.StressDescriptorEx.Default;
-            SetStressValue(stress.HighValue, false, 0, 2);
-            SetStressValue(stress.MidValue, false, 0, 1);
+            ApplyThreshold(stress.HighValue, false, 0, 2);
+            ApplyThreshold(stress.MidValue, false, 0, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("xdAverageLogonDuration");
@@ -70,8 +70,8 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.NumberFormat = "#0 sec";
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
-            SetStressValue(stress.HighValue, true, 60, 2);
-            SetStressValue(stress.MidValue, true, 30, 1);
+            ApplyThreshold(stress.HighValue, true, 60, 2);
+            ApplyThreshold(stress.MidValue, true, 30, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("xdFailedMachines");
@@ -82,8 +82,8 @@ namespace CalnoRix.ZalriVio.Schema
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
             // The thresholds run 80 for mid and 90 for high, with the boolean argument false on
             // both calls.
-            SetStressValue(stress.HighValue, false, 90, 2);
-            SetStressValue(stress.MidValue, false, 80, 1);
+            ApplyThreshold(stress.HighValue, false, 90, 2);
+            ApplyThreshold(stress.MidValue, false, 80, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("xdMachinesAvailable");
@@ -96,8 +96,8 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.NumberFormat = "#0\\%";
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
-            SetStressValue(stress.HighValue, false, 0, 2);
-            SetStressValue(stress.MidValue, false, 0, 1);
+            ApplyThreshold(stress.HighValue, false, 0, 2);
+            ApplyThreshold(stress.MidValue, false, 0, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("xdUserConnectionFailuresPerHour");
@@ -106,10 +106,10 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.MinScale = 0;
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
-            SetStressValue(stress.HighValue, false, 0, 2);
+            ApplyThreshold(stress.HighValue, false, 0, 2);
             // The high level is set with false and 0, while the mid level is set with true and 1.
             // This makes it one of the few columns whose two calls differ in the boolean argument.
-            SetStressValue(stress.MidValue, true, 1, 1);
+            ApplyThreshold(stress.MidValue, true, 1, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("AvgSessionPerComputer");
@@ -118,8 +118,8 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.MinScale = 0;
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
-            SetStressValue(stress.HighValue, false, 0, 2);
-            SetStressValue(stress.MidValue, false, 0, 1);
+            ApplyThreshold(stress.HighValue, false, 0, 2);
+            ApplyThreshold(stress.MidValue, false, 0, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("MinSessionPerComputer");
@@ -147,8 +147,8 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.MaxScale = 100;
             dsc.PaintStyle.MinScale = 0;
             stress = dsc.StressDescriptorEx.Default;
-            SetStressValue(stress.HighValue, false, 0, 2);
-            SetStressValue(stress.MidValue, false, 0, 1);
+            ApplyThreshold(stress.HighValue, false, 0, 2);
+            ApplyThreshold(stress.MidValue, false, 0, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("xdTotalDesktops");
@@ -156,8 +156,8 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.MaxScale = 100;
             dsc.PaintStyle.MinScale = 0;
             stress = dsc.StressDescriptorEx.Default;
-            SetStressValue(stress.HighValue, false, 0, 2);
-            SetStressValue(stress.MidValue, false, 0, 1);
+            ApplyThreshold(stress.HighValue, false, 0, 2);
+            ApplyThreshold(stress.MidValue, false, 0, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("xdPercentageofDesktopsAvailable");
@@ -168,8 +168,8 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.NumberFormat = "#0\\%";
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
-            SetStressValue(stress.HighValue, false, 0, 2);
-            SetStressValue(stress.MidValue, false, 0, 1);
+            ApplyThreshold(stress.HighValue, false, 0, 2);
+            ApplyThreshold(stress.MidValue, false, 0, 1);
 
 
             columns.Add(dsc);
@@ -180,8 +180,8 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.MinScale = 0;
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
-            SetStressValue(stress.HighValue, false, 0, 2);
-            SetStressValue(stress.MidValue, false, 0, 1);
+            ApplyThreshold(stress.HighValue, false, 0, 2);
+            ApplyThreshold(stress.MidValue, false, 0, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("xdDesktopsInUse");
@@ -190,8 +190,8 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.MinScale = 0;
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
-            SetStressValue(stress.HighValue, false, 0, 2);
-            SetStressValue(stress.MidValue, false, 0, 1);
+            ApplyThreshold(stress.HighValue, false, 0, 2);
+            ApplyThreshold(stress.MidValue, false, 0, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("xdDesktopsNeverRegistered");
@@ -200,8 +200,8 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.MinScale = 0;
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
-            SetStressValue(stress.HighValue, false, 0, 2);
-            SetStressValue(stress.MidValue, false, 0, 1);
+            ApplyThreshold(stress.HighValue, false, 0, 2);
+            ApplyThreshold(stress.MidValue, false, 0, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("xdDesktopsPreparing");
@@ -210,8 +210,8 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.MinScale = 0;
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
-            SetStressValue(stress.HighValue, false, 0, 2);
-            SetStressValue(stress.MidValue, false, 0, 1);
+            ApplyThreshold(stress.HighValue, false, 0, 2);
+            ApplyThreshold(stress.MidValue, false, 0, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("xdDesktopsUnregistered");
@@ -220,8 +220,8 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.MinScale = 0;
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
-            SetStressValue(stress.HighValue, false, 0, 2);
-            SetStressValue(stress.MidValue, false, 0, 1);
+            ApplyThreshold(stress.HighValue, false, 0, 2);
+            ApplyThreshold(stress.MidValue, false, 0, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("XDFolderPublishedInstancesInUse");
@@ -246,10 +246,10 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.MinScale = 1;
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
-            SetStressValue(stress.HighValue, false, 0, 2);
+            ApplyThreshold(stress.HighValue, false, 0, 2);
             // This is the only XDFolder column that uses SetStressValue for both levels. Its mid
             // call passes 0 as the last argument, where most columns pass 1.
-            SetStressValue(stress.MidValue, true, 1, 0);
+            ApplyThreshold(stress.MidValue, true, 1, 0);
             columns.Add(dsc);
 
 
@@ -304,8 +304,8 @@ namespace CalnoRix.ZalriVio.Schema
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
             // The two CVAD failure windows differ in the boolean argument. Connection failures
             // pass true and registration failures pass false, both with 25 and 5.
-            SetStressValue(stress.HighValue, true, 25, 2);
-            SetStressValue(stress.MidValue, true, 5, 1);
+            ApplyThreshold(stress.HighValue, true, 25, 2);
+            ApplyThreshold(stress.MidValue, true, 5, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("CVADActiveRegistrationIncidentsCount");
@@ -314,8 +314,8 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.MinScale = 0;
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
-            SetStressValue(stress.HighValue, false, 10, 2);
-            SetStressValue(stress.MidValue, false, 3, 1);
+            ApplyThreshold(stress.HighValue, false, 10, 2);
+            ApplyThreshold(stress.MidValue, false, 3, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("CVADRegistrationFailures15min");
@@ -324,8 +324,8 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.MinScale = 0;
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
-            SetStressValue(stress.HighValue, false, 25, 2);
-            SetStressValue(stress.MidValue, false, 5, 1);
+            ApplyThreshold(stress.HighValue, false, 25, 2);
+            ApplyThreshold(stress.MidValue, false, 5, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("CVADImpactedVdaPercent15min");
@@ -336,8 +336,8 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.MinScale = 1;
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
-            SetStressValue(stress.HighValue, false, 50, 2);
-            SetStressValue(stress.MidValue, false, 20, 1);
+            ApplyThreshold(stress.HighValue, false, 50, 2);
+            ApplyThreshold(stress.MidValue, false, 20, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("CVADLaunchAttemptsFailureRate5min");
@@ -349,8 +349,8 @@ namespace CalnoRix.ZalriVio.Schema
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
             // Both calls pass 0 as the last argument here, while the 15 minute twin below passes 2
             // and 1. Keep this in mind before treating the two blocks as copies.
-            SetStressValue(stress.HighValue, true, 20, 0);
-            SetStressValue(stress.MidValue, true, 10, 0);
+            ApplyThreshold(stress.HighValue, true, 20, 0);
+            ApplyThreshold(stress.MidValue, true, 10, 0);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("CVADLaunchAttemptsFailureRate15min");
@@ -360,8 +360,8 @@ namespace CalnoRix.ZalriVio.Schema
             dsc.PaintStyle.NumberFormat = "#0\\%";
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
-            SetStressValue(stress.HighValue, true, 20, 2);
-            SetStressValue(stress.MidValue, true, 10, 1);
+            ApplyThreshold(stress.HighValue, true, 20, 2);
+            ApplyThreshold(stress.MidValue, true, 10, 1);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("CVADSuccessfulLaunchAttempts5min");
@@ -395,7 +395,7 @@ namespace CalnoRix.ZalriVio.Schema
             // SetStressValue. The 15 minute block below differs only in the last argument, 2
             // instead of 0.
             stress.MidValue.Enabled = false;
-            SetStressValue(stress.HighValue, true, 1, 0);
+            ApplyThreshold(stress.HighValue, true, 1, 0);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("CVADFailedLaunchAttempts15min");
@@ -406,7 +406,7 @@ namespace CalnoRix.ZalriVio.Schema
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
             stress.MidValue.Enabled = false;
             // The last argument is 2 here but 0 in the 5 minute block above.
-            SetStressValue(stress.HighValue, true, 1, 2);
+            ApplyThreshold(stress.HighValue, true, 1, 2);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("CVADLaunchAttempts5min");
@@ -567,8 +567,8 @@ namespace CalnoRix.ZalriVio.Schema
             // The mid level is set before the high level here, the reverse of every other column.
             // The two calls touch different levels, so the order only matters if SetStressValue
             // reads the other level.
-            SetStressValue(stress.MidValue, true, 2, 1);
-            SetStressValue(stress.HighValue, true, 3, 2);
+            ApplyThreshold(stress.MidValue, true, 2, 1);
+            ApplyThreshold(stress.HighValue, true, 3, 2);
             columns.Add(dsc);
 
             dsc = new CalnoRix.ZalriVio.Client.CounterDescriptor("HzAppsCount");

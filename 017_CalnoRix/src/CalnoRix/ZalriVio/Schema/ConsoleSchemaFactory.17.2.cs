@@ -26,8 +26,8 @@ namespace CalnoRix.ZalriVio.Schema
 			// In every GP pair in this file, HighValue is passed before MidValue. The trailing
 			// argument is 2 for the high level and 1 for the mid level in most pairs, although
 			// some pairs pass 0 for both.
-			GP(defaultStressDescriptor.HighValue, false, 0uL, 2);
-			GP(defaultStressDescriptor.MidValue, false, 0uL, 1);
+			ApplyThreshold(defaultStressDescriptor.HighValue, false, 0uL, 2);
+			ApplyThreshold(defaultStressDescriptor.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDRunningPublishedRatio");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
@@ -40,8 +40,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.NumberFormat = "#0\\%";
 			CounterStressDescriptor defaultStressDescriptor2 = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor2.SeverityBy = CounterProperties.Entity;
-			GP(defaultStressDescriptor2.HighValue, false, 0uL, 0);
-			GP(defaultStressDescriptor2.MidValue, false, 0uL, 0);
+			ApplyThreshold(defaultStressDescriptor2.HighValue, false, 0uL, 0);
+			ApplyThreshold(defaultStressDescriptor2.MidValue, false, 0uL, 0);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDRunningOnManagedComputersRatio");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
@@ -54,8 +54,8 @@ namespace CalnoRix.ZalriVio.Schema
 			// Here the high threshold (51) sits below the mid threshold (100), so on this ratio a
 			// lower value is the more severe one. Keep the high figure below the mid figure if
 			// these are tuned.
-			GP(defaultStressDescriptor3.HighValue, true, 51uL, 0);
-			GP(defaultStressDescriptor3.MidValue, true, 100uL, 0);
+			ApplyThreshold(defaultStressDescriptor3.HighValue, true, 51uL, 0);
+			ApplyThreshold(defaultStressDescriptor3.MidValue, true, 100uL, 0);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDRunningAvailableRatio");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
@@ -67,8 +67,8 @@ namespace CalnoRix.ZalriVio.Schema
 			defaultStressDescriptor4.SeverityBy = CounterProperties.Entity;
 			// This uses the same lower-is-worse ordering as the managed-computers ratio. The high
 			// level is at 41 and the mid level at 76, so for example 60 falls between the two.
-			GP(defaultStressDescriptor4.HighValue, false, 41uL, 0);
-			GP(defaultStressDescriptor4.MidValue, false, 76uL, 0);
+			ApplyThreshold(defaultStressDescriptor4.HighValue, false, 41uL, 0);
+			ApplyThreshold(defaultStressDescriptor4.MidValue, false, 76uL, 0);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDAvailablePublishedRatio");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
@@ -79,8 +79,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.NumberFormat = "#0\\%";
 			CounterStressDescriptor defaultStressDescriptor5 = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor5.SeverityBy = CounterProperties.Entity;
-			GP(defaultStressDescriptor5.HighValue, false, 41uL, 0);
-			GP(defaultStressDescriptor5.MidValue, false, 76uL, 0);
+			ApplyThreshold(defaultStressDescriptor5.HighValue, false, 41uL, 0);
+			ApplyThreshold(defaultStressDescriptor5.MidValue, false, 76uL, 0);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDAvailableOnCount");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Digital;
@@ -89,8 +89,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = 1u;
 			CounterStressDescriptor defaultStressDescriptor6 = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor6.SeverityBy = CounterProperties.Entity;
-			GP(defaultStressDescriptor6.HighValue, true, 1uL, 0);
-			GP(defaultStressDescriptor6.MidValue, false, 0uL, 1);
+			ApplyThreshold(defaultStressDescriptor6.HighValue, true, 1uL, 0);
+			ApplyThreshold(defaultStressDescriptor6.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDTotalSession");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
@@ -99,8 +99,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = 1u;
 			CounterStressDescriptor defaultStressDescriptor7 = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor7.SeverityBy = CounterProperties.Entity;
-			GP(defaultStressDescriptor7.HighValue, false, 0uL, 2);
-			GP(defaultStressDescriptor7.MidValue, false, 0uL, 1);
+			ApplyThreshold(defaultStressDescriptor7.HighValue, false, 0uL, 2);
+			ApplyThreshold(defaultStressDescriptor7.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDActiveSessions");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Digital;
@@ -109,8 +109,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = 1u;
 			CounterStressDescriptor defaultStressDescriptor8 = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor8.SeverityBy = CounterProperties.Entity;
-			GP(defaultStressDescriptor8.HighValue, false, 0uL, 2);
-			GP(defaultStressDescriptor8.MidValue, false, 0uL, 1);
+			ApplyThreshold(defaultStressDescriptor8.HighValue, false, 0uL, 2);
+			ApplyThreshold(defaultStressDescriptor8.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDDisconnectSessions");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Digital;
@@ -119,8 +119,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = 1u;
 			CounterStressDescriptor defaultStressDescriptor9 = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor9.SeverityBy = CounterProperties.Entity;
-			GP(defaultStressDescriptor9.HighValue, false, 0uL, 2);
-			GP(defaultStressDescriptor9.MidValue, false, 0uL, 1);
+			ApplyThreshold(defaultStressDescriptor9.HighValue, false, 0uL, 2);
+			ApplyThreshold(defaultStressDescriptor9.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("hzApplicationAvailability");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Digital;
@@ -133,8 +133,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.FormatterName = CounterFormmaterName.ReveresedCleanLabeledCounterFormatter;
 			CounterStressDescriptor defaultStressDescriptor10 = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor10.SeverityBy = CounterProperties.Entity;
-			GP(defaultStressDescriptor10.HighValue, true, 50uL, 2);
-			GP(defaultStressDescriptor10.MidValue, true, 99uL, 1);
+			ApplyThreshold(defaultStressDescriptor10.HighValue, true, 50uL, 2);
+			ApplyThreshold(defaultStressDescriptor10.MidValue, true, 99uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDTotalUsers");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
@@ -143,8 +143,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = 1u;
 			CounterStressDescriptor defaultStressDescriptor11 = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor11.SeverityBy = CounterProperties.Entity;
-			GP(defaultStressDescriptor11.HighValue, false, 0uL, 2);
-			GP(defaultStressDescriptor11.MidValue, false, 0uL, 1);
+			ApplyThreshold(defaultStressDescriptor11.HighValue, false, 0uL, 2);
+			ApplyThreshold(defaultStressDescriptor11.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDApplicationsLogonDuration");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Digital;
@@ -162,8 +162,8 @@ namespace CalnoRix.ZalriVio.Schema
 			defaultStressDescriptor12.HighValue.DurationInSeconds = 3u;
 			// Higher is worse here: high is at 60 and mid at 30, so for example 45 falls between
 			// them.
-			GP(defaultStressDescriptor12.HighValue, true, 60uL, 2);
-			GP(defaultStressDescriptor12.MidValue, true, 30uL, 1);
+			ApplyThreshold(defaultStressDescriptor12.HighValue, true, 60uL, 2);
+			ApplyThreshold(defaultStressDescriptor12.MidValue, true, 30uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDApplicationAvgCpu");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
@@ -174,8 +174,8 @@ namespace CalnoRix.ZalriVio.Schema
 			CounterStressDescriptor defaultStressDescriptor13 = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor13.SeverityBy = CounterProperties.Entity;
 			// Higher is worse: the high level is at 90 and the mid level at 80.
-			GP(defaultStressDescriptor13.HighValue, true, 90uL, 2);
-			GP(defaultStressDescriptor13.MidValue, true, 80uL, 1);
+			ApplyThreshold(defaultStressDescriptor13.HighValue, true, 90uL, 2);
+			ApplyThreshold(defaultStressDescriptor13.MidValue, true, 80uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDApplicationAvgMemory");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Digital;
@@ -186,8 +186,8 @@ namespace CalnoRix.ZalriVio.Schema
 			CounterStressDescriptor defaultStressDescriptor14 = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor14.SeverityBy = CounterProperties.Entity;
 			// Memory uses lower figures than CPU: high at 80 and mid at 70.
-			GP(defaultStressDescriptor14.HighValue, true, 80uL, 2);
-			GP(defaultStressDescriptor14.MidValue, true, 70uL, 1);
+			ApplyThreshold(defaultStressDescriptor14.HighValue, true, 80uL, 2);
+			ApplyThreshold(defaultStressDescriptor14.MidValue, true, 70uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDApplicationAvgDiskOperations");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
@@ -199,8 +199,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = 1u;
 			CounterStressDescriptor defaultStressDescriptor15 = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor15.SeverityBy = CounterProperties.Entity;
-			GP(defaultStressDescriptor15.HighValue, false, 0uL, 2);
-			GP(defaultStressDescriptor15.MidValue, false, 0uL, 1);
+			ApplyThreshold(defaultStressDescriptor15.HighValue, false, 0uL, 2);
+			ApplyThreshold(defaultStressDescriptor15.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDApplicationAvgNetwork");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
@@ -211,8 +211,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.NumberFormat = "#0.## Mbps";
 			CounterStressDescriptor defaultStressDescriptor16 = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor16.SeverityBy = CounterProperties.Entity;
-			GP(defaultStressDescriptor16.HighValue, false, 0uL, 2);
-			GP(defaultStressDescriptor16.MidValue, false, 0uL, 1);
+			ApplyThreshold(defaultStressDescriptor16.HighValue, false, 0uL, 2);
+			ApplyThreshold(defaultStressDescriptor16.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDPubAppsAvgBandwidth");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
@@ -224,8 +224,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.NumberFormat = "#0.## Mbps";
 			CounterStressDescriptor defaultStressDescriptor17 = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor17.SeverityBy = CounterProperties.Entity;
-			GP(defaultStressDescriptor17.HighValue, false, 0uL, 2);
-			GP(defaultStressDescriptor17.MidValue, false, 0uL, 1);
+			ApplyThreshold(defaultStressDescriptor17.HighValue, false, 0uL, 2);
+			ApplyThreshold(defaultStressDescriptor17.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDPubAppsAvgLatency");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
@@ -236,8 +236,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.NumberFormat = "#0 ms";
 			CounterStressDescriptor defaultStressDescriptor18 = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor18.SeverityBy = CounterProperties.Entity;
-			GP(defaultStressDescriptor18.HighValue, false, 0uL, 2);
-			GP(defaultStressDescriptor18.MidValue, false, 0uL, 1);
+			ApplyThreshold(defaultStressDescriptor18.HighValue, false, 0uL, 2);
+			ApplyThreshold(defaultStressDescriptor18.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDApplicationInstancesCount");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Digital;
@@ -246,8 +246,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = 1u;
 			CounterStressDescriptor defaultStressDescriptor19 = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor19.SeverityBy = CounterProperties.Entity;
-			GP(defaultStressDescriptor19.HighValue, false, 0uL, 2);
-			GP(defaultStressDescriptor19.MidValue, false, 0uL, 1);
+			ApplyThreshold(defaultStressDescriptor19.HighValue, false, 0uL, 2);
+			ApplyThreshold(defaultStressDescriptor19.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			return counterDescriptorCollection;
 		}
@@ -268,8 +268,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = 1u;
 			CounterStressDescriptor defaultStressDescriptor = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor.SeverityBy = CounterProperties.Entity;
-			GP(defaultStressDescriptor.HighValue, false, 0uL, 2);
-			GP(defaultStressDescriptor.MidValue, false, 0uL, 1);
+			ApplyThreshold(defaultStressDescriptor.HighValue, false, 0uL, 2);
+			ApplyThreshold(defaultStressDescriptor.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("Machines");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Digital;

@@ -83,8 +83,8 @@ namespace CalnoRix.ZalriVio.Schema
 			// Passing false with a zero threshold to ApplyThreshold is the pattern for counters
 			// that have no fixed warning or critical level. Both HighValue and MidValue must be
 			// set so neither keeps a prior default.
-			this.ApplyThreshold(counterStressDescriptor4.HighValue, false, 0UL, 0);
-			this.ApplyThreshold(counterStressDescriptor4.MidValue, false, 0UL, 0);
+			ApplyThreshold(counterStressDescriptor4.HighValue, false, 0UL, 0);
+			ApplyThreshold(counterStressDescriptor4.MidValue, false, 0UL, 0);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("AwsDiskWriteOps");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
@@ -94,8 +94,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.NumberFormat = "#0.# IOPS";
 			CounterStressDescriptor counterStressDescriptor5 = counterDescriptor.StressDescriptorEx.Default;
 			counterStressDescriptor5.SeverityBy = CounterProperties.HighWinsReverse;
-			this.ApplyThreshold(counterStressDescriptor5.HighValue, false, 0UL, 0);
-			this.ApplyThreshold(counterStressDescriptor5.MidValue, false, 0UL, 0);
+			ApplyThreshold(counterStressDescriptor5.HighValue, false, 0UL, 0);
+			ApplyThreshold(counterStressDescriptor5.MidValue, false, 0UL, 0);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("AwsNetworkIn");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
@@ -105,8 +105,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.NumberFormat = "#0.## Mbps";
 			CounterStressDescriptor counterStressDescriptor6 = counterDescriptor.StressDescriptorEx.Default;
 			counterStressDescriptor6.SeverityBy = CounterProperties.HighWinsReverse;
-			this.ApplyThreshold(counterStressDescriptor6.HighValue, false, 0UL, 0);
-			this.ApplyThreshold(counterStressDescriptor6.MidValue, false, 0UL, 0);
+			ApplyThreshold(counterStressDescriptor6.HighValue, false, 0UL, 0);
+			ApplyThreshold(counterStressDescriptor6.MidValue, false, 0UL, 0);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("AwsNetworkOut");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
@@ -116,8 +116,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.NumberFormat = "#0.## Mbps";
 			CounterStressDescriptor counterStressDescriptor7 = counterDescriptor.StressDescriptorEx.Default;
 			counterStressDescriptor7.SeverityBy = CounterProperties.HighWinsReverse;
-			this.ApplyThreshold(counterStressDescriptor7.HighValue, false, 0UL, 0);
-			this.ApplyThreshold(counterStressDescriptor7.MidValue, false, 0UL, 0);
+			ApplyThreshold(counterStressDescriptor7.HighValue, false, 0UL, 0);
+			ApplyThreshold(counterStressDescriptor7.MidValue, false, 0UL, 0);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("AwsStatusChecks");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.BoolCube;
@@ -131,8 +131,8 @@ namespace CalnoRix.ZalriVio.Schema
 			// Here HighValue is 1 and MidValue is 2, the reverse of the processor counter, where
 			// the critical level is above the warning level. With MinScale at 1 and a ratio
 			// formatter, the levels follow the ratio that counter reports.
-			this.ApplyThreshold(counterStressDescriptor8.HighValue, true, 1UL, 0);
-			this.ApplyThreshold(counterStressDescriptor8.MidValue, true, 2UL, 0);
+			ApplyThreshold(counterStressDescriptor8.HighValue, true, 1UL, 0);
+			ApplyThreshold(counterStressDescriptor8.MidValue, true, 2UL, 0);
 			counterDescriptorCollection.Add(counterDescriptor);
 			// The alarm cubes set no scale or formatter, so they rely on the descriptor's initial
 			// paint settings.
@@ -141,8 +141,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.DisplayBy = CounterProperties.HighWinsReverse;
 			CounterStressDescriptor counterStressDescriptor9 = counterDescriptor.StressDescriptorEx.Default;
 			counterStressDescriptor9.SeverityBy = CounterProperties.HighWinsReverse;
-			this.ApplyThreshold(counterStressDescriptor9.HighValue, false, 0UL, 0);
-			this.ApplyThreshold(counterStressDescriptor9.MidValue, false, 0UL, 0);
+			ApplyThreshold(counterStressDescriptor9.HighValue, false, 0UL, 0);
+			ApplyThreshold(counterStressDescriptor9.MidValue, false, 0UL, 0);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("AwsAlarmData");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.BoolCube;
@@ -151,16 +151,16 @@ namespace CalnoRix.ZalriVio.Schema
 			counterStressDescriptor10.SeverityBy = CounterProperties.HighWinsReverse;
 			// Only the critical level is enabled for the data alarm cube, at 1. The warning level
 			// stays off.
-			this.ApplyThreshold(counterStressDescriptor10.HighValue, true, 1UL, 0);
-			this.ApplyThreshold(counterStressDescriptor10.MidValue, false, 0UL, 0);
+			ApplyThreshold(counterStressDescriptor10.HighValue, true, 1UL, 0);
+			ApplyThreshold(counterStressDescriptor10.MidValue, false, 0UL, 0);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("AwsAlarmAlarm");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.BoolCube;
 			counterDescriptor.PaintStyle.DisplayBy = CounterProperties.HighWinsReverse;
 			CounterStressDescriptor counterStressDescriptor11 = counterDescriptor.StressDescriptorEx.Default;
 			counterStressDescriptor11.SeverityBy = CounterProperties.HighWinsReverse;
-			this.ApplyThreshold(counterStressDescriptor11.HighValue, false, 0UL, 0);
-			this.ApplyThreshold(counterStressDescriptor11.MidValue, false, 0UL, 0);
+			ApplyThreshold(counterStressDescriptor11.HighValue, false, 0UL, 0);
+			ApplyThreshold(counterStressDescriptor11.MidValue, false, 0UL, 0);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("AwsCatalogPrice");
 			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.BoolCube;

@@ -156,8 +156,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
         // Both levels are enabled here and rise with the value: 80% or more is the warning range
         // and 95% or more is critical. The gateway CPU, disk, session capacity and memory averages
         // all share this pair.
-        this.SetFromTo(counterStressDescriptor.HighValue, true, 95, 2);
-        this.SetFromTo(counterStressDescriptor.MidValue, true, 80, 1);
+        ApplyThreshold(counterStressDescriptor.HighValue, true, 95, 2);
+        ApplyThreshold(counterStressDescriptor.MidValue, true, 80, 1);
         descriptors.Add(counterDescriptor);
 
         counterDescriptor = new CounterDescriptor("HzUagUsedDiskSpaceAvg")
@@ -174,8 +174,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 
         counterStressDescriptor = counterDescriptor.StressDescriptorEx.Default;
         counterStressDescriptor.SeverityBy = CounterProperties.CUFolderName;
-        this.SetFromTo(counterStressDescriptor.HighValue, true, 95, 2);
-        this.SetFromTo(counterStressDescriptor.MidValue, true, 80, 1);
+        ApplyThreshold(counterStressDescriptor.HighValue, true, 95, 2);
+        ApplyThreshold(counterStressDescriptor.MidValue, true, 80, 1);
         descriptors.Add(counterDescriptor);
 
         counterDescriptor = new CounterDescriptor("HzUagBlastSessionCapacityAvg")
@@ -192,8 +192,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 
         counterStressDescriptor = counterDescriptor.StressDescriptorEx.Default;
         counterStressDescriptor.SeverityBy = CounterProperties.CUFolderName;
-        this.SetFromTo(counterStressDescriptor.HighValue, true, 95, 2);
-        this.SetFromTo(counterStressDescriptor.MidValue, true, 80, 1);
+        ApplyThreshold(counterStressDescriptor.HighValue, true, 95, 2);
+        ApplyThreshold(counterStressDescriptor.MidValue, true, 80, 1);
         descriptors.Add(counterDescriptor);
 
         counterDescriptor = new CounterDescriptor("HzUagPCoIPSessionCapacityAvg")
@@ -210,8 +210,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 
         counterStressDescriptor = counterDescriptor.StressDescriptorEx.Default;
         counterStressDescriptor.SeverityBy = CounterProperties.CUFolderName;
-        this.SetFromTo(counterStressDescriptor.HighValue, true, 95, 2);
-        this.SetFromTo(counterStressDescriptor.MidValue, true, 80, 1);
+        ApplyThreshold(counterStressDescriptor.HighValue, true, 95, 2);
+        ApplyThreshold(counterStressDescriptor.MidValue, true, 80, 1);
         descriptors.Add(counterDescriptor);
 
         counterDescriptor = new CounterDescriptor("HzUagMemoryUtilizationPercentAvg")
@@ -228,8 +228,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 
         counterStressDescriptor = counterDescriptor.StressDescriptorEx.Default;
         counterStressDescriptor.SeverityBy = CounterProperties.CUFolderName;
-        this.SetFromTo(counterStressDescriptor.HighValue, true, 95, 2);
-        this.SetFromTo(counterStressDescriptor.MidValue, true, 80, 1);
+        ApplyThreshold(counterStressDescriptor.HighValue, true, 95, 2);
+        ApplyThreshold(counterStressDescriptor.MidValue, true, 80, 1);
         descriptors.Add(counterDescriptor);
 
         return descriptors;
@@ -255,8 +255,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
         };
 
         counterStressDescriptor = counterDescriptor.StressDescriptorEx.Default;
-        SetFromTo(counterStressDescriptor.HighValue, false, 0, 2);
-        SetFromTo(counterStressDescriptor.MidValue, false, 0, 1);
+        ApplyThreshold(counterStressDescriptor.HighValue, false, 0, 2);
+        ApplyThreshold(counterStressDescriptor.MidValue, false, 0, 1);
         return counterDescriptor;
     }
 
@@ -273,8 +273,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
         var header = this.AddThresholdCounter(descriptors, "AvdAvailablePublishedRatio", eCounterDisplayType.PERCENT);
         // Critical is at 33 and warning at 99, so the ratio grows worse as it falls. For example,
         // 60% is between the levels.
-        this.SetFromTo(header.HighValue, true, 33, 2);
-        this.SetFromTo(header.MidValue, true, 99, 1);
+        ApplyThreshold(header.HighValue, true, 33, 2);
+        ApplyThreshold(header.MidValue, true, 99, 1);
 
         this.AddCounter(descriptors, "AvdPublishedOnCount", eCounterDisplayType.LABELED);
         this.AddCounter(descriptors, "AvdAvailableOnCount", eCounterDisplayType.LABELED);
@@ -300,8 +300,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
         csd.SeverityBy = CounterProperties.CUFolderName;
         // Only the high level is enabled, at threshold 2. The mid level is passed false with
         // zeros.
-        this.SetFromTo(csd.HighValue, true, 2, 2);
-        this.SetFromTo(csd.MidValue, false, 0, 0);
+        ApplyThreshold(csd.HighValue, true, 2, 2);
+        ApplyThreshold(csd.MidValue, false, 0, 0);
 
         return descriptors;
     }
@@ -336,8 +336,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
         csd.HighValue.LoadValue = 0;
         csd.MidValue.LoadValue = 0;
 
-        this.SetFromTo(csd.HighValue, false, 0, 0);
-        this.SetFromTo(csd.MidValue, false, 0, 0);
+        ApplyThreshold(csd.HighValue, false, 0, 0);
+        ApplyThreshold(csd.MidValue, false, 0, 0);
 
         descriptors.Add(cd);
     }
@@ -393,8 +393,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
         csd.SeverityBy = CounterProperties.CUFolderName;
         // Boot diagnostics, auto updates and agent provisioning share one setup in which both
         // levels are passed false.
-        this.SetFromTo(csd.HighValue, false, 1, 1);
-        this.SetFromTo(csd.MidValue, false, 0, 1);
+        ApplyThreshold(csd.HighValue, false, 1, 1);
+        ApplyThreshold(csd.MidValue, false, 0, 1);
         context.Descriptors.Add(cd);
 
         cd = new CounterDescriptor("AzurePowerState");
@@ -410,8 +410,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 
         csd = cd.StressDescriptorEx.Default;
         csd.SeverityBy = CounterProperties.CUFolderName;
-        this.SetFromTo(csd.HighValue, true, 1, 2);
-        this.SetFromTo(csd.MidValue, true, 6, 1);
+        ApplyThreshold(csd.HighValue, true, 1, 2);
+        ApplyThreshold(csd.MidValue, true, 6, 1);
         context.Descriptors.Add(cd);
 
         cd = new CounterDescriptor("AzureWinAutoUpdates");
@@ -423,8 +423,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 
         csd = cd.StressDescriptorEx.Default;
         csd.SeverityBy = CounterProperties.CUFolderName;
-        this.SetFromTo(csd.HighValue, false, 1, 1);
-        this.SetFromTo(csd.MidValue, false, 0, 1);
+        ApplyThreshold(csd.HighValue, false, 1, 1);
+        ApplyThreshold(csd.MidValue, false, 0, 1);
         context.Descriptors.Add(cd);
 
         cd = new CounterDescriptor("AzureAgentProvEnabled");
@@ -436,8 +436,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 
         csd = cd.StressDescriptorEx.Default;
         csd.SeverityBy = CounterProperties.CUFolderName;
-        this.SetFromTo(csd.HighValue, false, 1, 1);
-        this.SetFromTo(csd.MidValue, false, 0, 1);
+        ApplyThreshold(csd.HighValue, false, 1, 1);
+        ApplyThreshold(csd.MidValue, false, 0, 1);
         context.Descriptors.Add(cd);
 
         // Health check percentage: warning at 66 and critical at 33 are passed false, so they are
@@ -451,8 +451,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 
         csd = cd.StressDescriptorEx.Default;
         csd.SeverityBy = CounterProperties.CUFolderName;
-        this.SetFromTo(csd.MidValue, false, 66, 1);
-        this.SetFromTo(csd.HighValue, false, 33, 2);
+        ApplyThreshold(csd.MidValue, false, 66, 1);
+        ApplyThreshold(csd.HighValue, false, 33, 2);
         context.Descriptors.Add(cd);
 
         // Each health check result is added through the shared helper, which registers it in the
@@ -468,13 +468,13 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
         // The helper returns the stress descriptor it created, and the calls after it override
         // that counter's levels. They must stay after the call or the helper's settings would win.
         var sd = this.AddHealthCheckCounter("AvdState", ref context);
-        this.SetFromTo(sd.MidValue, true, 2, 1);
-        this.SetFromTo(sd.HighValue, true, 3, 2);
+        ApplyThreshold(sd.MidValue, true, 2, 1);
+        ApplyThreshold(sd.HighValue, true, 3, 2);
 
         // Drain mode only warns: the mid level is enabled at 2 and the high level is cleared.
         sd = this.AddHealthCheckCounter("AvdDrainMode", ref context);
-        this.SetFromTo(sd.MidValue, true, 2, 1);
-        this.SetFromTo(sd.HighValue, false, 0, 0);
+        ApplyThreshold(sd.MidValue, true, 2, 1);
+        ApplyThreshold(sd.HighValue, false, 0, 0);
 
         // The three session counters are percent displays with an empty number format, and both
         // levels are passed false.
@@ -487,8 +487,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 
         csd = cd.StressDescriptorEx.Default;
         csd.SeverityBy = CounterProperties.CUFolderName;
-        this.SetFromTo(csd.MidValue, false, 0, 0);
-        this.SetFromTo(csd.HighValue, false, 0, 0);
+        ApplyThreshold(csd.MidValue, false, 0, 0);
+        ApplyThreshold(csd.HighValue, false, 0, 0);
         context.Descriptors.Add(cd);
 
         cd = new CounterDescriptor("AvdActiveSessions");
@@ -500,8 +500,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 
         csd = cd.StressDescriptorEx.Default;
         csd.SeverityBy = CounterProperties.CUFolderName;
-        this.SetFromTo(csd.MidValue, false, 0, 0);
-        this.SetFromTo(csd.HighValue, false, 0, 0);
+        ApplyThreshold(csd.MidValue, false, 0, 0);
+        ApplyThreshold(csd.HighValue, false, 0, 0);
         context.Descriptors.Add(cd);
 
         cd = new CounterDescriptor("AvdDisconnectedSessions");
@@ -513,8 +513,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 
         csd = cd.StressDescriptorEx.Default;
         csd.SeverityBy = CounterProperties.CUFolderName;
-        this.SetFromTo(csd.MidValue, false, 0, 0);
-        this.SetFromTo(csd.HighValue, false, 0, 0);
+        ApplyThreshold(csd.MidValue, false, 0, 0);
+        ApplyThreshold(csd.HighValue, false, 0, 0);
         context.Descriptors.Add(cd);
 
         return context.Descriptors;
@@ -530,14 +530,14 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
         // This is the same falling pattern as the host pool ratio, with warning at 99 and critical
         // at 33.
         var cd = this.AddThresholdCounter(descriptors, "AvdAvailableMachinePercentage", eCounterDisplayType.PERCENT);
-        this.SetFromTo(cd.MidValue, true, 99, 1);
-        this.SetFromTo(cd.HighValue, true, 33, 2);
+        ApplyThreshold(cd.MidValue, true, 99, 1);
+        ApplyThreshold(cd.HighValue, true, 33, 2);
 
         // The service limit rises toward its ceiling: warning at 90 and critical at 95. For
         // example, a reading of 92 is a warning only.
         cd = this.AddThresholdCounter(descriptors, "AvdWorkspaceServiceLimit", eCounterDisplayType.LABELED);
-        this.SetFromTo(cd.MidValue, true, 90, 1);
-        this.SetFromTo(cd.HighValue, true, 95, 2);
+        ApplyThreshold(cd.MidValue, true, 90, 1);
+        ApplyThreshold(cd.HighValue, true, 95, 2);
 
         this.AddCounter(descriptors, "AvdActiveSessionCount", eCounterDisplayType.PERCENT);
         this.AddCounter(descriptors, "AvdApplicationGroupCount", eCounterDisplayType.LABELED);
@@ -581,8 +581,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
         csd.SeverityBy = CounterProperties.CUFolderName;
         // These are the same rising levels as the workspace service limit, 90 for warning and 95
         // for critical.
-        this.SetFromTo(csd.MidValue, true, 90, 1);
-        this.SetFromTo(csd.HighValue, true, 95, 2);
+        ApplyThreshold(csd.MidValue, true, 90, 1);
+        ApplyThreshold(csd.HighValue, true, 95, 2);
 
         descriptors.Add(cd);
 
@@ -612,8 +612,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
         csd.SeverityBy = CounterProperties.CUFolderName;
         // Both levels are enabled, with 2 for warning and 3 for critical, the same pair used for
         // the machine state counter.
-        this.SetFromTo(csd.MidValue, true, 2, 1);
-        this.SetFromTo(csd.HighValue, true, 3, 2);
+        ApplyThreshold(csd.MidValue, true, 2, 1);
+        ApplyThreshold(csd.HighValue, true, 3, 2);
 
         descriptors.Add(cd);
         return descriptors;
@@ -629,29 +629,29 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
         var descriptors = new CounterDescriptorCollection();
 
         var csd = this.AddThresholdCounter(descriptors, "AvdAvailableMachinePercentage", eCounterDisplayType.PERCENT);
-        this.SetFromTo(csd.MidValue, true, 99, 1);
-        this.SetFromTo(csd.HighValue, true, 33, 2);
+        ApplyThreshold(csd.MidValue, true, 99, 1);
+        ApplyThreshold(csd.HighValue, true, 33, 2);
 
         // Agent upgrade success falls toward danger like machine availability, with warning at 99
         // and critical at 33.
         csd = this.AddThresholdCounter(descriptors, "AvdMachinesWithSuccessfulAgentUpgradePercentage", eCounterDisplayType.LABELED);
-        this.SetFromTo(csd.MidValue, true, 99, 1);
-        this.SetFromTo(csd.HighValue, true, 33, 2);
+        ApplyThreshold(csd.MidValue, true, 99, 1);
+        ApplyThreshold(csd.HighValue, true, 33, 2);
 
         csd = this.AddThresholdCounter(descriptors, "AvdHostPoolServiceLimitPercentage", eCounterDisplayType.LABELED);
-        this.SetFromTo(csd.MidValue, true, 90, 1);
-        this.SetFromTo(csd.HighValue, true, 95, 2);
+        ApplyThreshold(csd.MidValue, true, 90, 1);
+        ApplyThreshold(csd.HighValue, true, 95, 2);
 
         // Used sessions share the rising 90 and 95 levels of the service limit counters.
         csd = this.AddThresholdCounter(descriptors, "AvdUsedSessionsPercentage", eCounterDisplayType.LABELED);
-        this.SetFromTo(csd.MidValue, true, 90, 1);
-        this.SetFromTo(csd.HighValue, true, 95, 2);
+        ApplyThreshold(csd.MidValue, true, 90, 1);
+        ApplyThreshold(csd.HighValue, true, 95, 2);
 
         // AddCounter also returns a stress descriptor, so this counter gets a warning level at 2
         // and has its high level cleared.
         csd = this.AddCounter(descriptors, "AvdHostPoolPublicNetworkAccess", eCounterDisplayType.LABELED);
-        this.SetFromTo(csd.MidValue, true, 2, 1);
-        this.SetFromTo(csd.HighValue, false, 0, 0);
+        ApplyThreshold(csd.MidValue, true, 2, 1);
+        ApplyThreshold(csd.HighValue, false, 0, 0);
 
         this.AddCounter(descriptors, "AvdActiveSessions", eCounterDisplayType.PERCENT);
         this.AddCounter(descriptors, "AvdAvailableMachines", eCounterDisplayType.LABELED);

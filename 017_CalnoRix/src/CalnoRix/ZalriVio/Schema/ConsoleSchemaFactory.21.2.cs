@@ -80,8 +80,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             CounterStressDescriptor _Stress = descriptor_col.StressDescriptorEx.Default;
             _Stress.SeverityBy = CounterProperties.Value;
-            GP(_Stress.HighValue, false, 0uL, 0);
-            GP(_Stress.MidValue, false, 0uL, 0);
+            ApplyThreshold(_Stress.HighValue, false, 0uL, 0);
+            ApplyThreshold(_Stress.MidValue, false, 0uL, 0);
             return _Stress;
         }
 
@@ -99,8 +99,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             CounterStressDescriptor _Stress = descriptor_col.StressDescriptorEx.Default;
             _Stress.SeverityBy = CounterProperties.Value;
-            GP(_Stress.HighValue, false, 0uL, 0);
-            GP(_Stress.MidValue, false, 0uL, 0);
+            ApplyThreshold(_Stress.HighValue, false, 0uL, 0);
+            ApplyThreshold(_Stress.MidValue, false, 0uL, 0);
             return _Stress;
         }
 
@@ -143,8 +143,8 @@ namespace CalnoRix.ZalriVio.Schema
             Stress.SeverityBy = CounterProperties.Value;
             // Unlike the other state columns, encryption state sets its levels through GP instead
             // of assigning Threshold and LoadValue directly.
-            GP(Stress.HighValue, false, 1uL, 1);
-            GP(Stress.MidValue, false, 0uL, 1);
+            ApplyThreshold(Stress.HighValue, false, 1uL, 1);
+            ApplyThreshold(Stress.MidValue, false, 0uL, 1);
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzureProvisioningState");
@@ -240,8 +240,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor_col.PaintStyle.NumberFormat = "";
             CounterStressDescriptor StressD = descriptor_col.StressDescriptorEx.Default;
             StressD.SeverityBy = CounterProperties.Value;
-            GP(StressD.HighValue, false, 0uL, 0);
-            GP(StressD.MidValue, false, 0uL, 0);
+            ApplyThreshold(StressD.HighValue, false, 0uL, 0);
+            ApplyThreshold(StressD.MidValue, false, 0uL, 0);
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AvdActiveSessionCount");
@@ -252,8 +252,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor_col.PaintStyle.NumberFormat = "";
             StressD = descriptor_col.StressDescriptorEx.Default;
             StressD.SeverityBy = CounterProperties.Value;
-            GP(StressD.HighValue, false, 0uL, 0);
-            GP(StressD.MidValue, false, 0uL, 0);
+            ApplyThreshold(StressD.HighValue, false, 0uL, 0);
+            ApplyThreshold(StressD.MidValue, false, 0uL, 0);
             descriptorCollection.Add(descriptor_col);
 
             // Available machine percentage sets both levels with true, using 99 for mid and 33 for
@@ -268,8 +268,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor_col.PaintStyle.NumberFormat = "#0\\%";
             CounterStressDescriptor _Stress = descriptor_col.StressDescriptorEx.Default;
             _Stress.SeverityBy = CounterProperties.Value;
-            GP(_Stress.MidValue, true, 99uL, 1);
-            GP(_Stress.HighValue, true, 33uL, 2);
+            ApplyThreshold(_Stress.MidValue, true, 99uL, 1);
+            ApplyThreshold(_Stress.HighValue, true, 33uL, 2);
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzureTotalDiskCapacity");
@@ -329,8 +329,8 @@ namespace CalnoRix.ZalriVio.Schema
             StressD = descriptor_col.StressDescriptorEx.Default;
             StressD.SeverityBy = CounterProperties.Value;
             // Usage of the rate limit reaches the mid level at 90% and the high level at 95%.
-            GP(StressD.HighValue, true, 95uL, 2);
-            GP(StressD.MidValue, true, 90uL, 1);
+            ApplyThreshold(StressD.HighValue, true, 95uL, 2);
+            ApplyThreshold(StressD.MidValue, true, 90uL, 1);
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzRetriesPastHour");
@@ -344,8 +344,8 @@ namespace CalnoRix.ZalriVio.Schema
             StressD.SeverityBy = CounterProperties.Value;
             // Retry counts share the 0-to-100 bar range. Ten retries in the past hour reach the
             // mid level, and twenty reach the high level.
-            GP(StressD.HighValue, true, 20uL, 2);
-            GP(StressD.MidValue, true, 10uL, 1);
+            ApplyThreshold(StressD.HighValue, true, 20uL, 2);
+            ApplyThreshold(StressD.MidValue, true, 10uL, 1);
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AvdAverageLogonDuration");
@@ -358,8 +358,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor_col.PaintStyle.NumberFormat = "#0 sec";
             StressD = descriptor_col.StressDescriptorEx.Default;
             StressD.SeverityBy = CounterProperties.Value;
-            GP(StressD.HighValue, true, 60uL, 2);
-            GP(StressD.MidValue, true, 30uL, 1);
+            ApplyThreshold(StressD.HighValue, true, 60uL, 2);
+            ApplyThreshold(StressD.MidValue, true, 30uL, 1);
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzureAipVariancePercentage");
@@ -372,8 +372,8 @@ namespace CalnoRix.ZalriVio.Schema
             StressD = descriptor_col.StressDescriptorEx.Default;
             StressD.SeverityBy = CounterProperties.Value;
             // Variance reaches the mid level at 33% and the high level at 66%.
-            GP(StressD.HighValue, true, 66uL, 2);
-            GP(StressD.MidValue, true, 33uL, 1);
+            ApplyThreshold(StressD.HighValue, true, 66uL, 2);
+            ApplyThreshold(StressD.MidValue, true, 33uL, 1);
             descriptorCollection.Add(descriptor_col);
 
             // The cost columns use the currency helper, so they show formatted amounts rather than
@@ -392,8 +392,8 @@ namespace CalnoRix.ZalriVio.Schema
             // SeverityBy is not set for the session stress columns, so it stays at the
             // descriptor's default.
             StressD = descriptor_col.StressDescriptorEx.Default;
-            GP(StressD.HighValue, false, 0uL, 2);
-            GP(StressD.MidValue, false, 0uL, 1);
+            ApplyThreshold(StressD.HighValue, false, 0uL, 2);
+            ApplyThreshold(StressD.MidValue, false, 0uL, 1);
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AvdMedStressedSessions");
@@ -403,8 +403,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor_col.PaintStyle.MinScale = 100;
             descriptor_col.PaintStyle.NumberFormat = "#0\\%";
             StressD = descriptor_col.StressDescriptorEx.Default;
-            GP(StressD.HighValue, false, 0uL, 2);
-            GP(StressD.MidValue, false, 0uL, 1);
+            ApplyThreshold(StressD.HighValue, false, 0uL, 2);
+            ApplyThreshold(StressD.MidValue, false, 0uL, 1);
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AvdHighStressedSessions");
@@ -414,8 +414,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor_col.PaintStyle.MinScale = 100;
             descriptor_col.PaintStyle.NumberFormat = "#0\\%";
             StressD = descriptor_col.StressDescriptorEx.Default;
-            GP(StressD.HighValue, false, 0uL, 2);
-            GP(StressD.MidValue, false, 0uL, 1);
+            ApplyThreshold(StressD.HighValue, false, 0uL, 2);
+            ApplyThreshold(StressD.MidValue, false, 0uL, 1);
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AvdCriticalStressedSessions");
@@ -425,8 +425,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor_col.PaintStyle.MinScale = 100;
             descriptor_col.PaintStyle.NumberFormat = "#0\\%";
             StressD = descriptor_col.StressDescriptorEx.Default;
-            GP(StressD.HighValue, false, 0uL, 2);
-            GP(StressD.MidValue, false, 0uL, 1);
+            ApplyThreshold(StressD.HighValue, false, 0uL, 2);
+            ApplyThreshold(StressD.MidValue, false, 0uL, 1);
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzBudgetState");
@@ -438,10 +438,10 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor_col.PaintStyle.FormatterName = CounterFormmaterName.CleanLabeledCounterFormatter;
             StressD = descriptor_col.StressDescriptorEx.Default;
             StressD.SeverityBy = CounterProperties.Value;
-            GP(StressD.HighValue, false, 0uL, 0);
+            ApplyThreshold(StressD.HighValue, false, 0uL, 0);
             // For budget state, only the mid level is given true, with 2. The high level is passed
             // false.
-            GP(StressD.MidValue, true, 2uL, 0);
+            ApplyThreshold(StressD.MidValue, true, 2uL, 0);
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzBudgetCount");
@@ -452,8 +452,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor_col.PaintStyle.NumberFormat = "";
             StressD = descriptor_col.StressDescriptorEx.Default;
             StressD.SeverityBy = CounterProperties.Value;
-            GP(StressD.HighValue, false, 0uL, 0);
-            GP(StressD.MidValue, false, 0uL, 0);
+            ApplyThreshold(StressD.HighValue, false, 0uL, 0);
+            ApplyThreshold(StressD.MidValue, false, 0uL, 0);
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzBudgetPercentRemaining");
@@ -466,8 +466,8 @@ namespace CalnoRix.ZalriVio.Schema
             StressD = descriptor_col.StressDescriptorEx.Default;
             StressD.SeverityBy = CounterProperties.Value;
             // For percent remaining, smaller is worse: high is given 5 and mid is given 10.
-            GP(StressD.HighValue, true, 5uL, 2);
-            GP(StressD.MidValue, true, 10uL, 1);
+            ApplyThreshold(StressD.HighValue, true, 5uL, 2);
+            ApplyThreshold(StressD.MidValue, true, 10uL, 1);
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzBudgetDaysToExpiration");
@@ -480,8 +480,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor_col.PaintStyle.NumberFormat = "#0 days";
             StressD = descriptor_col.StressDescriptorEx.Default;
             StressD.SeverityBy = CounterProperties.Value;
-            GP(StressD.HighValue, true, 5uL, 2);
-            GP(StressD.MidValue, true, 30uL, 1);
+            ApplyThreshold(StressD.HighValue, true, 5uL, 2);
+            ApplyThreshold(StressD.MidValue, true, 30uL, 1);
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("AzBudgetPercentOfSubscriptions");
@@ -495,8 +495,8 @@ namespace CalnoRix.ZalriVio.Schema
             StressD.SeverityBy = CounterProperties.Value;
             // The share of subscriptions covered by a budget is shown as a percentage with both
             // levels passed false.
-            GP(StressD.HighValue, false, 0uL, 0);
-            GP(StressD.MidValue, false, 0uL, 0);
+            ApplyThreshold(StressD.HighValue, false, 0uL, 0);
+            ApplyThreshold(StressD.MidValue, false, 0uL, 0);
             descriptorCollection.Add(descriptor_col);
 
             descriptor_col = new CounterDescriptor("CitrixProvisioningLimit");
@@ -510,8 +510,8 @@ namespace CalnoRix.ZalriVio.Schema
             StressD.SeverityBy = CounterProperties.Value;
             // Usage of the provisioning limit reaches the mid level at 85% and the high level at
             // 95%.
-            GP(StressD.HighValue, true, 95uL, 2);
-            GP(StressD.MidValue, true, 85uL, 1);
+            ApplyThreshold(StressD.HighValue, true, 95uL, 2);
+            ApplyThreshold(StressD.MidValue, true, 85uL, 1);
             descriptorCollection.Add(descriptor_col);
 
             return descriptorCollection;

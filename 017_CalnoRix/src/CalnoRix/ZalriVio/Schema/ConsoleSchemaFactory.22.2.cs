@@ -31,8 +31,8 @@ namespace CalnoRix.ZalriVio.Schema
 			stressDesc.MidValue.LoadValue = 0;
 			// Both levels get a zero value, a false flag and a zero level. The cloud counters
 			// therefore carry no active severity threshold.
-			createCounterTreshold(stressDesc.HighValue, false, 0, 0);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 0);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 0);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 0);
 
 			coll.Add(d);
 
@@ -46,8 +46,8 @@ namespace CalnoRix.ZalriVio.Schema
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
 			stressDesc.HighValue.LoadValue = 0;
 			stressDesc.MidValue.LoadValue = 0;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 0);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 0);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 0);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 0);
 			coll.Add(d);
 
 			d = new CounterDescriptor("CloudStoppedMachines");
@@ -58,8 +58,8 @@ namespace CalnoRix.ZalriVio.Schema
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
 			stressDesc.HighValue.LoadValue = 0;
 			stressDesc.MidValue.LoadValue = 0;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 0);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 0);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 0);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 0);
 			coll.Add(d);
 
 			d = new CounterDescriptor("AwsEc2Instances");
@@ -70,8 +70,8 @@ namespace CalnoRix.ZalriVio.Schema
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
 			stressDesc.HighValue.LoadValue = 0;
 			stressDesc.MidValue.LoadValue = 0;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 0);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 0);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 0);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 0);
 			coll.Add(d);
 			return coll;
 		}
@@ -103,10 +103,10 @@ namespace CalnoRix.ZalriVio.Schema
 			// High is set up with level 2 and mid with level 1. This pairing of 2 for HighValue
 			// and 1 for MidValue holds for every counter in this method and the load balancer
 			// method, so keep it when adding a counter.
-			createCounterTreshold(stressDesc.HighValue, false, 90, 2);
+			ApplyThreshold(stressDesc.HighValue, false, 90, 2);
 			// Mid uses 70 with the flag true, and high uses 90 with the flag false. All three CPU
 			// and memory percentage counters share this 70/90 setup.
-			createCounterTreshold(stressDesc.MidValue, true, 70, 1);
+			ApplyThreshold(stressDesc.MidValue, true, 70, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("MemoryUsedPercentage");
@@ -118,8 +118,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 90, 2);
-			createCounterTreshold(stressDesc.MidValue, true, 70, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 90, 2);
+			ApplyThreshold(stressDesc.MidValue, true, 70, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("ManagementCPU");
@@ -131,8 +131,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 90, 2);
-			createCounterTreshold(stressDesc.MidValue, true, 70, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 90, 2);
+			ApplyThreshold(stressDesc.MidValue, true, 70, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("NetScalerBytesIn");
@@ -156,8 +156,8 @@ namespace CalnoRix.ZalriVio.Schema
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
 			// Zero values on both levels, with a false flag, mirror the other counters that have
 			// no meaningful threshold. Only the level numbers 2 and 1 differ from the cloud set.
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("NetScalerBytesOut");
@@ -171,8 +171,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("DaysSinceLastSave");
@@ -186,8 +186,8 @@ namespace CalnoRix.ZalriVio.Schema
 			// Both thresholds here are small day counts, 2 for high and 1 for mid, with the flag
 			// set to true. A change to one value should be checked against the other so the two
 			// levels stay in a consistent order.
-			createCounterTreshold(stressDesc.HighValue, true, 2, 2);
-			createCounterTreshold(stressDesc.MidValue, true, 1, 1);
+			ApplyThreshold(stressDesc.HighValue, true, 2, 2);
+			ApplyThreshold(stressDesc.MidValue, true, 1, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("TotalLBs");
@@ -198,8 +198,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 
@@ -211,8 +211,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("LBDown");
@@ -223,8 +223,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("PercentageOfLBsUp");
@@ -239,8 +239,8 @@ namespace CalnoRix.ZalriVio.Schema
 			// The high threshold, 50, is below the mid one, 100. This counter's thresholds
 			// therefore do not rise from mid to high as the CPU and memory ones do. Keep that
 			// ordering in mind when editing either value.
-			createCounterTreshold(stressDesc.HighValue, true, 50, 2);
-			createCounterTreshold(stressDesc.MidValue, true, 100, 1);
+			ApplyThreshold(stressDesc.HighValue, true, 50, 2);
+			ApplyThreshold(stressDesc.MidValue, true, 100, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("TotalGWs");
@@ -251,8 +251,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("GWUp");
@@ -263,8 +263,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("GWDown");
@@ -275,8 +275,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("PercentageOfGwsUp");
@@ -290,8 +290,8 @@ namespace CalnoRix.ZalriVio.Schema
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
 			// The same shape as PercentageOfLBsUp, with high 90 below mid 100, but with a
 			// different high value. The two percentage counters are configured independently.
-			createCounterTreshold(stressDesc.HighValue, true, 90, 2);
-			createCounterTreshold(stressDesc.MidValue, true, 100, 1);
+			ApplyThreshold(stressDesc.HighValue, true, 90, 2);
+			ApplyThreshold(stressDesc.MidValue, true, 100, 1);
 			coll.Add(d);
 
 
@@ -303,8 +303,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 
@@ -316,8 +316,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 
@@ -329,8 +329,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("DaysUntilNextCertificateExpiration");
@@ -341,10 +341,10 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, true, 2, 2);
+			ApplyThreshold(stressDesc.HighValue, true, 2, 2);
 			// High is 2 days and mid is 5 days, so the high level sits below the mid one for this
 			// day-count counter.
-			createCounterTreshold(stressDesc.MidValue, true, 5, 1);
+			ApplyThreshold(stressDesc.MidValue, true, 5, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("DaysUntilNextLicenseExpiration");
@@ -360,8 +360,8 @@ namespace CalnoRix.ZalriVio.Schema
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
 			// High is 15 and mid is 30. As with the certificate counter, high is the lower number
 			// of days.
-			createCounterTreshold(stressDesc.HighValue, true, 15, 2);
-			createCounterTreshold(stressDesc.MidValue, true, 30, 1);
+			ApplyThreshold(stressDesc.HighValue, true, 15, 2);
+			ApplyThreshold(stressDesc.MidValue, true, 30, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("HAHeartbeatsReceiveRate");
@@ -375,8 +375,8 @@ namespace CalnoRix.ZalriVio.Schema
 			stressDesc = d.StressDescriptorEx.Default;
 			// Unlike the other counters, these two heartbeat descriptors do not set SeverityBy
 			// before their thresholds are built.
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("HAHeartbeatsSendRate");
@@ -387,8 +387,8 @@ namespace CalnoRix.ZalriVio.Schema
 			d.PaintStyle.NumberFormat = "#0.#";
 
 			stressDesc = d.StressDescriptorEx.Default;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			return coll;
@@ -412,8 +412,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			CounterStressDescriptor stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("LoadBalancerBytesIn");
@@ -429,8 +429,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("LoadBalancerBytesOut");
@@ -443,8 +443,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("LoadBalancerConnections");
@@ -455,8 +455,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("SurgeCount");
@@ -467,8 +467,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("SpillOver");
@@ -479,8 +479,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("HitRate");
@@ -491,8 +491,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 
@@ -507,8 +507,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, true, 50, 2);
-			createCounterTreshold(stressDesc.MidValue, true, 100, 1);
+			ApplyThreshold(stressDesc.HighValue, true, 50, 2);
+			ApplyThreshold(stressDesc.MidValue, true, 100, 1);
 			coll.Add(d);
 
 			d = new CounterDescriptor("InactiveServers");
@@ -519,8 +519,8 @@ namespace CalnoRix.ZalriVio.Schema
 
 			stressDesc = d.StressDescriptorEx.Default;
 			stressDesc.SeverityBy = CounterProperties.ItemValue;
-			createCounterTreshold(stressDesc.HighValue, false, 0, 2);
-			createCounterTreshold(stressDesc.MidValue, false, 0, 1);
+			ApplyThreshold(stressDesc.HighValue, false, 0, 2);
+			ApplyThreshold(stressDesc.MidValue, false, 0, 1);
 			coll.Add(d);
 
 			return coll;

@@ -36,8 +36,8 @@ namespace CalnoRix.ZalriVio.Schema
             csd.SeverityBy = CounterProperties.Severity;
             // HighValue is passed level 2 and MidValue level 1. This matches the existing "low -
             // 0, mid - 1, high - 2" note used elsewhere in this file.
-            SetCounterStress(csd.HighValue, false, 1000000, 2);
-            SetCounterStress(csd.MidValue, false, 1000000, 1);
+            ApplyThreshold(csd.HighValue, false, 1000000, 2);
+            ApplyThreshold(csd.MidValue, false, 1000000, 1);
             cds.Add(cd);
 
             cd = new CounterDescriptor("GatewayBytesIn");
@@ -54,8 +54,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.DevideFactor = MemorySize.MEGA;
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Severity;
-            SetCounterStress(csd.HighValue, false, 1000000, 2);
-            SetCounterStress(csd.MidValue, false, 1000000, 1);
+            ApplyThreshold(csd.HighValue, false, 1000000, 2);
+            ApplyThreshold(csd.MidValue, false, 1000000, 1);
             cds.Add(cd);
 
             cd = new CounterDescriptor("GatewayBytesOut");
@@ -67,8 +67,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.DevideFactor = MemorySize.MEGA;
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Severity;
-            SetCounterStress(csd.HighValue, false, 1000000, 2);
-            SetCounterStress(csd.MidValue, false, 1000000, 1);
+            ApplyThreshold(csd.HighValue, false, 1000000, 2);
+            ApplyThreshold(csd.MidValue, false, 1000000, 1);
             cds.Add(cd);
 
             cd = new CounterDescriptor("GatewayResponsesRate");
@@ -78,8 +78,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.MinScale = 0;
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Severity;
-            SetCounterStress(csd.HighValue, false, 1000000, 2);
-            SetCounterStress(csd.MidValue, false, 1000000, 1);
+            ApplyThreshold(csd.HighValue, false, 1000000, 2);
+            ApplyThreshold(csd.MidValue, false, 1000000, 1);
             cds.Add(cd);
 
             cd = new CounterDescriptor("GatewayRequestsRate");
@@ -89,8 +89,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.MinScale = 0;
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Severity;
-            SetCounterStress(csd.HighValue, false, 1000000, 2);
-            SetCounterStress(csd.MidValue, false, 1000000, 1);
+            ApplyThreshold(csd.HighValue, false, 1000000, 2);
+            ApplyThreshold(csd.MidValue, false, 1000000, 1);
             cds.Add(cd);
 
             cd = new CounterDescriptor("DaysUntilcertificateexpiration");
@@ -103,8 +103,8 @@ namespace CalnoRix.ZalriVio.Schema
             // The only gateway counter whose levels both pass true. High uses the smaller day
             // count (2) and mid the larger (5), so the levels are set for a value that gets worse
             // as it falls.
-            SetCounterStress(csd.HighValue, true, 2, 2);
-            SetCounterStress(csd.MidValue, true, 5, 1);
+            ApplyThreshold(csd.HighValue, true, 2, 2);
+            ApplyThreshold(csd.MidValue, true, 5, 1);
             cds.Add(cd);
 
             return cds;
@@ -181,8 +181,8 @@ namespace CalnoRix.ZalriVio.Schema
             csd.SeverityBy = CounterProperties.Severity;
             // HighValue passes false here while MidValue passes true. With ErrStressLevel set to
             // Mid below, the configured levels for this counter are mid and error.
-            SetCounterStress(csd.HighValue, false, 3, 2);
-            SetCounterStress(csd.MidValue, true, 1, 1);
+            ApplyThreshold(csd.HighValue, false, 3, 2);
+            ApplyThreshold(csd.MidValue, true, 1, 1);
             csd.ErrStressLevel = CounterErrorStressLevel.Mid; // low - 0, mid - 1, high - 2
             cds.Add(cd);
 
@@ -271,8 +271,8 @@ namespace CalnoRix.ZalriVio.Schema
             csd.SeverityBy = CounterProperties.Severity;
             // 95 and 80 are the high and mid levels for this rising percentage. The same pair is
             // used for disk, memory and both session capacity counters.
-            SetCounterStress(csd.HighValue, true, 95, 2);
-            SetCounterStress(csd.MidValue, true, 80, 1);
+            ApplyThreshold(csd.HighValue, true, 95, 2);
+            ApplyThreshold(csd.MidValue, true, 80, 1);
             cds.Add(cd);
 
             cd = new CounterDescriptor("UsedDiskSpacePercent");
@@ -283,8 +283,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.NumberFormat = "#0\\%";
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Severity;
-            SetCounterStress(csd.HighValue, true, 95, 2);
-            SetCounterStress(csd.MidValue, true, 80, 1);
+            ApplyThreshold(csd.HighValue, true, 95, 2);
+            ApplyThreshold(csd.MidValue, true, 80, 1);
             cds.Add(cd);
 
             cd = new CounterDescriptor("UsedHeapMemoryPercent");
@@ -297,8 +297,8 @@ namespace CalnoRix.ZalriVio.Schema
             csd.SeverityBy = CounterProperties.Severity;
             // Both levels pass false and level 0, unlike the CPU and disk counters. This counter
             // is shown with a percent format, but these calls set it to level 0.
-            SetCounterStress(csd.HighValue, false, 95, 0);
-            SetCounterStress(csd.MidValue, false, 80, 0);
+            ApplyThreshold(csd.HighValue, false, 95, 0);
+            ApplyThreshold(csd.MidValue, false, 80, 0);
             cds.Add(cd);
 
             cd = new CounterDescriptor("CpuIdlePercent");
@@ -311,8 +311,8 @@ namespace CalnoRix.ZalriVio.Schema
             csd.SeverityBy = CounterProperties.Severity;
             // The idle values run downward, 5 for high and 20 for mid, because low idle is the bad
             // case. Both calls still pass false and level 0.
-            SetCounterStress(csd.HighValue, false, 5, 0);
-            SetCounterStress(csd.MidValue, false, 20, 0);
+            ApplyThreshold(csd.HighValue, false, 5, 0);
+            ApplyThreshold(csd.MidValue, false, 20, 0);
             cds.Add(cd);
 
             cd = new CounterDescriptor("CpuIoWaitPercent");
@@ -323,8 +323,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.NumberFormat = "#0\\%";
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Severity;
-            SetCounterStress(csd.HighValue, false, 40, 0);
-            SetCounterStress(csd.MidValue, false, 20, 0);
+            ApplyThreshold(csd.HighValue, false, 40, 0);
+            ApplyThreshold(csd.MidValue, false, 20, 0);
             cds.Add(cd);
 
             cd = new CounterDescriptor("CpuStealPercent");
@@ -337,8 +337,8 @@ namespace CalnoRix.ZalriVio.Schema
             csd.SeverityBy = CounterProperties.Severity;
             // Steal is the only CPU breakdown counter that passes true, with 25 for high and 10
             // for mid.
-            SetCounterStress(csd.HighValue, true, 25, 2);
-            SetCounterStress(csd.MidValue, true, 10, 1);
+            ApplyThreshold(csd.HighValue, true, 25, 2);
+            ApplyThreshold(csd.MidValue, true, 10, 1);
             cds.Add(cd);
 
             cd = new CounterDescriptor("CpuIrqPercent");
@@ -352,8 +352,8 @@ namespace CalnoRix.ZalriVio.Schema
             // The irq, nice, softirq, system and user counters all pass false, 0 and 0 for both
             // levels. They are shown with a percent format and these calls set no thresholds above
             // 0.
-            SetCounterStress(csd.HighValue, false, 0, 0);
-            SetCounterStress(csd.MidValue, false, 0, 0);
+            ApplyThreshold(csd.HighValue, false, 0, 0);
+            ApplyThreshold(csd.MidValue, false, 0, 0);
             cds.Add(cd);
 
             cd = new CounterDescriptor("CpuNicePercent");
@@ -364,8 +364,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.NumberFormat = "#0\\%";
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Severity;
-            SetCounterStress(csd.HighValue, false, 0, 0);
-            SetCounterStress(csd.MidValue, false, 0, 0);
+            ApplyThreshold(csd.HighValue, false, 0, 0);
+            ApplyThreshold(csd.MidValue, false, 0, 0);
             cds.Add(cd);
 
             cd = new CounterDescriptor("CpuSoftIrqPercent");
@@ -376,8 +376,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.NumberFormat = "#0\\%";
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Severity;
-            SetCounterStress(csd.HighValue, false, 0, 0);
-            SetCounterStress(csd.MidValue, false, 0, 0);
+            ApplyThreshold(csd.HighValue, false, 0, 0);
+            ApplyThreshold(csd.MidValue, false, 0, 0);
             cds.Add(cd);
 
             cd = new CounterDescriptor("CpuSystemPercent");
@@ -388,8 +388,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.NumberFormat = "#0\\%";
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Severity;
-            SetCounterStress(csd.HighValue, false, 0, 0);
-            SetCounterStress(csd.MidValue, false, 0, 0);
+            ApplyThreshold(csd.HighValue, false, 0, 0);
+            ApplyThreshold(csd.MidValue, false, 0, 0);
             cds.Add(cd);
 
             cd = new CounterDescriptor("CpuUserPercent");
@@ -400,8 +400,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.NumberFormat = "#0\\%";
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Severity;
-            SetCounterStress(csd.HighValue, false, 0, 0);
-            SetCounterStress(csd.MidValue, false, 0, 0);
+            ApplyThreshold(csd.HighValue, false, 0, 0);
+            ApplyThreshold(csd.MidValue, false, 0, 0);
             cds.Add(cd);
 
             cd = new CounterDescriptor("AdminPasswordMinDaysRemaining");
@@ -413,8 +413,8 @@ namespace CalnoRix.ZalriVio.Schema
             csd.SeverityBy = CounterProperties.Severity;
             // Days remaining fall toward the bad case, so high uses the smaller value (7) and mid
             // the larger (30).
-            SetCounterStress(csd.HighValue, true, 7, 2);
-            SetCounterStress(csd.MidValue, true, 30, 1);
+            ApplyThreshold(csd.HighValue, true, 7, 2);
+            ApplyThreshold(csd.MidValue, true, 30, 1);
             cds.Add(cd);
 
             cd = new CounterDescriptor("BlastSessionCapacityPercent");
@@ -425,8 +425,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.NumberFormat = "#0\\%";
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Severity;
-            SetCounterStress(csd.HighValue, true, 95, 2);
-            SetCounterStress(csd.MidValue, true, 80, 1);
+            ApplyThreshold(csd.HighValue, true, 95, 2);
+            ApplyThreshold(csd.MidValue, true, 80, 1);
             cds.Add(cd);
 
             cd = new CounterDescriptor("MemoryUtilizationPercent");
@@ -437,8 +437,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.NumberFormat = "#0\\%";
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Severity;
-            SetCounterStress(csd.HighValue, true, 95, 2);
-            SetCounterStress(csd.MidValue, true, 80, 1);
+            ApplyThreshold(csd.HighValue, true, 95, 2);
+            ApplyThreshold(csd.MidValue, true, 80, 1);
             cds.Add(cd);
 
             cd = new CounterDescriptor("PcoipSessionCapacityPercent");
@@ -449,8 +449,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.NumberFormat = "#0\\%";
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Severity;
-            SetCounterStress(csd.HighValue, true, 95, 2);
-            SetCounterStress(csd.MidValue, true, 80, 1);
+            ApplyThreshold(csd.HighValue, true, 95, 2);
+            ApplyThreshold(csd.MidValue, true, 80, 1);
             cds.Add(cd);
 
             cd = new CounterDescriptor("HorizonSessionDiscrepancy");
@@ -461,8 +461,8 @@ namespace CalnoRix.ZalriVio.Schema
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Severity;
             // A plain count with no number format. High is 100 and mid is 50.
-            SetCounterStress(csd.HighValue, true, 100, 2);
-            SetCounterStress(csd.MidValue, true, 50, 1);
+            ApplyThreshold(csd.HighValue, true, 100, 2);
+            ApplyThreshold(csd.MidValue, true, 50, 1);
             cds.Add(cd);
 
             cd = new CounterDescriptor("QuiesceMode");
@@ -476,8 +476,8 @@ namespace CalnoRix.ZalriVio.Schema
             // MidValue is set before HighValue here, the reverse of the other blocks. HighValue
             // passes false with level 1, so the enabled level for this 0 to 1 counter is mid at
             // value 1.
-            SetCounterStress(csd.MidValue, true, 1, 1);
-            SetCounterStress(csd.HighValue, false, 0, 1);
+            ApplyThreshold(csd.MidValue, true, 1, 1);
+            ApplyThreshold(csd.HighValue, false, 0, 1);
             cds.Add(cd);
 
             return cds;
@@ -503,8 +503,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.DevideFactor = MemorySize.MEGA;
             CounterStressDescriptor csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Severity;
-            SetCounterStress(csd.HighValue, false, 1000000, 2);
-            SetCounterStress(csd.MidValue, false, 1000000, 1);
+            ApplyThreshold(csd.HighValue, false, 1000000, 2);
+            ApplyThreshold(csd.MidValue, false, 1000000, 1);
             cds.Add(cd);
 
             cd = new CounterDescriptor("NICBytesIn");
@@ -516,8 +516,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.DevideFactor = MemorySize.MEGA;
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Severity;
-            SetCounterStress(csd.HighValue, false, 1000000, 2);
-            SetCounterStress(csd.MidValue, false, 1000000, 1);
+            ApplyThreshold(csd.HighValue, false, 1000000, 2);
+            ApplyThreshold(csd.MidValue, false, 1000000, 1);
             cds.Add(cd);
 
             return cds;

@@ -43,8 +43,8 @@ namespace CalnoRix.ZalriVio.Schema
 			lbsbipsd.SeverityBy = CounterProperties.Value;
 			// The high row is filled before the mid row. The arguments differ only in the last
 			// value, 2 for high and 1 for mid.
-			FillCounterThresholdRowData(lbsbipsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(lbsbipsd.MidValue, false, 0, 1);
+			ApplyThreshold(lbsbipsd.HighValue, false, 0, 2);
+			ApplyThreshold(lbsbipsd.MidValue, false, 0, 1);
 			lbCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("LBServiceBytesOut");
@@ -56,8 +56,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.DevideFactor = MemorySize.MEGA;
 			CounterStressDescriptor lbsbopssd = counterDescriptor.StressDescriptorEx.Default;
 			lbsbopssd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(lbsbopssd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(lbsbopssd.MidValue, false, 0, 1);
+			ApplyThreshold(lbsbopssd.HighValue, false, 0, 2);
+			ApplyThreshold(lbsbopssd.MidValue, false, 0, 1);
 			lbCounterDescriptor.Add(counterDescriptor);
 
 			// Request and response rates are shown as plain numbers with no NumberFormat or
@@ -69,8 +69,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = (uint)0;
 			CounterStressDescriptor lbwrrcsd = counterDescriptor.StressDescriptorEx.Default;
 			lbwrrcsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(lbwrrcsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(lbwrrcsd.MidValue, false, 0, 1);
+			ApplyThreshold(lbwrrcsd.HighValue, false, 0, 2);
+			ApplyThreshold(lbwrrcsd.MidValue, false, 0, 1);
 			lbCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("ResponseRate");
@@ -80,8 +80,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = (uint)0;
 			CounterStressDescriptor lbwrrcsd2 = counterDescriptor.StressDescriptorEx.Default;
 			lbwrrcsd2.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(lbwrrcsd2.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(lbwrrcsd2.MidValue, false, 0, 1);
+			ApplyThreshold(lbwrrcsd2.HighValue, false, 0, 2);
+			ApplyThreshold(lbwrrcsd2.MidValue, false, 0, 1);
 			lbCounterDescriptor.Add(counterDescriptor);
 
 			// Connection counts use NumberProgressBar rather than Number, and they have no format
@@ -93,8 +93,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = (uint)0;
 			CounterStressDescriptor lbssccsd = counterDescriptor.StressDescriptorEx.Default;
 			lbssccsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(lbssccsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(lbssccsd.MidValue, false, 0, 1);
+			ApplyThreshold(lbssccsd.HighValue, false, 0, 2);
+			ApplyThreshold(lbssccsd.MidValue, false, 0, 1);
 			lbCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("LBServiceClientConnections");
@@ -104,8 +104,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = (uint)0;
 			CounterStressDescriptor lbscccsd = counterDescriptor.StressDescriptorEx.Default;
 			lbscccsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(lbscccsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(lbscccsd.MidValue, false, 0, 1);
+			ApplyThreshold(lbscccsd.HighValue, false, 0, 2);
+			ApplyThreshold(lbscccsd.MidValue, false, 0, 1);
 			lbCounterDescriptor.Add(counterDescriptor);
 
 			return lbCounterDescriptor;
@@ -134,8 +134,8 @@ namespace CalnoRix.ZalriVio.Schema
 			// ServicesUpTotal is the only service-group counter that passes true with real limits.
 			// The high row gets 50 and the mid row gets 100, so the high row's limit is the lower
 			// number. Any reordering must keep that relationship.
-			FillCounterThresholdRowData(sgsucsd.HighValue, true, 50, 2);
-			FillCounterThresholdRowData(sgsucsd.MidValue, true, 100, 1);
+			ApplyThreshold(sgsucsd.HighValue, true, 50, 2);
+			ApplyThreshold(sgsucsd.MidValue, true, 100, 1);
 			sgCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("TotalServices");
@@ -145,8 +145,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = (uint)0;
 			CounterStressDescriptor sgscsd = counterDescriptor.StressDescriptorEx.Default;
 			sgscsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(sgscsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(sgscsd.MidValue, false, 0, 1);
+			ApplyThreshold(sgscsd.HighValue, false, 0, 2);
+			ApplyThreshold(sgscsd.MidValue, false, 0, 1);
 			sgCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("LBServiceGroupBytesIn");
@@ -158,8 +158,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.DevideFactor = MemorySize.MEGA;
 			CounterStressDescriptor sgibcsd = counterDescriptor.StressDescriptorEx.Default;
 			sgibcsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(sgibcsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(sgibcsd.MidValue, false, 0, 1);
+			ApplyThreshold(sgibcsd.HighValue, false, 0, 2);
+			ApplyThreshold(sgibcsd.MidValue, false, 0, 1);
 			sgCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("LBServiceGroupBytesOut");
@@ -171,8 +171,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.DevideFactor = MemorySize.MEGA;
 			CounterStressDescriptor sgobcsd = counterDescriptor.StressDescriptorEx.Default;
 			sgobcsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(sgobcsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(sgobcsd.MidValue, false, 0, 1);
+			ApplyThreshold(sgobcsd.HighValue, false, 0, 2);
+			ApplyThreshold(sgobcsd.MidValue, false, 0, 1);
 			sgCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("ServerConnections");
@@ -182,8 +182,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = (uint)0;
 			CounterStressDescriptor sgsccsd = counterDescriptor.StressDescriptorEx.Default;
 			sgsccsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(sgsccsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(sgsccsd.MidValue, false, 0, 1);
+			ApplyThreshold(sgsccsd.HighValue, false, 0, 2);
+			ApplyThreshold(sgsccsd.MidValue, false, 0, 1);
 			sgCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("ClientConnections");
@@ -193,8 +193,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = (uint)0;
 			CounterStressDescriptor sgccsd = counterDescriptor.StressDescriptorEx.Default;
 			sgccsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(sgccsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(sgccsd.MidValue, false, 0, 1);
+			ApplyThreshold(sgccsd.HighValue, false, 0, 2);
+			ApplyThreshold(sgccsd.MidValue, false, 0, 1);
 			sgCounterDescriptor.Add(counterDescriptor);
 
 			return sgCounterDescriptor;
@@ -219,8 +219,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.DevideFactor = MemorySize.MEGA;
 			CounterStressDescriptor lstbipsd = counterDescriptor.StressDescriptorEx.Default;
 			lstbipsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(lstbipsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(lstbipsd.MidValue, false, 0, 1);
+			ApplyThreshold(lstbipsd.HighValue, false, 0, 2);
+			ApplyThreshold(lstbipsd.MidValue, false, 0, 1);
 			lsCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("NetScalerTotalBytesOutsec");
@@ -232,8 +232,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.DevideFactor = MemorySize.MEGA;
 			CounterStressDescriptor lstbopsd = counterDescriptor.StressDescriptorEx.Default;
 			lstbopsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(lstbopsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(lstbopsd.MidValue, false, 0, 1);
+			ApplyThreshold(lstbopsd.HighValue, false, 0, 2);
+			ApplyThreshold(lstbopsd.MidValue, false, 0, 1);
 			lsCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("NetScalerApplianceswithUnsavedConfig");
@@ -250,8 +250,8 @@ namespace CalnoRix.ZalriVio.Schema
 			// Only the percentage counters in this method pass true to
 			// FillCounterThresholdRowData. All byte-rate, hit-rate and count counters pass false
 			// with 0.
-			FillCounterThresholdRowData(lscsd.HighValue, true, 99, 2);
-			FillCounterThresholdRowData(lscsd.MidValue, true, 1, 1);
+			ApplyThreshold(lscsd.HighValue, true, 99, 2);
+			ApplyThreshold(lscsd.MidValue, true, 1, 1);
 			lsCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("NetScalerPercentageofLBsUp");
@@ -264,8 +264,8 @@ namespace CalnoRix.ZalriVio.Schema
 			lspolbudcsd.SeverityBy = CounterProperties.Value;
 			// Both the load-balancer and gateway up-percentages use 50 for high and 100 for mid.
 			// Keep the two in step if one is changed.
-			FillCounterThresholdRowData(lspolbudcsd.HighValue, true, 50, 2);
-			FillCounterThresholdRowData(lspolbudcsd.MidValue, true, 100, 1);
+			ApplyThreshold(lspolbudcsd.HighValue, true, 50, 2);
+			ApplyThreshold(lspolbudcsd.MidValue, true, 100, 1);
 			lsCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("NetScalerPercentageofGWsUp");
@@ -276,8 +276,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.NumberFormat = "#0\\%";
 			CounterStressDescriptor lspogwbudcsd = counterDescriptor.StressDescriptorEx.Default;
 			lspogwbudcsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(lspogwbudcsd.HighValue, true, 50, 2);
-			FillCounterThresholdRowData(lspogwbudcsd.MidValue, true, 100, 1);
+			ApplyThreshold(lspogwbudcsd.HighValue, true, 50, 2);
+			ApplyThreshold(lspogwbudcsd.MidValue, true, 100, 1);
 			lsCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("NetScalerTotalHDXSessions");
@@ -287,8 +287,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = (uint)0;
 			CounterStressDescriptor lsurhdxsccsd = counterDescriptor.StressDescriptorEx.Default;
 			lsurhdxsccsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(lsurhdxsccsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(lsurhdxsccsd.MidValue, false, 0, 1);
+			ApplyThreshold(lsurhdxsccsd.HighValue, false, 0, 2);
+			ApplyThreshold(lsurhdxsccsd.MidValue, false, 0, 1);
 			lsCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("NetScalerTotalLBUsersConnections");
@@ -298,8 +298,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = (uint)0;
 			CounterStressDescriptor lsurlbccsd = counterDescriptor.StressDescriptorEx.Default;
 			lsurlbccsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(lsurlbccsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(lsurlbccsd.MidValue, false, 0, 1);
+			ApplyThreshold(lsurlbccsd.HighValue, false, 0, 2);
+			ApplyThreshold(lsurlbccsd.MidValue, false, 0, 1);
 			lsCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("NetScalerTotalSSLUsers");
@@ -309,8 +309,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = (uint)0;
 			CounterStressDescriptor lsutctsccsd = counterDescriptor.StressDescriptorEx.Default;
 			lsutctsccsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(lsutctsccsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(lsutctsccsd.MidValue, false, 0, 1);
+			ApplyThreshold(lsutctsccsd.HighValue, false, 0, 2);
+			ApplyThreshold(lsutctsccsd.MidValue, false, 0, 1);
 			lsCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("NetScalerLBBytesInsec");
@@ -322,8 +322,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.DevideFactor = MemorySize.MEGA;
 			CounterStressDescriptor lsbipsd = counterDescriptor.StressDescriptorEx.Default;
 			lsbipsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(lsbipsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(lsbipsd.MidValue, false, 0, 1);
+			ApplyThreshold(lsbipsd.HighValue, false, 0, 2);
+			ApplyThreshold(lsbipsd.MidValue, false, 0, 1);
 			lsCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("NetScalerLBBytesOutsec");
@@ -335,8 +335,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.DevideFactor = MemorySize.MEGA;
 			CounterStressDescriptor lsbopsd = counterDescriptor.StressDescriptorEx.Default;
 			lsbopsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(lsbopsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(lsbopsd.MidValue, false, 0, 1);
+			ApplyThreshold(lsbopsd.HighValue, false, 0, 2);
+			ApplyThreshold(lsbopsd.MidValue, false, 0, 1);
 			lsCounterDescriptor.Add(counterDescriptor);
 
 			// The hit rate has no NumberFormat or DevideFactor, unlike the byte counters around
@@ -348,8 +348,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = (uint)0;
 			CounterStressDescriptor lshrcsd = counterDescriptor.StressDescriptorEx.Default;
 			lshrcsd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(lshrcsd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(lshrcsd.MidValue, false, 0, 1);
+			ApplyThreshold(lshrcsd.HighValue, false, 0, 2);
+			ApplyThreshold(lshrcsd.MidValue, false, 0, 1);
 			lsCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("NetScalerGatewayTotalBytesInsec");
@@ -361,8 +361,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.DevideFactor = MemorySize.MEGA;
 			CounterStressDescriptor lsotbipssd = counterDescriptor.StressDescriptorEx.Default;
 			lsotbipssd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(lsotbipssd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(lsotbipssd.MidValue, false, 0, 1);
+			ApplyThreshold(lsotbipssd.HighValue, false, 0, 2);
+			ApplyThreshold(lsotbipssd.MidValue, false, 0, 1);
 			lsCounterDescriptor.Add(counterDescriptor);
 
 			counterDescriptor = new CounterDescriptor("NetScalerGatewayTotalBytesOutsec");
@@ -374,8 +374,8 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.DevideFactor = MemorySize.MEGA;
 			CounterStressDescriptor lsotbopssd = counterDescriptor.StressDescriptorEx.Default;
 			lsotbopssd.SeverityBy = CounterProperties.Value;
-			FillCounterThresholdRowData(lsotbopssd.HighValue, false, 0, 2);
-			FillCounterThresholdRowData(lsotbopssd.MidValue, false, 0, 1);
+			ApplyThreshold(lsotbopssd.HighValue, false, 0, 2);
+			ApplyThreshold(lsotbopssd.MidValue, false, 0, 1);
 			lsCounterDescriptor.Add(counterDescriptor);
 			return lsCounterDescriptor;
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.SchemaFields.VirtualProperties;
@@ -9,7 +10,7 @@ namespace CalnoRix.ZalriVio.Schema
 {
   /// <summary>
   /// Registers the console's named associations and top descriptors and builds their view tables.
-  /// Each view table is cloned from a source table, copies its fields through UH, and is added to
+  /// Each view table is cloned from a source table, copies its fields through CreateAuxiliaryField, and is added to
   /// the shared schema.
   /// </summary>
   public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
@@ -154,7 +155,7 @@ namespace CalnoRix.ZalriVio.Schema
           ZalriVioTableSchema zalriVioTableSchema1 = ZalriVioSchemaFactory.Schema[memeber.Table];
           ZalriVioTableSchema zalriVioTableSchema2 = zalriVioTableSchema1.Clone(associationDescriptor.Name);
           foreach (ZalriVioFieldDescriptor field in zalriVioTableSchema1.GetFields())
-            zalriVioTableSchema2.Add(this.UH(zalriVioTableSchema2.Name, field));
+            zalriVioTableSchema2.Add(this.CreateAuxiliaryField(zalriVioTableSchema2.Name, field));
           // Later members only add fields the view lacks; a field name already present keeps the
           // descriptor from the base table or from the earliest-positioned member that had it, so
           // duplicate names are never added twice.
@@ -163,7 +164,7 @@ namespace CalnoRix.ZalriVio.Schema
             foreach (ZalriVioFieldDescriptor field in ZalriVioSchemaFactory.Schema[associationDescriptor.Memebers[index].Table].GetFields())
             {
               if (!zalriVioTableSchema2.Contains(field.Name))
-                zalriVioTableSchema2.Add(this.UH(zalriVioTableSchema2.Name, field));
+                zalriVioTableSchema2.Add(this.CreateAuxiliaryField(zalriVioTableSchema2.Name, field));
             }
           }
           // Both helpers add fields after the member merge, so a member field with one of these
@@ -260,7 +261,7 @@ namespace CalnoRix.ZalriVio.Schema
 
     /// <summary>
     /// Creates one table per top descriptor by cloning its source table under the target name, with
-    /// every field passed through UH. DefaultCounters is rebuilt the same way as for the
+    /// every field passed through CreateAuxiliaryField. DefaultCounters is rebuilt the same way as for the
     /// association views, with an empty collection for each target table.
     /// </summary>
     private void BuildTopTables()
@@ -281,7 +282,7 @@ namespace CalnoRix.ZalriVio.Schema
           ZalriVioTableSchema zalriVioTableSchema1 = ZalriVioSchemaFactory.Schema[topDescriptor.SourceTable];
           ZalriVioTableSchema zalriVioTableSchema2 = zalriVioTableSchema1.Clone(topDescriptor.TargetTable);
           foreach (ZalriVioFieldDescriptor field in zalriVioTableSchema1.GetFields())
-            zalriVioTableSchema2.Add(this.UH(zalriVioTableSchema2.Name, field));
+            zalriVioTableSchema2.Add(this.CreateAuxiliaryField(zalriVioTableSchema2.Name, field));
           ZalriVioSchemaFactory.Schema.Add(zalriVioTableSchema2);
         }
       }

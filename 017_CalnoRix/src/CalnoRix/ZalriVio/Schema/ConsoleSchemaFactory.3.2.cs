@@ -162,8 +162,8 @@ namespace CalnoRix.ZalriVio.Schema
             // HighValue is handled before MidValue. The flag is false for both, and the last
             // arguments are 2 for high and 1 for mid. This matches the LoadValue values set
             // directly on UserInputDelay below.
-            SetStessDurationThreshold(privateBytesStress.HighValue, false, 2 * MemorySize.GIGA, 2);
-            SetStessDurationThreshold(privateBytesStress.MidValue, false, 1 * MemorySize.GIGA, 1);
+            ApplyThreshold(privateBytesStress.HighValue, false, 2 * MemorySize.GIGA, 2);
+            ApplyThreshold(privateBytesStress.MidValue, false, 1 * MemorySize.GIGA, 1);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -197,8 +197,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             // The pattern is the same as PrivateUsage: the thresholds are passed again after they
             // were assigned directly.
-            SetStessDurationThreshold(workingSetStress.HighValue, false, 2 * MemorySize.GIGA, 2);
-            SetStessDurationThreshold(workingSetStress.MidValue, false, 1 * MemorySize.GIGA, 1);
+            ApplyThreshold(workingSetStress.HighValue, false, 2 * MemorySize.GIGA, 2);
+            ApplyThreshold(workingSetStress.MidValue, false, 1 * MemorySize.GIGA, 1);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -239,8 +239,8 @@ namespace CalnoRix.ZalriVio.Schema
             // The high threshold is 60 * 8 = 480 and the mid threshold is 30, both passed with a
             // last argument of 0. The flag is true for high and false for mid, a split that many
             // blocks below repeat.
-            SetStessDurationThreshold(idleTimeStress.HighValue, true, 60 * 8, 0);
-            SetStessDurationThreshold(idleTimeStress.MidValue, false, 30, 0);
+            ApplyThreshold(idleTimeStress.HighValue, true, 60 * 8, 0);
+            ApplyThreshold(idleTimeStress.MidValue, false, 30, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -259,8 +259,8 @@ namespace CalnoRix.ZalriVio.Schema
             sessionLatencyStress = descriptor.StressDescriptorEx.Default;
             // High 1200 and mid 500 in the "ms" format, with the same high true and mid false
             // flags. ProtocolRTT and SessionLatencyAvg use identical values.
-            SetStessDurationThreshold(sessionLatencyStress.HighValue, true, 1200, 0);
-            SetStessDurationThreshold(sessionLatencyStress.MidValue, false, 500, 0);
+            ApplyThreshold(sessionLatencyStress.HighValue, true, 1200, 0);
+            ApplyThreshold(sessionLatencyStress.MidValue, false, 500, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -283,8 +283,8 @@ namespace CalnoRix.ZalriVio.Schema
             sessionBandwidthStress = descriptor.StressDescriptorEx.Default;
             // High is 1000 and mid is 500. For the bandwidth counters these are higher-is-worse
             // limits.
-            SetStessDurationThreshold(sessionBandwidthStress.HighValue, true, 1000, 0);
-            SetStessDurationThreshold(sessionBandwidthStress.MidValue, false, 500, 0);
+            ApplyThreshold(sessionBandwidthStress.HighValue, true, 1000, 0);
+            ApplyThreshold(sessionBandwidthStress.MidValue, false, 500, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -303,8 +303,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor protocolRTTStress;
 
             protocolRTTStress = descriptor.StressDescriptorEx.Default;
-            SetStessDurationThreshold(protocolRTTStress.HighValue, true, 1200, 0);
-            SetStessDurationThreshold(protocolRTTStress.MidValue, false, 500, 0);
+            ApplyThreshold(protocolRTTStress.HighValue, true, 1200, 0);
+            ApplyThreshold(protocolRTTStress.MidValue, false, 500, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -371,8 +371,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor sessionLatencyAvgStress;
 
             sessionLatencyAvgStress = descriptor.StressDescriptorEx.Default;
-            SetStessDurationThreshold(sessionLatencyAvgStress.HighValue, true, 1200, 0);
-            SetStessDurationThreshold(sessionLatencyAvgStress.MidValue, false, 500, 0);
+            ApplyThreshold(sessionLatencyAvgStress.HighValue, true, 1200, 0);
+            ApplyThreshold(sessionLatencyAvgStress.MidValue, false, 500, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -392,8 +392,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor sessionBandwidthAvgStress;
 
             sessionBandwidthAvgStress = descriptor.StressDescriptorEx.Default;
-            SetStessDurationThreshold(sessionBandwidthAvgStress.HighValue, true, 1000, 0);
-            SetStessDurationThreshold(sessionBandwidthAvgStress.MidValue, false, 500, 0);
+            ApplyThreshold(sessionBandwidthAvgStress.HighValue, true, 1000, 0);
+            ApplyThreshold(sessionBandwidthAvgStress.MidValue, false, 500, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -432,8 +432,8 @@ namespace CalnoRix.ZalriVio.Schema
             // The timing counters in seconds all take high true and mid false with a last argument
             // of 0. They differ only in their values: 10/5 here and for ShellLoadTime, and 50/30
             // for group policy.
-            SetStessDurationThreshold(uplTimeStress.HighValue, true, 10, 0);
-            SetStessDurationThreshold(uplTimeStress.MidValue, false, 5, 0);
+            ApplyThreshold(uplTimeStress.HighValue, true, 10, 0);
+            ApplyThreshold(uplTimeStress.MidValue, false, 5, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -451,8 +451,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             gppTimeStress = descriptor.StressDescriptorEx.Default;
             gppTimeStress.SeverityBy = CounterProperties.Current;
-            SetStessDurationThreshold(gppTimeStress.HighValue, true, 50, 0);
-            SetStessDurationThreshold(gppTimeStress.MidValue, false, 30, 0);
+            ApplyThreshold(gppTimeStress.HighValue, true, 50, 0);
+            ApplyThreshold(gppTimeStress.MidValue, false, 30, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -470,8 +470,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             shellTimeStress = descriptor.StressDescriptorEx.Default;
             shellTimeStress.SeverityBy = CounterProperties.Current;
-            SetStessDurationThreshold(shellTimeStress.HighValue, true, 10, 0);
-            SetStessDurationThreshold(shellTimeStress.MidValue, false, 5, 0);
+            ApplyThreshold(shellTimeStress.HighValue, true, 10, 0);
+            ApplyThreshold(shellTimeStress.MidValue, false, 5, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -494,8 +494,8 @@ namespace CalnoRix.ZalriVio.Schema
             // mid.
             logonDurationStress.MidValue.Threshold = 30;
             logonDurationStress.HighValue.Threshold = 60;
-            SetStessDurationThreshold(logonDurationStress.HighValue, true, 60, 2);
-            SetStessDurationThreshold(logonDurationStress.MidValue, true, 30, 1);
+            ApplyThreshold(logonDurationStress.HighValue, true, 60, 2);
+            ApplyThreshold(logonDurationStress.MidValue, true, 30, 1);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -516,8 +516,8 @@ namespace CalnoRix.ZalriVio.Schema
             // The legal notice counter uses the same 30 and 60 second settings as LogonDuration.
             securityNoticePromptStress.MidValue.Threshold = 30;
             securityNoticePromptStress.HighValue.Threshold = 60;
-            SetStessDurationThreshold(securityNoticePromptStress.HighValue, true, 60, 2);
-            SetStessDurationThreshold(securityNoticePromptStress.MidValue, true, 30, 1);
+            ApplyThreshold(securityNoticePromptStress.HighValue, true, 60, 2);
+            ApplyThreshold(securityNoticePromptStress.MidValue, true, 30, 1);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -539,8 +539,8 @@ namespace CalnoRix.ZalriVio.Schema
             // 10 and 5 second levels end up enabled depends on what that helper does with its
             // flag.
             logonDurationOtherStress.DisableThresholds();
-            SetStessDurationThreshold(logonDurationOtherStress.HighValue, true, 10, 0);
-            SetStessDurationThreshold(logonDurationOtherStress.MidValue, false, 5, 0);
+            ApplyThreshold(logonDurationOtherStress.HighValue, true, 10, 0);
+            ApplyThreshold(logonDurationOtherStress.MidValue, false, 5, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -577,8 +577,8 @@ namespace CalnoRix.ZalriVio.Schema
             gpuUtilizationStress = descriptor.StressDescriptorEx.Default;
             // All four GPU counters use 90 percent for high and 70 percent for mid, with MaxScale
             // 10 and MinScale 0.
-            SetStessDurationThreshold(gpuUtilizationStress.HighValue, true, 90, 0);
-            SetStessDurationThreshold(gpuUtilizationStress.MidValue, false, 70, 0);
+            ApplyThreshold(gpuUtilizationStress.HighValue, true, 90, 0);
+            ApplyThreshold(gpuUtilizationStress.MidValue, false, 70, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -594,8 +594,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             CounterStressDescriptor gpuFrameBufferMemoryUtilizationStress;
             gpuFrameBufferMemoryUtilizationStress = descriptor.StressDescriptorEx.Default;
-            SetStessDurationThreshold(gpuFrameBufferMemoryUtilizationStress.HighValue, true, 90, 0);
-            SetStessDurationThreshold(gpuFrameBufferMemoryUtilizationStress.MidValue, false, 70, 0);
+            ApplyThreshold(gpuFrameBufferMemoryUtilizationStress.HighValue, true, 90, 0);
+            ApplyThreshold(gpuFrameBufferMemoryUtilizationStress.MidValue, false, 70, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -611,8 +611,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             CounterStressDescriptor gpuEncoderUtilizationStress;
             gpuEncoderUtilizationStress = descriptor.StressDescriptorEx.Default;
-            SetStessDurationThreshold(gpuEncoderUtilizationStress.HighValue, true, 90, 0);
-            SetStessDurationThreshold(gpuEncoderUtilizationStress.MidValue, false, 70, 0);
+            ApplyThreshold(gpuEncoderUtilizationStress.HighValue, true, 90, 0);
+            ApplyThreshold(gpuEncoderUtilizationStress.MidValue, false, 70, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -628,8 +628,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             CounterStressDescriptor gpuDecoderUtilizationStress;
             gpuDecoderUtilizationStress = descriptor.StressDescriptorEx.Default;
-            SetStessDurationThreshold(gpuDecoderUtilizationStress.HighValue, true, 90, 0);
-            SetStessDurationThreshold(gpuDecoderUtilizationStress.MidValue, false, 70, 0);
+            ApplyThreshold(gpuDecoderUtilizationStress.HighValue, true, 90, 0);
+            ApplyThreshold(gpuDecoderUtilizationStress.MidValue, false, 70, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -649,8 +649,8 @@ namespace CalnoRix.ZalriVio.Schema
             diskReadKBsStress = descriptor.StressDescriptorEx.Default;
             // High is 100000 and mid is 10000. Edits to these are scaled by KILO through
             // EditTresholdFactor.
-            SetStessDurationThreshold(diskReadKBsStress.HighValue, true, 100000, 0);
-            SetStessDurationThreshold(diskReadKBsStress.MidValue, false, 10000, 0);
+            ApplyThreshold(diskReadKBsStress.HighValue, true, 100000, 0);
+            ApplyThreshold(diskReadKBsStress.MidValue, false, 10000, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -669,8 +669,8 @@ namespace CalnoRix.ZalriVio.Schema
             // Disk write disables thresholds before setting its levels, while disk read does not.
             // The same split shows up between network send and network receive.
             diskWriteKBsStress.DisableThresholds();
-            SetStessDurationThreshold(diskWriteKBsStress.HighValue, true, 100000, 0);
-            SetStessDurationThreshold(diskWriteKBsStress.MidValue, false, 10000, 0);
+            ApplyThreshold(diskWriteKBsStress.HighValue, true, 100000, 0);
+            ApplyThreshold(diskWriteKBsStress.MidValue, false, 10000, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -686,8 +686,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             CounterStressDescriptor networkSendKBsStress;
             networkSendKBsStress = descriptor.StressDescriptorEx.Default;
-            SetStessDurationThreshold(networkSendKBsStress.HighValue, true, 100000, 0);
-            SetStessDurationThreshold(networkSendKBsStress.MidValue, false, 10000, 0);
+            ApplyThreshold(networkSendKBsStress.HighValue, true, 100000, 0);
+            ApplyThreshold(networkSendKBsStress.MidValue, false, 10000, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -704,8 +704,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor networkReceiveKBsStress;
             networkReceiveKBsStress = descriptor.StressDescriptorEx.Default;
             networkReceiveKBsStress.DisableThresholds();
-            SetStessDurationThreshold(networkReceiveKBsStress.HighValue, true, 100000, 0);
-            SetStessDurationThreshold(networkReceiveKBsStress.MidValue, false, 10000, 0);
+            ApplyThreshold(networkReceiveKBsStress.HighValue, true, 100000, 0);
+            ApplyThreshold(networkReceiveKBsStress.MidValue, false, 10000, 0);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -747,8 +747,8 @@ namespace CalnoRix.ZalriVio.Schema
             wifiSignalStress.SeverityBy = CounterProperties.Current;
             // Wi-Fi signal has its high threshold at 10, below the mid at 30, so a lower signal
             // counts as more severe. Keep high below mid when editing these.
-            SetStessDurationThreshold(wifiSignalStress.HighValue, true, 10, 2);
-            SetStessDurationThreshold(wifiSignalStress.MidValue, true, 30, 1);
+            ApplyThreshold(wifiSignalStress.HighValue, true, 10, 2);
+            ApplyThreshold(wifiSignalStress.MidValue, true, 30, 1);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -767,8 +767,8 @@ namespace CalnoRix.ZalriVio.Schema
             eucGatewayLatencyStress.SeverityBy = CounterProperties.Current;
             // Gateway latency uses 300 ms for high and 30 ms for mid. The other client latency
             // counters use 300 and 100.
-            SetStessDurationThreshold(eucGatewayLatencyStress.HighValue, true, 300, 2);
-            SetStessDurationThreshold(eucGatewayLatencyStress.MidValue, true, 30, 1);
+            ApplyThreshold(eucGatewayLatencyStress.HighValue, true, 300, 2);
+            ApplyThreshold(eucGatewayLatencyStress.MidValue, true, 30, 1);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -802,8 +802,8 @@ namespace CalnoRix.ZalriVio.Schema
             lanLatencyStress = descriptor.StressDescriptorEx.Default;
             // LAN latency has high at 40 ms and mid at 20 ms, both passed with true and last
             // arguments of 2 and 1.
-            SetStessDurationThreshold(lanLatencyStress.HighValue, true, 40, 2);
-            SetStessDurationThreshold(lanLatencyStress.MidValue, true, 20, 1);
+            ApplyThreshold(lanLatencyStress.HighValue, true, 40, 2);
+            ApplyThreshold(lanLatencyStress.MidValue, true, 20, 1);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -835,8 +835,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor totalSessionLatencyStress;
             totalSessionLatencyStress = descriptor.StressDescriptorEx.Default;
             totalSessionLatencyStress.SeverityBy = CounterProperties.Current;
-            SetStessDurationThreshold(totalSessionLatencyStress.HighValue, true, 300, 2);
-            SetStessDurationThreshold(totalSessionLatencyStress.MidValue, true, 100, 1);
+            ApplyThreshold(totalSessionLatencyStress.HighValue, true, 300, 2);
+            ApplyThreshold(totalSessionLatencyStress.MidValue, true, 100, 1);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -852,8 +852,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             CounterStressDescriptor internetLatencyStress;
             internetLatencyStress = descriptor.StressDescriptorEx.Default;
-            SetStessDurationThreshold(internetLatencyStress.HighValue, true, 300, 2);
-            SetStessDurationThreshold(internetLatencyStress.MidValue, true, 100, 1);
+            ApplyThreshold(internetLatencyStress.HighValue, true, 300, 2);
+            ApplyThreshold(internetLatencyStress.MidValue, true, 100, 1);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -888,8 +888,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             CounterStressDescriptor ispLatencyStress;
             ispLatencyStress = descriptor.StressDescriptorEx.Default;
-            SetStessDurationThreshold(ispLatencyStress.HighValue, true, 300, 2);
-            SetStessDurationThreshold(ispLatencyStress.MidValue, true, 100, 1);
+            ApplyThreshold(ispLatencyStress.HighValue, true, 300, 2);
+            ApplyThreshold(ispLatencyStress.MidValue, true, 100, 1);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -908,8 +908,8 @@ namespace CalnoRix.ZalriVio.Schema
             // The three frames-skipped counters disable thresholds, then set mid before high: 2/1
             // for mid and 5/2 for high. This is the only place where mid is set before high.
             framesSkippedSecClientResourcesStress.DisableThresholds();
-            SetStessDurationThreshold(framesSkippedSecClientResourcesStress.MidValue, true, 2, 1);
-            SetStessDurationThreshold(framesSkippedSecClientResourcesStress.HighValue, true, 5, 2);
+            ApplyThreshold(framesSkippedSecClientResourcesStress.MidValue, true, 2, 1);
+            ApplyThreshold(framesSkippedSecClientResourcesStress.HighValue, true, 5, 2);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -925,8 +925,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             var framesSkippedSecNetworkResourcesStress = descriptor.StressDescriptorEx.Default;
             framesSkippedSecNetworkResourcesStress.DisableThresholds();
-            SetStessDurationThreshold(framesSkippedSecNetworkResourcesStress.MidValue, true, 2, 1);
-            SetStessDurationThreshold(framesSkippedSecNetworkResourcesStress.HighValue, true, 5, 2);
+            ApplyThreshold(framesSkippedSecNetworkResourcesStress.MidValue, true, 2, 1);
+            ApplyThreshold(framesSkippedSecNetworkResourcesStress.HighValue, true, 5, 2);
 
             counterDescriptors.Add(descriptor);
             #endregion 
@@ -942,8 +942,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             var framesSkippedSecServerResourcesStress = descriptor.StressDescriptorEx.Default;
             framesSkippedSecServerResourcesStress.DisableThresholds();
-            SetStessDurationThreshold(framesSkippedSecServerResourcesStress.MidValue, true, 2, 1);
-            SetStessDurationThreshold(framesSkippedSecServerResourcesStress.HighValue, true, 5, 2);
+            ApplyThreshold(framesSkippedSecServerResourcesStress.MidValue, true, 2, 1);
+            ApplyThreshold(framesSkippedSecServerResourcesStress.HighValue, true, 5, 2);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -961,8 +961,8 @@ namespace CalnoRix.ZalriVio.Schema
             averageEncodingTimeStress.DisableThresholds();
             // Encoding time uses 20 ms with 1 for mid and 30 ms with 3 for high. This is the only
             // last argument of 3 apart from jitter.
-            SetStessDurationThreshold(averageEncodingTimeStress.MidValue, true, 20, 1);
-            SetStessDurationThreshold(averageEncodingTimeStress.HighValue, true, 30, 3);
+            ApplyThreshold(averageEncodingTimeStress.MidValue, true, 20, 1);
+            ApplyThreshold(averageEncodingTimeStress.HighValue, true, 30, 3);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -979,8 +979,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             var blastJitterUplinkStress = descriptor.StressDescriptorEx.Default;
             blastJitterUplinkStress.DisableThresholds();
-            SetStessDurationThreshold(blastJitterUplinkStress.MidValue, true, 25, 1);
-            SetStessDurationThreshold(blastJitterUplinkStress.HighValue, true, 30, 3);
+            ApplyThreshold(blastJitterUplinkStress.MidValue, true, 25, 1);
+            ApplyThreshold(blastJitterUplinkStress.HighValue, true, 30, 3);
 
             counterDescriptors.Add(descriptor);
             #endregion
@@ -1155,16 +1155,16 @@ namespace CalnoRix.ZalriVio.Schema
             // The helper adds the descriptor to counterDescriptors itself and returns its stress
             // rule. This is why the AVD and CVAD blocks have no counterDescriptors.Add call.
             var AVDRdpSessionConnectionTransportStressRule = CreateCounterDescriptorCleanLabeledCounterFormatter("AVDRdpSessionConnectionTransport", counterDescriptors);
-            SetStessDurationThreshold(AVDRdpSessionConnectionTransportStressRule.MidValue, true, 2, 1);
+            ApplyThreshold(AVDRdpSessionConnectionTransportStressRule.MidValue, true, 2, 1);
             // High is called with no arguments, so the helper's defaults apply. Only mid is given
             // 2 and 1.
-            SetStessDurationThreshold(AVDRdpSessionConnectionTransportStressRule.HighValue);
+            ApplyThreshold(AVDRdpSessionConnectionTransportStressRule.HighValue);
             #endregion
 
             #region AVDRdpSessionConnectionType
             var AVDRdpSessionConnectionTypeStressRule = CreateCounterDescriptorCleanLabeledCounterFormatter("AVDRdpSessionConnectionType", counterDescriptors);
-            SetStessDurationThreshold(AVDRdpSessionConnectionTypeStressRule.MidValue,true,2,1);
-            SetStessDurationThreshold(AVDRdpSessionConnectionTypeStressRule.HighValue);
+            ApplyThreshold(AVDRdpSessionConnectionTypeStressRule.MidValue,true,2,1);
+            ApplyThreshold(AVDRdpSessionConnectionTypeStressRule.HighValue);
             #endregion
 
             #region CvadEdtSentPackets

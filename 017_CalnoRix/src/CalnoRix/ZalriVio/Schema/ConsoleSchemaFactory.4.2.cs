@@ -248,7 +248,7 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.MaxScale = -17;
             // The scale floor is expressed in the same MegaByte unit as the thresholds below, so
             // 10 * MegaByte sits well under the 200 and 500 levels.
-            counter.PaintStyle.MinScale = (10 * MegaByte);
+            counter.PaintStyle.MinScale = (10 * ByteUnitScale);
             counter.PaintStyle.NumberFormat = "Bytes";
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.DriveSpaceCounterFormatter;
             counter.EditTresholdFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA;
@@ -257,8 +257,8 @@ namespace CalnoRix.ZalriVio.Schema
             // The high level sits below the mid level (200 against 500 MegaByte). The levels are
             // ordered for a value where lower is worse, so for example 300 MegaByte lies between
             // them.
-            tmpStress.MidValue.Threshold = 500 * MegaByte;
-            tmpStress.HighValue.Threshold = 200 * MegaByte;
+            tmpStress.MidValue.Threshold = 500 * ByteUnitScale;
+            tmpStress.HighValue.Threshold = 200 * ByteUnitScale;
             // 209715200 equals 200 × 1,048,576 and 524288000 equals 500 × 1,048,576. These
             // literals must change together with the 200 * MegaByte and 500 * MegaByte lines above
             // so the two settings describe the same bytes.
@@ -295,7 +295,7 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
             counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
             counter.PaintStyle.MaxScale = -17;
-            counter.PaintStyle.MinScale = (10 * MegaByte);
+            counter.PaintStyle.MinScale = (10 * ByteUnitScale);
             counter.PaintStyle.NumberFormat = "Bytes";
             // SystemDriveFreeSpace repeats MinSpaceDrive line for line, including the byte
             // literals below. Change both blocks together.
@@ -303,8 +303,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.EditTresholdFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA;
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
-            tmpStress.MidValue.Threshold = 500 * MegaByte;
-            tmpStress.HighValue.Threshold = 200 * MegaByte;
+            tmpStress.MidValue.Threshold = 500 * ByteUnitScale;
+            tmpStress.HighValue.Threshold = 200 * ByteUnitScale;
             this.CreateStressDescriptor(tmpStress.HighValue, true, 209715200, 2);
             this.CreateStressDescriptor(tmpStress.MidValue, true, 524288000, 1);
 
@@ -316,7 +316,7 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
             counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
             counter.PaintStyle.MaxScale = -17;
-            counter.PaintStyle.MinScale = (10 * MegaByte);
+            counter.PaintStyle.MinScale = (10 * ByteUnitScale);
             counter.PaintStyle.NumberFormat = "Bytes";
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.DriveSpaceCounterFormatter;
             counter.EditTresholdFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA;
@@ -941,9 +941,9 @@ namespace CalnoRix.ZalriVio.Schema
             tmpStress = counter.StressDescriptorEx.Default;
             // The high level is below the mid level (100 against 200 MegaByte), the same
             // lower-is-worse ordering as the drive-space counters.
-            tmpStress.MidValue.Threshold = 200 * MegaByte;
+            tmpStress.MidValue.Threshold = 200 * ByteUnitScale;
             tmpStress.MidValue.LoadValue = 1;
-            tmpStress.HighValue.Threshold = 100 * MegaByte;
+            tmpStress.HighValue.Threshold = 100 * ByteUnitScale;
             tmpStress.HighValue.LoadValue = 2;
             // 104857600 equals 100 × 1,048,576 and 209715200 equals 200 × 1,048,576. Keep them
             // matched to the MegaByte thresholds above.

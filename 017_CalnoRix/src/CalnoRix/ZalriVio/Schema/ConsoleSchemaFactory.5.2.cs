@@ -52,8 +52,8 @@ namespace CalnoRix.ZalriVio.Schema
             _stress.SeverityBy = ZalriVio.Common.Enums.CounterProperties.Value;
             // The high condition is 90 and the medium is 80. For CPU, the high threshold sits
             // above the medium one.
-            partialSetLoadConditionValue(_stress.HighValue, true, 90, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, true, 80, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 90, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 80, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -74,8 +74,8 @@ namespace CalnoRix.ZalriVio.Schema
             _stress.DisableThresholds();
             // The same disabled pattern (false, 0) recurs for many counters below. Some of them
             // call DisableThresholds as well and some do not.
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -90,8 +90,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             _stress = _counter.StressDescriptorEx.Default;
             _stress.SeverityBy = ZalriVio.Common.Enums.CounterProperties.Value;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -106,8 +106,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             _stress = _counter.StressDescriptorEx.Default;
             _stress.SeverityBy = ZalriVio.Common.Enums.CounterProperties.Value;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -123,8 +123,8 @@ namespace CalnoRix.ZalriVio.Schema
             _stress = _counter.StressDescriptorEx.Default;
             // Unlike the High and Critical stressed computer counters, Low and Mid do not set
             // SeverityBy and carry disabled conditions.
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -137,8 +137,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "#0\\%";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -154,8 +154,8 @@ namespace CalnoRix.ZalriVio.Schema
             _stress.SeverityBy = ZalriVio.Common.Enums.CounterProperties.Value;
             // For HighStressedComputers the high condition is 50 and the medium is 25.
             // CriticalStressedComputers below uses the tighter pair of 20 and 10.
-            partialSetLoadConditionValue(_stress.HighValue, true, 50, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, true, 25, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 50, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 25, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -169,8 +169,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             _stress = _counter.StressDescriptorEx.Default;
             _stress.SeverityBy = ZalriVio.Common.Enums.CounterProperties.Value;
-            partialSetLoadConditionValue(_stress.HighValue, true, 20, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, true, 10, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 20, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 10, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
             // These session counters are built by createCommonCounterDescriptorSessions and
@@ -207,8 +207,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "#0\\%";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, true, 50, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, true, 25, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 50, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 25, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -221,8 +221,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "#0\\%";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, true, 20, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, true, 10, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 20, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 10, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
             // All four stressed-process counters and all four stressed-logical-disk counters carry
@@ -236,8 +236,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             _stress = _counter.StressDescriptorEx.Default;
             _stress.DisableThresholds();
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -250,8 +250,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "#0\\%";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -264,8 +264,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "#0\\%";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -278,8 +278,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "#0\\%";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -294,8 +294,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             _stress = _counter.StressDescriptorEx.Default;
             _stress.DisableThresholds();
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -308,8 +308,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "#0\\%";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -323,8 +323,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "#0\\%";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -337,8 +337,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "#0\\%";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -352,8 +352,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             _stress = _counter.StressDescriptorEx.Default;
             _stress.DisableThresholds();
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -368,8 +368,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -383,8 +383,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             _stress = _counter.StressDescriptorEx.Default;
             _stress.DisableThresholds();
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
             _counter = new CounterDescriptor("Machines");
@@ -395,8 +395,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
             _counter = new CounterDescriptor("Sessions");
@@ -408,8 +408,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             _stress = _counter.StressDescriptorEx.Default;
             _stress.DisableThresholds();
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -422,8 +422,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -436,8 +436,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -450,8 +450,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -468,8 +468,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             _stress = _counter.StressDescriptorEx.Default;
             _stress.SeverityBy = ZalriVio.Common.Enums.CounterProperties.Value;
-            partialSetLoadConditionValue(_stress.HighValue, true, 60, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, true, 30, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 60, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 30, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -485,8 +485,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             _stress = _counter.StressDescriptorEx.Default;
             _stress.SeverityBy = ZalriVio.Common.Enums.CounterProperties.Value;
-            partialSetLoadConditionValue(_stress.HighValue, true, 2000, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, true, 400, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 2000, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 400, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
             _counter = new CounterDescriptor("AppLoadTime");
@@ -500,8 +500,8 @@ namespace CalnoRix.ZalriVio.Schema
             _stress = _counter.StressDescriptorEx.Default;
             // Both conditions are enabled with thresholds of 20 and 10, but their level is
             // LoadLevelEnum.None rather than Medium or High.
-            partialSetLoadConditionValue(_stress.HighValue, true, 20, LoadLevelEnum.None);
-            partialSetLoadConditionValue(_stress.MidValue, true, 10, LoadLevelEnum.None);
+            ApplyThreshold(_stress.HighValue, true, 20, LoadLevelEnum.None);
+            ApplyThreshold(_stress.MidValue, true, 10, LoadLevelEnum.None);
             collection.Add(_counter);
 
 
@@ -520,8 +520,8 @@ namespace CalnoRix.ZalriVio.Schema
             _stress.MidValue.LoadValue = (int)LoadLevelEnum.Medium;
             _stress.HighValue.Threshold = 90;
             _stress.HighValue.LoadValue = (int)LoadLevelEnum.High;
-            partialSetLoadConditionValue(_stress.HighValue, true, 90, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, true, 70, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 90, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 70, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -534,8 +534,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "#0\\%";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, true, 90, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, true, 70, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 90, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 70, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -552,8 +552,8 @@ namespace CalnoRix.ZalriVio.Schema
             _stress = _counter.StressDescriptorEx.Default;
             // LoadLevelEnum.None is used with disabled conditions here, where most other disabled
             // counters pass High and Medium.
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.None);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.None);
             collection.Add(_counter);
 
 
@@ -567,8 +567,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.MinScale = 1;
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.None);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.None);
             collection.Add(_counter);
 
 
@@ -583,8 +583,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             _stress = _counter.StressDescriptorEx.Default;
             _stress.SeverityBy = ZalriVio.Common.Enums.CounterProperties.Value;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.None);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.None);
             collection.Add(_counter);
 
 
@@ -598,8 +598,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             _stress = _counter.StressDescriptorEx.Default;
             _stress.SeverityBy = ZalriVio.Common.Enums.CounterProperties.Value;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.None);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.None);
             collection.Add(_counter);
 
 
@@ -617,8 +617,8 @@ namespace CalnoRix.ZalriVio.Schema
             // the same values: 70 medium and 80 high.
             _stress.MidValue.Threshold = 70;
             _stress.HighValue.Threshold = 80;
-            partialSetLoadConditionValue(_stress.HighValue, true, 80, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, true, 70, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 80, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 70, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -634,8 +634,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "#0.#";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -652,8 +652,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             _stress = _counter.StressDescriptorEx.Default;
             _stress.SeverityBy = ZalriVio.Common.Enums.CounterProperties.Value;
-            partialSetLoadConditionValue(_stress.HighValue, true, 20, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, true, 15, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 20, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 15, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -667,8 +667,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "#0.## Mbps";
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -683,8 +683,8 @@ namespace CalnoRix.ZalriVio.Schema
             _stress = _counter.StressDescriptorEx.Default;
             // The high condition is 1500 and the medium is 200, compared against the raw value
             // that "#0 ms" formats.
-            partialSetLoadConditionValue(_stress.HighValue, true, 1500, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, true, 200, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 1500, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 200, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -701,8 +701,8 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.DevideFactor = MemorySize.KILO;
 
             _stress = _counter.StressDescriptorEx.Default;
-            partialSetLoadConditionValue(_stress.HighValue, true, 2, LoadLevelEnum.High);
-            partialSetLoadConditionValue(_stress.MidValue, true, 1, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 2, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 1, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
 
@@ -720,8 +720,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             _stress = _counter.StressDescriptorEx.Default;
             _stress.SeverityBy = ZalriVio.Common.Enums.CounterProperties.Value;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.None);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.None);
             collection.Add(_counter);
 
 
@@ -736,8 +736,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             _stress = _counter.StressDescriptorEx.Default;
             _stress.SeverityBy = ZalriVio.Common.Enums.CounterProperties.Value;
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.None);
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.None);
             collection.Add(_counter);
             // For the percentage counters built with the reversed formatter, the high threshold
             // (33) is below the medium one (99). This is the opposite order from the other
@@ -748,14 +748,14 @@ namespace CalnoRix.ZalriVio.Schema
             // The medium condition is set before the high one here, the reverse of the blocks
             // above. Each call writes only to the condition object it is given, so the order does
             // not affect the result.
-            partialSetLoadConditionValue(_stress.MidValue, true, 99, LoadLevelEnum.Medium);
-            partialSetLoadConditionValue(_stress.HighValue, true, 33, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 99, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 33, LoadLevelEnum.High);
 
             // A null number format is passed for the count counters and stored as given.
             _stress = createGenericCounterDescriptor(name: "FsLogixTotalDiskCompactionEvents", counterFormattter: CounterFormmaterName.CleanLabeledCounterFormatter, numberFormat: null, maxScale: -17);
 
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.None);
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.None);
 
 
             // "#0.000 sec" keeps three decimals, so 1.5 shows as "1.500 sec". The medium condition
@@ -763,71 +763,71 @@ namespace CalnoRix.ZalriVio.Schema
             // both values.
             _stress = createGenericCounterDescriptor(name: "FsLogixAverageMountTime", counterFormattter: CounterFormmaterName.CleanLabeledCounterFormatter, numberFormat: "#0.000 sec", maxScale: -17);
 
-            partialSetLoadConditionValue(_stress.MidValue, true, 30, LoadLevelEnum.Medium);
-            partialSetLoadConditionValue(_stress.HighValue, true, 120, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 30, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 120, LoadLevelEnum.High);
 
             _stress = createGenericCounterDescriptor(name: "FsLogixOfficeContainersAverageMountTime", counterFormattter: CounterFormmaterName.CleanLabeledCounterFormatter, numberFormat: "#0.000 sec", maxScale: -17);
 
-            partialSetLoadConditionValue(_stress.MidValue, true, 30, LoadLevelEnum.Medium);
-            partialSetLoadConditionValue(_stress.HighValue, true, 120, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 30, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 120, LoadLevelEnum.High);
 
 
             _stress = createGenericCounterDescriptor(name: "FsLogixProfileContainersAverageMountTime", counterFormattter: CounterFormmaterName.CleanLabeledCounterFormatter, numberFormat: "#0.000 sec", maxScale: -17);
 
-            partialSetLoadConditionValue(_stress.MidValue, true, 30, LoadLevelEnum.Medium);
-            partialSetLoadConditionValue(_stress.HighValue, true, 120, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 30, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 120, LoadLevelEnum.High);
 
 
             _stress = createGenericCounterDescriptor(name: "FsLogixPercentageHealthyOfficeContainers", counterFormattter: CounterFormmaterName.ReveresedCleanLabeledCounterFormatter, numberFormat: "#0\\%", maxScale: 100);
             
-            partialSetLoadConditionValue(_stress.MidValue, true, 99, LoadLevelEnum.Medium);
-            partialSetLoadConditionValue(_stress.HighValue, true, 33, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 99, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 33, LoadLevelEnum.High);
 
             _stress = createGenericCounterDescriptor(name: "FsLogixPercentageHealthyProfileContainers", counterFormattter: CounterFormmaterName.ReveresedCleanLabeledCounterFormatter, numberFormat: "#0\\%", maxScale: 100);
             
-            partialSetLoadConditionValue(_stress.MidValue, true, 99, LoadLevelEnum.Medium);
-            partialSetLoadConditionValue(_stress.HighValue, true, 33, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 99, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 33, LoadLevelEnum.High);
 
             _stress = createGenericCounterDescriptor(name: "FsLogixPercentageEnforcedAppMaskingRules", counterFormattter: CounterFormmaterName.ReveresedCleanLabeledCounterFormatter, numberFormat: "#0\\%", maxScale: 100);
             
-            partialSetLoadConditionValue(_stress.MidValue, true, 99, LoadLevelEnum.Medium);
-            partialSetLoadConditionValue(_stress.HighValue, true, 33, LoadLevelEnum.High);
+            ApplyThreshold(_stress.MidValue, true, 99, LoadLevelEnum.Medium);
+            ApplyThreshold(_stress.HighValue, true, 33, LoadLevelEnum.High);
 
             // The FsLogix count and size counters carry only disabled conditions with level None.
             _stress = createGenericCounterDescriptor(name: "FsLogixContainerCount", counterFormattter: CounterFormmaterName.CleanLabeledCounterFormatter, numberFormat: null, maxScale: -17);
             
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.None);
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.None);
 
             _stress = createGenericCounterDescriptor(name: "FsLogixOfficeContainerCount", counterFormattter: CounterFormmaterName.CleanLabeledCounterFormatter, numberFormat: null, maxScale: -17);
             
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.None);
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.None);
 
             _stress = createGenericCounterDescriptor(name: "FsLogixProfileContainerCount", counterFormattter: CounterFormmaterName.CleanLabeledCounterFormatter, numberFormat: null, maxScale: -17);
             
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.None);
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.None);
 
             _stress = createGenericCounterDescriptor(name: "FsLogixTotalContainerSize", counterFormattter: CounterFormmaterName.CleanLabeledCounterFormatter,  numberFormat: "Bytes", maxScale: -17);
             
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.None);
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.None);
 
             _stress = createGenericCounterDescriptor(name: "FsLogixTotalOverProvisionedSize", counterFormattter: CounterFormmaterName.CleanLabeledCounterFormatter, numberFormat: "Bytes", maxScale: -17);
             
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.None);
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.None);
 
             _stress = createGenericCounterDescriptor(name: "FsLogixTotalOfficeContainerSize", counterFormattter: CounterFormmaterName.CleanLabeledCounterFormatter,  numberFormat: "Bytes", maxScale: -17);
             
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.None);
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.None);
 
             _stress = createGenericCounterDescriptor(name: "FsLogixTotalProfileContainerSize", counterFormattter: CounterFormmaterName.CleanLabeledCounterFormatter,  numberFormat: "Bytes", maxScale: -17);
             
-            partialSetLoadConditionValue(_stress.MidValue, false, 0, LoadLevelEnum.None);
-            partialSetLoadConditionValue(_stress.HighValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.MidValue, false, 0, LoadLevelEnum.None);
+            ApplyThreshold(_stress.HighValue, false, 0, LoadLevelEnum.None);
 
             // Returns before the local function's declaration. This is valid C#, and the helper
             // remains callable from every line above.

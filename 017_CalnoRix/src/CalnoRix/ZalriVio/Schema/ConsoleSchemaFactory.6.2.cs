@@ -25,14 +25,14 @@ namespace CalnoRix.ZalriVio.Schema {
 			stress.SeverityBy = CounterProperties.PropId_E9111;
 			// For free space the high level uses the smaller number, 5, and the mid level 10. This
 			// matches a counter that gets worse as it falls.
-			GP(stress.HighValue, true, 5, 2);
-			GP(stress.MidValue, true, 10, 1);
+			ApplyThreshold(stress.HighValue, true, 5, 2);
+			ApplyThreshold(stress.MidValue, true, 10, 1);
 			counters.Add(counter);
 			counter = new CounterDescriptor("FreeSpace");
 			counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
 			counter.PaintStyle.DisplayBy = CounterProperties.PropId_E9111;
 			counter.PaintStyle.MaxScale = -17L;
-			counter.PaintStyle.MinScale = 10u * P;
+			counter.PaintStyle.MinScale = 10u * ByteUnitScale;
 			counter.PaintStyle.NumberFormat = "Bytes";
 			// The threshold edit factor is set only on this counter, whose raw values are byte
 			// counts.
@@ -42,8 +42,8 @@ namespace CalnoRix.ZalriVio.Schema {
 			// 200 * 1024 * 1024 = 209,715,200 and 500 * 1024 * 1024 = 524,288,000. Both fit in an
 			// int, but raising the multiplier past 2047 would overflow int arithmetic before the
 			// call.
-			GP(stress.HighValue, true, 200 * 1024 * 1024, 2);
-			GP(stress.MidValue, true, 500 * 1024 * 1024, 1);
+			ApplyThreshold(stress.HighValue, true, 200 * 1024 * 1024, 2);
+			ApplyThreshold(stress.MidValue, true, 500 * 1024 * 1024, 1);
 			counters.Add(counter);
 			counter = new CounterDescriptor("CurrentDiskQueueLength");
 			counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
@@ -58,8 +58,8 @@ namespace CalnoRix.ZalriVio.Schema {
 			// both in step when tuning.
 			stress.MidValue.Threshold = 1;
 			stress.HighValue.Threshold = 2;
-			GP(stress.HighValue, true, 2, 2);
-			GP(stress.MidValue, true, 1, 1);
+			ApplyThreshold(stress.HighValue, true, 2, 2);
+			ApplyThreshold(stress.MidValue, true, 1, 1);
 			counters.Add(counter);
 			counter = new CounterDescriptor("AvgDiskQueueLength");
 			counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
@@ -71,8 +71,8 @@ namespace CalnoRix.ZalriVio.Schema {
 			stress.SeverityBy = CounterProperties.PropId_E9111;
 			stress.MidValue.Threshold = 1;
 			stress.HighValue.Threshold = 2;
-			GP(stress.HighValue, true, 2, 2);
-			GP(stress.MidValue, true, 1, 1);
+			ApplyThreshold(stress.HighValue, true, 2, 2);
+			ApplyThreshold(stress.MidValue, true, 1, 1);
 			counters.Add(counter);
 			counter = new CounterDescriptor("AvgDiskReadQueueLength");
 			counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
@@ -84,8 +84,8 @@ namespace CalnoRix.ZalriVio.Schema {
 			stress.SeverityBy = CounterProperties.PropId_E9111;
 			stress.MidValue.Threshold = 1;
 			stress.HighValue.Threshold = 2;
-			GP(stress.HighValue, true, 2, 2);
-			GP(stress.MidValue, true, 1, 1);
+			ApplyThreshold(stress.HighValue, true, 2, 2);
+			ApplyThreshold(stress.MidValue, true, 1, 1);
 			counters.Add(counter);
 			counter = new CounterDescriptor("AvgDiskWriteQueueLength");
 			counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
@@ -95,8 +95,8 @@ namespace CalnoRix.ZalriVio.Schema {
 			counter.PaintStyle.NumberFormat = "#0.#";
 			stress = counter.StressDescriptorEx.Default;
 			stress.SeverityBy = CounterProperties.PropId_E9111;
-			GP(stress.HighValue, true, 2, 2);
-			GP(stress.MidValue, true, 1, 1);
+			ApplyThreshold(stress.HighValue, true, 2, 2);
+			ApplyThreshold(stress.MidValue, true, 1, 1);
 			counters.Add(counter);
 			counter = new CounterDescriptor("DiskTransferssec");
 			// The transfer, read and write rate counters are shown as text and painted by
@@ -110,8 +110,8 @@ namespace CalnoRix.ZalriVio.Schema {
 			stress.SeverityBy = CounterProperties.PropId_E9111;
 			// Across every counter, HighValue gets 2 as the last GP argument and MidValue gets 1.
 			// Here the high limit, 5000, is twice the mid limit, 2500.
-			GP(stress.HighValue, true, 5000, 2);
-			GP(stress.MidValue, true, 2500, 1);
+			ApplyThreshold(stress.HighValue, true, 5000, 2);
+			ApplyThreshold(stress.MidValue, true, 2500, 1);
 			counters.Add(counter);
 			counter = new CounterDescriptor("DiskReadssec");
 			counter.PaintStyle.DisplayType = eCounterDisplayType.Text;
@@ -121,8 +121,8 @@ namespace CalnoRix.ZalriVio.Schema {
 			counter.PaintStyle.NumberFormat = "#0.#";
 			stress = counter.StressDescriptorEx.Default;
 			stress.SeverityBy = CounterProperties.PropId_E9111;
-			GP(stress.HighValue, true, 5000, 2);
-			GP(stress.MidValue, true, 2500, 1);
+			ApplyThreshold(stress.HighValue, true, 5000, 2);
+			ApplyThreshold(stress.MidValue, true, 2500, 1);
 			counters.Add(counter);
 			counter = new CounterDescriptor("DiskWritessec");
 			counter.PaintStyle.DisplayType = eCounterDisplayType.Text;
@@ -132,8 +132,8 @@ namespace CalnoRix.ZalriVio.Schema {
 			counter.PaintStyle.NumberFormat = "#0.#";
 			stress = counter.StressDescriptorEx.Default;
 			stress.SeverityBy = CounterProperties.PropId_E9111;
-			GP(stress.HighValue, true, 5000, 2);
-			GP(stress.MidValue, true, 2500, 1);
+			ApplyThreshold(stress.HighValue, true, 5000, 2);
+			ApplyThreshold(stress.MidValue, true, 2500, 1);
 			counters.Add(counter);
 			counter = new CounterDescriptor("DiskKBps");
 			counter.PaintStyle.DisplayType = eCounterDisplayType.Text;
@@ -148,8 +148,8 @@ namespace CalnoRix.ZalriVio.Schema {
 			counter.PaintStyle.TagDisplayFormat = " ({0})";
 			stress = counter.StressDescriptorEx.Default;
 			stress.SeverityBy = CounterProperties.PropId_E9111;
-			GP(stress.HighValue, true, 5000, 2);
-			GP(stress.MidValue, true, 3000, 1);
+			ApplyThreshold(stress.HighValue, true, 5000, 2);
+			ApplyThreshold(stress.MidValue, true, 3000, 1);
 			counters.Add(counter);
 			counter = new CounterDescriptor("DiskReadKBps");
 			counter.PaintStyle.DisplayType = eCounterDisplayType.Text;
@@ -161,8 +161,8 @@ namespace CalnoRix.ZalriVio.Schema {
 			counter.PaintStyle.TagDisplayFormat = " ({0})";
 			stress = counter.StressDescriptorEx.Default;
 			stress.SeverityBy = CounterProperties.PropId_E9111;
-			GP(stress.HighValue, true, 5000, 2);
-			GP(stress.MidValue, true, 3000, 1);
+			ApplyThreshold(stress.HighValue, true, 5000, 2);
+			ApplyThreshold(stress.MidValue, true, 3000, 1);
 			counters.Add(counter);
 			counter = new CounterDescriptor("DiskWriteKBps");
 			counter.PaintStyle.DisplayType = eCounterDisplayType.Text;
@@ -174,8 +174,8 @@ namespace CalnoRix.ZalriVio.Schema {
 			counter.PaintStyle.TagDisplayFormat = " ({0})";
 			stress = counter.StressDescriptorEx.Default;
 			stress.SeverityBy = CounterProperties.PropId_E9111;
-			GP(stress.HighValue, true, 5000, 2);
-			GP(stress.MidValue, true, 3000, 1);
+			ApplyThreshold(stress.HighValue, true, 5000, 2);
+			ApplyThreshold(stress.MidValue, true, 3000, 1);
 			counters.Add(counter);
 			counter = new CounterDescriptor("AvgDiskBytesTransfer");
 			counter.PaintStyle.DisplayType = eCounterDisplayType.Text;
@@ -189,8 +189,8 @@ namespace CalnoRix.ZalriVio.Schema {
 			stress.SeverityBy = CounterProperties.PropId_E9111;
 			// The byte-size and split I/O counters pass false and 0 to both stress levels. Every
 			// other counter passes true and a limit.
-			GP(stress.HighValue, false, 0, 2);
-			GP(stress.MidValue, false, 0, 1);
+			ApplyThreshold(stress.HighValue, false, 0, 2);
+			ApplyThreshold(stress.MidValue, false, 0, 1);
 			counters.Add(counter);
 			counter = new CounterDescriptor("AvgDiskBytesRead");
 			counter.PaintStyle.DisplayType = eCounterDisplayType.Text;
@@ -200,8 +200,8 @@ namespace CalnoRix.ZalriVio.Schema {
 			counter.PaintStyle.NumberFormat = "#0.#";
 			stress = counter.StressDescriptorEx.Default;
 			stress.SeverityBy = CounterProperties.PropId_E9111;
-			GP(stress.HighValue, false, 0, 2);
-			GP(stress.MidValue, false, 0, 1);
+			ApplyThreshold(stress.HighValue, false, 0, 2);
+			ApplyThreshold(stress.MidValue, false, 0, 1);
 			counters.Add(counter);
 			counter = new CounterDescriptor("AvgDiskBytesWrite");
 			counter.PaintStyle.DisplayType = eCounterDisplayType.Text;
@@ -211,8 +211,8 @@ namespace CalnoRix.ZalriVio.Schema {
 			counter.PaintStyle.NumberFormat = "#0.#";
 			stress = counter.StressDescriptorEx.Default;
 			stress.SeverityBy = CounterProperties.PropId_E9111;
-			GP(stress.HighValue, false, 0, 2);
-			GP(stress.MidValue, false, 0, 1);
+			ApplyThreshold(stress.HighValue, false, 0, 2);
+			ApplyThreshold(stress.MidValue, false, 0, 1);
 			counters.Add(counter);
 			counter = new CounterDescriptor("SplitIOSec");
 			counter.PaintStyle.DisplayType = eCounterDisplayType.Text;
@@ -222,8 +222,8 @@ namespace CalnoRix.ZalriVio.Schema {
 			counter.PaintStyle.NumberFormat = "#0.#";
 			stress = counter.StressDescriptorEx.Default;
 			stress.SeverityBy = CounterProperties.PropId_E9111;
-			GP(stress.HighValue, false, 0, 2);
-			GP(stress.MidValue, false, 0, 1);
+			ApplyThreshold(stress.HighValue, false, 0, 2);
+			ApplyThreshold(stress.MidValue, false, 0, 1);
 			counters.Add(counter);
 			// The order of Add calls sets the order of descriptors in the returned collection.
 			return counters;

@@ -37,8 +37,8 @@ namespace CalnoRix.ZalriVio.Schema
             s.SeverityBy = CounterProperties.FreeSpace;
             // High is given 5 and Mid 10, so a lower free percentage reaches the higher severity
             // level (2) first. Keep High below Mid if these are changed.
-            this.setSimpleThreshold(s.HighValue, true, 5 , 2);
-            this.setSimpleThreshold(s.MidValue, true, 10 , 1);
+            ApplyThreshold(s.HighValue, true, 5 , 2);
+            ApplyThreshold(s.MidValue, true, 10 , 1);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("FreeSpace");
@@ -59,8 +59,8 @@ namespace CalnoRix.ZalriVio.Schema
             // The single-argument overload is used here, so no explicit level or severity is
             // passed for the byte-size counters. The same pattern is repeated for every "Bytes"
             // metric below.
-            this.setSimpleThreshold(s1.HighValue);
-            this.setSimpleThreshold(s1.MidValue);
+            ApplyThreshold(s1.HighValue);
+            ApplyThreshold(s1.MidValue);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("Capacity");
@@ -75,8 +75,8 @@ namespace CalnoRix.ZalriVio.Schema
             var s2 = counterDescriptor.StressDescriptorEx.Default;
 
             s2.SeverityBy = CounterProperties.FreeSpace;
-            this.setSimpleThreshold(s2.HighValue);
-            this.setSimpleThreshold(s2.MidValue);
+            ApplyThreshold(s2.HighValue);
+            ApplyThreshold(s2.MidValue);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("CurrentSize");
@@ -91,8 +91,8 @@ namespace CalnoRix.ZalriVio.Schema
             var s3 = counterDescriptor.StressDescriptorEx.Default;
 
             s3.SeverityBy = CounterProperties.FreeSpace;
-            this.setSimpleThreshold(s3.HighValue);
-            this.setSimpleThreshold(s3.MidValue);
+            ApplyThreshold(s3.HighValue);
+            ApplyThreshold(s3.MidValue);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("CurrentSizeOs");
@@ -107,8 +107,8 @@ namespace CalnoRix.ZalriVio.Schema
             var s4 = counterDescriptor.StressDescriptorEx.Default;
 
             s4.SeverityBy = CounterProperties.FreeSpace;
-            this.setSimpleThreshold(s4.HighValue);
-            this.setSimpleThreshold(s4.MidValue);
+            ApplyThreshold(s4.HighValue);
+            ApplyThreshold(s4.MidValue);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("FsLogixDiskCompactedSize");
@@ -123,8 +123,8 @@ namespace CalnoRix.ZalriVio.Schema
             var s5 = counterDescriptor.StressDescriptorEx.Default;
 
             s5.SeverityBy = CounterProperties.FreeSpace;
-            this.setSimpleThreshold(s5.HighValue);
-            this.setSimpleThreshold(s5.MidValue);
+            ApplyThreshold(s5.HighValue);
+            ApplyThreshold(s5.MidValue);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("CurrentDiskQueueLength");
@@ -145,8 +145,8 @@ namespace CalnoRix.ZalriVio.Schema
             s6.HighValue.Threshold = 2;
             // Severity 2 is passed for High and 1 for Mid. The same pairing is used across the
             // queue, rate and throughput metrics.
-            this.setSimpleThreshold(s6.HighValue,true,2,2);
-            this.setSimpleThreshold(s6.MidValue, true, 1, 1);
+            ApplyThreshold(s6.HighValue,true,2,2);
+            ApplyThreshold(s6.MidValue, true, 1, 1);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("AvgDiskQueueLength");
@@ -162,8 +162,8 @@ namespace CalnoRix.ZalriVio.Schema
             // Same Mid 1 / High 2 values as the calls below. Keep them in step when editing.
             s7.MidValue.Threshold = 1;
             s7.HighValue.Threshold = 2;
-            this.setSimpleThreshold(s7.HighValue,true,2,2);
-            this.setSimpleThreshold(s7.MidValue, true, 1, 1);
+            ApplyThreshold(s7.HighValue,true,2,2);
+            ApplyThreshold(s7.MidValue, true, 1, 1);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("AvgDiskReadQueueLength");
@@ -179,8 +179,8 @@ namespace CalnoRix.ZalriVio.Schema
             // Same Mid 1 / High 2 values as the calls below. Keep them in step when editing.
             s8.MidValue.Threshold = 1;
             s8.HighValue.Threshold = 2;
-            this.setSimpleThreshold(s8.HighValue,true,2,2);
-            this.setSimpleThreshold(s8.MidValue, true, 1, 1);
+            ApplyThreshold(s8.HighValue,true,2,2);
+            ApplyThreshold(s8.MidValue, true, 1, 1);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("AvgDiskWriteQueueLength");
@@ -195,8 +195,8 @@ namespace CalnoRix.ZalriVio.Schema
             // Unlike the three queue metrics above, this one relies only on setSimpleThreshold and
             // does not assign Threshold directly.
             s9.SeverityBy = CounterProperties.FreeSpace;
-            this.setSimpleThreshold(s9.HighValue,true,2,2);
-            this.setSimpleThreshold(s9.MidValue, true, 1, 1);
+            ApplyThreshold(s9.HighValue,true,2,2);
+            ApplyThreshold(s9.MidValue, true, 1, 1);
             counterDescriptors.Add(counterDescriptor);
             
             counterDescriptor = new CounterDescriptor("DiskTransferssec");
@@ -213,8 +213,8 @@ namespace CalnoRix.ZalriVio.Schema
             s10.SeverityBy = CounterProperties.FreeSpace;
             // High is at 5000 and Mid at 2500 per second, so the higher severity needs twice the
             // Mid rate.
-            this.setSimpleThreshold(s10.HighValue,true,5000,2);
-            this.setSimpleThreshold(s10.MidValue, true, 2500, 1);
+            ApplyThreshold(s10.HighValue,true,5000,2);
+            ApplyThreshold(s10.MidValue, true, 2500, 1);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DiskReadssec");
@@ -227,8 +227,8 @@ namespace CalnoRix.ZalriVio.Schema
             var s11 = counterDescriptor.StressDescriptorEx.Default;
 
             s11.SeverityBy = CounterProperties.FreeSpace;
-            this.setSimpleThreshold(s11.HighValue,true,5000,2);
-            this.setSimpleThreshold(s11.MidValue, true, 2500, 1);
+            ApplyThreshold(s11.HighValue,true,5000,2);
+            ApplyThreshold(s11.MidValue, true, 2500, 1);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DiskWritessec");
@@ -241,8 +241,8 @@ namespace CalnoRix.ZalriVio.Schema
             var s12 = counterDescriptor.StressDescriptorEx.Default;
 
             s12.SeverityBy = CounterProperties.FreeSpace;
-            this.setSimpleThreshold(s12.HighValue,true,5000,2);
-            this.setSimpleThreshold(s12.MidValue, true, 2500, 1);
+            ApplyThreshold(s12.HighValue,true,5000,2);
+            ApplyThreshold(s12.MidValue, true, 2500, 1);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DiskKBps");
@@ -262,8 +262,8 @@ namespace CalnoRix.ZalriVio.Schema
             s13.SeverityBy = CounterProperties.FreeSpace;
             // The throughput levels are Mid 3000 and High 5000, in the same KB/s unit as the
             // displayed value.
-            this.setSimpleThreshold(s13.HighValue,true,5000,2);
-            this.setSimpleThreshold(s13.MidValue, true, 3000, 1);
+            ApplyThreshold(s13.HighValue,true,5000,2);
+            ApplyThreshold(s13.MidValue, true, 3000, 1);
             counterDescriptors.Add(counterDescriptor);
             
             counterDescriptor = new CounterDescriptor("DiskReadKBps");
@@ -278,8 +278,8 @@ namespace CalnoRix.ZalriVio.Schema
             var s14 = counterDescriptor.StressDescriptorEx.Default;
 
             s14.SeverityBy = CounterProperties.FreeSpace;
-            this.setSimpleThreshold(s14.HighValue,true,5000,2);
-            this.setSimpleThreshold(s14.MidValue, true, 3000, 1);
+            ApplyThreshold(s14.HighValue,true,5000,2);
+            ApplyThreshold(s14.MidValue, true, 3000, 1);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DiskWriteKBps");
@@ -294,8 +294,8 @@ namespace CalnoRix.ZalriVio.Schema
             var s15 = counterDescriptor.StressDescriptorEx.Default;
 
             s15.SeverityBy = CounterProperties.FreeSpace;
-            this.setSimpleThreshold(s15.HighValue,true,5000,2);
-            this.setSimpleThreshold(s15.MidValue, true, 3000, 1);
+            ApplyThreshold(s15.HighValue,true,5000,2);
+            ApplyThreshold(s15.MidValue, true, 3000, 1);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("AvgDiskBytesTransfer");
@@ -310,8 +310,8 @@ namespace CalnoRix.ZalriVio.Schema
             s16.SeverityBy = CounterProperties.FreeSpace;
             // false with a level of 0 is passed for both High and Mid. The same pattern appears on
             // the other transfer-size metrics, SplitIOSec and ThinProvisioned.
-            this.setSimpleThreshold(s16.HighValue,false,0,2);
-            this.setSimpleThreshold(s16.MidValue, false, 0, 1);
+            ApplyThreshold(s16.HighValue,false,0,2);
+            ApplyThreshold(s16.MidValue, false, 0, 1);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("AvgDiskBytesRead");
@@ -324,8 +324,8 @@ namespace CalnoRix.ZalriVio.Schema
             var s17 = counterDescriptor.StressDescriptorEx.Default;
 
             s17.SeverityBy = CounterProperties.FreeSpace;
-            this.setSimpleThreshold(s17.HighValue,false,0,2);
-            this.setSimpleThreshold(s17.MidValue, false, 0, 1);
+            ApplyThreshold(s17.HighValue,false,0,2);
+            ApplyThreshold(s17.MidValue, false, 0, 1);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("AvgDiskBytesWrite");
@@ -338,8 +338,8 @@ namespace CalnoRix.ZalriVio.Schema
             var s18 = counterDescriptor.StressDescriptorEx.Default;
 
             s18.SeverityBy = CounterProperties.FreeSpace;
-            this.setSimpleThreshold(s18.HighValue,false,0,2);
-            this.setSimpleThreshold(s18.MidValue, false, 0, 1);
+            ApplyThreshold(s18.HighValue,false,0,2);
+            ApplyThreshold(s18.MidValue, false, 0, 1);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("SplitIOSec");
@@ -352,8 +352,8 @@ namespace CalnoRix.ZalriVio.Schema
             var s19 = counterDescriptor.StressDescriptorEx.Default;
 
             s19.SeverityBy = CounterProperties.FreeSpace;
-            this.setSimpleThreshold(s19.HighValue,false,0,2);
-            this.setSimpleThreshold(s19.MidValue, false, 0, 1);
+            ApplyThreshold(s19.HighValue,false,0,2);
+            ApplyThreshold(s19.MidValue, false, 0, 1);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("FsLogixDiskMountTime");
@@ -368,8 +368,8 @@ namespace CalnoRix.ZalriVio.Schema
             // whatever value Default already holds.
             var s20 = counterDescriptor.StressDescriptorEx.Default;
             // High is at 120 and Mid at 30, in the same unit as the "sec" display.
-            this.setSimpleThreshold(s20.HighValue,true,120,2);
-            this.setSimpleThreshold(s20.MidValue, true, 30, 1);
+            ApplyThreshold(s20.HighValue,true,120,2);
+            ApplyThreshold(s20.MidValue, true, 30, 1);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("Health");
@@ -384,8 +384,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             s21.SeverityBy = CounterProperties.FreeSpace;
             // High is at 3 and Mid at 2, so the higher severity needs the larger value.
-            this.setSimpleThreshold(s21.HighValue,true,3,2);
-            this.setSimpleThreshold(s21.MidValue, true, 2, 1);
+            ApplyThreshold(s21.HighValue,true,3,2);
+            ApplyThreshold(s21.MidValue, true, 2, 1);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("FsLogixDiskPerecentageEmptyBlocks");
@@ -400,8 +400,8 @@ namespace CalnoRix.ZalriVio.Schema
             s22.SeverityBy = CounterProperties.FreeSpace;
             // Both levels pass 0 as the last argument, unlike the 2/1 pairing used by most metrics
             // above. High is at 90 percent and Mid at 80 percent.
-            this.setSimpleThreshold(s22.HighValue, true, 90, 0);
-           this.setSimpleThreshold(s22.MidValue, true, 80, 0);
+            ApplyThreshold(s22.HighValue, true, 90, 0);
+           ApplyThreshold(s22.MidValue, true, 80, 0);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("ThinProvisioned");
@@ -416,8 +416,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             s23.SeverityBy = CounterProperties.FreeSpace;
             // Both levels pass false and zeros, like the transfer-size metrics.
-            this.setSimpleThreshold(s23.HighValue,false,0,0);
-            this.setSimpleThreshold(s23.MidValue, false, 0, 0);
+            ApplyThreshold(s23.HighValue,false,0,0);
+            ApplyThreshold(s23.MidValue, false, 0, 0);
             counterDescriptors.Add(counterDescriptor);
 
             // The OS-volume percentage mirrors FreeSpacePercentage: High at 5 and Mid at 10 with
@@ -432,8 +432,8 @@ namespace CalnoRix.ZalriVio.Schema
             var s24 = counterDescriptor.StressDescriptorEx.Default;
 
             s24.SeverityBy = CounterProperties.FreeSpace;
-            this.setSimpleThreshold(s24.HighValue,true,5,2);
-            this.setSimpleThreshold(s24.MidValue, true, 10, 1);
+            ApplyThreshold(s24.HighValue,true,5,2);
+            ApplyThreshold(s24.MidValue, true, 10, 1);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("FreeSpaceOs");
@@ -449,8 +449,8 @@ namespace CalnoRix.ZalriVio.Schema
             var s25 = counterDescriptor.StressDescriptorEx.Default;
 
             s25.SeverityBy = CounterProperties.FreeSpace;
-            this.setSimpleThreshold(s25.HighValue);
-            this.setSimpleThreshold(s25.MidValue);
+            ApplyThreshold(s25.HighValue);
+            ApplyThreshold(s25.MidValue);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("CurrentSizeVariancePercentage");
@@ -465,8 +465,8 @@ namespace CalnoRix.ZalriVio.Schema
             s26.SeverityBy = CounterProperties.FreeSpace;
             // High is at 200 and Mid at 100, both with a last argument of 0. These values can
             // exceed the 100 used for the scale.
-            this.setSimpleThreshold(s26.HighValue, true,200, 0);
-            this.setSimpleThreshold(s26.MidValue, true, 100, 0);
+            ApplyThreshold(s26.HighValue, true,200, 0);
+            ApplyThreshold(s26.MidValue, true, 100, 0);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("NTFSDirtyBitState");
@@ -482,8 +482,8 @@ namespace CalnoRix.ZalriVio.Schema
             s27.SeverityBy = CounterProperties.FreeSpace;
             // Only High is passed true here, with level 2 and 10 as the last argument. Mid is
             // passed false with zeros.
-            this.setSimpleThreshold(s27.HighValue, true, 2, 10);
-            this.setSimpleThreshold(s27.MidValue, false, 0, 0);
+            ApplyThreshold(s27.HighValue, true, 2, 10);
+            ApplyThreshold(s27.MidValue, false, 0, 0);
             counterDescriptors.Add(counterDescriptor);
 
             // The collection holds the descriptors in the order they were added above.

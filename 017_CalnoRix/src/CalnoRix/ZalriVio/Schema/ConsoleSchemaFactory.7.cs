@@ -36,8 +36,8 @@ namespace CalnoRix.ZalriVio.Schema {
             // space a smaller value is worse. For example, 8 percent free reaches the warning
             // level and 4 percent reaches critical. Keep the two ordered this way if either one
             // changes.
-            this.ApplyThreshold(counterStresDescriptor.HighValue, true, 5, 2);
-            this.ApplyThreshold(counterStresDescriptor.MidValue, true, 10, 1);
+            ApplyThreshold(counterStresDescriptor.HighValue, true, 5, 2);
+            ApplyThreshold(counterStresDescriptor.MidValue, true, 10, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("FreeSpace");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -57,8 +57,8 @@ namespace CalnoRix.ZalriVio.Schema {
             counterStresDescriptor_1.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
             // Both thresholds are disabled with zero values. The size counters are shown but never
             // raise an alert until a user sets thresholds.
-            this.ApplyThreshold(counterStresDescriptor_1.HighValue, false, 0, 0);
-            this.ApplyThreshold(counterStresDescriptor_1.MidValue, false, 0, 0);
+            ApplyThreshold(counterStresDescriptor_1.HighValue, false, 0, 0);
+            ApplyThreshold(counterStresDescriptor_1.MidValue, false, 0, 0);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("Capacity");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -70,8 +70,8 @@ namespace CalnoRix.ZalriVio.Schema {
             CalnoRix.ZalriVio.Client.CounterStressDescriptor counterStresDescriptor_2;
             counterStresDescriptor_2 = counterDescriptor.StressDescriptorEx.Default;
             counterStresDescriptor_2.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
-            this.ApplyThreshold(counterStresDescriptor_2.HighValue, false, 0, 0);
-            this.ApplyThreshold(counterStresDescriptor_2.MidValue, false, 0, 0);
+            ApplyThreshold(counterStresDescriptor_2.HighValue, false, 0, 0);
+            ApplyThreshold(counterStresDescriptor_2.MidValue, false, 0, 0);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("CurrentSize");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -83,8 +83,8 @@ namespace CalnoRix.ZalriVio.Schema {
             CalnoRix.ZalriVio.Client.CounterStressDescriptor counterStresDescriptor_3;
             counterStresDescriptor_3 = counterDescriptor.StressDescriptorEx.Default;
             counterStresDescriptor_3.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
-            this.ApplyThreshold(counterStresDescriptor_3.HighValue, false, 0, 0);
-            this.ApplyThreshold(counterStresDescriptor_3.MidValue, false, 0, 0);
+            ApplyThreshold(counterStresDescriptor_3.HighValue, false, 0, 0);
+            ApplyThreshold(counterStresDescriptor_3.MidValue, false, 0, 0);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("CurrentSizeOs");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -96,8 +96,8 @@ namespace CalnoRix.ZalriVio.Schema {
             CalnoRix.ZalriVio.Client.CounterStressDescriptor counterStresDescriptor_4;
             counterStresDescriptor_4 = counterDescriptor.StressDescriptorEx.Default;
             counterStresDescriptor_4.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
-            this.ApplyThreshold(counterStresDescriptor_4.HighValue, false, 0, 0);
-            this.ApplyThreshold(counterStresDescriptor_4.MidValue, false, 0, 0);
+            ApplyThreshold(counterStresDescriptor_4.HighValue, false, 0, 0);
+            ApplyThreshold(counterStresDescriptor_4.MidValue, false, 0, 0);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("FsLogixDiskCompactedSize");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -109,8 +109,8 @@ namespace CalnoRix.ZalriVio.Schema {
             CalnoRix.ZalriVio.Client.CounterStressDescriptor counterStresDescriptor_5;
             counterStresDescriptor_5 = counterDescriptor.StressDescriptorEx.Default;
             counterStresDescriptor_5.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
-            this.ApplyThreshold(counterStresDescriptor_5.HighValue, false, 0, 0);
-            this.ApplyThreshold(counterStresDescriptor_5.MidValue, false, 0, 0);
+            ApplyThreshold(counterStresDescriptor_5.HighValue, false, 0, 0);
+            ApplyThreshold(counterStresDescriptor_5.MidValue, false, 0, 0);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("CurrentDiskQueueLength");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -128,8 +128,8 @@ namespace CalnoRix.ZalriVio.Schema {
             counterStresDescriptor_6.HighValue.Threshold = 2;
             // Queue length alerts at 2 as critical and 1 as warning, so here a larger value is
             // worse.
-            this.ApplyThreshold(counterStresDescriptor_6.HighValue, true, 2, 2);
-            this.ApplyThreshold(counterStresDescriptor_6.MidValue, true, 1, 1);
+            ApplyThreshold(counterStresDescriptor_6.HighValue, true, 2, 2);
+            ApplyThreshold(counterStresDescriptor_6.MidValue, true, 1, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("AvgDiskQueueLength");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -142,8 +142,8 @@ namespace CalnoRix.ZalriVio.Schema {
             counterStresDescriptor_7.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
             counterStresDescriptor_7.MidValue.Threshold = 1;
             counterStresDescriptor_7.HighValue.Threshold = 2;
-            this.ApplyThreshold(counterStresDescriptor_7.HighValue, true, 2, 2);
-            this.ApplyThreshold(counterStresDescriptor_7.MidValue, true, 1, 1);
+            ApplyThreshold(counterStresDescriptor_7.HighValue, true, 2, 2);
+            ApplyThreshold(counterStresDescriptor_7.MidValue, true, 1, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("AvgDiskReadQueueLength");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -156,8 +156,8 @@ namespace CalnoRix.ZalriVio.Schema {
             counterStresDescriptor_8.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
             counterStresDescriptor_8.MidValue.Threshold = 1;
             counterStresDescriptor_8.HighValue.Threshold = 2;
-            this.ApplyThreshold(counterStresDescriptor_8.HighValue, true, 2, 2);
-            this.ApplyThreshold(counterStresDescriptor_8.MidValue, true, 1, 1);
+            ApplyThreshold(counterStresDescriptor_8.HighValue, true, 2, 2);
+            ApplyThreshold(counterStresDescriptor_8.MidValue, true, 1, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("AvgDiskWriteQueueLength");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -170,8 +170,8 @@ namespace CalnoRix.ZalriVio.Schema {
             counterStresDescriptor_9.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
             // Unlike the three queue counters above, this one sets its thresholds only through
             // ApplyThreshold. The resulting values are the same, 2 and 1.
-            this.ApplyThreshold(counterStresDescriptor_9.HighValue, true, 2, 2);
-            this.ApplyThreshold(counterStresDescriptor_9.MidValue, true, 1, 1);
+            ApplyThreshold(counterStresDescriptor_9.HighValue, true, 2, 2);
+            ApplyThreshold(counterStresDescriptor_9.MidValue, true, 1, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("DiskTransferssec");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Value;
@@ -186,8 +186,8 @@ namespace CalnoRix.ZalriVio.Schema {
             counterStresDescriptor_10.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
             // The I/O rate counters alert at 5000 as critical and 2500 as warning, measured in
             // operations per second.
-            this.ApplyThreshold(counterStresDescriptor_10.HighValue, true, 5000, 2);
-            this.ApplyThreshold(counterStresDescriptor_10.MidValue, true, 2500, 1);
+            ApplyThreshold(counterStresDescriptor_10.HighValue, true, 5000, 2);
+            ApplyThreshold(counterStresDescriptor_10.MidValue, true, 2500, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("DiskReadssec");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Value;
@@ -198,8 +198,8 @@ namespace CalnoRix.ZalriVio.Schema {
             CalnoRix.ZalriVio.Client.CounterStressDescriptor counterStresDescriptor_11;
             counterStresDescriptor_11 = counterDescriptor.StressDescriptorEx.Default;
             counterStresDescriptor_11.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
-            this.ApplyThreshold(counterStresDescriptor_11.HighValue, true, 5000, 2);
-            this.ApplyThreshold(counterStresDescriptor_11.MidValue, true, 2500, 1);
+            ApplyThreshold(counterStresDescriptor_11.HighValue, true, 5000, 2);
+            ApplyThreshold(counterStresDescriptor_11.MidValue, true, 2500, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("DiskWritessec");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Value;
@@ -210,8 +210,8 @@ namespace CalnoRix.ZalriVio.Schema {
             CalnoRix.ZalriVio.Client.CounterStressDescriptor counterStresDescriptor_12;
             counterStresDescriptor_12 = counterDescriptor.StressDescriptorEx.Default;
             counterStresDescriptor_12.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
-            this.ApplyThreshold(counterStresDescriptor_12.HighValue, true, 5000, 2);
-            this.ApplyThreshold(counterStresDescriptor_12.MidValue, true, 2500, 1);
+            ApplyThreshold(counterStresDescriptor_12.HighValue, true, 5000, 2);
+            ApplyThreshold(counterStresDescriptor_12.MidValue, true, 2500, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("DiskKBps");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Value;
@@ -230,8 +230,8 @@ namespace CalnoRix.ZalriVio.Schema {
             counterStresDescriptor_13.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
             // The throughput counters use 3000 as the warning level, not the 2500 used by the
             // per-second rate counters.
-            this.ApplyThreshold(counterStresDescriptor_13.HighValue, true, 5000, 2);
-            this.ApplyThreshold(counterStresDescriptor_13.MidValue, true, 3000, 1);
+            ApplyThreshold(counterStresDescriptor_13.HighValue, true, 5000, 2);
+            ApplyThreshold(counterStresDescriptor_13.MidValue, true, 3000, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("DiskReadKBps");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Value;
@@ -244,8 +244,8 @@ namespace CalnoRix.ZalriVio.Schema {
             CalnoRix.ZalriVio.Client.CounterStressDescriptor counterStresDescriptor_14;
             counterStresDescriptor_14 = counterDescriptor.StressDescriptorEx.Default;
             counterStresDescriptor_14.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
-            this.ApplyThreshold(counterStresDescriptor_14.HighValue, true, 5000, 2);
-            this.ApplyThreshold(counterStresDescriptor_14.MidValue, true, 3000, 1);
+            ApplyThreshold(counterStresDescriptor_14.HighValue, true, 5000, 2);
+            ApplyThreshold(counterStresDescriptor_14.MidValue, true, 3000, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("DiskWriteKBps");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Value;
@@ -258,8 +258,8 @@ namespace CalnoRix.ZalriVio.Schema {
             CalnoRix.ZalriVio.Client.CounterStressDescriptor counterStresDescriptor_15;
             counterStresDescriptor_15 = counterDescriptor.StressDescriptorEx.Default;
             counterStresDescriptor_15.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
-            this.ApplyThreshold(counterStresDescriptor_15.HighValue, true, 5000, 2);
-            this.ApplyThreshold(counterStresDescriptor_15.MidValue, true, 3000, 1);
+            ApplyThreshold(counterStresDescriptor_15.HighValue, true, 5000, 2);
+            ApplyThreshold(counterStresDescriptor_15.MidValue, true, 3000, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("AvgDiskBytesTransfer");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Value;
@@ -274,8 +274,8 @@ namespace CalnoRix.ZalriVio.Schema {
             counterStresDescriptor_16.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
             // The thresholds are disabled, but the last argument still carries 2 and 1, unlike the
             // size counters, which pass 0. What that argument does is decided by ApplyThreshold.
-            this.ApplyThreshold(counterStresDescriptor_16.HighValue, false, 0, 2);
-            this.ApplyThreshold(counterStresDescriptor_16.MidValue, false, 0, 1);
+            ApplyThreshold(counterStresDescriptor_16.HighValue, false, 0, 2);
+            ApplyThreshold(counterStresDescriptor_16.MidValue, false, 0, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("AvgDiskBytesRead");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Value;
@@ -286,8 +286,8 @@ namespace CalnoRix.ZalriVio.Schema {
             CalnoRix.ZalriVio.Client.CounterStressDescriptor counterStresDescriptor_17;
             counterStresDescriptor_17 = counterDescriptor.StressDescriptorEx.Default;
             counterStresDescriptor_17.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
-            this.ApplyThreshold(counterStresDescriptor_17.HighValue, false, 0, 2);
-            this.ApplyThreshold(counterStresDescriptor_17.MidValue, false, 0, 1);
+            ApplyThreshold(counterStresDescriptor_17.HighValue, false, 0, 2);
+            ApplyThreshold(counterStresDescriptor_17.MidValue, false, 0, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("AvgDiskBytesWrite");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Value;
@@ -298,8 +298,8 @@ namespace CalnoRix.ZalriVio.Schema {
             CalnoRix.ZalriVio.Client.CounterStressDescriptor counterStresDescriptor_18;
             counterStresDescriptor_18 = counterDescriptor.StressDescriptorEx.Default;
             counterStresDescriptor_18.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
-            this.ApplyThreshold(counterStresDescriptor_18.HighValue, false, 0, 2);
-            this.ApplyThreshold(counterStresDescriptor_18.MidValue, false, 0, 1);
+            ApplyThreshold(counterStresDescriptor_18.HighValue, false, 0, 2);
+            ApplyThreshold(counterStresDescriptor_18.MidValue, false, 0, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("SplitIOSec");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Value;
@@ -310,8 +310,8 @@ namespace CalnoRix.ZalriVio.Schema {
             CalnoRix.ZalriVio.Client.CounterStressDescriptor counterStresDescriptor_19;
             counterStresDescriptor_19 = counterDescriptor.StressDescriptorEx.Default;
             counterStresDescriptor_19.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
-            this.ApplyThreshold(counterStresDescriptor_19.HighValue, false, 0, 2);
-            this.ApplyThreshold(counterStresDescriptor_19.MidValue, false, 0, 1);
+            ApplyThreshold(counterStresDescriptor_19.HighValue, false, 0, 2);
+            ApplyThreshold(counterStresDescriptor_19.MidValue, false, 0, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("FsLogixDiskMountTime");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -325,8 +325,8 @@ namespace CalnoRix.ZalriVio.Schema {
             counterStresDescriptor_20 = counterDescriptor.StressDescriptorEx.Default;
             // The critical level is 120 seconds and the warning level is 30 seconds. The value is
             // shown with three decimals, for example "31.250 sec".
-            this.ApplyThreshold(counterStresDescriptor_20.HighValue, true, 120, 2);
-            this.ApplyThreshold(counterStresDescriptor_20.MidValue, true, 30, 1);
+            ApplyThreshold(counterStresDescriptor_20.HighValue, true, 120, 2);
+            ApplyThreshold(counterStresDescriptor_20.MidValue, true, 30, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("Health");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -342,8 +342,8 @@ namespace CalnoRix.ZalriVio.Schema {
             counterStresDescriptor_21.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
             // Health alerts at 3 as critical and 2 as warning, even though the display scale only
             // spans 0 to 1.
-            this.ApplyThreshold(counterStresDescriptor_21.HighValue, true, 3, 2);
-            this.ApplyThreshold(counterStresDescriptor_21.MidValue, true, 2, 1);
+            ApplyThreshold(counterStresDescriptor_21.HighValue, true, 3, 2);
+            ApplyThreshold(counterStresDescriptor_21.MidValue, true, 2, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("FsLogixDiskPerecentageEmptyBlocks");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -356,8 +356,8 @@ namespace CalnoRix.ZalriVio.Schema {
             counterStresDescriptor_22.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
             // The critical level is 90 percent of empty blocks and the warning level is 80
             // percent. The last argument is 0 for both.
-            this.ApplyThreshold(counterStresDescriptor_22.HighValue, true, 90, 0);
-            this.ApplyThreshold(counterStresDescriptor_22.MidValue, true, 80, 0);
+            ApplyThreshold(counterStresDescriptor_22.HighValue, true, 90, 0);
+            ApplyThreshold(counterStresDescriptor_22.MidValue, true, 80, 0);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("ThinProvisioned");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -368,8 +368,8 @@ namespace CalnoRix.ZalriVio.Schema {
             CalnoRix.ZalriVio.Client.CounterStressDescriptor counterStresDescriptor_23;
             counterStresDescriptor_23 = counterDescriptor.StressDescriptorEx.Default;
             counterStresDescriptor_23.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
-            this.ApplyThreshold(counterStresDescriptor_23.HighValue, false, 0, 0);
-            this.ApplyThreshold(counterStresDescriptor_23.MidValue, false, 0, 0);
+            ApplyThreshold(counterStresDescriptor_23.HighValue, false, 0, 0);
+            ApplyThreshold(counterStresDescriptor_23.MidValue, false, 0, 0);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("FreeSpacePercentageOs");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -382,8 +382,8 @@ namespace CalnoRix.ZalriVio.Schema {
             counterStresDescriptor_24.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
             // The OS-disk percentage thresholds match FreeSpacePercentage: 5 is critical and 10 is
             // warning, so a lower value is worse.
-            this.ApplyThreshold(counterStresDescriptor_24.HighValue, true, 5, 2);
-            this.ApplyThreshold(counterStresDescriptor_24.MidValue, true, 10, 1);
+            ApplyThreshold(counterStresDescriptor_24.HighValue, true, 5, 2);
+            ApplyThreshold(counterStresDescriptor_24.MidValue, true, 10, 1);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("FreeSpaceOs");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -395,8 +395,8 @@ namespace CalnoRix.ZalriVio.Schema {
             CalnoRix.ZalriVio.Client.CounterStressDescriptor counterStresDescriptor_25;
             counterStresDescriptor_25 = counterDescriptor.StressDescriptorEx.Default;
             counterStresDescriptor_25.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
-            this.ApplyThreshold(counterStresDescriptor_25.HighValue, false, 0, 0);
-            this.ApplyThreshold(counterStresDescriptor_25.MidValue, false, 0, 0);
+            ApplyThreshold(counterStresDescriptor_25.HighValue, false, 0, 0);
+            ApplyThreshold(counterStresDescriptor_25.MidValue, false, 0, 0);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("CurrentSizeVariancePercentage");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -409,8 +409,8 @@ namespace CalnoRix.ZalriVio.Schema {
             counterStresDescriptor_26.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
             // Variance can go beyond 100. For example, 150 percent reaches the warning level at
             // 100, and 200 percent or more reaches critical.
-            this.ApplyThreshold(counterStresDescriptor_26.HighValue, true, 200, 0);
-            this.ApplyThreshold(counterStresDescriptor_26.MidValue, true, 100, 0);
+            ApplyThreshold(counterStresDescriptor_26.HighValue, true, 200, 0);
+            ApplyThreshold(counterStresDescriptor_26.MidValue, true, 100, 0);
             c.Add(counterDescriptor);
             counterDescriptor = new CalnoRix.ZalriVio.Client.CounterDescriptor("NTFSDirtyBitState");
             counterDescriptor.PaintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.Percentage;
@@ -423,8 +423,8 @@ namespace CalnoRix.ZalriVio.Schema {
             counterStresDescriptor_27.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.WhiteToRed;
             // Only the critical threshold is enabled, at 2, with 10 as the last argument. The
             // warning threshold stays disabled, so this counter goes straight to critical.
-            this.ApplyThreshold(counterStresDescriptor_27.HighValue, true, 2, 10);
-            this.ApplyThreshold(counterStresDescriptor_27.MidValue, false, 0, 0);
+            ApplyThreshold(counterStresDescriptor_27.HighValue, true, 2, 10);
+            ApplyThreshold(counterStresDescriptor_27.MidValue, false, 0, 0);
             c.Add(counterDescriptor);
             // The collection is returned in the order the blocks appear above.
             return c;

@@ -39,8 +39,8 @@ namespace CalnoRix.ZalriVio.Schema
             // SeverityBy and the two levels repeats in the blocks below.
             CounterStressDescriptor factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, true, 90, 2);
-            SetStressLevel(factors.MidValue, true, 80, 1);
+            ApplyThreshold(factors.HighValue, true, 90, 2);
+            ApplyThreshold(factors.MidValue, true, 80, 1);
             collection.Add(descriptor);
 
             // Memory usage uses the same scale, format and 80/90 thresholds as CPU usage, so
@@ -53,8 +53,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0\\%";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, true, 90, 2);
-            SetStressLevel(factors.MidValue, true, 80, 1);
+            ApplyThreshold(factors.HighValue, true, 90, 2);
+            ApplyThreshold(factors.MidValue, true, 80, 1);
             collection.Add(descriptor);
 
             // VM count is an informational label. Both stress levels are passed false, so it never
@@ -67,8 +67,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             // For free datastore space, the high threshold is the smaller number. 524288000 is 500
@@ -88,8 +88,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.EditTresholdFactor = MemorySize.MEGA;
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, true, 524288000, 2);
-            SetStressLevel(factors.MidValue, true, 1048576000, 1);
+            ApplyThreshold(factors.HighValue, true, 524288000, 2);
+            ApplyThreshold(factors.MidValue, true, 1048576000, 1);
             collection.Add(descriptor);
 
             // Largest free datastore space uses the same byte formatting as the smallest, but it
@@ -104,8 +104,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.EditTresholdFactor = MemorySize.MEGA;
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             // NIC usage has no default threshold. The factor of 8192 is applied when a threshold
@@ -120,8 +120,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.ValueForThresholdCalculationFactor = 8192;
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             // Dropped receive packets reach mid at 1 and high at 5, so any single drop already
@@ -134,8 +134,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, true, 5, 2);
-            SetStressLevel(factors.MidValue, true, 1, 1);
+            ApplyThreshold(factors.HighValue, true, 5, 2);
+            ApplyThreshold(factors.MidValue, true, 1, 1);
             collection.Add(descriptor);
 
             // Dropped transmit packets use the same 1/5 levels as dropped receive packets.
@@ -147,8 +147,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, true, 5, 2);
-            SetStressLevel(factors.MidValue, true, 1, 1);
+            ApplyThreshold(factors.HighValue, true, 5, 2);
+            ApplyThreshold(factors.MidValue, true, 1, 1);
             collection.Add(descriptor);
 
             // Receive errors use a wider gap than drops: mid at 1 and high at 50.
@@ -160,8 +160,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, true, 50, 2);
-            SetStressLevel(factors.MidValue, true, 1, 1);
+            ApplyThreshold(factors.HighValue, true, 50, 2);
+            ApplyThreshold(factors.MidValue, true, 1, 1);
             collection.Add(descriptor);
 
             // Transmit errors use the same 1/50 levels as receive errors.
@@ -173,8 +173,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, true, 50, 2);
-            SetStressLevel(factors.MidValue, true, 1, 1);
+            ApplyThreshold(factors.HighValue, true, 50, 2);
+            ApplyThreshold(factors.MidValue, true, 1, 1);
             collection.Add(descriptor);
 
             // Active memory is shown in bytes with no default alert.
@@ -187,8 +187,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.EditTresholdFactor = MemorySize.MEGA;
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             // Disk latency counters add their tag to the displayed value. With TagDisplayFormat "
@@ -205,8 +205,8 @@ namespace CalnoRix.ZalriVio.Schema
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
             // Device latency reaches mid at 15 ms and high at 20 ms.
-            SetStressLevel(factors.HighValue, true, 20, 2);
-            SetStressLevel(factors.MidValue, true, 15, 1);
+            ApplyThreshold(factors.HighValue, true, 20, 2);
+            ApplyThreshold(factors.MidValue, true, 15, 1);
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor(Counter.DiskKernelLatency);
@@ -221,8 +221,8 @@ namespace CalnoRix.ZalriVio.Schema
             factors.SeverityBy = CounterProperties.Value;
             // Kernel latency uses much tighter limits than device latency: mid at 1 ms and high at
             // 2 ms.
-            SetStressLevel(factors.HighValue, true, 2, 2);
-            SetStressLevel(factors.MidValue, true, 1, 1);
+            ApplyThreshold(factors.HighValue, true, 2, 2);
+            ApplyThreshold(factors.MidValue, true, 1, 1);
             collection.Add(descriptor);
 
             // Queue latency has the same 1/2 levels as kernel latency, but its format has no " ms"
@@ -237,8 +237,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.TagDisplayFormat = " ({0})";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, true, 2, 2);
-            SetStressLevel(factors.MidValue, true, 1, 1);
+            ApplyThreshold(factors.HighValue, true, 2, 2);
+            ApplyThreshold(factors.MidValue, true, 1, 1);
             collection.Add(descriptor);
 
             // Unlike the other blocks, total latency sets only the two thresholds directly, at 17
@@ -269,8 +269,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.TagDisplayFormat = " ({0})";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor(Counter.DataStoreWriteRate);
@@ -283,8 +283,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.TagDisplayFormat = " ({0})";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             // Datastore read and write latency reach mid at 10 ms and high at 15 ms.
@@ -299,8 +299,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.TagDisplayFormat = " ({0})";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, true, 15, 2);
-            SetStressLevel(factors.MidValue, true, 10, 1);
+            ApplyThreshold(factors.HighValue, true, 15, 2);
+            ApplyThreshold(factors.MidValue, true, 10, 1);
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor(Counter.DataStoreWriteLatency);
@@ -313,8 +313,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.TagDisplayFormat = " ({0})";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, true, 15, 2);
-            SetStressLevel(factors.MidValue, true, 10, 1);
+            ApplyThreshold(factors.HighValue, true, 15, 2);
+            ApplyThreshold(factors.MidValue, true, 10, 1);
             collection.Add(descriptor);
 
             // The whole stress descriptor is switched off with DisableThresholds first, and then
@@ -330,8 +330,8 @@ namespace CalnoRix.ZalriVio.Schema
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
             factors.DisableThresholds();
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             // Running and unmanaged VM counts are labels on a 0 to 5 scale with no default alert.
@@ -343,8 +343,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor(Counter.UnmanagedVMCount);
@@ -355,8 +355,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             // The vCPU ratio can be fractional. For example, 2.5 prints as "2.5" and 3 prints as
@@ -369,8 +369,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0.##";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, true, 10, 2);
-            SetStressLevel(factors.MidValue, true, 5, 1);
+            ApplyThreshold(factors.HighValue, true, 10, 2);
+            ApplyThreshold(factors.MidValue, true, 5, 1);
             collection.Add(descriptor);
 
             // CPU speed uses a thousands separator. For example, 2400 prints as "2,400 MHz" under
@@ -384,8 +384,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "##,# MHz";
             factors = descriptor.StressDescriptorEx.Default;
             factors.DisableThresholds();
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             // Hyperthreading is a 0/1 value rendered as a label by a formatter, so it has no
@@ -397,8 +397,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.MinScale = 0;
             descriptor.PaintStyle.FormatterName = CounterFormmaterName.CleanLabeledCounterFormatter;
             factors = descriptor.StressDescriptorEx.Default;
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             // The NIC count is shown on a 1 to 8 scale with no default alert.
@@ -409,8 +409,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.MinScale = 1;
             descriptor.PaintStyle.NumberFormat = "#0";
             factors = descriptor.StressDescriptorEx.Default;
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             // NTP status uses the reversed label formatter. Only the high level is enabled, at 1;
@@ -423,8 +423,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.FormatterName = CounterFormmaterName.ReveresedCleanLabeledCounterFormatter;
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, true, 1, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, true, 1, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             // Connection state runs from 0 to 2 and is rendered as a label. State 1 reaches mid
@@ -437,8 +437,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.FormatterName = CounterFormmaterName.CleanLabeledCounterFormatter;
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, true, 2, 2);
-            SetStressLevel(factors.MidValue, true, 1, 1);
+            ApplyThreshold(factors.HighValue, true, 2, 2);
+            ApplyThreshold(factors.MidValue, true, 1, 1);
             collection.Add(descriptor);
 
             // Maintenance mode passes level 1 to both stress levels, and neither level is enabled.
@@ -450,8 +450,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.FormatterName = CounterFormmaterName.CleanLabeledCounterFormatter;
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, false, 1, 1);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 1, 1);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             // SSH enabled is configured in two ways. First the level properties are assigned
@@ -470,8 +470,8 @@ namespace CalnoRix.ZalriVio.Schema
             factors.HighValue.Enabled = false;
             factors.MidValue.Threshold = 1;
             factors.MidValue.LoadValue = 1;
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 1, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 1, 1);
             collection.Add(descriptor);
 
             // Ballooning, shared, compressed and swapped memory use the same byte scale, from
@@ -485,8 +485,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.MaxScale = 20480 * MemorySize.MEGA;
             descriptor.PaintStyle.MinScale = MemorySize.MEGA;
             factors = descriptor.StressDescriptorEx.Default;
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor(Counter.MemoryShared);
@@ -497,8 +497,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.MaxScale = 20480 * MemorySize.MEGA;
             descriptor.PaintStyle.MinScale = MemorySize.MEGA;
             factors = descriptor.StressDescriptorEx.Default;
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor(Counter.MemoryCompressed);
@@ -509,8 +509,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.MaxScale = 20480 * MemorySize.MEGA;
             descriptor.PaintStyle.MinScale = MemorySize.MEGA;
             factors = descriptor.StressDescriptorEx.Default;
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor(Counter.MemorySwapping);
@@ -521,8 +521,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.MaxScale = 20480 * MemorySize.MEGA;
             descriptor.PaintStyle.MinScale = MemorySize.MEGA;
             factors = descriptor.StressDescriptorEx.Default;
-            SetStressLevel(factors.HighValue, false, 0, 2);
-            SetStressLevel(factors.MidValue, false, 0, 1);
+            ApplyThreshold(factors.HighValue, false, 0, 2);
+            ApplyThreshold(factors.MidValue, false, 0, 1);
             collection.Add(descriptor);
 
             // Datastore total latency reaches mid at 10 ms and high at 15 ms, the same as
@@ -537,8 +537,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.TagDisplayFormat = " ({0})";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, true, 15, 2);
-            SetStressLevel(factors.MidValue, true, 10, 1);
+            ApplyThreshold(factors.HighValue, true, 15, 2);
+            ApplyThreshold(factors.MidValue, true, 10, 1);
             collection.Add(descriptor);
 
             // GPU utilization shows one decimal place with a literal percent sign. For example,
@@ -551,8 +551,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0.#\\%";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, true, 90, 2);
-            SetStressLevel(factors.MidValue, true, 70, 1);
+            ApplyThreshold(factors.HighValue, true, 90, 2);
+            ApplyThreshold(factors.MidValue, true, 70, 1);
             collection.Add(descriptor);
 
             // GPU memory utilization uses the same scale, format and 70/90 levels as GPU
@@ -565,8 +565,8 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0.#\\%";
             factors = descriptor.StressDescriptorEx.Default;
             factors.SeverityBy = CounterProperties.Value;
-            SetStressLevel(factors.HighValue, true, 90, 2);
-            SetStressLevel(factors.MidValue, true, 70, 1);
+            ApplyThreshold(factors.HighValue, true, 90, 2);
+            ApplyThreshold(factors.MidValue, true, 70, 1);
             collection.Add(descriptor);
 
             return collection;

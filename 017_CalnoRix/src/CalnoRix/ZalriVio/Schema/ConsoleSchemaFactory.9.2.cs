@@ -34,8 +34,8 @@ namespace CalnoRix.ZalriVio.Schema
             // 0.
             CounterStressDescriptor stressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor.HighValue, false, 0, 2);
-            SetStressData(stressDescriptor.MidValue, false, 0, 1);
+            ApplyThreshold(stressDescriptor.HighValue, false, 0, 2);
+            ApplyThreshold(stressDescriptor.MidValue, false, 0, 1);
             gpuCounterDescriptors.Add(counterDescriptor);
 
             // Named the same as a counter in LoadVgpuCounters. The two names live in separate
@@ -53,8 +53,8 @@ namespace CalnoRix.ZalriVio.Schema
             stressDescriptor2.SeverityBy = CounterProperties.NonSelectable;
             // A HighValue of 85 and a MidValue of 70 leave a band from 70 to 85 at level 1 and
             // anything from 85 up at level 2, if the higher threshold is the stricter one.
-            SetStressData(stressDescriptor2.HighValue, true, 85, 2);
-            SetStressData(stressDescriptor2.MidValue, true, 70, 1);
+            ApplyThreshold(stressDescriptor2.HighValue, true, 85, 2);
+            ApplyThreshold(stressDescriptor2.MidValue, true, 70, 1);
             gpuCounterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("GpuMemoryUtilization");
@@ -65,8 +65,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0\\%";
             CounterStressDescriptor stressDescriptor3 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor3.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor3.HighValue, true, 85, 2);
-            SetStressData(stressDescriptor3.MidValue, true, 70, 1);
+            ApplyThreshold(stressDescriptor3.HighValue, true, 85, 2);
+            ApplyThreshold(stressDescriptor3.MidValue, true, 70, 1);
             gpuCounterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("GpuMemoryTotal");
@@ -81,8 +81,8 @@ namespace CalnoRix.ZalriVio.Schema
             stressDescriptor4.SeverityBy = CounterProperties.NonSelectable;
             // Both levels are passed false with a 0 threshold and 0 severity, so this size counter
             // carries no stress levels of its own.
-            SetStressData(stressDescriptor4.HighValue, false, 0, 0);
-            SetStressData(stressDescriptor4.MidValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor4.HighValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor4.MidValue, false, 0, 0);
             gpuCounterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("GpuMemoryFree");
@@ -93,8 +93,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor stressDescriptor5 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor5.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor5.HighValue, false, 0, 0);
-            SetStressData(stressDescriptor5.MidValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor5.HighValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor5.MidValue, false, 0, 0);
             gpuCounterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("GpuMemoryUsed");
@@ -105,8 +105,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor stressDescriptor6 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor6.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor6.HighValue, false, 0, 0);
-            SetStressData(stressDescriptor6.MidValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor6.HighValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor6.MidValue, false, 0, 0);
             gpuCounterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("GpuPowerDraw");
@@ -122,8 +122,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.StressUnitLabel = "%";
             CounterStressDescriptor stressDescriptor7 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor7.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor7.HighValue, true, 95, 2);
-            SetStressData(stressDescriptor7.MidValue, true, 80, 1);
+            ApplyThreshold(stressDescriptor7.HighValue, true, 95, 2);
+            ApplyThreshold(stressDescriptor7.MidValue, true, 80, 1);
             gpuCounterDescriptors.Add(counterDescriptor);
 
             // The policy value is a small code, not a quantity. MaxScale 2 and MinScale 0 bound
@@ -140,8 +140,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor stressDescriptor8 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor8.SeverityBy = CounterProperties.NonSelectable;
             // The threshold equals the severity, so code 2 maps to level 2 and code 1 to level 1.
-            SetStressData(stressDescriptor8.HighValue, true, 2, 2);
-            SetStressData(stressDescriptor8.MidValue, true, 1, 1);
+            ApplyThreshold(stressDescriptor8.HighValue, true, 2, 2);
+            ApplyThreshold(stressDescriptor8.MidValue, true, 1, 1);
             gpuCounterDescriptors.Add(counterDescriptor);
 
             return gpuCounterDescriptors;
@@ -168,8 +168,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.FormatterName = CounterFormmaterName.TagOnlyFormat;
             CounterStressDescriptor stressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor.HighValue, true, 2, 2);
-            SetStressData(stressDescriptor.MidValue, true, 1, 1);
+            ApplyThreshold(stressDescriptor.HighValue, true, 2, 2);
+            ApplyThreshold(stressDescriptor.MidValue, true, 1, 1);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             // A session count with an empty NumberFormat and no formatter name, so the number is
@@ -182,8 +182,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "";
             CounterStressDescriptor stressDescriptor2 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor2.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor2.HighValue, false, 0, 0);
-            SetStressData(stressDescriptor2.MidValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor2.HighValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor2.MidValue, false, 0, 0);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("EncoderAverageFPS");
@@ -195,8 +195,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0.##";
             CounterStressDescriptor stressDescriptor3 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor3.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor3.HighValue, false, 0, 0);
-            SetStressData(stressDescriptor3.MidValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor3.HighValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor3.MidValue, false, 0, 0);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("EncoderAverageLatencyMs");
@@ -210,8 +210,8 @@ namespace CalnoRix.ZalriVio.Schema
             // The latency thresholds are in milliseconds, as the counter name says: 50 for level 1
             // and 100 for level 2. FbcAverageLatencyMs below uses the same pair, so changing one
             // usually means changing both.
-            SetStressData(stressDescriptor4.HighValue, true, 100, 2);
-            SetStressData(stressDescriptor4.MidValue, true, 50, 1);
+            ApplyThreshold(stressDescriptor4.HighValue, true, 100, 2);
+            ApplyThreshold(stressDescriptor4.MidValue, true, 50, 1);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("FbcActiveSessions");
@@ -222,8 +222,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "";
             CounterStressDescriptor stressDescriptor5 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor5.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor5.HighValue, false, 0, 0);
-            SetStressData(stressDescriptor5.MidValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor5.HighValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor5.MidValue, false, 0, 0);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("FbcAverageFPS");
@@ -234,8 +234,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0.##";
             CounterStressDescriptor stressDescriptor6 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor6.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor6.HighValue, false, 0, 0);
-            SetStressData(stressDescriptor6.MidValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor6.HighValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor6.MidValue, false, 0, 0);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("FbcAverageLatencyMs");
@@ -246,8 +246,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0.##";
             CounterStressDescriptor stressDescriptor7 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor7.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor7.HighValue, true, 100, 2);
-            SetStressData(stressDescriptor7.MidValue, true, 50, 1);
+            ApplyThreshold(stressDescriptor7.HighValue, true, 100, 2);
+            ApplyThreshold(stressDescriptor7.MidValue, true, 50, 1);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             // The frame-buffer sizes are counted in MiB and shown as whole numbers with "#0", so
@@ -260,8 +260,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor stressDescriptor8 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor8.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor8.HighValue, false, 0, 0);
-            SetStressData(stressDescriptor8.MidValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor8.HighValue, false, 0, 0);
+            ApplyThreshold(stressDescriptor8.MidValue, false, 0, 0);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("FBUsedMiB");
@@ -272,8 +272,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor stressDescriptor9 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor9.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor9.HighValue, true, 0, 0);
-            SetStressData(stressDescriptor9.MidValue, true, 0, 0);
+            ApplyThreshold(stressDescriptor9.HighValue, true, 0, 0);
+            ApplyThreshold(stressDescriptor9.MidValue, true, 0, 0);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("FBFreeMiB");
@@ -286,8 +286,8 @@ namespace CalnoRix.ZalriVio.Schema
             stressDescriptor10.SeverityBy = CounterProperties.NonSelectable;
             // HighValue is 128 and MidValue is 256 here, with level 2 on the smaller number. Any
             // change to these values should keep that pairing in mind.
-            SetStressData(stressDescriptor10.HighValue, true, 128, 2);
-            SetStressData(stressDescriptor10.MidValue, true, 256, 1);
+            ApplyThreshold(stressDescriptor10.HighValue, true, 128, 2);
+            ApplyThreshold(stressDescriptor10.MidValue, true, 256, 1);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             // Unlike the utilization counters in LoadGpuCounters, the percentage counters in this
@@ -300,8 +300,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0\\%";
             CounterStressDescriptor stressDescriptor11 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor11.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor11.HighValue, true, 85, 2);
-            SetStressData(stressDescriptor11.MidValue, true, 70, 1);
+            ApplyThreshold(stressDescriptor11.HighValue, true, 85, 2);
+            ApplyThreshold(stressDescriptor11.MidValue, true, 70, 1);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             // This is the virtual-GPU copy of GpuUtilization. Its thresholds match the physical
@@ -314,8 +314,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0\\%";
             CounterStressDescriptor stressDescriptor12 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor12.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor12.HighValue, true, 85, 2);
-            SetStressData(stressDescriptor12.MidValue, true, 70, 1);
+            ApplyThreshold(stressDescriptor12.HighValue, true, 85, 2);
+            ApplyThreshold(stressDescriptor12.MidValue, true, 70, 1);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("MemoryUtilization");
@@ -326,8 +326,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0\\%";
             CounterStressDescriptor stressDescriptor13 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor13.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor13.HighValue, true, 85, 2);
-            SetStressData(stressDescriptor13.MidValue, true, 70, 1);
+            ApplyThreshold(stressDescriptor13.HighValue, true, 85, 2);
+            ApplyThreshold(stressDescriptor13.MidValue, true, 70, 1);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             // The encoder, decoder, JPEG and OFA utilization blocks are identical apart from the
@@ -341,8 +341,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0\\%";
             CounterStressDescriptor stressDescriptor14 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor14.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor14.HighValue, true, 85, 2);
-            SetStressData(stressDescriptor14.MidValue, true, 70, 1);
+            ApplyThreshold(stressDescriptor14.HighValue, true, 85, 2);
+            ApplyThreshold(stressDescriptor14.MidValue, true, 70, 1);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DecoderUtilization");
@@ -353,8 +353,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0\\%";
             CounterStressDescriptor stressDescriptor15 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor15.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor15.HighValue, true, 85, 2);
-            SetStressData(stressDescriptor15.MidValue, true, 70, 1);
+            ApplyThreshold(stressDescriptor15.HighValue, true, 85, 2);
+            ApplyThreshold(stressDescriptor15.MidValue, true, 70, 1);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("JpegUtilization");
@@ -365,8 +365,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0\\%";
             CounterStressDescriptor stressDescriptor16 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor16.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor16.HighValue, true, 85, 2);
-            SetStressData(stressDescriptor16.MidValue, true, 70, 1);
+            ApplyThreshold(stressDescriptor16.HighValue, true, 85, 2);
+            ApplyThreshold(stressDescriptor16.MidValue, true, 70, 1);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("OfaUtilization");
@@ -377,8 +377,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0\\%";
             CounterStressDescriptor stressDescriptor17 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor17.SeverityBy = CounterProperties.NonSelectable;
-            SetStressData(stressDescriptor17.HighValue, true, 85, 2);
-            SetStressData(stressDescriptor17.MidValue, true, 70, 1);
+            ApplyThreshold(stressDescriptor17.HighValue, true, 85, 2);
+            ApplyThreshold(stressDescriptor17.MidValue, true, 70, 1);
             vgpuCounterDescriptors.Add(counterDescriptor);
 
             return vgpuCounterDescriptors;
