@@ -253,7 +253,7 @@ namespace CalnoRix.ZalriVio.Schema
             stressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptor.SeverityBy = SchemaConstantsForUI.CounterStressLInkedWith.SwapOutRateMem;
             // Same KB/s levels as the swap-in rate, 5 and 1. Here they are set through
-            // SetStressDescriptor with true for both levels.
+            // ApplyThreshold with true for both levels.
             ApplyThreshold(stressDescriptor.HighValue, true, 5, 2);
             ApplyThreshold(stressDescriptor.MidValue, true, 1, 1);
             _CounterDescriptorCollection.Add(counterDescriptor);

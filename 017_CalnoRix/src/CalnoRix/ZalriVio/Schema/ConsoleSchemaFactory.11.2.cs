@@ -2,6 +2,8 @@ using ZalriVio.Common.Enums;
 
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Common;
+using CounterErrorStressLevel = ZalriVio.Common.Enums.CounterErrorStressLevel;
+using TimeUnits = CalnoRix.ZalriVio.Client.TimeUnits;
 
 namespace CalnoRix.ZalriVio.Schema
 {
@@ -22,7 +24,7 @@ namespace CalnoRix.ZalriVio.Schema
         /// <summary>
         /// Builds one CounterDescriptor per named counter and adds it to a new collection, one
         /// after another. Each block sets the paint style first, then the Default stress
-        /// descriptor. For most blocks, SetStressValue is given the critical level with load 2 and
+        /// descriptor. For most blocks, ApplyThreshold is given the critical level with load 2 and
         /// the warning level with load 1. A new collection is returned on every call.
         /// </summary>
         private CounterDescriptorCollection GetSimpleSchemaDescriptors()
@@ -111,7 +113,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.MinScale = 0u;
             counterDescriptor.PaintStyle.NumberFormat = "";
             CounterStressDescriptor stressDescriptorEx5 = counterDescriptor.StressDescriptorEx.Default;
-            // Thresholds are disabled before the SetStressValue calls. Both calls still pass
+            // Thresholds are disabled before the ApplyThreshold calls. Both calls still pass
             // false.
             stressDescriptorEx5.DisableThresholds();
             ApplyThreshold(stressDescriptorEx5.HighValue, false, 0ul, 2);
@@ -396,9 +398,9 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.EditTresholdFactor = MemorySize.MEGA;
             CounterStressDescriptor stressDescriptorEx28 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx28.SeverityBy = CounterProperties.Value;
-            // These Threshold assignments are followed by SetStressValue calls on the same two
+            // These Threshold assignments are followed by ApplyThreshold calls on the same two
             // levels with the same byte counts: 1000 * 1048576 = 1048576000 and 500 * 1048576 =
-            // 524288000. Whatever SetStressValue stores is what remains, so change both places
+            // 524288000. Whatever ApplyThreshold stores is what remains, so change both places
             // together.
             stressDescriptorEx28.MidValue.Threshold = 1000ul * mega;
             stressDescriptorEx28.HighValue.Threshold = 500ul * mega;
@@ -647,7 +649,7 @@ namespace CalnoRix.ZalriVio.Schema
             cd = counterDescriptor.StressDescriptorEx.Default;
             cd.SeverityBy = CounterProperties.Value;
 
-            // These fields are set one by one before SetStressValue is called for the same level
+            // These fields are set one by one before ApplyThreshold is called for the same level
             // with the same threshold, 95 for warning and 90 for critical. The critical threshold
             // is below the warning one here.
             cd.MidValue.Enabled = true;
@@ -689,7 +691,7 @@ namespace CalnoRix.ZalriVio.Schema
             cd.HighValue.Enabled = true;
             cd.HighValue.Threshold = 30ul;
             cd.HighValue.DurationInSeconds = 0;
-            // The LoadValue of 3 set here is followed by SetStressValue with 2 for the same level.
+            // The LoadValue of 3 set here is followed by ApplyThreshold with 2 for the same level.
             // Keep this in mind if the order of these steps is changed.
             cd.HighValue.LoadValue = 3;
             cd.HighValue.TimeUnits = TimeUnits.Minutes;
@@ -747,7 +749,7 @@ namespace CalnoRix.ZalriVio.Schema
 
             cd.HighValue.Enabled = true;
             // Same layout as the inbound counter: a critical threshold of 0 is written directly,
-            // then SetStressValue supplies 1. The warning level stays disabled.
+            // then ApplyThreshold supplies 1. The warning level stays disabled.
             cd.HighValue.Threshold = 0ul;
             cd.HighValue.DurationInSeconds = 0;
             cd.HighValue.LoadValue = 3;
@@ -768,7 +770,7 @@ namespace CalnoRix.ZalriVio.Schema
             cd = counterDescriptor.StressDescriptorEx.Default;
             cd.SeverityBy = CounterProperties.Value;
             // Only the warning level's Enabled flag is touched directly. The critical level's flag
-            // comes only from SetStressValue.
+            // comes only from ApplyThreshold.
             cd.MidValue.Enabled = false;
             cd.MidValue.DurationInSeconds = 0;
             cd.MidValue.TimeUnits = TimeUnits.Minutes;

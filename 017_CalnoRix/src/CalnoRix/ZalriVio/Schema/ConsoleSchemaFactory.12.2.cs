@@ -2,6 +2,8 @@ using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Common;
+using CounterErrorStressLevel = ZalriVio.Common.Enums.CounterErrorStressLevel;
+using TimeUnits = CalnoRix.ZalriVio.Client.TimeUnits;
 
 namespace CalnoRix.ZalriVio.Schema
 {
@@ -65,7 +67,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor stress3 = descriptor.StressDescriptorEx.Default;
             stress3.SeverityBy = CounterProperties.ESXAdvConfig;
-            // The same 1000 and 2000 thresholds are passed again to SetStressLevel just below. If
+            // The same 1000 and 2000 thresholds are passed again to ApplyThreshold just below. If
             // you change a value, change it in both places so they stay equal.
             stress3.MidValue.Threshold = 1000;
             stress3.HighValue.Threshold = 2000;
@@ -216,7 +218,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.NumberFormat = "#0 ms";
             CounterStressDescriptor stress16 = descriptor.StressDescriptorEx.Default;
             stress16.SeverityBy = CounterProperties.ESXAdvConfig;
-            // These two threshold assignments repeat the values passed to SetStressLevel below (17
+            // These two threshold assignments repeat the values passed to ApplyThreshold below (17
             // and 22). Keep both places equal when editing.
             stress16.MidValue.Threshold = 17; stress16.HighValue.Threshold = 22;
             stress16.ErrStressLevel = CounterErrorStressLevel.NotSet;

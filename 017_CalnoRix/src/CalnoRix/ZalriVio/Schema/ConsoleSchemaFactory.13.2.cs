@@ -2,6 +2,8 @@ using System.Security;
 using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Client;
+using CounterErrorStressLevel = ZalriVio.Common.Enums.CounterErrorStressLevel;
+using TimeUnits = CalnoRix.ZalriVio.Client.TimeUnits;
 
 namespace CalnoRix.ZalriVio.Schema
 {
@@ -28,7 +30,7 @@ namespace CalnoRix.ZalriVio.Schema
         counter.PaintStyle.MinScale = 10;
         counter.PaintStyle.NumberFormat = "Bytes";
         // Threshold values for this counter are edited in MemorySize.MEGA units, while the display
-        // format is "Bytes". The SetSeverity values are therefore written as multiples of MB.
+        // format is "Bytes". The ApplyThreshold values are therefore written as multiples of MB.
         counter.EditTresholdFactor = MemorySize.MEGA;
         CounterStressDescriptor s = counter.StressDescriptorEx.Default;
         s.SeverityBy = CounterProperties.EntityIndex;
@@ -64,8 +66,8 @@ namespace CalnoRix.ZalriVio.Schema
       counter.PaintStyle.NumberFormat = "#0 ms";
       CounterStressDescriptor s_3 = counter.StressDescriptorEx.Default;
       s_3.SeverityBy = CounterProperties.EntityIndex;
-      // These direct assignments come before the SetSeverity calls, so any field that SetSeverity
-      // also writes ends up with the SetSeverity value. Change the numbers here and in the calls
+      // These direct assignments come before the ApplyThreshold calls, so any field that ApplyThreshold
+      // also writes ends up with the ApplyThreshold value. Change the numbers here and in the calls
       // together, 15 and 20, or the two will disagree.
       s_3.MidValue.Threshold = 15;
       s_3.MidValue.LoadValue = 0;
@@ -183,7 +185,7 @@ namespace CalnoRix.ZalriVio.Schema
       CounterStressDescriptor s_11 = counter.StressDescriptorEx.Default;
       s_11.SeverityBy = CounterProperties.EntityIndex;
       // Same pattern as WriteLatency, with 17 and 22 here. The direct thresholds and the
-      // SetSeverity values must match.
+      // ApplyThreshold values must match.
       s_11.MidValue.Threshold = 17;
       s_11.HighValue.Threshold = 22;
       s_11.ErrStressLevel = CounterErrorStressLevel.OK;
@@ -376,7 +378,7 @@ namespace CalnoRix.ZalriVio.Schema
       counter.PaintStyle.DevideFactor = 1000;
       CounterStressDescriptor s_24 = counter.StressDescriptorEx.Default;
       s_24.SeverityBy = CounterProperties.EntityIndex;
-      // DisableThresholds runs before SetSeverity, so whatever the two SetSeverity calls write is
+      // DisableThresholds runs before ApplyThreshold, so whatever the two ApplyThreshold calls write is
       // applied afterwards. Moving this call below them changes the result.
       s_24.DisableThresholds();
       s_24.ErrStressLevel = CounterErrorStressLevel.OK;

@@ -1,6 +1,8 @@
 using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Client;
 using ZalriVio.Common.Enums;
+using CounterErrorStressLevel = ZalriVio.Common.Enums.CounterErrorStressLevel;
+using TimeUnits = CalnoRix.ZalriVio.Client.TimeUnits;
 
 namespace CalnoRix.ZalriVio.Schema
 {

@@ -35,7 +35,7 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor descriptor7 = item.StressDescriptorEx.Default;
             descriptor7.SeverityBy = CounterProperties.Name;
-            // DisableThresholds is called before the two SetThresholdAscending calls, so the
+            // DisableThresholds is called before the two ApplyThreshold calls, so the
             // values set afterwards are what remain on the descriptor.
             descriptor7.DisableThresholds();
             ApplyThreshold(descriptor7.HighValue, false, 0, 0);
@@ -379,7 +379,7 @@ namespace CalnoRix.ZalriVio.Schema
             item.PaintStyle.NumberFormat = "#0 sec";
             CounterStressDescriptor descriptor3 = item.StressDescriptorEx.Default;
             descriptor3.SeverityBy = CounterProperties.Name;
-            // These thresholds are assigned directly, not through SetThresholdAscending. Only the
+            // These thresholds are assigned directly, not through ApplyThreshold. Only the
             // Threshold field changes, so any other settings on the mid and high values stay as
             // the default descriptor had them. Example: 30 sec for mid and 60 sec for high.
             descriptor3.MidValue.Threshold = 30;

@@ -348,7 +348,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterStressDescriptor = counterDescriptor.StressDescriptorEx.Default;
             counterStressDescriptor.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.Value;
             counterStressDescriptor.MidValue.Threshold = (ulong)99L;
-            // The thresholds are set by direct assignment rather than through GP, so only
+            // The thresholds are set by direct assignment rather than through ApplyThreshold, so only
             // Threshold changes and the rest of each level stays as Default left it.
             counterStressDescriptor.HighValue.Threshold = (ulong)95L;
 

@@ -1,5 +1,6 @@
 using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio.Client;
+using CounterErrorStressLevel = ZalriVio.Common.Enums.CounterErrorStressLevel;
 
 namespace CalnoRix.ZalriVio.Schema
 {

@@ -30,7 +30,7 @@ namespace CalnoRix.ZalriVio.Schema
             // These keep whatever the descriptor starts with, while every other column uses
             // EventValue.
             CalnoRix.ZalriVio.Client.CounterStressDescriptor stress = dsc.StressDescriptorEx.Default;
-            // SetStressValue runs after DisableThresholds, so whatever it sets is applied on top
+            // ApplyThreshold runs after DisableThresholds, so whatever it sets is applied on top
             // of the disabled state. Swapping the order would let DisableThresholds act last on
             // both levels.
             stress.DisableThresholds();
@@ -234,7 +234,7 @@ namespace CalnoRix.ZalriVio.Schema
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
             // The same three-line pattern is used for XDFolderPublishedAppsInUse and
             // xdPublishedApplications. It sets only a mid level at threshold 1 with load 0 and
-            // turns the high level off, without calling SetStressValue.
+            // turns the high level off, without calling ApplyThreshold.
             stress.MidValue.Threshold = 1;
             stress.MidValue.LoadValue = 0;
             stress.HighValue.Enabled = false;
@@ -247,7 +247,7 @@ namespace CalnoRix.ZalriVio.Schema
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
             ApplyThreshold(stress.HighValue, false, 0, 2);
-            // This is the only XDFolder column that uses SetStressValue for both levels. Its mid
+            // This is the only XDFolder column that uses ApplyThreshold for both levels. Its mid
             // call passes 0 as the last argument, where most columns pass 1.
             ApplyThreshold(stress.MidValue, true, 1, 0);
             columns.Add(dsc);
@@ -392,7 +392,7 @@ namespace CalnoRix.ZalriVio.Schema
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
             // The mid level is switched off first, and only the high level is then set through
-            // SetStressValue. The 15 minute block below differs only in the last argument, 2
+            // ApplyThreshold. The 15 minute block below differs only in the last argument, 2
             // instead of 0.
             stress.MidValue.Enabled = false;
             ApplyThreshold(stress.HighValue, true, 1, 0);
@@ -565,7 +565,7 @@ namespace CalnoRix.ZalriVio.Schema
             stress = dsc.StressDescriptorEx.Default;
             stress.SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.EventValue;
             // The mid level is set before the high level here, the reverse of every other column.
-            // The two calls touch different levels, so the order only matters if SetStressValue
+            // The two calls touch different levels, so the order only matters if ApplyThreshold
             // reads the other level.
             ApplyThreshold(stress.MidValue, true, 2, 1);
             ApplyThreshold(stress.HighValue, true, 3, 2);

@@ -1,6 +1,7 @@
 using ZalriVio.Common.Enums;
 using log4net;
 using CalnoRix.ZalriVio.Client;
+using TimeUnits = CalnoRix.ZalriVio.Client.TimeUnits;
 
 namespace CalnoRix.ZalriVio.Schema
 {

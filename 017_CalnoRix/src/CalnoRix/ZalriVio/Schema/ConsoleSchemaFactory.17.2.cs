@@ -23,7 +23,7 @@ namespace CalnoRix.ZalriVio.Schema
 			// reference. Severity is grouped by entity, matching DisplayBy above.
 			CounterStressDescriptor defaultStressDescriptor = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor.SeverityBy = CounterProperties.Entity;
-			// In every GP pair in this file, HighValue is passed before MidValue. The trailing
+			// In every ApplyThreshold pair in this file, HighValue is passed before MidValue. The trailing
 			// argument is 2 for the high level and 1 for the mid level in most pairs, although
 			// some pairs pass 0 for both.
 			ApplyThreshold(defaultStressDescriptor.HighValue, false, 0uL, 2);
@@ -157,9 +157,9 @@ namespace CalnoRix.ZalriVio.Schema
 			CounterStressDescriptor defaultStressDescriptor12 = counterDescriptor.StressDescriptorEx.Default;
 			defaultStressDescriptor12.SeverityBy = CounterProperties.Entity;
 			// Both severity levels get a 3-second duration. It is set on the same objects that are
-			// passed to GP below.
-			defaultStressDescriptor12.MidValue.DurationInSeconds = 3u;
-			defaultStressDescriptor12.HighValue.DurationInSeconds = 3u;
+			// passed to ApplyThreshold below.
+			defaultStressDescriptor12.MidValue.DurationInSeconds = 3;
+			defaultStressDescriptor12.HighValue.DurationInSeconds = 3;
 			// Higher is worse here: high is at 60 and mid at 30, so for example 45 falls between
 			// them.
 			ApplyThreshold(defaultStressDescriptor12.HighValue, true, 60uL, 2);
@@ -253,7 +253,7 @@ namespace CalnoRix.ZalriVio.Schema
 		}
 
 		/// <summary>
-		/// Builds the usage counters. Only the first of them gets threshold values through GP; the
+		/// Builds the usage counters. Only the first of them gets threshold values through ApplyThreshold; the
 		/// other two have their thresholds switched off.
 		/// </summary>
 		private CounterDescriptorCollection CreateApplicationUsageCounters() {
@@ -279,7 +279,7 @@ namespace CalnoRix.ZalriVio.Schema
 			counterDescriptor.PaintStyle.MinScale = 0u;
 			// An empty format string is assigned explicitly, and no unit is appended.
 			counterDescriptor.PaintStyle.NumberFormat = "";
-			// DisableThresholds replaces the pair of GP calls used elsewhere, so this counter has
+			// DisableThresholds replaces the pair of ApplyThreshold calls used elsewhere, so this counter has
 			// no high or mid level configured in this method.
 			counterDescriptor.StressDescriptorEx.Default.DisableThresholds();
 			counterDescriptorCollection.Add(counterDescriptor);

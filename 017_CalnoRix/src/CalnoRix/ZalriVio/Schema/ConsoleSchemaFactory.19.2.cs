@@ -3,6 +3,7 @@ using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio.Client;
 
 using paClient.Core;
+using TimeUnits = CalnoRix.ZalriVio.Client.TimeUnits;
 
 namespace CalnoRix.ZalriVio.Schema
 {

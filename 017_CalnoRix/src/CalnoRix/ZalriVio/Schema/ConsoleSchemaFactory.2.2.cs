@@ -43,7 +43,7 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.DisplayType = eCounterDisplayType.TimeGraph;
             cd.PaintStyle.DisplayBy = ZalriVio.Common.Enums.CounterProperties.Value;
             cd.PaintStyle.MaxScale = -17;
-            cd.PaintStyle.MinScale = 500 * CalnoRix.ZalriVio.Common.MemorySize.MEGA;
+            cd.PaintStyle.MinScale = 500 * ByteUnitScale;
             cd.PaintStyle.NumberFormat = @"Bytes";
             // EditTresholdFactor is MEGA, while the painted scale and thresholds are kept in plain
             // bytes. A 500 megabyte value is stored as 500 * MEGA.
@@ -146,7 +146,7 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.MaxScale = -17;
             // MinScale and both thresholds below are whole multiples of MEGA. Changing the display
             // unit means changing every 500 and 350 factor in this block.
-            cd.PaintStyle.MinScale = 500 * CalnoRix.ZalriVio.Common.MemorySize.MEGA;
+            cd.PaintStyle.MinScale = 500 * ByteUnitScale;
             cd.PaintStyle.NumberFormat = @"Bytes";
             cd.EditTresholdFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA;
             sd = cd.StressDescriptorEx.Default;
@@ -162,7 +162,7 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.DisplayType = eCounterDisplayType.TimeGraph;
             cd.PaintStyle.DisplayBy = ZalriVio.Common.Enums.CounterProperties.Value;
             cd.PaintStyle.MaxScale = -17;
-            cd.PaintStyle.MinScale = 500 * CalnoRix.ZalriVio.Common.MemorySize.MEGA;
+            cd.PaintStyle.MinScale = 500 * ByteUnitScale;
             cd.PaintStyle.NumberFormat = @"Bytes";
             cd.EditTresholdFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA;
             sd = cd.StressDescriptorEx.Default;

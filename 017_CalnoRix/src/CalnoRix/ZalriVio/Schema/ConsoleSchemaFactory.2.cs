@@ -7,6 +7,7 @@ using CalnoRix.Common.Exceptions;
 using CalnoRix.Common.Helpers;
 using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio.Common;
+using TimeUnits = CalnoRix.ZalriVio.Client.TimeUnits;
 
 namespace CalnoRix.ZalriVio.Schema
 {

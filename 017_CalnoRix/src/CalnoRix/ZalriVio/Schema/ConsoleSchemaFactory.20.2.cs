@@ -1,5 +1,6 @@
 using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio.Client;
+using TimeUnits = CalnoRix.ZalriVio.Client.TimeUnits;
 
 namespace CalnoRix.ZalriVio.Schema {
 /// <summary>
@@ -40,7 +41,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
         // example, 93% healthy sits between the two levels, and 88% is past both.
         counterStressDescriptor.MidValue.Threshold = 95;
         // Load value 1 goes with the mid level and 2 with the high level, the same pairing every
-        // SetFromTo call in this class uses.
+        // ApplyThreshold call in this class uses.
         counterStressDescriptor.MidValue.LoadValue = 1;
         counterStressDescriptor.MidValue.TimeUnits = TimeUnits.SECONDS;
         counterStressDescriptor.MidValue.Enabled = true;
@@ -269,7 +270,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
     {
         var descriptors = new CounterDescriptorCollection();
         // AddThresholdCounter returns the stress descriptor of the counter it added, so the two
-        // SetFromTo calls below configure that same counter.
+        // ApplyThreshold calls below configure that same counter.
         var header = this.AddThresholdCounter(descriptors, "AvdAvailablePublishedRatio", eCounterDisplayType.PERCENT);
         // Critical is at 33 and warning at 99, so the ratio grows worse as it falls. For example,
         // 60% is between the levels.

@@ -1,5 +1,6 @@
 using CalnoRix.ZalriVio.Client;
 using ZalriVio.Common.Enums;
+using TimeUnits = CalnoRix.ZalriVio.Client.TimeUnits;
 
 namespace CalnoRix.ZalriVio.Schema
 {

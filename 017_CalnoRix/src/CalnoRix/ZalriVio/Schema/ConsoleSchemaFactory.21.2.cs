@@ -141,7 +141,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor_col.PaintStyle.FormatterName = CounterFormmaterName.CleanLabeledCounterFormatter;
             Stress = descriptor_col.StressDescriptorEx.Default;
             Stress.SeverityBy = CounterProperties.Value;
-            // Unlike the other state columns, encryption state sets its levels through GP instead
+            // Unlike the other state columns, encryption state sets its levels through ApplyThreshold instead
             // of assigning Threshold and LoadValue directly.
             ApplyThreshold(Stress.HighValue, false, 1uL, 1);
             ApplyThreshold(Stress.MidValue, false, 0uL, 1);

@@ -7,7 +7,7 @@ namespace CalnoRix.ZalriVio.Schema
 	/// <summary>
 	/// Builds the console's counter descriptor sets. Each set is a separate collection made by its
 	/// own method. Every counter gets a paint style and a default stress descriptor whose high and
-	/// mid thresholds are set through createCounterTreshold.
+	/// mid thresholds are set through ApplyThreshold.
 	/// </summary>
 	public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 	{

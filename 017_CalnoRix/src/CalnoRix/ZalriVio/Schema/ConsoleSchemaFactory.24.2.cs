@@ -17,7 +17,7 @@ namespace CalnoRix.ZalriVio.Schema
 
 		/// <summary>
 		/// Builds the per-service load-balancer counters. Every counter here colours by its raw
-		/// Value, and all of them call FillCounterThresholdRowData with false and 0, passing 2 to
+		/// Value, and all of them call ApplyThreshold with false and 0, passing 2 to
 		/// the high row and 1 to the mid row.
 		/// </summary>
 		private CounterDescriptorCollection GetLBCounterDescriptors()
@@ -248,7 +248,7 @@ namespace CalnoRix.ZalriVio.Schema
 			CounterStressDescriptor lscsd = counterDescriptor.StressDescriptorEx.Default;
 			lscsd.SeverityBy = CounterProperties.Value;
 			// Only the percentage counters in this method pass true to
-			// FillCounterThresholdRowData. All byte-rate, hit-rate and count counters pass false
+			// ApplyThreshold. All byte-rate, hit-rate and count counters pass false
 			// with 0.
 			ApplyThreshold(lscsd.HighValue, true, 99, 2);
 			ApplyThreshold(lscsd.MidValue, true, 1, 1);

@@ -56,10 +56,10 @@ namespace CalnoRix.ZalriVio.Schema
 			lCounter.PaintStyle.NumberFormat = "#0.##" + " Mbps";
 			// The raw value is divided by MEGA before it is formatted, so the " Mbps" text only
 			// fits if this factor stays set.
-			lCounter.PaintStyle.DevideFactor = Common.MemorySize.MEGA;
+			lCounter.PaintStyle.DevideFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA;
 			// The threshold edit factor uses the same MEGA as the display. The load-balancer byte
 			// counters below set only the display factor.
-			lCounter.EditTresholdFactor = Common.MemorySize.MEGA;
+			lCounter.EditTresholdFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA;
 			lStress = lCounter.StressDescriptorEx.Default;
 			lStress.SeverityBy = CounterProperties.TestValue;
 			// Both limits are 0 with the flag false. This is the pattern used for counters that
@@ -71,8 +71,8 @@ namespace CalnoRix.ZalriVio.Schema
 			// Counter NetScaler->NetScalerBytesOut
 			lCounter = NewCounter("NetScalerBytesOut", eCounterDisplayType.Graph, CounterProperties.TestValue);
 			lCounter.PaintStyle.NumberFormat = "#0.##" + " Mbps";
-			lCounter.PaintStyle.DevideFactor = Common.MemorySize.MEGA;
-			lCounter.EditTresholdFactor = Common.MemorySize.MEGA;
+			lCounter.PaintStyle.DevideFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA;
+			lCounter.EditTresholdFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA;
 			lStress = lCounter.StressDescriptorEx.Default;
 			lStress.SeverityBy = CounterProperties.TestValue;
 			ApplyThreshold(lStress.HighValue, false, (UInt64)0, 2);
@@ -257,7 +257,7 @@ namespace CalnoRix.ZalriVio.Schema
 			lCounter.PaintStyle.NumberFormat = "#0.##" + " Mbps";
 			// This divides by MEGA for display only. EditTresholdFactor is not set here, unlike
 			// the NetScaler byte counters.
-			lCounter.PaintStyle.DevideFactor = Common.MemorySize.MEGA;
+			lCounter.PaintStyle.DevideFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA;
 			lStress = lCounter.StressDescriptorEx.Default;
 			lStress.SeverityBy = CounterProperties.TestValue;
 			ApplyThreshold(lStress.HighValue, false, (UInt64)0, 2);
@@ -267,7 +267,7 @@ namespace CalnoRix.ZalriVio.Schema
 			// Counter LoadBalancer->LoadBalancerBytesOut
 			lCounter = NewCounter("LoadBalancerBytesOut", eCounterDisplayType.Graph, CounterProperties.TestValue);
 			lCounter.PaintStyle.NumberFormat = "#0.##" + " Mbps";
-			lCounter.PaintStyle.DevideFactor = Common.MemorySize.MEGA;
+			lCounter.PaintStyle.DevideFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA;
 			lStress = lCounter.StressDescriptorEx.Default;
 			lStress.SeverityBy = CounterProperties.TestValue;
 			ApplyThreshold(lStress.HighValue, false, (UInt64)0, 2);

@@ -1,6 +1,7 @@
 using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Common;
+using CounterErrorStressLevel = ZalriVio.Common.Enums.CounterErrorStressLevel;
 
 namespace CalnoRix.ZalriVio.Schema
 {

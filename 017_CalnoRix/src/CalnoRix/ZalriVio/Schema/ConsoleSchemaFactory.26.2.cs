@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
+using CalnoRix.ZalriVio.Client.SchemaFields;
 using System.Linq;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.SchemaFields.VirtualProperties;

@@ -5,6 +5,7 @@ using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Common;
 
 #endregion
+using TimeUnits = CalnoRix.ZalriVio.Client.TimeUnits;
 
 namespace CalnoRix.ZalriVio.Schema
 {
@@ -131,7 +132,7 @@ namespace CalnoRix.ZalriVio.Schema
             // The scale bounds are in bytes. MinScale is 500 MB (500 * MEGA), which is larger than
             // MaxScale at 100. Several other counters in this method also have MinScale set to or
             // above MaxScale, so the two values are not kept in order anywhere in this method.
-            descriptor.PaintStyle.MinScale = 500 * MemorySize.MEGA;
+            descriptor.PaintStyle.MinScale = 500 * ByteUnitScale;
             descriptor.PaintStyle.NumberFormat = "Bytes";
             // EditTresholdFactor is MEGA, so thresholds are held in bytes. A value of 1 * GIGA
             // holds the same number of bytes as 1024 MB, but the filter below uses 1000 * MEGA,
@@ -142,7 +143,7 @@ namespace CalnoRix.ZalriVio.Schema
 
             privateBytesStress = descriptor.StressDescriptorEx.Default;
             privateBytesStress.SeverityBy = CounterProperties.Current;
-            // These direct assignments are followed by the SetStessDurationThreshold calls further
+            // These direct assignments are followed by the ApplyThreshold calls further
             // down, which pass the same thresholds again. The values set later by those calls are
             // the ones left on Default.
             privateBytesStress.MidValue.Threshold = 1 * MemorySize.GIGA;
@@ -175,7 +176,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             // Has the same byte-based scale and MEGA edit factor as PrivateUsage above.
-            descriptor.PaintStyle.MinScale = 500 * MemorySize.MEGA;
+            descriptor.PaintStyle.MinScale = 500 * ByteUnitScale;
             descriptor.PaintStyle.NumberFormat = "Bytes";
             descriptor.EditTresholdFactor = MemorySize.MEGA;
 
@@ -535,7 +536,7 @@ namespace CalnoRix.ZalriVio.Schema
 
             logonDurationOtherStress = descriptor.StressDescriptorEx.Default;
             logonDurationOtherStress.SeverityBy = CounterProperties.Current;
-            // Here DisableThresholds runs before the SetStessDurationThreshold calls. Whether the
+            // Here DisableThresholds runs before the ApplyThreshold calls. Whether the
             // 10 and 5 second levels end up enabled depends on what that helper does with its
             // flag.
             logonDurationOtherStress.DisableThresholds();
@@ -721,7 +722,7 @@ namespace CalnoRix.ZalriVio.Schema
             userInputDelayStress = descriptor.StressDescriptorEx.Default;
             userInputDelayStress.MidValue.Threshold = 400;
             // LoadValue 1 for mid and 2 for high matches the last argument used in the
-            // SetStessDurationThreshold calls, and the thresholds are given in milliseconds
+            // ApplyThreshold calls, and the thresholds are given in milliseconds
             // through TimeUnits. This is the only counter here that sets these values directly.
             userInputDelayStress.MidValue.LoadValue = 1;
             userInputDelayStress.MidValue.TimeUnits = TimeUnits.TimeUnits_Milliseconds;

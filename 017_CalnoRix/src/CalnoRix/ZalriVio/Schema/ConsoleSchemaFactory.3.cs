@@ -5,6 +5,7 @@ using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Configuration;
+using TimeUnits = CalnoRix.ZalriVio.Client.TimeUnits;
 
 namespace CalnoRix.ZalriVio.Schema
 {

@@ -4,6 +4,7 @@ using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Client;
 
 using ZalriVio.Common.Enums;
+using TimeUnits = CalnoRix.ZalriVio.Client.TimeUnits;
 
 namespace CalnoRix.ZalriVio.Schema
 {

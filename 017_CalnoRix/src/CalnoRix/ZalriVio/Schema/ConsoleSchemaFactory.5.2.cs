@@ -44,7 +44,7 @@ namespace CalnoRix.ZalriVio.Schema
             _counter.PaintStyle.NumberFormat = "#0\\%";
 
             // Every counter takes the descriptor's Default stress entry, which holds the medium
-            // (MidValue) and high (HighValue) conditions set by partialSetLoadConditionValue.
+            // (MidValue) and high (HighValue) conditions set by ApplyThreshold.
             _stress = _counter.StressDescriptorEx.Default;
             // Severity is taken from the raw Value, while the bar is painted from the same
             // property (see DisplayBy). The 90 and 80 thresholds therefore compare against the

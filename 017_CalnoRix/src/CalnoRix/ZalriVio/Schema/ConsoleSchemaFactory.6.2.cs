@@ -54,7 +54,7 @@ namespace CalnoRix.ZalriVio.Schema {
 			counter.PaintStyle.NumberFormat = "#0.#";
 			stress = counter.StressDescriptorEx.Default;
 			stress.SeverityBy = CounterProperties.PropId_E9111;
-			// These direct thresholds carry the same 1 and 2 that the GP calls below pass. Keep
+			// These direct thresholds carry the same 1 and 2 that the ApplyThreshold calls below pass. Keep
 			// both in step when tuning.
 			stress.MidValue.Threshold = 1;
 			stress.HighValue.Threshold = 2;
@@ -108,7 +108,7 @@ namespace CalnoRix.ZalriVio.Schema {
 			counter.PaintStyle.NumberFormat = "#0.#";
 			stress = counter.StressDescriptorEx.Default;
 			stress.SeverityBy = CounterProperties.PropId_E9111;
-			// Across every counter, HighValue gets 2 as the last GP argument and MidValue gets 1.
+			// Across every counter, HighValue gets 2 as the last ApplyThreshold argument and MidValue gets 1.
 			// Here the high limit, 5000, is twice the mid limit, 2500.
 			ApplyThreshold(stress.HighValue, true, 5000, 2);
 			ApplyThreshold(stress.MidValue, true, 2500, 1);

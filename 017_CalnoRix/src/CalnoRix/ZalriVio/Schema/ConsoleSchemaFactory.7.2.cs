@@ -46,7 +46,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
             // The scale floor is ten times MemorySize.MEGA, in the same byte unit as the value.
-            counterDescriptor.PaintStyle.MinScale = CalnoRix.ZalriVio.Common.MemorySize.MEGA * 10;
+            counterDescriptor.PaintStyle.MinScale = ByteUnitScale * 10;
             counterDescriptor.PaintStyle.NumberFormat = "Bytes";
 
             // Threshold edits for this byte counter are scaled by MemorySize.MEGA. A user entry of
@@ -59,15 +59,15 @@ namespace CalnoRix.ZalriVio.Schema
             // The single-argument overload is used here, so no explicit level or severity is
             // passed for the byte-size counters. The same pattern is repeated for every "Bytes"
             // metric below.
-            ApplyThreshold(s1.HighValue);
-            ApplyThreshold(s1.MidValue);
+            this.setSimpleThreshold(s1.HighValue);
+            this.setSimpleThreshold(s1.MidValue);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("Capacity");
             counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
-            counterDescriptor.PaintStyle.MinScale = CalnoRix.ZalriVio.Common.MemorySize.MEGA * 10;
+            counterDescriptor.PaintStyle.MinScale = ByteUnitScale * 10;
             counterDescriptor.PaintStyle.NumberFormat = "Bytes";
 
             counterDescriptor.EditTresholdFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA ;
@@ -75,15 +75,15 @@ namespace CalnoRix.ZalriVio.Schema
             var s2 = counterDescriptor.StressDescriptorEx.Default;
 
             s2.SeverityBy = CounterProperties.FreeSpace;
-            ApplyThreshold(s2.HighValue);
-            ApplyThreshold(s2.MidValue);
+            this.setSimpleThreshold(s2.HighValue);
+            this.setSimpleThreshold(s2.MidValue);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("CurrentSize");
             counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
-            counterDescriptor.PaintStyle.MinScale = CalnoRix.ZalriVio.Common.MemorySize.MEGA * 10;
+            counterDescriptor.PaintStyle.MinScale = ByteUnitScale * 10;
             counterDescriptor.PaintStyle.NumberFormat = "Bytes";
 
             counterDescriptor.EditTresholdFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA ;
@@ -91,15 +91,15 @@ namespace CalnoRix.ZalriVio.Schema
             var s3 = counterDescriptor.StressDescriptorEx.Default;
 
             s3.SeverityBy = CounterProperties.FreeSpace;
-            ApplyThreshold(s3.HighValue);
-            ApplyThreshold(s3.MidValue);
+            this.setSimpleThreshold(s3.HighValue);
+            this.setSimpleThreshold(s3.MidValue);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("CurrentSizeOs");
             counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
-            counterDescriptor.PaintStyle.MinScale = CalnoRix.ZalriVio.Common.MemorySize.MEGA * 10;
+            counterDescriptor.PaintStyle.MinScale = ByteUnitScale * 10;
             counterDescriptor.PaintStyle.NumberFormat = "Bytes";
 
             counterDescriptor.EditTresholdFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA ;
@@ -107,15 +107,15 @@ namespace CalnoRix.ZalriVio.Schema
             var s4 = counterDescriptor.StressDescriptorEx.Default;
 
             s4.SeverityBy = CounterProperties.FreeSpace;
-            ApplyThreshold(s4.HighValue);
-            ApplyThreshold(s4.MidValue);
+            this.setSimpleThreshold(s4.HighValue);
+            this.setSimpleThreshold(s4.MidValue);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("FsLogixDiskCompactedSize");
             counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
-            counterDescriptor.PaintStyle.MinScale = CalnoRix.ZalriVio.Common.MemorySize.MEGA * 10;
+            counterDescriptor.PaintStyle.MinScale = ByteUnitScale * 10;
             counterDescriptor.PaintStyle.NumberFormat = "Bytes";
 
             counterDescriptor.EditTresholdFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA ;
@@ -123,8 +123,8 @@ namespace CalnoRix.ZalriVio.Schema
             var s5 = counterDescriptor.StressDescriptorEx.Default;
 
             s5.SeverityBy = CounterProperties.FreeSpace;
-            ApplyThreshold(s5.HighValue);
-            ApplyThreshold(s5.MidValue);
+            this.setSimpleThreshold(s5.HighValue);
+            this.setSimpleThreshold(s5.MidValue);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("CurrentDiskQueueLength");
@@ -440,7 +440,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
-            counterDescriptor.PaintStyle.MinScale = CalnoRix.ZalriVio.Common.MemorySize.MEGA * 10;
+            counterDescriptor.PaintStyle.MinScale = ByteUnitScale * 10;
             counterDescriptor.PaintStyle.NumberFormat = "Bytes";
 
             // As with the other byte counters, threshold edits are scaled by MemorySize.MEGA.
@@ -449,8 +449,8 @@ namespace CalnoRix.ZalriVio.Schema
             var s25 = counterDescriptor.StressDescriptorEx.Default;
 
             s25.SeverityBy = CounterProperties.FreeSpace;
-            ApplyThreshold(s25.HighValue);
-            ApplyThreshold(s25.MidValue);
+            this.setSimpleThreshold(s25.HighValue);
+            this.setSimpleThreshold(s25.MidValue);
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("CurrentSizeVariancePercentage");

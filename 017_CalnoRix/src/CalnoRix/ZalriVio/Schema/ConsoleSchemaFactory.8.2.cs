@@ -456,7 +456,7 @@ namespace CalnoRix.ZalriVio.Schema
 
             // SSH enabled is configured in two ways. First the level properties are assigned
             // directly: high is turned off, and mid gets a threshold of 1 and a load value of 1.
-            // Then SetStressLevel is called for both levels. Because those calls run last,
+            // Then ApplyThreshold is called for both levels. Because those calls run last,
             // whatever they write replaces the direct assignments, so both steps must be kept
             // consistent.
             descriptor = new CounterDescriptor(Counter.SSHenabled);
