@@ -5,6 +5,7 @@ using CalnoRix.Common;
 using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.IcidentsTriggers;
+using IncidentsActions = CalnoRix.ZalriVio.Client.IcidentsTriggers.IncidentsActions;
 using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.FilterEditorInfos;

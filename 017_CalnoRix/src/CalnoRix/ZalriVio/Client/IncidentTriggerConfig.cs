@@ -225,7 +225,7 @@ namespace CalnoRix.ZalriVio.Client
 
         public bool IsScheduledTrigger
         {
-            get { return TriggerTypeEnum == eIncidentType.eScheduledTrigger; }
+            get { return TriggerTypeEnum == eIncidentType.Scheduled; }
         }
 
         /// <summary>
@@ -458,7 +458,7 @@ namespace CalnoRix.ZalriVio.Client
                     return ((DateTime)customAttr) != DateTime.MinValue;
 
                 // extracting numeric value if assigned
-                if (!PrimitiveTypeResolver.IsNumeric(customAttr) || !(Convert.ToInt32(customAttr) == -1))
+                if (!global::CalnoRix.Configuration.Security.ObjectTypeResolver.IsNumeric(customAttr) || !(Convert.ToInt32(customAttr) == -1))
                     return true;
                 return false;
             });

@@ -168,7 +168,7 @@ namespace CalnoRix.ZalriVio.Client.IcidentsTriggers
 
             // An OR group passes its outer AND group down, so narrowing under an OR still counts
             // toward that outer group.
-            FilterGroup nextAndAncestorGroup = currentGroup.Connective == (int)eFilterLogicalConnective.And
+            FilterGroup nextAndAncestorGroup = currentGroup.Connective == (int)IncidentsActions.eLogicalConnectives.And
                 ? currentGroup
                 : andAncestorGroup;
 
@@ -220,7 +220,7 @@ namespace CalnoRix.ZalriVio.Client.IcidentsTriggers
             // With a negated condition, the logic is reversed: excluding every type except
             // Information or Verbose still matches them, so any negated EntryType test that names
             // neither type is counted.
-            if (filterNodeDescriptor.Negation == (int)eFilterNegation.EqualsTo)
+            if (filterNodeDescriptor.Negation == (int)IncidentsActions.eLogicalNegation.Is)
             {
                 return expression.Contains("Information") ||
                        expression.Contains("Verbose");
