@@ -44,7 +44,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers.ScheduledProperti
             // Only the lists for the chosen mode are built. In BY_DAYS mode Weeks and WeekDays
             // stay null, and otherwise MonthlyDays stays null. Code that reads them must check
             // MonthlyBy first, as GetScheduleDescription does.
-            if (MonthlyBy.Equals(MonthlyBy.BY_DAYS))
+            if (MonthlyBy.Equals(MonthlyBy.Days))
             {
                 SetMonthlyDays((eDateInternalFlags)scheduleSettings.MonthlyDays);
             }
@@ -241,7 +241,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers.ScheduledProperti
             month = dateTime.Month;
             switch (MonthlyBy)
             {
-                case MonthlyBy.BY_DAYS:
+                case MonthlyBy.Days:
                     return GetDateByDays(dateTime, numOfDaysInMonth, out day);
                 default:
                     {
@@ -589,7 +589,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers.ScheduledProperti
             {
                 string monthsText = GetMonths();
 
-                if (MonthlyBy.Equals(MonthlyBy.BY_DAYS))
+                if (MonthlyBy.Equals(MonthlyBy.Days))
                 {
                     string daysText = GetDays();
                     generateText = "At " + StartTime.ToShortTimeString() + " on day/s: " + daysText +
