@@ -268,7 +268,7 @@ namespace CalnoRix.Configuration.Convertes
 
 					if (!ropt.Atomic)
 					{
-						if (ropt.GetChildren().Count > 1 || qryOperator == eQueryOperator.not)
+						if (ropt.GetChildren().Count > 1 || qryOperator == eQueryOperator.Not)
 						{
 							condList.Enqueue(new LDAPTreeItem(true, qryOperator));
 						}
@@ -294,7 +294,7 @@ namespace CalnoRix.Configuration.Convertes
 		{
 			switch (parentOpt.Operator)
 			{
-				case eQueryOperator.none:
+				case eQueryOperator.None:
 					if (parentOpt.Atomic)
 					{
 						condList.Enqueue(new LDAPTreeItem(parentOpt.sAttribute, parentOpt.sComparableValue, parentOpt.eComparationOperator));
@@ -302,15 +302,15 @@ namespace CalnoRix.Configuration.Convertes
 
 				break;
 
-				case eQueryOperator.and:
+				case eQueryOperator.And:
 					WapFilters(condList, eLogicalConnectives.And, fdParent);
 				break;
 
-				case eQueryOperator.or:
+				case eQueryOperator.Or:
 					WapFilters(condList, eLogicalConnectives.Or, fdParent);
 				break;
 
-				case eQueryOperator.not:
+				case eQueryOperator.Not:
 
 					if (condList.Count > 0 )
 					{
@@ -362,13 +362,13 @@ namespace CalnoRix.Configuration.Convertes
 		{
 			// Collection markers become collection nodes; anything else becomes a condition on the
 			// item name.
-			eLogicalNegation Negation = (olci.Not ? eLogicalNegation.True : eLogicalNegation.False);
+			eLogicalNegation Negation = (olci.Not ? eLogicalNegation.IsNot : eLogicalNegation.Is);
 
 			if (olci.CollectionItem)
 			{
 				// Assigning fdParent only changes the local parameter, so later items still attach
 				// to the caller's parent rather than inside the new collection.
-				fdParent = CreateCollectionFilter(Negation, olci.CollectionOperator == eQueryOperator.or ? eLogicalConnectives.Or : eLogicalConnectives.And, fdParent);
+				fdParent = CreateCollectionFilter(Negation, olci.CollectionOperator == eQueryOperator.Or ? eLogicalConnectives.Or : eLogicalConnectives.And, fdParent);
 				return;
 			}
  
