@@ -66,20 +66,6 @@ namespace System
             }
         }
 
-        /// <summary>
-        /// Adds those of the items that are not null, in their order.
-        /// </summary>
-        public static void AddNonNullItems<T>(this List<T> list, params T[] items) where T : class
-        {
-            foreach (var item in items)
-            {
-                if (item != null)
-                {
-                    list.Add(item);
-                }
-            }
-        }
-
         public static Nullable<T> ToNullable<T>(this object dbValue) where T : struct
         {
             // Unboxing needs the exact boxed type: a boxed long with T = int throws
@@ -121,11 +107,6 @@ namespace System
         public static string ConvertToYesNo(this bool value)
         {
             return value ? "Yes" : "No";
-        }
-
-        public static string Description(this Enum value)
-        {
-            return CalnoRix.Common.EnumUtils.GetDescription(value);
         }
 
         public static IEnumerable<T> Randomize<T>(this IEnumerable<T> source)
