@@ -12,6 +12,7 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.DataContracts;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonConvertors;
 using CalnoRix.ZalriVio.Client.Presets;
 using CalnoRix.ZalriVio.Schema.Properties;
+using paClient.ClusterMonitor.Client;
 
 namespace FolderTreeSync
 {

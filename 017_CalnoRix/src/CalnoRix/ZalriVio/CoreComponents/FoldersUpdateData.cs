@@ -4,6 +4,7 @@ using System.Linq;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.Folders;
+using InformationSources = CalnoRix.ZalriVio.Client.InformationSources;
 
 
 namespace CalnoRix.ZalriVio.CoreComponents

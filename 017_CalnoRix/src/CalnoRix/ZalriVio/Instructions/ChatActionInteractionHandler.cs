@@ -35,7 +35,7 @@ namespace CalnoRix.ZalriVio.Instructions
         /// </summary>
         public void Abort(paAction oAction)
         {
-            if (oAction.eExecutionStatus != eActionState.iDone)
+            if (oAction.eExecutionStatus != eActionState.Done)
             {
                 oAction.SetProperty(ChatProperties.type, ChatMessageTypes.WriteMessage.Description());
                 oAction.SetProperty(ChatProperties.chatMessage, "Moderator disconnected");

@@ -45,6 +45,14 @@ namespace CalnoRix.ZalriVio.Schema.Properties
             }
         }
 
+        /// <summary>
+        /// The named property, or null when the record has no such field.
+        /// </summary>
+        public RecordProperty GetProperty(string name)
+        {
+            return this[name];
+        }
+
         public int Count
         {
             get
