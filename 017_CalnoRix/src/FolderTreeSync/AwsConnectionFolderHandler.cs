@@ -82,7 +82,7 @@ namespace FolderTreeSync
                 item.AccountName,
                 item.RunActionUserID,
                 item.LastChangeSet,
-                ModelMapping.ToAzureRegionModels(item.ConnectVia),
+                ModelMapping.ToDataCollectorModels(item.ConnectVia),
                 item.KeyChainId, item.AwsConnectionType
             );
         }

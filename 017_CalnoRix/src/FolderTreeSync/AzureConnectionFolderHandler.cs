@@ -68,7 +68,7 @@ namespace FolderTreeSync
             long lastChangeSet = item.LastChangeSet;
             CalnoRix.ZalriVio.Client.ProxySettingsConfigElement proxySettings = item.ProxySettings;
             ZalriVio.ConfigurationModels.Models.SharedModels.ProxySettingsModel proxySettingsModel = proxySettings == null ? null : ModelExtensions.ToProxySettingsModel(proxySettings);
-            IReadOnlyCollection<ZalriVio.ConfigurationModels.Models.SharedModels.DataCollectorSettingsModel> dataCollectors = ModelMapping.ToAzureRegionModels(item.ConnectVia);
+            IReadOnlyCollection<ZalriVio.ConfigurationModels.Models.SharedModels.DataCollectorSettingsModel> dataCollectors = ModelMapping.ToDataCollectorModels(item.ConnectVia);
             int connectionType = item.AzureConnectionType;
             string keyChainId = item.KeyChainId;
             IReadOnlyCollection<string> keyChainIds = item.KeyChainIdCollection;
@@ -163,7 +163,7 @@ namespace FolderTreeSync
             Dictionary<string, CalnoRix.ZalriVio.Client.InformationSources.ExtensionConnectionSettingsChangedEventArgs> changes = new Dictionary<string, CalnoRix.ZalriVio.Client.InformationSources.ExtensionConnectionSettingsChangedEventArgs>();
             foreach (CalnoRix.Configuration.ConfigurationElementUpdateEventArgs update in updateArgs.GetCategoryUpdates("AzureConnection"))
             {
-                if (update.UpdateType == CalnoRix.Configuration.UpdateRequestType.ItemModified)
+                if (update.UpdateType == CalnoRix.Configuration.UpdateRequestType.Update)
                 {
                     CalnoRix.ZalriVio.Client.Folders.cuAzureConnectionTreeItem connectionItem = update.ElementObject as CalnoRix.ZalriVio.Client.Folders.cuAzureConnectionTreeItem;
                     if (connectionItem != null)

@@ -20,7 +20,7 @@ namespace FolderTreeSync
 
         public override IEnumerable<FolderItemType> SupportedItemTypes
         {
-            get { yield return FolderItemType.Hypervisor; }
+            get { yield return FolderItemType.HypervisorConnection; }
         }
 
         public override void ApplyConfiguration(cuFolderTreeConfiguration cuFolderTreeConfiguration)

@@ -74,7 +74,7 @@ namespace FolderTreeSync
 
         protected override FolderItemModel ConvertToModel(cuLinuxDCConnectionTreeItem item)
         {
-            return new LinuxDCConnectionModel(item.ParentGuid, item.sName, item.Description, item.ObjectGuid, item.ExcludeFromMonitor, item.SiteId, item.Weight, item.PreferredWeight, ModelMapping.GetViewPresets(item), item.OverridePresets, item.FolderType, item.LastChangeSet, item.UserName, item.KeyChainId, ModelMapping.ToAzureRegionModels(item.ConnectVia));
+            return new LinuxDCConnectionModel(item.ParentGuid, item.sName, item.Description, item.ObjectGuid, item.ExcludeFromMonitor, item.SiteId, item.Weight, item.PreferredWeight, ModelMapping.GetViewPresets(item), item.OverridePresets, item.FolderType, item.LastChangeSet, item.UserName, item.KeyChainId, ModelMapping.ToDataCollectorModels(item.ConnectVia));
         }
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace FolderTreeSync
             ToDataCollectorModels(
                 this KeyedConfigurationCollection<HypervisorConnectViaSettings> connectVia)
             => connectVia?.Values.Select(
-                    x => new DataCollectorSettingsModel(x.ObjectGuid, x.DisplayName, x.OptionsFlags, x.Priority)).ToList();
+                    x => new DataCollectorSettingsModel(x.ObjectGuid, x.DisplayName, (ZalriVio.Common.Enums.HypervisorConnectViaOptions)x.OptionsFlags, x.Priority)).ToList();
 
         /// <summary>
         /// Exclusions may come back null if the collection is null. A null settings object throws
@@ -104,7 +104,7 @@ namespace FolderTreeSync
                 treeItem.SiteId,
                 treeItem.Weight,
                 treeItem.PreferredWeight,
-                treeItem.GetViewPresets(),
+                GetViewPresets(treeItem),
                 treeItem.OverridePresets,
                 treeItem.FolderType,
                 treeItem.HyperObjectKey,
@@ -152,7 +152,7 @@ namespace FolderTreeSync
                 treeItem.SiteId,
                 treeItem.Weight,
                 treeItem.PreferredWeight,
-                treeItem.GetViewPresets(),
+                GetViewPresets(treeItem),
                 treeItem.OverridePresets,
                 treeItem.FolderType,
                 treeItem.HyperObjectKey,
@@ -190,13 +190,13 @@ namespace FolderTreeSync
             treeItem.iPort,
             treeItem.NetBios,
             treeItem.DomainDnsName,
-            treeItem.eDeploymentStatus,
+            (ZalriVio.Common.Enums.MachineDeploymentStatus)treeItem.eDeploymentStatus,
             (ZalriVio.Common.Enums.FrameworkVersion) treeItem.FrameworkTypeCode,
             treeItem.FrameworkVersionSP,
             treeItem.FrameworkReleaseNumber,
             treeItem.UserName,
             treeItem.KeyChainItemKey,
-            treeItem.ComputerType,
+            (ZalriVio.Common.Enums.ComputerType)treeItem.ComputerType,
             treeItem.ExtensionGuid,
             treeItem.Id,
             treeItem.OutboundReadySqn,

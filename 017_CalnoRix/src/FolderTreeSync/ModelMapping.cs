@@ -272,13 +272,13 @@ namespace FolderTreeSync
             treeItem.iPort = model.Port;
             treeItem.NetBios = model.NetBios;
             treeItem.DomainDnsName = model.DomainDnsName;
-            treeItem.eDeploymentStatus = model.DeploymentStatus;
+            treeItem.eDeploymentStatus = (CalnoRix.ZalriVio.Client.MachineDeploymentStatus)model.DeploymentStatus;
             treeItem.FrameworkTypeCode = (int)model.FrameworkVersion;
             treeItem.FrameworkVersionSP = model.FrameworkVersionSP;
             treeItem.FrameworkReleaseNumber = model.FrameworkReleaseNumber;
             treeItem.UserName = model.UserName;
             treeItem.KeyChainItemKey = model.KeyChainItemKey;
-            treeItem.ComputerType = model.ComputerType;
+            treeItem.ComputerType = (CalnoRix.ZalriVio.Client.ComputerType)model.ComputerType;
             treeItem.ExtensionGuid = model.ExtensionGuid;
             treeItem.Id = model.Id;
             treeItem.OutboundReadySqn = model.OutboundReadySqn;
@@ -373,7 +373,7 @@ namespace FolderTreeSync
             {
                 c.ObjectGuid = v.ObjectGuid;
                 c.DisplayName = v.DisplayName;
-                c.OptionsFlags = v.Flags;
+                c.OptionsFlags = (HypervisorConnectViaOptions)v.Flags;
                 c.Priority = v.Priority;
             });
 

@@ -88,7 +88,7 @@ namespace FolderTreeSync
                 treeItem.Protocol,
                 treeItem.UserName,
                 treeItem.RunActionUserID,
-                ModelMapping.ToAzureRegionModels(treeItem.ConnectVia),
+                ModelMapping.ToDataCollectorModels(treeItem.ConnectVia),
                 treeItem.KeyChainId);
         }
 
@@ -151,7 +151,7 @@ namespace FolderTreeSync
             foreach (var netScalerConnectionUpdate in attribsArgs.GetCategoryUpdates("NetScalerConnection"))
             {
                 // Connection Details updates
-                if (netScalerConnectionUpdate.UpdateType == UpdateRequestType.Attribute)
+                if (netScalerConnectionUpdate.UpdateType == UpdateRequestType.Update)
                 {
                     var connectionObj = netScalerConnectionUpdate.ElementObject as cuNetScalerConnectionTreeItem;
                     // Items added in this same update are skipped, because adding them already

@@ -169,7 +169,7 @@ namespace FolderTreeSync
             var jsonOptions = QueryRequestExtensions.EnsureOptions(queryJsonRequest);
 
             // Every page's min and max values are localized using this one sort field.
-            var queryName = QueryParamsExtensions.GetSortFieldOrDefault(queryParams);
+            var queryName = QueryParamsExtensions.ExtractSortField(queryParams);
             // Min or Max may be missing on a page; the null then passes through unchanged as the
             // value.
             DatasetPageInfoDataContract MapPageInfo(DatasetPageInfo p) =>
@@ -195,7 +195,7 @@ namespace FolderTreeSync
         private static object ReturnValueOfPropertyWithLocalizedAbsoluteNames(object value, QueryJsonOptions localizationOptions, string tableName, string tableInformalName)
         {
             return ComparableValueExtensions
-                .TryGetComparableValue(value, localizationOptions, tableName, tableInformalName, out var localized)
+                .TryExtractComparableValue(value, localizationOptions, tableName, tableInformalName, out var localized)
                 ? localized
                 : value;
         }

@@ -74,7 +74,7 @@ namespace FolderTreeSync
             string runActionUserID = item.RunActionUserID;
             long lastChangeSet = item.LastChangeSet;
             ZalriVio.Common.Enums.ExtensionTypes eXDFolderTypes = item.eXDFolderTypes;
-            IReadOnlyCollection<DataCollectorSettingsModel> dataCollectors = ModelMapping.ToAzureRegionModels(item.ConnectVia);
+            IReadOnlyCollection<DataCollectorSettingsModel> dataCollectors = ModelMapping.ToDataCollectorModels(item.ConnectVia);
             cuHypervisorAttributes xenDesktopAttributes = item.XenDesktopAttributes;
             HypervisorAttributesModel hypervisorAttributesModel = (xenDesktopAttributes == null) ? null : ModelMapping.ToHypervisorAttributesModel(xenDesktopAttributes);
             KeyedConfigurationCollection<FailOverItem> failOverList = item.FailOverList;
@@ -331,7 +331,7 @@ namespace FolderTreeSync
             {
                 // Only Modify updates of the connection element itself count here. Add and remove
                 // are handled through the item add and removal paths.
-                if (connectionUpdate.UpdateType == UpdateRequestType.Modify)
+                if (connectionUpdate.UpdateType == UpdateRequestType.Update)
                 {
                     cuXDSiteConnectionItem siteItem = connectionUpdate.ElementObject as cuXDSiteConnectionItem;
                     if (siteItem != null)
@@ -368,7 +368,7 @@ namespace FolderTreeSync
             }
             foreach (ConfigurationElementUpdateEventArgs failoverUpdate in updateArgs.GetCategoryUpdates("XenDesktopFailOver"))
             {
-                cuXDSiteConnectionItem siteItem = ConfigManager.GetElementInstance<cuXDSiteConnectionItem>(failoverUpdate.ElementInfo);
+                cuXDSiteConnectionItem siteItem = ConfigManager.GetElementInstance<cuXDSiteConnectionItem>(failoverUpdate.ElementObjectInfo);
                 if (siteItem != null && !updateData.IsJustAdded(siteItem.ObjectGuid))
                 {
                     string objectGuid = siteItem.ObjectGuid;
@@ -402,7 +402,7 @@ namespace FolderTreeSync
                     }
                     else
                     {
-                        ConfigurationElementInfo elementInfo = uagUpdate.ElementInfo;
+                        ConfigurationElementInfo elementInfo = uagUpdate.ElementObjectInfo;
                         while (elementInfo != null && siteItem == null)
                         {
                             cuXDSiteConnectionItem instanceItem = elementInfo.Instance as cuXDSiteConnectionItem;

@@ -34,6 +34,11 @@ namespace CalnoRix.Configuration
 
         public UpdateSource UpdateSource { get; set; }
 
+        /// <summary>
+        /// True when the update is the service's response to a change sent from here.
+        /// </summary>
+        public bool IsResponse => UpdateSource == UpdateSource.Response;
+
         public ElementUpdateErrorDescription ErrorDescriptor { get; set; }
 
         public List<ConfigurationElementUpdateEventArgs> ImplicitUpdates { get; set; }

@@ -65,7 +65,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
         private static ComputerDownSettingsModel ToCoreModel(this ComputerDownSettings legacyModel) => legacyModel == null ? null : new ComputerDownSettingsModel(legacyModel.ReasonEnum, legacyModel.TriggerMDT);
         private static SessionStateChangedSettingsModel ToCoreModel(this SessionStateChangedSettings legacyModel) => legacyModel == null ? null : new SessionStateChangedSettingsModel(legacyModel.FromSateEnum, legacyModel.ToStateEnum, legacyModel.TriggerMDT);
         private static StressRecordTriggerSettingsModel ToCoreModel(this StressRecordTriggerSettings legacyModel) => legacyModel == null ? null : new StressRecordTriggerSettingsModel(legacyModel.TriggerStressLevelEnum, legacyModel.TriggerStressMDT, legacyModel.TriggerStressRecordTypeEnum);
-        private static AdvancedTriggerSettingsModel ToCoreModel(this AdvancedTriggerSettings legacyModel) => legacyModel == null ? null : new AdvancedTriggerSettingsModel(legacyModel.TriggerStressRecordTypeEnum, legacyModel.TriggerStressMDT, legacyModel.FromFilter, legacyModel.IncludeComputers, legacyModel.TimeUnitsEnum);
+        private static AdvancedTriggerSettingsModel ToCoreModel(this AdvancedTriggerSettings legacyModel) => legacyModel == null ? null : new AdvancedTriggerSettingsModel(legacyModel.TriggerStressRecordTypeEnum, legacyModel.TriggerStressMDT, legacyModel.FromFilter, legacyModel.IncludeComputers, (global::ZalriVio.Common.Enums.TimeUnits)legacyModel.TimeUnitsEnum);
 
         /// <summary>
         /// Returns a core schedule trigger settings model with the data of <paramref name="legacyModel"/>.
@@ -80,7 +80,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
 
             return new ScheduleTriggerSettingsModel(
                 legacyModel.ScheduleTypeEnum,
-                legacyModel.TimeUnitsEnum,
+                (global::ZalriVio.Common.Enums.TimeUnits)legacyModel.TimeUnitsEnum,
                 legacyModel.TriggerStressMDT,
                 legacyModel.TriggerRecordTypeEnum,
                 legacyModel.StartTime,
@@ -88,7 +88,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
                 legacyModel.Interval,
                 legacyModel.WeeklyDays.ToCoreModel(),
                 legacyModel.monthlyBy,
-                legacyModel.MonthlyDaysEnum,
+                (global::ZalriVio.Common.Enums.eDateInternalFlags)legacyModel.MonthlyDaysEnum,
                 legacyModel.WeeksEnum,
                 legacyModel.MonthsEnum);
         }
@@ -294,7 +294,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
             legacyModel.TriggerStressRecordTypeEnum = coreModel.TriggerStressRecordType;
             legacyModel.FromFilter = coreModel.FromFilter;
             legacyModel.IncludeComputers = coreModel.IncludeComputers;
-            legacyModel.TimeUnitsEnum = coreModel.TimeUnits;
+            legacyModel.TimeUnitsEnum = (TimeUnits)coreModel.TimeUnits;
         }
 
         /// <summary>
@@ -318,7 +318,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
             }
 
             legacyModel.ScheduleTypeEnum = coreModel.ScheduleType;
-            legacyModel.TimeUnitsEnum = coreModel.TimeUnits;
+            legacyModel.TimeUnitsEnum = (TimeUnits)coreModel.TimeUnits;
             legacyModel.TriggerStressMDT = coreModel.TriggerStressMdt;
             legacyModel.TriggerRecordTypeEnum = coreModel.TriggerRecordType;
             legacyModel.StartTime = coreModel.StartTime;
@@ -328,7 +328,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
             // core model throws an ArgumentException from ToDictionary.
             legacyModel.WeeklyDays = ChangesetMerger.SyncFromDictionary(legacyModel.WeeklyDays, coreModel.WeeklyDays?.ToDictionary(static x => x.Day.ToString(), static x => x), static (l, _, value) => l.FillFromCoreModel(value));
             legacyModel.monthlyBy = coreModel.MonthlyBy;
-            legacyModel.MonthlyDaysEnum = coreModel.MonthlyDays;
+            legacyModel.MonthlyDaysEnum = (eDateInternalFlags)coreModel.MonthlyDays;
             legacyModel.WeeksEnum = coreModel.Weeks;
             legacyModel.MonthsEnum = coreModel.Months;
         }
