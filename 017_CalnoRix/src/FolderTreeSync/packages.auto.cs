@@ -30,5 +30,16 @@ namespace FolderTreeSync
 			}
 			return result;
 		}
+		/// <summary>
+		/// As ToKeyedCollection, but a null sequence gives a null collection rather than an empty one.
+		/// </summary>
+		public static CalnoRix.Configuration.KeyedConfigurationCollection<TItem> ToConfigurationDictionaryNullable<TItem>(this IEnumerable<TItem> items) where TItem : CalnoRix.Configuration.IKeyedItem
+		{
+			return items?.ToKeyedCollection();
+		}
+		public static TCollection ToConfigurationDictionaryNullable<TCollection, TItem>(this IEnumerable<TItem> items) where TCollection : CalnoRix.Configuration.KeyedConfigurationCollection<TItem>, new() where TItem : CalnoRix.Configuration.IKeyedItem
+		{
+			return items?.ToKeyedCollection<TCollection, TItem>();
+		}
 	}
 }

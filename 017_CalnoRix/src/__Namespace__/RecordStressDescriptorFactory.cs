@@ -1,6 +1,7 @@
 using System.Linq;
 using ZalriVio.ConfigurationModels.Models.Stress;
 using CalnoRix.ZalriVio.Client;
+using FolderTreeSync;
 
 namespace __Namespace__
 {
@@ -46,7 +47,7 @@ namespace __Namespace__
             return new CounterThresholdDescriptor {
                 Threshold = model.Threshold,
                 DurationInSeconds = model.DurationInSeconds,
-                TimeUnits = model.TimeUnits,
+                TimeUnits = (TimeUnits)model.TimeUnits,
                 LoadValue = model.LoadValue,
                 Enabled = model.Enabled,
             };

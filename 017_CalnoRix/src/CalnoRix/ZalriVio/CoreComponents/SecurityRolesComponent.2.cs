@@ -135,7 +135,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
             {
                 foreach (var update in e.GetCategoryUpdates(nameof(SecurityPolicyRoleConfig.SecurityPolicyRoleName)))
                 {
-                    var roleConfig = update.ElementInfo.ParentElement.Instance as SecurityPolicyRoleConfig;
+                    var roleConfig = update.ElementObjectInfo.ParentElement.Instance as SecurityPolicyRoleConfig;
                     if (roleConfig != null)
                     {
                         // Later updates for the same role id overwrite earlier ones, so each role
@@ -154,7 +154,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
                     }
 
                     // An update on a nested element is attributed to the role that owns it.
-                    var ownerConfig = update.ElementInfo.ParentElement.InstanceOwner as SecurityPolicyRoleConfig;
+                    var ownerConfig = update.ElementObjectInfo.ParentElement.InstanceOwner as SecurityPolicyRoleConfig;
                     if (ownerConfig != null)
                     {
                         changedRoles[ownerConfig.RoleId] = IsRemoved(ownerConfig, update.UpdateType);
