@@ -12,6 +12,7 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.DataContracts;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonConvertors;
 using CalnoRix.ZalriVio.Client.Presets;
 using CalnoRix.ZalriVio.Schema.Properties;
+using paClient.ClusterMonitor.Client;
 
 namespace FolderTreeSync
 {
@@ -168,7 +169,7 @@ namespace FolderTreeSync
             var jsonOptions = QueryRequestExtensions.EnsureOptions(queryJsonRequest);
 
             // Every page's min and max values are localized using this one sort field.
-            var queryName = QueryParamsExtensions.GetSortFieldOrDefault(queryParams);
+            var queryName = QueryParamsExtensions.ExtractSortField(queryParams);
             // Min or Max may be missing on a page; the null then passes through unchanged as the
             // value.
             DatasetPageInfoDataContract MapPageInfo(DatasetPageInfo p) =>
@@ -194,7 +195,7 @@ namespace FolderTreeSync
         private static object ReturnValueOfPropertyWithLocalizedAbsoluteNames(object value, QueryJsonOptions localizationOptions, string tableName, string tableInformalName)
         {
             return ComparableValueExtensions
-                .TryGetComparableValue(value, localizationOptions, tableName, tableInformalName, out var localized)
+                .TryExtractComparableValue(value, localizationOptions, tableName, tableInformalName, out var localized)
                 ? localized
                 : value;
         }
