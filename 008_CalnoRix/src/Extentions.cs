@@ -11,15 +11,6 @@ namespace CalnoRix
 
     public static class Extentions
     {
-        /// <summary>
-        /// The text of the enum value's DescriptionAttribute, or its name when it has none.
-        /// </summary>
-        public static string Description(this Enum value)
-        {
-            var field = value.GetType().GetField(value.ToString());
-            var attribute = field == null ? null : (System.ComponentModel.DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(System.ComponentModel.DescriptionAttribute));
-            return attribute?.Description ?? value.ToString();
-        }
         public static T XmlToObject<T>(this string xml)
         {
             var ser = new System.Runtime.Serialization.DataContractSerializer(typeof(T));

@@ -273,14 +273,12 @@ namespace FolderTreeSync
             treeItem.NetBios = model.NetBios;
             treeItem.DomainDnsName = model.DomainDnsName;
             treeItem.eDeploymentStatus = (MachineDeploymentStatus)model.DeploymentStatus;
-            treeItem.eDeploymentStatus = (CalnoRix.ZalriVio.Client.MachineDeploymentStatus)model.DeploymentStatus;
             treeItem.FrameworkTypeCode = (int)model.FrameworkVersion;
             treeItem.FrameworkVersionSP = model.FrameworkVersionSP;
             treeItem.FrameworkReleaseNumber = model.FrameworkReleaseNumber;
             treeItem.UserName = model.UserName;
             treeItem.KeyChainItemKey = model.KeyChainItemKey;
             treeItem.ComputerType = (ComputerType)model.ComputerType;
-            treeItem.ComputerType = (CalnoRix.ZalriVio.Client.ComputerType)model.ComputerType;
             treeItem.ExtensionGuid = model.ExtensionGuid;
             treeItem.Id = model.Id;
             treeItem.OutboundReadySqn = model.OutboundReadySqn;
