@@ -89,7 +89,7 @@ namespace FolderTreeSync
             {
                 Threshold = thresholdModel.Threshold,
                 DurationInSeconds = thresholdModel.DurationInSeconds,
-                TimeUnits = (TimeUnits)thresholdModel.TimeUnits,
+                TimeUnits = thresholdModel.TimeUnits,
                 LoadValue = thresholdModel.LoadValue,
                 Enabled = thresholdModel.Enabled
             };
