@@ -222,6 +222,18 @@ namespace CalnoRix.ZalriVio.Instructions
             SBAInstructionRemoved?.Invoke(this, new SBAInstructionEventArgs(oInstruction.InstructionInfo, eSBAUpdateType.SBAInstructionRemoved));
         }
 
+        /// <summary>
+        /// Adds (or replaces) a custom instruction in the catalogue, which saves it to the plug-in
+        /// file; an id of a built-in instruction is left as it is.
+        /// </summary>
+        public void AddInstruction(InstructionInfo oInfo)
+        {
+            lock (_lock)
+            {
+                Instructions.AddInstruction(oInfo);
+            }
+        }
+
         private Instruction PutInstruction(InstructionInfo oInfo)
         {
             Instruction oInstruction = new Instruction(oInfo);
@@ -231,6 +243,29 @@ namespace CalnoRix.ZalriVio.Instructions
             }
 
             return oInstruction;
+        }
+
+        /// <summary>
+        /// Gets the instructions that may run on any of the entities of the filter (a mask of
+        /// entity bits).
+        /// </summary>
+        public List<Instruction> GetInstructions(long filter)
+        {
+            lock (_lock)
+            {
+                return Instructions.GetInstructions((uint)filter);
+            }
+        }
+
+        /// <summary>
+        /// Gets the procedures that may run on any of the entities of the filter.
+        /// </summary>
+        public List<ProcedureConfig> GetProcedures(long filter)
+        {
+            lock (_lock)
+            {
+                return Procedures.GetProcedures((uint)filter);
+            }
         }
 
         /// <summary>

@@ -411,6 +411,9 @@ namespace paConsole.UI.ucMainViewTreeSystem
 namespace paCore
 {
 }
+namespace paCore.Utilities
+{
+}
 namespace paGUITools
 {
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 using CalnoRix.ZalriVio.Client.Adapters;
-using CalnoRix.ZalriVio.Client.Controllers.InstalledSoftwareInstructions;
+using paConsole.UI.Instructions.InstalledSoftwareInstructions;
 using CalnoRix.General;
 
 namespace CalnoRix.ZalriVio.Instructions

@@ -42,6 +42,8 @@ namespace paConsole.UI.Hypervisors
             }
         }
 
+        static Image SuccessfullTest, FailedTest, TestInProgress, Warning;
+
         /// <summary>
         /// The icons are loaded once and shared by every instance.
         /// </summary>

@@ -14,6 +14,11 @@ namespace CalnoRix.ZalriVio.Client
         /// </summary>
         private int m_iPort = 40706;
 
+        /// <summary>
+        /// The state icons, set once by the console's setup item and shared by every item.
+        /// </summary>
+        public static System.Drawing.Image IMAGE_SUCCESS, IMAGE_FAILURE, IMAGE_SKIP, IMAGE_INPROGRESS, IMAGE_SUCCESS_INSTALL, IMAGE_FAILURE_INSTALL;
+
         private bool m_bAborted;
         private eTestState m_serviceExistanceState;
         private eTestState m_pingState;

@@ -203,7 +203,7 @@ namespace CalnoRix.ZalriVio.ScriptBasedActions.UI
             }
 
             Entity = entity;
-            FieldDescriptor = ZalriVioSchemaFactory.Schema.GetField(entity, fieldName);
+            FieldDescriptor = ZalriVioSchemaFactory.Schema.GetField(ZalriVioSchema.EntityTypeToTableName(entity), fieldName);
 
             // If the schema doesn't know the field, the entity is cleared and the caption stays as
             // it was.
