@@ -25,6 +25,7 @@ namespace CalnoRix.ZalriVio.Instructions
         private ProcedureCollection _procedures;
         private IInstructionImageProvider _imageProvider;
         private IInsructionManager _manager;
+        private IInstructionsService _service;
 
         /// <summary>
         /// Raised when an atomic action of a procedure ends with an error.
@@ -296,6 +297,23 @@ namespace CalnoRix.ZalriVio.Instructions
         public void RegisterManager(IInsructionManager oManager)
         {
             _manager = oManager;
+        }
+
+        /// <summary>
+        /// The cloud instructions service, once its provider has found and registered it; null
+        /// until then.
+        /// </summary>
+        public IInstructionsService InstructionsService
+        {
+            get { return _service; }
+        }
+
+        /// <summary>
+        /// Sets the instructions service that InstructionsService returns.
+        /// </summary>
+        public void RegisterService(IInstructionsService oService)
+        {
+            _service = oService;
         }
 
         /// <summary>

@@ -28,6 +28,8 @@ namespace CalnoRix.Tests.Instructions
                 Known[descriptor.Name].ProviderDescription = descriptor;
                 return Known[descriptor.Name];
             }
+            public string[] EnumNetworkMachines() { return new List<string>(Known.Keys).ToArray(); }
+            public ProviderDescriptor[] EnumMachineUsers() { return new ProviderDescriptor[0]; }
         }
 
         private static InstalledSoftwareInfo Program(string name, string version)

@@ -7,6 +7,7 @@ namespace CalnoRix.InstalledSoftwareControllerShared
     public class InstalledSoftwareInfo
     {
         public string UniqueName { get; set; }
+        public string Name { get; set; }
         public string Program { get; set; }
         public string Publisher { get; set; }
         public string Version { get; set; }
@@ -16,5 +17,10 @@ namespace CalnoRix.InstalledSoftwareControllerShared
         public string Location { get; set; }
         public string UninstallString { get; set; }
         public string ModifyString { get; set; }
+
+        /// <summary>
+        /// The machine (or user of a machine) the entry was read from.
+        /// </summary>
+        public Dashboards.Shared.ProviderDescriptor Machine { get; set; }
     }
 }

@@ -7,7 +7,7 @@ namespace paConsole.UI.Wizards
         public DataGridViewProgressBarColumn()
         {
             // The grid clones this template for each new row's cell.
-            this.CellTemplate = new DataGridViewProgressBarCell();
+            this.CellTemplate = new DataGridViewProgressCell();
             this.ReadOnly = true;
 
         }
