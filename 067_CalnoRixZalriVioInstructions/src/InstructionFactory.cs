@@ -157,6 +157,27 @@ namespace CalnoRix.ZalriVio.Instructions
             return Instructions.TryGetValue(sInstructionId, out oInstruction);
         }
 
+        /// <summary>
+        /// The instructions that may run on at least one of the given entity types.
+        /// </summary>
+        public List<Instruction> GetInstructionsByEntity(EntityTypeSet entityTypes)
+        {
+            List<Instruction> ia = new List<Instruction>();
+            foreach (Instruction oInstruction in Instructions.Values)
+            {
+                foreach (eEntityType type in oInstruction.AllowedEntityTypes)
+                {
+                    if (entityTypes.Contains(type))
+                    {
+                        ia.Add(oInstruction);
+                        break;
+                    }
+                }
+            }
+
+            return ia;
+        }
+
         public static Instruction GetInstructionByID(string sInstructionId)
         {
             return CreateFactory().GetInstruction(sInstructionId);

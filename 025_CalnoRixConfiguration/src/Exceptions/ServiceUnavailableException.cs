@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Runtime.Serialization;
 
 namespace CalnoRix.Configuration.Exceptions
@@ -43,5 +44,23 @@ namespace CalnoRix.Configuration.Exceptions
         public int Timeout { get; set; }
 
         public TimeSpan ExecutionTime { get; set; }
+
+        /// <summary>
+        /// Wraps a failed web service call with its timing and address; a timeout or a proxy
+        /// that asks for authentication gives its own reason, any other failure WebException.
+        /// </summary>
+        public static ServiceUnavailableException CreateServiceUnavailableException(WebException ex, TimeSpan executionTime, string methodName, int timeout, string url)
+        {
+            var reason = ServiceUnavailableReason.WebException;
+            if (ex.Status == WebExceptionStatus.Timeout)
+                reason = ServiceUnavailableReason.TimeOut;
+            else if ((ex.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
+                reason = ServiceUnavailableReason.ProxyRequired;
+
+            return new ServiceUnavailableException(ex.Message, ex, reason)
+            {
+                ExecutionTime = executionTime, Timeout = timeout, Url = url, MethodName = methodName
+            };
+        }
     }
 }

@@ -44,7 +44,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             get
             {
-                return GetTableStyle(eEntityType.SessionAccount);
+                return GetTableStyle(eEntityType.Account);
             }
         }
 
@@ -52,7 +52,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             get
             {
-                return GetTableStyle(eEntityType.ProcessExeAndDir);
+                return GetTableStyle(eEntityType.ProcessGroup);
             }
         }
 

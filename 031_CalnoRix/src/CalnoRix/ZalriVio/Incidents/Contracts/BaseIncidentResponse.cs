@@ -19,6 +19,11 @@ namespace CalnoRix.ZalriVio.Incidents.Contracts {
         [DataMember]
         public ErrorParameters oException { get; set; }
 
+        /// <summary>
+        /// The service version that the web service client read from the reply's second result.
+        /// </summary>
+        public string WebServiceVersion { get; set; }
+
         public static ErrorParameters NewErrorParameters(Exception exp)
         {
             return new ErrorParameters(exp);

@@ -98,7 +98,7 @@ public class HRUploaderServiceWSClient : StubbornWebClient, IClusterUploaderServ
 		catch (Exception ex)
 		{
 			throw new CalnoRix.Configuration.Exceptions.ServiceUnavailableException(ex.Message, ex,
-				CalnoRix.Configuration.Exceptions.ServiceUnavailableReason.ServerPerformanceIssue)
+				CalnoRix.Configuration.Exceptions.ServiceUnavailableReason.Unknown)
 			{
 				ExecutionTime = sw.Elapsed, Timeout = base.Timeout, Url = Url, MethodName = methodName
 			};

@@ -83,9 +83,9 @@ namespace CalnoRix.ZalriVio.Client.Incidents.WSClient {
 			}
 			catch (Exception ex)
 			{
-				// Any other failure is also reported as service-unavailable, with reason Other and
+				// Any other failure is also reported as service-unavailable, with reason Unknown and
 				// the same timing details.
-				var actualEx = new ServiceUnavailableException ( ex.Message, ex, ServiceUnavailableReason.Other );
+				var actualEx = new ServiceUnavailableException ( ex.Message, ex, ServiceUnavailableReason.Unknown );
                 actualEx.ExecutionTime = sw.Elapsed;
                 actualEx.Timeout       = this.Timeout;
                 actualEx.Url           = this.Url;
