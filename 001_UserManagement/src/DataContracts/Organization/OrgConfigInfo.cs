@@ -40,6 +40,9 @@ namespace UserManagement.DataContracts.Organization
         public SynchronizedDictionary<string, string> ServicesUrl { get; set; }
 
         [DataMember]
+        public SynchronizedDictionary<string, string> ActionAPICertificates { get; set; }
+
+        [DataMember]
         public int MaxTimeDisconnectedConfig { get; set; }
 
         [DataMember]

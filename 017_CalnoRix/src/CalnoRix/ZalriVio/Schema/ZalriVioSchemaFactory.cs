@@ -216,6 +216,25 @@ namespace CalnoRix.ZalriVio.Schema
             return new ZalriVioSchema(schemaName);
         }
 
+        /// <summary>
+        /// Reads the four quoted fields that start a cached event row (time stamp, event type,
+        /// table and record id, each followed by a comma); the event type is not kept.
+        /// </summary>
+        public RecordEventMetaData ParseRecordEventMetaData(string row)
+        {
+            var fields = new string[4];
+            int pos = 0;
+            for (int i = 0; i < fields.Length; i++)
+            {
+                int end = pos < row.Length && row[pos] == '"' ? row.IndexOf("\",", pos + 1, StringComparison.Ordinal) : -1;
+                if (end < 0)
+                    throw new FormatException("Not an event row: " + row);
+                fields[i] = row.Substring(pos + 1, end - pos - 1);
+                pos = end + 2;
+            }
+            return new RecordEventMetaData { TimeStamp = DateTime.Parse(fields[0]), TableName = fields[2], RecordId = fields[3] };
+        }
+
         private sealed class VirtualFieldGetterBuilder : IPropertyGetterBuilder
         {
             private readonly IVirtualTableDescriptor table;

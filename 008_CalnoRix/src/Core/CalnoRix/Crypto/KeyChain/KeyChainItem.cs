@@ -6,7 +6,7 @@ namespace CalnoRix.Core.CalnoRix.Crypto.KeyChain
     /// One credential set of a key chain: its key, friendly name and credentials, and the monitor,
     /// site and sharing it belongs to.
     /// </summary>
-    public class KeyChainItem
+    public class KeyChainItem : global::CalnoRix.Common.ISiteItem
     {
         public string Key { get; set; }
 

@@ -69,7 +69,7 @@ namespace CalnoRix.ZalriVio.Client.Login
                     TenantDomainIdentity = GetRegistryValue(CONST_TenantDomain),
                     IsMspMode = GetRegistryFlag(CONST_IsMspMode, false),
                     IisAuthAccount = GetRegistryValue(CONST_IisAuthAccount),
-                    Mak = Utils.GetRegistryValue(Utils.CONST_MAK, String.Empty),
+                    Mak = CalnoRix.ZalriVio.Utils.GetRegistryValue(CalnoRix.ZalriVio.Utils.CONST_MAK, String.Empty),
                     SiteId = GetRegistryValue(CONST_SiteId),
                     ServerFQDN = GetRegistryValue(CONST_ServerFQDN),
                 };
@@ -104,14 +104,14 @@ namespace CalnoRix.ZalriVio.Client.Login
                     UserInfraID = Convert.ToString(installValues[8].Item2),
                 };
 
-                string orgId = GetRegistryValue(Utils.CONST_OrgId);
+                string orgId = GetRegistryValue(CalnoRix.ZalriVio.Utils.CONST_OrgId);
 
                 // Without an org id or an online flag the install mark is forced on, both in the
                 // result and in the registry, so reading metadata can write to the registry.
-                if (string.IsNullOrEmpty(orgId) || Utils.HasRegistryFlag(Utils.CONST_IsOnline) == false)
+                if (string.IsNullOrEmpty(orgId) || CalnoRix.ZalriVio.Utils.HasRegistryFlag(CalnoRix.ZalriVio.Utils.CONST_IsOnline) == false)
                 {
                     serviceInfo.InstallMark = true;
-                    Utils.SetRegistryFlag(Utils.CONST_InstallMark, true);
+                    CalnoRix.ZalriVio.Utils.SetRegistryFlag(CalnoRix.ZalriVio.Utils.CONST_InstallMark, true);
                 }
 
                 // A non-empty org id that isn't a valid GUID makes the Guid constructor throw,
@@ -261,7 +261,7 @@ namespace CalnoRix.ZalriVio.Client.Login
         {
             MonitorMetadata metadata = Provider.GetMetadata();
             if(string.IsNullOrEmpty(metadata.ServerFQDN))
-                return Utils.GetLocalhostFQDN(metadata.AlternateDNSSuffix);
+                return CalnoRix.ZalriVio.Utils.GetLocalhostFQDN(metadata.AlternateDNSSuffix);
 
             return metadata.ServerFQDN;
         }

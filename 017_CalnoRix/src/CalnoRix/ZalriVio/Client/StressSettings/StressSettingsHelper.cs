@@ -4,13 +4,10 @@ using ZalriVio.Common.Enums;
 using ZalriVio.ConfigurationModels.BackendStore.Definitions;
 using CalnoRix.ZalriVio.Client.Forms;
 using ZalriVio.Configuration.Contracts.DataContracts;
-using Triggers.Configuration;
-using Configuration = ZalriVio.Configuration.Contracts.DataContracts.Configuration;
 using CalnoRix.Collections;
 using CalnoRix.ZalriVio.Client.Common;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.eEntityTypeExtensions;
-using ResourceLibrary;
 
 namespace CalnoRix.ZalriVio.Client.StressSettings
 {

@@ -17,7 +17,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
         /// </summary>
         protected void ValidateAgentVersion(Version agentVersion, ExtensionTypes extensionType)
         {
-            var consoleVersion = Utils.Version;
+            var consoleVersion = CalnoRix.ZalriVio.Utils.Version;
 
             var state = this.GetConnectionStateAccordingToAgentVersion(agentVersion, extensionType);
             switch (state)
@@ -45,8 +45,8 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
         /// </summary>
         protected ExtensionConnectionState GetConnectionStateAccordingToAgentVersion(Version agentVersion, ExtensionTypes extensionType)
         {
-            var agentVersionPerExtension = Utils.GetMinimumVersionPerExtension(extensionType);
-            var consoleVersion = Utils.Version;
+            var agentVersionPerExtension = CalnoRix.ZalriVio.Utils.GetMinimumVersionPerExtension(extensionType);
+            var consoleVersion = CalnoRix.ZalriVio.Utils.Version;
 
             if (agentVersion < agentVersionPerExtension)
                 return ExtensionConnectionState.Agent_Data_Collector_Version_Not_Supported;

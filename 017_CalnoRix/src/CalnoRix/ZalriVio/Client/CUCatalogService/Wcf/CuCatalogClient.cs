@@ -155,39 +155,48 @@ namespace CalnoRix.ZalriVio.Client.CUCatalogService.Wcf
 
     public partial class CuCatalogWSClientWrapper : ICuCatalogClient, IDisposable
 {
+        private static readonly ILog Log = LogManager.GetLogger("CuCatalogWSClientWrapper");
+
+        /// <summary>Logs the error a response carries; unlike CheckResponseForError it does not throw.</summary>
+        private void LogResponseResult(CatalogResponse response)
+        {
+            if (response?.oException != null)
+                Log.Error(response.oException.Message);
+        }
+
         public async Task<List<PriceCatalogItem>> GetEc2Pricing(CatalogRequest request)
         {
             // The proxy call is synchronous, so Task.Run keeps it off the caller's thread; the
             // response is logged before its list is returned.
-            var response = await Task.Run(() => Proxy.GetEc2Pricing(request));
+            var response = await Task.Run(() => _cuCatalogService.GetEc2Pricing(request));
             LogResponseResult(response);
             return response.EC2Catalog;
         }
 
         public async Task<List<RegionItem>> GetRegions(CatalogRequest request)
         {
-            var response = await Task.Run(() => Proxy.GetRegions(request));
+            var response = await Task.Run(() => _cuCatalogService.GetRegions(request));
             LogResponseResult(response);
             return response.Regions;
         }
 
         public async Task<List<SnapshotItem>> GetSnapshotPricing(CatalogRequest request)
         {
-            var response = await Task.Run(() => Proxy.GetSnapshotPricing(request));
+            var response = await Task.Run(() => _cuCatalogService.GetSnapshotPricing(request));
             LogResponseResult(response);
             return response.Snapshots;
         }
 
         public async Task<List<StorageItem>> GetStoragePricing(CatalogRequest request)
         {
-            var response = await Task.Run(() => Proxy.GetStoragePricing(request));
+            var response = await Task.Run(() => _cuCatalogService.GetStoragePricing(request));
             LogResponseResult(response);
             return response.Storage;
         }
 
         public async Task<List<TypeMappingItem>> GetTypeMapping(CatalogRequest request)
         {
-            var response = await Task.Run(() => Proxy.GetTypeMapping(request));
+            var response = await Task.Run(() => _cuCatalogService.GetTypeMapping(request));
             LogResponseResult(response);
             return response.TypeMapping;
         }

@@ -155,13 +155,13 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Initialization
                 result.ConfigurationServices = new List<ServiceProviderDescriptor>();
                 result.ConfigurationServices.Add(new ServiceProviderDescriptor()
                 {
-                    ServiceType = ConfigurationServiceType.LocalService,
+                    ServiceType = ConfigurationServiceType.Direct,
                     Address = "localhost:50500",
                     Priority = 0
                 });
                 result.ConfigurationServices.Add(new ServiceProviderDescriptor()
                 {
-                    ServiceType = ConfigurationServiceType.WebService,
+                    ServiceType = ConfigurationServiceType.WS,
                     Address = "http://localhost/Configuration/ConfigurationPrivateCloudService.asmx",
                     Priority = 1
                 });
@@ -197,14 +197,14 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Initialization
         /// </summary>
         public static BypassSettings Load()
         {
-            string path = Utils.PersistentFolder + "\\Bypass.xml";
+            string path = CalnoRix.ZalriVio.Utils.PersistentFolder + "\\Bypass.xml";
 
             try
             {
                 if (File.Exists(path))
                 {
                     XmlSerializer s = new XmlSerializer(typeof(BypassSettings));
-                    using (FileStream fs = SecureStream.GetFileStream(Utils.PersistentFolder + "\\Bypass.xml", FileMode.Open))
+                    using (FileStream fs = SecureStream.GetFileStream(CalnoRix.ZalriVio.Utils.PersistentFolder + "\\Bypass.xml", FileMode.Open))
                     {
                         BypassSettings settings = (BypassSettings)s.Deserialize(fs);
                         return settings;
@@ -238,14 +238,14 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Initialization
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex);
+                System.Console.WriteLine(ex);
             }
             return false;
         }
 
         public static bool TryLoad(out BypassSettings settings)
         {
-            return TryLoad(Utils.PersistentFolder + "\\Bypass.xml", out settings);
+            return TryLoad(CalnoRix.ZalriVio.Utils.PersistentFolder + "\\Bypass.xml", out settings);
         }
 
         /// <summary>
@@ -255,7 +255,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Initialization
         public void Save()
         {
             XmlSerializer s = new XmlSerializer(typeof(BypassSettings));
-            using (FileStream fs = SecureStream.GetFileStream(Utils.PersistentFolder + "\\Bypass.xml", FileMode.OpenOrCreate))
+            using (FileStream fs = SecureStream.GetFileStream(CalnoRix.ZalriVio.Utils.PersistentFolder + "\\Bypass.xml", FileMode.OpenOrCreate))
             {
                 s.Serialize(fs, this);
                 fs.Flush();

@@ -10,7 +10,7 @@ namespace CalnoRix.ZalriVio.Client.WcfMonitor.Contracts
     /// and password.
     /// </summary>
     [DataContract]
-    public class MonitorDomainIdentity
+    public class MonitorDomainIdentity : CalnoRix.Common.ISiteItem
     {
         [DataMember]
         public string ConfigKey { get; set; }

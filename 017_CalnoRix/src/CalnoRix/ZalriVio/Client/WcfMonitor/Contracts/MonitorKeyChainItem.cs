@@ -11,7 +11,7 @@ namespace CalnoRix.ZalriVio.Client.WcfMonitor.Contracts
     /// ConvertToKeyChainItem or it is lost on a round trip.
     /// </summary>
     [DataContract]
-    public class MonitorKeyChainItem : INotifyPropertyChanged, CalnoRix.Common.ISyncItem
+    public class MonitorKeyChainItem : INotifyPropertyChanged, CalnoRix.Common.ISyncItem, CalnoRix.Common.ISiteItem
     {
 
         [DataMember]
