@@ -137,7 +137,7 @@ namespace FolderTreeSync
                     // oneof case decides which one is read, so both agent formats still work.
                     var getBufferedEventsResponse = callbackResult.ResponseDataCase == CallbackResult.ResponseDataOneofCase.GetBufferedEventsCallResultBytes
                         ? 
-                        ProtoBuf.Serializer.Deserialize<global::CalnoRix.ZalriVio.Communication.Data.GetBufferedEventsResponse>(callbackResult.GetBufferedEventsCallResultBytes.Memory)
+                        ProtoBuf.Serializer.Deserialize<global::CalnoRix.ZalriVio.Communication.Data.GetBufferedEventsResponse>(new System.IO.MemoryStream(callbackResult.GetBufferedEventsCallResultBytes.ToByteArray()))
                         :
                         AgentMessageMappings.ToBufferedEventsResponse(callbackResult.GetBufferedEventsCallResult);
                         _callbackResultsProvider.SetResult(callbackResult.RequestId, getBufferedEventsResponse);

@@ -145,14 +145,14 @@ namespace FolderTreeSync
         /// Throws if the id is unknown or the request was already completed, since SetResult is not
         /// the Try variant.
         /// </summary>
-        public void SetResult2<T>(string requestId, T result)
+        public void SetResult<T>(string requestId, T result)
             => this.GetCompletionSource(requestId).SetResult(result);
 
         /// <summary>
         /// Completes a request that carries no payload with a shared placeholder object.
         /// </summary>
         public void SetResult3(string requestId)
-            => this.SetResult2(requestId, EmptyResult);
+            => this.SetResult(requestId, EmptyResult);
 
         public void SetException2(string requestId, string errorMessage)
             => this.GetCompletionSource(requestId)

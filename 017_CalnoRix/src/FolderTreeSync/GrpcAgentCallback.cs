@@ -121,7 +121,7 @@ namespace FolderTreeSync
 			MonitorCallbackRequest monitorCallbackRequest = new MonitorCallbackRequest();
 			monitorCallbackRequest.RequestId = GrpcAgentCallback.NewRequestId();
 			monitorCallbackRequest.CallbackType = CallbackType.ChangeAgentConnectionOptions;
-			monitorCallbackRequest.ChangeAgentConnectionOptionsRequestData = RequestDataMapper.ToGrpcData(request);
+			monitorCallbackRequest.ChangeAgentConnectionOptionsRequestData = RequestDataMapper.ToGrpcAgentConnectionOptionsRequest(request);
 			MonitorCallbackRequest callbackRequest = monitorCallbackRequest;
 			return this.SendAsync<AgentConnectionOptionsResponse>(callbackRequest);
 		}
@@ -133,7 +133,7 @@ namespace FolderTreeSync
 			monitorCallbackRequest.CallbackType = CallbackType.ExchangeKey;
 			// The key exchange data embeds the connection id, so this call also throws if the id
 			// is not yet assigned.
-			monitorCallbackRequest.ExchangeKeyRequestData = RequestDataMapper.ToGrpcData(request, this.ConnectionId);
+			monitorCallbackRequest.ExchangeKeyRequestData = RequestDataMapper.ToGrpcExchangeKeyRequest(request, this.ConnectionId);
 			MonitorCallbackRequest callbackRequest = monitorCallbackRequest;
 			return this.SendAsync<ExchangeKeyResponse>(callbackRequest);
 		}
@@ -143,7 +143,7 @@ namespace FolderTreeSync
 			MonitorCallbackRequest monitorCallbackRequest = new MonitorCallbackRequest();
 			monitorCallbackRequest.RequestId = GrpcAgentCallback.NewRequestId();
 			monitorCallbackRequest.CallbackType = CallbackType.Register;
-			monitorCallbackRequest.RegisterRequestData = RequestDataMapper.ToGrpcData(registerRequest);
+			monitorCallbackRequest.RegisterRequestData = RequestDataMapper.ToGrpcRegisterRequest(registerRequest);
 			MonitorCallbackRequest callbackRequest = monitorCallbackRequest;
 			return this.SendAsync<RegisterResponse>(callbackRequest);
 		}
@@ -164,7 +164,7 @@ namespace FolderTreeSync
 			MonitorCallbackRequest monitorCallbackRequest = new MonitorCallbackRequest();
 			monitorCallbackRequest.RequestId = GrpcAgentCallback.NewRequestId();
 			monitorCallbackRequest.CallbackType = CallbackType.SetAgentConfig;
-			monitorCallbackRequest.SetAgentConfigRequestData = RequestDataMapper.ToGrpcData(agentEventLogSettings);
+			monitorCallbackRequest.SetAgentConfigRequestData = RequestDataMapper.ToGrpcAgentConfig(agentEventLogSettings);
 			MonitorCallbackRequest callbackRequest = monitorCallbackRequest;
 			return this.SendAsync(callbackRequest);
 		}
@@ -174,7 +174,7 @@ namespace FolderTreeSync
 			MonitorCallbackRequest monitorCallbackRequest = new MonitorCallbackRequest();
 			monitorCallbackRequest.RequestId = GrpcAgentCallback.NewRequestId();
 			monitorCallbackRequest.CallbackType = CallbackType.GetBufferedEvents;
-			monitorCallbackRequest.GetBufferedEventsRequestData = RequestDataMapper.ToGrpcData(request);
+			monitorCallbackRequest.GetBufferedEventsRequestData = RequestDataMapper.ToGrpcGetBufferedEventsRequest(request);
 			MonitorCallbackRequest callbackRequest = monitorCallbackRequest;
 			// Unlike the shared SendAsync helper, this passes the request's IsHeavyUpdate flag
 			// through; every other typed call passes false.
@@ -186,7 +186,7 @@ namespace FolderTreeSync
 			MonitorCallbackRequest monitorCallbackRequest = new MonitorCallbackRequest();
 			monitorCallbackRequest.RequestId = GrpcAgentCallback.NewRequestId();
 			monitorCallbackRequest.CallbackType = CallbackType.GetServiceStatus;
-			monitorCallbackRequest.GetServiceStatusData = RequestDataMapper.ToGrpcData(request);
+			monitorCallbackRequest.GetServiceStatusData = RequestDataMapper.ToGrpcGetServiceStatusRequest(request);
 			MonitorCallbackRequest callbackRequest = monitorCallbackRequest;
 			return this.SendAsync<string>(callbackRequest);
 		}
@@ -205,7 +205,7 @@ namespace FolderTreeSync
 			MonitorCallbackRequest monitorCallbackRequest = new MonitorCallbackRequest();
 			monitorCallbackRequest.RequestId = GrpcAgentCallback.NewRequestId();
 			monitorCallbackRequest.CallbackType = CallbackType.SetLoadTimeMonitoringConfig;
-			monitorCallbackRequest.SetLoadTimeMonitoringConfigRequestData = RequestDataMapper.ToGrpcData(config);
+			monitorCallbackRequest.SetLoadTimeMonitoringConfigRequestData = RequestDataMapper.ToGrpcAppLoadTimeMonitoringConfig(config);
 			MonitorCallbackRequest callbackRequest = monitorCallbackRequest;
 			return this.SendAsync(callbackRequest);
 		}
@@ -215,7 +215,7 @@ namespace FolderTreeSync
 			MonitorCallbackRequest monitorCallbackRequest = new MonitorCallbackRequest();
 			monitorCallbackRequest.RequestId = GrpcAgentCallback.NewRequestId();
 			monitorCallbackRequest.CallbackType = CallbackType.SetClientMetricsSettings;
-			monitorCallbackRequest.SetClientMetricsSettingsRequestData = RequestDataMapper.ToGrpcData(settings);
+			monitorCallbackRequest.SetClientMetricsSettingsRequestData = RequestDataMapper.ToGrpcClientMetricsSettings(settings);
 			MonitorCallbackRequest callbackRequest = monitorCallbackRequest;
 			return this.SendAsync(callbackRequest);
 		}
@@ -270,7 +270,7 @@ namespace FolderTreeSync
 			MonitorCallbackRequest monitorCallbackRequest = new MonitorCallbackRequest();
 			monitorCallbackRequest.RequestId = GrpcAgentCallback.NewRequestId();
 			monitorCallbackRequest.CallbackType = CallbackType.NotifyOnNewBranchNameVersion;
-			monitorCallbackRequest.NotifyOnNewBranchNameVersionRequestData = RequestDataMapper.ToGrpcData(request);
+			monitorCallbackRequest.NotifyOnNewBranchNameVersionRequestData = RequestDataMapper.ToGrpcNotifyOnNewBranchNameVersionRequest(request);
 			MonitorCallbackRequest callbackRequest = monitorCallbackRequest;
 			return this.SendAsync<NotifyOnNewBranchNameVersionResponse>(callbackRequest);
 		}
@@ -280,7 +280,7 @@ namespace FolderTreeSync
 			MonitorCallbackRequest monitorCallbackRequest = new MonitorCallbackRequest();
 			monitorCallbackRequest.RequestId = GrpcAgentCallback.NewRequestId();
 			monitorCallbackRequest.CallbackType = CallbackType.SendNewBranchNameVersion;
-			monitorCallbackRequest.SetNewBranchNameVersionRequestData = RequestDataMapper.ToGrpcData(request);
+			monitorCallbackRequest.SetNewBranchNameVersionRequestData = RequestDataMapper.ToGrpcSetNewBranchNameVersionRequest(request);
 			MonitorCallbackRequest callbackRequest = monitorCallbackRequest;
 			return this.SendAsync(callbackRequest);
 		}
