@@ -494,6 +494,9 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Interfaces
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Monitor
 {
 }
+namespace CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager.ClusterBehaviors
+{
+}
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Caches
 {
 }
