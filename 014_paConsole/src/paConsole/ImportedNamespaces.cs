@@ -9,9 +9,6 @@ namespace CalnoRix.Agent.Common
 namespace CalnoRix.Agent.General
 {
 }
-namespace CalnoRix.Agent.Messages
-{
-}
 namespace CalnoRix.Agent.Messages.CalnoRixService
 {
 }
@@ -186,13 +183,7 @@ namespace CalnoRix.ZalriVio.HelperLibs
 namespace CalnoRix.ZalriVio.HorizonView
 {
 }
-namespace CalnoRix.ZalriVio.Incidents.Logic
-{
-}
 namespace CalnoRix.ZalriVio.Incidents.Logic.Definitions
-{
-}
-namespace CalnoRix.ZalriVio.Instructions.Logic
 {
 }
 namespace CalnoRix.ZalriVio.Instructions.Logic.Definitions
@@ -408,13 +399,7 @@ namespace paConsole.UI.actions.ActionsUIComponents
 namespace paConsole.UI.ucMainViewTreeSystem
 {
 }
-namespace paCore
-{
-}
 namespace paCore.Utilities
-{
-}
-namespace paGUITools
 {
 }
 namespace paGUITools.utils
