@@ -10,7 +10,6 @@ namespace paConsole.UI.TreeViews
     {
         public PropagateSettingsEventArgs(TreeViewSelectedNodes nodes)
         {
-
             SelectedNodes = nodes;
         }
 
