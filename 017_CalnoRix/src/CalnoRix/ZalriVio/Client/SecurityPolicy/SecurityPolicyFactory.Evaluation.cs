@@ -300,27 +300,15 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
         {
             try
             {
-                var instruction = InstructionFactory.CreateFactory().GetInstruction(id);
+                var factory = InstructionFactory.CreateFactory();
+                var instruction = factory.GetInstruction(id);
                 if (instruction == null || Scheme == null || Scheme.GetItem(id) != null)
                 {
                     return;
                 }
 
                 var group = Scheme.GetItem("Script Actions\\" + ((long)entityType).ToString()) as SecurityPolicyGroupSchemeItem ?? AddGroupLevel(entityType);
-                UpdateSecurityInfo(instruction);
-
-                group.AddItem(new SecurityPolicySchemeItem
-                {
-                    Name = instruction.InstructionInfo.SecurityCategory,
-                    Title = instruction.InstructionInfo.Title,
-                    EntityType = entityType,
-                    Id = id,
-                    ParentId = group.Id,
-                    EntryType = PermissionEntryType.Right,
-                    Description = instruction.Description,
-                    IsSBA = true,
-                    IsSBAConsole = instruction.InstructionInfo.ExecutionContext == eActionExecutionContext.Console,
-                });
+                ApplySbaItemData(id, factory, instruction, group, new SecurityPolicySchemeItem { Id = id });
 
                 OnSbaInstructionAdded(instruction.InstructionInfo);
             }
