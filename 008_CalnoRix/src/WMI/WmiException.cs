@@ -4,8 +4,8 @@ using System.Management;
 namespace CalnoRix.WMI
 {
     /// <summary>
-    /// A WMI query of a class on a machine that failed; keeps the machine, the class and the
-    /// WMI status, and the failure as the inner exception.
+    /// A WMI query of a class on a machine that failed; names the machine and the class in its
+    /// message and keeps the failure (with its WMI status) as the inner exception.
     /// </summary>
     [Serializable]
     public class WmiException : Exception
@@ -13,15 +13,6 @@ namespace CalnoRix.WMI
         public WmiException(ManagementException inner, string machineName, string wmiClass, string description)
             : base($"Failed to read {description} ({wmiClass}) from {machineName}: {inner.Message}", inner)
         {
-            MachineName = machineName;
-            WmiClass = wmiClass;
-            ErrorCode = inner.ErrorCode;
         }
-
-        public string MachineName { get; }
-
-        public string WmiClass { get; }
-
-        public ManagementStatus ErrorCode { get; }
     }
 }
