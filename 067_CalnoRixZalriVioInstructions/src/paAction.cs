@@ -229,25 +229,7 @@ namespace CalnoRix.ZalriVio.Instructions
         /// </summary>
         public virtual paAction Clone()
         {
-            paAction oClone = this.CreateCloneInstance();
-
-            // now copy all data members
-            foreach (PropertyInfo oPI in this.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
-            {
-                if (oPI.CanRead && oPI.CanWrite)
-                {
-                    object[] dataMemberAttributes = oPI.GetCustomAttributes(typeof(DataMemberAttribute), true);
-                    if (dataMemberAttributes != null && dataMemberAttributes.Length != 0)
-                    {
-                        object myClone = oPI.GetValue(this, null);
-                        object clonClone = myClone;
-                        oPI.SetValue(oClone, clonClone, null);
-                    }
-                }
-            }
-
-            // deep copy action property bag
-            oClone.PropertyBag = this.PropertyBag.Clone();
+            paAction oClone = this.CloneSimple();
 
             // Set default run-time properties
             oClone.ActionId = Guid.NewGuid().ToString();
@@ -269,7 +251,7 @@ namespace CalnoRix.ZalriVio.Instructions
         /// A plain copy: the same [DataMember] properties and a deep copy of the property bag, with
         /// the id, status and result kept (Clone resets them).
         /// </summary>
-        public virtual paAction CloneSimple()
+        public paAction CloneSimple()
         {
             paAction oClone = this.CreateCloneInstance();
             foreach (PropertyInfo oPI in this.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
