@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using CalnoRix.ZalriVio.Instructions.SBA;
 
 namespace CalnoRix.ZalriVio.Instructions
@@ -163,20 +164,7 @@ namespace CalnoRix.ZalriVio.Instructions
         /// </summary>
         public List<Instruction> GetInstructionsByEntity(EntityTypeSet entityTypes)
         {
-            List<Instruction> ia = new List<Instruction>();
-            foreach (Instruction oInstruction in Instructions.Values)
-            {
-                foreach (eEntityType type in oInstruction.AllowedEntityTypes)
-                {
-                    if (entityTypes.Contains(type))
-                    {
-                        ia.Add(oInstruction);
-                        break;
-                    }
-                }
-            }
-
-            return ia;
+            return Instructions.Values.Where(oInstruction => entityTypes.ContainsAny(oInstruction.AllowedEntityTypes.ToArray())).ToList();
         }
 
         public static Instruction GetInstructionByID(string sInstructionId)
