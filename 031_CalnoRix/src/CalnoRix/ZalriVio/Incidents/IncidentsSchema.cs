@@ -97,46 +97,46 @@ namespace CalnoRix.ZalriVio.Incidents
 		/// </summary>
 		private void CreateSchema()
 		{
-			_schema[eIncidentType.LogonBottlenecks] = GetLogonBottlenecksSchema();
-			_schema[eIncidentType.GeneralXenAppCIFS] = GetGeneralXenAppCIFSSchema();
-			_schema[eIncidentType.SessionsLogon] = GetSessionsLogonSchema();
-			_schema[eIncidentType.ProcessesRunning] = GetProcessesRunningSchema();
-			_schema[eIncidentType.XenServer] = GetXenServerSchema();
-			_schema[eIncidentType.EventLog] = GetEventLogSchema();
-			_schema[eIncidentType.GpeStartEnd] = GetGpeStartEndSchema();
-			_schema[eIncidentType.GpeStart] = GetGpeStartSchema();
-			_schema[eIncidentType.GpeEnd] = GetGpeEndSchema();
-			// SessionsDisconnect and SessionsLogoff share the same builder. Each call creates
+			_schema[eIncidentType.FolderStress] = GetLogonBottlenecksSchema();
+			_schema[eIncidentType.ComputerStress] = GetGeneralXenAppCIFSSchema();
+			_schema[eIncidentType.SessionStress] = GetSessionsLogonSchema();
+			_schema[eIncidentType.ProcessStress] = GetProcessesRunningSchema();
+			_schema[eIncidentType.AccountStress] = GetXenServerSchema();
+			_schema[eIncidentType.ExecutableStress] = GetEventLogSchema();
+			_schema[eIncidentType.EventEntryRecieved] = GetGpeStartEndSchema();
+			_schema[eIncidentType.ProcessStarted] = GetGpeStartSchema();
+			_schema[eIncidentType.ProcessExited] = GetGpeEndSchema();
+			// UserLoggedOn and UserLoggedOff share the same builder. Each call creates
 			// separate descriptor objects, so changing one table does not affect the other.
-			_schema[eIncidentType.SessionsDisconnect] = GetSessionsLogoffSchema();
-			_schema[eIncidentType.SessionsLogoff] = GetSessionsLogoffSchema();
-			_schema[eIncidentType.SessionStateChange] = GetSessionStateChangeSchema();
-			_schema[eIncidentType.ProcessesStartEnd] = GetProcessesStartEndSchema();
-			_schema[eIncidentType.UptimeChange] = GetUptimeChangeSchema();
-			_schema[eIncidentType.ComputerDown] = GetComputerDownSchema();
-			_schema[eIncidentType.MemoryReachedLowMark] = GetLowMemorySchema();
-			_schema[eIncidentType.DiskReachedLowMark] = GetLowDiskSpaceSchema();
-			_schema[eIncidentType.vDisk] = GetvDiskSchema();
-			_schema[eIncidentType.LogicalDiskPerformance] = GetLogicalDiskPerformanceSchema();
-			_schema[eIncidentType.diskPerformance] = GetHealthSchema();
-			_schema[eIncidentType.NetScaler] = GetNetScalerSchema();
-			_schema[eIncidentType.VPXLoadBalancer] = GetVPXLoadBalancerSchema();
-			_schema[eIncidentType.LBLoadBalancingServiceGroup] = GetLBLoadBalancingServiceGroupSchema();
-			_schema[eIncidentType.LBLoadBalancingService] = GetLBLoadBalancingServiceSchema();
-			_schema[eIncidentType.VPNVirtualServer] = GetVPNVirtualServerSchema();
-			_schema[eIncidentType.NetworkInterfaceCard] = GetNetworkInterfaceCardSchema();
-			_schema[eIncidentType.datastorePerformance] = GetdatastorePerformanceSchema();
-			_schema[eIncidentType.AzureVirtualDesktopHostPools] = GetAVDHostPoolsSchema();
-			_schema[eIncidentType.AzureVirtualDesktopWorkspaces] = GetAVDWorkspacesSchema();
-			_schema[eIncidentType.AzureVirtualDesktopApplicationGroups] = GetAVDApplicationGroupsSchema();
-			_schema[eIncidentType.VPNService] = GetVPNServiceSchema();
-			_schema[eIncidentType.LicenseStatus] = GetLicenseStatusSchema();
-			_schema[eIncidentType.ConnectionFailures] = GetConnectionFailuresSchema();
-			_schema[eIncidentType.ProcessesTerminated] = GetProcessesTerminatedSchema();
-			_schema[eIncidentType.ProcessesLoginTime] = GetProcessesLoginTimeSchema();
-			_schema[eIncidentType.AccessRights] = GetAccessRightsSchema();
-			_schema[eIncidentType.NvidiaGpu] = GetNvidiaGpuSchema();
-			_schema[eIncidentType.NvidiaVGpu] = GetNvidiaVGpuSchema();
+			_schema[eIncidentType.UserLoggedOn] = GetSessionsLogoffSchema();
+			_schema[eIncidentType.UserLoggedOff] = GetSessionsLogoffSchema();
+			_schema[eIncidentType.SessionStateChanged] = GetSessionStateChangeSchema();
+			_schema[eIncidentType.ComputerDown] = GetProcessesStartEndSchema();
+			_schema[eIncidentType.ScheduledSnapshot] = GetUptimeChangeSchema();
+			_schema[eIncidentType.HostStress] = GetComputerDownSchema();
+			_schema[eIncidentType.DatastoreStress] = GetLowMemorySchema();
+			_schema[eIncidentType.DSHAStress] = GetLowDiskSpaceSchema();
+			_schema[eIncidentType.VDiskStress] = GetvDiskSchema();
+			_schema[eIncidentType.LogicalDiskStress] = GetLogicalDiskPerformanceSchema();
+			_schema[eIncidentType.FsLogixDiskStress] = GetHealthSchema();
+			_schema[eIncidentType.NetScalerStress] = GetNetScalerSchema();
+			_schema[eIncidentType.LoadBalancerStress] = GetVPXLoadBalancerSchema();
+			_schema[eIncidentType.LBServiceGroupStress] = GetLBLoadBalancingServiceGroupSchema();
+			_schema[eIncidentType.LBServiceStress] = GetLBLoadBalancingServiceSchema();
+			_schema[eIncidentType.GatewayStress] = GetVPNVirtualServerSchema();
+			_schema[eIncidentType.NICStress] = GetNetworkInterfaceCardSchema();
+			_schema[eIncidentType.Scheduled] = GetdatastorePerformanceSchema();
+			_schema[eIncidentType.AvdHostPoolStress] = GetAVDHostPoolsSchema();
+			_schema[eIncidentType.AvdWorkspaceStress] = GetAVDWorkspacesSchema();
+			_schema[eIncidentType.AvdApplicationGroupStress] = GetAVDApplicationGroupsSchema();
+			_schema[eIncidentType.NetScalerSTAStress] = GetVPNServiceSchema();
+			_schema[eIncidentType.CitrixLicensingStress] = GetLicenseStatusSchema();
+			_schema[eIncidentType.CitrixConnectionFailureLogStress] = GetConnectionFailuresSchema();
+			_schema[eIncidentType.RegistrationFailureEvent] = GetProcessesTerminatedSchema();
+			_schema[eIncidentType.RegistrationFailureIncident] = GetProcessesLoginTimeSchema();
+			_schema[eIncidentType.Uag] = GetAccessRightsSchema();
+			_schema[eIncidentType.GpuStress] = GetNvidiaGpuSchema();
+			_schema[eIncidentType.VGpuStress] = GetNvidiaVGpuSchema();
 
 
 			// This pass runs after every table has been built. Any column whose repository Width
@@ -1781,7 +1781,7 @@ namespace CalnoRix.ZalriVio.Incidents
 
 		/// <summary>
 		/// This is built from AddCommonSchema only, so it has no Counters or CategoryId columns.
-		/// That matches GpeStartEnd not being a stress type in IsStressIncident.
+		/// That matches EventEntryRecieved not being a stress type in IsStressIncident.
 		/// </summary>
 		private static IncidentsTableDescriptor GetGpeStartEndSchema()
 		{
@@ -2444,11 +2444,11 @@ namespace CalnoRix.ZalriVio.Incidents
 			};
 			incidentSchemaFormatTypes.Columns[descriptor.Name] = descriptor;
 
-			// GpeStartEnd is used only to obtain the shared set of group columns. Forcing History
+			// EventEntryRecieved is used only to obtain the shared set of group columns. Forcing History
 			// back to HistoryBar keeps this table independent of whether that type counts as a
 			// stress incident. The descriptors come from a fresh GetAdditionalColumnsForGroup
 			// call, so the reset does not touch any per-type table.
-			foreach (var kpv in GetAdditionalColumnsForGroup(eIncidentType.GpeStartEnd))
+			foreach (var kpv in GetAdditionalColumnsForGroup(eIncidentType.EventEntryRecieved))
 			{
 				if (kpv.Key == "History")
 				{
@@ -2468,33 +2468,33 @@ namespace CalnoRix.ZalriVio.Incidents
 		{
 			switch (incidentType)
 			{
-				case eIncidentType.LogonBottlenecks:
-				case eIncidentType.GeneralXenAppCIFS:
-				case eIncidentType.ProcessesRunning:
-				case eIncidentType.SessionsLogon:
-				case eIncidentType.XenServer:
-				case eIncidentType.EventLog:
-				case eIncidentType.ComputerDown:
-				case eIncidentType.MemoryReachedLowMark:
-				case eIncidentType.DiskReachedLowMark:
-				case eIncidentType.vDisk:
-				case eIncidentType.LogicalDiskPerformance:
-				case eIncidentType.diskPerformance:
-				case eIncidentType.NetScaler:
-				case eIncidentType.VPXLoadBalancer:
-				case eIncidentType.LBLoadBalancingServiceGroup:
-				case eIncidentType.LBLoadBalancingService:
-				case eIncidentType.VPNVirtualServer:
-				case eIncidentType.NetworkInterfaceCard:
-				case eIncidentType.VPNService:
-				case eIncidentType.LicenseStatus:
-				case eIncidentType.AzureVirtualDesktopHostPools:
-				case eIncidentType.AzureVirtualDesktopWorkspaces:
-				case eIncidentType.AzureVirtualDesktopApplicationGroups:
-				case eIncidentType.ConnectionFailures:
-				case eIncidentType.AccessRights:
-				case eIncidentType.NvidiaGpu:
-				case eIncidentType.NvidiaVGpu:
+				case eIncidentType.FolderStress:
+				case eIncidentType.ComputerStress:
+				case eIncidentType.ProcessStress:
+				case eIncidentType.SessionStress:
+				case eIncidentType.AccountStress:
+				case eIncidentType.ExecutableStress:
+				case eIncidentType.HostStress:
+				case eIncidentType.DatastoreStress:
+				case eIncidentType.DSHAStress:
+				case eIncidentType.VDiskStress:
+				case eIncidentType.LogicalDiskStress:
+				case eIncidentType.FsLogixDiskStress:
+				case eIncidentType.NetScalerStress:
+				case eIncidentType.LoadBalancerStress:
+				case eIncidentType.LBServiceGroupStress:
+				case eIncidentType.LBServiceStress:
+				case eIncidentType.GatewayStress:
+				case eIncidentType.NICStress:
+				case eIncidentType.NetScalerSTAStress:
+				case eIncidentType.CitrixLicensingStress:
+				case eIncidentType.AvdHostPoolStress:
+				case eIncidentType.AvdWorkspaceStress:
+				case eIncidentType.AvdApplicationGroupStress:
+				case eIncidentType.CitrixConnectionFailureLogStress:
+				case eIncidentType.Uag:
+				case eIncidentType.GpuStress:
+				case eIncidentType.VGpuStress:
 					return true;
 			}
 			return false;

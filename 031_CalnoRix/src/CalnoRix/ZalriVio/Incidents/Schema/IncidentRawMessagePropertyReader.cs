@@ -11,7 +11,7 @@ namespace CalnoRix.ZalriVio.Incidents.Schema
     {
         /// <summary>
         /// Builds the event log text from the RowMessage column and the decrypted MessageParams
-        /// column of the TriggerDisplayData table.
+        /// column of the Windows-event (EventEntryRecieved) table.
         /// </summary>
         public object ReadIncidentProperty(IncidentReaderEventArgs e)
         {   
@@ -26,7 +26,7 @@ namespace CalnoRix.ZalriVio.Incidents.Schema
                 IncidentReaderEventArgs args = new IncidentReaderEventArgs()
                 {
                     IncidentDataRow = e.IncidentDataRow,
-                    Property = IncidentsSchema.Current.GetCulumnDescriptor(eIncidentType.TriggerDisplayData, "MessageParams")
+                    Property = IncidentsSchema.Current.GetCulumnDescriptor(eIncidentType.EventEntryRecieved, "MessageParams")
                 };
                 string tmpParms = Convert.ToString(encryptedReader.ReadIncidentProperty(args));
                 return sxEventLogStripper.BuildEvnetLogMessageEx(tmpParms, rowMsg);
