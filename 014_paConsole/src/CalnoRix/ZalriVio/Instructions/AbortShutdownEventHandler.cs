@@ -27,7 +27,7 @@ namespace CalnoRix.ZalriVio.Instructions
 		{
 			// An abort is sent with shutdown option "a" and results always shown, whatever the
 			// user picked; the base class then continues handling the action.
-			int OperationCode = (int)ConsoleSideShutdownCheckBoxesOPs.ABORT_SHUTDOWN;
+			int OperationCode = (int)MachineWindowsActionType.Abort_Shutdown;
 			
 			string shutdownOption = "a";
 			int operationCode = OperationCode;

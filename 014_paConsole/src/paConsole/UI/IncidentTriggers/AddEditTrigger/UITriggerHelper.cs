@@ -36,21 +36,21 @@ namespace paConsole.UI.IncidentTriggers.AddEditTrigger
             }
 
             internalDict.Add(eEntityType.ProcessGroup,  new InternalEntityType(eEntityType.ProcessGroup,     "Application"));
-            internalDict.Add(eEntityType.HostResource,  new InternalEntityType(eEntityType.HostResource,    "Host"));
+            internalDict.Add(eEntityType.Hosts,  new InternalEntityType(eEntityType.Hosts,    "Host"));
             internalDict.Add(eEntityType.Datastore,  new InternalEntityType(eEntityType.Datastore,     "Datastore"));
-            internalDict.Add(eEntityType.DatastoresOnHost, new InternalEntityType(eEntityType.DatastoresOnHost,      "Datastores on Host"));
-           	internalDict.Add(eEntityType.VirtualDisk, new InternalEntityType(eEntityType.VirtualDisk,       "Virtual Disks"));
+            internalDict.Add(eEntityType.DSHA, new InternalEntityType(eEntityType.DSHA,      "Datastores on Host"));
+           	internalDict.Add(eEntityType.VDisk, new InternalEntityType(eEntityType.VDisk,       "Virtual Disks"));
             internalDict.Add(eEntityType.LogicalDisk, new InternalEntityType(eEntityType.LogicalDisk,       "Logical Disk"));
-            // The display text need not match the enum name, for example VirtualServer shows as
-            // "Load Balancer".
-            internalDict.Add(eEntityType.NetScalerHCX, new InternalEntityType(eEntityType.NetScalerHCX,      "NetScaler"));
-            internalDict.Add(eEntityType.VirtualServer, new InternalEntityType(eEntityType.VirtualServer,     "Load Balancer"));
-            internalDict.Add(eEntityType.ServiceGroup, new InternalEntityType(eEntityType.ServiceGroup,      "LB Service Group"));
-            internalDict.Add(eEntityType.ServiceHCX, new InternalEntityType(eEntityType.ServiceHCX,          "LB Service"));
+            // The display text need not match the enum name, for example DSHA shows as
+            // "Datastores on Host".
+            internalDict.Add(eEntityType.NetScaler, new InternalEntityType(eEntityType.NetScaler,      "NetScaler"));
+            internalDict.Add(eEntityType.LoadBalancer, new InternalEntityType(eEntityType.LoadBalancer,     "Load Balancer"));
+            internalDict.Add(eEntityType.LBServiceGroup, new InternalEntityType(eEntityType.LBServiceGroup,      "LB Service Group"));
+            internalDict.Add(eEntityType.LBService, new InternalEntityType(eEntityType.LBService,          "LB Service"));
 			// Each kind may be added once; adding one twice throws ArgumentException when the
 			// dictionary is built.
 			internalDict.Add(eEntityType.Gateway, new InternalEntityType(eEntityType.Gateway,          "Gateway"));
-            internalDict.Add(eEntityType.NetworkInterface, new InternalEntityType(eEntityType.NetworkInterface,    "NIC"));
+            internalDict.Add(eEntityType.NIC, new InternalEntityType(eEntityType.NIC,    "NIC"));
 
 
 

@@ -11,6 +11,8 @@ namespace paConsole.UI.Wizards.QueryControls
 {
     public partial class ucBaseComputerResults : UserControl
     {
+        protected System.Drawing.Image ImgPending, ImgOk, ImgWarning, ImgFail, ImgDisabled;
+
         /// <summary>
         /// Any status not listed here, including unknown values, shows the failure image.
         /// </summary>
@@ -54,10 +56,10 @@ namespace paConsole.UI.Wizards.QueryControls
         {
             // Images are assigned before InitializeComponent so that derived controls find them
             // already set.
-            ImgFail = Properties.iLocalRes.not_connected;
-            ImgOk = Properties.iLocalRes.Computer16;
-            ImgDisabled = Properties.iLocalRes.Disabled;
-            ImgWarning = Properties.iLocalRes.Pending;
+            ImgFail = Properties.Resources.not_connected;
+            ImgOk = Properties.Resources.Computer16;
+            ImgDisabled = Properties.Resources.Disabled;
+            ImgWarning = Properties.Resources.Pending;
 
             InitializeComponent();
         }
