@@ -47,19 +47,19 @@ namespace FolderTreeSync
                 .WithCustomAuditProperty<EnumValTranslator<InheritYesNo>, int>(x => x.ExcludeFromMonitor, "Exclude From Monitor")
                 .WithCustomAuditProperty(x => x.Name, "Name", true)
                 .WithCustomAuditProperty<HypervisorConnectionModel, string>(x => x.Url,
-                    x => x.ItemType == FolderItemType.Hypervisor, "Hypervisor URL", true)
+                    x => x.ItemType == FolderItemType.HypervisorConnection, "Hypervisor URL", true)
                 .WithCustomAuditProperty<HypervisorConnectionModel, ExtensionTypes>(x => x.HypervisorType,
-                    x => x.ItemType == FolderItemType.Hypervisor, "Hypervisor Type", true)
+                    x => x.ItemType == FolderItemType.HypervisorConnection, "Hypervisor Type", true)
                 .WithCustomAuditProperty<HypervisorConnectionModel, string>(x => x.ExcludedVDisks,
-                    x => x.ItemType == FolderItemType.Hypervisor, "Excluded vDisks", true)
+                    x => x.ItemType == FolderItemType.HypervisorConnection, "Excluded vDisks", true)
                 .WithCustomAuditProperty<XDSiteConnectionModel, ExtensionTypes>(
-                    x => x.XDFolderType, x => x.ItemType == FolderItemType.XDSite, "Type", true)
+                    x => x.XDFolderType, x => x.ItemType == FolderItemType.XDSiteConnection, "Type", true)
                 .WithCustomAuditProperty<AzureConnectionModel, int>(x => x.AzureConnectionType,
-                    x => x.ItemType == FolderItemType.AZURE, "Azure Connection Type", true)
+                    x => x.ItemType == FolderItemType.AzureConnection, "Azure Connection Type", true)
                 .WithCustomAuditProperty<AwsConnectionModel, int>(x => x.AwsConnectionType,
-                    x => x.ItemType == FolderItemType.AWS, "AWS Connection Type", true)
+                    x => x.ItemType == FolderItemType.AwsConnection, "AWS Connection Type", true)
                 .WithCustomAuditProperty<AzureConnectionModel, string>(x => x.CollectingRulesSettings.WildcardFilter,
-                    x => x.ItemType == FolderItemType.AZURE, "Azure Collecting Rules - Wildcard Filter", true)
+                    x => x.ItemType == FolderItemType.AzureConnection, "Azure Collecting Rules - Wildcard Filter", true)
                 .WithCustomAuditDetailsAppender(getFolderPathDetailsAppender)
                 .WithCustomAuditDetailsAppender(getSiteFolderDetailsSettingsAppender)
                 .WithCustomAuditDetailsAppender(getAzureFolderSyncSettingsAppender)
@@ -121,7 +121,7 @@ namespace FolderTreeSync
             // Only the previous item's type is checked. The current item is then cast to the same
             // model type, so callers must pass two items of the same kind, or the cast throws
             // InvalidCastException. A null previous item also takes this early exit.
-            if (prev is not {ItemType: FolderItemType.XDSite})
+            if (prev is not {ItemType: FolderItemType.XDSiteConnection})
             {
                 diffAppendered = false;
                 return new Dictionary<string, object>();
@@ -158,7 +158,7 @@ namespace FolderTreeSync
         private static Dictionary<string, object> getAzureFolderSyncSettingsAppender(FolderItemModel prev,
             FolderItemModel curr, out bool diffAppendered)
         {
-            if (prev is not {ItemType: FolderItemType.AZURE})
+            if (prev is not {ItemType: FolderItemType.AzureConnection})
             {
                 diffAppendered = false;
                 return new Dictionary<string, object>();
@@ -288,7 +288,7 @@ namespace FolderTreeSync
         {
             var dict = new Dictionary<string, object>();
 
-            if (prev is not {ItemType: FolderItemType.AZURE})
+            if (prev is not {ItemType: FolderItemType.AzureConnection})
             {
                 diffAppended = false;
                 return new Dictionary<string, object>();
@@ -317,7 +317,7 @@ namespace FolderTreeSync
             FolderItemModel curr, out bool diffAppended)
         {
             var dict = new Dictionary<string, object>();
-            if (prev is not {ItemType: FolderItemType.AZURE})
+            if (prev is not {ItemType: FolderItemType.AzureConnection})
             {
                 diffAppended = false;
                 return new Dictionary<string, object>();
@@ -345,7 +345,7 @@ namespace FolderTreeSync
             FolderItemModel curr, out bool diffAppended)
         {
             var dict = new Dictionary<string, object>();
-            if (prev is not {ItemType: FolderItemType.AZURE})
+            if (prev is not {ItemType: FolderItemType.AzureConnection})
             {
                 diffAppended = false;
                 return new Dictionary<string, object>();
@@ -374,7 +374,7 @@ namespace FolderTreeSync
         {
             var dict = new Dictionary<string, object>();
 
-            if (prev is not {ItemType: FolderItemType.Hypervisor})
+            if (prev is not {ItemType: FolderItemType.HypervisorConnection})
             {
                 diffAppended = false;
                 return new Dictionary<string, object>();
@@ -401,7 +401,7 @@ namespace FolderTreeSync
         {
             var dict = new Dictionary<string, object>();
 
-            if (prev is not {ItemType: FolderItemType.XDSite})
+            if (prev is not {ItemType: FolderItemType.XDSiteConnection})
             {
                 diffAppended = false;
                 return new Dictionary<string, object>();
@@ -424,7 +424,7 @@ namespace FolderTreeSync
         {
             var dict = new Dictionary<string, object>();
 
-            if (prev is not {ItemType: FolderItemType.AZURE})
+            if (prev is not {ItemType: FolderItemType.AzureConnection})
             {
                 diffAppended = false;
                 return new Dictionary<string, object>();
@@ -447,7 +447,7 @@ namespace FolderTreeSync
         {
             var dict = new Dictionary<string, object>();
 
-            if (prev is not {ItemType: FolderItemType.AWS})
+            if (prev is not {ItemType: FolderItemType.AwsConnection})
             {
                 diffAppended = false;
                 return new Dictionary<string, object>();

@@ -59,10 +59,10 @@ namespace FolderTreeSync
             // on both sides, so it matches anywhere in the text: "web*" matches "prod-web01.corp".
             var regEx = $".*{Regex.Escape(pattern).Replace("\\*", ".*")}.*";
 
-            if (mode == BuiltInSyncMappingMode.DNSNAME) return Regex.IsMatch(machineName, regEx, RegexOptions.IgnoreCase);
-            if (mode == BuiltInSyncMappingMode.OUPATH) return Regex.IsMatch(folderPath, regEx, RegexOptions.IgnoreCase);
+            if (mode == BuiltInSyncMappingMode.ComputersOnly) return Regex.IsMatch(machineName, regEx, RegexOptions.IgnoreCase);
+            if (mode == BuiltInSyncMappingMode.FoldersOnly) return Regex.IsMatch(folderPath, regEx, RegexOptions.IgnoreCase);
 
-            // Any mode other than DNSNAME or OUPATH tries the folder path first, then the machine
+            // Any mode other than ComputersOnly or FoldersOnly tries the folder path first, then the machine
             // name.
             if (Regex.IsMatch(folderPath, regEx, RegexOptions.IgnoreCase)) return true;
             // When short names are not allowed, a dotless machine name never matches by name.

@@ -185,7 +185,7 @@ namespace CalnoRix.ZalriVio.Client
 
                     foreach (DayOfWeek weekday in weekdays)
                     {
-                        _Weekdays.AddSchedule(weekday, IncidentScheduleHour.ScheduleWeekdays);
+                        _Weekdays.AddSchedule(weekday, IncidentScheduleHour.RegularWorkingHours);
                     }
 
                     _Weekdays.ID = _Weekdays.FriendlyName = CONST_WeekdaysId;
@@ -283,7 +283,7 @@ namespace CalnoRix.ZalriVio.Client
                         if (nIndex < 5)
                         {
                             // On working days only the non-working hours are set.
-                            _NonWorkingHours.AddSchedule(CurrentDay, IncidentScheduleHour.ScheduleNonWorkingHours);
+                            _NonWorkingHours.AddSchedule(CurrentDay, IncidentScheduleHour.RegularNonWorkingHours);
                         }
                         else
                         {
@@ -435,30 +435,30 @@ namespace CalnoRix.ZalriVio.Client
         {
             switch(time.Hour)
             {
-                case 0: { return IncidentScheduleHour.Schedule00; }
-                case 1: { return IncidentScheduleHour.Schedule01; }
-                case 2: { return IncidentScheduleHour.Schedule02; }
-                case 3: { return IncidentScheduleHour.Schedule03; }
-                case 4: { return IncidentScheduleHour.Schedule04; }
-                case 5: { return IncidentScheduleHour.Schedule05; }
-                case 6: { return IncidentScheduleHour.Schedule06; }
-                case 7: { return IncidentScheduleHour.Schedule07; }
-                case 8: { return IncidentScheduleHour.Schedule08; }
-                case 9: { return IncidentScheduleHour.Schedule09; }
-                case 10: { return IncidentScheduleHour.Schedule10; }
-                case 11: { return IncidentScheduleHour.Schedule11; }
-                case 12: { return IncidentScheduleHour.Schedule12; }
-                case 13: { return IncidentScheduleHour.Schedule13; }
-                case 14: { return IncidentScheduleHour.Schedule14; }
-                case 15: { return IncidentScheduleHour.Schedule15; }
-                case 16: { return IncidentScheduleHour.Schedule16; }
-                case 17: { return IncidentScheduleHour.Schedule17; }
-                case 18: { return IncidentScheduleHour.Schedule18; }
-                case 19: { return IncidentScheduleHour.Schedule19; }
-                case 20: { return IncidentScheduleHour.Schedule20; }
-                case 21: { return IncidentScheduleHour.Schedule21; }
-                case 22: { return IncidentScheduleHour.Schedule22; }
-                case 23: { return IncidentScheduleHour.Schedule23; }
+                case 0: { return IncidentScheduleHour.Zero; }
+                case 1: { return IncidentScheduleHour.One; }
+                case 2: { return IncidentScheduleHour.Two; }
+                case 3: { return IncidentScheduleHour.Three; }
+                case 4: { return IncidentScheduleHour.Four; }
+                case 5: { return IncidentScheduleHour.Five; }
+                case 6: { return IncidentScheduleHour.Six; }
+                case 7: { return IncidentScheduleHour.Seven; }
+                case 8: { return IncidentScheduleHour.Eight; }
+                case 9: { return IncidentScheduleHour.Nine; }
+                case 10: { return IncidentScheduleHour.Ten; }
+                case 11: { return IncidentScheduleHour.Eleven; }
+                case 12: { return IncidentScheduleHour.Twelve; }
+                case 13: { return IncidentScheduleHour.Thirteen; }
+                case 14: { return IncidentScheduleHour.Fourteen; }
+                case 15: { return IncidentScheduleHour.Fifteen; }
+                case 16: { return IncidentScheduleHour.Sixteen; }
+                case 17: { return IncidentScheduleHour.Seventeen; }
+                case 18: { return IncidentScheduleHour.Eighteen; }
+                case 19: { return IncidentScheduleHour.Nineteen; }
+                case 20: { return IncidentScheduleHour.Twenty; }
+                case 21: { return IncidentScheduleHour.TwentyOne; }
+                case 22: { return IncidentScheduleHour.TwentyTwo; }
+                case 23: { return IncidentScheduleHour.TwentyThree; }
                 default: { return 0; }
             }
         }

@@ -26,7 +26,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
         private ConfigurationConnectionStatus? _connectionStatus;
         private ICoreJob _mainJob;
         /// <summary>
-        /// Number of consecutive failed polls before the loop reports Offline and switches to
+        /// Number of consecutive failed polls before the loop reports Disconnected and switches to
         /// ReducedSyncLoopInterval.
         /// </summary>
         private const int BaseRequestFailureAllowed = 3;
@@ -75,9 +75,9 @@ namespace CalnoRix.ZalriVio.CoreAdapter
             SyncStatus = syncStatus;
             SyncLoopInterval = syncLoopInterval;
             var coreConfigurationSyncStatus = syncStatus;
-            // A null sync status, or one not loaded from the service, starts the loop as Offline.
-            // Otherwise it starts as Online.
-            ConnectionStatus = (coreConfigurationSyncStatus == null || !coreConfigurationSyncStatus.IsLoadedFromService) ? ConfigurationConnectionStatus.Offline : ConfigurationConnectionStatus.Online;
+            // A null sync status, or one not loaded from the service, starts the loop as Disconnected.
+            // Otherwise it starts as Connected.
+            ConnectionStatus = (coreConfigurationSyncStatus == null || !coreConfigurationSyncStatus.IsLoadedFromService) ? ConfigurationConnectionStatus.Disconnected : ConfigurationConnectionStatus.Connected;
             _mainJob = Runspace.Create(PerformSyncLoop, null);
             _mainJob.RepeatExecution(syncLoopInterval);
             var job = _mainJob.Begin();
@@ -86,7 +86,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
         /// <summary>
         /// Clearing _mainJob makes a poll that fails after this point return before logging or
         /// counting. Resetting the counter means a later Activate needs three fresh failures before
-        /// going Offline.
+        /// going Disconnected.
         /// </summary>
         public void Deactivate()
         {
@@ -125,7 +125,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
                         UpdatePendingUpdatesSyncInterval(SyncLoopInterval);
                     }
 
-                    ConnectionStatus = ConfigurationConnectionStatus.Online;
+                    ConnectionStatus = ConfigurationConnectionStatus.Connected;
                 }
             }
             catch (GetPendingUpdatesRequestCanceledException)
@@ -146,7 +146,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
                 // first switch, the interval update is a no-op.
                 if (_failedRequestsCount >= BaseRequestFailureAllowed)
                 {
-                    ConnectionStatus = ConfigurationConnectionStatus.Offline;
+                    ConnectionStatus = ConfigurationConnectionStatus.Disconnected;
                     UpdatePendingUpdatesSyncInterval(ReducedSyncLoopInterval);
                 }
 

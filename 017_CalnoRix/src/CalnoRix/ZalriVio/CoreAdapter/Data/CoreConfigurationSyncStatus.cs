@@ -22,5 +22,13 @@ namespace CalnoRix.ZalriVio.CoreAdapter.Data
         /// False when the configuration was read from the cache.
         /// </summary>
         public bool IsLoadedFromService { get; }
+
+        /// <summary>
+        /// True when the last successful read is longer ago than the allowed offline time.
+        /// </summary>
+        public bool IsConfigurationOutdated(TimeSpan allowedOfflineTime)
+        {
+            return DateTime.UtcNow - LastSuccessfulConnectionTimestamp > allowedOfflineTime;
+        }
     }
 }

@@ -21,5 +21,6 @@ namespace CalnoRix.ZalriVio.Client.Interfaces.Data
         public string InstructionsUrl { get; set; }
         public string AnalyticUrl { get; set; }
         public string WebsocketManagement { get; set; }
+        public string MasterReporterUrl { get; set; }
     }
 }

@@ -50,6 +50,7 @@ namespace CalnoRix.ZalriVio.Client.Interfaces.Data
                 InstructionsUrl = GetCloudRegistryValue("InstructionsUrl"),
                 AnalyticUrl = GetCloudRegistryValue("AnalyticUrl"),
                 WebsocketManagement = GetCloudRegistryValue("WebsocketManagement"),
+                MasterReporterUrl = GetCloudRegistryValue("MasterReporterUrl"),
             };
         }
     }

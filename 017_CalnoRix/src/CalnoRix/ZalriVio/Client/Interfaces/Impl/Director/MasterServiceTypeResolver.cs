@@ -33,7 +33,7 @@ namespace CalnoRix.ZalriVio.Client.Interfaces.Impl.Director
             var masterBrokerURL = urlProvider.GetValueByKey(MASTER_BROKER_KEY);
             if (masterBrokerURL != null)
             {
-                serviceTypeEnum = ServiceTypeEnum.brokerWCF;
+                serviceTypeEnum = ServiceTypeEnum.MasterBroker;
                 _logger.Debug($"return masterServiceURL={masterBrokerURL}, serviceTypeEnum={serviceTypeEnum}");
                 return masterBrokerURL;
             }
@@ -41,14 +41,14 @@ namespace CalnoRix.ZalriVio.Client.Interfaces.Impl.Director
             var masterServiceURL = urlProvider.GetValueByKey(MASTER_SERVICE_KEY);
             if (masterServiceURL != null)
             {
-                serviceTypeEnum = ServiceTypeEnum.ssl;
+                serviceTypeEnum = ServiceTypeEnum.MasterWS;
                 _logger.Debug($"return masterServiceURL={masterServiceURL}, serviceTypeEnum={serviceTypeEnum}");
                 return masterServiceURL;
             }
             string brokerURLValue;
             if (servicesUrl.TryGetValue("MasterBroker", out brokerURLValue))
             {
-                serviceTypeEnum = ServiceTypeEnum.brokerWCF;
+                serviceTypeEnum = ServiceTypeEnum.MasterBroker;
                 _logger.Debug($"return brokerURLValue={brokerURLValue}, serviceTypeEnum={serviceTypeEnum}");
                 return brokerURLValue;
             }
@@ -56,13 +56,13 @@ namespace CalnoRix.ZalriVio.Client.Interfaces.Impl.Director
             string masterURLValue;
             if (servicesUrl.TryGetValue("MasterService", out masterURLValue))
             {
-                serviceTypeEnum = ServiceTypeEnum.ssl;
+                serviceTypeEnum = ServiceTypeEnum.MasterWS;
                 _logger.Debug($"return masterServiceURL={masterURLValue}, serviceTypeEnum={serviceTypeEnum}");
                 return masterURLValue;
             }
-            // This is the last resort. It always reports ssl and returns whatever the cloud
+            // This is the last resort. It always reports MasterWS and returns whatever the cloud
             // metadata holds, which may be null.
-            serviceTypeEnum = ServiceTypeEnum.ssl;
+            serviceTypeEnum = ServiceTypeEnum.MasterWS;
             var cloudData = CloudMetadataProvider.Provider.GetCloudMetadata();
             _logger.Debug($"return cloudData.MasterReporterUrl={cloudData.MasterReporterUrl}, serviceTypeEnum={serviceTypeEnum}");
             return cloudData.MasterReporterUrl;
