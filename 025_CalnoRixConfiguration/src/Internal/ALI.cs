@@ -68,7 +68,7 @@ namespace CalnoRix.Configuration.Internal
 			result = childMap.FindElementByPath(element.Path);
 			if (result != null)
 			{
-				this.map.K(childMap);
+				this.map.Merge(childMap);
 			}
 			return result;
 		}
@@ -280,7 +280,7 @@ namespace CalnoRix.Configuration.Internal
 					}
 					catch (Exception exc)
 					{
-						ConfigurationLDSServiceProvider.I.Error(string.Format("Error updating element {0}", parentElement.Path), exc);
+						ConfigurationLDSServiceProvider.log.Error(string.Format("Error updating element {0}", parentElement.Path), exc);
 					}
 				}
 				++this.CompletedSteps;
@@ -312,7 +312,7 @@ namespace CalnoRix.Configuration.Internal
 					}
 					catch (Exception exc)
 					{
-						ConfigurationLDSServiceProvider.I.Error(string.Format("Error updating element {0}", parentElement.Path), exc);
+						ConfigurationLDSServiceProvider.log.Error(string.Format("Error updating element {0}", parentElement.Path), exc);
 					}
 				}
 				++this.CompletedSteps;
@@ -526,7 +526,7 @@ namespace CalnoRix.Configuration.Internal
 				try
 				{
 					// The apply timeout grows with changes.L.
-					proxy.Timeout = GetApplyTimeout(changes.L);
+					proxy.Timeout = GetApplyTimeout(changes.ChangeCount);
 					return proxy.ApplyChanges(changes);
 				}
 				finally

@@ -9,6 +9,7 @@ using CalnoRix.ZalriVio.ClientMetrics;
 using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Communication.DataContracts;
 using CalnoRix.ZalriVio.Communication.Outbound.Grpc;
+using FolderTreeSync;
 
 namespace paServer.Communication.Grpc.Service.Grpc
 {
@@ -51,11 +52,30 @@ namespace paServer.Communication.Grpc.Service.Grpc
                         Thumbprint = t.Thumbprint.FromGrpcString(),
                         HashAlg = t.HashAlg.FromGrpcString(),
                         Signature = t.Signature.FromGrpcString(),
-                        TimetampUTC = t.TimestampUtc.Map(),
+                        TimetampUTC = t.TimestampUtc.FromProtoTimestamp(),
                         KeypairHash = t.KeyPairHash.FromGrpcString(),
                         TargetMachine = t.TargetMachine.FromGrpcString()
                     })
                     .ToList()
+            };
+        }
+
+        /// <summary>
+        /// Reverses ToGrpcUserInfo: an empty token string gives null tokens, as null tokens were
+        /// sent empty.
+        /// </summary>
+        private static paUserInfo Map(this UserInfo message)
+        {
+            return new paUserInfo
+            {
+                UserName = message.UserName.FromGrpcString(),
+                OrgName = message.OrgName.FromGrpcString(),
+                UserTokens = message.UserTokens.IsEmpty ? null : message.UserTokens.ToByteArray(),
+                OperatorMachine = message.OperatorMachine.FromGrpcString(),
+                NTAccountName = message.NtAccountName.FromGrpcString(),
+                ProcessId = message.ProcessId,
+                EnvId = message.EnvId.FromProtoGuid(),
+                SecureData = message.SecureData.ToDictionary(entry => entry.Key, entry => entry.Value)
             };
         }
 
@@ -115,7 +135,7 @@ namespace paServer.Communication.Grpc.Service.Grpc
                         LogName = l.LogName.FromGrpcString()
                     })
                     .ToDynamicConfigurationCollection(),
-                LastModified = message.LastModified.Map(),
+                LastModified = message.LastModified.FromProtoTimestamp(),
                 CollectionSettings = message.CollectionSettings?.Map()
             };
         }
@@ -153,7 +173,7 @@ namespace paServer.Communication.Grpc.Service.Grpc
                 Events = message.Events?.Map(),
                 ExcludeEvents = message.ExcludeEvents?.Map(),
                 Description = message.Description.FromGrpcString(),
-                CreatedDate = message.CreatedDate?.Map(),
+                CreatedDate = message.CreatedDate?.FromProtoTimestamp(),
                 CreatedBy = message.CreatedBy.FromGrpcString()
             };
         }
@@ -188,7 +208,7 @@ namespace paServer.Communication.Grpc.Service.Grpc
         {
             return new GetBufferedEventsRequest
             {
-                ConfigurationLatestUpdate = message.ConfigurationLatestUpdate.Map()
+                ConfigurationLatestUpdate = message.ConfigurationLatestUpdate.ToLatestUpdateModule()
             };
         }
 
@@ -200,7 +220,7 @@ namespace paServer.Communication.Grpc.Service.Grpc
         {
             return new AppLoadTimeMonitoringConfig
             {
-                Timestamp = message.Timestamp.Map(),
+                Timestamp = message.Timestamp.FromProtoTimestamp(),
                 EnableMeasurement = message.EnableMeasurement,
                 Rules = message.Rules?.Select(r => r.Map()).ToList(),
                 BrowserURLSettings = message.BrowserUrlSettings?.Map(),
@@ -268,7 +288,7 @@ namespace paServer.Communication.Grpc.Service.Grpc
             return new ClientMetricsSettings
             {
                 Enabled = message.Enabled,
-                ExpirationDate = message.ExpirationDate.Map()
+                ExpirationDate = message.ExpirationDate.FromProtoTimestamp()
             };
         }
 
@@ -314,6 +334,20 @@ namespace paServer.Communication.Grpc.Service.Grpc
                 Adresses = message.Addresses.FromGrpcString(),
                 Index = message.Index
             };
+        }
+
+        /// <summary>
+        /// Files each item under its own key; a repeated key throws.
+        /// </summary>
+        private static CalnoRix.Configuration.KeyedConfigurationCollection<T> ToDynamicConfigurationCollection<T>(this IEnumerable<T> items)
+            where T : CalnoRix.Configuration.IKeyedItem
+        {
+            var collection = new CalnoRix.Configuration.KeyedConfigurationCollection<T>();
+            foreach (var item in items)
+            {
+                collection.Add(item);
+            }
+            return collection;
         }
 
         /// <summary>
