@@ -23,7 +23,8 @@ namespace ZalriVio.ConfigurationModels.Models.MonitorClients
             string clusterTemplate,
             bool isMspMode,
             bool isIgnoreSolveSSLErrorsCOP = false,
-            bool isTenantDomain = false)
+            bool isTenantDomain = false,
+            bool manuallyConfiguredCapacity = false)
         {
             ServrFQDN = servrFQDN;
             DomainFQDN = domainFQDN;
@@ -39,6 +40,7 @@ namespace ZalriVio.ConfigurationModels.Models.MonitorClients
             IsMspMode = isMspMode;
             IsIgnoreSolveSSLErrorsCOP = isIgnoreSolveSSLErrorsCOP;
             IsTenantDomain = isTenantDomain;
+            ManuallyConfiguredCapacity = manuallyConfiguredCapacity;
         }
 
         /// <summary>
@@ -77,6 +79,12 @@ namespace ZalriVio.ConfigurationModels.Models.MonitorClients
 
         public bool IsTenantDomain { get; }
 
+        /// <summary>
+        /// Set when the capacity was given by hand; the monitor then keeps it instead of computing it
+        /// from its cores and memory.
+        /// </summary>
+        public bool ManuallyConfiguredCapacity { get; }
+
         public string GetKey() => ClientId;
 
         public override bool Equals(object obj)
@@ -93,7 +101,8 @@ namespace ZalriVio.ConfigurationModels.Models.MonitorClients
                    OrganizationId == other.OrganizationId && OrganizationName == other.OrganizationName &&
                    ClusterSite == other.ClusterSite && ClusterNodeCapacity == other.ClusterNodeCapacity &&
                    ClusterTemplate == other.ClusterTemplate && IsMspMode == other.IsMspMode &&
-                   IsIgnoreSolveSSLErrorsCOP == other.IsIgnoreSolveSSLErrorsCOP && IsTenantDomain == other.IsTenantDomain;
+                   IsIgnoreSolveSSLErrorsCOP == other.IsIgnoreSolveSSLErrorsCOP && IsTenantDomain == other.IsTenantDomain &&
+                   ManuallyConfiguredCapacity == other.ManuallyConfiguredCapacity;
         }
 
         public override int GetHashCode()

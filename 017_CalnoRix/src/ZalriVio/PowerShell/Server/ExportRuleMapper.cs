@@ -94,11 +94,11 @@ namespace ZalriVio.PowerShell.Server
             {
                 case PsExportRuleView.Machines: return eEntityType.Machine;
                 case PsExportRuleView.Sessions: return eEntityType.Session;
-                case PsExportRuleView.ApplicationProcesses: return eEntityType.ApplicationProcess;
+                case PsExportRuleView.ApplicationProcesses: return eEntityType.Process;
                 case PsExportRuleView.Applications: return eEntityType.ProcessGroup;
-                case PsExportRuleView.Disks: return eEntityType.Disk;
-                case PsExportRuleView.Networks: return eEntityType.Network;
-                case PsExportRuleView.UserProfiles: return eEntityType.UserProfile;
+                case PsExportRuleView.Disks: return eEntityType.LogicalDisk;
+                case PsExportRuleView.Networks: return eEntityType.NIC;
+                case PsExportRuleView.UserProfiles: return eEntityType.FsLogixDisk;
                 default:
                     throw new InvalidOperationException($"The corresponding EntityType does not exist for the current View ({view}).");
             }
@@ -111,11 +111,11 @@ namespace ZalriVio.PowerShell.Server
                 // Only View-supported eEntityType Should be defined here.
                 case eEntityType.Machine : return PsExportRuleView.Machines;
                 case eEntityType.Session: return PsExportRuleView.Sessions;
-                case eEntityType.ApplicationProcess: return PsExportRuleView.ApplicationProcesses;
+                case eEntityType.Process: return PsExportRuleView.ApplicationProcesses;
                 case eEntityType.ProcessGroup: return PsExportRuleView.Applications;
-                case eEntityType.Disk: return PsExportRuleView.Disks;
-                case eEntityType.Network: return PsExportRuleView.Networks;
-                case eEntityType.UserProfile: return PsExportRuleView.UserProfiles;
+                case eEntityType.LogicalDisk: return PsExportRuleView.Disks;
+                case eEntityType.NIC: return PsExportRuleView.Networks;
+                case eEntityType.FsLogixDisk: return PsExportRuleView.UserProfiles;
                 default:
                     throw new InvalidOperationException($"The corresponding View does not exist for the current EntityType ({type}).");
             }

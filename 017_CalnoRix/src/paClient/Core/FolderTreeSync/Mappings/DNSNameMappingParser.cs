@@ -103,11 +103,11 @@ namespace paClient.Core.FolderTreeSync.Mappings
 
             switch (mode)
             {
-                case BuiltInSyncMappingMode.MachineNameOnly:
+                case BuiltInSyncMappingMode.ComputersOnly:
                     // Match only against the DNS name
                     return Regex.IsMatch(dnsName, regex, RegexOptions.IgnoreCase);
 
-                case BuiltInSyncMappingMode.FromFolderPathOnly:
+                case BuiltInSyncMappingMode.FoldersOnly:
                     // Match only against the original folder path
                     return Regex.IsMatch(originalFolderPath, regex, RegexOptions.IgnoreCase);
 

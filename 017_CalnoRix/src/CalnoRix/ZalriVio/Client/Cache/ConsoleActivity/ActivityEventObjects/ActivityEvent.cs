@@ -11,5 +11,8 @@ namespace CalnoRix.ZalriVio.Client.Cache.ConsoleActivity.ActivityEventObjects
         }
 
         public Guid Id { get; }
+
+        /// <summary>When the action happened; the index lists events up to a given time by it.</summary>
+        public DateTime EventTime { get; set; }
     }
 }

@@ -49,7 +49,7 @@ namespace CalnoRix.ZalriVio.Client.Cache.ConsoleActivity.ActivityEventObjects
                     relatedStuff.EventsQueue.Insert(activityEvent);
                 } break;
 
-                case eEntityType.Group:
+                case eEntityType.ProcessGroup:
                 {
                 } break;
 
@@ -75,7 +75,7 @@ namespace CalnoRix.ZalriVio.Client.Cache.ConsoleActivity.ActivityEventObjects
                     }
                 } break;
 
-                case eEntityType.Group:
+                case eEntityType.ProcessGroup:
                 {
                 } break;
 
