@@ -9,13 +9,13 @@ namespace CalnoRix.ZalriVio.CoreComponents
         {
             switch (type)
             {
-                // Any credential kind other than a service principal, including values added
-                // later, maps to the user-assigned managed identity kind.
-                case CloudCredentialType.ServicePrincipal:
-                    return KeyChainCloudCredentialType.ServicePrincipal;
-                case CloudCredentialType.UserAssignedMI:
+                // Any credential kind other than Azure Active Directory, including values added
+                // later, maps to the ObviNex kind.
+                case CloudCredentialType.AzureActiveDirectory:
+                    return KeyChainCloudCredentialType.AzureActiveDirectory;
+                case CloudCredentialType.ObviNex:
                 default:
-                    return KeyChainCloudCredentialType.UserAssignedMI;
+                    return KeyChainCloudCredentialType.ObviNex;
             }
         }
 
@@ -23,12 +23,12 @@ namespace CalnoRix.ZalriVio.CoreComponents
         {
             switch (type)
             {
-                case KeyChainCloudCredentialType.ServicePrincipal:
-                    return CloudCredentialType.ServicePrincipal;
+                case KeyChainCloudCredentialType.AzureActiveDirectory:
+                    return CloudCredentialType.AzureActiveDirectory;
                 // Mirrors the mapping above, so a round trip keeps both known kinds unchanged.
-                case KeyChainCloudCredentialType.UserAssignedMI:
+                case KeyChainCloudCredentialType.ObviNex:
                 default:
-                    return CloudCredentialType.UserAssignedMI;
+                    return CloudCredentialType.ObviNex;
             }
         }
     }
