@@ -59,6 +59,21 @@ namespace CalnoRix.Configuration
 
 		public ElementsUpdateCollection ExternalUpdates { get; private set; }
 
+		/// <summary>
+		/// Adds the updates of another change set to this one.
+		/// </summary>
+		public void Merge(ApplicationPendingChangesInfo other)
+		{
+			foreach (ConfigurationElementUpdate update in other.UpdateRequests)
+			{
+				UpdateRequests.Add(update);
+			}
+			foreach (ConfigurationElementUpdate update in other.ExternalUpdates)
+			{
+				ExternalUpdates.Add(update);
+			}
+		}
+
 		public bool IsEmpty
 		{
 			get { return UpdateRequests.Count == 0; }

@@ -24,7 +24,7 @@ namespace CalnoRix.Configuration
 		private void LoadHybridConfigurationFromCache()
 		{
 			string name = this.InstanceDescriptor.Name;
-			string path = this.GetConfigurationCachePath() + "\\" + name;
+			string path = this.GetCacheFolder() + "\\" + name;
 			if (!Directory.Exists(path))
 			{
 				SecureStream.CreateDirectory(path);
@@ -62,7 +62,7 @@ namespace CalnoRix.Configuration
 					{
 						using (FileStream fileStream2 = SecureStream.GetFileStream(path2, FileMode.Open))
 						{
-							ConfigurationAdapter<T>.Verbose("Load controller from cache: " + generalConfigurationController.ModelDescriptor.ModelName, 0);
+							ConfigurationAdapter<T>.Verbose("Load controller from cache: " + generalConfigurationController.ModelDescriptor.ModelName);
 							generalConfigurationController.Load(fileStream2);
 						}
 						continue;
@@ -92,7 +92,7 @@ namespace CalnoRix.Configuration
 		private void SaveHybridConfigurationToCache()
 		{
 			string name = this.InstanceDescriptor.Name;
-			string path = this.GetConfigurationCachePath() + "\\" + name;
+			string path = this.GetCacheFolder() + "\\" + name;
 			if (!Directory.Exists(path))
 			{
 				SecureStream.CreateDirectory(path);
@@ -185,11 +185,11 @@ namespace CalnoRix.Configuration
 			{
 				flag = true;
 				PendingUpdatesStatus pendingUpdatesStatus = this.GetPendingUpdatesStatus(configurationVersionDescriptor, false, null, true, false);
-				ConfigurationAdapter<T>.Debug(string.Format("GetPendingUpdatesStatus() in SyncModels() returned FollowUpMethod '{0}'", pendingUpdatesStatus.FollowUpMethod), 0);
+				ConfigurationAdapter<T>.Debug(string.Format("GetPendingUpdatesStatus() in SyncModels() returned FollowUpMethod '{0}'", pendingUpdatesStatus.FollowUpMethod));
 				result = pendingUpdatesStatus.ModelsStatus;
 				if (result == null)
 				{
-					ConfigurationAdapter<T>.Debug(string.Format("ModelsStatus is missing in response. FollowUpMethod: '{0}'", pendingUpdatesStatus.FollowUpMethod), 0);
+					ConfigurationAdapter<T>.Debug(string.Format("ModelsStatus is missing in response. FollowUpMethod: '{0}'", pendingUpdatesStatus.FollowUpMethod));
 					return;
 				}
 				break;
@@ -210,12 +210,12 @@ namespace CalnoRix.Configuration
 						throw new ServiceUnavailableException("An error occurred while getting a partial copy of the organization configuration.");
 					}
 				}
-				ConfigurationAdapter<T>.Debug("Returning from SyncModels() due to SyncMethod.None", 0);
+				ConfigurationAdapter<T>.Debug("Returning from SyncModels() due to SyncMethod.None");
 				return;
 			default:
 				if (result.Models != null)
 				{
-					ConfigurationAdapter<T>.Debug("Processing response models ...", 0);
+					ConfigurationAdapter<T>.Debug("Processing response models ...");
 					// Models the client does not support, or that have no registered controller,
 					// are dropped before grouping, so they are never fetched or applied.
 					IEnumerable<IGrouping<SyncMethod, ConfigurationAdapter<T>.ModelControllerPair<ModelSyncStatus, IGeneralConfigurationController>>> enumerable = from ms in result.Models
@@ -235,7 +235,7 @@ namespace CalnoRix.Configuration
 						{
 						case SyncMethod.Sync:
 						case SyncMethod.OfflineSync:
-							foreach (ModelChanges model2 in this.GetPendingChanges(configurationVersionDescriptor, modelsVersion, true).Updates.Models)
+							foreach (ModelChanges model2 in this.GetPendingUpdates(configurationVersionDescriptor, modelsVersion, true).Updates.Models)
 							{
 								list.Add(new ConfigurationAdapter<T>.PendingModelUpdate(this.FindModel(model2.Version.ModelName), key, model2));
 							}
@@ -243,7 +243,7 @@ namespace CalnoRix.Configuration
 						case SyncMethod.LatestVersion:
 							try
 							{
-								foreach (ModelData model3 in this.GetLatestModelsVersion(configurationVersionDescriptor, modelsVersion).Instance.Models)
+								foreach (ModelData model3 in this.GetLatestVersion(configurationVersionDescriptor, modelsVersion).Instance.Models)
 								{
 									list.Add(new ConfigurationAdapter<T>.PendingModelUpdate(this.FindModel(model3.Version.ModelName), key, model3));
 								}
@@ -278,7 +278,7 @@ namespace CalnoRix.Configuration
 						case SyncMethod.OfflineSync:
 							// Offline mode is left before the server changes are accepted, so the
 							// controller applies them as online changes.
-							modelUpdate.Controller.ExitOfflineMode(null);
+							modelUpdate.Controller.ExitOfflineMode();
 							modelUpdate.Controller.AcceptChanges((ModelChanges)modelUpdate.Data);
 							break;
 						}
@@ -343,23 +343,23 @@ namespace CalnoRix.Configuration
 			bool flag = false;
 			try
 			{
-				ConfigurationAdapter<T>.Debug("Loading cached configuration", 0);
-				ConfigurationAdapter<T>.CachedObject cachedObject = this.GetCachedObject(this.InstanceDescriptor.Name);
+				ConfigurationAdapter<T>.Debug("Loading cached configuration");
+				ConfigurationAdapter<T>.CachedObject cachedObject = this.LoadCache(this.InstanceDescriptor.Name);
 				configurationBaseObject = cachedObject.ConfigurationObject;
 				// Cache versions 1 and 2 set this flag; 0 and version 3 or later clear it.
 				this.c9c9bb7f5b04b66e5a994615fdac73530 = (cachedObject != null && cachedObject.CacheVersion > 0 && cachedObject.CacheVersion < 3);
 				if (configurationBaseObject == null)
 				{
-					ConfigurationAdapter<T>.Verbose("Loading default configuration", 0);
-					cachedObject = this.InitInstance();
+					ConfigurationAdapter<T>.Verbose("Loading default configuration");
+					cachedObject = this.lastConfugurationCache();
 					// Records that the object is freshly created, so Publish can tell a default
 					// instance from a cached one.
 					flag = true;
 					configurationBaseObject = cachedObject.ConfigurationObject;
 				}
 				ConfigurationVersionDescriptor currentVersion = configurationBaseObject.ToVersionDescriptor();
-				ConfigurationAdapter<T>.Debug("Checking pending updates for version " + currentVersion.VersionNumber.ToString(), 0);
-				ConfigurationAdapter<T>.Verbose(string.Format("Before get Revision: {0}|{1}|{2}", currentVersion.InstanceName, currentVersion.Revision, currentVersion.CallerId), 0);
+				ConfigurationAdapter<T>.Debug("Checking pending updates for version " + currentVersion.VersionNumber.ToString());
+				ConfigurationAdapter<T>.Verbose(string.Format("Before get Revision: {0}|{1}|{2}", currentVersion.InstanceName, currentVersion.Revision, currentVersion.CallerId));
 				PendingUpdatesStatus pendingUpdatesStatus = this.GetPendingUpdatesStatus(currentVersion, false, null, false, !this.AllowConfigurationUpgrade);
 				ConfigurationAdapter<T>.Verbose(string.Format("After Get Revision: {0}|{1}|{2}|{3}", new object[]
 				{
@@ -367,13 +367,13 @@ namespace CalnoRix.Configuration
 					pendingUpdatesStatus.IsSuccess,
 					pendingUpdatesStatus.Message,
 					pendingUpdatesStatus.FollowUpMethod
-				}), 0);
+				}));
 				// The revision is checked before the non-shared-storage return below, so even
 				// offline instances fail on a revision mismatch.
 				this.VerifyRevision(pendingUpdatesStatus.Revision);
 				if (!this.IsSharedStorage)
 				{
-					ConfigurationAdapter<T>.Verbose("Offline Configuration. Skipping connection to configuration service provider.", 0);
+					ConfigurationAdapter<T>.Verbose("Offline Configuration. Skipping connection to configuration service provider.");
 					result.ElementsObject = configurationBaseObject;
 					return result;
 				}
@@ -382,25 +382,25 @@ namespace CalnoRix.Configuration
 				bool reset = false;
 				if (this.IsSharedStorage)
 				{
-					ConfigurationAdapter<T>.Verbose("Checking for imported settings.", 0);
+					ConfigurationAdapter<T>.Verbose("Checking for imported settings.");
 					ConfigurationBaseObject configurationBaseObject2 = null;
 					// When an import is found but the instance is not joined, the argument is
 					// replaced with the current object. Subscribers then receive the cached
 					// configuration as the user's previous settings.
-					if (configurationBaseObject.Status != ConfigurationVersionStatus.Joined && this.CheckForSettingToImport(out configurationBaseObject2))
+					if (configurationBaseObject.Status != ConfigurationVersionStatus.Joined && this.LoadLastConfigurationFile(out configurationBaseObject2))
 					{
 						configurationBaseObject2 = configurationBaseObject;
 					}
 					SharedConfigurationDiscoveredEventArgs e = new SharedConfigurationDiscoveredEventArgs(configurationBaseObject.Status, pendingUpdatesStatus.FollowUpMethod, configurationBaseObject2);
-					ConfigurationAdapter<T>.Verbose("Notifying on shared configuration.", 0);
-					this.OnSharedConfigurationDiscovered(e);
+					ConfigurationAdapter<T>.Verbose("Notifying on shared configuration.");
+					this.OnConfigurationDiscovered(e);
 					if (e.Cancel)
 					{
 						throw new OperationCanceledException();
 					}
 					if (e.UseOfflineConfiguration)
 					{
-						ConfigurationAdapter<T>.Verbose("Offline configuration mode was requested.", 0);
+						ConfigurationAdapter<T>.Verbose("Offline configuration mode was requested.");
 						this.InstanceDescriptor.OfflineMode = true;
 						this.SwitchToOfflineMode(false);
 						// Clearing the follow-up makes sure no service sync runs after the switch
@@ -409,20 +409,20 @@ namespace CalnoRix.Configuration
 					}
 					else if (reset = e.OverrideExisting)
 					{
-						ConfigurationAdapter<T>.Verbose("Overriding existing configuration.", 0);
+						ConfigurationAdapter<T>.Verbose("Overriding existing configuration.");
 						pendingUpdatesStatus.FollowUpMethod = SyncMethod.Publish;
 						pendingUpdatesStatus.HasFollowUpOperation = true;
 						if (e.StartBlankConfiguration)
 						{
-							ConfigurationAdapter<T>.Verbose("Creatign blank configuration", 0);
-							cachedObject = this.InitInstance();
+							ConfigurationAdapter<T>.Verbose("Creatign blank configuration");
+							cachedObject = this.lastConfugurationCache();
 							flag = true;
 							configurationBaseObject = cachedObject.ConfigurationObject;
 							currentVersion = configurationBaseObject.ToVersionDescriptor();
 						}
-						else if (e.IsUserHavePreviousSettings && e.UserImportedSettings != configurationBaseObject)
+						else if (e.IsUserHavePreviousSettings && e.ImportCandidate != configurationBaseObject)
 						{
-							configurationBaseObject = e.UserImportedSettings;
+							configurationBaseObject = e.ImportCandidate;
 							cachedObject.ConfigurationObject = configurationBaseObject;
 							currentVersion = configurationBaseObject.ToVersionDescriptor();
 						}
@@ -434,8 +434,8 @@ namespace CalnoRix.Configuration
 					{
 					case SyncMethod.Sync:
 					{
-						ConfigurationAdapter<T>.Verbose("Getting pending changes..", 0);
-						ConfigurationUpdate pendingChanges = this.GetPendingChanges(currentVersion, null, false);
+						ConfigurationAdapter<T>.Verbose("Getting pending changes..");
+						ConfigurationUpdate pendingChanges = this.GetPendingUpdates(currentVersion, null, false);
 						foreach (ConfigurationElementUpdate configurationElementUpdate in pendingChanges.ElementUpdates)
 						{
 							if (configurationElementUpdate.UpdateType == UpdateRequestType.Add)
@@ -450,24 +450,24 @@ namespace CalnoRix.Configuration
 							}
 						}
 						configurationBaseObject.SyncUpdatesForUnbindedObject(pendingChanges);
-						ConfigurationAdapter<T>.Verbose("Configuration was synced with version " + configurationBaseObject.VersionNumber.ToString(), 0);
+						ConfigurationAdapter<T>.Verbose("Configuration was synced with version " + configurationBaseObject.VersionNumber.ToString());
 						break;
 					}
 					case SyncMethod.LatestVersion:
-						ConfigurationAdapter<T>.Verbose("Getting latest version during load", 0);
+						ConfigurationAdapter<T>.Verbose("Getting latest version during load");
 						configurationBaseObject = this.GetLatestVersion(currentVersion, configurationBaseObject).ConfigurationObject;
 						break;
 					case SyncMethod.Publish:
-						ConfigurationAdapter<T>.Verbose("No instance on storage. Publishing version " + configurationBaseObject.VersionNumber.ToString(), 0);
-						configurationBaseObject = this.PublishVersion(cachedObject, flag, reset, pendingUpdatesStatus.RequiredDataCode);
+						ConfigurationAdapter<T>.Verbose("No instance on storage. Publishing version " + configurationBaseObject.VersionNumber.ToString());
+						configurationBaseObject = this.PublishOnCreate(cachedObject, flag, reset, pendingUpdatesStatus.RequiredDataCode);
 						break;
 					case SyncMethod.OfflineSync:
-						ConfigurationAdapter<T>.Verbose("Recovering from offline changes.", 0);
+						ConfigurationAdapter<T>.Verbose("Recovering from offline changes.");
 						configurationBaseObject = this.RecoverFromOfflineChanges(configurationBaseObject, currentVersion, cachedObject.SyncType);
 						break;
 					case SyncMethod.WaitForLatestVersion:
 					{
-						ConfigurationAdapter<T>.Verbose("Waiting for configuration latest version.", 0);
+						ConfigurationAdapter<T>.Verbose("Waiting for configuration latest version.");
 						PublishConfigurationEventArgs<T> configurationEventArgs = this.GetConfigurationEventArgs(SyncMethod.WaitForLatestVersion, cachedObject.ConfigurationObject);
 						this.OnConfigurationPublishRequired(configurationEventArgs);
 						this.VerifyRevision(currentVersion);
@@ -477,18 +477,18 @@ namespace CalnoRix.Configuration
 						return result;
 					}
 					case SyncMethod.Upgrade:
-						ConfigurationAdapter<T>.Verbose("Upgrading Configuration", 0);
-						configurationBaseObject = this.UpgradeConfiguration(currentVersion, configurationBaseObject, pendingUpdatesStatus.RequiredDataCode > 0);
+						ConfigurationAdapter<T>.Verbose("Upgrading Configuration");
+						configurationBaseObject = this.DoUpgradeConfigurationVersion(currentVersion, configurationBaseObject, pendingUpdatesStatus.RequiredDataCode > 0);
 						break;
 					case SyncMethod.OutdatedVersion:
-						ConfigurationAdapter<T>.Verbose(string.Format("eventName=consoleDoesNotSupportOrgRevision consoleMaxRevision={0}, orgRevision={1}", this.MaxRevision, pendingUpdatesStatus.Revision), 0);
+						ConfigurationAdapter<T>.Verbose(string.Format("eventName=consoleDoesNotSupportOrgRevision consoleMaxRevision={0}, orgRevision={1}", this.MaxRevision, pendingUpdatesStatus.Revision));
 						this.SwitchToOfflineMode(false);
 						break;
 					}
 				}
 				else
 				{
-					ConfigurationAdapter<T>.Verbose("No pending updates", 0);
+					ConfigurationAdapter<T>.Verbose("No pending updates");
 				}
 				result.ElementsObject = configurationBaseObject;
 				return result;
@@ -518,13 +518,13 @@ namespace CalnoRix.Configuration
 			ConfigurationMap configurationMap = new ConfigurationMap();
 			// Rebuilds the element map of the cached object against the latest revision (0 when
 			// latest is null), so pending local changes can be diffed against the server copy.
-			ModelSerializer modelSerializer = new ModelSerializer((latest == null) ? 0U : latest.Revision, null, null);
+			ModelSerializer modelSerializer = new ModelSerializer((latest == null) ? 0 : latest.Revision);
 			modelSerializer.CreateInstance(typeof(T), OriginalCached.RootElement, new CreateElementArguments(0L, this.RootElementName));
 			ConfigurationMap map = modelSerializer.map;
 			ApplicationPendingChangesInfo applicationPendingChangesInfo = null;
 			try
 			{
-				applicationPendingChangesInfo = this.GetPendingChanges(OriginalCached, map, latest, configurationMap);
+				applicationPendingChangesInfo = this.ComputeExternalChanges(OriginalCached, map, latest, configurationMap);
 			}
 			catch (OfflineRecoveryNotAllowedException)
 			{
@@ -537,14 +537,14 @@ namespace CalnoRix.Configuration
 			}
 			ConfigurationCheckInRequest request = new ConfigurationCheckInRequest(latest);
 			request.FillChanges(applicationPendingChangesInfo);
-			ConfigurationCheckInResponse response = this.CheckIn(request);
+			ConfigurationCheckInResponse response = this.ApplyChanges(request);
 			latest.UpdateVersionDescriptor(response);
 			CheckInReport checkInReport = new CheckInReport(response, applicationPendingChangesInfo.MostRecentMap, configurationMap);
 			// Committed updates are applied before external ones, so server-side changes made
 			// during the offline period are layered over the checked-in result.
 			latest.SyncUpdatesForUnbindedObject(checkInReport.CommitedUpdates);
 			latest.SyncUpdatesForUnbindedObject(checkInReport.ExternalUpdates);
-			this.ReportOnFailedPending(checkInReport.FailedUpdates);
+			this.OnUpdateStatusChange(checkInReport.FailedUpdates);
 			return latest;
 		}
 
@@ -552,7 +552,7 @@ namespace CalnoRix.Configuration
 		{
 			return new PublishConfigurationEventArgs<T>
 			{
-				ConfigurationObject = this.GetObject(configObject),
+				ConfigurationObject = this.ReadInstanceFromCached(configObject),
 				ReturnMethod = parentMethod
 			};
 		}

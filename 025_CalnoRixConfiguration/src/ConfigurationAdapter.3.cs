@@ -52,7 +52,7 @@ namespace CalnoRix.Configuration
                         return;
 
                     if (saveCache)
-                        WriteConfigurationCache();
+                        ForceSaveCache();
 
                     _instance = null;
                     Map.Clear();
@@ -72,7 +72,7 @@ namespace CalnoRix.Configuration
 
             // The unload event carries the instance captured before clearing, so listeners get the
             // old object even though _instance is now null; it fires even when nothing was loaded.
-            FireDispatcher(new Action<T>(FireUnloadConfigurationEvent),outdatedObject);
+            FireEventWithRequest(new Action<T>(FireUnloadConfigurationEvent),outdatedObject);
 
             ConnectionStatus = ConfigurationConnectionStatus.Disconnected;
         }
@@ -92,7 +92,7 @@ namespace CalnoRix.Configuration
         public ICommitChangesAsyncResult BeginCommitChanges(object configObject, object state, AsyncOptions options, AsyncCallback callback)
         {
             Verbose("BeginCommitChanges");
-            CommitAsyncResult ar = new CommitAsyncResult(state);
+            CommitChangesAsyncResult ar = new CommitChangesAsyncResult(state);
             ReferenceInstance();
 
 
@@ -100,7 +100,7 @@ namespace CalnoRix.Configuration
             if (options == AsyncOptions.ImmediateStart)
             {
                 CommitingChangesEventArgs commitChangesEventArgs = new CommitingChangesEventArgs(configObject, state, options);
-                FireCommitigChangesRequest(commitChangesEventArgs);
+                ShowApplyingChange(commitChangesEventArgs);
                 arg.CommitArgs = commitChangesEventArgs;
             }
 
@@ -128,7 +128,7 @@ namespace CalnoRix.Configuration
                     // Each controller may project its model changes onto a configuration object;
                     // each distinct object gets its own BeginCommitChanges, so several models that
                     // map to one object are committed once.
-                    object ldsObject = GetController(item.Version.ModelName).WriteChangesToLDSConfigObject(item);
+                    object ldsObject = FindModel(item.Version.ModelName).WriteChangesToLDSConfigObject(item);
                     if (ldsObject != null)
                         ldsChanges.Add(ldsObject);
                 }
@@ -155,12 +155,12 @@ namespace CalnoRix.Configuration
             // queued; otherwise it fires inside the job, so exactly one of the two paths raises
             // it.
             if (options == AsyncOptions.ImmediateStart)
-                FireCommitigChangesRequest(commitChangesEventArgs);
+                ShowApplyingChange(commitChangesEventArgs);
 
             c576479a3e705f0563d9fd135be312161.Create(delegate
             {
                 if (options != AsyncOptions.ImmediateStart)
-                    FireCommitigChangesRequest(commitChangesEventArgs);
+                    ShowApplyingChange(commitChangesEventArgs);
 
                 // ToDictionary throws on duplicate model names, so callers must pass at most one
                 // ModelChanges per model.
@@ -171,7 +171,7 @@ namespace CalnoRix.Configuration
 
         public void CommitChanges(object configObject, object state, AsyncOptions options, AsyncCallback callback)
         {
-            CommitAsyncResult ar = new CommitAsyncResult(state);
+            CommitChangesAsyncResult ar = new CommitChangesAsyncResult(state);
             ReferenceInstance();
 
             CommitingChangesEventArgs commitChangesEventArgs = null;
@@ -180,7 +180,7 @@ namespace CalnoRix.Configuration
             {
                 commitChangesEventArgs = new CommitingChangesEventArgs(configObject, state, options);
                 arg.CommitArgs = commitChangesEventArgs;
-                FireCommitigChangesRequest(commitChangesEventArgs);
+                ShowApplyingChange(commitChangesEventArgs);
             }
 
             arg.AsyncCallback = callback;
@@ -262,7 +262,7 @@ namespace CalnoRix.Configuration
                     arg.ar.ManEvent.Set();
 
                     arg.ReferenceRelease();
-                    FireCommitChangesEvent(commitChangesEventArgs);
+                    CloseApplyingChange(commitChangesEventArgs);
                     Verbose($"Error on preparation: {ex}|{arg.ar.IsCompleted}|{arg.ar.IsSuccess}");
                     return;
                 }
@@ -275,7 +275,7 @@ namespace CalnoRix.Configuration
             if (arg.CommitArgs == null)
             {
                 CommitingChangesEventArgs commitChangesRequestEventArgs = new CommitingChangesEventArgs(arg.configObj, arg.ar?.AsyncState, arg.Options);
-                FireCommitigChangesRequest(commitChangesRequestEventArgs);
+                ShowApplyingChange(commitChangesRequestEventArgs);
 
                 transactionId = commitChangesRequestEventArgs.TransactionId;
 
@@ -312,7 +312,7 @@ namespace CalnoRix.Configuration
                         // transaction.
                         commitChangesEventArgs = new CommitChangesEventArgs(arg.ar?.Exception, arg.appPendingChanges, transactionId);
                         arg.ReferenceRelease();
-                        FireCommitChangesEvent(commitChangesEventArgs);
+                        CloseApplyingChange(commitChangesEventArgs);
                     }
 
                     return;
@@ -366,7 +366,7 @@ namespace CalnoRix.Configuration
 
                 }
 
-                FireCommitChangesEvent(commitChangesEventArgs);
+                CloseApplyingChange(commitChangesEventArgs);
 
                 arg.ReferenceRelease();
             }
@@ -379,7 +379,7 @@ namespace CalnoRix.Configuration
         /// <param name="ar"></param>
         public CheckInReport EndCommitChanges(IAsyncResult ar)
         {
-            if (!(ar is CommitAsyncResult result))
+            if (!(ar is CommitChangesAsyncResult result))
                 throw new InvalidOperationException("IAsyncResult should be given from BeginCommitChanges function.");
 
             // Blocks with no timeout until ApplyChangesAsync sets the event; IsCompleted is set
@@ -433,7 +433,7 @@ namespace CalnoRix.Configuration
                 {
                     if (changes.ExternalUpdates.Count > 0)
                     {
-                        updatesForEvent = CreateChangesEventArgsCollection(changes.ExternalUpdates);
+                        updatesForEvent = GetSynchronizationEvents(changes.ExternalUpdates);
 
                         updateArgs.Fill(updatesForEvent);
                     }
@@ -441,9 +441,9 @@ namespace CalnoRix.Configuration
 
                 ConfigurationConflictsCollection addi = Map.ScanForConflicts(report);
 
-                updatesForEvent = CreateConflictEventArgsCollection(addi);
-                updateArgs.CreateConflictEventArgsCollection(updatesForEvent);
-                FireCommitConfigurationEvent(updateArgs);
+                updatesForEvent = GetUniqueConflictEvents(addi);
+                updateArgs.SetUnqiueConflictUpdateRequests(updatesForEvent);
+                OnConfigurationUpdated(updateArgs);
                 #endregion
                 return report;
             }
@@ -461,7 +461,7 @@ namespace CalnoRix.Configuration
                     IgnoreLDS = true
                 };
 
-            ConfigurationCheckInResponse resp = AcceptConfigurationCheckIn(request);
+            ConfigurationCheckInResponse resp = ApplyChanges(request);
 
             Dictionary<string, ModelChanges> serverChanges =
                 resp.Updates == null || resp.Updates.Models == null ?
@@ -470,7 +470,7 @@ namespace CalnoRix.Configuration
 
             // Controllers take the server response in ascending UpdateOrder, so a model whose
             // UpdateOrder is lower is updated before the models that come after it.
-            var controllers = changes.Values.Select(x => GetController(x.Version.ModelName)).OrderBy(x => x.UpdateOrder).ToArray();
+            var controllers = changes.Values.Select(x => FindModel(x.Version.ModelName)).OrderBy(x => x.UpdateOrder).ToArray();
             foreach (var item in controllers)
             {
                 string name = item.ModelDescriptor.ModelName;
@@ -512,10 +512,10 @@ namespace CalnoRix.Configuration
                         // If auditing of the new configuration failed, prompt user (via callback)
                         if (this.AuditFallback != null)
                         {
-                            object retVal = FireDispatcher(this.AuditFallback, new object[]
+                            object retVal = FireEventWithRequest(this.AuditFallback, new object[]
                             {
                                     pendingUpdates
-                            }).ReturnValue;
+                            }).Result;
 
                             if (retVal is AuditFallbackResult)
                                 cancelResult = (AuditFallbackResult)retVal;
@@ -530,7 +530,7 @@ namespace CalnoRix.Configuration
                 }
 
 
-                response = AcceptConfigurationCheckIn(request);
+                response = ApplyChanges(request);
 
                 if (this.ca3393bb84b3b20bddba105ff3dd64ea1 != null)
                 {
@@ -556,7 +556,7 @@ namespace CalnoRix.Configuration
             if (report.FailedUpdates.Count > 0)
             {
                 var temp = new List<ConfigurationElementUpdateEventArgs>();
-                FillFailedUpdates(report.FailedUpdates);
+                OnUpdateStatusChange(report.FailedUpdates);
                 cdd5e4fddc09f1d4348e2628cdcacd96f.WarnFormat("Failed to apply changes on {0} elements", report.FailedUpdates.Count);
                 foreach (ConfigurationElementUpdate uf in report.FailedUpdates.SortByTreeOrder())
                 {
@@ -569,14 +569,14 @@ namespace CalnoRix.Configuration
                     }
                 }
                 //Raise events for failed updates
-                FireFailedUpdatesEvent(temp);
+                OnConfigurationUpdateFailed(temp);
 
             }
 
             cdd5e4fddc09f1d4348e2628cdcacd96f.InfoFormat("Changes approved on {0} elements.", report.CommitedUpdates.Count);
-            commitedUpdatesList.AddRange(CreateChangesEventArgsCollection(report.CommitedUpdates));
+            commitedUpdatesList.AddRange(GetSynchronizationEvents(report.CommitedUpdates));
 
-            var externalUpdates = CreateChangesEventArgsCollection(report.ExternalUpdates);
+            var externalUpdates = GetSynchronizationEvents(report.ExternalUpdates);
             // External updates are placed in the same list as committed ones, so the caller's
             // update event shows both.
             commitedUpdatesList.AddRange(externalUpdates);
@@ -587,7 +587,7 @@ namespace CalnoRix.Configuration
 
         public void ReadNewServiceProvider()
         {
-            var job = c576479a3e705f0563d9fd135be312161.Create(InternalInitializeByNewProvider).Begin();
+            var job = c576479a3e705f0563d9fd135be312161.Create(InstanceConfigurationChanged).Begin();
         }
     }
 }

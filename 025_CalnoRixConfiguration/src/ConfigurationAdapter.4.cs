@@ -52,7 +52,7 @@ namespace CalnoRix.Configuration
                 // shared-storage controllers out of offline mode.
                 var toReset = ConnectionStatus == ConfigurationConnectionStatus.Disconnected;
 
-                ResetConnectionState();
+                UpdateConnectionStatus();
 
                 if (toReset)
                 {
@@ -111,7 +111,7 @@ namespace CalnoRix.Configuration
                 var svrResponse = givenConnection.GetPendingUpdatesStatus(request);
                 // The response status is evaluated so that a reply the server rejects surfaces as
                 // an exception and becomes a false result with a message.
-                EvaluateResponseStatus(svrResponse);
+                ValidateResponse(svrResponse);
 
                 return true;
             }
@@ -227,7 +227,7 @@ namespace CalnoRix.Configuration
                     if (!appCachedChanges.IsEmpty)
                     {
                         //Checking in the application instance
-                        CheckInReport stubReport = CheckInCachedChanges(appCachedChanges);
+                        CheckInReport stubReport = AcceptConfigurationCheckIn(appCachedChanges);
                     }
 
                     EvaluateUpdatesRequests();
@@ -238,7 +238,7 @@ namespace CalnoRix.Configuration
 
                     if (!appCachedChanges.IsEmpty) //Send changes to the server.
                     {
-                        CheckInReport stubReport = CheckInCachedChanges(appCachedChanges);
+                        CheckInReport stubReport = AcceptConfigurationCheckIn(appCachedChanges);
                     }
                     else
                     {
@@ -246,7 +246,7 @@ namespace CalnoRix.Configuration
                         var isAppNull = InstanceNull(versionDescriptor);
                         // With no local changes, the server copy is rebuilt locally, and listeners
                         // receive the external changes followed by any conflict resolutions.
-                        ConfigurationUpdate externalUpdates = GetLatestConfiguration(versionDescriptor, null, false);
+                        ConfigurationUpdate externalUpdates = GetPendingUpdates(versionDescriptor, null, false);
                         FillCreateEventArgs(versionDescriptor, externalUpdates, isAppNull);
                         var syncUpdateEvents = GetSynchronizationEvents(externalUpdates.ElementUpdates);
                         cdd5e4fddc09f1d4348e2628cdcacd96f.DebugFormat("External updates count: {0}, Synchronization events: {1}", externalUpdates.ElementUpdates.Count, syncUpdateEvents.Count);
@@ -260,24 +260,24 @@ namespace CalnoRix.Configuration
                         syncUpdateEvents = GetUniqueConflictEvents(conflicts);
 
                         args.SetUnqiueConflictUpdateRequests(syncUpdateEvents);
-                        PublishEvents(args);
+                        OnConfigurationUpdated(args);
                     }
 
                     EvaluateUpdatesRequests();
 
                     // The revision acknowledged here is the one captured before the pull, not the
                     // revision of the rebuilt instance.
-                    PostChangesApplied(response, versionDescriptor.Revision);
+                    ProcessRevisionChange(response, versionDescriptor.Revision);
                     break;
                 case SyncMethod.LatestVersion:
                     //Received instance configuration for the upgrade process.
                     UpgradeToLastestVersion(response, versionDescriptor);
-                    PostChangesApplied(response, versionDescriptor.Revision);
+                    ProcessRevisionChange(response, versionDescriptor.Revision);
                     break;
                 case SyncMethod.OfflineSync:
                     cdd5e4fddc09f1d4348e2628cdcacd96f.Debug("Recovering from offline changes.");
 
-                    serverResult = GetLatestConfiguration(versionDescriptor, null);
+                    serverResult = GetLatestVersion(versionDescriptor, (ConfigurationBaseObject)null);
                     try
                     {
                         // Offline recovery compares the local copy with the server's latest.
@@ -296,11 +296,11 @@ namespace CalnoRix.Configuration
                             externalUpdateEvents = GetUniqueConflictEvents(externalConflicts);
                             args.SetUnqiueConflictUpdateRequests(externalUpdateEvents);
 
-                            PublishEvents(args);
+                            OnConfigurationUpdated(args);
                         }
 
                         // Send the application changes if no external conflict was detected.
-                        CheckInReport stubReport = CheckInCachedChanges(cachedChanges);
+                        CheckInReport stubReport = AcceptConfigurationCheckIn(cachedChanges);
                     }
                     catch (OfflineRecoveryNotAllowedException)
                     {
@@ -314,14 +314,14 @@ namespace CalnoRix.Configuration
 
             // Model status is committed for every follow-up method, including
             // WaitForLatestVersion, using a descriptor freshly built after any instance change.
-            CommitModelChanges(response.ModelsStatus, ToVersionDescriptor(), false, false);
+            SyncModels(response.ModelsStatus, ToVersionDescriptor(), false, false);
         }
 
         private void UpgradeToLastestVersion(PendingUpdatesStatus response, ConfigurationVersionDescriptor versionDescriptor)
         {
             cdd5e4fddc09f1d4348e2628cdcacd96f.Debug("Pulling configuration latest version");
 
-            ConfigurationLatestVersionResponse latestVersionResult = GetLatestConfiguration(versionDescriptor, null);
+            ConfigurationLatestVersionResponse latestVersionResult = GetLatestVersion(versionDescriptor, (ConfigurationBaseObject)null);
             CreateLocalInstance(latestVersionResult.ConfigurationObject, response);
         }
 
@@ -337,7 +337,7 @@ namespace CalnoRix.Configuration
                 FillCreateEventArgs(null, newConfiguration, response.IsConfigurationNull);
             }
 
-            CreateLocalInstance(newConfiguration);
+            LoadConfigurationObject(newConfiguration);
             ConfigurationMap clientMap;
             var localUpdates = ConvertToUpdatesCollection(newConfiguration, out clientMap);
             var syncUpdateEvents = GetSynchronizationEvents(localUpdates);
@@ -362,8 +362,8 @@ namespace CalnoRix.Configuration
 
             // Notification is published before saving, and both carry the same conflict
             // resolutions.
-            PublishEvents(args);
-            PublishEvents(saveArgs);
+            OnConfigurationUpdated(args);
+            OnConfigurationUpdated(saveArgs);
         }
 
         private ElementsUpdateCollection ConvertToUpdatesCollection(ConfigurationBaseObject map, out ConfigurationMap clientMap)
@@ -439,7 +439,7 @@ namespace CalnoRix.Configuration
 
             var args = new RecoveringFromOfflineEventArgs();
             args.ServerChanges = detector;
-            OnRecoveringFromOffline(args);
+            OnRecoveringFromOfflineMode(args);
 
             if (args.Cancel)
             {
@@ -495,7 +495,7 @@ namespace CalnoRix.Configuration
             foreach (var conflict in collisions)
             {
                 var args = new UniqueConflictEventArgs(conflict);
-                ResolveCachedConflict(args);
+                OnUniqueConflict(args);
             }
 
             // After resolving the conflicts, any changes they left on the instance are checked in.
@@ -515,7 +515,7 @@ namespace CalnoRix.Configuration
                 return uniqueConflictEvents;
             }
 
-            CheckInReport report = CheckInCachedChanges(detectedChanges, uniqueConflictEvents, false);
+            CheckInReport report = AcceptPendingChanges(detectedChanges, uniqueConflictEvents, false);
             return uniqueConflictEvents;
         }
 
@@ -552,11 +552,11 @@ namespace CalnoRix.Configuration
 
             var publishedEventArguments = new PublishConfigurationEventArgs<T>
             {
-                ConfigurationObject = CloneConfigurationObject(refresh.ConfigurationObject),
+                ConfigurationObject = ReadInstanceFromCached(refresh.ConfigurationObject),
                 ReturnMethod = SyncMethod.Publish
             };
 
-            PublishEvents(publishedEventArguments);
+            OnConfigurationPublishRequired(publishedEventArguments);
 
             if (isUpgrade)
             {
@@ -573,7 +573,7 @@ namespace CalnoRix.Configuration
             // the published clone, so listener edits only take effect through this step.
             if (latestRevision != ConfigurationRevision || (publishedEventArguments.InstanceWasModified && publishedEventArguments.ConfigurationObject != null))
             {
-                refresh.ConfigurationObject = CreateLocalInstance(publishedEventArguments.ConfigurationObject, ConfigurationRevision);
+                refresh.ConfigurationObject = ToCachedConfigurationObject(publishedEventArguments.ConfigurationObject, ConfigurationRevision);
                 refresh.Instance = publishedEventArguments.ConfigurationObject;
             }
 

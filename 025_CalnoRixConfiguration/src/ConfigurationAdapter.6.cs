@@ -39,7 +39,7 @@ namespace CalnoRix.Configuration
          configurationObject.StoreId = this.StoreId;
          configurationObject.LastSecuredConnection = this.LastSecuredConnection;
 
-         configurationObject.PrepareForSubmission(GetRootElementName(InstanceDescriptor.Name));
+         configurationObject.PrepareForSubmission(GetSecurityManager(InstanceDescriptor.Name));
          var cacheFilePath = GetCacheFolder();
          // The cache folder may not exist on first run; it is created through SecureStream so the
          // directory is set up the same way as the cache files written into it.
@@ -214,7 +214,7 @@ namespace CalnoRix.Configuration
             if (!shouldRetry)
                throw ex;
 
-            CheckServiceUpdateFailure(ex, date);
+            HandleServiceUnavailable(ex, date);
             return DoSubmitConfiguration(request, false);
          }
       }
@@ -252,7 +252,7 @@ namespace CalnoRix.Configuration
             // Retries recursively for as long as CheckServiceUpdateFailure returns false. Once it
             // returns true, the call either throws or falls back to the supplied completeCopy as
             // the response, depending on the flag below.
-            if (!CheckServiceUpdateFailure(ex, date))
+            if (!HandleServiceUnavailable(ex, date))
                 return GetLatestVersion(request, completeCopy);
 
             if (!cac236ecca922ad3356d639f3ff924b09)
@@ -297,7 +297,7 @@ namespace CalnoRix.Configuration
          {
             // This overload always rethrows after recording the failure. It never retries and
             // never falls back to a cached copy.
-            CheckServiceUpdateFailure(ex, date);
+            HandleServiceUnavailable(ex, date);
             throw ex;
          }
       }
@@ -321,7 +321,7 @@ namespace CalnoRix.Configuration
          {
             if (ret.ModelsStatus?.All != null)
             {
-               if (ret.ModelsStatus.All.Method != CalnoRix.Configuration.Attributes.UpgradeMethod.None)
+               if (ret.ModelsStatus.All.Method != SyncMethod.None)
                {
                   ret.HasFollowUpOperation = true;
                }
@@ -392,7 +392,7 @@ namespace CalnoRix.Configuration
                }
             }
 
-            CheckServiceUpdateFailure(ex, date);
+            HandleServiceUnavailable(ex, date);
 
             // The retry is recursive with no explicit limit; it ends only when a call succeeds or
             // CheckServiceUpdateFailure throws.
@@ -401,7 +401,7 @@ namespace CalnoRix.Configuration
          catch (Exception ex)
          {
             //try to switch web client in order to re-connect.
-            CheckServiceUpdateFailure(new ServiceUnavailableException("Configuration error", ex, ServiceUnavailableReason.Unknown), date);
+            HandleServiceUnavailable(new ServiceUnavailableException("Configuration error", ex, ServiceUnavailableReason.Unknown), date);
 
             // Any other exception is wrapped as an Unknown-reason unavailability, so that the same
             // client-switching and retry path applies.
@@ -433,7 +433,7 @@ namespace CalnoRix.Configuration
             if (0 != string.Compare(status.StoreId, request.StoreId, true))
             {
                status.HasFollowUpOperation = true;
-               status.FollowUpMethod = CalnoRix.Configuration.Communicaton.SyncMethod.LatestVersion;
+               status.FollowUpMethod = SyncMethod.LatestVersion;
                OnServerStoreIdChange();
             }
             return;
@@ -445,10 +445,10 @@ namespace CalnoRix.Configuration
                SyncMethod followup = status.FollowUpMethod;
                // Only Sync and OfflineSync are redirected. Other follow-up methods, such as
                // upgrades, are left as they are.
-               if (followup == CalnoRix.Configuration.Communicaton.SyncMethod.Sync ||
-                    followup == CalnoRix.Configuration.Communicaton.SyncMethod.OfflineSync)
+               if (followup == SyncMethod.Sync ||
+                    followup == SyncMethod.OfflineSync)
                {
-                  status.FollowUpMethod = CalnoRix.Configuration.Communicaton.SyncMethod.LatestVersion;
+                  status.FollowUpMethod = SyncMethod.LatestVersion;
                   OnServerStoreIdChange();
                }
             }
@@ -489,7 +489,7 @@ namespace CalnoRix.Configuration
          }
          catch (ServiceUnavailableException ex)
          {
-            CheckServiceUpdateFailure(ex, date);
+            HandleServiceUnavailable(ex, date);
 
             return GetPendingUpdates(
                request, latestVersions, ignoreLDS);
@@ -544,7 +544,7 @@ namespace CalnoRix.Configuration
             {
                throw ex;
             }
-            CheckServiceUpdateFailure(ex, date);
+            HandleServiceUnavailable(ex, date);
             return ApplyChanges(request);
          }
       }
@@ -564,7 +564,7 @@ namespace CalnoRix.Configuration
             if (!shouldRetry)
                throw ex;
 
-            CheckServiceUpdateFailure(ex, date);
+            HandleServiceUnavailable(ex, date);
             return QueryAsyncProgress(request, false);
          }
       }
@@ -721,7 +721,7 @@ namespace CalnoRix.Configuration
          Stopwatch watch = new Stopwatch();
 
          watch.Start();
-         var cfgObject = CreateConfigurationObject(account);
+         var cfgObject = ToCachedConfigurationObject(account);
          watch.Stop();
          builder.AppendLine(string.Format("Create instance lasted {0} ms", watch.Elapsed.TotalMilliseconds));
 
@@ -742,13 +742,13 @@ namespace CalnoRix.Configuration
 
       private void CheckCacheState()
       {
-         CachedObject cachedObject = GetCachedObject(InstanceDescriptor.Name);
+         CachedObject cachedObject = LoadCache(InstanceDescriptor.Name);
          // A cache entry can exist without a configuration object. In that case nothing is
          // restored.
          if (cachedObject.ConfigurationObject != null)
          {
             cachedObject.ConfigurationObject.RootElement.Reinitialize();
-            FillFromVersionDescriptor(cachedObject.ConfigurationObject);
+            UpdateVersionDescriptor(cachedObject.ConfigurationObject);
          }
       }
 

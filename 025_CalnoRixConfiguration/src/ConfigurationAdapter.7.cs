@@ -24,7 +24,7 @@ namespace CalnoRix.Configuration
 	{
 		private void SaveToFile(ConfigurationBaseObject target)
 		{
-			var directoryPath = this.GetConfigRoot();
+			var directoryPath = this.GetCacheFolder();
 			if (!Directory.Exists(directoryPath))
 			{
 				SecureStream.CreateDirectory(directoryPath);
@@ -382,7 +382,7 @@ namespace CalnoRix.Configuration
 				ConfigurationObject = clone
 			};
 
-			IDataRenderProvider dataRenderHandle = GetDataRenderProvider(clone.InstanceName);
+			IDataRenderProvider dataRenderHandle = GetSecurityManager(clone.InstanceName);
 			response.PrepareForSubmission(dataRenderHandle);
 
 			return response;
@@ -390,12 +390,12 @@ namespace CalnoRix.Configuration
 
 		private bool IsModelChangedAsync(ModelChanges change)
 		{
-			return GetController(change.Version.ModelName) != null;
+			return FindModel(change.Version.ModelName) != null;
 		}
 
 		private IGeneralConfigurationController GetControllerAsync(ModelChanges change)
 		{
-			return GetController(change.Version.ModelName);
+			return FindModel(change.Version.ModelName);
 		}
 	}
 

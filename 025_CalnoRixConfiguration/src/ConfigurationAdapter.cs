@@ -114,7 +114,7 @@ namespace CalnoRix.Configuration
 
 		public event EventHandler SyncCompleted;
 
-		public event EventHandler<ConfigurationUnavailableEventArgs> ConnectionStatusChanged;
+		public event EventHandler ConnectionStatusChanged;
 
 		public event EventHandler<ServiceCallCompletedEventArgs> ServiceCallCompleted;
 
@@ -201,7 +201,7 @@ namespace CalnoRix.Configuration
 					return;
 				}
 				_connectionStatus = value;
-				InvokeOnContext(new System.Threading.ThreadStart(RaiseConnectionStatusChanged), Array.Empty<object>());
+				FireEventAndWait(new System.Threading.ThreadStart(OnConnectionStatusChange), Array.Empty<object>());
 			}
 		}
 
@@ -295,7 +295,7 @@ namespace CalnoRix.Configuration
 				}
 				// Any other loaded state is fully unloaded before the new descriptor is connected,
 				// so the old model never mixes with the new one.
-				Unload(forceOverwrite: true);
+				Unload(saveCache: true);
 			}
 			Connect(instanceDescriptor);
 			return ((Runspace)_runspace).Create(Load, null).Begin();
@@ -320,7 +320,7 @@ namespace CalnoRix.Configuration
 			// The version descriptor is captured before the status is updated, so the update check
 			// runs against the version that was loaded while offline.
 			ConfigurationVersionDescriptor configurationVersionDescriptor = ToVersionDescriptor();
-			PendingUpdatesStatus updatesStats = GetUpdatesStats(configurationVersionDescriptor, false, null, false, false);
+			PendingUpdatesStatus updatesStats = GetPendingUpdatesStatus(configurationVersionDescriptor, false, null, false, false);
 			UpdateConnectionStatus();
 			if (updatesStats.HasFollowUpOperation)
 			{
@@ -329,12 +329,12 @@ namespace CalnoRix.Configuration
 				// scratch; other follow-ups are applied as incremental updates.
 				if (followUpMethod == SyncMethod.Publish || followUpMethod == SyncMethod.Upgrade)
 				{
-					Unload(forceOverwrite: true);
+					Unload(saveCache: true);
 					Load();
 				}
 				else
 				{
-					SyncToUpdates(updatesStats, null, configurationVersionDescriptor);
+					PostPendingUpdates(updatesStats, null, configurationVersionDescriptor);
 				}
 			}
 		}
@@ -343,7 +343,7 @@ namespace CalnoRix.Configuration
 		{
 			// Once the adapter is already offline with a loaded model, further outages are
 			// swallowed without logging or raising events again.
-			if (ConnectionStatus == ConfigurationConnectionStatus.Offline && _isLoaded)
+			if (ConnectionStatus == ConfigurationConnectionStatus.PartiallyConnected && _isLoaded)
 			{
 				return true;
 			}
@@ -366,7 +366,7 @@ namespace CalnoRix.Configuration
 			{
 				configurationUnavailableEventArgs.EnvelopSize = ((ITrackSoapMessageSize)_configurationService).LastOutgoingMessageSize;
 			}
-			OnNotifyConnectionStatusChanged(configurationUnavailableEventArgs);
+			OnServiceConnectionTest(configurationUnavailableEventArgs);
 			// Handlers can ask for a retry by setting TryAgain. In that case false is returned and
 			// the caller repeats the call instead of going offline.
 			if (configurationUnavailableEventArgs.TryAgain)
@@ -396,7 +396,7 @@ namespace CalnoRix.Configuration
 
 		private void UpdateConnectionStatus()
 		{
-			ConnectionStatus = ((!IsSharedStorage) ? ConfigurationConnectionStatus.Offline : ConfigurationConnectionStatus.Connected);
+			ConnectionStatus = ((!IsSharedStorage) ? ConfigurationConnectionStatus.PartiallyConnected : ConfigurationConnectionStatus.Connected);
 		}
 
 		public void Load()
@@ -462,7 +462,7 @@ namespace CalnoRix.Configuration
 				_instance = serializer.CreateInstance(typeof(T), configurationObject.RootElement, createArgs) as T;
 				Verbose("Searching for conflicts");
 				ConfigurationConflictsCollection conflicts = Map.ScanForConflicts();
-				List<ConfigurationElementUpdateEventArgs> test = LoadUniqueConfigurationConflicts(conflicts);
+				List<ConfigurationElementUpdateEventArgs> test = GetUniqueConflictEvents(conflicts);
 			}
 			// The loaded event is raised outside the lock, so handlers that call back into the
 			// adapter do not run while SyncRoot is held.
@@ -481,7 +481,7 @@ namespace CalnoRix.Configuration
 			// Context dispatch is turned off only for this send and then restored, so the loaded
 			// notification is handled by SendOnContext without the stored context.
 			UseSynchronizationContext = false;
-			sxExecutionRequest res = SendOnContext(new System.Threading.ThreadStart(fireOnConfigurationLoaded), Array.Empty<object>());
+			sxExecutionRequest res = FireEventWithRequest(new System.Threading.ThreadStart(fireOnConfigurationLoaded), Array.Empty<object>());
 			UseSynchronizationContext = useSynchronizationContext;
 			try
 			{
@@ -491,7 +491,7 @@ namespace CalnoRix.Configuration
 			}
 			catch
 			{
-				Unload(forceOverwrite: true);
+				Unload(saveCache: true);
 				throw;
 			}
 			Verbose("Configuration load completed.");

@@ -45,7 +45,7 @@ namespace CalnoRix.Configuration
 			}
 			catch (Exception ex)
 			{
-				Logger.Error("event_name=FireConfigurationLoadedFailed", ex);
+				log.Error("event_name=FireConfigurationLoadedFailed", ex);
 				throw;
 			}
 
@@ -74,8 +74,8 @@ namespace CalnoRix.Configuration
 
 		private void OnUpdateStatusChange(ElementsUpdateCollection updates)
 		{
-			if (ElementsForUpdateStatusChange != null)
-				ElementsForUpdateStatusChange(this, new ElementsUpdateEventArgs(updates));
+			if (ElementsUpdated != null)
+				ElementsUpdated(this, new ElementsUpdateEventArgs(updates));
 		}
 
 		/// <summary>
@@ -84,17 +84,17 @@ namespace CalnoRix.Configuration
 		/// </summary>
 		private void OnConfigurationUpdateFailed(List<ConfigurationElementUpdateEventArgs> updates)
 		{
-			if (ConfigurationUpdateFailed != null && updates.Count > 0)
+			if (ConfigurationFailureAutoRollBacks != null && updates.Count > 0)
 			{
 				var updateArgs = new ConfigurationUpdateEventsArgs();
 				updateArgs.Fill(updates);
 				try
 				{
-					ConfigurationUpdateFailed(this, updateArgs);
+					ConfigurationFailureAutoRollBacks(this, updateArgs);
 				}
 				catch (Exception ex)
 				{
-					Logger.Error("An error occurred while rolling back failed configuration updates.", ex);
+					log.Error("An error occurred while rolling back failed configuration updates.", ex);
 				}
 			}
 		}
@@ -153,10 +153,10 @@ namespace CalnoRix.Configuration
 		/// </summary>
 		private void OnPublishConfigurationCompleted(ConfigurationBaseObject args)
 		{
-			if (PublishCompleted != null)
+			if (ConfigurationPublished != null)
 			{
 				var publishedObject = CreateInstance(args);
-				PublishCompleted(this, new PublishEventArgs<T>(publishedObject));
+				ConfigurationPublished(this, new PublishEventArgs<T>(publishedObject));
 			}
 		}
 
@@ -204,7 +204,7 @@ namespace CalnoRix.Configuration
 				TestServiceConnection(this, args);
 		}
 
-		private void OnServicecallComplete(ServiceCallCompletedEventArgs args)
+		private void OnServiceCallComplete(ServiceCallCompletedEventArgs args)
 		{
 			if (ServiceCallCompleted != null)
 				ServiceCallCompleted(this, args);
@@ -226,7 +226,7 @@ namespace CalnoRix.Configuration
 			Verbose(string.Format("Org Revision has been changed: {0}->{1}; {2}|{3}|{4}", revision, updates.Revision,
 			                      updates.FollowUpMethod, updates.ModelsStatus, InstanceName));
 
-			OnRevisionChange(updates.Revision);
+			UpdateLocalRevision(updates.Revision);
 			var eh = ConfigurationChangeSilentReload;
 			if (eh != null) eh(this, new RevisionChangeEventArgs(revision, updates.Revision));
 		}
@@ -275,7 +275,7 @@ namespace CalnoRix.Configuration
 			}
 			catch (Exception ex)
 			{
-				Logger.ErrorFormat("Error on FireEventAndWait", ex);
+				log.ErrorFormat("Error on FireEventAndWait", ex);
 			}
 
 			return request;
@@ -330,7 +330,7 @@ namespace CalnoRix.Configuration
 			ConfigurationBaseObject result = null;
 			ConfigurationCache cache = null;
 			SyncType syncType = SyncType.None;
-			string userDataPath = GetUserDataPath();
+			string userDataPath = GetCacheFolder();
 			var rootAttribute = GetRootAttribute();
 
 			var cachFile = GetCacheFilePath(instanceName, userDataPath);
@@ -377,7 +377,7 @@ namespace CalnoRix.Configuration
 			ConfigurationCache cache = null;
 			CachedObject result = new CachedObject();
 			SyncType syncType = SyncType.None;
-			string userDataPath = GetUserDataPath();
+			string userDataPath = GetCacheFolder();
 			var rootAttribute = GetRootAttribute();
 
 			T instane = default(T);
@@ -545,7 +545,7 @@ namespace CalnoRix.Configuration
 			try
 			{
 				if (!File.Exists(sourcePath) || !LoadConfigurationFile(sourcePath))
-					SaveConfigurationFile(configObj, sourcePath);
+					AddToCache(configObj, sourcePath);
 
 				//Register the current cache path
 				RegisterCacheFilePath(sourcePath);
@@ -557,9 +557,9 @@ namespace CalnoRix.Configuration
 
 		void RegisterCacheFilePath(string path)
 		{
-			using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(CsKeyName))
+			using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(RegistryKeyPath))
 			{
-				rk.SetValue(CsLastConfigurationValueKey, path, RegistryValueKind.String);
+				rk.SetValue(ImportedSettingsValueName, path, RegistryValueKind.String);
 			}
 		}
 
@@ -611,12 +611,12 @@ namespace CalnoRix.Configuration
 			obj = null;
 			try
 			{
-				using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(CsKeyName))
+				using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(RegistryKeyPath))
 				{
 					if (rk != null)
 					{
 						var path =
-							Convert.ToString(rk.GetValue(CsLastConfigurationValueKey, null,
+							Convert.ToString(rk.GetValue(ImportedSettingsValueName, null,
 							                             RegistryValueOptions.None));
 
 						if (!string.IsNullOrEmpty(path))

@@ -15,5 +15,12 @@ namespace CalnoRix.Configuration
 		public bool Handled { get; set; }
 
 		public bool TryAgain { get; set; }
+
+		/// <summary>
+		/// A configuration object a handler supplies in place of the missing one, and how it syncs.
+		/// </summary>
+		public ConfigurationBaseObject ConfigurationObject { get; set; }
+
+		public SyncType SyncType { get; set; }
 	}
 }

@@ -51,6 +51,11 @@ using CalnoRix.Configuration.Security;
             set { fRequiredDataCode = value;}
         }
 
+        /// <summary>
+        /// Set by the client when the store it asked about is not the one it knew.
+        /// </summary>
+        public bool StoreChanged { get; set; }
+
         [DataMember]
         public string RequiredDataArgs
         {

@@ -11,5 +11,10 @@ namespace CalnoRix.Configuration.Events
 		public T ConfigurationObject { get; set; }
 
 		public SyncMethod ReturnMethod { get; set; }
+
+		/// <summary>
+		/// Set by a listener that changed ConfigurationObject, so the adapter publishes the changed one.
+		/// </summary>
+		public bool InstanceWasModified { get; set; }
 	}
 }

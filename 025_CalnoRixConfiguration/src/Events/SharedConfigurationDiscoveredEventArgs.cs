@@ -33,5 +33,12 @@ namespace CalnoRix.Configuration.Events
 		public bool UseOfflineConfiguration { get; set; }
 
 		public bool OverrideExisting { get; set; }
+
+		/// <summary>
+		/// With OverrideExisting, a blank configuration is published instead of the local one.
+		/// </summary>
+		public bool StartBlankConfiguration { get; set; }
+
+		public bool IsUserHavePreviousSettings => ImportCandidate != null;
 	}
 }

@@ -20,6 +20,19 @@ namespace CalnoRix.ZalriVio.Client.Interfaces
 		ModelVersion Version { get; }
 
 		/// <summary>
+		/// The adapter initializes models in ascending PublishOrder and applies commit responses in
+		/// ascending UpdateOrder.
+		/// </summary>
+		int PublishOrder { get; }
+		int UpdateOrder { get; }
+
+		bool IsSharedStorage { get; }
+		bool NotifyChanges { get; }
+		bool Impersonate { get; }
+
+		void SetUpgrade();
+
+		/// <summary>
 		/// Obsolete; the compiler warns on each use, so new code should use ComputersComponent.
 		/// </summary>
 		[Obsolete("Use ComputersComponent instead")]
