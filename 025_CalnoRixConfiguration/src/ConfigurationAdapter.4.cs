@@ -136,7 +136,7 @@ namespace CalnoRix.Configuration
             // Local changes are popped before the lock and before the loaded check, so if anything
             // below throws, the popped changes are only logged as a warning and are not queued
             // again.
-            var appLocalChanges = cf0c798e1712703437cb267294103ac20.PopLocalChanges();
+            var appLocalChanges = cf0c798e1712703437cb267294103ac20.GetLockedElements();
 
             try
             {

@@ -88,6 +88,11 @@ namespace CalnoRix.Configuration
 
 		private bool c9970d44fdb04ce285c39f71d1873db53;
 
+		private ModelPsuedoKeyResolver _lockedElements;
+
+		// Collects the elements whose changes are checked in on the next sync.
+		private ModelPsuedoKeyResolver cf0c798e1712703437cb267294103ac20 => _lockedElements ?? (_lockedElements = new ModelPsuedoKeyResolver(Map));
+
 		private string _cacheFileSufix = V4CacheSuffix;
 
 		private bool _isDirty;

@@ -133,6 +133,30 @@ namespace CalnoRix.Configuration
             };
         }
 
+        /// <summary>
+        /// The changes made on the element's object since it was mapped: the object's tree is built
+        /// again at the same place, as DetachUpdatedElement builds one, and compared with the
+        /// mapped entries of this element and those below it.
+        /// </summary>
+        public ApplicationPendingChangesInfo GetChanges(SyncType syncType)
+        {
+            CreateElementArguments args = GetCloneArgs();
+            args.PsuedoKeyLookup = Map;
+            ModelSerializer serializer = new ModelSerializer(Map.ModelRevision);
+            serializer.CreateElementTree(Instance.GetType(), Instance, args);
+            ApplicationPendingChangesInfo changes = new ApplicationPendingChangesInfo
+            {
+                MostRecentMap = serializer.map,
+                LocalInstanceMap = Map
+            };
+            string below = Path + "\\";
+            Dictionary<string, ConfigurationElementInfo> mapped = Map.GetItems()
+                .Where(p => string.Equals(p.Key, Path, StringComparison.OrdinalIgnoreCase) || p.Key.StartsWith(below, StringComparison.OrdinalIgnoreCase))
+                .ToDictionary(p => p.Key, p => p.Value);
+            changes.FillChanges(mapped, ApplicationPendingChangesInfo.CompareChangesMethod.ByElementsValues, syncType);
+            return changes;
+        }
+
         #region Restrictions
 
         public bool HasRestrictions => _restrictions.Count > 0;

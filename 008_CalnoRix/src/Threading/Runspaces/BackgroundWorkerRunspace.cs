@@ -17,6 +17,7 @@ namespace CalnoRix.Threading.Runspaces
         private readonly bool _ownsWorker;
         private readonly LinkedList<Job> _queue = new LinkedList<Job>();
         private Job _running;
+        private bool _suspended;
 
         public BackgroundWorkerRunspace()
         {
@@ -73,6 +74,30 @@ namespace CalnoRix.Threading.Runspaces
                         _queue.Remove(node);
                     node = next;
                 }
+            }
+        }
+
+        public void Clear()
+        {
+            Clear(job => true);
+        }
+
+        /// <summary>
+        /// While suspended, jobs are still queued but the worker takes none of them; Resume lets
+        /// it go on with the queue.
+        /// </summary>
+        public void Suspend()
+        {
+            lock (_worker.Lock)
+                _suspended = true;
+        }
+
+        public void Resume()
+        {
+            lock (_worker.Lock)
+            {
+                _suspended = false;
+                Monitor.PulseAll(_worker.Lock);
             }
         }
 
@@ -178,7 +203,7 @@ namespace CalnoRix.Threading.Runspaces
                 owner = null;
                 foreach (var member in _members)
                 {
-                    if (member._queue.Count > 0 && (owner == null || member.Priority < owner.Priority))
+                    if (!member._suspended && member._queue.Count > 0 && (owner == null || member.Priority < owner.Priority))
                         owner = member;
                 }
                 if (owner == null)
