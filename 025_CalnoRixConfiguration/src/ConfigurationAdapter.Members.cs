@@ -115,9 +115,9 @@ namespace CalnoRix.Configuration
 
 		public event EventHandler<ConfigurationEventArgs<T>> ConfigurationSatatusChange;
 
-		public event EventHandler<CommitingChangesEventArgs> BeforeApplyingChange;
+		public event EventHandler<CommitingChangesEventArgs> BeginCommitChangesStarted;
 
-		public event EventHandler<CommitChangesEventArgs> AfterApplyingChange;
+		public event EventHandler<CommitChangesEventArgs> EndCommitChangesCompleted;
 
 		public event EventHandler<WaitForVersionEventArgs> OnCompeleteWaitForClientVersion;
 
@@ -127,7 +127,7 @@ namespace CalnoRix.Configuration
 
 		public event EventHandler<PublishConfigurationEventArgs<T>> PublishConfigurationCompleted;
 
-		public event EventHandler<ConfigurationUnavailableEventArgs> TestServiceConnection;
+		public event EventHandler<ConfigurationUnavailableEventArgs> ConfigurationServiceUnavailable;
 
 		public event EventHandler BeforeDiscoverSharedConfiguration;
 
@@ -135,9 +135,9 @@ namespace CalnoRix.Configuration
 
 		public event EventHandler RecoveringFromOffline1;
 
-		public event EventHandler<CreateInstanceEventArgs<T>> CreateInstanceFromError;
+		public event EventHandler<CreateInstanceEventArgs<T>> CachedConfigurationNotFound;
 
-		public event EventHandler<CreateInstanceEventArgs<T>> CreateNewInstance;
+		public event EventHandler<CreateInstanceEventArgs<T>> CreatingDefaultInstance;
 
 		// The publisher interface names three events that ConfigurationAdapter.cs declares under
 		// other names.

@@ -102,15 +102,15 @@ namespace CalnoRix.Configuration
 		private void ShowApplyingChange(CommitingChangesEventArgs args)
 		{
 			Verbose(string.Format("Show Applyinig Change dialog; TransactionId: {0}", args.TransactionId));
-			if (BeforeApplyingChange != null)
-				BeforeApplyingChange(this, args);
+			if (BeginCommitChangesStarted != null)
+				BeginCommitChangesStarted(this, args);
 		}
 
 		private void CloseApplyingChange(CommitChangesEventArgs args)
 		{
 			Verbose(string.Format("Close Applyinig Change dialog; TransactionId: {0}", args.TrasactionId));
-			if (AfterApplyingChange != null)
-				AfterApplyingChange(this, args);
+			if (EndCommitChangesCompleted != null)
+				EndCommitChangesCompleted(this, args);
 		}
 
 
@@ -200,8 +200,8 @@ namespace CalnoRix.Configuration
 
 		private void OnServiceConnectionTest(ConfigurationUnavailableEventArgs args)
 		{
-			if (TestServiceConnection != null)
-				TestServiceConnection(this, args);
+			if (ConfigurationServiceUnavailable != null)
+				ConfigurationServiceUnavailable(this, args);
 		}
 
 		private void OnServiceCallComplete(ServiceCallCompletedEventArgs args)
@@ -367,7 +367,7 @@ namespace CalnoRix.Configuration
 
 		/// <summary>
 		/// Loads the instance's encrypted cache file. If the result is rejected or missing, the
-		/// CreateInstanceFromError handlers get a chance to supply a replacement. Exceptions become
+		/// CachedConfigurationNotFound handlers get a chance to supply a replacement. Exceptions become
 		/// a null ConfigurationObject instead of propagating. Instance is always left as
 		/// default(T).
 		/// </summary>
@@ -406,7 +406,7 @@ namespace CalnoRix.Configuration
 					// With no usable cache, the last secured connection time is reset to MinValue,
 					// so nothing rests on a timestamp taken from a rejected file.
 					LastSecuredConnection = DateTime.MinValue;
-					var eh = CreateInstanceFromError;
+					var eh = CachedConfigurationNotFound;
 
 					if (eh != null)
 					{
@@ -706,10 +706,10 @@ namespace CalnoRix.Configuration
 		T CreateNewInstanceObject()
 		{
 			
-			if (CreateNewInstance != null)
+			if (CreatingDefaultInstance != null)
 			{
 				var args = new CreateInstanceEventArgs<T>();
-				CreateNewInstance(this, args);
+				CreatingDefaultInstance(this, args);
 				if (args.Handled)
 				{
 					if (args.Instance != null)
