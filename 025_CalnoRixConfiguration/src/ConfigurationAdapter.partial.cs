@@ -45,7 +45,7 @@ namespace CalnoRix.Configuration
 			}
 			catch (Exception ex)
 			{
-				Logger.Error("event_name=FireConfigurationLoadedFailed", ex);
+				log.Error("event_name=FireConfigurationLoadedFailed", ex);
 				throw;
 			}
 
@@ -74,8 +74,8 @@ namespace CalnoRix.Configuration
 
 		private void OnUpdateStatusChange(ElementsUpdateCollection updates)
 		{
-			if (ElementsForUpdateStatusChange != null)
-				ElementsForUpdateStatusChange(this, new ElementsUpdateEventArgs(updates));
+			if (ElementsUpdated != null)
+				ElementsUpdated(this, new ElementsUpdateEventArgs(updates));
 		}
 
 		/// <summary>
@@ -84,17 +84,17 @@ namespace CalnoRix.Configuration
 		/// </summary>
 		private void OnConfigurationUpdateFailed(List<ConfigurationElementUpdateEventArgs> updates)
 		{
-			if (ConfigurationUpdateFailed != null && updates.Count > 0)
+			if (ConfigurationFailureAutoRollBacks != null && updates.Count > 0)
 			{
 				var updateArgs = new ConfigurationUpdateEventsArgs();
 				updateArgs.Fill(updates);
 				try
 				{
-					ConfigurationUpdateFailed(this, updateArgs);
+					ConfigurationFailureAutoRollBacks(this, updateArgs);
 				}
 				catch (Exception ex)
 				{
-					Logger.Error("An error occurred while rolling back failed configuration updates.", ex);
+					log.Error("An error occurred while rolling back failed configuration updates.", ex);
 				}
 			}
 		}
@@ -102,15 +102,15 @@ namespace CalnoRix.Configuration
 		private void ShowApplyingChange(CommitingChangesEventArgs args)
 		{
 			Verbose(string.Format("Show Applyinig Change dialog; TransactionId: {0}", args.TransactionId));
-			if (BeforeApplyingChange != null)
-				BeforeApplyingChange(this, args);
+			if (BeginCommitChangesStarted != null)
+				BeginCommitChangesStarted(this, args);
 		}
 
 		private void CloseApplyingChange(CommitChangesEventArgs args)
 		{
 			Verbose(string.Format("Close Applyinig Change dialog; TransactionId: {0}", args.TrasactionId));
-			if (AfterApplyingChange != null)
-				AfterApplyingChange(this, args);
+			if (EndCommitChangesCompleted != null)
+				EndCommitChangesCompleted(this, args);
 		}
 
 
@@ -153,10 +153,10 @@ namespace CalnoRix.Configuration
 		/// </summary>
 		private void OnPublishConfigurationCompleted(ConfigurationBaseObject args)
 		{
-			if (PublishCompleted != null)
+			if (ConfigurationPublished != null)
 			{
 				var publishedObject = CreateInstance(args);
-				PublishCompleted(this, new PublishEventArgs<T>(publishedObject));
+				ConfigurationPublished(this, new PublishEventArgs<T>(publishedObject));
 			}
 		}
 
@@ -200,11 +200,11 @@ namespace CalnoRix.Configuration
 
 		private void OnServiceConnectionTest(ConfigurationUnavailableEventArgs args)
 		{
-			if (TestServiceConnection != null)
-				TestServiceConnection(this, args);
+			if (ConfigurationServiceUnavailable != null)
+				ConfigurationServiceUnavailable(this, args);
 		}
 
-		private void OnServicecallComplete(ServiceCallCompletedEventArgs args)
+		private void OnServiceCallComplete(ServiceCallCompletedEventArgs args)
 		{
 			if (ServiceCallCompleted != null)
 				ServiceCallCompleted(this, args);
@@ -226,7 +226,7 @@ namespace CalnoRix.Configuration
 			Verbose(string.Format("Org Revision has been changed: {0}->{1}; {2}|{3}|{4}", revision, updates.Revision,
 			                      updates.FollowUpMethod, updates.ModelsStatus, InstanceName));
 
-			OnRevisionChange(updates.Revision);
+			UpdateLocalRevision(updates.Revision);
 			var eh = ConfigurationChangeSilentReload;
 			if (eh != null) eh(this, new RevisionChangeEventArgs(revision, updates.Revision));
 		}
@@ -275,7 +275,7 @@ namespace CalnoRix.Configuration
 			}
 			catch (Exception ex)
 			{
-				Logger.ErrorFormat("Error on FireEventAndWait", ex);
+				log.ErrorFormat("Error on FireEventAndWait", ex);
 			}
 
 			return request;
@@ -330,7 +330,7 @@ namespace CalnoRix.Configuration
 			ConfigurationBaseObject result = null;
 			ConfigurationCache cache = null;
 			SyncType syncType = SyncType.None;
-			string userDataPath = GetUserDataPath();
+			string userDataPath = GetCacheFolder();
 			var rootAttribute = GetRootAttribute();
 
 			var cachFile = GetCacheFilePath(instanceName, userDataPath);
@@ -367,7 +367,7 @@ namespace CalnoRix.Configuration
 
 		/// <summary>
 		/// Loads the instance's encrypted cache file. If the result is rejected or missing, the
-		/// CreateInstanceFromError handlers get a chance to supply a replacement. Exceptions become
+		/// CachedConfigurationNotFound handlers get a chance to supply a replacement. Exceptions become
 		/// a null ConfigurationObject instead of propagating. Instance is always left as
 		/// default(T).
 		/// </summary>
@@ -377,7 +377,7 @@ namespace CalnoRix.Configuration
 			ConfigurationCache cache = null;
 			CachedObject result = new CachedObject();
 			SyncType syncType = SyncType.None;
-			string userDataPath = GetUserDataPath();
+			string userDataPath = GetCacheFolder();
 			var rootAttribute = GetRootAttribute();
 
 			T instane = default(T);
@@ -406,7 +406,7 @@ namespace CalnoRix.Configuration
 					// With no usable cache, the last secured connection time is reset to MinValue,
 					// so nothing rests on a timestamp taken from a rejected file.
 					LastSecuredConnection = DateTime.MinValue;
-					var eh = CreateInstanceFromError;
+					var eh = CachedConfigurationNotFound;
 
 					if (eh != null)
 					{
@@ -545,7 +545,7 @@ namespace CalnoRix.Configuration
 			try
 			{
 				if (!File.Exists(sourcePath) || !LoadConfigurationFile(sourcePath))
-					SaveConfigurationFile(configObj, sourcePath);
+					AddToCache(configObj, sourcePath);
 
 				//Register the current cache path
 				RegisterCacheFilePath(sourcePath);
@@ -557,9 +557,9 @@ namespace CalnoRix.Configuration
 
 		void RegisterCacheFilePath(string path)
 		{
-			using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(CsKeyName))
+			using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(RegistryKeyPath))
 			{
-				rk.SetValue(CsLastConfigurationValueKey, path, RegistryValueKind.String);
+				rk.SetValue(ImportedSettingsValueName, path, RegistryValueKind.String);
 			}
 		}
 
@@ -611,12 +611,12 @@ namespace CalnoRix.Configuration
 			obj = null;
 			try
 			{
-				using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(CsKeyName))
+				using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(RegistryKeyPath))
 				{
 					if (rk != null)
 					{
 						var path =
-							Convert.ToString(rk.GetValue(CsLastConfigurationValueKey, null,
+							Convert.ToString(rk.GetValue(ImportedSettingsValueName, null,
 							                             RegistryValueOptions.None));
 
 						if (!string.IsNullOrEmpty(path))
@@ -706,10 +706,10 @@ namespace CalnoRix.Configuration
 		T CreateNewInstanceObject()
 		{
 			
-			if (CreateNewInstance != null)
+			if (CreatingDefaultInstance != null)
 			{
 				var args = new CreateInstanceEventArgs<T>();
-				CreateNewInstance(this, args);
+				CreatingDefaultInstance(this, args);
 				if (args.Handled)
 				{
 					if (args.Instance != null)
