@@ -134,7 +134,7 @@ namespace paServer.Communication.Grpc.Service.Grpc
                     {
                         LogName = l.LogName.FromGrpcString()
                     })
-                    .ToDynamicConfigurationCollection(),
+                    .ToKeyedCollection(),
                 LastModified = message.LastModified.FromProtoTimestamp(),
                 CollectionSettings = message.CollectionSettings?.Map()
             };
@@ -334,20 +334,6 @@ namespace paServer.Communication.Grpc.Service.Grpc
                 Adresses = message.Addresses.FromGrpcString(),
                 Index = message.Index
             };
-        }
-
-        /// <summary>
-        /// Files each item under its own key; a repeated key throws.
-        /// </summary>
-        private static CalnoRix.Configuration.KeyedConfigurationCollection<T> ToDynamicConfigurationCollection<T>(this IEnumerable<T> items)
-            where T : CalnoRix.Configuration.IKeyedItem
-        {
-            var collection = new CalnoRix.Configuration.KeyedConfigurationCollection<T>();
-            foreach (var item in items)
-            {
-                collection.Add(item);
-            }
-            return collection;
         }
 
         /// <summary>
