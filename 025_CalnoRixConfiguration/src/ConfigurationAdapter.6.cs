@@ -30,7 +30,7 @@ namespace CalnoRix.Configuration
    {
       /// <summary>
       /// Writes the current configuration to the on-disk cache. A snapshot copy is built from this
-      /// instance and prepared for submission under the root element name, then serialized, so the
+      /// instance and prepared for submission with the instance's data renderer, then serialized, so the
       /// live instance is not modified by the write.
       /// </summary>
       private void AddToCache()
