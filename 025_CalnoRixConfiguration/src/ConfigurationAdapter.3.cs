@@ -258,7 +258,7 @@ namespace CalnoRix.Configuration
                     // wrapped.
                     arg.ar.IsSuccess = ex is OperationCanceledException;
                     // The wait handle is set before listeners are notified, so a thread blocked in
-                    // EndCommitChanges can resume while FireCommitChangesEvent is still running.
+                    // EndCommitChanges can resume while CloseApplyingChange is still running.
                     arg.ar.ManEvent.Set();
 
                     arg.ReferenceRelease();

@@ -47,7 +47,7 @@ namespace CalnoRix.Configuration
 
                 c9d8d8cc25dacf02084b6a087c380f399 = client;
 
-                // The status is read before ResetConnectionState runs, because the reset replaces
+                // The status is read before UpdateConnectionStatus runs, because the reset replaces
                 // it; only an instance that was disconnected before the switch takes its
                 // shared-storage controllers out of offline mode.
                 var toReset = ConnectionStatus == ConfigurationConnectionStatus.Disconnected;

@@ -249,7 +249,7 @@ namespace CalnoRix.Configuration
          }
          catch (ServiceUnavailableException ex)
          {
-            // Retries recursively for as long as CheckServiceUpdateFailure returns false. Once it
+            // Retries recursively for as long as HandleServiceUnavailable returns false. Once it
             // returns true, the call either throws or falls back to the supplied completeCopy as
             // the response, depending on the flag below.
             if (!HandleServiceUnavailable(ex, date))
@@ -395,7 +395,7 @@ namespace CalnoRix.Configuration
             HandleServiceUnavailable(ex, date);
 
             // The retry is recursive with no explicit limit; it ends only when a call succeeds or
-            // CheckServiceUpdateFailure throws.
+            // HandleServiceUnavailable throws.
             return GetPendingUpdatesStatus(request, doFallback);
          }
          catch (Exception ex)

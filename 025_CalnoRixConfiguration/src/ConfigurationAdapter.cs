@@ -479,7 +479,7 @@ namespace CalnoRix.Configuration
 			Verbose("Notifying on configuration loaded");
 			bool useSynchronizationContext = UseSynchronizationContext;
 			// Context dispatch is turned off only for this send and then restored, so the loaded
-			// notification is handled by SendOnContext without the stored context.
+			// notification is handled by FireEventWithRequest without the stored context.
 			UseSynchronizationContext = false;
 			sxExecutionRequest res = FireEventWithRequest(new System.Threading.ThreadStart(fireOnConfigurationLoaded), Array.Empty<object>());
 			UseSynchronizationContext = useSynchronizationContext;

@@ -525,7 +525,7 @@ namespace CalnoRix.Configuration.Internal
 			{
 				try
 				{
-					// The apply timeout grows with changes.L.
+					// The apply timeout grows with changes.ChangeCount.
 					proxy.Timeout = GetApplyTimeout(changes.ChangeCount);
 					return proxy.ApplyChanges(changes);
 				}
