@@ -121,7 +121,7 @@ namespace FolderTreeSync
             var repositoryTree = ServiceDirector.GetService<ISystem>().GetProvider<IRepositoryTree>();
             var citrixSites = repositoryTree.GetTreeConfiguration().XDSites
                 .Values
-                .Where(s => s.eXDFolderTypes == ExtensionTypes.Site)
+                .Where(s => s.eXDFolderTypes == ExtensionTypes.XD)
                 .ToList();
 
             // With exactly one site, every event not matched by delivery group goes to that site.

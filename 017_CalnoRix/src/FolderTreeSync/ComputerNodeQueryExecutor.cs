@@ -87,7 +87,7 @@ namespace FolderTreeSync
                 headers = new JsonResquestHeaders
                 {
                     requestId = requestId,
-                    user = new UserAuthorization { type = UserType.Upn, upn = Upn }
+                    user = new UserAuthorization { type = 1, upn = Upn }
                 },
                 body = new QueryJsonRequestBody
                 {

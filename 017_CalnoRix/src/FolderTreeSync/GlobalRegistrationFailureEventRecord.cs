@@ -35,7 +35,7 @@ namespace FolderTreeSync
     /// <summary>
     /// For ZalriVio UI entity type.
     /// </summary>
-    public override eEntityType EntityType => eEntityType.GlobalRegistrationFailureEvent;
+    public override eEntityType EntityType => eEntityType.GlobalRegistrationFailureEvents;
 
     /// <summary>
     /// A parent folder for faster access.

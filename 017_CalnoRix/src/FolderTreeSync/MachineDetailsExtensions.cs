@@ -26,7 +26,7 @@ namespace FolderTreeSync
             {
                 sName = azureMachine.MachineName,
                 GuestHostName = string.Empty,
-                ParentConnectionType = global::ZalriVio.Common.Enums.ExtensionTypes.AzureHostExtension,
+                ParentConnectionType = global::ZalriVio.Common.Enums.ExtensionTypes.Azure,
                 ParentConnectionName = azureMachine.SubscriptionName,
                 FolderPathMapping = new FolderPathMapping
                 {

@@ -166,7 +166,7 @@ namespace FolderTreeSync
             // The query is mapped only after the remote call returns, so a bad query fails after
             // the node has already done the paging work.
             var queryParams = _queryJsonConverter.Map(queryJsonRequest);
-            var jsonOptions = QueryRequestExtensions.EnsureOptions(queryJsonRequest);
+            var jsonOptions = QueryJsonRequestExtensions.SetDefaults(queryJsonRequest);
 
             // Every page's min and max values are localized using this one sort field.
             var queryName = QueryParamsExtensions.ExtractSortField(queryParams);

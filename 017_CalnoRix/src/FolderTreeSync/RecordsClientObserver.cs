@@ -77,7 +77,7 @@ namespace FolderTreeSync
                         hostId = v.Value.ToString();
                     cachedLicense.OnNetScalerConnected(hostId);
                     break;
-                case CalnoRix.ZalriVio.eEntityType.XenDesktopSite:
+                case CalnoRix.ZalriVio.eEntityType.XDSite:
                     var siteConnection = channel.Record as CalnoRix.ZalriVio.Client.Records.XenDesktop.paXDSiteConnection;
                     // Only Horizon connections are counted here. Other site connections of this
                     // entity type leave the counts unchanged.
@@ -200,7 +200,7 @@ namespace FolderTreeSync
                         hostId = v.Value.ToString();
                     cachedLicense.OnNetScalerDisconnected(hostId);
                     break;
-                case CalnoRix.ZalriVio.eEntityType.XenDesktopSite:
+                case CalnoRix.ZalriVio.eEntityType.XDSite:
                     var siteConnection = channel.Record as CalnoRix.ZalriVio.Client.Records.XenDesktop.paXDSiteConnection;
                     if (siteConnection != null && siteConnection.IsHorizon)
                     {

@@ -145,7 +145,7 @@ namespace FolderTreeSync
                         Name = subPath,
                         ParentPath = parentPath,
                         Description = null,
-                        ExcludeOptions = FolderExcludeOptions.None
+                        ExcludeOptions = 0
                     };
 
                     // In case hardcoded GUID exists

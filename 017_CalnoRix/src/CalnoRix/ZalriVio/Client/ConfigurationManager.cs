@@ -297,6 +297,7 @@ namespace CalnoRix.ZalriVio.Client
 		}
 
 		public IIncidentScheduleConfigsComponent IncidentScheduleConfigsComponent => incidentScheduleConfigsComponent;
+		public IIncidentTriggersComponent IncidentTriggersComponent => incidentTriggersComponent;
 		public ICopBackupAndZipConfigurationComponent CopBackupAndZipConfigurationComponent => copBackupAndZipConfigurationComponent;
 		public IUploaderSettingsComponent UploaderSettingsComponent => uploaderSettingsComponent;
 		/// <summary>

@@ -16,7 +16,7 @@ namespace CalnoRix.ZalriVio.Performance
     /// </summary>
     [DataContract]
     [ProtoContract]
-    public class PerfData : IComparable
+    public class PerfData : IComparable, IComparableFieldValue
     {
         public const int DefaultHistoryLength = 50;
 

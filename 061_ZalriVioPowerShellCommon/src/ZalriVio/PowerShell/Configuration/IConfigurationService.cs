@@ -31,6 +31,12 @@ namespace ZalriVio.PowerShell.Configuration
         ComputerDetailsResponse GetPermittedComputersForUser(GetComputersRequest request);
 
         /// <summary>
+        /// The computers of a folder and of its subfolders, matched to their live records.
+        /// </summary>
+        [OperationContract, ProtoBehavior]
+        ComputerDetailsResponse GetComputerDetails(GetComputersRequest request);
+
+        /// <summary>
         /// Looks computers up in the directory rather than in the organization tree.
         /// </summary>
         [OperationContract, ProtoBehavior]

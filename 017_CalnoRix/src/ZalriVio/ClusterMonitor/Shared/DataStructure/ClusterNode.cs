@@ -793,7 +793,7 @@ namespace ZalriVio.ClusterMonitor.Shared.DataStructure
                 queryParams.Sort = query.sort.Select(s => new QuerySortParams
                 {
                     FieldName = s.field, 
-                    SortDirection = String.Compare(s.dir, "desc", ignoreCase:true) == 0 ? QuerySortDirection.Descending : QuerySortDirection.Ascending //Ascending is also default when no value is sent.
+                    SortDirection = String.Compare(s.dir, "desc", ignoreCase:true) == 0 ? QuerySortDirection.Desc : QuerySortDirection.Asc //Ascending is also default when no value is sent.
                 }).ToArray();
             }
             if (query.page != null)

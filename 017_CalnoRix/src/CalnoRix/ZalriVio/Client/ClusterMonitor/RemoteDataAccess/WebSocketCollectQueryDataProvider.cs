@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using ZalriVio.ClusterMonitor.Shared.DataStructure;
 using FolderTreeSync;
+using paClient.ClusterMonitor.Client;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.DataContracts;
@@ -74,7 +75,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
             var query = _queryJsonConverter.Map(queryJsonRequest);
             // The options are resolved before the counters are read, because FromCounterOptions
             // reads options.counters from them.
-            var options = QueryRequestExtensions.EnsureOptions(queryJsonRequest);
+            var options = QueryJsonRequestExtensions.SetDefaults(queryJsonRequest);
             var requestedStatsFlags = _queryJsonConverter.FromCounterOptions(options.counters);
 
             return new()

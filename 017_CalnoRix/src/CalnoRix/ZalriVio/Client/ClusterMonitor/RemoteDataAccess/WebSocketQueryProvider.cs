@@ -5,6 +5,7 @@ using System.Security.Principal;
 using System.Threading;
 using System.Threading.Tasks;
 using FolderTreeSync;
+using paClient.ClusterMonitor.Client;
 using log4net;
 using Newtonsoft.Json.Linq;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Interfaces;
@@ -85,7 +86,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
                 ThreadPool.GetMaxThreads(out maxThreads, out maxCompletionPortThreads);
                 QueryAPIPerformanceLogger.ReportEvent("ExecuteAvailabeThreads",
                     default(String),
-                    default(Exception),
+                    default(String),
                     new Tuple<string, Object>("IOThreads", availableCompletionThreads),
                     new Tuple<string, Object>("MaxIOThreds", maxCompletionPortThreads),
                     new Tuple<string, Object>("WorkerThreads", availableWorkerThreads),
@@ -119,7 +120,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
                 QueryAPIPerformanceLogger.ReportEventExplicitly(
                     "RecievedQuery",
                     default(String),
-                    default(Exception),
+                    default(String),
                     new Tuple<string, Object>("API", APINAME),
                     new Tuple<string, Object>("requestId", request.headers.requestId));
                     
@@ -129,7 +130,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
                 QueryAPIPerformanceLogger.ReportEvent(
                     "QueryEngineStarted",
                     default(String),
-                    default(Exception),
+                    default(String),
                     new Tuple<string, Object>("requestId", request.headers.requestId),
                     new Tuple<string, Object>("queryJson", request.requestJson),
                     new Tuple<string, Object>("driverTimeElapsed", stopWatch.ElapsedMilliseconds.ToString()));
@@ -156,7 +157,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
                 QueryAPIPerformanceLogger.ReportEvent(
                     "QueryFinished",
                     default(String),
-                    default(Exception),
+                    default(String),
                     new Tuple<string, Object>("requestId", request.headers.requestId),
                     new Tuple<string, Object>("stats", finalReturn["stats"].ToString()),
                     new Tuple<string, Object>("totalItems", finalReturn["total"].ToString()),
@@ -202,7 +203,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
                 QueryAPIPerformanceLogger.ReportEventExplicitly(
                     "ReturnFromQuery",
                     default(String),
-                    default(Exception),
+                    default(String),
                     new Tuple<string, Object>("API", APINAME),
                     new Tuple<string, Object>("requestId", request?.headers?.requestId));
             }
@@ -218,10 +219,10 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
             if (
                 !(queryJsonRequest.body.options?.usePartialFolderData ?? false)) {return false;}
 
-            if (!QueryRequestExtensions.IsFoldersQuery(queryJsonRequest)){return false;}
+            if (!QueryJsonRequestExtensions.IsGetFoldersQuery(queryJsonRequest)){return false;}
             
-            if (QueryRequestExtensions.TryGetPathCondition(queryJsonRequest, out Condition _)) {return true;}
-            if (QueryRequestExtensions.TryGetObjectGuidCondition(queryJsonRequest, out Condition _)){return true;}
+            if (QueryJsonRequestExtensions.TryGetPathExactMatch(queryJsonRequest, out Condition _)) {return true;}
+            if (QueryJsonRequestExtensions.TryGetIdExactMatch(queryJsonRequest, out Condition _)){return true;}
             
             
             return false;

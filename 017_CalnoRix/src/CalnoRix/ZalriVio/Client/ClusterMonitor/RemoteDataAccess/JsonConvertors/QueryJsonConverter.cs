@@ -6,6 +6,7 @@ using System.Dynamic;
 using System.Globalization;
 using System.Linq;
 using FolderTreeSync;
+using paClient.ClusterMonitor.Client;
 using Newtonsoft.Json.Linq;
 using CalnoRix;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuery.TokenGenerator;
@@ -217,7 +218,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonConvertor
 					if ((options.SubDriverMode == SubDriverMode.SubDriverQuery || options.SubDriverMode == SubDriverMode.SubDriverQuerySingleNode)
 						&& string.Equals(p.PropertyName, q.Sort?.FirstOrDefault()?.FieldName, StringComparison.Ordinal))
 					{
-						if (ComparableValueExtensions.TryGetComparableValue(p.Value, options, data.TableName, p.PropertyName,
+						if (ComparableValueExtensions.TryExtractComparableValue(p.Value, options, data.TableName, p.PropertyName,
 							out var sortValue))
 						{
 							ret[ClusterGateway.FieldNames.CustomSortValueFieldName] = JToken.FromObject(sortValue);
@@ -307,7 +308,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonConvertor
 					return new QuerySortParams()
 					{
 						FieldName = s.field,
-						SortDirection = string.Compare(s.dir, "desc", true) == 0 ? QuerySortDirection.DESC : QuerySortDirection.ASC
+						SortDirection = string.Compare(s.dir, "desc", true) == 0 ? QuerySortDirection.Desc : QuerySortDirection.Asc
 					};
 				}).ToArray();
 			}

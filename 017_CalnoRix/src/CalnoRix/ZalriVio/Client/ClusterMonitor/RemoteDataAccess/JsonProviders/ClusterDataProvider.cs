@@ -7,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.IndependentSites;
 using CalnoRix.ZalriVio.Client.Monitor;
 using CalnoRix.ZalriVio.Schema;
+using CalnoRix.ZalriVio.Schema.Adapters;
 using CalnoRix.ZalriVio.Schema.Serialization;
 using System;
 using System.Linq;
@@ -93,7 +94,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
                 {
                     // return the first folder aggregatior if multiple are running on the same node
                     var node = _cluster.Nodes.ToArray().FirstOrDefault(
-                        c => c.Role.HasFlag(ZalriVio.ClusterMonitor.Shared.Interfaces.eRole.FolderAggregation));
+                        c => c.Role.HasFlag(global::ZalriVio.ClusterMonitor.Shared.Interfaces.eRole.FolderAggregation));
                     if (node != null)
                     {
                         return node.ID;
@@ -113,7 +114,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
         protected string GetCitrixIncidentManagerNodeId()
         {
             // return the first incident manager node if multiple are running on the same node
-            var node = _cluster.Nodes.GetNodes().FirstOrDefault(c => c.Role.HasFlag(ZalriVio.ClusterMonitor.Shared.Interfaces.eRole.CitrixIncidentManager));
+            var node = _cluster.Nodes.GetNodes().FirstOrDefault(c => c.Role.HasFlag(global::ZalriVio.ClusterMonitor.Shared.Interfaces.eRole.CitrixIncidentManager));
             return node?.ID ?? string.Empty ;
         }
 
@@ -165,7 +166,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
         /// </summary>
         public static QueryPredicate CreateFilter(string keyName,  Object keyValue)
         {
-            var poISeinUp = PropertyUpdateFactory.Instance.GetPropertyUpdateByType(typeof(string));
+            var poISeinUp = PropertyUpdateFactory.Default.GetPropertyUpdateByType(typeof(string));
             poISeinUp.PropertyName = keyName;
             poISeinUp.Value = keyValue;
             return new QueryPredicate { Field = poISeinUp, Operator = "eq" };

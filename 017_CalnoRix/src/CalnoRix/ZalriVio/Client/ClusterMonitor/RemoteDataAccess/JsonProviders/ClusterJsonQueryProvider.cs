@@ -1,4 +1,5 @@
 using FolderTreeSync;
+using paClient.ClusterMonitor.Client;
 using libSecureStream;
 using log4net;
 using Newtonsoft.Json.Linq;
@@ -66,7 +67,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
 
             try
             {
-                queryOption = QueryRequestExtensions.EnsureOptions(queryRequest);
+                queryOption = QueryJsonRequestExtensions.SetDefaults(queryRequest);
                 var query = _jsonConverter.Map(queryRequest);
                 var options = query.Options;
                 // A stop request ends the continual query and returns at once, before user
@@ -76,7 +77,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
                     StopContinualQuery(query);
                     apiResponse.Response = CreateClusterJsonResponse(queryRequest, query);
                     // Errors are null, so the response carries no counters.
-                    return CreateResponseJToken(apiResponse.Response, null, queryOption.isCompressed);
+                    return CreateResponseJToken(apiResponse.Response, (JObject[])null, queryOption.isCompressed);
                 }
                 // Failures here surface through the typed catch blocks below, which set the
                 // matching error code.
@@ -238,7 +239,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
 
         private static void UpdatePageInfos(IReadOnlyCollection<PageInfoDataContract> pageInfos, QueryJsonOptions options, QueryParams query)
         {
-            string pKFieldName = QueryParamsExtensions.GetSortFieldOrDefault(query);
+            string pKFieldName = QueryParamsExtensions.ExtractSortField(query);
 
             foreach (var pageInfo in pageInfos ?? Enumerable.Empty<PageInfoDataContract>())
             {
@@ -251,7 +252,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
         {
             // Values that cannot be converted are returned unchanged rather than failing the page
             // update.
-            if (ComparableValueExtensions.TryGetComparableValue(rawValue, searchOptions, tableName,
+            if (ComparableValueExtensions.TryExtractComparableValue(rawValue, searchOptions, tableName,
                 pKFieldName, out var convertedValue))
             {
                 return convertedValue;

@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Linq;
 using ZalriVio.ClusterMonitor.Shared.DataStructure;
 using FolderTreeSync;
+using paClient.ClusterMonitor.Client;
 using log4net;
 using Newtonsoft.Json.Linq;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Stats;
@@ -43,14 +44,14 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
             QueryParams q = _jsonConverter.Map(queryRequest);
             // A path condition sets the folder focus. The same out variable is then reused for the
             // object-id condition, which is applied only when its value parses as a Guid.
-            if (QueryRequestExtensions.TryGetPathCondition(queryRequest, out var pathArrayPlaceHolder))
+            if (QueryJsonRequestExtensions.TryGetPathExactMatch(queryRequest, out var pathArrayPlaceHolder))
                 q.Focus = pathArrayPlaceHolder.value.ToString();
 
-            if (QueryRequestExtensions.TryGetObjectGuidCondition(queryRequest, out pathArrayPlaceHolder) &&
+            if (QueryJsonRequestExtensions.TryGetIdExactMatch(queryRequest, out pathArrayPlaceHolder) &&
                 Guid.TryParse(pathArrayPlaceHolder.value.ToString(), out var guidFocusedId))
                 q.FocusedObjectId = guidFocusedId;
 
-            QueryJsonOptions options = QueryRequestExtensions.EnsureOptions(queryRequest);
+            QueryJsonOptions options = QueryJsonRequestExtensions.SetDefaults(queryRequest);
             // The timing covers the whole fetch, filtering and mapping, including failures, since
             // errors are caught inside GetPartialFolderJson.
             var sw = Stopwatch.StartNew();
