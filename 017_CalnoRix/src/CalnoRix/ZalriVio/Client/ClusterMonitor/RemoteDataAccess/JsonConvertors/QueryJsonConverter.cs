@@ -579,7 +579,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonConvertor
 					}
 					else
 					{
-						var factory = PropertyUpdateFactory.Instance;
+						var factory = PropertyUpdateFactory.Default;
 						var type = p.ColumnType;
 						// Counter filters always compare as float, so the request value is
 						// converted to a float first.
