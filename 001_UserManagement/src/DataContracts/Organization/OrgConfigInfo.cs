@@ -58,6 +58,9 @@ namespace UserManagement.DataContracts.Organization
         public bool IsSecuredOrg { get; set; }
 
         [DataMember]
+        public UploadModes UploadMode { get; set; }
+
+        [DataMember]
         public int SyncLoopInterval { get; set; }
 
         [DataMember]

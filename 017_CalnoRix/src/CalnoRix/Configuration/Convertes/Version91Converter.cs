@@ -58,8 +58,8 @@ namespace CalnoRix.Configuration.Convertes
             {
                 var updates = _organizationSettingsComponent.InitializeUpdate();
                 updates.UpdateUserApprovedCommonIncidentsConfig(
-                    PublicConfiguration.IncidentsCustomConfiguration.UserApprovedCommonConfig
-                        .ConvertFromUserApprovedCommonConfig());
+                    OrganizationSettingsExtensions.ConvertFromUserApprovedCommonConfig(
+                        PublicConfiguration.IncidentsCustomConfiguration.UserApprovedCommonConfig));
                 updates.UpdateDisableIncidentsReport(PublicConfiguration.IncidentsConfiguration.DisableIncidentsReport);
                 
                 // Blocks on the async submit so the flags are stored before the conversion

@@ -312,18 +312,18 @@ namespace CalnoRix.ZalriVio.Client
             RunActionUserID = copy.RunActionUserID;
             LastChangeSet = copy.LastChangeSet;
             XDFolderType = copy.XDFolderType;
-            ConnectVia = FolderTreeSync.ChangesetMerger.MergeHypervisorConnectSettings(ConnectVia, copy.ConnectVia);
-            XenDesktopAttributes = FolderTreeSync.ChangesetMerger.MergeHypervisorAttributes(XenDesktopAttributes, copy.XenDesktopAttributes);
+            ConnectVia = global::FolderTreeSync.ChangesetMerger.MergeHypervisorConnectSettings(ConnectVia, copy.ConnectVia);
+            XenDesktopAttributes = global::FolderTreeSync.ChangesetMerger.MergeHypervisorAttributes(XenDesktopAttributes, copy.XenDesktopAttributes);
             // Fail-over items are matched by key. Items that exist on both sides are updated in
             // place through their own SynchronizeChanges.
-            FailOverList = FolderTreeSync.ChangesetMerger.SyncFromDictionary<FailOverItem, FailOverItem>(FailOverList, (IDictionary<string, FailOverItem>)copy.FailOverList, (f1, k, f2) => f1.SynchronizeChanges(f2));
+            FailOverList = global::FolderTreeSync.ChangesetMerger.SyncFromDictionary<FailOverItem, FailOverItem>(FailOverList, (IDictionary<string, FailOverItem>)copy.FailOverList, (f1, k, f2) => f1.SynchronizeChanges(f2));
             KeyChainId = copy.KeyChainId;
             IsHorizonStandard = copy.IsHorizonStandard;
-            ProxySettings = FolderTreeSync.ChangesetMerger.MergeProxySettings(ProxySettings, copy.ProxySettings);
-            FolderSyncSettings = FolderTreeSync.ChangesetMerger.MergeFolderSyncSettings(FolderSyncSettings, copy.FolderSyncSettings);
-            ObviNexCollectionRules = FolderTreeSync.ChangesetMerger.MergeObviNexRules(ObviNexCollectionRules, copy.ObviNexCollectionRules);
-            BlackHoleSettings = FolderTreeSync.ChangesetMerger.MergeBlackHoleSettings(BlackHoleSettings, copy.BlackHoleSettings);
-            HorizonUagSettings = FolderTreeSync.ChangesetMerger.MergeHorizonUagSettings(HorizonUagSettings, copy.HorizonUagSettings);
+            ProxySettings = global::FolderTreeSync.ChangesetMerger.MergeProxySettings(ProxySettings, copy.ProxySettings);
+            FolderSyncSettings = global::FolderTreeSync.ChangesetMerger.MergeFolderSyncSettings(FolderSyncSettings, copy.FolderSyncSettings);
+            ObviNexCollectionRules = global::FolderTreeSync.ChangesetMerger.MergeObviNexRules(ObviNexCollectionRules, copy.ObviNexCollectionRules);
+            BlackHoleSettings = global::FolderTreeSync.ChangesetMerger.MergeBlackHoleSettings(BlackHoleSettings, copy.BlackHoleSettings);
+            HorizonUagSettings = global::FolderTreeSync.ChangesetMerger.MergeHorizonUagSettings(HorizonUagSettings, copy.HorizonUagSettings);
         }
     }
 }

@@ -49,7 +49,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
                 // the audit log records it as not user-initiated.
                 await SubmitChanges(
                     Object.WithEnableMonitoring(false),
-                    OperationDescriptor.ForBackgroundOperation(isCameFromPollingWaiter: false, triggeredBy: "License"));
+                    OperationDescriptor.ForBackgroundOperation(syncMode: false, triggeredBy: "License"));
             }
 
         }

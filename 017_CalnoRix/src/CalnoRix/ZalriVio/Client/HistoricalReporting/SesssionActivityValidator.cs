@@ -26,13 +26,13 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
             // is refused.
             switch (uploadMode)
             {
-                case UploadModes.PacketModeOnly:
+                case UploadModes.Packets:
                     modes.AddMany(new[] { ActivityTypes.Packets });
                     break;
-                case UploadModes.StreamingModeOnly:
+                case UploadModes.Streaming:
                     modes.AddMany(new[] { ActivityTypes.Streaming });
                     break;
-                case UploadModes.Both:
+                case UploadModes.Dual:
                     modes.AddMany(new[] { ActivityTypes.Streaming, ActivityTypes.Packets });
                     break;
             }

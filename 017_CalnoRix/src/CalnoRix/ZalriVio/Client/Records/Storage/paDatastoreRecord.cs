@@ -32,7 +32,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Storage
             get
             {
                 // Example: "Datastore: DS1 on Hypervisor: HV1.". Hypervisor must be non-null.
-                return "Datastore: " + System.Convert.ToString(this.KN("DatastoreName")) + " on Hypervisor: " + this.Hypervisor.sName + ".";
+                return "Datastore: " + System.Convert.ToString(this.GetPropertyValue("DatastoreName")) + " on Hypervisor: " + this.Hypervisor.sName + ".";
             }
         }
 

@@ -36,7 +36,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Storage
             {
                 // Example: DiskName "D:" on machine "VM01" gives "FSLogix Disk: D: on Computer:
                 // VM01.". oMachine must be non-null here.
-                return "FSLogix Disk: " + Convert.ToString(this.KN("DiskName")) + " on Computer: " + this.oMachine.sName + ".";
+                return "FSLogix Disk: " + Convert.ToString(this.GetPropertyValue("DiskName")) + " on Computer: " + this.oMachine.sName + ".";
             }
         }
 

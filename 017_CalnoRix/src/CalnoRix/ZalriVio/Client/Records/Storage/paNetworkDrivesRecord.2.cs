@@ -25,7 +25,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Storage
         {
             get
             {
-                return CalnoRix.ZalriVio.eEntityType.Network_Drive;
+                return CalnoRix.ZalriVio.eEntityType.NetworkDrives;
             }
         }
 
@@ -41,10 +41,10 @@ namespace CalnoRix.ZalriVio.Client.Records.Storage
                 // as empty text.
                 return string.Format(
                     "Network Drive: {0} Session Id = {1} MachineName= {2}  UserName= {3} ",
-                    Convert.ToString(this.KN("DiskName")),                           // 0
-                    this.KN(Convert.ToString("NetworkDriveSessionId")),              // 1
-                    this.KN(Convert.ToString("Computer")),                           // 2
-                    this.KN(Convert.ToString("NetworkDriveUserName")));              // 3
+                    Convert.ToString(this.GetPropertyValue("DiskName")),                           // 0
+                    this.GetPropertyValue(Convert.ToString("NetworkDriveSessionId")),              // 1
+                    this.GetPropertyValue(Convert.ToString("Computer")),                           // 2
+                    this.GetPropertyValue(Convert.ToString("NetworkDriveUserName")));              // 3
             }
         }
 

@@ -100,7 +100,7 @@ namespace CalnoRix.ZalriVio.Client.SchemaFields
       }
 
       // The snapshot is taken before any change so the result can carry the old state.
-      Object oldVal = pCounter.CreateCopy();
+      Object oldVal = pCounter.ToPerfData();
 
       if (value is PerfData)
       {

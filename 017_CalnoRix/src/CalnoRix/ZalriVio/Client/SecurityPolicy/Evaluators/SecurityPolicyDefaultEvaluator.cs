@@ -1,4 +1,5 @@
 using log4net;
+using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.SecurityPolicy.Repositories;
 using CalnoRix.ZalriVio.Instructions;
