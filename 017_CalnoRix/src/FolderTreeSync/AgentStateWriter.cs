@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using ZalriVio.AgentState.Client;
 using ZalriVio.AgentState.Contracts;
 using log4net;
-using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
+using static CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.SystemDirector;
 using CalnoRix.ZalriVio.SessionProviders;
 using CalnoRix.Configuration.Services;

@@ -6,7 +6,7 @@ using CalnoRix.Configuration;
 using CalnoRix.Configuration.Convertes;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Interfaces;
-using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
+using static CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
 
 namespace CalnoRix.Configuration.Convertes
 {

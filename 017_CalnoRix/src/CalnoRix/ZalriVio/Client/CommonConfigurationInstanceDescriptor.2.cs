@@ -1,7 +1,7 @@
 using ZalriVio.Configuration.Common.Client;
 using CalnoRix.Configuration.Services;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
-using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
+using static CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
 using CalnoRix.Security.Sessions;
 
 namespace CalnoRix.ZalriVio.Client

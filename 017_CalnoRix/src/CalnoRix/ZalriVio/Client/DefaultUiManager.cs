@@ -67,6 +67,12 @@ namespace CalnoRix.ZalriVio.Client
             get { return new DefaultStressManger(); }
         }
 
+        public IUIComponentsManager SbaUiManager { get => new UIComponentManagerAdapter(); }
+
+        public eUserView CurrentSelectedPane => eUserView.Settings;
+
+        public string ViewOfSelectedRecord { get; set; }
+
         public void SuspendActionsAvailabiltyEvents()
         {
         }

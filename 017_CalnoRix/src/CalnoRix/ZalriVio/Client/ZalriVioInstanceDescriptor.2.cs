@@ -5,7 +5,7 @@ using CalnoRix.Configuration.Services;
 using CalnoRix.ZalriVio.Client.Auditing;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
-using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
+using static CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
 using CalnoRix.Security.Sessions;
 using System.Collections.Generic;
 using System.Linq;

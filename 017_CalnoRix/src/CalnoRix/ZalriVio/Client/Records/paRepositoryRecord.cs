@@ -8,7 +8,7 @@ using CalnoRix.ZalriVio.Client.RemoteExecutionV2.Client;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.Diagnostics;
-using CalnoRix.ZalriVio.EntityTypes;
+using static CalnoRix.ZalriVio.EntityTypes;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Schema.Properties;
 using CalnoRix.Security;

@@ -6,6 +6,7 @@ using UserManagement.DataContracts;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
 using CalnoRix.ZalriVio.Incidents.Interfaces;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl.Director;
+using static CalnoRix.ZalriVio.Client.Interfaces.Impl.Director.CloudDirector;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
 {
@@ -19,7 +20,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
         {
             OrganizationInfo org = session.OrganizationContext.Organization;
             UserManagement.DataContracts.Organization.OrgConfigInfo userOrg = session.OrganizationContext.OrgInfo;
-            UserAccountInfo userAccount = session.AccountContext.Account;
+            UserAccount userAccount = session.AccountContext.Account;
 
             // Either a user dismissal or an organization forced to local config puts the
             // descriptor offline; in that case no endpoint list is fetched and the list stays

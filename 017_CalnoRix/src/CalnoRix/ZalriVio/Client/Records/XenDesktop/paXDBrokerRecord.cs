@@ -11,9 +11,11 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
 {
     public class paXDBrokerRecord : paXDResourceRecord, IExtensionMachine
     {
+        private VMStatus status;
+
         public paXDBrokerRecord(XDBrokerRecordCreationParam p) : base(p) { }
 
-        public override eEntityType EntityType => eEntityType.paXDbrokerRecord;
+        public override eEntityType EntityType => eEntityType.XDBroker;
 
         public override string Identity => $"Broker {Convert.ToString(Properties["sName"].Value)}";
 
@@ -45,7 +47,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
             base.OnAfterPropertiesChanged(context, result);
             // A change to "xdBrokerFolderPath" is also reported as a change to "ParentFolderPath",
             // so views bound to the derived column refresh.
-            if (EntityType == eEntityType.paXDbrokerRecord && context.HasUpdateOn("xdBrokerFolderPath"))
+            if (EntityType == eEntityType.XDBroker && context.HasUpdateOn("xdBrokerFolderPath"))
             {
                 result.AddUpdatedProperty("ParentFolderPath");
             }

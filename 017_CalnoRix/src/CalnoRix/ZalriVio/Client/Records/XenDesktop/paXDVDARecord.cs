@@ -14,6 +14,8 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
     /// </summary>
     public class paXDVDARecord : paXDResourceRecord, IExtensionMachine
     {
+        private Client.Records.Hypervisors.VMStatus status;
+
         public paXDVDARecord(Client.Records.DB.XDVDARecordCreationParam p) : base(p)
         {
         }
@@ -33,13 +35,13 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
         {
             base.BeforeAssociateToParent(container);
             RemoveFromWatachableSet();
-            container.AddToWatachableSet(this);
+            container.AddVda(this);
         }
 
         private void RemoveFromWatachableSet()
         {
             // With no parent there is no set to leave, so this does nothing.
-            Parent?.RemoveFromWatachableSet(this);
+            Parent?.RemoveVda(this);
         }
 
         protected override void OnDisposing()
@@ -135,7 +137,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
 
         public string GetStatusString()
         {
-            return Common.EnumUtils.GetDescription(status);
+            return CalnoRix.Common.EnumUtils.GetDescription(status);
         }
 
         protected override void OnAfterPropertiesChanged(RecordPropertyUpdateContext context, RecordUpdateResult result)
