@@ -3,6 +3,7 @@
 using System.Drawing;
 using CalnoRix.Common;
 using CalnoRix.ZalriVio.Performance;
+using static CalnoRix.ZalriVio.Client.StaticResources.LightColorThemeResources;
 
 #endregion
 
@@ -114,15 +115,15 @@ namespace CalnoRix.ZalriVio.Client
 
             switch (counter.SeverityLevel)
             {
-                case eSeverityLevel.Green:
+                case eSeverityLevel.Normal:
                 {
                     return Colors.ScoringBackgroundColor.Green;
                 }
-                case eSeverityLevel.Yellow:
+                case eSeverityLevel.Warning:
                 {
                     return Colors.ScoringBackgroundColor.Yellow;
                 }
-                case eSeverityLevel.Red:
+                case eSeverityLevel.Error:
                 {
                     return Colors.ScoringBackgroundColor.Red;
                 }
@@ -148,15 +149,15 @@ namespace CalnoRix.ZalriVio.Client
                 {
                     switch (counter.SeverityLevel)
                     {
-                        case eSeverityLevel.Green:
+                        case eSeverityLevel.Normal:
                         {
                             return ScoringColumnsIcons.CPU_Green;
                         }
-                        case eSeverityLevel.Yellow:
+                        case eSeverityLevel.Warning:
                         {
                             return ScoringColumnsIcons.CPU_Yellow;
                         }
-                        case eSeverityLevel.Red:
+                        case eSeverityLevel.Error:
                         {
                             return ScoringColumnsIcons.CPU_Red;
                         }
@@ -176,15 +177,15 @@ namespace CalnoRix.ZalriVio.Client
                 {
                     switch (counter.SeverityLevel)
                     {
-                        case eSeverityLevel.Green:
+                        case eSeverityLevel.Normal:
                         {
                             return ScoringColumnsIcons.Disk_Green;
                         }
-                        case eSeverityLevel.Yellow:
+                        case eSeverityLevel.Warning:
                         {
                             return ScoringColumnsIcons.Disk_Yellow;
                         }
-                        case eSeverityLevel.Red:
+                        case eSeverityLevel.Error:
                         {
                             return ScoringColumnsIcons.Disk_Red;
                         }
@@ -199,15 +200,15 @@ namespace CalnoRix.ZalriVio.Client
                 {
                     switch (counter.SeverityLevel)
                     {
-                        case eSeverityLevel.Green:
+                        case eSeverityLevel.Normal:
                         {
                             return ScoringColumnsIcons.Network_Green;
                         }
-                        case eSeverityLevel.Yellow:
+                        case eSeverityLevel.Warning:
                         {
                             return ScoringColumnsIcons.Network_Yellow;
                         }
-                        case eSeverityLevel.Red:
+                        case eSeverityLevel.Error:
                         {
                             return ScoringColumnsIcons.Network_Red;
                         }
@@ -222,15 +223,15 @@ namespace CalnoRix.ZalriVio.Client
                 {
                     switch (counter.SeverityLevel)
                     {
-                        case eSeverityLevel.Green:
+                        case eSeverityLevel.Normal:
                         {
                             return ScoringColumnsIcons.RAM_Green;
                         }
-                        case eSeverityLevel.Yellow:
+                        case eSeverityLevel.Warning:
                         {
                             return ScoringColumnsIcons.RAM_Yellow;
                         }
-                        case eSeverityLevel.Red:
+                        case eSeverityLevel.Error:
                         {
                             return ScoringColumnsIcons.RAM_Red;
                         }
@@ -245,15 +246,15 @@ namespace CalnoRix.ZalriVio.Client
                 {
                     switch (counter.SeverityLevel)
                     {
-                        case eSeverityLevel.Green:
+                        case eSeverityLevel.Normal:
                         {
                             return ScoringColumnsIcons.ResourceScore_Green;
                         }
-                        case eSeverityLevel.Yellow:
+                        case eSeverityLevel.Warning:
                         {
                             return ScoringColumnsIcons.ResourceScore_Yellow;
                         }
-                        case eSeverityLevel.Red:
+                        case eSeverityLevel.Error:
                         {
                             return ScoringColumnsIcons.ResourceScore_Red;
                         }
@@ -268,15 +269,15 @@ namespace CalnoRix.ZalriVio.Client
                 {
                     switch (counter.SeverityLevel)
                     {
-                        case eSeverityLevel.Green:
+                        case eSeverityLevel.Normal:
                         {
                             return ScoringColumnsIcons.UX_Green;
                         }
-                        case eSeverityLevel.Yellow:
+                        case eSeverityLevel.Warning:
                         {
                             return ScoringColumnsIcons.UX_Yellow;
                         }
-                        case eSeverityLevel.Red:
+                        case eSeverityLevel.Error:
                         {
                             return ScoringColumnsIcons.UX_Red;
                         }
@@ -291,15 +292,15 @@ namespace CalnoRix.ZalriVio.Client
                 {
                     switch (counter.SeverityLevel)
                     {
-                        case eSeverityLevel.Green:
+                        case eSeverityLevel.Normal:
                         {
                             return ScoringColumnsIcons.ClientMetrics_Green;
                         }
-                        case eSeverityLevel.Yellow:
+                        case eSeverityLevel.Warning:
                         {
                             return ScoringColumnsIcons.ClientMetrics_Yellow;
                         }
-                        case eSeverityLevel.Red:
+                        case eSeverityLevel.Error:
                         {
                             return ScoringColumnsIcons.ClientMetrics_Red;
                         }
@@ -329,15 +330,15 @@ namespace CalnoRix.ZalriVio.Client
             switch (counter.SeverityLevel)
             {
                 case eSeverityLevel.None:
-                case eSeverityLevel.Green:
+                case eSeverityLevel.Normal:
                 {
                     return Colors.SeverityColor.Green;
                 }
-                case eSeverityLevel.Yellow:
+                case eSeverityLevel.Warning:
                 {
                     return Colors.SeverityColor.Yellow;
                 }
-                case eSeverityLevel.Red:
+                case eSeverityLevel.Error:
                 {
                     return Colors.SeverityColor.Red;
                 }
@@ -362,15 +363,15 @@ namespace CalnoRix.ZalriVio.Client
             switch (counter.SeverityLevel)
             {
                 case eSeverityLevel.None:
-                case eSeverityLevel.Green:
+                case eSeverityLevel.Normal:
                 {
                     return SeverityIcons.Severity_Green;
                 }
-                case eSeverityLevel.Yellow:
+                case eSeverityLevel.Warning:
                 {
                     return SeverityIcons.Severity_Yellow;
                 }
-                case eSeverityLevel.Red:
+                case eSeverityLevel.Error:
                 {
                     return SeverityIcons.Severity_Red;
                 }
@@ -395,15 +396,15 @@ namespace CalnoRix.ZalriVio.Client
             switch (counter.SeverityLevel)
             {
                 case eSeverityLevel.None:
-                case eSeverityLevel.Green:
+                case eSeverityLevel.Normal:
                 {
                     return Colors.TextColor.Green;
                 }
-                case eSeverityLevel.Yellow:
+                case eSeverityLevel.Warning:
                 {
                     return Colors.TextColor.Yellow;
                 }
-                case eSeverityLevel.Red:
+                case eSeverityLevel.Error:
                 {
                     return Colors.TextColor.Red;
                 }

@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using log4net;
 using CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers;
+using ScheduledPropertiesModel = CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers.ScheduledPropertiesModel;
 
 namespace CalnoRix.ZalriVio.Client.IcidentsTriggers
 {
