@@ -357,7 +357,7 @@ namespace CalnoRix.ZalriVio.Client
                 case eEntityType.LinuxDC:
                     retRecordFolder = record as paLinuxDCConnection;
                     break;
-                case eEntityType.ConnectionFailureLog:
+                case eEntityType.CitrixConnectionFailureLog:
                     // These log and incident records fall back to the root folder when they have
                     // no parent folder.
                     retRecordFolder = (record as Records.XenDesktop.ConnectionFailureLogRecord)?.ParentFolder ?? ConsoleEngine.FolderTree.RootFolder; 
@@ -426,7 +426,7 @@ namespace CalnoRix.ZalriVio.Client
                                             filter = "Workstation";
                                             break;
 
-                                        case e_ServerPurpose.Terminalserver:
+                                        case e_ServerPurpose.TerminalServer:
                                             filter = "Terminal Server";
                                             break;
 

@@ -273,11 +273,11 @@ namespace CalnoRix.ZalriVio.Client
             // get the default text style.
             if (record == null || string.IsNullOrEmpty(counter.CounterName)) //old perf data information, put in default style
                 return DefaultCounterPaintStyle;
-            return GetCounterPaintStyle(ZalriVioSchemaFactory.Schema.GetField(record.EntityType, counter.CounterName));
+            return GetCounterPaintStyle(ZalriVioSchemaFactory.Schema.GetField(ZalriVioSchema.EntityTypeToTableName(record.EntityType), counter.CounterName));
         }
 
         /// <summary> For special columns </summary>
-        public static CounterPaintStyle DefaultCounterPaintStyle { get { return new CounterPaintStyle() { DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.LastValue, DisplayType = eCounterDisplayType.Text }; } }
+        public static CounterPaintStyle DefaultCounterPaintStyle { get { return new CounterPaintStyle() { DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.CurrentValue, DisplayType = eCounterDisplayType.Text }; } }
 
         /// <summary>
         /// In addition to the focuscue, it is simultaneously possible to draw the menu as well

@@ -419,7 +419,7 @@ namespace CalnoRix.ZalriVio.Client
 
         public static bool TryConvertScheduledTriggerRecordType(IncidentTriggerConfig configElement, out eIncidentType triggerType)
         {
-            triggerType = eIncidentType.UNKNOWN_TYPE;
+            triggerType = default(eIncidentType);
             if (configElement.IsScheduledTrigger)
             {
                 // This is reached only for scheduled triggers, which must then have
@@ -474,115 +474,115 @@ namespace CalnoRix.ZalriVio.Client
             string result;
             switch (value)
             {
-                case eIncidentType.Folder:
+                case eIncidentType.FolderStress:
                     result = "Folder";
                     break;
-                case eIncidentType.Computer:
+                case eIncidentType.ComputerStress:
                     result = isService ? "Service" : "Machine";
                     break;
-                case eIncidentType.User:
+                case eIncidentType.SessionStress:
                     result = "Session";
                     break;
-                case eIncidentType.Process:
+                case eIncidentType.ProcessStress:
                     result = "Process";
                     break;
-                case eIncidentType.Account:
+                case eIncidentType.AccountStress:
                     result = "Account";
                     break;
-                case eIncidentType.Application:
+                case eIncidentType.ExecutableStress:
                     result = "Application";
                     break;
-                case eIncidentType.Event:
+                case eIncidentType.EventEntryRecieved:
                     result = "Windows Event";
                     break;
                 case eIncidentType.ProcessStarted:
                     result = "Process Started";
                     break;
-                case eIncidentType.ProcessEnded:
+                case eIncidentType.ProcessExited:
                     result = "Process Ended";
                     break;
-                case eIncidentType.UserLogOn:
+                case eIncidentType.UserLoggedOn:
                     result = "User Logged On";
                     break;
-                case eIncidentType.UserLogOff:
+                case eIncidentType.UserLoggedOff:
                     result = "User Logged Off";
                     break;
                 case eIncidentType.SessionStateChanged:
                     result = "Session State Changed";
                     break;
-                case eIncidentType.MachineDown:
+                case eIncidentType.ComputerDown:
                     result = "Machine Down";
                     break;
                 case eIncidentType.ScheduledSnapshot:
                     result = "Scheduled Snapshot";
                     break;
-                case eIncidentType.Host:
+                case eIncidentType.HostStress:
                     result = "Host";
                     break;
-                case eIncidentType.Datastore:
+                case eIncidentType.DatastoreStress:
                     result = "Datastore";
                     break;
-                case eIncidentType.DatastoreOnHost:
+                case eIncidentType.DSHAStress:
                     result = "Datastores on Host";
                     break;
-                case eIncidentType.VirtualDisk:
+                case eIncidentType.VDiskStress:
                     result = "Virtual Disks";
                     break;
-                case eIncidentType.LogicalDisk:
+                case eIncidentType.LogicalDiskStress:
                     result = "Logical Disk";
                     break;
-                case eIncidentType.FSLogixDiskStress:
+                case eIncidentType.FsLogixDiskStress:
                     result = "FSLogix Disk";
                     break;
-                case eIncidentType.Netscaler:
+                case eIncidentType.NetScalerStress:
                     result = "NetScaler";
                     break;
-                case eIncidentType.Loadbalancer:
+                case eIncidentType.LoadBalancerStress:
                     result = "Load Balancer";
                     break;
-                case eIncidentType.LBServiceGroup:
+                case eIncidentType.LBServiceGroupStress:
                     result = "LB Service Group";
                     break;
-                case eIncidentType.LBService:
+                case eIncidentType.LBServiceStress:
                     result = "LB Service";
                     break;
-                case eIncidentType.Gateway:
+                case eIncidentType.GatewayStress:
                     result = "Gateway";
                     break;
-                case eIncidentType.NetAdaptor:
+                case eIncidentType.NICStress:
                     result = "NICs";
                     break;
-                case eIncidentType.StressSTA:
+                case eIncidentType.NetScalerSTAStress:
                     result = "STAs";
                     break;
-                case eIncidentType.StressLicenseServer:
+                case eIncidentType.CitrixLicensingStress:
                     result = "Citrix Licensing";
                     break;
-                case eIncidentType.StressConnectionFailure:
+                case eIncidentType.CitrixConnectionFailureLogStress:
                     result = "Citrix Connection Failures";
                     break;
-                case eIncidentType.AVDHostPoolStress:
+                case eIncidentType.AvdHostPoolStress:
                     result = "AVD Host Pools";
                     break;
-                case eIncidentType.AVDWorkspaceStress:
+                case eIncidentType.AvdWorkspaceStress:
                     result = "AVD Workspaces";
                     break;
-                case eIncidentType.AVDApplicationGroupStress:
+                case eIncidentType.AvdApplicationGroupStress:
                     result = "AVD Application Groups";
                     break;
-                case eIncidentType.CVADRegFailEvent:
+                case eIncidentType.RegistrationFailureEvent:
                     result = "CVAD Registration Failure Events";
                     break;
-                case eIncidentType.CVADRegFailStress:
+                case eIncidentType.RegistrationFailureIncident:
                     result = "CVAD Registration Failure Incidents";
                     break;
-                case eIncidentType.UAGStress:
+                case eIncidentType.Uag:
                     result = "UAG";
                     break;
-                case eIncidentType.GPU:
+                case eIncidentType.GpuStress:
                     result = "GPU";
                     break;
-                case eIncidentType.vGpu:
+                case eIncidentType.VGpuStress:
                     result = "vGPU";
                     break;
                 default:
@@ -593,9 +593,9 @@ namespace CalnoRix.ZalriVio.Client
 
             // Any type whose enum name contains "Stress", plus the three listed types, gets a mode
             // suffix. Advanced takes precedence over scheduled, and the default is " Stress". For
-            // example, AVDHostPoolStress in scheduled mode gives "AVD Host Pools Scheduled".
-            if (value.ToString().Contains("Stress") || value == eIncidentType.CVADRegFailEvent ||
-                value == eIncidentType.CVADRegFailStress || value == eIncidentType.UAGStress)
+            // example, AvdHostPoolStress in scheduled mode gives "AVD Host Pools Scheduled".
+            if (value.ToString().Contains("Stress") || value == eIncidentType.RegistrationFailureEvent ||
+                value == eIncidentType.RegistrationFailureIncident || value == eIncidentType.Uag)
             {
                 if (isAdvanced)
                 {
@@ -648,7 +648,7 @@ namespace CalnoRix.ZalriVio.Client
             // Every call counts as an inspection, including calls for disabled triggers and
             // records rejected by the filter. IncidentsInvoked counts only the records that pass
             // every check.
-            m_Inspections.Increment();
+            m_Inspections.Increment(1);
 
 
             // At first, checking if the Trigger is enabled
@@ -677,7 +677,7 @@ namespace CalnoRix.ZalriVio.Client
                 var shouldBeInvoked = inScope && inSchedule && isMinLifetimeForTrigger;
 
                 if (shouldBeInvoked)
-                    IncidentsInvoked.Increment(); // Record passes the filter, incident should be invoked.
+                    IncidentsInvoked.Increment(1); // Record passes the filter, incident should be invoked.
                 else
                 {
                     applicabilityInfo =
@@ -721,7 +721,7 @@ namespace CalnoRix.ZalriVio.Client
                             else
                             {
                                 var minLifetimeForTriggers = TimeSpan.FromSeconds(minLifetimeForTriggersInSeconds);
-                                return (DateTime.UtcNow - p_Record.CreationTimeUTC) > minLifetimeForTriggers;
+                                return (DateTime.UtcNow - p_Record.dWhenRecordCreated) > minLifetimeForTriggers;
                             }
                         }
                     }

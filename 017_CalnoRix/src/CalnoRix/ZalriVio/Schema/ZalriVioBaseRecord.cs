@@ -88,6 +88,14 @@ namespace CalnoRix.ZalriVio.Schema
         }
 
         /// <summary>
+        /// Data of this record (its table and id) with no fields yet, to be filled with updates.
+        /// </summary>
+        public ZalriVioRecordData CreateRecordData()
+        {
+            return new ZalriVioRecordData(TableName, ObjectGuid);
+        }
+
+        /// <summary>
         /// The record's stored values as data to send.
         /// </summary>
         public ZalriVioRecordData GetRecordData()

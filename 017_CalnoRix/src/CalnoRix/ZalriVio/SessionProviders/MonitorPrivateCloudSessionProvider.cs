@@ -472,7 +472,7 @@ namespace CalnoRix.ZalriVio.SessionProviders
 
         protected async override Task OnSessionStatusChanged(SessionModeChangedEventArgs e)
         {
-            if (e.OldStatus == OnlineStatus.OnLine)
+            if (e.OldStatus == OnlineStatus.Online)
             {
                 if (e.NewStatus == OnlineStatus.ForceOffLine)
                 {

@@ -89,6 +89,11 @@ namespace CalnoRix.Core.CalnoRix.Crypto.KeyChain
             return Creds?.GetPlainPassword();
         }
 
+        /// <summary>
+        /// The name the item is shown by: its friendly name, else its account.
+        /// </summary>
+        public string DisplayName => ToString();
+
         public override string ToString()
         {
             return FriendlyName ?? GetAccount();

@@ -23,7 +23,7 @@ namespace CalnoRix.ZalriVio.Client.ActionsApiHandlers
                 // at least one input parameter are listed; handlerless instructions are dropped
                 // before GetSignature is called.
                 var allsignatures =
-                    InstructionFactory.CreateFactory().GetInstructions(EntityTypes.All)
+                    InstructionFactory.CreateFactory().GetInstructionsByEntity(EntityTypes.All)
                     .Select(inst => new { inst, aeh = inst.GetActionEventHandler() })
                     .Where(info => info.aeh != null)
                     .Select(info => new { info, sig = info.aeh.GetSignature(info.inst.ID) })

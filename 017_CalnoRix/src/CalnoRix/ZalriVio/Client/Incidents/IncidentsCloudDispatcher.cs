@@ -508,7 +508,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
             {
                 return new ServiceUnavailableException("Incidents service is unavailable."
                     , eCOF
-                    , ServiceUnavailableReason.Timeout);
+                    , ServiceUnavailableReason.TimeOut);
             }
             catch (ServiceUnavailableException)
             {
@@ -917,7 +917,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
         {
             var aliveIncidents =
                 new Collection<IncidentData>(
-                    incidentsData.Where(x => x.IncidentState == eIncidentState.IsAlive).ToList());
+                    incidentsData.Where(x => x.IncidentState == eIncidentState.Alive).ToList());
 
             if (aliveIncidents.Count == 0)
                 return;
@@ -1049,7 +1049,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
                             status.Identifier.KeyDescriptor.RecordGlobalId,
                             status.Identifier.KeyDescriptor.IncidentType);
 
-                        if (status.IncidentState == eIncidentState.New) //Send updated incidentServerId
+                        if (status.IncidentState == eIncidentState.Created) //Send updated incidentServerId
                         {
                             AlertsFactory.Current.UpdateIncidentServerId(key.Key, status.Identifier.ServrIncidentId);
                         }
@@ -1495,7 +1495,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
         {
             _logger.Debug("[" + e.Incident?.TriggerId + "] [" +
                           e.Incident?.Trigger?.TriggerName + "] IncidentsCloudDispatcher started");
-            AddTask(e, eIncidentState.New);
+            AddTask(e, eIncidentState.Created);
         }
 
         /// <summary>
@@ -1521,7 +1521,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
                 _logger.Debug("[" + e.Incident?.TriggerId + "] [" +
                               e.Incident?.Trigger?.TriggerName + "] IncidentsCloudDispatcher notify is alive Key=" +
                               e.Incident.Key);
-                AddTask(e, eIncidentState.IsAlive);
+                AddTask(e, eIncidentState.Alive);
             }
             catch (Exception ex)
             {
@@ -1584,7 +1584,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
                 // it is always queued. Without this exception, repeated follow-up emails within
                 // the interval would be dropped.
                 DateTime prvAddDateTime;
-                var isTrgShouldTrigger = newState == eIncidentState.IsAlive 
+                var isTrgShouldTrigger = newState == eIncidentState.Alive 
                                          && incidentEvent?.ResendAction?.ResendBehavior != null;
                 if (this._incidentIdLastDispatchTime.TryGetValue(idsString, out prvAddDateTime)
                     && !isTrgShouldTrigger)

@@ -48,7 +48,7 @@ public partial class ServiceMonitorListener : IDisposable
         Collection<MonitorKeyChainItem> cachedItems = cachedSettings.MonitorKeyChainItems;
         // ToHashSet collapses duplicate Ids, so the repeats appended above do not affect which
         // identities are kept.
-        HashSet<string> keyChainIds = cachedItems.Select(item => item.Id).ToHashSet();
+        HashSet<string> keyChainIds = cachedItems.Select(item => item.KeyChainId).ToHashSet();
         // Only identities whose KeyChainId is set and present among the cached items survive. An
         // identity without credentials is dropped from AllIdentities.
         IEnumerable<MonitorDomainIdentity> identities = domainIdentities.Where(CreateIdentityFilter(keyChainIds));
@@ -127,7 +127,7 @@ public partial class ServiceMonitorListener : IDisposable
                 
                 // The lookup is linear per new item, so merging n new items against m existing
                 // ones costs n × m comparisons. Only the first match by Id is used.
-                MonitorKeyChainItem existingItem = existingItems.FirstOrDefault(item => item.Id == targetItem.Id);
+                MonitorKeyChainItem existingItem = existingItems.FirstOrDefault(item => item.KeyChainId == targetItem.KeyChainId);
                 if (existingItem is not null)
                 {
                     // Skip a new item when a stored item with the same Id has the same password

@@ -495,7 +495,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 						{
 							var eExtType = (ExtensionTypes)extType;
 							isVsphareHypervisor = Convert.ToString(eExtType);
-							isVsphare = (eExtType == ExtensionTypes.VMwareVsphere);
+							isVsphare = (eExtType == ExtensionTypes.vSphere);
 						}
 						else
 						{
@@ -520,7 +520,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 					if (extType != null)
 					{
 						var eExtType = (ExtensionTypes)extType;
-						if (eExtType == ExtensionTypes.VMwareVsphere || eExtType == ExtensionTypes.HyperV
+						if (eExtType == ExtensionTypes.vSphere || eExtType == ExtensionTypes.HyperV
 							|| eExtType == ExtensionTypes.VMwareVCloudDirector || eExtType == ExtensionTypes.VMwareNSXManager
 							|| eExtType == ExtensionTypes.TimeScale)
 							return true;
@@ -604,7 +604,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 			{
 				// Without attributes only the domain role is written, as unknown. All hardware
 				// fields are left out of the update.
-				recordData.AddOrUpdateProperty("eDomainRole", DomainRole.DomainRoleUnknown);
+				recordData.AddOrUpdateProperty("eDomainRole", DomainRole.Unknown);
 			}
 			else
 			{

@@ -445,7 +445,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
 			machineParams.FolderTree.EnsureNotNull();
 			machineParams.TreeItem.EnsureNotNull();
 
-			if (machineParams.ComputerType == ComputerType.eLinux)
+			if (machineParams.ComputerType == ComputerType.Linux)
 			{
 				machineParams.Data.AddOrUpdateProperty("ExtensionGuid", machineParams.TreeItem.ExtensionGuid);
 				machineParams.Data.AddOrUpdateProperty("IsLinux", true);
@@ -513,7 +513,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
 			processParams.ExecutableId = nExePathGuid;
 			processParams.AccountId = nExeAccountGuid;
 
-			if (processParams.ComputerType == ComputerType.eLinux)
+			if (processParams.ComputerType == ComputerType.Linux)
 			{
 				return new paLinuxProcessRecord(processParams);
 			}
@@ -697,7 +697,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
 		private paLogicalDiskRecord CreateLogicalDiskRecord(RecordCreationParams p)
 		{
 			var creationRecordParam = p as LogicalDiskRecordCreationParams;
-			if (creationRecordParam.ComputerType == ComputerType.eLinux)
+			if (creationRecordParam.ComputerType == ComputerType.Linux)
 			{
 				return new LinuxDC.paLinuxLogicalDiskRecord(creationRecordParam);
 			}

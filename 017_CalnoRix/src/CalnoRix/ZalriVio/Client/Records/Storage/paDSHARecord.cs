@@ -24,7 +24,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Storage
         {
             get
             {
-                return eEntityType.DataStore_Host_Association;
+                return eEntityType.DSHA;
             }
         }
 
@@ -38,8 +38,8 @@ namespace CalnoRix.ZalriVio.Client.Records.Storage
                 // non-null.
                 return string.Format(
                     "Datastore: {0} on Host: {1} on Hypervisor: {2}",
-                    Convert.ToString(this.KN("DatastoreName")),
-                    Convert.ToString(this.KN("HostName")),
+                    Convert.ToString(this.GetPropertyValue("DatastoreName")),
+                    Convert.ToString(this.GetPropertyValue("HostName")),
                     this.Hypervisor.sName);
             }
         }

@@ -34,7 +34,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Storage
             {
                 // Example: DiskName "C:" on machine "VM01" gives "Logical Disk: C: on Computer:
                 // VM01.". oMachine must be non-null here.
-                return "Logical Disk: " + Convert.ToString(this.KN("DiskName")) + " on Computer: " + this.oMachine.sName + ".";
+                return "Logical Disk: " + Convert.ToString(this.GetPropertyValue("DiskName")) + " on Computer: " + this.oMachine.sName + ".";
             }
         }
 

@@ -38,9 +38,9 @@ namespace CalnoRix.ZalriVio.Client.Records.Storage
                 // Hypervisor must be non-null.
                 return string.Format(
                     "Datastore: {0} on VM: {1} on vDisk: {2} on Hypervisor: {3}",
-                    Convert.ToString(this.KN("DatastoreName")),
-                    Convert.ToString(this.KN("VMName")),
-                    Convert.ToString(this.KN("vDiskFileName")),
+                    Convert.ToString(this.GetPropertyValue("DatastoreName")),
+                    Convert.ToString(this.GetPropertyValue("VMName")),
+                    Convert.ToString(this.GetPropertyValue("vDiskFileName")),
                     this.Hypervisor.sName);
             }
         }

@@ -29,7 +29,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
         public bool IsSessionConnected {
             get {
                 // Both active and connected states count as connected.
-                return ((this.eConnectState == e_SessionState.eActive) || (this.eConnectState == e_SessionState.eConnected));
+                return ((this.eConnectState == e_SessionState.Active) || (this.eConnectState == e_SessionState.Connected));
             }
         }
 
@@ -115,7 +115,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
         }
 
         public override ZalriVio.eEntityType EntityType {
-            get { return ZalriVio.eEntityType.Session_XenDesktop; }
+            get { return ZalriVio.eEntityType.XDSession; }
         }
 
         public override string Identity {
@@ -208,11 +208,11 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
         }
 
         /// <summary>
-        /// Every state other than eDisconnected maps to Connected.
+        /// Every state other than Disconnected maps to Connected.
         /// </summary>
         private ExtensionConnectionState GetConnectState(e_SessionState eConnectState)
         {
-            if (eConnectState == CalnoRix.ZalriVio.e_SessionState.eDisconnected) {
+            if (eConnectState == CalnoRix.ZalriVio.e_SessionState.Disconnected) {
                 return ExtensionConnectionState.Disconnected;
             }
             return ExtensionConnectionState.Connected;

@@ -108,7 +108,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
         }
         public bool IsHorizon {
             get {
-                return XDConfiguration.eXDFolderTypes == ExtensionTypes.eXDExt_Horizon;
+                return XDConfiguration.eXDFolderTypes == ExtensionTypes.Horizon;
             }
         }
 
@@ -117,12 +117,12 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
         /// </summary>
         public bool IsXenDesktop {
             get {
-                return XDConfiguration.eXDFolderTypes != ExtensionTypes.eXDExt_Horizon;
+                return XDConfiguration.eXDFolderTypes != ExtensionTypes.Horizon;
             }
         }
         public bool IsObviNex {
             get {
-                return this.XDConfiguration.eXDFolderTypes == ExtensionTypes.eXDExt_ObviNex;
+                return this.XDConfiguration.eXDFolderTypes == ExtensionTypes.ObviNex;
             }
         }
 
