@@ -197,7 +197,7 @@ namespace CalnoRix.ZalriVio.Client
                     {
                         var request = new EventReportRequest();
                         request.ZalriVioEvents = events;
-                        request.AppVersion = Utils.Version.ToString();
+                        request.AppVersion = CalnoRix.ZalriVio.Utils.Version.ToString();
                         var response = client.ReportEvents(request);
 
                         if (response != null)

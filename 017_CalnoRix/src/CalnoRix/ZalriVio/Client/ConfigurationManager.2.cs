@@ -28,9 +28,9 @@ namespace CalnoRix.ZalriVio.Client
 		private static readonly ILog mspLogger = LogManager.GetLogger("mspLogger");
 		public static string PrivateFilePath = CacheDirectory + @"\PrivateConfiguration.xml";
 		public static string RdpRootGuid = "0d278639-2e1f-4319-b0d2-ab078f784c55";
-		private static string CommonConfigurationFolder => Utils.PersistentFolder + @"\Configuration\Common";
-		private static string CacheDirectory => Utils.PersistentFolder + @"\Configuration";
-		public static string OldPrivateFilePath => Utils.PersistentFolder + @"\PrivateConfiguration.xml";
+		private static string CommonConfigurationFolder => CalnoRix.ZalriVio.Utils.PersistentFolder + @"\Configuration\Common";
+		private static string CacheDirectory => CalnoRix.ZalriVio.Utils.PersistentFolder + @"\Configuration";
+		public static string OldPrivateFilePath => CalnoRix.ZalriVio.Utils.PersistentFolder + @"\PrivateConfiguration.xml";
 		private bool HasLegacyPublicConfiguration => publicConfigurationManager?.IsLegacyPublicConfigurationLoaded ?? false;
 		public bool IsCommonConfigurationLoaded => commonConfigurationManager?.IsCommonConfigurationLoaded ?? false;
 

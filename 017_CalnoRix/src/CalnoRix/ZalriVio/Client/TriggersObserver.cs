@@ -358,7 +358,7 @@ namespace CalnoRix.ZalriVio.Client
                 log.Error(error);
                 triggerLogger.Error(error);
 
-                Stats.IStatsController statsController = Stats.StatsController.GetController();
+                global::CalnoRix.ZalriVio.Stats.IStatsController statsController = global::CalnoRix.ZalriVio.Stats.StatsController.GetController();
                 statsController?.ReportEvent("ScheduledTriggerErrorObserveRecords",null,null, new Tuple<string, object>("trigger_name", incidentTrigger?.TriggerName), new Tuple<string, object>("trigger_id", incidentTrigger.TriggerID), new Tuple<string, object>("trigger_schedule_type", incidentTrigger?.ConfigElement?.TriggerScheduleSettings?.ScheduleTypeEnum.Description()), new Tuple<string, object>("error", e));
             }
             
@@ -376,7 +376,7 @@ namespace CalnoRix.ZalriVio.Client
             // only when a new observer is created.
             if (!isEnableScheduledIncidentsSplunkReporting) return;
             
-            Stats.IStatsController statsController = Stats.StatsController.GetController();
+            global::CalnoRix.ZalriVio.Stats.IStatsController statsController = global::CalnoRix.ZalriVio.Stats.StatsController.GetController();
             statsController?.ReportEvent("ScheduledTriggerIncidents", null, null, new Tuple<string, object>("trigger_name", incidentTrigger?.TriggerName), new Tuple<string, object>("trigger_schedule_type", incidentTrigger?.ConfigElement?.TriggerScheduleSettings?.ScheduleTypeEnum.Description()), new Tuple<string, object>("total_incidents", totalIncidents));
         }
 
@@ -463,7 +463,7 @@ namespace CalnoRix.ZalriVio.Client
             {
                 successfullCreateIncident = false;
                 triggerLogger.Error($"Error in ExamineRecordForScheduledTrigger - error = {e}");
-                Stats.IStatsController statsController = Stats.StatsController.GetController();
+                global::CalnoRix.ZalriVio.Stats.IStatsController statsController = global::CalnoRix.ZalriVio.Stats.StatsController.GetController();
                 statsController?.ReportEvent("ScheduledTriggerErrorExamineRecords",null,null, new Tuple<string, object>("trigger_Name", incidentTrigger?.TriggerName), new Tuple<string, object>("trigger_schedule_type", incidentTrigger?.ConfigElement?.TriggerScheduleSettings?.ScheduleTypeEnum.Description()), new Tuple<string, object>("record_id", paRecord.ID), new Tuple<string, object>("record_entity_type", paRecord.EntityType), new Tuple<string, object>("error", e));
 
             }

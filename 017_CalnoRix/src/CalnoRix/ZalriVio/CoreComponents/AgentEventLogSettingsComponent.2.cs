@@ -198,9 +198,9 @@ namespace CalnoRix.ZalriVio.CoreComponents
                             raiseEvent = true;
                             hasUpdates = true;
 
-                            // Only Delete counts as a removal; every other update type is reported
+                            // Only Remove counts as a removal; every other update type is reported
                             // as an addition.
-                            if ((update.UpdateType == UpdateRequestType.Delete)) {
+                            if ((update.UpdateType == UpdateRequestType.Remove)) {
                                 RemovedMsgIds.Add(element);
                             } else
                             {

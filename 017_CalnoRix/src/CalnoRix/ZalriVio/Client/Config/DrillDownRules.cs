@@ -231,10 +231,10 @@ namespace CalnoRix.ZalriVio.Client.Config
                 // A rule that expands on the target counts as shared even when IsCommon is false.
                 if (ConfigElement.IsCommon || ConfigElement.To.ExpandType != ExpandType.Off)
                 {
-                    return FolderTreeSync.ClientResources.Community;
+                    return global::FolderTreeSync.ClientResources.Community;
                 }
 
-                return FolderTreeSync.ClientResources.Local;
+                return global::FolderTreeSync.ClientResources.Local;
             }
 		}
 
@@ -247,7 +247,7 @@ namespace CalnoRix.ZalriVio.Client.Config
 					return null;
 				}
 
-				return FolderTreeSync.ClientResources.filter;
+				return global::FolderTreeSync.ClientResources.filter;
 			}
 		}
 

@@ -325,7 +325,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             #region Process VMs and HVMs
             // now we should have a full record of the tree - let's handle updates and VMs..
             Dictionary<RecordEventType, IOrderedEnumerable<ZalriVioRecordData>> recordsToAdd = recordEvents.GroupBy(e => e.EventType, e => e.Data)
-                .OrderBy(e => FolderTreeSync.TableOrderComparer.GetEventTypeOrder(e.Key))
+                .OrderBy(e => global::FolderTreeSync.TableOrderComparer.GetEventTypeOrder(e.Key))
                 .ToDictionary(e => e.Key, e => e.OrderBy(k => k, new TableOrderComparer(e.Key)));
 
             // create a keys structure to store all paRepositoryRecord to be used in the sort functions.
@@ -381,12 +381,12 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                     // Each generated container gets a new random id, so two new folders are made
                     // per host on every pass. They hang under the host through hVirtualParent.
                     ZalriVioRecordData dataGpus = new ZalriVioRecordData("HFolders", Guid.NewGuid().ToString());
-                    dataGpus.AddOrUpdateProperty("ContainerType", HFolderType.Physical_Graphic_Processing_Units);
+                    dataGpus.AddOrUpdateProperty("ContainerType", HFolderType.PhysicalGPUs);
                     dataGpus.AddOrUpdateProperty("Name", "Physical GPUs");
                     dataGpus.AddOrUpdateProperty("hVirtualParent", rec.Data.RecordId);
 
                     ZalriVioRecordData dataVGpus = new ZalriVioRecordData("HFolders", Guid.NewGuid().ToString());
-                    dataVGpus.AddOrUpdateProperty("ContainerType", HFolderType.NVidia_VGPUs);
+                    dataVGpus.AddOrUpdateProperty("ContainerType", HFolderType.VirtualGPUs);
                     dataVGpus.AddOrUpdateProperty("Name", "vGPU Profiles");
                     dataVGpus.AddOrUpdateProperty("hVirtualParent", rec.Data.RecordId);
 

@@ -272,7 +272,7 @@ namespace CalnoRix.ZalriVio.Client.Login
             monitorBaseResponse.ConnectedNetScalers = connectedNetScalers;
             monitorBaseResponse.ConnectedResources = num + connectedOutboundComputers + connectedHypervisors + connectedXDSites + connectedClouds + connectedNetScalers;
             monitorBaseResponse.ConnectedToConfigurations = consoleEngine.ConfigurationManager.ConnectionStatus == Configuration.Communicaton.ConfigurationConnectionStatus.Connected;
-            monitorBaseResponse.MonitorVersion = Utils.Version.ToString();
+            monitorBaseResponse.MonitorVersion = CalnoRix.ZalriVio.Utils.Version.ToString();
             monitorBaseResponse.UploaderSummary = consoleEngine.HRReportingFactory.UploaderSummary;
             return monitorBaseResponse;
         }
@@ -410,7 +410,7 @@ namespace CalnoRix.ZalriVio.Client.Login
         {
             try
             {
-                return Utils.MonitorVersion.ToString();
+                return CalnoRix.ZalriVio.Utils.MonitorVersion.ToString();
             }
             catch (Exception e3)
             {

@@ -146,9 +146,9 @@ namespace CalnoRix.ZalriVio.Client.Records
             if (oRecords == null)
                 throw new ArgumentNullException("oRecords");
 
-            // NETSFolder records are dropped here, before any permission check, so this method
+            // NetScalerFolder records are dropped here, before any permission check, so this method
             // never deletes them.
-            List<paRepositoryRecord> recordsToRemove = oRecords.Where(r => r.oType != eItemType.NETSFolder).ToList();
+            List<paRepositoryRecord> recordsToRemove = oRecords.Where(r => r.oType != eItemType.NetScalerFolder).ToList();
 
             var sb = new StringBuilder();
 

@@ -290,7 +290,7 @@ namespace CalnoRix.ZalriVio.Client.Records
         private void SetRootFolder(paFolderRecord folder)
         {
             RootFolder = folder;
-            folder.Properties["FolderType"].Value = eFolderType.ROOT;
+            folder.Properties["FolderType"].Value = eFolderType.RootFolder;
         }
 
         private void SetHypervisorFolder(paFolderRecord record)
