@@ -595,7 +595,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             // A missing timer counts as zero elapsed time rather than an error.
             if (elapse == null)
-                return TimeSpan.FromSeconds(0);
+                return global::System.TimeSpan.FromSeconds(0);
 
             return elapse.Elapsed;
         }

@@ -132,7 +132,7 @@ namespace CalnoRix.ZalriVio.Client
 			// reservation source through GetProvider<IReservationSource>() instead, so
 			// SetServiceAsStandAlone has to register it first.
 			IReservationSource reservationSource = null;
-			SetServiceAsStandAlone<IReservationSource, ConnectionReservationsManager>(ref reservationSource, CreateConnectionsMetricsAdapter);
+			SetServiceAsStandAlone<IReservationSource, global::FolderTreeSync.ConnectionReservationsManager>(ref reservationSource, CreateConnectionsMetricsAdapter);
 			// This fills the outboundAddressesProvider field by reference, and BrokerManager on
 			// the next lines depends on it.
 			SetServiceAsStandAlone<IOutboundAddressesProvider, DefaultOutboundAddressesProvider>(ref outboundAddressesProvider, () => new DefaultOutboundAddressesProvider());

@@ -579,7 +579,7 @@ namespace CalnoRix.ZalriVio.SessionProviders
 
                 if (selectedAccount != null && selectedAccount.UserId != Guid.Empty && originalStatus == OnlineStatus.Connected)
                 {
-                    request.Type = OperationType.ChangeStatus;
+                    request.Type = global::ZalriVio.WCFConnector.Engines.OperationType.ChangeStatus;
                     request.Tag = session;
                     // The request returned by LogoffFromCloud is handed back in place of the local
                     // one, whose Type and Tag were just set. LogoffCompleted is expected to finish
