@@ -445,7 +445,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
 			machineParams.FolderTree.EnsureNotNull();
 			machineParams.TreeItem.EnsureNotNull();
 
-			if (machineParams.ComputerType == ComputerType.Linux)
+			if (machineParams.ComputerType == global::ZalriVio.Common.Enums.ComputerType.Linux)
 			{
 				machineParams.Data.AddOrUpdateProperty("ExtensionGuid", machineParams.TreeItem.ExtensionGuid);
 				machineParams.Data.AddOrUpdateProperty("IsLinux", true);
