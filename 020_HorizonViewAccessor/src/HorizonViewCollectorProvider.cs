@@ -16,6 +16,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Security;
+using SecureString = System.Security.SecureString;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -72,6 +73,26 @@ namespace HorizonViewAccessor
         private List<string> _calledApisForRetryOnTimeout;
         private Services _ViewServicesDictionary;
         private HZCachedQueries queryCache;
+        private static readonly ILog cdd5e4fddc09f1d4348e2628cdcacd96f = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
+        private CancellationTokenSource c6afac41f46a5bd49de28aa74bf85c6bb => CancelTokenSource;
+        private Services c80bcf0092d75fd2b688421da789e2497 => _viewServices;
+        private HZCachedQueries ca5ce06a9ecc559c55f95c8f732586476 => queryCache;
+        private int ce6fba6f5f43198dbcca186ac86aad5cc => queryCreatePageSize;
+        private int c33f5acbc7bb91d2ce606716fc0ffbf83 => machineInfoBatchSizeValue;
+        private bool ce6c6978b132e35b5308684765c9bd528 => removeSecurityServers;
+        private Dictionary<string, HorizonFarm> c94f6148d2e9657f05ebf3a4d6c471428 => _farmsNamesDictionary;
+        private Dictionary<string, HorizonPool> c53951699dab336c02d390148abcc6789 => _capturedPoolData;
+        private Dictionary<string, HorizonComputer> c43ebad8d259741cf83171638a1273225 => _capturedData;
+        private Dictionary<string, HorizonComputer> c7c9f68fc9670e2b3cc0c1d37c719058d => _capturedRDSData;
+        private Dictionary<string, Dictionary<string, FarmHealthRDSServerHealthInfo>> cded57cd9ac9e3bdbe9f3ac60378f373a => _rdsHealthCache;
+        private readonly Dictionary<string, string> ccdf8e59a072f1523a82f1aea099d693b = new Dictionary<string, string>();
+        private readonly object c49d1edef77332624c54bd2fe6a2a7a62 = new object();
+        private int c099d756f1e6f360b8d3a82444baa6205;
+        private const string c71a4329dcf13d86176b9a3c6be239ce4 = NOT_RESPONDING;
+        private const string cad78f7839fdcf4c9ece603c7321216ed = ENTITY_NOT_EXIST;
+        private const string c0654837210bee3d4d491de1a03ab77ca = SESSION_NOT_AUTHENTICATED;
+        private const string c360277d1ddde43c511f96e30a881af32 = BAD_CHANNEL;
+        private const string ca838d918318650b7b0a9dbc881dd06ae = QUERY_TIMED_OUT;
 
         public HorizonViewCollectorProvider()
         {

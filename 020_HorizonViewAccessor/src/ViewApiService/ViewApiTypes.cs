@@ -182,6 +182,8 @@ namespace HorizonViewAccessor.ViewApiService
     [XmlType(Namespace = "urn:vdi")]
     public partial class ADUserOrGroupInfo : DynamicData
     {
+        public UserOrGroupId id { get; set; }
+        public ADUserOrGroupBase @base { get; set; }
     }
 
     [XmlType(Namespace = "urn:vdi")]
@@ -222,6 +224,10 @@ namespace HorizonViewAccessor.ViewApiService
     [XmlType(Namespace = "urn:vdi")]
     public partial class ApplicationExecutionData : DynamicData
     {
+        public string version { get; set; }
+        public string publisher { get; set; }
+        public DesktopId desktop { get; set; }
+        public FarmId farm { get; set; }
     }
 
     [XmlType(Namespace = "urn:vdi")]
@@ -302,6 +308,10 @@ namespace HorizonViewAccessor.ViewApiService
     [XmlType(Namespace = "urn:vdi")]
     public partial class ConnectionServerHealthInfo : DynamicData
     {
+        public ConnectionServerId id { get; set; }
+        public string status { get; set; }
+        public CertificateHealthInfo certificateHealth { get; set; }
+        public ConnectionServerHealthConnectionData connectionData { get; set; }
     }
 
     [XmlType(Namespace = "urn:vdi")]
@@ -392,6 +402,9 @@ namespace HorizonViewAccessor.ViewApiService
     [XmlType(Namespace = "urn:vdi")]
     public partial class FarmHealthInfo : DynamicData
     {
+        public FarmId id { get; set; }
+        public string health { get; set; }
+        public FarmHealthRDSServerHealthInfo[] rdsServerHealth { get; set; }
     }
 
     [XmlType(Namespace = "urn:vdi")]
@@ -472,6 +485,7 @@ namespace HorizonViewAccessor.ViewApiService
     [XmlType(Namespace = "urn:vdi")]
     public partial class GlobalSessionQueryServiceQuerySpec : DynamicData
     {
+        public PodId pod { get; set; }
     }
 
     [XmlType(Namespace = "urn:vdi")]
@@ -557,6 +571,15 @@ namespace HorizonViewAccessor.ViewApiService
     [XmlType(Namespace = "urn:vdi")]
     public partial class LicenseInfo : DynamicData
     {
+        public bool licensed { get; set; }
+        public System.DateTime expirationTime { get; set; }
+        public bool desktopLaunchingEnabled { get; set; }
+        public bool applicationLaunchingEnabled { get; set; }
+        public bool instantCloneEnabled { get; set; }
+        public bool helpDeskEnabled { get; set; }
+        public string usageModel { get; set; }
+        public string licenseMode { get; set; }
+        public string licenseHealth { get; set; }
     }
 
     [XmlType(Namespace = "urn:vdi")]
@@ -592,6 +615,16 @@ namespace HorizonViewAccessor.ViewApiService
     [XmlType(Namespace = "urn:vdi")]
     public partial class MachineBase : DynamicData
     {
+        public string name { get; set; }
+        public string dnsName { get; set; }
+        public UserOrGroupId user { get; set; }
+        public DesktopId desktop { get; set; }
+        public SessionId session { get; set; }
+        public string basicState { get; set; }
+        public string type { get; set; }
+        public string operatingSystem { get; set; }
+        public string agentVersion { get; set; }
+        public string remoteExperienceAgentVersion { get; set; }
     }
 
     [XmlType(Namespace = "urn:vdi")]
@@ -602,6 +635,9 @@ namespace HorizonViewAccessor.ViewApiService
     [XmlType(Namespace = "urn:vdi")]
     public partial class MachineNamesView : DynamicData
     {
+        public MachineId id { get; set; }
+        public MachineBase @base { get; set; }
+        public MachineManagedMachineNamesData managedMachineNamesData { get; set; }
     }
 
     [XmlType(Namespace = "urn:vdi")]
@@ -717,6 +753,10 @@ namespace HorizonViewAccessor.ViewApiService
     [XmlType(Namespace = "urn:vdi")]
     public partial class PodEndpointInfo : DynamicData
     {
+        public PodEndpointId id { get; set; }
+        public string name { get; set; }
+        public string serverAddress { get; set; }
+        public bool enabled { get; set; }
     }
 
     [XmlType(Namespace = "urn:vdi")]
@@ -727,6 +767,7 @@ namespace HorizonViewAccessor.ViewApiService
     [XmlType(Namespace = "urn:vdi")]
     public partial class PodHealthInfo : DynamicData
     {
+        public PodHealthData data { get; set; }
     }
 
     [XmlType(Namespace = "urn:vdi")]
@@ -752,11 +793,17 @@ namespace HorizonViewAccessor.ViewApiService
     [XmlType(Namespace = "urn:vdi")]
     public partial class QueryDefinition : DynamicData
     {
+        public string queryEntityType { get; set; }
+        public int maxPageSize { get; set; }
+        public bool maxPageSizeSpecified { get; set; }
     }
 
     [XmlType(Namespace = "urn:vdi")]
     public partial class QueryResults : DynamicData
     {
+        public QueryId id { get; set; }
+        public object[] results { get; set; }
+        public int remainingCount { get; set; }
     }
 
     [XmlType(Namespace = "urn:vdi")]
@@ -782,6 +829,12 @@ namespace HorizonViewAccessor.ViewApiService
     [XmlType(Namespace = "urn:vdi")]
     public partial class RDSServerSummaryView : DynamicData
     {
+        public RDSServerId id { get; set; }
+        public RDSServerBase @base { get; set; }
+        public RDSServerSummaryData summaryData { get; set; }
+        public RDSServerAgentData agentData { get; set; }
+        public RDSServerRuntimeData runtimeData { get; set; }
+        public RDSServerSettings settings { get; set; }
     }
 
     [XmlType(Namespace = "urn:vdi")]
@@ -1032,5 +1085,102 @@ namespace HorizonViewAccessor.ViewApiService
     [XmlType(Namespace = "urn:vdi")]
     public partial class VsanDatastoreCost : DynamicData
     {
+    }
+
+    [XmlType(Namespace = "urn:vdi")]
+    public partial class ADUserOrGroupBase : DynamicData
+    {
+        public string displayName { get; set; }
+    }
+
+    [XmlType(Namespace = "urn:vdi")]
+    public partial class CertificateHealthInfo : DynamicData
+    {
+        public bool valid { get; set; }
+        public System.DateTime expirationTime { get; set; }
+    }
+
+    [XmlType(Namespace = "urn:vdi")]
+    public partial class ConnectionServerHealthConnectionData : DynamicData
+    {
+        public int numConnections { get; set; }
+        public int numConnectionsHigh { get; set; }
+    }
+
+    [XmlType(Namespace = "urn:vdi")]
+    public partial class FarmHealthRDSServerHealthInfo : DynamicData
+    {
+        public RDSServerId serverId { get; set; }
+        public string health { get; set; }
+        public RDSServerMissingApplicationInfo[] missingApplications { get; set; }
+    }
+
+    [XmlType(Namespace = "urn:vdi")]
+    public partial class RDSServerMissingApplicationInfo : DynamicData
+    {
+        public ApplicationId id { get; set; }
+        public string name { get; set; }
+    }
+
+    [XmlType(Namespace = "urn:vdi")]
+    public partial class MachineManagedMachineNamesData : DynamicData
+    {
+        public string hostName { get; set; }
+    }
+
+    [XmlType(Namespace = "urn:vdi")]
+    public partial class PodHealthData : DynamicData
+    {
+        public PodEndpointHealthInfo[] endpointHealth { get; set; }
+    }
+
+    [XmlType(Namespace = "urn:vdi")]
+    public partial class PodEndpointHealthInfo : DynamicData
+    {
+        public string state { get; set; }
+        public long roundTripTime { get; set; }
+    }
+
+    [XmlType(Namespace = "urn:vdi")]
+    public partial class RDSServerBase : DynamicData
+    {
+        public string name { get; set; }
+        public FarmId farm { get; set; }
+        public DesktopId desktop { get; set; }
+    }
+
+    [XmlType(Namespace = "urn:vdi")]
+    public partial class RDSServerSummaryData : DynamicData
+    {
+        public string farmName { get; set; }
+    }
+
+    [XmlType(Namespace = "urn:vdi")]
+    public partial class RDSServerAgentData : DynamicData
+    {
+        public string dnsName { get; set; }
+        public string operatingSystem { get; set; }
+        public string agentVersion { get; set; }
+    }
+
+    [XmlType(Namespace = "urn:vdi")]
+    public partial class RDSServerRuntimeData : DynamicData
+    {
+        public string status { get; set; }
+        public string loadPreference { get; set; }
+        public int loadIndex { get; set; }
+    }
+
+    [XmlType(Namespace = "urn:vdi")]
+    public partial class RDSServerSettings : DynamicData
+    {
+        public bool enabled { get; set; }
+        public RDSServerMaxSessionsData agentMaxSessionsData { get; set; }
+    }
+
+    [XmlType(Namespace = "urn:vdi")]
+    public partial class RDSServerMaxSessionsData : DynamicData
+    {
+        public int? maxSessionsSeenByAgent { get; set; }
     }
 }
