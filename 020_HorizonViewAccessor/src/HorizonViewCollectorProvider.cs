@@ -93,6 +93,7 @@ namespace HorizonViewAccessor
         private const string c0654837210bee3d4d491de1a03ab77ca = SESSION_NOT_AUTHENTICATED;
         private const string c360277d1ddde43c511f96e30a881af32 = BAD_CHANNEL;
         private const string ca838d918318650b7b0a9dbc881dd06ae = QUERY_TIMED_OUT;
+        private const string c1ea6ab06280308ee2c2131348b56d31b = NON_QUERY_ERROR;
 
         public HorizonViewCollectorProvider()
         {
