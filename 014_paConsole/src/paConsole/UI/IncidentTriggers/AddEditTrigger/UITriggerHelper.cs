@@ -36,7 +36,7 @@ namespace paConsole.UI.IncidentTriggers.AddEditTrigger
             }
 
             internalDict.Add(eEntityType.ProcessGroup,  new InternalEntityType(eEntityType.ProcessGroup,     "Application"));
-            internalDict.Add(eEntityType.Hosts,  new InternalEntityType(eEntityType.Hosts,    "Host"));
+            internalDict.Add(eEntityType.Hypervisor,  new InternalEntityType(eEntityType.Hypervisor,    "Host"));
             internalDict.Add(eEntityType.Datastore,  new InternalEntityType(eEntityType.Datastore,     "Datastore"));
             internalDict.Add(eEntityType.DSHA, new InternalEntityType(eEntityType.DSHA,      "Datastores on Host"));
            	internalDict.Add(eEntityType.VDisk, new InternalEntityType(eEntityType.VDisk,       "Virtual Disks"));
