@@ -86,7 +86,7 @@ namespace FolderTreeSync
 				// A removed record descriptor is registered here and may also reach the type
 				// checks below, but it matches none of them.
 				if (newValue is RecordStressDescriptor
-					&& elementUpdate.UpdateType == UpdateRequestType.Removed
+					&& elementUpdate.UpdateType == UpdateRequestType.Remove
 					&& configElementInfo?.ParentElement?.Instance is cuFolderTreeItem folderItem)
 				{
 					stressSettingsUpdatedEventsArgs.RegisterRemovedStressDescriptor(folderItem);
@@ -130,11 +130,11 @@ namespace FolderTreeSync
 				
 			switch (updateType)
 			{
-				case UpdateRequestType.Removed:
+				case UpdateRequestType.Remove:
 					stressSettingsUpdatedEventsArgs.RegisterRemovedAlertSettings(folderItem);
 					break;
-				case UpdateRequestType.Added:
-				case UpdateRequestType.Updated:
+				case UpdateRequestType.Add:
+				case UpdateRequestType.Update:
 					stressSettingsUpdatedEventsArgs.RegisterAddedOrUpdatedAlertSettings(folderItem);
 					break;
 			}
@@ -163,12 +163,12 @@ namespace FolderTreeSync
 
 			switch (updateType)
 			{
-				case UpdateRequestType.Removed:
+				case UpdateRequestType.Remove:
 					stressSettingsUpdatedEventsArgs.RegisterRemovedCounter(new StressCounterRemove(folderItem,
 						tableStressDescriptor, counterStressDescriptorEx, counterStressDescriptor.FilterName));
 					break;
-				case UpdateRequestType.Added:
-				case UpdateRequestType.Updated:
+				case UpdateRequestType.Add:
+				case UpdateRequestType.Update:
 					stressSettingsUpdatedEventsArgs.RegisterAddedOrUpdatedCounter(new StressCounterUpdate(folderItem,
 						tableStressDescriptor, counterStressDescriptorEx, counterStressDescriptor));
 					break;
