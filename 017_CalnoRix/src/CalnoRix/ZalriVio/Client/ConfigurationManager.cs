@@ -300,6 +300,7 @@ namespace CalnoRix.ZalriVio.Client
 		public IIncidentTriggersComponent IncidentTriggersComponent => incidentTriggersComponent;
 		public ICopBackupAndZipConfigurationComponent CopBackupAndZipConfigurationComponent => copBackupAndZipConfigurationComponent;
 		public IUploaderSettingsComponent UploaderSettingsComponent => uploaderSettingsComponent;
+		public IAgentEventLogSettingsComponent AgentEventLogSettingsComponent => agentEventLogSettingsComponent;
 		/// <summary>
 		/// Whether the private configuration asks to remove a computer from the tree once its agent is uninstalled.
 		/// </summary>

@@ -293,7 +293,7 @@ namespace ZalriVio.PowerShell.Server
             /// </summary>
             internal bool MatchesSourceAndDefault(TemplateModel template)
             {
-                if (Request.Source.Value == TriggerTemplateSource.BuiltIn && template.IsDefault)
+                if (Request.Source.Value == TriggerTemplateSource.Default && template.IsDefault)
                 {
                     return true;
                 }
