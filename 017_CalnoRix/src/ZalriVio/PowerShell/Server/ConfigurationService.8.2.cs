@@ -48,7 +48,7 @@ namespace ZalriVio.PowerShell.Server
         {
             try
             {
-                CW.Debug($"UpdateHorizonEUCConnection UpdateEucConnectionRequest: Id={request.Id}, SiteName={request.SiteName}, Credentials={request.Credentials}, DataCollectorName={Parse.ToString(request.DataCollectorNames)}, FailoverList={Parse.ToString(request.FailoverList)}");
+                log.Debug($"UpdateHorizonEUCConnection UpdateEucConnectionRequest: Id={request.Id}, SiteName={request.SiteName}, Credentials={request.Credentials}, DataCollectorName={Parse.ToString(request.DataCollectorNames)}, FailoverList={Parse.ToString(request.FailoverList)}");
 
                 ISiteMap siteMap = ServiceDirector.GetService<ISiteMap>();
 
@@ -58,7 +58,7 @@ namespace ZalriVio.PowerShell.Server
                     throw new ArgumentException("Cannot find euc connection with Id: " + request.Id);
                 }
 
-                CW.Debug($"UpdateHorizonEUCConnection - Existing connection to update: objectGuid={record.ID}, sName={record.sName}");
+                log.Debug($"UpdateHorizonEUCConnection - Existing connection to update: objectGuid={record.ID}, sName={record.sName}");
                 paXDSiteConnection connection;
                 paXDContainer pod = null;
 
@@ -79,20 +79,20 @@ namespace ZalriVio.PowerShell.Server
                 KeyChainItem keyChainItem;
                 if (!string.IsNullOrEmpty(request.Credentials))
                 {
-                    CW.Debug("UpdateHorizonEUCConnection - Get KeyChainItems");
+                    log.Debug("UpdateHorizonEUCConnection - Get KeyChainItems");
 
                     // The friendly name is matched case-insensitively and the first match wins. If
                     // nothing matches, the item stays null and ValidateRequestData reports it.
                     keyChainItem = KeyChainFactory.Instance.GetAllItems(false).FirstOrDefault(item => string.Equals(item.FriendlyName, request.Credentials, StringComparison.InvariantCultureIgnoreCase));
 
-                    CW.Debug($"UpdateHorizonEUCConnection - Updated connection KeyChainItem: friendlyNames={keyChainItem?.FriendlyName}");
+                    log.Debug($"UpdateHorizonEUCConnection - Updated connection KeyChainItem: friendlyNames={keyChainItem?.FriendlyName}");
                 }
                 else
                 {
                     // Without new credentials, the key chain item the connection already
                     // references is reused.
                     keyChainItem = KeyChainFactory.Instance.FindKeyChainItemInShareAndPrimaryByKey(configuration.KeyChainId);
-                    CW.Debug($"UpdateHorizonEUCConnection - Existing connection KeyChainItem: friendlyNames={keyChainItem?.FriendlyName}");
+                    log.Debug($"UpdateHorizonEUCConnection - Existing connection KeyChainItem: friendlyNames={keyChainItem?.FriendlyName}");
                 }
 
                 var siteId = configuration.SiteId;
@@ -102,7 +102,7 @@ namespace ZalriVio.PowerShell.Server
                     // An unknown site name gives a null siteId, which ValidateRequestData turns
                     // into an error instead of keeping the old site.
                     siteId = siteMap.GetSiteBySiteName(siteName)?.SiteId;
-                    CW.Debug($"UpdateHorizonEUCConnection - Received Site Id={siteId} by SiteName={siteName}");
+                    log.Debug($"UpdateHorizonEUCConnection - Received Site Id={siteId} by SiteName={siteName}");
                 }
 
                 // All validation problems are joined into one exception message, so the caller
@@ -113,7 +113,7 @@ namespace ZalriVio.PowerShell.Server
                     throw new ArgumentException(string.Join(" ", validationErrors));
                 }
 
-                CW.Debug("UpdateHorizonEUCConnection - Validated request data successfully");
+                log.Debug("UpdateHorizonEUCConnection - Validated request data successfully");
 
                 // A null DataCollectorNames keeps the stored collectors and reuses their display
                 // names. A non-null value starts a fresh collection that ValidateConnection fills,
@@ -121,7 +121,7 @@ namespace ZalriVio.PowerShell.Server
                 KeyedConfigurationCollection<HypervisorConnectViaSettings> connectViaCollection = request.DataCollectorNames != null ? new() : configuration.ConnectVia;
                 string[] dataCollectorNames = request.DataCollectorNames ?? configuration.ConnectVia.Values.Select(r => r.DisplayName).ToArray();
                 ExtensionConnectionInfo snapshotResult = ValidateConnection(dataCollectorNames, connectViaCollection, configuration.Url, configuration, keyChainItem);
-                CW.Debug($"UpdateHorizonEUCConnection - Received FailOverList from validation: count={snapshotResult.FailOverList?.Count()}, failoverList={Parse.ToString(snapshotResult.FailOverList?.Select(r => r.ServerURL))}");
+                log.Debug($"UpdateHorizonEUCConnection - Received FailOverList from validation: count={snapshotResult.FailOverList?.Count()}, failoverList={Parse.ToString(snapshotResult.FailOverList?.Select(r => r.ServerURL))}");
 
                 var failOverList = new List<FailOverItem>();
                 // Failover servers are kept only when both the validation snapshot and the request
@@ -136,7 +136,7 @@ namespace ZalriVio.PowerShell.Server
                     // snapshot does not know. For example, a request of ["b", "x", "a"] against a
                     // snapshot {a, b} yields [b, a].
                     failOverList = request.FailoverList.Where(r => snapshotFailoverDictionary.ContainsKey(r)).Select(r => snapshotFailoverDictionary[r]).ToList();
-                    CW.Debug($"UpdateHorizonEUCConnection - Updated connection FailOverList: count={failOverList?.Count}, failoverList={Parse.ToString(failOverList?.Select(r => r.ServerURL))}");
+                    log.Debug($"UpdateHorizonEUCConnection - Updated connection FailOverList: count={failOverList?.Count}, failoverList={Parse.ToString(failOverList?.Select(r => r.ServerURL))}");
 
                 }
                 var batchFolderUpdate = LegacyPowerShellServiceProvider.InitializeUpdate();
@@ -150,25 +150,25 @@ namespace ZalriVio.PowerShell.Server
                         var podConfiguration = (child as paXDSiteConnection).XDConfiguration;
 
                         UpdateConnection(podConfiguration, failOverList, connectViaCollection, siteId, keyChainItem.GetKey(), batchFolderUpdate);
-                        CW.Debug($"UpdateHorizonEUCConnection - Updated pod: name={child.sName}");
+                        log.Debug($"UpdateHorizonEUCConnection - Updated pod: name={child.sName}");
                     }
                 }
                 else
                 {
                     UpdateConnection(configuration, failOverList, connectViaCollection, siteId, keyChainItem.GetKey(), batchFolderUpdate);
-                    CW.Debug($"UpdateHorizonEUCConnection - Updated connection: name={configuration.sName}");
+                    log.Debug($"UpdateHorizonEUCConnection - Updated connection: name={configuration.sName}");
                 }
 
-                CW.Debug("UpdateHorizonEUCConnection - SubmitChanges start");
+                log.Debug("UpdateHorizonEUCConnection - SubmitChanges start");
                 // Nothing is persisted before this point. Any validation failure above leaves the
                 // configuration untouched. The call blocks until the batch is submitted.
                 LegacyPowerShellServiceProvider.SubmitChanges(batchFolderUpdate, false, null, false).GetAwaiter().GetResult();
 
-                CW.Debug("UpdateHorizonEUCConnection - Changes were submitted successfully");
+                log.Debug("UpdateHorizonEUCConnection - Changes were submitted successfully");
             }
             catch (Exception exc)
             {
-                CW.Error("UpdateHorizonEUCConnection failed", exc);
+                log.Error("UpdateHorizonEUCConnection failed", exc);
                 throw;
             }
         }
@@ -209,7 +209,7 @@ namespace ZalriVio.PowerShell.Server
             }
             catch (Exception exc)
             {
-                CW.Error("GetEucConnections failed", exc);
+                log.Error("GetEucConnections failed", exc);
                 throw;
             }
         }
@@ -218,23 +218,23 @@ namespace ZalriVio.PowerShell.Server
         {
             try
             {
-                CW.Debug($"RemoveEucConnections Id={id}");
+                log.Debug($"RemoveEucConnections Id={id}");
                 var childList = FolderTree.XenDesktopRoot?.Children;
                 // This is a deferred query. Each Count, Any and Select below re-runs it against
                 // the live child list.
                 var recordsToRemove = childList.Values.Where(r => r.ID == id);
-                CW.Debug($"RemoveEucConnections - Connection to remove: count={recordsToRemove.Count()} sName={Parse.ToString(recordsToRemove.Select(r=> r.sName))}");
+                log.Debug($"RemoveEucConnections - Connection to remove: count={recordsToRemove.Count()} sName={Parse.ToString(recordsToRemove.Select(r=> r.sName))}");
                 if (recordsToRemove.Any())
                 {
                     // The removal runs on a pool thread and is waited on. A failure arrives as an
                     // AggregateException and is rethrown by the catch below.
                     Task.Run(() => FolderTree.RemoveFromRepositoryAndSubmitAsync(recordsToRemove)).Wait();
-                    CW.Debug($"RemoveEucConnections - Removed from FolderTree successfully oGuid={Parse.ToString(recordsToRemove.Select(r => r.ID))}, sName={Parse.ToString(recordsToRemove.Select(r => r.sName))}");
+                    log.Debug($"RemoveEucConnections - Removed from FolderTree successfully oGuid={Parse.ToString(recordsToRemove.Select(r => r.ID))}, sName={Parse.ToString(recordsToRemove.Select(r => r.sName))}");
                 }
             }
             catch (Exception exc)
             {
-                CW.Error("RemoveEucConnections failed", exc);
+                log.Error("RemoveEucConnections failed", exc);
                 throw;
             }
         }
@@ -247,14 +247,14 @@ namespace ZalriVio.PowerShell.Server
             KeyChainItem connectionKeyChainItem,
             KeyChainItem requestKeyChainItem = null)
         {
-            CW.Debug("Validate EUC Horizon Connection start");
+            log.Debug("Validate EUC Horizon Connection start");
             HypervisorConnectViaSettings connectToLocal = HypervisorConnectViaSettings.CreateLocal();
             // The preference is limited to the connection's key chain and is not shared.
             SingleKeyChainPreference preference = CreateSingleKeyChainPreference(connectionKeyChainItem.GetKey());
 
             var horizonConntionSetting = GetConnectionSettings(preference, configuration, connectionKeyChainItem, requestKeyChainItem);
 
-            CW.Debug($"EUC Horizon ConnectionSettings created: Url={horizonConntionSetting.Url}," +
+            log.Debug($"EUC Horizon ConnectionSettings created: Url={horizonConntionSetting.Url}," +
                      $"Name={horizonConntionSetting.Name}," +
                      $"ConnectionId={horizonConntionSetting.ConnectionId}," +
                      $"User={horizonConntionSetting.User}," +
@@ -298,7 +298,7 @@ namespace ZalriVio.PowerShell.Server
                 // method throws.
                 if (!connectViaCollection.Values.Any())
                 {
-                    CW.Error($"Validate EUC Horizon Connection failed: data collector names {Parse.ToString(dataCollectorNames)} were not found in the configuration");
+                    log.Error($"Validate EUC Horizon Connection failed: data collector names {Parse.ToString(dataCollectorNames)} were not found in the configuration");
                 }
             }
             else
@@ -320,7 +320,7 @@ namespace ZalriVio.PowerShell.Server
                 }).Result;
                 if (supportObject != null)
                 {
-                    CW.Debug($"Validation connection settings was succeeded with objectGuid={connectVia.ObjectGuid}, displayName={connectVia.DisplayName}");
+                    log.Debug($"Validation connection settings was succeeded with objectGuid={connectVia.ObjectGuid}, displayName={connectVia.DisplayName}");
                     break;
                 }
             }
@@ -342,7 +342,7 @@ namespace ZalriVio.PowerShell.Server
             string requestUrl = null,
             string displayName = null)
         {
-            CW.Debug("Validate Request Data");
+            log.Debug("Validate Request Data");
 
             List<string> errors = new List<string>();
 

@@ -162,7 +162,7 @@ namespace ZalriVio.PowerShell.Server
             }
             catch (Exception ex)
             {
-                tracer.Error("Export Rule - Check Permissions - Issue.", ex);
+                log.Error("Export Rule - Check Permissions - Issue.", ex);
                 throw new UnauthorizedAccessException("User has not ManageMonitor permission");
             }
         }
@@ -197,7 +197,7 @@ namespace ZalriVio.PowerShell.Server
         private static bool vaildateUserPermissions(ISecurableRecord securableRecord, string rightsEntriesIds,
             out Exception exception)
         {
-            tracer.DebugFormat("Enter vaildateUserPermissions(): securableRecord ({0}); rightsEntriesIds({1})",
+            log.DebugFormat("Enter vaildateUserPermissions(): securableRecord ({0}); rightsEntriesIds({1})",
                 securableRecord.oGuid, rightsEntriesIds);
 
             try
@@ -207,13 +207,13 @@ namespace ZalriVio.PowerShell.Server
             }
             catch (EvaluationFailedException ex)
             {
-                tracer.Debug("vaildateUserPermissions will return false: EvaluateRightOrCustomPermission() throw an exception  ", ex);
+                log.Debug("vaildateUserPermissions will return false: EvaluateRightOrCustomPermission() throw an exception  ", ex);
                 exception = ex;
                 return false;
             }
             catch (Exception ex)
             {
-                tracer.Error("Error occurred while trying to vaildate Permissions.", ex);
+                log.Error("Error occurred while trying to vaildate Permissions.", ex);
                 exception = ex;
                 return false;
             }
@@ -239,7 +239,7 @@ namespace ZalriVio.PowerShell.Server
         {
             if ((folderName.IndexOfAny(new[] { '/', '\\', ':', '*', '?', '"', '<', '>', '|', '{', '}' }) >= 0))
             {
-                tracer.ErrorFormat("Invalid folder name. folderName={0} contains invalid character", folderName);
+                log.ErrorFormat("Invalid folder name. folderName={0} contains invalid character", folderName);
 
                 setPairToBatchResult(newFolder, false, ConfigurationErrorCodes.InvalidCharacterErrorCode, "Invalid Character in folder name. The invalid characters are: '/', '\\', ':', '*','?','\"','<','>','|','{','}'");
                 return false;
@@ -247,7 +247,7 @@ namespace ZalriVio.PowerShell.Server
 
             if (cuFolderTreeConfiguration.IsNameOfXDRootName(folderName))
             {
-                tracer.ErrorFormat("Invalid folder name. folderName={0} is XDRootName", folderName);
+                log.ErrorFormat("Invalid folder name. folderName={0} is XDRootName", folderName);
                 newFolder.IsSuccess = false;
                 newFolder.ErrorCode = (int)ConfigurationErrorCodes.InvalidReservedNameErrorCode;
                 newFolder.ErrorDescription =
@@ -258,7 +258,7 @@ namespace ZalriVio.PowerShell.Server
 
             if (cuFolderTreeConfiguration.IsNameOfAWSRootName(folderName))
             {
-                tracer.ErrorFormat("Invalid folder name. folderName={0} is AWSRootName", folderName);
+                log.ErrorFormat("Invalid folder name. folderName={0} is AWSRootName", folderName);
 
                 setPairToBatchResult(newFolder, false, ConfigurationErrorCodes.InvalidReservedNameErrorCode, $"Invalid folder name. This name is reserved to Cloud Connections.");
                 return false;
@@ -266,7 +266,7 @@ namespace ZalriVio.PowerShell.Server
 
             if(cuFolderTreeConfiguration.IsNameOfHypervisorsRootName(folderName))
             {
-                tracer.ErrorFormat("Invalid folder name. folderName={0} is HypervisorsRootName", folderName);
+                log.ErrorFormat("Invalid folder name. folderName={0} is HypervisorsRootName", folderName);
 
                 setPairToBatchResult(newFolder, false, ConfigurationErrorCodes.InvalidReservedNameErrorCode, $"Invalid folder name. This name is reserved to Hypervisors Connections.");
                 return false;
@@ -274,7 +274,7 @@ namespace ZalriVio.PowerShell.Server
 
             if (cuFolderTreeConfiguration.IsNameOfNetScalerRootName(folderName))
             {
-                tracer.ErrorFormat("Invalid folder name. folderName={0} is NetScalerRootName", folderName);
+                log.ErrorFormat("Invalid folder name. folderName={0} is NetScalerRootName", folderName);
 
                 setPairToBatchResult(newFolder, false, ConfigurationErrorCodes.InvalidReservedNameErrorCode, $"Invalid folder name. This name is reserved to NetScaler Connections.");
                 return false;
@@ -282,7 +282,7 @@ namespace ZalriVio.PowerShell.Server
 
             if (cuFolderTreeConfiguration.IsNameOfLinuxDCRootName(folderName))
             {
-                tracer.ErrorFormat("Invalid folder name. folderName={0} is LinuxDCRootName", folderName);
+                log.ErrorFormat("Invalid folder name. folderName={0} is LinuxDCRootName", folderName);
 
                 setPairToBatchResult(newFolder, false, ConfigurationErrorCodes.InvalidReservedNameErrorCode, $"Invalid folder name. This name is reserved to Linux Data Collectors.");
                 return false;
@@ -304,7 +304,7 @@ namespace ZalriVio.PowerShell.Server
                 return true;
             }
 
-            tracer.ErrorFormat("Failed to find folder path ({0}).", folderPath);
+            log.ErrorFormat("Failed to find folder path ({0}).", folderPath);
             setPairToBatchResult(newFolder, false, ConfigurationErrorCodes.InvalidParentFolderPath, "Invalid parent folder path. Parent folder path couldn't be found");
 
             return false;
@@ -319,12 +319,12 @@ namespace ZalriVio.PowerShell.Server
             paFolderRecord folderRecord;
             if (System.Extensions.IsNullOrEmpty(folderPath))
             {
-                tracer.DebugFormat("folder name was null. Using root folder ({0}) instead", MasterApp.FolderTree.RootFolder.sName);
+                log.DebugFormat("folder name was null. Using root folder ({0}) instead", MasterApp.FolderTree.RootFolder.sName);
                 folderRecord = MasterApp.FolderTree.RootFolder;
             }
             else
             {
-                tracer.DebugFormat("trying to find parentFolderPath ({0})", folderPath);
+                log.DebugFormat("trying to find parentFolderPath ({0})", folderPath);
                 folderRecord = MasterApp.FolderTree.FindRecordByPath(folderPath) as paFolderRecord;
             }
 
@@ -342,17 +342,17 @@ namespace ZalriVio.PowerShell.Server
 
             if (System.Extensions.IsNullOrEmpty(parentFolderId))
             {
-                tracer.DebugFormat("folder name was null. Using root folder ({0}) instead", MasterApp.FolderTree.RootFolder.sName);
+                log.DebugFormat("folder name was null. Using root folder ({0}) instead", MasterApp.FolderTree.RootFolder.sName);
                 folderRecord = MasterApp.FolderTree.RootFolder;
             }
             else
             {
-                tracer.DebugFormat("trying to find folder id ({0})", parentFolderId);
+                log.DebugFormat("trying to find folder id ({0})", parentFolderId);
                 folderRecord = MasterApp.FolderTree.FindRecordByGuid(parentFolderId) as paFolderRecord;
             }
             if (folderRecord == null)
             {
-                tracer.ErrorFormat("Failed to find folder id ({0}).", parentFolderId);
+                log.ErrorFormat("Failed to find folder id ({0}).", parentFolderId);
 
                 return false;
             }
@@ -426,31 +426,31 @@ namespace ZalriVio.PowerShell.Server
                 // request.
                 if (batchFolderUpdate.AddedOrUpdatedItems.Any() || batchFolderUpdate.RemovedItems.Any())
                 {
-                    tracer.Info("Submitting changes for folder items ...");
+                    log.Info("Submitting changes for folder items ...");
                     submitChanges(batchFolderUpdate);
-                    tracer.Info("Changes for folder items were submitted successfully");
+                    log.Info("Changes for folder items were submitted successfully");
                 }
 
                 //Computer operations
                 var batchComputerUpdate = requestHandlersManager.InitializeUpdate();
                 var addComputersWatcher = Stopwatch.StartNew();
                 HandleAddComputers(request, resultBatchReturn, batchComputerUpdate);
-                tracer.Debug($"event_name=AddComputer duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.AddComputers?.Count}");
+                log.Debug($"event_name=AddComputer duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.AddComputers?.Count}");
                 addComputersWatcher.Restart();
                 HandleRemoveComputers(request, resultBatchReturn, batchComputerUpdate);
-                tracer.Debug($"event_name=RemoveComputers duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.Remove?.Count(co=>co.Type == ObjectType.Computer)}");
+                log.Debug($"event_name=RemoveComputers duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.Remove?.Count(co=>co.Type == ObjectType.Computer)}");
                 addComputersWatcher.Restart();
                 HandleMoveComputers(request, resultBatchReturn, batchComputerUpdate);
-                tracer.Debug($"event_name=MoveComputers duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.Move?.Count}");
+                log.Debug($"event_name=MoveComputers duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.Move?.Count}");
                 addComputersWatcher.Restart();
                 HandleComputerUpdate(request.ComputerDescription, resultBatchReturn, batchComputerUpdate);
-                tracer.Debug($"event_name=UpdateComputers duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.ComputerDescription?.Count}");
+                log.Debug($"event_name=UpdateComputers duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.ComputerDescription?.Count}");
                 // These two handlers run without a Restart, so their logged durations are
                 // cumulative from the restart before HandleComputerUpdate rather than per step.
                 HandleComputerOutboundUpdate(request.ComputerOutboundReady, resultBatchReturn, batchComputerUpdate);
-                tracer.Debug($"event_name=UpdateComputersOutboundReady duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.ComputerOutboundReady?.Count}");
+                log.Debug($"event_name=UpdateComputersOutboundReady duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.ComputerOutboundReady?.Count}");
                 HandleAddComputersViaSyncByExtensionId(request.ComputerAddedViaSyncByExtensionId, resultBatchReturn, batchComputerUpdate);
-                tracer.Debug($"event_name=UpdateComputersAddedViaSyncByExtensionId duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.ComputerAddedViaSyncByExtensionId?.Count}");
+                log.Debug($"event_name=UpdateComputersAddedViaSyncByExtensionId duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.ComputerAddedViaSyncByExtensionId?.Count}");
                 resultBatchReturn.IsSuccess = true;
 
                 // The blocking submit that waits for ComputersUpdated happens only when there are
@@ -459,10 +459,10 @@ namespace ZalriVio.PowerShell.Server
                 if ((batchComputerUpdate.ComputersUpdate.AddedOrUpdatedItems.Any() ||
                      batchComputerUpdate.ComputersUpdate.RemovedItems.Any()) && request.WaitForComputerUpdate)
                 {
-                    tracer.Info("Submitting changes for computer items ...");
+                    log.Info("Submitting changes for computer items ...");
                     addComputersWatcher.Restart();
                     submitChangesSyncWithEventPropagation(batchComputerUpdate, request);
-                    tracer.Debug($"Changes for computer items were submitted successfully: {addComputersWatcher.ElapsedMilliseconds}");
+                    log.Debug($"Changes for computer items were submitted successfully: {addComputersWatcher.ElapsedMilliseconds}");
                 }
                 else
                 {
@@ -472,7 +472,7 @@ namespace ZalriVio.PowerShell.Server
             catch (Exception ex)
             {
 
-                tracer.Error("Failed to commit batch", ex);
+                log.Error("Failed to commit batch", ex);
                 resultBatchReturn.IsSuccess = false;
                 resultBatchReturn.ErrorDescription = "Failed to update configuration. Internal error. " + ex.Message;
                 resultBatchReturn.ErrorCode = (int)ConfigurationErrorCodes.BatchChangeConfigurationError;
@@ -501,11 +501,11 @@ namespace ZalriVio.PowerShell.Server
             {
                 requestHandlersManager.SubmitChanges(batchFolderUpdate, isSyncCall: false, waitForRefreshFolderTree: true).GetAwaiter().GetResult();
 
-                tracer.Info("event_name=WaitingForFolderTreeUpdated");
+                log.Info("event_name=WaitingForFolderTreeUpdated");
                 // The 60-second wait result is only logged; a timeout does not fail the batch, and
                 // processing goes on with the tree possibly not yet refreshed.
                 var waitResult = waitForFolderTreeEvent.WaitOne(TimeSpan.FromSeconds(60));
-                tracer.Info($"event_name=WaitedForFolderTreeUpdated wait_result={waitResult}");
+                log.Info($"event_name=WaitedForFolderTreeUpdated wait_result={waitResult}");
             }
             finally
             {
@@ -531,9 +531,9 @@ namespace ZalriVio.PowerShell.Server
                 requestHandlersManager
                     .SubmitChanges(batchComputerUpdate, isSyncCall: false, waitForRefreshFolderTree: request.WaitForComputerUpdate).GetAwaiter().GetResult();
 
-                tracer.Info("event_name=WaitingForComputersUpdated");
+                log.Info("event_name=WaitingForComputersUpdated");
                 var waitResult = waitForEvent.WaitOne(TimeSpan.FromSeconds(60));
-                tracer.Info($"event_name=WaitedForComputersUpdated wait_result={waitResult}");
+                log.Info($"event_name=WaitedForComputersUpdated wait_result={waitResult}");
             }
             finally
             {
@@ -544,7 +544,7 @@ namespace ZalriVio.PowerShell.Server
         
         public void ChangeAgentDeploymentSettings(ChangeAgentDeploymentExtractSettingsRequest request)
         {
-            tracer.Info($"ChangeAgentDeploymentSettings: change extractLocal value to: {request.ExtractLocal}");
+            log.Info($"ChangeAgentDeploymentSettings: change extractLocal value to: {request.ExtractLocal}");
             var changedAgentSettings = MasterApp.AgentSettingsComponent.AgentSettings.WithExtractLocal(request.ExtractLocal);
             // Blocks until the settings component has stored the new ExtractLocal value, so a
             // following Get call sees it.
@@ -563,7 +563,7 @@ namespace ZalriVio.PowerShell.Server
         {
             try
             {
-                tracer.Info($"IsMonitorMgmtAllowed changed to: {request.IsMonitorMgmtAllowed}");
+                log.Info($"IsMonitorMgmtAllowed changed to: {request.IsMonitorMgmtAllowed}");
                 // The audit event below is raised before SubmitChanges, so it reports success even
                 // when the submit later fails. If the component has no settings object, nothing is
                 // changed and nothing is audited.
