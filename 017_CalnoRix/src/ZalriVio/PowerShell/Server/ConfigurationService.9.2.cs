@@ -174,13 +174,13 @@ namespace ZalriVio.PowerShell.Server
 
         protected override Uri ServiceHostAddress => new Uri(Common.Consts.CONFIGURATION_SERVICE_URI);
 
-        private AgentSettingsModel ExistingAgentSettingsModel => MasterApp.AgentSettingsComponent.AgentSettings;
+        private AgentSettingsModel ExistingAgentSettingsModel => consoleEngine.AgentSettingsComponent.AgentSettings;
 
         private bool ConfigurationFileLoaded
         {
             get
             {
-                var isConfigFileLoaded = MasterApp.PublicConfiguration?.IsPublicConfigurationLoaded ?? false;
+                var isConfigFileLoaded = consoleEngine.PublicConfiguration?.IsPublicConfigurationLoaded ?? false;
                 return isConfigFileLoaded;
             }
         }
@@ -319,13 +319,13 @@ namespace ZalriVio.PowerShell.Server
             paFolderRecord folderRecord;
             if (System.Extensions.IsNullOrEmpty(folderPath))
             {
-                log.DebugFormat("folder name was null. Using root folder ({0}) instead", MasterApp.FolderTree.RootFolder.sName);
-                folderRecord = MasterApp.FolderTree.RootFolder;
+                log.DebugFormat("folder name was null. Using root folder ({0}) instead", consoleEngine.FolderTree.RootFolder.sName);
+                folderRecord = consoleEngine.FolderTree.RootFolder;
             }
             else
             {
                 log.DebugFormat("trying to find parentFolderPath ({0})", folderPath);
-                folderRecord = MasterApp.FolderTree.FindRecordByPath(folderPath) as paFolderRecord;
+                folderRecord = consoleEngine.FolderTree.FindRecordByPath(folderPath) as paFolderRecord;
             }
 
             return folderRecord;
@@ -342,13 +342,13 @@ namespace ZalriVio.PowerShell.Server
 
             if (System.Extensions.IsNullOrEmpty(parentFolderId))
             {
-                log.DebugFormat("folder name was null. Using root folder ({0}) instead", MasterApp.FolderTree.RootFolder.sName);
-                folderRecord = MasterApp.FolderTree.RootFolder;
+                log.DebugFormat("folder name was null. Using root folder ({0}) instead", consoleEngine.FolderTree.RootFolder.sName);
+                folderRecord = consoleEngine.FolderTree.RootFolder;
             }
             else
             {
                 log.DebugFormat("trying to find folder id ({0})", parentFolderId);
-                folderRecord = MasterApp.FolderTree.FindRecordByGuid(parentFolderId) as paFolderRecord;
+                folderRecord = consoleEngine.FolderTree.FindRecordByGuid(parentFolderId) as paFolderRecord;
             }
             if (folderRecord == null)
             {
@@ -495,7 +495,7 @@ namespace ZalriVio.PowerShell.Server
             {
                 waitForFolderTreeEvent.Set();
             };
-            MasterApp.FolderTree.TreeUpdated += handler;
+            consoleEngine.FolderTree.TreeUpdated += handler;
 
             try
             {
@@ -511,7 +511,7 @@ namespace ZalriVio.PowerShell.Server
             {
                 // Detaching in finally keeps a handler from piling up on the shared FolderTree for
                 // every call, even when SubmitChanges throws.
-                MasterApp.FolderTree.TreeUpdated -= handler;
+                consoleEngine.FolderTree.TreeUpdated -= handler;
             }
         }
 
@@ -545,17 +545,17 @@ namespace ZalriVio.PowerShell.Server
         public void ChangeAgentDeploymentSettings(ChangeAgentDeploymentExtractSettingsRequest request)
         {
             log.Info($"ChangeAgentDeploymentSettings: change extractLocal value to: {request.ExtractLocal}");
-            var changedAgentSettings = MasterApp.AgentSettingsComponent.AgentSettings.WithExtractLocal(request.ExtractLocal);
+            var changedAgentSettings = consoleEngine.AgentSettingsComponent.AgentSettings.WithExtractLocal(request.ExtractLocal);
             // Blocks until the settings component has stored the new ExtractLocal value, so a
             // following Get call sees it.
-            MasterApp.AgentSettingsComponent.SubmitChanges(changedAgentSettings, null).Wait();
+            consoleEngine.AgentSettingsComponent.SubmitChanges(changedAgentSettings, null).Wait();
         }
 
         public ChangeAgentDeploymentExtractSettingsResponse GetAgentDeploymentSettings()
         {
             var result = new ChangeAgentDeploymentExtractSettingsResponse
             {
-                ExtractLocal = MasterApp.AgentSettingsComponent.AgentSettings.ExtractLocal
+                ExtractLocal = consoleEngine.AgentSettingsComponent.AgentSettings.ExtractLocal
             };
             return result;
         }
@@ -567,7 +567,7 @@ namespace ZalriVio.PowerShell.Server
                 // The audit event below is raised before SubmitChanges, so it reports success even
                 // when the submit later fails. If the component has no settings object, nothing is
                 // changed and nothing is audited.
-                var advancedSettings = MasterApp?.GetProvider<IAdvancedSettingsComponent>().Object;
+                var advancedSettings = consoleEngine?.GetProvider<IAdvancedSettingsComponent>().Object;
                 if (advancedSettings != null)
                 {
                     BLAuditEventReportHelper.ReportEvent(new ReportEventParameters
@@ -605,7 +605,7 @@ namespace ZalriVio.PowerShell.Server
                     );
                     // The submit is not awaited, so failures after it returns are not caught by
                     // the handler below.
-                    MasterApp?.GetProvider<IAdvancedSettingsComponent>()
+                    consoleEngine?.GetProvider<IAdvancedSettingsComponent>()
                         .SubmitChanges(advancedSettingsModel, null, false);
                 }
             }
