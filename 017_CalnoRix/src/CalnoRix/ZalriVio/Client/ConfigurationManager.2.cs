@@ -72,7 +72,7 @@ namespace CalnoRix.ZalriVio.Client
 			{
 				if (zalriVioInstanceDescriptor == null || zalriVioInstanceDescriptor.ServiceProviderDescriptor == null)
 				{
-					return ConfigurationServiceType.OfflineMode;
+					return ConfigurationServiceType.Offline;
 				}
 				else
 				{
@@ -283,9 +283,9 @@ namespace CalnoRix.ZalriVio.Client
 			try
 			{
 				bool offline = false;
-				// A null descriptor counts as offline, the same as OfflineMode. It adds to the
+				// A null descriptor counts as offline, the same as Offline. It adds to the
 				// error statistics and is reported as a Warning.
-				if (descriptor == null || descriptor.ServiceType == ConfigurationServiceType.OfflineMode)
+				if (descriptor == null || descriptor.ServiceType == ConfigurationServiceType.Offline)
 				{
 					// Offline mode
 					serviceErrorStats.Errors++;

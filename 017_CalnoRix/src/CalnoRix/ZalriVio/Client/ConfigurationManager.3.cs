@@ -137,7 +137,7 @@ namespace CalnoRix.ZalriVio.Client {
 		private void OnSharedConfigurationDiscovered(object sender, SharedConfigurationDiscoveredEventArgs e) {
 			// When the shared settings come back through the offline method, the offline copy is
 			// used.
-			if (e.ReturnMethod == SyncMethod.Offline) {
+			if (e.ReturnMethod == SyncMethod.OfflineSync) {
 				e.UseOfflineConfiguration = true;
 			}
 		}
@@ -239,7 +239,7 @@ namespace CalnoRix.ZalriVio.Client {
 				// Errors are written to the trace instead of being thrown, so a failing stress
 				// settings control does not stop the rest of the unload.
 				sxTrace.WriteEvent(TraceEventType.Error, "Configuration", 0, "An error occure while unloading Stress settings controls.\r\n{0}", new object[1] {
-					(object)sxEventLog.GetExceptionDescription(ex, throwEx: true)
+					(object)sxEventLog.GetExceptionDescription(ex, showTypes: true)
 				});
 			}
 		}

@@ -71,6 +71,7 @@ using Timer = System.Threading.Timer;
 
 namespace CalnoRix.ZalriVio.Client
 {
+    using Console = System.Console;
     public partial class ConfigurationManager : ICloudServicesConsumer, IPrivateConfiguration, ILocalNodeConfig, IConfigurationConnectionStatus
     {
         public void LoadPrivateConfiguration()
@@ -694,7 +695,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             while (consoleEngine.IsLoggedIn == false)
             {
-                CalnoRix.Services.ServiceDirector.GetService<CalnoRix.ZalriVio.Client.Interfaces.IUIManager>().RunOnApplicationMainThread(new System.Func<object>(delegate
+                CalnoRix.Services.ServiceDirector.GetService<IUIManager>().RunOnApplicationMainThread(new System.Func<object>(delegate
                 {
                     Thread.Sleep(250);
                     return null;

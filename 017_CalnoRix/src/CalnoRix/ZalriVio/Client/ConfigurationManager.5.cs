@@ -284,7 +284,7 @@ namespace CalnoRix.ZalriVio.Client
 
                     cuComputerTreeItem item = new cuComputerTreeItem
                     {
-                        eDeploymentStatus = MachineDeploymentStatus.OK,
+                        eDeploymentStatus = MachineDeploymentStatus.Success,
                         sName = m_StaticTestName,
                         sFQDN = m_StaticTestName,
                         ObjectGuid = guids[i],
@@ -297,7 +297,7 @@ namespace CalnoRix.ZalriVio.Client
                         {
                             CPUCores = 2,
                             CPUCount = 2,
-                            DomainRole = DomainRole.Backup,
+                            DomainRole = DomainRole.BackupDomainController,
                             HighestSessionCount = 2,
                             OSCaption = "Windows",
                             Manufacturer = "Foo",

@@ -11,5 +11,7 @@ namespace CalnoRix.ZalriVio.Client.Interfaces
         /// True when the stored credentials have problems.
         /// </summary>
         bool HasCredsIssues();
+
+        void SetError(eConfigurationLoadError errType, System.Exception exp);
     }
 }
