@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net;
@@ -123,6 +124,40 @@ namespace CalnoRix.ZalriVio.Schema
                 var field = property.MetaData;
                 data.Properties.Add(field.Adapter.CreateSpecificUpdate(field, PropertyUpdateFactory.Default, field.Name, property.Value));
             }
+            return data;
+        }
+
+        /// <summary>
+        /// The values of the named fields only (none for an empty list); onUpdate sees each update
+        /// with the value it was made from.
+        /// </summary>
+        public ZalriVioRecordData SelectSpecificFields(IEnumerable<string> fields, Action<PropertyUpdate, object> onUpdate = null)
+        {
+            var data = GetRecordData(fields ?? Enumerable.Empty<string>());
+            if (onUpdate != null)
+            {
+                foreach (var update in data.Properties)
+                {
+                    onUpdate(update, Properties[update.PropertyName].Value);
+                }
+            }
+            return data;
+        }
+
+        /// <summary>
+        /// One field's value sent under another name (a count is sent as "value"); null when the
+        /// record has no value for it.
+        /// </summary>
+        public ZalriVioRecordData SelectSpecificField(string fieldName, string asName, string tableName = null)
+        {
+            var property = Properties == null ? null : Properties[fieldName];
+            if (property == null || property.Value == null)
+            {
+                return null;
+            }
+            var data = new ZalriVioRecordData(tableName, ObjectGuid);
+            var field = property.MetaData;
+            data.Properties.Add(field.Adapter.CreateSpecificUpdate(field, PropertyUpdateFactory.Default, asName, property.Value));
             return data;
         }
     }

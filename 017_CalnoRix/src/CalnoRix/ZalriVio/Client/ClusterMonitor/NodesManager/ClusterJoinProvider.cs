@@ -39,7 +39,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager
 			{
 				_errorProvider = ServiceDirector.GetService<ISystem>().GetProvider<IErrorProvider>();
 			}
-			catch { _errorProvider = new FolderTreeSync.ErrorFlagsProvider(); }
+			catch { _errorProvider = new global::A.EWW(); }
 		}
 		public override void Stop()
 		{

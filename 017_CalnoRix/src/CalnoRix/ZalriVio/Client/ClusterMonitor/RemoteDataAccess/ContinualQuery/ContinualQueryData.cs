@@ -11,6 +11,7 @@ using System.Linq;
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuery
 {
     using ExecutionStats = ClusterGateway.Model.ExecutionStats;
+    using DataLossOptions = ClusterGateway.Format.DataLossOptions;
 
     #region ContinualQuriesStuff
 

@@ -12,6 +12,8 @@ using CalnoRix;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuery
 {
+    using DataLossOptions = ClusterGateway.Format.DataLossOptions;
+
     public class ContinualQueryResultBuilder<TRecord> : IResultBuilder<TRecord>
     {
         private static readonly ILog _log = LogManager.GetLogger("ContinualQueryResultBuilder");

@@ -84,7 +84,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
             // pool.
             if (paAzureMachineRecord.IsAvdMachine)
             {
-                paAvdHostPoolRecord paAvdHostPoolRecord = FolderTreeSync.AzureRecordLookup.GetAvdHostPool(recordsDb, paAzureMachineRecord.AvdHostPoolGuid);
+                paAvdHostPoolRecord paAvdHostPoolRecord = global::FolderTreeSync.AzureRecordLookup.GetAvdHostPool(recordsDb, paAzureMachineRecord.AvdHostPoolGuid);
 
                 if (paAvdHostPoolRecord != null)
                 {
@@ -92,7 +92,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                     DrillDownSchemas.Schemas.TryGetValue("AvdHostPools", out p4);
                     this.AddEntity(machines, CUEntityTypes.cuEntityTypes.avdHostPools, eRelationType.single, paAvdHostPoolRecord.SelectSpecificFields(p4, null));
 
-                    paAvdWorkspace paAvdWorkspace = FolderTreeSync.AzureRecordLookup.GetAvdWorkspace(recordsDb, paAvdHostPoolRecord.WorkspaceGuid);
+                    paAvdWorkspace paAvdWorkspace = global::FolderTreeSync.AzureRecordLookup.GetAvdWorkspace(recordsDb, paAvdHostPoolRecord.WorkspaceGuid);
                     if (paAvdWorkspace != null)
                     {
                         IEnumerable<string> p5;

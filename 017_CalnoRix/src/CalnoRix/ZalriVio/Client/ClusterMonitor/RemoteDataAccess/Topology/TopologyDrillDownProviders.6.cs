@@ -151,7 +151,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
             // first in the returned list. When the GUID resolves to no record, the method adds no
             // resource group entity and continues.
             var resourceGroup =
-                AzureRecordLookup.GetAzureResourceGroupForRecordByGuid(db, avdWorkspace.ResourceGroupGuid);
+                AzureRecordLookup.GetResourceGroup(db, avdWorkspace.ResourceGroupGuid);
             if (resourceGroup != null) AddAzureResourceGroupEntities(resourceGroup, Entities);
             // The column set is chosen by the requested table name, not by a fixed key, so the
             // fields shown for the workspace depend on which table the drill-down came from. If
@@ -195,7 +195,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
             // The resource group is added ahead of the host pool record. A missing group only
             // drops those entities and the rest of the list is still built.
             var resourceGroup =
-                AzureRecordLookup.GetAzureResourceGroupForRecordByGuid(db, avdHostPool.ResourceGroupGuid);
+                AzureRecordLookup.GetResourceGroup(db, avdHostPool.ResourceGroupGuid);
             if (resourceGroup != null) AddAzureResourceGroupEntities(resourceGroup, Entities);
             // As with workspaces, the host pool's own columns come from p.Table, while the related
             // workspace below always uses the fixed "AvdWorkspaces" schema.
@@ -204,7 +204,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                 avdHostPool.SelectSpecificFields(columns), null
                 );
             var avdWorkspace =
-                AzureRecordLookup.GetAvdWorkspaceRecordByGuid(db, avdHostPool.WorkspaceGuid);
+                AzureRecordLookup.GetAvdWorkspace(db, avdHostPool.WorkspaceGuid);
             if (avdWorkspace != null)
             {
                 // columns is reused here, so the workspace is projected with the workspace schema
@@ -251,10 +251,10 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                 avdAppGroup.SelectSpecificFields(columns), null
                 );
             var resourceGroup =
-                AzureRecordLookup.GetAzureResourceGroupForRecordByGuid(db, avdAppGroup.ResourceGroupGuid);
+                AzureRecordLookup.GetResourceGroup(db, avdAppGroup.ResourceGroupGuid);
             if (resourceGroup != null) AddAzureResourceGroupEntities(resourceGroup, Entities);
             var avdWorkspace =
-                AzureRecordLookup.GetAvdWorkspaceRecordByGuid(db, avdAppGroup.WorkspaceGuid);
+                AzureRecordLookup.GetAvdWorkspace(db, avdAppGroup.WorkspaceGuid);
             paAvdHostPoolRecord hostPool;
             if (avdWorkspace != null)
             {
@@ -265,7 +265,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
             }
             // The host pool is looked up even when no workspace was found, so each related record
             // appears or is omitted independently of the others.
-            hostPool = AzureRecordLookup.GetAvdHostPoolRecordByGuid(db, avdAppGroup.HostPoolGuid);
+            hostPool = AzureRecordLookup.GetAvdHostPool(db, avdAppGroup.HostPoolGuid);
             if (hostPool != null)
             {
                 DrillDownSchemas.Schemas.TryGetValue("AvdHostPools", out columns);

@@ -41,7 +41,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                 azureAvdRemoteApp.SelectSpecificFields(remoteAppProps));
 
             // get the avd app group
-            var avdApplicationGroup = AzureRecordLookup.FindAvdApplicationGroupByGuid(ramDb,
+            var avdApplicationGroup = AzureRecordLookup.GetAvdApplicationGroup(ramDb,
                 azureAvdRemoteApp.AvdApplicationGroupGuid);
             // The resource group, host pool and workspace are reached only through the application
             // group, so when the group is not found none of them are added.
@@ -55,7 +55,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                     avdApplicationGroup.SelectSpecificFields(avdApplicationGroupProps));
 
                 // find the resource group and add it to retValue
-                var resourceGroup = AzureRecordLookup.FindAzureResourceGroupByGuid(ramDb,
+                var resourceGroup = AzureRecordLookup.GetResourceGroup(ramDb,
                     avdApplicationGroup.ResourceGroupGuid);
                 if (resourceGroup != null)
                 {
@@ -63,7 +63,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                 }
 
                 // find the avd host pool and add it to retValue
-                var avdHostPool = AzureRecordLookup.FindHostPoolByGuid(ramDb,
+                var avdHostPool = AzureRecordLookup.GetAvdHostPool(ramDb,
                     avdApplicationGroup.HostPoolGuid);
 
                 if (avdHostPool != null)
@@ -76,7 +76,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                 }
 
                 // find the Avd workspace and add it to retValue
-                var avdWorkspace = AzureRecordLookup.FindAvdWorkspaceByGuid(ramDb,
+                var avdWorkspace = AzureRecordLookup.GetAvdWorkspace(ramDb,
                     avdApplicationGroup.WorkspaceGuid);
 
                 if (avdWorkspace != null)
@@ -118,7 +118,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                 avdUserSession.SelectSpecificFields(sessionProps));
 
             // find the Avd host and add it to retValue
-            var avdSessionHost = AzureRecordLookup.FindAvdMachineByGuid(ramDb,
+            var avdSessionHost = AzureRecordLookup.GetAzureMachine(ramDb,
                 avdUserSession.AvdSessionHostGuid);
             if (avdSessionHost != null)
             {
@@ -130,7 +130,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
             }
 
             // find the Avd host pool and add it to retValue
-            var avdHostPool = AzureRecordLookup.FindHostPoolByGuid(ramDb,
+            var avdHostPool = AzureRecordLookup.GetAvdHostPool(ramDb,
                 avdUserSession.AvdHostPoolGuid);
             if (avdHostPool != null)
             {
@@ -142,7 +142,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
             }
 
             // find the Avd workspace and add it to retValue
-            var avdWorkspace = AzureRecordLookup.FindAvdWorkspaceByGuid(ramDb,
+            var avdWorkspace = AzureRecordLookup.GetAvdWorkspace(ramDb,
                 avdUserSession.AvdWorkspaceGuid);
             if (avdWorkspace != null)
             {
@@ -154,7 +154,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
             }
             // Unlike the remote app view, the resource group is looked up directly from the
             // session's own key rather than through a parent record.
-            var resourceGroup = AzureRecordLookup.FindAzureResourceGroupByGuid(ramDb, avdUserSession.ResourceGroupGuid);
+            var resourceGroup = AzureRecordLookup.GetResourceGroup(ramDb, avdUserSession.ResourceGroupGuid);
             if (resourceGroup != null)
             {
                 AddAzureResourceGroupEntities(resourceGroup, retValue);

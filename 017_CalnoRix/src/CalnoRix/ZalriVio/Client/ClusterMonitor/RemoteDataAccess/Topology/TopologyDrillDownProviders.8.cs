@@ -9,6 +9,7 @@ using CalnoRix.ZalriVio.Client.Records.HorizonUag;
 using CalnoRix.ZalriVio.Client.Records.XenDesktop;
 using CalnoRix.ZalriVio.Client.Records.Azure;
 using CalnoRix.ZalriVio.Schema;
+using CalnoRix.ZalriVio.Schema.Adapters;
 using CalnoRix.ZalriVio.Schema.Properties;
 using CalnoRix.ZalriVio.Schema.Serialization;
 using System;
@@ -306,7 +307,7 @@ public partial class TopologyDrillDownProviders
         var rec = new ZalriVioRecordData() { Properties = new PropertyUpdateCollection(), TableName = tableName };
         Type propType = propValue.GetType();
 
-        PropertyUpdate prop = PropertyUpdateFactory.Instance.GetPropertyUpdateByType(propType);
+        PropertyUpdate prop = PropertyUpdateFactory.Default.GetPropertyUpdateByType(propType);
         prop.PropertyName = propName;
         prop.SetValue(propValue);
         rec.Properties.Add(prop);
@@ -325,7 +326,7 @@ public partial class TopologyDrillDownProviders
         {
             Type propType = nameValue.Item2.GetType();
 
-            PropertyUpdate prop = PropertyUpdateFactory.Instance.GetPropertyUpdateByType(propType);
+            PropertyUpdate prop = PropertyUpdateFactory.Default.GetPropertyUpdateByType(propType);
             prop.PropertyName = nameValue.Item1;
             prop.SetValue(nameValue.Item2);
             rec.Properties.Add(prop);

@@ -52,7 +52,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
 			{
 				return null;
 			}
-			ResourceDescriptor descriptor = MIB.P("AzureComputer", CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders.ClusterDataProvider.CreateFilter("AvdSessionHostGuid", sessionHostGuid));
+			ResourceDescriptor descriptor = global::FolderTreeSync.QueryResourceResolver.BuildResourceDescriptor("AzureComputer", CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders.ClusterDataProvider.CreateFilter("AvdSessionHostGuid", sessionHostGuid));
 			// A null query result is treated like no match.
 			return recordsDB.Query(descriptor)?.FirstOrDefault() as paAzureMachineRecord;
 		}
