@@ -566,7 +566,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
                 var responce = publicCloudSessionProvider.LoginEngine.PerformOperationSync(_ => _.GetNtAccount(request), OperationType.GetNtAccount);
                 if (responce?.AccountInfo == null || responce.oException != null)
                 {
-                    throw new ValidateCredentialsException(ValidateCredentialsErrorCode.FailedToGetShadownInfo, "Failed to get shadow account info due to: " + responce?.oException?.Message);
+                    throw new ValidateCredentialsException(ValidateCredentialsErrorCode.ShadowAccountError, "Failed to get shadow account info due to: " + responce?.oException?.Message);
                 }
                 return responce.AccountInfo;
             }

@@ -90,7 +90,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                         // isHorizon is set only when a connection exists. Without one, the parent
                         // folder is handled by the non-Horizon branch.
                         isHorizon = desktopRecord.Connection.IsHorizon;
-                        AddEntity(records, isHorizon ? CUEntityTypes.cuEntityTypes.hzSite : CUEntityTypes.cuEntityTypes.xdSite, eRelationType.single, passData, null);
+                        AddEntity(records, isHorizon ? CUEntityTypes.cuEntityTypes.horizonSites : CUEntityTypes.cuEntityTypes.xdSites, eRelationType.single, passData, null);
                     }
 
                 }

@@ -137,7 +137,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                     if (DrillDownSchemas.Schemas.TryGetValue("Folders", out p6))
                     {
                         ZalriVioRecordData fields = paXDContainer.SelectSpecificFields(p6, null); this.AddEntity(
-                            entities, isAHorizonConnection ? CUEntityTypes.cuEntityTypes.horizonConnections : CUEntityTypes.cuEntityTypes.xdConnections, eRelationType.single,
+                            entities, isAHorizonConnection ? CUEntityTypes.cuEntityTypes.horizonSites : CUEntityTypes.cuEntityTypes.xdSites, eRelationType.single,
                             fields);
                     }
                 }

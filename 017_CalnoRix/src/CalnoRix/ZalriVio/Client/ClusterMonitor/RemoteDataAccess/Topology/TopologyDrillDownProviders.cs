@@ -231,7 +231,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
             // Stored on the instance rather than passed down, so the last call's IncludeNodeId is
             // what the helpers see. Concurrent calls on one instance would overwrite each other.
             hasLocalNode = dParams.IncludeNodeId;
-            if (dParams.cuEntityType == cuEntityTypes.none)
+            if (dParams.cuEntityType == cuEntityTypes.unknown)
             {
                 // Thrown before the try block, so it reaches the caller as is. It is not rewrapped
                 // with the local node ID like the failures below.
