@@ -84,7 +84,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
             // pool.
             if (paAzureMachineRecord.IsAvdMachine)
             {
-                paAvdHostPoolRecord paAvdHostPoolRecord = FolderTreeSync.AzureRecordLookup.GetAvdHostPool(recordsDb, paAzureMachineRecord.AvdHostPoolGuid);
+                paAvdHostPoolRecord paAvdHostPoolRecord = global::FolderTreeSync.AzureRecordLookup.GetAvdHostPool(recordsDb, paAzureMachineRecord.AvdHostPoolGuid);
 
                 if (paAvdHostPoolRecord != null)
                 {
@@ -92,7 +92,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                     DrillDownSchemas.Schemas.TryGetValue("AvdHostPools", out p4);
                     this.AddEntity(machines, CUEntityTypes.cuEntityTypes.avdHostPools, eRelationType.single, paAvdHostPoolRecord.SelectSpecificFields(p4, null));
 
-                    paAvdWorkspace paAvdWorkspace = FolderTreeSync.AzureRecordLookup.GetAvdWorkspace(recordsDb, paAvdHostPoolRecord.WorkspaceGuid);
+                    paAvdWorkspace paAvdWorkspace = global::FolderTreeSync.AzureRecordLookup.GetAvdWorkspace(recordsDb, paAvdHostPoolRecord.WorkspaceGuid);
                     if (paAvdWorkspace != null)
                     {
                         IEnumerable<string> p5;
@@ -137,7 +137,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                     if (DrillDownSchemas.Schemas.TryGetValue("Folders", out p6))
                     {
                         ZalriVioRecordData fields = paXDContainer.SelectSpecificFields(p6, null); this.AddEntity(
-                            entities, isAHorizonConnection ? CUEntityTypes.cuEntityTypes.horizonConnections : CUEntityTypes.cuEntityTypes.xdConnections, eRelationType.single,
+                            entities, isAHorizonConnection ? CUEntityTypes.cuEntityTypes.horizonSites : CUEntityTypes.cuEntityTypes.xdSites, eRelationType.single,
                             fields);
                     }
                 }
