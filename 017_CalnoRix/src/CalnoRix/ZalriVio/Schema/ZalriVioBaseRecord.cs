@@ -109,7 +109,7 @@ namespace CalnoRix.ZalriVio.Schema
         /// </summary>
         public ZalriVioRecordData GetRecordData(IEnumerable<string> fields)
         {
-            var data = new ZalriVioRecordData(TableName, ObjectGuid);
+            var data = CreateRecordData();
             if (Properties == null)
             {
                 return data;
