@@ -8,6 +8,7 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using ZalriVioEvents.Lib;
 using CalnoRix.ZalriVio.Communication.Data;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace CalnoRix.ZalriVio.Schema.Extensions
 {
@@ -297,9 +298,9 @@ namespace CalnoRix.ZalriVio.Schema.Extensions
             {
                 if (!instances.Contains(i.RecordId))
                 {
-                    return RecordEventType.New;
+                    return RecordEventType.Add;
                 }
-                return RecordEventType.Change;
+                return RecordEventType.Update;
             });
             // This is lazy and runs only at the ForEach below, against the two sets built above.
             // For example, DB IDs {a,b} and snapshot IDs {b,c} give c as New, b as Change and a as
@@ -308,7 +309,7 @@ namespace CalnoRix.ZalriVio.Schema.Extensions
             var trans = db.CreateTransaction();
             foreach (var rs in all)
             {
-                if (rs.Key == RecordEventType.New)
+                if (rs.Key == RecordEventType.Add)
                 {
                     rs.ForEach(r => trans.Insert(db, r));
                 }
@@ -361,9 +362,9 @@ namespace CalnoRix.ZalriVio.Schema.Extensions
             {
                 if (!instances.ContainsKey(i.RecordId))
                 {
-                    return RecordEventType.New;
+                    return RecordEventType.Add;
                 }
-                return RecordEventType.Change;
+                return RecordEventType.Update;
             });
 
             // This is deferred like the grouping and is enumerated once in the branch chosen
@@ -373,7 +374,7 @@ namespace CalnoRix.ZalriVio.Schema.Extensions
             var trans = db.CreateTransaction();
             foreach (var rs in snapshotGroup)
             {
-                if (rs.Key == RecordEventType.New)
+                if (rs.Key == RecordEventType.Add)
                 {
                     // When a handler is given, it replaces the default insert for that case. The
                     // handler must add the record to trans itself if it should be stored.
