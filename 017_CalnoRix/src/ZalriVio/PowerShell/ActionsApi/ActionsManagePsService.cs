@@ -201,7 +201,7 @@ namespace ZalriVio.PowerShell.ActionsApi
                     {
                         user = new UserAuthorization()
                         {
-                            type = (int) UserAuthorization.AuthType.AppToken,
+                            type = PrincipleContext.PrincipleTypeUser,
                             upn = GetCallerUpn(),
                             email = GetCallerUserEmail()
                         }

@@ -133,7 +133,7 @@ namespace ZalriVio.PowerShell.Server
 
 		private const bool EnableDefaultFlag = true;
 		private const bool DisableDefaultFlag = false;
-		private static readonly IList<CloudConnectionType> DefaultCloudConnectionTypes = new List<CloudConnectionType>() { CloudConnectionType.AWS, CloudConnectionType.Azure };
+		private static readonly IList<CloudConnectionType> DefaultCloudConnectionTypes = new List<CloudConnectionType>() { CloudConnectionType.Aws, CloudConnectionType.Azure };
 
 		public SetChromiumDataCollectionSettingsResponse SetChromiumDataCollectionSettings(SetChromiumDataCollectionSettingsRequest request)
 		{
