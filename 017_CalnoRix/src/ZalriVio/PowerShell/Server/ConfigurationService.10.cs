@@ -100,7 +100,7 @@ namespace ZalriVio.PowerShell.Server
                     // subscription id, name and a fresh object GUID.
                     var newAzureConnection = new cuAzureConnectionTreeItem
                     {
-                        FolderType = AzureFolderType.eAzureConnection,
+                        FolderType = AzureFolderType.Connection,
                         KeyChainIds = CreateAzureKeyChainIdCollection(keyChainItems),
                         ParentGuid = "1F5A2FA5-9369-4211-9D75-5BBA047527EC",
                         LastChangeSet = DateTime.UtcNow.Ticks,
@@ -137,15 +137,15 @@ namespace ZalriVio.PowerShell.Server
 
         /// <summary>
         /// Maps the request identity type onto the type stored on the connection entry; any value
-        /// not listed becomes None.
+        /// not listed (a service principal) becomes ServicePrincipal.
         /// </summary>
         private ZalriVio.Common.Enums.AzureIdentityType ConvertIdentityType(PowerShell.Common.Contract.CloudConnection.Data.AzureIdentityType identityType)
         {
             switch (identityType)
             {
-                case PowerShell.Common.Contract.CloudConnection.Data.AzureIdentityType.SystemAssigned: return ZalriVio.Common.Enums.AzureIdentityType.SystemAssigned;
-                case PowerShell.Common.Contract.CloudConnection.Data.AzureIdentityType.UserAssigned: return ZalriVio.Common.Enums.AzureIdentityType.UserAssigned;
-                default: return ZalriVio.Common.Enums.AzureIdentityType.None;
+                case PowerShell.Common.Contract.CloudConnection.Data.AzureIdentityType.SystemAssignedMI: return ZalriVio.Common.Enums.AzureIdentityType.SystemAssignedMI;
+                case PowerShell.Common.Contract.CloudConnection.Data.AzureIdentityType.UserAssignedMI: return ZalriVio.Common.Enums.AzureIdentityType.UserAssignedMI;
+                default: return ZalriVio.Common.Enums.AzureIdentityType.ServicePrincipal;
             }
         }
 
@@ -157,8 +157,8 @@ namespace ZalriVio.PowerShell.Server
         {
             switch (identityType)
             {
-                case PowerShell.Common.Contract.CloudConnection.Data.AzureIdentityType.SystemAssigned: return AgentAzureIdentityType.SystemAssigned;
-                case PowerShell.Common.Contract.CloudConnection.Data.AzureIdentityType.UserAssigned: return AgentAzureIdentityType.UserAssigned;
+                case PowerShell.Common.Contract.CloudConnection.Data.AzureIdentityType.SystemAssignedMI: return AgentAzureIdentityType.SystemAssigned;
+                case PowerShell.Common.Contract.CloudConnection.Data.AzureIdentityType.UserAssignedMI: return AgentAzureIdentityType.UserAssigned;
                 default: return AgentAzureIdentityType.None;
             }
         }

@@ -79,7 +79,7 @@ namespace ZalriVio.PowerShell.Server
             // below from an empty property list.
             switch (dependentAction.TriggerActionType.Value)
             {
-                case eIncidentTaskType.MailSMTP:
+                case eIncidentTaskType.Email:
                 {
                     if (dependentAction.CloudEmail == null)
                     {
@@ -174,7 +174,7 @@ namespace ZalriVio.PowerShell.Server
                     break;
                 }
 
-                case eIncidentTaskType.RecordEventLog:
+                case eIncidentTaskType.EventLogEntry:
                 {
                     if (dependentAction.RecordEventLog == null)
                     {
@@ -186,7 +186,7 @@ namespace ZalriVio.PowerShell.Server
                     break;
                 }
 
-                case eIncidentTaskType.MailSmtp:
+                case eIncidentTaskType.SendSMTP:
                 {
                     if (dependentAction.SmtpEmail == null)
                     {
@@ -232,7 +232,7 @@ namespace ZalriVio.PowerShell.Server
                     break;
                 }
 
-                case eIncidentTaskType.scriptBasedAction:
+                case eIncidentTaskType.RunAction:
                 {
                     if (dependentAction.ScriptAction == null)
                     {
@@ -287,7 +287,7 @@ namespace ZalriVio.PowerShell.Server
                     break;
                 }
 
-                case eIncidentTaskType.webHook:
+                case eIncidentTaskType.WebHook:
                 {
                     if (dependentAction.WebHook == null)
                     {

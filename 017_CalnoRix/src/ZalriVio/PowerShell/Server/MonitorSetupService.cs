@@ -9,6 +9,7 @@ using System.Text;
 using System.Threading.Tasks;
 using Auditing;
 using Auditing.Interfaces;
+using ZalriVio.Common.Enums;
 using ZalriVio.PowerShell.Common;
 using ZalriVio.PowerShell.Common.Interfaces;
 using ZalriVio.WCFConnector.Engines;
@@ -221,7 +222,7 @@ namespace ZalriVio.PowerShell.Server
 		            bRequiresAuthentication = !string.IsNullOrEmpty(proxy.Auth),
 		            sProxyAddress = proxy.Address,
 		            iProxyPort = proxy.Port,
-		            eProxyType = proxy.IsSystem ? ProxyType.IE : ProxyType.Manual,
+		            eProxyType = proxy.IsSystem ? ProxyType.SystemProxySettings : ProxyType.Manual,
 		            sDomain = proxy.Domain ?? "",
                     sUserName = proxy.User
 		        };

@@ -291,3 +291,15 @@ namespace ZalriVio.WebSocket.Common.Client
 namespace ZalriVio.WebSocket.Common.DataContracts.Config
 {
 }
+namespace AzureCommon.AzureData
+{
+}
+namespace AzureCommon.AzureObjects
+{
+}
+namespace ZalriVio.PowerShell.Common.Service
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.IncidentTrigger
+{
+}
