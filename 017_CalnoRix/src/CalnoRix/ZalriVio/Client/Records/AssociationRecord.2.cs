@@ -205,7 +205,7 @@ namespace CalnoRix.ZalriVio.Client.Records
                         // member.Index is the priority rank, but Memebers here is indexed in
                         // descriptor order. The two line up only when the descriptor already lists
                         // members by Priority.
-                        string folderPathKeyName = memberDescriptions[member.Index]?.FolderPathPropertyKeyName;
+                        string folderPathKeyName = memberDescriptions[member.Index]?.FolderPathField;
                         if (!string.IsNullOrEmpty(folderPathKeyName) &&
                             memberRecord.Properties.ContainsKey(folderPathKeyName))
                         {

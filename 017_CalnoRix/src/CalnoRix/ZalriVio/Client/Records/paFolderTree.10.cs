@@ -124,7 +124,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
             // Raised outside the lock, so handlers that touch the tree do not run while syncRoot
             // is held.
-            OnItemRenamed(item, sOldFullName);
+            renameRecordInRepository(item, sOldFullName);
         }
     }
 }

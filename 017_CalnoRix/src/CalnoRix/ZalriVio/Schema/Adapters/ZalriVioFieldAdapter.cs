@@ -205,6 +205,14 @@ namespace CalnoRix.ZalriVio.Schema.Adapters
             return update;
         }
 
+        /// <summary>
+        /// A new, empty property of the field.
+        /// </summary>
+        public virtual RecordProperty CreateProperty(ZalriVioFieldDescriptor field)
+        {
+            return new RecordProperty(field);
+        }
+
         public virtual void DisposePropertyValue(RecordProperty property)
         {
             var disposable = property.Value as IDisposable;

@@ -14,6 +14,12 @@ namespace CalnoRix.ZalriVio.Schema.Properties
 
         public event EventHandler<QueryPropertyEventArgs> QueryAllProperties;
 
+        /// <summary>
+        /// The proxy's own store: a property set here is held by the proxy itself and is not asked
+        /// of its owner.
+        /// </summary>
+        public RecordPropertyCollection OwnProperties => this;
+
         public override ICollection<string> Keys
         {
             get

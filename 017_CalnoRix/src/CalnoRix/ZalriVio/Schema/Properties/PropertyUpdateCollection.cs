@@ -40,11 +40,18 @@ namespace CalnoRix.ZalriVio.Schema.Properties
         /// </summary>
         public void RemovePropertyUpdate(PropertyUpdate update)
         {
-            if (update == null)
+            if (update != null)
             {
-                return;
+                RemovePropertyUpdate(update.PropertyName);
             }
-            foreach (var item in this.Where(u => u != null && u.PropertyName == update.PropertyName).ToList())
+        }
+
+        /// <summary>
+        /// Removes every update of that name.
+        /// </summary>
+        public void RemovePropertyUpdate(string propertyName)
+        {
+            foreach (var item in this.Where(u => u != null && u.PropertyName == propertyName).ToList())
             {
                 Remove(item);
             }

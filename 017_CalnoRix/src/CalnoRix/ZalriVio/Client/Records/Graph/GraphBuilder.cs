@@ -108,8 +108,8 @@ namespace CalnoRix.ZalriVio.Client.Records.Graph
             // Re-adding an existing table replaces its node in both maps. Any hops already
             // attached to the old node stay on that node and are no longer reachable through the
             // maps.
-            _graph._TableToNodeMap[table] = node;
-            _graph._EntityToNodeMap[node.Entity] = node;
+            _graph.NodesByTable[table] = node;
+            _graph.NodesByType[node.Entity] = node;
             return node;
         }
 
@@ -123,7 +123,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Graph
         /// <returns></returns>
         public GraphBuilder From(string table)
         {
-            if (!_graph._TableToNodeMap.TryGetValue(table, out _source))
+            if (!_graph.NodesByTable.TryGetValue(table, out _source))
                 _source = AddNode(table);
 
             return this;
@@ -136,7 +136,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Graph
         /// <returns></returns>
         public GraphBuilder To(string table)
         {
-            if (!_graph._TableToNodeMap.TryGetValue(table, out _to))
+            if (!_graph.NodesByTable.TryGetValue(table, out _to))
                 _to = AddNode(table);
 
             return this;
@@ -277,8 +277,8 @@ namespace CalnoRix.ZalriVio.Client.Records.Graph
 
             // Each traverse operation maps to its serializer, so queries and action creation over
             // the same graph produce different output.
-            _graph._Operations[TraverseOperation.Query] = new GraphQuerySerializer();
-            _graph._Operations[TraverseOperation.ActionCreation] = new GraphActionSerializer(ActionProvider);
+            _graph.SerializersByOperation[TraverseOperation.Query] = new GraphQuerySerializer();
+            _graph.SerializersByOperation[TraverseOperation.ActionCreation] = new GraphActionSerializer(ActionProvider);
 
             // ReadSchema must run after the Build fields are copied and before any From call.
             // AddNode reads _ass, so calling From earlier throws on the null dictionary.
@@ -356,8 +356,8 @@ namespace CalnoRix.ZalriVio.Client.Records.Graph
             From("Folders").Down().To("NetScalers").TreeHop();
 
 
-            // This runs last, so that every hop registered above is seen before exclusion.
-            _graph.ExcludeHopsFromMainGraph();
+            // This runs last, so that every hop registered above is seen when the nodes are processed.
+            _graph.ProcessAllNodes();
 
             return _graph;
         }

@@ -10,6 +10,10 @@ namespace CalnoRix.ZalriVio.Client.Records.Hypervisors
 {
     public partial class paHostResourceRecord : paHypervisorResourceRecord
     {
+        public static readonly string VSAN_SUFFIX;
+        private paHostRecord _associatedHost;
+        private paHypervisorHostContainter _fallbackParent;
+
         /// <summary>
         /// The hierarchical association is either a host or a host container. A host wins.
         /// Otherwise the container becomes the fallback parent, and that is null if the association

@@ -12,17 +12,17 @@ namespace CalnoRix.ZalriVio.Client.Records.NetScaler
         {            
         }
 
-        public override eEntityType EntityType { get { return eEntityType.NetScaler_STA; } }
+        public override eEntityType EntityType { get { return eEntityType.STA; } }
         public override string Identity
         {
             // Convert.ToString keeps a null name from throwing; the key must still exist.
-            get { return string.Format("STA: {0}", Convert.ToString(((SynchronizedDictionary<string, RecordProperty>)Properties)["STAName"].Value)); }
+            get { return string.Format("STA: {0}", Convert.ToString(Properties["STAName"].Value)); }
         }
 
         public override string NameColumn
         {
             // No guard here: a missing key or null name throws to the caller.
-            get { return ((SynchronizedDictionary<string, RecordProperty>)Properties)["STAName"].Value.ToString(); }
+            get { return Properties["STAName"].Value.ToString(); }
         }
 
         public override string ObjectName
@@ -33,7 +33,7 @@ namespace CalnoRix.ZalriVio.Client.Records.NetScaler
                 {
                     // Same value as the name column, but failures here yield an empty string
                     // rather than an exception.
-                    return ((SynchronizedDictionary<string, RecordProperty>)Properties)["STAName"].Value.ToString();
+                    return Properties["STAName"].Value.ToString();
                 }
                 catch (Exception)
                 {
