@@ -8,6 +8,8 @@ using CalnoRix.General;
 
 namespace CalnoRix.ZalriVio.Client.Records.Associations {
 	public partial class AssociationNode : DBObserver, IAssociationNode {
+		public NamedAssociationDescriptor NamedAssoication { get; private set; }
+
 		/// <summary>
 		/// Reserves the record and queues the commit/undo pair before checking that the record
 		/// exists. A missing record fails the call, and the transaction is then disposed below.
