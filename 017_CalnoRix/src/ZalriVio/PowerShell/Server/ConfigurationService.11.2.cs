@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CalnoRix.Configuration;
 using log4net.Core;
-using ZalriVio.Auditing.Common;
-using ZalriVio.Client.Base.Operations.Extensions;
 using ZalriVio.ConfigurationModels.Models.ColumnsLimitConfiguration;
 using ZalriVio.ConfigurationModels.Models.MonitorSharedConfig;
 using ZalriVio.ConfigurationModels.Models.SecurityPolicies;
@@ -12,72 +10,44 @@ using ZalriVio.ConfigurationModels.Models.SecurityRoles;
 using ZalriVio.ConfigurationModels.Models.SharedModels;
 using ZalriVio.PowerShell.Common.Contract.Permissions;
 using ZalriVio.PowerShell.Common.Contract.Permissions.Data;
-using ZalriVio.ConfigurationService.Common.Contracts.Attributes;
-using ZalriVio.ConfigurationService.Common.Contracts.Sla;
 using ZalriVio.PowerShell.Configuration;
-using ZalriVio.UserManagement.Contracts.Shadow;
-using ZalriVio.UserManagement.Contracts.Shadow.Avm;
 using Newtonsoft.Json.Schema;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Connections;
-using CalnoRix.ZalriVio.Client.ClusterMonitor.Configuration.AvmConfiguration;
-using CalnoRix.ZalriVio.Client.ClusterMonitor.Configuration.ExtensionsConfiguration;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.DataContracts;
 using CalnoRix.ZalriVio.Client.Records;
-using CalnoRix.ZalriVio.Client.SessionData.ResolvedData;
-using CalnoRix.ZalriVio.Client.AzureVirtualDesktop.RemoteDataAccess;
-using CalnoRix.ZalriVio.Store.Connections;
 using System.Xml.Linq;
 using System.IO;
-using ZalriVio.Agent.Client.Delegates;
-using ZalriVio.Agent.Client.Infrastructure.Interfaces;
-using ZalriVio.Client.Base.Objects;
-using ZalriVio.PowerShell.Client.Ssh;
-using ZalriVio.ServiceDiscovery.Common.Extensions;
 using ZalriVio.UM.ShadowAccounts.Client;
-using ZalriVio.UM.ShadowAccounts.Client.Convertors;
 using ZalriVio.UserManagement.Contracts;
 using LibUserManagement;
-using LibUserManagement.Domain.SecurityRoles;
 using log4net;
 using paCommon.Core;
 using paCommon.Core.ConfigStore;
 using paCommon.Core.Models.Common;
 using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Client.Query;
-using CalnoRix.ZalriVio.Components.Core;
 using CalnoRix.ZalriVio.CoreAdapter;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.CoreComponents.Extensions;
 using CalnoRix.ZalriVio.MasterService;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Store;
-using CalnoRix.ZalriVio.Store.Objects;
-using CalnoRix.ZalriVio.Store.Repisotry;
 using CalnoRix.DS.Cache;
-using CalnoRix.Lib;
 using CalnoRix.UMPrivateCloud;
 using CalnoRix.DS;
-using CalnoRix.DS.Domains;
-using LightWebSocketClient;
 using CalnoRix.Services;
 using SyslogNet.Client;
 using SyslogNet.Client.Serialization;
 using SyslogNet.Client.Transport;
 using ZalriVio.Common.Enums;
 using System.Security.Authentication;
-using CalnoRix.UMPrivateCloud.Extensions;
-using CalnoRix.UMPrivateCloud.IdentityProvider;
-using CalnoRix.UMPrivateCloud.IdentityProvider.SCIM;
-using XML=CalnoRix.UMPrivateCloud.Extensions.XML;
 using paCommon.Core.Models.Common.DataContracts;
-using CalnoRix.Instructions;
 using ZalriVio.Client.Base;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Text.RegularExpressions;
-using ZalriVio.PowerShell.Common.Contract.Integrations;
-using key = CalnoRix.ZalriVio.Client.SecureTokenStore.key;
+using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
 
 namespace ZalriVio.PowerShell.Server
 {
@@ -424,7 +394,7 @@ namespace ZalriVio.PowerShell.Server
             }
             var limitKey = ColumnLimitConfigElement.GetColumnLimitKey(request.TableName, request.ColumnName);
             // When no limit is configured, Limit keeps its default value.
-            if (ColumnLimitsComponent.Objects.TryGetValue(limitKey, out var value))
+            if (ColumnsLimitConfigurationComponent.Objects.TryGetValue(limitKey, out var value))
             {
                 response.Limit = value.Limit;
             }
@@ -441,7 +411,7 @@ namespace ZalriVio.PowerShell.Server
                 return get;
             }
             var limitKey = ColumnLimitConfigElement.GetColumnLimitKey(request.TableName, request.ColumnName);
-            var exist = ColumnLimitsComponent.Objects.TryGetValue(limitKey, out var configModel );
+            var exist = ColumnsLimitConfigurationComponent.Objects.TryGetValue(limitKey, out var configModel );
             // An existing entry is copied with the new limit so its other settings are kept.
             // Otherwise a new entry is added.
             var configItem = exist ?
@@ -449,11 +419,11 @@ namespace ZalriVio.PowerShell.Server
                  new ColumnsLimitConfigurationItemModel( request.TableName, request.ColumnName, request.Limit );
             if (exist)
             {
-                ColumnLimitsComponent.Update(configItem,false, null).GetAwaiter().GetResult();
+                ColumnsLimitConfigurationComponent.Update(configItem,false, null).GetAwaiter().GetResult();
             }
             else
             {
-                ColumnLimitsComponent.Add(configItem, false,null).GetAwaiter().GetResult();
+                ColumnsLimitConfigurationComponent.Add(configItem, false,null).GetAwaiter().GetResult();
             }
             // The response is the state read before the write, so its Limit is the previous value,
             // not request.Limit.

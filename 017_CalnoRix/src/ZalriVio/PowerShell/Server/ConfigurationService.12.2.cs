@@ -8,15 +8,12 @@ using System.Threading.Tasks;
 using Common.Logging;
 using ZalriVio.Common.Enums;
 using ZalriVio.ConfigurationModels.Models.ClusterSites;
-using ZalriVio.ConfigurationModels.Models.EmailServers;
 using ZalriVio.ConfigurationModels.Models.SecurityPolicies;
 using ZalriVio.ConfigurationModels.Models.SecurityRoles;
 using ZalriVio.ConfigurationModels.Models.SharedCredentials;
 using ZalriVio.ConfigurationModels.Models.Templates;
 using ZalriVio.ConfigurationModels.Models.Triggers;
-using ZalriVio.ConfigurationModels.Models.Memberships; 
 using ZalriVio.ConfigurationModels.Models.SharedModels;
-using ZalriVio.PowerShell.Common.Contract.Cloud.Data;
 using ZalriVio.PowerShell.Common.Contract.CloudConnection.Data;
 using ZalriVio.PowerShell.Common.Contract.EucConnection.Data;
 using ZalriVio.PowerShell.Common.Contract.NortaLor.Data;
@@ -27,7 +24,6 @@ using ZalriVio.PowerShell.Common.Contract.Triggers;
 using ZalriVio.PowerShell.Common.Contract.Triggers.Data;
 using ZalriVio.PowerShell.Common.Contract.Triggers.Templates.Data;
 using ZalriVio.PowerShell.Common.Contract.Triggers.Schedules.Data;
-using ZalriVio.PowerShell.Common.Model.Memberships;
 using ZalriVio.PowerShell.Configuration;
 using ZalriVio.ServiceDiscovery.Common;
 using Newtonsoft.Json;
@@ -38,110 +34,25 @@ using CalnoRix.ZalriVio.Client.Records.Azure;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 using CalnoRix.ZalriVio.Client.Records.XenDesktop;
 using CalnoRix.ZalriVio.Client.ScriptBasedActions.Domain;
-using CalnoRix.ZalriVio.Core.CoreGateways;
-using CalnoRix.ZalriVio.Core.Entities.Clusters;
-using CalnoRix.ZalriVio.Core.Entities.Connections;
-using CalnoRix.ZalriVio.Core.Entities.EucConnection;
-using CalnoRix.ZalriVio.Core.Entities.Folders;
-using CalnoRix.ZalriVio.Core.Entities.Instructions;
-using CalnoRix.ZalriVio.Core.Entities.SBA;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.Hypervisors;
-using CalnoRix.ZalriVio.MessageBus.Entities;
 using CalnoRix.ZalriVio.Tracing;
 using AzureKeyChainIdItem = CalnoRix.ZalriVio.Client.Folders.AzureKeyChainIdItem;
 using RoleMember = ZalriVio.ConfigurationModels.Models.SharedModels.RoleMember;
 using RoleMemberData = CalnoRix.ZalriVio.CoreComponents.RoleMemberData;
-using PermissionEntry = ZalriVio.PowerShell.Common.Contract.Permissions.Data.PermissionEntry;
 using PolicyRoleDescriptor = ZalriVio.PowerShell.Common.Contract.Permissions.Data.PolicyRoleDescriptor;
 using PermissionEntryInfo = ZalriVio.PowerShell.Common.Contract.Permissions.Data.PermissionEntryInfo;
 using System.Security.Cryptography.X509Certificates;
-using ZalriVio.Auditing.Shared;
-using ZalriVio.ConfigurationModels.Models.JsonEmailTemplate;
-using ZalriVio.ConfigurationModels.Models.Triggers.RuleConditional;
-using ZalriVio.ConfigurationModels.Models.Triggers.RuleConditional.Pickers;
-using ZalriVio.ConfigurationModels.Models.Triggers.Tags;
-using ZalriVio.ConfigurationModels.Models.Triggers.TriggerConfigurationModels;
-using ZalriVio.PowerShell.Common.Contract.AppVault.Data;
-using ZalriVio.PowerShell.Common.Contract.Cloud;
-using ZalriVio.PowerShell.Common.Contract.Cloud.Vendor;
 using ZalriVio.PowerShell.Common.Contract.CloudConnection;
-using ZalriVio.PowerShell.Common.Contract.CloudConnection.Vendor;
 using ZalriVio.PowerShell.Common.Contract.EucConnection;
 using ZalriVio.PowerShell.Common.Contract.EventLog;
-using ZalriVio.PowerShell.Common.Contract.Freshservice;
-using ZalriVio.PowerShell.Common.Contract.Licenses.Data;
-using ZalriVio.PowerShell.Common.Contract.MagFluxSettings.Data;
-using ZalriVio.PowerShell.Common.Contract.Memberships;
-using ZalriVio.PowerShell.Common.Contract.MessageBroker;
-using ZalriVio.PowerShell.Common.Contract.MessageBroker.Data;
-using ZalriVio.PowerShell.Common.Contract.OauthCredentials;
-using ZalriVio.PowerShell.Common.Contract.OauthCredentials.Data;
-using ZalriVio.PowerShell.Common.Contract.Offices.Data;
-using ZalriVio.PowerShell.Common.Contract.ScriptEngine.Data;
-using ZalriVio.PowerShell.Common.Contract.SiteFolder;
-using ZalriVio.PowerShell.Common.Contract.SiteFolder.Data;
-using ZalriVio.PowerShell.Common.Contract.SmtpRelaySettings.Data;
-using ZalriVio.PowerShell.Common.Contract.ThirdPartyLicense.Data;
-using ZalriVio.PowerShell.Common.Contract.ThirdPartyLicense.Vendor;
-using ZalriVio.PowerShell.Common.Contract.Triggers.OutpostDumpViewTemplates;
-using ZalriVio.PowerShell.Common.Contract.Triggers.RuleConditional;
-using ZalriVio.PowerShell.Common.Contract.Triggers.RuleConditional.Data;
-using ZalriVio.PowerShell.Common.Contract.Triggers.RuleConditional.Data.DataModels;
-using ZalriVio.PowerShell.Common.Contract.VirtualLocation.Data;
-using ZalriVio.PowerShell.Common.Contract.SharedCredentials;
-using ZalriVio.PowerShell.Common.JsonConverters;
-using ZalriVio.PowerShell.Common.Model.CloudConnection;
-using ZalriVio.PowerShell.Common.Model.EucConnection;
-using ZalriVio.PowerShell.Common.Proxy;
-using ZalriVio.PowerShell.Common.Utils;
-using ZalriVio.PowerShell.Server.Shared.Exceptions;
-using ZalriVio.PowerShell.Server.Shared.Services;
-using ZalriVio.PowerShell.Configuration.Cloud;
-using ZalriVio.PowerShell.Configuration.CloudConnection;
-using ZalriVio.PowerShell.Configuration.CloudConnection.ObjectAdapters;
-using ZalriVio.PowerShell.Configuration.Core;
-using ZalriVio.PowerShell.Configuration.EucConnection;
-using ZalriVio.PowerShell.Configuration.MessageBroker;
-using ZalriVio.PowerShell.Configuration.MessageBroker.ObjectAdapters;
-using ZalriVio.PowerShell.Configuration.OauthCredentials;
-using ZalriVio.PowerShell.Configuration.OauthCredentials.ObjectAdapters;
-using ZalriVio.PowerShell.Configuration.Permissions;
-using ZalriVio.PowerShell.Configuration.RemoteDesktops;
-using ZalriVio.PowerShell.Configuration.SiteFolder;
-using ZalriVio.PowerShell.Configuration.Sites;
-using ZalriVio.PowerShell.Configuration.SmtpRelaySettings;
-using ZalriVio.PowerShell.Configuration.SmtpRelaySettings.ObjectAdapters;
-using ZalriVio.PowerShell.Configuration.SupportingConfiguration.CommonWork;
-using ZalriVio.PowerShell.Configuration.Triggers;
-using ZalriVio.PowerShell.Configuration.Triggers.ObjectAdapters;
-using ZalriVio.PowerShell.Server.Shared;
-using ZalriVio.ServiceDiscovery.MongoDB;
 using ZalriVio.UserManagement.Contracts;
 using ZalriVio.UserManagement.Contracts.Models;
-using ZalriVio.UserManagement.Contracts.Models.Products;
 using ZalriVio.UserManagement.Contracts.Services;
-using CalnoRix.ZalriVio.CoreComponents.Communication;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Store;
 using CalnoRix.ZalriVio.Store.Domain;
-using CalnoRix.ZalriVio.Zenoss;
-using ZalriVio.PowerShell.Server.Shared.Common;
-using ZalriVio.PowerShell.Server.Shared.Services.SecuredServices;
 using paClient;
-using paClientLibrary.Integrations.Zenoss;
-using paClient.Resx;
-using CalnoRix.ZalriVio.Client.BigData;
-using CalnoRix.ZalriVio.ConfigurationModels.Models.BusinessIntelligence;
-using CalnoRix.ZalriVio.CoreComponents.Authentication;
-using CalnoRix.ZalriVio.CoreComponents.Caching;
-using CalnoRix.ZalriVio.CoreComponents.Folders;
-using CalnoRix.ZalriVio.CoreComponents.SecOps;
-using CalnoRix.ZalriVio.Folders;
-using CalnoRix.ZalriVio.FolderTreeSync.Configurations;
-using CalnoRix.ZalriVio.FolderTreeSync.Models.Config;
-using CalnoRix.ZalriVio.Messaging.Common.Notifications;
-using CalnoRix.ZalriVio.Realtime;
 
 namespace ZalriVio.PowerShell.Server
 {
@@ -347,7 +258,7 @@ namespace ZalriVio.PowerShell.Server
             }
             catch (Exception e)
             {
-                Trace.Error(e);
+                log.Error(e);
                 throw new PSInvalidOperationException(ServerMessages.Message_CouldNotUpdateSecurityPolicies);
             }
         }
@@ -386,7 +297,7 @@ namespace ZalriVio.PowerShell.Server
             }
             catch (Exception exception)
             {
-                Trace.Error(exception);
+                log.Error(exception);
                 throw new PSInvalidOperationException(ServerMessages.Message_CouldNotUpdateSecurityRoles);
             }
         }

@@ -1,74 +1,34 @@
-using ZalriVio.Common.Contracts.BuiltInSync.Data;
-using ZalriVio.Common.Contracts.BuiltInSync.Requests;
 using ZalriVio.Common.Enums;
-using ZalriVio.Client.Base.Builders;
 using ZalriVio.PowerShell.Common.Contract;
-using ZalriVio.PowerShell.Common.Contract.AgentSettings.Data;
-using ZalriVio.PowerShell.Common.Contract.AgentSettings.Requests;
 using ZalriVio.PowerShell.Common.Contract.CloudConnection.Data;
-using ZalriVio.PowerShell.Common.Contract.CloudConnection.Requests;
-using ZalriVio.PowerShell.Common.Contract.CloudConnection.Responses;
-using ZalriVio.PowerShell.Common.Contract.Connection.Data;
-using ZalriVio.PowerShell.Common.Contract.Connection.Requests;
 using ZalriVio.PowerShell.Common.Contract.NortaLor;
 using ZalriVio.PowerShell.Common.Contract.NortaLor.Data;
 using ZalriVio.PowerShell.Common.Contract.EucConnection.Data;
-using ZalriVio.PowerShell.Common.Contract.EucConnection.Requests;
 using ZalriVio.PowerShell.Common.Contract.ExportRule.Data;
-using ZalriVio.PowerShell.Common.Contract.ExportRule.Requests;
-using ZalriVio.PowerShell.Common.Contract.GpuMonitoring.Data;
-using ZalriVio.PowerShell.Common.Contract.GpuMonitoring.Requests;
-using ZalriVio.PowerShell.Common.Contract.IncidentTrigger;
 using ZalriVio.PowerShell.Common.Contract.OrganizationSettings;
 using ZalriVio.PowerShell.Common.Contract.Permissions.Data;
-using ZalriVio.PowerShell.Common.Contract.Permissions.Requests;
-using ZalriVio.PowerShell.Common.Contract.Site;
-using ZalriVio.PowerShell.Common.Contract.TriggerSchedule;
-using ZalriVio.PowerShell.Common.Contract.TriggerTemplate.Data;
-using ZalriVio.PowerShell.Common.Contract.TriggerTemplate.Requests;
 using ZalriVio.PowerShell.Common.Extensions;
 using ZalriVio.PowerShell.Common.Interfaces;
 using ZalriVio.PowerShell.Common.Models;
 using ZalriVio.PowerShell.Configuration;
-using ZalriVio.PowerShell.Configuration.Interface;
-using ZalriVio.PowerShell.Server.Exceptions;
-using ZalriVio.PowerShell.Server.Helpers;
-using ZalriVio.PowerShell.Server.Managers;
 using ZalriVio.ServiceDiscovery.Common;
-using ZalriVio.ServiceDiscovery.Common.Models.Contract;
 using ZalriVio.UM.ShadowAccounts.Client;
 using ZalriVio.UserManagement.Contracts;
-using ZalriVio.UserManagement.Contracts.Members.Requests;
-using ZalriVio.UserManagement.LoginKeyAdapter;
 using ZalriVio.WebSocket;
 using log4net;
-using CalnoRix.ZalriVio.ActiveDirectory.Lib.Exceptions;
-using CalnoRix.ZalriVio.ActiveDirectory.Lib.Helpers;
 using CalnoRix.ZalriVio.Azure.Enums;
 using CalnoRix.ZalriVio.Client;
-using CalnoRix.ZalriVio.Client.Dispatcher;
-using CalnoRix.ZalriVio.Client.Export;
 using CalnoRix.ZalriVio.Client.Extensions;
 using CalnoRix.ZalriVio.Client.Folders;
 using CalnoRix.ZalriVio.Client.Legacy;
 using CalnoRix.ZalriVio.Client.Login;
-using CalnoRix.ZalriVio.Client.Security.AntiXss;
 using CalnoRix.ZalriVio.Client.Triggers;
-using CalnoRix.ZalriVio.Common.Triggers;
-using CalnoRix.ZalriVio.Core.Extensions;
-using CalnoRix.ZalriVio.CoreAdapter.DependencyManagement;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.Credentials;
 using CalnoRix.ZalriVio.Hypervisors;
-using CalnoRix.ZalriVio.Identity;
 using CalnoRix.ZalriVio.Incidents;
 using CalnoRix.ZalriVio.Infra;
-using CalnoRix.ZalriVio.NewModels;
 using CalnoRix.ZalriVio.Threading;
-using CalnoRix.Extensions.Net;
-using CalnoRix.SDK.Common.Net;
-using CalnoRix.SDK.Common.ServiceBase;
-using CalnoRix.SDK.Common.Utils.ThreadSafe;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -78,48 +38,28 @@ using System.Linq;
 using System.Runtime.Caching;
 using System.ServiceModel;
 using System.Threading.Tasks;
-using ZalriVio.PowerShell.Common.Contract.Site.Data;
 using ZalriVio.PowerShell.Common.Enums;
 using static ZalriVio.PowerShell.Common.Contract.NortaLor.Data.SharedCredentials;
 using SharedCredentials = ZalriVio.PowerShell.Common.Contract.NortaLor.Data.SharedCredentials;
 using CloudCredentialType = ZalriVio.PowerShell.Common.Contract.NortaLor.Data.CloudCredentialType;
-using ZalriVio.PowerShell.Configuration.ConfigurationContract.Triggers.Data;
-using CalnoRix.ZalriVio.ActiveDirectory.Lib.Extensions;
 using CalnoRix.ZalriVio.CoreComponents.Legacy;
-using static ZalriVio.PowerShell.Common.Contract.TriggerTemplate.Data.TriggerTemplateConfiguration;
-using ZalriVio.PowerShell.Common.Contract.OrganizationSettings.Data;
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using CalnoRix.Core.CalnoRix.Crypto;
 using CalnoRix.ZalriVio.CoreAdapter;
-using CalnoRix.ZalriVio.Preferences;
-using CalnoRix.Core.ServiceBase;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.Folders;
-using ZalriVio.PowerShell.Common.Contract.Incidents.Requests;
-using ZalriVio.PowerShell.Common.Contract.Incidents.Responses;
 using System.Management;
 using ZalriVio.PowerShell.Common.Contract.Permissions;
 using Newtonsoft.Json;
 using CalnoRix.ZalriVio.Client.SecurityPolicy;
-using CalnoRix.ZalriVio.CoreComponents.Legacy.ClusterMonitor.DataCache;
-using CalnoRix.ZalriVio.Identity.Admin.Services;
 using log4net.Repository.Hierarchy;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
-using BuiltInSync = ZalriVio.PowerShell.Common.Contract.BuiltInSync;
 using ZalriVio.PowerShell.Common.Contract.CloudConnection;
-using ZalriVio.PowerShell.Common.Contract.Connection;
-using ZalriVio.PowerShell.Common.Contract.GpuMonitoring;
 using ZalriVio.Client.Base.Models;
-using ZalriVio.PowerShell.Configuration.ConfigurationContract;
-using ZalriVio.Client.Base.Interface;
 using ZalriVio.ConfigurationModels;
-using ZalriVio.ConfigurationModels.Models.PlatformConnections;
-using ZalriVio.ConfigurationModels.Models.RichApplication;
 using ZalriVio.ConfigurationModels.Models.SharedCredentials;
-using CalnoRix.ZalriVio.Client.Triggers.Constants;
-using CalnoRix.ZalriVio.Client.Triggers.Enums;
-using CalnoRix.Core.CalnoRix.Extensions;
+using CalnoRix.Configuration;
 
 namespace ZalriVio.PowerShell.Server
 {
@@ -156,9 +96,9 @@ namespace ZalriVio.PowerShell.Server
             }
             if (proxySettings != null)
             {
-                // Address and port are required only for HTTP proxies. The credential check below
+                // Address and port are required only for a manually set proxy. The credential check below
                 // applies to any proxy type that requires authentication.
-                if (proxySettings.ProxyType == ProxyType.HTTP)
+                if (proxySettings.ProxyType == ProxyType.Manual)
                 {
                     if (string.IsNullOrEmpty(proxySettings.ProxyAddress))
                     {
@@ -278,7 +218,7 @@ namespace ZalriVio.PowerShell.Server
                 Url = cloudServicesUrl,
                 ConnectionId = Guid.NewGuid().ToString(),
                 ExtensionType = 12,
-                CredentialsCollection = keyChain.Select(x => (x.Key, x.Domain, x.UserName)).ToArray(),
+                CredentialsCollection = keyChain.Select(x => (x.Key, x.UserDomain, x.UserName)).ToArray(),
                 AzureConnectionType = azureConnectionType,
                 AzureIdentityType = agentAzureIdentityType,
                 ProxySettings = proxyConfig?.ToProxySettings(KeyChainFactory.Instance)
@@ -366,7 +306,7 @@ namespace ZalriVio.PowerShell.Server
                 FriendlyName = t.FriendlyName,
                 SiteId = t.SiteId,
                 IsCloud = t.IsCloud,
-                CloudCredentialType = t.CloudCredentialType == ZalriVio.Common.Enums.CloudCredentialType.ServiceAccount ? CloudCredentialType.ServiceAccount : CloudCredentialType.ShadowAccount,
+                CloudCredentialType = t.CloudCredentialType == ZalriVio.Common.Enums.CloudCredentialType.ServicePrincipal ? CloudCredentialType.ServicePrincipal : CloudCredentialType.UserAssignedMI,
                 IsSharedWithUser = t.IsShared,
             };
         }

@@ -19,16 +19,12 @@ using CalnoRix.ZalriVio.Hypervisors;
 using CalnoRix.ZalriVio.Instructions;
 using ZalriVio.ConfigurationModels.Models.ClusterSites;
 using ZalriVio.PowerShell.Configuration;
-using CalnoRix.ZalriVio.I18n;
-using paClient.Core.Implementations.XenDesktop;
 using CalnoRix.ZalriVio.Store;
 using ZalriVio.Common.Enums;
 using ZalriVio.PowerShell.Common.Contract.EucConnection.ObviNex;
 using ZalriVio.PowerShell.Common.Contract.EucConnection.CitrixVAD;
 using ZalriVio.PowerShell.Common.Contract.Sites;
 using ZalriVio.PowerShell.Common.Contract.Triggers.Schedules;
-using ZalriVioEvents.Lib.Enums;
-using CalnoRix.Core.CalnoRix.ConfigurationItems;
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using ZalriVio.PowerShell.Common.Contract.CloudConnection.Data;
 

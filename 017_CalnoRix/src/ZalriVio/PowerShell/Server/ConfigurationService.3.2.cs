@@ -11,7 +11,6 @@ using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.IcidentsTriggers;
 using ZalriVio.PowerShell.Common.Contract.Triggers.Data;
 using ZalriVio.Common.Enums;
-using ZalriVio.ConfigurationModels.Common;
 using ZalriVio.PowerShell.Common.Contract.Triggers.Templates;
 using ZalriVio.PowerShell.Common.Contract.Triggers.Templates.Data;
 using ZalriVio.ConfigurationModels.Models.Templates;
@@ -19,7 +18,6 @@ using ZalriVio.ConfigurationModels.Models.Triggers;
 using ZalriVio.PowerShell.Configuration;
 using CalnoRix.ZalriVio.Incidents;
 using CalnoRix.ZalriVio.Client.Incidents;
-using CalnoRix.ZalriVio.CmdletIncidentsClient;
 using CalnoRix.ZalriVio.CoreComponents;
 using ZalriVio.PowerShell.Common.Contract.Triggers.Schedules.Data;
 
