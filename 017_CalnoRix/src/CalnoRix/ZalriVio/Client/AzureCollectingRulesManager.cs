@@ -36,6 +36,11 @@ namespace CalnoRix.ZalriVio.Client
         {
         }
 
+        public AzureCollectingRulesExcludedResourceGroupPath(string folderPath)
+        {
+            FolderPath = folderPath;
+        }
+
         public string GetKey()
         {
             // The key is the folder path as stored, with no normalization, so paths differing only

@@ -169,9 +169,9 @@ namespace ZalriVio.PowerShell.Server
                 {
                     result.List.Add(new ComputerDetails
                     {
-                        Name = r.sHostname,
-                        FQDN = r.sFQDN,
-                        Domain = r.sDomain,
+                        Name = r.Name,
+                        FQDN = r.FQDN,
+                        Domain = r.DomainDnsName,
                         SiteId = CoreAPIVDIComputerHelper.DefaultSiteId.ToString()
                     });
                 });

@@ -27,6 +27,7 @@ using ZalriVio.PowerShell.Common.Contract.Sites;
 using ZalriVio.PowerShell.Common.Contract.Triggers.Schedules;
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using ZalriVio.PowerShell.Common.Contract.CloudConnection.Data;
+using CalnoRix.Configuration;
 
 #endregion
 

@@ -20,6 +20,7 @@ using CalnoRix.ZalriVio.Incidents;
 using CalnoRix.ZalriVio.Client.Incidents;
 using CalnoRix.ZalriVio.CoreComponents;
 using ZalriVio.PowerShell.Common.Contract.Triggers.Schedules.Data;
+using TriggerAction = ZalriVio.PowerShell.Common.Contract.Triggers.Data.TriggerAction;
 
 
 namespace ZalriVio.PowerShell.Server
@@ -304,12 +305,12 @@ namespace ZalriVio.PowerShell.Server
 
 				if (!AlertsFactory.Current.triggersCollection.TryGetIncidentById(triggerId.ToString(), out var trigger))
 				{
-					mLogger.Warn($"GetIncidentTriggerDetails: Trigger with {triggerId} ID wasn't found");
+					log.Warn($"GetIncidentTriggerDetails: Trigger with {triggerId} ID wasn't found");
 					return null;
 				}
 				else
 				{
-					mLogger.Debug($"GetIncidentTriggerDetails: Trigger with {triggerId} ID was found");
+					log.Debug($"GetIncidentTriggerDetails: Trigger with {triggerId} ID was found");
 
 					var converted = trigger.ConfigElement.ToCoreModel();
 
@@ -345,7 +346,7 @@ namespace ZalriVio.PowerShell.Server
 			}
 			catch (Exception exception)
 			{
-				mLogger.Error("GetIncidentTriggerDetails operation failed", exception);
+				log.Error("GetIncidentTriggerDetails operation failed", exception);
 				throw;
 			}
 		}
@@ -392,7 +393,7 @@ namespace ZalriVio.PowerShell.Server
 			}
 			catch (Exception exception)
 			{
-				mLogger.Error("GetIncidentTriggers operation failed", exception);
+				log.Error("GetIncidentTriggers operation failed", exception);
 				throw;
 			}
 		}
@@ -620,11 +621,11 @@ namespace ZalriVio.PowerShell.Server
 
 			if (!AlertsFactory.Current.triggersCollection.TryGetIncidentById(triggerId.ToString(), out var trigger))
 			{
-				mLogger.Warn($"GetIncidentTriggerActions: Trigger with {triggerId} ID wasn't found");
+				log.Warn($"GetIncidentTriggerActions: Trigger with {triggerId} ID wasn't found");
 				return null;
 			}
 
-			mLogger.Debug($"GetIncidentTriggerActions: Trigger with {triggerId} ID was found");
+			log.Debug($"GetIncidentTriggerActions: Trigger with {triggerId} ID was found");
 
 			return trigger.ConfigElement.ToCoreModel().Actions.Convert();
 		}

@@ -2,6 +2,8 @@ namespace ZalriVio.PowerShell.Server
 {
    using ZalriVio.ConfigurationModels.Models.AgentEventLogSettings;
    using ZalriVio.PowerShell.Common.Contract.CloudConnection.Data;
+   using Auditing;
+   using Auditing.Interfaces;
    using ZalriVio.PowerShell.Common.Contract.EucConnection.HorizonPod;
    using ZalriVio.PowerShell.Common.Contract.GPUMonitoring;
    using System;
@@ -80,7 +82,7 @@ namespace ZalriVio.PowerShell.Server
         throw new ArgumentException("RuleId is required and cannot be empty.", nameof(request.RuleId));
     }
 
-    AgentEventLogSettingsModel currentSettings = CurrentConfiguration.ConfigurationManager.AgentEventLogSettingsComponent.Object;
+    AgentEventLogSettingsModel currentSettings = consoleEngine.ConfigurationManager.AgentEventLogSettingsComponent.Object;
     EventLogCollectionSettingsModel currentCollection = currentSettings?.CollectionSettings;
 
     // A missing or empty rule list is reported the same way as an unknown ID.
@@ -180,7 +182,7 @@ namespace ZalriVio.PowerShell.Server
     AgentEventLogSettingsModel updatedSettings = BuildUpdatedSettingsModel(currentSettings, updatedCollection);
 
     // Submit to Master synchronously
-    CurrentConfiguration.ConfigurationManager.AgentEventLogSettingsComponent
+    consoleEngine.ConfigurationManager.AgentEventLogSettingsComponent
         .SubmitChanges(updatedSettings, null, true)
         .GetAwaiter()
         .GetResult();
@@ -262,7 +264,7 @@ namespace ZalriVio.PowerShell.Server
          }
          
          return filter.Ranges
-            .Select(r => new ZalriVio.PowerShell.Common.Contract.EventLog.Data.EventIdRange { From = r.From, To = r.To })
+            .Select(r => new ZalriVio.PowerShell.Common.Contract.EventLog.Data.EventIdRange { Start = r.From, End = r.To })
             .ToArray();
       }
 
@@ -289,7 +291,7 @@ namespace ZalriVio.PowerShell.Server
          // reported as failed because of auditing.
          try
          {
-            IActionAuditingManager auditingManager = CurrentConfiguration?.ActionManager?.AuditingManager;
+            IActionAuditingManager auditingManager = consoleEngine?.ActionManager?.AuditingManager;
 
             if (auditingManager == null)
             {
@@ -481,7 +483,7 @@ namespace ZalriVio.PowerShell.Server
 
          while (DateTime.UtcNow < timeout)
          {
-            AgentEventLogSettingsModel bgCfg = CurrentConfiguration.ConfigurationManager.AgentEventLogSettingsComponent.Object;
+            AgentEventLogSettingsModel bgCfg = consoleEngine.ConfigurationManager.AgentEventLogSettingsComponent.Object;
 
             if (verifyCondition(bgCfg))
             {
