@@ -1,22 +1,11 @@
 namespace ZalriVio.PowerShell.Server
 {
-   using ZalriVio.Common.ExtensionMethods.LinqPlus;
-   using ZalriVio.Configuration.Models.EucConnections;
    using ZalriVio.ConfigurationModels.Models.AgentEventLogSettings;
-   using ZalriVio.PowerShell.Business.BusinessRules.TemplatesBulkOperation;
-   using ZalriVio.PowerShell.Business.BusinessRules.TemplatesBulkOperation.Models;
-   using ZalriVio.PowerShell.Common.Contract.AzureConnectionSettingsCollection;
    using ZalriVio.PowerShell.Common.Contract.CloudConnection.Data;
+   using Auditing;
+   using Auditing.Interfaces;
    using ZalriVio.PowerShell.Common.Contract.EucConnection.HorizonPod;
    using ZalriVio.PowerShell.Common.Contract.GPUMonitoring;
-   using Core.Arch.DependencyInjection.ClassRegister.Attributes;
-   using Core.Environment.Database.Remoting.Data;
-   using Core.Environment.Database.Remoting.Data.Actions;
-   using Calnorix.ZalriVio.Master.CafSessionMetadata;
-   using Calnorix.ZalriVio.Master.Client.Configuration.Filters;
-   using Calnorix.ZalriVio.Master.Client.Configuration.Filters.Exceptions;
-   using Calnorix.ZalriVio.Master.Client.Configuration.SavedReports;
-   using Calnorix.ZalriVio.Master.Client.Configuration.SavedReports.Exceptions;
    using System;
    using System.Collections;
    using System.Collections.Generic;
@@ -27,45 +16,15 @@ namespace ZalriVio.PowerShell.Server
    using System.ServiceModel;
    using System.Threading.Tasks;
 
-   using ZalriVio.Business.BusinessRules.InventoryExport;
-   using ZalriVio.Business.Models;
    using ZalriVio.Common.Enums;
    using ZalriVio.ConfigurationModels.Models;
-   using ZalriVio.Core.Arch.DependencyInjection.Implementations;
-   using ZalriVio.IDConnector.Contracts.Enums;
-   using ZalriVio.PowerShell.Business.BusinessRules.BusinessRules.AdminConsole.Config;
-   using ZalriVio.PowerShell.Business.BusinessRules.BusinessRules.XenDesktopZalriVio;
-   using ZalriVio.PowerShell.Configuration.Server.ResourcesManagement;
-   using ZalriVio.PowerShell.Dal.Configuration.Server.ResourcesManagement;
-   using ZalriVio.PowerShell.Server.Telemetry;
-   using ZalriVio.PowerShell.Server.Telemetry.RemoteSessionsDataCollectionLookupTable;
-   using ZalriVio.Timer;
 
-   using CalnoRix.ZalriVio.Master.Client.Configuration;
-   using CalnoRix.ZalriVio.Master.Client.Configuration.Agents;
-   using CalnoRix.ZalriVio.Master.Client.Dispatching;
 
-   using ZalriVio.PowerShell.Business.BusinessRules;
-   using ZalriVio.PowerShell.Business.BusinessRules.HFEditLayeringConnector;
    using ZalriVio.PowerShell.Common.Contract;
    using ZalriVio.PowerShell.Common.Contract.CloudConnection;
    using ZalriVio.PowerShell.Common.Contract.EventLog;
    using ZalriVio.PowerShell.Common.Contract.EventLog.Data;
-   using ZalriVio.PowerShell.Common.Contract.EucConnection.HorizonPod.Data;
-   using ZalriVio.PowerShell.Common.Contract.FileSystemRedirectors;
-   using ZalriVio.PowerShell.Common.Contract.LicenseStore;
-   using ZalriVio.PowerShell.Common.Contract.PoolLogonLimit;
-   using ZalriVio.PowerShell.Common.Contract.RemotePingSettings;
-   using ZalriVio.PowerShell.Common.Contract.RemotingPortsUsage;
-   using ZalriVio.PowerShell.Common.Contract.UserConsentPortal;
-   using ZalriVio.PowerShell.Common.Contract.DataCollection;
-   using ZalriVio.PowerShell.Server.Telemetry.BIConfiguration;
-   using ZalriVio.PowerShell.Server.UserResourcesAuditing;
-   using ZalriVio.Propel.Abstraction.Content;
-   using ZalriVio.Propel.Abstraction.Graph;
-   using ZalriVio.PS.Ticket.Client;
 
-   using global::ZalriVio.Configuration.Models.Common;
 
    using global::LibUserManagement;
 
@@ -75,138 +34,34 @@ namespace ZalriVio.PowerShell.Server
 
    using Polly;
 
-   using CalnoRix.ZalriVio.Agent.Client.Serialization.Automation.Dcp;
-   using CalnoRix.ZalriVio.AgentPackaging;
    using CalnoRix.ZalriVio.Client;
-   using CalnoRix.ZalriVio.Client.AWSCustomMetrics;
-   using CalnoRix.ZalriVio.Client.CitrixPrizmBridge;
    using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
-   using CalnoRix.ZalriVio.Client.ZalriVioLimits;
-   using CalnoRix.ZalriVio.Client.CustomMetricsRules;
-   using CalnoRix.ZalriVio.Client.CustomMetricsRules.GoldenMetric;
-   using CalnoRix.ZalriVio.Client.CustomMetricsRules.GoldenMetric.Proxy;
-   using CalnoRix.ZalriVio.Client.EmailNotificationSettingData;
-   using CalnoRix.ZalriVio.Client.ExternalData.ZalriVioDC;
    using CalnoRix.ZalriVio.Client.Folders;
-   using CalnoRix.ZalriVio.Client.GlobalConfidentialSettings;
-   using CalnoRix.ZalriVio.Client.GoldenMetrics;
-   using CalnoRix.ZalriVio.Client.Office365;
    using CalnoRix.ZalriVio.Client.Records;
    using CalnoRix.ZalriVio.Client.Records.Azure;
-   using CalnoRix.ZalriVio.Client.Records.CitrixPrizmBridge;
-   using CalnoRix.ZalriVio.Client.Records.ConnectionGateway;
-   using CalnoRix.ZalriVio.Client.Records.ConnectionGateway.Enum;
-   using CalnoRix.ZalriVio.Client.Records.Eco;
-   using CalnoRix.ZalriVio.Client.Records.EmailNotification;
-   using CalnoRix.ZalriVio.Client.Records.Github;
-   using CalnoRix.ZalriVio.Client.Records.JiraIntegration;
-   using CalnoRix.ZalriVio.Client.Records.LicenseManagement;
-   using CalnoRix.ZalriVio.Client.Records.MyAssist;
    using CalnoRix.ZalriVio.Client.Records.Office365;
-   using CalnoRix.ZalriVio.Client.Records.Okta;
-   using CalnoRix.ZalriVio.Client.Records.PowerShellService;
-   using CalnoRix.ZalriVio.Client.Records.SetupInfo;
-   using CalnoRix.ZalriVio.Client.Records.SetupInfo.UserConsentEmail;
-   using CalnoRix.ZalriVio.Client.Records.SyslogDestination;
-   using CalnoRix.ZalriVio.Client.Records.Syslogs;
    using CalnoRix.ZalriVio.Client.Records.XenDesktop;
-   using CalnoRix.ZalriVio.Client.Tenancy;
-   using CalnoRix.ZalriVio.Client.UserConsentPortal;
    using CalnoRix.ZalriVio.Configuration;
    using CalnoRix.ZalriVio.CoreComponents;
-   using CalnoRix.ZalriVio.DataCollection.Settings;
-   using CalnoRix.ZalriVio.DIContainerServices;
-   using CalnoRix.ZalriVio.DWaaS.Client;
-   using CalnoRix.ZalriVio.ExternalConfiguration;
-   using CalnoRix.ZalriVio.GodModeSettings;
-   using CalnoRix.ZalriVio.ManageDataCollectionWindow.Models.DwaaSAudit;
-   using CalnoRix.ZalriVio.Master.Client.Dispatching.ConnectionBrokering.VdiUnifier;
    using CalnoRix.ZalriVio.MasterService;
-   using CalnoRix.ZalriVio.PAMProvider.Client;
-   using CalnoRix.ZalriVio.PowerShell.Client;
-   using CalnoRix.ZalriVio.PrivateCloud;
-   using CalnoRix.ZalriVio.Subscription.Management.ComponentSubscriptions;
    using CalnoRix.Configuration;
-   using CalnoRix.UMPrivateCloud.Dal.SSoConfigAudit;
-   using CalnoRix.UMPrivateCloud.Lib.Dal;
    using CalnoRix.ZalriVio.Azure;
 
-   using Auditing.WorkflowTasks;
 
    using ZalriVio.Auditing;
    using ZalriVio.Auditing.Interfaces;
    using ZalriVio.Common;
-   using ZalriVio.Common.Azure.EntraID.Store;
-   using ZalriVio.Common.EventHub;
-   using ZalriVio.Common.Exceptions.DataCollectionExceptions;
    using ZalriVio.Common.Extensions;
-   using ZalriVio.Common.Monitor.EventHub;
-   using ZalriVio.Common.OsProfile;
    using ZalriVio.ConfigurationModels;
-   using ZalriVio.ConfigurationModels.Models.DataCollection;
-   using ZalriVio.ConfigurationModels.Models.DataCollection.PublisherType.RDS;
-   using ZalriVio.ConfigurationModels.Models.DataCollection.PublisherType.RoutingConditions;
-   using ZalriVio.ConfigurationModels.Models.DataCollection.PublisherType.VDI;
-   using ZalriVio.ConfigurationModels.Models.DataCollection.WebSocketMonitor.Common;
    using ZalriVio.Core;
-   using ZalriVio.DWaaS.Business.BusinessRules;
-   using ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService;
-   using ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models;
-   using ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models.ContextMaps;
-   using ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models.Records;
-   using ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models.Records.Entities;
-   using ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models.Records.Entities.BasicRequests;
-   using ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models.Records.Interfaces;
-   using ZalriVio.DWaaS.Business.BusinessRules.DebugMechanism;
-   using ZalriVio.LicenseStore;
-   using ZalriVio.PowerShell.Business.BusinessRules.AppRegistration;
-   using ZalriVio.PowerShell.Business.BusinessRules.AzureConnectionSettingsCollection;
-   using ZalriVio.PowerShell.Business.BusinessRules.AzureConnectionSettingsCollection.Dtos;
-   using ZalriVio.PowerShell.Business.BusinessRules.CloudConnection;
-   using ZalriVio.PowerShell.Business.BusinessRules.Protocols;
-   using ZalriVio.PowerShell.Business.Models.LicenseResources.Import.InformationSources;
    using ZalriVio.PowerShell.Common;
-   using ZalriVio.PowerShell.Common.Contract.AgentFolder;
-   using ZalriVio.PowerShell.Common.Contract.AthenaComponents;
-   using ZalriVio.PowerShell.Common.Contract.BlackList;
-   using ZalriVio.PowerShell.Common.Contract.DesktopShield.DesktopShieldConfig;
-   using ZalriVio.PowerShell.Common.Contract.DriversHotListSettings;
-   using ZalriVio.PowerShell.Common.Contract.ExportWizard.Requests;
-   using ZalriVio.PowerShell.Common.Contract.HorizonConnection;
-   using ZalriVio.PowerShell.Common.Contract.Incidents;
-   using ZalriVio.PowerShell.Common.Contract.LogonProfileTimes;
-   using ZalriVio.PowerShell.Common.Contract.ManageAgentsWindow;
-   using ZalriVio.PowerShell.Common.Contract.ManageDataCollectionWindow;
-   using ZalriVio.PowerShell.Common.Contract.ManageDataCollectionWindow.Audit;
-   using ZalriVio.PowerShell.Common.Contract.ManageDataCollectionWindow.Files;
-   using ZalriVio.PowerShell.Common.Contract.ManageDataCollectionWindow.Templates;
-   using ZalriVio.PowerShell.Common.Contract.MetricMap;
-   using ZalriVio.PowerShell.Common.Contract.PowerIntegration;
-   using ZalriVio.PowerShell.Common.Contract.ProcessGuard;
-   using ZalriVio.PowerShell.Common.Contract.SAML;
-   using ZalriVio.PowerShell.Common.Contract.Session;
-   using ZalriVio.PowerShell.Common.Contract.Session.Room;
-   using ZalriVio.PowerShell.Common.Contract.SysInternal;
-   using ZalriVio.PowerShell.Common.Contract.TenantOwnership;
-   using ZalriVio.PowerShell.Common.Contract.UagSettings;
-   using ZalriVio.PowerShell.Common.Contract.UnifiedCustomMetricRuleSettings;
-   using ZalriVio.PowerShell.Common.Contract.Utilities;
    using ZalriVio.PowerShell.Configuration;
-   using ZalriVio.PowerShell.Dal.Configuration;
-   using ZalriVio.PowerShell.Growl;
-   using ZalriVio.PowerShell.ProcessMonitoring;
-   using ZalriVio.PrismBridge.Configuration.Dal;
-   using ZalriVio.ProcessGuard;
 
-   using paClient.Authorization;
    using paClient.Core.Artifactory;
    using paCommon.Core.SCOM;
    using paCommon.UserManagement.Core;
    using paCommon.UserManagement.Core.Auditing;
    using paCommon.UserManagement.Core.Authentication;
-   using ZalriVio.Notifications.Client.Dal;
-   using CalnoRix.SSO.CredentialsResolution;
-   using CalnoRix.SSO.Logic;
 
    public partial class ConfigurationService : SecuredBasePowerShellService<ZalriVio.PowerShell.Configuration.IConfigurationService>
    {
@@ -227,7 +82,7 @@ namespace ZalriVio.PowerShell.Server
         throw new ArgumentException("RuleId is required and cannot be empty.", nameof(request.RuleId));
     }
 
-    AgentEventLogSettingsModel currentSettings = CurrentConfiguration.ConfigurationManager.AgentEventLogSettingsComponent.Object;
+    AgentEventLogSettingsModel currentSettings = consoleEngine.ConfigurationManager.AgentEventLogSettingsComponent.Object;
     EventLogCollectionSettingsModel currentCollection = currentSettings?.CollectionSettings;
 
     // A missing or empty rule list is reported the same way as an unknown ID.
@@ -327,7 +182,7 @@ namespace ZalriVio.PowerShell.Server
     AgentEventLogSettingsModel updatedSettings = BuildUpdatedSettingsModel(currentSettings, updatedCollection);
 
     // Submit to Master synchronously
-    CurrentConfiguration.ConfigurationManager.AgentEventLogSettingsComponent
+    consoleEngine.ConfigurationManager.AgentEventLogSettingsComponent
         .SubmitChanges(updatedSettings, null, true)
         .GetAwaiter()
         .GetResult();
@@ -409,7 +264,7 @@ namespace ZalriVio.PowerShell.Server
          }
          
          return filter.Ranges
-            .Select(r => new ZalriVio.PowerShell.Common.Contract.EventLog.Data.EventIdRange { From = r.From, To = r.To })
+            .Select(r => new ZalriVio.PowerShell.Common.Contract.EventLog.Data.EventIdRange { Start = r.From, End = r.To })
             .ToArray();
       }
 
@@ -436,7 +291,7 @@ namespace ZalriVio.PowerShell.Server
          // reported as failed because of auditing.
          try
          {
-            IActionAuditingManager auditingManager = CurrentConfiguration?.ActionManager?.AuditingManager;
+            IActionAuditingManager auditingManager = consoleEngine?.ActionManager?.AuditingManager;
 
             if (auditingManager == null)
             {
@@ -628,7 +483,7 @@ namespace ZalriVio.PowerShell.Server
 
          while (DateTime.UtcNow < timeout)
          {
-            AgentEventLogSettingsModel bgCfg = CurrentConfiguration.ConfigurationManager.AgentEventLogSettingsComponent.Object;
+            AgentEventLogSettingsModel bgCfg = consoleEngine.ConfigurationManager.AgentEventLogSettingsComponent.Object;
 
             if (verifyCondition(bgCfg))
             {
