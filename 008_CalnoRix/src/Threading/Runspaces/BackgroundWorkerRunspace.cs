@@ -37,6 +37,12 @@ namespace CalnoRix.Threading.Runspaces
         public bool SingleConcurrentJob { get; set; }
 
         /// <summary>
+        /// The named processor-core set (CPUSetTaskFactory) this runspace's jobs run on; null runs
+        /// them unpinned.
+        /// </summary>
+        public string CPUSetKey { get; set; }
+
+        /// <summary>
         /// The jobs of this runspace waiting for the thread.
         /// </summary>
         public int Count
@@ -188,7 +194,12 @@ namespace CalnoRix.Threading.Runspaces
                     try
                     {
                         if (!job.IsAborted && !job.IsSuspended)
-                            Invoke(job);
+                        {
+                            if (string.IsNullOrEmpty(owner.CPUSetKey))
+                                Invoke(job);
+                            else
+                                CPUSetTaskFactory.Factory.GetTaskRunner(owner.CPUSetKey, false).Run(() => Invoke(job));
+                        }
                     }
                     finally
                     {

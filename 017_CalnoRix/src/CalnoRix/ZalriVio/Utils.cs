@@ -166,6 +166,15 @@ namespace CalnoRix.ZalriVio
             get { return Version; }
         }
 
+        /// <summary>
+        /// A new net.tcp binding with the default transport security, under which the client
+        /// authenticates with its Windows account; callers set its timeouts and security as they need.
+        /// </summary>
+        public static System.ServiceModel.NetTcpBinding AuthenticatebleBinding
+        {
+            get { return new System.ServiceModel.NetTcpBinding(); }
+        }
+
         private static string s_PersistentFolder;
 
         /// <summary>

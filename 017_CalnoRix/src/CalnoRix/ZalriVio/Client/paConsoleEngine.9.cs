@@ -16,6 +16,12 @@ namespace CalnoRix.ZalriVio.Client
     public partial class paConsoleEngine : IServiceProvider, ISystem, IComponentDependenciesProvider, IEventLog, ICloudServicesConsumer
     {
         private sealed partial class ComponentFactory {
+            private readonly paConsoleEngine Engine;
+
+            internal ComponentFactory(paConsoleEngine engine) {
+                Engine = engine;
+            }
+
             /// <summary>
             /// Each call builds a new manager instance over the engine's current providers.
             /// </summary>

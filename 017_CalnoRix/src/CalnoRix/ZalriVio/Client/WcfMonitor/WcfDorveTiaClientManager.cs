@@ -1807,7 +1807,7 @@ namespace CalnoRix.ZalriVio.Client.WcfMonitor
                 if ((this._monitorStatusServiceClient == null) || !this._monitorStatusServiceClient.IsReady)
                 {
                     this._monitorStatusServiceClient = CalnoRix.Services.ServiceDirector.GetService<IServiceFactory>().CreateClient<IMonitorStatusService>(
-                        this.ClientConfig.ServrFQDN + ":" + ClientConfig.ClusterPort + "/MonitorStatusService",
+                        this.ClientConfig.ServrFQDN + ":" + ClientConfig.Port + "/MonitorStatusService",
                         this._tokenClientSide);
                 }
                 return this._monitorStatusServiceClient.Proxy;
@@ -1821,7 +1821,7 @@ namespace CalnoRix.ZalriVio.Client.WcfMonitor
                 if ((this._dataNodeServiceClient == null) || !this._dataNodeServiceClient.IsReady)
                 {
                     this._dataNodeServiceClient = CalnoRix.Services.ServiceDirector.GetService<IServiceFactory>().CreateClient<global::ZalriVio.ClusterMonitor.IDataNodeService>(
-                        this.ClientConfig.ServrFQDN + ":" + this.ClientConfig.ClusterPort + "/DataNodeService",
+                        this.ClientConfig.ServrFQDN + ":" + this.ClientConfig.Port + "/DataNodeService",
                         this._tokenClientSide);
                 }
                 return this._dataNodeServiceClient.Proxy;

@@ -32,6 +32,8 @@ using CalnoRix.Core.Security;
 using CalnoRix.Services;
 using CalnoRix.General;
 using CalnoRix.Security.Sessions;
+using ProxyType = ZalriVio.Common.Enums.ProxyType;
+using AuthenticationScheme = ZalriVio.Common.Enums.AuthenticationScheme;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 {
@@ -214,7 +216,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 		private bool IsProxyDefined
 		{
 			get => _webservicesController != null && _webservicesController.ProxySettings != null
-				&& _webservicesController.ProxySettings.eProxyType != ProxyType.DEFAULT_PROXY;
+				&& _webservicesController.ProxySettings.eProxyType != ProxyType.SystemProxySettings;
 		}
 
 		public string SolVEUrl
@@ -806,9 +808,9 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 			_logger.LogInfo(lastError, $"TryOpenSocketChannel  ==> before await _channelManager.GetChannel   {SolVEUrl}   IsIgnoreSolveSSLCertificateErrors = {_isIgnoreSolveSSLCertificateErrors}");
 			// The concurrency setting from the registry (default 100) is passed as
 			// maxRetriesCount.
-			_channel = await _channelManager.GetChannel(SolVEUrl, "0", ChannelNames.MonitorConnection, shouldEstablishConnection: true,
-			   cancellationToken: cancellationToken,
-			   maxRetriesCount: MaxConcurrentQueriesExecution, token: jwt, isIgnoreSSLErrors: _isIgnoreSolveSSLCertificateErrors);
+			_channel = await _channelManager.GetChannel(SolVEUrl, "0", ChannelNames.MonitorConnection, createNew: true,
+			   cancelToken: cancellationToken,
+			   throttle: MaxConcurrentQueriesExecution, token: jwt, ignoreServerCertificateValidation: _isIgnoreSolveSSLCertificateErrors);
 
 			// A null channel means failure without an exception, and the caller's retry loop
 			// handles it.
@@ -905,7 +907,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 		/// <summary>
 		/// The method returns false only if an exception is thrown. A true result with a null proxy
 		/// means no proxy is applied, and schema stays "None" unless authentication is required or
-		/// the type is NO_PROXY.
+		/// the type is NoProxy.
 		/// </summary>
 		public virtual bool GetProxy(out string schema, out WebProxy proxy, out string errMsg)
 		{
@@ -923,23 +925,23 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 				}
 				else
 				{
-					if (ps.eProxyType == ProxyType.DEFAULT_PROXY)
+					if (ps.eProxyType == ProxyType.SystemProxySettings)
 					{
 						_logger.LogDebug(lastError, "Default Proxy provided or No Proxy required by settings.");
 					}
 					else
 					{
-						if (ps.bRequiresAuthentication || ps.eProxyType == ProxyType.NO_PROXY)
+						if (ps.bRequiresAuthentication || ps.eProxyType == ProxyType.NoProxy)
 						{
 							schema = _webservicesController.ProxySettings.eAuthenticationScheme.ToString();
 						}
 
-						// For KNOWN_PROXY with BASIC or NTLM, the registry CNTLMProxy address is
+						// For a Manual proxy with Basic or NTLM, the registry CNTLMProxy address is
 						// tried first. If it is empty or fails to parse, the configured host and
 						// port are used instead.
-						if (ps.eProxyType == ProxyType.KNOWN_PROXY)
+						if (ps.eProxyType == ProxyType.Manual)
 						{
-							if (schema != null && schema.Equals(AuthenticationScheme.BASIC.ToString()) || schema.Equals(AuthenticationScheme.NTLM.ToString()))
+							if (schema != null && schema.Equals(AuthenticationScheme.Basic.ToString()) || schema.Equals(AuthenticationScheme.NTLM.ToString()))
 							{
 								_logger.LogDebug(lastError, $"Required {ps.eAuthenticationScheme} authentication. Trying to read CNTLM Proxy address..");
 								if (!string.IsNullOrEmpty(cntlmBasedProxyAddr))
@@ -947,7 +949,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 									try
 									{
 										proxyAddr = new UriBuilder(cntlmBasedProxyAddr);
-										proxy = _webservicesController.GetProxyFromUri(proxyAddr.Uri);
+										proxy = _webservicesController.GetProxy(proxyAddr.Uri);
 									}
 									catch (Exception ex)
 									{
@@ -965,7 +967,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 								proxyAddr.Port = ps.iProxyPort;
 							}
 						}
-						// For proxy types other than KNOWN_PROXY, proxyAddr is still an empty
+						// For proxy types other than Manual, proxyAddr is still an empty
 						// UriBuilder at this point, so GetProxy receives its default Uri.
 						if (proxy == null)
 						{

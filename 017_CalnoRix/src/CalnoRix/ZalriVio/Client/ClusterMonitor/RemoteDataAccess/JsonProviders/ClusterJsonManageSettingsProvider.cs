@@ -102,7 +102,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
             try
             {
                 // Failing the permission check throws so the catch below maps it to
-                // NOT_ALLOWED_ERROR.
+                // UseSolveNotAllowed.
                 if (!_aclProvider.CheckUseSolvePermissions(userContext))
                     throw new EvaluationFailedException("userName=" + userContext.Username + " Name=" + userContext.Name + " Email=" + userContext.Email + " Roles=" + userContext.GetUserRolesString() + "  is not authorized to use SOLVE.");
 
@@ -111,12 +111,12 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
             catch (GetDSUserFailedException)
             {
                 useSolveInfo.Error = "Upn Evaluation Failed";
-                useSolveInfo.ErrorCode = (int)GenericErrorCode.UN_EVALUATED_ERROR;
+                useSolveInfo.ErrorCode = (int)SolveMonitorErrorCode.UpnEvaluationFailed;
             }
             catch (EvaluationFailedException)
             {
                 useSolveInfo.Error = "Use Solve Not Allowed";
-                useSolveInfo.ErrorCode = (int)GenericErrorCode.NOT_ALLOWED_ERROR;
+                useSolveInfo.ErrorCode = (int)SolveMonitorErrorCode.UseSolveNotAllowed;
             }
             catch (Exception ex)
             {
@@ -147,12 +147,12 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
             catch (GetDSUserFailedException)
             {
                 response.ErrorMessage = "UPN is invalid";
-                response.ErrorCode = (int)GenericErrorCode.INVALID_INPUT_ERROR;
+                response.ErrorCode = (int)SolveMonitorErrorCode.DSUserNotFound;
             }
             catch (EvaluationFailedException)
             {
                 response.ErrorMessage = "UPN evaluation failed";
-                response.ErrorCode = (int)GenericErrorCode.UN_EVALUATED_ERROR;
+                response.ErrorCode = (int)SolveMonitorErrorCode.UpnEvaluationFailed;
             }
             catch (Exception e)
             {

@@ -61,7 +61,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
             {
                 var GlobalAggregatorNode = isManagementService.GetCurrentSiteGlobalAggregatorNode();
                 if (GlobalAggregatorNode == null)
-                    return new GetTreeJsonResponse { success = false, error = "Global Aggregator is missing", errorCode = (int)SolVEGeneralErrors.GlobalAggregatorMissing };
+                    return new GetTreeJsonResponse { success = false, error = "Global Aggregator is missing", errorCode = (int)SolveMonitorErrorCode.GlobalAggregatorWasNotFound };
 
                 return TryGetTreeNodesFromGlobalAggregatorNode(GlobalAggregatorNode, treeNodes, user);
             }
