@@ -22,6 +22,8 @@ namespace ZalriVio.ClusterMonitor.Shared.DataStructure
     public class LocalClusterNode : ClusterNode, ILocalClusterNode
     {
         private ConcurrentDictionary<string, IService> _services;
+        private ConcurrentDictionary<string, IService> cdctInProc;
+        private global::CalnoRix.ZalriVio.Client.ClusterMonitor.Security.ITokenGeneratorServerSide _tokenGeneratorServerSide;
         private ClusterQueryProvider _clusterQueryProvider;
         private QueryJsonConverter _queryJsonConverter;
 

@@ -30,16 +30,16 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
         {
             // Disable request logs as this API wil return massive json and generate huge file size on log.
             TopologyOverviewJsonRequest topReq = null;
-            TopologyOverview topologyOverview = null;
+            JToken topologyOverview = null;
             try
             {
                 // A null query becomes an empty string, which fails to parse and is reported as
-                // OperationFailed.
+                // the general error 413.
                 JObject jsonReq = JObject.Parse(query?.ToString() ?? "");
                 topReq = jsonReq.ToObject<TopologyOverviewJsonRequest>();
 
                 // If the JSON is the literal null, topReq is null and this line throws
-                // NullReferenceException, reported as OperationFailed rather than MissingHeaders.
+                // NullReferenceException, reported as 413 rather than MissingHeaders.
                 if (topReq.headers == null)
                 {
                     throw new MissingQueryHeadersException("Request is missing headers.");
@@ -61,7 +61,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
             }
             catch (Exception ex)
             {
-                throw new MonitorSolveException(ex.Message, (int)QueryMonitorErrorCodes.OperationFailed);
+                throw new MonitorSolveException(ex.Message, 413);
             }
         }
     }

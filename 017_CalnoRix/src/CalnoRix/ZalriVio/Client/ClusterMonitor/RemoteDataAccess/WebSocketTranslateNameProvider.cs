@@ -71,7 +71,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
                         Tuple.Create("requestJson", query),
                     });
 
-                // MissingHeaders is kept separate from OperationFailed; the general catch below
+                // MissingHeaders is kept separate from the general error 413; the general catch below
                 // must stay after this one.
                 throw new MonitorSolveException(ex.Message, (int)SolveMonitorErrorCode.MissingHeaders);
             }
@@ -87,7 +87,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
                         Tuple.Create("stackTrace", (object)ex.StackTrace),
                     });
 
-                throw new MonitorSolveException(ex.Message, (int)QueryMonitorErrorCodes.OperationFailed);
+                throw new MonitorSolveException(ex.Message, 413);
             }
             finally
             {
