@@ -58,7 +58,7 @@ namespace CalnoRix.ZalriVio.Client.Analytics
         {
             CultureInfo culture = CultureInfo.InstalledUICulture;
             data.UserLangauge = culture.Name;
-            data.VersionNumber = Utils.Version.ToString();
+            data.VersionNumber = CalnoRix.ZalriVio.Utils.Version.ToString();
             data.EnviromentId = _provider.CurrentSession?.OrganizationContext?.EnvId.ToString() ?? "";
             data.OrganizationId = _provider.CurrentSession?.OrganizationContext?.Organization?.OrganizationId.ToString() ?? "";
             // Unlike the lines above, this has no null checks and throws when there is no session

@@ -252,7 +252,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
         protected virtual void Attach(ZalriVioSession session)
         {
             _log.Debug($"Attach() called session.LoginMode={session.LoginMode} session.SessionContext.ShouldUploadFileByLicense={session.SessionContext.ShouldUploadFileByLicense}");
-            if (session.LoginMode == UserManagement.DataContracts.OnlineStatus.Connected)
+            if (session.LoginMode == UserManagement.DataContracts.OnlineStatus.Online)
             {
                 _enable = true;
                 Start(session);

@@ -610,7 +610,7 @@ namespace CalnoRix.ZalriVio.Client.MasterService
 
         public void OnSessionCreated(ZalriVioSession session)
         {
-            if (session.LoginMode == OnlineStatus.Live)
+            if (session.LoginMode == OnlineStatus.Online)
             {
                 BeginInitServiceDescriptor(session);
             }
@@ -1229,15 +1229,15 @@ namespace CalnoRix.ZalriVio.Client.MasterService
             }
             catch (System.Net.Sockets.SocketException e)
             {
-                return new ServiceUnavailableException("Master service is unavailable.", e, ServiceUnavailableReason.Network);
+                return new ServiceUnavailableException("Master service is unavailable.", e, ServiceUnavailableReason.SocketError);
             }
             catch (EndpointNotFoundException e)
             {
-                return new ServiceUnavailableException("Master service is unavailable.", e, ServiceUnavailableReason.NotFound);
+                return new ServiceUnavailableException("Master service is unavailable.", e, ServiceUnavailableReason.NoEndpoint);
             }
             catch (CommunicationObjectFaultedException e)
             {
-                return new ServiceUnavailableException("Master service is unavailable.", e, ServiceUnavailableReason.Communitation);
+                return new ServiceUnavailableException("Master service is unavailable.", e, ServiceUnavailableReason.FaultedChannel);
             }
             catch (ServiceUnavailableException)
             {

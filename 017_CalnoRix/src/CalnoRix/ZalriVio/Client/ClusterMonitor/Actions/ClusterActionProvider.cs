@@ -307,13 +307,13 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
                                 messageEntry.Started = !response.HasErrors;
                                 if (!messageEntry.Started)
                                 {
-                                    messageEntry.Result = eActionResult.Failed.ToString();
+                                    messageEntry.Result = eActionResult.Error.ToString();
                                     messageEntry.ErrorMessage = response.ErrorMessage;
                                     messageEntry.ErrorCode = response.ErrorCode;
                                 }
                                 else
                                 {
-                                    messageEntry.Result = eActionResult.OK.ToString();
+                                    messageEntry.Result = eActionResult.Success.ToString();
                                 }
                                 log.Debug($"ExecuteSendMessage. operation id={messageEntry.OperationId} node={nodeId} started={messageEntry.Started} result={messageEntry.Result} error_message={messageEntry.ErrorMessage}");
                                 responses.Add(messageEntry);
@@ -325,7 +325,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
                         foreach (var messageEntry in groupByNodes.GetNodeActions(nodeId))
                         {
                             messageEntry.Started = false;
-                            messageEntry.Result = eActionResult.Failed.ToString();
+                            messageEntry.Result = eActionResult.Error.ToString();
                             messageEntry.ErrorMessage = $"Node {nodeId} not found";
                             // Code 1030 marks a node id that no longer exists in the cluster.
                             // Every message indexed for that node fails with it.
@@ -342,7 +342,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
                     foreach (var messageEntry in groupByNodes.GetNodeActions(nodeId))
                     {
                         messageEntry.Started = false;
-                        messageEntry.Result = eActionResult.Failed.ToString();
+                        messageEntry.Result = eActionResult.Error.ToString();
                         messageEntry.ErrorMessage = e.Message;
                         messageEntry.ErrorCode = 1041;
                         log.Debug($"ExecuteSendMessage. operation id={messageEntry.OperationId} node={nodeId} started={messageEntry.Started} result={messageEntry.Result} error_message={messageEntry.ErrorMessage}");
@@ -643,7 +643,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
                                 actionRequest.Entry.Started = !response.HasErrors;
                                 if (!actionRequest.Entry.Started)
                                 {
-                                    actionRequest.Entry.Result = eActionResult.Failed.ToString();
+                                    actionRequest.Entry.Result = eActionResult.Error.ToString();
                                     actionRequest.Entry.ErrorMessage = response.ErrorMessage;
                                     // A start failure always gets 1041, whatever code the node
                                     // returned. Only the node's message is kept.
@@ -659,7 +659,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
                         foreach (var actionRequest in groupByNodes.GetNodeActions(nodeId))
                         {
                             actionRequest.Entry.Started = false;
-                            actionRequest.Entry.Result = eActionResult.Failed.ToString();
+                            actionRequest.Entry.Result = eActionResult.Error.ToString();
                             actionRequest.Entry.ErrorMessage = $"Node {actionRequest.Entry.NodeId} not found";
                             actionRequest.Entry.ErrorCode = 1030;
                             log.Debug($"ExecuteRequests. operation id={actionRequest.Entry.OperationId} node={actionRequest.Entry.NodeId} started={actionRequest.Entry.Started} result={actionRequest.Entry.Result} error_message={actionRequest.Entry.ErrorMessage}");
@@ -674,7 +674,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
                     foreach (var actionRequest in groupByNodes.GetNodeActions(nodeId))
                     {
                         actionRequest.Entry.Started = false;
-                        actionRequest.Entry.Result = eActionResult.Failed.ToString();
+                        actionRequest.Entry.Result = eActionResult.Error.ToString();
                         actionRequest.Entry.ErrorMessage = e.Message;
                         actionRequest.Entry.ErrorCode = 1041;
                         log.Debug($"ExecuteRequests. operation id={actionRequest.Entry.OperationId} node={actionRequest.Entry.NodeId} started={actionRequest.Entry.Started} result={actionRequest.Entry.Result} error_message={actionRequest.Entry.ErrorMessage}");
@@ -739,7 +739,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
                         RecordDescriptive = created.RecordDescriptive,
                         NodeId = created.NodeId,
                         RequestingMonitor = _cluster.LocalNode.ID,
-                        Result = eActionResult.Failed.ToString(),
+                        Result = eActionResult.Error.ToString(),
                         ErrorCode = created.errorCode,
                         ErrorMessage = created.errorMessage
                     };
@@ -809,7 +809,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
                         NodeId = subject.NodeId,
                         ErrorMessage = ActionsAPIErrorCode.RecordNotFound.Description(),
                         RequestingMonitor = _cluster.LocalNode.ID,
-                        Result = eActionResult.Failed.ToString(),
+                        Result = eActionResult.Error.ToString(),
                         ErrorCode = 1002
                     },
                     NotificationOptions = request.RequestParams.NotificationParams
@@ -883,12 +883,12 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
                         // still receives a result.
                         if (!audited)
                         {
-                            action.eExecutionStatus = eActionState.Completed;
-                            action.eResult = eActionResult.Failed;
+                            action.eExecutionStatus = eActionState.Done;
+                            action.eResult = eActionResult.Error;
                             action.sMessage = "The action has been canceled due to a failure in auditing the action.";
                             OnActionStatus(action, DateTime.UtcNow, request.NotificationOptions);
                         }
-                        else if (action.eExecutionStatus == eActionState.Completed)
+                        else if (action.eExecutionStatus == eActionState.Done)
                         {
                             OnActionStatus(action, DateTime.UtcNow, request.NotificationOptions);
                         }
@@ -923,7 +923,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
                     return;
                 }
 
-                if (action.eExecutionStatus == eActionState.Completed)
+                if (action.eExecutionStatus == eActionState.Done)
                 {
                     log.Debug("OnActionStatus dispatch ActionId=" + action.ActionId);
                     actionState.UpdateStatus(action, GetActionsDB(), statusTime);
@@ -996,7 +996,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
                 new ActionRequestEntry
                 {
                     Id = accessor.Id,
-                    UpdateTime = CalnoRix.ZalriVio.Stats.Extensions.ToUnixTime(accessor.UpdateTime),
+                    UpdateTime = global::System.Extensions.ToUnixTime(accessor.UpdateTime),
                     OperationId = accessor.OperationId,
                     RequestId = accessor.RequestId,
                     SubjectId = accessor.SubjectId,
@@ -1009,7 +1009,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
                     RequestingMonitor = accessor.RequestingMonitor,
                     Location = accessor.Location,
                     Result = accessor.ActionResult.ToString(),
-                    ErrorMessage = accessor.ActionResult != eActionResult.OK ? accessor.Message : string.Empty,
+                    ErrorMessage = accessor.ActionResult != eActionResult.Success ? accessor.Message : string.Empty,
                     Output = accessor.Output
                 }
             };

@@ -87,7 +87,7 @@ public class ConsoleIndependentSitesHelper : IndependentSitesHelper, IConsoleInd
     {
         try
         {
-            var filePath = Utils.PersistentFolder + @"\LastLogin.xml";
+            var filePath = CalnoRix.ZalriVio.Utils.PersistentFolder + @"\LastLogin.xml";
             // The return value of TryLoadData is ignored; a failed load leaves loginData null, and
             // the method then returns null rather than empty.
             CachedLoginData.TryLoadData(filePath, out var loginData);

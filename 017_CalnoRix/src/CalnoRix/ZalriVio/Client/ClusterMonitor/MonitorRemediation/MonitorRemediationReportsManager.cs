@@ -197,7 +197,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
             }
             catch (Exception e)
             {
-                Console.WriteLine("Failed to check dorveTia process status with WMI: " + e.Message);                
+                global::System.Console.WriteLine("Failed to check dorveTia process status with WMI: " + e.Message);                
             }
         }
 
@@ -241,7 +241,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
             }
             catch (Exception e)
             {
-                Console.WriteLine("Failed to check dorveTia process status with WMI: " + e.Message);                
+                global::System.Console.WriteLine("Failed to check dorveTia process status with WMI: " + e.Message);                
             }
         }
 
@@ -279,7 +279,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
             }
             catch (Exception e)
             {
-                Console.WriteLine("Failed to check dorveTia process status with WMI: " + e.Message);
+                global::System.Console.WriteLine("Failed to check dorveTia process status with WMI: " + e.Message);
             }
         }
 

@@ -37,7 +37,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
         }
         catch (Exception ex)
         {
-          _log?.Error($"RequestId={parameters.RequestId} function=InvokeUploadService ERROR message=\"Failed to upload file '{parameters.FilePath}' to '{parameters.UploadUrl}'\" exception=\"{ex.Message}\"");
+          _validationLog?.Error($"RequestId={parameters.RequestId} function=InvokeUploadService ERROR message=\"Failed to upload file '{parameters.FilePath}' to '{parameters.UploadUrl}'\" exception=\"{ex.Message}\"");
           res = new HttpResponseMessage(HttpStatusCode.InternalServerError);
         }
 
@@ -55,7 +55,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation
       fileContent.Headers.Add("X-Organization-Id", parameters.OrganizationId);
       fileContent.Headers.Add("X-Request-id", parameters.RequestId);
       fileContent.Headers.Add("X-EncryptedRequest-id", parameters.EncryptedRequestId);
-      _log?.Error($"RequestId={parameters.RequestId} function=InvokeUploadService START message=\"Uploading file '{parameters.FilePath}' to '{parameters.UploadUrl}'\"");
+      _validationLog?.Error($"RequestId={parameters.RequestId} function=InvokeUploadService START message=\"Uploading file '{parameters.FilePath}' to '{parameters.UploadUrl}'\"");
       
       request.Content = fileContent;
       request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", parameters.JwtToken);

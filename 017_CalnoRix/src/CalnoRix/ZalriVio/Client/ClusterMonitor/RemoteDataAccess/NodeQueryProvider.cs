@@ -101,7 +101,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 
 			_partitionResultCache = new PartitionResultCache(TimeSpan.FromSeconds(_querycachetimeframeSec), TimeSpan.FromSeconds(_querycacheretentionSec));
 
-			_exportFolderPath = Path.Combine(Utils.PersistentFolder, @"QueryExport");
+			_exportFolderPath = Path.Combine(CalnoRix.ZalriVio.Utils.PersistentFolder, @"QueryExport");
 		}
 
 		public NodeQueryProvider(DBCatalog dbCatalog,

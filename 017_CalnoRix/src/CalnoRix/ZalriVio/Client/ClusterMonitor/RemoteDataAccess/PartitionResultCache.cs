@@ -104,12 +104,12 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
                     {
                         if (x.resource.QueryType == y.resource.QueryType)
                         {
-                            // Only Unknown and PropertyIndex query types can ever match; any other
+                            // Only Records and PropertyIndex query types can ever match; any other
                             // type compares unequal, even to itself, so each lookup with such a
                             // type adds a new entry.
                             switch (x.resource.QueryType)
                             {
-                                case RecordsDBQueryType.Unknown:
+                                case RecordsDBQueryType.Records:
                                     break;
                                 case RecordsDBQueryType.PropertyIndex:
                                     if(string.Compare(x.resource.IndexProperty, y.resource.IndexProperty) != 0) return false;

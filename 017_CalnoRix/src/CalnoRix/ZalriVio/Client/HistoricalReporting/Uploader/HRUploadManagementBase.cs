@@ -206,8 +206,8 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
         /// <param name="session">Session that was created.</param>
         public void OnSessionCreated(ZalriVioSession session)
         {
-            // Sessions that are not Connected never start the uploader.
-            if (session.LoginMode == OnlineStatus.Connected)
+            // Sessions that are not Online never start the uploader.
+            if (session.LoginMode == OnlineStatus.Online)
             {
                 this.BeginInitServiceDescriptor(session);
             }
@@ -971,16 +971,16 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
             }
             catch (SocketException exp)
             {
-                return new ServiceUnavailableException("Uploader service is unavailable.", exp, ServiceUnavailableReason.Dissconnected);
+                return new ServiceUnavailableException("Uploader service is unavailable.", exp, ServiceUnavailableReason.SocketError);
             }
             catch (EndpointNotFoundException exp)
             {
-                return new ServiceUnavailableException("Uploader service is unavailable.", exp, ServiceUnavailableReason.EndpointNotFound);
+                return new ServiceUnavailableException("Uploader service is unavailable.", exp, ServiceUnavailableReason.NoEndpoint);
 
             }
             catch (CommunicationObjectFaultedException exp)
             {
-                return new ServiceUnavailableException("Uploader service is unavailable.", exp, ServiceUnavailableReason.ConnectionFaulted);
+                return new ServiceUnavailableException("Uploader service is unavailable.", exp, ServiceUnavailableReason.FaultedChannel);
             }
             catch (ServiceUnavailableException)
             {

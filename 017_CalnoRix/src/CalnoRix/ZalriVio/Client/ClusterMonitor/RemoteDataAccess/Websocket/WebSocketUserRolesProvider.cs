@@ -60,7 +60,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Websocket
             {
                 Log.Error("event_name=JsonSerializationException", ex);
                 response.ErrorMessage = ex.Message;
-                response.ErrorCode = (int)SolveMonitorErrorCode.JsonSerializationError;
+                response.ErrorCode = (int)SolVEGeneralErrors.ParseError;
             }
             catch (UserByUpnNotFoundException)
             {
