@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using ZalriVio.ConfigurationModels.Abstractions;
 using ZalriVio.ConfigurationModels.Models.BranchMapping;
-using ZalriVio.ConfigurationModels.Models.Common;
 using ZalriVio.Configuration.Contracts.Common;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;

@@ -222,7 +222,7 @@ namespace FolderTreeSync
        /// </summary>
        public bool IsUpnInLocalScope(string upn)
         {
-            string domain = upn.GetDomainNameFromUpn();
+            string domain = Utilities.GetDomainNameFromUpn(upn);
             SiteMap siteMap=new SiteMap(_clusterController.Cluster.Sites);
            return  siteMap.IsDomainInMonitorScope(domain);
 

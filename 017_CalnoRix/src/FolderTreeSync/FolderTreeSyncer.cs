@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static MoreLinq.Extensions.BatchExtension;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models;
 
 namespace FolderTreeSync

@@ -46,7 +46,7 @@ namespace FolderTreeSync
                 return null;
 
 
-            var indexVal = record.GetIndexRecord(field.Name);
+            var indexVal = record.GetPropertyValue(field.Name);
 
             // Looks up the source record's value of field in the index of fields[0] on the target
             // resource.
@@ -69,7 +69,7 @@ namespace FolderTreeSync
                 return null;
 
 
-            var indexVal = record.GetIndexRecord(field.Name);
+            var indexVal = record.GetPropertyValue(field.Name);
             return new ResourceDescriptor(descriptor.ResourceName, indexVal, RecordsDBQueryType.PropertyIndex) { IndexProperty = fields[0].Name };
         }
     }

@@ -24,7 +24,7 @@ namespace FolderTreeSync
         {
             if (record != null)
             {
-                if (record.EntityType == eEntityType.paAssociationRecord && entityType == eEntityType.paMachineRecord)
+                if (record.EntityType == eEntityType.Association && entityType == eEntityType.Machine)
                 {
                     return true;
                 }
@@ -49,7 +49,7 @@ namespace FolderTreeSync
                 // The first linked machine record wins, and any later ones are ignored.
                 foreach (paRecord linkedRecord in assRecord.Records)
                 {
-                    if (linkedRecord.EntityType == eEntityType.paMachineRecord)
+                    if (linkedRecord.EntityType == eEntityType.Machine)
                     {
                         machine = linkedRecord as paMachineRecord;
                         break;
@@ -63,7 +63,7 @@ namespace FolderTreeSync
             if (nodes2IDs.Count > 0)
             {
                 remoteRelation.Nodes2IDs = nodes2IDs;
-                remoteRelation.InputEntityType = eEntityType.paMachineRecord;
+                remoteRelation.InputEntityType = eEntityType.Machine;
             }
             return remoteRelation;
         }

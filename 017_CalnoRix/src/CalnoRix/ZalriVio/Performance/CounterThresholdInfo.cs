@@ -219,7 +219,7 @@ namespace CalnoRix.ZalriVio.Performance
             _pendingThresholdStress = new CancellationTokenSource();
 
             // fire the next thread with the required detaills
-            counter.Record?.PendingThreshold(counter, System.TimeSpan.FromSeconds(_pendingDurationSec), _pendingThresholdStress.Token);
+            counter.Record?.DelayStressCalculation(counter, System.TimeSpan.FromSeconds(_pendingDurationSec), _pendingThresholdStress.Token);
 
         }
 

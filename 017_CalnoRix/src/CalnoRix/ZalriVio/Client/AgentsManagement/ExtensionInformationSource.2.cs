@@ -40,7 +40,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement
             // Acceptance runs on the thread pool under the connection's loop activity, so
             // InitiateSource returns at once and failures surface through FaultSource rather than
             // to the caller.
-            Connection.StartLoopActivity(
+            Connection.EnqueueAction(
                 this,
                 () => Task.Run(AcceptSource),
                 CancellationToken.None);

@@ -1,6 +1,7 @@
 using System;
 using CalnoRix.Communication;
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
+using ZalriVio.Common.Enums;
 
 namespace CalnoRix.ZalriVio.Client.Extensions
 {

@@ -63,6 +63,9 @@ namespace CalnoRix.ZalriVio.Communication.Data
         [ProtoMember(12)]
         public RecordDataCollection NetworkDrives { get; set; }
 
+        /// <summary>The computer's name as the machine record holds it (sName); null without one.</summary>
+        public string GetComputerName() => Machine?.GetPropertyValueOrDefault("sName", null)?.ToString();
+
         /// <summary>
         /// Turns the values of every record received (the machine, each collection and each
         /// extension table) back into the form their field adapters hold.

@@ -16,5 +16,8 @@ namespace CalnoRix.ZalriVio.Config.Interfaces
         string KeyChainId { get; set; }
 
         string AccountName { get; }
+
+        /// <summary>The id of the connection's tree item.</summary>
+        string ObjectGuid { get; }
     }
 }

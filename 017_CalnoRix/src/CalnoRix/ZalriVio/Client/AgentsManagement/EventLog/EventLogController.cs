@@ -1,6 +1,5 @@
 using CalnoRix.Collections;
 using ZalriVio.ConfigurationModels.Models.AgentEventLogSettings;
-using CalnoRix.ZalriVio.Client.AgentsManagement.Extensions;
 using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Common;
@@ -168,19 +167,19 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.EventLog {
 
         internal static global::ZalriVio.Common.Enums.EventLogLevel ToEventLogLevel(paEventLogEntryType entryType) {
             switch (entryType) {
-                case paEventLogEntryType.EventLogEntryType_Information:
+                case paEventLogEntryType.Information:
                     return global::ZalriVio.Common.Enums.EventLogLevel.Information;
-                case paEventLogEntryType.EventLogEntryType_Warning:
+                case paEventLogEntryType.Warning:
                     return global::ZalriVio.Common.Enums.EventLogLevel.Warning;
-                case paEventLogEntryType.EventLogEntryType_Error:
+                case paEventLogEntryType.Error:
                     return global::ZalriVio.Common.Enums.EventLogLevel.Error;
-                case paEventLogEntryType.EventLogEntryType_SuccessAudit:
+                case paEventLogEntryType.SuccessAudit:
                     return global::ZalriVio.Common.Enums.EventLogLevel.SuccessAudit;
-                case paEventLogEntryType.EventLogEntryType_FailureAudit:
+                case paEventLogEntryType.FailureAudit:
                     return global::ZalriVio.Common.Enums.EventLogLevel.FailureAudit;
-                case paEventLogEntryType.EventLogEntryType_Critical:
+                case paEventLogEntryType.Critical:
                     return global::ZalriVio.Common.Enums.EventLogLevel.Critical;
-                case paEventLogEntryType.EventLogEntryType_Verbose:
+                case paEventLogEntryType.Verbose:
                     return global::ZalriVio.Common.Enums.EventLogLevel.Verbose;
                 // Any unmapped entry type becomes None. A rule listing specific levels then does
                 // not match it.
@@ -293,29 +292,29 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.EventLog {
                 // record goes on to the noisy-event check.
                 if (item.Properties["EntryType"].Value is paEventLogEntryType entryType) {
                     switch (entryType) {
-                        case paEventLogEntryType.EventLogEntryType_Error:
+                        case paEventLogEntryType.Error:
                             if (!agentEventLogSettings.SendErrorEvents) {
                                 return true;
                             }
                             break;
-                        case paEventLogEntryType.EventLogEntryType_Warning:
+                        case paEventLogEntryType.Warning:
                             if (!agentEventLogSettings.SendWarningEvents) {
                                 return true;
                             }
                             break;
-                        case paEventLogEntryType.EventLogEntryType_FailureAudit:
+                        case paEventLogEntryType.FailureAudit:
                             // When collection rules are enabled, failure audits always get past
                             // this check and are left to the rules and Settings.Match.
                             if (!(agentEventLogSettings.CollectionSettings?.IsEnabled ?? false) && !agentEventLogSettings.SendAuditFailureEvents) {
                                 return true;
                             }
                             break;
-                        case paEventLogEntryType.EventLogEntryType_Critical:
+                        case paEventLogEntryType.Critical:
                             if (!agentEventLogSettings.SendCriticalEvents) {
                                 return true;
                             }
                             break;
-                        case paEventLogEntryType.EventLogEntryType_Verbose:
+                        case paEventLogEntryType.Verbose:
                             if (!agentEventLogSettings.SendVerboseEvents) {
                                 return true;
                             }

@@ -33,12 +33,12 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
 
         }
 
-        public override global::ZalriVio.Common.Enums.ComputerType ComputerType
+        public override ComputerType ComputerType
         {
             get
             {
                 // This value is the only behaviour this class adds over MachineSourceEventHandler.
-                return global::ZalriVio.Common.Enums.ComputerType.LINUX;
+                return ComputerType.Linux;
             }
         }
     }
