@@ -28,7 +28,7 @@ namespace FolderTreeSync
         {
             if (record != null)
             {
-                if (record.EntityType == eEntityType.Hosts && atomic == eEntityType.Node)
+                if (record.EntityType == eEntityType.Hosts && atomic == eEntityType.Association)
                 {
                     return true;
                 }
@@ -72,7 +72,7 @@ namespace FolderTreeSync
             if (node2ids.Count > 0)
             {
                 remoteRelation.Nodes2IDs = node2ids;
-                remoteRelation.InputEntityType = eEntityType.Node;
+                remoteRelation.InputEntityType = eEntityType.Association;
             }
 
             return remoteRelation;

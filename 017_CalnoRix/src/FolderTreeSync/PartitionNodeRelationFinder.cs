@@ -34,7 +34,7 @@ namespace FolderTreeSync
         {
             if (record != null)
             {
-                if (record.EntityType == eEntityType.Folder && atomic == eEntityType.XenDesktopComputer)
+                if (record.EntityType == eEntityType.Folder && atomic == eEntityType.Machine)
                 {
                     return true;
                 }
@@ -52,7 +52,7 @@ namespace FolderTreeSync
             
             RemoteRelation remoteRelation = new RemoteRelation
             {
-                InputEntityType = eEntityType.XenDesktopComputer,
+                InputEntityType = eEntityType.Machine,
                 Nodes2IDs = new Dictionary<string, List<string>>()
             };
 
@@ -63,7 +63,7 @@ namespace FolderTreeSync
 
             // Each result pairs a machine identifier (Key) with its owning node (Value); flexible
             // IP matching is requested.
-            foreach (var x in _entityToNodeQueryExecutor.QueryEntityToNodeAllocation(ipList , flexIpMatching: true))
+            foreach (var x in _entityToNodeQueryExecutor.QueryEntityToNodeAllocation(ipList , isMachineQuery: true))
             {
                 // Machines owned by the local node are skipped, comparing node ids without regard
                 // to case, so only remote nodes appear.

@@ -146,7 +146,7 @@ namespace FolderTreeSync
                 {
                     Success = false,
                     Error = "Node " + request.NodeId + " was not found in cluster",
-                    ErrorCode = (int)WebSocketAPIErrorCode.QueryFailed
+                    ErrorCode = (int)SolveMonitorErrorCode.NodeWasNotFoundInCluster
                 };
             }
 

@@ -26,7 +26,7 @@ namespace FolderTreeSync
         {
             if (record != null)
             {
-                if (record.EntityType == eEntityType.VDisk && atomic == eEntityType.Node)
+                if (record.EntityType == eEntityType.VDisk && atomic == eEntityType.Association)
                 {
                     return true;
                 }
@@ -71,7 +71,7 @@ namespace FolderTreeSync
             if (node2ids.Count > 0)
             {
                 remoteRelation.Nodes2IDs = node2ids;
-                remoteRelation.InputEntityType = eEntityType.Node;
+                remoteRelation.InputEntityType = eEntityType.Association;
             }
 
             return remoteRelation;

@@ -24,7 +24,7 @@ namespace FolderTreeSync
         {
             if (record != null)
             {
-                if (record.EntityType == eEntityType.XenDesktopSession && atomic == eEntityType.XenDesktopSACSite)
+                if (record.EntityType == eEntityType.XDSession && atomic == eEntityType.Session)
                 {
                     return true;
                 }
@@ -61,7 +61,7 @@ namespace FolderTreeSync
                 if (node2ids.Count > 0)
                 {
                     remoteRelation.Nodes2IDs = node2ids;
-                    remoteRelation.InputEntityType = eEntityType.XenDesktopSACSite;
+                    remoteRelation.InputEntityType = eEntityType.Session;
                 }
             }
 
