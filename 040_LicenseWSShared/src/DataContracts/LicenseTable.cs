@@ -17,6 +17,14 @@ namespace License.WS.Shared.DataContracts
         public string LicenseTableVersion { get; set; }
 
         public List<LicenseRow> Licenses { get; set; }
+
+        /// <summary>
+        /// Goes through the object encryptor, whose stand-in here always refuses.
+        /// </summary>
+        public string EncryptTable()
+        {
+            return libCalnoRixCommon.CalnoRix.Crypto.sxObjectEncryptor.EncryptObj(this);
+        }
     }
 
     [Serializable]

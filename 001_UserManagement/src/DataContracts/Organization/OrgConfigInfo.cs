@@ -29,6 +29,9 @@ namespace UserManagement.DataContracts.Organization
         public string LDSName { get; set; }
 
         [DataMember]
+        public string Region { get; set; }
+
+        [DataMember]
         public string PreferredServerUrl { get; set; }
 
         [DataMember]

@@ -301,6 +301,22 @@ namespace CalnoRix.ZalriVio.Client
 		public ICopBackupAndZipConfigurationComponent CopBackupAndZipConfigurationComponent => copBackupAndZipConfigurationComponent;
 		public IUploaderSettingsComponent UploaderSettingsComponent => uploaderSettingsComponent;
 		public IAgentEventLogSettingsComponent AgentEventLogSettingsComponent => agentEventLogSettingsComponent;
+		public IAgentActiveAppSettingsComponent AgentActiveAppSettingsComponent => agentActiveAppSettingsComponent;
+		public IAgentAppLoadTimeSettingsComponent AgentAppLoadTimeSettingsComponent => agentAppLoadTimeSettingsComponent;
+		public IAgentBrowserUrlsSettingsComponent AgentBrowserUrlsSettingsComponent => agentBrowserUrlsSettingsComponent;
+		public ConfigurationAdapter<PublicConfiguration> ConfigurationAdapter => publicConfigurationAdapter;
+		public ConfigurationAdapter<CommonConfiguration> CommonConfigurationAdapter => commonConfigurationAdapter;
+		public ICorePublicConfigurationComponentManager CoreConfigurationComponentManager => coreConfigurationComponentManager;
+		public ICoreCommonConfigurationComponentManager CoreCommonConfigurationComponentManager => coreCommonConfigurationComponentManager;
+		public ICorePublicConfigurationSyncLoop CoreConfigurationSyncLoop => corePublicConfigurationSyncLoop;
+		public IWriteCoreConfigurationClient WriteCoreConfigurationClient => writeCoreConfigurationClient;
+		public IReadCorePublicConfigurationClient ReadCoreConfigurationClient => readCorePublicConfigurationClient;
+		public IReadCoreCommonConfigurationClient ReadCoreCommonConfigurationClient => readCoreCommonConfigurationClient;
+		/// <summary>
+		/// The public configuration the public configuration manager holds; null before one is loaded.
+		/// </summary>
+		public PublicConfiguration CurrentPublicConfiguration => publicConfigurationManager.PublicConfig;
+		public bool IsCloudConfigured => CurrentPublicConfiguration != null;
 		/// <summary>
 		/// Whether the private configuration asks to remove a computer from the tree once its agent is uninstalled.
 		/// </summary>

@@ -38,7 +38,7 @@ namespace CalnoRix.ZalriVio.Client
             // create paint descriptor
             __paintStyle = new CounterPaintStyle();
             __paintStyle.CounterName = CounterName;
-            __paintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.SeverityValue;
+            __paintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.CurrentValue;
         
             __paintStyle.DisplayType = CalnoRix.ZalriVio.eCounterDisplayType.bar_horizontal_simple;
             __paintStyle.MaxScale = 5;
@@ -50,14 +50,14 @@ namespace CalnoRix.ZalriVio.Client
             stressDescriptor = new CounterStressDescriptor()
             {
                 CounterName = this.CounterName,
-                SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.SeverityValue              
+                SeverityBy = global::ZalriVio.Common.Enums.CounterProperties.CurrentValue              
             };
             stressDescriptor.HighValue = new CounterThresholdDescriptor(){Enabled = true, Threshold = 4};
             stressDescriptor.MidValue = new CounterThresholdDescriptor() { Enabled = true, Threshold = 2 };
-            stressDescriptor.ErrStressLevel = global::ZalriVio.Common.Enums.CounterErrorStressLevel.High;
+            stressDescriptor.ErrStressLevel = global::ZalriVio.Common.Enums.CounterErrorStressLevel.HighStress;
 
             // Starts at NONE, which maps to 1, the bottom of the 1 to 5 bar.
-            Update(CalnoRix.Common.eRecordSeverityLevel.NONE); //starting from start
+            Update(CalnoRix.Common.eRecordSeverityLevel.None); //starting from start
             // Set after Update so the scale stays at 5 whatever Update did to it.
             this.MaxScale = 5;
         }
@@ -66,13 +66,13 @@ namespace CalnoRix.ZalriVio.Client
         {
             return new CounterConfig()
             {
-                DisplayValue = global::ZalriVio.Common.Enums.CounterProperties.SeverityValue,
+                DisplayValue = global::ZalriVio.Common.Enums.CounterProperties.CurrentValue,
                 eType = CalnoRix.ZalriVio.eCounterDisplayType.bar_horizontal_simple,
                 iMaxScale = 5,
                 iMinScale = 5,
                 SeverityHighValue = 4,
                 SeverityMidValue = 2,
-                SeverityValue = global::ZalriVio.Common.Enums.CounterProperties.SeverityValue,
+                SeverityValue = global::ZalriVio.Common.Enums.CounterProperties.CurrentValue,
                 NumberFormat = ""
             };
         }
@@ -106,15 +106,15 @@ namespace CalnoRix.ZalriVio.Client
         {
             switch (severity)
             {
-                case CalnoRix.Common.eRecordSeverityLevel.NONE:
+                case CalnoRix.Common.eRecordSeverityLevel.None:
                     return 1;
-                case CalnoRix.Common.eRecordSeverityLevel.LOW:
+                case CalnoRix.Common.eRecordSeverityLevel.Low:
                     return 2;
-                case CalnoRix.Common.eRecordSeverityLevel.MEDIUM:
+                case CalnoRix.Common.eRecordSeverityLevel.Medium:
                     return 3;
-                case CalnoRix.Common.eRecordSeverityLevel.HIGH:
+                case CalnoRix.Common.eRecordSeverityLevel.High:
                     return 4;
-                case CalnoRix.Common.eRecordSeverityLevel.CRITICAL:
+                case CalnoRix.Common.eRecordSeverityLevel.Critical:
                     return 5;
             }
             return 1;
@@ -127,15 +127,15 @@ namespace CalnoRix.ZalriVio.Client
         {
             switch (eRecordSeverityLevel)
             {
-                case CalnoRix.Common.eRecordSeverityLevel.NONE:
+                case CalnoRix.Common.eRecordSeverityLevel.None:
                     return "None";
-                case CalnoRix.Common.eRecordSeverityLevel.LOW:
+                case CalnoRix.Common.eRecordSeverityLevel.Low:
                     return "Low";
-                case CalnoRix.Common.eRecordSeverityLevel.MEDIUM:
+                case CalnoRix.Common.eRecordSeverityLevel.Medium:
                     return "Medium";
-                case CalnoRix.Common.eRecordSeverityLevel.HIGH:
+                case CalnoRix.Common.eRecordSeverityLevel.High:
                     return "High";
-                case CalnoRix.Common.eRecordSeverityLevel.CRITICAL:
+                case CalnoRix.Common.eRecordSeverityLevel.Critical:
                     return "Critical";
             }
 
@@ -150,16 +150,16 @@ namespace CalnoRix.ZalriVio.Client
                 // numeric values for the cases to match.
                 switch ((CalnoRix.Common.eRecordSeverityLevel)this.fCurrentValue)
                 {
-                    case CalnoRix.Common.eRecordSeverityLevel.NONE:
-                        return CalnoRix.Common.eSeverityLevel.Ok;
+                    case CalnoRix.Common.eRecordSeverityLevel.None:
+                        return CalnoRix.Common.eSeverityLevel.Normal;
 
-                    case CalnoRix.Common.eRecordSeverityLevel.LOW:
-                    case CalnoRix.Common.eRecordSeverityLevel.MEDIUM:
+                    case CalnoRix.Common.eRecordSeverityLevel.Low:
+                    case CalnoRix.Common.eRecordSeverityLevel.Medium:
                         return CalnoRix.Common.eSeverityLevel.Warning;
                     
-                    case CalnoRix.Common.eRecordSeverityLevel.HIGH:
-                    case CalnoRix.Common.eRecordSeverityLevel.CRITICAL:
-                        return CalnoRix.Common.eSeverityLevel.Alert;
+                    case CalnoRix.Common.eRecordSeverityLevel.High:
+                    case CalnoRix.Common.eRecordSeverityLevel.Critical:
+                        return CalnoRix.Common.eSeverityLevel.Error;
                 }
 
                 // Values outside the listed cases give None rather than Ok.

@@ -81,11 +81,11 @@ namespace CalnoRix.ZalriVio.Client.LicenseManager
             switch (licenseType)
             {
                 case eLicenseType.Concurrent:
-                    return eLicenseClass.Corporate;
-                case eLicenseType.Named:
-                    return eLicenseClass.SMB;
+                    return eLicenseClass.E;
+                case eLicenseType.NamedUsers:
+                    return eLicenseClass.C;
                 default:
-                    return eLicenseClass.Corporate;
+                    return eLicenseClass.E;
             }
         }
 
@@ -109,13 +109,13 @@ namespace CalnoRix.ZalriVio.Client.LicenseManager
             {
                 List<LicensePlan> packages = new List<LicensePlan>()
                 {
-                    new LicensePlan { ClassType = eLicenseClass.Basic, SessionLimit = 5, DisplayName = "ZalriVio Basic" },
-                    new LicensePlan { ClassType = eLicenseClass.Pro100, SessionLimit = 100, DisplayName = "ZalriVio Pro100" },
-                    new LicensePlan { ClassType = eLicenseClass.SMB, SessionLimit = 250, DisplayName = "ZalriVio SMB" },
-                    new LicensePlan { ClassType = eLicenseClass.Enterprise, SessionLimit = 500, DisplayName = "ZalriVio Enterprise" },
-                    new LicensePlan { ClassType = eLicenseClass.Corporate, SessionLimit = 1000, DisplayName = "ZalriVio Corporate" },
+                    new LicensePlan { ClassType = eLicenseClass.A, SessionLimit = 5, DisplayName = "ZalriVio Basic" },
+                    new LicensePlan { ClassType = eLicenseClass.B, SessionLimit = 100, DisplayName = "ZalriVio Pro100" },
+                    new LicensePlan { ClassType = eLicenseClass.C, SessionLimit = 250, DisplayName = "ZalriVio SMB" },
+                    new LicensePlan { ClassType = eLicenseClass.D, SessionLimit = 500, DisplayName = "ZalriVio Enterprise" },
+                    new LicensePlan { ClassType = eLicenseClass.E, SessionLimit = 1000, DisplayName = "ZalriVio Corporate" },
                     //USING MaxValue BECAUSE GOLD IS UNLIMITED BUT WE CANNOT PUT 0.
-                    new LicensePlan { ClassType = eLicenseClass.Gold, SessionLimit = int.MaxValue, DisplayName = "ZalriVio Gold" }
+                    new LicensePlan { ClassType = eLicenseClass.F, SessionLimit = int.MaxValue, DisplayName = "ZalriVio Gold" }
                 };
                 return packages;
             }
