@@ -244,69 +244,69 @@ namespace CalnoRix.ZalriVio.Client
                 RecordSeverityNotificationSettings records = new RecordSeverityNotificationSettings()
                 {
                     Name = "Computers",
-                    RecordCode = (long)paRecordCodeTypes.rcComputer,
-                    NotificationStressLevel = (int)paItemSeverityLevel.islWarning
+                    RecordCode = (long)eEntityType.Machine,
+                    NotificationStressLevel = 4
                 };
 
                 RecordSeverityNotificationSettings sessions = new RecordSeverityNotificationSettings()
                 {
                     Name = "Sessions",
-                    NotificationStressLevel = (int)paItemSeverityLevel.islUnknown,
-                    RecordCode = (long)paRecordCodeTypes.rcSession,
+                    NotificationStressLevel = -1,
+                    RecordCode = (long)eEntityType.Session,
                 };
                 RecordSeverityNotificationSettings processes = new RecordSeverityNotificationSettings()
                 {
                     Name = "Processes",
-                    NotificationStressLevel = (int)paItemSeverityLevel.islUnknown,
-                    RecordCode = (long)paRecordCodeTypes.rcProcess,
+                    NotificationStressLevel = -1,
+                    RecordCode = (long)eEntityType.Process,
                 };
                 RecordSeverityNotificationSettings accounts = new RecordSeverityNotificationSettings()
                 {
                     Name = "Accounts",
-                    NotificationStressLevel = (int)paItemSeverityLevel.islUnknown,
-                    RecordCode = (long)paRecordCodeTypes.rcAccount,
+                    NotificationStressLevel = -1,
+                    RecordCode = (long)eEntityType.Account,
                 };
                 RecordSeverityNotificationSettings processGroups = new RecordSeverityNotificationSettings()
                 {
                     Name = "ProcessGroups",
-                    NotificationStressLevel = (int)paItemSeverityLevel.islUnknown,
-                    RecordCode = (long)paRecordCodeTypes.rcProcessGroup,
+                    NotificationStressLevel = -1,
+                    RecordCode = (long)eEntityType.ProcessGroup,
                 };
                 RecordSeverityNotificationSettings folders = new RecordSeverityNotificationSettings()
                 {
                     Name = "Folders",
-                    NotificationStressLevel = (int)paItemSeverityLevel.islUnknown,
-                    RecordCode = (long)paRecordCodeTypes.rcFolder,
+                    NotificationStressLevel = -1,
+                    RecordCode = (long)eEntityType.Folder,
                 };
                 RecordSeverityNotificationSettings hosts = new RecordSeverityNotificationSettings()
                 {
                     Name = "Hosts",
-                    NotificationStressLevel = (int)paItemSeverityLevel.islUnknown,
-                    RecordCode = (long)paRecordCodeTypes.rcHost,
+                    NotificationStressLevel = -1,
+                    RecordCode = (long)eEntityType.Hosts,
                 };
                 RecordSeverityNotificationSettings datastores = new RecordSeverityNotificationSettings()
                 {
                     Name = "Datastores",
-                    NotificationStressLevel = (int)paItemSeverityLevel.islUnknown,
-                    RecordCode = (long)paRecordCodeTypes.rcDatastore,
+                    NotificationStressLevel = -1,
+                    RecordCode = (long)eEntityType.Datastore,
                 };
                 RecordSeverityNotificationSettings datastoresOnHosts = new RecordSeverityNotificationSettings()
                 {
                     Name = "Datastores on Hosts",
-                    NotificationStressLevel = (int)paItemSeverityLevel.islUnknown,
-                    RecordCode = (long)paRecordCodeTypes.rcDatastoreOnHost,
+                    NotificationStressLevel = -1,
+                    RecordCode = (long)eEntityType.DSHA,
                 };
                 RecordSeverityNotificationSettings vdisks = new RecordSeverityNotificationSettings()
                 {
                     Name = "vDisks",
-                    NotificationStressLevel = (int)paItemSeverityLevel.islUnknown,
-                    RecordCode = (long)paRecordCodeTypes.rcDisk,
+                    NotificationStressLevel = -1,
+                    RecordCode = (long)eEntityType.VDisk,
                 };
                 RecordSeverityNotificationSettings logicalDisks = new RecordSeverityNotificationSettings()
                 {
                     Name = "LogicalDisks",
-                    NotificationStressLevel = (int)paItemSeverityLevel.islUnknown,
-                    RecordCode = (long)paRecordCodeTypes.rcLogicalDisk,
+                    NotificationStressLevel = -1,
+                    RecordCode = (long)eEntityType.LogicalDisk,
                 };
 
                 settings.Add(records);
