@@ -17,6 +17,7 @@ using CalnoRix.ZalriVio.Client.WcfClientProxy;
 using CalnoRix.ZalriVio.Client.WcfMonitor.Contracts;
 using CalnoRix.ZalriVio.Client.WcfMonitor.Server;
 using CalnoRix.ZalriVio.Common;
+using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.Incidents.ConfigurationMapper.CustomLocationMapper;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.Services;
@@ -308,6 +309,18 @@ public partial class ServiceMonitorListener : IDisposable
         return new AssignedSourcesResponse
         {
             Sources = sources
+        };
+    }
+
+    /// <summary>
+    /// One AssignedSources row: its Node field names the monitor, its SourceId field the source.
+    /// </summary>
+    private static AssignedSourceInfo CreateAssignedSourceInfo(ZalriVioRecordData row)
+    {
+        return new AssignedSourceInfo
+        {
+            MonitorGuidId = row.Properties["Node"].Value.ToString(),
+            SourceGuid = row.Properties["SourceId"].Value.ToString()
         };
     }
 }
