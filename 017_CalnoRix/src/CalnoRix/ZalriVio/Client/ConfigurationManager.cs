@@ -325,6 +325,14 @@ namespace CalnoRix.ZalriVio.Client
 			return PrivateConfig.RemoveAfterUninstallArgs.RemoveAfterUninstall;
 		}
 
+		/// <summary>
+		/// The private configuration's own agent advanced settings, not a copy.
+		/// </summary>
+		public AgentAdvancedSettings GetAgentAdvanceSettings()
+		{
+			return PrivateConfig.AgentAdvancedSettings;
+		}
+
 		public void SavePrivateConfiguration()
 		{
 			PrivateConfig.Save();
