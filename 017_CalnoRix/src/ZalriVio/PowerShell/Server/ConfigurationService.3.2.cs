@@ -18,6 +18,7 @@ using ZalriVio.ConfigurationModels.Models.Triggers;
 using ZalriVio.PowerShell.Configuration;
 using CalnoRix.ZalriVio.Incidents;
 using CalnoRix.ZalriVio.Client.Incidents;
+using CalnoRix.ZalriVio.CmdletIncidentsClient;
 using CalnoRix.ZalriVio.CoreComponents;
 using ZalriVio.PowerShell.Common.Contract.Triggers.Schedules.Data;
 using TriggerAction = ZalriVio.PowerShell.Common.Contract.Triggers.Data.TriggerAction;

@@ -1,11 +1,14 @@
 namespace ZalriVio.PowerShell.Server
 {
+   using ZalriVio.Configuration.Models.EucConnections;
    using ZalriVio.ConfigurationModels.Models.AgentEventLogSettings;
+   using ZalriVio.PowerShell.Common.Contract.AzureConnectionSettingsCollection;
    using ZalriVio.PowerShell.Common.Contract.CloudConnection.Data;
    using Auditing;
    using Auditing.Interfaces;
    using ZalriVio.PowerShell.Common.Contract.EucConnection.HorizonPod;
    using ZalriVio.PowerShell.Common.Contract.GPUMonitoring;
+   using Calnorix.ZalriVio.Master.CafSessionMetadata;
    using System;
    using System.Collections;
    using System.Collections.Generic;
@@ -18,12 +21,24 @@ namespace ZalriVio.PowerShell.Server
 
    using ZalriVio.Common.Enums;
    using ZalriVio.ConfigurationModels.Models;
+   using ZalriVio.Core.Arch.DependencyInjection.Implementations;
+   using ZalriVio.Timer;
 
+   using CalnoRix.ZalriVio.Master.Client.Dispatching;
 
    using ZalriVio.PowerShell.Common.Contract;
    using ZalriVio.PowerShell.Common.Contract.CloudConnection;
    using ZalriVio.PowerShell.Common.Contract.EventLog;
    using ZalriVio.PowerShell.Common.Contract.EventLog.Data;
+   using ZalriVio.PowerShell.Common.Contract.FileSystemRedirectors;
+   using ZalriVio.PowerShell.Common.Contract.LicenseStore;
+   using ZalriVio.PowerShell.Common.Contract.PoolLogonLimit;
+   using ZalriVio.PowerShell.Common.Contract.RemotePingSettings;
+   using ZalriVio.PowerShell.Common.Contract.RemotingPortsUsage;
+   using ZalriVio.PowerShell.Common.Contract.UserConsentPortal;
+   using ZalriVio.PowerShell.Server.UserResourcesAuditing;
+   using ZalriVio.Propel.Abstraction.Content;
+   using ZalriVio.Propel.Abstraction.Graph;
 
 
    using global::LibUserManagement;
@@ -34,34 +49,104 @@ namespace ZalriVio.PowerShell.Server
 
    using Polly;
 
+   using CalnoRix.ZalriVio.AgentPackaging;
    using CalnoRix.ZalriVio.Client;
+   using CalnoRix.ZalriVio.Client.AWSCustomMetrics;
+   using CalnoRix.ZalriVio.Client.CitrixPrizmBridge;
    using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
+   using CalnoRix.ZalriVio.Client.ZalriVioLimits;
+   using CalnoRix.ZalriVio.Client.CustomMetricsRules;
+   using CalnoRix.ZalriVio.Client.CustomMetricsRules.GoldenMetric;
+   using CalnoRix.ZalriVio.Client.EmailNotificationSettingData;
+   using CalnoRix.ZalriVio.Client.ExternalData.ZalriVioDC;
    using CalnoRix.ZalriVio.Client.Folders;
+   using CalnoRix.ZalriVio.Client.GlobalConfidentialSettings;
+   using CalnoRix.ZalriVio.Client.GoldenMetrics;
    using CalnoRix.ZalriVio.Client.Records;
    using CalnoRix.ZalriVio.Client.Records.Azure;
+   using CalnoRix.ZalriVio.Client.Records.CitrixPrizmBridge;
+   using CalnoRix.ZalriVio.Client.Records.ConnectionGateway;
+   using CalnoRix.ZalriVio.Client.Records.ConnectionGateway.Enum;
+   using CalnoRix.ZalriVio.Client.Records.Eco;
+   using CalnoRix.ZalriVio.Client.Records.EmailNotification;
+   using CalnoRix.ZalriVio.Client.Records.Github;
+   using CalnoRix.ZalriVio.Client.Records.JiraIntegration;
+   using CalnoRix.ZalriVio.Client.Records.MyAssist;
    using CalnoRix.ZalriVio.Client.Records.Office365;
+   using CalnoRix.ZalriVio.Client.Records.Okta;
+   using CalnoRix.ZalriVio.Client.Records.PowerShellService;
+   using CalnoRix.ZalriVio.Client.Records.SetupInfo;
+   using CalnoRix.ZalriVio.Client.Records.SetupInfo.UserConsentEmail;
+   using CalnoRix.ZalriVio.Client.Records.SyslogDestination;
+   using CalnoRix.ZalriVio.Client.Records.Syslogs;
    using CalnoRix.ZalriVio.Client.Records.XenDesktop;
+   using CalnoRix.ZalriVio.Client.Tenancy;
+   using CalnoRix.ZalriVio.Client.UserConsentPortal;
    using CalnoRix.ZalriVio.Configuration;
    using CalnoRix.ZalriVio.CoreComponents;
+   using CalnoRix.ZalriVio.DIContainerServices;
+   using CalnoRix.ZalriVio.ExternalConfiguration;
+   using CalnoRix.ZalriVio.GodModeSettings;
+   using CalnoRix.ZalriVio.ManageDataCollectionWindow.Models.DwaaSAudit;
+   using CalnoRix.ZalriVio.Master.Client.Dispatching.ConnectionBrokering.VdiUnifier;
    using CalnoRix.ZalriVio.MasterService;
    using CalnoRix.Configuration;
    using CalnoRix.ZalriVio.Azure;
 
+   using Auditing.WorkflowTasks;
 
    using ZalriVio.Auditing;
    using ZalriVio.Auditing.Interfaces;
    using ZalriVio.Common;
+   using ZalriVio.Common.EventHub;
    using ZalriVio.Common.Extensions;
+   using ZalriVio.Common.OsProfile;
    using ZalriVio.ConfigurationModels;
    using ZalriVio.Core;
+   using ZalriVio.DWaaS.Business.BusinessRules;
+   using ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService;
+   using ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models;
+   using ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models.ContextMaps;
+   using ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models.Records;
+   using ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models.Records.Entities;
+   using ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models.Records.Entities.BasicRequests;
+   using ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models.Records.Interfaces;
+   using ZalriVio.DWaaS.Business.BusinessRules.DebugMechanism;
+   using ZalriVio.LicenseStore;
    using ZalriVio.PowerShell.Common;
+   using ZalriVio.PowerShell.Common.Contract.AgentFolder;
+   using ZalriVio.PowerShell.Common.Contract.AthenaComponents;
+   using ZalriVio.PowerShell.Common.Contract.BlackList;
+   using ZalriVio.PowerShell.Common.Contract.DesktopShield.DesktopShieldConfig;
+   using ZalriVio.PowerShell.Common.Contract.DriversHotListSettings;
+   using ZalriVio.PowerShell.Common.Contract.ExportWizard.Requests;
+   using ZalriVio.PowerShell.Common.Contract.HorizonConnection;
+   using ZalriVio.PowerShell.Common.Contract.LogonProfileTimes;
+   using ZalriVio.PowerShell.Common.Contract.ManageAgentsWindow;
+   using ZalriVio.PowerShell.Common.Contract.ManageDataCollectionWindow;
+   using ZalriVio.PowerShell.Common.Contract.ManageDataCollectionWindow.Audit;
+   using ZalriVio.PowerShell.Common.Contract.ManageDataCollectionWindow.Files;
+   using ZalriVio.PowerShell.Common.Contract.ManageDataCollectionWindow.Templates;
+   using ZalriVio.PowerShell.Common.Contract.MetricMap;
+   using ZalriVio.PowerShell.Common.Contract.PowerIntegration;
+   using ZalriVio.PowerShell.Common.Contract.ProcessGuard;
+   using ZalriVio.PowerShell.Common.Contract.SAML;
+   using ZalriVio.PowerShell.Common.Contract.SysInternal;
+   using ZalriVio.PowerShell.Common.Contract.TenantOwnership;
+   using ZalriVio.PowerShell.Common.Contract.UnifiedCustomMetricRuleSettings;
    using ZalriVio.PowerShell.Configuration;
+   using ZalriVio.PowerShell.Growl;
+   using ZalriVio.PowerShell.ProcessMonitoring;
+   using ZalriVio.PrismBridge.Configuration.Dal;
+   using ZalriVio.ProcessGuard;
 
    using paClient.Core.Artifactory;
    using paCommon.Core.SCOM;
    using paCommon.UserManagement.Core;
    using paCommon.UserManagement.Core.Auditing;
    using paCommon.UserManagement.Core.Authentication;
+   using CalnoRix.SSO.CredentialsResolution;
+   using CalnoRix.SSO.Logic;
 
    public partial class ConfigurationService : SecuredBasePowerShellService<ZalriVio.PowerShell.Configuration.IConfigurationService>
    {

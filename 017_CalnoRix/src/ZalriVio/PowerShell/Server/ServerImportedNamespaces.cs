@@ -1,5 +1,5 @@
-// Namespaces that the PowerShell server's files import (configuration service parts, monitor setup, triggers)
-// but none of whose classes they use: declared so that those imports resolve.
+// Namespaces that the PowerShell server's files (and a few of the engine's) import but none of whose classes
+// they use: declared so that those imports resolve.
 namespace CalnoRix.Core.CalnoRix.Crypto.KeyChain.Desktop
 {
 }
@@ -301,5 +301,443 @@ namespace ZalriVio.PowerShell.Common.Service
 {
 }
 namespace ZalriVio.PowerShell.Common.Contract.IncidentTrigger
+{
+}
+namespace Auditing.WorkflowTasks
+{
+}
+namespace CalnoRix.Core.CalnoRix.ConfigurationItems
+{
+}
+namespace CalnoRix.DS.Domains
+{
+}
+namespace CalnoRix.SSO.CredentialsResolution
+{
+}
+namespace CalnoRix.SSO.Logic
+{
+}
+namespace CalnoRix.UMPrivateCloud.IdentityProvider
+{
+}
+namespace CalnoRix.UMPrivateCloud.IdentityProvider.SCIM
+{
+}
+namespace CalnoRix.ZalriVio.ActiveDirectory.Lib.Exceptions
+{
+}
+namespace CalnoRix.ZalriVio.ActiveDirectory.Lib.Helpers
+{
+}
+namespace CalnoRix.ZalriVio.AgentPackaging
+{
+}
+namespace CalnoRix.ZalriVio.Client.AWSCustomMetrics
+{
+}
+namespace CalnoRix.ZalriVio.Client.BigData
+{
+}
+namespace CalnoRix.ZalriVio.Client.CitrixPrizmBridge
+{
+}
+namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Configuration.AvmConfiguration
+{
+}
+namespace CalnoRix.ZalriVio.Client.CustomMetricsRules
+{
+}
+namespace CalnoRix.ZalriVio.Client.CustomMetricsRules.GoldenMetric
+{
+}
+namespace CalnoRix.ZalriVio.Client.Dispatcher
+{
+}
+namespace CalnoRix.ZalriVio.Client.EmailNotificationSettingData
+{
+}
+namespace CalnoRix.ZalriVio.Client.ExternalData.ZalriVioDC
+{
+}
+namespace CalnoRix.ZalriVio.Client.GlobalConfidentialSettings
+{
+}
+namespace CalnoRix.ZalriVio.Client.GoldenMetrics
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.CitrixPrizmBridge
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.ConnectionGateway
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.ConnectionGateway.Enum
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.Eco
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.EmailNotification
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.Github
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.JiraIntegration
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.MyAssist
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.Okta
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.PowerShellService
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.SetupInfo
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.SetupInfo.UserConsentEmail
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.SyslogDestination
+{
+}
+namespace CalnoRix.ZalriVio.Client.Records.Syslogs
+{
+}
+namespace CalnoRix.ZalriVio.Client.Security.AntiXss
+{
+}
+namespace CalnoRix.ZalriVio.Client.Tenancy
+{
+}
+namespace CalnoRix.ZalriVio.Client.UserConsentPortal
+{
+}
+namespace CalnoRix.ZalriVio.Client.ZalriVioLimits
+{
+}
+namespace CalnoRix.ZalriVio.CmdletIncidentsClient
+{
+}
+namespace CalnoRix.ZalriVio.ConfigurationModels.Models.BusinessIntelligence
+{
+}
+namespace CalnoRix.ZalriVio.CoreAdapter.DependencyManagement
+{
+}
+namespace CalnoRix.ZalriVio.CoreComponents.SecOps
+{
+}
+namespace CalnoRix.ZalriVio.DIContainerServices
+{
+}
+namespace CalnoRix.ZalriVio.ExternalConfiguration
+{
+}
+namespace CalnoRix.ZalriVio.GodModeSettings
+{
+}
+namespace CalnoRix.ZalriVio.I18n
+{
+}
+namespace CalnoRix.ZalriVio.Identity
+{
+}
+namespace CalnoRix.ZalriVio.ManageDataCollectionWindow.Models.DwaaSAudit
+{
+}
+namespace CalnoRix.ZalriVio.Master.Client.Dispatching
+{
+}
+namespace CalnoRix.ZalriVio.Master.Client.Dispatching.ConnectionBrokering.VdiUnifier
+{
+}
+namespace CalnoRix.ZalriVio.MessageBus.Entities
+{
+}
+namespace CalnoRix.ZalriVio.NewModels
+{
+}
+namespace CalnoRix.ZalriVio.Preferences
+{
+}
+namespace CalnoRix.ZalriVio.Realtime
+{
+}
+namespace CalnoRix.ZalriVio.Store.Repisotry
+{
+}
+namespace CalnoRix.ZalriVio.Zenoss
+{
+}
+namespace Calnorix.ZalriVio.Master.CafSessionMetadata
+{
+}
+namespace LightWebSocketClient
+{
+}
+namespace ZalriVio.Client.Base.Builders
+{
+}
+namespace ZalriVio.Common.EventHub
+{
+}
+namespace ZalriVio.Common.OsProfile
+{
+}
+namespace ZalriVio.Configuration.Models.EucConnections
+{
+}
+namespace ZalriVio.ConfigurationModels.Models.EmailServers
+{
+}
+namespace ZalriVio.ConfigurationModels.Models.JsonEmailTemplate
+{
+}
+namespace ZalriVio.ConfigurationModels.Models.Memberships
+{
+}
+namespace ZalriVio.ConfigurationModels.Models.PlatformConnections
+{
+}
+namespace ZalriVio.ConfigurationModels.Models.RichApplication
+{
+}
+namespace ZalriVio.ConfigurationModels.Models.Triggers.RuleConditional
+{
+}
+namespace ZalriVio.ConfigurationModels.Models.Triggers.RuleConditional.Pickers
+{
+}
+namespace ZalriVio.ConfigurationModels.Models.Triggers.TriggerConfigurationModels
+{
+}
+namespace ZalriVio.Core.Arch.DependencyInjection.Implementations
+{
+}
+namespace ZalriVio.DWaaS.Business.BusinessRules
+{
+}
+namespace ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService
+{
+}
+namespace ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models
+{
+}
+namespace ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models.ContextMaps
+{
+}
+namespace ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models.Records
+{
+}
+namespace ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models.Records.Entities
+{
+}
+namespace ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models.Records.Entities.BasicRequests
+{
+}
+namespace ZalriVio.DWaaS.Business.BusinessRules.DataCollectionJobsService.Models.Records.Interfaces
+{
+}
+namespace ZalriVio.DWaaS.Business.BusinessRules.DebugMechanism
+{
+}
+namespace ZalriVio.LicenseStore
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.AgentFolder
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.AthenaComponents
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.AzureConnectionSettingsCollection
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.BlackList
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.CloudConnection.Vendor
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.DesktopShield.DesktopShieldConfig
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.DriversHotListSettings
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.ExportWizard.Requests
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.FileSystemRedirectors
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.Freshservice
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.GpuMonitoring
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.GpuMonitoring.Requests
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.HorizonConnection
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.LicenseStore
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.LogonProfileTimes
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.ManageAgentsWindow
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.ManageDataCollectionWindow
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.ManageDataCollectionWindow.Audit
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.ManageDataCollectionWindow.Files
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.ManageDataCollectionWindow.Templates
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.Memberships
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.MessageBroker
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.MetricMap
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.OauthCredentials
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.PoolLogonLimit
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.PowerIntegration
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.ProcessGuard
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.RemotePingSettings
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.RemotingPortsUsage
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.SAML
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.SiteFolder
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.SysInternal
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.TenantOwnership
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.ThirdPartyLicense.Vendor
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.Triggers.OutpostDumpViewTemplates
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.Triggers.RuleConditional
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.Triggers.RuleConditional.Data.DataModels
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.UnifiedCustomMetricRuleSettings
+{
+}
+namespace ZalriVio.PowerShell.Common.Contract.UserConsentPortal
+{
+}
+namespace ZalriVio.PowerShell.Configuration.ConfigurationContract
+{
+}
+namespace ZalriVio.PowerShell.Configuration.MessageBroker
+{
+}
+namespace ZalriVio.PowerShell.Configuration.MessageBroker.ObjectAdapters
+{
+}
+namespace ZalriVio.PowerShell.Configuration.OauthCredentials
+{
+}
+namespace ZalriVio.PowerShell.Configuration.OauthCredentials.ObjectAdapters
+{
+}
+namespace ZalriVio.PowerShell.Configuration.RemoteDesktops
+{
+}
+namespace ZalriVio.PowerShell.Configuration.SiteFolder
+{
+}
+namespace ZalriVio.PowerShell.Configuration.SmtpRelaySettings
+{
+}
+namespace ZalriVio.PowerShell.Configuration.SmtpRelaySettings.ObjectAdapters
+{
+}
+namespace ZalriVio.PowerShell.Configuration.SupportingConfiguration.CommonWork
+{
+}
+namespace ZalriVio.PowerShell.Growl
+{
+}
+namespace ZalriVio.PowerShell.ProcessMonitoring
+{
+}
+namespace ZalriVio.PowerShell.Server.UserResourcesAuditing
+{
+}
+namespace ZalriVio.PrismBridge.Configuration.Dal
+{
+}
+namespace ZalriVio.ProcessGuard
+{
+}
+namespace ZalriVio.Propel.Abstraction.Content
+{
+}
+namespace ZalriVio.Propel.Abstraction.Graph
+{
+}
+namespace ZalriVio.ServiceDiscovery.MongoDB
+{
+}
+namespace ZalriVio.Timer
+{
+}
+namespace ZalriVio.UserManagement.Contracts.Models.Products
+{
+}
+namespace ZalriVio.UserManagement.Contracts.Shadow
+{
+}
+namespace ZalriVio.UserManagement.Contracts.Shadow.Avm
+{
+}
+namespace ZalriVio.UserManagement.LoginKeyAdapter
+{
+}
+namespace paClient.Resx
+{
+}
+namespace paClientLibrary.Integrations.Zenoss
 {
 }
