@@ -203,7 +203,7 @@ namespace CalnoRix.ZalriVio.Client
                     }
                     HashSet<string> triggerIds = this.triggersManager?.OnRecordUpdated(paRecord);
                     // find the required triggers by the record type
-                    var incidentsParams = this.IncidentsInspector?.OnRecordUpdated(paRecord.Record, triggerIds, continuedIncidentsOfRecord, paRecord.Results.GetUpdatedFields());
+                    var incidentsParams = this.IncidentsInspector?.OnRecordUpdated(paRecord.Record, triggerIds, continuedIncidentsOfRecord, paRecord.Results.GetOldValues());
 
                     if (incidentsParams != null)
                     {
@@ -636,7 +636,7 @@ namespace CalnoRix.ZalriVio.Client
             switch (trigger.TriggerType)
             {
                 // ComputerDownContinuedIncidentsObservation = 12
-                case eIncidentType.ComputerDownContinuedIncident:
+                case eIncidentType.ComputerDown:
                     IConnectionCheckProvider cc = null;
                     var machineRecord = record as paMachineRecord;
                     if (machineRecord != null)
@@ -654,7 +654,7 @@ namespace CalnoRix.ZalriVio.Client
                     incidentObject = continuedComputerDownIncidents.GetOrAdd(record.ID, sIncidentKey,
                                             () => new ComputerDownContinuedIncidentsObservation(this, record, cc, trigger, Props, creationParams.IncidentTaskExecuter, creationParams.RecordGlobalId));
                     break;
-                case eIncidentType.SessionStateChangedContinuedIncident:
+                case eIncidentType.SessionStateChanged:
                     // Unlike the computer-down case, this observation is built before GetOrAdd and
                     // returned even when an entry with the same ID already exists. The caller then
                     // starts observing the new object, not the stored one.
@@ -664,7 +664,7 @@ namespace CalnoRix.ZalriVio.Client
                                     () => incidentObject);
                     break;
                 // ScheduledContinuedIncidents = 26
-                case eIncidentType.ScheduledContinuedIncident:
+                case eIncidentType.Scheduled:
                     // The empty dictionary is only a default. If a "Counters" entry exists but is
                     // not of this dictionary type, the 'as' cast leaves null, and the constructor
                     // receives null.
@@ -696,12 +696,12 @@ namespace CalnoRix.ZalriVio.Client
                     }
                     else
                     {
-                        eRecordSeverityLevel cat = eRecordSeverityLevel.Normal;
+                        eRecordSeverityLevel cat = eRecordSeverityLevel.None;
                         if (Props.TryGetValue("CategoryId", out var catProps))
                         {
                             // This direct cast throws if "CategoryId" holds anything other than an
                             // eRecordSeverityLevel value or its boxed underlying type. When the
-                            // key is absent, the severity stays Normal.
+                            // key is absent, the severity stays None.
                             cat = (eRecordSeverityLevel)catProps;
                         }
                         Dictionary<string, StressedCounterInfo> stressedCounters = new Dictionary<string, StressedCounterInfo>(); //null checked in this function

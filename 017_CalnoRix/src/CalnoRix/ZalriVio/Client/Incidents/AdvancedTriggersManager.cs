@@ -12,6 +12,8 @@ using System.Linq;
 
 namespace CalnoRix.ZalriVio.Client.Incidents
 {
+    // Globals.cs holds another IncidentTriggerCollection in the enclosing namespace; this file uses IcidentsTriggers' one.
+    using IncidentTriggerCollection = CalnoRix.ZalriVio.Client.IcidentsTriggers.IncidentTriggerCollection;
     /// <summary>
     /// Singleton that mirrors advanced incident triggers (those whose config element has
     /// AdvancedTriggerSettings) into the ITriggersManager as observables, keeping them in step with

@@ -15,6 +15,8 @@ using System.Collections.Generic;
 
 namespace CalnoRix.ZalriVio.Client.Incidents
 {
+    // Globals.cs holds another IncidentTriggerCollection in the enclosing namespace; this file uses IcidentsTriggers' one.
+    using IncidentTriggerCollection = CalnoRix.ZalriVio.Client.IcidentsTriggers.IncidentTriggerCollection;
     public abstract class TriggersAlerts
     {
         private paConsoleEngine _consoleEngine;
