@@ -33,6 +33,8 @@ namespace UserManagement.CheckInData
         public int TerminalServerSessions { get; set; }
         public string PrefferedServerAccessError { get; set; }
         public int PrefferedServerAccessErrorCount { get; set; }
+        public string IncidentReporterLastError { get; set; }
+        public int IncidentReporterErrorCount { get; set; }
 
         /// <summary>
         /// Field order here is the wire format; new fields must be appended at the end so older

@@ -769,18 +769,18 @@ namespace FolderTreeSync
         {
             switch (month)
             {
-                case Month.January: return eMonthsFlags.Jan;
-                case Month.February: return eMonthsFlags.Feb;
-                case Month.March: return eMonthsFlags.Mar;
-                case Month.April: return eMonthsFlags.Apr;
+                case Month.January: return eMonthsFlags.January;
+                case Month.February: return eMonthsFlags.February;
+                case Month.March: return eMonthsFlags.March;
+                case Month.April: return eMonthsFlags.April;
                 case Month.May: return eMonthsFlags.May;
-                case Month.June: return eMonthsFlags.Jun;
-                case Month.July: return eMonthsFlags.Jul;
-                case Month.August: return eMonthsFlags.Aug;
-                case Month.September: return eMonthsFlags.Sep;
-                case Month.October: return eMonthsFlags.Oct;
-                case Month.November: return eMonthsFlags.Nov;
-                case Month.December: return eMonthsFlags.Dec;
+                case Month.June: return eMonthsFlags.June;
+                case Month.July: return eMonthsFlags.July;
+                case Month.August: return eMonthsFlags.August;
+                case Month.September: return eMonthsFlags.September;
+                case Month.October: return eMonthsFlags.October;
+                case Month.November: return eMonthsFlags.November;
+                case Month.December: return eMonthsFlags.December;
                 case Month.Last: return eMonthsFlags.Last;
                 default:
                     throw new NotSupportedException($"'{month}' month is not supported");
@@ -798,22 +798,22 @@ namespace FolderTreeSync
 
             // Each flag is tested separately, so the output always runs from January to December,
             // with Last at the end, no matter which order the values were entered in.
-            if (monthsSource.HasFlag(eMonthsFlags.Jan))
+            if (monthsSource.HasFlag(eMonthsFlags.January))
             {
                 monthsTarget.Add(Month.January);
             }
 
-            if (monthsSource.HasFlag(eMonthsFlags.Feb))
+            if (monthsSource.HasFlag(eMonthsFlags.February))
             {
                 monthsTarget.Add(Month.February);
             }
 
-            if (monthsSource.HasFlag(eMonthsFlags.Mar))
+            if (monthsSource.HasFlag(eMonthsFlags.March))
             {
                 monthsTarget.Add(Month.March);
             }
 
-            if (monthsSource.HasFlag(eMonthsFlags.Apr))
+            if (monthsSource.HasFlag(eMonthsFlags.April))
             {
                 monthsTarget.Add(Month.April);
             }
@@ -823,37 +823,37 @@ namespace FolderTreeSync
                 monthsTarget.Add(Month.May);
             }
 
-            if (monthsSource.HasFlag(eMonthsFlags.Jun))
+            if (monthsSource.HasFlag(eMonthsFlags.June))
             {
                 monthsTarget.Add(Month.June);
             }
 
-            if (monthsSource.HasFlag(eMonthsFlags.Jul))
+            if (monthsSource.HasFlag(eMonthsFlags.July))
             {
                 monthsTarget.Add(Month.July);
             }
 
-            if (monthsSource.HasFlag(eMonthsFlags.Aug))
+            if (monthsSource.HasFlag(eMonthsFlags.August))
             {
                 monthsTarget.Add(Month.August);
             }
 
-            if (monthsSource.HasFlag(eMonthsFlags.Sep))
+            if (monthsSource.HasFlag(eMonthsFlags.September))
             {
                 monthsTarget.Add(Month.September);
             }
 
-            if (monthsSource.HasFlag(eMonthsFlags.Oct))
+            if (monthsSource.HasFlag(eMonthsFlags.October))
             {
                 monthsTarget.Add(Month.October);
             }
 
-            if (monthsSource.HasFlag(eMonthsFlags.Nov))
+            if (monthsSource.HasFlag(eMonthsFlags.November))
             {
                 monthsTarget.Add(Month.November);
             }
 
-            if (monthsSource.HasFlag(eMonthsFlags.Dec))
+            if (monthsSource.HasFlag(eMonthsFlags.December))
             {
                 monthsTarget.Add(Month.December);
             }
@@ -903,68 +903,68 @@ namespace FolderTreeSync
         {
             switch (dayOfMonth)
             {
-                case DayOfMonth.Day1:
-                    return eDateInternalFlags.Day1;
-                case DayOfMonth.Day2:
-                    return eDateInternalFlags.Day2;
-                case DayOfMonth.Day3:
-                    return eDateInternalFlags.Day3;
-                case DayOfMonth.Day4:
-                    return eDateInternalFlags.Day4;
-                case DayOfMonth.Day5:
-                    return eDateInternalFlags.Day5;
-                case DayOfMonth.Day6:
-                    return eDateInternalFlags.Day6;
-                case DayOfMonth.Day7:
-                    return eDateInternalFlags.Day7;
-                case DayOfMonth.Day8:
-                    return eDateInternalFlags.Day8;
-                case DayOfMonth.Day9:
-                    return eDateInternalFlags.Day9;
-                case DayOfMonth.Day10:
-                    return eDateInternalFlags.Day10;
-                case DayOfMonth.Day11:
-                    return eDateInternalFlags.Day11;
-                case DayOfMonth.Day12:
-                    return eDateInternalFlags.Day12;
-                case DayOfMonth.Day13:
-                    return eDateInternalFlags.Day13;
-                case DayOfMonth.Day14:
-                    return eDateInternalFlags.Day14;
-                case DayOfMonth.Day15:
-                    return eDateInternalFlags.Day15;
-                case DayOfMonth.Day16:
-                    return eDateInternalFlags.Day16;
-                case DayOfMonth.Day17:
-                    return eDateInternalFlags.Day17;
-                case DayOfMonth.Day18:
-                    return eDateInternalFlags.Day18;
-                case DayOfMonth.Day19:
-                    return eDateInternalFlags.Day19;
-                case DayOfMonth.Day20:
-                    return eDateInternalFlags.Day20;
-                case DayOfMonth.Day21:
-                    return eDateInternalFlags.Day21;
-                case DayOfMonth.Day22:
-                    return eDateInternalFlags.Day22;
-                case DayOfMonth.Day23:
-                    return eDateInternalFlags.Day23;
-                case DayOfMonth.Day24:
-                    return eDateInternalFlags.Day24;
-                case DayOfMonth.Day25:
-                    return eDateInternalFlags.Day25;
-                case DayOfMonth.Day26:
-                    return eDateInternalFlags.Day26;
-                case DayOfMonth.Day27:
-                    return eDateInternalFlags.Day27;
-                case DayOfMonth.Day28:
-                    return eDateInternalFlags.Day28;
-                case DayOfMonth.Day29:
-                    return eDateInternalFlags.Day29;
-                case DayOfMonth.Day30:
-                    return eDateInternalFlags.Day30;
-                case DayOfMonth.Day31:
-                    return eDateInternalFlags.Day31;
+                case DayOfMonth.One:
+                    return eDateInternalFlags.One;
+                case DayOfMonth.Two:
+                    return eDateInternalFlags.Two;
+                case DayOfMonth.Three:
+                    return eDateInternalFlags.Three;
+                case DayOfMonth.Four:
+                    return eDateInternalFlags.Four;
+                case DayOfMonth.Five:
+                    return eDateInternalFlags.Five;
+                case DayOfMonth.Six:
+                    return eDateInternalFlags.Six;
+                case DayOfMonth.Seven:
+                    return eDateInternalFlags.Seven;
+                case DayOfMonth.Eight:
+                    return eDateInternalFlags.Eight;
+                case DayOfMonth.Nine:
+                    return eDateInternalFlags.Nine;
+                case DayOfMonth.Ten:
+                    return eDateInternalFlags.Ten;
+                case DayOfMonth.Eleven:
+                    return eDateInternalFlags.Eleven;
+                case DayOfMonth.Twelve:
+                    return eDateInternalFlags.Twelve;
+                case DayOfMonth.Thirteen:
+                    return eDateInternalFlags.Thirteen;
+                case DayOfMonth.Fourteen:
+                    return eDateInternalFlags.Fourteen;
+                case DayOfMonth.Fifteen:
+                    return eDateInternalFlags.Fifteen;
+                case DayOfMonth.Sixteen:
+                    return eDateInternalFlags.Sixteen;
+                case DayOfMonth.Seventeen:
+                    return eDateInternalFlags.Seventeen;
+                case DayOfMonth.Eighteen:
+                    return eDateInternalFlags.Eighteen;
+                case DayOfMonth.Nineteen:
+                    return eDateInternalFlags.Nineteen;
+                case DayOfMonth.Twenty:
+                    return eDateInternalFlags.Twenty;
+                case DayOfMonth.TwentyOne:
+                    return eDateInternalFlags.TwentyOne;
+                case DayOfMonth.TwentyTwo:
+                    return eDateInternalFlags.TwentyTwo;
+                case DayOfMonth.TwentyThree:
+                    return eDateInternalFlags.TwentyThree;
+                case DayOfMonth.TwentyFour:
+                    return eDateInternalFlags.TwentyFour;
+                case DayOfMonth.TwentyFive:
+                    return eDateInternalFlags.TwentyFive;
+                case DayOfMonth.TwentySix:
+                    return eDateInternalFlags.TwentySix;
+                case DayOfMonth.TwentySeven:
+                    return eDateInternalFlags.TwentySeven;
+                case DayOfMonth.TwentyEight:
+                    return eDateInternalFlags.TwentyEight;
+                case DayOfMonth.TwentyNine:
+                    return eDateInternalFlags.TwentyNine;
+                case DayOfMonth.Thirty:
+                    return eDateInternalFlags.Thirty;
+                case DayOfMonth.ThirtyOne:
+                    return eDateInternalFlags.ThirtyOne;
                 case DayOfMonth.Last:
                     return eDateInternalFlags.Last;
                 default:
@@ -982,159 +982,159 @@ namespace FolderTreeSync
             var dayOfMonthTarget = new List<DayOfMonth>();
 
             // The output runs in day order, with Last at the end, and never holds a duplicate.
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day1))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.One))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day1);
+                dayOfMonthTarget.Add(DayOfMonth.One);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day2))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Two))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day2);
+                dayOfMonthTarget.Add(DayOfMonth.Two);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day3))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Three))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day3);
+                dayOfMonthTarget.Add(DayOfMonth.Three);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day4))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Four))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day4);
+                dayOfMonthTarget.Add(DayOfMonth.Four);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day5))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Five))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day5);
+                dayOfMonthTarget.Add(DayOfMonth.Five);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day6))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Six))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day6);
+                dayOfMonthTarget.Add(DayOfMonth.Six);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day7))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Seven))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day7);
+                dayOfMonthTarget.Add(DayOfMonth.Seven);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day8))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Eight))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day8);
+                dayOfMonthTarget.Add(DayOfMonth.Eight);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day9))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Nine))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day9);
+                dayOfMonthTarget.Add(DayOfMonth.Nine);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day10))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Ten))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day10);
+                dayOfMonthTarget.Add(DayOfMonth.Ten);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day11))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Eleven))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day11);
+                dayOfMonthTarget.Add(DayOfMonth.Eleven);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day12))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Twelve))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day12);
+                dayOfMonthTarget.Add(DayOfMonth.Twelve);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day13))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Thirteen))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day13);
+                dayOfMonthTarget.Add(DayOfMonth.Thirteen);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day14))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Fourteen))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day14);
+                dayOfMonthTarget.Add(DayOfMonth.Fourteen);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day15))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Fifteen))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day15);
+                dayOfMonthTarget.Add(DayOfMonth.Fifteen);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day16))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Sixteen))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day16);
+                dayOfMonthTarget.Add(DayOfMonth.Sixteen);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day17))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Seventeen))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day17);
+                dayOfMonthTarget.Add(DayOfMonth.Seventeen);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day18))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Eighteen))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day18);
+                dayOfMonthTarget.Add(DayOfMonth.Eighteen);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day19))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Nineteen))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day19);
+                dayOfMonthTarget.Add(DayOfMonth.Nineteen);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day20))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Twenty))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day20);
+                dayOfMonthTarget.Add(DayOfMonth.Twenty);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day21))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.TwentyOne))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day21);
+                dayOfMonthTarget.Add(DayOfMonth.TwentyOne);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day22))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.TwentyTwo))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day22);
+                dayOfMonthTarget.Add(DayOfMonth.TwentyTwo);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day23))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.TwentyThree))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day23);
+                dayOfMonthTarget.Add(DayOfMonth.TwentyThree);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day24))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.TwentyFour))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day24);
+                dayOfMonthTarget.Add(DayOfMonth.TwentyFour);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day25))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.TwentyFive))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day25);
+                dayOfMonthTarget.Add(DayOfMonth.TwentyFive);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day26))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.TwentySix))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day26);
+                dayOfMonthTarget.Add(DayOfMonth.TwentySix);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day27))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.TwentySeven))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day27);
+                dayOfMonthTarget.Add(DayOfMonth.TwentySeven);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day28))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.TwentyEight))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day28);
+                dayOfMonthTarget.Add(DayOfMonth.TwentyEight);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day29))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.TwentyNine))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day29);
+                dayOfMonthTarget.Add(DayOfMonth.TwentyNine);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day30))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Thirty))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day30);
+                dayOfMonthTarget.Add(DayOfMonth.Thirty);
             }
 
-            if (dayOfMonthSource.HasFlag(eDateInternalFlags.Day31))
+            if (dayOfMonthSource.HasFlag(eDateInternalFlags.ThirtyOne))
             {
-                dayOfMonthTarget.Add(DayOfMonth.Day31);
+                dayOfMonthTarget.Add(DayOfMonth.ThirtyOne);
             }
 
             if (dayOfMonthSource.HasFlag(eDateInternalFlags.Last))
@@ -1182,16 +1182,16 @@ namespace FolderTreeSync
         {
             switch (weekOfMonth)
             {
-                case WeekOfMonth.FirstWeek:
-                    return eWeeksFlags.FirstWeek;
-                case WeekOfMonth.SecondWeek:
-                    return eWeeksFlags.SecondWeek;
-                case WeekOfMonth.ThirdWeek:
-                    return eWeeksFlags.ThirdWeek;
-                case WeekOfMonth.FourthWeek:
-                    return eWeeksFlags.FourthWeek;
-                case WeekOfMonth.LastWeek:
-                    return eWeeksFlags.LastWeek;
+                case WeekOfMonth.First:
+                    return eWeeksFlags.First;
+                case WeekOfMonth.Second:
+                    return eWeeksFlags.Second;
+                case WeekOfMonth.Third:
+                    return eWeeksFlags.Third;
+                case WeekOfMonth.Fourth:
+                    return eWeeksFlags.Fourth;
+                case WeekOfMonth.Last:
+                    return eWeeksFlags.Last;
                 default:
                     throw new NotSupportedException($"'{weekOfMonth}' week is not supported");
             }
@@ -1206,29 +1206,29 @@ namespace FolderTreeSync
         {
             var weekOfMonthTarget = new List<WeekOfMonth>();
 
-            if (weekOfMonthSource.HasFlag(eWeeksFlags.FirstWeek))
+            if (weekOfMonthSource.HasFlag(eWeeksFlags.First))
             {
-                weekOfMonthTarget.Add(WeekOfMonth.FirstWeek);
+                weekOfMonthTarget.Add(WeekOfMonth.First);
             }
 
-            if (weekOfMonthSource.HasFlag(eWeeksFlags.SecondWeek))
+            if (weekOfMonthSource.HasFlag(eWeeksFlags.Second))
             {
-                weekOfMonthTarget.Add(WeekOfMonth.SecondWeek);
+                weekOfMonthTarget.Add(WeekOfMonth.Second);
             }
 
-            if (weekOfMonthSource.HasFlag(eWeeksFlags.ThirdWeek))
+            if (weekOfMonthSource.HasFlag(eWeeksFlags.Third))
             {
-                weekOfMonthTarget.Add(WeekOfMonth.ThirdWeek);
+                weekOfMonthTarget.Add(WeekOfMonth.Third);
             }
 
-            if (weekOfMonthSource.HasFlag(eWeeksFlags.FourthWeek))
+            if (weekOfMonthSource.HasFlag(eWeeksFlags.Fourth))
             {
-                weekOfMonthTarget.Add(WeekOfMonth.FourthWeek);
+                weekOfMonthTarget.Add(WeekOfMonth.Fourth);
             }
 
-            if (weekOfMonthSource.HasFlag(eWeeksFlags.LastWeek))
+            if (weekOfMonthSource.HasFlag(eWeeksFlags.Last))
             {
-                weekOfMonthTarget.Add(WeekOfMonth.LastWeek);
+                weekOfMonthTarget.Add(WeekOfMonth.Last);
             }
 
             return weekOfMonthTarget;

@@ -245,7 +245,7 @@ namespace CalnoRix.ZalriVio.Client
             metedateTypeValueMapper["$(compname)"] = GetComputerNameShort();
             metedateTypeValueMapper["$(objectname)"] = Record.GetRecordDisplayName();
             metedateTypeValueMapper["$(reportedby)"] = GetReportedByString(true);
-            metedateTypeValueMapper["$(resourcetype)"] = ZalriVioSchema.EntityTypeToAssociatedTableNameBackWardCompetabilty(Record.EntityType);
+            metedateTypeValueMapper["$(resourcetype)"] = ZalriVioSchema.EntityTypeToAssociatedTableName(Record.EntityType);
             metedateTypeValueMapper["$(stresslevel)"] = GetStressLevel();
             metedateTypeValueMapper["$(incidenttimestamp)"] = GetIncdinetTimestampPropertyText();
             metedateTypeValueMapper["$(fqdn)"] = GetComputerFQDN();
@@ -577,7 +577,7 @@ namespace CalnoRix.ZalriVio.Client
 
         private void AddTriggerScheduleToMapper()
         {
-            if (IncidentType == eIncidentType.SCHEDULED_TASK)
+            if (IncidentType == eIncidentType.Scheduled)
                 metedateTypeValueMapper["$(triggerschedule)"] = Trigger.TriggerScheduleSettings?.GetScheduleDescription();
         }
 
@@ -851,26 +851,26 @@ namespace CalnoRix.ZalriVio.Client
             var pushNotificationIncidentImageType = eIncidentImageType.None;
             switch (IncidentType)
             {
-                case eIncidentType.FOLDER:
-                case eIncidentType.MACHINE:
-                case eIncidentType.SESSION:
-                case eIncidentType.PROCESS:
-                case eIncidentType.APPLICATION:
+                case eIncidentType.FolderStress:
+                case eIncidentType.ComputerStress:
+                case eIncidentType.SessionStress:
+                case eIncidentType.ProcessStress:
+                case eIncidentType.ExecutableStress:
                 case eIncidentType.ERROR:
                 case eIncidentType.FABRIC:
                 case eIncidentType.ERROR_IN_EVENT_LOG:
                 case eIncidentType.SERVICE:
-                case eIncidentType.DATASTORE:
-                case eIncidentType.DATASTORE_ON_HOST:
-                case eIncidentType.NETSCALER_ENTITY:
+                case eIncidentType.DatastoreStress:
+                case eIncidentType.DSHAStress:
+                case eIncidentType.NetScalerStress:
                 case eIncidentType.SBA_COUNTER_CROSSED_THRESHOLD:
                 case eIncidentType.VDI_CONNECTION_INFORMATION:
                 case eIncidentType.VDI_CONNECTION_FAILURE:
                 case eIncidentType.REGISTRATION_FAILURE:
                 case eIncidentType.REGISTRATION_INFORMATION:
-                case eIncidentType.AVD_HOST_POOL:
-                case eIncidentType.AVD_WORKSPACE:
-                case eIncidentType.AVD_APPLICATION_GROUP:
+                case eIncidentType.AvdHostPoolStress:
+                case eIncidentType.AvdWorkspaceStress:
+                case eIncidentType.AvdApplicationGroupStress:
                 case eIncidentType.USER_CLIENT_CONNECTION_INFORMATION:
                 case eIncidentType.USER_CLIENT_CONNECTION_FAILURE:
                 case eIncidentType.AVD_HOST_DISCONNECT:
@@ -878,8 +878,8 @@ namespace CalnoRix.ZalriVio.Client
                 case eIncidentType.AVD_SESSION_HOST:
                 case eIncidentType.CLOUD_CONNECTION:
                 case eIncidentType.AZURE_RESOURCE:
-                case eIncidentType.GPU:
-                case eIncidentType.V_GPU:
+                case eIncidentType.GpuStress:
+                case eIncidentType.VGpuStress:
                     // For advanced triggers the image is always Warning, whatever the category.
                     if (Trigger.ConfigElement.AdvancedTriggerSettings != null)
                     {
@@ -912,26 +912,26 @@ namespace CalnoRix.ZalriVio.Client
                     }
 
                     break;
-                case eIncidentType.EVENT:
-                    pushNotificationIncidentImageType = eIncidentImageType.WindowsEvent;
+                case eIncidentType.EventEntryRecieved:
+                    pushNotificationIncidentImageType = eIncidentImageType.EventEntryRecieved;
                     break;
-                case eIncidentType.PROCESS_STARTED:
+                case eIncidentType.ProcessStarted:
                     pushNotificationIncidentImageType = eIncidentImageType.ProcessStarted;
                     break;
-                case eIncidentType.PROCESS_TERMINATED:
-                    pushNotificationIncidentImageType = eIncidentImageType.ProcessEnded;
+                case eIncidentType.ProcessExited:
+                    pushNotificationIncidentImageType = eIncidentImageType.ProcessExited;
                     break;
-                case eIncidentType.USER_LOGON:
-                    pushNotificationIncidentImageType = eIncidentImageType.MachineLoggedIn;
+                case eIncidentType.UserLoggedOn:
+                    pushNotificationIncidentImageType = eIncidentImageType.UserLoggedOn;
                     break;
-                case eIncidentType.USER_LOGOFF:
-                    pushNotificationIncidentImageType = eIncidentImageType.MachineLoggedOut;
+                case eIncidentType.UserLoggedOff:
+                    pushNotificationIncidentImageType = eIncidentImageType.UserLoggedOff;
                     break;
-                case eIncidentType.USER_STATE:
+                case eIncidentType.SessionStateChanged:
                     pushNotificationIncidentImageType = eIncidentImageType.SessionStateChanged;
                     break;
-                case eIncidentType.COMPUTER_DOWN:
-                    pushNotificationIncidentImageType = eIncidentImageType.MachineDown;
+                case eIncidentType.ComputerDown:
+                    pushNotificationIncidentImageType = eIncidentImageType.ComputerDown;
                     break;
                 default:
                     break;
@@ -950,26 +950,26 @@ namespace CalnoRix.ZalriVio.Client
 
             switch (IncidentType)
             {
-                case eIncidentType.FOLDER:
-                case eIncidentType.MACHINE:
-                case eIncidentType.SESSION:
-                case eIncidentType.PROCESS:
-                case eIncidentType.APPLICATION:
+                case eIncidentType.FolderStress:
+                case eIncidentType.ComputerStress:
+                case eIncidentType.SessionStress:
+                case eIncidentType.ProcessStress:
+                case eIncidentType.ExecutableStress:
                 case eIncidentType.ERROR:
                 case eIncidentType.FABRIC:
                 case eIncidentType.ERROR_IN_EVENT_LOG:
                 case eIncidentType.SERVICE:
-                case eIncidentType.DATASTORE:
-                case eIncidentType.DATASTORE_ON_HOST:
-                case eIncidentType.NETSCALER_ENTITY:
+                case eIncidentType.DatastoreStress:
+                case eIncidentType.DSHAStress:
+                case eIncidentType.NetScalerStress:
                 case eIncidentType.SBA_COUNTER_CROSSED_THRESHOLD:
                 case eIncidentType.VDI_CONNECTION_INFORMATION:
                 case eIncidentType.VDI_CONNECTION_FAILURE:
                 case eIncidentType.REGISTRATION_FAILURE:
                 case eIncidentType.REGISTRATION_INFORMATION:
-                case eIncidentType.AVD_HOST_POOL:
-                case eIncidentType.AVD_WORKSPACE:
-                case eIncidentType.AVD_APPLICATION_GROUP:
+                case eIncidentType.AvdHostPoolStress:
+                case eIncidentType.AvdWorkspaceStress:
+                case eIncidentType.AvdApplicationGroupStress:
                 case eIncidentType.USER_CLIENT_CONNECTION_INFORMATION:
                 case eIncidentType.USER_CLIENT_CONNECTION_FAILURE:
                 case eIncidentType.AVD_HOST_DISCONNECT:
@@ -977,8 +977,8 @@ namespace CalnoRix.ZalriVio.Client
                 case eIncidentType.AVD_SESSION_HOST:
                 case eIncidentType.CLOUD_CONNECTION:
                 case eIncidentType.AZURE_RESOURCE:
-                case eIncidentType.GPU:
-                case eIncidentType.V_GPU:
+                case eIncidentType.GpuStress:
+                case eIncidentType.VGpuStress:
                     var incidentProperty = new IncidentProperty();
                     if (AdditionalProperties.TryGetValue("CategoryId", out property))
                     {
@@ -990,27 +990,27 @@ namespace CalnoRix.ZalriVio.Client
                     // the text shows the severity level whose value is 0.
                     sb.AppendFormat("{0} entered {1} stress", ObjectTypeToString(IncidentType, Record), (eRecordSeverityLevel)Convert.ToInt32(incidentProperty.Value));
                     break;
-                case eIncidentType.EVENT:
+                case eIncidentType.EventEntryRecieved:
                     paEventRecord eventIncidentRecord = Record as paEventRecord;
                     sb.AppendFormat("Windows event {0} from source {1} logged on {2}", eventIncidentRecord.EventID.ToString(), eventIncidentRecord.Source, eventIncidentRecord.MachineName);
                     break;
-                case eIncidentType.PROCESS_STARTED:
+                case eIncidentType.ProcessStarted:
                     paProcessRecord processStartedRecord = Record as paProcessRecord;
                     sb.AppendFormat("Process {0} started on {1}", processStartedRecord.oData.sName, processStartedRecord.oData.sServerName);
                     break;
-                case eIncidentType.PROCESS_TERMINATED:
+                case eIncidentType.ProcessExited:
                     paProcessRecord processTerminatedRecord = Record as paProcessRecord;
                     sb.AppendFormat("Process {0} exited on {1}", processTerminatedRecord.oData.sName, processTerminatedRecord.oData.sServerName);
                     break;
-                case eIncidentType.USER_LOGON:
+                case eIncidentType.UserLoggedOn:
                     GetAccountAndSessionNames(Record, out machineName, out sessionName);
                     sb.AppendFormat("User {0} logged in to {1}", machineName, sessionName);
                     break;
-                case eIncidentType.USER_LOGOFF:
+                case eIncidentType.UserLoggedOff:
                     GetAccountAndSessionNames(Record, out machineName, out sessionName);
                     sb.AppendFormat("User {0} logged off from {1}", machineName, sessionName);
                     break;
-                case eIncidentType.USER_STATE:
+                case eIncidentType.SessionStateChanged:
                     string fromState = null;
                     string toState = null;
                     GetAccountAndSessionNames(Record, out machineName, out sessionName);
@@ -1024,7 +1024,7 @@ namespace CalnoRix.ZalriVio.Client
                     }
                     sb.AppendFormat("Session for user {0} on {1} changed from {2} to {3}", machineName, sessionName, fromState, toState);
                     break;
-                case eIncidentType.COMPUTER_DOWN:
+                case eIncidentType.ComputerDown:
                     string computerName = null;
                     var machineRecod = Record as paMachineRecord;
                     if (AdditionalProperties.TryGetValue("Action", out property))
@@ -1059,40 +1059,40 @@ namespace CalnoRix.ZalriVio.Client
 
             switch (incidentType)
             {
-                case eIncidentType.FOLDER:
+                case eIncidentType.FolderStress:
                     header = "Folder";
                     break;
-                case eIncidentType.MACHINE:
+                case eIncidentType.ComputerStress:
                     header = "Machine";
                     break;
-                case eIncidentType.SESSION:
+                case eIncidentType.SessionStress:
                     header = "Session";
                     break;
-                case eIncidentType.PROCESS:
+                case eIncidentType.ProcessStress:
                     header = "Process";
                     break;
-                case eIncidentType.APPLICATION:
+                case eIncidentType.ExecutableStress:
                     header = "Account";
                     break;
                 case eIncidentType.FABRIC:
                     header = "Host";
                     break;
-                case eIncidentType.NETSCALER_ENTITY:
+                case eIncidentType.NetScalerStress:
                     header = "NetScaler";
                     break;
-                case eIncidentType.AVD_HOST_POOL:
+                case eIncidentType.AvdHostPoolStress:
                     header = "AVD Host Pool";
                     break;
-                case eIncidentType.AVD_WORKSPACE:
+                case eIncidentType.AvdWorkspaceStress:
                     header = "AVD Workspace";
                     break;
-                case eIncidentType.AVD_APPLICATION_GROUP:
+                case eIncidentType.AvdApplicationGroupStress:
                     header = "AVD Application Group";
                     break;
-                case eIncidentType.GPU:
+                case eIncidentType.GpuStress:
                     header = "GPU";
                     break;
-                case eIncidentType.V_GPU:
+                case eIncidentType.VGpuStress:
                     header = "vGPU";
                     break;
                 default:
@@ -1542,7 +1542,7 @@ namespace CalnoRix.ZalriVio.Client
             try
             {
 
-                if (IncidentType != eIncidentType.SCHEDULED_TASK)
+                if (IncidentType != eIncidentType.Scheduled)
                     return;
 
 
@@ -1782,28 +1782,28 @@ namespace CalnoRix.ZalriVio.Client
         {
             switch (IncidentType)
             {
-                case eIncidentType.FOLDER:
-                case eIncidentType.MACHINE:
-                case eIncidentType.SESSION:
-                case eIncidentType.PROCESS:
-                case eIncidentType.APPLICATION:
+                case eIncidentType.FolderStress:
+                case eIncidentType.ComputerStress:
+                case eIncidentType.SessionStress:
+                case eIncidentType.ProcessStress:
+                case eIncidentType.ExecutableStress:
                 case eIncidentType.ERROR:
                 case eIncidentType.FABRIC:
                 case eIncidentType.ERROR_IN_EVENT_LOG:
                 case eIncidentType.SERVICE:
-                case eIncidentType.DATASTORE:
-                case eIncidentType.DATASTORE_ON_HOST:
-                case eIncidentType.NETSCALER_ENTITY:
+                case eIncidentType.DatastoreStress:
+                case eIncidentType.DSHAStress:
+                case eIncidentType.NetScalerStress:
                 case eIncidentType.SBA_COUNTER_CROSSED_THRESHOLD:
                 case eIncidentType.VDI_CONNECTION_INFORMATION:
                 case eIncidentType.VDI_CONNECTION_FAILURE:
                 case eIncidentType.REGISTRATION_FAILURE:
                 case eIncidentType.REGISTRATION_INFORMATION:
                 case eIncidentType.SCHEDULED_REPORT:
-                case eIncidentType.SCHEDULED_TASK:
-                case eIncidentType.AVD_HOST_POOL:
-                case eIncidentType.AVD_WORKSPACE:
-                case eIncidentType.AVD_APPLICATION_GROUP:
+                case eIncidentType.Scheduled:
+                case eIncidentType.AvdHostPoolStress:
+                case eIncidentType.AvdWorkspaceStress:
+                case eIncidentType.AvdApplicationGroupStress:
                 case eIncidentType.USER_CLIENT_CONNECTION_INFORMATION:
                 case eIncidentType.USER_CLIENT_CONNECTION_FAILURE:
                 case eIncidentType.AVD_HOST_DISCONNECT:
@@ -1825,27 +1825,27 @@ namespace CalnoRix.ZalriVio.Client
 
             switch (IncidentType)
             {
-                case eIncidentType.FOLDER:
-                case eIncidentType.MACHINE:
-                case eIncidentType.SESSION:
-                case eIncidentType.PROCESS:
-                case eIncidentType.APPLICATION:
+                case eIncidentType.FolderStress:
+                case eIncidentType.ComputerStress:
+                case eIncidentType.SessionStress:
+                case eIncidentType.ProcessStress:
+                case eIncidentType.ExecutableStress:
                 case eIncidentType.ERROR:
                 case eIncidentType.FABRIC:
                 case eIncidentType.ERROR_IN_EVENT_LOG:
                 case eIncidentType.SERVICE:
-                case eIncidentType.DATASTORE:
-                case eIncidentType.DATASTORE_ON_HOST:
-                case eIncidentType.NETSCALER_ENTITY:
+                case eIncidentType.DatastoreStress:
+                case eIncidentType.DSHAStress:
+                case eIncidentType.NetScalerStress:
                 case eIncidentType.SBA_COUNTER_CROSSED_THRESHOLD:
                 case eIncidentType.VDI_CONNECTION_INFORMATION:
                 case eIncidentType.VDI_CONNECTION_FAILURE:
                 case eIncidentType.REGISTRATION_FAILURE:
                 case eIncidentType.REGISTRATION_INFORMATION:
-                case eIncidentType.SCHEDULED_TASK:
-                case eIncidentType.AVD_HOST_POOL:
-                case eIncidentType.AVD_WORKSPACE:
-                case eIncidentType.AVD_APPLICATION_GROUP:
+                case eIncidentType.Scheduled:
+                case eIncidentType.AvdHostPoolStress:
+                case eIncidentType.AvdWorkspaceStress:
+                case eIncidentType.AvdApplicationGroupStress:
                 case eIncidentType.USER_CLIENT_CONNECTION_INFORMATION:
                 case eIncidentType.USER_CLIENT_CONNECTION_FAILURE:
                 case eIncidentType.AVD_HOST_DISCONNECT:
@@ -1853,25 +1853,25 @@ namespace CalnoRix.ZalriVio.Client
                 case eIncidentType.AVD_SESSION_HOST:
                 case eIncidentType.CLOUD_CONNECTION:
                 case eIncidentType.AZURE_RESOURCE:
-                case eIncidentType.GPU:
-                case eIncidentType.V_GPU:
+                case eIncidentType.GpuStress:
+                case eIncidentType.VGpuStress:
 
                     return GetCounterBasedIncidentMessageImp(plainText);
-                case eIncidentType.EVENT:
+                case eIncidentType.EventEntryRecieved:
                     return GetWindowsEventIncidentMessageImp(plainText);
-                case eIncidentType.PROCESS_STARTED:
+                case eIncidentType.ProcessStarted:
                     return GetProcessStartedIncidentMessageImp(plainText);
-                case eIncidentType.PROCESS_TERMINATED:
+                case eIncidentType.ProcessExited:
                     return GetProcessTerminatedIncidentMessageImp(plainText);
-                case eIncidentType.USER_LOGON:
+                case eIncidentType.UserLoggedOn:
                     return GetUserLogOnIncidentMessageImp(plainText);
-                case eIncidentType.USER_LOGOFF:
+                case eIncidentType.UserLoggedOff:
                     return GetUserLogOffIncidentMessageImp(plainText);
-                case eIncidentType.USER_STATE:
+                case eIncidentType.SessionStateChanged:
                     return GetSessionStateChangedIncidentMessageImp(plainText);
-                case eIncidentType.COMPUTER_DOWN:
+                case eIncidentType.ComputerDown:
                     return GetMachineDownIncidentMessageImp(plainText);
-                case eIncidentType.SCHEDULED_SNAPSHOT:
+                case eIncidentType.ScheduledSnapshot:
                     return string.Empty;
                 default:
                     return string.Empty;
@@ -1925,13 +1925,13 @@ namespace CalnoRix.ZalriVio.Client
         {
             switch (computerDownFlags)
             {
-                case eComputerDownFlags.CUDS_SERVICE_NOT_RUNNING:
+                case eComputerDownFlags.AgentGoingDown:
                     return "ZalriVio Agent service stopped.";
-                case eComputerDownFlags.MACHINE_SHUTDOWN:
+                case eComputerDownFlags.MachineShutingDown:
                     return "Machine shut down gracefully.";
-                case eComputerDownFlags.CURCOR_PING_TIMEOUT:
+                case eComputerDownFlags.ConnectionDissmised:
                     return "ZalriVio Agent unreachable.";
-                case eComputerDownFlags.JANGLE_PING_TIMEOUT:
+                case eComputerDownFlags.LinuxConnectionDissmised:
                     return "Managed machine unreachable.";
                 default:
                     return string.Empty;
@@ -2224,7 +2224,7 @@ namespace CalnoRix.ZalriVio.Client
 
             AddFolderMachineAndReportedByToMsg(stp, plainText);
 
-            var objectType = ZalriVioSchema.EntityTypeToAssociatedTableNameBackWardCompetabilty(Record.EntityType);
+            var objectType = ZalriVioSchema.EntityTypeToAssociatedTableName(Record.EntityType);
             stp.AppendLine(string.Format("\tTrigger name: {0}", AlertsFactory.GetMonikerPropertyString(Trigger.TriggerName, plainText)));
             stp.AppendLine(string.Format("\tResource name: {0}", AlertsFactory.GetMonikerPropertyString(Record.GetRecordDisplayName(), plainText)));
             stp.AppendLine(string.Format("\tResource type: {0}", objectType));
@@ -2510,26 +2510,26 @@ namespace CalnoRix.ZalriVio.Client
         {
             switch (IncidentType)
             {
-                case eIncidentType.FOLDER:
-                case eIncidentType.MACHINE:
-                case eIncidentType.SESSION:
-                case eIncidentType.PROCESS:
-                case eIncidentType.APPLICATION:
+                case eIncidentType.FolderStress:
+                case eIncidentType.ComputerStress:
+                case eIncidentType.SessionStress:
+                case eIncidentType.ProcessStress:
+                case eIncidentType.ExecutableStress:
                 case eIncidentType.ERROR:
                 case eIncidentType.FABRIC:
                 case eIncidentType.ERROR_IN_EVENT_LOG:
                 case eIncidentType.SERVICE:
-                case eIncidentType.DATASTORE:
-                case eIncidentType.DATASTORE_ON_HOST:
-                case eIncidentType.NETSCALER_ENTITY:
+                case eIncidentType.DatastoreStress:
+                case eIncidentType.DSHAStress:
+                case eIncidentType.NetScalerStress:
                 case eIncidentType.SBA_COUNTER_CROSSED_THRESHOLD:
                 case eIncidentType.VDI_CONNECTION_INFORMATION:
                 case eIncidentType.VDI_CONNECTION_FAILURE:
                 case eIncidentType.REGISTRATION_FAILURE:
                 case eIncidentType.REGISTRATION_INFORMATION:
-                case eIncidentType.AVD_HOST_POOL:
-                case eIncidentType.AVD_WORKSPACE:
-                case eIncidentType.AVD_APPLICATION_GROUP:
+                case eIncidentType.AvdHostPoolStress:
+                case eIncidentType.AvdWorkspaceStress:
+                case eIncidentType.AvdApplicationGroupStress:
                 case eIncidentType.USER_CLIENT_CONNECTION_INFORMATION:
                 case eIncidentType.USER_CLIENT_CONNECTION_FAILURE:
                 case eIncidentType.AVD_HOST_DISCONNECT:
@@ -2537,27 +2537,27 @@ namespace CalnoRix.ZalriVio.Client
                 case eIncidentType.AVD_SESSION_HOST:
                 case eIncidentType.CLOUD_CONNECTION:
                 case eIncidentType.AZURE_RESOURCE:
-                case eIncidentType.GPU:
-                case eIncidentType.V_GPU:
+                case eIncidentType.GpuStress:
+                case eIncidentType.VGpuStress:
                     if (Trigger.ConfigElement.AdvancedTriggerSettings == null)
                         return "Stress Level";
 
                     return "Advanced Trigger";
-                case eIncidentType.EVENT:
+                case eIncidentType.EventEntryRecieved:
                     return "Windows Event";
-                case eIncidentType.PROCESS_STARTED:
+                case eIncidentType.ProcessStarted:
                     return "Process Started";
-                case eIncidentType.PROCESS_TERMINATED:
+                case eIncidentType.ProcessExited:
                     return "Process ended";
-                case eIncidentType.USER_LOGON:
+                case eIncidentType.UserLoggedOn:
                     return "User logged on";
-                case eIncidentType.USER_LOGOFF:
+                case eIncidentType.UserLoggedOff:
                     return "User logged off";
-                case eIncidentType.USER_STATE:
+                case eIncidentType.SessionStateChanged:
                     return "Session state changed";
-                case eIncidentType.COMPUTER_DOWN:
+                case eIncidentType.ComputerDown:
                     return "Machine down";
-                case eIncidentType.SCHEDULED_SNAPSHOT:
+                case eIncidentType.ScheduledSnapshot:
                     return "Scheduled Snapshot";
                 default:
                     return "Unknown";
@@ -2571,26 +2571,26 @@ namespace CalnoRix.ZalriVio.Client
             string connectedToMachineOrSessionName = null;
             switch (IncidentType)
             {
-                case eIncidentType.FOLDER:
-                case eIncidentType.MACHINE:
-                case eIncidentType.SESSION:
-                case eIncidentType.PROCESS:
-                case eIncidentType.APPLICATION:
+                case eIncidentType.FolderStress:
+                case eIncidentType.ComputerStress:
+                case eIncidentType.SessionStress:
+                case eIncidentType.ProcessStress:
+                case eIncidentType.ExecutableStress:
                 case eIncidentType.ERROR:
                 case eIncidentType.FABRIC:
                 case eIncidentType.ERROR_IN_EVENT_LOG:
                 case eIncidentType.SERVICE:
-                case eIncidentType.DATASTORE:
-                case eIncidentType.DATASTORE_ON_HOST:
-                case eIncidentType.NETSCALER_ENTITY:
+                case eIncidentType.DatastoreStress:
+                case eIncidentType.DSHAStress:
+                case eIncidentType.NetScalerStress:
                 case eIncidentType.SBA_COUNTER_CROSSED_THRESHOLD:
                 case eIncidentType.VDI_CONNECTION_INFORMATION:
                 case eIncidentType.VDI_CONNECTION_FAILURE:
                 case eIncidentType.REGISTRATION_FAILURE:
                 case eIncidentType.REGISTRATION_INFORMATION:
-                case eIncidentType.AVD_HOST_POOL:
-                case eIncidentType.AVD_WORKSPACE:
-                case eIncidentType.AVD_APPLICATION_GROUP:
+                case eIncidentType.AvdHostPoolStress:
+                case eIncidentType.AvdWorkspaceStress:
+                case eIncidentType.AvdApplicationGroupStress:
                 case eIncidentType.USER_CLIENT_CONNECTION_INFORMATION:
                 case eIncidentType.USER_CLIENT_CONNECTION_FAILURE:
                 case eIncidentType.AVD_HOST_DISCONNECT:
@@ -2598,30 +2598,30 @@ namespace CalnoRix.ZalriVio.Client
                 case eIncidentType.AVD_SESSION_HOST:
                 case eIncidentType.CLOUD_CONNECTION:
                 case eIncidentType.AZURE_RESOURCE:
-                case eIncidentType.GPU:
-                case eIncidentType.V_GPU:
+                case eIncidentType.GpuStress:
+                case eIncidentType.VGpuStress:
                     if (Record.EntityType == eEntityType.ZalriVioService)
                     {
                         var record = Record as paServiceRecord;
                         return " - Service \"" + record?.oData?.ServiceDisplayName + "\" is " + record?.oData?.ServiceStatus + " on " + record?.oData?.ComputerName;
                     }
                     return " - " + Record.IncidentSubject;
-                case eIncidentType.EVENT:
+                case eIncidentType.EventEntryRecieved:
                     paEventRecord eventIncidentRecord = Record as paEventRecord;
                     return " - Windows event " + eventIncidentRecord.EventID.ToString() + " from source " + eventIncidentRecord.Source + " logged on " + eventIncidentRecord.MachineName;
-                case eIncidentType.PROCESS_STARTED:
+                case eIncidentType.ProcessStarted:
                     paProcessRecord processStartedRecord = Record as paProcessRecord;
                     return string.Format(" - Process {0} on {1} ({2})", processStartedRecord.oData.iPID, processStartedRecord.oData.sServerName, processStartedRecord.oData.sName);
-                case eIncidentType.PROCESS_TERMINATED:
+                case eIncidentType.ProcessExited:
                     paProcessRecord processTerminatedRecord = Record as paProcessRecord;
                     return string.Format(" - Process {0} on {1} ({2})", processTerminatedRecord.oData.iPID, processTerminatedRecord.oData.sServerName, processTerminatedRecord.oData.sName);
-                case eIncidentType.USER_LOGON:
+                case eIncidentType.UserLoggedOn:
                     GetAccountAndSessionNames(Record, out accountName, out connectedToMachineOrSessionName);
                     return" - User " + accountName + " logged in to " + connectedToMachineOrSessionName;
-                case eIncidentType.USER_LOGOFF:
+                case eIncidentType.UserLoggedOff:
                     GetAccountAndSessionNames(Record, out accountName, out connectedToMachineOrSessionName);
                     return " - User " + accountName + " logged off from " + connectedToMachineOrSessionName;
-                case eIncidentType.USER_STATE:
+                case eIncidentType.SessionStateChanged:
                     string fromState = null;
                     string toState = null;
                     GetAccountAndSessionNames(Record, out accountName, out connectedToMachineOrSessionName);
@@ -2635,7 +2635,7 @@ namespace CalnoRix.ZalriVio.Client
                         toState = ((e_SessionState)Convert.ToInt32(propertyValue)).ToString();
                     }
                     return " - Session for user " + accountName + " on " + connectedToMachineOrSessionName + " changed from " + fromState + " to " + toState;
-                case eIncidentType.COMPUTER_DOWN:
+                case eIncidentType.ComputerDown:
                     string computerName = null;
                     var machineRecord = Record as paMachineRecord;
                     if (AdditionalProperties.TryGetValue("Action", out propertyValue))
@@ -2654,7 +2654,7 @@ namespace CalnoRix.ZalriVio.Client
                     {
                         return " - A Machine is down";
                     }
-                case eIncidentType.SCHEDULED_TASK:
+                case eIncidentType.Scheduled:
                     return " - Scheduled task was activated";
                 default:
                     return string.Empty;

@@ -97,7 +97,7 @@ public class TriggerAction : IKeyedItem {
 	{
 		switch (taskType)
 		{
-			case eIncidentTaskType.SendEmailAlert:
+			case eIncidentTaskType.Email:
 				// E-mail alerts need an engine and an online mode, and are never offered for
 				// scheduled reports.
 				if (engine != null)
@@ -110,13 +110,13 @@ public class TriggerAction : IKeyedItem {
 				return false;
 			case eIncidentTaskType.RecordSnapshot:
 				return false;
-			case eIncidentTaskType.SoundAlert:
+			case eIncidentTaskType.AudibleAlerts:
 				return incidentType != eIncidentType.AgentVersionOutdated && incidentType != eIncidentType.ScheduledReport;
-			case eIncidentTaskType.SendMobilePushNotification:
+			case eIncidentTaskType.SendPushNotification:
 				return false;
-			case eIncidentTaskType.SendOutlookEmailAlert:
+			case eIncidentTaskType.SendSMTP:
 				return engine != null;
-			case eIncidentTaskType.RESTfulAPI:
+			case eIncidentTaskType.WebHook:
 				return engine != null;
 			default:
 				return true;
@@ -129,7 +129,7 @@ public class TriggerAction : IKeyedItem {
 
 		switch (actionType)
 		{
-			case eIncidentTaskType.SendEmailAlert:
+			case eIncidentTaskType.Email:
 				string emailTo = String.Empty;
 				if (properties.TryGetValue("EmailTo", out propertyValue))
 				{
@@ -140,7 +140,7 @@ public class TriggerAction : IKeyedItem {
 					return "Send an e-mail alert to " + emailTo;
 
 				return "Send an e-mail";
-			case eIncidentTaskType.SendMobilePushNotification:
+			case eIncidentTaskType.SendPushNotification:
 				string pushTo = String.Empty;
 				if (properties.TryGetValue("NotificationTo", out propertyValue))
 				{
@@ -157,15 +157,15 @@ public class TriggerAction : IKeyedItem {
 				return "Record a snapshot";
 			case eIncidentTaskType.DumpToDisk:
 				return "Dump to disk";
-			case eIncidentTaskType.LogEvent:
+			case eIncidentTaskType.EventLogEntry:
 				return "Record an event in the Application Log";
-			case eIncidentTaskType.SoundAlert:
+			case eIncidentTaskType.AudibleAlerts:
 				return "Play a sound alert in the Console";
-			case eIncidentTaskType.SendOutlookEmailAlert:
+			case eIncidentTaskType.SendSMTP:
 				return "Send an e-mail alert using a local SMTP server";
-			case eIncidentTaskType.RunAPI:
+			case eIncidentTaskType.RunAction:
 				return GetRunApiText(properties);
-			case eIncidentTaskType.RESTfulAPI:
+			case eIncidentTaskType.WebHook:
 				string webHookUri = String.Empty;
 				if (properties.TryGetValue("webHookUri", out propertyValue))
 				{
@@ -240,9 +240,9 @@ public class TriggerAction : IKeyedItem {
 				{
 					// The "(Unsubscribed)" and "(Not activated)" marks are added only for e-mail
 					// alerts; push recipients are always listed by plain name.
-					if (userInfo.IsEmailNotificationDisabled && actionType == eIncidentTaskType.SendEmailAlert)
+					if (userInfo.IsEmailNotificationDisabled && actionType == eIncidentTaskType.Email)
 						usersList.Append(" " + userInfo.UserName + "(Unsubscribed),");
-					else if (!userInfo.IsActivated && actionType == eIncidentTaskType.SendEmailAlert)
+					else if (!userInfo.IsActivated && actionType == eIncidentTaskType.Email)
 						usersList.Append(" " + userInfo.UserName + "(Not activated),");
 					else
 						usersList.Append(" " + userInfo.UserName + ",");
@@ -553,7 +553,7 @@ public class FollowUpActionTranslator : AuditValTranslator, IFollowUpActionTrans
 		switch (prop.Name)
 	{
 		case "EmailTo":
-			return TriggerAction.GetMembersFromId(val.ToString(), eIncidentTaskType.SendEmailAlert);
+			return TriggerAction.GetMembersFromId(val.ToString(), eIncidentTaskType.Email);
 		case "EventType":
 			// An unparsable value leaves enumVal at 0, and 0 is not a defined EventLogEntryType,
 			// so the number itself is printed.

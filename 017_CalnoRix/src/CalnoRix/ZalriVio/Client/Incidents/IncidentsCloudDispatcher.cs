@@ -496,13 +496,13 @@ namespace CalnoRix.ZalriVio.Client.Incidents
             {
                 return new ServiceUnavailableException("Incidents service is unavailable."
                     , eSock
-                    , ServiceUnavailableReason.ConnectionRefused);
+                    , ServiceUnavailableReason.SocketError);
             }
             catch (System.ServiceModel.EndpointNotFoundException eEp)
             {
                 return new ServiceUnavailableException("Incidents service is unavailable."
                     , eEp
-                    , ServiceUnavailableReason.ServiceNotFound);
+                    , ServiceUnavailableReason.NoEndpoint);
             }
             catch (System.ServiceModel.CommunicationObjectFaultedException eCOF)
             {
@@ -518,7 +518,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
             {
                 return new ServiceUnavailableException("Incidents service is unavailable."
                     , E
-                    , ServiceUnavailableReason.Undefined);
+                    , ServiceUnavailableReason.Unknown);
             }
         }
 
@@ -962,7 +962,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
 
                 switch (status.ReportingStatus)
                 {
-                    case eIncidentsReportingStatus.ReportRequired:
+                    case eIncidentsReportingStatus.Report:
 
                         if (!incidentQueueTaskDictionary.TryGetValue(status.Key, out incidentQueueTask))
                         {
@@ -987,7 +987,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
                         }
                         break;
 
-                    case eIncidentsReportingStatus.Reported:
+                    case eIncidentsReportingStatus.RemoveFromBuffer:
                     {
                         _queue.Remove(status.Key);
                         if (incidentQueueTaskDictionary.TryGetValue(status.Key, out incidentQueueTask))

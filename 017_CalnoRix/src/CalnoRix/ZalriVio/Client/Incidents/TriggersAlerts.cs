@@ -310,7 +310,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
                             // A disabled customisation is simply dropped. An enabled one is kept
                             // by turning it into a user-owned trigger, so a user who relied on it
                             // keeps the alert.
-                            if (customTrigger.Enabled)
+                            if (customTrigger.Enabled == 1)
                             {
                                 var commonTrigger = trigger.ConfigElement;
                                 userDisabledCommonTriggers.Add(commonTrigger.ToCoreModel());
