@@ -217,7 +217,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             // Only records carrying an "IsLinux" value are considered. Processes, disks and
             // associations read "LDCPath" from their owning machine.
-            var isLinux = record.GetCustomValue("IsLinux");
+            var isLinux = record.GetProperty("IsLinux");
             if (isLinux == null)
             {
                 ldcPath = null;
@@ -226,19 +226,19 @@ namespace CalnoRix.ZalriVio.Client
 
             if (record is paMachineRecord machineRecord)
             {
-                ldcPath = machineRecord.GetCustomValue("LDCPath")?.ToString();
+                ldcPath = machineRecord.GetProperty("LDCPath")?.ToString();
             }
             else if (record is paLinuxProcessRecord linuxProcessRecord)
             {
-                ldcPath = linuxProcessRecord.oMachine?.GetCustomValue("LDCPath")?.ToString();
+                ldcPath = linuxProcessRecord.oMachine?.GetProperty("LDCPath")?.ToString();
             }
             else if (record is paLinuxLogicalDiskRecord linuxDiskRecord)
             {
-                ldcPath = linuxDiskRecord.oMachine?.GetCustomValue("LDCPath")?.ToString();
+                ldcPath = linuxDiskRecord.oMachine?.GetProperty("LDCPath")?.ToString();
             }
             else if (record is AssociationRecord associationRecord)
             {
-                ldcPath = associationRecord.Owner?.GetCustomValue("LDCPath")?.ToString();
+                ldcPath = associationRecord.Owner?.GetProperty("LDCPath")?.ToString();
             }
             else
             {

@@ -13,6 +13,7 @@ using CalnoRix.ZalriVio.Client.Incidents.IncidentReporterDispatcher;
 using CalnoRix.ZalriVio.Client.Incidents.WSClient;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
+using Director = CalnoRix.ZalriVio.Client.Interfaces.Impl.Director;
 using CalnoRix.ZalriVio.Client.MasterService;
 using CalnoRix.ZalriVio.Communication.Services;
 using CalnoRix.ZalriVio.CoreComponents;

@@ -288,7 +288,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
             ref SbaActionParameters actionParameters, SBAVersion version)
         {
             actionParameters.ModifiedBy = action.ActionModifier;
-            actionParameters.ExecutionContext = version.SBADescriptor.ExecutionDescriptor.eExecutionContext
+            actionParameters.ExecutionContext = ((SBAExecutionContext)version.SBADescriptor.ExecutionDescriptor.eExecutionContext)
                 .ToFriendlyString();
 
             // The computer from the version defaults overrides the computer resolved from the

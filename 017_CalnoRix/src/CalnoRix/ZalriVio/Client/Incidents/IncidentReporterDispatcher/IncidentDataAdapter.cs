@@ -123,11 +123,11 @@ namespace CalnoRix.ZalriVio.Client.Incidents.IncidentReporterDispatcher
         {
             switch (value)
             {
-                case CalnoRix.ZalriVio.Incidents.Contracts.eIncidentState.Active:
+                case CalnoRix.ZalriVio.Incidents.Contracts.eIncidentState.Created:
                     return IncidentState.Active;
-                case CalnoRix.ZalriVio.Incidents.Contracts.eIncidentState.Updated:
+                case CalnoRix.ZalriVio.Incidents.Contracts.eIncidentState.Alive:
                     return IncidentState.Updated;
-                case CalnoRix.ZalriVio.Incidents.Contracts.eIncidentState.Ended:
+                case CalnoRix.ZalriVio.Incidents.Contracts.eIncidentState.Closed:
                     return IncidentState.Ended;
                 default:
                     _log.Warn(("No corresponding target value found for this source value."));
