@@ -1556,12 +1556,12 @@ namespace FolderTreeSync
         {
             switch (triggerStressLevel)
             {
-                case IncidentTriggerStressLevel.Information:
-                    return eRecordSeverityLevel.Information;
-                case IncidentTriggerStressLevel.Warning:
-                    return eRecordSeverityLevel.Warning;
-                case IncidentTriggerStressLevel.Error:
-                    return eRecordSeverityLevel.Error;
+                case IncidentTriggerStressLevel.Low:
+                    return eRecordSeverityLevel.Low;
+                case IncidentTriggerStressLevel.Medium:
+                    return eRecordSeverityLevel.Medium;
+                case IncidentTriggerStressLevel.High:
+                    return eRecordSeverityLevel.High;
                 case IncidentTriggerStressLevel.Critical:
                     return eRecordSeverityLevel.Critical ;
                 // Unknown stress levels throw NotSupportedException instead of falling back to a

@@ -77,6 +77,14 @@ namespace CalnoRix.ZalriVio.Client
             _text.Remove(0, count);
         }
 
+        /// <summary>
+        /// The first match of the pattern in the text as it stands.
+        /// </summary>
+        public System.Text.RegularExpressions.Match Match(string pattern)
+        {
+            return System.Text.RegularExpressions.Regex.Match(_text.ToString(), pattern);
+        }
+
         public string Render()
         {
             return _text.ToString();
