@@ -209,6 +209,26 @@ namespace CalnoRix.ZalriVio.Schema
         }
 
         /// <summary>
+        /// The message with each variable "$(name)" that names one of the properties replaced by
+        /// that property's value; any other variable, and one whose value is null, stays as it stands.
+        /// </summary>
+        public string ExpandPropertiesValue(string message, RecordPropertyCollection properties)
+        {
+            if (string.IsNullOrEmpty(message) || properties == null)
+            {
+                return message;
+            }
+
+            return System.Text.RegularExpressions.Regex.Replace(message, @"\$\((.*?)\)", match =>
+            {
+                RecordProperty property;
+                return properties.TryGetValue(match.Groups[1].Value, out property) && property.Value != null
+                    ? Convert.ToString(property.Value)
+                    : match.Value;
+            });
+        }
+
+        /// <summary>
         /// A separate, empty schema of the given name, for tables that are not the program's own.
         /// </summary>
         public ZalriVioSchema CreateCustomSchema(string schemaName)
