@@ -37,25 +37,25 @@ namespace FolderTreeSync
         public static readonly IReadOnlyDictionary<DumpViewType, string> DumpViewTypeNames = new Dictionary<DumpViewType, string>
         {
             { DumpViewType.Folders , "HasFolders"           },
-            { DumpViewType.Computers , "HasComputers"       },
+            { DumpViewType.Machines , "HasComputers"       },
             { DumpViewType.Sessions , "HasSessions"         },
             { DumpViewType.Processes , "HasProcesses"       },
             { DumpViewType.Accounts , "HasAccounts"         },
-            { DumpViewType.Executables , "HasExecutables"   },
+            { DumpViewType.Applications , "HasExecutables"   },
             { DumpViewType.Hosts , "HasHosts"               },
             { DumpViewType.Datastores , "HasDatastores"     },
-            { DumpViewType.DataStoreHighAvailability , "HasDSHA"           },
-            { DumpViewType.VDisks , "HasVDisks"             },
+            { DumpViewType.DatastoresOnHosts , "HasDSHA"           },
+            { DumpViewType.VirtualDisks , "HasVDisks"             },
             { DumpViewType.LogicalDisks , "HasLogicalDisk"  },
-            { DumpViewType.FSLogixDisks , "HasFsLogixDisk"  },
-            { DumpViewType.Netscalers , "HasNetScalers"     },
+            { DumpViewType.FsLogixDisks , "HasFsLogixDisk"  },
+            { DumpViewType.NetScalers , "HasNetScalers"     },
             { DumpViewType.LoadBalancers , "HasLoadBalancers"},
-            { DumpViewType.LoadBalancerServiceGroups , "HasLBServiceGroups"},
-            { DumpViewType.LoadBalancerServices , "HasLBServices"},
-            { DumpViewType.HDXSessions,"HasHDXSessions"},
+            { DumpViewType.LbServiceGroups , "HasLBServiceGroups"},
+            { DumpViewType.LbServices , "HasLBServices"},
+            { DumpViewType.HdxSessions,"HasHDXSessions"},
             { DumpViewType.Gateways , "HasGateways"         },
-            { DumpViewType.NICs , "HasNICs"                 },
-            { DumpViewType.STAs , "HasSTAs"                 }
+            { DumpViewType.Nics , "HasNICs"                 },
+            { DumpViewType.Stas , "HasSTAs"                 }
         };
 
         /// <summary>
@@ -520,14 +520,14 @@ namespace FolderTreeSync
                 case eIncidentType.Anr:
                     // All of these incident types share one rule: the result is AdvancedTrigger
                     // when the config has advanced settings, and Stress when it does not.
-                    return source.AdvancedTriggerSettings != null ? IncidentTriggerType.AdvancedTrigger : IncidentTriggerType.Stress;
+                    return source.AdvancedTriggerSettings != null ? IncidentTriggerType.Advanced : IncidentTriggerType.StressLevel;
                 case eIncidentType.ComputerDown:
-                    return IncidentTriggerType.ComupterDown;
+                    return IncidentTriggerType.MachineDown;
                 case eIncidentType.SessionStateChanged:
                     return IncidentTriggerType.SessionStateChanged;
                 case eIncidentType.ProcessStarted:
                     return IncidentTriggerType.ProcessStarted;
-                case eIncidentType.ProcessEnded:
+                case eIncidentType.ProcessExited:
                     return IncidentTriggerType.ProcessEnded;
                 case eIncidentType.ScheduleStateYellow:
                     return IncidentTriggerType.ScheduleStateYellow;
@@ -540,7 +540,7 @@ namespace FolderTreeSync
                 // Any incident type not listed above falls back to Stress instead of throwing an
                 // exception.
                 default:
-                    return IncidentTriggerType.Stress;
+                    return IncidentTriggerType.StressLevel;
             }
         }
 
@@ -1270,7 +1270,7 @@ namespace FolderTreeSync
             // with just the common fields filled in.
             switch (triggerAction.TriggerActionType)
             {
-                case eIncidentTaskType.EmailReport:
+                case eIncidentTaskType.Email:
 
                     triggerAction.CloudEmail = new CloudEmailTriggerActionSettings();
                     if (propertiesDictionary.TryGetValue("EmailTo", out var emailTo))
@@ -1301,7 +1301,7 @@ namespace FolderTreeSync
                     }
                     break;
 
-                case eIncidentTaskType.LogToLocalEvents:
+                case eIncidentTaskType.EventLogEntry:
                     triggerAction.RecordEventLog = new RecordEventLogTriggerActionSettings();
 
                     if (propertiesDictionary.TryGetValue("EventType", out var eventType))
@@ -1318,7 +1318,7 @@ namespace FolderTreeSync
 
                     break;
 
-                case eIncidentTaskType.EmailNotification:
+                case eIncidentTaskType.SendSMTP:
                     triggerAction.SmtpEmail = new SmtpEmailTriggerActionSettings();
 
                     if (propertiesDictionary.TryGetValue("To", out var to))
@@ -1332,7 +1332,7 @@ namespace FolderTreeSync
                     }
                     break;
 
-                case eIncidentTaskType.ScriptActionV2:
+                case eIncidentTaskType.RunAction:
                     triggerAction.ScriptAction = new ScriptActionTriggerActionSettings();
 
                     if (propertiesDictionary.TryGetValue("ActionID", out var actionId))
