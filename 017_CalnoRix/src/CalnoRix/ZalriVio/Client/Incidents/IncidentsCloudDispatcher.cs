@@ -13,6 +13,7 @@ using CalnoRix.ZalriVio.Client.Incidents.IncidentReporterDispatcher;
 using CalnoRix.ZalriVio.Client.Incidents.WSClient;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
+using Director = CalnoRix.ZalriVio.Client.Interfaces.Impl.Director;
 using CalnoRix.ZalriVio.Client.MasterService;
 using CalnoRix.ZalriVio.Communication.Services;
 using CalnoRix.ZalriVio.CoreComponents;
@@ -496,13 +497,13 @@ namespace CalnoRix.ZalriVio.Client.Incidents
             {
                 return new ServiceUnavailableException("Incidents service is unavailable."
                     , eSock
-                    , ServiceUnavailableReason.ConnectionRefused);
+                    , ServiceUnavailableReason.SocketError);
             }
             catch (System.ServiceModel.EndpointNotFoundException eEp)
             {
                 return new ServiceUnavailableException("Incidents service is unavailable."
                     , eEp
-                    , ServiceUnavailableReason.ServiceNotFound);
+                    , ServiceUnavailableReason.NoEndpoint);
             }
             catch (System.ServiceModel.CommunicationObjectFaultedException eCOF)
             {
@@ -518,7 +519,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
             {
                 return new ServiceUnavailableException("Incidents service is unavailable."
                     , E
-                    , ServiceUnavailableReason.Undefined);
+                    , ServiceUnavailableReason.Unknown);
             }
         }
 
@@ -962,7 +963,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
 
                 switch (status.ReportingStatus)
                 {
-                    case eIncidentsReportingStatus.ReportRequired:
+                    case eIncidentsReportingStatus.Report:
 
                         if (!incidentQueueTaskDictionary.TryGetValue(status.Key, out incidentQueueTask))
                         {
@@ -987,7 +988,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
                         }
                         break;
 
-                    case eIncidentsReportingStatus.Reported:
+                    case eIncidentsReportingStatus.RemoveFromBuffer:
                     {
                         _queue.Remove(status.Key);
                         if (incidentQueueTaskDictionary.TryGetValue(status.Key, out incidentQueueTask))
