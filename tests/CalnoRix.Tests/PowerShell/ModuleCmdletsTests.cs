@@ -5,6 +5,7 @@ using Xunit;
 using ZalriVio.PowerShell.Common.ApiToken;
 using ZalriVio.PowerShell.Common.Contract.Permissions.Data;
 using ZalriVio.PowerShell.Configuration;
+using ZalriVio.PowerShell.User;
 using ZalriVio.PowerShell.User.Cmdlets;
 using ZalriVio.PowerShell.User.Services.Proxies;
 
@@ -12,7 +13,8 @@ namespace CalnoRix.Tests.PowerShell
 {
     // One cmdlet of each group, called by name as a user calls it. Local cmdlets give their
     // output; a cmdlet that needs the monitor calls the service its group belongs to and, with
-    // no monitor, stops with its own SYSTEM_ERROR.
+    // no monitor, stops with its own SYSTEM_ERROR. The request it sends is read by a listener
+    // that stands for the monitor.
     [Collection("PowerShell module")]
     public class ModuleCmdletsTests
     {
@@ -63,6 +65,32 @@ namespace CalnoRix.Tests.PowerShell
         public void MonitorCmdletCallsItsServiceAndReportsWhenNothingAnswers(string service, string command, params string[] parameters)
         {
             AssertMonitorNotReached(ModuleHost.Command(command, parameters), service);
+        }
+
+        [Theory]
+        [InlineData(typeof(ConfigurationServiceProxy), "ISitesService/GetSites", "Get-CUSites")]
+        [InlineData(typeof(ConfigurationServiceProxy), "IIncidentTriggerService/ConvertCuTriggerFilterToObject", "Convert-CuTriggerFilterToObject", "RecordType", "Machine", "Filter", "Cpu -gt 90")]
+        [InlineData(typeof(ObservableTriggerServiceProxy), "IObservableTriggerService/GetObservableTrigger", "Get-CUObservableTriggerDetails", "Trigger", "High CPU")]
+        [InlineData(typeof(ActionsManageServiceProxy), "IActionsManageService/GetAvailableActions", "Get-CUAvailableActions", "Table", "Machines")]
+        [InlineData(typeof(QueryMonitorServiceProxy), "IQueryMonitorService/ExecuteQuery", "Invoke-CUQuery", "Table", "Machines", "Fields", "Name")]
+        [InlineData(typeof(ConfigurationServiceProxy), "IEucConnectionService/GetEucConnections", "Get-EUCConnections")]
+        [InlineData(typeof(ConfigurationServiceProxy), "IExportRuleService/GetFilteredExportRules", "Get-CUScheduledExportRules")]
+        [InlineData(typeof(ConfigurationServiceProxy), "ISharedCredentialaService/ListCredentials", "Get-CUSystemCredentials")]
+        [InlineData(typeof(ManagePartitionsServiceProxy), "IManagePartitionsService/GetPartitionToRecord", "Get-CUPartitions")]
+        [InlineData(typeof(UmShadowAccountsServiceProxy), "IUmShadowAccountsService/ListAccounts", "Get-CUUsersList")]
+        [InlineData(typeof(ConfigurationServiceProxy), "IConfigurationService/GetAgentDeploymentSettings", "Get-ExtractLocal")]
+        public void MonitorCmdletSendsItsGroupsOperationOverItsOwnClient(Type proxy, string operation, string command, params string[] parameters)
+        {
+            using (var monitor = new MonitorServiceListener(proxy))
+            {
+                Assert.ThrowsAny<RuntimeException>(() => ModuleHost.Command(command, parameters).Invoke());
+                Assert.True(monitor.Request.Wait(TimeSpan.FromSeconds(30)));
+                Assert.Equal($"\"http://tempuri.org/{operation}\"", monitor.Request.Result.Action);
+                for (var i = 1; i < parameters.Length; i += 2)
+                {
+                    Assert.Contains(parameters[i], monitor.Request.Result.Body);
+                }
+            }
         }
 
         [Fact]

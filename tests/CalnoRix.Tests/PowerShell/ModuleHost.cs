@@ -1,5 +1,13 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.ServiceModel;
+using System.ServiceModel.Description;
+using System.Threading.Tasks;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
 using Xunit;
@@ -33,6 +41,50 @@ namespace CalnoRix.Tests.PowerShell
                 ps.AddParameter((string)namesAndValues[i], namesAndValues[i + 1]);
             }
             return ps;
+        }
+    }
+
+    // Stands in for the monitor behind one of the module's service proxies: the proxy is made
+    // afresh, as the module makes it, but on a local HTTP address, and the first request its
+    // client sends there is kept and refused.
+    internal sealed class MonitorServiceListener : IDisposable
+    {
+        private readonly HttpListener _listener = new HttpListener();
+        private readonly FieldInfo _instance;
+        private readonly object _moduleInstance;
+
+        internal MonitorServiceListener(Type proxyType)
+        {
+            _instance = proxyType.GetField("LazyInstance", BindingFlags.NonPublic | BindingFlags.Static);
+            _moduleInstance = _instance.GetValue(null);
+            var proxy = proxyType.GetMethod("CreateInstance", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            var address = $"http://127.0.0.1:{((IPEndPoint)port.LocalEndpoint).Port}/";
+            port.Stop();
+            var endpoint = (ServiceEndpoint)proxyType.GetProperty("Endpoint").GetValue(proxy);
+            endpoint.Binding = new BasicHttpBinding();
+            endpoint.Address = new EndpointAddress(address);
+            var factory = Expression.Lambda(typeof(Func<>).MakeGenericType(proxyType), Expression.Constant(proxy, proxyType)).Compile();
+            _instance.SetValue(null, Activator.CreateInstance(_instance.FieldType, factory));
+            _listener.Prefixes.Add(address);
+            _listener.Start();
+            Request = _listener.GetContextAsync().ContinueWith(t =>
+            {
+                var request = (t.Result.Request.Headers["SOAPAction"], new StreamReader(t.Result.Request.InputStream).ReadToEnd());
+                t.Result.Response.StatusCode = 500;
+                t.Result.Response.Close();
+                return request;
+            });
+        }
+
+        // The SOAP action and the envelope.
+        internal Task<(string Action, string Body)> Request { get; }
+
+        public void Dispose()
+        {
+            _listener.Close();
+            _instance.SetValue(null, _moduleInstance);
         }
     }
 
