@@ -15,5 +15,7 @@ namespace CalnoRix.ZalriVio.DataContracts
         string JwtToken { get; }
 
         MonitorRemediationReportsManager ReportsManager { get; }
+
+        global::ZalriVio.ClusterMonitor.Shared.DataStructure.LocalClusterNode LocalNode { get; }
     }
 }

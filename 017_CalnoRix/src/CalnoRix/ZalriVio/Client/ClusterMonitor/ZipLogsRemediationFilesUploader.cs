@@ -76,7 +76,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
         private IRemediationUploaderClient _uploaderClient = null;
         private MonitorRemediationReportsManager _reportsManager = null;
         private string _file = null;
-        private string _localNode = null;
+        private global::ZalriVio.ClusterMonitor.Shared.DataStructure.LocalClusterNode _localNode = null;
         private string _remediationUploaderUrl = null;
         private string _organizationId = null;
         private string _jwtToken = null;

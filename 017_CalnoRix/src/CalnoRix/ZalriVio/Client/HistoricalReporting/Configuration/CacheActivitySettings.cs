@@ -335,10 +335,10 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Configuration
 
         private static void ValidateIOPBackupZipValues(CacheActivitySettings settings)
         {
-            bool backupFolderExists = FolderTreeSync.Instance2.CheckRootDirExists(settings.BackupFolderForCleanedFiles);
+            bool backupFolderExists = CheckRootDirExists(settings.BackupFolderForCleanedFiles);
             // The non-short-circuit | means CanCreateBackupFolder is called even when the folder
             // already exists.
-            if (!(FolderTreeSync.Instance2.CanCreateBackupFolder(settings.BackupFolderForCleanedFiles) | backupFolderExists))
+            if (!(CanCreateBackupFolder(settings.BackupFolderForCleanedFiles) | backupFolderExists))
             {
                 _log.Error($"{nameof(CacheActivitySettings)}.{nameof(ValidateIOPBackupZipValues)}(): The {nameof(settings.BackupFolderForCleanedFiles)} value '{settings.BackupFolderForCleanedFiles}' is invalid ! ");
                 settings.BackupFolderForCleanedFiles = DefaultBackupZipFolder;
@@ -413,6 +413,23 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Configuration
             catch (Exception ex)
             {
                 _log.Error("Unexpected error occurred during validate upload data root dir.", ex);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Creates the backup folder (an existing one is kept); false, logged, when it cannot be made.
+        /// </summary>
+        private static bool CanCreateBackupFolder(string backupFolder)
+        {
+            try
+            {
+                Directory.CreateDirectory(backupFolder);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                _log.Error($"Cannot create the backup folder '{backupFolder}'.", ex);
                 return false;
             }
         }
