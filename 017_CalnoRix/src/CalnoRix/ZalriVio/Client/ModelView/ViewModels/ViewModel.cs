@@ -83,7 +83,7 @@ namespace CalnoRix.ZalriVio.Client.ModelView.ViewModels
 				
 			// The cache takes the new values even when the update is not forwarded, so a later
 			// flush still sees the latest state.
-			info.PropertyCache.SetValues(update.DirtyProperties, record.Properties);
+			info.PropertyCache.EnqueuePropertyUpdates(update.DirtyProperties, record.Properties);
 
 			// Optimization
 			// If the record is already pending for update or has no dirty properties,
@@ -163,10 +163,10 @@ namespace CalnoRix.ZalriVio.Client.ModelView.ViewModels
 							var update = new ViewRecordUpdate
 							{
 								Record          = record        ,
-								DirtyProperties = ((SynchronizedDictionary<string, RecordProperty>)record.Properties).Keys
+								DirtyProperties = record.Properties.Keys
 							};
 
-							info.PropertyCache.SetValues(update.DirtyProperties, record.Properties);
+							info.PropertyCache.EnqueuePropertyUpdates(update.DirtyProperties, record.Properties);
 							info.PropertyCache.IsPendingUpdate = true;
 
 							// Is a member, update information on model in a lazy fashion 

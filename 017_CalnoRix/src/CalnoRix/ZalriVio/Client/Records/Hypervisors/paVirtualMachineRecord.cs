@@ -64,7 +64,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Hypervisors
 
         public override eEntityType EntityType
         {
-            get { return eEntityType.eVirtualMachine; }
+            get { return eEntityType.VirtualMachine; }
         }
 
         public override string Identity
@@ -192,7 +192,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Hypervisors
                 //otherwise, if instant clone, VScene or AWS, just try the first ip address
                 case ExtensionTypes.CloudStack:
                 case ExtensionTypes.VScene:
-                case ExtensionTypes.Aws:
+                case ExtensionTypes.AWS:
                     // IPAddresses must be non-null here; an empty list falls through to the empty
                     // result.
                     if (this.oData.IPAddresses.Length > 0)

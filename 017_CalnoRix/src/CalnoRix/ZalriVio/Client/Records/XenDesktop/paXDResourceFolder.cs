@@ -29,6 +29,8 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
 
         public event EventHandler StateChanged;
 
+        public HypervisorFolderState State { get; set; }
+
         protected override ZalriVio.eFolderType GetFolderType()
         {
             return ZalriVio.eFolderType.XDFolder;
@@ -62,25 +64,25 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
 
         public override string GetRecordName()
         {
-            return Convert.ToString(this.GetRecordProperty("Name"));
+            return Convert.ToString(this.GetPropertyValue("Name"));
         }
 
         public string GetObjectGuid()
         {
-            return Convert.ToString(this.GetRecordProperty("ObjectGuid"));
+            return Convert.ToString(this.GetPropertyValue("ObjectGuid"));
         }
 
         public MaintenanceModeEnum GetMaintenanceMode()
         {
             // If the value is missing or does not parse, TryParse leaves the enum's zero value.
-            Enum.TryParse(Convert.ToString(this.GetRecordProperty("xdMaintenanceMode")), out MaintenanceModeEnum mode);
+            Enum.TryParse(Convert.ToString(this.GetPropertyValue("xdMaintenanceMode")), out MaintenanceModeEnum mode);
 
             return mode;
         }
 
         public bool IsDeliveryGroupEnabled()
         {
-            string result = (string)this.GetRecordProperty("xdEnabled");
+            string result = (string)this.GetPropertyValue("xdEnabled");
 
             return XDRecordBase.ReverseEnabled(result);
         }
@@ -89,14 +91,14 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
         {
             bool isPoolEnabled;
             // A missing or unparsable value reads as false, so the pool counts as disabled.
-            bool.TryParse(this.GetRecordProperty("hzPoolEnabled")?.ToString(), out isPoolEnabled);
+            bool.TryParse(this.GetPropertyValue("hzPoolEnabled")?.ToString(), out isPoolEnabled);
 
             return isPoolEnabled;
         }
 
         public bool IsRdsDesktopPool()
         {
-            object poolType = this.GetRecordProperty("hzPoolType");
+            object poolType = this.GetPropertyValue("hzPoolType");
 
             // Exact, case-sensitive match on the pool type text.
             return poolType != null && poolType.ToString().Equals("Remote Desktop Services", StringComparison.InvariantCulture);
@@ -105,25 +107,25 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
         public bool IsFarm()
         {
             bool isFarm;
-            bool.TryParse(this.GetRecordProperty("HzIsFarm")?.ToString(), out isFarm);
+            bool.TryParse(this.GetPropertyValue("HzIsFarm")?.ToString(), out isFarm);
 
             return isFarm;
         }
         public string GetFarmId()
         {
-            return Convert.ToString(this.GetRecordProperty("hzFarmId"));
+            return Convert.ToString(this.GetPropertyValue("hzFarmId"));
         }
         public bool IsProvisioningEnabled()
         {
             bool isProvisioning;
-            bool.TryParse(this.GetRecordProperty("hzProvisioningEnabled")?.ToString(), out isProvisioning);
+            bool.TryParse(this.GetPropertyValue("hzProvisioningEnabled")?.ToString(), out isProvisioning);
 
             return isProvisioning;
         }
         public bool IsFarmEnabled()
         {
             bool isFarmEnabled;
-            bool.TryParse(this.GetRecordProperty("HzFarmEnable")?.ToString(), out isFarmEnabled);
+            bool.TryParse(this.GetPropertyValue("HzFarmEnable")?.ToString(), out isFarmEnabled);
 
             return isFarmEnabled;
         }
@@ -134,7 +136,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
         /// </summary>
         public bool IsAutomaticFarmType()
         {
-            string farmType = Convert.ToString(this.GetRecordProperty("HzFarmType"));
+            string farmType = Convert.ToString(this.GetPropertyValue("HzFarmType"));
             return !string.Equals(farmType, "Manual", StringComparison.InvariantCultureIgnoreCase);
         }
 
