@@ -25,6 +25,9 @@ namespace CalnoRix.ZalriVio.Client.Records.Associations
         private AssociationStats stats;
         private string localNodeId;
 
+        /// <summary>The one empty id list, shared by every caller that needs none.</summary>
+        private static readonly AssociationIdInfo[] emptyIdInfos = new AssociationIdInfo[0];
+
         /// <summary>Local record id to its association's id info.</summary>
         private readonly ConcurrentDictionary<string, AssociationIdInfo> recordsToAssoications =
             new ConcurrentDictionary<string, AssociationIdInfo>();

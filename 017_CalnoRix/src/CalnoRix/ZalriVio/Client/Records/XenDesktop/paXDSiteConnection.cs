@@ -56,7 +56,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
         }
 
         public override eEntityType EntityType {
-            get { return eEntityType.Account_XenDesktop; }
+            get { return eEntityType.XDSite; }
         }
 
         public DateTime LastTimeStateChnged {

@@ -13,9 +13,9 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.DynamicSchema
         {}
 
         /// <summary>
-        /// Every entity that uses this record type reports the type other.
+        /// Every entity that uses this record type reports the type None.
         /// </summary>
-        public override eEntityType EntityType => eEntityType.other;
+        public override eEntityType EntityType => eEntityType.None;
 
         /// <summary>
         /// For example, EntityName "Device" and ID 42 give "Device - 42".
