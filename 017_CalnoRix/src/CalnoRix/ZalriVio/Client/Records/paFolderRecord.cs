@@ -14,6 +14,7 @@ using CalnoRix.Collections;
 using CalnoRix.ZalriVio.Client.CellValues;
 using CalnoRix.ZalriVio.CoreComponents;
 using ZalriVio.Common.Enums;
+using CalnoRix.ZalriVio.Schema.Adapters;
 
 namespace CalnoRix.ZalriVio.Client.Records
 {
@@ -701,7 +702,7 @@ namespace CalnoRix.ZalriVio.Client.Records
                     CPU = data.CPUUsage;
                     PFPerSec = data.PFPerSec;
 
-                    LogonDurationAvg.Append(childMachine.GetCounterData("LogonDurationAvg") as PerfData, 0);
+                    LogonDurationAvg.Append(childMachine.GetCounter("LogonDurationAvg") as PerfData, 0);
                     GPUUsageAvg.Append(data.GPUUsage, 0);
                     GPUFrameBufferUsageAvg.Append(data.GPUFrameBufferUsage, 0);
                     GPUComputers = data.HasGPU ? 1 : 0;

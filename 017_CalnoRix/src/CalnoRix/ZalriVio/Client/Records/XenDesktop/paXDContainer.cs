@@ -31,7 +31,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
             return eFolderType.XDDDeliveryGroup;
         }
 
-        public override eEntityType EntityType => eEntityType.paXDParentResourceFolder;
+        public override eEntityType EntityType => eEntityType.XDFolder;
 
         /// <summary>
         /// The tree item must be a cuXDFolderTreeItem, or the cast throws.

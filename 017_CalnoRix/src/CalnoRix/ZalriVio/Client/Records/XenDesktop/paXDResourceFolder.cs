@@ -24,7 +24,7 @@ namespace CalnoRix.ZalriVio.Client.Records.XenDesktop
 
         public override ZalriVio.eEntityType EntityType
         {
-            get { return ZalriVio.eEntityType.Folder_XenDesktop; }
+            get { return ZalriVio.eEntityType.XDRFolder; }
         }
 
         public event EventHandler StateChanged;
