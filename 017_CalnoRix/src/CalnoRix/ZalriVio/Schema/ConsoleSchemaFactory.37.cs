@@ -17,6 +17,8 @@ namespace CalnoRix.ZalriVio.Schema
 {
     public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
     {
+        private Collections.Dictionary<string, string, ZalriVioFieldDescriptor> incidentFieldsIndex;
+
         /// <summary>
         /// Protected, so the only instance is the one the static constructor creates. Counters are
         /// built before formatters and filter models. The dictionaries these fill are static, so a
@@ -109,136 +111,136 @@ namespace CalnoRix.ZalriVio.Schema
         {
             Dictionary<string, CounterDescriptorCollection> counters = new Dictionary<string, CounterDescriptorCollection>();
             CounterDescriptorCollection counterCollection = null;
-            counterCollection = ComputersCounters();
+            counterCollection = BuildCounterDescriptors6();
             counters[ZalriVioTableNames.Computers] = counterCollection;
 
-            counterCollection = SessionsCounters();
+            counterCollection = BuildCounterCollection();
             counters["Sessions"] = counterCollection;
 
-            counterCollection = ProcessCounters();
+            counterCollection = CreateExtendedCounterSet();
             counters[ZalriVioTableNames.Processes] = counterCollection;
 
-            counterCollection = AccountsCounters();
+            counterCollection = CreateBasicCounterSet();
             counters[ZalriVioTableNames.Accounts] = counterCollection;
 
             counterCollection = ProcessGroupsCounters();
             counters[ZalriVioTableNames.ProcessGroups] = counterCollection;
 
-            counterCollection = FoldersCounters();
+            counterCollection = CreateCounterDescriptors3();
             counters[ZalriVioTableNames.Folders] = counterCollection;
 
             counterCollection = EventCounters();
             counters[ZalriVioTableNames.Events] = counterCollection;
 
-            counterCollection = HostsCounters();
+            counterCollection = BuildCounterDescriptors();
             counters[ZalriVioTableNames.Hosts] = counterCollection;
 
-            counterCollection = VirtualMachinesCounters();
+            counterCollection = BuildDefaultCounters();
             counters["VMs"] = counterCollection;
 
-            counterCollection =  HFoldersCounters();
+            counterCollection =  CreateCounterDescriptors2();
             counters[ZalriVioTableNames.HFolders] = counterCollection;
 
-            counterCollection = LogicalDisksCounters();
+            counterCollection = CreateDefaultCounters();
             counters[ZalriVioTableNames.LogicalDisks] = counterCollection;
 
-            counterCollection = FsLogixDisksCounters();
+            counterCollection = BuildCounterDescriptors5();
             counters[ZalriVioTableNames.FsLogixDisks] = counterCollection;
 
-            counterCollection = DatastoreCounters();
+            counterCollection = BuildCounterDescriptors2();
             counters[ZalriVioTableNames.Datastores] = counterCollection;
 
-            counterCollection = DatastoresOnHostsCounters();
+            counterCollection = BuildCounterDescriptors4();
             counters["Datastores on Hosts"] = counterCollection;
 
-            counterCollection =  VirtualDisksCounters();
+            counterCollection =  CreateStorageCounters();
             counters["vDisks"] = counterCollection;
 
-            counterCollection = CitrixLicensesCounters();
+            counterCollection = CreateLicenseCounters();
             counters["Citrix Licenses"] = counterCollection;
 
-            counterCollection = XD_VDA();
+            counterCollection = BuildMainCounterSchema();
             counters["XD_VDA"] = counterCollection;
 
-            counterCollection = XD_Brokers();
+            counterCollection = BuildBrokerCounterSchema();
             counters["XD_Brokers"] = counterCollection;
 
-            counterCollection = XD_Sessions();
+            counterCollection = CreateSessionTimingCounters();
             counters["XD_Sessions"] = counterCollection;
 
-            counterCollection = XD_DeliveryGroups();
+            counterCollection = CreateCounterDescriptors();
             counters["XD_DeliveryGroups"] = counterCollection;
 
-            counterCollection = XD_Sites();
+            counterCollection = BuildCounterDescriptors3();
             counters["XD_Site"] = counterCollection;
 
-            counterCollection = XD_Folders();
+            counterCollection = CreateHzCounters();
             counters["XD_Folder"] = counterCollection;
 
-            counterCollection = AwsComputer();
+            counterCollection = BuildAwsCounterDescriptors();
             counters[ZalriVioTableNames.AwsComputer] = counterCollection;
 
-            counterCollection = AwsFolder();
+            counterCollection = CreateAwsCounterDescriptors();
             counters["AwsFolder"] = counterCollection;
 
             counterCollection = AwsWorkspace();
             counters[ZalriVioTableNames.AwsWorkspace] = counterCollection;
 
-            counterCollection = AzureComputer();
+            counterCollection = CreateAzureCounters();
             counters["AzureComputer"] = counterCollection;
 
-            counterCollection = Workspace();
+            counterCollection = BuildAvdWorkspaceCounters();
             counters[ZalriVioTableNames.AvdWorkspaces] = counterCollection;
 
-            counterCollection = ApplicationGroup();
+            counterCollection = BuildApplicationGroupCounters();
             counters[ZalriVioTableNames.AvdApplicationGroups] = counterCollection;
 
-            counterCollection = HostPool();
+            counterCollection = BuildAvdHostPoolCounters();
             counters[ZalriVioTableNames.AvdHostPools] = counterCollection;
 
-            counterCollection = UserSession();
+            counterCollection = BuildSessionStateCounters();
             counters[ZalriVioTableNames.AvdUserSessions] = counterCollection;
 
-            counterCollection = AzureVirtualDisk();
+            counterCollection = BuildDiskStateCounters();
             counters[ZalriVioTableNames.AzureVirtualDisk] = counterCollection;
 
-            counterCollection = AzureFolder();
+            counterCollection = BuildAzureCounters();
             counters["AzureFolder"] = counterCollection;
 
-            counterCollection = CloudConnectionsFolder();
+            counterCollection = BuildCloudCounters();
             counters[ZalriVioTableNames.CloudConnectionsFolder] = counterCollection;
 
-            counterCollection = XD_Applications();
+            counterCollection = CreateXdCounterDescriptors();
             counters["XD_Applications"] = counterCollection;
 
-            counterCollection = XD_RemoteApps();
+            counterCollection = CreateAvdCounters();
             counters[ZalriVioTableNames.AvdRemoteApps] = counterCollection;
 
-            counterCollection = XD_Users();
+            counterCollection = CreateUsageCounterDescriptors();
             counters["XD_Users"] = counterCollection;
 
-            counterCollection = NetScalers();
+            counterCollection = BuildNetScalerCounters();
             counters[ZalriVioTableNames.NetScalers] = counterCollection;
 
-            counterCollection = LoadBalancers();
+            counterCollection = BuildLoadBalancerCounters();
             counters[ZalriVioTableNames.LoadBalancers] = counterCollection;
 
-            counterCollection = Gateways();
+            counterCollection = CreateGatewayCounters();
             counters[ZalriVioTableNames.Gateways] = counterCollection;
 
-            counterCollection = NICs();
+            counterCollection = GetNetworkCounters();
             counters[ZalriVioTableNames.NICs] = counterCollection;
 
-            counterCollection = LBServiceGroups();
+            counterCollection = GetServiceCounters();
             counters[ZalriVioTableNames.LBServiceGroups] = counterCollection;
 
-            counterCollection = LBServices();
+            counterCollection = GetLoadBalancingCounters();
             counters[ZalriVioTableNames.LBServices] = counterCollection;
 
-            counterCollection = NetScalerFolders();
+            counterCollection = GetNetScalerCounters();
             counters["NetScalerFolder"] = counterCollection;
 
-            counterCollection = XD_ApplicationInstances();
+            counterCollection = GetLogOnDurationCounters();
             counters["XD_Application_Instances"] = counterCollection;
 
             // Cloud connectors
@@ -257,13 +259,13 @@ namespace CalnoRix.ZalriVio.Schema
             counterCollection = RegistrationFailure();
             counters["GlobalRegistrationFailureEvents"] = counterCollection;
 
-            counterCollection = GPUsCounters();
+            counterCollection = BuildGpuCounters();
             counters[ZalriVioTableNames.GPUs] = counterCollection;
 
-            counterCollection = VGPUsCounters();
+            counterCollection = BuildVgpuCounters();
             counters["vGPUs"] = counterCollection;
 
-            counterCollection = UAGs();
+            counterCollection = CreateHealthCounters();
             counters[ZalriVioTableNames.UAGs] = counterCollection;
  
 

@@ -95,6 +95,14 @@ namespace CalnoRix.ZalriVio.Incidents.Schema
             return GetFolderNameFromFolderId(new Guid(Convert.ToString(e.IncidentDataRow["FolderId"])), m_engine);
         }
         #endregion
+
+        public static string GetFolderNameFromFolderId(Guid folderId, paConsoleEngine engine)
+        {
+            cuFolderTreeItem item;
+            if (engine.PublicConfiguration.PublicConfig.FolderTree.Folders.TryGetValue(folderId.ToString(), out item))
+                return item.sName;
+            return null;
+        }
     }
 
     public class IncidentPropertyReader : IIncidentPropertyReader
