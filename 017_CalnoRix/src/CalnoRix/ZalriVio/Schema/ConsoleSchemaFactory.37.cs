@@ -12,12 +12,22 @@ using ZalriVio.Common.Enums;
 using CalnoRix.ZalriVio.Client.Presets;
 using CalnoRix.ZalriVio.Schema.TableLayoutStore.Constraints;
 using CalnoRix.ZalriVio.Schema.Adapters;
+using CalnoRix.ZalriVio.Performance;
 
 namespace CalnoRix.ZalriVio.Schema
 {
     public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
     {
         private Collections.Dictionary<string, string, ZalriVioFieldDescriptor> incidentFieldsIndex;
+        private static readonly log4net.ILog log = log4net.LogManager.GetLogger(typeof(ConsoleSchemaFactory));
+        private static uint AvailableMemoryFactor;
+        private static PerfCounterFieldAdapter perfCounterFieldAdapter;
+        private static ScoringCounterFieldAdapter scoringCounterFieldAdapter;
+        private static SeverityLevelFieldAdapter severityLevelFieldAdapter;
+        private static LabeledFieldAdapter labeledFieldAdapter;
+        private static ConfigurableSeverityLevelFieldAdapter configurableSeverityLevelCounterAdapter;
+        private static bool hasStaticConstructorRun;
+        private readonly Dictionary<string, Dictionary<string, FilterEditorInfo>> CustomeFilterEditors = new Dictionary<string, Dictionary<string, FilterEditorInfo>>();
 
         /// <summary>
         /// Protected, so the only instance is the one the static constructor creates. Counters are
@@ -434,7 +444,7 @@ namespace CalnoRix.ZalriVio.Schema
         /// </summary>
         public static List<string> GetDefaultPresetColumns(string tableName)
         {
-            return GetDefaultTableDescriptor(tableName).GetAllColumns().ConvertAll(columnName => columnName.DataSourceColumnName);
+            return GetDefaultTableDescriptor(tableName).GetAllColumns().ConvertAll(columnName => columnName.Name);
         }
 
         #region Counters
