@@ -343,7 +343,7 @@ namespace CalnoRix.Configuration
 		{
 			// Once the adapter is already offline with a loaded model, further outages are
 			// swallowed without logging or raising events again.
-			if (ConnectionStatus == ConfigurationConnectionStatus.Offline && _isLoaded)
+			if (ConnectionStatus == ConfigurationConnectionStatus.Disconnected && _isLoaded)
 			{
 				return true;
 			}
@@ -396,7 +396,7 @@ namespace CalnoRix.Configuration
 
 		private void UpdateConnectionStatus()
 		{
-			ConnectionStatus = ((!IsSharedStorage) ? ConfigurationConnectionStatus.Offline : ConfigurationConnectionStatus.Connected);
+			ConnectionStatus = ((!IsSharedStorage) ? ConfigurationConnectionStatus.Disconnected : ConfigurationConnectionStatus.Connected);
 		}
 
 		public void Load()

@@ -12,5 +12,23 @@ namespace CalnoRix.ZalriVio
         public static bool IsConsoleInCuForVMwareHorizonMode { get; set; }
 
         public static bool DisableGetSessionScreenshot { get; set; }
+
+        /// <summary>The support address that the offline-licence request and the help mail go to.</summary>
+        public static string GetSupportEmail()
+        {
+            return "support@vendor.example";
+        }
+
+        /// <summary>The support address that messages tell the user to contact.</summary>
+        public static string GetSupportLinkEmail()
+        {
+            return GetSupportEmail();
+        }
+
+        /// <summary>The sales address that the trial form shows.</summary>
+        public static string GetSalesEmail()
+        {
+            return "sales@vendor.example";
+        }
     }
 }

@@ -512,8 +512,8 @@ namespace CalnoRix.ZalriVio.Client
 		{
 			// Which status source is used depends on the revision. Below 2 the adapter is used and
 			// from 5 the core sync loop. From 2 to 4 both are used, and while they disagree the
-			// status is shown as CheckingUpdates. For example, adapter Connected with sync loop
-			// Disconnected at revision 3 gives CheckingUpdates.
+			// status is shown as PartiallyConnected. For example, adapter Connected with sync loop
+			// Disconnected at revision 3 gives PartiallyConnected.
 			if (publicConfigurationManager.Revision < 2)
 			{
 				ConnectionStatus = ConfigurationAdapter.ConnectionStatus;
@@ -524,7 +524,7 @@ namespace CalnoRix.ZalriVio.Client
 			}
 			else if (ConfigurationAdapter.ConnectionStatus != CoreConfigurationSyncLoop.ConnectionStatus.GetValueOrDefault())
 			{
-				ConnectionStatus = ConfigurationConnectionStatus.CheckingUpdates;
+				ConnectionStatus = ConfigurationConnectionStatus.PartiallyConnected;
 			}
 			else
 			{

@@ -180,7 +180,7 @@ namespace CalnoRix.ZalriVio.Client.Login
                 result.ErrorFlags = (short)consoleEngine.ErrorFlags;
                 result.WarningFlags = (short)consoleEngine.WarningFlags;
                 result.MonitorStatus = RaiseMonitorStatus();
-                result.ConnectedToConfigurations = consoleEngine.ConfigurationManager.ConnectionStatus == CalnoRix.Configuration.Communicaton.ConfigurationConnectionStatus.Responding;
+                result.ConnectedToConfigurations = consoleEngine.ConfigurationManager.ConnectionStatus == CalnoRix.Configuration.Communicaton.ConfigurationConnectionStatus.Connected;
                 result.MonitorVersion = CalnoRix.ZalriVio.Utils.Version.ToString();
                 result.UploaderSummary = consoleEngine.HRReportingFactory.UploaderSummary;
                 result.RolesMask = roleActivator.GetActiveRoleMask();
