@@ -52,6 +52,11 @@ namespace CalnoRix.Configuration
 		public DateTime LastSecuredConnection { get; set; }
 
 		/// <summary>
+		/// Whether this copy stands joined to the store's version.
+		/// </summary>
+		public bool IsJoined => Status == ConfigurationVersionStatus.Joined;
+
+		/// <summary>
 		/// Every product keeps its shared configuration under the same instance name.
 		/// </summary>
 		public static bool IsCommonConfiguration(string productKey, string instanceName)

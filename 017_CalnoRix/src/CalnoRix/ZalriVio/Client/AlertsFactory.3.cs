@@ -155,7 +155,7 @@ namespace CalnoRix.ZalriVio.Client
 
                     RaiseConfigurationUnloaded();
 
-                    this.publicConfigurationUnLoadedHandler?.Invoke(this, EventArgs.Empty);
+                    this.PublicConfigurationUnLoaded?.Invoke(this, EventArgs.Empty);
                 }
             }
         }
@@ -167,10 +167,10 @@ namespace CalnoRix.ZalriVio.Client
             lock (triggersCollectionGuard)
             {
                 // The caches and collections are filled before publicConfigLoaded is set and
-                // configurationLoaded is raised, so handlers see fully built data.
+                // PublicConfigurationLoaded is raised, so handlers see fully built data.
                 OnPublicConfigurationLoaded();
                 publicConfigLoaded = true;
-                this.configurationLoaded?.Invoke(this, EventArgs.Empty);
+                this.PublicConfigurationLoaded?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -201,7 +201,7 @@ namespace CalnoRix.ZalriVio.Client
             lock (triggersCollectionGuard)
             {
                 changeset = OnCommonConfigurationLoaded();
-                commonConfigurationLoaded?.Invoke(this, EventArgs.Empty);
+                CommonConfigurationLoaded?.Invoke(this, EventArgs.Empty);
             }
 
             return changeset;
@@ -210,7 +210,7 @@ namespace CalnoRix.ZalriVio.Client
         protected override Changeset<IncidentTriggerModel> UnLoadCommonConfigurationCollection()
         {
             // Listeners are told about the unload before the collection is actually unloaded.
-            commonConfigurationUnLoadedHandler?.Invoke(this, EventArgs.Empty);
+            CommonConfigurationUnLoaded?.Invoke(this, EventArgs.Empty);
 
             return OnCommonConfigurationUnloaded();
         }
@@ -483,32 +483,32 @@ namespace CalnoRix.ZalriVio.Client
             {
                 log.Debug($"OnSessionAdd Invoking ExamineTriggers for {sessionRecord.RecordId}");
                 sessionRecord.ExamineTriggerForUserLogon = true;
-                ExamineTriggers(record, eIncidentType.eUserLogon, false); // Universal trigger user logon should occur upon add of a new session also
+                ExamineTriggers(record, eIncidentType.UserLoggedOn, false); // Universal trigger user logon should occur upon add of a new session also
             }
         }
 
         [IncidentsManager]
         public void OnSessionRemoved(paRecord record)
         {
-            ExamineTriggers(record, eIncidentType.eUserLogOff, false);
+            ExamineTriggers(record, eIncidentType.UserLoggedOff, false);
         }
 
         [IncidentsManager]
         public void OnProcessAdd(paRecord record)
         {
-            ExamineTriggers(record, eIncidentType.eProcessStart, false);
+            ExamineTriggers(record, eIncidentType.ProcessStarted, false);
         }
 
         [IncidentsManager]
         public void OnProcessRemoved(paRecord record)
         {
-            ExamineTriggers(record, eIncidentType.eProcessStop, false);
+            ExamineTriggers(record, eIncidentType.ProcessExited, false);
         }
 
         [IncidentsManager]
         public void OnWindowsEventAdd(paRecord record)
         {
-            ExamineTriggers(record, eIncidentType.eWindowsEvent, false);
+            ExamineTriggers(record, eIncidentType.EventEntryRecieved, false);
         }
 
         //------------------------
@@ -613,7 +613,7 @@ namespace CalnoRix.ZalriVio.Client
                 paSessionRecord sessionRecord = updateContext.Record as paSessionRecord;
                 log.Debug($"HandleStateChangedMeansUserLogon Invoking ExamineTriggers for {sessionRecord.RecordId}");
                 sessionRecord.ExamineTriggerForUserLogon = true;
-                ExamineTriggers(record, eIncidentType.eUserLogon, false);
+                ExamineTriggers(record, eIncidentType.UserLoggedOn, false);
             }
         }
 
@@ -677,7 +677,7 @@ namespace CalnoRix.ZalriVio.Client
 
         private void RaiseTriggerAdded(IncidentTrigger trigger)
         {
-            this.triggerAdded?.Invoke(this, new AddOrUpdateTriggerEventArgs() { IncidentTrigger = trigger });
+            this.TriggerAdded?.Invoke(this, new AddOrUpdateTriggerEventArgs() { IncidentTrigger = trigger });
         }
 
         [IncidentsManager]
@@ -718,7 +718,7 @@ namespace CalnoRix.ZalriVio.Client
 
         private void RaiseConfigurationUnloaded()
         {
-            var handler = configurationUnloaded;
+            var handler = TriggersCollectionCleared;
             if (handler == null)
                 return;
 
@@ -727,7 +727,7 @@ namespace CalnoRix.ZalriVio.Client
 
         private void RaiseTriggerRemoved(IncidentTrigger trigger)
         {
-            var handler = this.triggerRemoved;
+            var handler = this.TriggerRemoved;
             if (handler == null)
                 return;
 
@@ -736,12 +736,12 @@ namespace CalnoRix.ZalriVio.Client
 
         private void RaiseTriggerUpdated(IncidentTrigger trigger, string modified, string original)
         {
-            this.triggerFilterUpdatedHandler?.Invoke(this, new TriggerUpdatedEventArgs<string>(trigger, modified, original));
+            this.TriggerFilterUpdated?.Invoke(this, new TriggerUpdatedEventArgs<string>(trigger, modified, original));
         }
 
         private void RaiseScheduledTriggerUpdated(IncidentTrigger trigger)
         {
-            this.scheduledTriggerUpdated?.Invoke(this, new TriggerEventArgs(trigger));
+            this.ScheduledTriggerUpdated?.Invoke(this, new TriggerEventArgs(trigger));
         }
     }
 }

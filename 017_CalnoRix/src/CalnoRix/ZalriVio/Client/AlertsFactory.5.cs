@@ -364,7 +364,7 @@ namespace CalnoRix.ZalriVio.Client
 
             // Only computer-down observations are tracked in computerDownContinuedIncidents. Other
             // types have nothing to remove there.
-            if (obs.IncidentType == eIncidentType.computerDown)
+            if (obs.IncidentType == eIncidentType.ComputerDown)
             {
                 RemoveComputerDownContinuedIncidents(obs);
             }

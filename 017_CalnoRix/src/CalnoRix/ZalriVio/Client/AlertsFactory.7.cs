@@ -211,7 +211,7 @@ namespace CalnoRix.ZalriVio.Client
 
                 var scheduledTriggerIncidentsCounter = 0;
                 foreach (var incidentByGUIDValue in incidents.Values)
-                    if (incidentByGUIDValue.IncidentType == eIncidentType.ScheduledTrigger)
+                    if (incidentByGUIDValue.IncidentType == eIncidentType.Scheduled)
                         scheduledTriggerIncidentsCounter++;
 
                 definition.State.TotalScheduledIncidents = scheduledTriggerIncidentsCounter;

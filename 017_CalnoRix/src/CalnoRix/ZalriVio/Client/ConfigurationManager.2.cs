@@ -366,6 +366,20 @@ namespace CalnoRix.ZalriVio.Client
 
 		#region Events
 
+		public event EventHandler<ConfigurationSwitchedEventArgs> ConfigurationSwitched
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				configurationSwitchedHandler += value;
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				configurationSwitchedHandler -= value;
+			}
+		}
+
 		public event EventHandler<ConnectionStatusEventArgs> ConnectionStatusChanged
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]

@@ -304,6 +304,15 @@ namespace CalnoRix.ZalriVio.Client
 		public IAgentActiveAppSettingsComponent AgentActiveAppSettingsComponent => agentActiveAppSettingsComponent;
 		public IAgentAppLoadTimeSettingsComponent AgentAppLoadTimeSettingsComponent => agentAppLoadTimeSettingsComponent;
 		public IAgentBrowserUrlsSettingsComponent AgentBrowserUrlsSettingsComponent => agentBrowserUrlsSettingsComponent;
+		public IContextualNavigationRulesComponent ContextualNavigationRulesComponent => contextualNavigationRulesComponent;
+		public IScriptActionRulesComponent ScriptActionRulesComponent => scriptActionRulesComponent;
+		public IVirtualExpertConfigurationComponent VirtualExpertConfigurationComponent => virtualExpertConfigurationComponent;
+		public ICommonContextualNavigationRulesComponent CommonContextualNavigationRulesComponent => commonContextualNavigationRulesComponent;
+		public ICommonScriptActionRulesComponent CommonScriptActionRulesComponent => commonScriptActionRulesComponent;
+		/// <summary>
+		/// Set once the organisation's security settings are found custom.
+		/// </summary>
+		public bool HasCustomSecurityPolicy { get; private set; }
 		public ConfigurationAdapter<PublicConfiguration> ConfigurationAdapter => publicConfigurationAdapter;
 		public ConfigurationAdapter<CommonConfiguration> CommonConfigurationAdapter => commonConfigurationAdapter;
 		public ICorePublicConfigurationComponentManager CoreConfigurationComponentManager => coreConfigurationComponentManager;

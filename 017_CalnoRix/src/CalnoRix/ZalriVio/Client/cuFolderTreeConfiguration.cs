@@ -763,7 +763,7 @@ namespace CalnoRix.ZalriVio.Client
             // gives two distinct folders.
             var retFolder = new cuXDDevliveryGroupTreeItem
             {
-                FolderType = XDFolderTypes.DeliveryGroups,
+                FolderType = XDFolderTypes.DeliveryGroupContainer,
                 ObjectGuid = Guid.NewGuid().ToString(),
                 ParentGuid = parentGuid,
                 sName = "Delivery Groups",
@@ -781,7 +781,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             var retFolder = new cuXDBrokerTreeItem
             {
-                FolderType = XDFolderTypes.BrokersFolder,
+                FolderType = XDFolderTypes.BrokerContainer,
                 ObjectGuid = Guid.NewGuid().ToString(),
                 ParentGuid = parentGuid,
                 sName = "Brokers",
@@ -797,7 +797,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             var retFolder = new cuXDBrokerTreeItem
             {
-                FolderType = XDFolderTypes.BrokersFolder,
+                FolderType = XDFolderTypes.BrokerContainer,
                 ObjectGuid = Guid.NewGuid().ToString(),
                 ParentGuid = parentGuid,
                 sName = "Cloud Connectors",
@@ -813,7 +813,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             var retFolder = new cuXDDevliveryGroupTreeItem
             {
-                FolderType = XDFolderTypes.DesktopPools,
+                FolderType = XDFolderTypes.DesktopPoolContainer,
                 ObjectGuid = Guid.NewGuid().ToString(),
                 ParentGuid = parentGuid,
                 sName = "Desktop Pools",
@@ -833,7 +833,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             var retFolder = new cuXDFarmTreeItem
             {
-                FolderType = XDFolderTypes.RDSFarm,
+                FolderType = XDFolderTypes.FarmContainer,
                 ObjectGuid = Guid.NewGuid().ToString(),
                 ParentGuid = parentGuid,
                 sName = "Farms",
@@ -855,7 +855,7 @@ namespace CalnoRix.ZalriVio.Client
             // stays at its default.
             var retFolder = new cuXDUagContainerTreeItem
             {
-                FolderType = XDFolderTypes.UAGateway,
+                FolderType = XDFolderTypes.UagContainer,
                 ObjectGuid = Guid.NewGuid().ToString(),
                 ParentGuid = parentId,
                 sName = UnifiedAccessGatewaysName,
@@ -868,7 +868,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             var retFolder = new cuXDBrokerTreeItem
             {
-                FolderType = XDFolderTypes.ConnectionServers,
+                FolderType = XDFolderTypes.ConnectionServerContainer,
                 ObjectGuid = Guid.NewGuid().ToString(),
                 ParentGuid = parentGuid,
                 sName = "Connection Servers",
