@@ -19,7 +19,7 @@ namespace ZalriVio.ConfigurationModels.Models.MonitorClients
             string organizationId,
             string organizationName,
             string clusterSite,
-            int clusterNodeCapacity,
+            float clusterNodeCapacity,
             string clusterTemplate,
             bool isMspMode,
             bool isIgnoreSolveSSLErrorsCOP = false,
@@ -69,7 +69,7 @@ namespace ZalriVio.ConfigurationModels.Models.MonitorClients
 
         public string ClusterSite { get; }
 
-        public int ClusterNodeCapacity { get; }
+        public float ClusterNodeCapacity { get; }
 
         public string ClusterTemplate { get; }
 

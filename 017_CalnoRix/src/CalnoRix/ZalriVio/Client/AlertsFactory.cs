@@ -132,7 +132,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             StressCache = new StressSettingsCache();
             AlertsCache = new AlertSettingsCache();
-            triggersCollection = new IncidentTriggerCollection();
+            triggersCollection = new IcidentsTriggers.IncidentTriggerCollection();
             incidentSchedules = new IncidentScheduleCollection();
             incidents = new ConcurrentDictionary<string, Incident>();
             computerDownContinuedIncidents = new ConcurrentDictionary<string, ContinuedIncidentsObservation>();

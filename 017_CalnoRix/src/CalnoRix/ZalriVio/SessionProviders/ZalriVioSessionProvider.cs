@@ -533,7 +533,7 @@ namespace CalnoRix.ZalriVio.SessionProviders
         /// <param name="untilTime"></param>
         protected void OnForceStopMonitorRequested(DateTime untilTime)
         {
-            FireForceLogoff(LogOffReason.ForceStopMonitorRequested, untilTime);
+            FireForceLogoff(LogOffReason.ForceStopMonitor, untilTime);
         }
 
         /// <summary>
@@ -1492,7 +1492,7 @@ namespace CalnoRix.ZalriVio.SessionProviders
         /// <param name="e"></param>
         protected virtual void OnApplicationExpired(ApplicationExpiredEventArgs e)
         {
-            FireForceLogoff(new SessionForceLogoffEventArgs(LogOffReason.ApplicationExpired) { Tag = e });
+            FireForceLogoff(new SessionForceLogoffEventArgs(LogOffReason.ApplicationExpiredForOrganization) { Tag = e });
         }
 
         /// <summary>
@@ -1500,7 +1500,7 @@ namespace CalnoRix.ZalriVio.SessionProviders
         /// </summary>
         protected virtual void OnTokenAuthenticationError()
         {
-            this.FireForceLogoff(LogOffReason.AuthenticationError);
+            this.FireForceLogoff(LogOffReason.TokenAuthenticationError);
         }
 
         /// <summary>

@@ -1993,7 +1993,7 @@ namespace ZalriVio.WCFConnector.Engines
                 request.oEnvironmentHashInfo = GetEnvInfoForOperation();
                 // Application mode checks in as a user. Any other running mode checks in as a
                 // monitor user.
-                if (RunningMode == RunningStatus.Applicaiton)
+                if (RunningMode == RunningStatus.ExecutableMode)
                 {
                     wsResponse = Client.ReliableCheckInUser(request);
                 }

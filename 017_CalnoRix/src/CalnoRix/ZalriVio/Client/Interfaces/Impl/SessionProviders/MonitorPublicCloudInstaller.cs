@@ -427,7 +427,7 @@ namespace CalnoRix.ZalriVio.Client.Interfaces.Impl.SessionProviders
                     ? _dataProvider.GetLocalhostFQDN()
                     : monitorMetadata?.InstallationMetadata?.InternalDNSName,
 
-                DomainFQDN = Utils.GetLocalUserDomain(),
+                DomainFQDN = CalnoRix.ZalriVio.Utils.GetLocalUserDomain(),
                 PublicDNSName = publicDNSName,
                 ClientId = Guid.NewGuid().ToString(),
                 OrganizationName = info.OrganizationName,
