@@ -25,6 +25,12 @@ namespace CalnoRix.ZalriVio
             return GetSupportEmail();
         }
 
+        /// <summary>The address that licence requests go to: the offline licence request goes to support.</summary>
+        public static string GetSupportLicensingLinkEmail()
+        {
+            return GetSupportEmail();
+        }
+
         /// <summary>The sales address that the trial form shows.</summary>
         public static string GetSalesEmail()
         {

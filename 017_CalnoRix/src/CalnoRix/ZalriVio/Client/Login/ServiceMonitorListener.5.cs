@@ -22,6 +22,9 @@ using System.Threading;
 using CalnoRix.ZalriVio.Client.MonitorService;
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using CalnoRix.ZalriVio.Client.LocalSMTP;
+using CalnoRix.ZalriVio.Client.Records;
+using CalnoRix.ZalriVio.Client.HistoricalReporting;
+using CalnoRix.ZalriVio.Client.WcfMonitor;
 
 namespace CalnoRix.ZalriVio.Client.Login
 {
@@ -271,7 +274,7 @@ namespace CalnoRix.ZalriVio.Client.Login
             monitorBaseResponse.ConnectedClouds = connectedClouds;
             monitorBaseResponse.ConnectedNetScalers = connectedNetScalers;
             monitorBaseResponse.ConnectedResources = num + connectedOutboundComputers + connectedHypervisors + connectedXDSites + connectedClouds + connectedNetScalers;
-            monitorBaseResponse.ConnectedToConfigurations = consoleEngine.ConfigurationManager.ConnectionStatus == Configuration.Communicaton.ConfigurationConnectionStatus.Connected;
+            monitorBaseResponse.ConnectedToConfigurations = consoleEngine.ConfigurationManager.ConnectionStatus == CalnoRix.Configuration.Communicaton.ConfigurationConnectionStatus.Connected;
             monitorBaseResponse.MonitorVersion = CalnoRix.ZalriVio.Utils.Version.ToString();
             monitorBaseResponse.UploaderSummary = consoleEngine.HRReportingFactory.UploaderSummary;
             return monitorBaseResponse;
