@@ -55,6 +55,7 @@ using System.Threading;
 using System.Windows.Forms;
 using UserManagement;
 using UserManagement.DataContracts;
+using UserManagement.DataContracts.Login;
 using UserManagement.DataContracts.Organization;
 using UserManagement.DataContracts.ServiceUser;
 using UserManagement.Exceptions;
