@@ -55,6 +55,7 @@ using System.Threading;
 using System.Windows.Forms;
 using UserManagement;
 using UserManagement.DataContracts;
+using UserManagement.DataContracts.Login;
 using UserManagement.DataContracts.Organization;
 using UserManagement.DataContracts.ServiceUser;
 using UserManagement.Exceptions;
@@ -1993,7 +1994,7 @@ namespace ZalriVio.WCFConnector.Engines
                 request.oEnvironmentHashInfo = GetEnvInfoForOperation();
                 // Application mode checks in as a user. Any other running mode checks in as a
                 // monitor user.
-                if (RunningMode == RunningStatus.Applicaiton)
+                if (RunningMode == RunningStatus.ExecutableMode)
                 {
                     wsResponse = Client.ReliableCheckInUser(request);
                 }
