@@ -229,7 +229,7 @@ namespace CalnoRix.ZalriVio.Client
             {
                 // A script that always needs a target computer is declined unless the default
                 // computer has both a GUID and an FQDN. Either one alone is not enough.
-                if (sbaVersion.SBADescriptor.ExecutionDescriptor.eExecutionContext == SBAExecutionContext.Always)
+                if (sbaVersion.SBADescriptor.ExecutionDescriptor.eExecutionContext == global::CalnoRix.ZalriVio.Store.Domain.SBAExecutionContext.OtherComputer)
                 {
                     result = AutoActionDeclineReason.DeclinedByDefaultComputer;
                     if (sbaVersion.SBADescriptor.ExecutionDescriptor.DefaultComputerParams != null)
@@ -246,7 +246,7 @@ namespace CalnoRix.ZalriVio.Client
 
                 // This runs even after a default-computer decline and can overwrite it. When both
                 // checks fail, the reported reason is DeclinedByDefaultCred.
-                if (sbaVersion.SBADescriptor.ExecutionDescriptor.AltCredentialsType != SBAAlternateCredentialsUsageType.None)
+                if (sbaVersion.SBADescriptor.ExecutionDescriptor.RequiresCredentials)
                 {
                     // The shared credential must be set and must also still exist in the shared
                     // key chain, so a stale GUID is declined.

@@ -62,7 +62,7 @@ namespace CalnoRix.ZalriVio.Client
 			logger.Debug($"sba is not in dictionary sbaId={sba.SBAId} IsDownloadedAndUsed={isSbaOnMachine}");
 			return new SbaRemediateResponse()
 			{
-				State = isSbaOnMachine ? SbaDownloadState.Started : SbaDownloadState.DownloadFailed,
+				State = isSbaOnMachine ? SbaDownloadState.RemediationSuccess : SbaDownloadState.DownloadFailed,
 				Error = isSbaOnMachine ? "" : "Failed Downloading the SBA.",
 				SbaId = sba.SBAId
 			};

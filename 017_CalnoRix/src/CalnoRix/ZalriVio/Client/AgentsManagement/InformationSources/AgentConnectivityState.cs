@@ -208,8 +208,8 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                 switch (LastAgentOperation)
                 {
                     case AgentOperations.Restart:
-                    case AgentOperations.Update:
-                    case AgentOperations.Uninstall:
+                    case AgentOperations.Upgrade:
+                    case AgentOperations.Remove:
                     case AgentOperations.Repair:
                     case AgentOperations.InstallAsMasterImage:
                     {

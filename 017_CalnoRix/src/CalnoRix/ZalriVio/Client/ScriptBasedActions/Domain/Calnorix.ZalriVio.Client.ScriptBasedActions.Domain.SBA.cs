@@ -324,7 +324,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Domain
         /// </summary>
         private void CheckLatestPubishedVerions(SBAVersion versionToRemove)
         {
-            if (versionToRemove.Source != RepositoryType.Marketplace)
+            if (versionToRemove.Source != RepositoryType.CloudStore)
                 return;
             if (versionToRemove.IsRevoked)
                 return;

@@ -24,7 +24,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
 
         protected override RepositoryType GetRepositoryType()
         {
-            return RepositoryType.Personal;
+            return RepositoryType.PersonalStore;
         }
 
         public void Add(SBADescriptor item)
@@ -37,7 +37,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
             }
 
             // Set its status to be local
-            item.eStatus = global::ZalriVio.Common.Enums.SBAStatus.Local;
+            item.eStatus = SBAStatus.Draft;
             // If the SBAId already exists, AddInternal keeps the old descriptor, yet the new item
             // is still indexed and announced.
             AddInternal(item);

@@ -96,7 +96,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
         }
         protected override RepositoryType GetRepositoryType()
         {
-            return RepositoryType.CommunityShared;
+            return RepositoryType.CloudStore;
         }
 
         /// <summary>

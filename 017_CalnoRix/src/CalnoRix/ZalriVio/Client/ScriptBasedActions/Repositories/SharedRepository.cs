@@ -364,7 +364,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
 
         protected override RepositoryType GetRepositoryType()
         {
-            return RepositoryType.Organization;
+            return RepositoryType.OrganizationStore;
         }
 
         /// <summary>

@@ -135,7 +135,7 @@ namespace CalnoRix.ZalriVio.Client.Streaming.SchemaAdapters.AdapterBuilder
             fieldDataUpdaterByColumnType = new Dictionary<DataUpdaterEnum, Func<IFieldDataUpdater>>
             {
                 { DataUpdaterEnum.Simple, () => new SimpleFieldDataUpdater() },
-                { DataUpdaterEnum.Average, () => new AverageFieldDataUpdater() },
+                { DataUpdaterEnum.AverageAggregated, () => new AverageFieldDataUpdater() },
                 { DataUpdaterEnum.SimpleAggregated, () => new SimpleAggregatedFieldDataUpdater() },
                 { DataUpdaterEnum.DurationInSec, () => new DurationDataUpdater((float)TimeSpan.FromMinutes(cacheActivitySettings.StreamingInterval).TotalSeconds) },
                 { DataUpdaterEnum.WeightedSummary, () => new WeightedSummaryFieldDataUpdater() },
@@ -189,7 +189,7 @@ namespace CalnoRix.ZalriVio.Client.Streaming.SchemaAdapters.AdapterBuilder
                 try
                 {
                     IFieldDataBuilder fieldDataBuilder = GetFieldDataBuilder(inputTableColumn);
-                    ConverterType converterType = inputTableColumn.Formatter?.ConverterType ?? ConverterType.NoConversion;
+                    ConverterType converterType = inputTableColumn.Formatter?.ConverterType ?? ConverterType.None;
                     IFieldDataUpdater fieldDataUpdater = CreateFieldDataUpdater(inputTableColumn);
                     IRecordValueExtractor recordValueExtractor = CreateRecordValueExtractor(inputTable, inputTableColumn);
                     Type targetType = ParseTargetType(inputTableColumn);
@@ -240,7 +240,7 @@ namespace CalnoRix.ZalriVio.Client.Streaming.SchemaAdapters.AdapterBuilder
             var recordValueExtractor = CreateRecordValueExtractor(inputTable, fallbackColumn);
             Type targetType = ParseTargetType(fallbackColumn);
             object defaultValue = ParseDefaultValue(fallbackColumn, targetType);
-            var converterType = fallbackColumn.Formatter?.ConverterType ?? ConverterType.NoConversion;
+            var converterType = fallbackColumn.Formatter?.ConverterType ?? ConverterType.None;
             var fieldConverter = ParseFormatterType(fallbackColumn, converterType);
             var valuesMap = ParseValuesMap(tableValueMappingInfo, fallbackColumn);
 
@@ -487,7 +487,7 @@ namespace CalnoRix.ZalriVio.Client.Streaming.SchemaAdapters.AdapterBuilder
                 // None is skipped because HasFlag(0) is always true.
                 foreach (IncludeInActivityPolicyEnum policyType in Enum.GetValues(typeof(IncludeInActivityPolicyEnum)))
                 {
-                    if (policyType == IncludeInActivityPolicyEnum.None)
+                    if (policyType == IncludeInActivityPolicyEnum.Always)
                         continue;
 
                     // IncludeInActivityPolicy is a flags value, so several policies can be set on
