@@ -451,16 +451,16 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
         {
             switch (type)
             {
-                case ExtensionTypes.VMWare:
+                case ExtensionTypes.vSphere:
                     return "VMware";
 
-                case ExtensionTypes.Citrix:
+                case ExtensionTypes.XenServer:
                     return "Xen";
 
-                case ExtensionTypes.MicrosoftHyperV:
+                case ExtensionTypes.HyperV:
                     return "Hyper-V";
 
-                case ExtensionTypes.NutanixAHV:
+                case ExtensionTypes.Nutanix:
                     return "AHV";
 
                 case ExtensionTypes.GPU:

@@ -40,7 +40,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions
             // never replaced.
             if (result == AutoActionDeclineReason.Allowed)
             {
-                if (version.SBADescriptor.ExecutionDescriptor.eExecutionContext == SBAExecutionContext.eDefaultComputer)
+                if (version.SBADescriptor.ExecutionDescriptor.eExecutionContext == global::CalnoRix.ZalriVio.Store.Domain.SBAExecutionContext.OtherComputer)
                 {
                     // Starts as declined and becomes Allowed only when a computer GUID and FQDN
                     // are both set, the FQDN resolves to a known computer, and that computer is
@@ -66,7 +66,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions
 
                 // Runs even after a default-computer decline and can replace it with
                 // DeclinedByDefaultCred.
-                if (version.SBADescriptor.ExecutionDescriptor.AltCredentialsType != AltCredentialType.NoCreds)
+                if (version.SBADescriptor.ExecutionDescriptor.RequiresCredentials)
                 {
                     // Declines when the credential GUID is empty or the shared key chain has no
                     // item for it.

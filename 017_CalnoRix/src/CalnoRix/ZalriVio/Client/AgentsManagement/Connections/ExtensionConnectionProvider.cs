@@ -82,7 +82,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 			
 			var context = actionInvocation.OnActionStatusChanged((action, notifiedTime) =>
 			{
-				if (action.eExecutionStatus == eActionState.FINISHED)
+				if (action.eExecutionStatus == eActionState.Done)
 				{
 					// The flag keeps a second FINISHED notification from calling SetResult again,
 					// which would throw because the task is already completed.

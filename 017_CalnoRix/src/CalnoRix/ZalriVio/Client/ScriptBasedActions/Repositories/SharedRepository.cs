@@ -269,10 +269,10 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
             var sourceAdded = false;
             switch (item.eContentType)
             {
-                case ConfigurationContentType.Unknown:
+                case ConfigurationContentType.None:
                     failedConfigurationItems[item.SBAVersionId] = item;
                     break;
-                case ConfigurationContentType.External:
+                case ConfigurationContentType.Complete:
                     if (item.SBADescriptor == null)
                     {
                         failedConfigurationItems[item.SBAVersionId] = item;
@@ -287,7 +287,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
                     tracker.TrackItem(version.SBARootId, version.SBAId);
                     sourceAdded = true;
                     break;
-                case ConfigurationContentType.Internal:
+                case ConfigurationContentType.Link:
                     // Internal content only refers to a version by id, so it must already be known
                     // to the store.
                     version = ZalriVioStore.FindSbaVersion(item.SBARootId, item.SBAVersionId);
@@ -378,7 +378,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
 
             if (batchUpdate.TryGetSharedScript(version.SBARootId, out var sharedScript))
             {
-                if (sharedScript.eContentType == ConfigurationContentType.External)
+                if (sharedScript.eContentType == ConfigurationContentType.Complete)
                     batchUpdate.UpdateSharedScript(sharedScript, (item) => { });
                 else if (failedConfigurationItems.ContainsKey(version.SBAId))
                 {
@@ -417,7 +417,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
             sbaUpdate.UpdateSharedScript(sbaItem, (item) =>
             {
                 item.SBAVersionId = Guid.NewGuid().ToString();
-                item.eContentType = ConfigurationContentType.External;
+                item.eContentType = ConfigurationContentType.Complete;
                 item.CheckSum = descriptor.CheckSum;
 
                 // The first finalize clones the descriptor so later edits to the caller's object
@@ -482,7 +482,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
             batchUpdate.UpdateSharedScript(sbaItem, (item) =>
             {
                 item.SBAVersionId = descriptor.SBAId;
-                item.eContentType = ConfigurationContentType.Internal;
+                item.eContentType = ConfigurationContentType.Link;
                 item.CheckSum = descriptor.CheckSum;
                 item.SBADescriptor = null;
                 item.sName = descriptor.Name;
