@@ -229,7 +229,7 @@ namespace CalnoRix.ZalriVio.Client.Config
             get
             {
                 // A rule that expands on the target counts as shared even when IsCommon is false.
-                if (ConfigElement.IsCommon || ConfigElement.To.ExpandType != ExpandType.Off)
+                if (ConfigElement.IsCommon || ConfigElement.To.ExpandType != ExpandType.None)
                 {
                     return global::FolderTreeSync.ClientResources.Community;
                 }
@@ -774,7 +774,7 @@ namespace CalnoRix.ZalriVio.Client.Config
 				}
 				catch
 				{
-					expandType = ExpandType.Off;    
+					expandType = ExpandType.None;    
 				}
 
 				return expandType;
