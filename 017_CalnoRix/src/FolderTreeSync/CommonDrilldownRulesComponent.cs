@@ -94,9 +94,9 @@ namespace FolderTreeSync
         public bool TryGetRule(string tableName, string itemId, out DrilldownRuleConfigModel drilldownConfig)
         {
             // Each lookup builds a fresh read-only wrapper over the base cache and always asks for
-            // the ContextualNavigation type. Rules of other types are not matched here even if the
+            // the Common type. Rules of other types are not matched here even if the
             // manager supports them.
-            return _drilldownConfigurationRulesManager.TryGetRule(CommonRules, DrilldownConfigurationType.ContextualNavigation, tableName, itemId, out drilldownConfig);
+            return _drilldownConfigurationRulesManager.TryGetRule(CommonRules, DrilldownConfigurationType.Common, tableName, itemId, out drilldownConfig);
         }
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace FolderTreeSync
         /// <returns>True if a configuration was found; otherwise, false.</returns>
         public bool TryGetConfig(string tableName, out DrilldownConfigurationRuleModel drilldownConfigurationRuleModel)
         {
-            return _drilldownConfigurationRulesManager.TryGetConfig(CommonRules, DrilldownConfigurationType.ContextualNavigation, tableName, out drilldownConfigurationRuleModel);
+            return _drilldownConfigurationRulesManager.TryGetConfig(CommonRules, DrilldownConfigurationType.Common, tableName, out drilldownConfigurationRuleModel);
         }
 
         /// <summary>
@@ -116,7 +116,7 @@ namespace FolderTreeSync
         /// <returns>True if the table exists; otherwise, false.</returns>
         public bool ContainsTable(string tableName)
         {
-            return _drilldownConfigurationRulesManager.ContainsTable(CommonRules, DrilldownConfigurationType.ContextualNavigation, tableName);
+            return _drilldownConfigurationRulesManager.ContainsTable(CommonRules, DrilldownConfigurationType.Common, tableName);
         }
 
         /// <summary>
@@ -194,8 +194,8 @@ namespace FolderTreeSync
                 return null;
             }
             
-            // Use the extension method to convert DrilldownViewConfig to DrilldownConfigurationRuleModel with ContextualNavigation type
-            return drillDownSettings.RulesByTable.Values.Select(x => x.ToModel(DrilldownConfigurationType.ContextualNavigation)).ToList();
+            // Use the extension method to convert DrilldownViewConfig to DrilldownConfigurationRuleModel with Common type
+            return drillDownSettings.RulesByTable.Values.Select(x => x.ToModel(DrilldownConfigurationType.Common)).ToList();
         }
     }
 }

@@ -56,17 +56,17 @@ namespace FolderTreeSync
         public event System.EventHandler<ObjectRemovedEventArgs<DrilldownConfigurationRuleModel>> ObjectRemoved;
 
         /// <summary>
-        /// All three lookups pass the current CommonRules and the VirtualExpert type, so they only
+        /// All three lookups pass the current CommonRules and the Common type, so they only
         /// see rules of that type held in this component.
         /// </summary>
         public bool TryGetRule(string tableName, string itemId, out DrilldownRuleConfigModel drilldownConfig)
-            => _drilldownRulesManager.TryGetRule(CommonRules, DrilldownConfigurationType.VirtualExpert, tableName, itemId, out drilldownConfig);
+            => _drilldownRulesManager.TryGetRule(CommonRules, DrilldownConfigurationType.Common, tableName, itemId, out drilldownConfig);
 
         public bool TryGetConfig(string tableName, out DrilldownConfigurationRuleModel drilldownConfigurationRuleModel)
-            => _drilldownRulesManager.TryGetConfig(CommonRules, DrilldownConfigurationType.VirtualExpert, tableName, out drilldownConfigurationRuleModel);
+            => _drilldownRulesManager.TryGetConfig(CommonRules, DrilldownConfigurationType.Common, tableName, out drilldownConfigurationRuleModel);
 
         public bool ContainsTable(string tableName)
-            => _drilldownRulesManager.ContainsTable(CommonRules, DrilldownConfigurationType.VirtualExpert, tableName);
+            => _drilldownRulesManager.ContainsTable(CommonRules, DrilldownConfigurationType.Common, tableName);
 
         protected override void ApplyChangeset(Changeset<DrilldownConfigurationRuleModel> changeset)
         {
@@ -103,9 +103,9 @@ namespace FolderTreeSync
         protected override IReadOnlyCollection<DrilldownConfigurationRuleModel> ExtractModels(CommonConfiguration commonConfiguration)
         {
             // Returns null when the configuration or its script-action section is absent; each
-            // table entry is converted as a VirtualExpert model, so the list has one model per
+            // table entry is converted as a Common model, so the list has one model per
             // table in RulesByTable.
-            return commonConfiguration?.VirtualExpertActionsCommonConfiguration?.RulesByTable.Values.Select(x => x.ToModel(DrilldownConfigurationType.VirtualExpert)).ToList();
+            return commonConfiguration?.VirtualExpertActionsCommonConfiguration?.RulesByTable.Values.Select(x => x.ToModel(DrilldownConfigurationType.Common)).ToList();
         }
     }
 }

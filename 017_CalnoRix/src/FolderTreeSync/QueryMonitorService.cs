@@ -46,7 +46,7 @@ namespace FolderTreeSync
                 {
                     user = new UserAuthorization()
                     {
-                        type = AuthorizationType.UPN,
+                        type = 1,
                         upn = GetCallerUpn(),
                         email = GetCallerUserEmail()
                     },

@@ -24,7 +24,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
         /// </summary>
         protected async Task<(PendingUpdatesResponse PendingUpdatesResponse, Guid CorrelationId)> GetPendingUpdates(IEnumerable<TComponent> components, RequestMode requestMode)
         {
-            var modules = components.Select(a => new ModuleVersion(a.Name, a.Version)).ToList();
+            var modules = components.Select(a => new ModuleVersion(a.ModelDescriptor.ModelName, a.ModuleVersion)).ToList();
 
             PendingUpdatesRequest pendingUpdatesRequest = null;
 
@@ -38,7 +38,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
 
                 // This source is linked to the timeout token, so the request can also be cancelled
                 // from outside; see CurrentRequestCancellationTokenSource.
-                using var requestCancellationTokenSource = CreateRequestCancellationTokenSource(cancellationTokenSource.Token);
+                using var requestCancellationTokenSource = RecreateRequestCancellationTokenSource(cancellationTokenSource.Token);
                 var requestCorrelationId = Guid.NewGuid();
 
                 var timeout = _configurationServiceClientTimeOutsProvider.GetConfigurationServiceRequestTimeout(requestMode);
@@ -53,7 +53,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
                     {
                         // The correlation ID is kept only for the duration of the call and is
                         // always cleared in the finally block, even if the call throws.
-                        SetRequestCorrelationId(requestCorrelationId);
+                        SetCurrentCorrelationId(requestCorrelationId);
                         response = await GetPendingUpdates(client, pendingUpdatesRequest, requestCorrelationId, timeout, requestCancellationTokenSource.Token).ConfigureAwait(false);
                     }
                     catch (BaseProtobufClientException) when (CurrentRequestCancellationTokenSource.IsCancellationRequested)
@@ -63,7 +63,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
                 }
                 finally
                 {
-                    SetRequestCorrelationId(null);
+                    SetCurrentCorrelationId(null);
                 }
 
                 if (response.StatusCode == System.Net.HttpStatusCode.Unauthorized)
@@ -73,7 +73,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
                     ZalriVioSession.Current.SimulateLoginAsync();
                 }
 
-                _zalriVioConfigurationStats.IncrementRequestTotal();
+                _configurationStatsInspector.IncrementRequestTotal();
 
                 // Data may be null, for example on an error status, so the logged list is empty in
                 // that case.
