@@ -118,7 +118,7 @@ namespace Dashboards.Shared
 
                 if (CurrentControllersView == ControllersViewType.FileSystemShared)
                 {
-                    return ProviderType.Shared;
+                    return ProviderType.Share;
                 }
 
                 return ProviderType.Users;
@@ -1017,7 +1017,7 @@ namespace Dashboards.Shared
             foreach (paRecord record in processMachines)
             {
                 // just in case, make sure the record is computer record
-                if (record.EntityType == (ulong)eEntityType.Machine)
+                if (record.EntityType == eEntityType.Machine)
                 {
                     paMachineRecord oMachineRecord = (paMachineRecord)record;
                     // Linux machines are excluded, so the result holds only Windows machines.

@@ -36,6 +36,12 @@ namespace CalnoRix.ZalriVio.Schema
 
         public string Description { get; set; }
 
+        /// <summary>
+        /// The problem a stressed value of this column points to; where it is empty, the counters
+        /// show the Description instead.
+        /// </summary>
+        public string ProblemDescription { get; set; }
+
         public string DisplayFormat { get; set; }
 
         public SchemaRole SchemaRole { get; set; }
