@@ -58,9 +58,9 @@ namespace CalnoRix.Configuration.Convertes
             var storedObject =
                     CalnoRix.ZalriVio.Instructions.InstructionFactory.CreateFactory().GetStoredObject("screenshotRestrictionObject") as UserManagement.ScreenShotRestrictionLevel.ScreenShotRestrictionObject;
 
-            // Without a stored restriction object the policy falls back to Disabled; this variable
+            // Without a stored restriction object the policy falls back to no restriction (None); this variable
             // is never null after this line.
-            UserManagement.ScreenShotRestrictionLevel.ScreenShotRestrictionObject screenShotRestrictionObject = storedObject ?? new UserManagement.ScreenShotRestrictionLevel.ScreenShotRestrictionObject(UserManagement.ScreenshotRestriction.Disabled);
+            UserManagement.ScreenShotRestrictionLevel.ScreenShotRestrictionObject screenShotRestrictionObject = storedObject ?? new UserManagement.ScreenShotRestrictionLevel.ScreenShotRestrictionObject { Restriction = UserManagement.ScreenshotRestriction.None };
 
             IEnumerable<CalnoRix.ZalriVio.Client.cuTreeItem> values = (IEnumerable<CalnoRix.ZalriVio.Client.cuTreeItem>)publicConfiguration.FolderTree.Folders.Values;
             IEnumerable<CalnoRix.ZalriVio.Client.cuTreeItem> computers = (IEnumerable<CalnoRix.ZalriVio.Client.cuTreeItem>)publicConfiguration.FolderTree.Computers.Values;
