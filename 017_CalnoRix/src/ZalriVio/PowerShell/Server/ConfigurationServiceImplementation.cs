@@ -22,7 +22,6 @@ namespace ZalriVio.PowerShell.Server
    using ZalriVio.Common.Enums;
    using ZalriVio.ConfigurationModels.Models;
    using ZalriVio.Core.Arch.DependencyInjection.Implementations;
-   using ZalriVio.Timer;
 
    using CalnoRix.ZalriVio.Master.Client.Dispatching;
 

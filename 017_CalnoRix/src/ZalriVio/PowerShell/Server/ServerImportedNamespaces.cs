@@ -720,9 +720,6 @@ namespace ZalriVio.Propel.Abstraction.Graph
 namespace ZalriVio.ServiceDiscovery.MongoDB
 {
 }
-namespace ZalriVio.Timer
-{
-}
 namespace ZalriVio.UserManagement.Contracts.Models.Products
 {
 }

@@ -15,8 +15,6 @@ using CalnoRix.Services;
 
 namespace ZalriVio.ClusterMonitor.Shared.DataStructure
 {
-    using Timer = System.Threading.Timer;
-
     /// <summary>
     /// Local node: hosts this machine's services in _services and in-process clients in cdctInProc,
     /// both keyed by relative address.
