@@ -303,6 +303,11 @@ namespace ZalriVio.PowerShell.Server
         {
             return values != null ? string.Join(",", values) : null;
         }
+
+        private string JoinCredentialNames<T>(IEnumerable<T> values)
+        {
+            return values != null ? string.Join(",", values) : null;
+        }
         #region ISharedCredentialsService Impl
 
         public List<SharedCredentials> ListCredentials()

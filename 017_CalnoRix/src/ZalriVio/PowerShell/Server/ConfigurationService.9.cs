@@ -79,6 +79,7 @@ namespace ZalriVio.PowerShell.Server
     using log4net;
     using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
     using PrincipleContext = CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.PrincipleContext;
+    using FolderTreeExtensionConfig = global::ZalriVio.PowerShell.Common.Contract.EucConnection.Data.FolderTreeExtensionConfig;
 
     public partial class ConfigurationService : SecuredBasePowerShellService<ZalriVio.PowerShell.Configuration.IConfigurationService>,
         ICloudConnectionService,
