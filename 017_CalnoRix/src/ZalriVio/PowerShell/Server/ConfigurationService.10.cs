@@ -94,7 +94,7 @@ namespace ZalriVio.PowerShell.Server
                     // Rebuilt on every pass, but the entries added so far sit in the pending batch
                     // rather than the tree, so names from this request come only from the naming
                     // service and the subscription names.
-                    var connectionNodes = consoleEngine.FolderTree.CloudConnectionRoot?.GetChildren().OfType<paAzureConnection>().Where(t => t.AzureConfiguration?.ProxySettings?.ProxyAddress == request.Proxy?.ProxyAddress && t.AzureConfiguration?.ServiceUrl == request.TenantId).Select(v => v.Nodename).ToList();
+                    var connectionNodes = consoleEngine.FolderTree.CloudConnectionRoot?.GetChildren().OfType<paAzureConnection>().Where(t => t.AzureConfiguration?.ProxySettings?.ProxyAddress == request.Proxy?.ProxyAddress && t.AzureConfiguration?.ServiceUrl == request.TenantId).Select(v => v.sName).ToList();
                     // Each subscription becomes its own connection entry that shares the tenant,
                     // credentials, proxy, site and identity settings and differs only in
                     // subscription id, name and a fresh object GUID.
