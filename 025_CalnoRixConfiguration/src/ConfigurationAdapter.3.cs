@@ -424,7 +424,7 @@ namespace CalnoRix.Configuration
 
 
                 ConfigurationUpdateEventsArgs updateArgs = new ConfigurationUpdateEventsArgs();
-                report.FillEvent(updateArgs);
+                report.SetUpdateEvents(updateArgs);
                 updateArgs.AsyncState = changes.State;
                 updateArgs.Fill(commitedUpdates);
                 // The external updates held in the pending changes are added only when the server

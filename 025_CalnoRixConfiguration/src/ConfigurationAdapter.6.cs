@@ -86,8 +86,8 @@ namespace CalnoRix.Configuration
             // interrupts the caller's update.
             try
             {
-               CacheFileReader wsCacheFileWriter = new CacheFileReader();
-               wsCacheFileWriter.NewSerializeObject(object2Update, sCacheFilePath);
+               A.ConfigurationCacheFile wsCacheFileWriter = new A.ConfigurationCacheFile();
+               wsCacheFileWriter.Save(object2Update, sCacheFilePath);
             }
             catch (Exception ex)
             {

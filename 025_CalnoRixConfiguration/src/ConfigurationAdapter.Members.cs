@@ -2,6 +2,7 @@ using log4net;
 using CalnoRix.Configuration.Communicaton;
 using CalnoRix.Configuration.Communicaton.Models;
 using CalnoRix.Configuration.Events;
+using CalnoRix.Configuration.Exceptions;
 using CalnoRix.Configuration.Security;
 using CalnoRix.ZalriVio.Client.Auditing;
 using CalnoRix.ZalriVio.Client.Interfaces;
@@ -269,6 +270,75 @@ namespace CalnoRix.Configuration
 				return;
 			}
 			OnConfigurationUpdateFailed(GetSynchronizationEvents(changes.UpdateRequests));
+		}
+
+		/// <summary>
+		/// Publishes the configuration object to the store (the Repeat ConfigurationAdapter_1.cs
+		/// holds another version of this step as PublishConfiguration). When the store applies the
+		/// publish asynchronously, this waits until it reports completion and then takes the
+		/// store's latest version. An unavailable service is reported to the PublishFailed
+		/// listeners; unless they ask to try again the adapter goes offline, and the publish is
+		/// sent again.
+		/// </summary>
+		private ConfigurationBaseObject CompleteServerSidePublish(ConfigurationBaseObject configuration, ConfigurationVersionDescriptor versionDescriptor, bool overrideExisting, bool skipNotification)
+		{
+			try
+			{
+				ConfigurationPublishRequest request = new ConfigurationPublishRequest
+				{
+					OverrideExisting = overrideExisting,
+					ConfigurationObject = configuration,
+					MaxRevision = configuration.Revision
+				};
+				ConfigurationPublishResult response = DoSubmitConfiguration(request, true);
+				if (response.UsedMethod == SyncMethod.WaitForLatestVersion)
+				{
+					WaitForPublishComplete(versionDescriptor);
+					configuration = GetLatestVersion(versionDescriptor, configuration).ConfigurationObject;
+				}
+				else
+				{
+					configuration = response.ConfigurationObject;
+				}
+				return configuration;
+			}
+			catch (ServiceUnavailableException e)
+			{
+				PublishFailedEventArgs failedArgs = new PublishFailedEventArgs(e);
+				OnPublishConfigurationFailed(failedArgs);
+				if (!failedArgs.TryAgain)
+				{
+					SwitchToOfflineMode(false);
+				}
+				return CompleteServerSidePublish(configuration, versionDescriptor, overrideExisting, skipNotification);
+			}
+		}
+
+		/// <summary>
+		/// Polls the store every 500 ms until it reports the publish 100% done, raising the
+		/// waiting-for-version events around and during the wait.
+		/// </summary>
+		private void WaitForPublishComplete(ConfigurationVersionDescriptor versionDescriptor)
+		{
+			WaitForVersionEventArgs e = new WaitForVersionEventArgs();
+			e.AsyncInfo = new AsyncActionInfo { InstanceName = versionDescriptor.InstanceName };
+			BeginWaitingForVersion?.Invoke(this, e);
+			try
+			{
+				ConfigurationRequest request = new ConfigurationRequest(versionDescriptor);
+				while (e.AsyncInfo.Progress < 100)
+				{
+					System.Threading.Thread.Sleep(500);
+					QueryAsyncProgressResponse response = QueryAsyncProgress(request, true);
+					e.AsyncInfo = response.AsyncActionInfo;
+					Debug($"Publish progress: {response.AsyncActionInfo.Progress}");
+					WaitingForVersionProgress?.Invoke(this, e);
+				}
+			}
+			finally
+			{
+				EndWaitingForVersion?.Invoke(this, e);
+			}
 		}
 
 		/// <summary>
