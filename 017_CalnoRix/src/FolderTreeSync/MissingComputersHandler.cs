@@ -73,7 +73,7 @@ namespace FolderTreeSync
         {
             #region Dry run
             // A dry run stamps nothing, submits nothing and returns the given list as it is.
-            if (_request.TriggeredBy == ConnectionState2.Disconnected)
+            if (_request.TriggeredBy == ConnectionState2.DryRun)
             {
                 return new SyncResult
                 {
