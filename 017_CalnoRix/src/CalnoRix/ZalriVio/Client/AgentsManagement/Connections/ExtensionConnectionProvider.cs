@@ -84,7 +84,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 			{
 				if (action.eExecutionStatus == eActionState.Done)
 				{
-					// The flag keeps a second FINISHED notification from calling SetResult again,
+					// The flag keeps a second Done notification from calling SetResult again,
 					// which would throw because the task is already completed.
 					if (!conditionAlreadySatisfied)
 					{

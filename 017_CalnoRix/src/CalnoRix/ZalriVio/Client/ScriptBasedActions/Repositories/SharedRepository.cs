@@ -288,7 +288,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
                     sourceAdded = true;
                     break;
                 case ConfigurationContentType.Link:
-                    // Internal content only refers to a version by id, so it must already be known
+                    // Link content only refers to a version by id, so it must already be known
                     // to the store.
                     version = ZalriVioStore.FindSbaVersion(item.SBARootId, item.SBAVersionId);
                     if (version == null)

@@ -484,7 +484,7 @@ namespace CalnoRix.ZalriVio.Client.Streaming.SchemaAdapters.AdapterBuilder
             try
             {
                 List<IIncludeInActivityPolicy> includeInActivityPolicies = new List<IIncludeInActivityPolicy>();
-                // None is skipped because HasFlag(0) is always true.
+                // Always is skipped because HasFlag(0) is always true.
                 foreach (IncludeInActivityPolicyEnum policyType in Enum.GetValues(typeof(IncludeInActivityPolicyEnum)))
                 {
                     if (policyType == IncludeInActivityPolicyEnum.Always)
