@@ -299,11 +299,6 @@ namespace ZalriVio.PowerShell.Server
             return values != null ? JoinCredentialNames(values.ToList()) : null;
         }
 
-        private string JoinCredentialNames(IEnumerable<string> values)
-        {
-            return values != null ? string.Join(",", values) : null;
-        }
-
         private string JoinCredentialNames<T>(IEnumerable<T> values)
         {
             return values != null ? string.Join(",", values) : null;
