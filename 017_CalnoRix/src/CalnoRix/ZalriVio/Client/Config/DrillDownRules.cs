@@ -761,7 +761,7 @@ namespace CalnoRix.ZalriVio.Client.Config
 
 	    /// <summary>
 	    /// A cast from int to an enum does not throw, so values outside ExpandType come back
-	    /// unchanged rather than Off.
+	    /// unchanged rather than None.
 	    /// </summary>
 	    public ExpandType ExpandType
 	    {

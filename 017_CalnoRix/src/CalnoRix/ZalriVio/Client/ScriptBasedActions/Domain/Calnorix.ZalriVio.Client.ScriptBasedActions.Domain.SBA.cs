@@ -11,7 +11,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Domain
 {
     /// <summary>
     /// Groups all versions that share one root ID and tracks the newest, newest installed and
-    /// newest Marketplace version among them. The collection is guarded by cSync, but the Latest*
+    /// newest CloudStore version among them. The collection is guarded by cSync, but the Latest*
     /// properties are also written from event handlers outside the lock.
     /// </summary>
     public class SBA
@@ -319,7 +319,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Domain
         }
 
         /// <summary>
-        /// Only non-revoked Marketplace versions count as community versions, and the highest one
+        /// Only non-revoked CloudStore versions count as community versions, and the highest one
         /// wins.
         /// </summary>
         private void CheckLatestPubishedVerions(SBAVersion versionToRemove)

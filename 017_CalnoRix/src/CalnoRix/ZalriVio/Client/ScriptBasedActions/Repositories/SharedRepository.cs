@@ -260,7 +260,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
 
         /// <summary>
         /// Returns true only when a version was resolved and added, and only then raises ItemAdded.
-        /// Unknown content, External content without a descriptor and Internal content not found in
+        /// None content, Complete content without a descriptor and Link content not found in
         /// the store go to the failed set and return false.
         /// </summary>
         private bool ProcessSbaAdd(SBAConfigurationItem item, BatchSbaUpdate batchUpdate = null)
@@ -279,7 +279,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
                         break;
                     }
 
-                    // External content carries its own descriptor, so the store version is created
+                    // Complete content carries its own descriptor, so the store version is created
                     // or refreshed from it inside the batch when one is given.
                     version = ZalriVioStore.UpdateSbaVersion(item.SBADescriptor, this, batchUpdate);
                     ZalriVioStore.MarkVersionInUse(version);
@@ -368,8 +368,8 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
         }
 
         /// <summary>
-        /// A null batch is a no-op. External items are written back unchanged, which keeps them in
-        /// the batch. Non-External items are retried only when this version had failed earlier.
+        /// A null batch is a no-op. Complete items are written back unchanged, which keeps them in
+        /// the batch. Other items are retried only when this version had failed earlier.
         /// </summary>
         internal void ReconcileSharedScript(Domain.SBAVersion version, BatchSbaUpdate batchUpdate)
         {
@@ -406,7 +406,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
         }
 
         /// <summary>
-        /// Publishes a descriptor as External content. The new GUID becomes both the configuration
+        /// Publishes a descriptor as Complete content. The new GUID becomes both the configuration
         /// version id and the descriptor's SBAId, so every finalize produces a new version even
         /// when the content is unchanged.
         /// </summary>
@@ -469,7 +469,7 @@ namespace CalnoRix.ZalriVio.Client.ScriptBasedActions.Repositories
         }
 
         /// <summary>
-        /// Publishes a version as Internal content. Only ids, the checksum and the name are stored,
+        /// Publishes a version as Link content. Only ids, the checksum and the name are stored,
         /// and the descriptor is cleared, so clients resolve it from their own store. The version
         /// is marked as installing once the batch item has been prepared.
         /// </summary>
