@@ -93,7 +93,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 					}
 				}
 			});
-			// This blocks the calling thread for up to the timeout. A true result means FINISHED
+			// This blocks the calling thread for up to the timeout. A true result means Done
 			// was seen first; on timeout the status handler stays registered and the action is not
 			// cancelled.
 			return Task.WhenAny(taskCompletionSource.Task, Task.Delay(timeout)).GetAwaiter().GetResult() ==
@@ -147,8 +147,8 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 				taskCompletionSource.TrySetException(inner);
 			}
 
-			// Completes only when the agent reports FINISHED or an exception is set; with no
-			// FINISHED notification this await never returns, as there is no timeout here.
+			// Completes only when the agent reports Done or an exception is set; with no
+			// Done notification this await never returns, as there is no timeout here.
 			await taskCompletionSource.Task;
 		}
 
@@ -209,11 +209,11 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 				actionConfig.PropertyBag = actionPropertyBag;
 				var action = InstructionFactory.CreateFactory().CreateAction(actionConfig, null, GetUser(), "Console", false, null);
 				var actionInvocation = await informationSource.StartActionAsync(action);
-				// Registered after StartActionAsync returns; completion depends on a FINISHED
+				// Registered after StartActionAsync returns; completion depends on a Done
 				// notification arriving through this handler.
 				actionInvocation.OnActionStatusChanged((updatedAction, notifiedTime) =>
 				{
-					if (updatedAction.eExecutionStatus != eActionState.FINISHED)
+					if (updatedAction.eExecutionStatus != eActionState.Done)
 						return;
 
 					try
@@ -221,7 +221,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 						var connectionInfo = ExtensionConnectionInfo.FromActionResult(updatedAction,
 							informationSource.Settings.ExtensionType);
 						// TrySetResult and TrySetException ignore later notifications once the
-						// task has completed, so repeated FINISHED events are harmless.
+						// task has completed, so repeated Done events are harmless.
 						informationSourceTaskCompletionSource.TrySetResult(connectionInfo);
 					}
 					catch (Exception inner)
@@ -337,9 +337,9 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 
 			actionInvocation.OnActionStatusChanged((action, notifiedTime) =>
 			{
-				// Only FINISHED carries a result; every other state is ignored and the task stays
+				// Only Done carries a result; every other state is ignored and the task stays
 				// pending.
-				if (action.eExecutionStatus != eActionState.FINISHED)
+				if (action.eExecutionStatus != eActionState.Done)
 					return;
 
 				try
@@ -410,7 +410,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 				{
 					// Unlike the other overload, this check sits inside the try, so an exception
 					// while reading the status also faults the task.
-					if (action.eExecutionStatus != eActionState.FINISHED)
+					if (action.eExecutionStatus != eActionState.Done)
 						return;
 
 					var connectionInfo = ExtensionConnectionInfo.FromActionResult(action,
