@@ -74,7 +74,7 @@ namespace CalnoRix.Configuration
 
       /// <summary>
       /// Chooses the cache format by file path. A path containing V4CacheSuffix is written by
-      /// CacheFileReader; any other path is wrapped in a ConfigurationCache and serialized as XML
+      /// ConfigurationCacheFile; any other path is wrapped in a ConfigurationCache and serialized as XML
       /// through a SecureStream writer.
       /// </summary>
       private void AddToCache(ConfigurationBaseObject object2Update, string sCacheFilePath)
