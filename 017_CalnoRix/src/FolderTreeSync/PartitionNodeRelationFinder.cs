@@ -17,7 +17,7 @@ namespace FolderTreeSync
 
     /// <summary>
     /// Resolves the machines of a Folder record to the cluster nodes that own them, for the
-    /// XenDesktopComputer type.
+    /// Machine type.
     /// </summary>
     class PartitionNodeRelationFinder : RemoteRelationFinderAbs
     {

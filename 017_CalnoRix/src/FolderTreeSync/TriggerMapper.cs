@@ -518,8 +518,8 @@ namespace FolderTreeSync
                 case eIncidentType.UserLogonDuration:
                 case eIncidentType.AppLoadTime:
                 case eIncidentType.Anr:
-                    // All of these incident types share one rule: the result is AdvancedTrigger
-                    // when the config has advanced settings, and Stress when it does not.
+                    // All of these incident types share one rule: the result is Advanced
+                    // when the config has advanced settings, and StressLevel when it does not.
                     return source.AdvancedTriggerSettings != null ? IncidentTriggerType.Advanced : IncidentTriggerType.StressLevel;
                 case eIncidentType.ComputerDown:
                     return IncidentTriggerType.MachineDown;
@@ -537,7 +537,7 @@ namespace FolderTreeSync
                     return IncidentTriggerType.ScheduleStateGreen;
                 case eIncidentType.IncidentRemoved:
                     return IncidentTriggerType.IncidentRemoved;
-                // Any incident type not listed above falls back to Stress instead of throwing an
+                // Any incident type not listed above falls back to StressLevel instead of throwing an
                 // exception.
                 default:
                     return IncidentTriggerType.StressLevel;

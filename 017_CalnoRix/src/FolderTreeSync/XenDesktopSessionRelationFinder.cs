@@ -12,7 +12,7 @@ namespace FolderTreeSync
 
     /// <summary>
     /// Maps a XenDesktop session to its session UUID on the local node, asked for as a
-    /// XenDesktopSACSite.
+    /// Session.
     /// </summary>
     class XenDesktopSessionRelationFinder : RemoteRelationFinderAbs
     {

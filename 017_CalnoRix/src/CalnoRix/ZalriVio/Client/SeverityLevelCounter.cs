@@ -29,7 +29,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             base.ResetForNewValue(data);
             // A reset for a new value rebuilds the paint style and thresholds and drops the value
-            // back to NONE.
+            // back to None.
             InitSeverityLevelCounter();
         }
 
@@ -45,8 +45,8 @@ namespace CalnoRix.ZalriVio.Client
             __paintStyle.MinScale = 5;
             __paintStyle.FormatterName = CounterFormmaterName.SeverityLevelCounterFormatter;
 
-            // Thresholds line up with the values from GetRecordSeverityLevelValue: 2 (LOW) and
-            // above is mid, 4 (HIGH) and above is high.
+            // Thresholds line up with the values from GetRecordSeverityLevelValue: 2 (Low) and
+            // above is mid, 4 (High) and above is high.
             stressDescriptor = new CounterStressDescriptor()
             {
                 CounterName = this.CounterName,
@@ -56,7 +56,7 @@ namespace CalnoRix.ZalriVio.Client
             stressDescriptor.MidValue = new CounterThresholdDescriptor() { Enabled = true, Threshold = 2 };
             stressDescriptor.ErrStressLevel = global::ZalriVio.Common.Enums.CounterErrorStressLevel.HighStress;
 
-            // Starts at NONE, which maps to 1, the bottom of the 1 to 5 bar.
+            // Starts at None, which maps to 1, the bottom of the 1 to 5 bar.
             Update(CalnoRix.Common.eRecordSeverityLevel.None); //starting from start
             // Set after Update so the scale stays at 5 whatever Update did to it.
             this.MaxScale = 5;
@@ -100,7 +100,7 @@ namespace CalnoRix.ZalriVio.Client
         }
 
         /// <summary>
-        /// Maps NONE..CRITICAL to 1..5; any other value falls back to 1, the same as NONE.
+        /// Maps None..Critical to 1..5; any other value falls back to 1, the same as None.
         /// </summary>
         private float GetRecordSeverityLevelValue(CalnoRix.Common.eRecordSeverityLevel severity)
         {
@@ -162,7 +162,7 @@ namespace CalnoRix.ZalriVio.Client
                         return CalnoRix.Common.eSeverityLevel.Error;
                 }
 
-                // Values outside the listed cases give None rather than Ok.
+                // Values outside the listed cases give None rather than Normal.
                 return CalnoRix.Common.eSeverityLevel.None;
             }
         }

@@ -151,7 +151,7 @@ namespace ZalriVio.PowerShell.Server
 
         /// <summary>
         /// Same mapping, but onto the agent type that the Azure connection check uses; unknown
-        /// values also become None.
+        /// values become None.
         /// </summary>
         private AgentAzureIdentityType ConvertToAgentIdentityType(PowerShell.Common.Contract.CloudConnection.Data.AzureIdentityType identityType)
         {

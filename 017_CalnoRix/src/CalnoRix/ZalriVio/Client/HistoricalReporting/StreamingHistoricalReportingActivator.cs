@@ -246,7 +246,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
         }
 
         /// <summary>
-        /// Only a Connected login starts streaming. Otherwise nothing starts, even when the
+        /// Only an Online login starts streaming. Otherwise nothing starts, even when the
         /// decision was true.
         /// </summary>
         protected virtual void Attach(ZalriVioSession session)

@@ -74,7 +74,7 @@ namespace CalnoRix.ZalriVio.Client.Records
                 throw new InvalidOperationException("Rename is not allowed.");
 
             // Items that are not pending configuration go through a batched tree update and return
-            // here, so the direct database path below and OnItemRenamed are never reached for
+            // here, so the direct database path below and renameRecordInRepository are never reached for
             // them.
             if (!IsPendingConfigurationItem(item))
             {
@@ -96,7 +96,7 @@ namespace CalnoRix.ZalriVio.Client.Records
                 item.TreeItemConfiguration.sName = sNewName;
 
                 // This reads sName after the configuration name was set on the line above, so it
-                // is the value that gets passed to OnItemRenamed as the old name.
+                // is the value that gets passed to renameRecordInRepository as the old name.
                 sOldFullName = item.sName;
 
                 // When the name read back is null or empty, the method returns from inside the

@@ -290,7 +290,7 @@ namespace CalnoRix.ZalriVio.Schema.Extensions
             // RecordId alone.
             var instances = db.Query(target).Cast<paRecord>().Select(i => i.ID).ToHashSet();
             var activeAccessors = snapshot.Select(s => s.RecordId).ToHashSet();
-            // GroupBy is deferred, so the split into New and Change runs when the foreach
+            // GroupBy is deferred, so the split into Add and Update runs when the foreach
             // enumerates it. This works because instances is already filled by then. A snapshot
             // with the same RecordId twice puts both entries in one group, so that ID is inserted
             // or updated twice.
@@ -303,7 +303,7 @@ namespace CalnoRix.ZalriVio.Schema.Extensions
                 return RecordEventType.Update;
             });
             // This is lazy and runs only at the ForEach below, against the two sets built above.
-            // For example, DB IDs {a,b} and snapshot IDs {b,c} give c as New, b as Change and a as
+            // For example, DB IDs {a,b} and snapshot IDs {b,c} give c as Add, b as Update and a as
             // unused.
             var unused = instances.Where(i => !activeAccessors.Contains(i));
             var trans = db.CreateTransaction();
@@ -400,7 +400,7 @@ namespace CalnoRix.ZalriVio.Schema.Extensions
                     {
                         rs.ForEach(newState =>
                         {
-                            // The indexer cannot miss here, because the Change group only holds
+                            // The indexer cannot miss here, because the Update group only holds
                             // RecordIds that ContainsKey found in instances.
                             var matched = instances[newState.RecordId];
                             onMatch(trans, matched, newState);

@@ -878,7 +878,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.Actions
                             (statusAction, statusTime) => OnActionStatus(statusAction, statusTime, request.NotificationOptions),
                             messageAction => OnActionMessage(messageAction, request.NotificationOptions));
 
-                        // When auditing fails, the action is forced to Completed/Failed and
+                        // When auditing fails, the action is forced to Done/Error and
                         // reported through the normal status path, so the notification endpoint
                         // still receives a result.
                         if (!audited)

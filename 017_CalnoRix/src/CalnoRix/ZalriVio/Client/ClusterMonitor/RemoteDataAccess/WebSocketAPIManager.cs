@@ -807,7 +807,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 
 			_logger.LogInfo(lastError, $"TryOpenSocketChannel  ==> before await _channelManager.GetChannel   {SolVEUrl}   IsIgnoreSolveSSLCertificateErrors = {_isIgnoreSolveSSLCertificateErrors}");
 			// The concurrency setting from the registry (default 100) is passed as
-			// maxRetriesCount.
+			// throttle.
 			_channel = await _channelManager.GetChannel(SolVEUrl, "0", ChannelNames.MonitorConnection, createNew: true,
 			   cancelToken: cancellationToken,
 			   throttle: MaxConcurrentQueriesExecution, token: jwt, ignoreServerCertificateValidation: _isIgnoreSolveSSLCertificateErrors);
