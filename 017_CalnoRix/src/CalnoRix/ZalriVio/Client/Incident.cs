@@ -855,7 +855,7 @@ namespace CalnoRix.ZalriVio.Client
                 case eIncidentType.ComputerStress:
                 case eIncidentType.SessionStress:
                 case eIncidentType.ProcessStress:
-                case eIncidentType.ExecutableStress:
+                case eIncidentType.APPLICATION:
                 case eIncidentType.ERROR:
                 case eIncidentType.FABRIC:
                 case eIncidentType.ERROR_IN_EVENT_LOG:
@@ -954,7 +954,7 @@ namespace CalnoRix.ZalriVio.Client
                 case eIncidentType.ComputerStress:
                 case eIncidentType.SessionStress:
                 case eIncidentType.ProcessStress:
-                case eIncidentType.ExecutableStress:
+                case eIncidentType.APPLICATION:
                 case eIncidentType.ERROR:
                 case eIncidentType.FABRIC:
                 case eIncidentType.ERROR_IN_EVENT_LOG:
@@ -1071,7 +1071,7 @@ namespace CalnoRix.ZalriVio.Client
                 case eIncidentType.ProcessStress:
                     header = "Process";
                     break;
-                case eIncidentType.ExecutableStress:
+                case eIncidentType.APPLICATION:
                     header = "Account";
                     break;
                 case eIncidentType.FABRIC:
@@ -1786,7 +1786,7 @@ namespace CalnoRix.ZalriVio.Client
                 case eIncidentType.ComputerStress:
                 case eIncidentType.SessionStress:
                 case eIncidentType.ProcessStress:
-                case eIncidentType.ExecutableStress:
+                case eIncidentType.APPLICATION:
                 case eIncidentType.ERROR:
                 case eIncidentType.FABRIC:
                 case eIncidentType.ERROR_IN_EVENT_LOG:
@@ -1829,7 +1829,7 @@ namespace CalnoRix.ZalriVio.Client
                 case eIncidentType.ComputerStress:
                 case eIncidentType.SessionStress:
                 case eIncidentType.ProcessStress:
-                case eIncidentType.ExecutableStress:
+                case eIncidentType.APPLICATION:
                 case eIncidentType.ERROR:
                 case eIncidentType.FABRIC:
                 case eIncidentType.ERROR_IN_EVENT_LOG:
@@ -2514,7 +2514,7 @@ namespace CalnoRix.ZalriVio.Client
                 case eIncidentType.ComputerStress:
                 case eIncidentType.SessionStress:
                 case eIncidentType.ProcessStress:
-                case eIncidentType.ExecutableStress:
+                case eIncidentType.APPLICATION:
                 case eIncidentType.ERROR:
                 case eIncidentType.FABRIC:
                 case eIncidentType.ERROR_IN_EVENT_LOG:
@@ -2575,7 +2575,7 @@ namespace CalnoRix.ZalriVio.Client
                 case eIncidentType.ComputerStress:
                 case eIncidentType.SessionStress:
                 case eIncidentType.ProcessStress:
-                case eIncidentType.ExecutableStress:
+                case eIncidentType.APPLICATION:
                 case eIncidentType.ERROR:
                 case eIncidentType.FABRIC:
                 case eIncidentType.ERROR_IN_EVENT_LOG:
