@@ -9,8 +9,8 @@ using CoreTemplateFormatType = ZalriVio.Common.Enums.TemplateFormatType;
 
 namespace CalnoRix.ZalriVio.CoreComponents
 {
-    // Joined here from the repeated TemplatesComponent.cs, which is not built; the contract and
-    // the core template enums hold the same values.
+    // Moved here from TemplatesComponent.cs, whose TemplatesComponent repeats TemplatesComponent.2.cs
+    // and is not built; the contract and the core template enums hold the same values.
     public static class TemplatesComponentExtension
     {
         public static IReadOnlyCollection<TemplateModel> ToCoreModels(this IEnumerable<UserTemplate> legacyModels)
