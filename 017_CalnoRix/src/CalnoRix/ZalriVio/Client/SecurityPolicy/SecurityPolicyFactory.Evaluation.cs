@@ -248,12 +248,7 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
             {
                 using (var identity = string.IsNullOrEmpty(upn) ? WindowsIdentity.GetCurrent() : new WindowsIdentity(upn))
                 {
-                    var sids = identity.Groups?.OfType<SecurityIdentifier>().ToList() ?? new List<SecurityIdentifier>();
-                    if (identity.User != null)
-                    {
-                        sids.Add(identity.User);
-                    }
-                    return sids;
+                    return UserTokens.GetTokenSids(identity);
                 }
             }
             catch (Exception ex) when (string.IsNullOrEmpty(upn))

@@ -18,13 +18,21 @@ namespace CalnoRix.ZalriVio.Client.SecurityPolicy
         {
             using (var identity = new WindowsIdentity(upn))
             {
-                var sids = identity.Groups?.OfType<SecurityIdentifier>().ToList() ?? new List<SecurityIdentifier>();
-                if (identity.User != null)
-                {
-                    sids.Add(identity.User);
-                }
-                return sids;
+                return GetTokenSids(identity);
             }
+        }
+
+        /// <summary>
+        /// The token's group SIDs and the user's own SID.
+        /// </summary>
+        internal static List<SecurityIdentifier> GetTokenSids(WindowsIdentity identity)
+        {
+            var sids = identity.Groups?.OfType<SecurityIdentifier>().ToList() ?? new List<SecurityIdentifier>();
+            if (identity.User != null)
+            {
+                sids.Add(identity.User);
+            }
+            return sids;
         }
 
         /// <summary>
