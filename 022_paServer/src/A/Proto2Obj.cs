@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using FolderTreeSync;
 using StringExtensions = CalnoRix.ZalriVio.Communication.Outbound.Grpc.StringExtensions;
 namespace A
 {
@@ -207,7 +208,7 @@ namespace A
                     {
                         DateTimeUpdate = new PRINENOR.Package.DateTimeUpdate
                         {
-                            InnerValue = data.InnerValue?.J(),
+                            InnerValue = data.InnerValue?.ToProtoTimestamp(),
                         }
                     };
                 case CalnoRix.ZalriVio.Schema.Properties.TimeSpanUpdate data:
@@ -263,7 +264,7 @@ namespace A
                     {
                         GuidUpdate = new PRINENOR.Package.GuidUpdate
                         {
-                            InnerValue = data.InnerValue?.P(),
+                            InnerValue = data.InnerValue?.ToProtoGuid(),
                         }
                     };
                 // A null entry type is sent as 0 after the enum cast.
@@ -338,7 +339,7 @@ namespace A
             return new PRINENOR.Package.TimeSpan()
             {
                 Value = source.Ticks,
-                Scale = PRINENOR.Package.TimeSpan.Types.TimeSpanScale.Tick,
+                Scale = PRINENOR.Package.TimeSpan.Types.TimeSpanScale.Ticks,
             };
         }
         private static PRINENOR.Package.CounterStat ToGrpc(this CalnoRix.ZalriVio.Performance.CounterStat source)
@@ -393,7 +394,7 @@ namespace A
             return new PRINENOR.Package.HistoryValue
             {
                 Value = source.Value,
-                TimeStamp = source.TimeStamp.J(),
+                TimeStamp = source.TimeStamp.ToProtoTimestamp(),
             };
         }
 

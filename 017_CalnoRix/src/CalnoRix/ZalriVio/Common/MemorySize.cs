@@ -36,6 +36,8 @@ namespace CalnoRix.ZalriVio.Common
             return size.iVal;
         }
 
+        public UInt64 GetiVal() => iVal;
+
         public int CompareTo(object obj)
         {
             if (obj is MemorySize other)

@@ -11,6 +11,9 @@ using CalnoRix.ZalriVio.Communication.DataContracts;
 using CalnoRix.ZalriVio.Communication.Outbound.Grpc;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.WCF;
+using A;
+using FolderTreeSync;
+using paServer.Communication.Grpc.Service.Grpc;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -60,7 +63,7 @@ namespace paServer.Communication.Core.Grpc.Callback
                 // Unsubscribe first or the previous loop keeps running.
                 SubscriptionsCancellationTokenSource = new CancellationTokenSource();
 
-                var sessionMetadata = TodoHelper.CreateSessionMetadata(pat, computerName);
+                var sessionMetadata = GrpcExtensions.CreateMetadata(pat, computerName);
                 var subscribeRequest = new SubscribeToMonitorCallbacksRequest
                 {
                     SubscriptionId = subscriptionId
@@ -166,7 +169,7 @@ namespace paServer.Communication.Core.Grpc.Callback
                 };
             }
 
-            var metadata = TodoHelper.CreateSessionMetadata(pat, computerName);
+            var metadata = GrpcExtensions.CreateMetadata(pat, computerName);
 
             try
             {
@@ -198,12 +201,12 @@ namespace paServer.Communication.Core.Grpc.Callback
                     // call from the client reads it and throws while it is empty.
                     var connectionId = request.ExchangeKeyRequestData.ConnectionId.FromGrpcString();
                     _grpcMonitorCallbackClient.SetConnectionId(connectionId);
-                    var exchangeKeyRequest = request.ExchangeKeyRequestData.ToExchangeKeyRequest();
+                    var exchangeKeyRequest = request.ExchangeKeyRequestData.Map();
                     var exchangeKeyInfo = _agentService.ExchangeKey(exchangeKeyRequest, _grpcMonitorCallbackClient);
                     return GrpcCallbackResultMap.Create(exchangeKeyInfo, request.RequestId);
 
                 case CallbackType.Register:
-                    var registerRequest = request.RegisterRequestData.ToRegisterRequest();
+                    var registerRequest = request.RegisterRequestData.Map();
                     var registerResponse = _agentService.Register(registerRequest, _grpcMonitorCallbackClient, true);
                     return GrpcCallbackResultMap.Create(registerResponse, request.RequestId);
 
@@ -212,12 +215,12 @@ namespace paServer.Communication.Core.Grpc.Callback
                     return GrpcCallbackResultMap.CreateForUnregister(request.RequestId);
 
                 case CallbackType.SetAgentConfig:
-                    var eventLogSetting = request.SetAgentConfigRequestData.ToAgentEventLogSettings();
+                    var eventLogSetting = request.SetAgentConfigRequestData.Map();
                     _agentService.SetAgentConfig(eventLogSetting, _grpcMonitorCallbackClient);
                     return GrpcCallbackResultMap.CreateForSetAgentConfig(request.RequestId);
 
                 case CallbackType.GetBufferedEvents:
-                    var getBufferedEventsRequest = request.GetBufferedEventsRequestData.ToGetBufferedEventsRequest();
+                    var getBufferedEventsRequest = request.GetBufferedEventsRequestData.Map();
                     var events = _agentService.GetBufferedEvents(getBufferedEventsRequest, _grpcMonitorCallbackClient);
                     var result = GrpcCallbackResultMap.Create(events, request.RequestId, request.GetBufferedEventsRequestData.SupportsResponseBytes);
                     // The delay is applied after the result is built but before it is returned,
@@ -236,17 +239,17 @@ namespace paServer.Communication.Core.Grpc.Callback
                     return GrpcCallbackResultMap.CreateForStartReceiving(request.RequestId);
 
                 case CallbackType.SetLoadTimeMonitoringConfig:
-                    var loadTimeMonitoringConfig = request.SetLoadTimeMonitoringConfigRequestData.ToLoadTimeMonitoringConfig();
+                    var loadTimeMonitoringConfig = request.SetLoadTimeMonitoringConfigRequestData.Map();
                     _agentService.SetLoadTimeMonitoringConfig(loadTimeMonitoringConfig, _grpcMonitorCallbackClient);
                     return GrpcCallbackResultMap.CreateForSetLoadTimeMonitoringConfig(request.RequestId);
 
                 case CallbackType.SetClientMetricsSettings:
-                    var clientMetricsSetting = request.SetClientMetricsSettingsRequestData.ToClientMetricsSettings();
+                    var clientMetricsSetting = request.SetClientMetricsSettingsRequestData.Map();
                     _agentService.SetClientMetricsSettings(clientMetricsSetting);
                     return GrpcCallbackResultMap.CreateForSetClientMetricsSettings(request.RequestId);
 
                 case CallbackType.ChangeAgentConnectionOptions:
-                    var connectionOptionsRequest = request.ChangeAgentConnectionOptionsRequestData.ToAgentConnectionOptionsRequest();                    
+                    var connectionOptionsRequest = request.ChangeAgentConnectionOptionsRequestData.Map();                    
                     var changeAgentConnectionOptionsResult = _agentService.ChangeAgentConnectionOptions(connectionOptionsRequest, _grpcMonitorCallbackClient);                    
                     return GrpcCallbackResultMap.Create(changeAgentConnectionOptionsResult, request.RequestId);
 
@@ -261,22 +264,22 @@ namespace paServer.Communication.Core.Grpc.Callback
                     return GrpcCallbackResultMap.CreateForAddCustomInstruction(request.RequestId);
 
                 case CallbackType.ProcessActionRequest:
-                    paAction requestAction = request.ProcessActionRequestData.ToPaAction();                    
+                    paAction requestAction = request.ProcessActionRequestData.ToInstructionAction();                    
                     _agentService.ProcessActionRequest(requestAction, _grpcMonitorCallbackClient);
                     return GrpcCallbackResultMap.CreateForProcessActionRequest(request.RequestId);
 
                 case CallbackType.PostActionMessage:
-                    paAction responseAction = request.PostActionMessageRequestData.ToPaAction();
+                    paAction responseAction = request.PostActionMessageRequestData.ToInstructionAction();
                     _agentService.PostActionMessage(responseAction, _grpcMonitorCallbackClient);
                     return GrpcCallbackResultMap.CreateForPostActionMessage(request.RequestId);
 
                 case CallbackType.NotifyOnNewBranchNameVersion:
-                    var notifyOnNewBranchNameVersionRequest = request.NotifyOnNewBranchNameVersionRequestData.ToNotifyOnNewBranchNameVersionRequest();
+                    var notifyOnNewBranchNameVersionRequest = request.NotifyOnNewBranchNameVersionRequestData.Map();
                     var notifyOnNewBranchNameVersionResponse = _agentService.NotifyOnNewBranchNameVersion(notifyOnNewBranchNameVersionRequest, _grpcMonitorCallbackClient);
                     return GrpcCallbackResultMap.Create(notifyOnNewBranchNameVersionResponse, request.RequestId);
 
                 case CallbackType.SendNewBranchNameVersion:
-                    var sendNewBranchNameVersionRequest = request.SetNewBranchNameVersionRequestData.ToSetNewBranchNameVersionRequest();
+                    var sendNewBranchNameVersionRequest = request.SetNewBranchNameVersionRequestData.Map();
                     _agentService.SendNewBranchNameVersion(sendNewBranchNameVersionRequest, _grpcMonitorCallbackClient);
                     return GrpcCallbackResultMap.CreateForSendNewBranchNameVersion(request.RequestId);
 
@@ -392,40 +395,40 @@ namespace paServer.Communication.Core.Grpc.Callback
 
             var response = MakeCallWithResult(metadata => _agentOperationsServiceClient.SubmitQueryMessage(messageData, metadata), "SubmitQueryMessage");
 
-            return response.ToPaServerMessage();
+            return response.ToServerMessage();
         }
 
         public void ReciveActionStatus(paAction oActionResponse)
         {
-            var actionData = oActionResponse.ToActionData();
+            var actionData = oActionResponse.ToGrpcActionData();
 
             MakeCallWithResult(metadata => _agentOperationsServiceClient.SubmitActionStatus(actionData, metadata), "SubmitActionStatus");
         }
 
         public void ReciveActionMessage(paAction oActionMessage)
         {
-            var actionData = oActionMessage.ToActionData();
+            var actionData = oActionMessage.ToGrpcActionData();
 
             MakeCallWithResult(metadata => _agentOperationsServiceClient.SubmitActionMessage(actionData, metadata), "SubmitActionMessage");
         }
 
         public void GetComputerSnapshot(ComputerSnapshot snapshot)
         {
-            var snapshotData = snapshot.ToComputerSnapshotData();
+            var snapshotData = snapshot.ToGrpc();
 
             MakeCallWithResult(metadata => _agentOperationsServiceClient.SubmitComputerSnapshot(snapshotData, metadata), "SubmitComputerSnapshot");
         }
 
         public void GetRecordsEvents(RecordEventCollection eventsCollection)
         {
-            var eventsData = eventsCollection.ToRecordEventCollectionData();
+            var eventsData = eventsCollection.ToGrpc();
 
             MakeCallWithResult(metadata => _agentOperationsServiceClient.SubmitRecordEvents(eventsData, metadata), "SubmitRecordEvents");
         }
 
         public List<AgentConfigurationUpdateModule> PullAgentConfigurations(AgentConfigurationLatestUpdateModule latestUpdates)
         {
-            var latestUpdatesData = latestUpdates.ToAgentConfigurationLatestUpdateModuleData();
+            var latestUpdatesData = latestUpdates.ToLatestUpdateModuleData();
 
             var response = MakeCallWithResult(metadata => _agentOperationsServiceClient.GetAgentConfigurations(latestUpdatesData, metadata), "GetAgentConfigurations");
 
@@ -454,11 +457,11 @@ namespace paServer.Communication.Core.Grpc.Callback
         {
             try
             {
-                var requestData = message.ToUploadAgentDataRequestModuleData();
+                var requestData = message.ToGrpcRequest();
 
                 var responseData = MakeCallWithResult(metadata => _agentOperationsServiceClient.UploadAgentData(requestData, metadata), "UploadAgentData");
 
-                return responseData.ToUploadAgentDataResponse();
+                return responseData.ToDataResponse();
             }
             catch (ServiceCallFailedException)
             {
