@@ -76,34 +76,19 @@ namespace CalnoRix.Tests.Communication
             Activator.CreateInstance(typeof(IAgentService).Assembly.GetType("paServer.Communication.Core.Grpc.Callback." + typeName, true),
                 BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
 
-        [Fact]
-        public void AKeyExchangeTheMonitorStreamsIsAnsweredWithTheAgentServicesKey()
+        private static Tuple<CallbackResult, Metadata> Answer(MonitorCallbackRequest request, AgentService service, out object client)
         {
-            var monitor = new Monitor
-            {
-                Request = new MonitorCallbackRequest
-                {
-                    RequestId = "r1",
-                    CallbackType = CallbackType.ExchangeKey,
-                    ExchangeKeyRequestData = new ExchangeKeyRequestData
-                    {
-                        ConnectionId = "c1",
-                        PublicKey = "monitor-key",
-                        KeySize = 2048,
-                        UserInfo = new UserInfo { UserName = "admin", EnvId = new PRINENOR.Package.Guid() }
-                    }
-                }
-            };
+            var monitor = new Monitor { Request = request };
             var server = new Server { Ports = { new ServerPort("127.0.0.1", 0, ServerCredentials.Insecure) }, Services = { AgentCallbackService.BindService(monitor) } };
             server.Start();
             var channel = new Channel("127.0.0.1", server.Ports.Single().BoundPort, ChannelCredentials.Insecure);
-            var service = new AgentService();
-            var client = Create("GrpcMonitorCallbackClient", new AgentOperationsService.AgentOperationsServiceClient(channel), "pat1", "pc1", "monitor1");
+            client = Create("GrpcMonitorCallbackClient", new AgentOperationsService.AgentOperationsServiceClient(channel), "pat1", "pc1", "monitor1");
             var callback = (IMonitorCallback)Create("GrpcMonitorCallback", new AgentCallbackService.AgentCallbackServiceClient(channel), client, service, null);
             try
             {
                 callback.Subscribe("pat1", "pc1", "sub1");
                 Assert.True(monitor.Answer.Task.Wait(TimeSpan.FromSeconds(20)));
+                return monitor.Answer.Task.Result;
             }
             finally
             {
@@ -111,17 +96,51 @@ namespace CalnoRix.Tests.Communication
                 channel.ShutdownAsync().Wait();
                 server.ShutdownAsync().Wait();
             }
+        }
 
-            var result = monitor.Answer.Task.Result.Item1;
+        [Fact]
+        public void AKeyExchangeTheMonitorStreamsIsAnsweredWithTheAgentServicesKey()
+        {
+            var service = new AgentService();
+            var answer = Answer(new MonitorCallbackRequest
+            {
+                RequestId = "r1",
+                CallbackType = CallbackType.ExchangeKey,
+                ExchangeKeyRequestData = new ExchangeKeyRequestData
+                {
+                    ConnectionId = "c1",
+                    PublicKey = "monitor-key",
+                    KeySize = 2048,
+                    UserInfo = new UserInfo { UserName = "admin", EnvId = new PRINENOR.Package.Guid() }
+                }
+            }, service, out var client);
+
+            var result = answer.Item1;
             Assert.Equal("r1", result.RequestId);
             Assert.Equal(CallbackType.ExchangeKey, result.CallbackType);
             Assert.Equal("s1", result.ExchangeKeyCallResult.SessionId);
             Assert.Equal("key-blob", result.ExchangeKeyCallResult.Blob);
             Assert.True(result.ExchangeKeyCallResult.Success);
-            Assert.Equal("pat1", monitor.Answer.Task.Result.Item2.GetValue("pat"));
+            Assert.Equal("pat1", answer.Item2.GetValue("pat"));
             Assert.Equal("monitor-key", service.Request.PublicKey);
             Assert.Equal("admin", service.Request.UserInfo.UserName);
             Assert.Same(client, service.Callback);
+        }
+
+        [Fact]
+        public void ARequestTheAgentServiceFailsIsAnsweredWithItsErrorUnderTheSameId()
+        {
+            var result = Answer(new MonitorCallbackRequest
+            {
+                RequestId = "r2",
+                CallbackType = CallbackType.GetServiceStatus,
+                GetServiceStatusData = new GetServiceStatusData { ServiceName = "Spooler" }
+            }, new AgentService(), out _).Item1;
+
+            Assert.Equal("r2", result.RequestId);
+            Assert.Equal(CallbackType.GetServiceStatus, result.CallbackType);
+            Assert.Equal(new NotSupportedException().Message, result.Error);
+            Assert.Null(result.GetServiceStatusResponseData);
         }
     }
 }
