@@ -79,7 +79,13 @@ namespace XenDesktopAccessor
         [EnumMember]
         On                  =    1,
         [EnumMember]
-        Unavailable         =   -1
+        Unavailable         =   -1,
+        /// <summary>
+        /// A failure like Unavailable. This enum is carried by no contract member; the
+        /// health readers compare the broker's answer with it.
+        /// </summary>
+        [EnumMember]
+        PingFailed          =   -2
     }
 
     [DataContract]

@@ -1043,7 +1043,7 @@ namespace XenDesktopAccessor
             BrokerCommandInfo commandInfo;
             if ((commandInfo = CheckCommandAvailability(commandName)) != null)
             {
-                if (!commandInfo.isCommandReader(uuid))
+                if (!commandInfo.isPenalty(uuid))
                 {
                     events.Add(RunTaskForDictionary(commandInfo.CommandAction, result, TaskChange));
                 }
@@ -1079,7 +1079,7 @@ namespace XenDesktopAccessor
 
         /// <summary>
         /// Adds one controller to a dictionary keyed by Guid, and replaces any earlier entry with
-        /// the same key. Any missing enum or time property becomes Unknown or DateTime.MinValue.
+        /// the same key. Any missing enum or time property becomes None or DateTime.MinValue.
         /// </summary>
         private void RetriveBrokerControllerReader(PSObject record, object result)
         {
@@ -1089,7 +1089,7 @@ namespace XenDesktopAccessor
                 BrokerHealthInfoPrivate controllerHealth = new BrokerHealthInfoPrivate();
                 controllerHealth.Info.DesktopsRegistered = Convert.ToInt32(GetPowerShellProperty(record, "DesktopsRegistered"));
                 controllerHealth.Info.LastActivityTime = (GetPowerShellProperty(record, "LastActivityTime") != null) ? (DateTime)GetPowerShellProperty(record, "LastActivityTime") : DateTime.MinValue;
-                controllerHealth.Info.LastLicensingServerEvent = (GetPowerShellProperty(record, "LastLicensingServerEvent") != null) ? (LicensingServerEvent)GetPowerShellProperty(record, "LastLicensingServerEvent") : LicensingServerEvent.Unknown;
+                controllerHealth.Info.LastLicensingServerEvent = (GetPowerShellProperty(record, "LastLicensingServerEvent") != null) ? (LicensingServerEvent)GetPowerShellProperty(record, "LastLicensingServerEvent") : LicensingServerEvent.None;
 
                 object details = GetPowerShellProperty(record, "LastLicensingServerEventDetails");
                 // The licensing event details are stored only when they come as a string array,
@@ -1118,11 +1118,11 @@ namespace XenDesktopAccessor
                     controllerHealth.Info.LicensingGracePeriodTimesRemaining = string.Join(";", timesRemaining.Select(time => time.ToString()).ToArray());
                 }
 
-                controllerHealth.Info.LicensingGraceState = (GetPowerShellProperty(record, "LicensingGraceState") != null) ? (LicensingGraceState)GetPowerShellProperty(record, "LicensingGraceState") : LicensingGraceState.Unknown;
-                controllerHealth.Info.LicensingServerState = (GetPowerShellProperty(record, "LicensingServerState") != null) ? (LicensingServerState)GetPowerShellProperty(record, "LicensingServerState") : LicensingServerState.Unknown;
+                controllerHealth.Info.LicensingGraceState = (GetPowerShellProperty(record, "LicensingGraceState") != null) ? (LicensingGraceState)GetPowerShellProperty(record, "LicensingGraceState") : LicensingGraceState.None;
+                controllerHealth.Info.LicensingServerState = (GetPowerShellProperty(record, "LicensingServerState") != null) ? (LicensingServerState)GetPowerShellProperty(record, "LicensingServerState") : LicensingServerState.None;
                 controllerHealth.Info.Name = GetPowerShellProperty(record, "DNSName") as string;
                 controllerHealth.Info.OSType = GetPowerShellProperty(record, "OSType") as string;
-                controllerHealth.Info.State = (GetPowerShellProperty(record, "State") != null) ? (ControllerState)GetPowerShellProperty(record, "State") : ControllerState.Unknown;
+                controllerHealth.Info.State = (GetPowerShellProperty(record, "State") != null) ? (ControllerState)GetPowerShellProperty(record, "State") : ControllerState.None;
 
                 // A controller with no UUID, or an empty one, is keyed by its numeric UID
                 // converted to a Guid. This keeps such controllers from all colliding on
@@ -1641,7 +1641,7 @@ namespace XenDesktopAccessor
             {
                 if (settings.BrokerController)
                 {
-                    if (GetIndividualBrokerHealth(info.Info.Name).IsAvailable())
+                    if (GetIndividualBrokerHealth(info.Info.Name).CanSyncConnectToBroker())
                     {
                         SetBrokerHealthCollection(settings, brokerAndConnectionHeathCollection, info);
                     }

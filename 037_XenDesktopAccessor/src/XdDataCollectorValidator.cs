@@ -237,7 +237,7 @@ namespace XenDesktopAccessor
             // Names that are not in commands are ignored silently.
             if (commands.TryGetValue(name, out c))
             {
-                if (c.IsTimeOut(nameOfDC) == false)
+                if (c.isPenalty(nameOfDC) == false)
                 {
                     var timer = Stopwatch.StartNew();
                     StartCommand(c.CommandAction, obj, r);
@@ -246,7 +246,7 @@ namespace XenDesktopAccessor
                     // command is not interrupted; it is only flagged so that later runs skip it.
                     if (timer.ElapsedMilliseconds > dataSettings.TimeoutinMilliSeconds)
                     {
-                        c.SetStatus(nameOfDC);
+                        c.SetPenalty(nameOfDC);
                     }
 
                 }
@@ -311,7 +311,7 @@ namespace XenDesktopAccessor
                         {
                             // A command that has already been marked as timed out is skipped, not
                             // retried.
-                            if (commands[comm].IsTimeOut(null) == false)
+                            if (commands[comm].isPenalty(null) == false)
                             {
                                 executor.RunCommand(HealthActions[comm].Action);
                             }
@@ -321,7 +321,7 @@ namespace XenDesktopAccessor
                         {
                             // A failing command marks only its own status. The loop carries on
                             // with the remaining commands.
-                            commands[comm].SetStatus(null);
+                            commands[comm].SetPenalty(null);
 
                         }
                     };

@@ -135,4 +135,26 @@ namespace System.Management.Automation
         {
         }
     }
+
+    /// <summary>
+    /// An argument the engine refuses, such as the name of a snap-in that is not registered.
+    /// </summary>
+    public class PSArgumentException : ArgumentException
+    {
+        public PSArgumentException()
+        {
+        }
+
+        public PSArgumentException(string message) : base(message)
+        {
+        }
+
+        public PSArgumentException(string message, string paramName) : base(message, paramName)
+        {
+        }
+
+        public PSArgumentException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+    }
 }
