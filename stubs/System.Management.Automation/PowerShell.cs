@@ -1,7 +1,8 @@
 // Stands in for System.Management.Automation's PowerShell class, the hosting side: it runs one
 // cmdlet that a module brought in, found by its Verb-Noun name, with named parameters, and gives
 // back what the cmdlet wrote. There is no script language: a script is handed to the ScriptHost
-// the process sets, and without one it ends in an error that says so.
+// the process sets; without one, a script of one cmdlet of the session with named parameters
+// runs that cmdlet, and any other ends in an error that says so.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -89,12 +90,21 @@ namespace System.Management.Automation
                 return RunScript(Commands.Script);
             }
             var cmdletType = _cmdletType;
-            if (cmdletType == null && (_command == null || !_sessionState.Cmdlets.TryGetValue(_command, out cmdletType)))
+            if (cmdletType == null && (_command == null || !Session.Cmdlets.TryGetValue(_command, out cmdletType)))
             {
                 throw new RuntimeException(
                     $"The term '{_command}' is not recognized as the name of a cmdlet, function, script file, or operable program.");
             }
+            return RunCmdlet(cmdletType);
+        }
 
+        /// <summary>
+        /// A command run in a runspace pool finds the pool's commands.
+        /// </summary>
+        private InitialSessionState Session => RunspacePool?.InitialSessionState ?? _sessionState;
+
+        private Collection<PSObject> RunCmdlet(Type cmdletType)
+        {
             var cmdlet = (Cmdlet)Activator.CreateInstance(cmdletType);
             var processor = new CommandProcessor(Streams, new ConsoleHost());
             cmdlet.Processor = processor;
@@ -127,6 +137,12 @@ namespace System.Management.Automation
         /// </summary>
         private Collection<PSObject> RunScript(string script)
         {
+            if (ScriptHost == null && CommandLine.TryParse(script, out var command, out var parameters)
+                && Session.Cmdlets.TryGetValue(command, out var cmdletType))
+            {
+                _parameters.AddRange(parameters);
+                return RunCmdlet(cmdletType);
+            }
             try
             {
                 if (ScriptHost == null)

@@ -2,6 +2,7 @@
 // output, as the host keeps it.
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 namespace System.Management.Automation
 {
@@ -14,6 +15,16 @@ namespace System.Management.Automation
         public T this[int index] => _items[index];
 
         public void Add(T item) => _items.Add(item);
+
+        /// <summary>
+        /// Takes every item out of the collection.
+        /// </summary>
+        public Collection<T> ReadAll()
+        {
+            var items = new Collection<T>(new List<T>(_items));
+            _items.Clear();
+            return items;
+        }
 
         public IEnumerator<T> GetEnumerator() => _items.GetEnumerator();
 

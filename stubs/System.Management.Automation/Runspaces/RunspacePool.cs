@@ -40,10 +40,16 @@ namespace System.Management.Automation.Runspaces
 
     public sealed class RunspacePool : IDisposable
     {
-        internal RunspacePool()
+        internal RunspacePool(InitialSessionState initialSessionState)
         {
+            InitialSessionState = initialSessionState;
             RunspacePoolStateInfo = new RunspacePoolStateInfo(RunspacePoolState.BeforeOpen);
         }
+
+        /// <summary>
+        /// The commands that a PowerShell run in this pool finds.
+        /// </summary>
+        public InitialSessionState InitialSessionState { get; }
 
         public RunspacePoolStateInfo RunspacePoolStateInfo { get; private set; }
 
@@ -82,7 +88,7 @@ namespace System.Management.Automation.Runspaces
     {
         public static RunspacePool CreateRunspacePool(InitialSessionState initialSessionState)
         {
-            return new RunspacePool();
+            return new RunspacePool(initialSessionState);
         }
     }
 }

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Management.Automation;
+using System.Security;
+using System.Text.RegularExpressions;
+using CommonLibrary.CommonClass;
+using Microsoft.Win32;
+using XenDesktopAccessor;
+using Xunit;
+
+namespace CalnoRix.Tests.Accessors
+{
+    // The delivery site's admin collection through its snap-ins: this test assembly is registered
+    // as each snap-in the collector imports, and its cmdlets below answer from the records the
+    // test gives them.
+    [Collection("Machine registry")]
+    public class XdAdminDataCollectorTests : IDisposable
+    {
+        private const string SnapIns = @"SOFTWARE\Microsoft\PowerShell\1\PowerShellSnapIns\";
+        private readonly List<string> registered = new List<string>();
+
+        public void Dispose() => registered.ForEach(name => Registry.LocalMachine.DeleteSubKeyTree(SnapIns + name, false));
+
+        // Init names the first snap-in it misses; each is registered in turn until Init passes.
+        private void RegisterAsAsked(Action init)
+        {
+            for (var tries = 0; ; tries++)
+            {
+                try { init(); return; }
+                catch (PSArgumentException e) when (tries < 20)
+                {
+                    var name = Regex.Match(e.Message, "'(.+?)'").Groups[1].Value;
+                    using (var key = Registry.LocalMachine.CreateSubKey(SnapIns + name))
+                    {
+                        key.SetValue("ModuleName", typeof(XdAdminDataCollectorTests).Assembly.Location);
+                        key.SetValue("AssemblyName", typeof(XdAdminDataCollectorTests).Assembly.FullName);
+                    }
+                    registered.Add(name);
+                }
+            }
+        }
+
+        private static PSObject Record(params (string, object)[] values)
+        {
+            var record = new PSObject();
+            foreach (var (name, value) in values)
+                record.Properties.Add(new PSNoteProperty(name, value));
+            return record;
+        }
+
+        [Fact]
+        public void GetData_RunsTheSnapInCmdletsAndBuildsSiteGroupAndController()
+        {
+            var controller = Guid.NewGuid();
+            SiteCmdlet.Answers["Get-BrokerSite"] = new[] { Record(("Name", "Main"), ("BrokerServiceGroupUid", Guid.NewGuid()), ("LicenseServerName", "lic01")) };
+            SiteCmdlet.Answers["Get-BrokerDesktopGroup"] = new[] { Record(("Name", "Finance"), ("UUID", Guid.NewGuid()), ("TotalDesktops", 12), ("Sessions", 5)) };
+            SiteCmdlet.Answers["Get-BrokerController"] = new[] { Record(("DNSName", "ddc1.corp.local"), ("UUID", controller), ("State", 2)) };
+            var collector = new XdAdminDataCollectorAsync(new XDCollectingSettings { BrokerController = true });
+            collector.ApplyConnectionParameters("ddc1.corp.local", "admin", "corp", new SecureString());
+            RegisterAsAsked(collector.Init);
+
+            var data = collector.GetData(true, false, true);
+
+            Assert.Equal(8, registered.Count);
+            Assert.Equal(new[] { "ddc1.corp.local" }, SiteCmdlet.AdminAddresses.Distinct());
+            Assert.Equal(("Main", "lic01"), (data.Sites.Values.Single().Name, data.Sites.Values.Single().LicenseServerName));
+            var group = data.DesktopGroups.Values.Single();
+            Assert.Equal(("Finance", 12, 5), (group.Name, group.TotalDesktops, group.Sessions));
+            var broker = data.Controllers[controller];
+            Assert.Equal(("ddc1.corp.local", ControllerState.Active, LicensingServerState.None), (broker.DNSName, broker.State, broker.LicensingServerState));
+        }
+
+        [Fact]
+        public void Init_WithoutTheAdminSnapIns_StopsAtTheFirstMissingOne()
+        {
+            var collector = new XdAdminDataCollectorAsync(new XDCollectingSettings());
+
+            var e = Assert.Throws<PSArgumentException>(() => collector.Init());
+
+            Assert.Matches("snap-in '.+' is not installed", e.Message);
+        }
+    }
+
+    public abstract class SiteCmdlet : Cmdlet
+    {
+        internal static readonly Dictionary<string, PSObject[]> Answers = new Dictionary<string, PSObject[]>();
+        internal static readonly List<string> AdminAddresses = new List<string>();
+
+        [Parameter]
+        public string AdminAddress { get; set; }
+
+        [Parameter]
+        public int MaxRecordCount { get; set; }
+
+        protected override void ProcessRecord()
+        {
+            lock (AdminAddresses)
+                AdminAddresses.Add(AdminAddress);
+            var cmdlet = (CmdletAttribute)Attribute.GetCustomAttribute(GetType(), typeof(CmdletAttribute));
+            WriteObject(Answers[cmdlet.VerbName + "-" + cmdlet.NounName], true);
+        }
+    }
+
+    [Cmdlet(VerbsCommon.Get, "BrokerSite")]
+    public class GetBrokerSiteCommand : SiteCmdlet { }
+
+    [Cmdlet(VerbsCommon.Get, "BrokerDesktopGroup")]
+    public class GetBrokerDesktopGroupCommand : SiteCmdlet { }
+
+    [Cmdlet(VerbsCommon.Get, "BrokerController")]
+    public class GetBrokerControllerCommand : SiteCmdlet { }
+}
