@@ -2,7 +2,6 @@
 // is registered under HKLM\SOFTWARE\Microsoft\PowerShell\1\PowerShellSnapIns\<name>.
 using System;
 using System.IO;
-using System.Management.Automation.Runspaces;
 using Microsoft.Win32;
 
 namespace System.Management.Automation
@@ -28,8 +27,8 @@ namespace System.Management.Automation
         public string ModuleName { get; }
 
         /// <summary>
-        /// Reads a registered snap-in, as Windows PowerShell does: a name that is not registered
-        /// throws PSArgumentException; a key without its assembly is a PSSnapInException.
+        /// Reads a registered snap-in, as Windows PowerShell does: a name that is not registered,
+        /// or a key without its assembly's path, throws PSArgumentException.
         /// </summary>
         internal static PSSnapInInfo Read(string name)
         {
@@ -42,7 +41,7 @@ namespace System.Management.Automation
                 var moduleName = key.GetValue("ModuleName") as string;
                 var applicationBase = key.GetValue("ApplicationBase") as string;
                 if (string.IsNullOrEmpty(moduleName))
-                    throw new PSSnapInException($"Cannot load Windows PowerShell snap-in {name}: its ModuleName value is missing from the registry.");
+                    throw new PSArgumentException($"Mandatory property ModuleName not present for the snap-in registry key {key.Name}.", nameof(name));
                 if (!Path.IsPathRooted(moduleName) && !string.IsNullOrEmpty(applicationBase))
                     moduleName = Path.Combine(applicationBase, moduleName);
                 return new PSSnapInInfo(name, key.GetValue("AssemblyName") as string, moduleName);
