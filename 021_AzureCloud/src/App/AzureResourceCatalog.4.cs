@@ -103,7 +103,7 @@ namespace App
             /// Builds a fresh ListOptions from SourceItem on every call. Calling this again repeats
             /// the request rather than reusing one set of options.
             /// </summary>
-            internal Task<AzureBaseSimpleCollectionResponse<TenantIdDescription>> FetchTenantIds() => Source.azureApi.GetTenantIdsAsync(Authorization, new ListOptions(SourceItem), Token);
+            internal Task<AzureBaseSimpleCollectionResponse<TenantIdDescription>> FetchTenantIds() => Source.azureApi.GetTenants(Authorization, new ListOptions(SourceItem), Token);
         }
 
         /// <summary>
@@ -138,7 +138,7 @@ namespace App
             /// <summary>
             /// The token passes straight through, so cancelling it reaches the underlying request.
             /// </summary>
-            internal Task<AzureBaseSimpleCollectionResponse<ResourceGroup>> FetchResourceGroups() => Loader.azureApi.GetResourceGroupsAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+            internal Task<AzureBaseSimpleCollectionResponse<ResourceGroup>> FetchResourceGroups() => Loader.azureApi.GetResourceGroups(AuthHeader, new ListOptions(SourceItem), CancellationToken);
         }
 
         private sealed class NetworkInterfaceFetchContext
@@ -151,7 +151,7 @@ namespace App
 
             public CancellationToken CancellationToken;
 
-            internal Task<AzureBaseSimpleCollectionResponse<NetworkInterface>> FetchNetworkInterfaces() => Loader.azureApi.GetNetworkInterfacesAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+            internal Task<AzureBaseSimpleCollectionResponse<NetworkInterface>> FetchNetworkInterfaces() => Loader.azureApi.GetNetworkInterfaces(AuthHeader, new ListOptions(SourceItem), CancellationToken);
         }
 
         private sealed class HealthRecordFetchContext
@@ -164,7 +164,7 @@ namespace App
 
             public CancellationToken CancellationToken;
 
-            internal Task<AzureBaseSimpleCollectionResponse<HealthRecord>> FetchHealthRecords() => Loader.azureApi.GetHealthRecordsAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+            internal Task<AzureBaseSimpleCollectionResponse<HealthRecord>> FetchHealthRecords() => Loader.azureApi.GetHealthRecords(AuthHeader, new ListOptions(SourceItem), CancellationToken);
         }
 
         private sealed class ScaleSetFetchContext
@@ -177,7 +177,7 @@ namespace App
 
             public CancellationToken CancellationToken;
 
-            internal Task<AzureBaseSimpleCollectionResponse<VirtualMachineScaleSetsRecord>> FetchScaleSets() => Loader.azureApi.GetScaleSetsAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+            internal Task<AzureBaseSimpleCollectionResponse<VirtualMachineScaleSetsRecord>> FetchScaleSets() => Loader.azureApi.GetVirtualMachineScaleSets(AuthHeader, new ListOptions(SourceItem), CancellationToken);
         }
 
         private sealed class ScaleSetVmFetchContext
@@ -190,7 +190,7 @@ namespace App
 
             public CancellationToken CancellationToken;
 
-            internal Task<AzureBaseSimpleCollectionResponse<VirtualMachineScalesSetsVMsRecord>> FetchScaleSetVms() => Loader.azureApi.GetScaleSetVmsAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+            internal Task<AzureBaseSimpleCollectionResponse<VirtualMachineScalesSetsVMsRecord>> FetchScaleSetVms() => Loader.azureApi.GetVirtualMachineScaleSetVms(AuthHeader, new ListOptions(SourceItem), CancellationToken);
         }
 
         /// <summary>
@@ -208,7 +208,7 @@ namespace App
 
             public CancellationToken CancellationToken;
 
-            internal Task<AzureBaseSimpleCollectionResponse<SkuDetail>> FetchSkus() => Loader.azureApi.GetSkusAsync(SkuFilter, AuthHeader, new ListOptions(SourceItem), CancellationToken);
+            internal Task<AzureBaseSimpleCollectionResponse<SkuDetail>> FetchSkus() => Loader.azureApi.GetSkuDetails(SkuFilter, AuthHeader, new ListOptions(SourceItem), CancellationToken);
         }
 
         /// <summary>
@@ -226,11 +226,11 @@ namespace App
             public CancellationToken CancellationToken;
 
             /// <summary>
-            /// Only the forecast goes to GetForecastCostsAsync. The last billing month, region,
+            /// Only the forecast goes to GetCostsForPeriod. The last billing month, region,
             /// annual and base contexts below all call GetCostsAsync, and their CostItem type alone
             /// sets the query.
             /// </summary>
-            internal Task<Costs> FetchForecastCosts() => Loader.azureApi.GetForecastCostsAsync(AuthHeader, new CostQueryOptions(CostItem), CancellationToken);
+            internal Task<Costs> FetchForecastCosts() => Loader.azureApi.GetCostsForPeriod(AuthHeader, new CostQueryOptions(CostItem), CancellationToken);
         }
 
         private sealed class LastBillingMonthCostFetchContext
@@ -243,7 +243,7 @@ namespace App
 
             public CancellationToken CancellationToken;
 
-            internal Task<Costs> FetchLastBillingMonthCosts() => Loader.azureApi.GetCostsAsync(AuthHeader, new CostQueryOptions(CostItem), CancellationToken);
+            internal Task<Costs> FetchLastBillingMonthCosts() => Loader.azureApi.GetCosts(AuthHeader, new CostQueryOptions(CostItem), CancellationToken);
         }
 
         private sealed class RegionCostFetchContext
@@ -256,7 +256,7 @@ namespace App
 
             public CancellationToken CancellationToken;
 
-            internal Task<Costs> FetchRegionCosts() => Loader.azureApi.GetCostsAsync(AuthHeader, new CostQueryOptions(CostItem), CancellationToken);
+            internal Task<Costs> FetchRegionCosts() => Loader.azureApi.GetCosts(AuthHeader, new CostQueryOptions(CostItem), CancellationToken);
         }
 
         private sealed class AnnualCostFetchContext
@@ -269,7 +269,7 @@ namespace App
 
             public CancellationToken CancellationToken;
 
-            internal Task<Costs> FetchAnnualCosts() => Loader.azureApi.GetCostsAsync(AuthHeader, new CostQueryOptions(CostItem), CancellationToken);
+            internal Task<Costs> FetchAnnualCosts() => Loader.azureApi.GetCosts(AuthHeader, new CostQueryOptions(CostItem), CancellationToken);
         }
 
         private sealed class BaseCostFetchContext
@@ -282,12 +282,12 @@ namespace App
 
             public CancellationToken CancellationToken;
 
-            internal Task<Costs> FetchBaseCosts() => Loader.azureApi.GetCostsAsync(AuthHeader, new CostQueryOptions(CostItem), CancellationToken);
+            internal Task<Costs> FetchBaseCosts() => Loader.azureApi.GetCosts(AuthHeader, new CostQueryOptions(CostItem), CancellationToken);
         }
 
         /// <summary>
-        /// Needs two items. SourceItem supplies only the subscription id, while
-        /// ResourceGraphSourceItem builds the query options.
+        /// ResourceGraphSourceItem builds the query options; the client posts them to its own
+        /// resource manager address.
         /// </summary>
         private sealed class ResourceGraphFetchContext
         {
@@ -301,10 +301,7 @@ namespace App
 
             public CancellationToken CancellationToken;
 
-            /// <summary>
-            /// A null SourceItem throws before any request is made.
-            /// </summary>
-            internal Task<AzureBaseSimpleCollectionResponse<IAzureResourceGraphBaseItem>> FetchResourceGraphItems() => Loader.azureApi.QueryResourceGraphAsync(SourceItem.SubscriptionId, AuthHeader, new ResourceGraphQueryOptions(ResourceGraphSourceItem), CancellationToken);
+            internal Task<AzureBaseSimpleCollectionResponse<IAzureResourceGraphBaseItem>> FetchResourceGraphItems() => Loader.azureApi.GetResourceGraphItems(null, AuthHeader, new ResourceGraphQueryOptions(ResourceGraphSourceItem), CancellationToken);
         }
 
         private sealed class GeoRegionFetchContext
@@ -317,7 +314,7 @@ namespace App
 
             public CancellationToken CancellationToken;
 
-            internal Task<AzureBaseSimpleCollectionResponse<GeoRegion>> FetchGeoRegions() => Loader.azureApi.GetGeoRegionsAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+            internal Task<AzureBaseSimpleCollectionResponse<GeoRegion>> FetchGeoRegions() => Loader.azureApi.GetGeoRegions(AuthHeader, new ListOptions(SourceItem), CancellationToken);
         }
 
         private sealed class UsageFetchContext
@@ -330,7 +327,7 @@ namespace App
 
             public CancellationToken CancellationToken;
 
-            internal Task<AzureBaseSimpleCollectionResponse<Usage>> FetchUsages() => Loader.azureApi.GetUsagesAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+            internal Task<AzureBaseSimpleCollectionResponse<Usage>> FetchUsages() => Loader.azureApi.GetUsages(AuthHeader, new ListOptions(SourceItem), CancellationToken);
         }
 
         private sealed class MetricFetchContext
@@ -343,7 +340,7 @@ namespace App
 
             public CancellationToken CancellationToken;
 
-            internal Task<AzureBaseSimpleCollectionResponse<Metric>> FetchMetrics() => Loader.azureApi.GetMetricsAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+            internal Task<AzureBaseSimpleCollectionResponse<Metric>> FetchMetrics() => Loader.azureApi.GetMetrics(AuthHeader, new ListOptions(SourceItem), CancellationToken);
         }
 
         private sealed class HostPoolFetchContext
@@ -356,7 +353,7 @@ namespace App
 
             public CancellationToken CancellationToken;
 
-            internal Task<AzureBaseSimpleCollectionResponse<HostPool>> FetchHostPools() => Loader.azureApi.GetHostPoolsAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+            internal Task<AzureBaseSimpleCollectionResponse<HostPool>> FetchHostPools() => Loader.azureApi.GetHostPools(AuthHeader, new ListOptions(SourceItem), CancellationToken);
         }
 
         private sealed class ApplicationGroupFetchContext
@@ -369,7 +366,7 @@ namespace App
 
             public CancellationToken CancellationToken;
 
-            internal Task<AzureBaseSimpleCollectionResponse<ApplicationGroup>> FetchApplicationGroups() => Loader.azureApi.GetApplicationGroupsAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+            internal Task<AzureBaseSimpleCollectionResponse<ApplicationGroup>> FetchApplicationGroups() => Loader.azureApi.GetApplicationGroups(AuthHeader, new ListOptions(SourceItem), CancellationToken);
         }
 
         private sealed partial class PendingFetchContext

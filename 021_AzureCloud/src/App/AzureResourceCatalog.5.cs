@@ -21,7 +21,7 @@ namespace App
         {
             internal Task<AzureBaseSimpleCollectionResponse<Workspace>> FetchWorkspaces()
             {
-                return Loader.azureApi.GetWorkspacesAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+                return Loader.azureApi.GetWorkspaces(AuthHeader, new ListOptions(SourceItem), CancellationToken);
             }
         }
 
@@ -38,7 +38,7 @@ namespace App
 
             internal Task<AzureBaseSimpleCollectionResponse<SessionHost>> FetchSessionHosts()
             {
-                return Loader.azureApi.GetSessionHostsAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+                return Loader.azureApi.GetSessionHosts(AuthHeader, new ListOptions(SourceItem), CancellationToken);
             }
         }
 
@@ -55,7 +55,7 @@ namespace App
 
             internal Task<AzureBaseSimpleCollectionResponse<UserSession>> FetchUserSessions()
             {
-                return Loader.azureApi.GetUserSessionsAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+                return Loader.azureApi.GetUserSessions(AuthHeader, new ListOptions(SourceItem), CancellationToken);
             }
 
             internal async Task ResolveUserEmailAsync(UserSession userSession)
@@ -75,7 +75,7 @@ namespace App
 
                 // Two sessions of the same user resolved at the same time can both miss the cache
                 // and both query the directory. The later write to the cache wins.
-                properties.userEmail = await Loader.graphApi.GetMail(UserAuthHeader, userSession.properties.userPrincipalName, CancellationToken);
+                properties.userEmail = await Loader.graphApi.RequestAccessToken(UserAuthHeader, userSession.properties.userPrincipalName, CancellationToken);
 
                 // This overwrites any existing entry, including a blank result. Blank entries are
                 // stored but never served by the check above.
@@ -92,7 +92,7 @@ namespace App
 
             internal Task<AzureBaseSimpleCollectionResponse<AzureApplication>> FetchApplications()
             {
-                return Loader.azureApi.GetAzureApplicationsAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+                return Loader.azureApi.GetAzureApplications(AuthHeader, new ListOptions(SourceItem), CancellationToken);
             }
         }
 
@@ -105,7 +105,7 @@ namespace App
 
             internal Task<AzureBaseSimpleCollectionResponse<AzureDesktop>> FetchDesktops()
             {
-                return Loader.azureApi.GetAzureDesktopsAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+                return Loader.azureApi.GetAzureDesktops(AuthHeader, new ListOptions(SourceItem), CancellationToken);
             }
         }
 
@@ -118,7 +118,7 @@ namespace App
 
             internal Task<AzureBaseSimpleCollectionResponse<Budget>> FetchBudgets()
             {
-                return Loader.azureApi.GetBudgetsAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+                return Loader.azureApi.GetBudgets(AuthHeader, new ListOptions(SourceItem), CancellationToken);
             }
         }
 
@@ -131,7 +131,7 @@ namespace App
 
             internal Task<AzureBaseSimpleCollectionResponse<Location>> FetchLocations()
             {
-                return Loader.azureApi.GetLocationsAsync(AuthHeader, new ListOptions(SourceItem), CancellationToken);
+                return Loader.azureApi.GetLocations(AuthHeader, new ListOptions(SourceItem), CancellationToken);
             }
         }
 
@@ -139,7 +139,7 @@ namespace App
         {
             // Each data type is paced separately, so waiting here holds back only requests of this
             // source item's type.
-            await retryJitter.WaitAsync(sourceItem.DataType, cancellationToken);
+            await retryJitter.ProcessDataType(sourceItem.DataType, cancellationToken);
 
             var getAzureResponse = await fetchers[sourceItem.DataType](sourceItem, graphApiAuthHeader, azureApiAuthHeader, cancellationToken);
             // The key and type name are stamped after the fetch, so every response can be traced

@@ -29,7 +29,7 @@ namespace App
             string subscriptionId = applicationGroupsSourceItem.SubscriptionId;
             string resourceGroupName = applicationGroupsSourceItem.ResourceGroupName;
 
-            AzureBaseSimpleCollectionResponse<ApplicationGroup> applicationGroups = await AllocateItemsAsync(azureSourceItem, () => GetApplicationGroups(azureSourceItem.AzureArmCoreRestResource, authenticationHeaderValue));
+            AzureBaseSimpleCollectionResponse<ApplicationGroup> applicationGroups = await AllocateItemsAsync(azureSourceItem, () => azureApi.GetApplicationGroups(authenticationHeaderValue, new ListOptions(azureSourceItem), cancellationToken));
 
             List<IAzureSourceItem> applications = new List<IAzureSourceItem>();
 
@@ -63,7 +63,7 @@ namespace App
             string resourceGroupName = applicationsSourceItem.ResourceGroupName;
             string applicationGroupName = applicationsSourceItem.ApplicationGroupName;
 
-            AzureBaseSimpleCollectionResponse<AzureApplication> applications = await AllocateItemsAsync(azureSourceItem, () => GetApplications(azureSourceItem.AzureArmCoreRestResource, authenticationHeaderValue));
+            AzureBaseSimpleCollectionResponse<AzureApplication> applications = await AllocateItemsAsync(azureSourceItem, () => azureApi.GetAzureApplications(authenticationHeaderValue, new ListOptions(azureSourceItem), cancellationToken));
             if (applications.IsError == false)
             {
                 string subscriptionName = applicationsSourceItem.SubscriptionName;
@@ -87,7 +87,7 @@ namespace App
 
         private async Task<(AzureResponse, List<IAzureSourceItem>)> GetBudgets(AuthenticationHeaderValue authenticationHeaderValue, IAzureSourceItem azureSourceItem, CancellationToken cancellationToken)
         {
-            AzureBaseSimpleCollectionResponse<Budget> budgets = await AllocateItemsAsync(azureSourceItem, () => GetBudgetBySubscriptionId(azureSourceItem.AzureArmCoreRestResource, authenticationHeaderValue));
+            AzureBaseSimpleCollectionResponse<Budget> budgets = await AllocateItemsAsync(azureSourceItem, () => azureApi.GetBudgets(authenticationHeaderValue, new ListOptions(azureSourceItem), cancellationToken));
 
             return (budgets, new List<IAzureSourceItem>());
         }
@@ -95,7 +95,7 @@ namespace App
         private async Task<(AzureResponse, List<IAzureSourceItem>)> GetCosts(AuthenticationHeaderValue authenticationHeaderValue, IAzureSourceItem azureSourceItem, CancellationToken cancellationToken)
         {
             BaseCostSourceItem costSourceItem = (BaseCostSourceItem)azureSourceItem;
-            Costs costs = await AllocateItemsAsync(azureSourceItem, () => GetCosts(costSourceItem, authenticationHeaderValue));
+            Costs costs = await AllocateItemsAsync(azureSourceItem, () => azureApi.GetCosts(authenticationHeaderValue, new CostQueryOptions(costSourceItem), cancellationToken));
             if (costs.IsError == false)
             {
                 // The cost type is set only on success.
@@ -113,16 +113,16 @@ namespace App
                 // good run while failures continue.
                 if (data.IsError == false)
                 {
-                    azureSourceItem.LastValidResultTimeStamp = options.TimeStamp.DateTime;
+                    azureSourceItem.LastValidResultTimeStamp = options.EndTime.DateTime;
                 }
                 return data;
             }
             finally
             {
                 // Runs in finally, so the execution stamp is set even when the query throws or
-                // returns an error. It shares options.TimeStamp with the valid stamp, so a
+                // returns an error. It shares options.EndTime with the valid stamp, so a
                 // successful run leaves both stamps equal.
-                azureSourceItem.LastExecutionTimeStamp = options.TimeStamp.DateTime;
+                azureSourceItem.LastExecutionTimeStamp = options.EndTime.DateTime;
             }
         }
     }

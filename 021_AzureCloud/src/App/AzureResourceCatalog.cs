@@ -105,19 +105,19 @@ namespace App
             fetchers.Add(AzureDataType.NetworkInterfaces, FetchItemsByTypeAsync);
             fetchers.Add(AzureDataType.ResourceGroups, FetchItemsByRegionAsync);
             fetchers.Add(AzureDataType.HostPools, AllocateGroupsSortedAsync);
-            fetchers.Add(AzureDataType.ApplicationGroups, AllocateGroupsMergedAsync);
+            fetchers.Add(AzureDataType.ApplicationGroups, (item, az, ms, token) => GetApplicationGroups(az, item, token));
             fetchers.Add(AzureDataType.Health, FetchItemsWithRetryAsync);
             fetchers.Add(AzureDataType.Workspaces, AllocateGroupsCachedAsync);
             fetchers.Add(AzureDataType.SessionHosts, AllocateGroupsThrottledAsync);
             fetchers.Add(AzureDataType.UserSessions, AllocateGroupsWithSecondaryAsync);
-            fetchers.Add(AzureDataType.Application, AllocateGroupsValidatedAsync);
+            fetchers.Add(AzureDataType.Application, (item, az, ms, token) => GetApplications(az, item, token));
             fetchers.Add(AzureDataType.AzureBaseDesktops, AllocateGroupsStreamedAsync);
-            fetchers.Add(AzureDataType.Budgets, AllocateGroupsDeferredAsync);
-            fetchers.Add(AzureDataType.Costs, AllocateGroupsAsync);
+            fetchers.Add(AzureDataType.Budgets, (item, az, ms, token) => GetBudgets(az, item, token));
+            fetchers.Add(AzureDataType.Costs, (item, az, ms, token) => GetCosts(az, item, token));
             fetchers.Add(AzureDataType.ForecastCosts, FetchItemsLegacyAsync);
             fetchers.Add(AzureDataType.LastBillingMonthCosts, FetchItemsBatchAsync);
             fetchers.Add(AzureDataType.RegionCosts, FetchItemsSortedAsync);
-            fetchers.Add(AzureDataType.AnnualCosts, FetchItemsDeferredAsync);
+            fetchers.Add(AzureDataType.AnnualCosts, (item, az, ms, token) => GetCostAsync(item, az, token));
             fetchers.Add(AzureDataType.VirtualMachineScaleSets, FetchItemsSequentialAsync);
             fetchers.Add(AzureDataType.VirtualMachineScaleSetsVMs, FetchItemsParallelAsync);
             fetchers.Add(AzureDataType.SkuDetails, FetchItemsFromCacheAsync);
@@ -204,9 +204,8 @@ namespace App
         /// <param name="cancellationToken">An event that will cancel the request when triggered.</param>
         public async Task<(AzureResponse, List<IAzureSourceItem>)> FetchSourceItems(IAzureSourceItem parentResource, AuthenticationHeaderValue az, AuthenticationHeaderValue ms, CancellationToken cancellationToken)
         {
-            // Always goes through FetchItemsPagedAsync, the routine registered for Subscriptions.
-            // The fetchers map is not consulted here, whatever the parent item's type.
-            return await FetchItemsPagedAsync(parentResource, az, ms, cancellationToken);
+            // Goes through the routine registered for the parent item's data type.
+            return await GetRequestedSourceItemAndProcessorAsync(parentResource, az, ms, cancellationToken);
         }
 
         /// <summary>
@@ -219,9 +218,7 @@ namespace App
             var action = await azureApi.FetchWithRetry(async () =>
             {
                 log.Info($"INITIAL apiCall for getting subscription  Initiation");
-                // The first element of the tuple is discarded, and only the payload reaches the
-                // mapping below.
-                var (_, output) = await azureApi.GetSubscriptions(az, cancellationToken).ConfigureAwait(false);
+                var output = await azureApi.GetSubscriptions(az, new ListOptions(new SubscriptionsSourceItem(subscriptionIdFilter)), cancellationToken).ConfigureAwait(false);
 
                 return output;
             });
@@ -237,7 +234,7 @@ namespace App
                       // A null payload also yields an empty list rather than an error.
                       if (result != null)
                       {
-                          foreach (var subscription in result._Value)
+                          foreach (var subscription in result.value)
                           {
                               intermediate.Add(subscription);
                           }

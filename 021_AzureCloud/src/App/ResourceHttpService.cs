@@ -158,13 +158,15 @@ namespace App
             GetList<ApplicationGroup>(azureBody, DesktopVirtualizationApiVersion, authenticationHeaderValue, cancellationToken);
 
         /// <summary>
-        /// Posts the query to the Resource Graph at the given resource manager address and reads
+        /// Posts the query to the Resource Graph at the given resource manager address (or the
+        /// connection's own when none is given) and reads
         /// its rows (the "data" array) page after page while a skip token comes back; each row
         /// becomes the record class of its resource type, and rows of other types are left out.
         /// </summary>
         public async Task<AzureBaseSimpleCollectionResponse<IAzureResourceGraphBaseItem>> GetResourceGraphItems(string resourceManagerUrl, AuthenticationHeaderValue authenticationHeaderValue, ResourceGraphQueryOptions azureBody, CancellationToken cancellationToken)
         {
-            var url = resourceManagerUrl.TrimEnd('/') + "/providers/Microsoft.ResourceGraph/resources?" + _settingsAccessor.GetApiVersion(ResourceGraphApiVersion);
+            // Without an address the query goes to the connection's own management API.
+            var url = (resourceManagerUrl ?? AzureConstants.GetAbsoluteApiUrl(_connectionType, string.Empty)).TrimEnd('/') + "/providers/Microsoft.ResourceGraph/resources?" + _settingsAccessor.GetApiVersion(ResourceGraphApiVersion);
             var result = new AzureBaseSimpleCollectionResponse<IAzureResourceGraphBaseItem>();
             var body = azureBody.Body;
             body.Options = body.Options ?? new AzureCloud.API.Services.Dto.QueryRequestOptions();
