@@ -39,24 +39,24 @@ namespace AzureCloud.API.Services
             var apiResourceUrl = AzureConstants.GetAbsoluteApiUrl(connectionSettings.ConnectionType, "/.default");
             // ToList is called once so that a single set of auth service instances backs the pool,
             // instead of re-running the lazy Select each time it is enumerated.
-            var resourceAuthServices = new AuthServicePool(CreateAuthServices(connectionSettings, apiResourceUrl, httpClientFactory).ToList(), permissionChecker);
+            var resourceAuthServices = new AuthServicePool(CreateAuthServices(connectionSettings, apiResourceUrl, httpClientFactory).ToList());
 
             var graphApiScope = "https://graph.microsoft.com/.default";
             // This pool is built from the same clients as the resource pool but is scoped to
             // Microsoft Graph. It is handed only to ResourceAuth, not to the export or management
             // services.
-            var graphAuthServices = new AuthServicePool(CreateAuthServices(connectionSettings, graphApiScope, httpClientFactory).ToList(), permissionChecker);
+            var graphAuthServices = new AuthServicePool(CreateAuthServices(connectionSettings, graphApiScope, httpClientFactory).ToList());
 
-            var logOrCostSourceManager = new LogOrCostSourceManager();
-            var activationGuidChecker = new ActivationGuidChecker();
+            var logOrCostSourceManager = new ThrottleDelayProvider();
+            var activationGuidChecker = new NetworkCostCache();
             var offerTypeChecker = new OfferTypeChecker();
             var zoneMappingCache = new ZoneMappingCache();
 
-            var resourceService = new ResourceHttpService(httpClientFactory, logOrCostSourceManager, settingsAccessor, connectionSettings.ConnectionType);
+            var resourceService = new ResourceHttpService(httpClientFactory, settingsAccessor, connectionSettings.ConnectionType);
             var graphApiService = new GraphApiHttpService(httpClientFactory);
             var azureResourceCatalog = new AzureResourceCatalog(resourceService, graphApiService, logOrCostSourceManager, settingsAccessor, collectingRules,
                 connectionSettings.ConnectionId, connectionSettings.SubscriptionId, connectionSettings.AdditionalAzureSourceItems, permissionChecker);
-            var resourceAuth = new ResourceAuth(resourceAuthServices, graphAuthServices, azureResourceCatalog, permissionChecker);
+            var resourceAuth = new ResourceQueryRunner(resourceAuthServices, graphAuthServices, azureResourceCatalog, permissionChecker);
 
             var calculatorService = new CalculatorApiService();
             var exportService = new ExportHttpService(resourceAuthServices, settingsAccessor, calculatorService, errorCounter, resourceAuth, permissionChecker, connectionSettings.SubscriptionId);
@@ -65,12 +65,12 @@ namespace AzureCloud.API.Services
             var skuDetailsDataCacheManager = new SkuDetailsDataCacheManager();
             var stateCostCalculators = BuildCostCalculators(settingsAccessor, isActiveDirectoryGuidMatchesPrimaryCollectingRules);
 
-            return new CloudAccessor(resourceAuthServices, exportService, managementService, settingsAccessor, azureResourceCatalog, requestCounter, skuDetailsDataCacheManager, stateCostCalculators, activationGuidChecker, offerTypeChecker, zoneMappingCache);
+            return new PollingCloudAccessor(resourceAuthServices, exportService, managementService, settingsAccessor, azureResourceCatalog, requestCounter, skuDetailsDataCacheManager, stateCostCalculators, activationGuidChecker, offerTypeChecker, zoneMappingCache);
         }
 
         /// <summary>
         /// Every calculator is built from the same export type, which is read from settings once.
-        /// The constructor argument order must match the CostCalculators parameter order, because
+        /// The constructor argument order must match the CostDataEnricher parameter order, because
         /// all of them share the same type.
         /// </summary>
         private static ICostFormatter BuildCostCalculators(ISettingsAccessor settingsAccessor, bool isPrimaryCollectingRules)
@@ -82,7 +82,7 @@ namespace AzureCloud.API.Services
             var calculatorApplyingRateCardDiscount = new CostCalculator(exportType);
             var calculatorCmDiscountCalculatorApplyingRateCardDiscount = new CostCalculator(exportType);
 
-            return new CostCalculators(
+            return new CostDataEnricher(
                 isPrimaryCollectingRules,
                 calculatorApplyingSavingsPlan,
                 calculatorApplyingDiscountsCostManagementApi,
