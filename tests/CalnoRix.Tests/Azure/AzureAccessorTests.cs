@@ -128,6 +128,31 @@ namespace CalnoRix.Tests.Azure
                     .GetResourceGroups(await SignIn(), new ListOptions(new ResourceGroupsSourceItem("s1", "Subscription 1")), CancellationToken.None));
         }
 
+        [Fact]
+        public async Task SubscriptionAndItsGroupsAreCollected()
+        {
+            Server.Lists["/subscriptions"] = new List<JObject> { JObject.FromObject(new { id = "/subscriptions/s1", subscriptionId = "s1", displayName = "Subscription 1", tenantId = "t1" }) };
+            var rules = new AzureCollectingRulesSettingsItem { ConnectionId = "c1", PrimaryConnection = true, SelectedAllRegions = true, ExcludedResourceGroups = new[] { "rg2" } };
+            var connection = new AzureConnectionSettings
+            {
+                ConnectionId = "c1",
+                IdentityType = IdentityType.SystemAssignedManagedIdentity,
+                CollectingRulesSettings = new AzureCollectingRulesSettings { CollectingRules = new[] { rules } },
+                AdditionalAzureSourceItems = new Type[0],
+                IsAvdCollectionDisabled = true,
+            };
+            var added = new List<AzureBaseDataItem>();
+
+            using (var accessor = new AzureCloudAccessorFactory().Create(connection))
+            {
+                accessor.ItemsReceived += (s, e) => { lock (added) added.AddRange(e.ToAdd); };
+                await accessor.StartWithSnapshot();
+            }
+
+            Assert.Equal("Subscription 1", added.OfType<AzureCloud.API.Models.Subscriptions.Subscription>().Single().displayName);
+            Assert.Equal(new[] { "rg1", "rg3" }, added.OfType<ResourceGroup>().Select(g => g.Name).OrderBy(n => n));
+        }
+
         private static IAuthService SystemIdentity() => new ManagedIdentityAuthService(IdentityType.SystemAssignedManagedIdentity, null, Scope);
 
         private static Task<System.Net.Http.Headers.AuthenticationHeaderValue> SignIn() => SystemIdentity().GetAccessToken(CancellationToken.None);
