@@ -161,11 +161,21 @@ namespace CalnoRix.Configuration
 
 		private void Add(ElementsUpdateCollection target, ConfigurationElementInfo info, UpdateRequestType updateType)
 		{
+			ConfigurationElementUpdate update = CreateChangeRequest(updateType, info);
+			update.UpdateSource = IsExternalChanges || target == ExternalUpdates ? UpdateSource.ExternalUpdate : UpdateSource.None;
+			target.Add(update);
+		}
+
+		/// <summary>
+		/// The change request of one element: its element, path, identity and map data.
+		/// </summary>
+		public ConfigurationElementUpdate CreateChangeRequest(UpdateRequestType updateType, ConfigurationElementInfo info)
+		{
 			ConfigurationElementUpdate update = new ConfigurationElementUpdate();
 			update.Element = info.Element;
 			update.ElementPath = info.Path;
 			update.UpdateType = updateType;
-			update.UpdateSource = IsExternalChanges || target == ExternalUpdates ? UpdateSource.ExternalUpdate : UpdateSource.None;
+			update.UpdateSource = IsExternalChanges ? UpdateSource.ExternalUpdate : UpdateSource.None;
 			update.RequestElementHash = info.BackwardCompatibilityHash;
 			Guid id;
 			if (Guid.TryParse(info.ElementID, out id))
@@ -173,7 +183,7 @@ namespace CalnoRix.Configuration
 				update.RequestElementGuid = id;
 			}
 			update.PopulateMapInfo(info);
-			target.Add(update);
+			return update;
 		}
 	}
 }

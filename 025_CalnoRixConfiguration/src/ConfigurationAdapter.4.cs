@@ -181,13 +181,13 @@ namespace CalnoRix.Configuration
 
         private void EvaluateUpdatesRequests()
         {
-            var updateRequests = cfcab4f830f2bae1282bf7e4ae9751509.Where(c => (!c.IsSharedStorage || c.NotifyChanges) && c.Impersonate == false).Select(c => c.UpdateRequests).Where(c => c.Count > 0).ToDictionary(c => c.ElementPath);
+            var updateRequests = cfcab4f830f2bae1282bf7e4ae9751509.Where(c => (!c.IsSharedStorage || c.NotifyChanges) && c.Impersonate == false).Where(c => c.HasAsyncChanges()).Select(c => c.GetAsyncChanges()).Where(c => c != null).ToDictionary(c => c.ModelName);
 
             if (updateRequests.Count > 0)
             {
                 try
                 {
-                    CommitDirectAsync(null, updateRequests, null);
+                    ApplyChangesDirectionally(null, updateRequests, null);
                 }
                 catch (Exception ex)
                 {
@@ -196,7 +196,7 @@ namespace CalnoRix.Configuration
                     // than hanging.
                     foreach (var request in updateRequests)
                     {
-                        GetConfigurableElementController(request.Key).FailPendingChanges(request.Value, null, ex);
+                        FindModel(request.Key).FailPendingChanges(request.Value, null, ex);
                     }
                 }
             }

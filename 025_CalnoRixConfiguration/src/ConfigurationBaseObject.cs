@@ -79,5 +79,82 @@ namespace CalnoRix.Configuration
 				RootElement.ParseProtectedData(renderer);
 			}
 		}
+
+		/// <summary>
+		/// Brings an object that no instance is bound to up to a version of the store: its element
+		/// tree takes the updates, and the object takes the version they lead to.
+		/// </summary>
+		public void SyncUpdatesForUnbindedObject(ConfigurationUpdate updates)
+		{
+			SyncUpdatesForUnbindedObject(updates.ElementUpdates);
+			UpdateVersionDescriptor(updates);
+		}
+
+		/// <summary>
+		/// Applies updates to the element tree alone, parents first: an added element is placed
+		/// under its parent (in place of one of the same name), an updated one takes over the new
+		/// values and a removed one leaves its parent. An update whose place is not in the tree is
+		/// skipped.
+		/// </summary>
+		public void SyncUpdatesForUnbindedObject(ElementsUpdateCollection updates)
+		{
+			if (RootElement == null || updates == null)
+			{
+				return;
+			}
+			foreach (ConfigurationElementUpdate update in updates.SortByTreeOrder())
+			{
+				ConfigurationElement element = FindElement(update.ElementPath);
+				int split = (update.ElementPath ?? string.Empty).LastIndexOf('\\');
+				ConfigurationElement parent = split < 0 ? null : FindElement(update.ElementPath.Substring(0, split));
+				switch (update.UpdateType)
+				{
+					case UpdateRequestType.Add:
+						if (parent != null && update.Element != null)
+						{
+							if (parent.Children == null)
+							{
+								parent.Children = new ConfigurationElementCollection<ConfigurationElement>();
+							}
+							if (element != null)
+							{
+								parent.RemoveChild(element);
+							}
+							parent.Children.Add(update.Element);
+						}
+						break;
+					case UpdateRequestType.Update:
+						if (element != null && update.Element != null)
+						{
+							element.SyncFromStorage(update.Element);
+						}
+						break;
+					case UpdateRequestType.Remove:
+						if (parent != null && element != null)
+						{
+							parent.RemoveChild(element);
+						}
+						break;
+				}
+			}
+		}
+
+		/// <summary>
+		/// The element at a path of names that starts with the root's name ("Root\Child"), or null.
+		/// </summary>
+		private ConfigurationElement FindElement(string path)
+		{
+			string[] names = (path ?? string.Empty).Split('\\');
+			if (!string.Equals(names[0], RootElement.Name, StringComparison.OrdinalIgnoreCase))
+			{
+				return null;
+			}
+			ConfigurationElement element = RootElement;
+			for (int i = 1; i < names.Length && element != null; i++)
+			{
+				element = element.Children?[names[i]];
+			}
+			return element;
+		}
 	}
 }

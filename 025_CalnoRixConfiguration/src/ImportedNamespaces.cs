@@ -30,3 +30,6 @@ namespace CalnoRix.Internal.COMInterop.Implementation.Configuration
 namespace IContractGeneral.Managment
 {
 }
+namespace CalnoRix.ZalriVio.Client.Utils
+{
+}
