@@ -107,7 +107,7 @@ namespace Monitoring
         /// <returns>Formatted API URI with query parameters</returns>
         private static string BuildDeliveryGroupsApiUri(string continuationToken, int limit)
         {
-            var baseUri = "https://api.cloud.com/cvad/manage/DeliveryGroups";
+            var baseUri = global::ObviNex.API.RegistryHelper.GetRegistryValueData<string>(global::ObviNex.API.RegistryHelper.ObviNexApi, "https://api.cloud.com") + "/cvad/manage/DeliveryGroups";
             var parameters = new List<string>();
 
             // Add limit parameter if specified (for page size control)

@@ -126,7 +126,7 @@ namespace Monitoring
                         new KeyValuePair<string, string>("client_id", this.ClientId),
                         new KeyValuePair<string, string>("client_secret", this.ClientSecret),
                     });
-                var endPoint = @"https://api.cloud.com/cctrustoauth2/" + this.CustomerID + @"/tokens/clients";
+                var endPoint = global::ObviNex.API.RegistryHelper.GetRegistryValueData<string>(global::ObviNex.API.RegistryHelper.ObviNexApi, "https://api.cloud.com") + "/cctrustoauth2/" + this.CustomerID + @"/tokens/clients";
                 var httpHeaderResult = await client.PostAsync(endPoint, formContent).ConfigureAwait(false);
                 // A non-success status throws here. The catch below logs it and rethrows it as
                 // AuthenticationException.

@@ -33,7 +33,7 @@ namespace Monitoring
         {
             try
             {
-                const string url = "https://api.cloud.com/cvad/manage/MachineCatalogs";
+                string url = global::ObviNex.API.RegistryHelper.GetRegistryValueData<string>(global::ObviNex.API.RegistryHelper.ObviNexApi, "https://api.cloud.com") + "/cvad/manage/MachineCatalogs";
                 var catalogApiResponse = await GetEntityAsync<ListCatalogApiResponse>(getCatalogsDecorator, EntityType.Catalogs, url);
 
                 // A response with no Items list yields an empty sequence rather than null, so

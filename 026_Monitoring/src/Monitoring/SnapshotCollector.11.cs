@@ -36,22 +36,23 @@ namespace Monitoring
                 // The delivery group task is created once and shared. It runs in the batch below
                 // and is awaited again afterwards, so the groups are fetched only once.
                 var deliverygroups = HelperExtensions.TraceError(HelperExtensions.ToDictionaryAsync(lazyMonitorClient.Value.GetDeliveryGroupsAsync(httpDecorator), y => y.Id), "DeliveryGroups");
+                var closure = new CollectionClosure { Owner = this, Locations = locationSnapshot, Delivery = deliverySnapshot, DeliveryGroupsTask = deliverygroups };
                 List<Func<Task>> functions = new List<Func<Task>>
                 {
-                    () => LoadResourceLocations(locationSnapshot),
-                    () => deliverygroups,
-                    () => LoadCatalogDescriptors(deliverySnapshot)
+                    closure.LoadResourceLocations,
+                    closure.GetDeliveryGroupsTask,
+                    closure.RefreshCatalogs
                 };
 
                 // Only one of the two delivery loads is added, so the same pass never runs both
                 // LoadDeliveryGroups and LoadMachines.
-                if (connectionBreakdownsMatch && !snapshotBuilder.TakesAll)
+                if (connectionBreakdownsMatch && !snapshotBuilder.IsLoading)
                 {
-                    functions.Add(() => LoadDeliveryGroups(deliverySnapshot));
+                    functions.Add(closure.RefreshCloudConnectors);
                 }
-                else if (snapshotBuilder.IncludesMachines)
+                else if (snapshotBuilder.IsReady)
                 {
-                    functions.Add(() => LoadMachines(deliverySnapshot));
+                    functions.Add(closure.RefreshLocationData);
                 }
 
                 // execute all.
@@ -61,7 +62,7 @@ namespace Monitoring
                 var currentDeliveryGroups = await deliverygroups;
                 // When the catalog filter narrows by delivery group, a change in groups can change
                 // which data is in scope, so the change check only runs here.
-                var filter = lazyCatalogClient.Value.Filter;
+                var filter = closure.Filter = lazyCatalogClient.Value.Report;
                 if (!filter.TakesAll && filter.FilterSubject == BreakdownFilterSubject.DeliveryGroups)
                 {
                     // An already-full reload is never triggered again, which avoids a reload loop
@@ -69,13 +70,13 @@ namespace Monitoring
                     if (CollectedData.IsFullReload == false
                         && HasGroupChanges(currentDeliveryGroups))
                     {
-                        lazyProviderMonitor.Value.NotifyFullReloadTrigger();
+                        lazyProviderMonitor.Value.Refresh();
                         apiLogger.Info($"Full data reload was triggered due to detected amendments in delivery groups");
                     }
 
                     // A group with no filter flag (null) counts as included, so only groups
                     // explicitly marked false are dropped.
-                    deliverySnapshot.DeliveryGroups = currentDeliveryGroups.Values.Where(x => !x.isIncludedinFilter.HasValue || x.isIncludedinFilter == true).ToDictionary(y => y.Id);
+                    deliverySnapshot.DeliveryGroups = currentDeliveryGroups.Values.Where(closure.IsDeliveryGroupIncluded).ToDictionary(y => y.Id);
                 }
                 else
                 {
@@ -100,20 +101,18 @@ namespace Monitoring
                 string stage = string.Empty;
                 try
                 {
-                    // First() keeps whichever record comes first in each DNSName group. The result
-                    // is keyed case-insensitively, so host names that differ only by case become
-                    // one entry.
+                    // Each Name group keeps its record with the latest CreatedDate, keyed by the
+                    // machine id as the failure counter and the enrichment steps look it up.
                     stage = "filtering to only the latest out of each computer record.";
                     //Filtering Machine records so that only latest record of each machine is saved
                     monitorSnapshot.Machines = monitorSnapshot.Machines.Values
-                        .GroupBy(computer => computer.DNSName) // Group by hostname
-                        .Select(group => group.First()) // Select the latest machine
-                        .ToDictionary(computer => computer.DNSName, StringComparer.OrdinalIgnoreCase);
+                        .GroupBy(computer => computer.Name) // Group by hostname
+                        .Select(group => group.OrderByDescending(computer => computer.CreatedDate).First()) // Select the latest machine
+                        .ToDictionary(computer => computer.Id.ToString());
 
                     stage = "creating applications dictionary";
-                    // ToDictionary throws if two applications share a BrowserName, ignoring case.
-                    // That failure is logged under this stage and rethrown.
-                    monitorSnapshot.Applications = monitorSnapshot.Applications.Values.ToDictionary(y => y.BrowserName, StringComparer.OrdinalIgnoreCase);
+                    // Keyed by the application id, as the instance statistics look it up.
+                    monitorSnapshot.Applications = monitorSnapshot.Applications.Values.ToDictionary(y => y.Id.ToString());
 
                     stage = "creating ConnectionFailureLogs dictionary";
                     monitorSnapshot.ConnectionFailureLogs = monitorSnapshot.ConnectionFailureLogs.Values.ToDictionary(c => c.Id);

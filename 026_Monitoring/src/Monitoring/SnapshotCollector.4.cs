@@ -58,7 +58,7 @@ namespace Monitoring
                 entityType = "resource location";
                 actionType = "index by name";
                 // Index by name for Zone enrichment
-                var locationsByName = locationSnapshot.ResourceLocations.Values.ToDictionary(loc => loc.Name, StringComparer.OrdinalIgnoreCase);
+                var locationsByName = locationSnapshot.ResourceLocations.Values.ToDictionary(loc => loc.name, StringComparer.OrdinalIgnoreCase);
 
                 entityType = "catalogs";
                 actionType = "resource location";
@@ -101,7 +101,7 @@ namespace Monitoring
             // The token is fetched first so that the sites request runs after authentication; the
             // returned value itself is not kept.
             var token = await collectorOptions.GetToken();
-            Sites = await collectionClient.GetSites(httpDecorator);
+            Sites = await collectionClient.GetSitesAsync(httpDecorator);
         }
 
         public async Task<DataSet<ObviNex.API.Model.Site>> GetSites()
@@ -131,7 +131,7 @@ namespace Monitoring
             var stopwatch = Stopwatch.StartNew();
             try
             {
-                var snapshot = await BuildSnapshotAsync(e);
+                var snapshot = await Snapshot(e);
                 stopwatch.Stop();
                 // The reported duration covers both the monitor collection and the snapshot
                 // building done here.
@@ -149,7 +149,7 @@ namespace Monitoring
                 {
                     eventsLogger.ReportFailure(e.IsFullReload, duration, e.LastSuccessfulSnapshotTimestamp?.UtcDateTime, monitor.Machines.Count, monitor.Sessions.Count, monitor.Applications.Count, monitor.AppInstances.Count, monitor.ConnectionFailureLogs.Count, delivery.DeliveryGroups.Count, delivery.Catalogs.Count, location.CloudConnectors.Count, location.ResourceLocations.Count, e.Exception);
                 }
-                monitorDataCollected?.Invoke(this, new DataCollectedEventArgs<ObviNexSnapshot>(snapshot, e.IsLastSnapshotSuccessful, e.LastSuccessfulSnapshotTimestamp, duration, e.Exception, e.IsFullReload));
+                MonitorDataCollected?.Invoke(this, new DataCollectedEventArgs<ObviNexSnapshot>(snapshot, e.IsLastSnapshotSuccessful, e.LastSuccessfulSnapshotTimestamp, duration, e.Exception, e.IsFullReload));
             }
             catch (Exception ex)
             {
@@ -158,7 +158,7 @@ namespace Monitoring
                 eventsLogger.ReportError(e.IsFullReload, duration, ex);
                 // When building fails, subscribers get an empty snapshot marked unsuccessful with
                 // no last-success timestamp.
-                monitorDataCollected?.Invoke(this, new DataCollectedEventArgs<ObviNexSnapshot>(new ObviNexSnapshot(), false, null, duration, ex, e.IsFullReload));
+                MonitorDataCollected?.Invoke(this, new DataCollectedEventArgs<ObviNexSnapshot>(new ObviNexSnapshot(), false, null, duration, ex, e.IsFullReload));
             }
         }
 
@@ -184,7 +184,7 @@ namespace Monitoring
                 }
                 // Sites is copied to a list, so a client only sees the sites loaded when it was
                 // created.
-                return new MultiSiteDeliveryGroupClient(collector.eventsLogger, apiClient, collector.collectorOptions, collector.Sites.ToList());
+                return new MultiSiteDeliveryGroupClient(collector.Sites.ToList(), siteId => new DeliveryGroupClient(collector.eventsLogger, apiClient, collector.collectorOptions, siteId));
             }
 
             internal ICatalogClient CreateCatalogClient()
@@ -193,7 +193,7 @@ namespace Monitoring
                 {
                     throw new InvalidOperationException("Sites must be initialized before accessing catalog client. Call Start() or GetSites() first.");
                 }
-                return new MultiSiteCatalogClient(collector.eventsLogger, apiClient, collector.collectorOptions, collector.Sites.ToList());
+                return new MultiSiteCatalogClient(collector.Sites.ToList(), siteId => new SiteCatalogClient(collector.eventsLogger, apiClient, collector.collectorOptions, siteId));
             }
 
             internal IReportSource CreateBreakdownClient()

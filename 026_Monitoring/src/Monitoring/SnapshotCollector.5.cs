@@ -15,7 +15,7 @@ namespace Monitoring
             // request below run after it.
             await collectorOptions.GetToken();
 
-            Sites = await collectionClient.GetSites(httpDecorator);
+            Sites = await collectionClient.GetSitesAsync(httpDecorator);
 
             // Timing starts after the token and site calls, so Elapsed covers only the four report
             // loads.
@@ -25,13 +25,13 @@ namespace Monitoring
             {
                 // One scope filter value is shared by machines, application instances and
                 // sessions, so all three use the same scope; applications are loaded without it.
-                var context = lazyCatalogClient.Value.ScopeFilter;
+                var context = lazyCatalogClient.Value.Report;
 
-                var machines = await reportClient.GetMachines(httpDecorator, context, index, faultsState);
-                var applications = await reportClient.GetApplications(httpDecorator, index, faultsState);
+                var machines = await reportClient.GetMachinesAsync(httpDecorator, context, index, faultsState);
+                var applications = await reportClient.GetApplicationsAsync(httpDecorator, index, faultsState);
                 var appInstances =
-                    await reportClient.GetApplicationInstances(httpDecorator, context, index, faultsState);
-                var sessions = await reportClient.GetSessions(httpDecorator, context, index, faultsState);
+                    await reportClient.GetApplicationInstancesAsync(httpDecorator, context, index, faultsState);
+                var sessions = await reportClient.GetSessionsAsync(httpDecorator, context, index, faultsState);
 
                 stopwatch.Stop();
 
@@ -43,7 +43,7 @@ namespace Monitoring
                     Machines = machines
                 };
 
-                return await BuildSnapshotAsync(new DataCollectedEventArgs<MonitorSnapshot>(monitor, true,
+                return await Snapshot(new DataCollectedEventArgs<MonitorSnapshot>(monitor, true,
                     DateTimeOffset.UtcNow, stopwatch.Elapsed, null, false));
             }
             catch (Exception ex)
@@ -52,7 +52,7 @@ namespace Monitoring
                 // empty snapshot marked unsuccessful, with no timestamp, carrying the exception.
                 stopwatch.Stop();
 
-                return await BuildSnapshotAsync(new DataCollectedEventArgs<MonitorSnapshot>(new MonitorSnapshot(),
+                return await Snapshot(new DataCollectedEventArgs<MonitorSnapshot>(new MonitorSnapshot(),
                     false, null, stopwatch.Elapsed, ex, false));
             }
         }
@@ -74,8 +74,8 @@ namespace Monitoring
                 // Locations are keyed by Id, so duplicate Ids in the response would make the
                 // dictionary build fail.
                 Locations.ResourceLocations = await Owner.collectionClient
-                    .GetResourceLocations(Owner.httpDecorator)
-                    .ToDictionaryAsync(location => location.Id)
+                    .GetResourceLocationsAsync(Owner.httpDecorator)
+                    .ToDictionaryAsync(location => location.id)
                     .TraceError("ResourceLocations");
             }
 

@@ -13,15 +13,15 @@ namespace Monitoring
                 // Catalogs are keyed by Uuid and connectors by Id; the TraceError label names the
                 // load in the error log.
                 Delivery.Catalogs = await
-                    Owner.lazyDeliveryClient.Value.GetCatalogsAsync(Owner.httpDecorator).
-                    ToDictionaryAsync(x => x.Uuid).TraceError("Catalogs");
+                    Owner.lazyDeliveryClient.Value.GetCatalogAsync(Owner.httpDecorator).
+                    ToDictionaryAsync(x => x.UUID).TraceError("Catalogs");
             }
 
             internal async Task RefreshCloudConnectors()
             {
                 Locations.CloudConnectors = await
                     Owner.collectionClient.GetCloudConnectorsAsync(Owner.httpDecorator).
-                    ToDictionaryAsync(x => x.Id).TraceError("CloudConnectors");
+                    ToDictionaryAsync(x => x.id).TraceError("CloudConnectors");
             }
 
             internal async Task RefreshLocationData()
@@ -29,7 +29,7 @@ namespace Monitoring
                 // This writes the same Locations.CloudConnectors as RefreshCloudConnectors, so if
                 // both run, whichever completes last sets the value.
                 Locations.CloudConnectors = await
-                    Owner.snapshotBuilder.BuildCloudConnectorsAsync(Owner.httpDecorator).
+                    Owner.snapshotBuilder.GetCloudConnectorsByNameAsync(Owner.httpDecorator).
                     TraceError("CloudConnectors");
             }
         }

@@ -113,7 +113,7 @@ namespace Cloud.Obrotro.Monitor.Model
 
         public int PublishedOnAvaiableComputerCount { get; set; }
 
-        public List<XenDesktopMonitor.Internal.RestApi.Model.DeliveryGroup> DeliveryGroups { get; set; }
+        public List<ObviNex.API.Model.DeliveryGroup> DeliveryGroups { get; set; }
 
         public bool SatisfySnapshotCriteria
         {

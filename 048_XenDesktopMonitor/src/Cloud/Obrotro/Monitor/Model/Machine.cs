@@ -97,8 +97,9 @@ namespace Cloud.Obrotro.Monitor.Model
         /// Held alongside the model fields; IsAvailable reads it to pick the multi-session or
         /// single-session rule.
         /// </summary>
-        public XenDesktopMonitor.Internal.RestApi.Model.DeliveryGroup DeliveryGroup { get; set; }
-        public XenDesktopMonitor.Internal.RestApi.Model.CatalogDescriptor CatalogDescriptor { get; set; }
+        public ObviNex.API.Model.DeliveryGroup DeliveryGroup { get; set; }
+        public ObviNex.API.Model.CatalogDescriptor CatalogDescriptor { get; set; }
+        public ObviNex.API.Model.ConnectionStatistics ConnectionStatistics { get; set; }
 
         /// <summary>
         /// Counts and names of apps in use are held alongside the stored columns and are not part

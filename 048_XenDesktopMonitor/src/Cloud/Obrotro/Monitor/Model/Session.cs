@@ -114,6 +114,8 @@ namespace Cloud.Obrotro.Monitor.Model
 
         public List<string> ApplicationIds { get; set; }
 
+        public List<string> PathsOfAppsInUse { get; set; }
+
         public int AppInstanceCount { get; set; }
 
         public string DeliveryGroupId
