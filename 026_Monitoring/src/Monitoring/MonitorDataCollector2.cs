@@ -9,15 +9,15 @@ using ObviNex.API;
 using ObviNex.API.Clients;
 using ObviNex.API.HttpCallDecorators;
 using ObviNex.API.MonitorData;
-using WelteRel.API;
 
 namespace Monitoring
 {
     /// <summary>
     /// The monitor data the scheduler's jobs collect: a schedule request (the full reload) reads
-    /// every entity in the breakdown's scope; the other requests read what changed since the last
-    /// collection and merge it into the entities kept. Each collection is reported through
-    /// DataCollected, a failed one with the last successful time and its exception.
+    /// every entity in the breakdown's scope into a MonitorSnapshotStore; the other requests read
+    /// what changed since the last collection and merge it into the store. Each collection is
+    /// reported through DataCollected with the store's snapshot, its entities linked by their ids;
+    /// a failed one with the last successful time and its exception.
     /// </summary>
     internal class MonitorDataCollector2 : IDataMonitor
     {
@@ -29,7 +29,7 @@ namespace Monitoring
         private readonly int pageSize;
         private readonly DataCollectionFaultsState faultsState;
         private readonly object collectLock = new object();
-        private MonitorSnapshot current;
+        private MonitorSnapshotStore store;
         private DateTimeOffset? lastSuccess;
         private bool started;
 
@@ -70,21 +70,23 @@ namespace Monitoring
                     return false;
                 }
 
-                // Without a full snapshot there is nothing to merge changes into.
-                bool fullReload = request is ScheduleRequest || current == null;
+                // Without a full reload there is nothing to merge changes into.
+                bool fullReload = request is ScheduleRequest || store == null;
                 var stopwatch = Stopwatch.StartNew();
                 try
                 {
-                    var snapshot = fullReload ? LoadAllAsync().GetAwaiter().GetResult() : LoadChangesAsync(lastSuccess.Value).GetAwaiter().GetResult();
-                    current = snapshot;
+                    if (fullReload)
+                        store = LoadAllAsync().GetAwaiter().GetResult();
+                    else
+                        store.MergeFrom(LoadChangesAsync(lastSuccess.Value).GetAwaiter().GetResult());
                     lastSuccess = new DateTimeOffset(request.RequestDateTime);
-                    result = new DataCollectedEventArgs<MonitorSnapshot>(Copy(snapshot), true, lastSuccess, stopwatch.Elapsed, null, fullReload);
+                    result = new DataCollectedEventArgs<MonitorSnapshot>(LinkedSnapshot(store), true, lastSuccess, stopwatch.Elapsed, null, fullReload);
                 }
                 catch (Exception ex)
                 {
                     log.Error($"Monitor data collection ({typeof(TRequest).Name}) failed", ex);
                     reporter.LogException(ex);
-                    result = new DataCollectedEventArgs<MonitorSnapshot>(current == null ? new MonitorSnapshot() : Copy(current), false, lastSuccess, stopwatch.Elapsed, ex, fullReload);
+                    result = new DataCollectedEventArgs<MonitorSnapshot>(store == null ? new MonitorSnapshot() : LinkedSnapshot(store), false, lastSuccess, stopwatch.Elapsed, ex, fullReload);
                 }
             }
 
@@ -92,66 +94,69 @@ namespace Monitoring
             return result.IsLastSnapshotSuccessful;
         }
 
-        private async Task<MonitorSnapshot> LoadAllAsync()
+        private async Task<MonitorSnapshotStore> LoadAllAsync()
         {
             await scopeSource.FetchAsync(CancellationToken.None);
             var scope = scopeSource.Report;
-            return new MonitorSnapshot
-            {
-                Machines = await client.GetMachinesAsync(decorator, scope, pageSize, faultsState),
-                Sessions = await client.GetSessionsAsync(decorator, scope, pageSize, faultsState),
-                Applications = await client.GetApplicationsAsync(decorator, pageSize, faultsState),
-                AppInstances = await client.GetApplicationInstancesAsync(decorator, scope, pageSize, faultsState),
-                ConnectionFailureLogs = await client.GetConnectionFailureLogsAsync(decorator, scope, pageSize, faultsState),
-                Connections = await client.GetConnectionsAsync(decorator, scope, pageSize, faultsState)
-            };
+            return new MonitorSnapshotStore(
+                await client.GetMachinesAsync(decorator, scope, pageSize, faultsState),
+                await client.GetSessionsAsync(decorator, scope, pageSize, faultsState),
+                await client.GetApplicationsAsync(decorator, pageSize, faultsState),
+                await client.GetApplicationInstancesAsync(decorator, scope, pageSize, faultsState),
+                await client.GetConnectionFailureLogsAsync(decorator, scope, pageSize, faultsState),
+                await client.GetConnectionsAsync(decorator, scope, pageSize, faultsState),
+                await client.GetCatalogsAsync(decorator, pageSize, faultsState),
+                await client.GetUsersAsync(decorator, pageSize, faultsState));
         }
 
         /// <summary>
-        /// Changed entities replace the kept ones of the same key; those that no longer meet the
-        /// snapshot's criteria are dropped, and the breakdown's scope is applied again.
+        /// The changes, less those outside the breakdown's scope.
         /// </summary>
-        private async Task<MonitorSnapshot> LoadChangesAsync(DateTimeOffset since)
+        private async Task<MonitorSnapshot2> LoadChangesAsync(DateTimeOffset since)
         {
-            var snapshot = Copy(current);
-            Merge(snapshot.Machines, await client.GetMachinesDeltaAsync(decorator, pageSize, since, faultsState));
-            Merge(snapshot.Sessions, await client.GetSessionsDeltaAsync(decorator, pageSize, since, faultsState));
-            Merge(snapshot.Applications, await client.GetApplicationsDeltaAsync(decorator, pageSize, since, faultsState));
-            Merge(snapshot.AppInstances, await client.GetApplicationInstancesDeltaAsync(decorator, pageSize, since, faultsState));
-            Merge(snapshot.ConnectionFailureLogs, await client.GetConnectionFailureLogsDeltaAsync(decorator, pageSize, since, faultsState));
-            Merge(snapshot.Connections, await client.GetConnectionsDeltaAsync(decorator, pageSize, since, faultsState));
-
-            new MonitorSnapshot2(snapshot.Machines, snapshot.Sessions, snapshot.Applications, snapshot.AppInstances, snapshot.ConnectionFailureLogs,
-                snapshot.Connections, new Dictionary<string, Catalog>(), new Dictionary<long, User>()).ApplyFilter(scopeSource.Report);
-            return snapshot;
+            var diff = new MonitorSnapshot2(
+                await client.GetMachinesDeltaAsync(decorator, pageSize, since, faultsState),
+                await client.GetSessionsDeltaAsync(decorator, pageSize, since, faultsState),
+                await client.GetApplicationsDeltaAsync(decorator, pageSize, since, faultsState),
+                await client.GetApplicationInstancesDeltaAsync(decorator, pageSize, since, faultsState),
+                await client.GetConnectionFailureLogsDeltaAsync(decorator, pageSize, since, faultsState),
+                await client.GetConnectionsDeltaAsync(decorator, pageSize, since, faultsState),
+                await client.GetCatalogsDeltaAsync(decorator, pageSize, since, faultsState),
+                await client.GetUsersDeltaAsync(decorator, pageSize, since, faultsState));
+            diff.ApplyFilter(scopeSource.Report);
+            return diff;
         }
 
-        private static void Merge<TKey, TEntity>(Dictionary<TKey, TEntity> kept, Dictionary<TKey, TEntity> changed) where TEntity : ISnapshotEntity<TKey>
+        /// <summary>
+        /// The store's snapshot, after each kept entity's links that the answers left out are set
+        /// from the ids it holds (a session's machine and user, an instance's session and
+        /// application, a connection's and a failure's session, a failure's machine), since the
+        /// snapshot's criteria read them.
+        /// </summary>
+        private static MonitorSnapshot LinkedSnapshot(MonitorSnapshotStore source)
         {
-            foreach (var pair in changed)
+            T Find<TKey, T>(IReadOnlyDictionary<TKey, T> entities, TKey key) where T : class => entities.TryGetValue(key, out var entity) ? entity : null;
+
+            foreach (var session in source.Sessions.Values)
             {
-                if (pair.Value.SatisfySnapshotCriteria)
-                    kept[pair.Key] = pair.Value;
-                else
-                    kept.Remove(pair.Key);
+                session.Machine = session.Machine ?? Find(source.Machines, session.MachineId?.ToString() ?? string.Empty);
+                session.User = session.User ?? Find(source.Users, session.UserId ?? 0);
             }
-        }
-
-        /// <summary>
-        /// The snapshot builder replaces and filters the dictionaries it is given, so each report
-        /// gets its own.
-        /// </summary>
-        private static MonitorSnapshot Copy(MonitorSnapshot source)
-        {
-            return new MonitorSnapshot
+            foreach (var instance in source.ApplicationInstances.Values)
             {
-                Machines = new Dictionary<string, Machine>(source.Machines),
-                Sessions = new Dictionary<string, Session>(source.Sessions),
-                Applications = new Dictionary<string, Application>(source.Applications),
-                AppInstances = new Dictionary<long, ApplicationInstance>(source.AppInstances),
-                ConnectionFailureLogs = new Dictionary<long, ConnectionFailureLog>(source.ConnectionFailureLogs),
-                Connections = new Dictionary<long, Connection>(source.Connections)
-            };
+                instance.Session = instance.Session ?? Find(source.Sessions, instance.SessionKey.ToString());
+                instance.Application = instance.Application ?? Find(source.Applications, instance.ApplicationId?.ToString() ?? string.Empty);
+            }
+            foreach (var connection in source.Connections.Values)
+            {
+                connection.Session = connection.Session ?? Find(source.Sessions, connection.SessionKey.ToString());
+            }
+            foreach (var failure in source.ConnectionFailureLogs.Values)
+            {
+                failure.Session = failure.Session ?? Find(source.Sessions, failure.SessionKey.ToString());
+                failure.Machine = failure.Machine ?? Find(source.Machines, failure.MachineId ?? string.Empty);
+            }
+            return source.ToSnapshot();
         }
     }
 }
