@@ -1,32 +1,64 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using Microsoft.Win32;
 using ObviNex.API;
+using ObviNex.API.MonitorData;
 using ODataHost;
 using Xunit;
 
 namespace CalnoRix.Tests.Accessors
 {
-    // The cloud back end's accessor against the REST stand-in: the ObviNexApi setting points its
-    // sign-in and platform clients at it. Its snapshot collection reports through ETW
-    // (System.Diagnostics.Eventing.EventProvider), which Mono's System.Core lacks, so under Mono the
-    // accessor runs as far as sign-in and the site list.
+    // The cloud back end's accessor against the REST/OData stand-in: the ObviNexApi setting points
+    // its sign-in, management and monitor clients at it. The accessor's Start reports through ETW
+    // (System.Diagnostics.Eventing.EventProvider), which Mono's System.Core lacks, so the collection
+    // test drives the collector that Login built (internal, reached by reflection) as Start does:
+    // the scheduler's monitor collects, and the collector builds the snapshot from that sample.
     [Collection("Machine registry")]
     public class ObviNexAccessorTests : IDisposable
     {
         private const string SettingsKey = @"SOFTWARE\CalnoRix\ZalriVio\Agent\Citrix";
+        private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        private static readonly string Recent = DateTime.UtcNow.AddMinutes(-2).ToString("yyyy-MM-ddTHH:mm:ssZ");
+        private const string Group = "11111111-1111-1111-1111-111111111111";
+        private const string Catalog = "55555555-5555-5555-5555-555555555555";
+        private const string MachineId = "22222222-2222-2222-2222-222222222222";
+        private const string SessionKey = "33333333-3333-3333-3333-333333333333";
+        private const string AppId = "44444444-4444-4444-4444-444444444444";
 
         private readonly ODataServer host = new ODataServer { Client = new NetworkCredential("client1", "secret") }.Start();
+        private readonly ObviNex.API.Services.IObviNexAccessor accessor = new ObviNexAccessorFactory().CreateCloudAccessor("1.0", new ConnectionInfo(Guid.NewGuid(), "cloud"));
 
         public ObviNexAccessorTests()
         {
             using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
                 key.SetValue("ObviNexApi", host.BaseUrl);
 
-            host.Answer = request => request.Path == "/cvad/manage/me"
-                ? new ODataReply(200, "{\"Customers\":[{\"Id\":\"other\",\"Sites\":[{\"Id\":\"site9\",\"Name\":\"Theirs\"}]},{\"Id\":\"CUST1\",\"Sites\":[{\"Id\":\"site1\",\"Name\":\"Main\"}]}]}")
-                : null;
+            host.Answer = request =>
+            {
+                switch (request.Path)
+                {
+                    case "/cvad/manage/me": return new ODataReply(200, "{\"Customers\":[{\"Id\":\"other\",\"Sites\":[{\"Id\":\"site9\",\"Name\":\"Theirs\"}]},{\"Id\":\"CUST1\",\"Sites\":[{\"Id\":\"site1\",\"Name\":\"Main\"}]}]}");
+                    case "/cvad/manage/DeliveryGroups": return new ODataReply(200, "{\"Items\":[{\"Id\":\"" + Group + "\",\"Name\":\"Finance\",\"SessionSupport\":\"SingleSession\"}]}");
+                    case "/cvad/manage/MachineCatalogs": return new ODataReply(200, "{\"Items\":[{\"Id\":\"" + Catalog + "\",\"Name\":\"Pool\",\"Zone\":{\"Name\":\"East\"}}]}");
+                    case "/resourcelocations": return new ODataReply(200, "{\"items\":[{\"id\":\"rl1\",\"name\":\"East\"}]}");
+                    case "/connectors": return new ODataReply(200, "[{\"id\":\"cc1\",\"fqdn\":\"cc1.corp\",\"location\":\"rl1\"}]");
+                    default: return null;
+                }
+            };
+            Set("Machines", "{\"Id\":\"" + MachineId + "\",\"Name\":\"CORP\\\\VDA01\",\"DnsName\":\"vda01.corp\",\"LifecycleState\":0,\"MachineRole\":0,\"CurrentRegistrationState\":1," +
+                "\"CatalogId\":\"" + Catalog + "\",\"DesktopGroupId\":\"" + Group + "\",\"CreatedDate\":\"" + Recent + "\",\"ModifiedDate\":\"" + Recent + "\"}");
+            Set("Sessions", "{\"SessionKey\":\"" + SessionKey + "\",\"MachineId\":\"" + MachineId + "\",\"UserId\":9,\"ConnectionState\":5,\"SessionType\":0,\"LogOnDuration\":3000," +
+                "\"ConnectionStateChangeDate\":\"" + Recent + "\",\"CreatedDate\":\"" + Recent + "\",\"ModifiedDate\":\"" + Recent + "\"}");
+            Set("Users", "{\"Id\":9,\"Sid\":\"S-1-5-21-9\",\"Upn\":\"jdoe@corp\",\"CreatedDate\":\"" + Recent + "\",\"ModifiedDate\":\"" + Recent + "\"}");
+            Set("Applications", "{\"Id\":\"" + AppId + "\",\"Name\":\"Calc\",\"LifecycleState\":0,\"CreatedDate\":\"" + Recent + "\",\"ModifiedDate\":\"" + Recent + "\",\"DesktopGroups\":[{\"Id\":\"" + Group + "\"}]}");
+            Set("ApplicationInstances", "{\"Id\":12,\"ApplicationId\":\"" + AppId + "\",\"SessionKey\":\"" + SessionKey + "\",\"StartDate\":\"" + Recent + "\",\"CreatedDate\":\"" + Recent + "\",\"ModifiedDate\":\"" + Recent + "\"}");
+            Set("Connections", "{\"Id\":1,\"SessionKey\":\"" + SessionKey + "\",\"EstablishmentDate\":\"" + Recent + "\",\"CreatedDate\":\"" + Recent + "\",\"ModifiedDate\":\"" + Recent + "\"}");
+            Set("ConnectionFailureLogs");
+            Set("Catalogs");
         }
 
         public void Dispose()
@@ -36,16 +68,44 @@ namespace CalnoRix.Tests.Accessors
             host.Dispose();
         }
 
+        private void Set(string entitySet, params string[] entities) => host.EntitySets[entitySet] = entities.ToList();
+
+        private static object Member(object owner, string name) =>
+            owner.GetType().GetField(name, Members)?.GetValue(owner) ?? owner.GetType().GetProperty(name, Members).GetValue(owner);
+
         [Fact]
         public void LoginAndSiteListReadTheCustomersSites()
         {
-            var accessor = new ObviNexAccessorFactory().CreateCloudAccessor("1.0", new ConnectionInfo(Guid.NewGuid(), "cloud"));
-
             accessor.Login("cust1", "client1", "secret").Wait();
             var sites = accessor.GetSitesInfo().Result;
 
             Assert.Equal(("site1", "Main"), (sites.Single().id, sites.Single().displayName));
             Assert.Contains(host.Requests, r => r.Path.EndsWith("/cust1/tokens/clients") && r.Body.Contains("client_secret=secret"));
+        }
+
+        [Fact]
+        public void CollectionBuildsTheSnapshotRecords()
+        {
+            accessor.PageSize = 100;
+            accessor.Login("cust1", "client1", "secret").Wait();
+            accessor.GetSitesInfo().Wait();
+            var collector = Member(accessor, "_monitorDataCollector");
+            var monitor = Member(Member(Member(collector, "lazyProviderMonitor"), "Value"), "_dataAggregator");
+            DataCollectedEventArgs<MonitorSnapshot> sample = null;
+            var collected = new ManualResetEventSlim();
+            monitor.GetType().GetEvent("DataCollected").AddEventHandler(monitor, new EventHandler<DataCollectedEventArgs<MonitorSnapshot>>((s, e) => { sample = e; collected.Set(); }));
+            monitor.GetType().GetMethod("Start").Invoke(monitor, null);
+            Assert.True(collected.Wait(TimeSpan.FromSeconds(60)));
+            monitor.GetType().GetMethod("Stop").Invoke(monitor, null);
+
+            var snapshot = ((Task<ObviNexSnapshot>)collector.GetType().GetMethod("Snapshot").Invoke(collector, new object[] { sample })).Result;
+
+            var machine = snapshot.Monitor.Machines[MachineId];
+            Assert.Equal(("Finance", "Pool", 1, "Calc", (double?)3000, 1), (machine.DeliveryGroup.Name, machine.CatalogDescriptor.Name, machine.AppInstanceCount, string.Join(",", machine.NamesOfAppsInUse), machine.AvgLogonDuration, machine.ConnectionStatistics.Statistics5Min.SuccessfulConnections));
+            var group = snapshot.Delivery.DeliveryGroups[Group];
+            Assert.Equal((1, 1, 1, 0), (group.ComputerCount, group.DistinctCountPublishedApplications, group.UserSessions, group.AvaialableMachineCount));
+            Assert.Equal((1, "Calc", "jdoe@corp"), (snapshot.Monitor.Applications[AppId].InstanceCount, snapshot.Monitor.Sessions[SessionKey].NamesOfAppInUse.Single(), snapshot.Monitor.Users["S-1-5-21-9"].Upn));
+            Assert.Equal(("East", "East"), (snapshot.Location.CloudConnectors["cc1"].ResourceLocation.name, snapshot.Delivery.Catalogs[Catalog].ResourceLocation.name));
         }
     }
 }
