@@ -44,8 +44,8 @@ namespace Monitoring
                     closure.RefreshCatalogs
                 };
 
-                // Only one of the two delivery loads is added, so the same pass never runs both
-                // LoadDeliveryGroups and LoadMachines.
+                // Only one of the two cloud connector loads is added: directly, or through the
+                // connector lookup once that is ready.
                 if (connectionBreakdownsMatch && !snapshotBuilder.IsLoading)
                 {
                     functions.Add(closure.RefreshCloudConnectors);
@@ -74,8 +74,7 @@ namespace Monitoring
                         apiLogger.Info($"Full data reload was triggered due to detected amendments in delivery groups");
                     }
 
-                    // A group with no filter flag (null) counts as included, so only groups
-                    // explicitly marked false are dropped.
+                    // Only the groups whose id the breakdown's scope allows are kept.
                     deliverySnapshot.DeliveryGroups = currentDeliveryGroups.Values.Where(closure.IsDeliveryGroupIncluded).ToDictionary(y => y.Id);
                 }
                 else
