@@ -31,7 +31,7 @@ namespace CalnoRix.Tests.Accessors
 
         private void Host(string vms = Vms, bool denied = false)
         {
-            var path = Path.GetTempFileName();
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
             files.Add(path);
             File.WriteAllText(path, @"{""namespaces"": {
 ""root\\virtualization\\v2"": {""denied"": " + (denied ? "true" : "false") + @", ""classes"": {""Msvm_ComputerSystem"": {
