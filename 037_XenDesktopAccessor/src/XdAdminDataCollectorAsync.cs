@@ -2464,14 +2464,17 @@ namespace XenDesktopAccessor
                 {
                     // These per-call credentials are used instead of the collector's own, which
                     // are left unchanged.
-                    var client = new XDAdminExecutionContext(commandText, creds, _RunspacePool, result, runPSCommandsSync);
+                    // The context records a failed command on a data unit; a bool passed by value
+                    // could not carry the outcome back.
+                    var outcome = new XdAdminDataUnit();
+                    var client = new XDAdminExecutionContext(commandText, creds, _RunspacePool, outcome, runPSCommandsSync);
 
                     events.Add(client.RunAdminCommand(RetrivePublishedAppOnReader));
 
                     WaitHandle[] waitHandles = events.ToArray();
                     // Waits up to 80 s. The pool is closed whether or not the command finished
                     // within that time.
-                    WaitHandle.WaitAll(waitHandles, collectionTimeOutInMS, false);
+                    result = WaitHandle.WaitAll(waitHandles, collectionTimeOutInMS, false) && !outcome.failed;
                     events.Clear();
 
                     CloseRunspacePool();

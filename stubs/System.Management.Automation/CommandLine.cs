@@ -1,6 +1,6 @@
 // Stands in for the part of PowerShell's parser that reads a script of one command: a cmdlet name
-// followed by named parameters (-Name value) and switches (-Name), the values bare words or
-// quoted strings ('' and "" inside quotes stand for the quote itself).
+// followed by named parameters (-Name value) and switches (-Name), the values bare words,
+// quoted strings ('' and "" inside quotes stand for the quote itself) or $true / $false.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -40,6 +40,12 @@ namespace System.Management.Automation
                     i++;
                     tokens.Add(new KeyValuePair<string, bool>(text.ToString(), true));
                 }
+                else if (Word(script, i, "$true") || Word(script, i, "$false"))
+                {
+                    var word = Word(script, i, "$true") ? "True" : "False";
+                    tokens.Add(new KeyValuePair<string, bool>(word, true));
+                    i += word.Length + 1;
+                }
                 else
                 {
                     var start = i;
@@ -66,5 +72,9 @@ namespace System.Management.Automation
             }
             return true;
         }
+
+        private static bool Word(string script, int i, string word) =>
+            string.Compare(script, i, word, 0, word.Length, StringComparison.OrdinalIgnoreCase) == 0
+            && (i + word.Length == script.Length || char.IsWhiteSpace(script[i + word.Length]));
     }
 }

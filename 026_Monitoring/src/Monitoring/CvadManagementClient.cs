@@ -16,7 +16,7 @@ namespace Monitoring
     /// </summary>
     internal class CvadManagementClient : ObviNexRestClient
     {
-        private const string baseUrl = "https://api.cloud.com/cvad/manage";
+        private static string baseUrl => global::ObviNex.API.RegistryHelper.GetRegistryValueData<string>(global::ObviNex.API.RegistryHelper.ObviNexApi, "https://api.cloud.com") + "/cvad/manage";
         private static readonly ILog log = LogManager.GetLogger("CvadManagementClient");
 
         /// <summary>

@@ -83,22 +83,33 @@ namespace CalnoRix.Tests.Accessors
             Assert.Contains(host.Requests, r => r.Path.EndsWith("/cust1/tokens/clients") && r.Body.Contains("client_secret=secret"));
         }
 
-        [Fact]
-        public void CollectionBuildsTheSnapshotRecords()
+        // The monitor's first sample after Login, as Start collects it.
+        private DataCollectedEventArgs<MonitorSnapshot> Sample()
         {
             accessor.PageSize = 100;
             accessor.Login("cust1", "client1", "secret").Wait();
             accessor.GetSitesInfo().Wait();
-            var collector = Member(accessor, "_monitorDataCollector");
-            var monitor = Member(Member(Member(collector, "lazyProviderMonitor"), "Value"), "_dataAggregator");
+            var monitor = Member(Member(Member(Member(accessor, "_monitorDataCollector"), "lazyProviderMonitor"), "Value"), "_dataAggregator");
             DataCollectedEventArgs<MonitorSnapshot> sample = null;
             var collected = new ManualResetEventSlim();
             monitor.GetType().GetEvent("DataCollected").AddEventHandler(monitor, new EventHandler<DataCollectedEventArgs<MonitorSnapshot>>((s, e) => { sample = e; collected.Set(); }));
             monitor.GetType().GetMethod("Start").Invoke(monitor, null);
             Assert.True(collected.Wait(TimeSpan.FromSeconds(60)));
             monitor.GetType().GetMethod("Stop").Invoke(monitor, null);
+            return sample;
+        }
 
-            var snapshot = ((Task<ObviNexSnapshot>)collector.GetType().GetMethod("Snapshot").Invoke(collector, new object[] { sample })).Result;
+        private ObviNexSnapshot Collect()
+        {
+            var sample = Sample();
+            var collector = Member(accessor, "_monitorDataCollector");
+            return ((Task<ObviNexSnapshot>)collector.GetType().GetMethod("Snapshot").Invoke(collector, new object[] { sample })).Result;
+        }
+
+        [Fact]
+        public void CollectionBuildsTheSnapshotRecords()
+        {
+            var snapshot = Collect();
 
             var machine = snapshot.Monitor.Machines[MachineId];
             Assert.Equal(("Finance", "Pool", 1, "Calc", (double?)3000, 1), (machine.DeliveryGroup.Name, machine.CatalogDescriptor.Name, machine.AppInstanceCount, string.Join(",", machine.NamesOfAppsInUse), machine.AvgLogonDuration, machine.ConnectionStatistics.Statistics5Min.SuccessfulConnections));
@@ -106,6 +117,57 @@ namespace CalnoRix.Tests.Accessors
             Assert.Equal((1, 1, 1, 0), (group.ComputerCount, group.DistinctCountPublishedApplications, group.UserSessions, group.AvaialableMachineCount));
             Assert.Equal((1, "Calc", "jdoe@corp"), (snapshot.Monitor.Applications[AppId].InstanceCount, snapshot.Monitor.Sessions[SessionKey].NamesOfAppInUse.Single(), snapshot.Monitor.Users["S-1-5-21-9"].Upn));
             Assert.Equal(("East", "East"), (snapshot.Location.CloudConnectors["cc1"].ResourceLocation.name, snapshot.Delivery.Catalogs[Catalog].ResourceLocation.name));
+        }
+
+        [Fact]
+        public void MachineMaintenanceModeIsSetOnItsSite()
+        {
+            var answer = host.Answer;
+            host.Answer = r => r.Method == "PATCH" ? new ODataReply(204, "") : answer(r);
+            Collect();
+
+            accessor.ToggleMachineMaintenanceMode("vda01", true).Wait();
+
+            var patch = host.Requests.Single(r => r.Method == "PATCH");
+            // Under Mono the escaped backslash of CORP\VDA01 reaches the host as a path separator.
+            Assert.Equal("/cvad/manage/Machines/CORP/VDA01", Uri.UnescapeDataString(patch.Path).Replace('\\', '/'));
+            Assert.Equal("{\"InMaintenanceMode\":true}", patch.Body);
+        }
+
+        // Under Mono the refusal is logged through ETW, which fails in its turn (see above), so the
+        // test holds to what the refusal leaves: no collector, so no site can be read.
+        [Fact]
+        public void RefusedLoginLeavesNoCollector()
+        {
+            Assert.ThrowsAny<Exception>(() => accessor.Login("cust1", "client1", "wrong").Wait());
+
+            var e = Assert.Throws<AggregateException>(() => accessor.GetSitesInfo().Wait());
+            Assert.Equal("Failed to gather site info. Login info is missing.", e.InnerException.Message);
+            Assert.DoesNotContain(host.Requests, r => r.Path == "/cvad/manage/me");
+        }
+
+        [Fact]
+        public void EmptyAnswersGiveNoMonitorRecords()
+        {
+            foreach (var set in host.EntitySets.Keys.ToList())
+                Set(set);
+
+            var snapshot = Collect();
+
+            Assert.Empty(snapshot.Monitor.Machines);
+            Assert.Empty(snapshot.Monitor.Sessions);
+            Assert.Empty(snapshot.Monitor.Applications);
+        }
+
+        [Fact]
+        public void MalformedSiteListFailsTheSiteRead()
+        {
+            var answer = host.Answer;
+            host.Answer = r => r.Path == "/cvad/manage/me" ? new ODataReply(200, "{\"Customers\":[{\"Id\":") : answer(r);
+            accessor.Login("cust1", "client1", "secret").Wait();
+
+            var e = Assert.Throws<AggregateException>(() => accessor.GetSitesInfo().Wait());
+            Assert.IsAssignableFrom<Newtonsoft.Json.JsonException>(e.InnerException);
         }
     }
 }

@@ -71,6 +71,57 @@ namespace CalnoRix.Tests.Accessors
             Assert.Equal(("ddc1.corp.local", ControllerState.Active, LicensingServerState.None), (broker.DNSName, broker.State, broker.LicensingServerState));
         }
 
+        private XdAdminDataCollectorAsync Collector(params (string Cmdlet, PSObject[] Records)[] answers)
+        {
+            SiteCmdlet.Refused = false;
+            foreach (var (cmdlet, records) in answers)
+                SiteCmdlet.Answers[cmdlet] = records;
+            var collector = new XdAdminDataCollectorAsync(new XDCollectingSettings { BrokerController = true });
+            collector.ApplyConnectionParameters("ddc1.corp.local", "admin", "corp", new SecureString());
+            RegisterAsAsked(collector.Init);
+            return collector;
+        }
+
+        [Fact]
+        public void RunActionForPublishedApp_DisablesTheApplicationOnTheSite()
+        {
+            var collector = Collector();
+
+            Assert.True(collector.RunActionForPublishedApp("Calc", false, "admin", "corp", new SecureString()));
+            Assert.Contains(("Calc", false, "ddc1.corp.local"), SetBrokerApplicationCommand.Changes);
+        }
+
+        [Fact]
+        public void GetData_WhenTheSiteRefusesTheLogin_FailsWithTheRefusal()
+        {
+            var collector = Collector(("Get-BrokerSite", new PSObject[0]), ("Get-BrokerDesktopGroup", new PSObject[0]), ("Get-BrokerController", new PSObject[0]));
+            SiteCmdlet.Refused = true;
+
+            var e = Assert.ThrowsAny<Exception>(() => collector.GetData(true, false, true));
+
+            Assert.IsType<System.ServiceModel.Security.SecurityNegotiationException>(e.InnerException);
+        }
+
+        [Fact]
+        public void GetData_WithEmptyAnswers_GivesNoSitesGroupsOrControllers()
+        {
+            var data = Collector(("Get-BrokerSite", new PSObject[0]), ("Get-BrokerDesktopGroup", new PSObject[0]), ("Get-BrokerController", new PSObject[0]))
+                .GetData(true, false, true);
+
+            Assert.Empty(data.Sites);
+            Assert.Empty(data.DesktopGroups);
+            Assert.Empty(data.Controllers);
+        }
+
+        [Fact]
+        public void GetData_WithAMalformedGroupRecord_FailsTheCollection()
+        {
+            var collector = Collector(("Get-BrokerSite", new PSObject[0]), ("Get-BrokerController", new PSObject[0]),
+                ("Get-BrokerDesktopGroup", new[] { Record(("Name", "Finance"), ("UUID", "not-a-guid")) }));
+
+            Assert.Throws<InvalidCastException>(() => collector.GetData(true, false, true));
+        }
+
         [Fact]
         public void Init_WithoutTheAdminSnapIns_StopsAtTheFirstMissingOne()
         {
@@ -86,6 +137,8 @@ namespace CalnoRix.Tests.Accessors
     {
         internal static readonly Dictionary<string, PSObject[]> Answers = new Dictionary<string, PSObject[]>();
         internal static readonly List<string> AdminAddresses = new List<string>();
+        // A refused login, as the site's services give it: the channel's security negotiation fails.
+        internal static bool Refused;
 
         [Parameter]
         public string AdminAddress { get; set; }
@@ -97,6 +150,12 @@ namespace CalnoRix.Tests.Accessors
         {
             lock (AdminAddresses)
                 AdminAddresses.Add(AdminAddress);
+            if (Refused)
+            {
+                WriteError(new ErrorRecord(new InvalidOperationException("Access denied.", new System.ServiceModel.Security.SecurityNegotiationException("The server has rejected the client credentials.")),
+                    "SecurityNegotiation", ErrorCategory.AuthenticationError, null));
+                return;
+            }
             var cmdlet = (CmdletAttribute)Attribute.GetCustomAttribute(GetType(), typeof(CmdletAttribute));
             WriteObject(Answers[cmdlet.VerbName + "-" + cmdlet.NounName], true);
         }
@@ -110,4 +169,22 @@ namespace CalnoRix.Tests.Accessors
 
     [Cmdlet(VerbsCommon.Get, "BrokerController")]
     public class GetBrokerControllerCommand : SiteCmdlet { }
+
+    [Cmdlet(VerbsCommon.Set, "BrokerApplication")]
+    public class SetBrokerApplicationCommand : SiteCmdlet
+    {
+        internal static readonly List<(string, bool, string)> Changes = new List<(string, bool, string)>();
+
+        [Parameter]
+        public string Name { get; set; }
+
+        [Parameter]
+        public bool Enabled { get; set; }
+
+        protected override void ProcessRecord()
+        {
+            lock (Changes)
+                Changes.Add((Name, Enabled, AdminAddress));
+        }
+    }
 }
