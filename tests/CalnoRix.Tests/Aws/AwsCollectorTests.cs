@@ -140,6 +140,30 @@ namespace CalnoRix.Tests.Aws
             Assert.Equal("10.0.1.0/24", workspace.DirectoryDescription.Subnets.Single().CidrBlock);
         }
 
+        private AwsWorkspaceCollectorProvider WorkspaceProvider() =>
+            new AwsWorkspaceCollectorProvider(new AwsEntitiesStateProvider(), new AWSClientConfig(AccessKey, SecretKey, _aws.BaseAddress), new AWSWorkspacesCollectorProviderConfig(null, null));
+
+        [Fact]
+        public async Task GetDataAsync_WithNoWorkspaces_ReturnsNoWorkspaces()
+        {
+            _aws.Inventory["workspaces"] = new JArray();
+
+            Assert.Empty(await WorkspaceProvider().GetDataAsync(new WorkspaceFolderUnit()));
+        }
+
+        [Fact]
+        public async Task GetDataAsync_WithAMalformedWorkspaceList_KeepsTheWorkspacesCollectedBefore()
+        {
+            var provider = WorkspaceProvider();
+            await provider.UpdateWorkspacesFullState();
+            await provider.ForceUpdateDirectoriesState();
+            await provider.ForceUpdateConnectionAliases();
+            await provider.ForceUpdateTagsState();
+            _aws.RawAnswers["DescribeWorkspaces"] = "{\"Workspaces\": [{\"WorkspaceId\": ";
+
+            Assert.Equal(new[] { "ws-1" }, (await provider.GetDataAsync(new WorkspaceFolderUnit())).Keys);
+        }
+
         [Fact]
         public void CheckConnection_OfWorkspaces_WithAWrongKey_IsRefused()
         {
