@@ -20,7 +20,11 @@ namespace CalnoRix.Tests.Accessors
         private const string SnapIns = @"SOFTWARE\Microsoft\PowerShell\1\PowerShellSnapIns\";
         private readonly List<string> registered = new List<string>();
 
-        public void Dispose() => registered.ForEach(name => Registry.LocalMachine.DeleteSubKeyTree(SnapIns + name, false));
+        public void Dispose()
+        {
+            SiteCmdlet.Refused = false;
+            registered.ForEach(name => Registry.LocalMachine.DeleteSubKeyTree(SnapIns + name, false));
+        }
 
         // Init names the first snap-in it misses; each is registered in turn until Init passes.
         private void RegisterAsAsked(Action init)
@@ -73,7 +77,6 @@ namespace CalnoRix.Tests.Accessors
 
         private XdAdminDataCollectorAsync Collector(params (string Cmdlet, PSObject[] Records)[] answers)
         {
-            SiteCmdlet.Refused = false;
             foreach (var (cmdlet, records) in answers)
                 SiteCmdlet.Answers[cmdlet] = records;
             var collector = new XdAdminDataCollectorAsync(new XDCollectingSettings { BrokerController = true });
