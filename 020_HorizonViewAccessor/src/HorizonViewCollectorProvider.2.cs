@@ -280,7 +280,7 @@ namespace HorizonViewAccessor
                 sw.Start();
                 // This call uses CancellationToken.None, unlike the license and health calls, so
                 // it cannot be cancelled.
-                var allConnectionServers = InvokeWithHandlingForLowerApiVersion(i => connectionServer.ConnectionServer.ConnectionServer_List(), "ConnectionServer_List", CancellationToken.None);
+                var allConnectionServers = TryCachedQuery(i => connectionServer.ConnectionServer.ConnectionServer_List(), "ConnectionServer_List", CancellationToken.None);
                 if (allConnectionServers != null && allConnectionServers.Length > 0)
                 {
                     cs = allConnectionServers.ToList();
@@ -332,7 +332,7 @@ namespace HorizonViewAccessor
             {
                 // The timing is written on both success and failure. exceptionMessage stays empty
                 // on success.
-                AppendMessageToApiLogFile(LocalPodId?.id, "api_invoke", "ConnectionServer_List", "entityModel", "list", sw.ElapsedMilliseconds, exceptionMessage);
+                SendQueryTelemetry(LocalPodId?.id, "api_invoke", "ConnectionServer_List", "entityModel", "list", sw.ElapsedMilliseconds, exceptionMessage);
             }
             return cs;
         }
@@ -371,7 +371,7 @@ namespace HorizonViewAccessor
             try
             {
                 sw.Start();
-                licenseInfo = InvokeWithHandlingForLowerApiVersion(i => connectionServer.License.License_Get(), methodName, c6afac41f46a5bd49de28aa74bf85c6bb.Token);
+                licenseInfo = TryCachedQuery(i => c80bcf0092d75fd2b688421da789e2497.License.License_Get(), methodName, c6afac41f46a5bd49de28aa74bf85c6bb.Token);
                 sw.Stop();
             }
             catch (Exception ex)
@@ -380,12 +380,12 @@ namespace HorizonViewAccessor
                 exceptionMessage = sxDebug.GetRecursiveException(ex);
                 // The error counter is passed by reference, so _dataErrorCollector must be
                 // non-null here, unlike the null check in GetConnectionServers.
-                HV_logHorizonConnectionExErrors(ex, methodName, "Failed during GetLicenseInfo() due to: ", ref _dataErrorCollector.InfrastructureDataCollection, "GetLicenseInfo");
+                IncrementError(ex, methodName, "Failed during GetLicenseInfo() due to: ", ref _dataErrorCollector.InfrastructureDataCollection, "GetLicenseInfo");
                 CheckApiExceptionAndSetHVAvailabilityFlag(ex, false);
             }
             finally
             {
-                AppendMessageToApiLogFile(LocalPodId?.id, "api_invoke", "License_Get", "entityModel", "list", sw.ElapsedMilliseconds, exceptionMessage);
+                SendQueryTelemetry(LocalPodId?.id, "api_invoke", "License_Get", "entityModel", "list", sw.ElapsedMilliseconds, exceptionMessage);
 
             }
             // On failure this returns null, and BuildHVConnectionServer then leaves every license
@@ -402,7 +402,7 @@ namespace HorizonViewAccessor
             try
             {
                 sw.Start();
-                var allHealth = InvokeWithHandlingForLowerApiVersion(i => connectionServer.ConnectionServerHealth.ConnectionServerHealth_List(), methodName, c6afac41f46a5bd49de28aa74bf85c6bb.Token);
+                var allHealth = TryCachedQuery(i => c80bcf0092d75fd2b688421da789e2497.ConnectionServerHealth.ConnectionServerHealth_List(), methodName, c6afac41f46a5bd49de28aa74bf85c6bb.Token);
                 {
                     // If the call returns null, the foreach throws; the catch handles it and an
                     // empty dictionary is returned.
@@ -418,12 +418,12 @@ namespace HorizonViewAccessor
             {
                 sw.Stop();
                 exceptionMessage = sxDebug.GetRecursiveException(ex);
-                HV_logHorizonConnectionExErrors(ex, methodName, "Failed during GetHealthyServers() due to: ", ref _dataErrorCollector.ConnectivityDataCollection, "GetHealthyServers");
+                IncrementError(ex, methodName, "Failed during GetHealthyServers() due to: ", ref _dataErrorCollector.ConnectivityDataCollection, "GetHealthyServers");
                 CheckApiExceptionAndSetHVAvailabilityFlag(ex, false);
             }
             finally
             {
-                AppendMessageToApiLogFile(LocalPodId?.id, "api_invoke", "ConnectionServerHealth_List", "entityModel", "list", sw.ElapsedMilliseconds, exceptionMessage);
+                SendQueryTelemetry(LocalPodId?.id, "api_invoke", "ConnectionServerHealth_List", "entityModel", "list", sw.ElapsedMilliseconds, exceptionMessage);
             }
             return healthyServers;
         }
@@ -437,7 +437,7 @@ namespace HorizonViewAccessor
                 Name = connectionServerInfo.general.name,
                 Version = connectionServerInfo.general.version,
                 serverAddress = connectionServerInfo.general?.serverAddress,
-                FQDN = ExtractConnectionServerFQDN(connectionServerInfo.general),
+                FQDN = GetCSFQDN(connectionServerInfo.general),
                 Enabled = connectionServerInfo.general.enabled,
                 ExternalURL = connectionServerInfo.general?.externalURL
             };

@@ -100,19 +100,19 @@ namespace HorizonViewAccessor
                 if (staleItems != null)
                 {
                     allItems = ((IEnumerable<object>)staleItems)?.ToList();
-                    IncrementInternalErrors("Stale data, error on QueryCreate" + entityType);
+                    DebugBadLine("Stale data, error on QueryCreate" + entityType);
                 }
                 // The second argument tells the handler whether stale data was served instead of
                 // nothing.
-                HandleException(exc, staleItems != null);
+                ProcessQueryException(exc, staleItems != null);
             }
             finally
             {
                 // This runs on the cancellation returns as well, where allItems may be partial.
                 // The operation label is "list" for entity types containing "View" and "info" for
                 // all others.
-                CollectDurationMetric(LocalPodId?.id, "api_invoke", entityType, "QueryService", (entityType.Contains("View") ? "list" : "info"), sw.ElapsedMilliseconds, containerID,
-                    " total_items=" + allItems.Count.ToString() + GetQueryDetails(query));
+                SendQueryTelemetry(LocalPodId?.id, "api_invoke", entityType, "QueryService", (entityType.Contains("View") ? "list" : "info"), sw.ElapsedMilliseconds, containerID,
+                    " total_items=" + allItems.Count.ToString() + DumpQueryToLogs(query));
             }
 
             return allItems;
@@ -154,7 +154,7 @@ namespace HorizonViewAccessor
 			}
 			finally
             {
-                CollectDurationMetric(LocalPodId?.id, "api_invoke", "QueryService_Create", "maintenance", "", sw.ElapsedMilliseconds, containerID,
+                SendQueryTelemetry(LocalPodId?.id, "api_invoke", "QueryService_Create", "maintenance", "", sw.ElapsedMilliseconds, containerID,
                     "subject=" + subject);
             }
 		}
@@ -180,7 +180,7 @@ namespace HorizonViewAccessor
 			finally
 			{
 				sw.Stop();
-				CollectDurationMetric(LocalPodId?.id, "api_invoke", "QueryService_GetNext", "maintenance", "list", sw.ElapsedMilliseconds, containerID,
+				SendQueryTelemetry(LocalPodId?.id, "api_invoke", "QueryService_GetNext", "maintenance", "list", sw.ElapsedMilliseconds, containerID,
 					"entityType=" + entityType);
 			}
 		}
@@ -210,7 +210,7 @@ namespace HorizonViewAccessor
 			finally
 			{
 				sw.Stop();
-				CollectDurationMetric(LocalPodId?.id, "api_invoke", "QueryService_Delete", "maintenance", "seek", sw.ElapsedMilliseconds, containerID,
+				SendQueryTelemetry(LocalPodId?.id, "api_invoke", "QueryService_Delete", "maintenance", "seek", sw.ElapsedMilliseconds, containerID,
 					"subject=" + entityType);
 			}
 		}
@@ -275,7 +275,7 @@ namespace HorizonViewAccessor
 				{
 					cdd5e4fddc09f1d4348e2628cdcacd96f.Error("An error occured in GetFarmsHealthInfo - _dataErrorCollector == null");
 				}
-				IncrementInternalErrors(c1ea6ab06280308ee2c2131348b56d31b);
+				DebugBadLine(c1ea6ab06280308ee2c2131348b56d31b);
 			}
 			return farmsErrors;
 		}
@@ -360,7 +360,7 @@ namespace HorizonViewAccessor
 				{
 					cdd5e4fddc09f1d4348e2628cdcacd96f.Error("An error occured in BuildHVFarmObj - _dataErrorCollector == null");
 				}
-				IncrementInternalErrors(c1ea6ab06280308ee2c2131348b56d31b);
+				DebugBadLine(c1ea6ab06280308ee2c2131348b56d31b);
 			}
 			return null;
 		}
@@ -406,7 +406,7 @@ namespace HorizonViewAccessor
 					Name = appInfo?.data?.name,
 					DisplayName = appInfo?.data?.displayName,
 					Status = appInfo?.data?.enabled.ToString(),
-					AntiAffinity = new AntiAffinity()
+					AntiAffinity = new ZalriVio.Horizon.API.AntiAffinity()
 					{
 						Status = appInfo?.data?.enableAntiAffinityRules.ToString(),
 						Count = appInfo?.data?.antiAffinityCount.ToString()
@@ -452,7 +452,7 @@ namespace HorizonViewAccessor
 							{
 								cdd5e4fddc09f1d4348e2628cdcacd96f.Error("An error occured in BuildHVApplicationObj - _dataErrorCollector == null");
 							}
-							IncrementInternalErrors(c1ea6ab06280308ee2c2131348b56d31b);
+							DebugBadLine(c1ea6ab06280308ee2c2131348b56d31b);
 						}
 					}
 				}
@@ -462,7 +462,7 @@ namespace HorizonViewAccessor
 			catch (Exception exc)
 			{
 				cdd5e4fddc09f1d4348e2628cdcacd96f.Error("Failed during BuildHVApplicationObj.", exc);
-				IncrementInternalErrors(c1ea6ab06280308ee2c2131348b56d31b);
+				DebugBadLine(c1ea6ab06280308ee2c2131348b56d31b);
 			}
 			return null;
 		}

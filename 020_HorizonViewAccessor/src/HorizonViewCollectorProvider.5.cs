@@ -245,7 +245,7 @@ namespace HorizonViewAccessor
                 try
                 {
                     queryTimer.Start();
-                    var item = ReadAndHandleFailure(attempt => c80bcf0092d75fd2b688421da789e2497.Desktop.Desktop_Get(desktopId), "Desktop_Get " + desktopId.id, c6afac41f46a5bd49de28aa74bf85c6bb.Token);
+                    var item = TryCachedQuery(attempt => c80bcf0092d75fd2b688421da789e2497.Desktop.Desktop_Get(desktopId), "Desktop_Get " + desktopId.id, c6afac41f46a5bd49de28aa74bf85c6bb.Token);
                     if(null != item)
                     {
                         // A repeated desktop ID in the input keeps the first result instead of
@@ -304,7 +304,7 @@ namespace HorizonViewAccessor
                 try
                 {
                     queryTimer.Start();
-                    var item = ReadAndHandleFailure(attempt => c80bcf0092d75fd2b688421da789e2497.Desktop.Desktop_GetDetailView(desktopId), "Desktop_GetDetailView " + desktopId.id, c6afac41f46a5bd49de28aa74bf85c6bb.Token);
+                    var item = TryCachedQuery(attempt => c80bcf0092d75fd2b688421da789e2497.Desktop.Desktop_GetDetailView(desktopId), "Desktop_GetDetailView " + desktopId.id, c6afac41f46a5bd49de28aa74bf85c6bb.Token);
                     if (null != item)
                     {
                         if (!desktopsInfosDic.ContainsKey(desktopId.id))
@@ -342,7 +342,7 @@ namespace HorizonViewAccessor
                 try
                 {
                     queryTimer.Start();
-                    var item = ReadAndHandleFailure(attempt => c80bcf0092d75fd2b688421da789e2497.Farm.Farm_Get(farmId), "Farm_Get  " + farmId.id, c6afac41f46a5bd49de28aa74bf85c6bb.Token);
+                    var item = TryCachedQuery(attempt => c80bcf0092d75fd2b688421da789e2497.Farm.Farm_Get(farmId), "Farm_Get  " + farmId.id, c6afac41f46a5bd49de28aa74bf85c6bb.Token);
                     if (null != item)
                     {
                         if (!farmsInfosDic.ContainsKey(farmId.id))
@@ -543,7 +543,7 @@ namespace HorizonViewAccessor
                 UnSetAuthenticated();
                 return;
             }
-            if (IsChannelBroken(ex))
+            if (EnumerateExceptionTypes(ex))
             {
                 Interlocked.Increment(ref _dataErrorCollector.ConnectionErrors);
                 DebugBadLine(c360277d1ddde43c511f96e30a881af32);

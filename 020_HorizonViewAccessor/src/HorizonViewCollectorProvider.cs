@@ -103,7 +103,7 @@ namespace HorizonViewAccessor
             querypageCacheResetTime = DateTime.UtcNow;
         }
 
-        private IUniversalAgentDataProvider UagDataProvider { get; set; }
+        private IHorizonUagProvider UagDataProvider { get; set; }
         public bool IsEndpointReachable
         {
             get { return _isEndpointReachable; }
@@ -146,7 +146,7 @@ namespace HorizonViewAccessor
             queryCache = new HZCachedQueries();
 
             UagDataProvider = uagSettings == null
-                ? (IUniversalAgentDataProvider)new DoNothingUagDataProvider()
+                ? (IHorizonUagProvider)new SkipUag()
                 : new UagDataProvider(uagSettings, ignoreSslErrors);
 
             InitRegKeys();
@@ -366,7 +366,7 @@ namespace HorizonViewAccessor
                 {
                     result = result_cached;
                     string queryKeytoShow = cleanROUrl(calledAPI);
-                    NotifyStaleQueryResult(cachedQueryContextErrormessage + queryKeytoShow);
+                    DebugBadLine(cachedQueryContextErrormessage + queryKeytoShow);
                 }
                 else
                 {
@@ -402,7 +402,7 @@ namespace HorizonViewAccessor
 
         public virtual bool IsHorizonStandard()
         {
-            return ValueError(_ViewServicesDictionary).Count == 0;
+            return GetAllHorizonPodsData(_ViewServicesDictionary).Count == 0;
         }
 
         private Guid ConverterS2Md5(string s)

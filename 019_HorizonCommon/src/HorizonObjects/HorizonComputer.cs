@@ -66,6 +66,21 @@ namespace HorizonCommon.HorizonObjects
 		public string FarmId { get; set; }
 
 		/// <summary>
+		/// The pool or farm the machine belongs to, whether it is available and enabled, the
+		/// application it is assigned to and the ';'-separated ids of the applications it is enabled
+		/// for: what the View collector's application availability count reads.
+		/// </summary>
+		public string ParentId { get; set; }
+
+		public bool IsAvailable { get; set; }
+
+		public bool Enabled { get; set; }
+
+		public string AssignedApp { get; set; }
+
+		public string EnabledForApps { get; set; }
+
+		/// <summary>
 		/// return the amount of sessions.
 		/// </summary>
 		public long UserSessions { get; set; }
@@ -152,6 +167,11 @@ namespace HorizonCommon.HorizonObjects
 			PowerState = computerRecord.PowerState;
 			Source = computerRecord.Source;
 			FarmId = computerRecord.FarmId;
+			ParentId = computerRecord.ParentId;
+			IsAvailable = computerRecord.IsAvailable;
+			Enabled = computerRecord.Enabled;
+			AssignedApp = computerRecord.AssignedApp;
+			EnabledForApps = computerRecord.EnabledForApps;
 			UserSessions = computerRecord.UserSessions;
 			State = computerRecord.State;
 			ServerLoadPreference = computerRecord.ServerLoadPreference;
