@@ -799,9 +799,12 @@ namespace HorizonViewAccessor.ViewApiService
     }
 
     [XmlType(Namespace = "urn:vdi")]
+    [XmlInclude(typeof(MachineNamesView)), XmlInclude(typeof(DesktopSummaryView)), XmlInclude(typeof(FarmSummaryView)),
+     XmlInclude(typeof(FarmHealthInfo)), XmlInclude(typeof(ApplicationInfo))]
     public partial class QueryResults : DynamicData
     {
         public QueryId id { get; set; }
+        [XmlElement("results")]
         public object[] results { get; set; }
         public int remainingCount { get; set; }
     }

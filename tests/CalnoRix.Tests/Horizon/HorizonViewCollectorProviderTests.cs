@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Linq;
+using HorizonViewAccessor;
+using HorizonViewAccessor.ViewApiService;
+using HorizonViewStandIn;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace CalnoRix.Tests.Horizon
+{
+    /// <summary>
+    /// The View accessor's public entry, HorizonViewCollectorProvider, against the View API stand-in.
+    /// </summary>
+    public class HorizonViewCollectorProviderTests : IDisposable
+    {
+        private readonly ViewApiServer _server;
+
+        public HorizonViewCollectorProviderTests()
+        {
+            var inventory = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Horizon", "horizon-view-inventory.json")));
+            inventory["PodEndpoint"] = JArray.Parse("[{'id':{'id':'ep-1'},'serverAddress':'https://cs1.corp.local:443'},{'id':{'id':'ep-2'},'serverAddress':'https://cs2.corp.local:443'}]");
+            inventory["ConnectionServer"] = JArray.Parse("[{'id':{'id':'ConnectionServer/Y2x1c3Rlcg/Y3Mx'},'general':{'name':'CS1','fqhn':'cs1.corp.local','serverAddress':'https://cs1.corp.local:443'}}]");
+            _server = new ViewApiServer(inventory, "admin", "secret", "CORP");
+            _server.Start();
+        }
+
+        public void Dispose() => _server.Stop();
+
+        private HorizonViewCollectorProvider Provider(string password = "secret")
+        {
+            var secure = new System.Security.SecureString();
+            foreach (var c in password)
+                secure.AppendChar(c);
+            var provider = new HorizonViewCollectorProvider();
+            provider.Init(_server.Address, "CORP", "admin", secure, null, true);
+            return provider;
+        }
+
+        [Fact]
+        public void QueryServiceObjects_CollectsTheEntitiesOfTheQueriedType()
+        {
+            _server.Inventory["MachineNamesView"] = _server.Inventory["Machine"];
+            var provider = Provider();
+            provider.Start();
+
+            var machines = provider.QueryServiceObjects("MachineNamesView", out var isTimeout).Cast<MachineNamesView>().ToList();
+
+            Assert.False(isTimeout);
+            Assert.Equal("win10-01", machines.Single().@base.name);
+        }
+
+        [Fact]
+        public void TestConnection_InAPodFederation_ListsThePodsWithTheirConnectionServers()
+        {
+            Assert.True(Provider().TestConnection(null, out var pods, out var servers, out _, out _));
+
+            Assert.Equal(new[] { "cs1.corp.local", "cs2.corp.local" }, pods.SelectMany(p => p.ConnectionServers));
+            Assert.Empty(servers);
+        }
+
+        [Fact]
+        public void TestConnection_WithoutPods_ListsTheConnectionServersAndTheirHorizonId()
+        {
+            _server.Inventory["Pod"] = new JArray();
+
+            Assert.True(Provider().TestConnection(null, out var pods, out var servers, out _, out var horizonId));
+
+            Assert.Empty(pods);
+            Assert.Equal("cs1.corp.local", servers.Single());
+            Assert.NotEqual(Guid.Empty, horizonId);
+        }
+
+        [Fact]
+        public void TestConnection_WithWrongPassword_FailsWithTheServersMessage()
+        {
+            Assert.False(Provider("wrong").TestConnection(null, out _, out _, out var error, out _));
+
+            Assert.Equal("Invalid user name or password", error);
+        }
+    }
+}
