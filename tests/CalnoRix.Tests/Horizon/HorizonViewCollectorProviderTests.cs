@@ -51,6 +51,21 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public void QueryServiceObjects_WhenTheServerIsGone_ServesTheLastObjectsAsStaleData()
+        {
+            _server.Inventory["MachineNamesView"] = _server.Inventory["Machine"];
+            var provider = Provider();
+            provider.Start();
+            provider.QueryServiceObjects("MachineNamesView", out _);
+            _server.Stop();
+
+            var machines = provider.QueryServiceObjects("MachineNamesView", out _).Cast<MachineNamesView>();
+
+            Assert.Equal("win10-01", machines.Single().@base.name);
+            Assert.Equal(1, provider._dataErrorCollector.CurrentCollectionErrors["Stale data, error on QueryCreateMachineNamesView"]);
+        }
+
+        [Fact]
         public void TestConnection_InAPodFederation_ListsThePodsWithTheirConnectionServers()
         {
             Assert.True(Provider().TestConnection(null, out var pods, out var servers, out _, out _));
