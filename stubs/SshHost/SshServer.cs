@@ -1,8 +1,10 @@
 // Stand-in for a host reached over SSH (a Linux machine, a GPU host): an SSH-2 server bound to
 // 127.0.0.1 that takes one user's password and answers each command it is asked to run from the
-// data it was given. It speaks one set of algorithms (diffie-hellman-group-exchange-sha256,
-// ssh-rsa, aes128-ctr, hmac-sha2-256) and runs exec requests on session channels only.
+// data it was given, and keeps the files uploaded to it over SCP. It speaks one set of algorithms
+// (diffie-hellman-group-exchange-sha256, ssh-rsa, aes128-ctr, hmac-sha2-256) and runs exec
+// requests on session channels only.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
@@ -40,6 +42,11 @@ namespace SshHost
         internal string Password { get; }
 
         internal Func<string, SshReply> Answer { get; }
+
+        /// <summary>
+        /// The files uploaded over SCP, by their path on the host.
+        /// </summary>
+        public ConcurrentDictionary<string, byte[]> Files { get; } = new ConcurrentDictionary<string, byte[]>();
 
         public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
 

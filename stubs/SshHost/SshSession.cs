@@ -29,6 +29,7 @@ namespace SshHost
         private readonly Stream stream;
         private readonly string serverVersion = "SSH-2.0-SshHostStandIn_1.0";
         private readonly Dictionary<uint, uint> channels = new Dictionary<uint, uint>();
+        private readonly Dictionary<uint, ScpSink> sinks = new Dictionary<uint, ScpSink>();
         private string clientVersion;
         private byte[] clientKexInit, serverKexInit, sessionId;
         private uint gexMin, gexPreferred, gexMax, seqIn, seqOut, nextChannel;
@@ -94,6 +95,16 @@ namespace SshHost
                         break;
                     case 98: // channel request
                         ChannelRequest(r);
+                        break;
+                    case 94: // channel data
+                        ChannelData(r);
+                        break;
+                    case 97: // channel close: answered if this side has not closed it yet
+                        var closed = r.U32();
+                        if (channels.TryGetValue(closed, out var client))
+                            Send(new Writer().Byte(97).U32(client).ToArray());
+                        channels.Remove(closed);
+                        sinks.Remove(closed);
                         break;
                 }
             }
@@ -172,7 +183,8 @@ namespace SshHost
 
         private void ChannelRequest(Reader r)
         {
-            var clientChannel = channels[r.U32()];
+            var ours = r.U32();
+            var clientChannel = channels[ours];
             var type = r.Str();
             var wantReply = r.Byte() != 0;
             if (type != "exec")
@@ -184,12 +196,28 @@ namespace SshHost
             var command = r.Str();
             if (wantReply)
                 Send(new Writer().Byte(99).U32(clientChannel).ToArray());
+            if (command.StartsWith("scp -t "))
+            {
+                sinks[ours] = new ScpSink(command);
+                SendData(clientChannel, new byte[1], null);
+                return;
+            }
             var reply = server.Answer(command);
             SendData(clientChannel, Encoding.UTF8.GetBytes(reply.Output), null);
             SendData(clientChannel, Encoding.UTF8.GetBytes(reply.Error), 1u);
             Send(new Writer().Byte(98).U32(clientChannel).Str("exit-status").Byte(0).U32((uint)reply.ExitStatus).ToArray());
             Send(new Writer().Byte(96).U32(clientChannel).ToArray());
             Send(new Writer().Byte(97).U32(clientChannel).ToArray());
+            channels.Remove(ours);
+        }
+
+        // The remote end of an upload ("scp -t"): each step the client sends is acknowledged with a zero byte.
+        private void ChannelData(Reader r)
+        {
+            var ours = r.U32();
+            if (sinks.TryGetValue(ours, out var sink))
+                for (var acks = sink.Take(r.Bytes(), server.Files); acks > 0; acks--)
+                    SendData(channels[ours], new byte[1], null);
         }
 
         private void SendData(uint clientChannel, byte[] data, uint? extended)

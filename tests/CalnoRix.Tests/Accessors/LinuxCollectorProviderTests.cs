@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text;
 using LinuxAccessor;
 using LinuxAccessor.Records;
 using SshHost;
@@ -33,9 +35,9 @@ namespace CalnoRix.Tests.Accessors
             ["df -P -k"] = "/dev/sda1 1000 630 37% /\n",
         };
 
-        private static SshServer Host(Dictionary<string, string> outputs = null) =>
-            new SshServer("root", "secret", command => (outputs ?? Outputs).Where(o => command.Contains(o.Key)).Select(o => new SshReply(0, o.Value))
-                .DefaultIfEmpty(new SshReply(127, "", command + ": command not found\n")).First()).Start();
+        private static SshServer Host(Dictionary<string, string> outputs = null, List<string> asked = null) =>
+            new SshServer("root", "secret", command => { asked?.Add(command); return (outputs ?? Outputs).Where(o => command.Contains(o.Key)).Select(o => new SshReply(0, o.Value))
+                .DefaultIfEmpty(new SshReply(127, "", command + ": command not found\n")).First(); }).Start();
 
         [Fact]
         public void RefreshBuildsTheMachineItsLiveProcessesAndDisks()
@@ -117,6 +119,23 @@ namespace CalnoRix.Tests.Accessors
                 // The total still reads; the utilization, which needs the free memory, keeps the
                 // machine's "not read" value (-1).
                 Assert.Equal((-2, 8000f * 1024, -1f), (machine.CPULogicalProcessors, machine.Memory, machine.MemoryUtilization));
+            }
+        }
+
+        [Fact]
+        public void InstallUploadsTheScriptRunsItAndRemovesIt()
+        {
+            var asked = new List<string>();
+            using (var host = Host(new Dictionary<string, string>(Outputs) { ["which scp"] = "/usr/bin/scp\n", ["cu_deploy.sh"] = "" }, asked))
+            {
+                var provider = new LinuxCollectorProvider();
+
+                Assert.True(provider.Install("127.0.0.1", host.Port, "root", "secret", false, out var message, out var failed));
+                Assert.Equal(("", 0), (message, failed));
+                using (var script = typeof(LinuxCollectorProvider).Assembly.GetManifestResourceStream("LinuxAccessor.cu_deploy.sh"))
+                    Assert.Equal(new StreamReader(script).ReadToEnd(), Encoding.UTF8.GetString(host.Files["/tmp/cu_deploy.sh"]));
+                Assert.Equal(new[] { "which scp", "chmod 755 /tmp/cu_deploy.sh", "/tmp/cu_deploy.sh -p 'secret' -c repo" }, asked.Take(3));
+                Assert.Equal("rm /tmp/cu_deploy.sh", asked.Last());
             }
         }
 
