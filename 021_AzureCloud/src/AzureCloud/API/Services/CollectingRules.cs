@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using AzureCloud.API.Models.ResourceGroups;
 using AzureCloud.API.Services.ResourceGroupsAllocation;
 using AzureCloud.API.Settings;
+using log4net;
 
 namespace AzureCloud.API.Services
 {
@@ -15,6 +15,8 @@ namespace AzureCloud.API.Services
     /// </summary>
     public sealed class CollectingRules : IAzureDataItemsAllocationService
     {
+        private readonly ResourceGroupAllocationFilter filter = new ResourceGroupAllocationFilter(LogManager.GetLogger(typeof(CollectingRules)));
+
         public CollectingRules(AzureCollectingRulesSettings settings)
         {
             OrderedCollectingRules = new AzureCollectingRulesKeyedCollection();
@@ -38,7 +40,7 @@ namespace AzureCloud.API.Services
             var split = OrderedCollectingRules.ToDictionary(r => r.ConnectionId, r => (ICollection<ResourceGroup>)new List<ResourceGroup>(), StringComparer.OrdinalIgnoreCase);
             foreach (var resourceGroup in resourceGroups)
             {
-                var rules = OrderedCollectingRules.FirstOrDefault(r => Takes(r, resourceGroup));
+                var rules = OrderedCollectingRules.FirstOrDefault(r => filter.Run(resourceGroup, r));
                 if (rules != null)
                 {
                     split[rules.ConnectionId].Add(resourceGroup);
@@ -47,29 +49,5 @@ namespace AzureCloud.API.Services
 
             return split;
         }
-
-        /// <summary>
-        /// An excluded group is never taken and an included one always; any other group is taken
-        /// when its region is selected and its name matches the wildcard filter (* and ?), if any.
-        /// </summary>
-        private static bool Takes(AzureCollectingRulesSettingsItem rules, ResourceGroup resourceGroup)
-        {
-            if (Contains(rules.ExcludedResourceGroups, resourceGroup.Name))
-            {
-                return false;
-            }
-
-            if (Contains(rules.IncludedResourceGroups, resourceGroup.Name))
-            {
-                return true;
-            }
-
-            var regionSelected = rules.SelectedAllRegions || Contains(rules.Regions, resourceGroup.Location);
-            return regionSelected && (string.IsNullOrEmpty(rules.WildcardFilter) ||
-                Regex.IsMatch(resourceGroup.Name ?? string.Empty, "^" + Regex.Escape(rules.WildcardFilter).Replace("\\*", ".*").Replace("\\?", ".") + "$", RegexOptions.IgnoreCase));
-        }
-
-        private static bool Contains(IEnumerable<string> values, string value) =>
-            values != null && value != null && values.Contains(value, StringComparer.OrdinalIgnoreCase);
     }
 }
