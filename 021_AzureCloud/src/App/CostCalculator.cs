@@ -10,7 +10,7 @@ namespace App
 {
     /// <summary>
     /// The costs of one kind of cost query, kept from its last answer per subscription: the cost of
-    /// each resource, the totals of each resource group and subscription by service category, the
+    /// each resource, the overall totals of each resource group and subscription, the
     /// subscription's total (as the forecast gives it) and its costs by region and by month. Ids
     /// compare without regard to case; what a query did not name has no cost (HasCost false).
     /// </summary>
@@ -41,7 +41,7 @@ namespace App
 
         /// <summary>
         /// Keeps each resource's cost (the rows of one resource, as days of a month, add up) and
-        /// adds it to its resource group's and subscription's category and overall totals; returns
+        /// adds it to its resource group's and subscription's overall totals; returns
         /// the ids of the resources named.
         /// </summary>
         public IReadOnlyCollection<string> PrepareCostData(Cost cost)
@@ -70,11 +70,7 @@ namespace App
                     : new[] { subscriptionPath, subscriptionPath + "/resourcegroups/" + resourceGroup };
                 foreach (var containerId in containers)
                 {
-                    var container = _containerCosts.GetOrAdd(containerId, _ => new ItemsContainerCost(containerId, _costExportType));
-                    foreach (var category in Categories(container, id))
-                    {
-                        Add(category, record);
-                    }
+                    Add(_containerCosts.GetOrAdd(containerId, _ => new ItemsContainerCost(containerId, _costExportType)).All, record);
                 }
             }
 
@@ -122,65 +118,6 @@ namespace App
             total.Currency = record.Currency;
             total.ResourceLocation = total.ResourceLocation ?? record.ResourceLocation;
             total.BillingMonth = total.BillingMonth ?? record.BillingMonth;
-        }
-
-        /// <summary>
-        /// The container's records a resource's cost counts in: All, and its service category by
-        /// the resource's provider type (compute and network ones also in their totals).
-        /// </summary>
-        private static IEnumerable<CostRecord> Categories(ItemsContainerCost container, string resourceId)
-        {
-            yield return container.All;
-
-            var segments = resourceId.Split('/');
-            var providerIndex = Array.IndexOf(segments, "providers");
-            if (providerIndex < 0 || providerIndex + 2 >= segments.Length)
-            {
-                yield break;
-            }
-
-            var provider = segments[providerIndex + 1];
-            var type = provider + "/" + segments[providerIndex + 2];
-            if (provider == "microsoft.compute")
-            {
-                yield return container.TotalCompute;
-            }
-            else if (provider == "microsoft.network")
-            {
-                yield return container.TotalNetwork;
-            }
-
-            switch (type)
-            {
-                case "microsoft.compute/virtualmachines": yield return container.TotalMachine; break;
-                case "microsoft.compute/disks": yield return container.TotalDisk; break;
-                case "microsoft.compute/snapshots": yield return container.Snapshot; break;
-                case "microsoft.compute/virtualmachinescalesets": yield return container.TotalVirtualMachineScaleSet; break;
-                case "microsoft.compute/galleries": yield return container.ComputeGallery; break;
-                case "microsoft.compute/images": yield return container.ComputeImages; break;
-                case "microsoft.storage/storageaccounts": yield return container.StorageAccount; break;
-                case "microsoft.network/publicipaddresses": yield return container.PublicIp; break;
-                case "microsoft.network/networksecuritygroups": yield return container.NetworkSecurityGroups; break;
-                case "microsoft.network/networkwatchers": yield return container.NetworkWatcher; break;
-                case "microsoft.network/ddosprotectionplans": yield return container.DDoSProtectionPlan; break;
-                case "microsoft.network/bastionhosts": yield return container.Bastion; break;
-                case "microsoft.network/virtualnetworkgateways": yield return container.NetworkGateway; break;
-                case "microsoft.insights/components": yield return container.ApplicationInsights; break;
-                case "microsoft.operationalinsights/workspaces": yield return container.LogAnalytics; break;
-                case "microsoft.automation/automationaccounts": yield return container.AutomationAccount; break;
-                case "microsoft.sql/servers": yield return container.SqlServer; break;
-                case "microsoft.keyvault/vaults": yield return container.KeyVault; break;
-                case "microsoft.web/sites": yield return container.AppService; break;
-                case "microsoft.web/serverfarms": yield return container.AppServicePlan; break;
-                case "microsoft.netapp/netappaccounts": yield return container.NetAppFiles; break;
-                default:
-                    if (provider == "microsoft.eventhub")
-                    {
-                        yield return container.EventHub;
-                    }
-
-                    break;
-            }
         }
     }
 }
