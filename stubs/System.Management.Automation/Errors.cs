@@ -141,19 +141,7 @@ namespace System.Management.Automation
     /// </summary>
     public class PSArgumentException : ArgumentException
     {
-        public PSArgumentException()
-        {
-        }
-
-        public PSArgumentException(string message) : base(message)
-        {
-        }
-
         public PSArgumentException(string message, string paramName) : base(message, paramName)
-        {
-        }
-
-        public PSArgumentException(string message, Exception innerException) : base(message, innerException)
         {
         }
     }

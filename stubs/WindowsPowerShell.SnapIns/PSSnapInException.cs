@@ -10,10 +10,6 @@ namespace System.Management.Automation.Runspaces
         {
         }
 
-        public PSSnapInException(string message) : base(message)
-        {
-        }
-
         public PSSnapInException(string message, Exception innerException) : base(message, innerException)
         {
         }
