@@ -181,7 +181,7 @@ namespace CalnoRix.Configuration
 
         private void EvaluateUpdatesRequests()
         {
-            var updateRequests = cfcab4f830f2bae1282bf7e4ae9751509.Where(c => (!c.IsSharedStorage || c.NotifyChanges) && c.Impersonate == false).Where(c => c.HasAsyncChanges()).Select(c => c.GetAsyncChanges()).Where(c => c != null).ToDictionary(c => c.ModelName);
+            var updateRequests = cfcab4f830f2bae1282bf7e4ae9751509.Where(c => (!c.IsSharedStorage || c.NotifyChanges) && c.Impersonate == false).Where(c => c.HasAsyncChanges()).Select(c => c.GetAsyncChanges()).ToDictionary(c => c.ModelName);
 
             if (updateRequests.Count > 0)
             {
