@@ -61,5 +61,33 @@ namespace CalnoRix.Tests.Horizon
         {
             Assert.False(await Client().Login("CORP", "admin", "wrong"));
         }
+
+        [Fact]
+        public async Task UpdateHorizonData_WithAnEmptyInventory_GivesEmptyLists()
+        {
+            foreach (var list in _server.Inventory.Properties().Where(p => p.Value is JArray).ToList())
+                list.Value = new JArray();
+            var client = Client();
+            Assert.True(await client.Login("CORP", "admin", "secret"));
+
+            Assert.True(await client.UpdateHorizonData());
+
+            Assert.Empty(client.RestHorizonData.Machines.ObjectsList);
+            Assert.Empty(client.RestHorizonData.Pools.ObjectsList);
+        }
+
+        [Fact]
+        public async Task UpdateHorizonData_WhenTheServerDropsTheConnection_KeepsTheLastData()
+        {
+            var client = Client();
+            Assert.True(await client.Login("CORP", "admin", "secret"));
+            await client.UpdateHorizonData();
+            var machines = client.RestHorizonData.Machines;
+            _server.DropConnections = true;
+
+            Assert.True(await client.UpdateHorizonData());
+
+            Assert.Same(machines, client.RestHorizonData.Machines);
+        }
     }
 }

@@ -51,6 +51,18 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public void QueryServiceObjects_WithNoEntities_CollectsNone()
+        {
+            _server.Inventory["MachineNamesView"] = new JArray();
+            var provider = Provider();
+            provider.Start();
+
+            Assert.Empty(provider.QueryServiceObjects("MachineNamesView", out var isTimeout));
+            Assert.False(isTimeout);
+            Assert.Equal(0, provider._dataErrorCollector.TotalErrors);
+        }
+
+        [Fact]
         public void QueryServiceObjects_WhenTheServerIsGone_ServesTheLastObjectsAsStaleData()
         {
             _server.Inventory["MachineNamesView"] = _server.Inventory["Machine"];

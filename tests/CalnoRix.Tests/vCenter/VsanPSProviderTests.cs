@@ -63,6 +63,17 @@ namespace CalnoRix.Tests.vCenter
         }
 
         [Fact]
+        public void ConnenctTovSAN_WhenConnectViServerRefusesTheLogin_IsNotConnected()
+        {
+            ScriptHost(script => script.StartsWith("Connect-VIServer") ? throw new InvalidOperationException("incorrect user name or password") : PowerCli(script));
+            var provider = VsanFactory.GetVsanProvider(DataType.PSProvider, "administrator", "wrong", "corp");
+            provider.ConnenctTovSAN("https://vc.corp.local/sdk");
+
+            Assert.False(provider.IsConnected);
+            Assert.Equal("Problem with vSAN data collection", provider.ErrorMsg);
+        }
+
+        [Fact]
         public void ConnenctTovSAN_WithoutAScriptEngine_ReportsTheMissingPowerShell()
         {
             var provider = VsanFactory.GetVsanProvider(DataType.PSProvider, "administrator", "secret", "corp");
