@@ -94,11 +94,6 @@ namespace HorizonViewStandIn
                     body = new XElement(Vdi + (operation.Name.LocalName + "Response"),
                         new XAttribute(XNamespace.Xmlns + "xsi", Xsi.NamespaceName),
                         Call(operation.Name.LocalName, operation, context));
-                // Mono's WCF client reads the value of an unwrapped operation (QueryService_Create,
-                // PodEndpoint_Get, ...) from "<operation>Result" rather than from "returnval", which
-                // the proxy names; the value goes under both names (a reader skips the other).
-                foreach (var value in body.Elements(Vdi + "returnval").ToList())
-                    value.AddAfterSelf(new XElement(value) { Name = Vdi + (operation.Name.LocalName + "Result") });
             }
             catch (ViewFault fault)
             {

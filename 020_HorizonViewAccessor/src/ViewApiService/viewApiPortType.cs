@@ -27,7 +27,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/ADUserOrGroup_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ADUserOrGroupInfo ADUserOrGroup_Get(ManagedObjectReference _this, UserOrGroupId id);
 
         [OperationContract(Action = "urn:vdi/ADUserOrGroup_GetEntitlementGroups", ReplyAction = "*")]
@@ -40,7 +40,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/ADUserOrGroup_GetSummaryView", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ADUserOrGroupSummaryView ADUserOrGroup_GetSummaryView(ManagedObjectReference _this, UserOrGroupId id);
 
         [OperationContract(Action = "urn:vdi/ADUserOrGroup_GetSummaryViews", ReplyAction = "*")]
@@ -49,7 +49,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/ADUserOrGroup_GetView", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ADUserOrGroupView ADUserOrGroup_GetView(ManagedObjectReference _this, UserOrGroupId id);
 
         [OperationContract(Action = "urn:vdi/ADUserOrGroup_GetViews", ReplyAction = "*")]
@@ -58,7 +58,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/ADUserOrGroup_Refresh", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ADUserOrGroupSummaryView ADUserOrGroup_Refresh(ManagedObjectReference _this, UserOrGroupId id);
 
         [OperationContract(Action = "urn:vdi/ADUserOrGroup_RefreshUsersOrGroups", ReplyAction = "*")]
@@ -71,7 +71,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/AccessGroup_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         AccessGroupId AccessGroup_Create(ManagedObjectReference _this, AccessGroupBase @base);
 
         [OperationContract(Action = "urn:vdi/AccessGroup_Delete", ReplyAction = "*")]
@@ -80,7 +80,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/AccessGroup_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         AccessGroupInfo AccessGroup_Get(ManagedObjectReference _this, AccessGroupId id);
 
         [OperationContract(Action = "urn:vdi/AccessGroup_List", ReplyAction = "*")]
@@ -89,22 +89,22 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/AdminUserOrGroup_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         AdminUserOrGroupInfo AdminUserOrGroup_Get(ManagedObjectReference _this, UserOrGroupId id);
 
         [OperationContract(Action = "urn:vdi/AdminUserOrGroup_GetLoginView", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         AdminUserOrGroupLoginView AdminUserOrGroup_GetLoginView(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/AdminUserOrGroup_GetLoginViewById", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         AdminUserOrGroupLoginView AdminUserOrGroup_GetLoginViewById(ManagedObjectReference _this, UserOrGroupId id);
 
         [OperationContract(Action = "urn:vdi/AdminUserOrGroup_GetView", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         AdminUserOrGroupView AdminUserOrGroup_GetView(ManagedObjectReference _this, UserOrGroupId id);
 
         [OperationContract(Action = "urn:vdi/AdminUserOrGroup_List", ReplyAction = "*")]
@@ -129,12 +129,12 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/ApplicationIcon_CreateAndAssociate", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ApplicationIconId ApplicationIcon_CreateAndAssociate(ManagedObjectReference _this, ApplicationIconSpec spec);
 
         [OperationContract(Action = "urn:vdi/ApplicationIcon_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ApplicationIconInfo ApplicationIcon_Get(ManagedObjectReference _this, ApplicationIconId id);
 
         [OperationContract(Action = "urn:vdi/ApplicationIcon_GetByApplications", ReplyAction = "*")]
@@ -159,7 +159,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Application_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ApplicationId Application_Create(ManagedObjectReference _this, ApplicationSpec spec);
 
         [OperationContract(Action = "urn:vdi/Application_Delete", ReplyAction = "*")]
@@ -172,12 +172,12 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Application_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ApplicationInfo Application_Get(ManagedObjectReference _this, ApplicationId id);
 
         [OperationContract(Action = "urn:vdi/Application_GetSummaryView", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ApplicationSummaryView Application_GetSummaryView(ManagedObjectReference _this, ApplicationId id);
 
         [OperationContract(Action = "urn:vdi/Application_GetSummaryViews", ReplyAction = "*")]
@@ -214,7 +214,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/BaseImageVm_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         BaseImageVmInfo BaseImageVm_Get(ManagedObjectReference _this, BaseImageVmId id);
 
         [OperationContract(Action = "urn:vdi/BaseImageVm_List", ReplyAction = "*")]
@@ -227,7 +227,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/CEIP_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         CEIPInfo CEIP_Get(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/CEIP_SetLoginType", ReplyAction = "*")]
@@ -244,7 +244,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/CertificateSSOConnectorHealth_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         CertificateSSOConnectorHealthInfo CertificateSSOConnectorHealth_Get(ManagedObjectReference _this, CertificateSSOConnectorId id);
 
         [OperationContract(Action = "urn:vdi/CertificateSSOConnectorHealth_List", ReplyAction = "*")]
@@ -253,7 +253,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/CertificateSSOConnector_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         CertificateSSOConnectorId CertificateSSOConnector_Create(ManagedObjectReference _this, CertificateSSOConnectorSpec spec);
 
         [OperationContract(Action = "urn:vdi/CertificateSSOConnector_Delete", ReplyAction = "*")]
@@ -262,7 +262,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/CertificateSSOConnector_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         CertificateSSOConnectorInfo CertificateSSOConnector_Get(ManagedObjectReference _this, CertificateSSOConnectorId id);
 
         [OperationContract(Action = "urn:vdi/CertificateSSOConnector_List", ReplyAction = "*")]
@@ -275,7 +275,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/CertificateSSOEnrollmentServer_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         CertificateSSOEnrollmentServerInfo CertificateSSOEnrollmentServer_Get(ManagedObjectReference _this, CertificateSSOEnrollmentServerId id);
 
         [OperationContract(Action = "urn:vdi/CertificateSSOEnrollmentServer_List", ReplyAction = "*")]
@@ -284,22 +284,22 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Certificate_Validate", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         CertificateData Certificate_Validate(ManagedObjectReference _this, object spec);
 
         [OperationContract(Action = "urn:vdi/Certificate_ValidateViewComposerLocalToVC", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         CertificateData Certificate_ValidateViewComposerLocalToVC(ManagedObjectReference _this, ViewComposerWithVCSpec spec);
 
         [OperationContract(Action = "urn:vdi/Cluster_GetPublicKey", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         Cluster_KeyInfo Cluster_GetPublicKey(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/ConnectionServerHealth_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ConnectionServerHealthInfo ConnectionServerHealth_Get(ManagedObjectReference _this, ConnectionServerId id);
 
         [OperationContract(Action = "urn:vdi/ConnectionServerHealth_List", ReplyAction = "*")]
@@ -312,7 +312,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/ConnectionServer_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ConnectionServerInfo ConnectionServer_Get(ManagedObjectReference _this, ConnectionServerId id);
 
         [OperationContract(Action = "urn:vdi/ConnectionServer_GetKnownDomains", ReplyAction = "*")]
@@ -365,7 +365,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/DesktopHealth_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         DesktopHealthInfo DesktopHealth_Get(ManagedObjectReference _this, DesktopId id);
 
         [OperationContract(Action = "urn:vdi/DesktopTask_Cancel", ReplyAction = "*")]
@@ -374,7 +374,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/DesktopTask_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         DesktopTaskInfo DesktopTask_Get(ManagedObjectReference _this, DesktopTaskId id);
 
         [OperationContract(Action = "urn:vdi/DesktopTask_List", ReplyAction = "*")]
@@ -411,7 +411,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Desktop_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         DesktopId Desktop_Create(ManagedObjectReference _this, DesktopSpec spec);
 
         [OperationContract(Action = "urn:vdi/Desktop_Delete", ReplyAction = "*")]
@@ -424,22 +424,22 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Desktop_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         DesktopInfo Desktop_Get(ManagedObjectReference _this, DesktopId id);
 
         [OperationContract(Action = "urn:vdi/Desktop_GetByNamingPattern", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         DesktopInfo Desktop_GetByNamingPattern(ManagedObjectReference _this, string namingPattern);
 
         [OperationContract(Action = "urn:vdi/Desktop_GetDetailView", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         DesktopDetailView Desktop_GetDetailView(ManagedObjectReference _this, DesktopId id);
 
         [OperationContract(Action = "urn:vdi/Desktop_GetSummaryView", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         DesktopSummaryView Desktop_GetSummaryView(ManagedObjectReference _this, DesktopId id);
 
         [OperationContract(Action = "urn:vdi/Desktop_GetSummaryViews", ReplyAction = "*")]
@@ -492,17 +492,17 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/DiagOperation_Send", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         DiagOperationResponse DiagOperation_Send(ManagedObjectReference _this, DiagOperationRequest request);
 
         [OperationContract(Action = "urn:vdi/EntitledUserOrGroup_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         EntitledUserOrGroupInfo EntitledUserOrGroup_Get(ManagedObjectReference _this, UserOrGroupId id);
 
         [OperationContract(Action = "urn:vdi/EntitledUserOrGroup_GetGlobalSummaryView", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         EntitledUserOrGroupGlobalSummaryView EntitledUserOrGroup_GetGlobalSummaryView(ManagedObjectReference _this, UserOrGroupId id);
 
         [OperationContract(Action = "urn:vdi/EntitledUserOrGroup_GetGlobalSummaryViews", ReplyAction = "*")]
@@ -515,7 +515,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/EntitledUserOrGroup_GetLocalSummaryView", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         EntitledUserOrGroupLocalSummaryView EntitledUserOrGroup_GetLocalSummaryView(ManagedObjectReference _this, UserOrGroupId id);
 
         [OperationContract(Action = "urn:vdi/EntitledUserOrGroup_GetLocalSummaryViews", ReplyAction = "*")]
@@ -524,7 +524,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/EventDatabaseHealth_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         EventDatabaseHealthInfo EventDatabaseHealth_Get(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/EventDatabase_Clear", ReplyAction = "*")]
@@ -533,7 +533,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/EventDatabase_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         EventDatabaseInfo EventDatabase_Get(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/EventDatabase_Update", ReplyAction = "*")]
@@ -542,7 +542,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/FarmHealth_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         FarmHealthInfo FarmHealth_Get(ManagedObjectReference _this, FarmId id);
 
         [OperationContract(Action = "urn:vdi/Farm_AddRDSServers", ReplyAction = "*")]
@@ -555,7 +555,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Farm_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         FarmId Farm_Create(ManagedObjectReference _this, FarmSpec spec);
 
         [OperationContract(Action = "urn:vdi/Farm_Delete", ReplyAction = "*")]
@@ -568,17 +568,17 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Farm_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         FarmInfo Farm_Get(ManagedObjectReference _this, FarmId id);
 
         [OperationContract(Action = "urn:vdi/Farm_GetByNamingPattern", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         FarmInfo Farm_GetByNamingPattern(ManagedObjectReference _this, string namingPattern);
 
         [OperationContract(Action = "urn:vdi/Farm_GetSummaryView", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         FarmSummaryView Farm_GetSummaryView(ManagedObjectReference _this, FarmId id);
 
         [OperationContract(Action = "urn:vdi/Farm_ImageManagementScheduleMaintenance", ReplyAction = "*")]
@@ -607,7 +607,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/GatewayAccessUserOrGroup_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         UserOrGroupId GatewayAccessUserOrGroup_Create(ManagedObjectReference _this, GatewayAccessUserOrGroupData data);
 
         [OperationContract(Action = "urn:vdi/GatewayAccessUserOrGroup_Delete", ReplyAction = "*")]
@@ -616,7 +616,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/GatewayAccessUserOrGroup_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         GatewayAccessUserOrGroupInfo GatewayAccessUserOrGroup_Get(ManagedObjectReference _this, UserOrGroupId id);
 
         [OperationContract(Action = "urn:vdi/GatewayAccessUserOrGroup_List", ReplyAction = "*")]
@@ -625,7 +625,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/GatewayHealth_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         GatewayHealthInfo GatewayHealth_Get(ManagedObjectReference _this, GatewayId id);
 
         [OperationContract(Action = "urn:vdi/GatewayHealth_List", ReplyAction = "*")]
@@ -634,7 +634,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Gateway_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         GatewayInfo Gateway_Get(ManagedObjectReference _this, GatewayId id);
 
         [OperationContract(Action = "urn:vdi/Gateway_List", ReplyAction = "*")]
@@ -643,7 +643,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Gateway_Register", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         GatewayId Gateway_Register(ManagedObjectReference _this, GatewaySpec spec);
 
         [OperationContract(Action = "urn:vdi/Gateway_Unregister", ReplyAction = "*")]
@@ -656,7 +656,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/GlobalApplicationEntitlement_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         GlobalApplicationEntitlementId GlobalApplicationEntitlement_Create(ManagedObjectReference _this, GlobalApplicationEntitlementBase @base);
 
         [OperationContract(Action = "urn:vdi/GlobalApplicationEntitlement_Delete", ReplyAction = "*")]
@@ -665,7 +665,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/GlobalApplicationEntitlement_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         GlobalApplicationEntitlementInfo GlobalApplicationEntitlement_Get(ManagedObjectReference _this, GlobalApplicationEntitlementId id);
 
         [OperationContract(Action = "urn:vdi/GlobalApplicationEntitlement_Update", ReplyAction = "*")]
@@ -678,7 +678,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/GlobalEntitlement_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         GlobalEntitlementId GlobalEntitlement_Create(ManagedObjectReference _this, GlobalEntitlementBase @base);
 
         [OperationContract(Action = "urn:vdi/GlobalEntitlement_Delete", ReplyAction = "*")]
@@ -687,12 +687,12 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/GlobalEntitlement_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         GlobalEntitlementInfo GlobalEntitlement_Get(ManagedObjectReference _this, GlobalEntitlementId id);
 
         [OperationContract(Action = "urn:vdi/GlobalEntitlement_GetSummaryView", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         GlobalEntitlementSummaryView GlobalEntitlement_GetSummaryView(ManagedObjectReference _this, GlobalEntitlementId id);
 
         [OperationContract(Action = "urn:vdi/GlobalEntitlement_GetSummaryViews", ReplyAction = "*")]
@@ -729,52 +729,52 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/GlobalSessionQueryService_GetNext", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         QueryResults GlobalSessionQueryService_GetNext(ManagedObjectReference _this, QueryId id);
 
         [OperationContract(Action = "urn:vdi/GlobalSessionQueryService_QueryByBrokeringPod", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         QueryResults GlobalSessionQueryService_QueryByBrokeringPod(ManagedObjectReference _this, PodId pod, GlobalEntitlementId globalEntitlement, string sortBy, bool sortDescending, int maxPageSize);
 
         [OperationContract(Action = "urn:vdi/GlobalSessionQueryService_QueryByDesktop", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         QueryResults GlobalSessionQueryService_QueryByDesktop(ManagedObjectReference _this, DesktopId desktop, GlobalEntitlementId globalEntitlement, string sortBy, bool sortDescending, int maxPageSize);
 
         [OperationContract(Action = "urn:vdi/GlobalSessionQueryService_QueryByPod", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         QueryResults GlobalSessionQueryService_QueryByPod(ManagedObjectReference _this, PodId pod, GlobalEntitlementId globalEntitlement, string sortBy, bool sortDescending, int maxPageSize);
 
         [OperationContract(Action = "urn:vdi/GlobalSessionQueryService_QueryByUser", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         QueryResults GlobalSessionQueryService_QueryByUser(ManagedObjectReference _this, UserOrGroupId user, GlobalEntitlementId globalEntitlement, string sortBy, bool sortDescending, int maxPageSize);
 
         [OperationContract(Action = "urn:vdi/GlobalSessionQueryService_QueryWithSpec", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         QueryResults GlobalSessionQueryService_QueryWithSpec(ManagedObjectReference _this, GlobalSessionQueryServiceQuerySpec querySpec);
 
         [OperationContract(Action = "urn:vdi/GlobalSettings_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         GlobalSettingsInfo GlobalSettings_Get(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/GlobalSettings_GetEnvironmentSettings", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         EnvironmentSettings GlobalSettings_GetEnvironmentSettings(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/GlobalSettings_GetFeatureSettings", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         GlobalFeatureSettings GlobalSettings_GetFeatureSettings(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/GlobalSettings_GetPreLogonSettings", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         GlobalPreLogonSettings GlobalSettings_GetPreLogonSettings(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/GlobalSettings_Update", ReplyAction = "*")]
@@ -783,7 +783,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/HostOrCluster_GetHostOrClusterTree", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         HostOrClusterTreeNode HostOrCluster_GetHostOrClusterTree(ManagedObjectReference _this, DatacenterId datacenter);
 
         [OperationContract(Action = "urn:vdi/ImageManagementAsset_CreateAssets", ReplyAction = "*")]
@@ -796,12 +796,12 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/ImageManagementAsset_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ImageManagementAssetInfo ImageManagementAsset_Get(ManagedObjectReference _this, ImageManagementAssetId id);
 
         [OperationContract(Action = "urn:vdi/ImageManagementAsset_GetByImageManagementTagAndVirtualCenter", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ImageManagementAssetInfo ImageManagementAsset_GetByImageManagementTagAndVirtualCenter(ManagedObjectReference _this, ImageManagementTagId imageManagementTag, VirtualCenterId virtualCenter);
 
         [OperationContract(Action = "urn:vdi/ImageManagementAsset_ListByImageManagementVersion", ReplyAction = "*")]
@@ -822,7 +822,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/ImageManagementStream_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ImageManagementStreamInfo ImageManagementStream_Get(ManagedObjectReference _this, ImageManagementStreamId id);
 
         [OperationContract(Action = "urn:vdi/ImageManagementStream_ListBySpec", ReplyAction = "*")]
@@ -843,7 +843,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/ImageManagementTag_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ImageManagementTagInfo ImageManagementTag_Get(ManagedObjectReference _this, ImageManagementTagId id);
 
         [OperationContract(Action = "urn:vdi/ImageManagementTag_ListBySpec", ReplyAction = "*")]
@@ -864,7 +864,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/ImageManagementVersion_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ImageManagementVersionInfo ImageManagementVersion_Get(ManagedObjectReference _this, ImageManagementVersionId id);
 
         [OperationContract(Action = "urn:vdi/ImageManagementVersion_ListByImageManagementStream", ReplyAction = "*")]
@@ -877,7 +877,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/InstantCloneEngineDomainAdministrator_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         InstantCloneEngineDomainAdministratorId InstantCloneEngineDomainAdministrator_Create(ManagedObjectReference _this, InstantCloneEngineDomainAdministratorSpec spec);
 
         [OperationContract(Action = "urn:vdi/InstantCloneEngineDomainAdministrator_Delete", ReplyAction = "*")]
@@ -886,7 +886,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/InstantCloneEngineDomainAdministrator_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         InstantCloneEngineDomainAdministratorInfo InstantCloneEngineDomainAdministrator_Get(ManagedObjectReference _this, InstantCloneEngineDomainAdministratorId id);
 
         [OperationContract(Action = "urn:vdi/InstantCloneEngineDomainAdministrator_List", ReplyAction = "*")]
@@ -899,7 +899,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/JwtToken_Generate", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         JwtTokenInfo JwtToken_Generate(ManagedObjectReference _this, JwtTokenGenerationSpec spec);
 
         [OperationContract(Action = "urn:vdi/JwtToken_GetPublicKeys", ReplyAction = "*")]
@@ -908,7 +908,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/License_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         LicenseInfo License_Get(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/License_Set", ReplyAction = "*")]
@@ -945,7 +945,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/LogonTiming_GetClientLogonTimingData", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         string LogonTiming_GetClientLogonTimingData(ManagedObjectReference _this, SessionId id);
 
         [OperationContract(Action = "urn:vdi/Machine_CancelTasks", ReplyAction = "*")]
@@ -978,7 +978,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Machine_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         MachineInfo Machine_Get(ManagedObjectReference _this, MachineId id);
 
         [OperationContract(Action = "urn:vdi/Machine_GetInfos", ReplyAction = "*")]
@@ -987,7 +987,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Machine_GetSummaryView", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         MachineSummaryView Machine_GetSummaryView(ManagedObjectReference _this, MachineId id);
 
         [OperationContract(Action = "urn:vdi/Machine_GetSummaryViews", ReplyAction = "*")]
@@ -1012,7 +1012,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Machine_Register", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         MachineRegisterResult Machine_Register(ManagedObjectReference _this, MachineRegisterSpec spec);
 
         [OperationContract(Action = "urn:vdi/Machine_Reset", ReplyAction = "*")]
@@ -1041,12 +1041,12 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/MessageClient_Delete", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         MessageClientInfo MessageClient_Delete(ManagedObjectReference _this, MessageClientId id);
 
         [OperationContract(Action = "urn:vdi/MessageClient_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         MessageClientInfo MessageClient_Get(ManagedObjectReference _this, MessageClientId id);
 
         [OperationContract(Action = "urn:vdi/MessageClient_Update", ReplyAction = "*")]
@@ -1059,7 +1059,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Monitoring_GetGECounter", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         GECounter Monitoring_GetGECounter(ManagedObjectReference _this, GlobalEntitlementId id);
 
         [OperationContract(Action = "urn:vdi/Monitoring_GetHealthCounters", ReplyAction = "*")]
@@ -1084,7 +1084,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/NetworkProxyConfiguration_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         NetworkProxyConfigurationDetail NetworkProxyConfiguration_Get(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/NetworkProxyConfiguration_Update", ReplyAction = "*")]
@@ -1093,12 +1093,12 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Performance_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         PerformanceInfo Performance_Get(ManagedObjectReference _this, SessionId id, long timestamp);
 
         [OperationContract(Action = "urn:vdi/Performance_GetDisplayProtocolPerformanceData", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         DisplayProtocolPerformanceData Performance_GetDisplayProtocolPerformanceData(ManagedObjectReference _this, SessionId id);
 
         [OperationContract(Action = "urn:vdi/Performance_GetHistoricalPerformanceData", ReplyAction = "*")]
@@ -1119,7 +1119,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Permission_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         PermissionId Permission_Create(ManagedObjectReference _this, PermissionBase @base);
 
         [OperationContract(Action = "urn:vdi/Permission_CreatePermissions", ReplyAction = "*")]
@@ -1136,7 +1136,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Permission_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         PermissionInfo Permission_Get(ManagedObjectReference _this, PermissionId id);
 
         [OperationContract(Action = "urn:vdi/Permission_GetInfos", ReplyAction = "*")]
@@ -1149,7 +1149,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/PersistentDiskQueryService_QueryWithSpec", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         QueryResults PersistentDiskQueryService_QueryWithSpec(ManagedObjectReference _this, PersistentDiskQueryServiceQuerySpec querySpec);
 
         [OperationContract(Action = "urn:vdi/PersistentDisk_Attach", ReplyAction = "*")]
@@ -1158,7 +1158,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/PersistentDisk_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         PersistentDiskId PersistentDisk_Create(ManagedObjectReference _this, PersistentDiskSpec spec);
 
         [OperationContract(Action = "urn:vdi/PersistentDisk_Delete", ReplyAction = "*")]
@@ -1171,7 +1171,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/PersistentDisk_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         PersistentDiskInfo PersistentDisk_Get(ManagedObjectReference _this, PersistentDiskId id);
 
         [OperationContract(Action = "urn:vdi/PersistentDisk_PreviewRecreateMachines", ReplyAction = "*")]
@@ -1180,7 +1180,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/PersistentDisk_RecreateMachine", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         MachineId PersistentDisk_RecreateMachine(ManagedObjectReference _this, PersistentDiskId id, PersistentDiskRecreateMachineSpec spec);
 
         [OperationContract(Action = "urn:vdi/PersistentDisk_RecreateMachines", ReplyAction = "*")]
@@ -1197,7 +1197,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/PodAssignment_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         PodAssignmentInfo PodAssignment_Get(ManagedObjectReference _this, PodAssignmentId id);
 
         [OperationContract(Action = "urn:vdi/PodAssignment_GetInfos", ReplyAction = "*")]
@@ -1206,7 +1206,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/PodEndpoint_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         PodEndpointInfo PodEndpoint_Get(ManagedObjectReference _this, PodEndpointId id);
 
         [OperationContract(Action = "urn:vdi/PodEndpoint_List", ReplyAction = "*")]
@@ -1219,27 +1219,27 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/PodFederation_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         PodFederationInfo PodFederation_Get(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/PodFederation_Initialize", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         TaskInfo PodFederation_Initialize(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/PodFederation_Join", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         TaskInfo PodFederation_Join(ManagedObjectReference _this, string remotePodAddress, string userName, SecureString password);
 
         [OperationContract(Action = "urn:vdi/PodFederation_Uninitialize", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         TaskInfo PodFederation_Uninitialize(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/PodFederation_Unjoin", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         TaskInfo PodFederation_Unjoin(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/PodFederation_Update", ReplyAction = "*")]
@@ -1248,7 +1248,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/PodHealth_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         PodHealthInfo PodHealth_Get(ManagedObjectReference _this, PodId id);
 
         [OperationContract(Action = "urn:vdi/PodHealth_List", ReplyAction = "*")]
@@ -1257,7 +1257,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Pod_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         PodInfo Pod_Get(ManagedObjectReference _this, PodId id);
 
         [OperationContract(Action = "urn:vdi/Pod_List", ReplyAction = "*")]
@@ -1274,7 +1274,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Policies_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         PoliciesInfo Policies_Get(ManagedObjectReference _this, EntityId resource, UserOrGroupId userOrGroup);
 
         [OperationContract(Action = "urn:vdi/Policies_List", ReplyAction = "*")]
@@ -1299,7 +1299,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/QueryService_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         QueryResults QueryService_Create(ManagedObjectReference _this, QueryDefinition definition);
 
         [OperationContract(Action = "urn:vdi/QueryService_Delete", ReplyAction = "*")]
@@ -1316,22 +1316,22 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/QueryService_GetCount", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         int QueryService_GetCount(ManagedObjectReference _this, QueryDefinition definition);
 
         [OperationContract(Action = "urn:vdi/QueryService_GetNext", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         QueryResults QueryService_GetNext(ManagedObjectReference _this, QueryId id);
 
         [OperationContract(Action = "urn:vdi/QueryService_Query", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         QueryResults QueryService_Query(ManagedObjectReference _this, QueryDefinition definition);
 
         [OperationContract(Action = "urn:vdi/RADIUSAuthenticator_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         RADIUSAuthenticatorId RADIUSAuthenticator_Create(ManagedObjectReference _this, RADIUSAuthenticatorSpec spec);
 
         [OperationContract(Action = "urn:vdi/RADIUSAuthenticator_Delete", ReplyAction = "*")]
@@ -1340,7 +1340,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/RADIUSAuthenticator_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         RADIUSAuthenticatorInfo RADIUSAuthenticator_Get(ManagedObjectReference _this, RADIUSAuthenticatorId id);
 
         [OperationContract(Action = "urn:vdi/RADIUSAuthenticator_List", ReplyAction = "*")]
@@ -1357,12 +1357,12 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/RDSServer_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         RDSServerInfo RDSServer_Get(ManagedObjectReference _this, RDSServerId id);
 
         [OperationContract(Action = "urn:vdi/RDSServer_GetSummaryView", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         RDSServerSummaryView RDSServer_GetSummaryView(ManagedObjectReference _this, RDSServerId id);
 
         [OperationContract(Action = "urn:vdi/RDSServer_Recover", ReplyAction = "*")]
@@ -1375,7 +1375,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/RDSServer_Register", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         RDSServerRegisterResult RDSServer_Register(ManagedObjectReference _this, RDSServerRegisterSpec spec);
 
         [OperationContract(Action = "urn:vdi/RDSServer_Update", ReplyAction = "*")]
@@ -1388,12 +1388,12 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/RegisteredPhysicalMachine_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         RegisteredPhysicalMachineInfo RegisteredPhysicalMachine_Get(ManagedObjectReference _this, MachineId id);
 
         [OperationContract(Action = "urn:vdi/RegisteredPhysicalMachine_Register", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         RegisteredPhysicalMachineRegisterResult RegisteredPhysicalMachine_Register(ManagedObjectReference _this, RegisteredPhysicalMachineRegisterSpec spec);
 
         [OperationContract(Action = "urn:vdi/RemoteApplication_EndApplication", ReplyAction = "*")]
@@ -1402,32 +1402,32 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/RemoteApplication_GetS4BPairingMode", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         string RemoteApplication_GetS4BPairingMode(ManagedObjectReference _this, SessionId id);
 
         [OperationContract(Action = "urn:vdi/RemoteAssistantTicket_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         RemoteAssistantTicketInfo RemoteAssistantTicket_Get(ManagedObjectReference _this, SessionId id);
 
         [OperationContract(Action = "urn:vdi/RemoteProcess_EndProcess", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         bool RemoteProcess_EndProcess(ManagedObjectReference _this, SessionId id, RemoteProcessBase process);
 
         [OperationContract(Action = "urn:vdi/ResourcePool_GetResourcePoolTree", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ResourcePoolInfo ResourcePool_GetResourcePoolTree(ManagedObjectReference _this, HostOrClusterId hostOrCluster);
 
         [OperationContract(Action = "urn:vdi/ResourceSettings_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ResourceSettingsInfo ResourceSettings_Get(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/Role_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         RoleId Role_Create(ManagedObjectReference _this, RoleBase @base);
 
         [OperationContract(Action = "urn:vdi/Role_Delete", ReplyAction = "*")]
@@ -1436,7 +1436,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Role_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         RoleInfo Role_Get(ManagedObjectReference _this, RoleId id);
 
         [OperationContract(Action = "urn:vdi/Role_List", ReplyAction = "*")]
@@ -1449,7 +1449,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/SAMLAuthenticatorHealth_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         SAMLAuthenticatorHealthInfo SAMLAuthenticatorHealth_Get(ManagedObjectReference _this, SAMLAuthenticatorId id);
 
         [OperationContract(Action = "urn:vdi/SAMLAuthenticatorHealth_List", ReplyAction = "*")]
@@ -1458,7 +1458,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/SAMLAuthenticator_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         SAMLAuthenticatorId SAMLAuthenticator_Create(ManagedObjectReference _this, SAMLAuthenticatorSpec spec);
 
         [OperationContract(Action = "urn:vdi/SAMLAuthenticator_Delete", ReplyAction = "*")]
@@ -1467,7 +1467,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/SAMLAuthenticator_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         SAMLAuthenticatorInfo SAMLAuthenticator_Get(ManagedObjectReference _this, SAMLAuthenticatorId id);
 
         [OperationContract(Action = "urn:vdi/SAMLAuthenticator_List", ReplyAction = "*")]
@@ -1480,7 +1480,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/SecondaryCredentials_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         SecondaryCredentialsId SecondaryCredentials_Create(ManagedObjectReference _this, SecondaryCredentialsSpec spec);
 
         [OperationContract(Action = "urn:vdi/SecondaryCredentials_Delete", ReplyAction = "*")]
@@ -1489,7 +1489,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/SecondaryCredentials_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         SecondaryCredentialsInfo SecondaryCredentials_Get(ManagedObjectReference _this, SecondaryCredentialsId id);
 
         [OperationContract(Action = "urn:vdi/SecondaryCredentials_List", ReplyAction = "*")]
@@ -1502,7 +1502,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/SecurityServerHealth_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         SecurityServerHealthInfo SecurityServerHealth_Get(ManagedObjectReference _this, SecurityServerId id);
 
         [OperationContract(Action = "urn:vdi/SecurityServerHealth_List", ReplyAction = "*")]
@@ -1511,7 +1511,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/SecurityServer_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         SecurityServerInfo SecurityServer_Get(ManagedObjectReference _this, SecurityServerId id);
 
         [OperationContract(Action = "urn:vdi/SecurityServer_List", ReplyAction = "*")]
@@ -1524,7 +1524,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/SessionStatistics_GetLocalSessionStatistics", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         LocalSessionStatistics SessionStatistics_GetLocalSessionStatistics(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/Session_Disconnect", ReplyAction = "*")]
@@ -1537,7 +1537,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Session_GetLocalSummaryView", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         SessionLocalSummaryView Session_GetLocalSummaryView(ManagedObjectReference _this, SessionId id);
 
         [OperationContract(Action = "urn:vdi/Session_Logoff", ReplyAction = "*")]
@@ -1582,7 +1582,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Site_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         SiteId Site_Create(ManagedObjectReference _this, SiteBase @base);
 
         [OperationContract(Action = "urn:vdi/Site_Delete", ReplyAction = "*")]
@@ -1591,7 +1591,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Site_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         SiteInfo Site_Get(ManagedObjectReference _this, SiteId id);
 
         [OperationContract(Action = "urn:vdi/Site_List", ReplyAction = "*")]
@@ -1604,12 +1604,12 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/SpaceReclamation_IsSupportedByServerDefinition", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         string SpaceReclamation_IsSupportedByServerDefinition(ManagedObjectReference _this, ServerDefinition serverDefinition);
 
         [OperationContract(Action = "urn:vdi/SpaceReclamation_IsSupportedByVirtualCenter", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         string SpaceReclamation_IsSupportedByVirtualCenter(ManagedObjectReference _this, VirtualCenterId virtualCenter);
 
         [OperationContract(Action = "urn:vdi/StorageAcceleratorHost_ListByServerDefinition", ReplyAction = "*")]
@@ -1622,17 +1622,17 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/StorageAccelerator_IsSupportedByServerDefinition", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         string StorageAccelerator_IsSupportedByServerDefinition(ManagedObjectReference _this, ServerDefinition serverDefinition);
 
         [OperationContract(Action = "urn:vdi/StorageAccelerator_IsSupportedByVirtualCenter", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         string StorageAccelerator_IsSupportedByVirtualCenter(ManagedObjectReference _this, VirtualCenterId virtualCenter);
 
         [OperationContract(Action = "urn:vdi/Syslog_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         SyslogInfo Syslog_Get(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/Syslog_Update", ReplyAction = "*")]
@@ -1645,12 +1645,12 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Task_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         TaskInfo Task_Get(ManagedObjectReference _this, TaskId id);
 
         [OperationContract(Action = "urn:vdi/URLRedirection_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         URLRedirectionId URLRedirection_Create(ManagedObjectReference _this, URLRedirectionSpec urlRedirectionSpec);
 
         [OperationContract(Action = "urn:vdi/URLRedirection_Delete", ReplyAction = "*")]
@@ -1659,7 +1659,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/URLRedirection_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         URLRedirectionInfo URLRedirection_Get(ManagedObjectReference _this, URLRedirectionId id);
 
         [OperationContract(Action = "urn:vdi/URLRedirection_List", ReplyAction = "*")]
@@ -1672,7 +1672,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/UnauthenticatedAccessUser_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         UserOrGroupId UnauthenticatedAccessUser_Create(ManagedObjectReference _this, UnauthenticatedAccessUserData userData);
 
         [OperationContract(Action = "urn:vdi/UnauthenticatedAccessUser_Delete", ReplyAction = "*")]
@@ -1681,12 +1681,12 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/UnauthenticatedAccessUser_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         UnauthenticatedAccessUserInfo UnauthenticatedAccessUser_Get(ManagedObjectReference _this, UserOrGroupId userId);
 
         [OperationContract(Action = "urn:vdi/UnauthenticatedAccessUser_IsUnauthenticatedAccessUser", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         bool UnauthenticatedAccessUser_IsUnauthenticatedAccessUser(ManagedObjectReference _this, UserOrGroupId userId);
 
         [OperationContract(Action = "urn:vdi/UnauthenticatedAccessUser_List", ReplyAction = "*")]
@@ -1695,12 +1695,12 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/UnauthenticatedAccessUser_Update", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         UserOrGroupId UnauthenticatedAccessUser_Update(ManagedObjectReference _this, UnauthenticatedAccessUserData userData);
 
         [OperationContract(Action = "urn:vdi/UsageStatistics_GetLicensingCounters", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         UsageStatisticsLicensingCountersInfo UsageStatistics_GetLicensingCounters(ManagedObjectReference _this);
 
         [OperationContract(Action = "urn:vdi/UsageStatistics_ResetHighestUsageCount", ReplyAction = "*")]
@@ -1713,7 +1713,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/UserEntitlement_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         UserEntitlementId UserEntitlement_Create(ManagedObjectReference _this, UserEntitlementBase @base);
 
         [OperationContract(Action = "urn:vdi/UserEntitlement_CreateUserEntitlements", ReplyAction = "*")]
@@ -1730,7 +1730,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/UserEntitlement_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         UserEntitlementInfo UserEntitlement_Get(ManagedObjectReference _this, UserEntitlementId id);
 
         [OperationContract(Action = "urn:vdi/UserEntitlement_GetInfos", ReplyAction = "*")]
@@ -1739,7 +1739,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/UserHomeSite_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         UserHomeSiteId UserHomeSite_Create(ManagedObjectReference _this, UserHomeSiteBase @base);
 
         [OperationContract(Action = "urn:vdi/UserHomeSite_CreateOrUpdate", ReplyAction = "*")]
@@ -1756,7 +1756,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/UserHomeSite_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         UserHomeSiteInfo UserHomeSite_Get(ManagedObjectReference _this, UserHomeSiteId id);
 
         [OperationContract(Action = "urn:vdi/UserHomeSite_GetInfos", ReplyAction = "*")]
@@ -1781,22 +1781,22 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/Validator_validateName", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ValidationResponse Validator_validateName(ManagedObjectReference _this, ValidationSpec spec);
 
         [OperationContract(Action = "urn:vdi/ViewClient_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ViewClientInfo ViewClient_Get(ManagedObjectReference _this, SessionId id);
 
         [OperationContract(Action = "urn:vdi/ViewComposerDomainAdministrator_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ViewComposerDomainAdministratorId ViewComposerDomainAdministrator_Create(ManagedObjectReference _this, ViewComposerDomainAdministratorSpec spec);
 
         [OperationContract(Action = "urn:vdi/ViewComposerDomainAdministrator_CreateByServerDefinition", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ViewComposerDomainAdministratorId ViewComposerDomainAdministrator_CreateByServerDefinition(ManagedObjectReference _this, ServerDefinition serverDefinition, ViewComposerDomainAdministratorBase @base);
 
         [OperationContract(Action = "urn:vdi/ViewComposerDomainAdministrator_Delete", ReplyAction = "*")]
@@ -1809,7 +1809,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/ViewComposerDomainAdministrator_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ViewComposerDomainAdministratorInfo ViewComposerDomainAdministrator_Get(ManagedObjectReference _this, ViewComposerDomainAdministratorId id);
 
         [OperationContract(Action = "urn:vdi/ViewComposerDomainAdministrator_List", ReplyAction = "*")]
@@ -1834,7 +1834,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/ViewComposerHealth_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         ViewComposerHealthInfo ViewComposerHealth_Get(ManagedObjectReference _this, VirtualCenterId id);
 
         [OperationContract(Action = "urn:vdi/ViewComposerHealth_List", ReplyAction = "*")]
@@ -1843,7 +1843,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/VirtualCenterHealth_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         VirtualCenterHealthInfo VirtualCenterHealth_Get(ManagedObjectReference _this, VirtualCenterId id);
 
         [OperationContract(Action = "urn:vdi/VirtualCenterHealth_List", ReplyAction = "*")]
@@ -1852,7 +1852,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/VirtualCenterStatistics_getSummaryStatistics", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         VirtualCenterSummaryStatistics VirtualCenterStatistics_getSummaryStatistics(ManagedObjectReference _this, VirtualCenterId id);
 
         [OperationContract(Action = "urn:vdi/VirtualCenterStatistics_listSummaryStatistics", ReplyAction = "*")]
@@ -1861,7 +1861,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/VirtualCenter_Create", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         VirtualCenterId VirtualCenter_Create(ManagedObjectReference _this, VirtualCenterSpec spec);
 
         [OperationContract(Action = "urn:vdi/VirtualCenter_Delete", ReplyAction = "*")]
@@ -1870,7 +1870,7 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/VirtualCenter_Get", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         VirtualCenterInfo VirtualCenter_Get(ManagedObjectReference _this, VirtualCenterId id);
 
         [OperationContract(Action = "urn:vdi/VirtualCenter_List", ReplyAction = "*")]
@@ -1899,32 +1899,32 @@ namespace HorizonViewAccessor.ViewApiService
 
         [OperationContract(Action = "urn:vdi/VirtualSAN_GetVsanDatastoreCostForFullClone", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         VsanDatastoreCost VirtualSAN_GetVsanDatastoreCostForFullClone(ManagedObjectReference _this, VirtualCenterId virtualCenter, bool isPersistent);
 
         [OperationContract(Action = "urn:vdi/VirtualSAN_GetVsanDatastoreCostForInstantClone", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         VsanDatastoreCost VirtualSAN_GetVsanDatastoreCostForInstantClone(ManagedObjectReference _this, VirtualCenterId virtualCenter, bool isPersistent);
 
         [OperationContract(Action = "urn:vdi/VirtualSAN_GetVsanDatastoreCostForLinkedClone", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         VsanDatastoreCost VirtualSAN_GetVsanDatastoreCostForLinkedClone(ManagedObjectReference _this, VirtualCenterId virtualCenter, bool isPersistent);
 
         [OperationContract(Action = "urn:vdi/VirtualSAN_IsSupportedByHostOrCluster", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         string VirtualSAN_IsSupportedByHostOrCluster(ManagedObjectReference _this, HostOrClusterId hostOrCluster);
 
         [OperationContract(Action = "urn:vdi/VirtualSAN_IsSupportedByVirtualCenter", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         string VirtualSAN_IsSupportedByVirtualCenter(ManagedObjectReference _this, VirtualCenterId virtualCenter);
 
         [OperationContract(Action = "urn:vdi/VmFolder_GetVmFolderTree", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
-        [return: XmlElement("returnval")]
+        [return: XmlElement("returnval"), MessageParameter(Name = "returnval")]
         VmFolderInfo VmFolder_GetVmFolderTree(ManagedObjectReference _this, DatacenterId datacenter);
 
         [OperationContract(Action = "urn:vdi/VmTemplate_List", ReplyAction = "*")]
