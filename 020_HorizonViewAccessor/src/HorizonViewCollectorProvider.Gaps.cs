@@ -39,7 +39,7 @@ namespace HorizonViewAccessor
                     if (!string.IsNullOrEmpty(server))
                         servers.Add(server);
                 }
-                result.Add(new HorizonPodData { Id = pod.id?.id, Name = pod.displayName, ConnectionServers = servers });
+                result.Add(new HorizonPodData { Id = pod.id.id, Name = pod.displayName, ConnectionServers = servers });
             }
             return result;
         }
@@ -99,8 +99,7 @@ namespace HorizonViewAccessor
         /// </summary>
         private void SetProperties(ApplicationInfo appInfo, HorizonApplication hzApp)
         {
-            if (appInfo?.executionData?.farm != null && c94f6148d2e9657f05ebf3a4d6c471428 != null &&
-                c94f6148d2e9657f05ebf3a4d6c471428.TryGetValue(appInfo.executionData.farm.id, out var hzFarm))
+            if (appInfo?.executionData?.farm != null && c94f6148d2e9657f05ebf3a4d6c471428.TryGetValue(appInfo.executionData.farm.id, out var hzFarm))
             {
                 hzApp.FarmId = hzFarm.Id;
                 hzApp.FarmName = hzFarm.Name;
@@ -118,10 +117,8 @@ namespace HorizonViewAccessor
         {
             try
             {
-                var detail = ex.GetType().GetProperty("Detail")?.GetValue(ex, null);
-                var missing = detail?.GetType().GetProperty("id")?.GetValue(detail, null) as MachineId;
-                if (missing == null)
-                    return;
+                var detail = ex.GetType().GetProperty("Detail").GetValue(ex, null);
+                var missing = detail.GetType().GetProperty("id").GetValue(detail, null) as MachineId;
                 cdd5e4fddc09f1d4348e2628cdcacd96f.Debug("GetMachineInfoRERlease - removed id " + missing.id);
                 GetMachineInfos(ids.Where(id => id.id != missing.id).ToArray());
             }
@@ -130,7 +127,8 @@ namespace HorizonViewAccessor
                 cdd5e4fddc09f1d4348e2628cdcacd96f.Warn("Failed to get the not found id", ex1);
             }
         }
-            /// <summary>
+
+        /// <summary>
         /// One machine record from the name view, its pod, its assigned user and its machine info
         /// (either may be null). The machine guid is left unset: the other version of this
         /// builder derives it through an id decryptor that stands nowhere here.
@@ -179,7 +177,7 @@ namespace HorizonViewAccessor
         /// </summary>
         private string GetAgentFromId(string rdsServerId)
         {
-            if (string.IsNullOrEmpty(rdsServerId) || c7c9f68fc9670e2b3cc0c1d37c719058d == null)
+            if (string.IsNullOrEmpty(rdsServerId))
                 return null;
             return c7c9f68fc9670e2b3cc0c1d37c719058d.TryGetValue(rdsServerId, out var server) ? server.Id : null;
         }

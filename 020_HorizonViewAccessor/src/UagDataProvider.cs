@@ -26,7 +26,7 @@ namespace HorizonViewAccessor
         /// </summary>
         public Task<IReadOnlyCollection<HorizonUag>> GetUagsAsync(CancellationToken cancellationToken)
         {
-            var gateways = (_settings?.Gateways ?? Array.Empty<GatewaySettings>())
+            var gateways = (_settings.Gateways ?? Array.Empty<GatewaySettings>())
                 .Select(g => new HorizonUag { Id = g.Id, Name = g.Name, Address = g.Address }).ToList();
             return Task.FromResult((IReadOnlyCollection<HorizonUag>)gateways);
         }
