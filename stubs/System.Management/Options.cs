@@ -7,11 +7,8 @@ namespace System.Management
 {
     public enum ManagementStatus
     {
-        NoError = 0,
-        Failed = -2147217407,
         NotFound = -2147217406,
         AccessDenied = -2147217405,
-        InvalidParameter = -2147217400,
         InvalidNamespace = -2147217394,
         InvalidClass = -2147217392,
         InitializationFailure = -2147217388,

@@ -149,7 +149,7 @@ namespace System.Management
         private static readonly Regex SelectStatement = new Regex(@"^\s*select\s+(?<props>.+?)\s+from\s+(?<class>\w+)(\s+where\s+(?<where>.+?))?\s*$",
             RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
-        /// <summary>Runs a WQL SELECT: property list or *, one class, and a WHERE of comparisons joined by AND, OR, NOT and parentheses.</summary>
+        /// <summary>Runs a WQL SELECT: property list or *, one class, and a WHERE of equalities joined by AND, OR and parentheses.</summary>
         public List<ManagementObject> Select(string wmiNamespace, string wql)
         {
             GetNamespace(wmiNamespace);
@@ -171,7 +171,7 @@ namespace System.Management
 
         private class WhereParser
         {
-            private static readonly Regex Token = new Regex(@"\s*(?:(?<s>'(?:\\.|[^'\\])*'|""(?:\\.|[^""\\])*"")|(?<n>-?\d+(?:\.\d+)?)|(?<o><=|>=|<>|!=|=|<|>|\(|\))|(?<w>[A-Za-z_][A-Za-z0-9_]*))");
+            private static readonly Regex Token = new Regex(@"\s*(?:(?<s>'(?:\\.|[^'\\])*'|""(?:\\.|[^""\\])*"")|(?<n>-?\d+(?:\.\d+)?)|(?<o>=|\(|\))|(?<w>[A-Za-z_][A-Za-z0-9_]*))");
             private readonly List<Match> tokens = new List<Match>();
             private int position;
 
@@ -231,11 +231,6 @@ namespace System.Management
 
             private Func<Dictionary<string, object>, bool> ParseTerm()
             {
-                if (Accept("not"))
-                {
-                    var inner = ParseTerm();
-                    return i => !inner(i);
-                }
                 if (Accept("("))
                 {
                     var inner = ParseOr();
@@ -246,7 +241,7 @@ namespace System.Management
                 var property = Next();
                 var op = Next();
                 var literal = Next();
-                if (!property.Groups["w"].Success || !op.Groups["o"].Success)
+                if (!property.Groups["w"].Success || op.Value.Trim() != "=")
                     throw new ManagementException(ManagementStatus.InvalidQuery, "Invalid query");
                 object value;
                 if (literal.Groups["s"].Success)
@@ -256,43 +251,21 @@ namespace System.Management
                 }
                 else if (literal.Groups["n"].Success)
                     value = decimal.Parse(literal.Groups["n"].Value, CultureInfo.InvariantCulture);
-                else if (string.Equals(literal.Value.Trim(), "null", StringComparison.OrdinalIgnoreCase))
-                    value = null;
                 else if (bool.TryParse(literal.Value.Trim(), out var b))
                     value = b;
                 else
                     throw new ManagementException(ManagementStatus.InvalidQuery, "Invalid query");
                 var name = property.Value.Trim();
-                var comparison = op.Value.Trim();
-                return i => Compare(i.TryGetValue(name, out var v) ? v : null, value, comparison);
+                return i => Equal(i.TryGetValue(name, out var v) ? v : null, value);
             }
 
-            private static bool Compare(object property, object literal, string op)
+            private static bool Equal(object property, object literal)
             {
-                if (literal == null || property == null)
-                    return (op == "=") == (property == literal);
-                int order;
                 if (property is bool b)
-                {
-                    if (!bool.TryParse(literal.ToString(), out var l))
-                        return false;
-                    order = b.CompareTo(l);
-                }
-                else if (property is IConvertible && !(property is string) && decimal.TryParse(System.Convert.ToString(literal, CultureInfo.InvariantCulture), NumberStyles.Any, CultureInfo.InvariantCulture, out var n))
-                    order = System.Convert.ToDecimal(property, CultureInfo.InvariantCulture).CompareTo(n);
-                else if (property is string s)
-                    order = string.Compare(s, System.Convert.ToString(literal, CultureInfo.InvariantCulture), StringComparison.OrdinalIgnoreCase);
-                else
-                    return false;
-                switch (op)
-                {
-                    case "=": return order == 0;
-                    case "<>": case "!=": return order != 0;
-                    case "<": return order < 0;
-                    case ">": return order > 0;
-                    case "<=": return order <= 0;
-                    default: return order >= 0;
-                }
+                    return bool.TryParse(literal.ToString(), out var l) && b == l;
+                if (property is IConvertible && !(property is string) && decimal.TryParse(System.Convert.ToString(literal, CultureInfo.InvariantCulture), NumberStyles.Any, CultureInfo.InvariantCulture, out var n))
+                    return System.Convert.ToDecimal(property, CultureInfo.InvariantCulture) == n;
+                return property is string s && string.Equals(s, System.Convert.ToString(literal, CultureInfo.InvariantCulture), StringComparison.OrdinalIgnoreCase);
             }
         }
 
