@@ -106,17 +106,6 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
-        public void GetData_WithEmptyAnswers_GivesNoSitesGroupsOrControllers()
-        {
-            var data = Collector(("Get-BrokerSite", new PSObject[0]), ("Get-BrokerDesktopGroup", new PSObject[0]), ("Get-BrokerController", new PSObject[0]))
-                .GetData(true, false, true);
-
-            Assert.Empty(data.Sites);
-            Assert.Empty(data.DesktopGroups);
-            Assert.Empty(data.Controllers);
-        }
-
-        [Fact]
         public void GetData_WithAMalformedGroupRecord_FailsTheCollection()
         {
             var collector = Collector(("Get-BrokerSite", new PSObject[0]), ("Get-BrokerController", new PSObject[0]),

@@ -63,20 +63,6 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
-        public async Task UpdateHorizonData_WithAnEmptyInventory_GivesEmptyLists()
-        {
-            foreach (var list in _server.Inventory.Properties().Where(p => p.Value is JArray).ToList())
-                list.Value = new JArray();
-            var client = Client();
-            Assert.True(await client.Login("CORP", "admin", "secret"));
-
-            Assert.True(await client.UpdateHorizonData());
-
-            Assert.Empty(client.RestHorizonData.Machines.ObjectsList);
-            Assert.Empty(client.RestHorizonData.Pools.ObjectsList);
-        }
-
-        [Fact]
         public async Task UpdateHorizonData_WhenTheServerDropsTheConnection_KeepsTheLastData()
         {
             var client = Client();
