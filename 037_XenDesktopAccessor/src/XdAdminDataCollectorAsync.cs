@@ -2464,8 +2464,7 @@ namespace XenDesktopAccessor
                 {
                     // These per-call credentials are used instead of the collector's own, which
                     // are left unchanged.
-                    // The context records a failed command on a data unit; a bool passed by value
-                    // could not carry the outcome back.
+                    // The context records a failed command on the data unit.
                     var outcome = new XdAdminDataUnit();
                     var client = new XDAdminExecutionContext(commandText, creds, _RunspacePool, outcome, runPSCommandsSync);
 
