@@ -63,15 +63,7 @@ namespace HorizonViewAccessor
                 (string.IsNullOrEmpty(error) ? "" : " error=" + error) + details);
         }
 
-        private static bool ErrorContains(Exception ex, string text)
-        {
-            for (var e = ex; e != null; e = e.InnerException)
-            {
-                if (e.Message != null && e.Message.Contains(text))
-                    return true;
-            }
-            return false;
-        }
+        private static bool ErrorContains(Exception ex, string text) => CalnoRix.General.sxDebug.GetRecursiveException(ex).Contains(text);
 
         /// <summary>
         /// The server no longer knows the session: the time of the last login is cleared.
