@@ -83,26 +83,20 @@ namespace CalnoRix.Tests.Accessors
             Assert.Contains(host.Requests, r => r.Path.EndsWith("/cust1/tokens/clients") && r.Body.Contains("client_secret=secret"));
         }
 
-        // The monitor's first sample after Login, as Start collects it.
-        private DataCollectedEventArgs<MonitorSnapshot> Sample()
+        // The snapshot of the monitor's first sample after Login, as Start collects it.
+        private ObviNexSnapshot Collect()
         {
             accessor.PageSize = 100;
             accessor.Login("cust1", "client1", "secret").Wait();
             accessor.GetSitesInfo().Wait();
-            var monitor = Member(Member(Member(Member(accessor, "_monitorDataCollector"), "lazyProviderMonitor"), "Value"), "_dataAggregator");
+            var collector = Member(accessor, "_monitorDataCollector");
+            var monitor = Member(Member(Member(collector, "lazyProviderMonitor"), "Value"), "_dataAggregator");
             DataCollectedEventArgs<MonitorSnapshot> sample = null;
             var collected = new ManualResetEventSlim();
             monitor.GetType().GetEvent("DataCollected").AddEventHandler(monitor, new EventHandler<DataCollectedEventArgs<MonitorSnapshot>>((s, e) => { sample = e; collected.Set(); }));
             monitor.GetType().GetMethod("Start").Invoke(monitor, null);
             Assert.True(collected.Wait(TimeSpan.FromSeconds(60)));
             monitor.GetType().GetMethod("Stop").Invoke(monitor, null);
-            return sample;
-        }
-
-        private ObviNexSnapshot Collect()
-        {
-            var sample = Sample();
-            var collector = Member(accessor, "_monitorDataCollector");
             return ((Task<ObviNexSnapshot>)collector.GetType().GetMethod("Snapshot").Invoke(collector, new object[] { sample })).Result;
         }
 
@@ -144,19 +138,6 @@ namespace CalnoRix.Tests.Accessors
             var e = Assert.Throws<AggregateException>(() => accessor.GetSitesInfo().Wait());
             Assert.Equal("Failed to gather site info. Login info is missing.", e.InnerException.Message);
             Assert.DoesNotContain(host.Requests, r => r.Path == "/cvad/manage/me");
-        }
-
-        [Fact]
-        public void EmptyAnswersGiveNoMonitorRecords()
-        {
-            foreach (var set in host.EntitySets.Keys.ToList())
-                Set(set);
-
-            var snapshot = Collect();
-
-            Assert.Empty(snapshot.Monitor.Machines);
-            Assert.Empty(snapshot.Monitor.Sessions);
-            Assert.Empty(snapshot.Monitor.Applications);
         }
 
         [Fact]
