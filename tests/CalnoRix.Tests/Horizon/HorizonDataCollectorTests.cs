@@ -78,7 +78,8 @@ namespace CalnoRix.Tests.Horizon
         {
             var collector = Collector();
             SampleEventArgs sample = null;
-            collector.DataSampled += e => sample = e;
+            // The first sample: a timer tick before Stop (a slow run) samples again, with the changes only.
+            collector.DataSampled += e => sample = sample ?? e;
 
             Assert.True(await collector.Start());
             await collector.Stop();
