@@ -286,7 +286,7 @@ namespace LinuxAccessor
                 // Per the script's exit codes listed above, values below 80 (other than 0 and 66)
                 // lead to a per-package retry that records which packages failed. Codes 80 and
                 // above are reported as they are.
-                if (installResult < 80) // there was at least one package we tried to install but failed. trying different method
+                if (installResult != 0 && installResult != 66 && installResult < 80) // there was at least one package we tried to install but failed. trying different method
                 {
                     HandleErrors(sshClient, password, CalculatePackageList(sshClient), out errorMassage, out numOfFailedPack);
                     // The per-package message wins when one exists. Otherwise the overall script

@@ -134,8 +134,7 @@ namespace CalnoRix.Tests.Accessors
                 Assert.Equal(("", 0), (message, failed));
                 using (var script = typeof(LinuxCollectorProvider).Assembly.GetManifestResourceStream("LinuxAccessor.cu_deploy.sh"))
                     Assert.Equal(new StreamReader(script).ReadToEnd(), Encoding.UTF8.GetString(host.Files["/tmp/cu_deploy.sh"]));
-                Assert.Equal(new[] { "which scp", "chmod 755 /tmp/cu_deploy.sh", "/tmp/cu_deploy.sh -p 'secret' -c repo" }, asked.Take(3));
-                Assert.Equal("rm /tmp/cu_deploy.sh", asked.Last());
+                Assert.Equal(new[] { "which scp", "chmod 755 /tmp/cu_deploy.sh", "/tmp/cu_deploy.sh -p 'secret' -c repo", "rm /tmp/cu_deploy.sh" }, asked);
             }
         }
 
