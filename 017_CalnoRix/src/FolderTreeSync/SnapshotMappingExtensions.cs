@@ -201,11 +201,11 @@ namespace FolderTreeSync
             }
             else if (data.Int16Update != null)
             {
-                return new Int16Update { InnerValue = data.Int16Update.InnerValue };
+                return new Int16Update { InnerValue = (short)data.Int16Update.InnerValue };
             }
             else if (data.UInt16Update != null)
             {
-                return new UInt16Update { InnerValue = data.UInt16Update.InnerValue };
+                return new UInt16Update { InnerValue = (ushort)data.UInt16Update.InnerValue };
             }
             else if (data.DefaultUpdate != null)
             {
@@ -298,12 +298,12 @@ namespace FolderTreeSync
         }
 
         /// <summary>
-        /// The NotValidEventLogEntryType member maps to null; every other value is cast by its
+        /// The Na (not available) member maps to null; every other value is cast by its
         /// number, so both enums must keep matching numeric values.
         /// </summary>
         private static paEventLogEntryType? ToEventLogEntryType(this PRINENOR.Package.paEventLogEntryType data)
         {
-            if (data == PRINENOR.Package.paEventLogEntryType.NotValidEventLogEntryType)
+            if (data == PRINENOR.Package.paEventLogEntryType.Na)
             {
                 return default(paEventLogEntryType?);
             }

@@ -7,7 +7,7 @@ namespace CalnoRix.ZalriVio.Miscellaneous
     /// of processors of its machine (so the mask can be shown and checked against it).
     /// </summary>
     [Serializable]
-    public class ProcessAffinityClass
+    public struct ProcessAffinityClass
     {
         private ulong _affinity;
         private int _processorsCount;

@@ -10,12 +10,12 @@ namespace CalnoRix.ZalriVio.Schema.Properties
     {
         [DataMember]
         [ProtoMember(1)]
-        public ProcessAffinityClass InnerValue { get; set; }
+        public ProcessAffinityClass? InnerValue { get; set; }
 
         public override object Value
         {
             get { return InnerValue; }
-            set { InnerValue = (ProcessAffinityClass)value; }
+            set { InnerValue = (ProcessAffinityClass?)value; }
         }
     }
 }
