@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using CalnoRix.Configuration.Communicaton;
+using CalnoRix.Configuration.Communicaton.Models;
+using CalnoRix.ZalriVio.Client.Interfaces;
 
 namespace CalnoRix.Configuration
 {
@@ -172,6 +174,167 @@ namespace CalnoRix.Configuration
 				return false;
 			}
 			return string.Compare(request.StoreId, StoreId, true) != 0;
+		}
+
+		/// <summary>
+		/// The instance takes the revision the store reports (0 carries none).
+		/// </summary>
+		private void VerifyRevision(int revision)
+		{
+			UpdateLocalRevision(revision);
+		}
+
+		private void VerifyRevision(ConfigurationVersionDescriptor version)
+		{
+			VerifyRevision(version.Revision);
+		}
+
+		/// <summary>
+		/// The store was just reached, so the sync loop's next run is put a full interval away, as
+		/// a new interval puts it.
+		/// </summary>
+		private void UpdateKeepAlive()
+		{
+			lock (SyncRoot)
+			{
+				if (_syncLoopJob != null)
+				{
+					_syncLoopJob.StartIn(TimeSpan.FromMilliseconds(_syncLoopInterval)).RepeatExecution(TimeSpan.FromMilliseconds(_syncLoopInterval));
+				}
+			}
+		}
+
+		/// <summary>
+		/// The adapter takes the version of the store's latest copy.
+		/// </summary>
+		private void syncChanged(ConfigurationLatestVersionResponse latest)
+		{
+			if (latest.ConfigurationObject != null)
+			{
+				UpdateVersionDescriptor(latest.ConfigurationObject);
+			}
+		}
+
+		/// <summary>
+		/// A commit changes the instance, so the cache no longer matches it (SaveCache writes only
+		/// then).
+		/// </summary>
+		private void ReferenceInstance()
+		{
+			_isDirty = true;
+		}
+
+		/// <summary>
+		/// An unloaded configuration keeps no pending operations, as a load starts without them.
+		/// </summary>
+		private void EndUnload()
+		{
+			ResetOperations();
+		}
+
+		/// <summary>
+		/// Asks the listeners before a check-in is sent; true unless one cancels.
+		/// </summary>
+		private bool FireConfigurationAuditingRequest(ConfigurationCheckInRequest request)
+		{
+			CommitingChangesEventArgs args = new CommitingChangesEventArgs(request, null);
+			CommitingChanges?.Invoke(this, args);
+			return !args.Cancel;
+		}
+
+		/// <summary>
+		/// Reports the sent updates the store committed, unless the listeners refused the check-in.
+		/// </summary>
+		private void FireCommitedConfigurationEvents(ConfigurationCheckInRequest request, ConfigurationCheckInResponse response, bool canApply)
+		{
+			if (canApply)
+			{
+				FireResponseUpdates(response, UpdateSource.Response);
+			}
+		}
+
+		/// <summary>
+		/// Reports the updates other clients made that came back with a check-in.
+		/// </summary>
+		private void FireExternalUpdateEvents(ConfigurationCheckInResponse response)
+		{
+			FireResponseUpdates(response, UpdateSource.ExternalUpdate);
+		}
+
+		private void FireResponseUpdates(ConfigurationCheckInResponse response, UpdateSource source)
+		{
+			ElementsUpdateCollection updates = new ElementsUpdateCollection();
+			foreach (ConfigurationElementUpdate update in response.ElementUpdates ?? new ElementsUpdateCollection())
+			{
+				if (update.UpdateSource == source && (source != UpdateSource.Response || update.Status == UpdateStatus.Success))
+				{
+					updates.Add(update);
+				}
+			}
+			if (updates.Count > 0)
+			{
+				OnUpdateStatusChange(updates);
+			}
+		}
+
+		private bool InstanceNull(ConfigurationVersionDescriptor version)
+		{
+			return _instance == null;
+		}
+
+		/// <summary>
+		/// When the application has no configuration yet, the listeners hear that an instance is
+		/// about to be created from the given one.
+		/// </summary>
+		private void FillCreateEventArgs(ConfigurationVersionDescriptor version, ConfigurationVersionDescriptor configuration, bool isConfigurationNull)
+		{
+			if (!isConfigurationNull)
+			{
+				return;
+			}
+			CreateInstanceEventArgs<T> args = new CreateInstanceEventArgs<T>
+			{
+				InstanceName = (version ?? configuration).InstanceName,
+				ConfigurationObject = configuration as ConfigurationBaseObject
+			};
+			CreatingInstance?.Invoke(this, args);
+		}
+
+		/// <summary>
+		/// The updates were applied to the instance through the map; the local copy takes their
+		/// version.
+		/// </summary>
+		private void CreateLocalInstance(ConfigurationUpdate updates)
+		{
+			UpdateVersionDescriptor(updates);
+		}
+
+		/// <summary>
+		/// The first upgraded revision: every model is set to upgrade.
+		/// </summary>
+		private void ConfigureEnvironmentInUpgradeMode()
+		{
+			foreach (IGeneralConfigurationController controller in _allControllers)
+			{
+				controller.SetUpgrade();
+			}
+		}
+
+		/// <summary>
+		/// Revisions still waiting for confirmation belong to the replaced store.
+		/// </summary>
+		private void OnServerStoreIdChange()
+		{
+			ResetRevisionQueue();
+		}
+
+		/// <summary>
+		/// Takes over the loaded object's own values that the version descriptor does not carry.
+		/// </summary>
+		private void SetProperty(object owner, ConfigurationBaseObject configuration, bool loading)
+		{
+			ValidationString = configuration.ValidationString;
+			LastSecuredConnection = configuration.LastSecuredConnection;
 		}
 	}
 }

@@ -159,6 +159,22 @@ namespace CalnoRix.Configuration
         internal void SetInstance(object dataObject, Type type) => TryToSetTypeNameFromType(dataObject, type);
 
         internal void RemoveChild(ConfigurationElement child) => Children?.Remove(child.Name);
+
+        /// <summary>
+        /// An element read back from a cache never ran its constructor: it and everything below it
+        /// get an empty child collection where they have none.
+        /// </summary>
+        public void Reinitialize()
+        {
+            if (_children == null)
+            {
+                _children = new ConfigurationElementCollection<ConfigurationElement>();
+            }
+            foreach (ConfigurationElement child in _children.Values)
+            {
+                child.Reinitialize();
+            }
+        }
         
 
         /// <summary>

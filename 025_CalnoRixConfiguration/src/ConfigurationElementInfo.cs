@@ -157,6 +157,149 @@ namespace CalnoRix.Configuration
             return changes;
         }
 
+        #region Updates
+
+        /// <summary>
+        /// Removes the element an update deletes: its object leaves the parent's object and the
+        /// element, with everything below it, leaves the map.
+        /// </summary>
+        public ConfigurationElementUpdateEventArgs Delete(ConfigurationElementUpdate update)
+        {
+            var result = new ConfigurationElementUpdateEventArgs(this, UpdateRequestType.Remove, false) { UpdateSource = update.UpdateSource, Status = update.Status };
+            PutInParent(true);
+            Map?.ReleaseElement(this);
+            return result;
+        }
+
+        /// <summary>
+        /// Puts the mapped state back on the objects after the store refused a change: an attribute
+        /// takes its mapped value again, an element goes back into its parent's object, and so on
+        /// below it.
+        /// </summary>
+        public void RestoreChanges()
+        {
+            PutInParent(false);
+            if (!IsAttribute)
+            {
+                foreach (ConfigurationElementInfo child in GetChildren())
+                {
+                    child.RestoreChanges();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Applies an added or updated element to the objects and the map. This entry is the
+        /// element itself or, when the map does not hold it yet, its parent. An attribute takes the
+        /// new value; an element is built again from the update in place of the old one, and the
+        /// map takes its entries. The element takes the version of the map the update came from
+        /// (0 keeps its own).
+        /// </summary>
+        public ConfigurationElementUpdateEventArgs AddOrUpdate(ConfigurationElementUpdate update, long version, UpdatesInstanceCreator creator)
+        {
+            if (update.Element == null)
+            {
+                return null;
+            }
+            bool isSelf = string.Equals(Path, update.ElementPath, StringComparison.OrdinalIgnoreCase);
+            object oldValue = isSelf ? Instance : null;
+            ConfigurationElementInfo info = this;
+            if (isSelf && IsAttribute)
+            {
+                Element.SyncFromStorage(update.Element);
+                Instance = update.Element.Data;
+                PutInParent(false);
+            }
+            else
+            {
+                ConfigurationElementInfo parent = isSelf ? ParentElement : this;
+                ConfigurationMap map = Map;
+                if (parent == null || map == null)
+                {
+                    return null;
+                }
+                if (isSelf)
+                {
+                    PutInParent(true);
+                    map.ReleaseElement(this);
+                }
+                if (parent.IsCollection)
+                {
+                    info = creator.CreateChildInstance(parent, null, update.Element);
+                    info?.PutInParent(false);
+                }
+                else if (!creator.TryCreateChildInstance(parent, update.Element, out info, out oldValue))
+                {
+                    return null;
+                }
+                if (info == null)
+                {
+                    return null;
+                }
+                AddToMap(map, info);
+                if (parent.Element?.Children != null)
+                {
+                    parent.Element.RemoveChild(update.Element);
+                    parent.Element.Children.Add(update.Element);
+                }
+            }
+            if (version > 0)
+            {
+                update.Element.Version = version;
+            }
+            return new ConfigurationElementUpdateEventArgs(info, isSelf ? UpdateRequestType.Update : UpdateRequestType.Add, false)
+            {
+                UpdateSource = update.UpdateSource,
+                Status = update.Status,
+                OldValue = oldValue
+            };
+        }
+
+        private static void AddToMap(ConfigurationMap map, ConfigurationElementInfo info)
+        {
+            map.AddElement(info);
+            foreach (ConfigurationElementInfo child in info.GetChildren())
+            {
+                AddToMap(map, child);
+            }
+        }
+
+        /// <summary>
+        /// Sets (or with remove clears) this entry's object on its parent's object: a collection
+        /// item in the collection, any other through the property of the element's name.
+        /// </summary>
+        private void PutInParent(bool remove)
+        {
+            object owner = ParentElement?.Instance;
+            if (owner == null || Element == null)
+            {
+                return;
+            }
+            if (IsCollectionItem && !IsAttribute)
+            {
+                if (Instance == null)
+                {
+                    return;
+                }
+                if (remove)
+                {
+                    ConfigManager.RemoveFromCollection(owner, Instance);
+                }
+                else if (!ConfigManager.IsCollectionContainsItem(owner, Instance))
+                {
+                    ConfigManager.AddToCollection(owner, Instance);
+                }
+                return;
+            }
+            IPropertyAccessor property = ModelSerializer.GetTypeAccessor(owner.GetType())?.GetProperty(Element.Name);
+            if (property != null && (!remove || !property.GetPropertyType().IsValueType))
+            {
+                property.SetPropertyValue(owner, remove ? null : Instance);
+            }
+        }
+
+        #endregion
+
         #region Restrictions
 
         public bool HasRestrictions => _restrictions.Count > 0;

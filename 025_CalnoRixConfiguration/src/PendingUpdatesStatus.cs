@@ -52,6 +52,12 @@ using CalnoRix.Configuration.Security;
         }
 
         /// <summary>
+        /// Set by the store when it holds no configuration for the instance yet.
+        /// </summary>
+        [DataMember]
+        public bool IsConfigurationNull { get; set; }
+
+        /// <summary>
         /// Set by the client when the store it asked about is not the one it knew.
         /// </summary>
         public bool StoreChanged { get; set; }
