@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using CalnoRix.Configuration;
 using CalnoRix.Configuration.Communicaton.Models;
 using CalnoRix.ZalriVio.Client.Interfaces;
@@ -8,8 +9,8 @@ using Xunit;
 
 namespace CalnoRix.Tests.Configuration
 {
-    // The adapter's commit of model changes.
-    public class ConfigurationAdapterCommitTests
+    // The adapter's commit of model changes, and store updates applied to a configuration object.
+    public class ConfigurationAdapterTests
     {
         [Fact]
         public void ACommitDropsTheClientTemplatesModelsChangesAndTakesTheOthers()
@@ -26,8 +27,37 @@ namespace CalnoRix.Tests.Configuration
             Assert.Equal("computers", Assert.Single(computers.Written).Version.ModelName);
         }
 
+        [Fact]
+        public void UpdatesBetweenTwoCopiesBringAThirdUpToTheNewer()
+        {
+            var changes = ConfigurationAdapter<Settings>.GetElementUpdates(Make(2, "a", "c"), Make(1, "a"));
+            var target = Make(1, "a");
+
+            ConfigurationAdapter<Settings>.ApplyChanges(target, changes);
+
+            Assert.Equal(2, target.Port);
+            Assert.Equal(new[] { "a", "c" }, target.Items.Keys.OrderBy(k => k));
+        }
+
+        private static Settings Make(int port, params string[] items)
+        {
+            var settings = new Settings { Port = port };
+            foreach (var name in items) settings.Items.Add(new Item { Name = name });
+            return settings;
+        }
+
         [ConfigurationRoot("Tests", Name = "Settings")]
-        public class Settings { }
+        public class Settings
+        {
+            [ConfigAttribute] public int Port { get; set; }
+            [ConfigElement(IsCollection = true)] public KeyedConfigurationCollection<Item> Items { get; set; } = new KeyedConfigurationCollection<Item>();
+        }
+
+        public class Item : IKeyedItem
+        {
+            [ConfigAttribute] public string Name { get; set; }
+            public string GetKey() => Name;
+        }
 
         private static ModelChanges Changes(string model) => new ModelChanges { Version = new ModelVersion { ModelName = model } };
 
