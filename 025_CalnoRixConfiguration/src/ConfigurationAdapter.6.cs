@@ -654,7 +654,7 @@ namespace CalnoRix.Configuration
 
          // After the upgrade call, the server copy is fetched again to confirm that the revision
          // actually moved.
-         ValidateChange(changeRequest, true);
+         QueryAsyncProgress(changeRequest, true);
 
          currentCopy = GetLatestVersion(request, completeCopy).ConfigurationObject;
          // An unchanged revision means the upgrade did not take effect. The failure event is

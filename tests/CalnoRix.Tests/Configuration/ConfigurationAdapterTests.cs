@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using CalnoRix.Configuration;
+using CalnoRix.Configuration.Communicaton.Models;
+using CalnoRix.ZalriVio.Client.Interfaces;
+using Xunit;
+
+namespace CalnoRix.Tests.Configuration
+{
+    // The adapter's commit of model changes, and store updates applied to a configuration object.
+    public class ConfigurationAdapterTests
+    {
+        [Fact]
+        public void ACommitDropsTheClientTemplatesModelsChangesAndTakesTheOthers()
+        {
+            var adapter = new ConfigurationAdapter<Settings>();
+            var templates = new Controller("client-templates");
+            var computers = new Controller("computers");
+            adapter.RegisterConfigurationController(templates);
+            adapter.RegisterConfigurationController(computers);
+
+            adapter.BeginCommit(computers, new[] { Changes("client-templates"), Changes("computers") });
+
+            Assert.Empty(templates.Written);
+            Assert.Equal("computers", Assert.Single(computers.Written).Version.ModelName);
+        }
+
+        [Fact]
+        public void UpdatesBetweenTwoCopiesBringAThirdUpToTheNewer()
+        {
+            var changes = ConfigurationAdapter<Settings>.GetElementUpdates(Make(2, "a", "c"), Make(1, "a"));
+            var target = Make(1, "a");
+
+            ConfigurationAdapter<Settings>.ApplyChanges(target, changes);
+
+            Assert.Equal(2, target.Port);
+            Assert.Equal(new[] { "a", "c" }, target.Items.Keys.OrderBy(k => k));
+        }
+
+        private static Settings Make(int port, params string[] items)
+        {
+            var settings = new Settings { Port = port };
+            foreach (var name in items) settings.Items.Add(new Item { Name = name });
+            return settings;
+        }
+
+        [ConfigurationRoot("Tests", Name = "Settings")]
+        public class Settings
+        {
+            [ConfigAttribute] public int Port { get; set; }
+            [ConfigElement(IsCollection = true)] public KeyedConfigurationCollection<Item> Items { get; set; } = new KeyedConfigurationCollection<Item>();
+        }
+
+        public class Item : IKeyedItem
+        {
+            [ConfigAttribute] public string Name { get; set; }
+            public string GetKey() => Name;
+        }
+
+        private static ModelChanges Changes(string model) => new ModelChanges { Version = new ModelVersion { ModelName = model } };
+
+        private class Controller : IGeneralConfigurationController
+        {
+            public Controller(string model) => ModelDescriptor = new ModelDescriptor { ModelName = model };
+            public List<ModelChanges> Written { get; } = new List<ModelChanges>();
+            public object WriteChangesToLDSConfigObject(ModelChanges changes) { Written.Add(changes); return null; }
+            public ModelDescriptor ModelDescriptor { get; }
+            public ModelVersion Version => null;
+            public int PublishOrder => 0;
+            public int UpdateOrder => 0;
+            public bool IsSharedStorage => true;
+            public bool NotifyChanges => false;
+            public bool Impersonate => false;
+            public void Load(Stream cacheFile) { }
+            public void Unload(Stream file) { }
+            public void SetUpgrade() { }
+            public void AcceptChanges(ModelChanges response) { }
+            public void AcceptCommitResponse(ModelChanges request, ModelChanges response, object state = null) { }
+            public void ApplyServerVersion(ModelData data) { }
+            public void ExitOfflineMode() { }
+            public void InitializeModel(int revision) { }
+            public void FailPendingChanges(ModelChanges changes, object state, Exception exp) { }
+            public bool HasAsyncChanges() => false;
+            public ModelChanges GetAsyncChanges() => null;
+            public void ReadModelFromOldObject(object configInstance) { }
+            public ModelData GetModel() => null;
+            public void CommitAsync() { }
+        }
+    }
+}
