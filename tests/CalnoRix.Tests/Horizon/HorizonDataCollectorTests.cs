@@ -33,7 +33,8 @@ namespace CalnoRix.Tests.Horizon
 
         private class Configuration : IConfigurationProvider
         {
-            public DataCollectorConfiguration GetCollectorConfiguration() => new DataCollectorConfiguration();
+            // An hour between samples: no timer tick races the first sample of a slow run.
+            public DataCollectorConfiguration GetCollectorConfiguration() => new DataCollectorConfiguration { Interval = 3600 };
         }
 
         /// <summary>
@@ -78,8 +79,7 @@ namespace CalnoRix.Tests.Horizon
         {
             var collector = Collector();
             SampleEventArgs sample = null;
-            // The first sample: a timer tick before Stop (a slow run) samples again, with the changes only.
-            collector.DataSampled += e => sample = sample ?? e;
+            collector.DataSampled += e => sample = e;
 
             Assert.True(await collector.Start());
             await collector.Stop();
