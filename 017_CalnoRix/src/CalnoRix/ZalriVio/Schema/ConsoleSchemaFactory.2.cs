@@ -28,7 +28,7 @@ namespace CalnoRix.ZalriVio.Schema
             // The escaped percent sign in "#0\\%" prints a literal "%" after the value instead of
             // multiplying by 100 as an unescaped "%" would. For example, 42 shows as "42%".
             counterDescriptor = new CounterDescriptor("CPU");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Number;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 100;
@@ -47,7 +47,7 @@ namespace CalnoRix.ZalriVio.Schema
             // This counter colors the font rather than filling a bar. An empty NumberFormat leaves
             // the value without a custom format pattern.
             counterDescriptor = new CounterDescriptor("PageFaultPerSec");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Number;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.FontColor;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 2000;
@@ -60,7 +60,7 @@ namespace CalnoRix.ZalriVio.Schema
             // EditTresholdFactor sets MemorySize.MEGA as the editing factor for this counter's
             // thresholds.
             counterDescriptor = new CounterDescriptor("PrivateBytes");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 500u * ByteUnitScale;
@@ -75,7 +75,7 @@ namespace CalnoRix.ZalriVio.Schema
             // Processes, Machines and Sessions share the same settings: the Memory display type, a
             // minimum scale of 0 and no number format.
             counterDescriptor = new CounterDescriptor("Processes");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -85,7 +85,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("Machines");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -95,7 +95,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("Sessions");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -108,7 +108,7 @@ namespace CalnoRix.ZalriVio.Schema
             // are 20 for high and 10 for mid, both with a last argument of 0, unlike the 2 and 1
             // used by CPU.
             counterDescriptor = new CounterDescriptor("AppLoadTime");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = 10;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -131,7 +131,7 @@ namespace CalnoRix.ZalriVio.Schema
             CounterDescriptor counterDescriptor = null;
 
             counterDescriptor = new CounterDescriptor("CPU_Usage");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Number;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -144,7 +144,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("PageFaultPerSec");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Number;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.FontColor;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -157,7 +157,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("PrivateUsage");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 500u * ByteUnitScale;
@@ -177,7 +177,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("WorkingSetSize");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 500u * ByteUnitScale;
@@ -197,7 +197,7 @@ namespace CalnoRix.ZalriVio.Schema
             // Total operation counters use high 1,000,000 and mid 100,000. The per-second variants
             // below use high 1000 and mid 100.
             counterDescriptor = new CounterDescriptor("IOReadOperations");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Number;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -208,7 +208,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("IOReadOperationsPerSec");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Number;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -221,7 +221,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("IOWriteOperations");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Number;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -232,7 +232,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("IOWriteOperationsPerSec");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Number;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -243,7 +243,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("AppLoadTime");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = 10;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -260,7 +260,7 @@ namespace CalnoRix.ZalriVio.Schema
             // The four GPU counters share one pattern: percent format, MaxScale 10, high 90 and
             // mid 70.
             counterDescriptor = new CounterDescriptor("GPUCPUUtilization");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = 10;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -272,7 +272,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("GPUFrameBufferMemoryUtilization");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = 10;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -283,7 +283,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("GPUencoderUtilization");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = 10;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -294,7 +294,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("GPUdecoderUtilization");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.MaxScale = 10;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -307,7 +307,7 @@ namespace CalnoRix.ZalriVio.Schema
             // Disk and network counters set DevideFactor and EditTresholdFactor to MemorySize.KILO
             // and leave MaxScale and MinScale at whatever CounterDescriptor starts with.
             counterDescriptor = new CounterDescriptor("DiskReadTotal");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.NumberFormat = "IOPS";
             counterDescriptor.PaintStyle.DevideFactor = MemorySize.KILO;
@@ -321,7 +321,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DiskReadKBs");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Number;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.NumberFormat = "IOPS";
             counterDescriptor.PaintStyle.DevideFactor = MemorySize.KILO;
@@ -336,7 +336,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DiskWriteTotal");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.NumberFormat = "IOPS";
             counterDescriptor.PaintStyle.DevideFactor = MemorySize.KILO;
@@ -347,7 +347,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DiskWriteKBs");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Number;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.NumberFormat = "IOPS";
             counterDescriptor.PaintStyle.DevideFactor = MemorySize.KILO;
@@ -358,7 +358,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("ProcessIOKBs");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Number;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.NumberFormat = "IOPS";
             counterDescriptor.PaintStyle.DevideFactor = MemorySize.KILO;
@@ -369,7 +369,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("NetworkSendTotal");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.NumberFormat = "IOPS";
             counterDescriptor.PaintStyle.DevideFactor = MemorySize.KILO;
@@ -381,7 +381,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("NetworkSendKBs");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Number;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.NumberFormat = "IOPS";
             counterDescriptor.PaintStyle.DevideFactor = MemorySize.KILO;
@@ -392,7 +392,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("NetworkReceiveTotal");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.NumberFormat = "IOPS";
             counterDescriptor.PaintStyle.DevideFactor = MemorySize.KILO;
@@ -403,7 +403,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("NetworkReceiveKBs");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Number;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.NumberFormat = "IOPS";
             counterDescriptor.PaintStyle.DevideFactor = MemorySize.KILO;
@@ -414,7 +414,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("ThreadCount");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Memory;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             counterDescriptor.PaintStyle.NumberFormat = "#0";
             CounterStressDescriptor stressThreadCount = counterDescriptor.StressDescriptorEx.Default;
@@ -426,7 +426,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("UserInputDelay");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Number;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.ColorBySeverity | CounterProperties.BarFill;
             // "#0 ms" appends a unit to whole numbers, so 400 shows as "400 ms".
             counterDescriptor.PaintStyle.NumberFormat = "#0 ms";

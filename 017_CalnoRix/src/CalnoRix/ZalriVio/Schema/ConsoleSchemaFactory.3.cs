@@ -32,7 +32,7 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region Console Counterss
             counterDescriptor = new CounterDescriptor("CPU_Usage");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_WMIProcessorTimeValue;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -62,7 +62,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // CPU_Usage
 
             counterDescriptor = new CounterDescriptor("PageFaultPerSec");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_WMIPageFaultsPerSecValue;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -75,7 +75,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // PageFaultPerSec
 
             counterDescriptor = new CounterDescriptor("IOReadOperationsPerSec");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_WMIIOReadOperationsPerSecValue;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -88,7 +88,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // IOReadOperationsPerSec
 
             counterDescriptor = new CounterDescriptor("IOWriteOperationsPerSec");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_WMIIOWriteOperationsPerSecValue;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -101,7 +101,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // IOWriteOperationsPerSec
 
             counterDescriptor = new CounterDescriptor("PrivateUsage");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_MemoryPrivateUsage;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 500u * ByteUnitScale;
@@ -137,7 +137,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // PrivateUsage
 
             counterDescriptor = new CounterDescriptor("WorkingSet");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_MemoryWorkingSet;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 500u * ByteUnitScale;
@@ -165,7 +165,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // WorkingSet
 
             counterDescriptor = new CounterDescriptor("TotalProcesses");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_WMIProcessCountValue;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -177,7 +177,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // TotalProcesses
 
             counterDescriptor = new CounterDescriptor("oIdleTimeCounter");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_InputIdleTime;
             counterDescriptor.PaintStyle.MaxScale = 20;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -193,7 +193,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // oIdleTimeCounter
 
             counterDescriptor = new CounterDescriptor("SessionLatency");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_SessionLatency;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -206,7 +206,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // SessionLatency
 
             counterDescriptor = new CounterDescriptor("SessionBandwidth");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_SessionBandwidth;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -223,7 +223,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // SessionBandwidth
 
             counterDescriptor = new CounterDescriptor("ProtocolRTT");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_ProtocolRTT;
             counterDescriptor.PaintStyle.MaxScale = 750;
             counterDescriptor.PaintStyle.MinScale = 1;
@@ -235,7 +235,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // ProtocolRTT
 
             counterDescriptor = new CounterDescriptor("PacketLoss");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_PacketLoss;
             counterDescriptor.PaintStyle.MaxScale = 750;
             counterDescriptor.PaintStyle.MinScale = 1;
@@ -257,7 +257,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // PacketLoss
 
             counterDescriptor = new CounterDescriptor("FramesPerSecond");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_FramesPerSecond;
             counterDescriptor.PaintStyle.MaxScale = 750;
             counterDescriptor.PaintStyle.MinScale = 1;
@@ -275,7 +275,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // FramesPerSecond
 
             counterDescriptor = new CounterDescriptor("SessionLatencyAvg");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             // This uses the same source property as SessionLatency, with the same 1200 and 500
             // levels.
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_SessionLatency;
@@ -290,7 +290,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // SessionLatencyAvg
 
             counterDescriptor = new CounterDescriptor("SessionBandwidthAvg");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_SessionBandwidth;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -305,7 +305,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // SessionBandwidthAvg
 
             counterDescriptor = new CounterDescriptor("SessionBandwidthLimit");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_SessionBandwidthLimit;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -319,7 +319,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // SessionBandwidthLimit
 
             counterDescriptor = new CounterDescriptor("UserProfileLoadTime");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_ProfileLoadDuration;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 60;
@@ -331,7 +331,7 @@ namespace CalnoRix.ZalriVio.Schema
 
             counterDescriptors.Add(counterDescriptor);  // UserProfileLoadTime
             counterDescriptor = new CounterDescriptor("GroupPolicyProccesingTime");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_GPOProccesingTime;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 60;
@@ -344,7 +344,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // GroupPolicyProccesingTime
 
             counterDescriptor = new CounterDescriptor("ShellLoadTime");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_ShellLoadDuration;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 60;
@@ -357,7 +357,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // ShellLoadTime
 
             counterDescriptor = new CounterDescriptor("LogonDuration");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_LogonDuration;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 60;
@@ -374,7 +374,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // LogonDuration
 
             counterDescriptor = new CounterDescriptor("LegalNoticeDuration");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_LegalNoticeDuration;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 60;
@@ -389,7 +389,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // LegalNoticeDuration
 
             counterDescriptor = new CounterDescriptor("LogonDurationOther");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_LogonDurationOther;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 60;
@@ -404,7 +404,7 @@ namespace CalnoRix.ZalriVio.Schema
 
             counterDescriptors.Add(counterDescriptor);  // LogonDurationOther
             counterDescriptor = new CounterDescriptor("AppLoadTime");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_ApplicationLoadDuration;
             counterDescriptor.PaintStyle.MaxScale = 10;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -417,7 +417,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // AppLoadTime
 
             counterDescriptor = new CounterDescriptor("GPUUtilization");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_GPUUtilization;
             counterDescriptor.PaintStyle.MaxScale = 10;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -429,7 +429,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // GPUUtilization
 
             counterDescriptor = new CounterDescriptor("GPUFrameBufferMemoryUtilization");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_GPU3DFrameBufferMemoryUtilization;
             counterDescriptor.PaintStyle.MaxScale = 10;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -441,7 +441,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // GPUFrameBufferMemoryUtilization
 
             counterDescriptor = new CounterDescriptor("GPUEncoderUtilization");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_GPUEncoderUtilization;
             counterDescriptor.PaintStyle.MaxScale = 10;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -453,7 +453,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // GPUEncoderUtilization
 
             counterDescriptor = new CounterDescriptor("GPUDecoderUtilization");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_GPUDecoderUtilization;
             counterDescriptor.PaintStyle.MaxScale = 10;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -465,7 +465,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // GPUDecoderUtilization
 
             counterDescriptor = new CounterDescriptor("DiskReadKBs");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_WMIDiskReadOperationsPerSec;
             // "IOPS" is passed as the NumberFormat, where most counters above use a numeric
             // pattern.
@@ -480,7 +480,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // DiskReadKBs
 
             counterDescriptor = new CounterDescriptor("DiskWriteKBs");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_WMIDiskWriteOperationsPerSec;
             counterDescriptor.PaintStyle.NumberFormat = "IOPS";
             counterDescriptor.PaintStyle.DevideFactor = MemorySize.KILO;
@@ -496,7 +496,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // DiskWriteKBs
 
             counterDescriptor = new CounterDescriptor("NetworkSendKBs");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_WMINetInterfaceBytesSentPerSec;
             counterDescriptor.PaintStyle.NumberFormat = "IOPS";
             counterDescriptor.PaintStyle.DevideFactor = MemorySize.KILO;
@@ -509,7 +509,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // NetworkSendKBs
 
             counterDescriptor = new CounterDescriptor("NetworkReceiveKBs");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_WMINetInterfaceBytesReceivedPerSec;
             counterDescriptor.PaintStyle.NumberFormat = "IOPS";
             counterDescriptor.PaintStyle.DevideFactor = MemorySize.KILO;
@@ -524,7 +524,7 @@ namespace CalnoRix.ZalriVio.Schema
 
             counterDescriptors.Add(counterDescriptor);  // NetworkReceiveKBs
             counterDescriptor = new CounterDescriptor("UserInputDelay");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_UserInputDelay;
             counterDescriptor.PaintStyle.NumberFormat = "#0 ms";
 
@@ -543,7 +543,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // UserInputDelay
 
             counterDescriptor = new CounterDescriptor("WiFiSignal");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_ClientSignalStrength;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -557,7 +557,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // WiFiSignal
 
             counterDescriptor = new CounterDescriptor("EucGatewayLatency");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_EUCGatewayLatency;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -570,7 +570,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // EucGatewayLatency
 
             counterDescriptor = new CounterDescriptor("ClientPacketLoss");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_PacketLoss;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -581,7 +581,7 @@ namespace CalnoRix.ZalriVio.Schema
 
             counterDescriptors.Add(counterDescriptor);  // ClientPacketLoss
             counterDescriptor = new CounterDescriptor("LANLatency");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_LANLatency;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -593,7 +593,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // LanLatency
 
             counterDescriptor = new CounterDescriptor("ClientNICSpeed");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_ClientNICSpeed;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -602,7 +602,7 @@ namespace CalnoRix.ZalriVio.Schema
 
             counterDescriptors.Add(counterDescriptor);  // ClientNICSpeed
             counterDescriptor = new CounterDescriptor("TotalSessionLatency");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             // The value shown comes from ProtocolRTT, but severity is judged from
             // SessionProtocolLatency, so the bar and the warning colour can be based on different
             // values.
@@ -617,7 +617,7 @@ namespace CalnoRix.ZalriVio.Schema
 
             counterDescriptors.Add(counterDescriptor);  // TotalSessionLatency
             counterDescriptor = new CounterDescriptor("InternetLatency");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_ClientWANLatency;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -629,7 +629,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // InternetLatency
 
             counterDescriptor = new CounterDescriptor("ClientCPU");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_ClientCPUPower;
             counterDescriptor.PaintStyle.MaxScale = 100;
             // MinScale and MaxScale are both 100 here.
@@ -642,7 +642,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // ClientCPU
 
             counterDescriptor = new CounterDescriptor("IspLatency");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_ClientISPLatency;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -654,7 +654,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // IspLatency
 
             counterDescriptor = new CounterDescriptor("FramesSkippedSecClientResources");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_FramesSkippedPerSecondDueToClient;
             counterDescriptor.PaintStyle.MaxScale = 750;
             counterDescriptor.PaintStyle.MinScale = 1;
@@ -670,7 +670,7 @@ namespace CalnoRix.ZalriVio.Schema
 
             counterDescriptors.Add(counterDescriptor);  // FramesSkippedSecClientResources
             counterDescriptor = new CounterDescriptor("FramesSkippedSecNetworkResources");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_FramesSkippedPerSecondDueToNetwork;
             counterDescriptor.PaintStyle.MaxScale = 750;
             counterDescriptor.PaintStyle.MinScale = 1;
@@ -683,7 +683,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // FramesSkippedSecNetworkResources
 
             counterDescriptor = new CounterDescriptor("FramesSkippedSecServerResources");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_FramesSkippedPerSecondDueToServerBandwidth;
             counterDescriptor.PaintStyle.MaxScale = 750;
             counterDescriptor.PaintStyle.MinScale = 1;
@@ -696,7 +696,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // FramesSkippedSecServerResources
 
             counterDescriptor = new CounterDescriptor("AverageEncodingTime");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_AverageEncodingTime;
             counterDescriptor.PaintStyle.MaxScale = 750;
             counterDescriptor.PaintStyle.MinScale = 1;
@@ -710,7 +710,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // AverageEncodingTime
 
             counterDescriptor = new CounterDescriptor("BlastJitterUplink");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.HorizontalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_BlastJitterUplink;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -722,7 +722,7 @@ namespace CalnoRix.ZalriVio.Schema
 
             counterDescriptors.Add(counterDescriptor);  // BlastJitterUplink
             counterDescriptor = new CounterDescriptor("CitrixSessionStartupClientDuration");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_CitrixSessionStartupClientDuration;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 60;
@@ -735,7 +735,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // CitrixSessionStartupClientDuration
 
             counterDescriptor = new CounterDescriptor("CitrixLaunchPageWebServerDuration");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_CitrixLaunchPageWebServerDuration;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 60;
@@ -748,7 +748,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // CitrixLaunchPageWebServerDuration
 
             counterDescriptor = new CounterDescriptor("CitrixIcaFileDownloadDuration");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_CitrixIcaFileDownloadDuration;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 60;
@@ -761,7 +761,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // CitrixIcaFileDownloadDuration
 
             counterDescriptor = new CounterDescriptor("CitrixSessionCreationClientDuration");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_CitrixSessionCreationClientDuration;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 60;
@@ -774,7 +774,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // CitrixSessionCreationClientDuration
 
             counterDescriptor = new CounterDescriptor("CitrixNameResolutionWebServerDuration");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_CitrixNameResolutionWebServerDuration;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 60;
@@ -787,7 +787,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // CitrixNameResolutionWebServerDuration
 
             counterDescriptor = new CounterDescriptor("CitrixSessionLookupClientDuration");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_CitrixSessionLookupClientDuration;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 60;
@@ -800,7 +800,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // CitrixSessionLookupClientDuration
 
             counterDescriptor = new CounterDescriptor("WindowsReconnectProcessingTime");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_WindowsReconnectProcessingTime;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 60;
@@ -813,7 +813,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // WindowsReconnectProcessingTime
 
             counterDescriptor = new CounterDescriptor("TotalReconnectTime");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_TotalReconnectTime;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 60;
@@ -826,7 +826,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);  // TotalReconnectTime
 
             counterDescriptor = new CounterDescriptor("ReconnectCount");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.VerticalBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.scrt_var_ReconnectCount;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 0;

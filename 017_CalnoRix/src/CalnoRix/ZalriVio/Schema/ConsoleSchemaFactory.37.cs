@@ -294,7 +294,7 @@ namespace CalnoRix.ZalriVio.Schema
         }
 
         /// <summary>
-        /// Both columns are shown as a severity-driven label with no bar and a 0 to 1 scale. Each
+        /// Both columns are shown as a bar of the current value, labelled, on a 0 to 1 scale. Each
         /// one alerts at only one level.
         /// </summary>
         private CounterDescriptorCollection CloudConnectors()
@@ -304,8 +304,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             counter = new CounterDescriptor(ZalriVioColumnNames.ConnectorStatus);
 
-            counter.PaintStyle.DisplayType = eCounterDisplayType.NoBar;
-            counter.PaintStyle.DisplayBy = CounterProperties.Severity;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 1;
             counter.PaintStyle.MinScale = 0;
             counter.PaintStyle.FormatterName = CounterFormmaterName.CleanLabeledCounterFormatter;
@@ -314,7 +314,7 @@ namespace CalnoRix.ZalriVio.Schema
             // is turned off, and its threshold of 1 is kept only as the value offered if the level
             // is turned back on.
             var descriptor = counter.StressDescriptorEx.Default;
-            descriptor.SeverityBy = CounterProperties.Severity;
+            descriptor.SeverityBy = CounterProperties.CurrentValue;
             descriptor.MidValue.Enabled = false;
             descriptor.MidValue.Threshold = 1;
             CreateConstraint(descriptor.HighValue, true, 2, 2);
@@ -323,8 +323,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             counter = new CounterDescriptor(ZalriVioColumnNames.VersionState);
 
-            counter.PaintStyle.DisplayType = eCounterDisplayType.NoBar;
-            counter.PaintStyle.DisplayBy = CounterProperties.Severity;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 1;
             counter.PaintStyle.MinScale = 0;
             counter.PaintStyle.FormatterName = CounterFormmaterName.CleanLabeledCounterFormatter;
@@ -332,7 +332,7 @@ namespace CalnoRix.ZalriVio.Schema
             // Version state is the reverse of connector status. Only the mid level is on, at
             // threshold 2 with load 2, and the high level is turned off.
             descriptor = counter.StressDescriptorEx.Default;
-            descriptor.SeverityBy = CounterProperties.Severity;
+            descriptor.SeverityBy = CounterProperties.CurrentValue;
             descriptor.HighValue.Enabled = false;
             descriptor.HighValue.Threshold = 2;
             CreateConstraint(descriptor.MidValue, true, 2, 2);
@@ -355,14 +355,14 @@ namespace CalnoRix.ZalriVio.Schema
         {
             CounterDescriptorCollection collection = new CounterDescriptorCollection();
             CounterDescriptor descriptor = new CounterDescriptor(ZalriVioColumnNames.Level);
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.NoBar;
-            descriptor.PaintStyle.DisplayBy = CounterProperties.Severity;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            descriptor.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             descriptor.PaintStyle.MaxScale = 1;
             descriptor.PaintStyle.MinScale = 0;
             descriptor.PaintStyle.FormatterName = CounterFormmaterName.CleanLabeledCounterFormatter;
 
             var memDescriptor = descriptor.StressDescriptorEx.Default;
-            memDescriptor.SeverityBy = CounterProperties.Severity;
+            memDescriptor.SeverityBy = CounterProperties.CurrentValue;
 
             CreateConstraint(memDescriptor.HighValue, true, 3, 2);
             CreateConstraint(memDescriptor.MidValue, true, 2, 1);
@@ -482,8 +482,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterDescriptor descriptor = null;
 
             descriptor = new CounterDescriptor(ZalriVioColumnNames.CPU);
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.PaintBar;
-            descriptor.PaintStyle.DisplayBy = CounterProperties.Severity;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            descriptor.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 100;
             // The escaped percent sign prints a literal "%" after the number without scaling it by
@@ -496,9 +496,9 @@ namespace CalnoRix.ZalriVio.Schema
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor("PageFaultPerSec");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.PaintBar;
-            // DisplayBy Diff, unlike the Severity used by the other columns in this table.
-            descriptor.PaintStyle.DisplayBy = CounterProperties.Diff;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            // DisplayBy AverageInHistory, unlike the CurrentValue used by the other columns in this table.
+            descriptor.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             descriptor.PaintStyle.MaxScale = -17;
             descriptor.PaintStyle.MinScale = 2000;
             descriptor.PaintStyle.NumberFormat = "";
@@ -508,8 +508,8 @@ namespace CalnoRix.ZalriVio.Schema
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor("PrivateBytes");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.NoBar;
-            descriptor.PaintStyle.DisplayBy = CounterProperties.Severity;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            descriptor.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             descriptor.PaintStyle.MaxScale = -17;
             // AvailableMemoryFactor is MemorySize.MEGA, so this scale is 500 of those units.
             descriptor.PaintStyle.MinScale = 500 * AvailableMemoryFactor;
@@ -518,21 +518,21 @@ namespace CalnoRix.ZalriVio.Schema
             // unit of the raw counter.
             descriptor.EditTresholdFactor = MemorySize.MEGA;
             var memDescriptor = descriptor.StressDescriptorEx.Default;
-            memDescriptor.SeverityBy = CounterProperties.Severity;
+            memDescriptor.SeverityBy = CounterProperties.CurrentValue;
             CreateConstraint(memDescriptor.HighValue, false, 0, 2);
             CreateConstraint(memDescriptor.MidValue, false, 0, 1);
 
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor("WorkingSet");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.NoBar;
-            descriptor.PaintStyle.DisplayBy = CounterProperties.Severity;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            descriptor.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             descriptor.PaintStyle.MaxScale = -17;
             descriptor.PaintStyle.MinScale = 500 * AvailableMemoryFactor;
             descriptor.PaintStyle.NumberFormat = "Bytes";
             descriptor.EditTresholdFactor = MemorySize.MEGA;
             memDescriptor = descriptor.StressDescriptorEx.Default;
-            memDescriptor.SeverityBy = CounterProperties.Severity;
+            memDescriptor.SeverityBy = CounterProperties.CurrentValue;
             CreateConstraint(memDescriptor.HighValue, false, 0, 2);
             CreateConstraint(memDescriptor.MidValue, false, 0, 1);
 
@@ -540,14 +540,14 @@ namespace CalnoRix.ZalriVio.Schema
 
 
             descriptor = new CounterDescriptor("cMaxInstance");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.NoBar;
-            descriptor.PaintStyle.DisplayBy = CounterProperties.Severity;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            descriptor.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             descriptor.PaintStyle.MaxScale = -17;
             descriptor.PaintStyle.MinScale = 500 * AvailableMemoryFactor;
             descriptor.PaintStyle.NumberFormat = "Bytes";
             descriptor.EditTresholdFactor = MemorySize.MEGA;
             memDescriptor = descriptor.StressDescriptorEx.Default;
-            memDescriptor.SeverityBy = CounterProperties.Severity;
+            memDescriptor.SeverityBy = CounterProperties.CurrentValue;
             // Thresholds are byte counts. 524288000 is 500 × 1048576, or 500 MiB, and 367001600 is
             // 350 × 1048576, or 350 MiB. Keep them in step with EditTresholdFactor so the editor
             // shows whole numbers.
@@ -557,36 +557,36 @@ namespace CalnoRix.ZalriVio.Schema
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor("cMinInstance");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.NoBar;
-            descriptor.PaintStyle.DisplayBy = CounterProperties.Severity;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            descriptor.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             descriptor.PaintStyle.MaxScale = -17;
             descriptor.PaintStyle.MinScale = 500 * AvailableMemoryFactor;
             descriptor.PaintStyle.NumberFormat = "Bytes";
             descriptor.EditTresholdFactor = MemorySize.MEGA;
             memDescriptor = descriptor.StressDescriptorEx.Default;
-            memDescriptor.SeverityBy = CounterProperties.Severity;
+            memDescriptor.SeverityBy = CounterProperties.CurrentValue;
             CreateConstraint(memDescriptor.HighValue, true, 524288000, 2);
             CreateConstraint(memDescriptor.MidValue, true, 367001600, 1);
 
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor("cAvgInstance");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.NoBar;
-            descriptor.PaintStyle.DisplayBy = CounterProperties.Severity;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            descriptor.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             descriptor.PaintStyle.MaxScale = -17;
             descriptor.PaintStyle.MinScale = 500 * AvailableMemoryFactor;
             descriptor.PaintStyle.NumberFormat = "Bytes";
             descriptor.EditTresholdFactor = MemorySize.MEGA;
             memDescriptor = descriptor.StressDescriptorEx.Default;
-            memDescriptor.SeverityBy = CounterProperties.Severity;
+            memDescriptor.SeverityBy = CounterProperties.CurrentValue;
             CreateConstraint(memDescriptor.HighValue, true, 524288000, 2);
             CreateConstraint(memDescriptor.MidValue, true, 367001600, 1);
 
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor("Processes");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.NoBar;
-            descriptor.PaintStyle.DisplayBy = CounterProperties.Severity;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            descriptor.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             descriptor.PaintStyle.MaxScale = -17;
             descriptor.PaintStyle.MinScale = 0;
             descriptor.PaintStyle.NumberFormat = "";
@@ -596,8 +596,8 @@ namespace CalnoRix.ZalriVio.Schema
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor("Machines");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.NoBar;
-            descriptor.PaintStyle.DisplayBy = CounterProperties.Severity;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            descriptor.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             descriptor.PaintStyle.MaxScale = -17;
             descriptor.PaintStyle.MinScale = 0;
             descriptor.PaintStyle.NumberFormat = "";
@@ -607,8 +607,8 @@ namespace CalnoRix.ZalriVio.Schema
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor("IOReadOperationsPerSec");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.PaintBar;
-            descriptor.PaintStyle.DisplayBy = CounterProperties.Severity;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            descriptor.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             descriptor.PaintStyle.MaxScale = -17;
             descriptor.PaintStyle.MinScale = 10;
             descriptor.PaintStyle.NumberFormat = "";
@@ -618,8 +618,8 @@ namespace CalnoRix.ZalriVio.Schema
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor("IOWriteOperationsPerSec");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.PaintBar;
-            descriptor.PaintStyle.DisplayBy = CounterProperties.Severity;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            descriptor.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             descriptor.PaintStyle.MaxScale = -17;
             descriptor.PaintStyle.MinScale = 10;
             descriptor.PaintStyle.NumberFormat = "";
@@ -629,8 +629,8 @@ namespace CalnoRix.ZalriVio.Schema
             collection.Add(descriptor);
 
             descriptor = new CounterDescriptor(ZalriVioColumnNames.AppLoadTime);
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.NoBar;
-            descriptor.PaintStyle.DisplayBy = CounterProperties.Severity;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            descriptor.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             descriptor.PaintStyle.MaxScale = 10;
             descriptor.PaintStyle.MinScale = 0;
             // The format adds a literal " sec" after one decimal place, so 12.34 shows as "12.3

@@ -25,8 +25,8 @@ namespace CalnoRix.ZalriVio.Schema
             CounterDescriptor cd = null;
 
             cd = new CounterDescriptor("CPU");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 100;
             cd.PaintStyle.MinScale = 100;
             cd.PaintStyle.NumberFormat = @"#0\%";
@@ -39,8 +39,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("SessionDisconnectRate");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 0;
             cd.PaintStyle.NumberFormat = "";
@@ -57,8 +57,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("PageFaultsPerSec");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.DataPointRate;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 2000;
             cd.PaintStyle.NumberFormat = "#0";
@@ -72,14 +72,14 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("AvgDiskReadPerSec");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 4;
             cd.PaintStyle.NumberFormat = "#0";
             cd.PaintStyle.FormatterName = CounterFormmaterName.TimeSpanCounterFormatter;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Threshold = 15;
             csd.MidValue.DurationInSeconds = 30;
             csd.HighValue.Threshold = 20;
@@ -87,8 +87,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("NonPagedPoolMemory");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -15;
             cd.PaintStyle.MinScale = 50;
             cd.PaintStyle.NumberFormat = "Bytes";
@@ -96,55 +96,55 @@ namespace CalnoRix.ZalriVio.Schema
             // in megabytes while the stored values stay in raw units.
             cd.EditTresholdFactor = MemorySize.MEGA;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.DataPointRate;
+            csd.SeverityBy = CounterProperties.AverageInHistory;
             csd.DisableThresholds();
             defs.Add(cd);
 
             cd = new CounterDescriptor("DiskReadsPerSec");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.DataPointRate;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 4;
             cd.PaintStyle.NumberFormat = "#0.#";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.DataPointRate; //The graoh gets messed when we get up and down and we revert to 'initializing..'
+            csd.SeverityBy = CounterProperties.AverageInHistory; //The graoh gets messed when we get up and down and we revert to 'initializing..'
             ApplyThreshold(csd.HighValue, true, 1000, 0);
             ApplyThreshold(csd.MidValue, false, 100, 0);
             defs.Add(cd);
 
             cd = new CounterDescriptor("DiskWritesPerSec");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.DataPointRate;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 4;
             cd.PaintStyle.NumberFormat = "#0.#";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.DataPointRate; //The graoh gets messed when we get up and down and we revert to 'initializing..'
+            csd.SeverityBy = CounterProperties.AverageInHistory; //The graoh gets messed when we get up and down and we revert to 'initializing..'
             ApplyThreshold(csd.HighValue, true, 1000, 0);
             ApplyThreshold(csd.MidValue, false, 100, 0);
             defs.Add(cd);
 
             cd = new CounterDescriptor("DiskTransfersPerSec");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.DataPointRate;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 4;
             cd.PaintStyle.NumberFormat = "#0.#";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.DataPointRate; //The graoh gets messed when we get up and down and we revert to 'initializing..'
+            csd.SeverityBy = CounterProperties.AverageInHistory; //The graoh gets messed when we get up and down and we revert to 'initializing..'
             ApplyThreshold(csd.HighValue, true, 1000, 0);
             ApplyThreshold(csd.MidValue, false, 100, 0);
             defs.Add(cd);
 
             cd = new CounterDescriptor("AvgDiskWritePerSec");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 4;
             cd.PaintStyle.NumberFormat = "#0";
             cd.PaintStyle.FormatterName = CounterFormmaterName.TimeSpanCounterFormatter;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Threshold = 15;
             csd.MidValue.DurationInSeconds = 30;
             csd.HighValue.Threshold = 20;
@@ -152,8 +152,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("NetSentData");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.DataPointRate;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 0;
             cd.PaintStyle.NumberFormat = "#0.## Mbps";
@@ -163,8 +163,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("NetReceivedData");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.DataPointRate;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 0;
             cd.PaintStyle.NumberFormat = "#0.## Mbps";
@@ -174,8 +174,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("NetTotalData");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.DataPointRate;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 0;
             cd.PaintStyle.NumberFormat = "#0.## Mbps";
@@ -185,8 +185,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("MinSpaceDrive");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             // Every drive-space scale and threshold here is a multiple of ByteUnitScale, which
             // keeps it in the same unit as the raw byte counter.
@@ -195,7 +195,7 @@ namespace CalnoRix.ZalriVio.Schema
             cd.PaintStyle.FormatterName = CounterFormmaterName.DriveSpaceCounterFormatter;
             cd.EditTresholdFactor = MemorySize.MEGA;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             // These direct threshold assignments are followed by ApplyThreshold with literal
             // values, and those calls run last. The literals are 200 and 500 binary megabytes, for
             // example 200 × 1024 × 1024 = 209715200. Keep both forms in step when changing a
@@ -211,8 +211,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("TopCitrixlicenseutilization");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 100;
             cd.PaintStyle.MinScale = 100;
             cd.PaintStyle.NumberFormat = @"#0\%";
@@ -221,21 +221,21 @@ namespace CalnoRix.ZalriVio.Schema
             // scale is in percent.
             cd.TresholdExplicitLimit = 1000;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Threshold = 95;
             csd.HighValue.Threshold = 100;
             defs.Add(cd);
 
             cd = new CounterDescriptor("SystemDriveFreeSpace");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10 * ByteUnitScale;
             cd.PaintStyle.NumberFormat = "Bytes";
             cd.PaintStyle.FormatterName = CounterFormmaterName.DriveSpaceCounterFormatter;
             cd.EditTresholdFactor = MemorySize.MEGA;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             // Same layout as MinSpaceDrive. The ApplyThreshold calls below take precedence with
             // 200 and 500 binary megabytes, that is 209715200 and 524288000 bytes.
             csd.MidValue.Threshold = 500 * ByteUnitScale;
@@ -245,45 +245,45 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("MaxSpaceDrive");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10 * ByteUnitScale;
             cd.PaintStyle.NumberFormat = "Bytes";
             cd.PaintStyle.FormatterName = CounterFormmaterName.DriveSpaceCounterFormatter;
             cd.EditTresholdFactor = MemorySize.MEGA;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.DisableThresholds();
             defs.Add(cd);
 
             cd = new CounterDescriptor("MemoryInUse");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 100;
             cd.PaintStyle.MinScale = 100;
             cd.PaintStyle.NumberFormat = @"#0\%";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Threshold = 70;
             csd.HighValue.Threshold = 80;
             defs.Add(cd);
 
             cd = new CounterDescriptor("AvgDiskQueue");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 4;
             cd.PaintStyle.NumberFormat = "#0.#";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Threshold = 1;
             csd.HighValue.Threshold = 2;
             defs.Add(cd);
 
             cd = new CounterDescriptor("oErrorRate");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.DataPointRate;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
             cd.PaintStyle.NumberFormat = "";
@@ -293,8 +293,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("oWarningRate");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.DataPointRate;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
             cd.PaintStyle.NumberFormat = "";
@@ -304,77 +304,77 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("oActiveSessions");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             // -0 is the same integer as 0 in C#, so these session counters share the maximum scale
             // that TotalSessions sets explicitly.
             cd.PaintStyle.MaxScale = -0;
             cd.PaintStyle.MinScale = 5;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.DisableThresholds();
             defs.Add(cd);
 
             cd = new CounterDescriptor("oIdleSessions");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -0;
             cd.PaintStyle.MinScale = 5;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.DisableThresholds();
             defs.Add(cd);
 
             cd = new CounterDescriptor("oDisconnectedSessions");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -0;
             cd.PaintStyle.MinScale = 5;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.DisableThresholds();
             defs.Add(cd);
 
             cd = new CounterDescriptor("oOtherSessions");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -0;
             cd.PaintStyle.MinScale = 5;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.DisableThresholds();
             defs.Add(cd);
 
             cd = new CounterDescriptor("oUserSessions");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             // The order differs from the other session counters: the maximum is 5 and the minimum
             // is 0, not the other way round.
             cd.PaintStyle.MaxScale = 5;
             cd.PaintStyle.MinScale = 0;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.DisableThresholds();
             defs.Add(cd);
 
             cd = new CounterDescriptor("TotalSessions");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 0;
             cd.PaintStyle.MinScale = 5;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.DisableThresholds();
             defs.Add(cd);
 
             cd = new CounterDescriptor("DNSRegisteredIPs");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 1;
             cd.PaintStyle.FormatterName = CounterFormmaterName.RatioCounterFormatter;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             // The critical threshold is 0 and the warning is off, so the only enabled level sits
             // at zero registered addresses.
             ApplyThreshold(csd.HighValue, true, 0, 0);
@@ -382,13 +382,13 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("ServerLoad");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.DisableThresholds();
             // HighValue is switched back on after DisableThresholds, so only the critical level at
             // 10000 stays active.
@@ -397,24 +397,24 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("TotalProcesses");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 50;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.DisableThresholds();
             defs.Add(cd);
 
             cd = new CounterDescriptor("AvgProcessorLength");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 5;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Threshold = 5;
             csd.MidValue.DurationInSeconds = 300;
             csd.HighValue.Threshold = 10;
@@ -422,25 +422,25 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("PagingFile");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 100;
             cd.PaintStyle.MinScale = 100;
             cd.PaintStyle.NumberFormat = @"#0\%";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Threshold = 40;
             csd.HighValue.Threshold = 70;
             defs.Add(cd);
 
             cd = new CounterDescriptor("DiskTime");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 100;
             cd.PaintStyle.MinScale = 100;
             cd.PaintStyle.NumberFormat = @"#0\%";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Threshold = 70; //70 % of diskTime reached
             csd.MidValue.LoadValue = 0;
             csd.MidValue.DurationInSeconds = 30;
@@ -450,73 +450,73 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("AppResolusionTime");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 50;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(csd.HighValue, true, 1000, 0);
             ApplyThreshold(csd.MidValue, false, 100, 0);
             defs.Add(cd);
 
             cd = new CounterDescriptor("DataStoreConnectionFailure");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 5;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(csd.HighValue, true, 100, 0);
             ApplyThreshold(csd.MidValue, true, 10, 0);
             defs.Add(cd);
 
             cd = new CounterDescriptor("BusyXMLThreadsCount");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Threshold = 10;
             csd.HighValue.Threshold = 16;
             defs.Add(cd);
 
             cd = new CounterDescriptor("ResolutionQueueReadyCount");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Enabled = false;
             csd.HighValue.Threshold = 1;
             defs.Add(cd);
 
             cd = new CounterDescriptor("QueueReadyCount");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Enabled = false;
             csd.HighValue.Threshold = 1;
             defs.Add(cd);
 
             cd = new CounterDescriptor("LicenseConnectionFailure");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Threshold = 1;
             // The warning fires at 1 and the critical only at 1440, which leaves a wide band
             // between the two levels.
@@ -524,37 +524,37 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("LicenseLastCheckoutTime");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 2000;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Threshold = 2000;
             csd.HighValue.Threshold = 5000;
             defs.Add(cd);
 
             cd = new CounterDescriptor("AvgTransactionTime");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 100;
             cd.PaintStyle.NumberFormat = @"#0 sec";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(csd.HighValue, true, 2, 0);
             ApplyThreshold(csd.MidValue, false, 1, 0);
             defs.Add(cd);
 
             cd = new CounterDescriptor("DBConnected");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 1;
             cd.PaintStyle.MinScale = 1;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Enabled = false;
             // This counter is scaled from 1 to 1, and its only active level is critical at 0, so a
             // value of 0 is the one that alarms.
@@ -562,83 +562,83 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("DBTransactionsErrorRate");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Enabled = false;
             csd.HighValue.Threshold = 1;
             defs.Add(cd);
 
             cd = new CounterDescriptor("ASPRequestQueued");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 50;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(csd.HighValue, true, 2, 0);
             ApplyThreshold(csd.MidValue, false, 1, 0);
             defs.Add(cd);
 
             cd = new CounterDescriptor("ASPRequestRejected");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 50;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Enabled = false;   //Disable orange
             csd.HighValue.Threshold = 1;
             defs.Add(cd);
 
             cd = new CounterDescriptor("CSGConnections");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.DisableThresholds();
             defs.Add(cd);
 
             cd = new CounterDescriptor("XenAppPubAppCount");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.DisableThresholds();
             defs.Add(cd);
 
             cd = new CounterDescriptor("LogonDurationAvg");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 60;
             cd.PaintStyle.NumberFormat = @"#0 sec";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Threshold = 30;
             csd.HighValue.Threshold = 60;
             defs.Add(cd);
 
             cd = new CounterDescriptor("PVSRamCacheUsgae");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 50;
             cd.PaintStyle.NumberFormat = "Bytes";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.DataPointRate;
+            csd.SeverityBy = CounterProperties.AverageInHistory;
             // After DisableThresholds, both ApplyThreshold calls pass false. The byte levels
             // (480000000 and 420000000) are kept, but the counter raises no stress by default.
             csd.DisableThresholds();
@@ -647,8 +647,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("AppLoadTime");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             // The scale ends at 10 seconds while the warning starts at 10 and the critical at 20,
             // so both levels lie at or past the top of the bar.
             cd.PaintStyle.MaxScale = 10;
@@ -662,8 +662,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("GPUFrameBufferUsage");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 100;
             cd.PaintStyle.MinScale = 0;
             cd.PaintStyle.NumberFormat = @"#0\%";
@@ -677,8 +677,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("GPUMemoryUsage");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 100;
             cd.PaintStyle.MinScale = 0;
             cd.PaintStyle.NumberFormat = @"#0\%";
@@ -690,8 +690,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("GPUUsage");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 100;
             cd.PaintStyle.MinScale = 0;
             cd.PaintStyle.NumberFormat = @"#0\%";
@@ -703,8 +703,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("GPUVideoDecoderUsage");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 100;
             cd.PaintStyle.MinScale = 0;
             cd.PaintStyle.NumberFormat = @"#0\%";
@@ -716,8 +716,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("GPUVideoEncoderUsage");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 100;
             cd.PaintStyle.MinScale = 0;
             cd.PaintStyle.NumberFormat = @"#0\%";
@@ -729,8 +729,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("GPUAvailableMemory");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 100;
             cd.PaintStyle.MinScale = 0;
             cd.PaintStyle.NumberFormat = @"Bytes";
@@ -749,34 +749,34 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("TotalWriteRate");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
             cd.PaintStyle.NumberFormat = "#0 KB/s";
             cd.PaintStyle.AppendTagToDisplay = true;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(csd.HighValue, true, 1000, 0);
             ApplyThreshold(csd.MidValue, false, 100, 0);
             defs.Add(cd);
 
             cd = new CounterDescriptor("TotalReadRate");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
             cd.PaintStyle.NumberFormat = "#0 KB/s";
             cd.PaintStyle.AppendTagToDisplay = true;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(csd.HighValue, true, 1000, 0);
             ApplyThreshold(csd.MidValue, false, 100, 0);
             defs.Add(cd);
 
             cd = new CounterDescriptor("CPUSpeed");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 3500;
             cd.PaintStyle.MinScale = 500;
             cd.PaintStyle.NumberFormat = @"##,# MHz";
@@ -789,14 +789,14 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("NetERRIn");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
             cd.PaintStyle.NumberFormat = "#0";
             cd.PaintStyle.AppendTagToDisplay = true;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Threshold = 5;
             csd.MidValue.Enabled = true;
             csd.MidValue.DurationInSeconds = 10;
@@ -807,14 +807,14 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("NetERROut");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
             cd.PaintStyle.NumberFormat = "#0";
             cd.PaintStyle.AppendTagToDisplay = true;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.Threshold = 5;
             csd.MidValue.Enabled = true;
             csd.MidValue.DurationInSeconds = 10;
@@ -823,8 +823,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("UptimeInDays");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 50;
             cd.PaintStyle.MinScale = 6;
             cd.PaintStyle.FormatterName = CounterFormmaterName.DaysCounterFormatter;
@@ -834,8 +834,8 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("AvgUserInputDelay");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.NumberFormat = @"#0 ms";
             csd = cd.StressDescriptorEx.Default;
             csd.MidValue.Threshold = 400;
@@ -848,12 +848,12 @@ namespace CalnoRix.ZalriVio.Schema
             csd.HighValue.TimeUnits = TimeUnits.Seconds;
             // SeverityBy is set after the thresholds here. Unlike the other properties, its
             // position in the block does not change the result.
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
 			defs.Add(cd);
 
             cd = new CounterDescriptor("MaxUserInputDelay");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.NumberFormat = @"#0 ms";
             csd = cd.StressDescriptorEx.Default;
             csd.MidValue.Threshold = 400;
@@ -862,12 +862,12 @@ namespace CalnoRix.ZalriVio.Schema
             csd.HighValue.Threshold = 2000;
             csd.HighValue.LoadValue = 2;
             csd.HighValue.TimeUnits = TimeUnits.Seconds;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             defs.Add(cd);
 
             cd = new CounterDescriptor("XDeskDesktopServiceState");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 1;
             cd.PaintStyle.MinScale = 0;
             cd.PaintStyle.FormatterName = CounterFormmaterName.CleanLabeledCounterFormatter;
@@ -875,7 +875,7 @@ namespace CalnoRix.ZalriVio.Schema
 			// the thresholds at 2 and 3 sit outside that range.
 			cd.PaintStyle.IgnoreMaxInHistory = true;
 			csd = cd.StressDescriptorEx.Default;
-			csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+			csd.SeverityBy = CounterProperties.CurrentValue;
             // The state values are coded so that 2 raises a warning (level 1) and 3 raises
             // critical (level 2).
             ApplyThreshold(csd.MidValue, true, 2, 1);
@@ -883,47 +883,47 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("PVSServerReconnectCount");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 1;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(csd.HighValue, true, 3, 2);
             ApplyThreshold(csd.MidValue, true, 1, 1);
             defs.Add(cd);
 
             cd = new CounterDescriptor("PVSBootRetryCount");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 1;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(csd.MidValue, true, 1, 1);
             ApplyThreshold(csd.HighValue, true, 11, 2);
             defs.Add(cd);
 
             cd = new CounterDescriptor("PVSUDPRetryCount");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 1;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(csd.HighValue, true, 1001, 2);
             ApplyThreshold(csd.MidValue, true, 11, 1);
             defs.Add(cd);
 
             cd = new CounterDescriptor("PVSFreeSpaceWriteCacheDrive");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 100;
             cd.PaintStyle.MinScale = 1;
             cd.PaintStyle.NumberFormat = @"#0\%";
             cd.PaintStyle.FormatterName = CounterFormmaterName.DriveSpaceCounterFormatter;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             csd.MidValue.DurationInSeconds = 30;
             csd.HighValue.DurationInSeconds = 30;
             // This counter is a percentage of free space, so 16 and below is critical (level 3)
@@ -933,12 +933,12 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("PVSBootTime");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 1;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             cd.PaintStyle.FormatterName = CounterFormmaterName.LabeledCounterFormatter;
             // Both levels pass 0 as the last argument, unlike the other PVS counters, which pass 1
             // and 2.
@@ -947,38 +947,38 @@ namespace CalnoRix.ZalriVio.Schema
             defs.Add(cd);
 
             cd = new CounterDescriptor("PVSTargetDeviceHealth");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MinScale = 1;
             cd.PaintStyle.FormatterName = CounterFormmaterName.ConfigurableSeverityLevelCounterFormatter;
             // This block sets the stress descriptor directly and never reassigns csd. After this
             // line, csd still refers to the previous counter's descriptor, so it must be
             // reassigned before further use.
-            cd.StressDescriptorEx.Default.SeverityBy = CounterProperties.NumericTotalConsumption;
+            cd.StressDescriptorEx.Default.SeverityBy = CounterProperties.CurrentValue;
             defs.Add(cd);
 
             cd = new CounterDescriptor("HomeDriveReadLatency");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
             cd.PaintStyle.NumberFormat = "#0 ms";
             cd.PaintStyle.AppendTagToDisplay = true;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(csd.HighValue, true, 1200, 0);
             ApplyThreshold(csd.MidValue, false, 500, 0);
             defs.Add(cd);
 
             cd = new CounterDescriptor("HomeDriveWriteLatency");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.BarGraph;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
             cd.PaintStyle.NumberFormat = "#0 ms";
             cd.PaintStyle.AppendTagToDisplay = true;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(csd.HighValue, true, 1200, 0);
             ApplyThreshold(csd.MidValue, false, 500, 0);
             defs.Add(cd);
@@ -1008,26 +1008,26 @@ namespace CalnoRix.ZalriVio.Schema
             ApplyThreshold(currentStressDescriptor.MidValue, true, 2, 0);
 
             cd = new CounterDescriptor("FsLogixPercentSuccessfulDiskCompactionEvents");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 100;
             cd.PaintStyle.MinScale = 1;
             cd.PaintStyle.NumberFormat = @"#0\%";
             cd.PaintStyle.FormatterName = CounterFormmaterName.ReveresedCleanLabeledCounterFormatter;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(csd.HighValue, true, 33, 2);
             ApplyThreshold(csd.MidValue, true, 99, 1);
             defs.Add(cd);
 
             cd = new CounterDescriptor("FsLogixTotalDiskCompactionEvents");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 100;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(csd.MidValue, false, 0, 0);
             ApplyThreshold(csd.HighValue, false, 0, 0);
             defs.Add(cd);
@@ -1148,28 +1148,28 @@ namespace CalnoRix.ZalriVio.Schema
             ApplyThreshold(currentStressDescriptor.HighValue, false, 0, 0);
 
             cd = new CounterDescriptor("CtxConnectorServiceStatus");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 100;
             cd.PaintStyle.MinScale = 0;
             // TagOnlyFormat shows only the tag, so the 0 to 100 scale affects the bar and not the
             // displayed text.
             cd.PaintStyle.FormatterName = CounterFormmaterName.TagOnlyFormat;
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             // The critical level is active at 1 and the warning is off.
             ApplyThreshold(csd.HighValue, true, 1, 0);
             ApplyThreshold(csd.MidValue, false, 0, 0);
             defs.Add(cd);
 
             cd = new CounterDescriptor("CtxConnectorStoppedServices");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
-            cd.PaintStyle.DisplayBy = CounterProperties.NumericTotalConsumption;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            cd.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             cd.PaintStyle.MaxScale = 1;
             cd.PaintStyle.MinScale = 0;
             cd.PaintStyle.NumberFormat = "";
             csd = cd.StressDescriptorEx.Default;
-            csd.SeverityBy = CounterProperties.NumericTotalConsumption;
+            csd.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(csd.HighValue, true, 1, 0);
             ApplyThreshold(csd.MidValue, false, 0, 0);
             defs.Add(cd);
