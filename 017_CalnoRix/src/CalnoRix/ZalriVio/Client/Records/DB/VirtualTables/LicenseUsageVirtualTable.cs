@@ -53,7 +53,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "AAExpirationDate",
                 k => k.AAExpirationDate,
                 "AA Expiration Date",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "AAExpirationDate");
 
             Define<LicenseUsageModelInfo, DateTime>(
@@ -61,7 +61,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "ClientMetricsExpirationDate",
                 k => k.ClientMetricsExpirationDate,
                 "Client Metrics Expiration Date",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "ClientMetricsExpirationDate");
 
             Define<LicenseUsageModelInfo, string>(
@@ -69,7 +69,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "Email",
                 k => k.Email,
                 "Email",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "Email");
 
             Define<LicenseUsageModelInfo, int>(
@@ -77,7 +77,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "GPServersLimit",
                 k => k.GPServersLimit,
                 "GP Servers Limit",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "GPServersLimit");
 
             Define<LicenseUsageModelInfo, double>(
@@ -85,7 +85,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "ServerCoeff",
                 k => k.ServerCoeff,
                 "Server Coefficient",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "ServerCoeff");
 
             Define<LicenseUsageModelInfo, double>(
@@ -93,7 +93,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "WorkstationCoeff",
                 k => k.WorkstationCoeff,
                 "Workstation Coefficient",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "WorkstationCoeff");
 
             Define<LicenseUsageModelInfo, DateTime>(
@@ -101,7 +101,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "VDIDaaSExpirationDate",
                 k => k.VDIDaaSExpirationDate,
                 "VDI/DaaS Expiration Date",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "VDIDaaSExpirationDate");
 
             Define<LicenseUsageModelInfo, string>(
@@ -109,7 +109,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "SalesForceObjectId",
                 k => k.SalesForceObjectId,
                 "SalesForce Object Id",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "SalesForceObjectId");
 
             Define<LicenseUsageModelInfo, int>(
@@ -117,7 +117,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "Quantity",
                 k => k.Quantity,
                 "Quantity",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "Quantity");
             
             Define<LicenseUsageModelInfo, bool>(
@@ -125,7 +125,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "IsAAEnabled",
                 k => k.IsAAEnabled,
                 "Is AA Enabled",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "IsAAEnabled");
 
             Define<LicenseUsageModelInfo, bool>(
@@ -133,7 +133,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "IsClientMetricsEnabled",
                 k => k.IsClientMetricsEnabled,
                 "Is Client Metrics Enabled",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "IsClientMetricsEnabled");
 
             Define<LicenseUsageModelInfo, bool>(
@@ -141,7 +141,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "IsSizingRecommendationsEnabled",
                 k => k.IsSizingRecommendationsEnabled,
                 "Is Sizing Recommendations Enabled",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "IsSizingRecommendationsEnabled");
 
             Define<LicenseUsageModelInfo, bool>(
@@ -149,7 +149,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "IsSolveEnabled",
                 k => k.IsSolveEnabled,
                 "Is Solve Enabled",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "IsSolveEnabled");
 
             Define<LicenseUsageModelInfo, int>(
@@ -157,7 +157,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "NetscalerAppliances",
                 k => k.NetscalerAppliances,
                 "Netscaler Appliances",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "NetscalerAppliances");
 
             Define<LicenseUsageModelInfo, string>(
@@ -165,7 +165,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "LicenseClass",
                 k => k.LicenseClass,
                 "License Class",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "LicenseClass");
 
             Define<LicenseUsageModelInfo, int>(
@@ -173,7 +173,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "LicenseUnits",
                 k => k.LicenseUnits,
                 "License Units",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "LicenseUnits");
 
             Define<LicenseUsageModelInfo, int>(
@@ -181,7 +181,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "NamedUserUnits",
                 k => k.NamedUserUnits,
                 "Named User Units",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "NamedUserUnits");
 
             Define<LicenseUsageModelInfo, int>(
@@ -189,7 +189,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "MaxSessions",
                 k => k.MaxSessions,
                 "Max Sessions",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "MaxSessions");
 
             Define<LicenseUsageModelInfo, string>(
@@ -197,7 +197,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "LicenseVersion",
                 k => k.LicenseVersion,
                 "License Version",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "LicenseVersion");
 
             Define<LicenseUsageModelInfo, DateTime>(
@@ -205,7 +205,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "LicenseExpirationDate",
                 k => k.LicenseExpirationDate,
                 "License Expiration Date",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "LicenseExpirationDate");
 
             Define<LicenseUsageModelInfo, string>(
@@ -213,7 +213,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
                 "LicenseId",
                 k => k.LicenseId,
                 "License Id",
-                align: SchemaRole.Title,
+                flags: SchemaRole.Title,
                 description: "LicenseId");
         }
 
