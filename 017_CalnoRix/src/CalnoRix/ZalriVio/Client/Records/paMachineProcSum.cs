@@ -1,4 +1,5 @@
 using CalnoRix.XYGraph;
+using System.Collections.Generic;
 using System.Security.Cryptography;
 using CalnoRix.Interfaces;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -30,5 +31,14 @@ namespace CalnoRix.ZalriVio.Client.Records
         public int NumOfSessions    { get; set; }
         public float MinWorkingSet  { get; set; }
         public float MaxWorkingSet  { get; set; }
+        public float IopsRead       { get; set; }
+        public float IopsWrite      { get; set; }
+        public float TotalAppLoadTime { get; set; }
+        public int AppLoadTimeSampleCount { get; set; }
+        public int AppLoadTimeErrorCount  { get; set; }
+        public string AccountSid    { get; set; }
+        public string UserADOU      { get; set; }
+        public List<string> XDSessionsKey { get; } = new List<string>();
+        public List<string> XDComputersId { get; } = new List<string>();
 	}
 }
