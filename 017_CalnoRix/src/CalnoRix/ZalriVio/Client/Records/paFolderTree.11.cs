@@ -33,13 +33,13 @@ namespace CalnoRix.ZalriVio.Client.Records
 			try
 			{
 				{
-					BatchFolderUpdate batch = TreeUpdater.InitializeUpdate();
+					BatchFolderUpdate batch = TreeUpdateDispatcher.InitializeUpdate();
 
 					batch.AddFolderItem(
 						this.TreeItemConfiguration,
 						machine.CreateConfigObject(ComputerType.Computer, null));
 
-					await TreeUpdater.SubmitChanges(batch);
+					await TreeUpdateDispatcher.SubmitChanges(batch);
 
 					return true;
 				}
@@ -55,7 +55,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
 		private async Task AddMachinesAsync(paFolderTree Tree, IEnumerable<paMachineSetupItem> items, Func<paMachineSetupItem, cuComputerTreeItem> factoryFunc)
 		{
-			BatchFolderUpdate batch = TreeUpdater.InitializeUpdate();
+			BatchFolderUpdate batch = TreeUpdateDispatcher.InitializeUpdate();
 
 			// A null sequence submits an empty batch. Items whose FQDN is already taken are
 			// skipped without notice.
@@ -68,7 +68,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 				}
 			}
 
-			await TreeUpdater.SubmitChanges(batch);
+			await TreeUpdateDispatcher.SubmitChanges(batch);
 		}
 
 		private async Task CreateItemAsync(paFolderTree parent, eEntityType destinationType, string name)
@@ -139,11 +139,11 @@ namespace CalnoRix.ZalriVio.Client.Records
 				folder.ObjectGuid = Guid.NewGuid().ToString();
 				folder.sName = name;
 
-				batch = TreeUpdater.InitializeUpdate();
+				batch = TreeUpdateDispatcher.InitializeUpdate();
 				batch.AddFolderItem(parent.TreeItemConfiguration, folder);
 			}
 
-			await TreeUpdater.SubmitChanges(batch);
+			await TreeUpdateDispatcher.SubmitChanges(batch);
 		}
 
 		private async Task<bool> AddFolderAsync(paFolderTree folder, string folderName, string description, int excludeFromMonitor)
@@ -158,9 +158,9 @@ namespace CalnoRix.ZalriVio.Client.Records
 						Description = description,
 						ExcludeFromMonitor = excludeFromMonitor
 					};
-					BatchFolderUpdate batch = TreeUpdater.InitializeUpdate();
+					BatchFolderUpdate batch = TreeUpdateDispatcher.InitializeUpdate();
 					batch.AddFolderItem(folder.TreeItemConfiguration, folderObj);
-					await TreeUpdater.SubmitChanges(batch);
+					await TreeUpdateDispatcher.SubmitChanges(batch);
 
 					return true;
 				}
@@ -188,7 +188,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 					sName = name
 				};
 
-				batch = TreeUpdater.InitializeUpdate();
+				batch = TreeUpdateDispatcher.InitializeUpdate();
 				batch.AddFolderItem(parent.TreeItemConfiguration, connection);
 
 				// A null rdpProperties stores an empty credentials key.
@@ -199,7 +199,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 				this.Repository.SetRecordRDPCredentials(connection.ObjectGuid, credentialsKey, true);
 			}
 
-			await TreeUpdater.SubmitChanges(batch);
+			await TreeUpdateDispatcher.SubmitChanges(batch);
 		}
 
 		private async Task MoveRecordsAsync(paFolderTree destination, IList<paRepositoryRecord> recordsAndFolders)
@@ -244,7 +244,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 				{
 					// In this branch the items are detached through the tree updater by clearing
 					// oParent, not moved under destination.
-					batch = TreeUpdater.InitializeUpdate();
+					batch = TreeUpdateDispatcher.InitializeUpdate();
 
 					foreach (paRepositoryRecord reco in recordsToMove)
 					{
@@ -269,7 +269,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
 			if (batch != null)
 			{
-				await TreeUpdater.SubmitChanges(batch);
+				await TreeUpdateDispatcher.SubmitChanges(batch);
 			}
 
 			// Faulty records are reported only after the allowed items have been processed.
@@ -341,7 +341,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 					}
 					else if(allowed.Any())
 					{
-						batch = TreeUpdater.InitializeUpdate();
+						batch = TreeUpdateDispatcher.InitializeUpdate();
 						var folderTree = this.LoadTree(allowed);
 						// Pre-order visits each parent before its children in the removal batch.
 						folderTree.PreOrder(folder => batch.RemoveFolderItem(folder.TreeItemConfiguration));
@@ -353,7 +353,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
 				if (batch != null)
 				{
-					await TreeUpdater.SubmitChanges(batch);
+					await TreeUpdateDispatcher.SubmitChanges(batch);
 				}
 
 				if(faultyRecords.Any())
@@ -379,13 +379,13 @@ namespace CalnoRix.ZalriVio.Client.Records
 				// When it is true, the configuration and database are changed directly.
 				if (!VerifyEditPermission(item))
 				{
-					BatchFolderUpdate batch = TreeUpdater.InitializeUpdate();
+					BatchFolderUpdate batch = TreeUpdateDispatcher.InitializeUpdate();
 
 					batch.UpdateItem<cuTreeItem>(
 						item.TreeItemConfiguration,
 						i => i.sName = name);
 
-					await TreeUpdater.SubmitChanges(batch); 
+					await TreeUpdateDispatcher.SubmitChanges(batch); 
 				}
 				else
 				{
