@@ -273,16 +273,16 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                 foreach (paRecord session in sessions)
                 {
                     // Handle LogonDuration
-                    LogonDurationAvg.Append(session.GetData("LogonDuration") as PerfData, GetSessionLimit("Sessions", "LogonDuration"));
+                    LogonDurationAvg.Append(session.GetPropertyData("LogonDuration") as PerfData, GetSessionLimit("Sessions", "LogonDuration"));
 
                     // Handle SessionLatency
-                    SessionsAvgProtocolLatency.Append(session.GetData("SessionLatency") as PerfData, GetSessionLimit("Sessions", "SessionLatency"));
+                    SessionsAvgProtocolLatency.Append(session.GetPropertyData("SessionLatency") as PerfData, GetSessionLimit("Sessions", "SessionLatency"));
 
                     // Handle SessionBandwidthAvg
-                    SessionsAvgProtocolBandwidth.Append(session.GetData("SessionBandwidthAvg") as PerfData, 0);
+                    SessionsAvgProtocolBandwidth.Append(session.GetPropertyData("SessionBandwidthAvg") as PerfData, 0);
 
                     // Handle UserInputDelay
-                    UserInputDelayAvg.Append(session.GetData("UserInputDelay") as PerfData, GetSessionLimit("Sessions", "UserInputDelay"));
+                    UserInputDelayAvg.Append(session.GetPropertyData("UserInputDelay") as PerfData, GetSessionLimit("Sessions", "UserInputDelay"));
                 }
             }
 
@@ -388,7 +388,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                         paMachineProcSum machineSum = procsPerMachine[accountKey];
                         // VDAID values are collected without duplicates, so AddUniqueXdCounts can
                         // skip computers that are already counted.
-                        string sComputersTotKey = Convert.ToString(machine.GetData("VDAID"));
+                        string sComputersTotKey = Convert.ToString(machine.GetPropertyData("VDAID"));
                         if(!string.IsNullOrEmpty(sComputersTotKey))
                             if (!accountMetrics.XDComputersId.Contains(sComputersTotKey))
                                 accountMetrics.XDComputersId.Add(sComputersTotKey);
@@ -495,7 +495,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                 if (usObjects != null)
                     foreach (paRecord oUser in usObjects)
                     {
-                        string sessionsKeys = Convert.ToString(oUser.GetData("SessionsKeys"));
+                        string sessionsKeys = Convert.ToString(oUser.GetPropertyData("SessionsKeys"));
                         if (!string.IsNullOrEmpty(sessionsKeys))
                         {
                             List<string> sSessionsKeys = sessionsKeys.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
@@ -504,7 +504,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                             oSummery.NumOfSessions += NewSecData.Count();
                         }
                         // calculate machines num
-                        string computersId = Convert.ToString(oUser.GetData("ComputersId"));
+                        string computersId = Convert.ToString(oUser.GetPropertyData("ComputersId"));
                         if (!string.IsNullOrEmpty(computersId))
                         {
                             List<string> sCompsKeys = computersId.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
@@ -588,7 +588,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                     // container wins.
                     if (metrics != null)
                     {
-                        object AdContainer = oSession.GetData("ADContainer");
+                        object AdContainer = oSession.GetPropertyData("ADContainer");
                         if (AdContainer != null)
                         {
                             metrics.UserADOU = Convert.ToString(AdContainer);
