@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using CalnoRix.Common;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers;
+using ScheduledPropertiesModel = CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers.ScheduledPropertiesModel;
 using CalnoRix.ZalriVio.Client.ScheduleElements;
 using CalnoRix.ZalriVio.Incidents;
 using CalnoRix.ZalriVio.Schema;
