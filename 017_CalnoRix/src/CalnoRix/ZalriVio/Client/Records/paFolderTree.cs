@@ -418,12 +418,12 @@ namespace CalnoRix.ZalriVio.Client.Records
             if (String.IsNullOrEmpty(name))
                 throw new ArgumentNullException();
 
-            if (oRecord.eType == eEntityType.Connection && oRecord.Account == HorizonRDPConstsants.PublicUser)
+            if (oRecord.EntityType == eEntityType.Connection && oRecord.Account == HorizonRDPConstsants.PublicUser)
             {
                 throw new CalnoRixFriendlyException("These folders cannot be renamed");
             }
 
-            if (!IsAllowedRenameType(oRecord.eType))
+            if (!IsAllowedRenameType(oRecord.EntityType))
             {
                 throw new CalnoRixFriendlyException("Access denied");
             }
@@ -455,7 +455,7 @@ namespace CalnoRix.ZalriVio.Client.Records
                     {
                         throw new CalnoRixFriendlyException("Unable to rename the item, connection to originating machine is missing");
                     }
-                    if (oRecord.eType == eEntityType.Machine && !InstructionsInterface.GetInstructionsInterfaceByComputerGuid(oRecord.ID).AllowedToExecuteComputerCommand(oRecord))
+                    if (oRecord.EntityType == eEntityType.Machine && !InstructionsInterface.GetInstructionsInterfaceByComputerGuid(oRecord.ID).AllowedToExecuteComputerCommand(oRecord))
                     {
                         throw new CalnoRixFriendlyException("Operation cancelled as the agent may be installed on this machine, it may be later added to the ZalriVio repository under a different folder");
                     }
@@ -505,7 +505,7 @@ namespace CalnoRix.ZalriVio.Client.Records
             // Commands under the computers command container are also kept in user management. The
             // update is sent only when the command actually changed, which avoids a needless
             // remote write.
-            if (oRecord.eType == eEntityType.Command && oRecord.oFolder != null && oRecord.oFolder.oGuid == CalnoRix.ZalriVio.Master.Client.ctrmCommandsRepositoryRecord.ComputersCRecordContainerGuid)
+            if (oRecord.EntityType == eEntityType.Command && oRecord.oFolder != null && oRecord.oFolder.oGuid == CalnoRix.ZalriVio.Master.Client.ctrmCommandsRepositoryRecord.ComputersCRecordContainerGuid)
             {
                 var commandRecord = UserManagementClientApi.Instance.Commands().FindByID(oRecord.ID);
                 commandRecord.Name = name;
