@@ -12,6 +12,7 @@ using CalnoRix.ZalriVio.Client.Records.XenDesktop;
 using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Schema.Properties;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace CalnoRix.ZalriVio.Client.InformationSources
 {
