@@ -50,6 +50,17 @@ namespace CalnoRix.ZalriVio.Client.Records
             }
         }
 
+        /// <summary>
+        /// A copy of the records, so callers can enumerate it after the lock is released.
+        /// </summary>
+        public T[] ToArray()
+        {
+            lock (recordsByKey)
+            {
+                return recordsByKey.Values.ToArray();
+            }
+        }
+
         public bool Contains(String iKey)
         {
             lock (recordsByKey)
