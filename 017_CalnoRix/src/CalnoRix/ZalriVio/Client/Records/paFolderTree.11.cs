@@ -76,7 +76,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 			BatchFolderUpdate batch;
 			// The folder is built and queued under the lock, but submitted outside it so the lock
 			// is not held across the await.
-			lock (_syncRoot)
+			lock (syncRoot)
 			{
 				cuFolderTreeItem folder;
 				switch (parent.EntityType)
@@ -175,7 +175,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 		private async Task AddRDPConnectionAsync(paFolderTree parent, string name, RDPProperties rdpProperties)
 		{
 			BatchFolderUpdate batch;
-			lock (_syncRoot)
+			lock (syncRoot)
 			{
 				// The name check and queuing happen under one lock, so two callers cannot both
 				// pass the check for the same name.
@@ -208,7 +208,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 			List<paRepositoryRecord> faultyRecords = new List<paRepositoryRecord>();
 			StringBuilder faultyUsers = new StringBuilder();
 
-			lock (_syncRoot)
+			lock (syncRoot)
 			{
 				// Any item without a parent is treated as the root and rejects the whole move.
 				if (recordsAndFolders.Any(x => x.Parent == null))
@@ -294,7 +294,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
 				BatchFolderUpdate batch = null;
 
-				lock (_syncRoot)
+				lock (syncRoot)
 				{
 					DBTransaction transaction = this.Repository.CreateDBTrasaction(DBTransactionType.ConfigurationChanged);
 
@@ -390,7 +390,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 				else
 				{
                     string oldName = string.Empty;
-					lock (_syncRoot)
+					lock (syncRoot)
 					{
 						item.TreeItemConfiguration.sName = name;
                         // The name is read after TreeItemConfiguration.sName is set; oldName is
