@@ -17,6 +17,8 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
 {
     public partial class AggregationMetricsManager : IAggregationMetricsManager
     {
+        private static readonly ILog Log = LogManager.GetLogger("CalnoRix.ZalriVio.Client.InformationSources.AggregationMetricsManager");
+
         protected void UpdatePublishedApps(List<paRecord> machines
                                         , Dictionary<string, paRecord> deliveryGroups
                                         , CancellationToken token
