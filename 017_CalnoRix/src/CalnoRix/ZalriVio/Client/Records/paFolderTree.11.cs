@@ -46,7 +46,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 			}
 			catch(Exception exc)
 			{
-				_logger.Error("Failed to add machine", exc);
+				log.Error("Failed to add machine", exc);
 				// "throw exc" resets the stack trace; the logged exception still carries the
 				// original one.
 				throw exc;
@@ -167,7 +167,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 			}
 			catch (Exception exc)
 			{
-				_logger.Error("Failed to add folder", exc);
+				log.Error("Failed to add folder", exc);
 				throw;
 			}
 		}
