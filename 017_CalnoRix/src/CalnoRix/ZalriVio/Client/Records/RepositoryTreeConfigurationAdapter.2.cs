@@ -16,14 +16,14 @@ namespace CalnoRix.ZalriVio.Client.Records
             if (treeItem == null)
                 return;
 
-            BatchFolderUpdate folderUpdate = folderTreeComponent.InitializeUpdate();
+            BatchFolderUpdate folderUpdate = _treeItemUpdateDispatcher.InitializeUpdate();
             folderUpdate.UpdateItem<cuTreeItem>(treeItem, item => item.EnableSynchronization = enableSynchronization);
 
             // A submit failure is only logged, so the caller cannot tell that the change did not
             // apply.
             try
             {
-                await folderTreeComponent.SubmitChanges(folderUpdate, false, null, false).ConfigureAwait(false);
+                await _treeItemUpdateDispatcher.SubmitChanges(folderUpdate, false, null, false).ConfigureAwait(false);
             }
             catch (Exception ex)
             {
