@@ -273,8 +273,8 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
 
             if (conn?.HypervisorConfiguration != null)
             {
-                if (conn.HypervisorConfiguration.eHypervisorType == ZalriVio.Common.Enums.ExtensionTypes.Vsphere ||
-                    conn.HypervisorConfiguration.eHypervisorType == ZalriVio.Common.Enums.ExtensionTypes.Vsphere_SSO)
+                if (conn.HypervisorConfiguration.eHypervisorType == global::ZalriVio.Common.Enums.ExtensionTypes.vSphere ||
+                    conn.HypervisorConfiguration.eHypervisorType == global::ZalriVio.Common.Enums.ExtensionTypes.Vsphere_SSO)
                 {
                     // vSphere host containers get two generated child folders. They are merged
                     // into the same set so they are created in the same CreateVolatileFolders call
