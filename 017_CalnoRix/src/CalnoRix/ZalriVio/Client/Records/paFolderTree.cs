@@ -217,7 +217,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
         public void UpdateComputerAttributes(cuComputerAttributes data)
         {
-            FolderTreeSync.ComputerAttributesComponent.Instance.QueueUpdate(data);
+            global::FolderTreeSync.ComputerAttributesComponent.Instance.QueueUpdate(data);
         }
 
         /// <summary>
