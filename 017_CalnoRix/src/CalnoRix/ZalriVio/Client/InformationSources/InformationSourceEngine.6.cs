@@ -211,7 +211,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
 
             internal ExtensionSourceChannelState CreateAwsLegacyState()
             {
-                return new FolderTreeSync.AwsWorkspaceSourceChannelState(AwsConnection, ParentRouter.Engine);
+                return new global::FolderTreeSync.AwsWorkspaceSourceChannelState(AwsConnection, ParentRouter.Engine);
             }
         }
 
