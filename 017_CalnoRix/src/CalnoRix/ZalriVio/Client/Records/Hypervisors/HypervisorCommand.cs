@@ -546,7 +546,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Hypervisors
         private ActionPropertyBag CreateActionPropertyBag(int operationCode, bool passSettings)
         {
             var pb =
-                Instructions.InstructionFactory.CreateFactory().GetActionEventHandler(
+                InstructionFactory.CreateFactory().GetActionEventHandler(
                     "58646DFF-10A4-4144-A4EF-9F92EE484E25").CreateDefaultActionPropertyBag();
             string agentId = ConnectionViaSettings.ObjectGuid;
             var pp1 =
