@@ -99,7 +99,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Associations
 							.Undo(state =>
 							{
 								List<ZalriVioRecordData> removed = state.Get<List<ZalriVioRecordData>>(DB_RECORDS);
-								foreach (var record_id in removed.Select(r => r.Id()))
+								foreach (var record_id in removed.Select(r => r.RecordId))
 								{
 									// Attendance is restored only for records whose association
 									// was actually added back, so records that are already linked
