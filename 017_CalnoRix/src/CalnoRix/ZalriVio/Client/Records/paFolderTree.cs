@@ -509,7 +509,7 @@ namespace CalnoRix.ZalriVio.Client.Records
             {
                 var commandRecord = UserManagementClientApi.Instance.Commands().FindByID(oRecord.ID);
                 commandRecord.Name = name;
-                commandRecord.FullPath = oRecord.sDescription;
+                commandRecord.FullPath = oRecord.Description;
                 if (UserManagementClientApi.Instance.Commands().HasChanged(commandRecord))
                 {
                     await UserManagementClientApi.Instance.Commands()
