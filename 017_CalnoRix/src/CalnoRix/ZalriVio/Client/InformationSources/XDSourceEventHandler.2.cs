@@ -252,14 +252,14 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
         /// </summary>
         private void SetInstanceEndDates(CalnoRix.ZalriVio.Schema.ZalriVioRecordData remRecord, paXDApplicationInstanceRecord appInstance)
         {
-            var defaultdate = appInstance?.GetPropertyDataOrDefault<DateTime?>("xdInstanceEndDate");
+            var defaultdate = appInstance?.GetPropertyData<DateTime?>("xdInstanceEndDate");
             if (defaultdate == null || IsUnsetDate(defaultdate.Value))// ending this application
             {
                 defaultdate = DateTime.Now;
                 remRecord.AddOrUpdateProperty("xdInstanceEndDate", defaultdate);
             }
 
-            var bufferedEndDate = appInstance?.GetPropertyDataOrDefault<DateTime?>("xdInstanceBufferedEndDate");
+            var bufferedEndDate = appInstance?.GetPropertyData<DateTime?>("xdInstanceBufferedEndDate");
             // When the record is null or has no end date, defaultdate was assigned just above, so
             // .Value does not throw here.
             if (bufferedEndDate == null || IsUnsetDate(bufferedEndDate.Value) || bufferedEndDate.Value != defaultdate.Value)// ending this application
