@@ -26,11 +26,11 @@ namespace CalnoRix.ZalriVio.Client.Records.Associations
 
                 // The association store and the record-to-association map are updated under one
                 // lock, so readers never see one without the other.
-                lock (_associationsLock)
+                lock (lockObject)
                 {
                     AssociationRecord associationRecord = CreateAssoicationRecord(obj);
 
-                    _associationsDB.AddAssoication(associationRecord, "owner added");
+                    updatesBuffer.AddAssoication(associationRecord, "owner added");
 
                     var idInfo = new AssociationIdInfo { Id = obj.ID, NodeId = GetNodeId(), Order = GetTableOrder(obj.EntityName), Flags = associationRecord.AttendanceFlag };
                     // A record seen again replaces its previous id info rather than adding a
@@ -50,7 +50,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Associations
             {
                 // Failures are logged and swallowed; the caller's task always completes without an
                 // exception.
-                _logger.Error($"Error occurred while adding record {obj.ID} from table {_tableName}.", ex);
+                log.Error($"Error occurred while adding record {obj.ID} from table {_tableName}.", ex);
             }
             
         }
