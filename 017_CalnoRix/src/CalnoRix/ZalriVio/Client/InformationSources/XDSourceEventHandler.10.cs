@@ -6,6 +6,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using CalnoRix.ZalriVio.Client.AgentsManagement;
+    using CalnoRix.ZalriVio.Client.Records.DB;
     using CalnoRix.ZalriVio.Client.ScriptEngine;
     using CalnoRix.ZalriVio.Communication;
     using CalnoRix.ZalriVio.Stats;
@@ -73,7 +74,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             {
                 // Both the log entry and the stats event carry the name OnSnapshotError, not this
                 // method's name.
-                LOG.Error($"An error occured - {nameof(OnSnapshotError)} got an Exception: {ex}");
+                log.Error($"An error occured - {nameof(OnSnapshotError)} got an Exception: {ex}");
                 CalnoRix.ZalriVio.Stats.StatsController.GetController()?.ReportEvent($"{nameof(OnSnapshotError)}", nameof(XDSourceEventHandler), exception: ex);
                 throw;
             }
