@@ -19,6 +19,16 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
     {
         private static readonly ILog Log = LogManager.GetLogger("CalnoRix.ZalriVio.Client.InformationSources.AggregationMetricsManager");
 
+        /// <summary>
+        /// Serialises commits and the start of the aggregation loop.
+        /// </summary>
+        protected readonly object syncRoot = new object();
+
+        /// <summary>
+        /// Cancels the aggregation passes; a cancelled source is replaced when the loop starts again.
+        /// </summary>
+        protected CancellationTokenSource cancel = new CancellationTokenSource();
+
         protected void UpdatePublishedApps(List<paRecord> machines
                                         , Dictionary<string, paRecord> deliveryGroups
                                         , CancellationToken token
