@@ -432,6 +432,8 @@ namespace CalnoRix.ZalriVio.Instructions
 
         public string ActionCategory => _instructionInfo.ActionCategory;
 
+        public string RegDisplayName => _instructionInfo.RegDisplayName;
+
         public EntityTypeSet AllowedEntityTypes =>
             EntityTypeSet.For((_instructionInfo.AllowedEntityTypes ?? new ulong[0]).Select(et => (eEntityType)et));
 
