@@ -49,6 +49,8 @@ namespace CalnoRix.Configuration
 
         public bool IsCollection => ElementObjectInfo != null && ElementObjectInfo.IsCollection;
 
+        public bool IsCollectionItem => ElementObjectInfo != null && ElementObjectInfo.IsCollectionItem;
+
         /// <summary>
         /// True when the update is of an attribute (a property value) rather than of an element.
         /// </summary>
