@@ -22,7 +22,7 @@ namespace A
         /// <summary>
         /// A record is tracked when it belongs to the sync root or any mapping path.
         /// </summary>
-        public bool Z(string recordFolderPath) => TrackingPaths.Any(path => recordFolderPath.RecordBelongsToPath(path));
+        public bool Z(string recordFolderPath) => TrackingPaths.Any(path => Utils.RecordBelongsToPath(recordFolderPath, path));
 
         /// <summary>
         /// Returns a fresh array on each call, so callers cannot change the stored paths.

@@ -260,7 +260,7 @@ namespace A
                     string s = _request.OrgName + "\\" + objects.FolderPath;
                     return Regex.IsMatch(s.ToLower(), text, RegexOptions.IgnoreCase) || Regex.IsMatch(s.ToLower(), text2, RegexOptions.IgnoreCase);
                 });
-                bool flag2 = folderPath.RecordBelongsToPath(_request.ExtensionConfig.SyncFolderPath);
+                bool flag2 = Utils.RecordBelongsToPath(folderPath, _request.ExtensionConfig.SyncFolderPath);
                 bool flag3 = list.Any((string computerPath) => CalnoRix.ZalriVio.Client.FolderTreeSync.Utils.RecordBelongsToPath(computerPath, folderPath));
                 bool flag4 = flag && flag2 && !flag3;
                 bool folderCandidateToRemove = flag4;
@@ -303,7 +303,7 @@ namespace A
                 bool flag = source.Any((string computerPath) => CalnoRix.ZalriVio.Client.FolderTreeSync.Utils.RecordBelongsToPath(computerPath, extensionSyncFolderPath));
                 // The ancestor itself is ignored, so only folders strictly beneath it count as
                 // content that keeps it.
-                bool flag2 = list.Any((string folderPath) => !folderPath.RecordPathEqualsToPath(extensionSyncFolderPath) && CalnoRix.ZalriVio.Client.FolderTreeSync.Utils.RecordBelongsToPath(folderPath, extensionSyncFolderPath));
+                bool flag2 = list.Any((string folderPath) => !Utils.RecordPathEqualsToPath(folderPath, extensionSyncFolderPath) && CalnoRix.ZalriVio.Client.FolderTreeSync.Utils.RecordBelongsToPath(folderPath, extensionSyncFolderPath));
                 // Once an ancestor still holds a remaining computer or folder, every folder above
                 // it holds that content too, so the walk ends.
                 if (flag || flag2)
@@ -312,10 +312,10 @@ namespace A
                 }
                 // A path is added only if the folder exists in ZalriVio. It is then dropped from
                 // the remaining list so the next ancestor up does not count it as content.
-                if (folders.Any(folder => folder.Path.RecordPathEqualsToPath(extensionSyncFolderPath)))
+                if (folders.Any(folder => Utils.RecordPathEqualsToPath(folder.Path, extensionSyncFolderPath)))
                 {
                     list2.Add(extensionSyncFolderPath);
-                    list.RemoveAll((string folderPath) => folderPath.RecordPathEqualsToPath(extensionSyncFolderPath));
+                    list.RemoveAll((string folderPath) => Utils.RecordPathEqualsToPath(folderPath, extensionSyncFolderPath));
                 }
                 extensionSyncFolderPath = Path.GetDirectoryName(extensionSyncFolderPath);
             }
@@ -383,11 +383,11 @@ namespace A
         /// </summary>
         private bool ShouldMoveMachine(ComputerDetails computer, string targetPath, bool folderPathOverridden)
         {
-            if (targetPath.RecordPathEqualsToPath(computer.Path))
+            if (Utils.RecordPathEqualsToPath(targetPath, computer.Path))
             {
                 return false;
             }
-            bool num = computer.Path.RecordBelongsToPath(_request.ExtensionConfig.SyncFolderPath);
+            bool num = Utils.RecordBelongsToPath(computer.Path, _request.ExtensionConfig.SyncFolderPath);
             return folderPathOverridden || (_request.ExtensionConfig.IncludeExistingComputers || num);
         }
 

@@ -80,7 +80,7 @@ namespace A
 
                 if (Regex.IsMatch
                 (
-                    machineDetails.GetMachineName(),
+                    Utils.GetMachineName(machineDetails),
                     checkPattern,
                     RegexOptions.IgnoreCase
                 ))

@@ -13,7 +13,7 @@ namespace A
 
         public override string S(MachineDetails machineDetails)
         {
-            string machineName = machineDetails.GetMachineName();
+            string machineName = Utils.GetMachineName(machineDetails);
             string dnsSuffix = P(machineName, machineDetails.FolderPathMapping.OriginalFolderPath);
 
             if (!dnsSuffix.IsNullOrEmpty())

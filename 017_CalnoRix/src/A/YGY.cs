@@ -13,7 +13,7 @@ namespace A
 
         public override string S(MachineDetails machineDetails)
         {
-            string machineName = machineDetails.GetMachineName();
+            string machineName = Utils.GetMachineName(machineDetails);
 
             // A dotless name gets the stored domain suffix first, so it can then match name
             // patterns and keep a full name.

@@ -58,7 +58,7 @@ namespace CalnoRix.ZalriVio.Client.FolderTreeSync.MappingRules
             // precedence.
             foreach ((BuiltInSyncMappingMode MappingMode, string FolderPathPattern, string SiteName) currentMappingRecord in ActiveMappingRule)
             {
-                string machineName = sourceMachineDetails.GetMachineName();
+                string machineName = Utils.GetMachineName(sourceMachineDetails);
                 string sourceMachineFolderPath = sourceMachineDetails.FolderPathMapping.OriginalFolderPath;
                 bool checkGuestHostname = true;
 
