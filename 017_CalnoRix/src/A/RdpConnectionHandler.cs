@@ -20,7 +20,7 @@ namespace A
             : base(componentDependenciesProvider, serializer)
         { }
 
-        public override IEnumerable<FolderItemType> SupportedFolderItemTypes => new FolderItemType[] { FolderItemType.RDPConnection };
+        public override IEnumerable<FolderItemType> SupportedFolderItemTypes => new FolderItemType[] { FolderItemType.RdpConnection };
 
         public override void HandleConfigurationInstanceUpdate(ConfigurationInstanceDescriptor configurationUpgradeContext, cuFolderTreeConfiguration newConfiguration, BatchFolderUpdate batchUpdate)
         {

@@ -372,14 +372,14 @@ namespace FolderTreeSync
 
                 switch (update.UpdateType)
                 {
-                    case UpdateRequestType.Removed:
+                    case UpdateRequestType.Remove:
                         // Removals whose ObjectGuid is the empty Guid string are not reported.
                         if (treeItem.ObjectGuid != Guid.Empty.ToString())
                         {
                             foldersUpdateData.AddRemovedItem(treeItem);
                         }
                         break;
-                    case UpdateRequestType.Added:
+                    case UpdateRequestType.Add:
                         // An added item is reported only when the repository tree has no record
                         // with its guid yet, so an item that is already known is not reported
                         // twice.
@@ -400,7 +400,7 @@ namespace FolderTreeSync
             {
                 // Only real renames are reported. Adds, removes and updates with no previous name
                 // are skipped, because a rename event needs the old name.
-                if (update.UpdateType != UpdateRequestType.Updated)
+                if (update.UpdateType != UpdateRequestType.Update)
                     continue;
 
                 var originalName = Convert.ToString(update.OldValue);
@@ -424,7 +424,7 @@ namespace FolderTreeSync
             {
                 // As with renames, only updates that have a previous location are reported as
                 // moves.
-                if (update.UpdateType != UpdateRequestType.Updated)
+                if (update.UpdateType != UpdateRequestType.Update)
                     continue;
 
                 var originalLocation = Convert.ToString(update.OldValue);
@@ -493,7 +493,7 @@ namespace FolderTreeSync
 
                 // Unlike the other handlers, this one does not apply the ShouldProcessTreeItem
                 // filter.
-                if (update.UpdateType == UpdateRequestType.Updated)
+                if (update.UpdateType == UpdateRequestType.Update)
                 {
                     foldersUpdateData.AddMonitorClusterSiteChanged(treeItem);
                 }

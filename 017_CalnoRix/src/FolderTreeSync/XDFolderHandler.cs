@@ -24,11 +24,11 @@ namespace FolderTreeSync
         {
             get
             {
-                yield return FolderItemType.XdBroker;
-                yield return FolderItemType.XdDeliveryGroup;
-                yield return FolderItemType.XdEnvironment;
-                yield return FolderItemType.XdFarm;
-                yield return FolderItemType.XdFolder;
+                yield return FolderItemType.XDBroker;
+                yield return FolderItemType.XDDeliveryGroup;
+                yield return FolderItemType.XDEnvironment;
+                yield return FolderItemType.XDFarm;
+                yield return FolderItemType.XDFolder;
             }
         }
 
@@ -177,7 +177,7 @@ namespace FolderTreeSync
         {
             var folderType = ReadFolderType(json);
 
-            if (itemType == FolderItemType.XdFolder && (folderType == XDFolderTypes.Root || folderType == XDFolderTypes.XdBroker || folderType == XDFolderTypes.XdDeliveryGroup))
+            if (itemType == FolderItemType.XDFolder && (folderType == XDFolderTypes.Root || folderType == XDFolderTypes.XDBroker || folderType == XDFolderTypes.XDDeliveryGroup))
             {
                 return DeserializeByFolderType(json, folderType);
             }
@@ -208,9 +208,9 @@ namespace FolderTreeSync
             {
                 // A Root folder is read as an XDBrokerModel, the same as a broker.
                 case XDFolderTypes.Root:
-                case XDFolderTypes.XdBroker:
+                case XDFolderTypes.XDBroker:
                     return JsonSerializer.DeserializeFromJson<XDBrokerModel>(json);
-                case XDFolderTypes.XdDeliveryGroup:
+                case XDFolderTypes.XDDeliveryGroup:
                     return JsonSerializer.DeserializeFromJson<XDDeliveryGroupModel>(json);
             }
 
@@ -221,15 +221,15 @@ namespace FolderTreeSync
         {
             switch (itemType)
             {
-                case FolderItemType.XdBroker:
+                case FolderItemType.XDBroker:
                     return JsonSerializer.DeserializeFromJson<XDBrokerModel>(json);
-                case FolderItemType.XdDeliveryGroup:
+                case FolderItemType.XDDeliveryGroup:
                     return JsonSerializer.DeserializeFromJson<XDDeliveryGroupModel>(json);
-                case FolderItemType.XdEnvironment:
+                case FolderItemType.XDEnvironment:
                     return JsonSerializer.DeserializeFromJson<XDEnvironmentModel>(json);
-                case FolderItemType.XdFarm:
+                case FolderItemType.XDFarm:
                     return JsonSerializer.DeserializeFromJson<XDFarmModel>(json);
-                case FolderItemType.XdFolder:
+                case FolderItemType.XDFolder:
                     return JsonSerializer.DeserializeFromJson<XDFolderModel>(json);
             }
 
