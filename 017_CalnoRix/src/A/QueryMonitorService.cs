@@ -172,8 +172,8 @@ namespace A
         {
             return direction switch
             {
-                SortDirection.Ascending => "asc",
-                SortDirection.Descending => "desc",
+                SortDirection.Asc => "asc",
+                SortDirection.Desc => "desc",
                 _ => throw new NotSupportedException($"The value '{direction}' for sort direction is not supported"),
             };
         }
@@ -182,8 +182,8 @@ namespace A
         {
             return format switch
             {
-                FormatType.csv => "csv",
-                FormatType.json => "json",
+                FormatType.Csv => "csv",
+                FormatType.Json => "json",
                 _ => throw new NotSupportedException($"File format is not supported: {format}"),
             };
         }
