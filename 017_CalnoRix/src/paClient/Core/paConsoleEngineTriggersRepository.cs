@@ -73,7 +73,7 @@ namespace paClient.Core
         /// </summary>
         public Task DeleteTrigger(IncidentTriggerModel trigger)
         {
-            return IncidentTriggersRepository.Remove(trigger.Id);
+            return IncidentTriggersRepository.Remove(trigger.TriggerId);
         }
 
         public bool HasCustomTriggerConfiguration(string triggerId)
