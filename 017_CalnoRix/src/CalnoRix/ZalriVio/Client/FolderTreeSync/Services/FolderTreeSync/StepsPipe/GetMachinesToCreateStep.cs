@@ -56,7 +56,7 @@ namespace CalnoRix.ZalriVio.Client.FolderTreeSync.Services.FolderTreeSync.StepsP
             };
         }
 
-        private List<AzureMachineDetails> GetMachineRecords()
+        private List<Models.AzureMachineDetails> GetMachineRecords()
         {
             var avdHostPoolRecords = _db
                 .Query(new ResourceDescriptor { ResourceName = "AvdHostPools", QueryType = RecordsDBQueryType.Records })
@@ -88,7 +88,7 @@ namespace CalnoRix.ZalriVio.Client.FolderTreeSync.Services.FolderTreeSync.StepsP
             return azureAvdHostRecord.IsAvdMachine;
         }
 
-        private static AzureMachineDetails CreateAzureMachineDetails(paAzureMachineRecord record,
+        private static Models.AzureMachineDetails CreateAzureMachineDetails(paAzureMachineRecord record,
             Dictionary<string, paAvdHostPoolRecord> avdHostPoolsDict)
         {
             var avdHostPoolName = string.Empty;
@@ -102,7 +102,7 @@ namespace CalnoRix.ZalriVio.Client.FolderTreeSync.Services.FolderTreeSync.StepsP
             // Record.Parent is read as the resource group, so a record with no parent fails here.
             var resourceGroupLocation = Convert.ToString(record.Parent.Properties["AzureLocation"].Value);
 
-            return new AzureMachineDetails
+            return new Models.AzureMachineDetails
             {
                 MachineName = record.NameColumn,
                 SessionHostFullId = record.AvdSessionHostFullId,
@@ -136,14 +136,14 @@ namespace CalnoRix.ZalriVio.Client.FolderTreeSync.Services.FolderTreeSync.StepsP
         /// </summary>
         /// <param name="record"></param>
         /// <returns></returns>
-        private bool ShouldMachineBeCreated(AzureMachineDetails record)
+        private bool ShouldMachineBeCreated(Models.AzureMachineDetails record)
         {
             // Plain ordinal string comparison, so the ID must match exactly, including case. Two
             // nulls compare equal.
             return string.Equals(record.ParentConnectionId, _request.ExtensionConfig.ExtensionObjectId);
         }
 
-        private void LogDiscoveredMachines(IEnumerable<AzureMachineDetails> machines)
+        private void LogDiscoveredMachines(IEnumerable<Models.AzureMachineDetails> machines)
         {
             // Counts every AVD host pulled before the connection filter, including machines from
             // other connections.
@@ -156,7 +156,7 @@ namespace CalnoRix.ZalriVio.Client.FolderTreeSync.Services.FolderTreeSync.StepsP
         /// Both paths are resolved once per machine. Exclusion is tested on the original path,
         /// while the projected path is carried into MachineDetails.
         /// </summary>
-        private (AzureMachineDetails Machine, string OriginalFolderPath, string ProjectedFolderPath) GetFolderPaths(AzureMachineDetails machineDetails)
+        private (Models.AzureMachineDetails Machine, string OriginalFolderPath, string ProjectedFolderPath) GetFolderPaths(Models.AzureMachineDetails machineDetails)
         {
             var originalFolderPath = _folderPathResolver.GetOriginalFolderPath(machineDetails, machineDetails.IsAvdMachine);
             var projectedFolderPath = _folderPathResolver.GetProjectedFolderPath(machineDetails, machineDetails.IsAvdMachine);
