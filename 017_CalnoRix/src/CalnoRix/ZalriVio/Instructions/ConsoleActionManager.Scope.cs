@@ -17,8 +17,6 @@ namespace CalnoRix.ZalriVio.Instructions
         private readonly IActionAuditingManager _auditingManager;
         private readonly ISecurityPoliciesComponent _securityPoliciesComponent;
 
-        public IActionAuditingManager AuditingManager => _auditingManager;
-
         public ConsoleActionManager(IAgentsManager agentsManager, IRecordsDB recordsDB, IRelatedEntitiesProvider relationProvider,
             IActionAuditingManager auditingManager, ISecurityPoliciesComponent securityPoliciesComponent)
         {
