@@ -7,6 +7,7 @@ using CalnoRix.ZalriVio.ChangeLogLevelRemediation;
 using CalnoRix.ZalriVio.ChangeLogLevelRemediation.DataStructure;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Interfaces.Impl;
+using CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation;
 using CalnoRix.ZalriVio.DataContracts;
 using System;
 using System.Collections.Generic;
