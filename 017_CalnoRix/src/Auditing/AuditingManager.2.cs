@@ -35,7 +35,7 @@ namespace Auditing
             // caller.
             try
             {
-                if (IsAuditingEnabled)
+                if (IsAuditEnabled)
                 {
                     entry.DisplayDetailsMessage = agentsManager
                                                       .ExtractDisplayMessageFromPropertyBag(entry.InstructionId,
@@ -46,7 +46,7 @@ namespace Auditing
             }
             catch (Exception e)
             {
-                log.Error("Error while inserting log entry", e);
+                LOG.Error("Error while inserting log entry", e);
             }
 
             return true;
@@ -91,7 +91,7 @@ namespace Auditing
                 {
                     // Unknown or missing record types leave the executing computer empty rather
                     // than failing the action.
-                    log.Info($"Object of type: {rr?.GetType()}, couldn't find executing computer");
+                    LOG.Info($"Object of type: {rr?.GetType()}, couldn't find executing computer");
                     actionToInvoke.AuditingInfo.ExecutingComputer = string.Empty;
                 }
 
@@ -127,7 +127,7 @@ namespace Auditing
             }
             catch (Exception e)
             {
-                log.Error("Error at RunActionWithAudit in auditmanager", e);
+                LOG.Error("Error at RunActionWithAudit in auditmanager", e);
             }
 
             // If auditing is mandatory, a failed or thrown audit step blocks the action from
@@ -141,7 +141,7 @@ namespace Auditing
                 actionsInvocationContext.OnActionMessageReceived(OnActionMessageReceived);
                 actionsInvocationContext.OnActionStatusChanged((paAction action, DateTime dt) =>
                 {
-                    if (IsAuditingEnabled)
+                    if (IsAuditEnabled)
                     {
                         var entry = MapActionDataToLog(action.CloneSimple());
                         // Status-change audits are not awaited, so their failures are neither
@@ -152,7 +152,7 @@ namespace Auditing
             }
             catch (Exception e)
             {
-                actionLog.Error($"RunActionWithAudit - error targetId={actionToInvoke.sTargetAgent} actionId={actionToInvoke.ActionId}" +
+                actionsLog.Error($"RunActionWithAudit - error targetId={actionToInvoke.sTargetAgent} actionId={actionToInvoke.ActionId}" +
                                $" = {e}");
                 // On invocation failure the action is marked finished and rejected, then published
                 // and reported to the caller like a normal result.
@@ -173,7 +173,7 @@ namespace Auditing
 
         private async Task AuditOnComplete(ActionContainer result)
         {
-            actionLog.Debug($"AuditingManager - AuditOnComplete - target id: {result.sTargetAgent}, id = {result.ActionId} status = {result.eExecutionStatus}, results = {result.eResult} ");
+            actionsLog.Debug($"AuditingManager - AuditOnComplete - target id: {result.sTargetAgent}, id = {result.ActionId} status = {result.eExecutionStatus}, results = {result.eResult} ");
             try
             {
                 if (ShouldAudit(result))
@@ -185,7 +185,7 @@ namespace Auditing
             }
             catch (Exception ex)
             {
-                log.Error("Error at AuditOnComplete in auditmanager", ex);
+                LOG.Error("Error at AuditOnComplete in auditmanager", ex);
             }
         }
 
