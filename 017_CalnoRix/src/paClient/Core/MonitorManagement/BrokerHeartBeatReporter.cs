@@ -24,6 +24,7 @@ namespace paClient.Core.MonitorManagement
         
         private readonly MonitorCluster _monitorCluster;
         private readonly IOutboundAgentServerStatusProvider _outboundAgentServerStatusProvider;
+        private readonly IServiceClientFactory<IBrokerDiscoveryServiceClient> _serviceClientFactory;
         private readonly IMonitorClientsComponent _monitorClientsComponent;
         private readonly IAgentSettingsComponent _agentSettingsComponent;
         private readonly IOutboundAddressesProvider _outboundAddressesProvider;
