@@ -19,7 +19,7 @@ namespace FolderTreeSync
         {
             get
             {
-                yield return FolderItemType.Aws;
+                yield return FolderItemType.AwsFolder;
             }
         }
 

@@ -53,13 +53,13 @@ namespace paClient.Core.Ribbon.Studio.AuditV2
                 .WithCustomAuditProperty<ISiteNameTranslator, string>(x => x.SiteId, "Site")
                 .WithCustomAuditProperty<EnumValTranslator<InheritYesNo>, int>(x => x.ExcludeFromMonitor, "Exclude From Monitor")
                 .WithCustomAuditProperty<string>(x => x.Name, "Name", true)
-                .WithCustomAuditProperty<HypervisorConnectionModel, string>(x => x.Url, x => x.ItemType == FolderItemType.Hypervisor, "Hypervisor URL", true)
-                .WithCustomAuditProperty<HypervisorConnectionModel, ExtensionTypes>(x => x.HypervisorType, x => x.ItemType == FolderItemType.Hypervisor, "Hypervisor Type", true)
-                .WithCustomAuditProperty<HypervisorConnectionModel, string>(x => x.ExcludedVDisks, x => x.ItemType == FolderItemType.Hypervisor, "Excluded vDisks", true)
-                .WithCustomAuditProperty<XDSiteConnectionModel, ExtensionTypes>(x => x.XDFolderType, x => x.ItemType == FolderItemType.XenDesktop, "Type", true)
-                .WithCustomAuditProperty<AzureConnectionModel, int>(x => x.AzureConnectionType, x => x.ItemType == FolderItemType.AzureServiceDiscovery, "Azure Connection Type", true)
-                .WithCustomAuditProperty<AwsConnectionModel, int>(x => x.AwsConnectionType, x => x.ItemType == FolderItemType.AWS, "AWS Connection Type", true)
-                .WithCustomAuditProperty<AzureConnectionModel, string>(x => x.CollectingRulesSettings.WildcardFilter, x => x.ItemType == FolderItemType.AzureServiceDiscovery, "Azure Collecting Rules - Wildcard Filter", true)
+                .WithCustomAuditProperty<HypervisorConnectionModel, string>(x => x.Url, x => x.ItemType == FolderItemType.HypervisorConnection, "Hypervisor URL", true)
+                .WithCustomAuditProperty<HypervisorConnectionModel, ExtensionTypes>(x => x.HypervisorType, x => x.ItemType == FolderItemType.HypervisorConnection, "Hypervisor Type", true)
+                .WithCustomAuditProperty<HypervisorConnectionModel, string>(x => x.ExcludedVDisks, x => x.ItemType == FolderItemType.HypervisorConnection, "Excluded vDisks", true)
+                .WithCustomAuditProperty<XDSiteConnectionModel, ExtensionTypes>(x => x.XDFolderType, x => x.ItemType == FolderItemType.XDSiteConnection, "Type", true)
+                .WithCustomAuditProperty<AzureConnectionModel, int>(x => x.AzureConnectionType, x => x.ItemType == FolderItemType.AzureConnection, "Azure Connection Type", true)
+                .WithCustomAuditProperty<AwsConnectionModel, int>(x => x.AwsConnectionType, x => x.ItemType == FolderItemType.AwsConnection, "AWS Connection Type", true)
+                .WithCustomAuditProperty<AzureConnectionModel, string>(x => x.CollectingRulesSettings.WildcardFilter, x => x.ItemType == FolderItemType.AzureConnection, "Azure Collecting Rules - Wildcard Filter", true)
                 .WithCustomAuditDetailsAppender(AppendFolderPath)
                 .WithCustomAuditDetailsAppender(AppendXenDesktopFolderSync)
                 .WithCustomAuditDetailsAppender(AppendAzureFolderSync)
@@ -121,7 +121,7 @@ namespace paClient.Core.Ribbon.Studio.AuditV2
         {
             // The type check looks at the old item only. The new item is cast to the same model
             // below, so it must be of that type too, or the cast throws InvalidCastException.
-            if (oldItem is null || oldItem.ItemType != FolderItemType.XenDesktop)
+            if (oldItem is null || oldItem.ItemType != FolderItemType.XDSiteConnection)
             {
                 changed = false;
                 return new Dictionary<string, object>() { };
@@ -174,7 +174,7 @@ namespace paClient.Core.Ribbon.Studio.AuditV2
         /// </summary>
         private static IDictionary<string, object> AppendAzureFolderSync(FolderItemModel oldItem, FolderItemModel newItem, out bool changed)
         {
-            if (oldItem is null || oldItem.ItemType != FolderItemType.AzureServiceDiscovery)
+            if (oldItem is null || oldItem.ItemType != FolderItemType.AzureConnection)
             {
                 changed = false;
                 return new Dictionary<string, object>() { };
@@ -223,7 +223,7 @@ namespace paClient.Core.Ribbon.Studio.AuditV2
         private IDictionary<string, object> AppendHypervisorDataCollectors(FolderItemModel oldItem, FolderItemModel newItem, out bool changed)
         {
             var result = new Dictionary<string, object>() { };
-            if (oldItem is null || oldItem.ItemType != FolderItemType.Hypervisor)
+            if (oldItem is null || oldItem.ItemType != FolderItemType.HypervisorConnection)
             {
                 changed = false;
                 return new Dictionary<string, object>() { };
@@ -258,7 +258,7 @@ namespace paClient.Core.Ribbon.Studio.AuditV2
         private IDictionary<string, object> AppendXenDesktopDataCollectors(FolderItemModel oldItem, FolderItemModel newItem, out bool changed)
         {
             var result = new Dictionary<string, object>() { };
-            if (oldItem is null || oldItem.ItemType != FolderItemType.XenDesktop)
+            if (oldItem is null || oldItem.ItemType != FolderItemType.XDSiteConnection)
             {
                 changed = false;
                 return new Dictionary<string, object>() { };
@@ -289,7 +289,7 @@ namespace paClient.Core.Ribbon.Studio.AuditV2
         private static IDictionary<string, object> AppendAzureDataCollectors(FolderItemModel oldItem, FolderItemModel newItem, out bool changed)
         {
             var result = new Dictionary<string, object>() { };
-            if (oldItem is null || oldItem.ItemType != FolderItemType.AzureServiceDiscovery)
+            if (oldItem is null || oldItem.ItemType != FolderItemType.AzureConnection)
             {
                 changed = false;
                 return new Dictionary<string, object>() { };
@@ -321,7 +321,7 @@ namespace paClient.Core.Ribbon.Studio.AuditV2
         private static IDictionary<string, object> AppendAzureRegions(FolderItemModel oldItem, FolderItemModel newItem, out bool changed)
         {
             var result = new Dictionary<string, object>() { };
-            if (oldItem is null || oldItem.ItemType != FolderItemType.AzureServiceDiscovery)
+            if (oldItem is null || oldItem.ItemType != FolderItemType.AzureConnection)
             {
                 changed = false;
                 return new Dictionary<string, object>() { };
@@ -353,7 +353,7 @@ namespace paClient.Core.Ribbon.Studio.AuditV2
         private IDictionary<string, object> AppendAzureExcludedResourceGroups(FolderItemModel oldItem, FolderItemModel newItem, out bool changed)
         {
             var result = new Dictionary<string, object>() { };
-            if (oldItem is null || oldItem.ItemType != FolderItemType.AzureServiceDiscovery)
+            if (oldItem is null || oldItem.ItemType != FolderItemType.AzureConnection)
             {
                 changed = false;
                 return new Dictionary<string, object>() { };
@@ -385,7 +385,7 @@ namespace paClient.Core.Ribbon.Studio.AuditV2
         private IDictionary<string, object> AppendAzureIncludedResourceGroups(FolderItemModel oldItem, FolderItemModel newItem, out bool changed)
         {
             var result = new Dictionary<string, object>() { };
-            if (oldItem is null || oldItem.ItemType != FolderItemType.AzureServiceDiscovery)
+            if (oldItem is null || oldItem.ItemType != FolderItemType.AzureConnection)
             {
                 changed = false;
                 return new Dictionary<string, object>() { };
@@ -416,7 +416,7 @@ namespace paClient.Core.Ribbon.Studio.AuditV2
         private IDictionary<string, object> AppendAwsDataCollectors(FolderItemModel oldItem, FolderItemModel newItem, out bool changed)
         {
             var result = new Dictionary<string, object>() { };
-            if (oldItem is null || oldItem.ItemType != FolderItemType.AWS)
+            if (oldItem is null || oldItem.ItemType != FolderItemType.AwsConnection)
             {
                 changed = false;
                 return new Dictionary<string, object>() { };
