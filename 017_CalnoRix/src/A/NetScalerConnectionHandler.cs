@@ -200,7 +200,7 @@ namespace A
             // by object guid.
             foreach (ConfigurationElementUpdateEventArgs update in configurationUpdateEventsArgs.GetCategoryUpdates("NetScalerConnection"))
             {
-                if(update.UpdateType == UpdateRequestType.Modify)
+                if(update.UpdateType == UpdateRequestType.Update)
                 {
                     var connection = update.ElementObject as cuNetScalerConnectionTreeItem;
                     if(connection == null)

@@ -80,7 +80,7 @@ namespace A
                     continue;
                 }
 
-                if (update.UpdateType == UpdateRequestType.Delete)
+                if (update.UpdateType == UpdateRequestType.Remove)
                 {
                     deleted.Add(script);
                 }

@@ -108,7 +108,7 @@ namespace A {
             foreach (ConfigurationElementUpdateEventArgs update in updates.GetCategoryUpdates("AwsConnection")) {
                 // In this category, only deletions are reported from here. Other update types are
                 // handled through M.
-                if ((update.UpdateType != UpdateRequestType.Delete)) {
+                if ((update.UpdateType != UpdateRequestType.Remove)) {
                     continue;
                 }
                 cuAwsConnectionTreeItem item = (update.ElementObject as cuAwsConnectionTreeItem);

@@ -87,10 +87,10 @@ namespace FolderTreeSync
 
                 switch (update.UpdateType)
                 {
-                    case UpdateRequestType.ElementAdditionRequest:
+                    case UpdateRequestType.Add:
                         addedItems.Add(item);
                         break;
-                    case UpdateRequestType.ElementRemovalRequest:
+                    case UpdateRequestType.Remove:
                         removedItems.Add(item);
                         break;
                 }

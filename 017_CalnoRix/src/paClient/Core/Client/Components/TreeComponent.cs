@@ -376,7 +376,7 @@ namespace paClient.Core.Client.Components
         {
             foreach (var update in e.GetCategoryUpdates("TreeNodeName"))
             {
-                if (update.UpdateType == UpdateRequestType.Change)
+                if (update.UpdateType == UpdateRequestType.Update)
                 {
                     // A rename with a null or empty old value is treated as initial naming and not
                     // reported.
@@ -394,7 +394,7 @@ namespace paClient.Core.Client.Components
             foreach (var update in e.GetCategoryUpdates("FolderLocation"))
             {
                 // A null or empty old location means no move is reported.
-                if (update.UpdateType == UpdateRequestType.Change && !string.IsNullOrEmpty(Convert.ToString(update.OldValue)))
+                if (update.UpdateType == UpdateRequestType.Update && !string.IsNullOrEmpty(Convert.ToString(update.OldValue)))
                 {
                     if (update.ElementObject is cuTreeItem cuItem && !IsDontShowHypervisors(cuItem))
                     {
@@ -426,7 +426,7 @@ namespace paClient.Core.Client.Components
             foreach (var update in e.GetCategoryUpdates("MonitorClusterSite"))
             {
                 // Unlike the other categories, this one applies no hypervisor visibility filter.
-                if (update.ElementObject is cuTreeItem cuItem && update.UpdateType == UpdateRequestType.Change)
+                if (update.ElementObject is cuTreeItem cuItem && update.UpdateType == UpdateRequestType.Update)
                 {
                     updateData.AddMonitorClusterSiteChanged(cuItem);
                 }
