@@ -70,7 +70,7 @@ internal class UpdateZalriVioFoldersContent(UpdateZalriVioFoldersContent.UpdateZ
         {
             Name = RestoreNamesCase(path.Split('\\').Last(), knownFolderNames),
             FolderPath = RestoreNamesCase(path.Replace(_request.OrgName.ToLower() + "\\", ""), knownFolderNames),
-            Type = Constants.ZalriVioFolderRecordType,
+            Type = Constants.ObjectTypes.FolderType,
             Domain = null,
             Description = null,
             DNSName = null,

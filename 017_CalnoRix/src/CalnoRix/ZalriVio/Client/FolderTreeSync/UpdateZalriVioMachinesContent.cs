@@ -114,7 +114,7 @@ namespace CalnoRix.ZalriVio.Client.FolderTreeSync
             {
                 Name = name.ToLower(),
                 FolderPath = path,
-                Type = Constants.ZalriVioComputerRecordType,
+                Type = Constants.ObjectTypes.ComputerType,
                 Description = "Added by Sync Script",
                 Site = site,
                 Domain = domain,
