@@ -5,6 +5,7 @@ using CalnoRix.ZalriVio.Client.FolderTreeSync.Models.Config;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static MoreLinq.Extensions.BatchExtension;
 using ZalriVio.PowerShell.User.Cmdlets;
 
 

@@ -7,6 +7,7 @@ using System;
 using ConfigurationChangeSet = FolderTreeSync.ConfigurationChangeSet;
 using System.Collections.Generic;
 using System.Linq;
+using static MoreLinq.Extensions.BatchExtension;
 
 namespace CalnoRix.ZalriVio.Client.FolderTreeSync.Core
 {

@@ -2,6 +2,7 @@ using System;
 using ConfigurationChangeSet = FolderTreeSync.ConfigurationChangeSet;
 using System.Collections.Generic;
 using System.Linq;
+using static MoreLinq.Extensions.BatchExtension;
 using ZalriVio.PowerShell.Configuration;
 using ZalriVio.PowerShell.User.Cmdlets;
 using static CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
