@@ -28,7 +28,7 @@ namespace A
                 yield return FolderItemType.XDDeliveryGroup;
                 yield return FolderItemType.XDEnvironment;
                 yield return FolderItemType.XDFarm;
-                yield return FolderItemType.XDGeneric;
+                yield return FolderItemType.XDFolder;
             }
         }
 
@@ -214,7 +214,7 @@ namespace A
             // A generic item whose JSON folder type is DDC, ZDC or DeliveryGroup is deserialized
             // by that folder type instead. For example, a generic item with FolderType ZDC becomes
             // an XDBrokerModel.
-            var useXDFolderType = type == FolderItemType.XDGeneric
+            var useXDFolderType = type == FolderItemType.XDFolder
                                   && (xdType == XDFolderTypes.DDC
                                       || xdType == XDFolderTypes.ZDC
                                       || xdType == XDFolderTypes.DeliveryGroup);
@@ -268,7 +268,7 @@ namespace A
                 case FolderItemType.XDFarm:
                     return JsonSerializer.DeserializeFromJson<XDFarmModel>(json);
 
-                case FolderItemType.XDGeneric:
+                case FolderItemType.XDFolder:
                     return JsonSerializer.DeserializeFromJson<XDFolderModel>(json);
             }
 
