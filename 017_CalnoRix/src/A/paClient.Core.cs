@@ -399,7 +399,7 @@ namespace A {
                         });
                         // The parent may already sit under another node from an earlier iteration,
                         // so it is detached before being re-added under the root.
-                        if (foldersTree.TryGetNode(parentNode.Data, ref storedNode)) {
+                        if (foldersTree.TryGetNode(parentNode.Data, out storedNode)) {
                             foldersTree.RemoveNode(storedNode.Data, parentNode.Data);
                         }
                         foldersTree.AddNode(rootNode, parentNode);
@@ -408,7 +408,7 @@ namespace A {
                     }
                     // A node is linked only once. A later pair rewrite may already have placed it
                     // under the root.
-                    if ((foldersTree.TryGetNode(node.Data, ref existingNode) == false)) {
+                    if ((foldersTree.TryGetNode(node.Data, out existingNode) == false)) {
                         foldersTree.AddNode(parentNode, node);
                     }
                 }
