@@ -95,7 +95,7 @@ namespace FolderTreeSync
                 throw new InvalidOperationException("ZalriVio Session is not initialized");
             }
 
-            var serviceClientFactory = session.GetAgentStateServiceClientFactory();
+            var serviceClientFactory = Director.GetAgentStateServiceClientFactory(session);
             return serviceClientFactory ?? throw new CalnoRix.ZalriVio.Client.AgentsManagement.AgentStateReporting.AgentStateServiceIsNotConfiguredException();
         }
 
