@@ -96,12 +96,12 @@ namespace paClient.Core
 
         public Task CreateTriggerTemplate(TemplateModel userTemplate)
         {
-            return _consoleEngine.EmailTemplateManager.AddUserTemplate(userTemplate);
+            return _consoleEngine.EmailTemplateManager.AddTemplate(userTemplate);
         }
 
         public Task UpdateTriggerTemplate(TemplateModel userTemplate)
         {
-            return _consoleEngine.EmailTemplateManager.UpdateUserTemplate(userTemplate);
+            return _consoleEngine.EmailTemplateManager.UpdateTemplate(userTemplate);
         }
 
         public void DeleteTriggerTemplate(TemplateModel userTemplate)
