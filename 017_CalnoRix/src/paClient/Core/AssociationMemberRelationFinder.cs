@@ -11,6 +11,8 @@ namespace paClient.Core
 	/// </summary>
 	internal class AssociationMemberRelationFinder : RemoteRelationFinderAbs
 	{
+		private readonly eEntityType outputEntryType;
+
 		public AssociationMemberRelationFinder(eEntityType outputEntityType)
 		{
 			this.outputEntryType = outputEntityType;
