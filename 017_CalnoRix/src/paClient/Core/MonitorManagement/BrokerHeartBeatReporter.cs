@@ -12,6 +12,7 @@ using System.Threading;
 using ZalriVio.BrokerDiscovery.Client;
 using ZalriVio.BrokerDiscovery.Contracts;
 using CalnoRix.ZalriVio.Client.Interfaces;
+using FolderTreeSync;
 
 namespace paClient.Core.MonitorManagement
 {
@@ -104,7 +105,7 @@ namespace paClient.Core.MonitorManagement
                 var request = new BrokerHeartBeatRequest
                 {
                     SiteId = siteId,
-                    BrokerAddress = _outboundAddressesProvider.GetOutboundServerAddress(Node.GetMonitorEndpointData(_monitorClientsComponent))
+                    BrokerAddress = _outboundAddressesProvider.GetOutboundServerAddress(Node.GetNodeAddress(_monitorClientsComponent))
                 };
                 // Blocks the job thread until the call ends; the token passed in lets a cancelled
                 // job stop the wait.
