@@ -1,5 +1,6 @@
 using CalnoRix.ZalriVio.Client.Records.Azure;
 using CalnoRix.ZalriVio.Client.Records.DB;
+using CalnoRix.ZalriVio.Schema;
 using System.Linq;
 
 namespace paClient.Plugins.AzureVirtualDesktop
@@ -16,7 +17,7 @@ namespace paClient.Plugins.AzureVirtualDesktop
 
             // Resource groups live under Folders, so a folder of another type comes back as null
             // rather than throwing.
-            return db.GetRecord(RecordsGroupType.Folders, guid) as paAzureResourceGroup;
+            return db.GetRecord(ZalriVioTableNames.Folders, guid) as paAzureResourceGroup;
         }
 
         public static paAvdWorkspace GetAvdWorkspace(this IRecordsDB db, string guid)
@@ -26,7 +27,7 @@ namespace paClient.Plugins.AzureVirtualDesktop
                 return null;
             }
 
-            return db.GetRecord(RecordsGroupType.AvdWorkspaces, guid) as paAvdWorkspace;
+            return db.GetRecord(ZalriVioTableNames.AvdWorkspaces, guid) as paAvdWorkspace;
         }
 
         public static paAvdHostPoolRecord GetAvdHostPool(this IRecordsDB db, string guid)
@@ -36,7 +37,7 @@ namespace paClient.Plugins.AzureVirtualDesktop
                 return null;
             }
 
-            return db.GetRecord(RecordsGroupType.AvdHostPools, guid) as paAvdHostPoolRecord;
+            return db.GetRecord(ZalriVioTableNames.AvdHostPools, guid) as paAvdHostPoolRecord;
         }
 
         public static paAzureMachineRecord GetSessionHost(this IRecordsDB db, string sessionHostGuid)
@@ -63,7 +64,7 @@ namespace paClient.Plugins.AzureVirtualDesktop
                 return null;
             }
 
-            return db.GetRecord(RecordsGroupType.AvdApplicationGroups, guid) as paAvdApplicationGroup;
+            return db.GetRecord(ZalriVioTableNames.AvdApplicationGroups, guid) as paAvdApplicationGroup;
         }
     }
 }
