@@ -105,7 +105,7 @@ namespace CalnoRix.ZalriVio.Client.FolderTreeSync.Services.FolderTreeSync.StepsP
             {
                 Name               = name.ToLower(),
                 FolderPath         = path.Replace(_request.OrgName.ToLower() + @"\", ""),
-                Type               = ZalrivioInstructionsConst.COMPUTER,
+                Type               = ObjectTypes.ComputerType,
                 Description        = "Added by Sync Script",
                 Site               = siteName,
                 Domain             = domain,
