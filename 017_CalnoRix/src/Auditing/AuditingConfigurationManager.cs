@@ -60,7 +60,7 @@ namespace Auditing
             // Update runs before the cloud URL is set, so the URL from the director is written
             // last on every load.
             CurrentSettings.Update(eventArgs.ConfigurationObject.AuditLogConfiguration);
-            CurrentSettings.CloudAuditingURL = CloudDirector.Director.GetAuditingUrl();
+            CurrentSettings.CloudAuditingURL = Director.GetAuditingUrl();
 
             if (CurrentSettings != null)
             {
