@@ -97,22 +97,22 @@ namespace CalnoRix.ZalriVio.Client
             {
                 // Maps the stored status value back to a severity. Any value not listed is
                 // reported as NotAvailable.
-                if (fCurrentValue == (float)eCounterStatus.Critical)
+                if (fCurrentValue == (float)eScoringValue.High)
                 {
                     return eSeverityLevel.Critical;
                 }
 
-                if (fCurrentValue == (float) eCounterStatus.Warning)
+                if (fCurrentValue == (float) eScoringValue.Mid)
                 {
                     return eSeverityLevel.Warning;
                 }
 
-                if (fCurrentValue == (float) eCounterStatus.Normal)
+                if (fCurrentValue == (float) eScoringValue.Low)
                 {
                     return eSeverityLevel.Good;
                 }
 
-                if (fCurrentValue == (float) eCounterStatus.NA || fCurrentValue == (float) eCounterStatus.Unknown)
+                if (fCurrentValue == (float) eScoringValue.NA || fCurrentValue == (float) eScoringValue.ERR)
                 {
                     return eSeverityLevel.NotAvailable;
                 }
@@ -143,28 +143,28 @@ namespace CalnoRix.ZalriVio.Client
             // Warning.
             if (CounterScoring[eScoringValue.High] > 0)
             {
-                UpdateValue((float)eCounterStatus.Critical);
+                UpdateValue((float)eScoringValue.High);
             }
             else if (CounterScoring[eScoringValue.Mid] > 0)
             {
-                UpdateValue((float) eCounterStatus.Warning);
+                UpdateValue((float) eScoringValue.Mid);
             }
             else if (CounterScoring[eScoringValue.Low] > 0)
             {
-                UpdateValue((float) eCounterStatus.Normal);
+                UpdateValue((float) eScoringValue.Low);
             }
             else if (CounterScoring[eScoringValue.NA] > 0)
             {
-                UpdateValue((float) eCounterStatus.NA);
+                UpdateValue((float) eScoringValue.NA);
             }
             else if (CounterScoring[eScoringValue.ERR] > 0)
             {
-                UpdateValue((float) eCounterStatus.Unknown);
+                UpdateValue((float) eScoringValue.ERR);
             }
             else
             {
                 // Reached when all counts are zero or negative.
-                UpdateValue((float) eCounterStatus.NA);
+                UpdateValue((float) eScoringValue.NA);
             }
             return true;
         }
@@ -215,24 +215,24 @@ namespace CalnoRix.ZalriVio.Client
             CounterScoring[newLevel] += 1;
             if (CounterScoring[eScoringValue.High] > 0)
             {
-                return (float)eCounterStatus.Critical;
+                return (float)eScoringValue.High;
             }
 
             if (CounterScoring[eScoringValue.Mid] > 0)
             {
-                return (float)eCounterStatus.Warning;
+                return (float)eScoringValue.Mid;
             }
             if (CounterScoring[eScoringValue.Low] > 0)
             {
-                return (float)eCounterStatus.Normal;
+                return (float)eScoringValue.Low;
             }
             if (CounterScoring[eScoringValue.NA] > 0)
             {
-                return (float)eCounterStatus.NA;
+                return (float)eScoringValue.NA;
             }
             if (CounterScoring[eScoringValue.ERR] > 0)
             {
-                return (float)eCounterStatus.Unknown;
+                return (float)eScoringValue.ERR;
             }
 
             // When no count is positive this returns 0, whereas Update falls back to NA.

@@ -1778,10 +1778,10 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
             switch ((eUploaderErrors)e.Response.ErrorCode)
             {
                 // An existing ticket is treated as success so the upload goes on with it.
-                case eUploaderErrors.TicketAlreadyExists:
+                case eUploaderErrors.TicketExistsOnCreate:
                     e.Response.IsSuccess = true;
                     break;
-                case eUploaderErrors.OrderIncorrect:
+                case eUploaderErrors.OrederMistmatch:
                     try
                     {
                         // For this error the server's AdditionalInfo holds the order it expects;
@@ -1808,7 +1808,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
                         this._log.Error("Unexpected error occurred during create ticket response handle.", ex);
                     }
                     break;
-                case eUploaderErrors.StartChainNotFound:
+                case eUploaderErrors.StartChainMissed:
                 case eUploaderErrors.TicketNameMismatch:
                 case eUploaderErrors.ChainClosed:
                 case eUploaderErrors.ChainNameMismatch:
@@ -1816,13 +1816,13 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
                     this._log.DebugFormat("HRUploaderRoutine : Remove fault chain because did not find the Start Chain or chain is closed.\r\nPackage Descriptor: {0}", e.Descriptor);
                     this._packageManager.RemoveFaultChain(e.Descriptor.ChainId);
                     break;
-                case eUploaderErrors.OldData:
+                case eUploaderErrors.OlderData:
                     this._log.DebugFormat("HRUploaderRoutine : Delete Package Data because of an Older Data.\r\nPackage Descriptor: {0}", e.Descriptor);
                     this._packageManager.DeletePackageData(e.Descriptor, CloseTicketReason.OlderData);
                     break;
                 case eUploaderErrors.DBNameMismatch:
                 case eUploaderErrors.DBServerMisconfiguration:
-                case eUploaderErrors.OffLine:
+                case eUploaderErrors.ServiceOffline:
                 case eUploaderErrors.None:
                     this._log.DebugFormat("HRUploaderRoutine : Do nothing because {0}.\r\nPackage Descriptor: {1}", ((eUploaderErrors)e.Response.ErrorCode).ToString(), e.Descriptor);
                     break;
@@ -1890,10 +1890,10 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
                         this._log.DebugFormat("HRUploaderRoutine : Remove fault chain because Hash Incorrect.\r\nPackage Descriptor: {0}", packageDescriptor);
                         this._packageManager.RemoveFaultChain(packageDescriptor.ChainId);
                         break;
-                    case eUploaderErrors.OffLine:
+                    case eUploaderErrors.ServiceOffline:
                         this._log.DebugFormat("HRUploaderRoutine : Do nothing because service is offline.\r\nPackage Descriptor: {0}", packageDescriptor);
                         break;
-                    case eUploaderErrors.MonitorNotMaster:
+                    case eUploaderErrors.NotMaster:
                         this._log.DebugFormat("HRUploaderRoutine : Do nothing because monitor is Not Master.\r\nPackage Descriptor: {0}", packageDescriptor);
                         break;
                     case eUploaderErrors.RetryHandledByLoaderAfterPackageGotCompletedStatus:
@@ -1926,7 +1926,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
             {
                 case eUploaderErrors.ChainNameMismatch:
                 case eUploaderErrors.HashIncorrect:
-                case eUploaderErrors.StartChainNotFound:
+                case eUploaderErrors.StartChainMissed:
                 case eUploaderErrors.DBServerMisconfiguration:
                     this._log.DebugFormat("HRUploaderRoutine : Remove fault chain because Hash Incorrect.\r\nPackage Descriptor: {0}", packageDescriptor);
                     this._packageManager.RemoveFaultChain(packageDescriptor.ChainId);
@@ -1939,7 +1939,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
                     this._log.DebugFormat("HRUploaderRoutine : Remove fault chain because Ticket not found.\r\nPackage Descriptor: {0}", packageDescriptor);
                     this._packageManager.RemoveFaultChain(packageDescriptor.ChainId);
                     break;
-                case eUploaderErrors.OffLine:
+                case eUploaderErrors.ServiceOffline:
                     this._log.DebugFormat("HRUploaderRoutine : Do nothing because service is offline.\r\nPackage Descriptor: {0}", packageDescriptor);
                     break;
                 case eUploaderErrors.UploaderTokenCreationFailed:
@@ -1998,7 +1998,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
                 CloseTicketResponse ret = this._uploader.ClosePackage(packageDescriptor, MasterWS2MasterBrokerConverter.Convert2MasterWSType(this._identifier), this.DBFriendlyName, packageSchemaVersion.ClusterName, packageSchemaVersion, reason);
                 switch ((eUploaderErrors)ret.ErrorCode)
                 {
-                    case eUploaderErrors.StartChainNotFound:
+                    case eUploaderErrors.StartChainMissed:
                     case eUploaderErrors.ChainNameMismatch:
                     case eUploaderErrors.DBServerMisconfiguration:
                     case eUploaderErrors.HashIncorrect:
@@ -2006,10 +2006,10 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
                         this._factory.Stats.CloseErrors++;
                         this._packageManager.RemoveFaultChain(packageDescriptor.ChainId);
                         break;
-                    case eUploaderErrors.OffLine:
+                    case eUploaderErrors.ServiceOffline:
                         this._log.Debug(string.Format("HRUploaderRoutine : Do nothing because ErrorCode:{0} ErrorDescription: {1}.\r\nPackage Descriptor: {2}", (eUploaderErrors)ret.ErrorCode, ret.ErrorDescription, packageDescriptor));
                         break;
-                    case eUploaderErrors.UploadJsonFileFailed:
+                    case eUploaderErrors.JsonUploadFailed:
                         this._factory.Stats.CloseErrors++;
                         this._log.Debug(string.Format("HRUploaderRoutine : Could not upload Json file after close ticket operation.\r\nPackage Descriptor: {0} ErrorDescription: {1}", packageDescriptor, ret.ErrorDescription));
                         break;
