@@ -37,25 +37,25 @@ namespace CalnoRix.ZalriVio.Client.BestPractices
             // OtherComputer needs the engine.
             switch (id)
             {
-                case (int)AvailableBehaviorsIDs.Condition:
+                case (int)BPBehaviorConsts.Condition:
                     return new ConditionBehavior(val);
-                case (int)AvailableBehaviorsIDs.Credentials:
+                case (int)BPBehaviorConsts.Credentials:
                     return new CredentialsBehavior(val);
-                case (int)AvailableBehaviorsIDs.Eanble:
+                case (int)BPBehaviorConsts.Enable:
                     return new EnableBehavior(val);
-                case (int)AvailableBehaviorsIDs.ExecutionContext:
+                case (int)BPBehaviorConsts.ExecutionContext:
                     return new ExecutionContextBehavior(val);
-                case (int)AvailableBehaviorsIDs.RequestCredentials:
+                case (int)BPBehaviorConsts.RequestCredentials:
                     return new RequestCredentialsBehavior(val);
-                case (int)AvailableBehaviorsIDs.Schedule:
+                case (int)BPBehaviorConsts.Schedule:
                     return new ScheduleBehavior(val);
-                case (int)AvailableBehaviorsIDs.Validity:
+                case (int)BPBehaviorConsts.Validity:
                     return new ValidityBehavior(val);
-                case (int)AvailableBehaviorsIDs.Verbose:
+                case (int)BPBehaviorConsts.Verbose:
                     return new VerboseBehavior(val);
-                case (int)AvailableBehaviorsIDs.Timeout:
+                case (int)BPBehaviorConsts.Timeout:
                     return new TimeoutBehavior(val);
-                case (int)AvailableBehaviorsIDs.OtherComputer:
+                case (int)BPBehaviorConsts.OtherComputer:
                     return new OtherComputerBehavior(val, paEngine);
                 default:
                     return null;
@@ -74,10 +74,10 @@ namespace CalnoRix.ZalriVio.Client.BestPractices
             // Behaviors other than Credentials and Validity write no action properties.
             switch (behavior.BehaviorId)
             {
-                case (int)AvailableBehaviorsIDs.Credentials :
+                case (int)BPBehaviorConsts.Credentials :
                     this.WriteCredentailsBehavior(propertyBag, behavior);
                     break;
-                case (int)AvailableBehaviorsIDs.Validity :
+                case (int)BPBehaviorConsts.Validity :
                     this.WriteValidityBehavior(propertyBag, behavior);
                     break;
             }

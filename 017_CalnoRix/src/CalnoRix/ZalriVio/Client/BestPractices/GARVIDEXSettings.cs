@@ -242,16 +242,16 @@ namespace CalnoRix.ZalriVio.Client.BestPractices
             bool modified = false;
             // Each call must run whatever the earlier result, so the results are joined with |=
             // rather than a short-circuiting ||.
-            modified |= UpdateBehavior((int)global::CalnoRix.DrateVio.Lib.Behaviors.BPBehavior.BehaviorTypes.CredentialsType,
+            modified |= UpdateBehavior((int)global::CalnoRix.DrateVio.Lib.Behaviors.BPBehaviorConsts.Credentials,
                  Convert.ToString((int)behaviorsSettings.CredentialsType));
   
-            modified |= UpdateBehavior((int)global::CalnoRix.DrateVio.Lib.Behaviors.BPBehavior.BehaviorTypes.ExecutionContextBehavior,
+            modified |= UpdateBehavior((int)global::CalnoRix.DrateVio.Lib.Behaviors.BPBehaviorConsts.ExecutionContext,
                  Convert.ToString((int)behaviorsSettings.ExecutionContext));
   
-            modified |= UpdateBehavior((int)global::CalnoRix.DrateVio.Lib.Behaviors.BPBehavior.BehaviorTypes.TimeoutBehavior,
+            modified |= UpdateBehavior((int)global::CalnoRix.DrateVio.Lib.Behaviors.BPBehaviorConsts.Timeout,
                  Convert.ToString(behaviorsSettings.TimeoutInSeconds));
   
-            modified |= UpdateBehavior((int)global::CalnoRix.DrateVio.Lib.Behaviors.BPBehavior.BehaviorTypes.ValidityDurationBehavior,
+            modified |= UpdateBehavior((int)global::CalnoRix.DrateVio.Lib.Behaviors.BPBehaviorConsts.Validity,
                  Convert.ToString(behaviorsSettings.ValidityInSeconds));
 
             return modified;

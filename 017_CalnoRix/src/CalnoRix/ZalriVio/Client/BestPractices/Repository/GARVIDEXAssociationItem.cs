@@ -42,7 +42,7 @@ namespace CalnoRix.ZalriVio.Client.BestPractices.Repository
             // A link with no enable behaviour counts as enabled.
             bool enable = true;
             BPBehavior behavior;
-            if (BehaviorsCollection.TryGetValue((int) BPBehavior.BehaviorTypes.EnableBehavior, out behavior))
+            if (BehaviorsCollection.TryGetValue((int) BPBehaviorConsts.Enable, out behavior))
             {
                 enable = Convert.ToBoolean(((BehaviorsTypes.EnableBehavior) behavior).Enabled);
             }
@@ -78,7 +78,7 @@ namespace CalnoRix.ZalriVio.Client.BestPractices.Repository
                     return;
                 }
                 BPBehavior behavior;
-                if (BehaviorsCollection.TryGetValue((int) BPBehavior.BehaviorTypes.EnableBehavior, out behavior))
+                if (BehaviorsCollection.TryGetValue((int) BPBehaviorConsts.Enable, out behavior))
                 {
                     ((BehaviorsTypes.EnableBehavior)behavior).Enabled = Convert.ToInt32(value);
                 }
