@@ -55,14 +55,14 @@ namespace CalnoRix.ZalriVio.Client.BestPractices.GARVIDEX
             eGarvidexCredentialType credentialsType = eGarvidexCredentialType.DaAgent;
 
             BPBehavior credBehavior;
-            if (selected.BehaviorsCollection.TryGetValue((int)BehaviorTypeId.RequestCredentials, out credBehavior))
+            if (selected.BehaviorsCollection.TryGetValue((int)BPBehaviorConsts.RequestCredentials, out credBehavior))
             {
                 credentialsType = ((BehaviorsTypes.RequestCredentialsBehavior)credBehavior).RequestCredentials ? eGarvidexCredentialType.Credentials : eGarvidexCredentialType.DaAgent;
             }
 
             ExecutionContext execContext = ExecutionContext.OriginalProcess;
             BPBehavior contextBehavior;
-            if (selected.BehaviorsCollection.TryGetValue((int)BehaviorTypeId.ExecutionContext, out contextBehavior))
+            if (selected.BehaviorsCollection.TryGetValue((int)BPBehaviorConsts.ExecutionContext, out contextBehavior))
             {
                 // The stored code is cast straight to the enum, so an undefined code becomes an
                 // unnamed enum value and does not throw.
@@ -71,14 +71,14 @@ namespace CalnoRix.ZalriVio.Client.BestPractices.GARVIDEX
 
             int timeOut = 0;
             BPBehavior timeOutBehavior;
-            if (selected.BehaviorsCollection.TryGetValue((int)BehaviorTypeId.Timeout, out timeOutBehavior))
+            if (selected.BehaviorsCollection.TryGetValue((int)BPBehaviorConsts.Timeout, out timeOutBehavior))
             {
                 timeOut = ((BehaviorsTypes.TimeoutBehavior)timeOutBehavior).TotalSeconds;
             }
 
             int validityInSeconds = 0;
             BPBehavior valBehavior;
-            if (selected.BehaviorsCollection.TryGetValue((int)BehaviorTypeId.Validity, out valBehavior))
+            if (selected.BehaviorsCollection.TryGetValue((int)BPBehaviorConsts.Validity, out valBehavior))
             {
                 // Validity is stored in minutes and converted here, so 5 minutes gives 300
                 // seconds.
