@@ -4,6 +4,7 @@ using CalnoRix.DrateVio.Lib.Rules;
 using CalnoRix.DrateVio.Lib.GARVIDEX;
 using CalnoRix.DrateVio.Lib.Behaviors;
 using CalnoRix.ZalriVio.Client.BestPractices.Repository;
+using BehaviorsTypes = CalnoRix.ZalriVio.Client.BestPractices.Repository.BehaviorsTypes;
 
 namespace CalnoRix.ZalriVio.Client.BestPractices.GARVIDEX
 {

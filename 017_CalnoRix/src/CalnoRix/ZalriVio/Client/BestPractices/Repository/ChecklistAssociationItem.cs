@@ -34,7 +34,7 @@ namespace CalnoRix.ZalriVio.Client.BestPractices.Repository
             // With no Enable behavior the checklist counts as enabled.
             bool enable = true;
             BPBehavior enableBehavior;
-            if(BehaviorsCollection.TryGetValue((int)BehaviorsTypes.BehaviorsTypes.Enable,out enableBehavior))
+            if(BehaviorsCollection.TryGetValue((int)BPBehaviorConsts.Enable,out enableBehavior))
             {
                 enable = Convert.ToBoolean(((EnableBehavior)enableBehavior).Enabled);
             }
@@ -78,7 +78,7 @@ namespace CalnoRix.ZalriVio.Client.BestPractices.Repository
                     return;
                 BPBehavior enable;
                 // Without an Enable behavior only the cached flag changes, and nothing is saved.
-                if(BehaviorsCollection.TryGetValue((int)BehaviorsTypes.BehaviorsTypes.Enable,out enable))
+                if(BehaviorsCollection.TryGetValue((int)BPBehaviorConsts.Enable,out enable))
                 {
                     ((EnableBehavior) enable).Enabled = Convert.ToInt32(value);
                 }

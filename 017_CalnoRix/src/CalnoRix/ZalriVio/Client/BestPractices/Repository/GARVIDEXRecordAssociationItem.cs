@@ -51,7 +51,7 @@ namespace CalnoRix.ZalriVio.Client.BestPractices.Repository
             bool enabled = true;
             // The behaviour stores the flag as a number: Convert.ToBoolean maps 0 to false and any
             // other value to true.
-            if (BehaviorsCollection.TryGetValue(BehaviorTypes.EnableBehavior, out behavior))
+            if (BehaviorsCollection.TryGetValue(BPBehaviorConsts.Enable, out behavior))
                 enabled = Convert.ToBoolean(((EnableBehavior)behavior).Enabled);
             _enable = enabled;
         }
@@ -90,7 +90,7 @@ namespace CalnoRix.ZalriVio.Client.BestPractices.Repository
                 BPBehavior behavior;
                 // Writes 1 or 0 back into the behaviour; without an EnableBehavior only the local
                 // flag changes and nothing persists it.
-                if (BehaviorsCollection.TryGetValue(BehaviorTypes.EnableBehavior, out behavior))
+                if (BehaviorsCollection.TryGetValue(BPBehaviorConsts.Enable, out behavior))
                     ((EnableBehavior)behavior).Enabled = Convert.ToInt32(value);
 
                 _enable = value;
