@@ -141,7 +141,7 @@ namespace CalnoRix.ZalriVio.Client
             {
                 // Only updates to existing connections are taken from this category; added and
                 // removed events are skipped.
-                if (eventArgs.UpdateType != UpdateRequestType.Updated)
+                if (eventArgs.UpdateType != UpdateRequestType.Update)
                 {
                     continue;
                 }

@@ -127,7 +127,7 @@ namespace CalnoRix.ZalriVio.Client
 
             foreach (var eventArgs in events)
             {
-                if (eventArgs.UpdateType != CalnoRix.Configuration.UpdateRequestType.Updated)
+                if (eventArgs.UpdateType != CalnoRix.Configuration.UpdateRequestType.Update)
                 {
                     continue;
                 }

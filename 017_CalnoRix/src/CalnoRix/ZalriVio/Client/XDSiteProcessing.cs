@@ -353,7 +353,7 @@ namespace CalnoRix.ZalriVio.Client
             {
                 // Only Modify updates count in this category. The categories below act on every
                 // update type.
-                if (elm.UpdateType != CalnoRix.Configuration.UpdateRequestType.Modify) continue;
+                if (elm.UpdateType != CalnoRix.Configuration.UpdateRequestType.Update) continue;
 
                 var cpfi = elm.ElementObject as cuXDSiteConnectionItem;
                 // Sites added in this same batch are skipped.

@@ -67,7 +67,7 @@ namespace CalnoRix.ZalriVio.Client.Auditing
                             log.Activity = activity;
                         #region Audit Log
                         var isExtra = updateRequestSettings.IsExtra;
-                        if (updateType == UpdateRequestType.Delete)
+                        if (updateType == UpdateRequestType.Remove)
                         {
                             log = AddDeleteAuditLog(OAuthAuditer, actionLogEntryDictionary, node, log, theAuditibleModifiedElement, updateType, isExtra);
                         }

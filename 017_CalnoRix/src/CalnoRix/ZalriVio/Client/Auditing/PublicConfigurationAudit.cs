@@ -52,7 +52,7 @@ namespace CalnoRix.ZalriVio.Client.Auditing
         private string GetActivityName(UpdateRequestType updateType, string auditName, string typeName)
         {
             string firstPart = getRequestTypeString(updateType);
-            if (updateType == UpdateRequestType.Edit)
+            if (updateType == UpdateRequestType.Update)
             {
                 auditName = typeName;
             }
@@ -67,11 +67,11 @@ namespace CalnoRix.ZalriVio.Client.Auditing
                 // with a space.
                 case UpdateRequestType.None:
                     return "";
-                case UpdateRequestType.Del:
+                case UpdateRequestType.Remove:
                     return "Remove";
                 case UpdateRequestType.Add:
                     return "Add";
-                case UpdateRequestType.Edit:
+                case UpdateRequestType.Update:
                     return "Edit";
                 default:
                     return "";
@@ -187,7 +187,7 @@ namespace CalnoRix.ZalriVio.Client.Auditing
                 var pathElementData = map.FindElementByPath(childNodeData.ElementPath)?.Element?.Data?.ToString();
                 var translatedData = this._auditTranslator.TranslateData(childNodeData.UncommitedDataInfo);
                 object translatedPastData = null;
-                if (childNodeData.UpdateType == UpdateRequestType.Edit)
+                if (childNodeData.UpdateType == UpdateRequestType.Update)
                 {
                     translatedPastData = this._auditTranslator.TranslateData(childNodeData.UncommitedDataInfo, pathElementData);
                     // The reference check handles identical objects and both-null. The trimmed
@@ -273,7 +273,7 @@ namespace CalnoRix.ZalriVio.Client.Auditing
                                 currentAuditRecord.Activity = activityName;
                             }
                             var isExtra = auditSettings.IsExtra;
-                            if (updateType == UpdateRequestType.Edit)
+                            if (updateType == UpdateRequestType.Update)
                             {
                                 currentAuditRecord = processEditAudit(map, localBatchAudits, node, currentAuditRecord, isMyInstance, updateType, isExtra);
                             }
@@ -366,7 +366,7 @@ namespace CalnoRix.ZalriVio.Client.Auditing
 
             // Deleting an audit element itself adds no detail line. The entry alone records the
             // removal.
-            if (!(updateType == UpdateRequestType.Del && node.Data.UncommitedDataInfo.Instance is IConfigurationAuditElement))
+            if (!(updateType == UpdateRequestType.Remove && node.Data.UncommitedDataInfo.Instance is IConfigurationAuditElement))
                 this.populateSingleDetail(isExtra ? currentAuditRecord.ExtraDetails : currentAuditRecord.Details, map, node, node.Data);
             localBatchAudits[currentAuditRecord.ObjectGuid] = currentAuditRecord;
             return currentAuditRecord;

@@ -194,7 +194,7 @@ namespace CalnoRix.ZalriVio.Client.PasswordAndCreds
             {
                 CredentialConfigElement credential = changeEvent.ElementObject as CredentialConfigElement;
                 // Elements that are not CredentialConfigElement are skipped.
-                if (credential != null && changeEvent.UpdateType == UpdateRequestType.DELETE)
+                if (credential != null && changeEvent.UpdateType == UpdateRequestType.Remove)
                 {
                     SharedCredentialsSynchronizer.log.Debug(string.Format("Configuration update : Remove keyChainItem from cache, keyChainId = {0}, isShared = {1}", credential.GetKey(), isShared));
                     // Removed from the monitor shared chain, and from the primary chain on a
