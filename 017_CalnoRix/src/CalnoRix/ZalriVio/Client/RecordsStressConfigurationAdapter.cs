@@ -131,7 +131,7 @@ namespace CalnoRix.ZalriVio.Client
                 case eEntityType.Executable: return "Executables";
                 case eEntityType.Hosts: return "Hosts";
                 case eEntityType.Datastore: return "Datastores";
-                case eEntityType.DatastoreHost: return "Datastores on Hosts";
+                case eEntityType.DSHA: return "Datastores on Hosts";
                 case eEntityType.VDisk: return "vDisks";
                 case eEntityType.LogicalDisk: return "LogicalDisks";
                 case eEntityType.FsLogixDisk: return "FsLogixDisks";
@@ -142,13 +142,13 @@ namespace CalnoRix.ZalriVio.Client
                 case eEntityType.HDXSession: return "HDXSessions";
                 case eEntityType.Gateway: return "Gateways";
                 case eEntityType.STA: return "STAs";
-                case eEntityType.NetworkInterfaceCard: return "NICs";
+                case eEntityType.NIC: return "NICs";
                 case eEntityType.AvdHostPool: return "AvdHostPools";
                 case eEntityType.AvdWorkspace: return "AvdWorkspaces";
                 case eEntityType.AvdApplicationGroup: return "AvdApplicationGroups";
                 case eEntityType.CitrixConnectionFailureLog: return "CitrixConnectionFailureLog";
                 case eEntityType.RegistrationFailureEvents: return "RegistrationFailureEvents";
-                case eEntityType.RegistrationFailureIncidents: return "RegistrationFailureIncidents";
+                case eEntityType.RegistrationFailureIncident: return "RegistrationFailureIncidents";
                 case eEntityType.Uag: return "UAGs";
                 case eEntityType.UagNic: return "UAG_NICs";
                 case eEntityType.Gpu: return "GPUs";
