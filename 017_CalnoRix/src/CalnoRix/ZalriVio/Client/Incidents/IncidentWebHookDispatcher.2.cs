@@ -100,7 +100,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
                 // from Dispatch.
                 var errorDescription = $@"Unexpected error occurred during processing webhook follow up.
 {sxEventLog.GetExceptionDescription(e)}";
-                logger.ErrorFormat(errorDescription);
+                _logger.ErrorFormat(errorDescription);
                 // The entry is null when the failure came from LogActionPublishWebHook itself, so
                 // there is no entry to mark as Error.
                 if (actionLogEntry != null)
@@ -182,7 +182,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents
                 $@"requestBodySize={body.Length}"
             };
 
-            logger.Debug(string.Join(" ", logDescription));
+            _logger.Debug(string.Join(" ", logDescription));
             return webReq;
         }
 

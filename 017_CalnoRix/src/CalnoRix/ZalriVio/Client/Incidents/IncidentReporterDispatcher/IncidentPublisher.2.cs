@@ -21,21 +21,21 @@ namespace CalnoRix.ZalriVio.Client.Incidents.IncidentReporterDispatcher
             try
             {
                 // A null client is logged and the publish is skipped, without throwing.
-                var client = GetIncidentsReporterClient();
+                var client = GetRestClient();
                 if (client == null)
                 {
-                    logger.Error("Failed to find Incidents Reporter Client");
+                    _log.Error("Failed to find Incidents Reporter Client");
                     return;
                 }
 
                 // Any status code is accepted here and only logged at debug level; an exception is
                 // logged and swallowed, so callers never see a failed publish.
                 var response = await client.SendIncidents(incidentUpserts);
-                logger.Debug($@"Publish Incidents, Response: {response.StatusCode}");
+                _log.Debug($@"Publish Incidents, Response: {response.StatusCode}");
             }
             catch (Exception ex)
             {
-                logger.Error($@"Failed to send request to {serviceUrl}", ex);
+                _log.Error($@"Failed to send request to {_incidentEndpoint}", ex);
             }
         }
     }
