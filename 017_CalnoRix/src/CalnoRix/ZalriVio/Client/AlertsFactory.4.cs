@@ -443,7 +443,7 @@ namespace CalnoRix.ZalriVio.Client
 
             switch (eventType)
             {
-                case RecordEventType.Create:
+                case RecordEventType.Add:
                     switch (record.EntityType)
                     {
                         case eEntityType.Session:
