@@ -332,7 +332,7 @@ namespace CalnoRix.ZalriVio.Client
             //------------------------
             // We query triggers that 
             // match the Computer Down agent incident. 
-            var reason = e.Reason == CalnoRix.ZalriVio.Incidents.eComputerDownFlags.MachineRestart ? CalnoRix.ZalriVio.Incidents.eComputerDownFlags.MachineShutdown : e.Reason;
+            var reason = e.Reason == CalnoRix.ZalriVio.Incidents.eComputerDownFlags.MachineRestart ? CalnoRix.ZalriVio.Incidents.eComputerDownFlags.MachineShutingDown : e.Reason;
             var triggers = QueryMatchingComputerDownTriggers(e.MachineRecord);
             // Triggers that already have an observation for this record are dropped here. The
             // TryGetValue check further down guards the same key again, because the dictionary is
