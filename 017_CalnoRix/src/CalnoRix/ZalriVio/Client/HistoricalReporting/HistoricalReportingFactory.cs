@@ -571,13 +571,13 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
 
             switch (uploadMode)
             {
-                case UserManagement.DataContracts.Organization.UploadModes.Activitys:
+                case UserManagement.DataContracts.Organization.UploadModes.Packets:
                     activeActivities.AddMany(new[] {ActivityTypes.Packets});
                     break;
                 case UserManagement.DataContracts.Organization.UploadModes.Streaming:
                     activeActivities.AddMany(new[] {ActivityTypes.Streaming});
                     break;
-                case UserManagement.DataContracts.Organization.UploadModes.Both:
+                case UserManagement.DataContracts.Organization.UploadModes.Dual:
                     activeActivities.AddMany(new[] { ActivityTypes.Streaming, ActivityTypes.Packets });
                     break;
             }

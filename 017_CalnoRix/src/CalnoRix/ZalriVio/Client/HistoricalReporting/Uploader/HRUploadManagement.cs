@@ -1855,7 +1855,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
                 // from being dropped by the mismatch rule in ShouldUploadPackage.
                 packageDescriptor.UploadedBytes += dataLength;
                 inputFile.Uploaded = true;
-                inputFile.Status = InputFileStatus.Uploaded;
+                inputFile.Status = InputFileStatus.UploadCompleted;
                 this._log.Debug(string.Format("HRUploaderRoutine : Successfully uploaded data length = {0}   total data length = {1}  package id= {2}", dataLength, packageDescriptor.UploadedBytes, packageDescriptor.Id));
                 this._packageManager.ChangePackageStatus(packageDescriptor, PackageState.UPLOADINPROGRESS);
                 // Remembers the chain in progress so ShouldUploadPackage does not drop it for a
