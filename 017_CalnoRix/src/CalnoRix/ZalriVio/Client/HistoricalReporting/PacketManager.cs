@@ -148,7 +148,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting {
             var package = _currentChain.CreateFirstPackage(ActivityKind, schemaVersion);
             // The first package must be Active before Append queues the opening context. Otherwise
             // the flush would find no working package to write into.
-            ChangePackageStatus(package.Descriptor, PackageStatus.Active);
+            ChangePackageStatus(package.Descriptor, ZalriVioPackageDescriptor.STATUS_ACTIVE);
             Append($"first-pkg-{package.Id}", context);
         }
 
@@ -445,7 +445,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting {
                 }
 
                 // Setting Closed makes ChangePackageStatus enqueue the descriptor for upload.
-                ChangePackageStatus(package.Descriptor, PackageStatus.Closed);
+                ChangePackageStatus(package.Descriptor, ZalriVioPackageDescriptor.STATUS_CLOSED);
 
                 // If we need, release local packages more unused packages
                 ReleaseExcessPackages();
@@ -498,7 +498,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting {
                 // The new package starts exactly where the closed one ended, so consecutive
                 // packages leave no gap in time coverage.
                 newPackage.Descriptor.CreateTimeUTC = package.Descriptor.EndTimeUTC;
-                ChangePackageStatus(newPackage.Descriptor, PackageStatus.Active);
+                ChangePackageStatus(newPackage.Descriptor, ZalriVioPackageDescriptor.STATUS_ACTIVE);
                 PackageLogger.OnPackageCreated(newPackage);
             } else {
                 PackageLogger.OnPackageCreateAbort(package, "Chain does not match");
@@ -565,7 +565,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting {
             // OnSchemaLoad then handles.
             _packageStorage.UpdatePackageStatus(descriptor);
             switch (descriptor.Status) {
-                case PackageStatus.Closed: _packageStorage.Enqueue(descriptor); break;
+                case ZalriVioPackageDescriptor.STATUS_CLOSED: _packageStorage.Enqueue(descriptor); break;
                 // A failed flush leaves partial data that is deleted immediately. The descriptor
                 // itself is kept.
                 case PackageStatus.FlushFailure:
@@ -667,7 +667,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting {
                     switch (descriptor.Status) {
                         // Active or Updating on load means the package was never closed. Its data
                         // is treated as faulted and removed from the upload set.
-                        case PackageStatus.Active:
+                        case ZalriVioPackageDescriptor.STATUS_ACTIVE:
                         case PackageStatus.Updating:
                             DeletePackageData(descriptor, CloseTicketReason.TicketReasonFaulted);
                             all.Remove(descriptor);
@@ -678,7 +678,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting {
                             break;
                         // Closed packages and packages that failed to send are queued again for
                         // upload. They also form the chain history.
-                        case PackageStatus.Closed:
+                        case ZalriVioPackageDescriptor.STATUS_CLOSED:
                         case PackageStatus.SendFailure://back to newwork
                             _packageStorage.Enqueue(descriptor);
                             pendingSendPackages.Add(descriptor);

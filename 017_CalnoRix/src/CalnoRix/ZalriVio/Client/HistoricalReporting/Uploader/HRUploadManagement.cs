@@ -1692,7 +1692,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
 
                     var isOld = false;
                     bool hasMismatch = false;
-                    if (packageDescriptor.Status == PackageState.UPLOADCOMPLETED)
+                    if (packageDescriptor.Status == ZalriVioPackageDescriptor.STATUS_UPLOADCOMPLETED)
                     {
                         this._log.DebugFormat("HRUploaderRoutine : Delete Package Data because status was UPLOADCOMPLETED .\r\nUploader Info: {0}, Package Descriptor: {1}", uploaderInfo, packageDescriptor);
                         // Completed packages are only cleaned up here, never uploaded again.
@@ -1857,7 +1857,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
                 inputFile.Uploaded = true;
                 inputFile.Status = InputFileStatus.UploadCompleted;
                 this._log.Debug(string.Format("HRUploaderRoutine : Successfully uploaded data length = {0}   total data length = {1}  package id= {2}", dataLength, packageDescriptor.UploadedBytes, packageDescriptor.Id));
-                this._packageManager.ChangePackageStatus(packageDescriptor, PackageState.UPLOADINPROGRESS);
+                this._packageManager.ChangePackageStatus(packageDescriptor, ZalriVioPackageDescriptor.STATUS_UPLOAD);
                 // Remembers the chain in progress so ShouldUploadPackage does not drop it for a
                 // mismatch.
                 this.currentUploadChainId = packageDescriptor.ChainId;
