@@ -698,17 +698,17 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
             catch (SocketException sex)
             {
                 return new CalnoRix.Configuration.Exceptions.ServiceUnavailableException(
-                    "Uploader service is unavailable.", sex, CalnoRix.Configuration.Exceptions.ServiceUnavailableReason.NetworkUnavailable);
+                    "Uploader service is unavailable.", sex, CalnoRix.Configuration.Exceptions.ServiceUnavailableReason.SocketError);
             }
             catch (EndpointNotFoundException eenfex)
             {
                 return new CalnoRix.Configuration.Exceptions.ServiceUnavailableException(
-                    "Uploader service is unavailable.", eenfex, CalnoRix.Configuration.Exceptions.ServiceUnavailableReason.ServerUnavailable);
+                    "Uploader service is unavailable.", eenfex, CalnoRix.Configuration.Exceptions.ServiceUnavailableReason.NoEndpoint);
             }
             catch (CommunicationObjectFaultedException coex)
             {
                 return new CalnoRix.Configuration.Exceptions.ServiceUnavailableException(
-                    "Uploader service is unavailable.", coex, CalnoRix.Configuration.Exceptions.ServiceUnavailableReason.ConnectionAborted);
+                    "Uploader service is unavailable.", coex, CalnoRix.Configuration.Exceptions.ServiceUnavailableReason.FaultedChannel);
             }
             catch (ServiceUnavailableException)
             {
@@ -717,7 +717,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
             catch (Exception ex)
             {
                 return new ServiceUnavailableException(
-                    "Uploader service is unavailable.", ex, ServiceUnavailableReason.General);
+                    "Uploader service is unavailable.", ex, ServiceUnavailableReason.Unknown);
             }
         }
 
