@@ -219,7 +219,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents.IncidentReporterDispatcher
                     return IncidentType.RegisteredNetworkConnection;
                 default:
                     _log.Warn(("No corresponding target value found for this source value."));
-                    return IncidentType.NA;
+                    return IncidentType.Unknown;
             }
         }
 
