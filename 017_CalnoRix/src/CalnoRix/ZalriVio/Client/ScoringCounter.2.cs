@@ -47,7 +47,7 @@ namespace CalnoRix.ZalriVio.Client
             __paintStyle = new CounterPaintStyle
             {
                 CounterName = this.CounterName,
-                DisplayBy = CounterProperties.XmlCSerializable,
+                DisplayBy = CounterProperties.FormattedValue,
                 DisplayType = eCounterDisplayType.eCounterDisplayStatus,
                 MaxScale = (ushort) eSeverityLevel.Critical,
                 MinScale = (ushort) eSeverityLevel.Critical,
@@ -59,7 +59,7 @@ namespace CalnoRix.ZalriVio.Client
             m_counterStressDescriptor = new CounterStressDescriptor()
             {
                 CounterName = this.CounterName,
-                SeverityBy = CounterProperties.XmlCSerializable,
+                SeverityBy = CounterProperties.FormattedValue,
                 HighValue = new CounterThresholdDescriptor()
                 {
                     Enabled = false,
@@ -114,11 +114,11 @@ namespace CalnoRix.ZalriVio.Client
 
                 if (fCurrentValue == (float) eScoringValue.NA || fCurrentValue == (float) eScoringValue.ERR)
                 {
-                    return eSeverityLevel.NotAvailable;
+                    return eSeverityLevel.None;
                 }
                 
                 else
-                    return eSeverityLevel.NotAvailable;
+                    return eSeverityLevel.None;
             }
             // Severity comes only from the current value, so assignments are ignored.
             set
