@@ -47,7 +47,7 @@ namespace CalnoRix.ZalriVio.Client
             __paintStyle = new CounterPaintStyle
             {
                 CounterName = this.CounterName,
-                DisplayBy = CounterProperties.FormattedValue,
+                DisplayBy = CounterProperties.XmlCSerializable,
                 DisplayType = eCounterDisplayType.eCounterDisplayStatus,
                 MaxScale = (ushort) eSeverityLevel.Critical,
                 MinScale = (ushort) eSeverityLevel.Critical,
@@ -59,7 +59,7 @@ namespace CalnoRix.ZalriVio.Client
             m_counterStressDescriptor = new CounterStressDescriptor()
             {
                 CounterName = this.CounterName,
-                SeverityBy = CounterProperties.FormattedValue,
+                SeverityBy = CounterProperties.XmlCSerializable,
                 HighValue = new CounterThresholdDescriptor()
                 {
                     Enabled = false,
