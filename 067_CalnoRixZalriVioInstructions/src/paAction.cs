@@ -78,6 +78,11 @@ namespace CalnoRix.ZalriVio.Instructions
         /// </summary>
         public int iExecutionOrder { get; set; }
         public string SourceComputer { get; set; }
+        /// <summary>
+        /// Set when the action went over the automated actions audit limit, so that the one-time
+        /// overflow warning is audited for it. Not a DataMember.
+        /// </summary>
+        public bool AuditWarningMessage { get; set; }
         [DataMember]
         public ushort ActionFlags { get; set; }
         [DataMember]
