@@ -47,7 +47,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 					// for this month. Running machines never add to it. For example, two stopped
 					// machines at 3.5 and 1.5 give 5.0.
 					var azureThisMonthStoppedMachinesCost =
-						azureMachineRecord.GetPropertyByName("AzureTotalComputeCost") as PerfData;
+						azureMachineRecord.GetProperty("AzureTotalComputeCost") as PerfData;
 						
 						if (azureThisMonthStoppedMachinesCost != null)
 						{
@@ -64,7 +64,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 					// The last-month cost is read for the same stopped machines and kept in its
 					// own flag. A machine can have a value for one month and not for the other.
 					var azureLastMonthStoppedMachinesCost =
-						azureMachineRecord.GetPropertyByName("AZVMTotalComputeCostLastMonth") as PerfData;
+						azureMachineRecord.GetProperty("AZVMTotalComputeCostLastMonth") as PerfData;
 						
 						if (azureLastMonthStoppedMachinesCost != null)
 						{
@@ -87,12 +87,12 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 				{
 				// Disks without a capacity property are skipped, so they add nothing to the total
 				// but are still counted in AzureDisks.
-				var azureDiskCapacity = azureDisk?.GetPropertyByName("Disk Capacity");
+				var azureDiskCapacity = azureDisk?.GetProperty("Disk Capacity");
 				if (azureDiskCapacity != null) resourceGroupTotalDiskCapacity += (ulong)azureDiskCapacity;
 				}
 			}
 
-			var azureTotalCost = resourceGroupRecord.GetPropertyByName("AzureTotalCost") as PerfCounter;
+			var azureTotalCost = resourceGroupRecord.GetProperty("AzureTotalCost") as PerfCounter;
 		// Session hosts are matched by a case-insensitive path prefix, so hosts anywhere below
 		// this group's path are included. A prefix match also takes in a sibling whose path starts
 		// with this group's full path.
@@ -108,7 +108,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 		resourceGroupStatsRecord.AddOrUpdateProperty("AzureMachines", resourceGroupTotalMachines.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("UnmanagedAzureComputers",
 				resourceGroupRecord.AzureComputers.Values
-					.Count(record => !(bool)record.GetPropertyByName(ZalriVioPropertyConsts.AVD_MANAGED)).Stat());
+					.Count(record => !(bool)record.GetProperty(ZalriVioPropertyConsts.AVD_MANAGED)).Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AzureRunningMachines", resourceGroupTotalRunningMachines.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AzureStoppedMachines", resourceGroupTotalStoppedMachines.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AzureTotalDiskCapacity", resourceGroupTotalDiskCapacity.Stat());
@@ -116,30 +116,30 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 		// The group-level cost counters are copied as they are. An absent counter, or one that is
 		// not a PerfCounter, is passed on as null instead of zero.
 		resourceGroupStatsRecord.AddOrUpdateProperty("AzureTotalCost", azureTotalCost?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureTotalComputeCost", (resourceGroupRecord.GetPropertyByName("AzureTotalComputeCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureTotalNetworkCost", (resourceGroupRecord.GetPropertyByName("AzureTotalNetworkCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureTotalMachineCost", (resourceGroupRecord.GetPropertyByName("AzureTotalMachineCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureTotalDiskCost", (resourceGroupRecord.GetPropertyByName("AzureTotalDiskCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureTotalSnapshotCost", (resourceGroupRecord.GetPropertyByName("AzureTotalSnapshotCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureTotalScaleSetCost", (resourceGroupRecord.GetPropertyByName("AzureTotalScaleSetCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureTotalStorageAccountCost", (resourceGroupRecord.GetPropertyByName("AzureTotalStorageAccountCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzurePublicIpCost", (resourceGroupRecord.GetPropertyByName("AzurePublicIpCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureNetworkSecurityGroupsCost", (resourceGroupRecord.GetPropertyByName("AzureNetworkSecurityGroupsCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureNetworkWatcherCost", (resourceGroupRecord.GetPropertyByName("AzureNetworkWatcherCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureApplicationInsightsCost", (resourceGroupRecord.GetPropertyByName("AzureApplicationInsightsCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureLogAnalyticsCost", (resourceGroupRecord.GetPropertyByName("AzureLogAnalyticsCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureEventHubCost", (resourceGroupRecord.GetPropertyByName("AzureEventHubCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureAutomationAccountCost", (resourceGroupRecord.GetPropertyByName("AzureAutomationAccountCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureSqlServerCost", (resourceGroupRecord.GetPropertyByName("AzureSqlServerCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureKeyVaultCost", (resourceGroupRecord.GetPropertyByName("AzureKeyVaultCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureAppServiceCost", (resourceGroupRecord.GetPropertyByName("AzureAppServiceCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureAppServicePlanCost", (resourceGroupRecord.GetPropertyByName("AzureAppServicePlanCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureComputeGalleryCost", (resourceGroupRecord.GetPropertyByName("AzureComputeGalleryCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureDDoSProtectionPlanCost", (resourceGroupRecord.GetPropertyByName("AzureDDoSProtectionPlanCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureComputeImagesCost", (resourceGroupRecord.GetPropertyByName("AzureComputeImagesCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureNetAppFilesCost", (resourceGroupRecord.GetPropertyByName("AzureNetAppFilesCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AzureBastionCost", (resourceGroupRecord.GetPropertyByName("AzureBastionCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AZNetworkGatewayCost", (resourceGroupRecord.GetPropertyByName("AZNetworkGatewayCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureTotalComputeCost", (resourceGroupRecord.GetProperty("AzureTotalComputeCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureTotalNetworkCost", (resourceGroupRecord.GetProperty("AzureTotalNetworkCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureTotalMachineCost", (resourceGroupRecord.GetProperty("AzureTotalMachineCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureTotalDiskCost", (resourceGroupRecord.GetProperty("AzureTotalDiskCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureTotalSnapshotCost", (resourceGroupRecord.GetProperty("AzureTotalSnapshotCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureTotalScaleSetCost", (resourceGroupRecord.GetProperty("AzureTotalScaleSetCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureTotalStorageAccountCost", (resourceGroupRecord.GetProperty("AzureTotalStorageAccountCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzurePublicIpCost", (resourceGroupRecord.GetProperty("AzurePublicIpCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureNetworkSecurityGroupsCost", (resourceGroupRecord.GetProperty("AzureNetworkSecurityGroupsCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureNetworkWatcherCost", (resourceGroupRecord.GetProperty("AzureNetworkWatcherCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureApplicationInsightsCost", (resourceGroupRecord.GetProperty("AzureApplicationInsightsCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureLogAnalyticsCost", (resourceGroupRecord.GetProperty("AzureLogAnalyticsCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureEventHubCost", (resourceGroupRecord.GetProperty("AzureEventHubCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureAutomationAccountCost", (resourceGroupRecord.GetProperty("AzureAutomationAccountCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureSqlServerCost", (resourceGroupRecord.GetProperty("AzureSqlServerCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureKeyVaultCost", (resourceGroupRecord.GetProperty("AzureKeyVaultCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureAppServiceCost", (resourceGroupRecord.GetProperty("AzureAppServiceCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureAppServicePlanCost", (resourceGroupRecord.GetProperty("AzureAppServicePlanCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureComputeGalleryCost", (resourceGroupRecord.GetProperty("AzureComputeGalleryCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureDDoSProtectionPlanCost", (resourceGroupRecord.GetProperty("AzureDDoSProtectionPlanCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureComputeImagesCost", (resourceGroupRecord.GetProperty("AzureComputeImagesCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureNetAppFilesCost", (resourceGroupRecord.GetProperty("AzureNetAppFilesCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AzureBastionCost", (resourceGroupRecord.GetProperty("AzureBastionCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AZNetworkGatewayCost", (resourceGroupRecord.GetProperty("AZNetworkGatewayCost") as PerfCounter)?.Stat());
 		// This-month stopped cost goes through GetCostStat with its flag. Last month uses
 		// PerfData.NA explicitly, so "no data" stays apart from a real total of 0.
 		resourceGroupStatsRecord.AddOrUpdateProperty("AzureStoppedMachinesCost",
@@ -147,58 +147,58 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZLastMonthStoppedMachinesCost",
 				hasLastMonthStoppedMachinesCost ? lastMonthStoppedMachinesCost.Stat() : PerfData.NA.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZComputeCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZComputeCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZComputeCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZNetworkCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZNetworkCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZNetworkCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZSnapshotCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZSnapshotCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZSnapshotCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZMachineCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZMachineCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZMachineCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZScaleSetCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZScaleSetCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZScaleSetCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZDiskCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZDiskCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZDiskCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZStorageAccountsCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZStorageAccountsCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZStorageAccountsCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZPublicIpCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZPublicIpCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZPublicIpCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZNetworkSecurityGroupsCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZNetworkSecurityGroupsCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZNetworkSecurityGroupsCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZNetworkWatcherCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZNetworkWatcherCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZNetworkWatcherCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZApplicationInsightsCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZApplicationInsightsCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZApplicationInsightsCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZLogAnalyticsCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZLogAnalyticsCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZLogAnalyticsCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZEventHubCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZEventHubCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZEventHubCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZAutomationAccountCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZAutomationAccountCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZAutomationAccountCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZSqlServerCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZSqlServerCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZSqlServerCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZKeyVaultCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZKeyVaultCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZKeyVaultCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZAppServiceCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZAppServiceCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZAppServiceCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZAppServicePlanCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZAppServicePlanCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZAppServicePlanCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZComputeGalleryCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZComputeGalleryCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZComputeGalleryCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZDDoSProtectionPlanCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZDDoSProtectionPlanCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZDDoSProtectionPlanCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZComputeImagesCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZComputeImagesCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZComputeImagesCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZNetAppFilesCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZNetAppFilesCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZNetAppFilesCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZBastionCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZBastionCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZBastionCostLastMonth")) as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("AZNetworkGatewayCostLastMonth",
-				((resourceGroupRecord.GetPropertyByName("AZNetworkGatewayCostLastMonth")) as PerfCounter)?.Stat());
+				((resourceGroupRecord.GetProperty("AZNetworkGatewayCostLastMonth")) as PerfCounter)?.Stat());
 
 		//Forecast cost----------------------
-		resourceGroupStatsRecord.AddOrUpdateProperty("AZForecastCost", ((resourceGroupRecord.GetPropertyByName("AZForecastCost")) as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AZForecastCost", ((resourceGroupRecord.GetProperty("AZForecastCost")) as PerfCounter)?.Stat());
 
 		// Host pools are matched by exact parent path, unlike session hosts. Only pools placed
 		// directly under this group add to the AVD cost sums.
@@ -219,20 +219,20 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 		resourceGroupStatsRecord.AddOrUpdateProperty("AzureLocation", resourceGroupRecord.GetPropertyData<string>("AzureLocation"));
 		resourceGroupStatsRecord.AddOrUpdateProperty("AzureCurrency", resourceGroupRecord.GetPropertyData<string>("AzureCurrency"));
 		resourceGroupStatsRecord.AddOrUpdateProperty("ConnectionId", resourceGroupRecord.GetPropertyData<string>("ConnectionId"));
-		resourceGroupStatsRecord.AddOrUpdateProperty("AvdWorkspacesSrvLimitWarnCount", (resourceGroupRecord.GetPropertyByName("AvdWorkspacesSrvLimitWarnCount") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AvdHostPoolsSrvLimitWarnCount", (resourceGroupRecord.GetPropertyByName("AvdHostPoolsSrvLimitWarnCount") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AvdAppGroupsSrvLimitWarnCount", (resourceGroupRecord.GetPropertyByName("AvdAppGroupsSrvLimitWarnCount") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AvdWorkspaceCount", (resourceGroupRecord.GetPropertyByName("AvdWorkspaceCount") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AvdApplicationGroupCount", (resourceGroupRecord.GetPropertyByName("AvdApplicationGroupCount") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AvdRemoteAppCount", (resourceGroupRecord.GetPropertyByName("AvdRemoteAppCount") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AvdHostPoolCount", (resourceGroupRecord.GetPropertyByName("AvdHostPoolCount") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AvdMachines", (resourceGroupRecord.GetPropertyByName("AvdMachines") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AvdUserSessionCount", (resourceGroupRecord.GetPropertyByName("AvdUserSessionCount") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AvdWorkspacesSrvLimitWarnCount", (resourceGroupRecord.GetProperty("AvdWorkspacesSrvLimitWarnCount") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AvdHostPoolsSrvLimitWarnCount", (resourceGroupRecord.GetProperty("AvdHostPoolsSrvLimitWarnCount") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AvdAppGroupsSrvLimitWarnCount", (resourceGroupRecord.GetProperty("AvdAppGroupsSrvLimitWarnCount") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AvdWorkspaceCount", (resourceGroupRecord.GetProperty("AvdWorkspaceCount") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AvdApplicationGroupCount", (resourceGroupRecord.GetProperty("AvdApplicationGroupCount") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AvdRemoteAppCount", (resourceGroupRecord.GetProperty("AvdRemoteAppCount") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AvdHostPoolCount", (resourceGroupRecord.GetProperty("AvdHostPoolCount") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AvdMachines", (resourceGroupRecord.GetProperty("AvdMachines") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AvdUserSessionCount", (resourceGroupRecord.GetProperty("AvdUserSessionCount") as PerfCounter)?.Stat());
 		resourceGroupStatsRecord.AddOrUpdateProperty("UnmanagedAvdSessions",
-				resourceGroupAvdSessionHosts.Count(sessionHost => !(bool)sessionHost.GetPropertyByName(ZalriVioPropertyConsts.AVD_MANAGED)).Stat());
+				resourceGroupAvdSessionHosts.Count(sessionHost => !(bool)sessionHost.GetProperty(ZalriVioPropertyConsts.AVD_MANAGED)).Stat());
 		// The session-host count is the divisor for the shared-path percentage below.
 		var sessionHostCount = resourceGroupAvdSessionHosts.Count();
-		var shortPathSessionCount = resourceGroupAvdSessionHosts.Count(sessionHost => (bool)sessionHost.GetPropertyByName(ZalriVioPropertyConsts.AZURE_AVD_SHORTPATH_SESSION_COUNT));
+		var shortPathSessionCount = resourceGroupAvdSessionHosts.Count(sessionHost => (bool)sessionHost.GetProperty(ZalriVioPropertyConsts.AZURE_AVD_SHORTPATH_SESSION_COUNT));
 		resourceGroupStatsRecord.AddOrUpdateProperty("AvdShortPathSessionsCount", shortPathSessionCount.Stat());
 		// The zero check avoids dividing by zero for groups with no session hosts. Those groups
 		// report 0 percent. For example, 3 of 12 hosts gives 25.
@@ -241,14 +241,14 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 						.GetPercentage(sessionHostCount)
 						.Stat()
 					: 0.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AvdActiveSessionCount", (resourceGroupRecord.GetPropertyByName("AvdActiveSessionCount") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AvdAvailableSessionHosts", (resourceGroupRecord.GetPropertyByName("AvdAvailableSessionHosts") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AvdRunningSessionHosts", (resourceGroupRecord.GetPropertyByName("AvdRunningSessionHosts") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AZInterContinentalBandwidthCost", (resourceGroupRecord.GetPropertyByName("AZInterContinentalBandwidthCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AZInterRegionBandwidthCost", (resourceGroupRecord.GetPropertyByName("AZInterRegionBandwidthCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AZGlobalNetworkRoutingBandwidthIngressCost", (resourceGroupRecord.GetPropertyByName("AZGlobalNetworkRoutingBandwidthIngressCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AZGlobalNetworkRoutingBandwidthEgressCost", (resourceGroupRecord.GetPropertyByName("AZGlobalNetworkRoutingBandwidthEgressCost") as PerfCounter)?.Stat());
-		resourceGroupStatsRecord.AddOrUpdateProperty("AZTotalBandwidthCost", (resourceGroupRecord.GetPropertyByName("AZTotalBandwidthCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AvdActiveSessionCount", (resourceGroupRecord.GetProperty("AvdActiveSessionCount") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AvdAvailableSessionHosts", (resourceGroupRecord.GetProperty("AvdAvailableSessionHosts") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AvdRunningSessionHosts", (resourceGroupRecord.GetProperty("AvdRunningSessionHosts") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AZInterContinentalBandwidthCost", (resourceGroupRecord.GetProperty("AZInterContinentalBandwidthCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AZInterRegionBandwidthCost", (resourceGroupRecord.GetProperty("AZInterRegionBandwidthCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AZGlobalNetworkRoutingBandwidthIngressCost", (resourceGroupRecord.GetProperty("AZGlobalNetworkRoutingBandwidthIngressCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AZGlobalNetworkRoutingBandwidthEgressCost", (resourceGroupRecord.GetProperty("AZGlobalNetworkRoutingBandwidthEgressCost") as PerfCounter)?.Stat());
+		resourceGroupStatsRecord.AddOrUpdateProperty("AZTotalBandwidthCost", (resourceGroupRecord.GetProperty("AZTotalBandwidthCost") as PerfCounter)?.Stat());
 		// The severity is read once, and each level becomes a 0 or 1 count so that folder totals
 		// give the number of groups at each stress level.
 		var severity = resourceGroupRecord.RecordSeverityLevel;

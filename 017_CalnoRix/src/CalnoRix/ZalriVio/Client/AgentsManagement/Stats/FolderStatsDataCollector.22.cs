@@ -39,7 +39,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                 {
                     // Within one type and path, the last connection in enumeration order supplies
                     // every value. Earlier duplicates are ignored rather than merged.
-                    var statsConnection = new ZalriVioRecordData(StoreRecordStatus.STATS, connectionGroup.Last().Connection.Path);
+                    var statsConnection = new ZalriVioRecordData(STATS, connectionGroup.Last().Connection.Path);
                     statsConnection.AddOrUpdateProperty("ConnectedExtensions", (connectionGroup.Last().Connection.GetPropertyData<bool>("IsConnected") ? 1 : 0).Stat());
                     statsConnection.AddOrUpdateProperty("ConnectionError", connectionGroup.Last().ConnectionError);
                     statsConnection.AddOrUpdateProperty("IsConnected", connectionGroup.Last().IsConnected);
@@ -71,7 +71,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 
                 foreach (var val in groupedHosts)
                 {
-                    ZalriVioRecordData recordData = new ZalriVioRecordData(StoreRecordStatus.STATS, val.Key);
+                    ZalriVioRecordData recordData = new ZalriVioRecordData(STATS, val.Key);
                     recordData.AddOrUpdateProperty("ConnectionHostsToFilter", val.Value.Stat());
                     items.Add(recordData);
                 }
@@ -111,7 +111,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                     // Each stub child adds a count of 1 under the resolved key, so equal keys from
                     // several rows are left as separate records for the consumer to combine.
                     var val = RecordHelperFunctions.CalculateIntersectionOfActiveFolders($"{row.Path}\\{folder.Path}", paRepositoryRecords);
-                    var statsItem = new ZalriVioRecordData(StoreRecordStatus.STATS, val);
+                    var statsItem = new ZalriVioRecordData(STATS, val);
                     statsItem.AddOrUpdateProperty(ExtensionConstants.DefaultElementCountName, 1.Stat());
                     items.Add(statsItem);
                 }
@@ -126,7 +126,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
             // record at all, not a zero count.
             var items = paMachineRecords.Where(machine => machine.IsReady).GroupBy(r => r.sFolderPath).Select(group =>
             {
-                var badge = new ZalriVioRecordData(StoreRecordStatus.STATS, group.Key);
+                var badge = new ZalriVioRecordData(STATS, group.Key);
                 badge.AddOrUpdateProperty("ConnectedAgentSources", group.Count().Stat());
                 return badge;
             });
@@ -140,7 +140,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
         {
             var items = folders.OfType<paLogicalDiskRecord>().GroupBy(x => x.sFolderPath).Select(logicalDiskVolumes =>
                 {
-                    var statsItem = new ZalriVioRecordData(StoreRecordStatus.STATS, logicalDiskVolumes.Key);
+                    var statsItem = new ZalriVioRecordData(STATS, logicalDiskVolumes.Key);
                     float FreeSpaceSum = logicalDiskVolumes.Sum(logicalDisk =>
                     {
                         ZalriVio.Performance.PerfData PerfDataFreeSpace = logicalDisk.GetPropertyData<ZalriVio.Performance.PerfData>("FreeSpace");
@@ -166,7 +166,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
             GroupBy(x => x.Path, x => x.LogicalDisk).
             Select(logicalDiskVolumes =>
                 {
-                    var statsItem = new ZalriVioRecordData(StoreRecordStatus.STATS, logicalDiskVolumes.Key);
+                    var statsItem = new ZalriVioRecordData(STATS, logicalDiskVolumes.Key);
                     // Network disks are left out of both sums, so free space and capacity always
                     // refer to the same set of disks.
                     var localDisks = logicalDiskVolumes.Where(x => !x.IsNetworkDisk);
@@ -208,7 +208,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
             .Where(list => list.Any())
             .Select(grp =>
             {
-                var statGroup = new ZalriVioRecordData(StoreRecordStatus.STATS, grp.Last().sFolderPath);
+                var statGroup = new ZalriVioRecordData(STATS, grp.Last().sFolderPath);
                 var activePool = grp.Where(x => x.GetPropertyData<SessionStatus>(ZalriVioSchema.Keys.SessionStatus) == SessionStatus.Active);
 
                 statGroup.AddOrUpdateProperty(paUpdateCounterFilters.SessionAverageLatency.PagePropertyName, grp.Select(x => x.GetPropertyData<PerfData>("SessionLatency")).WhereNotNull().Stats().AverageStat());
@@ -272,7 +272,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                 {
                     return null;
                 }
-                var statsItem = new ZalriVioRecordData(StoreRecordStatus.STATS, g.First().Key);
+                var statsItem = new ZalriVioRecordData(STATS, g.First().Key);
                 statsItem.AddOrUpdateProperty(ExtensionConstants.DefaultElementCountName, g.Sum(t => t.Count()).Stat());
                 return statsItem;
             }).WhereNotNull().ToList();
@@ -291,7 +291,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 
             var items = failuresByGroup.Select(pair =>
             {
-                var statsItem = new ZalriVioRecordData(StoreRecordStatus.STATS, pair.Key);
+                var statsItem = new ZalriVioRecordData(STATS, pair.Key);
                 statsItem.AddOrUpdateProperty(ExtensionConstants.DefaultElementCountName, pair.Value.Stat());
                 return statsItem;
             });
@@ -302,7 +302,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
         protected virtual IList<ZalriVioRecordData> CollectBrokerCoreStats(IEnumerable<paFolderRecord> folders)
         {
             var items = folders.OfType<paXDBrokerRecord>().Where(wv => wv.Connection.IsXenDesktop).Select(
-            broker => new ZalriVioRecordData(StoreRecordStatus.STATS, broker.sFolderPath)
+            broker => new ZalriVioRecordData(STATS, broker.sFolderPath)
             {
                 new CounterStat(XdConnectionConnectionFailures, 0),
                 new CounterStat(XdConnectionConnections, 0)
@@ -313,7 +313,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
         private IList<ZalriVioRecordData> CollectSessionCoreStats(IEnumerable<paFolderRecord> folders)
         {
             var items = folders.OfType<paXDSessionRecord>().Where(wv => wv.Connection.IsXenDesktop).Select(
-            session => new ZalriVioRecordData(StoreRecordStatus.STATS, session.sFolderPath)
+            session => new ZalriVioRecordData(STATS, session.sFolderPath)
             {
                 new CounterStat(XdConnectionConnectionFailures, 0),
             }).OfType<ZalriVioRecordData>().ToArray();
@@ -350,7 +350,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
             // faulty check short-circuits before it.
             if (hasFaultyRecords || !healthStatusItem.FirstOrDefault().IsEmpty)
             {
-                healthStatus = new ZalriVioRecordData(StoreRecordStatus.STATS, "")
+                healthStatus = new ZalriVioRecordData(STATS, "")
                 {
                     hasFaultyRecords ? new CounterStat(paUpdateCounterFilters.XdBrokerHealth, 0) : healthStatusItem.First(),
                 };
@@ -360,7 +360,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                 healthStatus = null;
             }
 
-            var poolStats = new ZalriVioRecordData(StoreRecordStatus.STATS, "")
+            var poolStats = new ZalriVioRecordData(STATS, "")
 {
     new CounterStat(paUpdateCounterFilters.MaximumConcurrentSessions, hzPools.Select(x => x.GetPropertyData<PerfData>("HzMaxConnectionCount")).WhereNotNull().Stats()),
     new CounterStat(paUpdateCounterFilters.TotalMaximumConcurrentSessions, hzPools.Select(x => x.GetPropertyData<PerfData>("HzTotalConnections")).WhereNotNull().Stats()),
@@ -376,7 +376,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
             return folders
                 .Where(folder => folder.GetPropertyData<int>("AssociationMask").MaskAND(4)).
                 Select(folder => (Name: folder.sFolderPath, Error: folder.GetPropertyValue("CUHorizonErrors") as PerfData, ConnectionError: folder.GetPropertyValue("CUHorizonConnectionErrors") as PerfData, DataCollection: folder.GetPropertyValue("CUHorizonConnectivityDataCollection") as PerfData, InfrastructureDataCollection: folder.GetPropertyValue("CUHorizonInfrastructureDataCollection") as PerfData, MachineDataCollection: folder.GetPropertyValue("CUHorizonMachineDataCollection") as PerfData, PoolDataCollection: folder.GetPropertyValue("CUHorizonPoolDataCollection") as PerfData, SessionDataCollection: folder.GetPropertyValue("CUHorizonSessionDataCollection") as PerfData)).
-                Select(folder => new ZalriVioRecordData(StoreRecordStatus.STATS, folder.Name)
+                Select(folder => new ZalriVioRecordData(STATS, folder.Name)
                 {
                     new CounterStat(paUpdateCounterFilters.HzErrors, folder.Error.Stats().CounterStatValue(paUpdateCounterFilters.HzErrors)),
                     new CounterStat(paUpdateCounterFilters.HzConnectionErrors, folder.ConnectionError.Stats().CounterStatValue(paUpdateCounterFilters.HzConnectionErrors)),
