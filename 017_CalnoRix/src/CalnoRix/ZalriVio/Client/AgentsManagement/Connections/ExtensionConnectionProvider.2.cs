@@ -139,7 +139,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 
                 config.TrySetValue("ConnectionSettings", extension.Settings);
 
-                Logger.Debug($"Connecting to information source {extAgentGuid} ...");
+                log.Debug($"Connecting to information source {extAgentGuid} ...");
 
                 await InvokeAction(extension, connectionCompletion, config, true);
             }
@@ -172,21 +172,21 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
                 var actionConfig = new ActionConfig("58646DFF-10A4-4144-A4EF-9F92EE484E25") {PropertyBag = config};
 
                                     var action = CreateActionWithCurrentUser(actionConfig);
-                Logger.Debug($"Disconnecting from information source {extAgentGuid} ...");
+                log.Debug($"Disconnecting from information source {extAgentGuid} ...");
                 var invocationContext = await extension.StartActionAsync(action);
-                Logger.Debug($"Waiting for completion of disconnect from information source {extAgentGuid} ...");
+                log.Debug($"Waiting for completion of disconnect from information source {extAgentGuid} ...");
                 // Waits at most 10 seconds; after that the method returns while the disconnect may
                 // still be running.
                 var isComplete = WaitForActionToComplete(invocationContext, TimeSpan.FromSeconds(10));
 
                 if (isComplete)
-                    Logger.Debug($"Completed disconnect from information source {extAgentGuid}");
+                    log.Debug($"Completed disconnect from information source {extAgentGuid}");
                 else
-                    Logger.Warn($"Disconnect from information source {extAgentGuid} has timed out");
+                    log.Warn($"Disconnect from information source {extAgentGuid} has timed out");
             }
             catch (Exception e)
             {
-                Logger.Error("An error occurred while disconnecting hypervisor information source.", e);
+                log.Error("An error occurred while disconnecting hypervisor information source.", e);
             }
         }
 

@@ -100,7 +100,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
                     throw new ExtensionConnectionException(Message, ExtensionErrorReason.ConnectionError);
                 }
                 action.TrySetValue("ConnectionSettings", connection.Settings as ExtensionSettings);
-                logger.Debug($"Connecting to information source {token} ...");
+                log.Debug($"Connecting to information source {token} ...");
                 // The helper receives the completion source and the awaited task below depends on
                 // it to end; any exception raised before that point fails the task instead.
                 await StartAwaitableActionAsync(connection, snapDescriptionCompletion, action, true);
@@ -209,26 +209,26 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
                 };
                 var actionConfig = CreateActionWithCurrentUser(actionData, null);
 
-                logger.Debug($"Disconnecting from information source {token} ...");
+                log.Debug($"Disconnecting from information source {token} ...");
 
                 var hypConnections = await StartActionAsync(actionConfig);
 
 
-                logger.Debug($"Waiting for completion of disconnect from information source {token} ...");
+                log.Debug($"Waiting for completion of disconnect from information source {token} ...");
                 // The wait is capped at 10 seconds; a timeout is only logged as a warning, and the
                 // method returns either way.
                 if (WaitForCompletion(hypConnections, TimeSpan.FromSeconds(10)))
                 {
-                    logger.Debug($"Completed disconnect from information source {token}");
+                    log.Debug($"Completed disconnect from information source {token}");
                 }
                 else
                 {
-                    logger.Warn($"Disconnect from information source {token} has timed out");
+                    log.Warn($"Disconnect from information source {token} has timed out");
                 }
             }
             catch (Exception e)
             {
-                logger.Error($"An error occurred while disconnecting hypervisor information source.", e);
+                log.Error($"An error occurred while disconnecting hypervisor information source.", e);
             }
         }
     }

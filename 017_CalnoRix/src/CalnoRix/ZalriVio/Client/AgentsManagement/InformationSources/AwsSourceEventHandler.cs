@@ -10,6 +10,7 @@ using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Schema;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
 {

@@ -15,6 +15,8 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 	{
 		private sealed partial class DelegateCache
 		{
+			internal static readonly DelegateCache Instance = new DelegateCache();
+
 			#region Horizon Cloud sessions
 
 			/// <summary>

@@ -1,3 +1,4 @@
+using log4net;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -14,6 +15,8 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats.IndependentSites.Folde
 {
     internal partial class IndependentSitesFolderAggregator : IFolderAggregationSubmitter, IAggregationDataSubmitter
     {
+        private static readonly ILog _logger = LogManager.GetLogger(typeof(IndependentSitesFolderAggregator));
+
         /// <summary>
         /// Sends this site's folder aggregation data in the wire record format under a new
         /// correlation id. Protobuf client errors are logged and rethrown; other exceptions pass

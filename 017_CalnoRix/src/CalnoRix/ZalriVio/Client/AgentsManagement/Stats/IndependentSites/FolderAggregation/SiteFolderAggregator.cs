@@ -1,3 +1,4 @@
+using log4net;
 using ZalriVio.IndependentSites.Contracts.FolderAggregation;
 using ZalriVio.IndependentSites.Client;
 using ZalriVio.IndependentSites.Contracts;
@@ -22,6 +23,8 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats.IndependentSites.Folde
 {
     internal partial class SiteFolderAggregator : ISiteFolderAggregator, ISiteAggregator
     {
+        private static readonly ILog Logger = LogManager.GetLogger(typeof(SiteFolderAggregator));
+
         public async Task Submit(IFolderAggregationDataResult result, CancellationToken cancellationToken)
         {
             // Parsing and serialization happen outside the try block, so their failures are not

@@ -1,3 +1,4 @@
+using log4net;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -12,6 +13,8 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats.IndependentSites.Licen
 {
     internal partial class IndependentSitesLicenseAggregator : ILicenseAggregationSubmitter, IAggregationDataSubmitter
     {
+        private static readonly ILog _logger = LogManager.GetLogger(typeof(IndependentSitesLicenseAggregator));
+
         /// <summary>
         /// Sends this site's license aggregation data in the wire record format under a new
         /// correlation id. Protobuf client errors are logged and rethrown; other exceptions pass

@@ -1,3 +1,4 @@
+using log4net;
 using System;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -26,6 +27,8 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats.IndependentSites.Licen
     /// </summary>
     internal partial class SiteLicenseAggregator : ISiteLicenseAggregator, ISiteAggregator
     {
+        private static readonly ILog Logger = LogManager.GetLogger(typeof(SiteLicenseAggregator));
+
         public async Task Submit(ISiteLicenseAggregationResult result, CancellationToken cancellationToken)
         {
             // Site id parsing and result serialization run before the try block, so their
