@@ -412,7 +412,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 
             connection.Log("OnConnect");
 
-            if (channel.GuestAgentRegistration.GuestAgentClientId != connection.ConnectionId && connection.ConnectionType != ConnectionType.Outbound)
+            if (channel.GuestAgentRegistration.GuestAgentClientId != connection.Id && connection.ConnectionType != ConnectionType.Outbound)
             {
                 connection.Log("Forcing agent disconnection");
                 await channel.Disconnect();
@@ -507,10 +507,10 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
                 informationSource.IsConnectionSucceeded = await Task.WhenAny(task, Task.Delay(TimeSpan.FromSeconds(this.timeoutSeconds))) == task;
                 if (informationSource.IsConnectionSucceeded)
                 {
-                    if (this.versionStatsManager != null && connection.Version != null)
+                    if (this.versionStatsManager != null && connection.AgentVersion != null)
                     {
                         versionStatsManager.ResetVersionCacheState();
-                        versionStatsManager.UpdateVersionCache(connection.Version.ToString(), connection.DnsName, connection.ConnectionId.ToString());
+                        versionStatsManager.UpdateVersionCache(connection.AgentVersion.ToString(), connection.DnsName, connection.Id.ToString());
                     }
                 }
 
@@ -520,7 +520,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
                 if (await startTask.Task)
                 {
                     var questionSetVersion = channel.LatestQuestionSetVersion;
-                    agentsStateRepository.UpdateQuestionSetVersion(connection.ConnectionId, questionSetVersion);
+                    agentsStateRepository.UpdateQuestionSetVersion(connection.Id, questionSetVersion);
 
                     if (agentsStateRepository?.CollectiveData?.Data != null)
                     {
@@ -538,7 +538,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 
                 if (informationSource.IsConnectionSucceeded)
                 {
-                    clusterController?.ProcessRemediationMetadata(connection.ConnectionId, channel);
+                    clusterController?.ProcessRemediationMetadata(connection.Id, channel);
                 }
             }
 
