@@ -29,11 +29,11 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 				StartMonitoring = true
 			};
 
-			Log.Debug($"Connection Id '{connection.Id}' Before register snapshot.");
+			log.Debug($"Connection Id '{connection.Id}' Before register snapshot.");
 			var sw = Stopwatch.StartNew();
 			var response = await connection.Register(registerRequest);
 			sw.Stop();
-			Log.Debug($"Connection Id '{connection.Id}' After register snapshot. Elapsed time: {sw.ElapsedMilliseconds}ms");
+			log.Debug($"Connection Id '{connection.Id}' After register snapshot. Elapsed time: {sw.ElapsedMilliseconds}ms");
 
 			if (_monitoringConfigurationModel != null)
 			{
@@ -42,12 +42,12 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 
 			if (response.SendNewBranchNameConfig)
 			{
-				Log.Debug($"Connection Id '{connection.Id}' Before set Branch Name.");
+				log.Debug($"Connection Id '{connection.Id}' Before set Branch Name.");
 				sw = Stopwatch.StartNew();
 				var setBranchNameRequest = CreateSetBranchNameRequest();
 				await connection.Channel.SendNewBranchNameVersion(setBranchNameRequest);
 				sw.Stop();
-				Log.Debug($"Connection Id '{connection.Id}' After set Branch Name. Elapsed time: {sw.ElapsedMilliseconds}ms");
+				log.Debug($"Connection Id '{connection.Id}' After set Branch Name. Elapsed time: {sw.ElapsedMilliseconds}ms");
 			}
 
 			AgentEventLogSettingsModel agentEventLogConfiguration = this._agentEventLogSettings;
@@ -57,32 +57,32 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 
 			if (null != agentEventLogSettings)
 			{
-				Log.Debug($"Connection Id '{connection.Id}' Before set Agent Config.");
+				log.Debug($"Connection Id '{connection.Id}' Before set Agent Config.");
 				sw = Stopwatch.StartNew();
 				await connection.Channel.SetAgentConfig(agentEventLogSettings);
 				sw.Stop();
-				Log.Debug($"Connection Id '{connection.Id}' After set Agent Config. Elapsed time: {sw.ElapsedMilliseconds}ms");
+				log.Debug($"Connection Id '{connection.Id}' After set Agent Config. Elapsed time: {sw.ElapsedMilliseconds}ms");
 			}
 			AppLoadTimeMonitoringConfig alt = this._appLoadTimeSettings;
 			if (null != alt)
 			{
-				Log.Debug($"Connection Id '{connection.Id}' Before set ALT Config.");
+				log.Debug($"Connection Id '{connection.Id}' Before set ALT Config.");
 				sw = Stopwatch.StartNew();
 				await connection.Channel.SetLoadTimeMonitoringConfig(alt);
 				sw.Stop();
-				Log.Debug($"Connection Id '{connection.Id}' After set ALT Config. Elapsed time: {sw.ElapsedMilliseconds}ms");
+				log.Debug($"Connection Id '{connection.Id}' After set ALT Config. Elapsed time: {sw.ElapsedMilliseconds}ms");
 			}
 
 			if (Utils.IsClientMetricSupported(connection.AgentVersion) && _clientMetricsConfig is ClientMetricsConfig clientMetricsConfig)
 			{
-				Log.Debug($"Connection Id '{connection.Id}' Before set client metrics Config.");
+				log.Debug($"Connection Id '{connection.Id}' Before set client metrics Config.");
 				sw = Stopwatch.StartNew();
 				await connection.Channel.SetClientMetricsSettings(new CalnoRix.ZalriVio.ClientMetrics.ClientMetricsSettings
 				{
 					Enabled = clientMetricsConfig.Enabled,
 				});
 				sw.Stop();
-				Log.Debug($"Connection Id '{connection.Id}' After set client metrics Config. Elapsed time: {sw.ElapsedMilliseconds}ms");
+				log.Debug($"Connection Id '{connection.Id}' After set client metrics Config. Elapsed time: {sw.ElapsedMilliseconds}ms");
 			}
 		}
 
@@ -104,7 +104,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 			}
 			catch (Exception e)
 			{
-				Log.Error("can't apply new session branch", e);
+				log.Error("can't apply new session branch", e);
 			}
 		}
 

@@ -64,12 +64,12 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats {
 
 			scoreboard.AddOrUpdateProperty("HzFarms", 1f.Stat());
 
-			var availableMachines = folderData.Property("HzAvailableMachines") as PerfData;
+			var availableMachines = folderData.GetProperty("HzAvailableMachines") as PerfData;
 			float? availableMachinesValue = availableMachines?.fCurrentValue;
 
-			var inMaintenance = folderData.Property("HZMachinesInMaintenanceMode") as PerfData;
+			var inMaintenance = folderData.GetProperty("HZMachinesInMaintenanceMode") as PerfData;
 
-			var folderDataPoolId = folderData.Property("hzPoolId") as string;
+			var folderDataPoolId = folderData.GetProperty("hzPoolId") as string;
 			float? dataFarms = availableMachinesValue;
 			// Available only when HzAvailableMachines is present and above zero; a missing value
 			// and a value of zero both give false.
@@ -87,16 +87,16 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats {
 				scoreboard.AddOrUpdateProperty("HzAvailableMachines", availableMachines?.Stat());
 				scoreboard.AddOrUpdateProperty("HZMachinesInMaintenanceMode", inMaintenance?.Stat());
 
-				var machinesInUse = folderData.Property("HzMachinesInUse") as PerfData;
+				var machinesInUse = folderData.GetProperty("HzMachinesInUse") as PerfData;
 				scoreboard.AddOrUpdateProperty("HzMachinesInUse", machinesInUse?.Stat());
 
-				var problematicCount = folderData.Property("HzProblematicMachines") as PerfData;
+				var problematicCount = folderData.GetProperty("HzProblematicMachines") as PerfData;
 				scoreboard.AddOrUpdateProperty("HzProblematicMachines", problematicCount?.Stat());
 
-				var preparingMachines = folderData.Property("HZPreparingMachines") as PerfData;
+				var preparingMachines = folderData.GetProperty("HZPreparingMachines") as PerfData;
 				scoreboard.AddOrUpdateProperty("HZPreparingMachines", preparingMachines?.Stat());
 
-				var hzMachineCount = folderData.Property("hzMachineCount") as PerfData;
+				var hzMachineCount = folderData.GetProperty("hzMachineCount") as PerfData;
 				scoreboard.AddOrUpdateProperty("hzMachineCount", hzMachineCount?.Stat());
 
 			}
@@ -111,10 +111,10 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats {
 			var folderWasAvailalbe = hz24 ? 1 : 0;
 			scoreboard.AddOrUpdateProperty("HzAvailableFarms", folderWasAvailalbe.Stat());
 
-			var apps = folderData.Property("HzAppsCount") as PerfData;
+			var apps = folderData.GetProperty("HzAppsCount") as PerfData;
 			scoreboard.AddOrUpdateProperty("HzAppsCount", apps?.Stat());
 
-			var app = folderData.Property("HzDisconnectedSessionsFarmsOnly") as PerfData;
+			var app = folderData.GetProperty("HzDisconnectedSessionsFarmsOnly") as PerfData;
 			scoreboard.AddOrUpdateProperty("HzDisconnectedSessionsFarmsOnly", app?.Stat());
 
 			// Folders with no entry in sessions report zero sessions rather than leaving the
@@ -125,23 +125,23 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats {
 			}
 			scoreboard.AddOrUpdateProperty("HzTotalUserSessions", totalSessions.Stat());
 
-			scoreboard.AddOrUpdateProperty("XDSiteGuid", folderData.Property("XDSiteGuid"));
-			scoreboard.AddOrUpdateProperty("hzSite", folderData.Property("hzSite"));
-			scoreboard.AddOrUpdateProperty("HzFarmType", folderData.Property("HzFarmType"));
-			scoreboard.AddOrUpdateProperty("hzPod", folderData.Property("hzPod"));
-			scoreboard.AddOrUpdateProperty("hzlastProvisioningError", folderData.Property("hzlastProvisioningError"));
-			scoreboard.AddOrUpdateProperty("hzDefaultDisplayProtocol", folderData.Property("hzDefaultDisplayProtocol"));
-			scoreboard.AddOrUpdateProperty("hzAutomaticLogoffPolicy", folderData.Property("hzAutomaticLogoffPolicy"));
-			scoreboard.AddOrUpdateProperty("hzAutomaticLogoffTimeout", folderData.Property("hzAutomaticLogoffTimeout"));
-			scoreboard.AddOrUpdateProperty("HzEmptySessionPolicy", folderData.Property("HzEmptySessionPolicy"));
-			scoreboard.AddOrUpdateProperty("HzEmptySessionTimeout", folderData.Property("HzEmptySessionTimeout"));
-			scoreboard.AddOrUpdateProperty("hzInstantCloneCurrentImageState", folderData.Property("hzInstantCloneCurrentImageState"));
-			scoreboard.AddOrUpdateProperty("hzInstantClonePendingImageState", folderData.Property("hzInstantClonePendingImageState"));
-			scoreboard.AddOrUpdateProperty("hzPendingImageParentVMPath", folderData.Property("hzPendingImageParentVMPath"));
-			scoreboard.AddOrUpdateProperty("HzPrimaryConnectionServer", folderData.Property("HzPrimaryConnectionServer"));
-			scoreboard.AddOrUpdateProperty("hzAccessGroup", folderData.Property("hzAccessGroup"));
-			scoreboard.AddOrUpdateProperty("hzPendingImageSnapshotPath", folderData.Property("hzPendingImageSnapshotPath"));
-			scoreboard.AddOrUpdateProperty("HzSupportedSessionTypes", folderData.Property("HzSupportedSessionTypes"));
+			scoreboard.AddOrUpdateProperty("XDSiteGuid", folderData.GetProperty("XDSiteGuid"));
+			scoreboard.AddOrUpdateProperty("hzSite", folderData.GetProperty("hzSite"));
+			scoreboard.AddOrUpdateProperty("HzFarmType", folderData.GetProperty("HzFarmType"));
+			scoreboard.AddOrUpdateProperty("hzPod", folderData.GetProperty("hzPod"));
+			scoreboard.AddOrUpdateProperty("hzlastProvisioningError", folderData.GetProperty("hzlastProvisioningError"));
+			scoreboard.AddOrUpdateProperty("hzDefaultDisplayProtocol", folderData.GetProperty("hzDefaultDisplayProtocol"));
+			scoreboard.AddOrUpdateProperty("hzAutomaticLogoffPolicy", folderData.GetProperty("hzAutomaticLogoffPolicy"));
+			scoreboard.AddOrUpdateProperty("hzAutomaticLogoffTimeout", folderData.GetProperty("hzAutomaticLogoffTimeout"));
+			scoreboard.AddOrUpdateProperty("HzEmptySessionPolicy", folderData.GetProperty("HzEmptySessionPolicy"));
+			scoreboard.AddOrUpdateProperty("HzEmptySessionTimeout", folderData.GetProperty("HzEmptySessionTimeout"));
+			scoreboard.AddOrUpdateProperty("hzInstantCloneCurrentImageState", folderData.GetProperty("hzInstantCloneCurrentImageState"));
+			scoreboard.AddOrUpdateProperty("hzInstantClonePendingImageState", folderData.GetProperty("hzInstantClonePendingImageState"));
+			scoreboard.AddOrUpdateProperty("hzPendingImageParentVMPath", folderData.GetProperty("hzPendingImageParentVMPath"));
+			scoreboard.AddOrUpdateProperty("HzPrimaryConnectionServer", folderData.GetProperty("HzPrimaryConnectionServer"));
+			scoreboard.AddOrUpdateProperty("hzAccessGroup", folderData.GetProperty("hzAccessGroup"));
+			scoreboard.AddOrUpdateProperty("hzPendingImageSnapshotPath", folderData.GetProperty("hzPendingImageSnapshotPath"));
+			scoreboard.AddOrUpdateProperty("HzSupportedSessionTypes", folderData.GetProperty("HzSupportedSessionTypes"));
 
 			scoreboard.AddOrUpdateProperty("hzMachinesSource", folderData.GetPropertyData<string>("hzMachinesSource"));
 			scoreboard.AddOrUpdateProperty("HzFarmEnable", folderData.GetPropertyData<string>("HzFarmEnable"));
