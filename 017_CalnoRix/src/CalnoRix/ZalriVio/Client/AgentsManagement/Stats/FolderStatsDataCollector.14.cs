@@ -111,22 +111,22 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
             result.AddOrUpdateProperty("AzAnnualCost", connection.GetPropertyData<string>("AzAnnualCost"));
             // Counter-valued properties are read as PerfCounter and become null when absent or of
             // another type.
-            result.AddOrUpdateProperty("AzTotalAnnualCost", (connection.GetData("AzTotalAnnualCost") as PerfCounter)?.Stat());
+            result.AddOrUpdateProperty("AzTotalAnnualCost", (connection.GetPropertyData("AzTotalAnnualCost") as PerfCounter)?.Stat());
             result.AddOrUpdateProperty("AZRegionsCostMonthToDate", connection.GetPropertyData<string>("AZRegionsCostMonthToDate"));
-            result.AddOrUpdateProperty("AZForecastCost", (connection.GetData("AZForecastCost") as PerfCounter)?.Stat());
-            result.AddOrUpdateProperty("AzRateLimitUsagePercentage", (connection.GetData("AzRateLimitUsagePercentage") as PerfCounter)?.Stat());
-            result.AddOrUpdateProperty("AzureAipVariancePercentage", (connection.GetData("AzureAipVariancePercentage") as PerfCounter)?.Stat());
-            result.AddOrUpdateProperty("AzRetriesPastHour", (connection.GetData("AzRetriesPastHour") as PerfCounter)?.Stat());
-            result.AddOrUpdateProperty("AZSubscriptionCostLastMonth", (connection.GetData("AZSubscriptionCostLastMonth") as PerfCounter)?.Stat());
-            result.AddOrUpdateProperty("AzureSubscriptionTotalCost", (connection.GetData("AzureSubscriptionTotalCost") as PerfCounter)?.Stat());
+            result.AddOrUpdateProperty("AZForecastCost", (connection.GetPropertyData("AZForecastCost") as PerfCounter)?.Stat());
+            result.AddOrUpdateProperty("AzRateLimitUsagePercentage", (connection.GetPropertyData("AzRateLimitUsagePercentage") as PerfCounter)?.Stat());
+            result.AddOrUpdateProperty("AzureAipVariancePercentage", (connection.GetPropertyData("AzureAipVariancePercentage") as PerfCounter)?.Stat());
+            result.AddOrUpdateProperty("AzRetriesPastHour", (connection.GetPropertyData("AzRetriesPastHour") as PerfCounter)?.Stat());
+            result.AddOrUpdateProperty("AZSubscriptionCostLastMonth", (connection.GetPropertyData("AZSubscriptionCostLastMonth") as PerfCounter)?.Stat());
+            result.AddOrUpdateProperty("AzureSubscriptionTotalCost", (connection.GetPropertyData("AzureSubscriptionTotalCost") as PerfCounter)?.Stat());
 
             // Budget state arrives as one aggregated counter per connection.
-            var aggregatedAzBudgetStateValues = connection.GetData("AzBudgetState") as PerfCounter;
+            var aggregatedAzBudgetStateValues = connection.GetPropertyData("AzBudgetState") as PerfCounter;
             result.AddOrUpdateProperty("AzBudgetState", aggregatedAzBudgetStateValues?.Stat());
-            result.AddOrUpdateProperty("AzBudgetCount", (connection.GetData("AzBudgetCount") as PerfCounter)?.Stat());
-            result.AddOrUpdateProperty("AzBudgetPercentRemaining", (connection.GetData("AzBudgetPercentRemaining") as PerfCounter)?.Stat());
-            result.AddOrUpdateProperty("AzBudgetDaysToExpiration", (connection.GetData("AzBudgetDaysToExpiration") as PerfCounter)?.Stat());
-            result.AddOrUpdateProperty("AzBudgetCountOfSubscriptions", (connection.GetData("AzBudgetCountOfSubscriptions") as PerfCounter)?.Stat());
+            result.AddOrUpdateProperty("AzBudgetCount", (connection.GetPropertyData("AzBudgetCount") as PerfCounter)?.Stat());
+            result.AddOrUpdateProperty("AzBudgetPercentRemaining", (connection.GetPropertyData("AzBudgetPercentRemaining") as PerfCounter)?.Stat());
+            result.AddOrUpdateProperty("AzBudgetDaysToExpiration", (connection.GetPropertyData("AzBudgetDaysToExpiration") as PerfCounter)?.Stat());
+            result.AddOrUpdateProperty("AzBudgetCountOfSubscriptions", (connection.GetPropertyData("AzBudgetCountOfSubscriptions") as PerfCounter)?.Stat());
             var AzureSubscriptionID = connection.GetPropertyData<string>("AzureSubscriptionID");
 
             // Share of a fixed 2500-machine allowance, as a percentage, using the computers tied

@@ -128,27 +128,27 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
             // it.
             control.AddOrUpdateProperty("HzDesktopPools", 1f.Stat());
 
-            var m_iAvailableMachines = pools.GetStatData("HzAvailableMachines") as PerfData;
+            var m_iAvailableMachines = pools.GetPropertyData("HzAvailableMachines") as PerfData;
             var availableMachies = m_iAvailableMachines?.fCurrentValue;
 
             control.AddOrUpdateProperty("HzAvailableMachines", m_iAvailableMachines?.Stat());
 
-            var m_iAvailableDesktopPoolMachines = pools.GetStatData("HzAvailableDesktopPoolMachines") as PerfData;
+            var m_iAvailableDesktopPoolMachines = pools.GetPropertyData("HzAvailableDesktopPoolMachines") as PerfData;
             control.AddOrUpdateProperty("HzAvailableDesktopPoolMachines", m_iAvailableDesktopPoolMachines.Stat());
 
-            var m_iAvailableRdsDesktopPoolMachines = pools.GetStatData("HzAvailableRdsDesktopPoolMachines") as PerfData;
+            var m_iAvailableRdsDesktopPoolMachines = pools.GetPropertyData("HzAvailableRdsDesktopPoolMachines") as PerfData;
             control.AddOrUpdateProperty("HzAvailableRdsDesktopPoolMachines", m_iAvailableRdsDesktopPoolMachines.Stat());
 
-            var m_iMachinesInUse = pools.GetStatData("HzMachinesInUse") as PerfData;
+            var m_iMachinesInUse = pools.GetPropertyData("HzMachinesInUse") as PerfData;
             control.AddOrUpdateProperty("HzMachinesInUse", m_iMachinesInUse.Stat());
 
-            var m_iProblematicMachines = pools.GetStatData("HzProblematicMachines") as PerfData;
+            var m_iProblematicMachines = pools.GetPropertyData("HzProblematicMachines") as PerfData;
             control.AddOrUpdateProperty("HzProblematicMachines", m_iProblematicMachines.Stat());
 
-            var m_iPreparingMachines = pools.GetStatData("HZPreparingMachines") as PerfData;
+            var m_iPreparingMachines = pools.GetPropertyData("HZPreparingMachines") as PerfData;
             control.AddOrUpdateProperty("HZPreparingMachines", m_iPreparingMachines.Stat());
 
-            var m_iDisconnectedSessionsPoolsOnly = pools.GetStatData("HzDisconnectedSessionsPoolsOnly") as PerfData;
+            var m_iDisconnectedSessionsPoolsOnly = pools.GetPropertyData("HzDisconnectedSessionsPoolsOnly") as PerfData;
             control.AddOrUpdateProperty("HzDisconnectedSessionsPoolsOnly", m_iDisconnectedSessionsPoolsOnly.Stat());
 
             int totalUserSessions = 0;
@@ -178,59 +178,59 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
             int poolAvail = poolAvailable ? 1 : 0;
             control.AddOrUpdateProperty("HzAvailableDesktopPools", poolAvail.Stat());
 
-            var m_iMachineCount = pools.GetStatData("hzMachineCount") as PerfData;
+            var m_iMachineCount = pools.GetPropertyData("hzMachineCount") as PerfData;
             control.AddOrUpdateProperty("hzMachineCount", m_iMachineCount?.fCurrentValue.Stat());
 
-            var m_iAppsCount = pools.GetStatData("HzAppsCount") as PerfData;
+            var m_iAppsCount = pools.GetPropertyData("HzAppsCount") as PerfData;
             control.AddOrUpdateProperty("HzAppsCount", m_iAppsCount.Stat());
 
-            control.AddOrUpdateProperty("hzPoolType", pools.GetStatData("hzPoolType"));
+            control.AddOrUpdateProperty("hzPoolType", pools.GetPropertyData("hzPoolType"));
 
-            control.AddOrUpdateProperty("hzlastProvisioningError", pools.GetStatData("hzlastProvisioningError"));
+            control.AddOrUpdateProperty("hzlastProvisioningError", pools.GetPropertyData("hzlastProvisioningError"));
 
-            control.AddOrUpdateProperty("hzUserAssigment", pools.GetStatData("hzUserAssigment"));
+            control.AddOrUpdateProperty("hzUserAssigment", pools.GetPropertyData("hzUserAssigment"));
 
-            control.AddOrUpdateProperty("hzDefaultDisplayProtocol", pools.GetStatData("hzDefaultDisplayProtocol"));
+            control.AddOrUpdateProperty("hzDefaultDisplayProtocol", pools.GetPropertyData("hzDefaultDisplayProtocol"));
 
-            control.AddOrUpdateProperty("hzAutomaticLogoffPolicy", pools.GetStatData("hzAutomaticLogoffPolicy"));
+            control.AddOrUpdateProperty("hzAutomaticLogoffPolicy", pools.GetPropertyData("hzAutomaticLogoffPolicy"));
 
-            control.AddOrUpdateProperty("hzAssociatedvCenterUrl", pools.GetStatData("hzAssociatedvCenterUrl"));
+            control.AddOrUpdateProperty("hzAssociatedvCenterUrl", pools.GetPropertyData("hzAssociatedvCenterUrl"));
 
-            control.AddOrUpdateProperty("sOSCaption", pools.GetStatData("sOSCaption"));
+            control.AddOrUpdateProperty("sOSCaption", pools.GetPropertyData("sOSCaption"));
 
-            control.AddOrUpdateProperty("hzSupportedDomains", pools.GetStatData("hzSupportedDomains"));
+            control.AddOrUpdateProperty("hzSupportedDomains", pools.GetPropertyData("hzSupportedDomains"));
 
-            control.AddOrUpdateProperty("hzPowerPolicy", pools.GetStatData("hzPowerPolicy"));
+            control.AddOrUpdateProperty("hzPowerPolicy", pools.GetPropertyData("hzPowerPolicy"));
 
-            control.AddOrUpdateProperty("hzImageQuality", pools.GetStatData("hzImageQuality"));
+            control.AddOrUpdateProperty("hzImageQuality", pools.GetPropertyData("hzImageQuality"));
 
-            control.AddOrUpdateProperty("hzAutomaticLogoffTimeout", pools.GetStatData("hzAutomaticLogoffTimeout"));
+            control.AddOrUpdateProperty("hzAutomaticLogoffTimeout", pools.GetPropertyData("hzAutomaticLogoffTimeout"));
 
-            control.AddOrUpdateProperty("hzvRamSize", pools.GetStatData("hzvRamSize"));
+            control.AddOrUpdateProperty("hzvRamSize", pools.GetPropertyData("hzvRamSize"));
 
-            control.AddOrUpdateProperty("hzInstantCloneCurrentImageState", pools.GetStatData("hzInstantCloneCurrentImageState"));
+            control.AddOrUpdateProperty("hzInstantCloneCurrentImageState", pools.GetPropertyData("hzInstantCloneCurrentImageState"));
 
-            control.AddOrUpdateProperty("hzInstantClonePendingImageState", pools.GetStatData("hzInstantClonePendingImageState"));
+            control.AddOrUpdateProperty("hzInstantClonePendingImageState", pools.GetPropertyData("hzInstantClonePendingImageState"));
 
-            control.AddOrUpdateProperty("hzLastModified", pools.GetStatData("hzLastModified"));
+            control.AddOrUpdateProperty("hzLastModified", pools.GetPropertyData("hzLastModified"));
 
-            control.AddOrUpdateProperty("HzPrimaryConnectionServer", pools.GetStatData("HzPrimaryConnectionServer"));
+            control.AddOrUpdateProperty("HzPrimaryConnectionServer", pools.GetPropertyData("HzPrimaryConnectionServer"));
 
-            control.AddOrUpdateProperty("hzMaxNumberOfMonitors", pools.GetStatData("hzMaxNumberOfMonitors"));
+            control.AddOrUpdateProperty("hzMaxNumberOfMonitors", pools.GetPropertyData("hzMaxNumberOfMonitors"));
 
-            control.AddOrUpdateProperty("hzAccessGroup", pools.GetStatData("hzAccessGroup"));
+            control.AddOrUpdateProperty("hzAccessGroup", pools.GetPropertyData("hzAccessGroup"));
 
-            control.AddOrUpdateProperty("hzPendingImageParentVMPath", pools.GetStatData("hzPendingImageParentVMPath"));
+            control.AddOrUpdateProperty("hzPendingImageParentVMPath", pools.GetPropertyData("hzPendingImageParentVMPath"));
 
-            control.AddOrUpdateProperty("hzPendingImageSnapshotPath", pools.GetStatData("hzPendingImageSnapshotPath"));
+            control.AddOrUpdateProperty("hzPendingImageSnapshotPath", pools.GetPropertyData("hzPendingImageSnapshotPath"));
 
-            control.AddOrUpdateProperty("hzFarmId", pools.GetStatData("hzFarmId"));
+            control.AddOrUpdateProperty("hzFarmId", pools.GetPropertyData("hzFarmId"));
 
-            control.AddOrUpdateProperty("XDSiteGuid", pools.GetStatData("XDSiteGuid"));
+            control.AddOrUpdateProperty("XDSiteGuid", pools.GetPropertyData("XDSiteGuid"));
 
-            control.AddOrUpdateProperty("hzSite", pools.GetStatData("hzSite"));
+            control.AddOrUpdateProperty("hzSite", pools.GetPropertyData("hzSite"));
 
-            control.AddOrUpdateProperty("HZPoolDisplayName", pools.GetStatData("HZPoolDisplayName"));
+            control.AddOrUpdateProperty("HZPoolDisplayName", pools.GetPropertyData("HZPoolDisplayName"));
 
             return control;
         }
