@@ -1380,7 +1380,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement
 			catch (Exception ex)
 			{
 				oState.Install = eTestState.Failed;
-				oState.Description = "Failed to replace agent files to match version " + Utils.Version.ToString() + ". " + ex.GetRecursiveException();
+				oState.Description = "Failed to replace agent files to match version " + ZalriVio.Utils.Version.ToString() + ". " + ex.GetRecursiveException();
 				oState.SetProgressByPhase(-1);
 				oState.Success = eTestState.Failed;
 				throw new AgentInstallUpgradeException(oState.Description);
