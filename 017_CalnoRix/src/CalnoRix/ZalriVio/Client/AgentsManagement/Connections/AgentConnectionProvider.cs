@@ -48,6 +48,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
         private IAgentConnectionRestrictionValidator restrictionValidator;
         private IConnectionPermissionEvaluator permissionEvaluator;
         private IPartitionedTaskFactory<Guid> informationSourceTaskFactory;
+        public IPartitionedTaskFactory<Guid> InformationSourceTaskFactory { get { return informationSourceTaskFactory; } }
         private IConnectionsMetricsLogger metricsLogger;
         public IConnectionsMetricsLogger MetricsLogger { get { return metricsLogger; } private set { metricsLogger = value; } }
         public IAgentsStateRepository AgentsStateRepository { get { return agentsStateRepository; } }
@@ -71,6 +72,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
         ITaskRunner channelTaskRunner;
 
         private LocalAgentConnection localAgentConnection;
+        public LocalAgentConnection LocalConnection { get { return localAgentConnection; } private set { localAgentConnection = value; } }
         AgentConnectionClientCertificateProvider clientCertificateProvider;
         private readonly IAgentDataZipUploadService agentDataZipUploadService;
         private readonly IComputerDeferredActionHandler deferredActionHandler;
