@@ -39,6 +39,11 @@ namespace CalnoRix.ZalriVio.Client
         public int Port { get; set; }
         public KeyChainItem KeyChainItem { get; set; }
         public FrameworkVersion FrameworkVersion { get; set; }
+        public short FrameworkFlags { get; set; }
+        public int FrameworkReleaseNumber { get; set; }
+        public bool ExtractLocal { get; set; }
+        public bool EnableAgentManager { get; set; }
+        public bool OfferInstallDotNet { get; set; }
         public Version OSVersion { get; set; }
         public Version oDiferentVersion { get; set; }
         public AgentOperations OperationType { get; set; }
