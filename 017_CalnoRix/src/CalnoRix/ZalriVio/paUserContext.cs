@@ -6,5 +6,14 @@ namespace CalnoRix.ZalriVio
     /// </summary>
     public class paUserContext
     {
+        /// <summary>
+        /// The DNS name of the machine the work is done on.
+        /// </summary>
+        public string TargetMachineDnsName { get; set; }
+
+        /// <summary>
+        /// The DNS name of that machine's domain.
+        /// </summary>
+        public string TargetDomainDnsName { get; set; }
     }
 }
