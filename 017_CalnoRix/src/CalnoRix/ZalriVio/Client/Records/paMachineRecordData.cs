@@ -54,6 +54,14 @@ namespace CalnoRix.ZalriVio.Client.Records
         public long FsLogixTotalDiskCompactionEvents => (long)GetCounterValue("FsLogixTotalDiskCompactionEvents");
         public long FsLogixProfileLogSize => (long)GetCounterValue("FsLogixProfileLogSize");
         public long FsLogixOfficeLogSize => (long)GetCounterValue("FsLogixOfficeLogSize");
+        public float FsLogixPercentSuccessfulDiskCompactionEvents => GetCounterValue("FsLogixPercentSuccessfulDiskCompactionEvents");
+        public float FsLogixPercentageHealthyProfileContainers => GetCounterValue("FsLogixPercentageHealthyProfileContainers");
+        public float FsLogixProfileContainersAverageMountTime => GetCounterValue("FsLogixProfileContainersAverageMountTime");
+        public float FsLogixPercentageHealthyOfficeContainers => GetCounterValue("FsLogixPercentageHealthyOfficeContainers");
+        public float FsLogixOfficeContainersAverageMountTime => GetCounterValue("FsLogixOfficeContainersAverageMountTime");
+        public float FsLogixPercentageEnforcedAppMaskingRules => GetCounterValue("FsLogixPercentageEnforcedAppMaskingRules");
+        public long FsLogixAppMaskingEnforcedRules => (long)GetCounterValue("FsLogixAppMaskingEnforcedRules");
+        public long FsLogixAppMaskingRules => (long)GetCounterValue("FsLogixAppMaskingRules");
 
         public string ServerPurpose => GetStringProperty("ServerPurpose");
         public string sOSCaption => GetStringProperty("sOSCaption");
