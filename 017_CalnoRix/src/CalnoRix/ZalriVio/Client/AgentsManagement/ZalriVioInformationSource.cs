@@ -37,6 +37,11 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement
 
         public bool IsFaulted { get; private set; }
 
+        /// <summary>
+        /// Whether the connection provider saw the source connect within its timeout.
+        /// </summary>
+        public bool IsConnectionSucceeded { get; set; }
+
         public AgentConnection Connection { get; private set; }
 
         private readonly object sourceStateLocker = new object();
