@@ -76,7 +76,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Reporting
         {
             // An empty delta is not sent, but a Full update always is, even with no agents, so the
             // backend can clear its state.
-            if (updateType == UpdateType.Partial && !agentStates.Any())
+            if (updateType == UpdateType.Delta && !agentStates.Any())
             {
                 return;
             }
@@ -162,7 +162,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Reporting
 
             // The full current state, not the delta, becomes the new baseline so later comparisons
             // cover every agent.
-            await ReportFullState(agentStates, UpdateType.Partial, agentsState, connectionKeys).ConfigureAwait(false);
+            await ReportFullState(agentStates, UpdateType.Delta, agentsState, connectionKeys).ConfigureAwait(false);
 
             Log.Debug($"event_name=ReportedAgentsStateDelta count={agentStates.Count}");
         }
