@@ -35,6 +35,20 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 
 			internal PerfData GetHorizonRequestedEntityMissing(paRecord record) => record.GetProperty("CUHorizonRequestedEntityDoesntExist") as PerfData;
 
+			internal PerfData GetHorizonErrors(paRecord record) => record.GetProperty("CUHorizonErrors") as PerfData;
+
+			internal PerfData GetHorizonConnectionErrors(paRecord record) => record.GetProperty("CUHorizonConnectionErrors") as PerfData;
+
+			internal PerfData GetHorizonConnectivityData(paRecord record) => record.GetProperty("CUHorizonConnectivityDataCollection") as PerfData;
+
+			internal PerfData GetHorizonInfrastructureData(paRecord record) => record.GetProperty("CUHorizonInfrastructureDataCollection") as PerfData;
+
+			internal PerfData GetHorizonMachineData(paRecord record) => record.GetProperty("CUHorizonMachineDataCollection") as PerfData;
+
+			internal PerfData GetHorizonPoolData(paRecord record) => record.GetProperty("CUHorizonPoolDataCollection") as PerfData;
+
+			internal PerfData GetHorizonSessionData(paRecord record) => record.GetProperty("CUHorizonSessionDataCollection") as PerfData;
+
 			/// <summary>
 			/// The property name spelling "Successfull" must match the stored key exactly;
 			/// correcting it here would silently read a different property.
