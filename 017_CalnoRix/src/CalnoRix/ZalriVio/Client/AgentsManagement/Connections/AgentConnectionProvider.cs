@@ -48,6 +48,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
         private IAgentConnectionRestrictionValidator restrictionValidator;
         private IConnectionPermissionEvaluator permissionEvaluator;
         private IPartitionedTaskFactory<Guid> informationSourceTaskFactory;
+        public IPartitionedTaskFactory<Guid> InformationSourceTaskFactory { get { return informationSourceTaskFactory; } }
         private IConnectionsMetricsLogger metricsLogger;
         public IConnectionsMetricsLogger MetricsLogger { get { return metricsLogger; } private set { metricsLogger = value; } }
         public IAgentsStateRepository AgentsStateRepository { get { return agentsStateRepository; } }
@@ -71,6 +72,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
         ITaskRunner channelTaskRunner;
 
         private LocalAgentConnection localAgentConnection;
+        public LocalAgentConnection LocalConnection { get { return localAgentConnection; } private set { localAgentConnection = value; } }
         AgentConnectionClientCertificateProvider clientCertificateProvider;
         private readonly IAgentDataZipUploadService agentDataZipUploadService;
         private readonly IComputerDeferredActionHandler deferredActionHandler;
@@ -412,7 +414,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 
             connection.Log("OnConnect");
 
-            if (channel.GuestAgentRegistration.GuestAgentClientId != connection.ConnectionId && connection.ConnectionType != ConnectionType.Outbound)
+            if (channel.GuestAgentRegistration.GuestAgentClientId != connection.Id && connection.ConnectionType != ConnectionType.Outbound)
             {
                 connection.Log("Forcing agent disconnection");
                 await channel.Disconnect();
@@ -507,10 +509,10 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
                 informationSource.IsConnectionSucceeded = await Task.WhenAny(task, Task.Delay(TimeSpan.FromSeconds(this.timeoutSeconds))) == task;
                 if (informationSource.IsConnectionSucceeded)
                 {
-                    if (this.versionStatsManager != null && connection.Version != null)
+                    if (this.versionStatsManager != null && connection.AgentVersion != null)
                     {
                         versionStatsManager.ResetVersionCacheState();
-                        versionStatsManager.UpdateVersionCache(connection.Version.ToString(), connection.DnsName, connection.ConnectionId.ToString());
+                        versionStatsManager.UpdateVersionCache(connection.AgentVersion.ToString(), connection.DnsName, connection.Id.ToString());
                     }
                 }
 
@@ -520,7 +522,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
                 if (await startTask.Task)
                 {
                     var questionSetVersion = channel.LatestQuestionSetVersion;
-                    agentsStateRepository.UpdateQuestionSetVersion(connection.ConnectionId, questionSetVersion);
+                    agentsStateRepository.UpdateQuestionSetVersion(connection.Id, questionSetVersion);
 
                     if (agentsStateRepository?.CollectiveData?.Data != null)
                     {
@@ -538,7 +540,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 
                 if (informationSource.IsConnectionSucceeded)
                 {
-                    clusterController?.ProcessRemediationMetadata(connection.ConnectionId, channel);
+                    clusterController?.ProcessRemediationMetadata(connection.Id, channel);
                 }
             }
 
