@@ -152,10 +152,10 @@ namespace ZalriVio.Client.Core
 
                     switch (sessionState)
                     {
-                        case e_SessionState.e_ConnectState_Active:
+                        case e_SessionState.Active:
                             appUsageStat.ActiveSessionsCount++;
                             break;
-                        case e_SessionState.e_ConnectState_Disconnected:
+                        case e_SessionState.Disconnected:
                             appUsageStat.DisconnectedSessionCount++;
                             break;
                         default:

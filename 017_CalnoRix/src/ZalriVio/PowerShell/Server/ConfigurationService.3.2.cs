@@ -426,7 +426,7 @@ namespace ZalriVio.PowerShell.Server
 
 				var incidentRule = request.TriggerType switch
 				{
-					IncidentTriggerType.Event
+					IncidentTriggerType.WindowsEvent
 						=> IncidentTriggerFactory.Instance.CreateEventTrigger(
 							request,
 							tableName,
@@ -436,7 +436,7 @@ namespace ZalriVio.PowerShell.Server
 							enable,
 							templateInfo.bodyTemplate,
 							templateInfo.subjectTemplate),
-					IncidentTriggerType.StressRecord
+					IncidentTriggerType.StressLevel
 						=> IncidentTriggerFactory.Instance.CreateStressRecordTrigger(
 							request,
 							tableName,
@@ -447,7 +447,7 @@ namespace ZalriVio.PowerShell.Server
 							enable,
 							templateInfo.bodyTemplate,
 							templateInfo.subjectTemplate),
-					IncidentTriggerType.AdvancedStressRecord
+					IncidentTriggerType.Advanced
 						=> IncidentTriggerFactory.Instance.CreateAdvancedStressRecordTrigger(
 							request,
 							tableName,
@@ -458,7 +458,7 @@ namespace ZalriVio.PowerShell.Server
 							enable,
 							templateInfo.bodyTemplate,
 							templateInfo.subjectTemplate),
-					IncidentTriggerType.TriggerSchedule
+					IncidentTriggerType.Scheduled
 						=> IncidentTriggerFactory.Instance.CreateTriggerScheduleTrigger(
 							request,
 							tableName,
@@ -705,33 +705,33 @@ namespace ZalriVio.PowerShell.Server
 
 			switch (request.TriggerType)
 			{
-				case IncidentTriggerType.StressRecord:
+				case IncidentTriggerType.StressLevel:
 					{
 						if (request.TriggerStressRecordSettings.TriggerStressRecordType == IncidentTriggerRecordType.AlwaysCalculate)
 							throw new ArgumentException($"Record type cannot be {IncidentTriggerRecordType.AlwaysCalculate} for {request.TriggerType} trigger types");
 						tableName = IncidentsEntitiesCollection.Current.GetTableNameByEntityType(request.TriggerStressRecordSettings.TriggerStressRecordType.Convert());
 					}
 					break;
-				case IncidentTriggerType.TriggerSchedule:
+				case IncidentTriggerType.Scheduled:
 					{
 						tableName = IncidentsEntitiesCollection.Current.GetTableNameByEntityType(request.TriggerScheduleSettings.TriggerRecordType.Convert());
 					}
 					break;
-				case IncidentTriggerType.AdvancedStressRecord:
+				case IncidentTriggerType.Advanced:
 					tableName = IncidentsEntitiesCollection.Current.GetTableNameByEntityType(request.AdvancedTriggerSettings.TriggerStressRecordType.Convert());
 					break;
-				case IncidentTriggerType.Event:
+				case IncidentTriggerType.WindowsEvent:
 					tableName = "Events";
 					break;
-				case IncidentTriggerType.ComputerDown:
+				case IncidentTriggerType.MachineDown:
 					tableName = "Computers";
 					break;
 				case IncidentTriggerType.Process:
 				case IncidentTriggerType.ProcessCrash:
 					tableName = "Processes";
 					break;
-				case IncidentTriggerType.SessionLogoff:
-				case IncidentTriggerType.SessionLogon:
+				case IncidentTriggerType.UserLoggedOff:
+				case IncidentTriggerType.UserLoggedOn:
 				case IncidentTriggerType.SessionStateChanged:
 					tableName = "Sessions";
 					break;
@@ -749,25 +749,25 @@ namespace ZalriVio.PowerShell.Server
 		{
 			switch (request.TriggerType)
 			{
-				case IncidentTriggerType.StressRecord:
+				case IncidentTriggerType.StressLevel:
 					return request.TriggerStressRecordSettings.TriggerStressRecordType.Convert2();
-				case IncidentTriggerType.AdvancedStressRecord:
+				case IncidentTriggerType.Advanced:
 					return request.AdvancedTriggerSettings.TriggerStressRecordType.Convert2();
-				case IncidentTriggerType.Event:
+				case IncidentTriggerType.WindowsEvent:
 					return eIncidentType.Event;
-				case IncidentTriggerType.ComputerDown:
+				case IncidentTriggerType.MachineDown:
 					return eIncidentType.ComputerDown;
 				case IncidentTriggerType.Process:
 					return eIncidentType.ProcessMessage;
 				case IncidentTriggerType.ProcessCrash:
 					return eIncidentType.ProcessCrash;
-				case IncidentTriggerType.SessionLogoff:
+				case IncidentTriggerType.UserLoggedOff:
 					return eIncidentType.SessionDisconnected;
-				case IncidentTriggerType.SessionLogon:
+				case IncidentTriggerType.UserLoggedOn:
 					return eIncidentType.SessionLogon;
 				case IncidentTriggerType.SessionStateChanged:
 					return eIncidentType.SessionStateChanged;
-				case IncidentTriggerType.TriggerSchedule:
+				case IncidentTriggerType.Scheduled:
 					return eIncidentType.TriggerSchedule;
 				default:
 					throw new NotSupportedException($"Triggers of {request.TriggerType} type are not supported");

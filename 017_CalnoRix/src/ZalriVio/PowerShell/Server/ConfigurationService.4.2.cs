@@ -253,7 +253,7 @@ namespace ZalriVio.PowerShell.Server
                 throw new ArgumentException($"Start time min value is {MinConditionDateValue}");
             }
 
-            if (scheduleTriggerSettings.MonthlyBy == MonthlyBy.DayOfWeek && scheduleTriggerSettings.ScheduleType != SchedulerType.Monthly)
+            if (scheduleTriggerSettings.MonthlyBy == MonthlyBy.Weeks && scheduleTriggerSettings.ScheduleType != SchedulerType.Monthly)
             {
                 throw new ArgumentException($"{scheduleTriggerSettings.MonthlyBy} monthly by type is not supported for {scheduleTriggerSettings.ScheduleType} schedule type");
             }
@@ -268,7 +268,7 @@ namespace ZalriVio.PowerShell.Server
                     throw new ArgumentException($"WeeklyDays is not supported for {scheduleTriggerSettings.ScheduleType} schedule type");
                 }
 
-                if (scheduleTriggerSettings.ScheduleType == SchedulerType.Monthly && scheduleTriggerSettings.MonthlyBy != MonthlyBy.DayOfWeek)
+                if (scheduleTriggerSettings.ScheduleType == SchedulerType.Monthly && scheduleTriggerSettings.MonthlyBy != MonthlyBy.Weeks)
                 {
                     throw new ArgumentException($"WeeklyDays is not supported for {scheduleTriggerSettings.ScheduleType} schedule type when MonthlyBy is {scheduleTriggerSettings.MonthlyBy}");
                 }
@@ -297,12 +297,12 @@ namespace ZalriVio.PowerShell.Server
             {
                 // For Monthly schedules, Weeks belongs to the DayOfWeek mode and MonthlyDays to
                 // the DayOfMonth mode; a value set for the other mode is rejected.
-                if (scheduleTriggerSettings.Weeks != eWeeksFlags.None && scheduleTriggerSettings.MonthlyBy != MonthlyBy.DayOfWeek)
+                if (scheduleTriggerSettings.Weeks != eWeeksFlags.None && scheduleTriggerSettings.MonthlyBy != MonthlyBy.Weeks)
                 {
                     throw new ArgumentException($"{scheduleTriggerSettings.Weeks} weeks are not supported for {scheduleTriggerSettings.ScheduleType} schedule type when MonthlyBy is {scheduleTriggerSettings.MonthlyBy}");
                 }
 
-                if (scheduleTriggerSettings.MonthlyDays != eDateInternalFlags.None && scheduleTriggerSettings.MonthlyBy != MonthlyBy.DayOfMonth)
+                if (scheduleTriggerSettings.MonthlyDays != eDateInternalFlags.None && scheduleTriggerSettings.MonthlyBy != MonthlyBy.Days)
                 {
                     throw new ArgumentException($"{scheduleTriggerSettings.MonthlyDays} monthly days are not supported for {scheduleTriggerSettings.ScheduleType} schedule type when MonthlyBy is {scheduleTriggerSettings.MonthlyBy}");
                 }
@@ -369,9 +369,9 @@ namespace ZalriVio.PowerShell.Server
                     {
                         // The guard sits on the case label, so DayOfMonth with at least one day
                         // set falls out of the switch without an error.
-                        case MonthlyBy.DayOfMonth when scheduleTriggerSettings.MonthlyDays == eDateInternalFlags.None:
+                        case MonthlyBy.Days when scheduleTriggerSettings.MonthlyDays == eDateInternalFlags.None:
                             throw new ArgumentException("At least one day of the month must be selected");
-                        case MonthlyBy.DayOfWeek:
+                        case MonthlyBy.Weeks:
                             if (scheduleTriggerSettings.Weeks == eWeeksFlags.None)
                             {
                                 throw new ArgumentException("At least one week of the month must be selected");

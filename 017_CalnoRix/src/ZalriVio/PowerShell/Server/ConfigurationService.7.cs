@@ -96,9 +96,9 @@ namespace ZalriVio.PowerShell.Server
             {
                 throw new ArgumentException($"Start time min value is {MinScheduleTime}");
             }
-            if (value.MonthlyBy == MonthlyBy.DayOfPeriod)
+            if (value.MonthlyBy == MonthlyBy.Weeks)
             {
-                if (value.ScheduleType != SchedulerType.MonthlyRecurringEvent)
+                if (value.ScheduleType != SchedulerType.Monthly)
                 {
                     throw new ArgumentException($"{value.MonthlyBy} monthly by type is not supported for {value.ScheduleType} schedule type");
                 }
@@ -107,20 +107,20 @@ namespace ZalriVio.PowerShell.Server
             // is DayOfPeriod, for example the second Tuesday.
             if (value.WeeklyDays.Any())
             {
-                if (!(value.ScheduleType == SchedulerType.WeeklyRecurringEvent
-                    || value.ScheduleType == SchedulerType.MonthlyRecurringEvent))
+                if (!(value.ScheduleType == SchedulerType.Weekly
+                    || value.ScheduleType == SchedulerType.Monthly))
                 {
                     throw new ArgumentException($"WeeklyDays is not supported for {value.ScheduleType} schedule type");
                 }
-                if (value.ScheduleType == SchedulerType.MonthlyRecurringEvent
-                    && value.MonthlyBy != MonthlyBy.DayOfPeriod)
+                if (value.ScheduleType == SchedulerType.Monthly
+                    && value.MonthlyBy != MonthlyBy.Weeks)
                 {
                     throw new ArgumentException($"WeeklyDays is not supported for {value.ScheduleType} schedule type when MonthlyBy is {value.MonthlyBy}");
                 }
             }
             // Month, week and day-of-month flags only make sense for monthly schedules, so any
             // other type must leave all three at None.
-            if (value.ScheduleType != SchedulerType.MonthlyRecurringEvent)
+            if (value.ScheduleType != SchedulerType.Monthly)
             {
                 if (value.Months != eMonthsFlags.None) { throw new ArgumentException($"{value.Months} months are not supported for {value.ScheduleType} schedule type"); }
                 if (value.Weeks != eWeeksFlags.None) { throw new ArgumentException($"{value.Weeks} weeks are not supported for {value.ScheduleType} schedule type"); }
@@ -131,11 +131,11 @@ namespace ZalriVio.PowerShell.Server
                 // Within a monthly schedule, week flags pair only with DayOfPeriod and
                 // day-of-month flags only with DayOfMonth. This keeps the two monthly modes
                 // mutually exclusive.
-                if (value.Weeks != eWeeksFlags.None && value.MonthlyBy != MonthlyBy.DayOfPeriod)
+                if (value.Weeks != eWeeksFlags.None && value.MonthlyBy != MonthlyBy.Weeks)
                 {
                     throw new ArgumentException($"{value.Weeks} weeks are not supported for {value.ScheduleType} schedule type when MonthlyBy is {value.MonthlyBy}");
                 }
-                if (value.MonthlyDays != eDateInternalFlags.None && value.MonthlyBy != MonthlyBy.DayOfMonth)
+                if (value.MonthlyDays != eDateInternalFlags.None && value.MonthlyBy != MonthlyBy.Days)
                 {
                     throw new ArgumentException($"{value.MonthlyDays} monthly days are not supported for {value.ScheduleType} schedule type when MonthlyBy is {value.MonthlyBy}");
                 }
@@ -143,7 +143,7 @@ namespace ZalriVio.PowerShell.Server
 
             switch (value.ScheduleType)
             {
-                case SchedulerType.DailyEvent:
+                case SchedulerType.Daily:
                     // TotalDays is fractional, so a 36-hour interval (1.5 days) passes while 23
                     // hours (about 0.96) fails. The range includes both ends.
                     if (value.Interval.TotalDays < 1 || value.Interval.TotalDays > DaysPerYear)
@@ -175,7 +175,7 @@ namespace ZalriVio.PowerShell.Server
                     }
                     break;
 
-                case SchedulerType.WeeklyRecurringEvent:
+                case SchedulerType.Weekly:
 
                     const int maxIntervalWeeks = 52;
                     // The interval is checked in days, from 7 to 364 (52 × 7). A 10-day interval
@@ -190,7 +190,7 @@ namespace ZalriVio.PowerShell.Server
                     }
                     break;
 
-                case SchedulerType.MonthlyRecurringEvent:
+                case SchedulerType.Monthly:
                     if (value.Months == eMonthsFlags.None)
                     {
                         throw new ArgumentException("At least one month must be selected");
@@ -198,13 +198,13 @@ namespace ZalriVio.PowerShell.Server
                     // Any MonthlyBy value other than the two listed gets no further check here.
                     switch (value.MonthlyBy)
                     {
-                        case MonthlyBy.DayOfMonth:
+                        case MonthlyBy.Days:
                             if (value.MonthlyDays == eDateInternalFlags.None)
                             {
                                 throw new ArgumentException("At least one day of the month must be selected");
                             }
                             break;
-                        case MonthlyBy.DayOfPeriod:
+                        case MonthlyBy.Weeks:
                             if (value.Weeks == eWeeksFlags.None)
                             {
                                 throw new ArgumentException("At least one week of the month must be selected");

@@ -324,7 +324,7 @@ namespace ZalriVio.WCFConnector.Engines
                 var info = LicenseInfo;
                 if (info == null)
                 {
-                    return License.WS.Shared.DataContracts.eLicenseType.Sessions;
+                    return License.WS.Shared.DataContracts.eLicenseType.SessionsOnly;
                 }
                 return info.LicenseType;
             }
@@ -534,7 +534,7 @@ namespace ZalriVio.WCFConnector.Engines
             CrossedLicense result = new CrossedLicense();
             License.WS.Shared.DataContracts.LicenseInfo info = this.LicenseInfo;
             Restrictions restrictions = null;
-            if (this.LicenseType == License.WS.Shared.DataContracts.eLicenseType.Sessions)
+            if (this.LicenseType == License.WS.Shared.DataContracts.eLicenseType.SessionsOnly)
             {
                 restrictions = this.CurrentStatus;
             }
@@ -737,7 +737,7 @@ namespace ZalriVio.WCFConnector.Engines
             {
                 return false;
             }
-            if (LicenseType == License.WS.Shared.DataContracts.eLicenseType.Sessions)
+            if (LicenseType == License.WS.Shared.DataContracts.eLicenseType.SessionsOnly)
             {
                 if (CurrentStatus.SessionsGrade > licenseRestrictions.SessionsGrade)
                 {
@@ -1130,7 +1130,7 @@ namespace ZalriVio.WCFConnector.Engines
         {
             switch (eServerPurpose)
             {
-                case e_ServerPurpose.WorkStation:
+                case e_ServerPurpose.Workstation:
                     CurrentStatus.WorkStationsCount++;
                     CurrentSeparatedCalculationStatus.WorkStationsCount++;
                     break;
@@ -1138,7 +1138,7 @@ namespace ZalriVio.WCFConnector.Engines
                     CurrentStatus.TertminalServersCount++;
                     CurrentSeparatedCalculationStatus.TertminalServersCount++;
                     break;
-                case e_ServerPurpose.GeneralPurpose:
+                case e_ServerPurpose.GeneralPurposeServer:
                     CurrentStatus.GPServersCount++;
                     CurrentSeparatedCalculationStatus.GPServersCount++;
                     if (LicenseType == License.WS.Shared.DataContracts.eLicenseType.SessionsAndGPSeparated)
@@ -1211,7 +1211,7 @@ namespace ZalriVio.WCFConnector.Engines
         {
             switch (eServerPurpose)
             {
-                case e_ServerPurpose.WorkStation:
+                case e_ServerPurpose.Workstation:
                     CurrentStatus.WorkStationsCount = Math.Max(0, CurrentStatus.WorkStationsCount - 1);
                     CurrentSeparatedCalculationStatus.WorkStationsCount = Math.Max(0, CurrentSeparatedCalculationStatus.WorkStationsCount - 1);
                     break;
@@ -1219,7 +1219,7 @@ namespace ZalriVio.WCFConnector.Engines
                     CurrentStatus.TertminalServersCount = Math.Max(0, CurrentStatus.TertminalServersCount - 1);
                     CurrentSeparatedCalculationStatus.TertminalServersCount = Math.Max(0, CurrentSeparatedCalculationStatus.TertminalServersCount - 1);
                     break;
-                case e_ServerPurpose.GeneralPurpose:
+                case e_ServerPurpose.GeneralPurposeServer:
                     CurrentStatus.GPServersCount = Math.Max(0, CurrentStatus.GPServersCount - 1);
                     CurrentSeparatedCalculationStatus.GPServersCount = Math.Max(0, CurrentSeparatedCalculationStatus.GPServersCount - 1);
                     break;
@@ -1541,7 +1541,7 @@ namespace ZalriVio.WCFConnector.Engines
 
         public Restrictions GetCurrentStatus()
         {
-            if (this.LicenseType == License.WS.Shared.DataContracts.eLicenseType.Sessions)
+            if (this.LicenseType == License.WS.Shared.DataContracts.eLicenseType.SessionsOnly)
             {
                 return CurrentStatus;
             }
