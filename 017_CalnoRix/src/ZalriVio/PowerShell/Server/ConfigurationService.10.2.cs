@@ -94,7 +94,7 @@ namespace ZalriVio.PowerShell.Server
             if (folderDuplicatedInDb || folderDuplicatedInModule)
             {
                 Logger.ErrorFormat("Invalid folder name. Folder ({0}) with the same name already exists", addFolderRequest.Name);
-                UpdateResultItem(resultItem,
+                setPairToBatchResult(resultItem,
                     false,
                     ConfigurationErrorCodes.PathAlreadyInUse,
                     "Invalid folder name. Folder with the same name already exists.");
@@ -155,7 +155,7 @@ namespace ZalriVio.PowerShell.Server
             if (!parentFound)
             {
                 Logger.ErrorFormat("Failed to find folder path ({0}).", addFolderRequest.ParentPath);
-                UpdateResultItem(resultItem, false, ConfigurationErrorCodes.InvalidFormat, "Invalid parent folder path. Parent folder path couldn't be found");
+                setPairToBatchResult(resultItem, false, ConfigurationErrorCodes.InvalidFormat, "Invalid parent folder path. Parent folder path couldn't be found");
             }
 
             return parentFound;
@@ -171,7 +171,7 @@ namespace ZalriVio.PowerShell.Server
                 return true;
             }
 
-            UpdateResultItem(resultItem, false, ConfigurationErrorCodes.InvalidFormat, "Invalid parent folder path. Parent folder path couldn't be found");
+            setPairToBatchResult(resultItem, false, ConfigurationErrorCodes.InvalidFormat, "Invalid parent folder path. Parent folder path couldn't be found");
             return false;
         }
         
@@ -195,7 +195,7 @@ namespace ZalriVio.PowerShell.Server
                 cuComputerTreeItem computer = itemFinder.FindComputer(moveItem);
                 if (computer == null)
                 {
-                    UpdateResultItem(resultItem, 
+                    setPairToBatchResult(resultItem, 
                                      false, 
                                      ConfigurationErrorCodes.InvalidFormat,
                                      "Invalid machine name. Machine name can not be found or not unique");
@@ -246,7 +246,7 @@ namespace ZalriVio.PowerShell.Server
                 cuComputerTreeItem item = itemFinder.FindComputer(descriptor);
                 if (item == null)
                 {
-                    UpdateResultItem(resultItem, 
+                    setPairToBatchResult(resultItem, 
                                      false, 
                                      ConfigurationErrorCodes.InvalidFormat,
                                      "Invalid machine name. Machine name can not be found or not unique");
@@ -307,7 +307,7 @@ namespace ZalriVio.PowerShell.Server
                 cuComputerTreeItem item = itemFinder.FindComputer(descriptor);
                 if(item == null)
                 {
-                    UpdateResultItem(resultItem, 
+                    setPairToBatchResult(resultItem, 
                                      false, 
                                      ConfigurationErrorCodes.InvalidFormat,
                                      "Invalid machine name. Machine name can not be found or not unique");
@@ -355,7 +355,7 @@ namespace ZalriVio.PowerShell.Server
                                               computersLookupByName.GetValueOrDefault(descriptor.NameOrPath ?? string.Empty, null);
                 if(item == null)
                 {
-                    UpdateResultItem(resultItem, 
+                    setPairToBatchResult(resultItem, 
                                      false, 
                                      ConfigurationErrorCodes.InvalidFormat,
                                      "Invalid machine name. Machine name can not be found");
@@ -408,7 +408,7 @@ namespace ZalriVio.PowerShell.Server
                 TreeNode<cuTreeItem> node = tree.GetNode(folderToRemove.Item2.TreeItemConfiguration);
                 if (node == null)
                 {
-                    UpdateResultItem(resultItem,
+                    setPairToBatchResult(resultItem,
                                      false,
                                      ConfigurationErrorCodes.InvalidFormat,
                                      "Invalid folder id. Folder path couldn't be found");
@@ -456,7 +456,7 @@ namespace ZalriVio.PowerShell.Server
                 cuComputerTreeItem computer = itemFinder.FindComputer(removeRequest);
                 if (computer == null)
                 {
-                    UpdateResultItem(resultItem, 
+                    setPairToBatchResult(resultItem, 
                                      false, 
                                      ConfigurationErrorCodes.InvalidFormat,
                                      "Invalid machine name. Machine name can not be found or not unique");
@@ -521,7 +521,7 @@ namespace ZalriVio.PowerShell.Server
                 stopwatch.Restart();
                 if (alreadyExist)
                 {
-                    UpdateResultItem(resultItem, 
+                    setPairToBatchResult(resultItem, 
                                      false, 
                                      ConfigurationErrorCodes.PathAlreadyInUse,
                                      "Invalid computer name. This computer already exists in this organization");

@@ -81,7 +81,7 @@ namespace ZalriVio.PowerShell.Server
                 var node = heapler.FindComputer(objectDescriptor);
                 if (node == null)
                 {
-                    SetResultError(operationResult, false, ConfigurationErrorCodes.ObjectNotFound, //assumption - the most common reason for null machine object is NOT finding it in our list of registered machines
+                    setPairToBatchResult(operationResult, false, ConfigurationErrorCodes.ObjectNotFound, //assumption - the most common reason for null machine object is NOT finding it in our list of registered machines
                         "Invalid machine name. Machine name can not be found or not unique");
 
                     continue;
@@ -141,7 +141,7 @@ namespace ZalriVio.PowerShell.Server
                 var machine = helper.FindComputer(objectDescriptor);
                 if (machine == null)
                 {
-                    SetResultError(operationResult, false, ConfigurationErrorCodes.ObjectNotFound,
+                    setPairToBatchResult(operationResult, false, ConfigurationErrorCodes.ObjectNotFound,
                         "Invalid machine name. Machine name can not be found or not unique");
                     continue;
                 }
@@ -182,7 +182,7 @@ namespace ZalriVio.PowerShell.Server
                 var folderItem = !String.IsNullOrEmpty(objectDescriptor.Id) ? machinesById.GetValueOrDefault(objectDescriptor.Id) : machinesByName.GetValueOrDefault(objectDescriptor.NameOrPath ?? String.Empty);
                 if (folderItem == null)
                 {
-                    SetResultError(operationResult, false, ConfigurationErrorCodes.ObjectNotFound, //assumption - the most common reason for null machine object is NOT finding it in our list of registered machines
+                    setPairToBatchResult(operationResult, false, ConfigurationErrorCodes.ObjectNotFound, //assumption - the most common reason for null machine object is NOT finding it in our list of registered machines
                         "Invalid machine name. Machine name can not be found");
 
                     continue;
@@ -223,7 +223,7 @@ namespace ZalriVio.PowerShell.Server
                 var node = heapler.FindComputer(objectDescriptor);
                 if (node == null)
                 {
-                    SetResultError(operationResult, false, ConfigurationErrorCodes.ObjectNotFound, //assumption - the most common reason for null machine object is NOT finding it in our list of registered machines
+                    setPairToBatchResult(operationResult, false, ConfigurationErrorCodes.ObjectNotFound, //assumption - the most common reason for null machine object is NOT finding it in our list of registered machines
                         "Invalid machine name. Machine name can not be found or not unique");
 
                     continue;
@@ -291,7 +291,7 @@ namespace ZalriVio.PowerShell.Server
                 sw.Restart();
                 if (computerExist)
                 {
-                    SetResultError(operationResult, false, ConfigurationErrorCodes.ObjectAlreadyExists,
+                    setPairToBatchResult(operationResult, false, ConfigurationErrorCodes.ObjectAlreadyExists,
                         $"Invalid computer name. This computer already exists in this organization");
                     continue;
                 }
@@ -402,7 +402,7 @@ namespace ZalriVio.PowerShell.Server
             if (isFolderExist)
             {
                 log.ErrorFormat("Invalid folder name. Folder ({0}) with the same name already exists", addFolderRequest.Name);
-                SetResultError(operationResult, false, ConfigurationErrorCodes.ObjectAlreadyExists,
+                setPairToBatchResult(operationResult, false, ConfigurationErrorCodes.ObjectAlreadyExists,
                     "Invalid folder name. Folder with the same name already exists.");
 
                 return false;
