@@ -235,7 +235,7 @@ namespace ZalriVio.PowerShell.Server
                             item.FolderId,
                             entry.OperationId,
                             role.RoleId,
-                            entry.Allow ? PermissionRoleState.Permit : PermissionRoleState.Deny);
+                            entry.Allow ? PermissionRoleState.Allow : PermissionRoleState.Deny);
                     }
                 }
         }

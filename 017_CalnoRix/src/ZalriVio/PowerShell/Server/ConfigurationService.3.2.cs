@@ -266,7 +266,7 @@ namespace ZalriVio.PowerShell.Server
 				Id = coreModel.TemplateId,
 				Name = coreModel.Name,
 				Type = ConvertFromCoreModel(coreModel.FormatType),
-				Source = coreModel.IsDefault ? TriggerTemplateSource.BuiltIn : TriggerTemplateSource.Custom,
+				Source = coreModel.IsDefault ? TriggerTemplateSource.Default : TriggerTemplateSource.Custom,
 				Subject = coreModel.Subject,
 				Body = coreModel.Body,
 			};

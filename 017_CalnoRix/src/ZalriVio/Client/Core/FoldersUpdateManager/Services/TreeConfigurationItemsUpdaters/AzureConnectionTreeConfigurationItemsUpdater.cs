@@ -29,7 +29,7 @@ namespace ZalriVio.Client.Core.FoldersUpdateManager.Services.TreeConfigurationIt
 
         #region Overrides of ConfigurationItemsUpdaterBase<cuOnPremFolderTreeItem,OnPremFolderModel>
 
-        public override IEnumerable<FolderItemType> SupportedFolderItemTypes => new[] { FolderItemType.CloudConnection };
+        public override IEnumerable<FolderItemType> SupportedFolderItemTypes => new[] { FolderItemType.AzureConnection };
 
         public override void OnConfigurationSaved(ConfigurationInstanceDescriptor descriptor, cuFolderTreeConfiguration treeModel, BatchFolderUpdate batchFolderUpdate)
         {
@@ -197,7 +197,7 @@ namespace ZalriVio.Client.Core.FoldersUpdateManager.Services.TreeConfigurationIt
 
             foreach (var removedItem in categoryUpdates)
             {
-                if (removedItem.UpdateType == UpdateRequestType.Edited && removedItem.ElementObject is cuAzureConnectionTreeItem connectionElement)
+                if (removedItem.UpdateType == UpdateRequestType.Update && removedItem.ElementObject is cuAzureConnectionTreeItem connectionElement)
                 {
                     // Connections added in this same update get no settings event, since they have
                     // no earlier settings.
