@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using ZalriVio.Common.Enums;
+using TimeUnits = ZalriVio.Common.Enums.TimeUnits;
 using ZalriVio.ConfigurationModels.Models.Email;
 using ZalriVio.ConfigurationModels.Models.Templates;
 using ZalriVio.ConfigurationModels.Models.Triggers;
@@ -55,7 +56,7 @@ namespace ZalriVio.PowerShell.Server
 
             // Where the unit comes from ToTimeUnits on the same span, the limit is applied in
             // whatever unit that conversion picks for the value.
-            VerifyValidTimeBetweenIncidents(incidentTrigger.MinTimeBetweenIncidents, incidentTrigger.MinTimeBetweenIncidents.ToTimeUnits());
+            VerifyValidTimeBetweenIncidents(incidentTrigger.MinTimeBetweenIncidents, FolderTreeSync.TriggerMapper.ToTimeUnits(incidentTrigger.MinTimeBetweenIncidents));
             VerifyTriggerActions(incidentTrigger.Actions, incidentTrigger.TriggerType, NP);
 
             // Filter validation for information events runs only when the table name is exactly
@@ -95,7 +96,7 @@ namespace ZalriVio.PowerShell.Server
             if (incidentTrigger.TriggerStressRecordSettings != null)
             {
                 VerifyValidTimeBetweenIncidents(incidentTrigger.TriggerStressRecordSettings.TriggerStressMdt,
-                    incidentTrigger.TriggerStressRecordSettings.TriggerStressMdt.ToTimeUnits());
+                    FolderTreeSync.TriggerMapper.ToTimeUnits(incidentTrigger.TriggerStressRecordSettings.TriggerStressMdt));
             }
 
             if (incidentTrigger.TriggerScheduleSettings != null)
@@ -111,12 +112,12 @@ namespace ZalriVio.PowerShell.Server
                     throw new ArgumentException("At least one computer down reason should be added");
                 }
 
-                VerifyValidTimeBetweenIncidents(incidentTrigger.ComputerDownProperties.TriggerMdt, incidentTrigger.ComputerDownProperties.TriggerMdt.ToTimeUnits());
+                VerifyValidTimeBetweenIncidents(incidentTrigger.ComputerDownProperties.TriggerMdt, FolderTreeSync.TriggerMapper.ToTimeUnits(incidentTrigger.ComputerDownProperties.TriggerMdt));
             }
 
             if (incidentTrigger.SessionStateChangedProperties != null)
             {
-                VerifyValidTimeBetweenIncidents(incidentTrigger.SessionStateChangedProperties.TriggerMdt, incidentTrigger.SessionStateChangedProperties.TriggerMdt.ToTimeUnits());
+                VerifyValidTimeBetweenIncidents(incidentTrigger.SessionStateChangedProperties.TriggerMdt, FolderTreeSync.TriggerMapper.ToTimeUnits(incidentTrigger.SessionStateChangedProperties.TriggerMdt));
             }
         }
 
@@ -184,7 +185,7 @@ namespace ZalriVio.PowerShell.Server
                         throw new ArgumentException($"Resend behavior is not supported for {action.TriggerActionType} action type");
                     }
 
-                    VerifyValidTimeBetweenIncidents(action.ResendBehavior.Interval, action.ResendBehavior.Interval.ToTimeUnits());
+                    VerifyValidTimeBetweenIncidents(action.ResendBehavior.Interval, FolderTreeSync.TriggerMapper.ToTimeUnits(action.ResendBehavior.Interval));
                     // Both ends are inclusive, so 0 and 100 are accepted.
                     if (action.ResendBehavior.MaxRepetitions > 100 ||
                         action.ResendBehavior.MaxRepetitions < 0)
