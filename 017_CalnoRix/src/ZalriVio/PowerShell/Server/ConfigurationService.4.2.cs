@@ -75,7 +75,7 @@ namespace ZalriVio.PowerShell.Server
 
             // Runs after each list has been checked for duplicates of its own; this check catches
             // the same FolderId appearing in both lists.
-            if (incidentTrigger.TriggerScopeIncludedFolders.Any(f => incidentTrigger.TriggerScopeExcludedFolders.Any(e => f.FolderId == e.FolderId)))
+            if (incidentTrigger.TriggerScopeIncludedFolders.Any(f => incidentTrigger.TriggerScopeExcludedFolders.Any(e => f.FolderGuid == e.FolderGuid)))
             {
                 throw new ArgumentException("Scope folder cannot be included and excluded at the same time");
             }
@@ -232,7 +232,7 @@ namespace ZalriVio.PowerShell.Server
         /// </summary>
         private static void VerifyScopeFolders(IEnumerable<TriggerScopeFolderModel> includedFolders)
         {
-            if (includedFolders.GroupBy(f => f.FolderId).Any(g => g.Count() > 1))
+            if (includedFolders.GroupBy(f => f.FolderGuid).Any(g => g.Count() > 1))
             {
                 throw new ArgumentException("Duplicate scopes found. Ensure that each scope has unique values.");
             }
