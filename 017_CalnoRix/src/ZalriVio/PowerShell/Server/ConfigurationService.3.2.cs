@@ -522,7 +522,7 @@ namespace ZalriVio.PowerShell.Server
 					trigger.ConfigElement,
 					request.TriggerName,
 					request.Description,
-					request.IsEnabled,
+					request.Enabled,
 					request.MinTimeBetweenIncidents,
 					request.IncidentScheduleId,
 					request.Scope != null ? CalnoRix.ZalriVio.Client.TriggerScope.CreateForTriggerEdit(request.Scope.IncludedFolders, request.Scope.ExcludedFolders, mCustomer) : null,
