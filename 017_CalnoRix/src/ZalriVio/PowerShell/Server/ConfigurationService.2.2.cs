@@ -221,7 +221,7 @@ namespace ZalriVio.PowerShell.Server
         private void ValidateAtLeastOneFailOverInUse(List<FailOverItem> failOverList)
         {
             // A null list counts the same as a list with no item in use, and both throw.
-            if (failOverList != null ? !failOverList.Any(failOver => failOver.Use) : true)
+            if (failOverList != null ? !failOverList.Any(failOver => failOver.IsUse) : true)
             {
                 throw new ArgumentException("At least one failover in the list should be in use.");
             }
@@ -685,7 +685,7 @@ namespace ZalriVio.PowerShell.Server
         {
             return Task.Run(() =>
             {
-                ThrowExceptionIfScheduleIsBuiltIn(request.ScheduleId);
+                ThrowExceptionIfScheduleIsBuiltIn(request.Id);
                 return new DeleteTriggerScheduleResponse();
             });
         }
