@@ -256,7 +256,7 @@ namespace ZalriVio.PowerShell.Server
             var sw = Stopwatch.StartNew();
             // The FQDN set is a quick pre-check. Only names it contains pay for the linear scan
             // over Computers. Names added earlier in this batch are put into it too.
-            var hashSet = folderUpdate.Computers.Select(c => c.FQDN).ToHashSet(StringComparer.OrdinalIgnoreCase);
+            var hashSet = folderUpdate.Computers.Select(c => c.sFQDN).ToHashSet(StringComparer.OrdinalIgnoreCase);
             var addedMachines = new Dictionary<string, string>();
             foreach (var computer in request.AddComputers)
             {

@@ -95,7 +95,7 @@ namespace ZalriVio.PowerShell.Server
 
         public async Task<AddCitrixConnectionResponse> AddCitrixConnection(AddCitrixConnectionRequest request)
         {
-            var connectionInfo = ValidateAndBuildCitrixConnectionInfo(request.SiteName, request.CredentialsName, request.BrokerPort, request.Failovers, request.DataCollectorLongNames, request.DataCollectorShortNames);
+            var connectionInfo = ValidateAndBuildCitrixConnectionInfo(request.SiteName, request.Credentials, request.BrokerPort, request.Failovers, request.DataCollectorLongNames, request.DataCollectorShortNames);
             var sanitizedBrokerAddress = SanitizeAndValidateBrokerAddress(request.BrokerAddress);
 
             // The duplicate check runs after validation, because it compares against the
@@ -149,7 +149,7 @@ namespace ZalriVio.PowerShell.Server
         {
             paFolderRecord rootFolder = paClusterSiteList.GetXenDesktopRootFolder();
             // A missing root folder yields an empty list, so callers never receive null.
-            return rootFolder?.GetChildren().OfType<paXDSiteConnection>().Where(connection => connection.IsXenDesktopSiteConnection()).ToList() ?? new List<paXDSiteConnection>();
+            return rootFolder?.GetChildren().OfType<paXDSiteConnection>().Where(connection => connection.IsXenDesktop).ToList() ?? new List<paXDSiteConnection>();
         }
 
         private List<string> ValidateInputSites(string siteName, KeyChainItem credentials, int? brokerPort)
@@ -509,7 +509,7 @@ namespace ZalriVio.PowerShell.Server
         private List<paXDSiteConnection> GetObviNexConnectionsList()
         {
             paFolderRecord rootFolder = paClusterSiteList.GetXenDesktopRootFolder();
-            return rootFolder?.GetChildren().OfType<paXDSiteConnection>().Where(connection => connection.IsObviNexConnection()).ToList() ?? new List<paXDSiteConnection>();
+            return rootFolder?.GetChildren().OfType<paXDSiteConnection>().Where(connection => connection.IsObviNex).ToList() ?? new List<paXDSiteConnection>();
         }
 
         private void ValidateCredentials()

@@ -126,7 +126,7 @@ namespace ZalriVio.PowerShell.Server
             // The trigger list is copied before the search. When excludedTriggerId is set, the
             // trigger with that Id is skipped, so saving a trigger under its own name does not
             // count as a duplicate. The comparison ignores case, so "Disk" and "disk" clash.
-            if (AlertsFactory.Current.triggersCollection.ToList().Any(item => (excludedTriggerId == null || item.Id != excludedTriggerId) && item.Name.Equals(triggerName, StringComparison.OrdinalIgnoreCase)))
+            if (AlertsFactory.Current.triggersCollection.ToList().Any(item => (excludedTriggerId == null || item.Id != excludedTriggerId) && item.TriggerName.Equals(triggerName, StringComparison.OrdinalIgnoreCase)))
             {
                 throw new ArgumentException($"Trigger with {triggerName} name already exists");
             }

@@ -331,7 +331,7 @@ namespace ZalriVio.PowerShell.Server
             // Keys are property names, so each name must be added at most once per action; a
             // repeated name would make ToDictionary throw ArgumentException. The dump loop relies
             // on Distinct for this.
-            var properties = propertyList.ToDictionary(p => p.PropertyName, TriggerActionPropertyModel.ToTriggerActionProperty);
+            var properties = propertyList.ToDictionary(p => p.Name, TriggerActionPropertyModel.ToTriggerActionProperty);
             var triggerActionName =
                 TriggerAction.GetActionName(properties);
             // The given guid is used when one is supplied, which lets a caller keep an existing
