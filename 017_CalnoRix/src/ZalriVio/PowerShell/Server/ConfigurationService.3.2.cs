@@ -609,10 +609,10 @@ namespace ZalriVio.PowerShell.Server
 
 				return new RemoveIncidentTriggerResponse()
 				{
-					TriggerName = trigger.ConfigElement.DisplayName,
+					Name = trigger.ConfigElement.DisplayName,
 					TriggerPath = triggerPath,
 					TriggerUri = trigger.ConfigElement.Uri,
-					TriggerId = triggerId
+					Id = triggerId
 				};
 			});
 		}
@@ -691,8 +691,8 @@ namespace ZalriVio.PowerShell.Server
 
 				return new RemoveIncidentTriggerActionResponse()
 				{
-					TriggerActionName = null,
-					TriggerActionId = actionId,
+					ActionFriendlyName = null,
+					ActionId = actionId,
 					TriggerName = trigger.ConfigElement.DisplayName,
 					TriggerId = triggerId,
 				};
