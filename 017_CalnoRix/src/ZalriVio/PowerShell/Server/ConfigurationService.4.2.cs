@@ -249,9 +249,9 @@ namespace ZalriVio.PowerShell.Server
                 throw new ArgumentException($"EndTime is not supported for {scheduleTriggerSettings.ScheduleType} schedule type");
             }
 
-            if (scheduleTriggerSettings.StartTime < MinConditionDateValue)
+            if (scheduleTriggerSettings.StartTime < MinScheduleTime)
             {
-                throw new ArgumentException($"Start time min value is {MinConditionDateValue}");
+                throw new ArgumentException($"Start time min value is {MinScheduleTime}");
             }
 
             if (scheduleTriggerSettings.MonthlyBy == MonthlyBy.Weeks && scheduleTriggerSettings.ScheduleType != SchedulerType.Monthly)
@@ -316,7 +316,7 @@ namespace ZalriVio.PowerShell.Server
                     // hours (1.5) also passes.
                     if (scheduleTriggerSettings.Interval.TotalDays < 1 || scheduleTriggerSettings.Interval.TotalDays > 365)
                     {
-                        throw new ArgumentException($"The interval must be between {1} and {MaxIntervalDays} days");
+                        throw new ArgumentException($"The interval must be between {1} and {DaysPerYear} days");
                     }
 
                     break;
@@ -330,14 +330,14 @@ namespace ZalriVio.PowerShell.Server
                     // day.
                     if (scheduleTriggerSettings.Interval.TotalMinutes < 5 || scheduleTriggerSettings.Interval.TotalMinutes > 1440)
                     {
-                        throw new ArgumentException($"The interval must be between {5} and {MaxIntervalMinutes} minutes");
+                        throw new ArgumentException($"The interval must be between {5} and {MaxMinuteInterval} minutes");
                     }
 
                     // Periodic schedules must give an end time; the MinValue "not set" default
                     // fails this check.
-                    if (scheduleTriggerSettings.EndTime < MinConditionDateValue)
+                    if (scheduleTriggerSettings.EndTime < MinScheduleTime)
                     {
-                        throw new ArgumentException($"End time min value is {MinConditionDateValue}");
+                        throw new ArgumentException($"End time min value is {MinScheduleTime}");
                     }
 
                     if (scheduleTriggerSettings.StartTime > scheduleTriggerSettings.EndTime)
