@@ -135,7 +135,7 @@ namespace ZalriVio.PowerShell.Server
                 FolderType = ZalriVio.Common.Enums.XDFolderTypes.Site,
                 eXDFolderTypes = ZalriVio.Common.Enums.ExtensionTypes.Extension,
                 Url = request.CustomerId,
-                ProxySettings = ToProxySettingsConfig(request.Proxy),
+                ProxySettings = ToProxySettingsConfigElement(request.Proxy),
             };
 
             var connectVia = new CalnoRix.Configuration.KeyedConfigurationCollection<HypervisorConnectViaSettings>();
@@ -163,7 +163,7 @@ namespace ZalriVio.PowerShell.Server
                 eXDFolderTypes = ZalriVio.Common.Enums.ExtensionTypes.Extension,
                 sName = connectionInfo.Name,
                 Url = xDSite.Url,
-                ProxySettings = ToProxySettingsConfig(request.Proxy),
+                ProxySettings = ToProxySettingsConfigElement(request.Proxy),
                 AccountName = item.GetAccount(),
                 ConnectVia = connectVia,
                 ObjectGuid = connectionInfo.InstanceUUID,

@@ -203,14 +203,14 @@ namespace ZalriVio.PowerShell.Server
 
     // Get updated event and exclude filters check if event filters updated
     EventFilterModel updatedEvents = (request.EventIds != null || request.EventIdRanges != null)
-        ? BuildEventFilterModel(
+        ? BuildEventFilter(
             request.EventIds ?? GetSpecificEventIdsFromFilter(existingRule.Events),
             request.EventIdRanges ?? GetEventIdRangesFromFilter(existingRule.Events))
         : existingRule.Events;
 
     // Exclude filters follow the same merge rule as include filters.
     EventFilterModel updatedExcludeEvents = (request.ExcludeEventIds != null || request.ExcludeEventIdRanges != null)
-        ? BuildEventFilterModel(
+        ? BuildEventFilter(
             request.ExcludeEventIds ?? GetSpecificEventIdsFromFilter(existingRule.ExcludeEvents),
             request.ExcludeEventIdRanges ?? GetEventIdRangesFromFilter(existingRule.ExcludeEvents))
          : existingRule.ExcludeEvents;
