@@ -2,6 +2,7 @@ using ZalriVio.ConfigurationModels.Models.AgentEventLogSettings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Management.Automation;
 using System.ServiceModel;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
