@@ -46,6 +46,7 @@ using HorizonCommon;
 using LibUserManagement;
 using log4net;
 using Newtonsoft.Json;
+using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Incidents;
 using CalnoRix.ZalriVio.Store;
