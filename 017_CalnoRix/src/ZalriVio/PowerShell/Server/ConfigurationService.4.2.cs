@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using ZalriVio.Common.Enums;
 using TimeUnits = ZalriVio.Common.Enums.TimeUnits;
+using eDateInternalFlags = ZalriVio.Common.Enums.eDateInternalFlags;
 using ZalriVio.ConfigurationModels.Models.Email;
 using ZalriVio.ConfigurationModels.Models.Templates;
 using ZalriVio.ConfigurationModels.Models.Triggers;
