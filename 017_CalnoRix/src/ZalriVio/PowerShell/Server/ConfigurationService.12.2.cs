@@ -2,6 +2,7 @@ using ZalriVio.ConfigurationModels.Models.AgentEventLogSettings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Management.Automation;
 using System.ServiceModel;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -235,7 +236,7 @@ namespace ZalriVio.PowerShell.Server
                             item.FolderId,
                             entry.OperationId,
                             role.RoleId,
-                            entry.Allow ? PermissionRoleState.Permit : PermissionRoleState.Deny);
+                            entry.Allow ? PermissionRoleState.Allow : PermissionRoleState.Deny);
                     }
                 }
         }

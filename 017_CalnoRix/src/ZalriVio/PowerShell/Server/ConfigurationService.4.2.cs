@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using ZalriVio.Common.Enums;
+using TimeUnits = ZalriVio.Common.Enums.TimeUnits;
+using eDateInternalFlags = ZalriVio.Common.Enums.eDateInternalFlags;
 using ZalriVio.ConfigurationModels.Models.Email;
 using ZalriVio.ConfigurationModels.Models.Templates;
 using ZalriVio.ConfigurationModels.Models.Triggers;
@@ -55,7 +57,7 @@ namespace ZalriVio.PowerShell.Server
 
             // Where the unit comes from ToTimeUnits on the same span, the limit is applied in
             // whatever unit that conversion picks for the value.
-            VerifyValidTimeBetweenIncidents(incidentTrigger.MinTimeBetweenIncidents, incidentTrigger.MinTimeBetweenIncidents.ToTimeUnits());
+            VerifyValidTimeBetweenIncidents(incidentTrigger.MinTimeBetweenIncidents, FolderTreeSync.TriggerMapper.ToTimeUnits(incidentTrigger.MinTimeBetweenIncidents));
             VerifyTriggerActions(incidentTrigger.Actions, incidentTrigger.TriggerType, NP);
 
             // Filter validation for information events runs only when the table name is exactly
@@ -74,7 +76,7 @@ namespace ZalriVio.PowerShell.Server
 
             // Runs after each list has been checked for duplicates of its own; this check catches
             // the same FolderId appearing in both lists.
-            if (incidentTrigger.TriggerScopeIncludedFolders.Any(f => incidentTrigger.TriggerScopeExcludedFolders.Any(e => f.FolderId == e.FolderId)))
+            if (incidentTrigger.TriggerScopeIncludedFolders.Any(f => incidentTrigger.TriggerScopeExcludedFolders.Any(e => f.FolderGuid == e.FolderGuid)))
             {
                 throw new ArgumentException("Scope folder cannot be included and excluded at the same time");
             }
@@ -95,7 +97,7 @@ namespace ZalriVio.PowerShell.Server
             if (incidentTrigger.TriggerStressRecordSettings != null)
             {
                 VerifyValidTimeBetweenIncidents(incidentTrigger.TriggerStressRecordSettings.TriggerStressMdt,
-                    incidentTrigger.TriggerStressRecordSettings.TriggerStressMdt.ToTimeUnits());
+                    FolderTreeSync.TriggerMapper.ToTimeUnits(incidentTrigger.TriggerStressRecordSettings.TriggerStressMdt));
             }
 
             if (incidentTrigger.TriggerScheduleSettings != null)
@@ -111,12 +113,12 @@ namespace ZalriVio.PowerShell.Server
                     throw new ArgumentException("At least one computer down reason should be added");
                 }
 
-                VerifyValidTimeBetweenIncidents(incidentTrigger.ComputerDownProperties.TriggerMdt, incidentTrigger.ComputerDownProperties.TriggerMdt.ToTimeUnits());
+                VerifyValidTimeBetweenIncidents(incidentTrigger.ComputerDownProperties.TriggerMdt, FolderTreeSync.TriggerMapper.ToTimeUnits(incidentTrigger.ComputerDownProperties.TriggerMdt));
             }
 
             if (incidentTrigger.SessionStateChangedProperties != null)
             {
-                VerifyValidTimeBetweenIncidents(incidentTrigger.SessionStateChangedProperties.TriggerMdt, incidentTrigger.SessionStateChangedProperties.TriggerMdt.ToTimeUnits());
+                VerifyValidTimeBetweenIncidents(incidentTrigger.SessionStateChangedProperties.TriggerMdt, FolderTreeSync.TriggerMapper.ToTimeUnits(incidentTrigger.SessionStateChangedProperties.TriggerMdt));
             }
         }
 
@@ -125,7 +127,7 @@ namespace ZalriVio.PowerShell.Server
             // The trigger list is copied before the search. When excludedTriggerId is set, the
             // trigger with that Id is skipped, so saving a trigger under its own name does not
             // count as a duplicate. The comparison ignores case, so "Disk" and "disk" clash.
-            if (AlertsFactory.Current.triggersCollection.ToList().Any(item => (excludedTriggerId == null || item.Id != excludedTriggerId) && item.Name.Equals(triggerName, StringComparison.OrdinalIgnoreCase)))
+            if (AlertsFactory.Current.triggersCollection.ToList().Any(item => (excludedTriggerId == null || item.Id != excludedTriggerId) && item.TriggerName.Equals(triggerName, StringComparison.OrdinalIgnoreCase)))
             {
                 throw new ArgumentException($"Trigger with {triggerName} name already exists");
             }
@@ -184,7 +186,7 @@ namespace ZalriVio.PowerShell.Server
                         throw new ArgumentException($"Resend behavior is not supported for {action.TriggerActionType} action type");
                     }
 
-                    VerifyValidTimeBetweenIncidents(action.ResendBehavior.Interval, action.ResendBehavior.Interval.ToTimeUnits());
+                    VerifyValidTimeBetweenIncidents(action.ResendBehavior.Interval, FolderTreeSync.TriggerMapper.ToTimeUnits(action.ResendBehavior.Interval));
                     // Both ends are inclusive, so 0 and 100 are accepted.
                     if (action.ResendBehavior.MaxRepetitions > 100 ||
                         action.ResendBehavior.MaxRepetitions < 0)
@@ -231,7 +233,7 @@ namespace ZalriVio.PowerShell.Server
         /// </summary>
         private static void VerifyScopeFolders(IEnumerable<TriggerScopeFolderModel> includedFolders)
         {
-            if (includedFolders.GroupBy(f => f.FolderId).Any(g => g.Count() > 1))
+            if (includedFolders.GroupBy(f => f.FolderGuid).Any(g => g.Count() > 1))
             {
                 throw new ArgumentException("Duplicate scopes found. Ensure that each scope has unique values.");
             }
@@ -248,12 +250,12 @@ namespace ZalriVio.PowerShell.Server
                 throw new ArgumentException($"EndTime is not supported for {scheduleTriggerSettings.ScheduleType} schedule type");
             }
 
-            if (scheduleTriggerSettings.StartTime < MinConditionDateValue)
+            if (scheduleTriggerSettings.StartTime < MinScheduleTime)
             {
-                throw new ArgumentException($"Start time min value is {MinConditionDateValue}");
+                throw new ArgumentException($"Start time min value is {MinScheduleTime}");
             }
 
-            if (scheduleTriggerSettings.MonthlyBy == MonthlyBy.DayOfWeek && scheduleTriggerSettings.ScheduleType != SchedulerType.Monthly)
+            if (scheduleTriggerSettings.MonthlyBy == MonthlyBy.Weeks && scheduleTriggerSettings.ScheduleType != SchedulerType.Monthly)
             {
                 throw new ArgumentException($"{scheduleTriggerSettings.MonthlyBy} monthly by type is not supported for {scheduleTriggerSettings.ScheduleType} schedule type");
             }
@@ -268,7 +270,7 @@ namespace ZalriVio.PowerShell.Server
                     throw new ArgumentException($"WeeklyDays is not supported for {scheduleTriggerSettings.ScheduleType} schedule type");
                 }
 
-                if (scheduleTriggerSettings.ScheduleType == SchedulerType.Monthly && scheduleTriggerSettings.MonthlyBy != MonthlyBy.DayOfWeek)
+                if (scheduleTriggerSettings.ScheduleType == SchedulerType.Monthly && scheduleTriggerSettings.MonthlyBy != MonthlyBy.Weeks)
                 {
                     throw new ArgumentException($"WeeklyDays is not supported for {scheduleTriggerSettings.ScheduleType} schedule type when MonthlyBy is {scheduleTriggerSettings.MonthlyBy}");
                 }
@@ -297,12 +299,12 @@ namespace ZalriVio.PowerShell.Server
             {
                 // For Monthly schedules, Weeks belongs to the DayOfWeek mode and MonthlyDays to
                 // the DayOfMonth mode; a value set for the other mode is rejected.
-                if (scheduleTriggerSettings.Weeks != eWeeksFlags.None && scheduleTriggerSettings.MonthlyBy != MonthlyBy.DayOfWeek)
+                if (scheduleTriggerSettings.Weeks != eWeeksFlags.None && scheduleTriggerSettings.MonthlyBy != MonthlyBy.Weeks)
                 {
                     throw new ArgumentException($"{scheduleTriggerSettings.Weeks} weeks are not supported for {scheduleTriggerSettings.ScheduleType} schedule type when MonthlyBy is {scheduleTriggerSettings.MonthlyBy}");
                 }
 
-                if (scheduleTriggerSettings.MonthlyDays != eDateInternalFlags.None && scheduleTriggerSettings.MonthlyBy != MonthlyBy.DayOfMonth)
+                if (scheduleTriggerSettings.MonthlyDays != eDateInternalFlags.None && scheduleTriggerSettings.MonthlyBy != MonthlyBy.Days)
                 {
                     throw new ArgumentException($"{scheduleTriggerSettings.MonthlyDays} monthly days are not supported for {scheduleTriggerSettings.ScheduleType} schedule type when MonthlyBy is {scheduleTriggerSettings.MonthlyBy}");
                 }
@@ -315,7 +317,7 @@ namespace ZalriVio.PowerShell.Server
                     // hours (1.5) also passes.
                     if (scheduleTriggerSettings.Interval.TotalDays < 1 || scheduleTriggerSettings.Interval.TotalDays > 365)
                     {
-                        throw new ArgumentException($"The interval must be between {1} and {MaxIntervalDays} days");
+                        throw new ArgumentException($"The interval must be between {1} and {DaysPerYear} days");
                     }
 
                     break;
@@ -329,14 +331,14 @@ namespace ZalriVio.PowerShell.Server
                     // day.
                     if (scheduleTriggerSettings.Interval.TotalMinutes < 5 || scheduleTriggerSettings.Interval.TotalMinutes > 1440)
                     {
-                        throw new ArgumentException($"The interval must be between {5} and {MaxIntervalMinutes} minutes");
+                        throw new ArgumentException($"The interval must be between {5} and {MaxMinuteInterval} minutes");
                     }
 
                     // Periodic schedules must give an end time; the MinValue "not set" default
                     // fails this check.
-                    if (scheduleTriggerSettings.EndTime < MinConditionDateValue)
+                    if (scheduleTriggerSettings.EndTime < MinScheduleTime)
                     {
-                        throw new ArgumentException($"End time min value is {MinConditionDateValue}");
+                        throw new ArgumentException($"End time min value is {MinScheduleTime}");
                     }
 
                     if (scheduleTriggerSettings.StartTime > scheduleTriggerSettings.EndTime)
@@ -369,9 +371,9 @@ namespace ZalriVio.PowerShell.Server
                     {
                         // The guard sits on the case label, so DayOfMonth with at least one day
                         // set falls out of the switch without an error.
-                        case MonthlyBy.DayOfMonth when scheduleTriggerSettings.MonthlyDays == eDateInternalFlags.None:
+                        case MonthlyBy.Days when scheduleTriggerSettings.MonthlyDays == eDateInternalFlags.None:
                             throw new ArgumentException("At least one day of the month must be selected");
-                        case MonthlyBy.DayOfWeek:
+                        case MonthlyBy.Weeks:
                             if (scheduleTriggerSettings.Weeks == eWeeksFlags.None)
                             {
                                 throw new ArgumentException("At least one week of the month must be selected");
