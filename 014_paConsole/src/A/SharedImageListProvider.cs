@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using paConsole.UI.Properties;
 
 namespace A;
 
@@ -19,17 +20,17 @@ internal class SharedImageListProvider
         // Images are indexed by insertion order; reordering or inserting here shifts every
         // ImageIndex already assigned.
         imageList = new ImageList();
-        sharedImageList.Images.Add(ITI.folder16);
-        sharedImageList.Images.Add(ITI.folder_blue_16);
-        sharedImageList.Images.Add(ITI.Action_16);
-        sharedImageList.Images.Add(ITI.Monitor_File_system_16);
-        sharedImageList.Images.Add(ITI.Restart_Agent16);
-        sharedImageList.Images.Add(ITI.hypervisor_folder16);
-        sharedImageList.Images.Add(ITI.Monitor_services_16);
-        sharedImageList.Images.Add(ITI.UninstallAgent_16);
-        sharedImageList.Images.Add(ITI.Refresh_16);
-        sharedImageList.Images.Add(ITI.Refresh_user_Policy_16);
-        sharedImageList.Images.Add(ITI.combo_arrow16);
+        sharedImageList.Images.Add(Resources.folder16);
+        sharedImageList.Images.Add(Resources.folder_blue_16);
+        sharedImageList.Images.Add(Resources.Action_16);
+        sharedImageList.Images.Add(Resources.Monitor_File_system_16);
+        sharedImageList.Images.Add(Resources.Restart_Agent16);
+        sharedImageList.Images.Add(Resources.hypervisor_folder16);
+        sharedImageList.Images.Add(Resources.Monitor_services_16);
+        sharedImageList.Images.Add(Resources.UninstallAgent_16);
+        sharedImageList.Images.Add(Resources.Refresh_16);
+        sharedImageList.Images.Add(Resources.Refresh_user_Policy_16);
+        sharedImageList.Images.Add(Resources.combo_arrow16);
     }
 
     public static SharedImageListProvider GetInstance()

@@ -1,4 +1,5 @@
 using paConsole;
+using paConsole.UI.Properties;
 
 namespace A
 {
@@ -16,17 +17,17 @@ namespace A
             imageList = new System.Windows.Forms.ImageList();
             // The order of these adds fixes each icon's index, so ImageIndex values used elsewhere
             // depend on it; append new icons at the end.
-            sharedImageList.Images.Add((System.Drawing.Image)PPC.folder16);
-            sharedImageList.Images.Add((System.Drawing.Image)PPC.folder_blue_16);
-            sharedImageList.Images.Add((System.Drawing.Image)PPC.Action_16);
-            sharedImageList.Images.Add((System.Drawing.Image)PPC.Monitor_File_system_16);
-            sharedImageList.Images.Add((System.Drawing.Image)PPC.Restart_Agent16);
-            sharedImageList.Images.Add((System.Drawing.Image)PPC.hypervisor_folder16);
-            sharedImageList.Images.Add((System.Drawing.Image)PPC.Monitor_services_16);
-            sharedImageList.Images.Add((System.Drawing.Image)PPC.UninstallAgent_16);
-            sharedImageList.Images.Add((System.Drawing.Image)PPC.Refresh_16);
-            sharedImageList.Images.Add((System.Drawing.Image)PPC.Refresh_user_Policy_16);
-            sharedImageList.Images.Add((System.Drawing.Image)PPC.combo_arrow16);
+            sharedImageList.Images.Add((System.Drawing.Image)Resources.folder16);
+            sharedImageList.Images.Add((System.Drawing.Image)Resources.folder_blue_16);
+            sharedImageList.Images.Add((System.Drawing.Image)Resources.Action_16);
+            sharedImageList.Images.Add((System.Drawing.Image)Resources.Monitor_File_system_16);
+            sharedImageList.Images.Add((System.Drawing.Image)Resources.Restart_Agent16);
+            sharedImageList.Images.Add((System.Drawing.Image)Resources.hypervisor_folder16);
+            sharedImageList.Images.Add((System.Drawing.Image)Resources.Monitor_services_16);
+            sharedImageList.Images.Add((System.Drawing.Image)Resources.UninstallAgent_16);
+            sharedImageList.Images.Add((System.Drawing.Image)Resources.Refresh_16);
+            sharedImageList.Images.Add((System.Drawing.Image)Resources.Refresh_user_Policy_16);
+            sharedImageList.Images.Add((System.Drawing.Image)Resources.combo_arrow16);
         }
         #endregion
 

@@ -1,5 +1,6 @@
 using DevComponents.DotNetBar;
 using System.Windows.Forms;
+using paConsole.UI.Properties;
 
 namespace AdvancedElementsStyleSamples
 {
@@ -14,17 +15,17 @@ namespace AdvancedElementsStyleSamples
             // The order of these Add calls fixes each icon's index, which
             // CustomImageElementStyle.ImageIndex uses. folder16 is 0 and combo_arrow16 is 10, so
             // any reordering changes which image a style shows.
-            sharedImageList.Images.Add(SysImages.folder16);
-            sharedImageList.Images.Add(SysImages.folder_blue_16);
-            sharedImageList.Images.Add(SysImages.Action_16);
-            sharedImageList.Images.Add(SysImages.Monitor_File_system_16);
-            sharedImageList.Images.Add(SysImages.Restart_Agent16);
-            sharedImageList.Images.Add(SysImages.hypervisor_folder16);
-            sharedImageList.Images.Add(SysImages.Monitor_services_16);
-            sharedImageList.Images.Add(SysImages.UninstallAgent_16);
-            sharedImageList.Images.Add(SysImages.Refresh_16);
-            sharedImageList.Images.Add(SysImages.Refresh_user_Policy_16);
-            sharedImageList.Images.Add(SysImages.combo_arrow16);
+            sharedImageList.Images.Add(Resources.folder16);
+            sharedImageList.Images.Add(Resources.folder_blue_16);
+            sharedImageList.Images.Add(Resources.Action_16);
+            sharedImageList.Images.Add(Resources.Monitor_File_system_16);
+            sharedImageList.Images.Add(Resources.Restart_Agent16);
+            sharedImageList.Images.Add(Resources.hypervisor_folder16);
+            sharedImageList.Images.Add(Resources.Monitor_services_16);
+            sharedImageList.Images.Add(Resources.UninstallAgent_16);
+            sharedImageList.Images.Add(Resources.Refresh_16);
+            sharedImageList.Images.Add(Resources.Refresh_user_Policy_16);
+            sharedImageList.Images.Add(Resources.combo_arrow16);
         }      
 
         public static ElementStyleImagesRepository GetInstance()

@@ -1,3 +1,5 @@
+using paConsole.UI.Properties;
+
 namespace GarmeRo
 {
     internal class GlobalVariable
@@ -12,17 +14,17 @@ namespace GarmeRo
             this._sharedImageList = new System.Windows.Forms.ImageList();
             // Images are added in a fixed order, so callers can select an icon by index; inserting
             // or reordering an Add shifts every later index.
-            this.sharedImageList.Images.Add(NGC.folder16);
-            this.sharedImageList.Images.Add(NGC.folder_blue_16);
-            this.sharedImageList.Images.Add(NGC.Action_16);
-            this.sharedImageList.Images.Add(NGC.Monitor_File_system_16);
-            this.sharedImageList.Images.Add(NGC.Restart_Agent16);
-            this.sharedImageList.Images.Add(NGC.hypervisor_folder16);
-            this.sharedImageList.Images.Add(NGC.Monitor_services_16);
-            this.sharedImageList.Images.Add(NGC.UninstallAgent_16);
-            this.sharedImageList.Images.Add(NGC.Refresh_16);
-            this.sharedImageList.Images.Add(NGC.Refresh_user_Policy_16);
-            this.sharedImageList.Images.Add(NGC.combo_arrow16);
+            this.sharedImageList.Images.Add(Resources.folder16);
+            this.sharedImageList.Images.Add(Resources.folder_blue_16);
+            this.sharedImageList.Images.Add(Resources.Action_16);
+            this.sharedImageList.Images.Add(Resources.Monitor_File_system_16);
+            this.sharedImageList.Images.Add(Resources.Restart_Agent16);
+            this.sharedImageList.Images.Add(Resources.hypervisor_folder16);
+            this.sharedImageList.Images.Add(Resources.Monitor_services_16);
+            this.sharedImageList.Images.Add(Resources.UninstallAgent_16);
+            this.sharedImageList.Images.Add(Resources.Refresh_16);
+            this.sharedImageList.Images.Add(Resources.Refresh_user_Policy_16);
+            this.sharedImageList.Images.Add(Resources.combo_arrow16);
 
         }
 

@@ -39,9 +39,9 @@ namespace CalnoRix.ZalriVio.Instructions
             }
             // Order matters: the machines view must be active and its default list cleared before
             // the new names are added, or they would mix with earlier entries.
-            UIManager.SwitchControllersView(Dashboards.Shared.Interfaces.ControllersViewType.Machines);
-            UIManager.ControllersUiManager.SwitchToDefaultListAndClearIt(Dashboards.Shared.Interfaces.ControllersViewType.Machines);
-            UIManager.ControllersUiManager.AddInstances(Dashboards.Shared.Interfaces.ControllersViewType.Machines, machines);
+            UIManager.SwitchControllersView(Dashboards.Shared.Interfaces.ControllersViewType.RegistryComputers);
+            UIManager.ControllersUiManager.SwitchToDefaultListAndClearIt(Dashboards.Shared.Interfaces.ControllersViewType.RegistryComputers);
+            UIManager.ControllersUiManager.AddInstances(Dashboards.Shared.Interfaces.ControllersViewType.RegistryComputers, machines);
             // Switch to the comparison view last, once the machine list holds exactly the selected
             // computers.
             UIManager.SwitchToView(eUserView.RegistryDifferenceView, true);

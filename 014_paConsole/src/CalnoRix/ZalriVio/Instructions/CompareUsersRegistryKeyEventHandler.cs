@@ -39,10 +39,10 @@ namespace CalnoRix.ZalriVio.Instructions
 
             // The view is switched, then its default list is cleared and refilled, then it is
             // brought to the front.
-            UIManager.SwitchControllersView(ControllersViewType.Registry);
+            UIManager.SwitchControllersView(ControllersViewType.RegistryUsers);
 
-            UIManager.ControllersUiManager.SwitchToDefaultListAndClearIt(ControllersViewType.Registry);
-            UIManager.ControllersUiManager.AddInstances(ControllersViewType.Registry, stringDictionary);
+            UIManager.ControllersUiManager.SwitchToDefaultListAndClearIt(ControllersViewType.RegistryUsers);
+            UIManager.ControllersUiManager.AddInstances(ControllersViewType.RegistryUsers, stringDictionary);
             UIManager.SwitchToView(Client.Enums.eUserView.Controllers, true);
         }
 

@@ -36,9 +36,9 @@ namespace CalnoRix.ZalriVio.Instructions
 
             // The view is switched and its default list cleared before the hives are added, so
             // only this selection is shown.
-            UIManager.SwitchControllersView(Dashboards.Shared.Interfaces.ControllersViewType.SoftwareUsers);
-            UIManager.ControllersUiManager.SwitchToDefaultListAndClearIt(Dashboards.Shared.Interfaces.ControllersViewType.SoftwareUsers);
-            UIManager.ControllersUiManager.AddInstances(Dashboards.Shared.Interfaces.ControllersViewType.SoftwareUsers, hivesSD);
+            UIManager.SwitchControllersView(Dashboards.Shared.Interfaces.ControllersViewType.InstalledSoftwaresUsers);
+            UIManager.ControllersUiManager.SwitchToDefaultListAndClearIt(Dashboards.Shared.Interfaces.ControllersViewType.InstalledSoftwaresUsers);
+            UIManager.ControllersUiManager.AddInstances(Dashboards.Shared.Interfaces.ControllersViewType.InstalledSoftwaresUsers, hivesSD);
             UIManager.SwitchToView(eUserView.SoftwareUsers, true);
         }
 
