@@ -6,6 +6,12 @@ namespace ZalriVio.Controls.Tree
 {
 	public partial struct DrawContext
 	{
+		private Graphics _graphics;
+		private Rectangle _position;
+		private Font _font;
+		private bool _drawFocus;
+		private bool _enabled;
+
 		/// <summary>
 		/// The graphics object to be used
 		/// </summary>
