@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Microsoft.Win32;
 
@@ -62,6 +63,71 @@ namespace CalnoRix.RegMasterShared
             if (bytes != null)
                 return binaryAsString ? System.Text.Encoding.Unicode.GetString(bytes).TrimEnd('\0') : BitConverter.ToString(bytes).Replace('-', ' ');
             return value == null ? string.Empty : value.ToString();
+        }
+
+        /// <summary>
+        /// The path with its last part (the key's own name) replaced by another name:
+        /// "Software\X\Old" and "New" give "Software\X\New"; a path of one part gives the name.
+        /// </summary>
+        public static string ReplaceKeyNameInPath(string path, string newName)
+        {
+            int slash = path.TrimEnd('\\').LastIndexOf('\\');
+            return slash < 0 ? newName : path.Substring(0, slash + 1) + newName;
+        }
+
+        /// <summary>
+        /// The value kind of a registry type name as the value editors list it (REG_BINARY,
+        /// REG_DWORD, REG_EXPAND_SZ, REG_MULTI_SZ, REG_QWORD, REG_SZ, REG_NONE); Unknown for any other.
+        /// </summary>
+        public static RegistryValueKind ValueKindFromString(string kind)
+        {
+            switch (kind)
+            {
+                case "REG_BINARY": return RegistryValueKind.Binary;
+                case "REG_DWORD": return RegistryValueKind.DWord;
+                case "REG_EXPAND_SZ": return RegistryValueKind.ExpandString;
+                case "REG_MULTI_SZ": return RegistryValueKind.MultiString;
+                case "REG_QWORD": return RegistryValueKind.QWord;
+                case "REG_SZ": return RegistryValueKind.String;
+                case "REG_NONE": return RegistryValueKind.None;
+                default: return RegistryValueKind.Unknown;
+            }
+        }
+
+        /// <summary>
+        /// The value kind of a registry type name; the same as ValueKindFromString.
+        /// </summary>
+        public static RegistryValueKind StringToRegistryValueKind(string kind)
+        {
+            return ValueKindFromString(kind);
+        }
+
+        /// <summary>
+        /// A value's data read back from the text ObjectToString writes, for the named registry type:
+        /// a DWORD or QWORD unsigned, in hex digits when asked (without "0x"), kept as the int or
+        /// long the registry hands back; a multi-string one line to a string; binary data as hex
+        /// bytes ("01 ff"); a string as it is. Throws when the text is not data of that type.
+        /// </summary>
+        public static object StringToObject(string text, string kind, bool isHex)
+        {
+            NumberStyles styles = isHex ? NumberStyles.HexNumber : NumberStyles.Integer;
+            switch (ValueKindFromString(kind))
+            {
+                case RegistryValueKind.DWord:
+                    return unchecked((int)uint.Parse(text, styles, CultureInfo.CurrentCulture));
+                case RegistryValueKind.QWord:
+                    return unchecked((long)ulong.Parse(text, styles, CultureInfo.CurrentCulture));
+                case RegistryValueKind.MultiString:
+                    return text.Split(new[] { "\r\n" }, StringSplitOptions.None);
+                case RegistryValueKind.Binary:
+                    return text.Split(new[] { ' ', '-' }, StringSplitOptions.RemoveEmptyEntries)
+                        .Select(b => byte.Parse(b, NumberStyles.HexNumber, CultureInfo.InvariantCulture)).ToArray();
+                case RegistryValueKind.String:
+                case RegistryValueKind.ExpandString:
+                    return text;
+                default:
+                    throw new ArgumentException("Not a registry value type: " + kind);
+            }
         }
     }
 }

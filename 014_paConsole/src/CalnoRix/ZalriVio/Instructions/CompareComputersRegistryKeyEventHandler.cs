@@ -44,7 +44,7 @@ namespace CalnoRix.ZalriVio.Instructions
             UIManager.ControllersUiManager.AddInstances(Dashboards.Shared.Interfaces.ControllersViewType.RegistryComputers, machines);
             // Switch to the comparison view last, once the machine list holds exactly the selected
             // computers.
-            UIManager.SwitchToView(eUserView.RegistryDifferenceView, true);
+            UIManager.SwitchToView(eUserView.Controllers, true);
         }
 
         public override void OnActionDone(paAction oAction)

@@ -39,14 +39,14 @@ namespace CalnoRix.ZalriVio.Instructions
             UIManager.SwitchControllersView(Dashboards.Shared.Interfaces.ControllersViewType.InstalledSoftwaresUsers);
             UIManager.ControllersUiManager.SwitchToDefaultListAndClearIt(Dashboards.Shared.Interfaces.ControllersViewType.InstalledSoftwaresUsers);
             UIManager.ControllersUiManager.AddInstances(Dashboards.Shared.Interfaces.ControllersViewType.InstalledSoftwaresUsers, hivesSD);
-            UIManager.SwitchToView(eUserView.SoftwareUsers, true);
+            UIManager.SwitchToView(eUserView.Controllers, true);
         }
 
         public List<string> GetHives(paRecord oRecord)
         {
             List<string> hives = new List<string>();
 
-            if (oRecord.EntityType == eEntityType.Sessions)
+            if (oRecord.EntityType == eEntityType.Session)
             {
                 // Sessions must be paSessionRecord; another type here gives a null reference.
                 paSessionRecord sessionRecord = oRecord as paSessionRecord;

@@ -155,7 +155,7 @@ namespace CalnoRix.ZalriVio.Instructions
 						RestartAgent();
 						waitForResult = true;
 						break;
-					case AgentOperations.Uninstall:
+					case AgentOperations.Remove:
 						Evaluate(machineRecord.SecurableRecord, "e978deb1-e425-4a1e-9efc-592a3dfa56df");
 						procControl.UnInstall();
 						break;
@@ -165,7 +165,7 @@ namespace CalnoRix.ZalriVio.Instructions
 						StartAgent();
 						waitForResult = true;
 						break;
-					case AgentOperations.SetListenPort:
+					case AgentOperations.SetListeningPort:
 						Evaluate(machineRecord.SecurableRecord, "c714624c-4511-4d28-a33f-82d3cd83abc5");
 						if (SetListeningPort())
 						{
@@ -295,13 +295,13 @@ namespace CalnoRix.ZalriVio.Instructions
 				case AgentOperations.Restart:
 					txt = "Restarting";
 					break;
-				case AgentOperations.Uninstall:
+				case AgentOperations.Remove:
 					txt = "Uninstalling";
 					break;
 				case AgentOperations.Upgrade:
 					txt = "Upgrading";
 					break;
-				case AgentOperations.SetListenPort:
+				case AgentOperations.SetListeningPort:
 					txt = "Set listening port";
 					break;
 			}

@@ -97,7 +97,7 @@ namespace CalnoRix.ZalriVio.Instructions
                         }
                         break;
 
-                    case eEntityType.Sessions:
+                    case eEntityType.Session:
                         // Sessions are matched by the user account, incidents by message and
                         // snapshots by vmName.
                         if (record.Properties.TryGetValue("sUserAccount", out recordProperty))
