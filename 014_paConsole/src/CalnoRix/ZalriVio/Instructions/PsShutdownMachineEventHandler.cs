@@ -58,8 +58,8 @@ namespace CalnoRix.ZalriVio.Instructions
                         form.ZalriVioEngine = cm.Engine;
 
                         int recordId = e.Action.RecordId;
-                        CalnoRix.ZalriVio.Instructions.paConsole.UI.ActionsUIComponents.shutdownOperation operation
-                            = (CalnoRix.ZalriVio.Instructions.paConsole.UI.ActionsUIComponents.shutdownOperation)Convert.ToInt32(e.Action.GetProperty("operation"));
+                        paConsole.UI.ActionsUIComponents.shutdownOperation operation
+                            = (paConsole.UI.ActionsUIComponents.shutdownOperation)Convert.ToInt32(e.Action.GetProperty("operation"));
                         // A code other than Shutdown or Reboot leaves InstructionId unset.
                         switch (operation)
                         {
@@ -85,8 +85,8 @@ namespace CalnoRix.ZalriVio.Instructions
                 {
                     // The window already exists, so the machine is only appended to it.
                     int recordId = e.Action.RecordId;
-                    CalnoRix.ZalriVio.Instructions.paConsole.UI.ActionsUIComponents.shutdownOperation operation
-                        = (CalnoRix.ZalriVio.Instructions.paConsole.UI.ActionsUIComponents.shutdownOperation)Convert.ToInt32(e.Action.GetProperty("operation"));
+                    paConsole.UI.ActionsUIComponents.shutdownOperation operation
+                        = (paConsole.UI.ActionsUIComponents.shutdownOperation)Convert.ToInt32(e.Action.GetProperty("operation"));
                     form.AddNewMachineOperation(e.Action.ActionId, oRecord.sName, operation, recordId, oRecord.oGuid);
                 }
             }
@@ -113,8 +113,8 @@ namespace CalnoRix.ZalriVio.Instructions
         {
             // Both properties are read before taking the lock, keeping the locked section short.
             bool viewResults = Convert.ToBoolean(oAction.GetProperty("viewResults"));
-            CalnoRix.ZalriVio.Instructions.paConsole.UI.ActionsUIComponents.shutdownOperation operation
-                        = (CalnoRix.ZalriVio.Instructions.paConsole.UI.ActionsUIComponents.shutdownOperation)Convert.ToInt32(oAction.GetProperty("operation"));
+            paConsole.UI.ActionsUIComponents.shutdownOperation operation
+                        = (paConsole.UI.ActionsUIComponents.shutdownOperation)Convert.ToInt32(oAction.GetProperty("operation"));
             if (viewResults)
             {
                 lock (monitor)
