@@ -1,5 +1,6 @@
 using log4net;
 using CalnoRix.ZalriVio.Client.Config;
+using ZalriVio.TrayMessage;
 
 namespace GarmeRo
 {
@@ -13,6 +14,14 @@ namespace GarmeRo
         /// configuration is not there (LoadMainViewPreferences).
         /// </summary>
         private MainViewPreferences itsMainViewPreferences;
+
+        /// <summary>
+        /// The tray balloons the form shows (InitSystemTrayMessages), and the one shown last.
+        /// </summary>
+        private TrayMessage itsStandardTrayMessage;
+        private TrayMessage itsStressTrayMessage;
+        private TrayMessage itsAppHideTrayMessage;
+        private TrayMessage itsActiveTrayMessage;
 
         /// <summary>
         /// The splitter distance kept when the left panel is collapsed, put back when it is restored.

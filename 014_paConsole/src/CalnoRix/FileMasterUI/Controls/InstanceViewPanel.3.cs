@@ -628,7 +628,7 @@ namespace CalnoRix.FileMasterUI.Controls
                         }
 
                         // Register Impersonation object to impersonate the file path query.
-                        if (DescriptorsTypeToShow == ProviderType.FILE_SYSTEM)
+                        if (DescriptorsTypeToShow == ProviderType.File)
                         {
                             ImpersonationObject impersonationObject = new ImpersonationObject(attributes.UserName, attributes.Password, attributes.Domain);
                             _filesEngine.SetProviderFactoryImpersonationObject(impersonationObject);
@@ -899,7 +899,7 @@ namespace CalnoRix.FileMasterUI.Controls
                         }
 
                         // Register Impersonation object to impersonate the file path query.
-                        if (DescriptorsTypeToShow == ProviderType.FILE_SYSTEM)
+                        if (DescriptorsTypeToShow == ProviderType.File)
                         {
                             ImpersonationObject impersonationObject = new ImpersonationObject(attributes.UserName, attributes.Password, attributes.Domain);
                             _filesEngine.SetProviderFactoryImpersonationObject(impersonationObject);

@@ -162,7 +162,7 @@ namespace CalnoRix.FileMasterUI.Controls
                 {
                     InitFilesDashbordUCRequest request = new InitFilesDashbordUCRequest();
                     request.Files = _retrivedFiles;
-                    request.Items = filesListView.Items;
+                    request.Items = filesListView1.Items;
 
                     string filesNames = string.Empty;
                     FolderTreeNode node = null;
@@ -192,12 +192,12 @@ namespace CalnoRix.FileMasterUI.Controls
 
                         if (string.IsNullOrEmpty(filesNames))
                         {
-                            if (filesListView.SelectedItems.Count <= 0)
+                            if (filesListView1.SelectedItems.Count <= 0)
                                 return;
 
                             // File names are joined with ';' and the trailing separator is
                             // removed, for example "a.txt;b.log".
-                            foreach (ListViewItem item in filesListView.SelectedItems)
+                            foreach (ListViewItem item in filesListView1.SelectedItems)
                                 filesNames = filesNames + item.Text + ";";
 
                             filesNames = filesNames.TrimEnd(new char[] { ';' });
@@ -208,7 +208,7 @@ namespace CalnoRix.FileMasterUI.Controls
                     // node's relative path is lower-cased.
                     request.FolderPath = fromShares ? GetCurrentFolderPath() : node.RelativaPath.ToLower();
                     request.FilesNames = filesNames;
-                    request.FileIconsImageList = filesListView.SmallImageList;
+                    request.FileIconsImageList = filesListView1.SmallImageList;
                     // Pre-checked instances are sent only for shares or advanced mode; a plain
                     // delete passes null and leaves the choice to the wizard.
                     ProviderDescriptor[] checkedInstances = fromShares | advanced ? GetCheckedInstances() : null;
