@@ -1,3 +1,4 @@
+using paConsole.UI.Properties;
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using CalnoRix.ZalriVio.Client;
 using System.ComponentModel;
@@ -22,9 +23,9 @@ namespace A
     /// </summary>
     static TestableMachineSetupItem()
     {
-      SuccessImage = NES.Vi;
-      FailedImage = NES.Deny2_16;
-      WaitingImage = NES.Waiting_16;
+      SuccessImage = Resources.Vi;
+      FailedImage = Resources.Deny2_16;
+      WaitingImage = Resources.Waiting_16;
     }
 
     /// <summary>

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 using DevComponents.DotNetBar.Controls;
 
-using CalnoRix.FileMasterUI.Dialogs.Dashboards.Shared;
+using Dashboards.Shared;
 using CalnoRix.FileMasterUI.Dialogs.UserControls;
 
 using CalnoRix.General;
