@@ -44,29 +44,29 @@ namespace CalnoRix.FileMasterUI.Controls
                 case ProviderType.Computer:
                     // Each switch takes a fresh mirror from the manager, and Instances_ListChanged
                     // is attached to whichever list is current.
-                    N = W.ComputersListManager.CreateMiror();
+                    _viewGroups = ControllerManager.ComputersListManager.CreateMiror();
                     break;
                 case ProviderType.Share:
-                    N = W.SharedListManager.CreateMiror();
+                    _viewGroups = ControllerManager.SharedListManager.CreateMiror();
                     break;
             }
 
             // N can be null when the type to show is neither Computer nor Share, because no branch
             // above assigns it; the handler is attached only to a real list.
-            if (N != null)
-                N.ListChanged += new ListChangedEventHandler(Instances_ListChanged);
+            if (_viewGroups != null)
+                _viewGroups.ListChanged += new ListChangedEventHandler(Instances_ListChanged);
 
             // Sorting and clearing the selection come after binding, so the grid opens ordered by
             // machine with nothing preselected.
-            MP.DataSource = N;
+            MP.DataSource = _viewGroups;
             MP.Sort(MP.Columns["Machine"], ListSortDirection.Ascending);
             MP.ClearSelection();
-            QZ.Text = "Total " + IZ.Text + ": " + N.Count.ToString();
+            QZ.Text = "Total " + IZ.Text + ": " + _viewGroups.Count.ToString();
             JW.Visible = true;
             // BW shows only for an empty list, and the fetch prompt text is set only when there is
             // at least one instance to fetch.
-            BW.Visible = N.Count <= 0;
-            JW.LabelText = N.Count > 0 ? "Click to fetch data" : "";
+            BW.Visible = _viewGroups.Count <= 0;
+            JW.LabelText = _viewGroups.Count > 0 ? "Click to fetch data" : "";
         }
 
         private void instancesGrid_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
@@ -91,18 +91,18 @@ namespace CalnoRix.FileMasterUI.Controls
 
             // The handler is detached before clearing, so clearing the list does not re-enter
             // Instances_ListChanged.
-            if (N != null)
+            if (_viewGroups != null)
             {
-                N.ListChanged -= new ListChangedEventHandler(Instances_ListChanged);
-                N.Clear();
+                _viewGroups.ListChanged -= new ListChangedEventHandler(Instances_ListChanged);
+                _viewGroups.Clear();
             }
 
-            N = null;
+            _viewGroups = null;
             // All three managers' data sources are cleared, not only the one shown, so no stale
             // list is left bound to any view.
-            W.SharedListManager.InstancesListDataSource.Clear();
-            W.ComputersListManager.InstancesListDataSource.Clear();
-            W.UsersListManager.InstancesListDataSource.Clear();
+            ControllerManager.SharedListManager.InstancesListDataSource.Clear();
+            ControllerManager.ComputersListManager.InstancesListDataSource.Clear();
+            ControllerManager.UsersListManager.InstancesListDataSource.Clear();
             ClearProviders();
         }
 
@@ -113,12 +113,12 @@ namespace CalnoRix.FileMasterUI.Controls
             // recomputed for these alone; property edits on an item are ignored.
             if (changeType == ListChangedType.Reset || changeType == ListChangedType.ItemAdded || changeType == ListChangedType.ItemDeleted)
             {
-                QZ.Text = "Total " + IZ.Text + ": " + N.Count.ToString();
+                QZ.Text = "Total " + IZ.Text + ": " + _viewGroups.Count.ToString();
                 // The fetch prompt hides only while this panel is the current view and holds
                 // items; in every other case it stays visible.
-                JW.Visible = !(IsCurrentView && N.Count > 0);
-                BW.Visible = N.Count <= 0;
-                JW.LabelText = N.Count > 0 ? "Click to fetch data" : "";
+                JW.Visible = !(IsCurrentView && _viewGroups.Count > 0);
+                BW.Visible = _viewGroups.Count <= 0;
+                JW.LabelText = _viewGroups.Count > 0 ? "Click to fetch data" : "";
             }
         }
 
@@ -126,7 +126,7 @@ namespace CalnoRix.FileMasterUI.Controls
         {
             // Providers are cleared only when the level that changed is this panel's own type,
             // leaving panels of the other type untouched.
-            if (W.CurrentLevel == DescriptorsTypeToShow)
+            if (ControllerManager.CurrentLevel == DescriptorsTypeToShow)
                 ClearProviders();
         }
 
@@ -150,13 +150,13 @@ namespace CalnoRix.FileMasterUI.Controls
 
             try
             {
-                if (N == null)
+                if (_viewGroups == null)
                     return;
 
                 RootInstance instance;
                 // An unknown unique name is skipped, and any exception while updating the row is
                 // swallowed.
-                if (N.TryGetValue(e.UniqueName, out instance))
+                if (_viewGroups.TryGetValue(e.UniqueName, out instance))
                 {
                     // Image index 1 is the same one used for a failed retrieve elsewhere in this
                     // panel; each field is followed by Update so the grid repaints that column.
@@ -197,12 +197,12 @@ namespace CalnoRix.FileMasterUI.Controls
                 switch (DescriptorsTypeToShow)
                 {
                     case ProviderType.Computer:
-                        currentList = W.GetCurrentList(ControllersViewType.Services);
-                        PW.DataSource = W.ComputersListManager.InstancesListDataSource;
+                        currentList = ControllerManager.GetCurrentList(ControllersViewType.Services);
+                        PW.DataSource = ControllerManager.ComputersListManager.InstancesListDataSource;
                         break;
                     case ProviderType.Share:
-                        currentList = W.GetCurrentList(ControllersViewType.FileSystemShared);
-                        PW.DataSource = W.SharedListManager.InstancesListDataSource;
+                        currentList = ControllerManager.GetCurrentList(ControllersViewType.FileSystemShared);
+                        PW.DataSource = ControllerManager.SharedListManager.InstancesListDataSource;
                         break;
                     default:
                         // For any other type, the early return leaves PW with no data source; the
@@ -229,10 +229,10 @@ namespace CalnoRix.FileMasterUI.Controls
         {
             // The combo reacts only while its own view is the active controllers view, and not
             // while the view is being rebound.
-            if (DescriptorsTypeToShow == ProviderType.Computer && W.CurrentControllersView != ControllersViewType.FileSystemComputers)
+            if (DescriptorsTypeToShow == ProviderType.Computer && ControllerManager.CurrentControllersView != ControllersViewType.FileSystemComputers)
                 return;
 
-            if (DescriptorsTypeToShow == ProviderType.Share && W.CurrentControllersView != ControllersViewType.FileSystemShared)
+            if (DescriptorsTypeToShow == ProviderType.Share && ControllerManager.CurrentControllersView != ControllersViewType.FileSystemShared)
                 return;
 
             if (DE)
@@ -243,8 +243,8 @@ namespace CalnoRix.FileMasterUI.Controls
             {
                 // ManageListChanged runs before SwitchList, and the list is passed to SwitchList
                 // by its Id as a string.
-                W.ManageListChanged();
-                W.SwitchList(W.CurrentControllersView, list.Id.ToString());
+                ControllerManager.ManageListChanged();
+                ControllerManager.SwitchList(ControllerManager.CurrentControllersView, list.Id.ToString());
             }
         }
 
@@ -272,7 +272,7 @@ namespace CalnoRix.FileMasterUI.Controls
             {
                 // An exception here, for example when N is null, is shown to the user in a message
                 // box rather than thrown.
-                if (N.Count > 0)
+                if (_viewGroups.Count > 0)
                 {
                     FetchData(true);
                     JW.Visible = false;
@@ -288,11 +288,11 @@ namespace CalnoRix.FileMasterUI.Controls
         {
             // A fetch is sent only when asked for and at least one instance exists; otherwise the
             // prompt is left visible.
-            if (isFetch && N != null && N.Count > 0)
+            if (isFetch && _viewGroups != null && _viewGroups.Count > 0)
             {
                 // A null path with false requests folders from the top for every instance.
                 SendFoldersRequest(null, false);
-                JW.Visible = N.Count <= 0;
+                JW.Visible = _viewGroups.Count <= 0;
             }
             else
             {
@@ -332,7 +332,7 @@ namespace CalnoRix.FileMasterUI.Controls
                             instances.Add(descriptor.UniqueName, descriptor.UniqueName);
                     }
 
-                    W.SharedListManager.AddInstances(instances);
+                    ControllerManager.SharedListManager.AddInstances(instances);
                 }
             }
         }
@@ -341,13 +341,13 @@ namespace CalnoRix.FileMasterUI.Controls
         {
             using (AddComputersForm form = new AddComputersForm())
             {
-                InstancesList currentList = W.GetCurrentList(ControllersViewType.Services);
+                InstancesList currentList = ControllerManager.GetCurrentList(ControllersViewType.Services);
                 // With no current list, the form gets an empty collection so that Init never
                 // receives null.
                 KeyedConfigurationCollection<ControllerInstance> instances = currentList == null ? new KeyedConfigurationCollection<ControllerInstance>() : currentList.Instances;
-                form.Init(instances, ProviderType.Computer, W);
+                form.Init(instances, ProviderType.Computer, ControllerManager);
                 if (form.ShowDialog() == DialogResult.OK)
-                    W.ComputersListManager.AddInstances(form.Instances);
+                    ControllerManager.ComputersListManager.AddInstances(form.Instances);
             }
         }
 
@@ -356,10 +356,10 @@ namespace CalnoRix.FileMasterUI.Controls
             get
             {
                 // With W not yet set, the panel is never reported as the current view.
-                if (W == null)
+                if (ControllerManager == null)
                     return false;
 
-                return W.IsCurrentView(DescriptorsTypeToShow == ProviderType.Computer ? ControllersViewType.FileSystemComputers : ControllersViewType.FileSystemShared);
+                return ControllerManager.IsCurrentView(DescriptorsTypeToShow == ProviderType.Computer ? ControllersViewType.FileSystemComputers : ControllersViewType.FileSystemShared);
             }
         }
 
@@ -471,14 +471,14 @@ namespace CalnoRix.FileMasterUI.Controls
                 lock (HE)
                 {
                     FolderSizeProgressDialog folderSizeDialog;
-                    if (!KE.TryGetValue(e.Path, out folderSizeDialog))
+                    if (!_folderSizeProgressReport.TryGetValue(e.Path, out folderSizeDialog))
                     {
                         folderSizeDialog = new FolderSizeProgressDialog();
                         folderSizeDialog.Init(e.Collection.ToArray(), e.Path);
                         folderSizeDialog.Aborted += folderSizeDialog_Aborted;
                         // The dialog is stored in KE before it is shown, so results that arrive
                         // later can find it by path.
-                        KE[e.Path] = folderSizeDialog;
+                        _folderSizeProgressReport[e.Path] = folderSizeDialog;
                         folderSizeDialog.AddToNotificationArea(NE);
                         ApplicationRunner.Current.ShowForm(folderSizeDialog);
                     }
@@ -502,14 +502,14 @@ namespace CalnoRix.FileMasterUI.Controls
             FolderSizeProgressDialog folderSizeDialog = null;
             lock (HE)
             {
-                if (!KE.TryGetValue(path, out folderSizeDialog))
+                if (!_folderSizeProgressReport.TryGetValue(path, out folderSizeDialog))
                     return;
 
                 // Aborted is detached and the entry removed while the lock is held, so an abort
                 // cannot reach a closed dialog.
                 folderSizeDialog.Closed();
                 folderSizeDialog.Aborted -= folderSizeDialog_Aborted;
-                KE.Remove(path);
+                _folderSizeProgressReport.Remove(path);
             }
         }
 
@@ -528,11 +528,11 @@ namespace CalnoRix.FileMasterUI.Controls
             FolderSizeProgressDialog folderSizeDialog = null;
             lock (HE)
             {
-                if (!KE.TryGetValue(e.Path, out folderSizeDialog))
+                if (!_folderSizeProgressReport.TryGetValue(e.Path, out folderSizeDialog))
                     return;
 
                 folderSizeDialog.Aborted -= folderSizeDialog_Aborted;
-                KE.Remove(e.Path);
+                _folderSizeProgressReport.Remove(e.Path);
             }
 
             // AllProvidersAborted is called outside the lock, after the entry has been removed.
@@ -550,7 +550,7 @@ namespace CalnoRix.FileMasterUI.Controls
             lock (HE)
             {
                 // Only the lookup is locked; a result for a path with no open dialog is dropped.
-                if (!KE.TryGetValue(e.Path, out folderSizeDialog))
+                if (!_folderSizeProgressReport.TryGetValue(e.Path, out folderSizeDialog))
                     return;
             }
 
@@ -571,10 +571,10 @@ namespace CalnoRix.FileMasterUI.Controls
 
             MigrateAclReport box;
             // A finish for an unknown Id is ignored. The report stays in AE after it finishes.
-            if (AE.TryGetValue(e.Id, out box))
+            if (_moveOperationReports.TryGetValue(e.Id, out box))
             {
-                AE[e.Id].EnsureFinish(e.ResultMulti);
-                AE[e.Id].ShowOperationFinish();
+                _moveOperationReports[e.Id].EnsureFinish(e.ResultMulti);
+                _moveOperationReports[e.Id].ShowOperationFinish();
             }
             
         }
@@ -583,18 +583,18 @@ namespace CalnoRix.FileMasterUI.Controls
         {
             // A start for an Id already in AE only raises the existing report; there is no lock
             // here, so this relies on running on a single thread.
-            if (AE.ContainsKey(e.Id))
+            if (_moveOperationReports.ContainsKey(e.Id))
             {
-                AE[e.Id].BringToFront();
+                _moveOperationReports[e.Id].BringToFront();
                 return;
             }
 
-            AE[e.Id] = new MigrateAclReport();
-            AE[e.Id].Init(e.Permission, e.Id, e.Instances);
-            AE[e.Id].Abort += new EventHandler<FileSystemMigrateAclEventArgs>(MigrateAclDialog_Abort);
-            AE[e.Id].Error += new EventHandler<MigrateErrorOccurredEventArgs>(MigrateAclDialog_Error);
-            AE[e.Id].AddToNotificationArea(NE);
-            ApplicationRunner.Current.ShowForm(AE[e.Id]);
+            _moveOperationReports[e.Id] = new MigrateAclReport();
+            _moveOperationReports[e.Id].Init(e.Permission, e.Id, e.Instances);
+            _moveOperationReports[e.Id].Abort += new EventHandler<FileSystemMigrateAclEventArgs>(MigrateAclDialog_Abort);
+            _moveOperationReports[e.Id].Error += new EventHandler<MigrateErrorOccurredEventArgs>(MigrateAclDialog_Error);
+            _moveOperationReports[e.Id].AddToNotificationArea(NE);
+            ApplicationRunner.Current.ShowForm(_moveOperationReports[e.Id]);
         }
 
         void MigrateAclDialog_Error(object sender, MigrateErrorOccurredEventArgs e)
@@ -607,7 +607,7 @@ namespace CalnoRix.FileMasterUI.Controls
         {
             MigrateAclReport box = null;
             // An abort for an Id not in AE is ignored.
-            AE.TryGetValue(e.Id, out box);
+            _moveOperationReports.TryGetValue(e.Id, out box);
             if (box == null)
                 return;
 
@@ -620,7 +620,7 @@ namespace CalnoRix.FileMasterUI.Controls
 
             // There is no thread hop or null check here, unlike the finish handler, so N must be
             // set when the engine raises this.
-            if (N.TryGetValue(e.UniqueName, out pd))
+            if (_viewGroups.TryGetValue(e.UniqueName, out pd))
             {
                 pd.Image = 2;
                 pd.Update(RootInstanceProperty.Image);
@@ -636,7 +636,7 @@ namespace CalnoRix.FileMasterUI.Controls
                 return;
 
             RootInstance pd;
-            if (N.TryGetValue(e.UniqueName, out pd))
+            if (_viewGroups.TryGetValue(e.UniqueName, out pd))
             {
                 // Image 0 with "Done" marks success; image 1 with the engine's message marks
                 // failure.
@@ -661,7 +661,7 @@ namespace CalnoRix.FileMasterUI.Controls
         {
             RootInstance pd;
 
-            if (N.TryGetValue(e.UniqueName, out pd))
+            if (_viewGroups.TryGetValue(e.UniqueName, out pd))
             {
                 pd.Image = 2;
                 pd.Update(RootInstanceProperty.Image);
@@ -676,7 +676,7 @@ namespace CalnoRix.FileMasterUI.Controls
                 return;
 
             RootInstance pd;
-            if (N.TryGetValue(e.UniqueName, out pd))
+            if (_viewGroups.TryGetValue(e.UniqueName, out pd))
             {
                 if (e.IsSuccess)
                 {
@@ -720,7 +720,7 @@ namespace CalnoRix.FileMasterUI.Controls
             lock (TE)
             {
                 CopyOperationReportDialog dialog;
-                if (!UE.TryGetValue(e.Collection.CollectionId, out dialog))
+                if (!_copyOperationReport.TryGetValue(e.Collection.CollectionId, out dialog))
                 {
                     dialog = new CopyOperationReportDialog(e.Collection);
                     dialog.Aborted += dialog_Aborted;
@@ -728,7 +728,7 @@ namespace CalnoRix.FileMasterUI.Controls
                     dialog.InShutDown += new EventHandler<FileCopyInfoEventArgs>(dialog_InShutDown);
                     // The dialog is registered before being shown, so a close or abort arriving
                     // later can find it.
-                    UE[e.Collection.CollectionId] = dialog;
+                    _copyOperationReport[e.Collection.CollectionId] = dialog;
                     dialog.AddToNotificationArea(NE);
                     ApplicationRunner.Current.ShowForm(dialog);
                 }
@@ -745,7 +745,7 @@ namespace CalnoRix.FileMasterUI.Controls
             {
                 CopyOperationReportDialog currentDialog = null;
 
-                UE.TryGetValue(e.OperationId, out currentDialog);
+                _copyOperationReport.TryGetValue(e.OperationId, out currentDialog);
                 if (currentDialog == null)
                     return;
 
@@ -755,7 +755,7 @@ namespace CalnoRix.FileMasterUI.Controls
                 currentDialog.Aborted -= dialog_Aborted;
                 currentDialog.ErrorForMonitor -= dialog_ErrorForMonitor;
                 currentDialog.InShutDown -= new EventHandler<FileCopyInfoEventArgs>(dialog_InShutDown);
-                UE.Remove(e.OperationId);
+                _copyOperationReport.Remove(e.OperationId);
             }
         }
 
@@ -764,7 +764,7 @@ namespace CalnoRix.FileMasterUI.Controls
             lock (TE)
             {
                 CopyOperationReportDialog dialog = null;
-                if (!UE.TryGetValue(collectionId, out dialog))
+                if (!_copyOperationReport.TryGetValue(collectionId, out dialog))
                     return;
 
                 // Closing detaches all three handlers, so a closed dialog raises nothing back to
@@ -773,7 +773,7 @@ namespace CalnoRix.FileMasterUI.Controls
                 dialog.Aborted -= dialog_Aborted;
                 dialog.ErrorForMonitor -= dialog_ErrorForMonitor;
                 dialog.InShutDown -= new EventHandler<FileCopyInfoEventArgs>(dialog_InShutDown);
-                UE.Remove(collectionId);
+                _copyOperationReport.Remove(collectionId);
             }
         }
 
@@ -788,7 +788,7 @@ namespace CalnoRix.FileMasterUI.Controls
             {
                 CopyOperationReportDialog currentDialog = null;
 
-                UE.TryGetValue(e.OperationId, out currentDialog);
+                _copyOperationReport.TryGetValue(e.OperationId, out currentDialog);
                 if (currentDialog == null)
                     return;
 
@@ -842,7 +842,7 @@ namespace CalnoRix.FileMasterUI.Controls
             // does nothing.
             if (!string.IsNullOrEmpty(path) && _retrivedFolders.TryGetValue(path.ToLower(), out objFolderInfo))
             {
-                YZ.ShowFolders(objFolderInfo, N.InstancesValuesToArray(), ME.CompareFilesParameters);
+                YZ.ShowFolders(objFolderInfo, _viewGroups.InstancesValuesToArray(), filesListView1.CompareFilesParameters);
             }
         }
         void floderBrowser_OperationCanceled(object sender, EventArgs e)

@@ -349,7 +349,7 @@ namespace CalnoRix.FileMasterUI.Controls
                 {
                     InitFilesDashbordUCRequest inf = new InitFilesDashbordUCRequest();
                     inf.Files = _retrivedFiles;
-                    inf.Items = ME.Items;
+                    inf.Items = filesListView1.Items;
                     inf.Path = string.Empty;
 
                     if (isRightGrid)
@@ -389,18 +389,18 @@ namespace CalnoRix.FileMasterUI.Controls
                         // selected list item is used; with no selection the action ends.
                         if (string.IsNullOrEmpty(inf.Path))
                         {
-                            if (ME.SelectedItems.Count <= 0)
+                            if (filesListView1.SelectedItems.Count <= 0)
                             {
                                 return;
                             }
 
-                            inf.Path = Path.Combine(selectedFolder.RelativaPath, ME.SelectedItems[0].Text);
+                            inf.Path = Path.Combine(selectedFolder.RelativaPath, filesListView1.SelectedItems[0].Text);
                         }
                     }
 
                     // The wizard gets the list's icons so the file can be shown with the same
                     // image.
-                    inf.FileIconsImageList = ME.SmallImageList;
+                    inf.FileIconsImageList = filesListView1.SmallImageList;
                     ProviderDescriptor[] gettedDescriptors = isRightGrid | isToolBar ? getSelectedFileRowes() : null;
                     inf.CheckedInstances = gettedDescriptors;
 
@@ -488,12 +488,12 @@ namespace CalnoRix.FileMasterUI.Controls
 
                         if (string.IsNullOrEmpty(inf.Path))
                         {
-                            if (ME.SelectedItems.Count <= 0)
+                            if (filesListView1.SelectedItems.Count <= 0)
                             {
                                 return;
                             }
 
-                            inf.Path = Path.Combine(selectedFolder.RelativaPath.ToLower(), ME.SelectedItems[0].Text.ToLower());
+                            inf.Path = Path.Combine(selectedFolder.RelativaPath.ToLower(), filesListView1.SelectedItems[0].Text.ToLower());
                         }
                     }
 
@@ -598,11 +598,11 @@ namespace CalnoRix.FileMasterUI.Controls
                     inf.Nodes = foldersTreeView1.Root.Nodes;
                     inf.Path = target;
                     inf.Tag = attributes;
-                    inf.AllInstances = N.InstancesValues.ToArray();
+                    inf.AllInstances = _viewGroups.InstancesValues.ToArray();
 
                     // With a source and only one instance known, no other machine can be a target,
                     // so the action stops before the wizard opens.
-                    if (!String.IsNullOrEmpty(source) && N.Count == 1)
+                    if (!String.IsNullOrEmpty(source) && _viewGroups.Count == 1)
                     {
                         MessageBoxEx.Show("There are no targets available.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return;
@@ -770,7 +770,7 @@ namespace CalnoRix.FileMasterUI.Controls
                 {
                     InitFilesDashbordUCRequest inf = new InitFilesDashbordUCRequest();
                     inf.Files = _retrivedFiles;
-                    inf.Items = ME.Items;
+                    inf.Items = filesListView1.Items;
                     inf.Path = string.Empty;
 
                     if (isRightGrid)
@@ -803,15 +803,15 @@ namespace CalnoRix.FileMasterUI.Controls
 
                         if (string.IsNullOrEmpty(inf.Path))
                         {
-                            if (ME.SelectedItems.Count <= 0)
+                            if (filesListView1.SelectedItems.Count <= 0)
                             {
                                 return;
                             }
-                            inf.Path = Path.Combine(selectedFolder.RelativaPath.ToLower(), ME.SelectedItems[0].Text.ToLower());
+                            inf.Path = Path.Combine(selectedFolder.RelativaPath.ToLower(), filesListView1.SelectedItems[0].Text.ToLower());
                         }
                     }
 
-                    inf.FileIconsImageList = ME.SmallImageList;
+                    inf.FileIconsImageList = filesListView1.SmallImageList;
                     ProviderDescriptor[] gettedDescriptors = isRightGrid | isToolBar ? getSelectedFileRowes() : null;
                     inf.CheckedInstances = gettedDescriptors;
 
@@ -862,7 +862,7 @@ namespace CalnoRix.FileMasterUI.Controls
                     inf.Folders = _retrivedFolders;
                     inf.Nodes = foldersTreeView1.Root.Nodes;
                     inf.Files = _retrivedFiles;
-                    inf.Items = ME.Items;
+                    inf.Items = filesListView1.Items;
                     // A boxed bool in Tag tells the gather control whether it is working on a
                     // file.
                     inf.Tag = isFile;
@@ -872,12 +872,12 @@ namespace CalnoRix.FileMasterUI.Controls
                     FolderTreeNode selectedFolder = foldersTreeView1.SelectedNode as FolderTreeNode;
                     if (isFile)
                     {
-                        if (ME.SelectedItems.Count <= 0)
+                        if (filesListView1.SelectedItems.Count <= 0)
                         {
                             return;
                         }
 
-                        inf.Path = Path.Combine(selectedFolder.RelativaPath.ToLower(), ME.SelectedItems[0].Text.ToLower());
+                        inf.Path = Path.Combine(selectedFolder.RelativaPath.ToLower(), filesListView1.SelectedItems[0].Text.ToLower());
                     }
                     else
                     {
@@ -943,12 +943,12 @@ namespace CalnoRix.FileMasterUI.Controls
                     {
                         // Marking comes before selecting the folder, which lets the file be found
                         // once the list for that folder is filled.
-                        ME.MarkFile(Path.GetFileName(path));
+                        filesListView1.MarkFile(Path.GetFileName(path));
                         foldersTreeView1.SelectFolderByPath(Path.GetDirectoryName(path));
                     }
                     else
                     {
-                        ME.SelectFile(Path.GetFileName(path));
+                        filesListView1.SelectFile(Path.GetFileName(path));
                     }
                 }
             };

@@ -181,7 +181,7 @@ namespace CalnoRix.FileMasterUI.Controls
         {
             XmlSerializer serializer = new XmlSerializer(typeof(List<ProviderDescriptor>));
             TextWriter streamWriter = SecureStream.GetStreamWriter(fileName);
-            serializer.Serialize(streamWriter, N.InstancesValues.ToList());
+            serializer.Serialize(streamWriter, _viewGroups.InstancesValues.ToList());
             streamWriter.Close();
 
             IsDirty = false;
@@ -231,7 +231,7 @@ namespace CalnoRix.FileMasterUI.Controls
                         {
                             IDsToRemove.Add(d.UniqueName);
                         }
-                        this.W.ComputersListManager.RemoveInstances(IDsToRemove);
+                        this.ControllerManager.ComputersListManager.RemoveInstances(IDsToRemove);
                     }
                     else
                     {                        
@@ -239,7 +239,7 @@ namespace CalnoRix.FileMasterUI.Controls
                         {
                             IDsToRemove.Add(d.UniqueName);
                         }
-                        this.W.SharedListManager.RemoveInstances(IDsToRemove);
+                        this.ControllerManager.SharedListManager.RemoveInstances(IDsToRemove);
                     }
             }
             catch (Exception ex)
@@ -270,7 +270,7 @@ namespace CalnoRix.FileMasterUI.Controls
                         // gathered before that row are returned.
                         if (String.IsNullOrEmpty(root))
                             return ret.ToArray();
-                        ret.Add(this.N.GetInstanceByName(root));
+                        ret.Add(this._viewGroups.GetInstanceByName(root));
                     }
                 }
             }
@@ -288,7 +288,7 @@ namespace CalnoRix.FileMasterUI.Controls
                 var instance = row.DataBoundItem as Dashboards.Shared.RootInstance;
                 if (instance != null)
                 {
-                    root.Add(this.N.GetInstanceByName(instance.UniqueName));
+                    root.Add(this._viewGroups.GetInstanceByName(instance.UniqueName));
                 }
             }
             return root.ToArray();
@@ -418,13 +418,13 @@ namespace CalnoRix.FileMasterUI.Controls
             {
                 // Gather runs only when exactly one file is selected. Zero or several selected
                 // files do nothing.
-                if (this.ME.SelectedItems.Count == 1)
+                if (this.filesListView1.SelectedItems.Count == 1)
                 {
                     var SelectedFolder = this.foldersTreeView1.SelectedNode as FolderTreeNode;
                     // Every "Shares\" segment is removed and the file name is lowercased. For
                     // example, folder "Shares\Data" and item "Report.TXT" give "Data" and
                     // "Data\report.txt".
-                    this.GatherFile(SelectedFolder.RelativaPath.Replace(@"Shares\", string.Empty), SelectedFolder.RelativaPath.Replace(@"Shares\", string.Empty) + @"\" + this.ME.SelectedItems[0].Text.ToLower(), true, false);
+                    this.GatherFile(SelectedFolder.RelativaPath.Replace(@"Shares\", string.Empty), SelectedFolder.RelativaPath.Replace(@"Shares\", string.Empty) + @"\" + this.filesListView1.SelectedItems[0].Text.ToLower(), true, false);
                 }
             }
             catch (Exception ex)
@@ -459,21 +459,21 @@ namespace CalnoRix.FileMasterUI.Controls
                 {
                     InitFilesDashbordUCRequest request = new InitFilesDashbordUCRequest();
                     request.Files = _retrivedFiles;
-                    request.Items = this.ME.Items;
+                    request.Items = this.filesListView1.Items;
                     if (!useHives)
                     {
                         var folder = this.foldersTreeView1.SelectedNode as FolderTreeNode;
                         if (folder == null) return;
-                        if (this.ME.SelectedItems.Count <= 0) return;
+                        if (this.filesListView1.SelectedItems.Count <= 0) return;
                         // A folder and at least one selected file are required. The first selected
                         // file is used even if several are selected.
-                        request.Path = Path.Combine(folder.RelativaPath.ToLower(), this.ME.SelectedItems[0].Text.ToLower());
+                        request.Path = Path.Combine(folder.RelativaPath.ToLower(), this.filesListView1.SelectedItems[0].Text.ToLower());
                     }
                     else
                     {
                         request.Path = Path.Combine(GetFolderRelativePath(), GetSelectedFileName());
                     }
-                    request.FileIconsImageList = this.ME.SmallImageList;
+                    request.FileIconsImageList = this.filesListView1.SmallImageList;
                     request.CheckedInstances = useHives ? GetSelectedFilesProviders() : null;
                     dlg.InitControl(new Dialogs.UserControls.ucSetOwnerFile(), request);
                     if (dlg.ShowDialog(this) == DialogResult.OK)
@@ -507,10 +507,10 @@ namespace CalnoRix.FileMasterUI.Controls
                     string fullPath = String.Empty;
                     if (!useHives)
                     {
-                        if (fsType == FileSystemObjectType.File && this.ME.SelectedItems.Count <= 0) return;
+                        if (fsType == FileSystemObjectType.File && this.filesListView1.SelectedItems.Count <= 0) return;
                         // The folder case uses no file name, so a folder action needs no file
                         // selection.
-                        fName = fsType == FileSystemObjectType.Folder ? String.Empty : this.ME.SelectedItems[0].Text.ToLower();
+                        fName = fsType == FileSystemObjectType.Folder ? String.Empty : this.filesListView1.SelectedItems[0].Text.ToLower();
                         var folder = this.foldersTreeView1.SelectedNode as FolderTreeNode;
                         if (folder == null) return;
                         string relativePath = folder.RelativaPath.ToLower();
@@ -596,14 +596,14 @@ namespace CalnoRix.FileMasterUI.Controls
             {
                 // This file-selection check runs before the branch, so it also covers the hive
                 // path. Inside the non-hive branch the same check is repeated.
-                if (fsType == FileSystemObjectType.File && this.ME.SelectedItems.Count <= 0) return;
+                if (fsType == FileSystemObjectType.File && this.filesListView1.SelectedItems.Count <= 0) return;
 
                 string fName = String.Empty;
                 string fullPath = String.Empty;
                 if (!useHives)
                 {
-                    if (fsType == FileSystemObjectType.File && this.ME.SelectedItems.Count <= 0) return;
-                    fName = fsType == FileSystemObjectType.Folder ? String.Empty : this.ME.SelectedItems[0].Text.ToLower();
+                    if (fsType == FileSystemObjectType.File && this.filesListView1.SelectedItems.Count <= 0) return;
+                    fName = fsType == FileSystemObjectType.Folder ? String.Empty : this.filesListView1.SelectedItems[0].Text.ToLower();
                     var folder = this.foldersTreeView1.SelectedNode as FolderTreeNode;
                     if (folder == null) return;
 
@@ -686,8 +686,8 @@ namespace CalnoRix.FileMasterUI.Controls
                     string fName = String.Empty;
                     if (!useHives)
                     {
-                        if (fsType == FileSystemObjectType.File && this.ME.SelectedItems.Count <= 0) return;
-                        fName = fsType == FileSystemObjectType.Folder ? String.Empty : this.ME.SelectedItems[0].Text.ToLower();
+                        if (fsType == FileSystemObjectType.File && this.filesListView1.SelectedItems.Count <= 0) return;
+                        fName = fsType == FileSystemObjectType.Folder ? String.Empty : this.filesListView1.SelectedItems[0].Text.ToLower();
                         var folder = this.foldersTreeView1.SelectedNode as FolderTreeNode;
                         if (folder == null) return;
                         string relativePath = folder.RelativaPath.ToLower();
@@ -766,8 +766,8 @@ namespace CalnoRix.FileMasterUI.Controls
                 string fullPath = String.Empty;
                 if (!useHives)
                 {
-                    if (fsType == FileSystemObjectType.File && this.ME.SelectedItems.Count <= 0) return;
-                    fName = fsType == FileSystemObjectType.Folder ? String.Empty : this.ME.SelectedItems[0].Text.ToLower();
+                    if (fsType == FileSystemObjectType.File && this.filesListView1.SelectedItems.Count <= 0) return;
+                    fName = fsType == FileSystemObjectType.Folder ? String.Empty : this.filesListView1.SelectedItems[0].Text.ToLower();
                     var folder = this.foldersTreeView1.SelectedNode as FolderTreeNode;
                     if (folder == null) return;
                     string relativePath = folder.RelativaPath.ToLower();

@@ -35,7 +35,7 @@ namespace CalnoRix.FileMasterUI.Controls
     /// </summary>
     private void FilesMenu_Opening(object sender, CancelEventArgs e)
     {
-      if (ME.SelectedItems.Count > 1)
+      if (filesListView1.SelectedItems.Count > 1)
       {
         foreach (System.Windows.Forms.ToolStripItem curItem in this.filesMenu.Items)
         {
@@ -139,7 +139,7 @@ namespace CalnoRix.FileMasterUI.Controls
       {
         // Loads only when N is empty, so repeated visibility changes do not reload data already
         // present.
-        if (N.Count <= 0)
+        if (_viewGroups.Count <= 0)
         {
           AddInstance();
         }
