@@ -62,11 +62,11 @@ namespace CalnoRix.FileMasterUI.Controls
             MP.Sort(MP.Columns["Machine"], ListSortDirection.Ascending);
             MP.ClearSelection();
             QZ.Text = "Total " + IZ.Text + ": " + _viewGroups.Count.ToString();
-            JW.Visible = true;
+            _welcomeView.Visible = true;
             // BW shows only for an empty list, and the fetch prompt text is set only when there is
             // at least one instance to fetch.
             BW.Visible = _viewGroups.Count <= 0;
-            JW.LabelText = _viewGroups.Count > 0 ? "Click to fetch data" : "";
+            _welcomeView.LabelText = _viewGroups.Count > 0 ? "Click to fetch data" : "";
         }
 
         private void instancesGrid_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
@@ -116,9 +116,9 @@ namespace CalnoRix.FileMasterUI.Controls
                 QZ.Text = "Total " + IZ.Text + ": " + _viewGroups.Count.ToString();
                 // The fetch prompt hides only while this panel is the current view and holds
                 // items; in every other case it stays visible.
-                JW.Visible = !(IsCurrentView && _viewGroups.Count > 0);
+                _welcomeView.Visible = !(IsCurrentView && _viewGroups.Count > 0);
                 BW.Visible = _viewGroups.Count <= 0;
-                JW.LabelText = _viewGroups.Count > 0 ? "Click to fetch data" : "";
+                _welcomeView.LabelText = _viewGroups.Count > 0 ? "Click to fetch data" : "";
             }
         }
 
@@ -190,19 +190,19 @@ namespace CalnoRix.FileMasterUI.Controls
             {
                 // DE is held true while the data source is swapped, so SelectedIndexChanged fired
                 // by rebinding is ignored by comboInstancesLists_SelectedIndexChanged.
-                DE = true;
-                PW.DataSource = null;
+                _isSwitchingList = true;
+                cmbExplorerList.DataSource = null;
 
                 InstancesList currentList;
                 switch (DescriptorsTypeToShow)
                 {
                     case ProviderType.Computer:
                         currentList = ControllerManager.GetCurrentList(ControllersViewType.Services);
-                        PW.DataSource = ControllerManager.ComputersListManager.InstancesListDataSource;
+                        cmbExplorerList.DataSource = ControllerManager.ComputersListManager.InstancesListDataSource;
                         break;
                     case ProviderType.Share:
                         currentList = ControllerManager.GetCurrentList(ControllersViewType.FileSystemShared);
-                        PW.DataSource = ControllerManager.SharedListManager.InstancesListDataSource;
+                        cmbExplorerList.DataSource = ControllerManager.SharedListManager.InstancesListDataSource;
                         break;
                     default:
                         // For any other type, the early return leaves PW with no data source; the
@@ -212,16 +212,16 @@ namespace CalnoRix.FileMasterUI.Controls
 
                 // DE is cleared before the selection is set, so choosing the current list here
                 // does trigger a list switch.
-                DE = false;
-                PW.SelectedItem = currentList;
+                _isSwitchingList = false;
+                cmbExplorerList.SelectedItem = currentList;
                 // If there is no current list, the first entry is selected, so a non-empty combo
                 // never opens with nothing chosen.
-                if (currentList == null && PW.Items.Count > 0)
-                    PW.SelectedIndex = 0;
+                if (currentList == null && cmbExplorerList.Items.Count > 0)
+                    cmbExplorerList.SelectedIndex = 0;
             }
             finally
             {
-                DE = false;
+                _isSwitchingList = false;
             }
         }
 
@@ -235,10 +235,10 @@ namespace CalnoRix.FileMasterUI.Controls
             if (DescriptorsTypeToShow == ProviderType.Share && ControllerManager.CurrentControllersView != ControllersViewType.FileSystemShared)
                 return;
 
-            if (DE)
+            if (_isSwitchingList)
                 return;
 
-            InstancesList list = PW.SelectedItem as InstancesList;
+            InstancesList list = cmbExplorerList.SelectedItem as InstancesList;
             if (list != null)
             {
                 // ManageListChanged runs before SwitchList, and the list is passed to SwitchList
@@ -250,7 +250,7 @@ namespace CalnoRix.FileMasterUI.Controls
 
         private void ResetGridsView()
         {
-            YZ.ResetView();
+            instanceViewPanelActions1.ResetView();
         }
 
         private bool IsViewOfDescriptorsType(ControllersViewType viewType)
@@ -275,7 +275,7 @@ namespace CalnoRix.FileMasterUI.Controls
                 if (_viewGroups.Count > 0)
                 {
                     FetchData(true);
-                    JW.Visible = false;
+                    _welcomeView.Visible = false;
                 }
             }
             catch (Exception ex)
@@ -292,11 +292,11 @@ namespace CalnoRix.FileMasterUI.Controls
             {
                 // A null path with false requests folders from the top for every instance.
                 SendFoldersRequest(null, false);
-                JW.Visible = _viewGroups.Count <= 0;
+                _welcomeView.Visible = _viewGroups.Count <= 0;
             }
             else
             {
-                JW.Visible = true;
+                _welcomeView.Visible = true;
             }
         }
 
@@ -432,10 +432,10 @@ namespace CalnoRix.FileMasterUI.Controls
 
             // OE is removed once and then set to null, so a later completion does not remove it
             // again.
-            if (OE != null)
+            if (_selectedNode != null)
             {
-                OE.Remove();
-                OE = null;
+                _selectedNode.Remove();
+                _selectedNode = null;
             }
         }
 
@@ -599,8 +599,8 @@ namespace CalnoRix.FileMasterUI.Controls
 
         void MigrateAclDialog_Error(object sender, MigrateErrorOccurredEventArgs e)
         {
-            if (EE != null)
-                EE(this, e);
+            if (MigrateError != null)
+                MigrateError(this, e);
         }
 
         void MigrateAclDialog_Abort(object sender, FileSystemMigrateAclEventArgs e)
@@ -701,17 +701,17 @@ namespace CalnoRix.FileMasterUI.Controls
         void boxBrowser_MouseClicked(object sender, GridTableControlMouseEventArgs e)
         {
             // The menu opens 25 pixels below the click point in YZ.
-            WC.Show(YZ, new Point(e.Inner.X, e.Inner.Y + 25));
+            WC.Show(instanceViewPanelActions1, new Point(e.Inner.X, e.Inner.Y + 25));
         }
 
         void boxBrowser_MouseClicked2(object sender, GridTableControlMouseEventArgs e)
         {
-            RE.Show(YZ, new Point(e.Inner.X, e.Inner.Y + 25));
+            RE.Show(instanceViewPanelActions1, new Point(e.Inner.X, e.Inner.Y + 25));
         }
 
         void boxBrowser_MouseClicked3(object sender, GridTableControlMouseEventArgs e)
         {
-            HZ.Show(YZ, new Point(e.Inner.X, e.Inner.Y + 25));
+            HZ.Show(instanceViewPanelActions1, new Point(e.Inner.X, e.Inner.Y + 25));
         }
 
         void _filesEngine_FileCopyInfoCollectionCreated(object sender, FileCopyInfoCollectionEventArgs e)
@@ -842,7 +842,7 @@ namespace CalnoRix.FileMasterUI.Controls
             // does nothing.
             if (!string.IsNullOrEmpty(path) && _retrivedFolders.TryGetValue(path.ToLower(), out objFolderInfo))
             {
-                YZ.ShowFolders(objFolderInfo, _viewGroups.InstancesValuesToArray(), filesListView1.CompareFilesParameters);
+                instanceViewPanelActions1.ShowFolders(objFolderInfo, _viewGroups.InstancesValuesToArray(), filesListView1.CompareFilesParameters);
             }
         }
         void floderBrowser_OperationCanceled(object sender, EventArgs e)
@@ -928,10 +928,10 @@ namespace CalnoRix.FileMasterUI.Controls
             string faliedPath = SelectBrowserView(e, root);
             DisplayMessage(e.Result, e.Message + (string.IsNullOrEmpty(faliedPath) ? "" : "\r\n" + faliedPath), e.OperationCode);
 
-            if (OE != null)
+            if (_selectedNode != null)
             {
-                OE.Remove();
-                OE = null;
+                _selectedNode.Remove();
+                _selectedNode = null;
             }
         }
 

@@ -134,7 +134,7 @@ namespace CalnoRix.FileMasterUI.Controls
                             _filesEngine.MoveFolderAsync(fileActionForm.Source, fileActionForm.Target, attributes.Overwrite, attributes.IsIgnoreFailure, fileActionForm.SelectedInstances);
                             // After a move, the tree node that was selected at that point is kept
                             // in OE.
-                            OE = foldersTreeView1.SelectedNode;
+                            _selectedNode = foldersTreeView1.SelectedNode;
                         }
                         else
                         {
@@ -1019,9 +1019,9 @@ namespace CalnoRix.FileMasterUI.Controls
 
         private void RaiseHasNextSearchResult(HasNextSearchResultEventArgs args)
         {
-            if (S != null)
+            if (HasNextSearchResult != null)
             {
-                S(this, args);
+                HasNextSearchResult(this, args);
             }
         }
 
@@ -1033,22 +1033,22 @@ namespace CalnoRix.FileMasterUI.Controls
         {
             try
             {
-                SearchResults item = IB.Remove();
-                if (LE != null)
+                SearchResults item = _searchResults.Remove();
+                if (_lastSearchResults != null)
                 {
                     // Consecutive hits with the same path as the last one are dropped so the same
                     // item is not shown twice.
-                    while (item != null && item.Path == LE.Path)
+                    while (item != null && item.Path == _lastSearchResults.Path)
                     {
-                        item = IB.Remove();
+                        item = _searchResults.Remove();
                     }
                 }
 
-                LE = item;
+                _lastSearchResults = item;
                 if (item != null)
                 {
                     // Raised only while more hits are still queued after this one.
-                    if (IB.Count != 0)
+                    if (_searchResults.Count != 0)
                     {
                         RaiseHasNextSearchResult(new HasNextSearchResultEventArgs(true));
                     }

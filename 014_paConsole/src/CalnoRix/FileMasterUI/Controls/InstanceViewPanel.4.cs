@@ -68,7 +68,7 @@ namespace CalnoRix.FileMasterUI.Controls
                     {
                         // Result state is cleared before the new search is started, so results
                         // from an earlier search are not mixed into the new one.
-                        IB.Clear();
+                        _searchResults.Clear();
                         ZB = false;
                         MW.Clear();
                         // The search is started first and results are requested afterwards.
@@ -101,7 +101,7 @@ namespace CalnoRix.FileMasterUI.Controls
                     // providers are still stopped.
                     if (searchRequest != null) { searchRequest.Aborted = true; }
                     _filesEngine.StopProvidersSearch();
-                    IB.Clear();
+                    _searchResults.Clear();
                 }
             }
         }
@@ -155,9 +155,9 @@ namespace CalnoRix.FileMasterUI.Controls
         /// </summary>
         private void ReportAction(string message)
         {
-            if (UW != null)
+            if (SearchStatusChanged != null)
             {
-                UW(this, new OperationStatusEventArgs(message));
+                SearchStatusChanged(this, new OperationStatusEventArgs(message));
             }
         }
 
@@ -257,12 +257,12 @@ namespace CalnoRix.FileMasterUI.Controls
             List<ProviderDescriptor> ret = new List<ProviderDescriptor>();
             try
             {
-                if (this.YZ.TableControl.GetTable() != null && this.YZ.TableControl.GetTable().SelectedRecords.Count > 0)
+                if (this.instanceViewPanelActions1.TableControl.GetTable() != null && this.instanceViewPanelActions1.TableControl.GetTable().SelectedRecords.Count > 0)
                 {
                     // The selected records are copied to an array before the loop, so the loop
                     // walks a fixed snapshot of the selection.
-                    var selectedRows = new SelectedRecord[this.YZ.TableControl.GetTable().SelectedRecords.Count];
-                    this.YZ.TableControl.GetTable().SelectedRecords.CopyTo(selectedRows, 0);
+                    var selectedRows = new SelectedRecord[this.instanceViewPanelActions1.TableControl.GetTable().SelectedRecords.Count];
+                    this.instanceViewPanelActions1.TableControl.GetTable().SelectedRecords.CopyTo(selectedRows, 0);
                     foreach (var r in selectedRows)
                     {
                         var root = r.Record.GetValue("Root") as string;
