@@ -8,5 +8,12 @@ namespace CalnoRix.ZalriVio.Instructions.Core.Actions
     /// </summary>
     public class AuditingInformationBag : Dictionary<string, string>
     {
+        /// <summary>
+        /// Records a named value as its text (ToString), the form the bag keeps every value in.
+        /// </summary>
+        public void Add<T>(string name, T value)
+        {
+            Add(name, value == null ? null : value.ToString());
+        }
     }
 }
