@@ -109,7 +109,7 @@ namespace CalnoRix.ZalriVio.Instructions
                     // dropped.
                     if (m_shutdownDialog != null)
                     {
-                        m_shutdownDialog.AfterActionDone(oAction, CurrentOperation);
+                        m_shutdownDialog.OnOperationFinish(oAction, CurrentOperation);
                     }
                 }
             }

@@ -40,7 +40,7 @@ namespace CalnoRix.ZalriVio.Instructions
 
                 ShutDownDialog sdDialog = GetReportForm() as ShutDownDialog;
                 if (sdDialog != null)
-                    sdDialog.ValidateActionCompleted(oAction, operation);
+                    sdDialog.OnOperationFinish(oAction, operation);
             }
         }
 

@@ -26,6 +26,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
+using SBAStatus = CalnoRix.ZalriVio.Store.Domain.SBAStatus;
 
 namespace CalnoRix.ZalriVio.ScriptBasedActions.UI
 {
