@@ -36,6 +36,7 @@ namespace paConsole.UI.ActionsUIComponents
             if (this.Enabled)
             {
                 base.Paint(graphics, clipBounds, cellBounds, rowIndex, elementState, value, formattedValue, errorText, cellStyle, advancedBorderStyle, paintParts);
+                PaintColumnImage(graphics, cellBounds, cellStyle, paintParts);
                 return;
             }
 
@@ -64,6 +65,33 @@ namespace paConsole.UI.ActionsUIComponents
             if (text != null)
             {
                 TextRenderer.DrawText(graphics, text, this.DataGridView.Font, buttonArea, SystemColors.GrayText);
+            }
+
+            PaintColumnImage(graphics, cellBounds, cellStyle, paintParts);
+        }
+
+        /// <summary>
+        /// Draws the owning column's Image, if it has one, in the middle of the cell; greyed while
+        /// the cell is disabled.
+        /// </summary>
+        private void PaintColumnImage(Graphics graphics, Rectangle cellBounds, DataGridViewCellStyle cellStyle, DataGridViewPaintParts paintParts)
+        {
+            DataGridViewDisableButtonColumn column = this.OwningColumn as DataGridViewDisableButtonColumn;
+            if (column == null || column.Image == null || (paintParts & DataGridViewPaintParts.ContentForeground) != DataGridViewPaintParts.ContentForeground)
+            {
+                return;
+            }
+
+            Image image = column.Image;
+            int x = cellBounds.X + (cellBounds.Width - image.Width) / 2;
+            int y = cellBounds.Y + (cellBounds.Height - image.Height) / 2;
+            if (this.Enabled)
+            {
+                graphics.DrawImage(image, x, y, image.Width, image.Height);
+            }
+            else
+            {
+                ControlPaint.DrawImageDisabled(graphics, image, x, y, cellStyle.BackColor);
             }
         }
     }
