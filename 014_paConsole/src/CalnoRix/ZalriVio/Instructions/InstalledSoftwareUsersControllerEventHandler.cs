@@ -36,17 +36,17 @@ namespace CalnoRix.ZalriVio.Instructions
 
             // The view is switched and its default list cleared before the hives are added, so
             // only this selection is shown.
-            UIManager.SwitchControllersView(Dashboards.Shared.Interfaces.ControllersViewType.SoftwareUsers);
-            UIManager.ControllersUiManager.SwitchToDefaultListAndClearIt(Dashboards.Shared.Interfaces.ControllersViewType.SoftwareUsers);
-            UIManager.ControllersUiManager.AddInstances(Dashboards.Shared.Interfaces.ControllersViewType.SoftwareUsers, hivesSD);
-            UIManager.SwitchToView(eUserView.SoftwareUsers, true);
+            UIManager.SwitchControllersView(Dashboards.Shared.Interfaces.ControllersViewType.InstalledSoftwaresUsers);
+            UIManager.ControllersUiManager.SwitchToDefaultListAndClearIt(Dashboards.Shared.Interfaces.ControllersViewType.InstalledSoftwaresUsers);
+            UIManager.ControllersUiManager.AddInstances(Dashboards.Shared.Interfaces.ControllersViewType.InstalledSoftwaresUsers, hivesSD);
+            UIManager.SwitchToView(eUserView.Controllers, true);
         }
 
         public List<string> GetHives(paRecord oRecord)
         {
             List<string> hives = new List<string>();
 
-            if (oRecord.EntityType == eEntityType.Sessions)
+            if (oRecord.EntityType == eEntityType.Session)
             {
                 // Sessions must be paSessionRecord; another type here gives a null reference.
                 paSessionRecord sessionRecord = oRecord as paSessionRecord;
