@@ -47,7 +47,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
                 }
                 catch(Exception ex)
                 {
-                    _log.Error("Error during building auditDetails", ex);
+                    Log.Error("Error during building auditDetails", ex);
                     return null;
                 }
             }
@@ -61,7 +61,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
         private async Task<ApplyChangesResponse> ApplyChangesCore(Func<ApplyChangesRequest> buildApplyChangesRequest, Func<IReadOnlyCollection<UpdateAuditDetails>> getAuditDetails, string moduleName, ModuleIcon moduleIconType, UpdateOperationContext operationContext)
         {
             var correlationId = Guid.NewGuid();
-            _log.Debug($"event_name=EnterToApplyChange module_name={moduleName} correlation_id={correlationId}");
+            Log.Debug($"event_name=EnterToApplyChange module_name={moduleName} correlation_id={correlationId}");
             // Unknown operations ask listeners to wait for completion. Other types use the default
             // options.
             var commitingChangesEventArgs = operationContext.OperationType == OperationType.Unknown ? new CommitingChangesEventArgs(AsyncOptions.WaitForCompletion) : new CommitingChangesEventArgs();
@@ -85,15 +85,15 @@ namespace CalnoRix.ZalriVio.CoreAdapter
 
                 // The timeout covers only the service call, not the audit steps before it.
                 using var timeout = new CancellationTokenSource(ApplyChangesRequestTimeoutInMilliseconds);
-                _log.Debug($"event_name=ApplyingChanges module_name={moduleName} correlation_id={correlationId}");
+                Log.Debug($"event_name=ApplyingChanges module_name={moduleName} correlation_id={correlationId}");
                 var response = await _configServiceClientFactory.GetServiceClient().ApplyChanges(request, correlationId, timeout.Token).ConfigureAwait(false);
                 applyChangesResponse = response.Data;
 
-                _log.Debug($"event_name=AppliedChanges module_name={moduleName} correlation_id={correlationId}");
+                Log.Debug($"event_name=AppliedChanges module_name={moduleName} correlation_id={correlationId}");
             }
             catch (CoreAuditException ex)
             {
-                _log.Error($"event_name=ApplyChangesFailedDueToAuditException module_name={moduleName}", ex);
+                Log.Error($"event_name=ApplyChangesFailedDueToAuditException module_name={moduleName}", ex);
                 // This failure is handed to ApplyChangesCompleted listeners through the finally
                 // block. IgnoreAuditFailure is false if a handler answered, and null if none did.
                 applyChangesCompletedEventArgs.AuditFailures = new List<CoreAuditFailure>
@@ -108,7 +108,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
             }
             catch (Exception ex)
             {
-                _log.Error($"event_name=ApplyChangesFailedDueToGenericException module_name={moduleName} correlation_id={correlationId}", ex);
+                Log.Error($"event_name=ApplyChangesFailedDueToGenericException module_name={moduleName} correlation_id={correlationId}", ex);
                 // No error audit is sent for CoreAuditException, because that exception means the
                 // audit itself failed.
                 await auditLogger.LogErrorMessage().ConfigureAwait(false);
@@ -117,11 +117,11 @@ namespace CalnoRix.ZalriVio.CoreAdapter
             }
             finally
             {
-                _log.Debug("event_name=ApplyChangesCompleted");
+                Log.Debug("event_name=ApplyChangesCompleted");
                 ApplyChangesCompleted?.Invoke(this, applyChangesCompletedEventArgs);
             }
 
-            _log.Debug($"event_name=SendingAuditCompleteMessage module_name={moduleName}");
+            Log.Debug($"event_name=SendingAuditCompleteMessage module_name={moduleName}");
             await auditLogger.LogCompletedMessage().ConfigureAwait(false);
 
             return applyChangesResponse;
@@ -134,15 +134,15 @@ namespace CalnoRix.ZalriVio.CoreAdapter
         /// </summary>
         private async Task InitializingChanges(IAuditLogger auditLogger, string moduleName, ModuleIcon moduleIcon, UpdateOperationContext operationContext)
         {
-            _log.Debug($"event_name=SendingInitialAuditMessage module_name={moduleName}");
+            Log.Debug($"event_name=SendingInitialAuditMessage module_name={moduleName}");
             var sentStartingMessage = await auditLogger.LogInitialMessage(operationContext.IsBackgroundOperation, operationContext.TriggeredBy).ConfigureAwait(false);
             if (sentStartingMessage)
             {
-                _log.Debug($"event_name=SentInitialAuditMessage module_name={moduleName}");
+                Log.Debug($"event_name=SentInitialAuditMessage module_name={moduleName}");
                 return;
             }
 
-            _log.Warn($"event_name=SendInitialAuditMessageFailed module_name={moduleName}");
+            Log.Warn($"event_name=SendInitialAuditMessageFailed module_name={moduleName}");
 
             if (operationContext.IsBackgroundOperation)
                 return;
@@ -151,11 +151,11 @@ namespace CalnoRix.ZalriVio.CoreAdapter
             ApplyChangesAuditFailed?.Invoke(this, applyChangesAuditFailedEventArgs);
             if (applyChangesAuditFailedEventArgs.Failure.IgnoreAuditFailure.GetValueOrDefault())
             {
-                _log.Info($"event_name=CanContinueAfterFailedAudit module_name={moduleName}");
+                Log.Info($"event_name=CanContinueAfterFailedAudit module_name={moduleName}");
                 return;
             }
 
-            _log.Info($"event_name=CanNotContinueAfterFailedAudit module_name={moduleName}");
+            Log.Info($"event_name=CanNotContinueAfterFailedAudit module_name={moduleName}");
             // HasFailureHandled records whether any handler gave an answer, even a refusal.
             throw new CoreAuditException { HasFailureHandled = applyChangesAuditFailedEventArgs.Failure.IgnoreAuditFailure.HasValue };
         }
