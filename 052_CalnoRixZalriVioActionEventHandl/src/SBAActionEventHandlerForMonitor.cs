@@ -576,7 +576,7 @@ namespace CalnoRix.ZalriVio.ActionEventHandlerExtention
 			string arguments = string.Join(" ", runActionEnvironmentArguments.OrderBy(argumentPair => argumentPair.Key).Select(argumentPair => shouldCleanSensitiveCharacters ? CleanSensitiveCharacters(argumentPair.Value) : argumentPair.Value));
 			e.Config.SetProperty("arguments", arguments);
 			e.Config.SetProperty("argumentData", CreateArgumentSetupWithManualInput(runActionEnvironmentArguments, actionArguments));
-			var sharedCredsArguments = actionArguments.Where(cf => cf.eArgumentType == ScriptArgumentType.SharedCredentialsArg).Select(GetSharedCredentialsArgumentSetup);
+			var sharedCredsArguments = actionArguments.Where(cf => cf.eArgumentType == ScriptArgumentType.SharedCredentials).Select(GetSharedCredentialsArgumentSetup);
 			e.Config.SetProperty("sharedCredentialsArguments", sharedCredsArguments.ToList());
 		}
 		/// <summary>
@@ -814,7 +814,7 @@ namespace CalnoRix.ZalriVio.ActionEventHandlerExtention
 						sbaArgumentsData.Add(currentArg);
 					}
 				}
-				else if (sBAArgumentDescriptor.eArgumentType == ScriptArgumentType.SharedCredentialsArg)
+				else if (sBAArgumentDescriptor.eArgumentType == ScriptArgumentType.SharedCredentials)
 				{
 					//when shared credentials in the environment arguments
 					//read the secure credentials and pass the definitions instead
@@ -825,7 +825,7 @@ namespace CalnoRix.ZalriVio.ActionEventHandlerExtention
 					argumentValue = this.AddDoubleQuoteInCaseTheValueContainsSpacesAndQuotes(argumentValue);
 				}
 				//shared credentials are not passed on the command line
-				if (sBAArgumentDescriptor.eArgumentType != ScriptArgumentType.SharedCredentialsArg)
+				if (sBAArgumentDescriptor.eArgumentType != ScriptArgumentType.SharedCredentials)
 				{
 					argumentsBuilder.Append(argumentValue); // append env var value to overall arguments
 					argumentsBuilder.Append(" "); //add space in case there are more arguments

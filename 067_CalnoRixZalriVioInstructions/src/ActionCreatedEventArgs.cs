@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using CalnoRix.Security;
 
 namespace CalnoRix.ZalriVio.Instructions
 {
@@ -46,6 +47,12 @@ namespace CalnoRix.ZalriVio.Instructions
         /// The action.
         /// </value>
         public paAction Action { get; set; }
+
+        /// <summary>
+        /// The credentials the user gave for the action, if any; handlers pass them on to the
+        /// action (the password encrypted).
+        /// </summary>
+        public IsxCredential UserCreds { get; set; }
 
 
 

@@ -167,6 +167,22 @@ namespace CalnoRix.ZalriVio.Instructions
             // Only updates an existing entry. Unknown names are silently ignored.
             if (PropertyBag.TryGetValue(sPropertyName.ToLower(), out oProp)) oProp.SetValue(oValue);
         }
+        /// <summary>
+        /// Sets the property's value, adding the property (and the bag) first when the action has
+        /// none of that name.
+        /// </summary>
+        public void AddOrSetProperty(string sPropertyName, object oValue)
+        {
+            if (string.IsNullOrEmpty(sPropertyName)) return;
+            if (PropertyBag == null) PropertyBag = new ActionPropertyBag();
+            ActionProperty oProp;
+            if (!PropertyBag.TryGetValue(sPropertyName.ToLower(), out oProp))
+            {
+                oProp = new ActionProperty(sPropertyName);
+                PropertyBag.AddOrEdit(oProp);
+            }
+            oProp.SetValue(oValue);
+        }
         #endregion
 
         #region "Parent Access"

@@ -8,5 +8,10 @@ namespace Dashboards.Shared
         public bool IsSuccess { get; set; }
 
         public string ErrorDescription { get; set; }
+
+        /// <summary>
+        /// The path (file, folder or key) the action was done on.
+        /// </summary>
+        public string Path { get; set; }
     }
 }
