@@ -155,7 +155,7 @@ namespace CalnoRix.ZalriVio.Store
 		/// </summary>
 		internal SBAVersion UpdateSbaVersion(SBADescriptor descriptor, RepositoryBase repository, BatchSbaUpdate batch)
 		{
-			if (repository.RepositoryType == RepositoryType.Shared)
+			if (repository.RepositoryType == RepositoryType.OrganizationStore)
 			{
 				// Prevent community sharing of shared script actions
 				descriptor.DenyCommunityShare = true;
@@ -170,7 +170,7 @@ namespace CalnoRix.ZalriVio.Store
 				if (version.IsRevoked)
 					st |= SBAVersionUpdateType.Status;
 				sba.Add(version);
-				if (repository.RepositoryType == RepositoryType.Shared)
+				if (repository.RepositoryType == RepositoryType.OrganizationStore)
 				{
 					SharedRepository.ReconcileSharedScript(version, batch);
 				}
@@ -185,11 +185,11 @@ namespace CalnoRix.ZalriVio.Store
 				st = SBAVersionUpdateType.MetaData;
 
 				// Priority repository is Shared.
-				if (version.Source == RepositoryType.Shared)
+				if (version.Source == RepositoryType.OrganizationStore)
 				{
 					switch (v.Source)
 					{
-						case RepositoryType.Shared:
+						case RepositoryType.OrganizationStore:
 							{
 								if (version.IsRevoked || version.IsDownloaded || !v.IsDownloaded)
 									break;
@@ -197,7 +197,7 @@ namespace CalnoRix.ZalriVio.Store
 								st |= SBAVersionUpdateType.Script;
 								break;
 							}
-						case RepositoryType.Cloud:
+						case RepositoryType.CloudStore:
 							if (version.IsRevoked || version.IsDownloaded)
 								break;
 							if (v.IsDownloaded)
@@ -216,14 +216,14 @@ namespace CalnoRix.ZalriVio.Store
 
 					}
 				}
-				else if (version.Source == RepositoryType.Cloud)
+				else if (version.Source == RepositoryType.CloudStore)
 				{
 					// A Cloud version that also shows up in the shared repository is promoted to
 					// Shared and reconciled, so Shared wins whichever order the repositories
 					// report in.
-					if (v.Source == RepositoryType.Shared)
+					if (v.Source == RepositoryType.OrganizationStore)
 					{
-						version.Source = RepositoryType.Shared;
+						version.Source = RepositoryType.OrganizationStore;
 						SharedRepository.ReconcileSharedScript(version, batch);
 					}
 				}
@@ -271,7 +271,7 @@ namespace CalnoRix.ZalriVio.Store
 				if (version != null)
 				{
 					version.IsInUse = false;
-					if (version.Source == RepositoryType.Cloud)
+					if (version.Source == RepositoryType.CloudStore)
 					{
 						// A cloud version is dropped from the catalogue only when the cloud
 						// repository no longer lists it. Otherwise it stays, so it can be used
@@ -682,13 +682,13 @@ namespace CalnoRix.ZalriVio.Store
 			SBA sba = null;
 			switch (repository)
 			{
-				case RepositoryType.Shared:
+				case RepositoryType.OrganizationStore:
 					CloudRepository.SBACollection.TryGetValue(rootSba, out sba);
 					break;
-				case RepositoryType.Cloud:
+				case RepositoryType.CloudStore:
 					SharedRepository.SBACollection.TryGetValue(rootSba, out sba);
 					break;
-				case RepositoryType.Private:
+				case RepositoryType.PersonalStore:
 					PersonalRepository.SBACollection.TryGetValue(rootSba, out sba);
 					break;
 			}
