@@ -7,6 +7,8 @@ using ZalriVio.ConfigurationModels.Models.ClusterSites;
 
 namespace CalnoRix.ZalriVio.CoreComponents
 {
+    using Configuration = global::CalnoRix.Configuration;
+
     public class ClusterSitesComponent : CoreComponentsBaseWithLegacyModeSupport<ClusterSiteModel>, IClusterSitesComponent
     {
         /// <summary>
@@ -321,10 +323,10 @@ namespace CalnoRix.ZalriVio.CoreComponents
                     // Update types other than Insert and Erase raise no event.
                     switch (update.UpdateType)
                     {
-                        case Configuration.UpdateRequestType.Insert:
+                        case Configuration.UpdateRequestType.Add:
                             ClusterSiteAdded?.Invoke(this, new ClusterSiteAddedEventArgs(coreModel));
                             break;
-                        case Configuration.UpdateRequestType.Erase:
+                        case Configuration.UpdateRequestType.Remove:
                             ClusterSiteRemoved?.Invoke(this, new ClusterSiteRemovedEventArgs(coreModel));
                             break;
                     }

@@ -401,7 +401,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
                     // This event is raised for every Modified entry named Enabled, even when the
                     // same trigger already triggered an Added, Updated or Removed event in this
                     // batch.
-                    if (item.UpdateType == UpdateRequestType.Modified && string.Equals(item.Name, ENABLE_PROPERTY_NAME))
+                    if (item.UpdateType == UpdateRequestType.Update && string.Equals(item.Name, ENABLE_PROPERTY_NAME))
                     {
                         IncidentTriggerEnabledUpdated?.Invoke(this, new IncidentTriggerEventArgs(changedTrigger));
                     }
@@ -421,11 +421,11 @@ namespace CalnoRix.ZalriVio.CoreComponents
         {
             switch (eventArgs.UpdateType)
             {
-                case UpdateRequestType.Addition:
+                case UpdateRequestType.Add:
                     IncidentTriggerAdded?.Invoke(this, new IncidentTriggerEventArgs(changedElement));
                     break;
 
-                case UpdateRequestType.Modified:
+                case UpdateRequestType.Update:
                     IncidentTriggerUpdated?.Invoke(this, new IncidentTriggerEventArgs(changedElement));
                     break;
 

@@ -157,7 +157,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
                     break;
 
                 case UpdateRequestType.Update:
-                case UpdateRequestType.Insert:
+                case UpdateRequestType.Add:
                     updateEvent.RegisterAddedOrUpdatedAlertSettings(folderItem);
                     break;
             }
@@ -209,7 +209,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
                     break;
 
                 case UpdateRequestType.Update:
-                case UpdateRequestType.Insert:
+                case UpdateRequestType.Add:
                     updateEvent.RegisterAddedOrUpdatedCounter(new StressCounterUpdate(folderItem,tableDescriptor,counterExDescriptor,counterDescriptor));
                     break;
             }

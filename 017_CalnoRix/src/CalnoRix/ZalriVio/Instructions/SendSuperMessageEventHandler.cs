@@ -27,35 +27,35 @@ namespace CalnoRix.ZalriVio.Instructions
             #region input parameters
 
             SignatureBuilder oSignatureBuilder =
-              new SignatureBuilder().In(new CalnoRix.ZalriVio.Client.Actions.ActionParameter() { Name = "caption", ParameterType = CalnoRix.ZalriVio.Client.Actions.ActionUIParameterType.String, Description = "" });
+              new SignatureBuilder().In(new ActionParameter() { Name = "caption", ParameterType = ActionUIParameterType.String, Description = "" });
 
-            oSignatureBuilder = oSignatureBuilder.In(new CalnoRix.ZalriVio.Client.Actions.ActionParameter() { Name = "rtfText",
-                ParameterType = CalnoRix.ZalriVio.Client.Actions.ActionUIParameterType.String,
+            oSignatureBuilder = oSignatureBuilder.In(new ActionParameter() { Name = "rtfText",
+                ParameterType = ActionUIParameterType.String,
                 Description = "" });
 
-            oSignatureBuilder = oSignatureBuilder.In(new CalnoRix.ZalriVio.Client.Actions.ActionParameter() { Name = "plainText", ParameterType = CalnoRix.ZalriVio.Client.Actions.ActionUIParameterType.Bool, Description = "" });
+            oSignatureBuilder = oSignatureBuilder.In(new ActionParameter() { Name = "plainText", ParameterType = ActionUIParameterType.Bool, Description = "" });
             
              
             // The timeout is validated to be at least 0, and no upper bound is set.
-            oSignatureBuilder = oSignatureBuilder.In(new CalnoRix.ZalriVio.Client.Actions.ActionParameter() { Name = "timeout", 
-                ParameterType = CalnoRix.ZalriVio.Client.Actions.ActionUIParameterType.Numeric,
+            oSignatureBuilder = oSignatureBuilder.In(new ActionParameter() { Name = "timeout", 
+                ParameterType = ActionUIParameterType.Numeric,
                 Description = "",Validator=new CalnoRix.ZalriVio.Client.Base.Actions.NumberValidator{Low=0}
                 });
 
             // Only the values "deny", "buttons" and "free-text" are accepted for the response
             // mode.
-            oSignatureBuilder = oSignatureBuilder.In(new CalnoRix.ZalriVio.Client.Actions.ActionParameter() { Name = "userResponse",
-                ParameterType = CalnoRix.ZalriVio.Client.Actions.ActionUIParameterType.Choose,
+            oSignatureBuilder = oSignatureBuilder.In(new ActionParameter() { Name = "userResponse",
+                ParameterType = ActionUIParameterType.Choose,
                 Validator=new ListValidator(new string[] {"deny", "buttons", "free-text"}),
                 Description = "" });
 
-            oSignatureBuilder = oSignatureBuilder.In(new CalnoRix.ZalriVio.Client.Actions.ActionParameter() { Name = "userButtons", ParameterType = CalnoRix.ZalriVio.Client.Actions.ActionUIParameterType.String, Description = "" });
-            oSignatureBuilder = oSignatureBuilder.In(new CalnoRix.ZalriVio.Client.Actions.ActionParameter() { Name = "preventClose", ParameterType = CalnoRix.ZalriVio.Client.Actions.ActionUIParameterType.Bool, Description = "" });
-            oSignatureBuilder = oSignatureBuilder.In(new CalnoRix.ZalriVio.Client.Actions.ActionParameter() { Name = "topMost", ParameterType = CalnoRix.ZalriVio.Client.Actions.ActionUIParameterType.Bool, Description = "" });
+            oSignatureBuilder = oSignatureBuilder.In(new ActionParameter() { Name = "userButtons", ParameterType = ActionUIParameterType.String, Description = "" });
+            oSignatureBuilder = oSignatureBuilder.In(new ActionParameter() { Name = "preventClose", ParameterType = ActionUIParameterType.Bool, Description = "" });
+            oSignatureBuilder = oSignatureBuilder.In(new ActionParameter() { Name = "topMost", ParameterType = ActionUIParameterType.Bool, Description = "" });
 
             //out parametrs
-            oSignatureBuilder = oSignatureBuilder.Out(new CalnoRix.ZalriVio.Client.Actions.ActionParameter() { Name = "userResponse", ParameterType = CalnoRix.ZalriVio.Client.Actions.ActionUIParameterType.String, Description = "" });
-            oSignatureBuilder = oSignatureBuilder.Out(new CalnoRix.ZalriVio.Client.Actions.ActionParameter() { Name = "isTimeOut", ParameterType = CalnoRix.ZalriVio.Client.Actions.ActionUIParameterType.Bool, Description = "" });
+            oSignatureBuilder = oSignatureBuilder.Out(new ActionParameter() { Name = "userResponse", ParameterType = ActionUIParameterType.String, Description = "" });
+            oSignatureBuilder = oSignatureBuilder.Out(new ActionParameter() { Name = "isTimeOut", ParameterType = ActionUIParameterType.Bool, Description = "" });
 
             #endregion
             return oSignatureBuilder;
