@@ -25,6 +25,19 @@ namespace CalnoRix.FileMasterShared
 
         public bool IsIgnoreFailure { get; set; }
 
+        /// <summary>Copies a file only when it is newer than the one at the target.</summary>
+        public bool OnlyNewer { get; set; }
+
+        public bool UseLastFolderNamePath { get; set; }
+
+        /// <summary>The copy is held to BandwidthLimit.</summary>
+        public bool IsLimited { get; set; }
+
+        public int BandwidthLimit { get; set; }
+
+        /// <summary>The copy runs on the console itself (a gather from the simulator).</summary>
+        public bool IsConsole { get; set; }
+
         public CommonPathType CommonType { get; set; }
 
         public string RelativeSource { get; set; }
