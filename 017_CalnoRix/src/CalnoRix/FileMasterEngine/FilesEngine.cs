@@ -526,7 +526,7 @@ namespace CalnoRix.FileMasterEngine
                 // A failure of the local provider on the root listing is treated as the machine
                 // being unavailable; at deeper paths it is just a listing error.
                 if (provider != null && provider.Description != null &&
-                        provider.Description.Type == ProviderType.local &&
+                        provider.Description.Type == ProviderType.Local &&
                         string.IsNullOrEmpty(path))
                 {
                     OnProviderUnavailable(new ProviderUnavailableEventArgs(provider.Description) { InnerException = new Exception("Connection is not available.", ex) });

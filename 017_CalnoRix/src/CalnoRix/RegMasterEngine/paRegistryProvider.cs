@@ -1089,7 +1089,7 @@ namespace CalnoRix.RegMasterEngine
 				
 				// When the agent finishes at once, the operation is closed here. Success still
 				// passes a non-empty message, which FinishSendImport reports through OnCopyError.
-				if (oLogCreationAction.eExecutionStatus == eActionState.Completed)
+				if (oLogCreationAction.eExecutionStatus == eActionState.Done)
 				{
 					string sMessge;
 					if (oLogCreationAction.eResult != eActionResult.Success)

@@ -36,7 +36,7 @@ namespace CalnoRix.ZalriVio.Instructions
                 if (await _instructionFactory.RunActionWithAudit(SessionContext, action, ReciveActionStatus, ReceiveActionMessage) == false)
                 {
                     action.eExecutionStatus = eActionState.Aborted;
-                    action.eResult = eActionResult.Failed;
+                    action.eResult = eActionResult.Error;
                     action.sMessage = "The action has been canceled due to a failure in auditing the action.";
                     ReciveActionStatus(action, DateTime.Now);
                     logger.Error(

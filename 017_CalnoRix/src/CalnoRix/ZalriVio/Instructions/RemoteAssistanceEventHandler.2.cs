@@ -254,7 +254,7 @@ namespace CalnoRix.ZalriVio.Instructions
             // Any result other than OK or Error yields null.
             switch (e.Action.eResult)
             {
-                case eActionResult.OK:
+                case eActionResult.Success:
                     result = new RemoteAssistanceActionOutputResult();
                     result.Restrictions = e.Action.GetProperty("RDPInitialProgramRestrictions") as String;
                     result.InvitationString = e.Action.GetProperty("invitation") as String;
@@ -397,7 +397,7 @@ namespace CalnoRix.ZalriVio.Instructions
             if (request == null)
                 return;
 
-            if (request.InstallFeatureAction.eResult != eActionResult.OK)
+            if (request.InstallFeatureAction.eResult != eActionResult.Success)
             {
                 request.OriginalRequestAction.SetProperty("FeatureInstallSuccess", false);
                 // A non-empty installFeatureError replaces the error returned by the install

@@ -241,7 +241,7 @@ namespace CalnoRix.ZalriVio.Instructions
         {
             switch (e.Action.eResult)
             {
-                case eActionResult.SUCCESS:
+                case eActionResult.Success:
                 {
                     return new RemoteAssistanceActionOutputResult
                     {
@@ -250,7 +250,7 @@ namespace CalnoRix.ZalriVio.Instructions
                         ProtocolType = e.Action.GetProperty(RemoteAssistanceProperties.protocolType) as string
                     };
                 }
-                case eActionResult.FAIL:
+                case eActionResult.Error:
                 {
                     return new RemoteAssistanceActionOutputResult
                     {
@@ -367,7 +367,7 @@ namespace CalnoRix.ZalriVio.Instructions
                 Operation operation = engine.AddOperation("6d40164f-ef8c-4cc4-bcd1-fd8eeef745dd", records, actionProperties);
                 // Only a failure already finished at submission counts as an error here; an
                 // install still running is reported later through the finish event.
-                if (operation.eExecutionStatus == eActionState.DONE && operation.eResult == eActionResult.FAIL)
+                if (operation.eExecutionStatus == eActionState.Done && operation.eResult == eActionResult.Error)
                 {
                     throw new Exception(operation.sMessage);
                 }
@@ -397,7 +397,7 @@ namespace CalnoRix.ZalriVio.Instructions
             {
                 return;
             }
-            if (featureInstallRequest.InstallFeatureAction.eResult != eActionResult.SUCCESS)
+            if (featureInstallRequest.InstallFeatureAction.eResult != eActionResult.Success)
             {
                 featureInstallRequest.OriginalRequestAction.SetProperty(RemoteAssistanceProperties.FeatureInstallSuccess, false);
                 featureInstallRequest.OriginalRequestAction.SetProperty(RemoteAssistanceProperties.FeatureInstallError,
@@ -452,7 +452,7 @@ namespace CalnoRix.ZalriVio.Instructions
                 {
                     throw new Exception(string.Format("Error while invoking remote assistance group policy action '{0}'. Operation Timeout.", gpRequestData));
                 }
-                if (operation.eResult == eActionResult.FAIL)
+                if (operation.eResult == eActionResult.Error)
                 {
                     throw new Exception(operation.sMessage);
                 }

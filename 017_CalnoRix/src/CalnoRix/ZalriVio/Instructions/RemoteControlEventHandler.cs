@@ -128,7 +128,7 @@ namespace CalnoRix.ZalriVio.Instructions
         {
             switch (e.Action.eResult)
             {
-                case eActionResult.FAIL:
+                case eActionResult.Error:
                     {
                         // A failure message is parsed into a description and an error code for the
                         // output. Every other result returns null.

@@ -173,7 +173,7 @@ namespace CalnoRix.ZalriVio.Instructions
             {
                 // Tracked machines are disconnected only on a completed, successful action; on any
                 // other outcome they are dropped so they are not held.
-                if (oAction.eExecutionStatus == eActionState.Completed && oAction.eResult == eActionResult.Success)
+                if (oAction.eExecutionStatus == eActionState.Done && oAction.eResult == eActionResult.Success)
                 {
                     VMPowerManager.DisconnectMachines(oAction, recordsDB);
                 }
