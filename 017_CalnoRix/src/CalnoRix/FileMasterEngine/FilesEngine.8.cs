@@ -88,7 +88,7 @@ namespace CalnoRix.FileMasterEngine
                     }
                 }
 
-                QW(new ActionResultArgs(ret, "Deleted file " + path, path, er.Message, FilesControllerOperationCode.FilesController_FileRemoveOperation));
+                QW(new ActionResultArgs(ret, "Deleted file " + path, path, er.Message, FilesControllerOperationCode.Delete));
 
                 LP(operationRequest.GetHashCode());
             }
@@ -126,7 +126,7 @@ namespace CalnoRix.FileMasterEngine
             AP.Clear();
 
             QW(new ActionResultArgs(ret, "Deleted file " + path, path, string.Empty,
-                FilesControllerOperationCode.FilesController_FileRemoveOperation));
+                FilesControllerOperationCode.Delete));
         }
     }
 }

@@ -16,6 +16,11 @@ namespace Dashboards.Shared
         /// </summary>
         public string Name { get; set; }
 
+        /// <summary>
+        /// The machine's fully qualified domain name.
+        /// </summary>
+        public string FQDN { get; set; }
+
         public string UserSid { get; set; }
 
         public string UserName { get; set; }
@@ -27,6 +32,12 @@ namespace Dashboards.Shared
         /// machine stands for.
         /// </summary>
         public string BasePath { get; set; }
+
+        /// <summary>
+        /// Set when getting the machine's provider failed; listings skip the machine while it is
+        /// set.
+        /// </summary>
+        public bool Disposed { get; set; }
 
         /// <summary>
         /// The machine's name, followed by the user's SID when the descriptor names a user.
