@@ -24,6 +24,18 @@ namespace CalnoRix.ZalriVio.Instructions
             return this;
         }
 
+        public SignatureBuilder MessageIn(ActionParameter parameter)
+        {
+            _signature.MessageInParam.Add(parameter);
+            return this;
+        }
+
+        public SignatureBuilder MessageOut(ActionParameter parameter)
+        {
+            _signature.MessageOutParam.Add(parameter);
+            return this;
+        }
+
         /// <summary>
         /// The action runs with credentials that the caller passes under the given name.
         /// </summary>
