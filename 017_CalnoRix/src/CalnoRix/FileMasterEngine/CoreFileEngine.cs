@@ -31,6 +31,14 @@ namespace CalnoRix.FileMasterEngine
 			IsSuccess = isSuccess;
 			Message = msg;
 		}
+
+		/// <summary>
+		/// Status form without a message.
+		/// </summary>
+		public DirectoriesRetrievedEventArgs( string path, string uniqueName, bool isSuccess )
+			: this( path, uniqueName, isSuccess, null )
+		{
+		}
 		public string  UniqueName { get; set; }
 		public string Path { get; set; }
 		public GetFoldersResults Results { get; set; }
@@ -55,6 +63,14 @@ namespace CalnoRix.FileMasterEngine
 			UniqueName = uniqueName;
 			IsSuccess = isSuccess;
 			Message = msg;
+		}
+
+		/// <summary>
+		/// Status form without a message.
+		/// </summary>
+		public FilesRetrievedEventArgs( string path, string uniqueName, bool isSuccess )
+			: this( path, uniqueName, isSuccess, null )
+		{
 		}
 		public string UniqueName { get; set; }
 		public string Path { get; set; }
