@@ -194,7 +194,7 @@ namespace CalnoRix.ZalriVio.Client.ConfigurationModels
                 throw new Exception("The operation has been canceled due to a failure in auditing the changes.");
             }
             _pendingChanges.WriteTo(modelUpdate);
-            _pendingChanges.DiscardAllPending();
+            _pendingChanges.Clear();
             return modelUpdate;
         }
 
@@ -208,8 +208,8 @@ namespace CalnoRix.ZalriVio.Client.ConfigurationModels
 
         public void Load(Stream cacheFile)
         {
-            _pendingChanges.DiscardAllPending();
-            _offlineChanges.DiscardAllPending();
+            _pendingChanges.Clear();
+            _offlineChanges.Clear();
 
             if (cacheFile == null || cacheFile.Length == 0)
             {
@@ -311,8 +311,8 @@ namespace CalnoRix.ZalriVio.Client.ConfigurationModels
 
             lock(_pendingChangesGuard)
             {
-                _offlineChanges.DiscardAllPending();
-                _pendingChanges.DiscardAllPending();
+                _offlineChanges.Clear();
+                _pendingChanges.Clear();
             }
 
             Version = data.Version;
@@ -392,7 +392,7 @@ namespace CalnoRix.ZalriVio.Client.ConfigurationModels
             lock(_pendingChangesGuard)
             {
                 _pendingChanges.Merge(_offlineChanges);
-                _offlineChanges.DiscardAllPending();
+                _offlineChanges.Clear();
             }
 
             Version.SetVersionStatus(ConfigurationVersionStatus.Dirty);
@@ -482,7 +482,7 @@ namespace CalnoRix.ZalriVio.Client.ConfigurationModels
             lock (_pendingChangesGuard)
             {
                 foreach(var change in modelChangedEventArgs.GetAllChangedItemKeys())
-                    _pendingChanges.DiscardPendingFor(change);
+                    _pendingChanges.DeleteKey(change);
 
                 if (commitSuccess)
                 {

@@ -167,7 +167,7 @@ namespace CalnoRix.ZalriVio.Client.Controllers.ServicesInstructions
                 return new ActionResultValue { IsSuccess = false, ErrorDescription = sxDebug.GetRecursiveException(e) };
             }
 
-            if (oRemoteAction.eResult != eActionResult.SUCCESS)
+            if (oRemoteAction.eResult != eActionResult.Success)
                 return new ActionResultValue { IsSuccess = false, ErrorDescription = oRemoteAction.sMessage };
 
             try
@@ -533,7 +533,7 @@ namespace CalnoRix.ZalriVio.Client.Controllers.ServicesInstructions
                 // come back as an "unrecognizable" Exception.
                 case ServiceProviderOperationCode.SetGcServerMode:
                 {
-                    if (oRemoteAction.eResult != eActionResult.SUCCESS)
+                    if (oRemoteAction.eResult != eActionResult.Success)
                         return new ActionResultValue { IsSuccess = false, ErrorDescription = oRemoteAction.sMessage,ServiceName = oRemoteAction.GetProperty("serviceName") as string};
 
                     try
@@ -564,7 +564,7 @@ namespace CalnoRix.ZalriVio.Client.Controllers.ServicesInstructions
 
                 case ServiceProviderOperationCode.GetAllServices:
                 {
-                    if (oRemoteAction.eResult != eActionResult.SUCCESS)
+                    if (oRemoteAction.eResult != eActionResult.Success)
                         return new Exception(oRemoteAction.sMessage);
 
                     try

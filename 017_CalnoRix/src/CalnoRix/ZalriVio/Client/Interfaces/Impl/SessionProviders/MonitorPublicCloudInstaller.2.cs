@@ -21,7 +21,7 @@ namespace CalnoRix.ZalriVio.Client.Interfaces.Impl.SessionProviders
         {
             // Metadata is reloaded on every call, so the skip check below sees the current stored
             // state.
-            this._installationMetadata = this._provider.GetMetadata();
+            this._monitorMetadata = this._dataProvider.GetMetadata();
             if (!this.ShouldBeInstalled())
             {
                 MonitorPublicCloudInstaller.log.Debug((object)"AddMonitorToConfiguration : Add monitor skipped. Installation meta data null or in process");
@@ -32,26 +32,26 @@ namespace CalnoRix.ZalriVio.Client.Interfaces.Impl.SessionProviders
                 MonitorPublicCloudInstaller.log.Debug((object)"AddMonitorToConfiguration Monitor add to configuration started");
                 // Marked as started before any step can throw; the finally block always writes the
                 // metadata back, whatever the outcome.
-                this._provider.StartInstallation();
-                if (this._installationMetadata.CreatingMonitorUserId != Guid.Empty)
-                    this.AddCreatingUser(this._ClientConfigurationDataInstructions.OrganizationId, this._installationMetadata.CreatingMonitorUserId);
-                string clusterSite = await this.GetClusterSiteAsync(this._installationMetadata.InstallationMetadata?.SiteName, logger);
-                dorveTiaClientConfig monitorClientConfig = this.GenerateMonitorClientConfig(this._ClientConfigurationDataInstructions.OrganizationId, clusterSite, this._installationMetadata);
+                this._dataProvider.StartInstallation();
+                if (this._monitorMetadata.CreatingMonitorUserId != Guid.Empty)
+                    this.AddCreatingUser(this._ClientConfigurationDataInstructions.OrganizationId, this._monitorMetadata.CreatingMonitorUserId);
+                string clusterSite = await this.GetClusterSiteAsync(this._monitorMetadata.InstallationMetadata?.SiteName, logger);
+                dorveTiaClientConfig monitorClientConfig = this.GenerateMonitorClientConfig(this._ClientConfigurationDataInstructions.OrganizationId, clusterSite, this._monitorMetadata);
                 bool isAdded = await this.TryToAddMonitorToConfigurationAsync(monitorClientConfig, logger);
                 // Recorded even when adding failed, so the stored metadata keeps the server name
                 // used in that attempt.
-                this._installationMetadata.ServerFQDN = monitorClientConfig.ServrFQDN;
+                this._monitorMetadata.ServerFQDN = monitorClientConfig.ServrFQDN;
                 if (!isAdded)
                 {
                     // Enabled is set back to true on failure, the same as in the catch block.
-                    this._installationMetadata.InstallationMetadata.Enabled = true;
+                    this._monitorMetadata.InstallationMetadata.Enabled = true;
                     return (dorveTiaClientConfig)null;
                 }
                 logger("AddMonitorToConfiguration Monitor added to configuration");
-                this._installationMetadata.SiteId = monitorClientConfig.ClusterSite;
+                this._monitorMetadata.SiteId = monitorClientConfig.ClusterSite;
                 // The site id must be stored before this call, which is passed that stored value.
-                await this.SetDirectorFQDN(this._installationMetadata.SiteId, logger);
-                this.RemoveMonitorFromConfigsAndDataSources(this._installationMetadata, monitorClientConfig.DomainFQDN, logger);
+                await this.SetDirectorFQDN(this._monitorMetadata.SiteId, logger);
+                this.RemoveMonitorFromConfigsAndDataSources(this._monitorMetadata, monitorClientConfig.DomainFQDN, logger);
                 await this.BindMonitorToSiteAsync(monitorClientConfig.ClusterSite, logger);
                 return monitorClientConfig;
             }
@@ -59,14 +59,14 @@ namespace CalnoRix.ZalriVio.Client.Interfaces.Impl.SessionProviders
             {
                 MonitorPublicCloudInstaller.log.Error((object)"AddMonitorToConfiguration Error occurs", ex);
                 logger("AddMonitorToConfiguration Error occurs" + ex.Message);
-                this._installationMetadata.InstallationMetadata.Enabled = true;
+                this._monitorMetadata.InstallationMetadata.Enabled = true;
                 return (dorveTiaClientConfig)null;
             }
             finally
             {
                 // Runs on success, failure and skip-free exceptions alike, persisting Enabled,
                 // ServerFQDN and SiteId as they stand at that point.
-                this._provider.SetServiceMonitorInfo(this._installationMetadata);
+                this._dataProvider.SetServiceMonitorInfo(this._monitorMetadata);
             }
         }
 
