@@ -6,5 +6,14 @@ namespace CalnoRix.ZalriVio
     /// </summary>
     public class paUserContext
     {
+        /// <summary>
+        /// The DNS name of the domain of the machine worked on.
+        /// </summary>
+        public string TargetDomainDnsName { get; set; }
+
+        /// <summary>
+        /// The DNS name of the machine worked on.
+        /// </summary>
+        public string TargetMachineDnsName { get; set; }
     }
 }

@@ -186,13 +186,13 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
 
                     // Maps each id to how many times it occurs. This is quadratic in the record
                     // count.
-                    var ids = qRecords.Select(rec => rec.Id).Distinct().ToDictionary(recId => recId, recId => qRecords.Count((rec) => rec.Id == recId));
+                    var ids = qRecords.Select(rec => rec.RecordId).Distinct().ToDictionary(recId => recId, recId => qRecords.Count((rec) => rec.RecordId == recId));
 
                     for (int rIdx = qRecords.Count - 1; rIdx >= 0; rIdx--)
                     {
                         // Counts each id down from the back, so only its earliest occurrence
                         // reaches zero. The kept records come out in reversed order.
-                        int remainder = --ids[qRecords[rIdx].Id];
+                        int remainder = --ids[qRecords[rIdx].RecordId];
 
                         if (remainder < 1)
                         {
