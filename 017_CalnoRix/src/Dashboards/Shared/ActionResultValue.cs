@@ -8,5 +8,10 @@ namespace Dashboards.Shared
         public bool IsSuccess { get; set; }
 
         public string ErrorDescription { get; set; }
+
+        /// <summary>
+        /// The service the action was on, for the services dashboard's results.
+        /// </summary>
+        public string ServiceName { get; set; }
     }
 }
