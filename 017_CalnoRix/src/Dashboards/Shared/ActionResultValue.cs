@@ -13,5 +13,10 @@ namespace Dashboards.Shared
         /// The path (file, folder or key) the action was done on.
         /// </summary>
         public string Path { get; set; }
+
+        /// <summary>
+        /// The service the action was on, for the services dashboard's results.
+        /// </summary>
+        public string ServiceName { get; set; }
     }
 }
