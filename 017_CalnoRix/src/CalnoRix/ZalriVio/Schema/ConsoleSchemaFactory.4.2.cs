@@ -141,8 +141,8 @@ namespace CalnoRix.ZalriVio.Schema
             tmpStress.SeverityBy = CounterProperties.HistoryValue;
             // High is passed true with 1000 and mid is passed false with 100, the same argument
             // pattern used by several rate counters below.
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 1000);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 100);
+            ApplyThreshold(tmpStress.HighValue, true, 1000);
+            ApplyThreshold(tmpStress.MidValue, false, 100);
 
             collection.Add(counter);
             #endregion
@@ -156,8 +156,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.NumberFormat = "#0.#";
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.HistoryValue;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 1000);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 100);
+            ApplyThreshold(tmpStress.HighValue, true, 1000);
+            ApplyThreshold(tmpStress.MidValue, false, 100);
 
             collection.Add(counter);
             #endregion
@@ -171,8 +171,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.NumberFormat = "#0.#";
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.HistoryValue;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 1000);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 100);
+            ApplyThreshold(tmpStress.HighValue, true, 1000);
+            ApplyThreshold(tmpStress.MidValue, false, 100);
 
             collection.Add(counter);
             #endregion
@@ -207,8 +207,8 @@ namespace CalnoRix.ZalriVio.Schema
             tmpStress = counter.StressDescriptorEx.Default;
             // Sent, received and total network data share the 100 and 10 levels. The total counter
             // therefore uses the same levels as each direction on its own.
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 100);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 10);
+            ApplyThreshold(tmpStress.HighValue, true, 100);
+            ApplyThreshold(tmpStress.MidValue, false, 10);
 
             collection.Add(counter);
             #endregion
@@ -221,8 +221,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.MinScale = 0;
             counter.PaintStyle.NumberFormat = "#0.## " + "Mbps";
             tmpStress = counter.StressDescriptorEx.Default;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 100);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 10);
+            ApplyThreshold(tmpStress.HighValue, true, 100);
+            ApplyThreshold(tmpStress.MidValue, false, 10);
 
             collection.Add(counter);
             #endregion
@@ -235,8 +235,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.MinScale = 0;
             counter.PaintStyle.NumberFormat = "#0.## " + "Mbps";
             tmpStress = counter.StressDescriptorEx.Default;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 100);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 10);
+            ApplyThreshold(tmpStress.HighValue, true, 100);
+            ApplyThreshold(tmpStress.MidValue, false, 10);
 
             collection.Add(counter);
             #endregion
@@ -262,10 +262,10 @@ namespace CalnoRix.ZalriVio.Schema
             // 209715200 equals 200 × 1,048,576 and 524288000 equals 500 × 1,048,576. These
             // literals must change together with the 200 * MegaByte and 500 * MegaByte lines above
             // so the two settings describe the same bytes.
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 209715200, 2);
+            ApplyThreshold(tmpStress.HighValue, true, 209715200, 2);
             // The last argument is 2 for high and 1 for mid, matching the LoadValue of 2 and 1 set
             // directly on the GPU counters.
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 524288000, 1);
+            ApplyThreshold(tmpStress.MidValue, true, 524288000, 1);
 
             collection.Add(counter);
             #endregion
@@ -305,8 +305,8 @@ namespace CalnoRix.ZalriVio.Schema
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
             tmpStress.MidValue.Threshold = 500 * ByteUnitScale;
             tmpStress.HighValue.Threshold = 200 * ByteUnitScale;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 209715200, 2);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 524288000, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 209715200, 2);
+            ApplyThreshold(tmpStress.MidValue, true, 524288000, 1);
 
             collection.Add(counter);
             #endregion
@@ -370,8 +370,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 2);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 2);
+            ApplyThreshold(tmpStress.MidValue, false, 1);
 
             collection.Add(counter);
             #endregion
@@ -384,8 +384,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 2);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 2);
+            ApplyThreshold(tmpStress.MidValue, false, 1);
 
             collection.Add(counter);
             #endregion
@@ -482,8 +482,8 @@ namespace CalnoRix.ZalriVio.Schema
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
             // High is enabled at 0 and mid is passed false at 1.
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 0);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 0);
+            ApplyThreshold(tmpStress.MidValue, false, 1);
 
             collection.Add(counter);
             #endregion
@@ -585,8 +585,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 1000);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 100);
+            ApplyThreshold(tmpStress.HighValue, true, 1000);
+            ApplyThreshold(tmpStress.MidValue, false, 100);
 
             collection.Add(counter);
             #endregion
@@ -600,10 +600,10 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 100);
+            ApplyThreshold(tmpStress.HighValue, true, 100);
             // Both levels are passed true here, 100 for high and 10 for mid, unlike most counters
             // where the mid call passes false.
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 10);
+            ApplyThreshold(tmpStress.MidValue, true, 10);
 
             collection.Add(counter);
             #endregion
@@ -699,8 +699,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.NumberFormat = "#0 sec";
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 2);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 2);
+            ApplyThreshold(tmpStress.MidValue, false, 1);
 
             collection.Add(counter);
             #endregion
@@ -746,8 +746,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 2);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 2);
+            ApplyThreshold(tmpStress.MidValue, false, 1);
 
             collection.Add(counter);
             #endregion
@@ -820,13 +820,13 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.NumberFormat = "Bytes";
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.HistoryValue;
-            // DisableThresholds runs before both CreateStressDescriptor calls, so the values those
+            // DisableThresholds runs before both ApplyThreshold calls, so the values those
             // calls set are the ones left in effect. Both calls pass false here.
             tmpStress.DisableThresholds();
             // 480000000 and 420000000 are decimal byte counts, not multiples of 1,048,576 like the
             // drive-space literals.
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 480000000);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 420000000);
+            ApplyThreshold(tmpStress.HighValue, false, 480000000);
+            ApplyThreshold(tmpStress.MidValue, false, 420000000);
 
             collection.Add(counter);
             #endregion
@@ -947,8 +947,8 @@ namespace CalnoRix.ZalriVio.Schema
             tmpStress.HighValue.LoadValue = 2;
             // 104857600 equals 100 × 1,048,576 and 209715200 equals 200 × 1,048,576. Keep them
             // matched to the MegaByte thresholds above.
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 104857600, 2);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 209715200, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 104857600, 2);
+            ApplyThreshold(tmpStress.MidValue, true, 209715200, 1);
 
             collection.Add(counter);
             #endregion
@@ -965,8 +965,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.AppendTagToDisplay = true;
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 1000);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 100);
+            ApplyThreshold(tmpStress.HighValue, true, 1000);
+            ApplyThreshold(tmpStress.MidValue, false, 100);
 
             collection.Add(counter);
             #endregion
@@ -981,8 +981,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.AppendTagToDisplay = true;
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 1000);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 100);
+            ApplyThreshold(tmpStress.HighValue, true, 1000);
+            ApplyThreshold(tmpStress.MidValue, false, 100);
 
             collection.Add(counter);
             #endregion
@@ -1001,8 +1001,8 @@ namespace CalnoRix.ZalriVio.Schema
             // 1800, below the mid level of 2001, which orders the levels for a speed where lower
             // is worse.
             tmpStress.DisableThresholds();
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 1800);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 2001);
+            ApplyThreshold(tmpStress.HighValue, true, 1800);
+            ApplyThreshold(tmpStress.MidValue, false, 2001);
 
             collection.Add(counter);
             #endregion
@@ -1054,8 +1054,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.DaysCounterFormatter;
             tmpStress = counter.StressDescriptorEx.Default;
             // Both levels are passed false with 0, so uptime gets no default alert.
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0);
+            ApplyThreshold(tmpStress.MidValue, false, 0);
 
             collection.Add(counter);
             #endregion
@@ -1110,8 +1110,8 @@ namespace CalnoRix.ZalriVio.Schema
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
             // Mid is passed 2 with 1, and high is passed 3 with 2. The same 2/1 and 3/2 pattern
             // appears on FsLogixService, FsLogixHealth and AvdTeamsWebSocketServiceStatus.
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 2, 1);
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 3, 2);
+            ApplyThreshold(tmpStress.MidValue, true, 2, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 3, 2);
 
             collection.Add(counter);
             #endregion
@@ -1124,8 +1124,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.MinScale = 1;
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 3, 2);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 1, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 3, 2);
+            ApplyThreshold(tmpStress.MidValue, true, 1, 1);
 
             collection.Add(counter);
             #endregion
@@ -1138,10 +1138,10 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.MinScale = 1;
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 1, 1);
+            ApplyThreshold(tmpStress.MidValue, true, 1, 1);
             // The levels are not evenly spaced: mid at 1 and high at 11 here, while UDP retries
             // use 11 and 1001.
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 11, 2);
+            ApplyThreshold(tmpStress.HighValue, true, 11, 2);
 
             collection.Add(counter);
             #endregion
@@ -1154,8 +1154,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.MinScale = 1;
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 1001, 2);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 11, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 1001, 2);
+            ApplyThreshold(tmpStress.MidValue, true, 11, 1);
 
             collection.Add(counter);
             #endregion
@@ -1170,14 +1170,14 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.DriveSpaceCounterFormatter;
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
-            // Both durations are set before the CreateStressDescriptor calls. Values those calls
+            // Both durations are set before the ApplyThreshold calls. Values those calls
             // write would replace anything they share with these lines.
             tmpStress.MidValue.DurationInSeconds = 30;
             tmpStress.HighValue.DurationInSeconds = 30;
             // The high level is passed 16 with 3, the only load argument of 3 in this method. Mid
             // is passed 31 with 1, so high sits below mid for this free-space percentage.
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 16, 3);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 31, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 16, 3);
+            ApplyThreshold(tmpStress.MidValue, true, 31, 1);
 
             collection.Add(counter);
             #endregion
@@ -1193,8 +1193,8 @@ namespace CalnoRix.ZalriVio.Schema
             // The formatter is set after tmpStress is taken. This is fine, because it changes the
             // paint style, not the stress descriptor.
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.LabeledCounterFormatter;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 71);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 41);
+            ApplyThreshold(tmpStress.HighValue, true, 71);
+            ApplyThreshold(tmpStress.MidValue, true, 41);
 
             collection.Add(counter);
             #endregion
@@ -1223,8 +1223,8 @@ namespace CalnoRix.ZalriVio.Schema
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
             // Both home-drive latency counters use 1200 and 500 ms. Change them together.
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 1200);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 500);
+            ApplyThreshold(tmpStress.HighValue, true, 1200);
+            ApplyThreshold(tmpStress.MidValue, false, 500);
 
             collection.Add(counter);
             #endregion
@@ -1239,8 +1239,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.AppendTagToDisplay = true;
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 1200);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 500);
+            ApplyThreshold(tmpStress.HighValue, true, 1200);
+            ApplyThreshold(tmpStress.MidValue, false, 500);
 
             collection.Add(counter);
             #endregion
@@ -1250,43 +1250,43 @@ namespace CalnoRix.ZalriVio.Schema
             // collection is passed to the helper instead, and the returned value supplies the
             // MidValue and HighValue levels.
             var avdRegistration = CreateAzureAvdCounterDescriptor(collection, "AvdRegistration");
-            this.CreateStressDescriptor(avdRegistration.MidValue, true, 2, 1);
-            this.CreateStressDescriptor(avdRegistration.HighValue, false, 0, 0);
+            ApplyThreshold(avdRegistration.MidValue, true, 2, 1);
+            ApplyThreshold(avdRegistration.HighValue, false, 0, 0);
             
             #endregion
 
             #region AvdMediaOptimizationForTeams
             var AvdMediaOptimizationForTeams = CreateAzureAvdCounterDescriptor(collection, "AvdMediaOptimizationForTeams");
-            this.CreateStressDescriptor(AvdMediaOptimizationForTeams.MidValue, true, 2, 1);
-            this.CreateStressDescriptor(AvdMediaOptimizationForTeams.HighValue, false, 0, 0);
+            ApplyThreshold(AvdMediaOptimizationForTeams.MidValue, true, 2, 1);
+            ApplyThreshold(AvdMediaOptimizationForTeams.HighValue, false, 0, 0);
 
             #endregion
 
             #region AvdScreenCaptureProtection
             var AvdScreenCaptureProtection = CreateAzureAvdCounterDescriptor(collection, "AvdScreenCaptureProtection");
             // Mid is passed 3 with 0 here, where the neighbouring AVD counters pass 2 with 1.
-            this.CreateStressDescriptor(AvdScreenCaptureProtection.MidValue, true, 3, 0);
-            this.CreateStressDescriptor(AvdScreenCaptureProtection.HighValue, false, 0, 0);
+            ApplyThreshold(AvdScreenCaptureProtection.MidValue, true, 3, 0);
+            ApplyThreshold(AvdScreenCaptureProtection.HighValue, false, 0, 0);
             #endregion
 
             #region AvdTeamsWebSocketServiceStatus
             var AvdTeamsWebSocketServiceStatus = CreateAzureAvdCounterDescriptor(collection, "AvdTeamsWebSocketServiceStatus");
-            this.CreateStressDescriptor(AvdTeamsWebSocketServiceStatus.MidValue, true, 2, 1);
-            this.CreateStressDescriptor(AvdTeamsWebSocketServiceStatus.HighValue, true, 3, 2);
+            ApplyThreshold(AvdTeamsWebSocketServiceStatus.MidValue, true, 2, 1);
+            ApplyThreshold(AvdTeamsWebSocketServiceStatus.HighValue, true, 3, 2);
             #endregion
 
             #region AvdRdpShortpathForManagedNetworks
             var AvdRdpShortpathForManagedNetworks = CreateAzureAvdCounterDescriptor(collection, "AvdRdpShortpathForManagedNetworks");
             // In the two Shortpath blocks the high call comes first. Each call targets a different
             // level, so the order does not change which level gets which values.
-            this.CreateStressDescriptor(AvdRdpShortpathForManagedNetworks.HighValue, false, 0, 0);
-            this.CreateStressDescriptor(AvdRdpShortpathForManagedNetworks.MidValue, true, 2, 0);
+            ApplyThreshold(AvdRdpShortpathForManagedNetworks.HighValue, false, 0, 0);
+            ApplyThreshold(AvdRdpShortpathForManagedNetworks.MidValue, true, 2, 0);
             #endregion
 
             #region AvdRdpShortpathForPublicNetworks
             var AvdRdpShortpathForPublicNetworks = CreateAzureAvdCounterDescriptor(collection, "AvdRdpShortpathForPublicNetworks");
-            this.CreateStressDescriptor(AvdRdpShortpathForPublicNetworks.HighValue, false, 0, 0);
-            this.CreateStressDescriptor(AvdRdpShortpathForPublicNetworks.MidValue, true, 2, 0);
+            ApplyThreshold(AvdRdpShortpathForPublicNetworks.HighValue, false, 0, 0);
+            ApplyThreshold(AvdRdpShortpathForPublicNetworks.MidValue, true, 2, 0);
             #endregion
 
             #region FsLogixPercentSuccessfulDiskCompactionEvents
@@ -1302,8 +1302,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 33, 2);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 99, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 33, 2);
+            ApplyThreshold(tmpStress.MidValue, true, 99, 1);
 
             collection.Add(counter);
             #endregion
@@ -1318,8 +1318,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0);
+            ApplyThreshold(tmpStress.MidValue, false, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0);
 
             collection.Add(counter);
             #endregion
@@ -1328,172 +1328,172 @@ namespace CalnoRix.ZalriVio.Schema
             // AddFsLogixCounter receives the collection and returns the stress descriptor. So no
             // collection.Add and no tmpStress = counter... step appears in the FsLogix blocks.
             tmpStress = AddFsLogixCounter(collection, "FsLogixService", Client.CounterFormmaterName.CleanLabeledCounterFormatter, null, 1);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 2, 1);
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 3, 2);
+            ApplyThreshold(tmpStress.MidValue, true, 2, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 3, 2);
             #endregion
 
             #region FsLogixDiskCompactionState
             tmpStress = AddFsLogixCounter(collection, "FsLogixDiskCompactionState", Client.CounterFormmaterName.CleanLabeledCounterFormatter, null, 1);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 2, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, true, 2, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region FsLogixDiskCompactionCompatibility
             tmpStress = AddFsLogixCounter(collection, "FsLogixDiskCompactionCompatibility", Client.CounterFormmaterName.CleanLabeledCounterFormatter, null, 1);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 2, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, true, 2, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region FsLogixAverageMountTime
             // The three average-mount-time counters share "#0.000 sec" and the 30 and 120 levels.
             // For example, 1.5 shows as "1.500 sec".
             tmpStress = AddFsLogixCounter(collection, "FsLogixAverageMountTime", Client.CounterFormmaterName.CleanLabeledCounterFormatter, "#0.000 sec", -17);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 30, 1);
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 120, 2);
+            ApplyThreshold(tmpStress.MidValue, true, 30, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 120, 2);
             #endregion
 
             #region FsLogixOfficeContainersAverageMountTime
             tmpStress = AddFsLogixCounter(collection, "FsLogixOfficeContainersAverageMountTime", Client.CounterFormmaterName.CleanLabeledCounterFormatter, "#0.000 sec", -17);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 30, 1);
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 120, 2);
+            ApplyThreshold(tmpStress.MidValue, true, 30, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 120, 2);
             #endregion
 
             #region FsLogixProfileContainersAverageMountTime
             tmpStress = AddFsLogixCounter(collection, "FsLogixProfileContainersAverageMountTime", Client.CounterFormmaterName.CleanLabeledCounterFormatter, "#0.000 sec", -17);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 30, 1);
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 120, 2);
+            ApplyThreshold(tmpStress.MidValue, true, 30, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 120, 2);
             #endregion
 
             #region FsLogixPercentageHealthyOfficeContainers
             // For the percentage counters, mid is at 99 and high at 33. So any value under 99 can
             // raise mid, and a value under 33 can raise high.
             tmpStress = AddFsLogixCounter(collection, "FsLogixPercentageHealthyOfficeContainers", Client.CounterFormmaterName.ReveresedCleanLabeledCounterFormatter, @"#0\%", 100);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 99, 1);
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 33, 2);
+            ApplyThreshold(tmpStress.MidValue, true, 99, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 33, 2);
             #endregion
 
             #region FsLogixPercentageHealthyProfileContainers
             tmpStress = AddFsLogixCounter(collection, "FsLogixPercentageHealthyProfileContainers", Client.CounterFormmaterName.ReveresedCleanLabeledCounterFormatter, @"#0\%", 100);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 99, 1);
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 33, 2);
+            ApplyThreshold(tmpStress.MidValue, true, 99, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 33, 2);
             #endregion
 
             #region FsLogixPercentageEnforcedAppMaskingRules
             tmpStress = AddFsLogixCounter(collection, "FsLogixPercentageEnforcedAppMaskingRules", Client.CounterFormmaterName.ReveresedCleanLabeledCounterFormatter, @"#0\%", 100);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 99, 1);
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 33, 2);
+            ApplyThreshold(tmpStress.MidValue, true, 99, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 33, 2);
             #endregion
 
             #region FsLogixAppMaskingRules
             // Count and size counters pass false with 0 for both levels, so they carry no default
             // alert.
             tmpStress = AddFsLogixCounter(collection, "FsLogixAppMaskingRules", Client.CounterFormmaterName.CleanLabeledCounterFormatter, null, -17);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, false, 0, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region FsLogixAppMaskingEnforcedRules
             tmpStress = AddFsLogixCounter(collection, "FsLogixAppMaskingEnforcedRules", Client.CounterFormmaterName.CleanLabeledCounterFormatter, null, -17);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, false, 0, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region FsLogixContainerCount
             tmpStress = AddFsLogixCounter(collection, "FsLogixContainerCount", Client.CounterFormmaterName.CleanLabeledCounterFormatter, null, -17);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, false, 0, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region FsLogixOfficeContainerCount
             tmpStress = AddFsLogixCounter(collection, "FsLogixOfficeContainerCount", Client.CounterFormmaterName.CleanLabeledCounterFormatter, null, -17);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, false, 0, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region FsLogixProfileContainerCount
             tmpStress = AddFsLogixCounter(collection, "FsLogixProfileContainerCount", Client.CounterFormmaterName.CleanLabeledCounterFormatter, null, -17);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, false, 0, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region FsLogixOfficeContainer
             tmpStress = AddFsLogixCounter(collection, "FsLogixOfficeContainer", Client.CounterFormmaterName.CleanLabeledCounterFormatter, null, 1);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 2, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, true, 2, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region FsLogixProfileContainer
             tmpStress = AddFsLogixCounter(collection, "FsLogixProfileContainer", Client.CounterFormmaterName.CleanLabeledCounterFormatter, null, 1);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 2, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, true, 2, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region FsLogixState
             tmpStress = AddFsLogixCounter(collection, "FsLogixState", Client.CounterFormmaterName.CleanLabeledCounterFormatter, null, 1);
             // Here only the high level is enabled, at 2 with load 2. The same applies to
             // FsLogixAppMaskingHealth.
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 2, 2);
+            ApplyThreshold(tmpStress.MidValue, false, 0, 0);
+            ApplyThreshold(tmpStress.HighValue, true, 2, 2);
             #endregion
 
             #region FsLogixHealth
             tmpStress = AddFsLogixCounter(collection, "FsLogixHealth", Client.CounterFormmaterName.CleanLabeledCounterFormatter, null, 1);
-            this.CreateStressDescriptor(tmpStress.MidValue, true, 2, 1);
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 3, 2);
+            ApplyThreshold(tmpStress.MidValue, true, 2, 1);
+            ApplyThreshold(tmpStress.HighValue, true, 3, 2);
             #endregion
 
             #region FsLogixAppMaskingHealth
             tmpStress = AddFsLogixCounter(collection, "FsLogixAppMaskingHealth", Client.CounterFormmaterName.CleanLabeledCounterFormatter, null, 1);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 2, 2);
+            ApplyThreshold(tmpStress.MidValue, false, 0, 0);
+            ApplyThreshold(tmpStress.HighValue, true, 2, 2);
             #endregion
 
             #region FsLogixTotalContainerSize
             tmpStress = AddFsLogixCounter(collection, "FsLogixTotalContainerSize", Client.CounterFormmaterName.CleanLabeledCounterFormatter, "Bytes", -17);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, false, 0, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region FsLogixTotalOverProvisionedSize
             tmpStress = AddFsLogixCounter(collection, "FsLogixTotalOverProvisionedSize", Client.CounterFormmaterName.CleanLabeledCounterFormatter, "Bytes", -17);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, false, 0, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region FsLogixTotalOfficeContainerSize
             tmpStress = AddFsLogixCounter(collection, "FsLogixTotalOfficeContainerSize", Client.CounterFormmaterName.CleanLabeledCounterFormatter, "Bytes", -17);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, false, 0, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region FsLogixTotalProfileContainerSize
             tmpStress = AddFsLogixCounter(collection, "FsLogixTotalProfileContainerSize", Client.CounterFormmaterName.CleanLabeledCounterFormatter, "Bytes", -17);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, false, 0, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region FsLogixOfficeContainerMaximumSize
             tmpStress = AddFsLogixCounter(collection, "FsLogixOfficeContainerMaximumSize", Client.CounterFormmaterName.CleanLabeledCounterFormatter, "Bytes", -17);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, false, 0, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region FsLogixProfileContainerMaximumSize
             tmpStress = AddFsLogixCounter(collection, "FsLogixProfileContainerMaximumSize", Client.CounterFormmaterName.CleanLabeledCounterFormatter, "Bytes", -17);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, false, 0, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region FsLogixProfileLogSize
             tmpStress = AddFsLogixCounter(collection, "FsLogixProfileLogSize", Client.CounterFormmaterName.CleanLabeledCounterFormatter, "Bytes", 1);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, false, 0, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region FsLogixOfficeLogSize
             tmpStress = AddFsLogixCounter(collection, "FsLogixOfficeLogSize", Client.CounterFormmaterName.CleanLabeledCounterFormatter, "Bytes", 1);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0, 0);
-            this.CreateStressDescriptor(tmpStress.HighValue, false, 0, 0);
+            ApplyThreshold(tmpStress.MidValue, false, 0, 0);
+            ApplyThreshold(tmpStress.HighValue, false, 0, 0);
             #endregion
 
             #region CtxConnectorServiceStatus
@@ -1506,8 +1506,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.TagOnlyFormat;
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 1);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0);
+            ApplyThreshold(tmpStress.HighValue, true, 1);
+            ApplyThreshold(tmpStress.MidValue, false, 0);
 
             collection.Add(counter);
             #endregion
@@ -1522,8 +1522,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.SeverityBy = CounterProperties.DisplayValue;
-            this.CreateStressDescriptor(tmpStress.HighValue, true, 1);
-            this.CreateStressDescriptor(tmpStress.MidValue, false, 0);
+            ApplyThreshold(tmpStress.HighValue, true, 1);
+            ApplyThreshold(tmpStress.MidValue, false, 0);
 
             collection.Add(counter);
             #endregion
