@@ -112,7 +112,7 @@ namespace CalnoRix.ZalriVio.Schema
         {
             CounterDescriptorCollection descriptorCollection = new CounterDescriptorCollection();
 
-            JB(descriptorCollection, "AzureTotalDiskCost", null, null);
+            AddScaledCounter(descriptorCollection, "AzureTotalDiskCost", null, null);
 
             CounterDescriptor descriptor_col = new CounterDescriptor("AzureDiskState");
             descriptor_col.PaintStyle.DisplayType = eCounterDisplayType.Bar;
@@ -173,61 +173,61 @@ namespace CalnoRix.ZalriVio.Schema
         {
             CounterDescriptorCollection descriptorCollection = new CounterDescriptorCollection();
 
-            JB(descriptorCollection, "AzureMachines", null, null);
-            JB(descriptorCollection, "AzureRunningMachines", null, null);
-            JB(descriptorCollection, "AzureStoppedMachines", null, null);
-            JB(descriptorCollection, "AzureTotalComputeCost", null, null);
-            JB(descriptorCollection, "AvdMachineCost", null, null);
-            JB(descriptorCollection, "AvdTotalDiskCost", null, null);
-            JB(descriptorCollection, "AvdOsDiskCost", null, null);
-            JB(descriptorCollection, "AvdDataDiskCost", null, null);
-            JB(descriptorCollection, "AzureTotalNetworkCost", null, null);
-            JB(descriptorCollection, "AzureTotalSnapshotCost", null, null);
-            JB(descriptorCollection, "AzureTotalMachineCost", null, null);
-            JB(descriptorCollection, "AzureTotalScaleSetCost", null, null);
-            JB(descriptorCollection, "AzureTotalDiskCost", null, null);
-            JB(descriptorCollection, "AzureTotalSnapshotCost", null, null);
-            JB(descriptorCollection, "AzureTotalStorageAccountCost", null, null);
-            JB(descriptorCollection, "AzureDisks", null, null);
-            JB(descriptorCollection, "AzureTotalCost", null, null);
-            JB(descriptorCollection, "AzTotalAnnualCost", null, null);
-            JB(descriptorCollection, "AzureResourceGroups", null, null);
-            JB(descriptorCollection, "AzureSubscriptions", null, null);
-            JB(descriptorCollection, "AzureTotalRequests", null, null);
-            JB(descriptorCollection, "AzureApiFailRequest", null, null);
-            JB(descriptorCollection, "AzureApiCollectionTime", null, null);
-            JB(descriptorCollection, "AzureFailedCollectionTime", null, null);
-            JB(descriptorCollection, "AZInterContinentalBandwidthCost", null, null);
-            JB(descriptorCollection, "AZInterRegionBandwidthCost", null, null);
-            JB(descriptorCollection, "AZGlobalNetworkRoutingBandwidthIngressCost", null, null);
-            JB(descriptorCollection, "AZGlobalNetworkRoutingBandwidthEgressCost", null, null);
-            JB(descriptorCollection, "AZTotalBandwidthCost", null, null);
-            JB(descriptorCollection, "AzureTotalRequests", null, null);
-            JB(descriptorCollection, "AzureApiFailRequest", null, null);
-            JB(descriptorCollection, "AzureApiCollectionTime", null, null);
-            JB(descriptorCollection, "AzureFailedCollectionTime", null, null);
-            JB(descriptorCollection, "AzureTotalRequests", null, null);
-            JB(descriptorCollection, "AzureApiFailRequest", null, null);
-            JB(descriptorCollection, "AzureApiCollectionTime", null, null);
-            JB(descriptorCollection, "AzureFailedCollectionTime", null, null);
-            JB(descriptorCollection, "AZComputeCostLastMonth", null, null);
-            JB(descriptorCollection, "AZNetworkCostLastMonth", null, null);
-            JB(descriptorCollection, "AZSnapshotCostLastMonth", null, null);
-            JB(descriptorCollection, "AZMachineCostLastMonth", null, null);
-            JB(descriptorCollection, "AZScaleSetCostLastMonth", null, null);
-            JB(descriptorCollection, "AZDiskCostLastMonth", null, null);
-            JB(descriptorCollection, "AZStorageAccountsCostLastMonth", null, null);
-            JB(descriptorCollection, "AZCostLastMonth", null, null);
-            JB(descriptorCollection, "AZLastMonthStoppedMachinesCost", null, null);
-            JB(descriptorCollection, "AZForecastCost", null, null);
+            AddScaledCounter(descriptorCollection, "AzureMachines", null, null);
+            AddScaledCounter(descriptorCollection, "AzureRunningMachines", null, null);
+            AddScaledCounter(descriptorCollection, "AzureStoppedMachines", null, null);
+            AddScaledCounter(descriptorCollection, "AzureTotalComputeCost", null, null);
+            AddScaledCounter(descriptorCollection, "AvdMachineCost", null, null);
+            AddScaledCounter(descriptorCollection, "AvdTotalDiskCost", null, null);
+            AddScaledCounter(descriptorCollection, "AvdOsDiskCost", null, null);
+            AddScaledCounter(descriptorCollection, "AvdDataDiskCost", null, null);
+            AddScaledCounter(descriptorCollection, "AzureTotalNetworkCost", null, null);
+            AddScaledCounter(descriptorCollection, "AzureTotalSnapshotCost", null, null);
+            AddScaledCounter(descriptorCollection, "AzureTotalMachineCost", null, null);
+            AddScaledCounter(descriptorCollection, "AzureTotalScaleSetCost", null, null);
+            AddScaledCounter(descriptorCollection, "AzureTotalDiskCost", null, null);
+            AddScaledCounter(descriptorCollection, "AzureTotalSnapshotCost", null, null);
+            AddScaledCounter(descriptorCollection, "AzureTotalStorageAccountCost", null, null);
+            AddScaledCounter(descriptorCollection, "AzureDisks", null, null);
+            AddScaledCounter(descriptorCollection, "AzureTotalCost", null, null);
+            AddScaledCounter(descriptorCollection, "AzTotalAnnualCost", null, null);
+            AddScaledCounter(descriptorCollection, "AzureResourceGroups", null, null);
+            AddScaledCounter(descriptorCollection, "AzureSubscriptions", null, null);
+            AddScaledCounter(descriptorCollection, "AzureTotalRequests", null, null);
+            AddScaledCounter(descriptorCollection, "AzureApiFailRequest", null, null);
+            AddScaledCounter(descriptorCollection, "AzureApiCollectionTime", null, null);
+            AddScaledCounter(descriptorCollection, "AzureFailedCollectionTime", null, null);
+            AddScaledCounter(descriptorCollection, "AZInterContinentalBandwidthCost", null, null);
+            AddScaledCounter(descriptorCollection, "AZInterRegionBandwidthCost", null, null);
+            AddScaledCounter(descriptorCollection, "AZGlobalNetworkRoutingBandwidthIngressCost", null, null);
+            AddScaledCounter(descriptorCollection, "AZGlobalNetworkRoutingBandwidthEgressCost", null, null);
+            AddScaledCounter(descriptorCollection, "AZTotalBandwidthCost", null, null);
+            AddScaledCounter(descriptorCollection, "AzureTotalRequests", null, null);
+            AddScaledCounter(descriptorCollection, "AzureApiFailRequest", null, null);
+            AddScaledCounter(descriptorCollection, "AzureApiCollectionTime", null, null);
+            AddScaledCounter(descriptorCollection, "AzureFailedCollectionTime", null, null);
+            AddScaledCounter(descriptorCollection, "AzureTotalRequests", null, null);
+            AddScaledCounter(descriptorCollection, "AzureApiFailRequest", null, null);
+            AddScaledCounter(descriptorCollection, "AzureApiCollectionTime", null, null);
+            AddScaledCounter(descriptorCollection, "AzureFailedCollectionTime", null, null);
+            AddScaledCounter(descriptorCollection, "AZComputeCostLastMonth", null, null);
+            AddScaledCounter(descriptorCollection, "AZNetworkCostLastMonth", null, null);
+            AddScaledCounter(descriptorCollection, "AZSnapshotCostLastMonth", null, null);
+            AddScaledCounter(descriptorCollection, "AZMachineCostLastMonth", null, null);
+            AddScaledCounter(descriptorCollection, "AZScaleSetCostLastMonth", null, null);
+            AddScaledCounter(descriptorCollection, "AZDiskCostLastMonth", null, null);
+            AddScaledCounter(descriptorCollection, "AZStorageAccountsCostLastMonth", null, null);
+            AddScaledCounter(descriptorCollection, "AZCostLastMonth", null, null);
+            AddScaledCounter(descriptorCollection, "AZLastMonthStoppedMachinesCost", null, null);
+            AddScaledCounter(descriptorCollection, "AZForecastCost", null, null);
 
-            // These count columns pass explicit 0 and 1 arguments to JB, while the cost columns
+            // These count columns pass explicit 0 and 1 arguments to AddScaledCounter, while the cost columns
             // above pass null for both.
-            JB(descriptorCollection, "AvdWorkspaceCount", 0u, 1u);
-            JB(descriptorCollection, "AvdApplicationGroupCount", 0u, 1u);
-            JB(descriptorCollection, "AvdRemoteAppCount", 0u, 1u);
-            JB(descriptorCollection, "AvdHostPoolCount", 0u, 1u);
-            JB(descriptorCollection, "AvdMachines", 0u, 1u);
+            AddScaledCounter(descriptorCollection, "AvdWorkspaceCount", 0u, 1u);
+            AddScaledCounter(descriptorCollection, "AvdApplicationGroupCount", 0u, 1u);
+            AddScaledCounter(descriptorCollection, "AvdRemoteAppCount", 0u, 1u);
+            AddScaledCounter(descriptorCollection, "AvdHostPoolCount", 0u, 1u);
+            AddScaledCounter(descriptorCollection, "AvdMachines", 0u, 1u);
 
             // Session counts are shown as numbers coloured by severity. Both levels are passed the
             // same zero arguments, matching the helper for this display style.
