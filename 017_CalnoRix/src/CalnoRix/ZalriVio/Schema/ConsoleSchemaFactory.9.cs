@@ -36,10 +36,10 @@ namespace CalnoRix.ZalriVio.Schema
             // state. The stored values of 0 are kept only so the threshold objects are fully
             // filled in.
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.SEVERE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.WARNING;
             collection.Add(counterDescriptor);
 
@@ -57,10 +57,10 @@ namespace CalnoRix.ZalriVio.Schema
             // The severe threshold (85) is above the warning threshold (70). For example, 72 gives
             // a warning and 90 gives severe. Keep the severe value higher if either one is tuned.
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 85;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 85;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.SEVERE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 70;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 70;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.WARNING;
             collection.Add(counterDescriptor);
 
@@ -73,10 +73,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 85;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 85;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.SEVERE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 70;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 70;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.WARNING;
             collection.Add(counterDescriptor);
 
@@ -91,10 +91,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0";
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.NONE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.NONE;
             collection.Add(counterDescriptor);
 
@@ -107,10 +107,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0";
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.NONE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.NONE;
             collection.Add(counterDescriptor);
 
@@ -123,10 +123,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0";
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.NONE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.NONE;
             collection.Add(counterDescriptor);
 
@@ -144,10 +144,10 @@ namespace CalnoRix.ZalriVio.Schema
             // The warning threshold is at 80 and severe is at 95, so a reading of 90 is a warning
             // and 96 is severe.
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 95;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 95;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.SEVERE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 80;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 80;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.WARNING;
             collection.Add(counterDescriptor);
 
@@ -169,10 +169,10 @@ namespace CalnoRix.ZalriVio.Schema
             // code 2 reaches the severe threshold, while code 0 raises nothing. Renumbering the
             // policy codes would change which policy alarms.
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 2;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 2;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.SEVERE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 1;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 1;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.WARNING;
             collection.Add(counterDescriptor);
 
@@ -203,10 +203,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.FormatterName = CounterFormmaterName.TagOnlyFormat;
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 2;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 2;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.SEVERE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 1;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 1;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.WARNING;
             collection.Add(counterDescriptor);
 
@@ -221,10 +221,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"";
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.NONE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.NONE;
             collection.Add(counterDescriptor);
 
@@ -241,10 +241,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"#0.##";
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.NONE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.NONE;
             collection.Add(counterDescriptor);
 
@@ -259,10 +259,10 @@ namespace CalnoRix.ZalriVio.Schema
             // For latency in milliseconds, 50 is the warning threshold and 100 is severe. For
             // example, 60 ms gives a warning and 120 ms gives severe.
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 100;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 100;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.SEVERE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 50;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 50;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.WARNING;
             collection.Add(counterDescriptor);
 
@@ -276,10 +276,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"";
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.NONE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.NONE;
             collection.Add(counterDescriptor);
 
@@ -294,10 +294,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"#0.##";
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.NONE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.NONE;
             collection.Add(counterDescriptor);
 
@@ -312,10 +312,10 @@ namespace CalnoRix.ZalriVio.Schema
             // These are the same latency thresholds as the encoder latency counter above: warning
             // at 50 ms and severe at 100 ms.
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 100;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 100;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.SEVERE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 50;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 50;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.WARNING;
             collection.Add(counterDescriptor);
 
@@ -330,10 +330,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0";
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.NONE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = false;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.NONE;
             collection.Add(counterDescriptor);
 
@@ -346,10 +346,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "#0";
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.NONE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 0;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 0;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.NONE;
             collection.Add(counterDescriptor);
 
@@ -365,10 +365,10 @@ namespace CalnoRix.ZalriVio.Schema
             // reverse of the other counters. The two values are set as a pair for free space, so
             // change them together and keep this order.
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 128; 
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 128; 
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.SEVERE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 256;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 256;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.WARNING;
             collection.Add(counterDescriptor);
 
@@ -387,10 +387,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = true;
             // Allocation percentage uses the same 70 warning and 85 severe thresholds as the
             // utilization counters.
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 85;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 85;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.SEVERE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 70;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 70;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.WARNING;
             collection.Add(counterDescriptor);
 
@@ -408,10 +408,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 85;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 85;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.SEVERE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 70;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 70;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.WARNING;
             collection.Add(counterDescriptor);
 
@@ -424,10 +424,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 85;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 85;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.SEVERE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 70;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 70;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.WARNING;
             collection.Add(counterDescriptor);
 
@@ -440,10 +440,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 85;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 85;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.SEVERE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 70;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 70;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.WARNING;
             collection.Add(counterDescriptor);
 
@@ -456,10 +456,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 85;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 85;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.SEVERE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 70;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 70;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.WARNING;
             collection.Add(counterDescriptor);
 
@@ -472,10 +472,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 85;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 85;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.SEVERE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 70;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 70;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.WARNING;
             collection.Add(counterDescriptor);
 
@@ -490,10 +490,10 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = @"#0\%";
             counterDescriptor.StressDescriptorEx.Default.SeverityBy = CounterProperties.LATEST_VALUE;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.HighValue.Value = 85;
+            counterDescriptor.StressDescriptorEx.Default.HighValue.Threshold = 85;
             counterDescriptor.StressDescriptorEx.Default.HighValue.Severity = eStressSeverity.SEVERE;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Enabled = true;
-            counterDescriptor.StressDescriptorEx.Default.MidValue.Value = 70;
+            counterDescriptor.StressDescriptorEx.Default.MidValue.Threshold = 70;
             counterDescriptor.StressDescriptorEx.Default.MidValue.Severity = eStressSeverity.WARNING;
             collection.Add(counterDescriptor);
 
