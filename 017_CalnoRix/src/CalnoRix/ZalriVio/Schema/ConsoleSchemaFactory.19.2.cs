@@ -660,44 +660,44 @@ namespace CalnoRix.ZalriVio.Schema
 
             // The remaining cloud counters are added by name through a helper instead of through
             // individual blocks. Each name string must match a counter name exactly.
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionFullReloadTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionFullReloadTime", true);
             // The trailing true is passed only for the ...Time names. The ...Requests names use
             // the helper's default for that parameter.
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionIncrementalReloadTime", true);
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionApplicationsFullRequests");
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionApplicationsIncrementalRequests");
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionApplicationsFullTime", true);
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionApplicationsIncrementalTime", true);
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionApplicationInstancesFullRequests");
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionApplicationInstancesIncrementalRequests");
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionApplicationInstancesFullTime", true);
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionApplicationInstancesIncrementalTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionIncrementalReloadTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionApplicationsFullRequests");
+            AddLatencyCounter(list, @"CVADDataCollectionApplicationsIncrementalRequests");
+            AddLatencyCounter(list, @"CVADDataCollectionApplicationsFullTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionApplicationsIncrementalTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionApplicationInstancesFullRequests");
+            AddLatencyCounter(list, @"CVADDataCollectionApplicationInstancesIncrementalRequests");
+            AddLatencyCounter(list, @"CVADDataCollectionApplicationInstancesFullTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionApplicationInstancesIncrementalTime", true);
             // Catalogs, cloud connectors, delivery groups and resource locations get only Full
             // entries here. The other groups get both Full and Incremental entries.
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionCatalogsFullRequests");
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionCatalogsFullTime", true);
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionCloudConnectorsFullRequests");
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionCloudConnectorsFullTime", true);
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionDeliveryGroupsFullRequests");
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionDeliveryGroupsFullTime", true);
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionMachinesFullRequests");
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionMachinesIncrementalRequests");
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionMachinesFullTime", true);
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionMachinesIncrementalTime", true);
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionResourceLocationsFullRequests");
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionResourceLocationsFullTime", true);
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionSessionsFullRequests");
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionSessionsIncrementalRequests");
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionSessionsFullTime", true);
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionSessionsIncrementalTime", true);
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionConnectionFailureLogsFullRequests");
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionConnectionFailureLogsIncrementalRequests");
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionConnectionFailureLogsFullTime", true);
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionConnectionFailureLogsIncrementalTime", true);
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionConnectionsFullRequests");
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionConnectionsIncrementalRequests");
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionConnectionsFullTime", true);
-            this.CloudConnectorsCounterDescriptorCollectionCreate(list, @"CVADDataCollectionConnectionsIncrementalTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionCatalogsFullRequests");
+            AddLatencyCounter(list, @"CVADDataCollectionCatalogsFullTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionCloudConnectorsFullRequests");
+            AddLatencyCounter(list, @"CVADDataCollectionCloudConnectorsFullTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionDeliveryGroupsFullRequests");
+            AddLatencyCounter(list, @"CVADDataCollectionDeliveryGroupsFullTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionMachinesFullRequests");
+            AddLatencyCounter(list, @"CVADDataCollectionMachinesIncrementalRequests");
+            AddLatencyCounter(list, @"CVADDataCollectionMachinesFullTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionMachinesIncrementalTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionResourceLocationsFullRequests");
+            AddLatencyCounter(list, @"CVADDataCollectionResourceLocationsFullTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionSessionsFullRequests");
+            AddLatencyCounter(list, @"CVADDataCollectionSessionsIncrementalRequests");
+            AddLatencyCounter(list, @"CVADDataCollectionSessionsFullTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionSessionsIncrementalTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionConnectionFailureLogsFullRequests");
+            AddLatencyCounter(list, @"CVADDataCollectionConnectionFailureLogsIncrementalRequests");
+            AddLatencyCounter(list, @"CVADDataCollectionConnectionFailureLogsFullTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionConnectionFailureLogsIncrementalTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionConnectionsFullRequests");
+            AddLatencyCounter(list, @"CVADDataCollectionConnectionsIncrementalRequests");
+            AddLatencyCounter(list, @"CVADDataCollectionConnectionsFullTime", true);
+            AddLatencyCounter(list, @"CVADDataCollectionConnectionsIncrementalTime", true);
             #endregion
 
             #region Cloud Connector

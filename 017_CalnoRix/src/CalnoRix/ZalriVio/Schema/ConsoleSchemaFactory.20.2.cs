@@ -269,16 +269,16 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
     private CounterDescriptorCollection CreateCitrixAvdHostPoolSchemaCounters()
     {
         var descriptors = new CounterDescriptorCollection();
-        // AddThresholdCounter returns the stress descriptor of the counter it added, so the two
+        // AddPercentageCounter returns the stress descriptor of the counter it added, so the two
         // ApplyThreshold calls below configure that same counter.
-        var header = this.AddThresholdCounter(descriptors, "AvdAvailablePublishedRatio", eCounterDisplayType.PERCENT);
+        var header = AddPercentageCounter(descriptors, "AvdAvailablePublishedRatio", eCounterDisplayType.PERCENT);
         // Critical is at 33 and warning at 99, so the ratio grows worse as it falls. For example,
         // 60% is between the levels.
         ApplyThreshold(header.HighValue, true, 33, 2);
         ApplyThreshold(header.MidValue, true, 99, 1);
 
-        this.AddCounter(descriptors, "AvdPublishedOnCount", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AvdAvailableOnCount", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdPublishedOnCount", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdAvailableOnCount", eCounterDisplayType.LABELED);
        
         // The status is drawn on a 0 to 1 scale through the clean labeled formatter, and
         // IgnoreMaxInHistory is set so history does not stretch that scale.
@@ -530,36 +530,36 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 
         // This is the same falling pattern as the host pool ratio, with warning at 99 and critical
         // at 33.
-        var cd = this.AddThresholdCounter(descriptors, "AvdAvailableMachinePercentage", eCounterDisplayType.PERCENT);
+        var cd = AddPercentageCounter(descriptors, "AvdAvailableMachinePercentage", eCounterDisplayType.PERCENT);
         ApplyThreshold(cd.MidValue, true, 99, 1);
         ApplyThreshold(cd.HighValue, true, 33, 2);
 
         // The service limit rises toward its ceiling: warning at 90 and critical at 95. For
         // example, a reading of 92 is a warning only.
-        cd = this.AddThresholdCounter(descriptors, "AvdWorkspaceServiceLimit", eCounterDisplayType.LABELED);
+        cd = AddPercentageCounter(descriptors, "AvdWorkspaceServiceLimit", eCounterDisplayType.LABELED);
         ApplyThreshold(cd.MidValue, true, 90, 1);
         ApplyThreshold(cd.HighValue, true, 95, 2);
 
-        this.AddCounter(descriptors, "AvdActiveSessionCount", eCounterDisplayType.PERCENT);
-        this.AddCounter(descriptors, "AvdApplicationGroupCount", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdActiveSessionCount", eCounterDisplayType.PERCENT);
+        AddCountCounter(descriptors, "AvdApplicationGroupCount", eCounterDisplayType.LABELED);
 
-        // Cost counters go through AddCostCounter, whose setup is shared by every tree item that
+        // Cost counters go through AddCurrencyCounter, whose setup is shared by every tree item that
         // shows costs.
-        this.AddCostCounter(descriptors, "AzureTotalComputeCost");
-        this.AddCostCounter(descriptors, "AvdMachineCost");
-        this.AddCostCounter(descriptors, "AvdTotalDiskCost");
-        this.AddCostCounter(descriptors, "AvdOsDiskCost");
-        this.AddCostCounter(descriptors, "AvdDataDiskCost");
-        this.AddCounter(descriptors, "AvdWorkspaceDisconnectedSessions", eCounterDisplayType.PERCENT);
-        this.AddCounter(descriptors, "AvdHostPoolCount", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AvdMachines", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AvdWorkspaceServerOsMachines", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AvdWorkspaceDesktopOsMachines", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AvdRemoteAppCount", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AvdWorkspaceUnavailableMachines", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AvdUserSessionCount", eCounterDisplayType.PERCENT);
-        this.AddCounter(descriptors, "RemoteAppSessionsCount", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "DesktopSessionsCount", eCounterDisplayType.LABELED);
+        AddCurrencyCounter(descriptors, "AzureTotalComputeCost");
+        AddCurrencyCounter(descriptors, "AvdMachineCost");
+        AddCurrencyCounter(descriptors, "AvdTotalDiskCost");
+        AddCurrencyCounter(descriptors, "AvdOsDiskCost");
+        AddCurrencyCounter(descriptors, "AvdDataDiskCost");
+        AddCountCounter(descriptors, "AvdWorkspaceDisconnectedSessions", eCounterDisplayType.PERCENT);
+        AddCountCounter(descriptors, "AvdHostPoolCount", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdMachines", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdWorkspaceServerOsMachines", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdWorkspaceDesktopOsMachines", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdRemoteAppCount", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdWorkspaceUnavailableMachines", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdUserSessionCount", eCounterDisplayType.PERCENT);
+        AddCountCounter(descriptors, "RemoteAppSessionsCount", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "DesktopSessionsCount", eCounterDisplayType.LABELED);
         return descriptors;
     }
 
@@ -587,8 +587,8 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
 
         descriptors.Add(cd);
 
-        this.AddCounter(descriptors, "AvdMsixApps", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AvdRemoteApps", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdMsixApps", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdRemoteApps", eCounterDisplayType.LABELED);
 
         return descriptors;
     }
@@ -629,52 +629,52 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory
     {
         var descriptors = new CounterDescriptorCollection();
 
-        var csd = this.AddThresholdCounter(descriptors, "AvdAvailableMachinePercentage", eCounterDisplayType.PERCENT);
+        var csd = AddPercentageCounter(descriptors, "AvdAvailableMachinePercentage", eCounterDisplayType.PERCENT);
         ApplyThreshold(csd.MidValue, true, 99, 1);
         ApplyThreshold(csd.HighValue, true, 33, 2);
 
         // Agent upgrade success falls toward danger like machine availability, with warning at 99
         // and critical at 33.
-        csd = this.AddThresholdCounter(descriptors, "AvdMachinesWithSuccessfulAgentUpgradePercentage", eCounterDisplayType.LABELED);
+        csd = AddPercentageCounter(descriptors, "AvdMachinesWithSuccessfulAgentUpgradePercentage", eCounterDisplayType.LABELED);
         ApplyThreshold(csd.MidValue, true, 99, 1);
         ApplyThreshold(csd.HighValue, true, 33, 2);
 
-        csd = this.AddThresholdCounter(descriptors, "AvdHostPoolServiceLimitPercentage", eCounterDisplayType.LABELED);
+        csd = AddPercentageCounter(descriptors, "AvdHostPoolServiceLimitPercentage", eCounterDisplayType.LABELED);
         ApplyThreshold(csd.MidValue, true, 90, 1);
         ApplyThreshold(csd.HighValue, true, 95, 2);
 
         // Used sessions share the rising 90 and 95 levels of the service limit counters.
-        csd = this.AddThresholdCounter(descriptors, "AvdUsedSessionsPercentage", eCounterDisplayType.LABELED);
+        csd = AddPercentageCounter(descriptors, "AvdUsedSessionsPercentage", eCounterDisplayType.LABELED);
         ApplyThreshold(csd.MidValue, true, 90, 1);
         ApplyThreshold(csd.HighValue, true, 95, 2);
 
-        // AddCounter also returns a stress descriptor, so this counter gets a warning level at 2
+        // AddCountCounter also returns a stress descriptor, so this counter gets a warning level at 2
         // and has its high level cleared.
-        csd = this.AddCounter(descriptors, "AvdHostPoolPublicNetworkAccess", eCounterDisplayType.LABELED);
+        csd = AddCountCounter(descriptors, "AvdHostPoolPublicNetworkAccess", eCounterDisplayType.LABELED);
         ApplyThreshold(csd.MidValue, true, 2, 1);
         ApplyThreshold(csd.HighValue, false, 0, 0);
 
-        this.AddCounter(descriptors, "AvdActiveSessions", eCounterDisplayType.PERCENT);
-        this.AddCounter(descriptors, "AvdAvailableMachines", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdActiveSessions", eCounterDisplayType.PERCENT);
+        AddCountCounter(descriptors, "AvdAvailableMachines", eCounterDisplayType.LABELED);
 
-        this.AddCostCounter(descriptors, "AzureTotalComputeCost");
-        this.AddCostCounter(descriptors, "AvdMachineCost");
-        this.AddCostCounter(descriptors, "AvdTotalDiskCost");
-        this.AddCostCounter(descriptors, "AvdOsDiskCost");
-        this.AddCostCounter(descriptors, "AvdDataDiskCost");
-        this.AddCounter(descriptors, "AvdDisconnectedSessions", eCounterDisplayType.PERCENT);
-        this.AddCounter(descriptors, "AvdMachines", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AvdDesktopMachines", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AvdServerMachines", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AzureStoppedMachines", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AvdUnavailableMachines", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AvdMachinesUpgrading", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AvdMachinesInUse", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AvdApplicationGroupCount", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AvdRemoteAppsCount", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "AvdUserSessions", eCounterDisplayType.PERCENT);
-        this.AddCounter(descriptors, "RemoteAppSessionsCount", eCounterDisplayType.LABELED);
-        this.AddCounter(descriptors, "DesktopSessionsCount", eCounterDisplayType.LABELED);
+        AddCurrencyCounter(descriptors, "AzureTotalComputeCost");
+        AddCurrencyCounter(descriptors, "AvdMachineCost");
+        AddCurrencyCounter(descriptors, "AvdTotalDiskCost");
+        AddCurrencyCounter(descriptors, "AvdOsDiskCost");
+        AddCurrencyCounter(descriptors, "AvdDataDiskCost");
+        AddCountCounter(descriptors, "AvdDisconnectedSessions", eCounterDisplayType.PERCENT);
+        AddCountCounter(descriptors, "AvdMachines", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdDesktopMachines", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdServerMachines", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AzureStoppedMachines", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdUnavailableMachines", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdMachinesUpgrading", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdMachinesInUse", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdApplicationGroupCount", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdRemoteAppsCount", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "AvdUserSessions", eCounterDisplayType.PERCENT);
+        AddCountCounter(descriptors, "RemoteAppSessionsCount", eCounterDisplayType.LABELED);
+        AddCountCounter(descriptors, "DesktopSessionsCount", eCounterDisplayType.LABELED);
 
         return descriptors;
     }
