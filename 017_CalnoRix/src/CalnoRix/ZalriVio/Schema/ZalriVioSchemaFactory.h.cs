@@ -77,8 +77,8 @@ namespace CalnoRix.ZalriVio.Schema
             sd = o.StressDescriptorEx.Default;
             sd.SeverityBy = CounterProperties.Threshold;
             // Both levels are switched off, so disk read activity is shown but never rated.
-            SetThreshold(sd.HighValue, false, 0, 0);
-            SetThreshold(sd.MidValue, false, 0, 0);
+            ApplyThreshold(sd.HighValue, false, 0, 0);
+            ApplyThreshold(sd.MidValue, false, 0, 0);
             col.Add(o);
 
             o = new CounterDescriptor("AwsDiskWriteOps");
@@ -89,8 +89,8 @@ namespace CalnoRix.ZalriVio.Schema
             o.PaintStyle.NumberFormat = "#0.# IOPS";
             sd = o.StressDescriptorEx.Default;
             sd.SeverityBy = CounterProperties.Threshold;
-            SetThreshold(sd.HighValue, false, 0, 0);
-            SetThreshold(sd.MidValue, false, 0, 0);
+            ApplyThreshold(sd.HighValue, false, 0, 0);
+            ApplyThreshold(sd.MidValue, false, 0, 0);
             col.Add(o);
 
             o = new CounterDescriptor("AwsNetworkIn");
@@ -103,8 +103,8 @@ namespace CalnoRix.ZalriVio.Schema
             o.PaintStyle.NumberFormat = "#0.## Mbps";
             sd = o.StressDescriptorEx.Default;
             sd.SeverityBy = CounterProperties.Threshold;
-            SetThreshold(sd.HighValue, false, 0, 0);
-            SetThreshold(sd.MidValue, false, 0, 0);
+            ApplyThreshold(sd.HighValue, false, 0, 0);
+            ApplyThreshold(sd.MidValue, false, 0, 0);
             col.Add(o);
 
             o = new CounterDescriptor("AwsNetworkOut");
@@ -115,8 +115,8 @@ namespace CalnoRix.ZalriVio.Schema
             o.PaintStyle.NumberFormat = "#0.## Mbps";
             sd = o.StressDescriptorEx.Default;
             sd.SeverityBy = CounterProperties.Threshold;
-            SetThreshold(sd.HighValue, false, 0, 0);
-            SetThreshold(sd.MidValue, false, 0, 0);
+            ApplyThreshold(sd.HighValue, false, 0, 0);
+            ApplyThreshold(sd.MidValue, false, 0, 0);
             col.Add(o);
 
             o = new CounterDescriptor("AwsStatusChecks");
@@ -131,8 +131,8 @@ namespace CalnoRix.ZalriVio.Schema
             sd.SeverityBy = CounterProperties.Threshold;
             // Here the high threshold (1) is below the mid one (2), the reverse of the status
             // counters above. Keep that ordering in mind when moving either value.
-            SetThreshold(sd.HighValue, true, 1, 0);
-            SetThreshold(sd.MidValue, true, 2, 0);
+            ApplyThreshold(sd.HighValue, true, 1, 0);
+            ApplyThreshold(sd.MidValue, true, 2, 0);
             col.Add(o);
 
             // No scale or formatter is set, so the descriptor defaults apply. Both severity levels
@@ -142,8 +142,8 @@ namespace CalnoRix.ZalriVio.Schema
             o.PaintStyle.DisplayBy = CounterProperties.Threshold;
             sd = o.StressDescriptorEx.Default;
             sd.SeverityBy = CounterProperties.Threshold;
-            SetThreshold(sd.HighValue, false, 0, 0);
-            SetThreshold(sd.MidValue, false, 0, 0);
+            ApplyThreshold(sd.HighValue, false, 0, 0);
+            ApplyThreshold(sd.MidValue, false, 0, 0);
             col.Add(o);
 
             o = new CounterDescriptor("AwsAlarmData");
@@ -153,8 +153,8 @@ namespace CalnoRix.ZalriVio.Schema
             sd.SeverityBy = CounterProperties.Threshold;
             // Of the three alarm counters, only this one rates anything, and only at the high
             // level, from 1.
-            SetThreshold(sd.HighValue, true, 1, 0);
-            SetThreshold(sd.MidValue, false, 0, 0);
+            ApplyThreshold(sd.HighValue, true, 1, 0);
+            ApplyThreshold(sd.MidValue, false, 0, 0);
             col.Add(o);
 
             // Like AwsAlarmOk, both severity levels are off.
@@ -163,8 +163,8 @@ namespace CalnoRix.ZalriVio.Schema
             o.PaintStyle.DisplayBy = CounterProperties.Threshold;
             sd = o.StressDescriptorEx.Default;
             sd.SeverityBy = CounterProperties.Threshold;
-            SetThreshold(sd.HighValue, false, 0, 0);
-            SetThreshold(sd.MidValue, false, 0, 0);
+            ApplyThreshold(sd.HighValue, false, 0, 0);
+            ApplyThreshold(sd.MidValue, false, 0, 0);
             col.Add(o);
 
             o = new CounterDescriptor("AwsCatalogPrice");
