@@ -75,6 +75,20 @@ namespace CalnoRix.ZalriVio.Client
         }
 
         /// <summary>
+        /// Sets the enabled flag, threshold and load value of the high level, then of the mid
+        /// level, in one call.
+        /// </summary>
+        public void SetHighMid(bool highEnabled, ulong highThreshold, int highLoadValue, bool midEnabled, ulong midThreshold, int midLoadValue)
+        {
+            HighValue.Enabled = highEnabled;
+            HighValue.Threshold = highThreshold;
+            HighValue.LoadValue = highLoadValue;
+            MidValue.Enabled = midEnabled;
+            MidValue.Threshold = midThreshold;
+            MidValue.LoadValue = midLoadValue;
+        }
+
+        /// <summary>
         /// Deep copy: thresholds are cloned so edits to the copy do not touch this instance.
         /// </summary>
         public CounterStressDescriptor Clone()
