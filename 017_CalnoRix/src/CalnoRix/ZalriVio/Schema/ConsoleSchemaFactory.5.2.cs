@@ -173,26 +173,26 @@ namespace CalnoRix.ZalriVio.Schema
             ApplyThreshold(_stress.MidValue, true, 10, LoadLevelEnum.Medium);
             collection.Add(_counter);
 
-            // These session counters are built by createCommonCounterDescriptorSessions and
+            // These session counters are built by CreateStressedSessionCounter and
             // receive the stress descriptor last assigned above, the one from
             // CriticalStressedComputers. Moving or removing that block changes what is passed
             // here.
-            collection.Add(createCommonCounterDescriptorSessions(_stress, "LowStressedSessions"));
-            collection.Add(createCommonCounterDescriptorSessions(_stress, "MidStressedSessions"));
+            collection.Add(CreateStressedSessionCounter(_stress, "LowStressedSessions"));
+            collection.Add(CreateStressedSessionCounter(_stress, "MidStressedSessions"));
           
 
             // The managed-user and plain user session counters use "Med" in their names, while the
             // session, computer, process and disk counters use "Mid". Counters are looked up by
             // these exact strings, so keep each spelling as written.
-            collection.Add(createCommonCounterDescriptorSessions(_stress, "LowStressedManagedUserSessions"));
-            collection.Add(createCommonCounterDescriptorSessions(_stress, "MedStressedManagedUserSessions"));
-            collection.Add(createCommonCounterDescriptorSessions(_stress, "HighStressedManagedUserSessions"));
-            collection.Add(createCommonCounterDescriptorSessions(_stress, "CriticalStressedManagedUserSessions"));
+            collection.Add(CreateStressedSessionCounter(_stress, "LowStressedManagedUserSessions"));
+            collection.Add(CreateStressedSessionCounter(_stress, "MedStressedManagedUserSessions"));
+            collection.Add(CreateStressedSessionCounter(_stress, "HighStressedManagedUserSessions"));
+            collection.Add(CreateStressedSessionCounter(_stress, "CriticalStressedManagedUserSessions"));
 
-            collection.Add(createCommonCounterDescriptorSessions(_stress, "LowStressedUserSessions"));
-            collection.Add(createCommonCounterDescriptorSessions(_stress, "MedStressedUserSessions"));
-            collection.Add(createCommonCounterDescriptorSessions(_stress, "HighStressedUserSessions"));
-            collection.Add(createCommonCounterDescriptorSessions(_stress, "CriticalStressedUserSessions"));
+            collection.Add(CreateStressedSessionCounter(_stress, "LowStressedUserSessions"));
+            collection.Add(CreateStressedSessionCounter(_stress, "MedStressedUserSessions"));
+            collection.Add(CreateStressedSessionCounter(_stress, "HighStressedUserSessions"));
+            collection.Add(CreateStressedSessionCounter(_stress, "CriticalStressedUserSessions"));
 
 
 
