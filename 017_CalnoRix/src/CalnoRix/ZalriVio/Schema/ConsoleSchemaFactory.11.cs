@@ -725,12 +725,12 @@ namespace CalnoRix.ZalriVio.Schema
             csd.MidValue.Threshold = 95;
             csd.MidValue.DurationInSeconds = 5 * 60;
             csd.MidValue.LoadValue = (int)StressLevel.Medium;
-            csd.MidValue.TimeUnits = TimeUnits.Minuts;
+            csd.MidValue.TimeUnits = TimeUnits.Minutes;
             csd.HighValue.Enabled = true;
             csd.HighValue.Threshold = 90;
             csd.HighValue.DurationInSeconds = 5 * 60;
             csd.HighValue.LoadValue = (int)StressLevel.High;
-            csd.HighValue.TimeUnits = TimeUnits.Minuts;
+            csd.HighValue.TimeUnits = TimeUnits.Minutes;
             csd.ErrStressLevel = CounterErrorStressLevel.OK;
             // These values must match the 90 and 95 written directly above. If only one place is
             // edited, the two settings disagree.
