@@ -838,7 +838,7 @@ namespace CalnoRix.ZalriVio.Schema
             // returned default stress descriptor in place, after the counter is already in the
             // collection. Display type and DisplayBy are not set here, so these counters keep
             // whatever CounterDescriptor starts with.
-            CounterStressDescriptor createGenericCounterDescriptor(string name, string counterFormattter, string numberFormat, long maxScale)
+            CounterStressDescriptor createGenericCounterDescriptor(string name, CounterFormmaterName counterFormattter, string numberFormat, long maxScale)
             {
                 CounterDescriptor counter = new CounterDescriptor(name);
                 counter.PaintStyle.MaxScale = maxScale;
