@@ -4,6 +4,7 @@ using CalnoRix.Common.Schema;
 using CalnoRix.Common.Statistics;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Common;
+using TimeUnits = CalnoRix.ZalriVio.Client.TimeUnits;
 
 
 namespace CalnoRix.ZalriVio.Schema
