@@ -213,87 +213,87 @@ namespace paConsole.UI
             DevComponents.DotNetBar.Rendering.SuperTabItemStateColorTable selectedMouseOverState20 = new DevComponents.DotNetBar.Rendering.SuperTabItemStateColorTable();
             DevComponents.DotNetBar.Rendering.SuperTabLinearGradientColorTable selectedMouseOverGradient20 = new DevComponents.DotNetBar.Rendering.SuperTabLinearGradientColorTable();
             this.timerUpdate = new System.Windows.Forms.Timer(this.components);
-            this.splitContainer1 = new System.Windows.Forms.SplitContainer();
-            this.ucParentGridView1 = new ucParentGridView();
-            this.ViewSelector = new DevComponents.DotNetBar.SuperTabControl();
-            this.gridGPUs = new ucGridView();
-            this.tabGPUs = new DevComponents.DotNetBar.SuperTabItem();
+            this.splitContainer = new System.Windows.Forms.SplitContainer();
+            this.parentGridView = new ucParentGridView();
+            this.superTabControl = new DevComponents.DotNetBar.SuperTabControl();
+            this.gpusGrid = new ucGridView();
+            this.gpusTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel27 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridVGPUs = new ucGridView();
-            this.tabVGPUs = new DevComponents.DotNetBar.SuperTabItem();
+            this.vGpusGrid = new ucGridView();
+            this.vGpusTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel28 = new DevComponents.DotNetBar.SuperTabControlPanel();
             this.superTabControlPanel26 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridFsLogixDisks = new ucGridView();
-            this.tabFsLogixDisks = new DevComponents.DotNetBar.SuperTabItem();
+            this.fsLogixDisksGrid = new ucGridView();
+            this.fsLogixDisksTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel3 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridHosts = new ucGridView();
-            this.tabHosts = new DevComponents.DotNetBar.SuperTabItem();
+            this.hostsGrid = new ucGridView();
+            this.hostsTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel14 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridLogicalDisks = new ucGridView();
-            this.tabLogicalDisk = new DevComponents.DotNetBar.SuperTabItem();
+            this.logicalDisksGrid = new ucGridView();
+            this.logicalDisksTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel12 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridDSHAs = new ucGridView();
-            this.tabDSHAs = new DevComponents.DotNetBar.SuperTabItem();
+            this.dshaGrid = new ucGridView();
+            this.dshaTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel24 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridAvdAppGroups = new ucGridView();
-            this.tabAvdAppGroups = new DevComponents.DotNetBar.SuperTabItem();
+            this.avdApplicationGroupsGrid = new ucGridView();
+            this.avdApplicationGroupsTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel25 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridAvdHostPools = new ucGridView();
-            this.tabAvdHostPools = new DevComponents.DotNetBar.SuperTabItem();
+            this.avdHostPoolsGrid = new ucGridView();
+            this.avdHostPoolsTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel23 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridAvdWorkspaces = new ucGridView();
-            this.tabAvdWorkspaces = new DevComponents.DotNetBar.SuperTabItem();
+            this.avdWorkspacesGrid = new ucGridView();
+            this.avdWorkspacesTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel22 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridNICs = new ucGridView();
-            this.tabNICs = new DevComponents.DotNetBar.SuperTabItem();
+            this.nicsGrid = new ucGridView();
+            this.nicsTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel8 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridSessions = new ucGridView();
-            this.tabSessions = new DevComponents.DotNetBar.SuperTabItem();
+            this.sessionsGrid = new ucGridView();
+            this.sessionsTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel11 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridDatastores = new ucGridView();
-            this.tabDatastores = new DevComponents.DotNetBar.SuperTabItem();
+            this.datastoresGrid = new ucGridView();
+            this.datastoresTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel13 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridVDisks = new ucGridView();
-            this.tabVDisks = new DevComponents.DotNetBar.SuperTabItem();
+            this.vDisksGrid = new ucGridView();
+            this.vDisksTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel9 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridApplications = new ucGridView();
-            this.tabApplications = new DevComponents.DotNetBar.SuperTabItem();
+            this.processGroupsGrid = new ucGridView();
+            this.processGroupsTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel7 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridAccounts = new ucGridView();
-            this.tabAccounts = new DevComponents.DotNetBar.SuperTabItem();
+            this.accountsGrid = new ucGridView();
+            this.accountsTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel5 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridFolders = new ucGridView();
-            this.tabFolders = new DevComponents.DotNetBar.SuperTabItem();
+            this.foldersGrid = new ucGridView();
+            this.foldersTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel4 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridMachines = new ucGridView();
-            this.tabMachines = new DevComponents.DotNetBar.SuperTabItem();
+            this.machinesGrid = new ucGridView();
+            this.machinesTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel10 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridProcesses = new ucGridView();
-            this.tabProcesses = new DevComponents.DotNetBar.SuperTabItem();
+            this.processesGrid = new ucGridView();
+            this.processesTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel2 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridCitrixLicensing = new ucGridView();
-            this.tabCitrixLicensing = new DevComponents.DotNetBar.SuperTabItem();
+            this.citrixLicensingGrid = new ucGridView();
+            this.citrixLicensingTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel18 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridLBServices = new ucGridView();
-            this.tabLBServices = new DevComponents.DotNetBar.SuperTabItem();
+            this.lbServicesGrid = new ucGridView();
+            this.lbServicesTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel19 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridHDXSessions = new ucGridView();
-            this.tabHDXSessions = new DevComponents.DotNetBar.SuperTabItem();
+            this.hdxSessionsGrid = new ucGridView();
+            this.hdxSessionsTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel17 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridLBServiceGroups = new ucGridView();
-            this.tabLBServiceGroups = new DevComponents.DotNetBar.SuperTabItem();
+            this.lbServiceGroupsGrid = new ucGridView();
+            this.lbServiceGroupsTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel16 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridLoadBalancers = new ucGridView();
-            this.tabLoadBalancers = new DevComponents.DotNetBar.SuperTabItem();
+            this.loadBalancersGrid = new ucGridView();
+            this.loadBalancersTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel15 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridNetScalers = new ucGridView();
-            this.tabNetScalers = new DevComponents.DotNetBar.SuperTabItem();
+            this.netScalersGrid = new ucGridView();
+            this.netScalersTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel21 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridSTAs = new ucGridView();
-            this.tabSTAs = new DevComponents.DotNetBar.SuperTabItem();
+            this.stasGrid = new ucGridView();
+            this.stasTab = new DevComponents.DotNetBar.SuperTabItem();
             this.superTabControlPanel20 = new DevComponents.DotNetBar.SuperTabControlPanel();
-            this.gridGateway = new ucGridView();
-            this.tabGateways = new DevComponents.DotNetBar.SuperTabItem();
+            this.gatewaysGrid = new ucGridView();
+            this.gatewaysTab = new DevComponents.DotNetBar.SuperTabItem();
             this.timerDelayA = new System.Windows.Forms.Timer(this.components);
             this.timerDelayB = new System.Windows.Forms.Timer(this.components);
             this.timerShort = new System.Windows.Forms.Timer(this.components);
@@ -303,19 +303,19 @@ namespace paConsole.UI
             this.timerExtraA = new System.Windows.Forms.Timer(this.components);
             this.timerExtraB = new System.Windows.Forms.Timer(this.components);
             this.panel1 = new System.Windows.Forms.Panel();
-            this.ucRemoteDxSessionsUnUsed1 = new paConsole.UI.AlertOnStatus.ucRemoteDxSessionsUnUsed();
-            this.ucAlertStatus1 = new ucAlertStatus();
-            this.ucSuggestedDrillDownAlert1 = new ucSuggestedDrillDownAlert();
+            this.remoteDxSessionsUnUsed = new paConsole.UI.AlertOnStatus.ucRemoteDxSessionsUnUsed();
+            this.alertStatus = new ucAlertStatus();
+            this.suggestedDrillDownAlert = new ucSuggestedDrillDownAlert();
             this.panel2 = new System.Windows.Forms.Panel();
-            this.tasksBottomPanel = new paConsole.UI.Instructions.ActionsProgressBar();
-            this.toolBar = new NavigationToolBar();
-            this.admControlsComponent1 = new CalnoRix.Core.ADM.ADMControlsComponent(this.components);
-            ((System.ComponentModel.ISupportInitialize)(this.splitContainer1)).BeginInit();
-            this.splitContainer1.Panel1.SuspendLayout();
-            this.splitContainer1.Panel2.SuspendLayout();
-            this.splitContainer1.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.ViewSelector)).BeginInit();
-            this.ViewSelector.SuspendLayout();
+            this.actionsProgressBar = new paConsole.UI.Instructions.ActionsProgressBar();
+            this.navigationToolBar = new NavigationToolBar();
+            this.admControlsComponent = new CalnoRix.Core.ADM.ADMControlsComponent(this.components);
+            ((System.ComponentModel.ISupportInitialize)(this.splitContainer)).BeginInit();
+            this.splitContainer.Panel1.SuspendLayout();
+            this.splitContainer.Panel2.SuspendLayout();
+            this.splitContainer.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.superTabControl)).BeginInit();
+            this.superTabControl.SuspendLayout();
             this.superTabControlPanel27.SuspendLayout();
             this.superTabControlPanel28.SuspendLayout();
             this.superTabControlPanel26.SuspendLayout();
@@ -344,7 +344,7 @@ namespace paConsole.UI
             this.superTabControlPanel20.SuspendLayout();
             this.panel1.SuspendLayout();
             this.panel2.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.admControlsComponent1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.admControlsComponent)).BeginInit();
             this.SuspendLayout();
             // 
             // timerUpdate
@@ -354,255 +354,255 @@ namespace paConsole.UI
             // 
             // splitContainer1
             // 
-            this.splitContainer1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.splitContainer1.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
-            this.splitContainer1.Location = new System.Drawing.Point(0, 0);
-            this.splitContainer1.Name = "splitContainer1";
-            this.splitContainer1.Orientation = System.Windows.Forms.Orientation.Horizontal;
-            this.splitContainer1.Panel1.Controls.Add(this.ucParentGridView1);
-            this.splitContainer1.Panel1MinSize = 0;
-            this.splitContainer1.Panel2.Controls.Add(this.ViewSelector);
-            this.splitContainer1.Size = new System.Drawing.Size(1955, 604);
-            this.splitContainer1.SplitterDistance = 115;
-            this.splitContainer1.TabIndex = 17;
-            this.splitContainer1.SplitterMoved += new System.Windows.Forms.SplitterEventHandler(this.splitContainer1_SplitterMoved);
+            this.splitContainer.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.splitContainer.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
+            this.splitContainer.Location = new System.Drawing.Point(0, 0);
+            this.splitContainer.Name = "splitContainer1";
+            this.splitContainer.Orientation = System.Windows.Forms.Orientation.Horizontal;
+            this.splitContainer.Panel1.Controls.Add(this.parentGridView);
+            this.splitContainer.Panel1MinSize = 0;
+            this.splitContainer.Panel2.Controls.Add(this.superTabControl);
+            this.splitContainer.Size = new System.Drawing.Size(1955, 604);
+            this.splitContainer.SplitterDistance = 115;
+            this.splitContainer.TabIndex = 17;
+            this.splitContainer.SplitterMoved += new System.Windows.Forms.SplitterEventHandler(this.splitContainer1_SplitterMoved);
             // 
             // ucParentGridView1
             // 
-            this.ucParentGridView1.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.ucParentGridView1.ColNameContextual = null;
-            this.ucParentGridView1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.ucParentGridView1.IsVisible = false;
-            this.ucParentGridView1.Location = new System.Drawing.Point(0, 0);
-            this.ucParentGridView1.Name = "ucParentGridView1";
-            this.ucParentGridView1.Padding = new System.Windows.Forms.Padding(1);
-            this.ucParentGridView1.Size = new System.Drawing.Size(930, 85);
-            this.ucParentGridView1.TabIndex = 16;
+            this.parentGridView.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.parentGridView.ColNameContextual = null;
+            this.parentGridView.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.parentGridView.IsVisible = false;
+            this.parentGridView.Location = new System.Drawing.Point(0, 0);
+            this.parentGridView.Name = "ucParentGridView1";
+            this.parentGridView.Padding = new System.Windows.Forms.Padding(1);
+            this.parentGridView.Size = new System.Drawing.Size(930, 85);
+            this.parentGridView.TabIndex = 16;
             // 
             // ViewSelector
             // 
-            this.ViewSelector.BackColor = System.Drawing.Color.White;
-            this.ViewSelector.ControlBox.CloseBox.Name = "";
-            this.ViewSelector.ControlBox.MenuBox.Name = "";
-            this.ViewSelector.ControlBox.Name = "";
-            this.ViewSelector.ControlBox.SubItems.AddRange(new DevComponents.DotNetBar.BaseItem[] {
-            this.ViewSelector.ControlBox.MenuBox,
-            this.ViewSelector.ControlBox.CloseBox});
-            this.ViewSelector.Controls.Add(this.superTabControlPanel27);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel28);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel26);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel24);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel3);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel14);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel12);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel25);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel23);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel22);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel8);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel11);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel13);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel9);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel7);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel5);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel4);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel10);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel2);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel18);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel19);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel17);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel16);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel15);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel21);
-            this.ViewSelector.Controls.Add(this.superTabControlPanel20);
-            this.ViewSelector.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.ViewSelector.ForeColor = System.Drawing.Color.Black;
-            this.ViewSelector.Location = new System.Drawing.Point(0, 0);
-            this.ViewSelector.Name = "ViewSelector";
-            this.ViewSelector.ReorderTabsEnabled = false;
-            this.ViewSelector.SelectedTabFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold);
-            this.ViewSelector.SelectedTabIndex = 0;
-            this.ViewSelector.Size = new System.Drawing.Size(1955, 485);
-            this.ViewSelector.TabFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(177)));
-            this.ViewSelector.TabIndex = 1;
-            this.ViewSelector.Tabs.AddRange(new DevComponents.DotNetBar.BaseItem[] {
-            this.tabHosts,
-            this.tabMachines,
-            this.tabFolders,
-            this.tabAccounts,
-            this.tabApplications,
-            this.tabSessions,
-            this.tabProcesses,
-            this.tabLogicalDisk,
-            this.tabCitrixLicensing,
-            this.tabDatastores,
-            this.tabDSHAs,
-            this.tabVDisks,
-            this.tabNetScalers,
-            this.tabLoadBalancers,
-            this.tabLBServices,
-            this.tabLBServiceGroups,
-            this.tabHDXSessions,
-            this.tabGateways,
-            this.tabSTAs,
-            this.tabNICs,
-            this.tabAvdWorkspaces,
-            this.tabAvdHostPools,
-            this.tabAvdAppGroups,
-            this.tabFsLogixDisks,
-            this.tabGPUs,
-            this.tabVGPUs});
+            this.superTabControl.BackColor = System.Drawing.Color.White;
+            this.superTabControl.ControlBox.CloseBox.Name = "";
+            this.superTabControl.ControlBox.MenuBox.Name = "";
+            this.superTabControl.ControlBox.Name = "";
+            this.superTabControl.ControlBox.SubItems.AddRange(new DevComponents.DotNetBar.BaseItem[] {
+            this.superTabControl.ControlBox.MenuBox,
+            this.superTabControl.ControlBox.CloseBox});
+            this.superTabControl.Controls.Add(this.superTabControlPanel27);
+            this.superTabControl.Controls.Add(this.superTabControlPanel28);
+            this.superTabControl.Controls.Add(this.superTabControlPanel26);
+            this.superTabControl.Controls.Add(this.superTabControlPanel24);
+            this.superTabControl.Controls.Add(this.superTabControlPanel3);
+            this.superTabControl.Controls.Add(this.superTabControlPanel14);
+            this.superTabControl.Controls.Add(this.superTabControlPanel12);
+            this.superTabControl.Controls.Add(this.superTabControlPanel25);
+            this.superTabControl.Controls.Add(this.superTabControlPanel23);
+            this.superTabControl.Controls.Add(this.superTabControlPanel22);
+            this.superTabControl.Controls.Add(this.superTabControlPanel8);
+            this.superTabControl.Controls.Add(this.superTabControlPanel11);
+            this.superTabControl.Controls.Add(this.superTabControlPanel13);
+            this.superTabControl.Controls.Add(this.superTabControlPanel9);
+            this.superTabControl.Controls.Add(this.superTabControlPanel7);
+            this.superTabControl.Controls.Add(this.superTabControlPanel5);
+            this.superTabControl.Controls.Add(this.superTabControlPanel4);
+            this.superTabControl.Controls.Add(this.superTabControlPanel10);
+            this.superTabControl.Controls.Add(this.superTabControlPanel2);
+            this.superTabControl.Controls.Add(this.superTabControlPanel18);
+            this.superTabControl.Controls.Add(this.superTabControlPanel19);
+            this.superTabControl.Controls.Add(this.superTabControlPanel17);
+            this.superTabControl.Controls.Add(this.superTabControlPanel16);
+            this.superTabControl.Controls.Add(this.superTabControlPanel15);
+            this.superTabControl.Controls.Add(this.superTabControlPanel21);
+            this.superTabControl.Controls.Add(this.superTabControlPanel20);
+            this.superTabControl.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.superTabControl.ForeColor = System.Drawing.Color.Black;
+            this.superTabControl.Location = new System.Drawing.Point(0, 0);
+            this.superTabControl.Name = "ViewSelector";
+            this.superTabControl.ReorderTabsEnabled = false;
+            this.superTabControl.SelectedTabFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold);
+            this.superTabControl.SelectedTabIndex = 0;
+            this.superTabControl.Size = new System.Drawing.Size(1955, 485);
+            this.superTabControl.TabFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(177)));
+            this.superTabControl.TabIndex = 1;
+            this.superTabControl.Tabs.AddRange(new DevComponents.DotNetBar.BaseItem[] {
+            this.hostsTab,
+            this.machinesTab,
+            this.foldersTab,
+            this.accountsTab,
+            this.processGroupsTab,
+            this.sessionsTab,
+            this.processesTab,
+            this.logicalDisksTab,
+            this.citrixLicensingTab,
+            this.datastoresTab,
+            this.dshaTab,
+            this.vDisksTab,
+            this.netScalersTab,
+            this.loadBalancersTab,
+            this.lbServicesTab,
+            this.lbServiceGroupsTab,
+            this.hdxSessionsTab,
+            this.gatewaysTab,
+            this.stasTab,
+            this.nicsTab,
+            this.avdWorkspacesTab,
+            this.avdHostPoolsTab,
+            this.avdApplicationGroupsTab,
+            this.fsLogixDisksTab,
+            this.gpusTab,
+            this.vGpusTab});
             tabStripBackground.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(88, 114, 139) };
             tabStripColorTable.Background = tabStripBackground;
-            this.ViewSelector.TabStripColor = tabStripColorTable;
-            this.ViewSelector.TabStyle = DevComponents.DotNetBar.eSuperTabStyle.Office2010BackstageBlue;
-            this.ViewSelector.TabsVisible = false;
-            this.ViewSelector.Text = "AVD Application Groups";
-            this.ViewSelector.SelectedTabChanged += new System.EventHandler<DevComponents.DotNetBar.SuperTabStripSelectedTabChangedEventArgs>(this.ViewSelector_SelectedTabChanged);
+            this.superTabControl.TabStripColor = tabStripColorTable;
+            this.superTabControl.TabStyle = DevComponents.DotNetBar.eSuperTabStyle.Office2010BackstageBlue;
+            this.superTabControl.TabsVisible = false;
+            this.superTabControl.Text = "AVD Application Groups";
+            this.superTabControl.SelectedTabChanged += new System.EventHandler<DevComponents.DotNetBar.SuperTabStripSelectedTabChangedEventArgs>(this.ViewSelector_SelectedTabChanged);
             // 
             // superTabControlPanel27
             // 
-            this.superTabControlPanel27.Controls.Add(this.gridGPUs);
+            this.superTabControlPanel27.Controls.Add(this.gpusGrid);
             this.superTabControlPanel27.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel27.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel27.Name = "superTabControlPanel27";
             this.superTabControlPanel27.Size = new System.Drawing.Size(1955, 462);
             this.superTabControlPanel27.TabIndex = 0;
-            this.superTabControlPanel27.TabItem = this.tabGPUs;
+            this.superTabControlPanel27.TabItem = this.gpusTab;
             // 
             // gridGPUs
             // 
-            this.gridGPUs.AllowGrouping = false;
-            this.gridGPUs.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridGPUs.ColNameContextual = null;
-            this.gridGPUs.CurrentDescriptor = null;
-            this.gridGPUs.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridGPUs.EntityType = CalnoRix.ZalriVio.eEntityType.Gpu;
-            this.gridGPUs.GridTitle = "GPUs";
-            this.gridGPUs.Location = new System.Drawing.Point(0, 0);
-            this.gridGPUs.Margin = new System.Windows.Forms.Padding(0);
-            this.gridGPUs.Name = "gridGPUs";
-            this.gridGPUs.NoComputersMessageVisible = false;
-            this.gridGPUs.Padding = new System.Windows.Forms.Padding(1);
-            this.gridGPUs.RecordRowHeight = 40;
-            this.gridGPUs.sHiddenFilter = "";
-            this.gridGPUs.Size = new System.Drawing.Size(1955, 462);
-            this.gridGPUs.TabIndex = 3;
-            this.gridGPUs.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.gpusGrid.AllowGrouping = false;
+            this.gpusGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.gpusGrid.ColNameContextual = null;
+            this.gpusGrid.CurrentDescriptor = null;
+            this.gpusGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.gpusGrid.EntityType = CalnoRix.ZalriVio.eEntityType.Gpu;
+            this.gpusGrid.GridTitle = "GPUs";
+            this.gpusGrid.Location = new System.Drawing.Point(0, 0);
+            this.gpusGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.gpusGrid.Name = "gridGPUs";
+            this.gpusGrid.NoComputersMessageVisible = false;
+            this.gpusGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.gpusGrid.RecordRowHeight = 40;
+            this.gpusGrid.sHiddenFilter = "";
+            this.gpusGrid.Size = new System.Drawing.Size(1955, 462);
+            this.gpusGrid.TabIndex = 3;
+            this.gpusGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // superTabControlPanel28
             // 
-            this.superTabControlPanel28.Controls.Add(this.gridVGPUs);
+            this.superTabControlPanel28.Controls.Add(this.vGpusGrid);
             this.superTabControlPanel28.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel28.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel28.Name = "superTabControlPanel28";
             this.superTabControlPanel28.Size = new System.Drawing.Size(1955, 462);
             this.superTabControlPanel28.TabIndex = 0;
-            this.superTabControlPanel28.TabItem = this.tabVGPUs;
+            this.superTabControlPanel28.TabItem = this.vGpusTab;
             // 
             // gridVGPUs
             // 
-            this.gridVGPUs.AllowGrouping = false;
-            this.gridVGPUs.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridVGPUs.ColNameContextual = null;
-            this.gridVGPUs.CurrentDescriptor = null;
-            this.gridVGPUs.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridVGPUs.EntityType = CalnoRix.ZalriVio.eEntityType.VGpu;
-            this.gridVGPUs.GridTitle = "vGPUs";
-            this.gridVGPUs.Location = new System.Drawing.Point(0, 0);
-            this.gridVGPUs.Margin = new System.Windows.Forms.Padding(0);
-            this.gridVGPUs.Name = "gridVGPUs";
-            this.gridVGPUs.NoComputersMessageVisible = false;
-            this.gridVGPUs.Padding = new System.Windows.Forms.Padding(1);
-            this.gridVGPUs.RecordRowHeight = 40;
-            this.gridVGPUs.sHiddenFilter = "";
-            this.gridVGPUs.Size = new System.Drawing.Size(1955, 462);
-            this.gridVGPUs.TabIndex = 3;
-            this.gridVGPUs.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.vGpusGrid.AllowGrouping = false;
+            this.vGpusGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.vGpusGrid.ColNameContextual = null;
+            this.vGpusGrid.CurrentDescriptor = null;
+            this.vGpusGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.vGpusGrid.EntityType = CalnoRix.ZalriVio.eEntityType.VGpu;
+            this.vGpusGrid.GridTitle = "vGPUs";
+            this.vGpusGrid.Location = new System.Drawing.Point(0, 0);
+            this.vGpusGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.vGpusGrid.Name = "gridVGPUs";
+            this.vGpusGrid.NoComputersMessageVisible = false;
+            this.vGpusGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.vGpusGrid.RecordRowHeight = 40;
+            this.vGpusGrid.sHiddenFilter = "";
+            this.vGpusGrid.Size = new System.Drawing.Size(1955, 462);
+            this.vGpusGrid.TabIndex = 3;
+            this.vGpusGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // superTabControlPanel26
             // 
-            this.superTabControlPanel26.Controls.Add(this.gridFsLogixDisks);
+            this.superTabControlPanel26.Controls.Add(this.fsLogixDisksGrid);
             this.superTabControlPanel26.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel26.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel26.Name = "superTabControlPanel26";
             this.superTabControlPanel26.Size = new System.Drawing.Size(1955, 462);
             this.superTabControlPanel26.TabIndex = 0;
-            this.superTabControlPanel26.TabItem = this.tabFsLogixDisks;
+            this.superTabControlPanel26.TabItem = this.fsLogixDisksTab;
             // 
             // gridFsLogixDisks
             // 
-            this.gridFsLogixDisks.AllowGrouping = false;
-            this.gridFsLogixDisks.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridFsLogixDisks.ColNameContextual = null;
-            this.gridFsLogixDisks.CurrentDescriptor = null;
-            this.gridFsLogixDisks.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridFsLogixDisks.EntityType = CalnoRix.ZalriVio.eEntityType.FsLogixDisk;
-            this.gridFsLogixDisks.GridTitle = "FSLogix Disks";
-            this.gridFsLogixDisks.Location = new System.Drawing.Point(0, 0);
-            this.gridFsLogixDisks.Margin = new System.Windows.Forms.Padding(0);
-            this.gridFsLogixDisks.Name = "gridFsLogixDisks";
-            this.gridFsLogixDisks.NoComputersMessageVisible = false;
-            this.gridFsLogixDisks.Padding = new System.Windows.Forms.Padding(1);
-            this.gridFsLogixDisks.RecordRowHeight = 40;
-            this.gridFsLogixDisks.sHiddenFilter = "";
-            this.gridFsLogixDisks.Size = new System.Drawing.Size(1955, 462);
-            this.gridFsLogixDisks.TabIndex = 3;
+            this.fsLogixDisksGrid.AllowGrouping = false;
+            this.fsLogixDisksGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.fsLogixDisksGrid.ColNameContextual = null;
+            this.fsLogixDisksGrid.CurrentDescriptor = null;
+            this.fsLogixDisksGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.fsLogixDisksGrid.EntityType = CalnoRix.ZalriVio.eEntityType.FsLogixDisk;
+            this.fsLogixDisksGrid.GridTitle = "FSLogix Disks";
+            this.fsLogixDisksGrid.Location = new System.Drawing.Point(0, 0);
+            this.fsLogixDisksGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.fsLogixDisksGrid.Name = "gridFsLogixDisks";
+            this.fsLogixDisksGrid.NoComputersMessageVisible = false;
+            this.fsLogixDisksGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.fsLogixDisksGrid.RecordRowHeight = 40;
+            this.fsLogixDisksGrid.sHiddenFilter = "";
+            this.fsLogixDisksGrid.Size = new System.Drawing.Size(1955, 462);
+            this.fsLogixDisksGrid.TabIndex = 3;
             // 
             // tabGPUs
             // 
-            this.tabGPUs.AttachedControl = this.superTabControlPanel27;
-            this.tabGPUs.GlobalItem = false;
-            this.tabGPUs.Name = "tabGPUs";
-            this.tabGPUs.Text = "GPUs";
+            this.gpusTab.AttachedControl = this.superTabControlPanel27;
+            this.gpusTab.GlobalItem = false;
+            this.gpusTab.Name = "tabGPUs";
+            this.gpusTab.Text = "GPUs";
             // 
             // tabVGPUs
             // 
-            this.tabVGPUs.AttachedControl = this.superTabControlPanel28;
-            this.tabVGPUs.GlobalItem = false;
-            this.tabVGPUs.Name = "tabVGPUs";
-            this.tabVGPUs.Text = "vGPUs";
+            this.vGpusTab.AttachedControl = this.superTabControlPanel28;
+            this.vGpusTab.GlobalItem = false;
+            this.vGpusTab.Name = "tabVGPUs";
+            this.vGpusTab.Text = "vGPUs";
             // 
             // tabFsLogixDisks
             // 
-            this.tabFsLogixDisks.AttachedControl = this.superTabControlPanel26;
-            this.tabFsLogixDisks.GlobalItem = false;
-            this.tabFsLogixDisks.Name = "tabFsLogixDisks";
-            this.tabFsLogixDisks.Text = "FSLogix Disks";
+            this.fsLogixDisksTab.AttachedControl = this.superTabControlPanel26;
+            this.fsLogixDisksTab.GlobalItem = false;
+            this.fsLogixDisksTab.Name = "tabFsLogixDisks";
+            this.fsLogixDisksTab.Text = "FSLogix Disks";
             // 
             // superTabControlPanel3
             // 
-            this.superTabControlPanel3.Controls.Add(this.gridHosts);
+            this.superTabControlPanel3.Controls.Add(this.hostsGrid);
             this.superTabControlPanel3.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel3.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel3.Name = "superTabControlPanel3";
             this.superTabControlPanel3.Size = new System.Drawing.Size(1955, 462);
             this.superTabControlPanel3.TabIndex = 1;
-            this.superTabControlPanel3.TabItem = this.tabHosts;
+            this.superTabControlPanel3.TabItem = this.hostsTab;
             // 
             // gridHosts
             // 
-            this.gridHosts.AllowGrouping = false;
-            this.gridHosts.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridHosts.ColNameContextual = null;
-            this.gridHosts.CurrentDescriptor = null;
-            this.gridHosts.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridHosts.EntityType = CalnoRix.ZalriVio.eEntityType.Hosts;
-            this.gridHosts.GridTitle = "Hosts";
-            this.gridHosts.Location = new System.Drawing.Point(0, 0);
-            this.gridHosts.Name = "gridHosts";
-            this.gridHosts.NoComputersMessageVisible = false;
-            this.gridHosts.Padding = new System.Windows.Forms.Padding(1);
-            this.gridHosts.RecordRowHeight = 40;
-            this.gridHosts.sHiddenFilter = "";
-            this.gridHosts.Size = new System.Drawing.Size(1955, 462);
-            this.gridHosts.TabIndex = 2;
-            this.gridHosts.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.hostsGrid.AllowGrouping = false;
+            this.hostsGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.hostsGrid.ColNameContextual = null;
+            this.hostsGrid.CurrentDescriptor = null;
+            this.hostsGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.hostsGrid.EntityType = CalnoRix.ZalriVio.eEntityType.Hosts;
+            this.hostsGrid.GridTitle = "Hosts";
+            this.hostsGrid.Location = new System.Drawing.Point(0, 0);
+            this.hostsGrid.Name = "gridHosts";
+            this.hostsGrid.NoComputersMessageVisible = false;
+            this.hostsGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.hostsGrid.RecordRowHeight = 40;
+            this.hostsGrid.sHiddenFilter = "";
+            this.hostsGrid.Size = new System.Drawing.Size(1955, 462);
+            this.hostsGrid.TabIndex = 2;
+            this.hostsGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabHosts
             // 
-            this.tabHosts.AttachedControl = this.superTabControlPanel3;
-            this.tabHosts.GlobalItem = false;
-            this.tabHosts.Name = "tabHosts";
+            this.hostsTab.AttachedControl = this.superTabControlPanel3;
+            this.hostsTab.GlobalItem = false;
+            this.hostsTab.Name = "tabHosts";
             mouseOverGradient1.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState1.Background = mouseOverGradient1;
             colorStates1.MouseOver = mouseOverState1;
@@ -613,44 +613,44 @@ namespace paConsole.UI
             selectedMouseOverState1.Background = selectedMouseOverGradient1;
             colorStates1.SelectedMouseOver = selectedMouseOverState1;
             itemColorTable1.Default = colorStates1;
-            this.tabHosts.TabColor = itemColorTable1;
-            this.tabHosts.Text = "Hosts";
+            this.hostsTab.TabColor = itemColorTable1;
+            this.hostsTab.Text = "Hosts";
             // 
             // superTabControlPanel14
             // 
-            this.superTabControlPanel14.Controls.Add(this.gridLogicalDisks);
+            this.superTabControlPanel14.Controls.Add(this.logicalDisksGrid);
             this.superTabControlPanel14.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel14.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel14.Name = "superTabControlPanel14";
             this.superTabControlPanel14.Size = new System.Drawing.Size(1955, 462);
             this.superTabControlPanel14.TabIndex = 3;
-            this.superTabControlPanel14.TabItem = this.tabLogicalDisk;
+            this.superTabControlPanel14.TabItem = this.logicalDisksTab;
             // 
             // gridLogicalDisks
             // 
-            this.gridLogicalDisks.AllowGrouping = false;
-            this.gridLogicalDisks.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridLogicalDisks.ColNameContextual = null;
-            this.gridLogicalDisks.CurrentDescriptor = null;
-            this.gridLogicalDisks.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridLogicalDisks.EntityType = CalnoRix.ZalriVio.eEntityType.LogicalDisk;
-            this.gridLogicalDisks.GridTitle = "Logical Disks";
-            this.gridLogicalDisks.Location = new System.Drawing.Point(0, 0);
-            this.gridLogicalDisks.Margin = new System.Windows.Forms.Padding(0);
-            this.gridLogicalDisks.Name = "gridLogicalDisks";
-            this.gridLogicalDisks.NoComputersMessageVisible = false;
-            this.gridLogicalDisks.Padding = new System.Windows.Forms.Padding(1);
-            this.gridLogicalDisks.RecordRowHeight = 40;
-            this.gridLogicalDisks.sHiddenFilter = "";
-            this.gridLogicalDisks.Size = new System.Drawing.Size(1955, 462);
-            this.gridLogicalDisks.TabIndex = 2;
-            this.gridLogicalDisks.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.logicalDisksGrid.AllowGrouping = false;
+            this.logicalDisksGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.logicalDisksGrid.ColNameContextual = null;
+            this.logicalDisksGrid.CurrentDescriptor = null;
+            this.logicalDisksGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.logicalDisksGrid.EntityType = CalnoRix.ZalriVio.eEntityType.LogicalDisk;
+            this.logicalDisksGrid.GridTitle = "Logical Disks";
+            this.logicalDisksGrid.Location = new System.Drawing.Point(0, 0);
+            this.logicalDisksGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.logicalDisksGrid.Name = "gridLogicalDisks";
+            this.logicalDisksGrid.NoComputersMessageVisible = false;
+            this.logicalDisksGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.logicalDisksGrid.RecordRowHeight = 40;
+            this.logicalDisksGrid.sHiddenFilter = "";
+            this.logicalDisksGrid.Size = new System.Drawing.Size(1955, 462);
+            this.logicalDisksGrid.TabIndex = 2;
+            this.logicalDisksGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabLogicalDisk
             // 
-            this.tabLogicalDisk.AttachedControl = this.superTabControlPanel14;
-            this.tabLogicalDisk.GlobalItem = false;
-            this.tabLogicalDisk.Name = "tabLogicalDisk";
+            this.logicalDisksTab.AttachedControl = this.superTabControlPanel14;
+            this.logicalDisksTab.GlobalItem = false;
+            this.logicalDisksTab.Name = "tabLogicalDisk";
             mouseOverGradient2.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState2.Background = mouseOverGradient2;
             colorStates2.MouseOver = mouseOverState2;
@@ -661,44 +661,44 @@ namespace paConsole.UI
             selectedMouseOverState2.Background = selectedMouseOverGradient2;
             colorStates2.SelectedMouseOver = selectedMouseOverState2;
             itemColorTable2.Default = colorStates2;
-            this.tabLogicalDisk.TabColor = itemColorTable2;
-            this.tabLogicalDisk.Text = "Logical Disks";
+            this.logicalDisksTab.TabColor = itemColorTable2;
+            this.logicalDisksTab.Text = "Logical Disks";
             // 
             // superTabControlPanel12
             // 
-            this.superTabControlPanel12.Controls.Add(this.gridDSHAs);
+            this.superTabControlPanel12.Controls.Add(this.dshaGrid);
             this.superTabControlPanel12.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel12.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel12.Name = "superTabControlPanel12";
             this.superTabControlPanel12.Size = new System.Drawing.Size(1955, 462);
             this.superTabControlPanel12.TabIndex = 1;
-            this.superTabControlPanel12.TabItem = this.tabDSHAs;
+            this.superTabControlPanel12.TabItem = this.dshaTab;
             // 
             // gridDSHAs
             // 
-            this.gridDSHAs.AllowGrouping = false;
-            this.gridDSHAs.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridDSHAs.ColNameContextual = null;
-            this.gridDSHAs.CurrentDescriptor = null;
-            this.gridDSHAs.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridDSHAs.EntityType = CalnoRix.ZalriVio.eEntityType.DSHA;
-            this.gridDSHAs.GridTitle = "Datastores on Hosts";
-            this.gridDSHAs.Location = new System.Drawing.Point(0, 0);
-            this.gridDSHAs.Margin = new System.Windows.Forms.Padding(0);
-            this.gridDSHAs.Name = "gridDSHAs";
-            this.gridDSHAs.NoComputersMessageVisible = false;
-            this.gridDSHAs.Padding = new System.Windows.Forms.Padding(1);
-            this.gridDSHAs.RecordRowHeight = 40;
-            this.gridDSHAs.sHiddenFilter = "";
-            this.gridDSHAs.Size = new System.Drawing.Size(1955, 462);
-            this.gridDSHAs.TabIndex = 2;
-            this.gridDSHAs.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.dshaGrid.AllowGrouping = false;
+            this.dshaGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.dshaGrid.ColNameContextual = null;
+            this.dshaGrid.CurrentDescriptor = null;
+            this.dshaGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.dshaGrid.EntityType = CalnoRix.ZalriVio.eEntityType.DSHA;
+            this.dshaGrid.GridTitle = "Datastores on Hosts";
+            this.dshaGrid.Location = new System.Drawing.Point(0, 0);
+            this.dshaGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.dshaGrid.Name = "gridDSHAs";
+            this.dshaGrid.NoComputersMessageVisible = false;
+            this.dshaGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.dshaGrid.RecordRowHeight = 40;
+            this.dshaGrid.sHiddenFilter = "";
+            this.dshaGrid.Size = new System.Drawing.Size(1955, 462);
+            this.dshaGrid.TabIndex = 2;
+            this.dshaGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabDSHAs
             // 
-            this.tabDSHAs.AttachedControl = this.superTabControlPanel12;
-            this.tabDSHAs.GlobalItem = false;
-            this.tabDSHAs.Name = "tabDSHAs";
+            this.dshaTab.AttachedControl = this.superTabControlPanel12;
+            this.dshaTab.GlobalItem = false;
+            this.dshaTab.Name = "tabDSHAs";
             mouseOverGradient3.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState3.Background = mouseOverGradient3;
             colorStates3.MouseOver = mouseOverState3;
@@ -709,152 +709,152 @@ namespace paConsole.UI
             selectedMouseOverState3.Background = selectedMouseOverGradient3;
             colorStates3.SelectedMouseOver = selectedMouseOverState3;
             itemColorTable3.Default = colorStates3;
-            this.tabDSHAs.TabColor = itemColorTable3;
-            this.tabDSHAs.Text = "Datastores on Hosts";
+            this.dshaTab.TabColor = itemColorTable3;
+            this.dshaTab.Text = "Datastores on Hosts";
             // 
             // superTabControlPanel24
             // 
-            this.superTabControlPanel24.Controls.Add(this.gridAvdAppGroups);
+            this.superTabControlPanel24.Controls.Add(this.avdApplicationGroupsGrid);
             this.superTabControlPanel24.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel24.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel24.Name = "superTabControlPanel24";
             this.superTabControlPanel24.Size = new System.Drawing.Size(1955, 462);
             this.superTabControlPanel24.TabIndex = 0;
-            this.superTabControlPanel24.TabItem = this.tabAvdAppGroups;
+            this.superTabControlPanel24.TabItem = this.avdApplicationGroupsTab;
             // 
             // gridAvdAppGroups
             // 
-            this.gridAvdAppGroups.AllowGrouping = false;
-            this.gridAvdAppGroups.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridAvdAppGroups.ColNameContextual = null;
-            this.gridAvdAppGroups.CurrentDescriptor = null;
-            this.gridAvdAppGroups.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridAvdAppGroups.EntityType = CalnoRix.ZalriVio.eEntityType.AvdApplicationGroup;
-            this.gridAvdAppGroups.GridTitle = "Sessions";
-            this.gridAvdAppGroups.Location = new System.Drawing.Point(0, 0);
-            this.gridAvdAppGroups.Margin = new System.Windows.Forms.Padding(0);
-            this.gridAvdAppGroups.Name = "gridAvdAppGroups";
-            this.gridAvdAppGroups.NoComputersMessageVisible = false;
-            this.gridAvdAppGroups.Padding = new System.Windows.Forms.Padding(1);
-            this.gridAvdAppGroups.RecordRowHeight = 40;
-            this.gridAvdAppGroups.sHiddenFilter = "";
-            this.gridAvdAppGroups.Size = new System.Drawing.Size(1955, 462);
-            this.gridAvdAppGroups.TabIndex = 3;
+            this.avdApplicationGroupsGrid.AllowGrouping = false;
+            this.avdApplicationGroupsGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.avdApplicationGroupsGrid.ColNameContextual = null;
+            this.avdApplicationGroupsGrid.CurrentDescriptor = null;
+            this.avdApplicationGroupsGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.avdApplicationGroupsGrid.EntityType = CalnoRix.ZalriVio.eEntityType.AvdApplicationGroup;
+            this.avdApplicationGroupsGrid.GridTitle = "Sessions";
+            this.avdApplicationGroupsGrid.Location = new System.Drawing.Point(0, 0);
+            this.avdApplicationGroupsGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.avdApplicationGroupsGrid.Name = "gridAvdAppGroups";
+            this.avdApplicationGroupsGrid.NoComputersMessageVisible = false;
+            this.avdApplicationGroupsGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.avdApplicationGroupsGrid.RecordRowHeight = 40;
+            this.avdApplicationGroupsGrid.sHiddenFilter = "";
+            this.avdApplicationGroupsGrid.Size = new System.Drawing.Size(1955, 462);
+            this.avdApplicationGroupsGrid.TabIndex = 3;
             // 
             // tabAvdAppGroups
             // 
-            this.tabAvdAppGroups.AttachedControl = this.superTabControlPanel24;
-            this.tabAvdAppGroups.GlobalItem = false;
-            this.tabAvdAppGroups.Name = "tabAvdAppGroups";
-            this.tabAvdAppGroups.Text = "Application Groups";
+            this.avdApplicationGroupsTab.AttachedControl = this.superTabControlPanel24;
+            this.avdApplicationGroupsTab.GlobalItem = false;
+            this.avdApplicationGroupsTab.Name = "tabAvdAppGroups";
+            this.avdApplicationGroupsTab.Text = "Application Groups";
             // 
             // superTabControlPanel25
             // 
-            this.superTabControlPanel25.Controls.Add(this.gridAvdHostPools);
+            this.superTabControlPanel25.Controls.Add(this.avdHostPoolsGrid);
             this.superTabControlPanel25.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel25.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel25.Name = "superTabControlPanel25";
             this.superTabControlPanel25.Size = new System.Drawing.Size(1955, 462);
             this.superTabControlPanel25.TabIndex = 0;
-            this.superTabControlPanel25.TabItem = this.tabAvdHostPools;
+            this.superTabControlPanel25.TabItem = this.avdHostPoolsTab;
             // 
             // gridAvdHostPools
             // 
-            this.gridAvdHostPools.AllowGrouping = false;
-            this.gridAvdHostPools.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridAvdHostPools.ColNameContextual = null;
-            this.gridAvdHostPools.CurrentDescriptor = null;
-            this.gridAvdHostPools.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridAvdHostPools.EntityType = CalnoRix.ZalriVio.eEntityType.AvdHostPool;
-            this.gridAvdHostPools.GridTitle = "Sessions";
-            this.gridAvdHostPools.Location = new System.Drawing.Point(0, 0);
-            this.gridAvdHostPools.Margin = new System.Windows.Forms.Padding(0);
-            this.gridAvdHostPools.Name = "gridAvdHostPools";
-            this.gridAvdHostPools.NoComputersMessageVisible = false;
-            this.gridAvdHostPools.Padding = new System.Windows.Forms.Padding(1);
-            this.gridAvdHostPools.RecordRowHeight = 40;
-            this.gridAvdHostPools.sHiddenFilter = "";
-            this.gridAvdHostPools.Size = new System.Drawing.Size(1955, 462);
-            this.gridAvdHostPools.TabIndex = 4;
+            this.avdHostPoolsGrid.AllowGrouping = false;
+            this.avdHostPoolsGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.avdHostPoolsGrid.ColNameContextual = null;
+            this.avdHostPoolsGrid.CurrentDescriptor = null;
+            this.avdHostPoolsGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.avdHostPoolsGrid.EntityType = CalnoRix.ZalriVio.eEntityType.AvdHostPool;
+            this.avdHostPoolsGrid.GridTitle = "Sessions";
+            this.avdHostPoolsGrid.Location = new System.Drawing.Point(0, 0);
+            this.avdHostPoolsGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.avdHostPoolsGrid.Name = "gridAvdHostPools";
+            this.avdHostPoolsGrid.NoComputersMessageVisible = false;
+            this.avdHostPoolsGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.avdHostPoolsGrid.RecordRowHeight = 40;
+            this.avdHostPoolsGrid.sHiddenFilter = "";
+            this.avdHostPoolsGrid.Size = new System.Drawing.Size(1955, 462);
+            this.avdHostPoolsGrid.TabIndex = 4;
             // 
             // tabAvdHostPools
             // 
-            this.tabAvdHostPools.AttachedControl = this.superTabControlPanel25;
-            this.tabAvdHostPools.GlobalItem = false;
-            this.tabAvdHostPools.Name = "tabAvdHostPools";
-            this.tabAvdHostPools.Text = "Host Pools";
+            this.avdHostPoolsTab.AttachedControl = this.superTabControlPanel25;
+            this.avdHostPoolsTab.GlobalItem = false;
+            this.avdHostPoolsTab.Name = "tabAvdHostPools";
+            this.avdHostPoolsTab.Text = "Host Pools";
             // 
             // superTabControlPanel23
             // 
-            this.superTabControlPanel23.Controls.Add(this.gridAvdWorkspaces);
+            this.superTabControlPanel23.Controls.Add(this.avdWorkspacesGrid);
             this.superTabControlPanel23.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel23.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel23.Name = "superTabControlPanel23";
             this.superTabControlPanel23.Size = new System.Drawing.Size(1955, 462);
             this.superTabControlPanel23.TabIndex = 0;
-            this.superTabControlPanel23.TabItem = this.tabAvdWorkspaces;
+            this.superTabControlPanel23.TabItem = this.avdWorkspacesTab;
             // 
             // gridAvdWorkspaces
             // 
-            this.gridAvdWorkspaces.AllowGrouping = false;
-            this.gridAvdWorkspaces.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridAvdWorkspaces.ColNameContextual = null;
-            this.gridAvdWorkspaces.CurrentDescriptor = null;
-            this.gridAvdWorkspaces.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridAvdWorkspaces.EntityType = CalnoRix.ZalriVio.eEntityType.AvdWorkspace;
-            this.gridAvdWorkspaces.GridTitle = "Sessions";
-            this.gridAvdWorkspaces.Location = new System.Drawing.Point(0, 0);
-            this.gridAvdWorkspaces.Margin = new System.Windows.Forms.Padding(0);
-            this.gridAvdWorkspaces.Name = "gridAvdWorkspaces";
-            this.gridAvdWorkspaces.NoComputersMessageVisible = false;
-            this.gridAvdWorkspaces.Padding = new System.Windows.Forms.Padding(1);
-            this.gridAvdWorkspaces.RecordRowHeight = 40;
-            this.gridAvdWorkspaces.sHiddenFilter = "";
-            this.gridAvdWorkspaces.Size = new System.Drawing.Size(1955, 462);
-            this.gridAvdWorkspaces.TabIndex = 2;
+            this.avdWorkspacesGrid.AllowGrouping = false;
+            this.avdWorkspacesGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.avdWorkspacesGrid.ColNameContextual = null;
+            this.avdWorkspacesGrid.CurrentDescriptor = null;
+            this.avdWorkspacesGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.avdWorkspacesGrid.EntityType = CalnoRix.ZalriVio.eEntityType.AvdWorkspace;
+            this.avdWorkspacesGrid.GridTitle = "Sessions";
+            this.avdWorkspacesGrid.Location = new System.Drawing.Point(0, 0);
+            this.avdWorkspacesGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.avdWorkspacesGrid.Name = "gridAvdWorkspaces";
+            this.avdWorkspacesGrid.NoComputersMessageVisible = false;
+            this.avdWorkspacesGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.avdWorkspacesGrid.RecordRowHeight = 40;
+            this.avdWorkspacesGrid.sHiddenFilter = "";
+            this.avdWorkspacesGrid.Size = new System.Drawing.Size(1955, 462);
+            this.avdWorkspacesGrid.TabIndex = 2;
             // 
             // tabAvdWorkspaces
             // 
-            this.tabAvdWorkspaces.AttachedControl = this.superTabControlPanel23;
-            this.tabAvdWorkspaces.GlobalItem = false;
-            this.tabAvdWorkspaces.Name = "tabAvdWorkspaces";
-            this.tabAvdWorkspaces.Text = "Workspaces";
+            this.avdWorkspacesTab.AttachedControl = this.superTabControlPanel23;
+            this.avdWorkspacesTab.GlobalItem = false;
+            this.avdWorkspacesTab.Name = "tabAvdWorkspaces";
+            this.avdWorkspacesTab.Text = "Workspaces";
             // 
             // superTabControlPanel22
             // 
-            this.superTabControlPanel22.Controls.Add(this.gridNICs);
+            this.superTabControlPanel22.Controls.Add(this.nicsGrid);
             this.superTabControlPanel22.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel22.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel22.Name = "superTabControlPanel22";
             this.superTabControlPanel22.Size = new System.Drawing.Size(1764, 462);
             this.superTabControlPanel22.TabIndex = 0;
-            this.superTabControlPanel22.TabItem = this.tabNICs;
+            this.superTabControlPanel22.TabItem = this.nicsTab;
             // 
             // gridNICs
             // 
-            this.gridNICs.AllowGrouping = false;
-            this.gridNICs.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridNICs.ColNameContextual = null;
-            this.gridNICs.CurrentDescriptor = null;
-            this.gridNICs.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridNICs.EntityType = CalnoRix.ZalriVio.eEntityType.NIC;
-            this.gridNICs.GridTitle = "NICs";
-            this.gridNICs.Location = new System.Drawing.Point(0, 0);
-            this.gridNICs.Margin = new System.Windows.Forms.Padding(0);
-            this.gridNICs.Name = "gridNICs";
-            this.gridNICs.NoComputersMessageVisible = false;
-            this.gridNICs.Padding = new System.Windows.Forms.Padding(1);
-            this.gridNICs.RecordRowHeight = 40;
-            this.gridNICs.sHiddenFilter = "";
-            this.gridNICs.Size = new System.Drawing.Size(1764, 462);
-            this.gridNICs.TabIndex = 3;
-            this.gridNICs.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.nicsGrid.AllowGrouping = false;
+            this.nicsGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.nicsGrid.ColNameContextual = null;
+            this.nicsGrid.CurrentDescriptor = null;
+            this.nicsGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.nicsGrid.EntityType = CalnoRix.ZalriVio.eEntityType.NIC;
+            this.nicsGrid.GridTitle = "NICs";
+            this.nicsGrid.Location = new System.Drawing.Point(0, 0);
+            this.nicsGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.nicsGrid.Name = "gridNICs";
+            this.nicsGrid.NoComputersMessageVisible = false;
+            this.nicsGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.nicsGrid.RecordRowHeight = 40;
+            this.nicsGrid.sHiddenFilter = "";
+            this.nicsGrid.Size = new System.Drawing.Size(1764, 462);
+            this.nicsGrid.TabIndex = 3;
+            this.nicsGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabNICs
             // 
-            this.tabNICs.AttachedControl = this.superTabControlPanel22;
-            this.tabNICs.GlobalItem = false;
-            this.tabNICs.Name = "tabNICs";
+            this.nicsTab.AttachedControl = this.superTabControlPanel22;
+            this.nicsTab.GlobalItem = false;
+            this.nicsTab.Name = "tabNICs";
             mouseOverGradient4.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState4.Background = mouseOverGradient4;
             colorStates4.MouseOver = mouseOverState4;
@@ -865,44 +865,44 @@ namespace paConsole.UI
             selectedMouseOverState4.Background = selectedMouseOverGradient4;
             colorStates4.SelectedMouseOver = selectedMouseOverState4;
             itemColorTable4.Default = colorStates4;
-            this.tabNICs.TabColor = itemColorTable4;
-            this.tabNICs.Text = "NICs";
+            this.nicsTab.TabColor = itemColorTable4;
+            this.nicsTab.Text = "NICs";
             // 
             // superTabControlPanel8
             // 
-            this.superTabControlPanel8.Controls.Add(this.gridSessions);
+            this.superTabControlPanel8.Controls.Add(this.sessionsGrid);
             this.superTabControlPanel8.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel8.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel8.Name = "superTabControlPanel8";
             this.superTabControlPanel8.Size = new System.Drawing.Size(1764, 462);
             this.superTabControlPanel8.TabIndex = 1;
-            this.superTabControlPanel8.TabItem = this.tabSessions;
+            this.superTabControlPanel8.TabItem = this.sessionsTab;
             // 
             // gridSessions
             // 
-            this.gridSessions.AllowGrouping = false;
-            this.gridSessions.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridSessions.ColNameContextual = null;
-            this.gridSessions.CurrentDescriptor = null;
-            this.gridSessions.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridSessions.EntityType = CalnoRix.ZalriVio.eEntityType.Session;
-            this.gridSessions.GridTitle = "Sessions";
-            this.gridSessions.Location = new System.Drawing.Point(0, 0);
-            this.gridSessions.Margin = new System.Windows.Forms.Padding(0);
-            this.gridSessions.Name = "gridSessions";
-            this.gridSessions.NoComputersMessageVisible = false;
-            this.gridSessions.Padding = new System.Windows.Forms.Padding(1);
-            this.gridSessions.RecordRowHeight = 40;
-            this.gridSessions.sHiddenFilter = "";
-            this.gridSessions.Size = new System.Drawing.Size(1764, 462);
-            this.gridSessions.TabIndex = 1;
-            this.gridSessions.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.sessionsGrid.AllowGrouping = false;
+            this.sessionsGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.sessionsGrid.ColNameContextual = null;
+            this.sessionsGrid.CurrentDescriptor = null;
+            this.sessionsGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.sessionsGrid.EntityType = CalnoRix.ZalriVio.eEntityType.Session;
+            this.sessionsGrid.GridTitle = "Sessions";
+            this.sessionsGrid.Location = new System.Drawing.Point(0, 0);
+            this.sessionsGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.sessionsGrid.Name = "gridSessions";
+            this.sessionsGrid.NoComputersMessageVisible = false;
+            this.sessionsGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.sessionsGrid.RecordRowHeight = 40;
+            this.sessionsGrid.sHiddenFilter = "";
+            this.sessionsGrid.Size = new System.Drawing.Size(1764, 462);
+            this.sessionsGrid.TabIndex = 1;
+            this.sessionsGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabSessions
             // 
-            this.tabSessions.AttachedControl = this.superTabControlPanel8;
-            this.tabSessions.GlobalItem = false;
-            this.tabSessions.Name = "tabSessions";
+            this.sessionsTab.AttachedControl = this.superTabControlPanel8;
+            this.sessionsTab.GlobalItem = false;
+            this.sessionsTab.Name = "tabSessions";
             mouseOverGradient5.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState5.Background = mouseOverGradient5;
             colorStates5.MouseOver = mouseOverState5;
@@ -913,44 +913,44 @@ namespace paConsole.UI
             selectedMouseOverState5.Background = selectedMouseOverGradient5;
             colorStates5.SelectedMouseOver = selectedMouseOverState5;
             itemColorTable5.Default = colorStates5;
-            this.tabSessions.TabColor = itemColorTable5;
-            this.tabSessions.Text = "Sessions";
+            this.sessionsTab.TabColor = itemColorTable5;
+            this.sessionsTab.Text = "Sessions";
             // 
             // superTabControlPanel11
             // 
-            this.superTabControlPanel11.Controls.Add(this.gridDatastores);
+            this.superTabControlPanel11.Controls.Add(this.datastoresGrid);
             this.superTabControlPanel11.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel11.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel11.Name = "superTabControlPanel11";
             this.superTabControlPanel11.Size = new System.Drawing.Size(1764, 462);
             this.superTabControlPanel11.TabIndex = 1;
-            this.superTabControlPanel11.TabItem = this.tabDatastores;
+            this.superTabControlPanel11.TabItem = this.datastoresTab;
             // 
             // gridDatastores
             // 
-            this.gridDatastores.AllowGrouping = false;
-            this.gridDatastores.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridDatastores.ColNameContextual = null;
-            this.gridDatastores.CurrentDescriptor = null;
-            this.gridDatastores.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridDatastores.EntityType = CalnoRix.ZalriVio.eEntityType.Datastore;
-            this.gridDatastores.GridTitle = "Datastores";
-            this.gridDatastores.Location = new System.Drawing.Point(0, 0);
-            this.gridDatastores.Margin = new System.Windows.Forms.Padding(0);
-            this.gridDatastores.Name = "gridDatastores";
-            this.gridDatastores.NoComputersMessageVisible = false;
-            this.gridDatastores.Padding = new System.Windows.Forms.Padding(1);
-            this.gridDatastores.RecordRowHeight = 40;
-            this.gridDatastores.sHiddenFilter = "";
-            this.gridDatastores.Size = new System.Drawing.Size(1764, 462);
-            this.gridDatastores.TabIndex = 2;
-            this.gridDatastores.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.datastoresGrid.AllowGrouping = false;
+            this.datastoresGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.datastoresGrid.ColNameContextual = null;
+            this.datastoresGrid.CurrentDescriptor = null;
+            this.datastoresGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.datastoresGrid.EntityType = CalnoRix.ZalriVio.eEntityType.Datastore;
+            this.datastoresGrid.GridTitle = "Datastores";
+            this.datastoresGrid.Location = new System.Drawing.Point(0, 0);
+            this.datastoresGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.datastoresGrid.Name = "gridDatastores";
+            this.datastoresGrid.NoComputersMessageVisible = false;
+            this.datastoresGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.datastoresGrid.RecordRowHeight = 40;
+            this.datastoresGrid.sHiddenFilter = "";
+            this.datastoresGrid.Size = new System.Drawing.Size(1764, 462);
+            this.datastoresGrid.TabIndex = 2;
+            this.datastoresGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabDatastores
             // 
-            this.tabDatastores.AttachedControl = this.superTabControlPanel11;
-            this.tabDatastores.GlobalItem = false;
-            this.tabDatastores.Name = "tabDatastores";
+            this.datastoresTab.AttachedControl = this.superTabControlPanel11;
+            this.datastoresTab.GlobalItem = false;
+            this.datastoresTab.Name = "tabDatastores";
             mouseOverGradient6.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState6.Background = mouseOverGradient6;
             colorStates6.MouseOver = mouseOverState6;
@@ -961,44 +961,44 @@ namespace paConsole.UI
             selectedMouseOverState6.Background = selectedMouseOverGradient6;
             colorStates6.SelectedMouseOver = selectedMouseOverState6;
             itemColorTable6.Default = colorStates6;
-            this.tabDatastores.TabColor = itemColorTable6;
-            this.tabDatastores.Text = "Datastores";
+            this.datastoresTab.TabColor = itemColorTable6;
+            this.datastoresTab.Text = "Datastores";
             // 
             // superTabControlPanel13
             // 
-            this.superTabControlPanel13.Controls.Add(this.gridVDisks);
+            this.superTabControlPanel13.Controls.Add(this.vDisksGrid);
             this.superTabControlPanel13.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel13.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel13.Name = "superTabControlPanel13";
             this.superTabControlPanel13.Size = new System.Drawing.Size(939, 462);
             this.superTabControlPanel13.TabIndex = 1;
-            this.superTabControlPanel13.TabItem = this.tabVDisks;
+            this.superTabControlPanel13.TabItem = this.vDisksTab;
             // 
             // gridVDisks
             // 
-            this.gridVDisks.AllowGrouping = false;
-            this.gridVDisks.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridVDisks.ColNameContextual = null;
-            this.gridVDisks.CurrentDescriptor = null;
-            this.gridVDisks.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridVDisks.EntityType = CalnoRix.ZalriVio.eEntityType.VDisk;
-            this.gridVDisks.GridTitle = "Virtual Disks";
-            this.gridVDisks.Location = new System.Drawing.Point(0, 0);
-            this.gridVDisks.Margin = new System.Windows.Forms.Padding(0);
-            this.gridVDisks.Name = "gridVDisks";
-            this.gridVDisks.NoComputersMessageVisible = false;
-            this.gridVDisks.Padding = new System.Windows.Forms.Padding(1);
-            this.gridVDisks.RecordRowHeight = 40;
-            this.gridVDisks.sHiddenFilter = "";
-            this.gridVDisks.Size = new System.Drawing.Size(939, 462);
-            this.gridVDisks.TabIndex = 2;
-            this.gridVDisks.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.vDisksGrid.AllowGrouping = false;
+            this.vDisksGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.vDisksGrid.ColNameContextual = null;
+            this.vDisksGrid.CurrentDescriptor = null;
+            this.vDisksGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.vDisksGrid.EntityType = CalnoRix.ZalriVio.eEntityType.VDisk;
+            this.vDisksGrid.GridTitle = "Virtual Disks";
+            this.vDisksGrid.Location = new System.Drawing.Point(0, 0);
+            this.vDisksGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.vDisksGrid.Name = "gridVDisks";
+            this.vDisksGrid.NoComputersMessageVisible = false;
+            this.vDisksGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.vDisksGrid.RecordRowHeight = 40;
+            this.vDisksGrid.sHiddenFilter = "";
+            this.vDisksGrid.Size = new System.Drawing.Size(939, 462);
+            this.vDisksGrid.TabIndex = 2;
+            this.vDisksGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabVDisks
             // 
-            this.tabVDisks.AttachedControl = this.superTabControlPanel13;
-            this.tabVDisks.GlobalItem = false;
-            this.tabVDisks.Name = "tabVDisks";
+            this.vDisksTab.AttachedControl = this.superTabControlPanel13;
+            this.vDisksTab.GlobalItem = false;
+            this.vDisksTab.Name = "tabVDisks";
             mouseOverGradient7.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState7.Background = mouseOverGradient7;
             colorStates7.MouseOver = mouseOverState7;
@@ -1009,43 +1009,43 @@ namespace paConsole.UI
             selectedMouseOverState7.Background = selectedMouseOverGradient7;
             colorStates7.SelectedMouseOver = selectedMouseOverState7;
             itemColorTable7.Default = colorStates7;
-            this.tabVDisks.TabColor = itemColorTable7;
-            this.tabVDisks.Text = "Virtual Disks";
+            this.vDisksTab.TabColor = itemColorTable7;
+            this.vDisksTab.Text = "Virtual Disks";
             // 
             // superTabControlPanel9
             // 
-            this.superTabControlPanel9.Controls.Add(this.gridApplications);
+            this.superTabControlPanel9.Controls.Add(this.processGroupsGrid);
             this.superTabControlPanel9.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel9.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel9.Name = "superTabControlPanel9";
             this.superTabControlPanel9.Size = new System.Drawing.Size(939, 462);
             this.superTabControlPanel9.TabIndex = 1;
-            this.superTabControlPanel9.TabItem = this.tabApplications;
+            this.superTabControlPanel9.TabItem = this.processGroupsTab;
             // 
             // gridApplications
             // 
-            this.gridApplications.AllowGrouping = false;
-            this.gridApplications.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridApplications.ColNameContextual = null;
-            this.gridApplications.CurrentDescriptor = null;
-            this.gridApplications.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridApplications.EntityType = CalnoRix.ZalriVio.eEntityType.ProcessGroup;
-            this.gridApplications.GridTitle = "Applications";
-            this.gridApplications.Location = new System.Drawing.Point(0, 0);
-            this.gridApplications.Name = "gridApplications";
-            this.gridApplications.NoComputersMessageVisible = false;
-            this.gridApplications.Padding = new System.Windows.Forms.Padding(1);
-            this.gridApplications.RecordRowHeight = 40;
-            this.gridApplications.sHiddenFilter = "";
-            this.gridApplications.Size = new System.Drawing.Size(939, 462);
-            this.gridApplications.TabIndex = 1;
-            this.gridApplications.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.processGroupsGrid.AllowGrouping = false;
+            this.processGroupsGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.processGroupsGrid.ColNameContextual = null;
+            this.processGroupsGrid.CurrentDescriptor = null;
+            this.processGroupsGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.processGroupsGrid.EntityType = CalnoRix.ZalriVio.eEntityType.ProcessGroup;
+            this.processGroupsGrid.GridTitle = "Applications";
+            this.processGroupsGrid.Location = new System.Drawing.Point(0, 0);
+            this.processGroupsGrid.Name = "gridApplications";
+            this.processGroupsGrid.NoComputersMessageVisible = false;
+            this.processGroupsGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.processGroupsGrid.RecordRowHeight = 40;
+            this.processGroupsGrid.sHiddenFilter = "";
+            this.processGroupsGrid.Size = new System.Drawing.Size(939, 462);
+            this.processGroupsGrid.TabIndex = 1;
+            this.processGroupsGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabApplications
             // 
-            this.tabApplications.AttachedControl = this.superTabControlPanel9;
-            this.tabApplications.GlobalItem = false;
-            this.tabApplications.Name = "tabApplications";
+            this.processGroupsTab.AttachedControl = this.superTabControlPanel9;
+            this.processGroupsTab.GlobalItem = false;
+            this.processGroupsTab.Name = "tabApplications";
             mouseOverGradient8.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState8.Background = mouseOverGradient8;
             colorStates8.MouseOver = mouseOverState8;
@@ -1056,43 +1056,43 @@ namespace paConsole.UI
             selectedMouseOverState8.Background = selectedMouseOverGradient8;
             colorStates8.SelectedMouseOver = selectedMouseOverState8;
             itemColorTable8.Default = colorStates8;
-            this.tabApplications.TabColor = itemColorTable8;
-            this.tabApplications.Text = "Applications";
+            this.processGroupsTab.TabColor = itemColorTable8;
+            this.processGroupsTab.Text = "Applications";
             // 
             // superTabControlPanel7
             // 
-            this.superTabControlPanel7.Controls.Add(this.gridAccounts);
+            this.superTabControlPanel7.Controls.Add(this.accountsGrid);
             this.superTabControlPanel7.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel7.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel7.Name = "superTabControlPanel7";
             this.superTabControlPanel7.Size = new System.Drawing.Size(939, 462);
             this.superTabControlPanel7.TabIndex = 1;
-            this.superTabControlPanel7.TabItem = this.tabAccounts;
+            this.superTabControlPanel7.TabItem = this.accountsTab;
             // 
             // gridAccounts
             // 
-            this.gridAccounts.AllowGrouping = false;
-            this.gridAccounts.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridAccounts.ColNameContextual = null;
-            this.gridAccounts.CurrentDescriptor = null;
-            this.gridAccounts.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridAccounts.EntityType = CalnoRix.ZalriVio.eEntityType.Account;
-            this.gridAccounts.GridTitle = "Accounts";
-            this.gridAccounts.Location = new System.Drawing.Point(0, 0);
-            this.gridAccounts.Name = "gridAccounts";
-            this.gridAccounts.NoComputersMessageVisible = false;
-            this.gridAccounts.Padding = new System.Windows.Forms.Padding(1);
-            this.gridAccounts.RecordRowHeight = 40;
-            this.gridAccounts.sHiddenFilter = "";
-            this.gridAccounts.Size = new System.Drawing.Size(939, 462);
-            this.gridAccounts.TabIndex = 5;
-            this.gridAccounts.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.accountsGrid.AllowGrouping = false;
+            this.accountsGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.accountsGrid.ColNameContextual = null;
+            this.accountsGrid.CurrentDescriptor = null;
+            this.accountsGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.accountsGrid.EntityType = CalnoRix.ZalriVio.eEntityType.Account;
+            this.accountsGrid.GridTitle = "Accounts";
+            this.accountsGrid.Location = new System.Drawing.Point(0, 0);
+            this.accountsGrid.Name = "gridAccounts";
+            this.accountsGrid.NoComputersMessageVisible = false;
+            this.accountsGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.accountsGrid.RecordRowHeight = 40;
+            this.accountsGrid.sHiddenFilter = "";
+            this.accountsGrid.Size = new System.Drawing.Size(939, 462);
+            this.accountsGrid.TabIndex = 5;
+            this.accountsGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabAccounts
             // 
-            this.tabAccounts.AttachedControl = this.superTabControlPanel7;
-            this.tabAccounts.GlobalItem = false;
-            this.tabAccounts.Name = "tabAccounts";
+            this.accountsTab.AttachedControl = this.superTabControlPanel7;
+            this.accountsTab.GlobalItem = false;
+            this.accountsTab.Name = "tabAccounts";
             mouseOverGradient9.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState9.Background = mouseOverGradient9;
             colorStates9.MouseOver = mouseOverState9;
@@ -1103,43 +1103,43 @@ namespace paConsole.UI
             selectedMouseOverState9.Background = selectedMouseOverGradient9;
             colorStates9.SelectedMouseOver = selectedMouseOverState9;
             itemColorTable9.Default = colorStates9;
-            this.tabAccounts.TabColor = itemColorTable9;
-            this.tabAccounts.Text = "Accounts";
+            this.accountsTab.TabColor = itemColorTable9;
+            this.accountsTab.Text = "Accounts";
             // 
             // superTabControlPanel5
             // 
-            this.superTabControlPanel5.Controls.Add(this.gridFolders);
+            this.superTabControlPanel5.Controls.Add(this.foldersGrid);
             this.superTabControlPanel5.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel5.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel5.Name = "superTabControlPanel5";
             this.superTabControlPanel5.Size = new System.Drawing.Size(939, 462);
             this.superTabControlPanel5.TabIndex = 0;
-            this.superTabControlPanel5.TabItem = this.tabFolders;
+            this.superTabControlPanel5.TabItem = this.foldersTab;
             // 
             // gridFolders
             // 
-            this.gridFolders.AllowGrouping = false;
-            this.gridFolders.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridFolders.ColNameContextual = null;
-            this.gridFolders.CurrentDescriptor = null;
-            this.gridFolders.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridFolders.EntityType = CalnoRix.ZalriVio.eEntityType.Folder;
-            this.gridFolders.GridTitle = "Folders";
-            this.gridFolders.Location = new System.Drawing.Point(0, 0);
-            this.gridFolders.Name = "gridFolders";
-            this.gridFolders.NoComputersMessageVisible = false;
-            this.gridFolders.Padding = new System.Windows.Forms.Padding(1);
-            this.gridFolders.RecordRowHeight = 40;
-            this.gridFolders.sHiddenFilter = "";
-            this.gridFolders.Size = new System.Drawing.Size(939, 462);
-            this.gridFolders.TabIndex = 2;
-            this.gridFolders.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.foldersGrid.AllowGrouping = false;
+            this.foldersGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.foldersGrid.ColNameContextual = null;
+            this.foldersGrid.CurrentDescriptor = null;
+            this.foldersGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.foldersGrid.EntityType = CalnoRix.ZalriVio.eEntityType.Folder;
+            this.foldersGrid.GridTitle = "Folders";
+            this.foldersGrid.Location = new System.Drawing.Point(0, 0);
+            this.foldersGrid.Name = "gridFolders";
+            this.foldersGrid.NoComputersMessageVisible = false;
+            this.foldersGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.foldersGrid.RecordRowHeight = 40;
+            this.foldersGrid.sHiddenFilter = "";
+            this.foldersGrid.Size = new System.Drawing.Size(939, 462);
+            this.foldersGrid.TabIndex = 2;
+            this.foldersGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabFolders
             // 
-            this.tabFolders.AttachedControl = this.superTabControlPanel5;
-            this.tabFolders.GlobalItem = false;
-            this.tabFolders.Name = "tabFolders";
+            this.foldersTab.AttachedControl = this.superTabControlPanel5;
+            this.foldersTab.GlobalItem = false;
+            this.foldersTab.Name = "tabFolders";
             mouseOverGradient10.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState10.Background = mouseOverGradient10;
             colorStates10.MouseOver = mouseOverState10;
@@ -1150,43 +1150,43 @@ namespace paConsole.UI
             selectedMouseOverState10.Background = selectedMouseOverGradient10;
             colorStates10.SelectedMouseOver = selectedMouseOverState10;
             itemColorTable10.Default = colorStates10;
-            this.tabFolders.TabColor = itemColorTable10;
-            this.tabFolders.Text = "Folders";
+            this.foldersTab.TabColor = itemColorTable10;
+            this.foldersTab.Text = "Folders";
             // 
             // superTabControlPanel4
             // 
-            this.superTabControlPanel4.Controls.Add(this.gridMachines);
+            this.superTabControlPanel4.Controls.Add(this.machinesGrid);
             this.superTabControlPanel4.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel4.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel4.Name = "superTabControlPanel4";
             this.superTabControlPanel4.Size = new System.Drawing.Size(939, 462);
             this.superTabControlPanel4.TabIndex = 0;
-            this.superTabControlPanel4.TabItem = this.tabMachines;
+            this.superTabControlPanel4.TabItem = this.machinesTab;
             // 
             // gridMachines
             // 
-            this.gridMachines.AllowGrouping = false;
-            this.gridMachines.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridMachines.ColNameContextual = null;
-            this.gridMachines.CurrentDescriptor = null;
-            this.gridMachines.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridMachines.EntityType = CalnoRix.ZalriVio.eEntityType.Machine;
-            this.gridMachines.GridTitle = "Machines";
-            this.gridMachines.Location = new System.Drawing.Point(0, 0);
-            this.gridMachines.Name = "gridMachines";
-            this.gridMachines.NoComputersMessageVisible = false;
-            this.gridMachines.Padding = new System.Windows.Forms.Padding(1);
-            this.gridMachines.RecordRowHeight = 40;
-            this.gridMachines.sHiddenFilter = "";
-            this.gridMachines.Size = new System.Drawing.Size(939, 462);
-            this.gridMachines.TabIndex = 1;
-            this.gridMachines.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.machinesGrid.AllowGrouping = false;
+            this.machinesGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.machinesGrid.ColNameContextual = null;
+            this.machinesGrid.CurrentDescriptor = null;
+            this.machinesGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.machinesGrid.EntityType = CalnoRix.ZalriVio.eEntityType.Machine;
+            this.machinesGrid.GridTitle = "Machines";
+            this.machinesGrid.Location = new System.Drawing.Point(0, 0);
+            this.machinesGrid.Name = "gridMachines";
+            this.machinesGrid.NoComputersMessageVisible = false;
+            this.machinesGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.machinesGrid.RecordRowHeight = 40;
+            this.machinesGrid.sHiddenFilter = "";
+            this.machinesGrid.Size = new System.Drawing.Size(939, 462);
+            this.machinesGrid.TabIndex = 1;
+            this.machinesGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabMachines
             // 
-            this.tabMachines.AttachedControl = this.superTabControlPanel4;
-            this.tabMachines.GlobalItem = false;
-            this.tabMachines.Name = "tabMachines";
+            this.machinesTab.AttachedControl = this.superTabControlPanel4;
+            this.machinesTab.GlobalItem = false;
+            this.machinesTab.Name = "tabMachines";
             mouseOverGradient11.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState11.Background = mouseOverGradient11;
             colorStates11.MouseOver = mouseOverState11;
@@ -1197,44 +1197,44 @@ namespace paConsole.UI
             selectedMouseOverState11.Background = selectedMouseOverGradient11;
             colorStates11.SelectedMouseOver = selectedMouseOverState11;
             itemColorTable11.Default = colorStates11;
-            this.tabMachines.TabColor = itemColorTable11;
-            this.tabMachines.Text = "Machines";
+            this.machinesTab.TabColor = itemColorTable11;
+            this.machinesTab.Text = "Machines";
             // 
             // superTabControlPanel10
             // 
-            this.superTabControlPanel10.Controls.Add(this.gridProcesses);
+            this.superTabControlPanel10.Controls.Add(this.processesGrid);
             this.superTabControlPanel10.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel10.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel10.Name = "superTabControlPanel10";
             this.superTabControlPanel10.Size = new System.Drawing.Size(939, 489);
             this.superTabControlPanel10.TabIndex = 1;
-            this.superTabControlPanel10.TabItem = this.tabProcesses;
+            this.superTabControlPanel10.TabItem = this.processesTab;
             // 
             // gridProcesses
             // 
-            this.gridProcesses.AllowGrouping = false;
-            this.gridProcesses.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridProcesses.ColNameContextual = null;
-            this.gridProcesses.CurrentDescriptor = null;
-            this.gridProcesses.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridProcesses.EntityType = CalnoRix.ZalriVio.eEntityType.Process;
-            this.gridProcesses.GridTitle = "Processes";
-            this.gridProcesses.Location = new System.Drawing.Point(0, 0);
-            this.gridProcesses.Margin = new System.Windows.Forms.Padding(0);
-            this.gridProcesses.Name = "gridProcesses";
-            this.gridProcesses.NoComputersMessageVisible = false;
-            this.gridProcesses.Padding = new System.Windows.Forms.Padding(1);
-            this.gridProcesses.RecordRowHeight = 40;
-            this.gridProcesses.sHiddenFilter = "";
-            this.gridProcesses.Size = new System.Drawing.Size(939, 489);
-            this.gridProcesses.TabIndex = 2;
-            this.gridProcesses.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.processesGrid.AllowGrouping = false;
+            this.processesGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.processesGrid.ColNameContextual = null;
+            this.processesGrid.CurrentDescriptor = null;
+            this.processesGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.processesGrid.EntityType = CalnoRix.ZalriVio.eEntityType.Process;
+            this.processesGrid.GridTitle = "Processes";
+            this.processesGrid.Location = new System.Drawing.Point(0, 0);
+            this.processesGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.processesGrid.Name = "gridProcesses";
+            this.processesGrid.NoComputersMessageVisible = false;
+            this.processesGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.processesGrid.RecordRowHeight = 40;
+            this.processesGrid.sHiddenFilter = "";
+            this.processesGrid.Size = new System.Drawing.Size(939, 489);
+            this.processesGrid.TabIndex = 2;
+            this.processesGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabProcesses
             // 
-            this.tabProcesses.AttachedControl = this.superTabControlPanel10;
-            this.tabProcesses.GlobalItem = false;
-            this.tabProcesses.Name = "tabProcesses";
+            this.processesTab.AttachedControl = this.superTabControlPanel10;
+            this.processesTab.GlobalItem = false;
+            this.processesTab.Name = "tabProcesses";
             mouseOverGradient12.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState12.Background = mouseOverGradient12;
             colorStates12.MouseOver = mouseOverState12;
@@ -1245,44 +1245,44 @@ namespace paConsole.UI
             selectedMouseOverState12.Background = selectedMouseOverGradient12;
             colorStates12.SelectedMouseOver = selectedMouseOverState12;
             itemColorTable12.Default = colorStates12;
-            this.tabProcesses.TabColor = itemColorTable12;
-            this.tabProcesses.Text = "Processes";
+            this.processesTab.TabColor = itemColorTable12;
+            this.processesTab.Text = "Processes";
             // 
             // superTabControlPanel2
             // 
-            this.superTabControlPanel2.Controls.Add(this.gridCitrixLicensing);
+            this.superTabControlPanel2.Controls.Add(this.citrixLicensingGrid);
             this.superTabControlPanel2.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel2.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel2.Name = "superTabControlPanel2";
             this.superTabControlPanel2.Size = new System.Drawing.Size(930, 398);
             this.superTabControlPanel2.TabIndex = 2;
-            this.superTabControlPanel2.TabItem = this.tabCitrixLicensing;
+            this.superTabControlPanel2.TabItem = this.citrixLicensingTab;
             // 
             // gridCitrixLicensing
             // 
-            this.gridCitrixLicensing.AllowGrouping = false;
-            this.gridCitrixLicensing.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridCitrixLicensing.ColNameContextual = null;
-            this.gridCitrixLicensing.CurrentDescriptor = null;
-            this.gridCitrixLicensing.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridCitrixLicensing.EntityType = CalnoRix.ZalriVio.eEntityType.CitrixLicensing;
-            this.gridCitrixLicensing.GridTitle = "Citrix Licenses";
-            this.gridCitrixLicensing.Location = new System.Drawing.Point(0, 0);
-            this.gridCitrixLicensing.Margin = new System.Windows.Forms.Padding(0);
-            this.gridCitrixLicensing.Name = "gridCitrixLicensing";
-            this.gridCitrixLicensing.NoComputersMessageVisible = false;
-            this.gridCitrixLicensing.Padding = new System.Windows.Forms.Padding(1);
-            this.gridCitrixLicensing.RecordRowHeight = 40;
-            this.gridCitrixLicensing.sHiddenFilter = "";
-            this.gridCitrixLicensing.Size = new System.Drawing.Size(930, 398);
-            this.gridCitrixLicensing.TabIndex = 1;
-            this.gridCitrixLicensing.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.citrixLicensingGrid.AllowGrouping = false;
+            this.citrixLicensingGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.citrixLicensingGrid.ColNameContextual = null;
+            this.citrixLicensingGrid.CurrentDescriptor = null;
+            this.citrixLicensingGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.citrixLicensingGrid.EntityType = CalnoRix.ZalriVio.eEntityType.CitrixLicensing;
+            this.citrixLicensingGrid.GridTitle = "Citrix Licenses";
+            this.citrixLicensingGrid.Location = new System.Drawing.Point(0, 0);
+            this.citrixLicensingGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.citrixLicensingGrid.Name = "gridCitrixLicensing";
+            this.citrixLicensingGrid.NoComputersMessageVisible = false;
+            this.citrixLicensingGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.citrixLicensingGrid.RecordRowHeight = 40;
+            this.citrixLicensingGrid.sHiddenFilter = "";
+            this.citrixLicensingGrid.Size = new System.Drawing.Size(930, 398);
+            this.citrixLicensingGrid.TabIndex = 1;
+            this.citrixLicensingGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabCitrixLicensing
             // 
-            this.tabCitrixLicensing.AttachedControl = this.superTabControlPanel2;
-            this.tabCitrixLicensing.GlobalItem = false;
-            this.tabCitrixLicensing.Name = "tabCitrixLicensing";
+            this.citrixLicensingTab.AttachedControl = this.superTabControlPanel2;
+            this.citrixLicensingTab.GlobalItem = false;
+            this.citrixLicensingTab.Name = "tabCitrixLicensing";
             mouseOverGradient13.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState13.Background = mouseOverGradient13;
             colorStates13.MouseOver = mouseOverState13;
@@ -1293,44 +1293,44 @@ namespace paConsole.UI
             selectedMouseOverState13.Background = selectedMouseOverGradient13;
             colorStates13.SelectedMouseOver = selectedMouseOverState13;
             itemColorTable13.Default = colorStates13;
-            this.tabCitrixLicensing.TabColor = itemColorTable13;
-            this.tabCitrixLicensing.Text = "Citrix Licenses";
+            this.citrixLicensingTab.TabColor = itemColorTable13;
+            this.citrixLicensingTab.Text = "Citrix Licenses";
             // 
             // superTabControlPanel18
             // 
-            this.superTabControlPanel18.Controls.Add(this.gridLBServices);
+            this.superTabControlPanel18.Controls.Add(this.lbServicesGrid);
             this.superTabControlPanel18.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel18.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel18.Name = "superTabControlPanel18";
             this.superTabControlPanel18.Size = new System.Drawing.Size(930, 428);
             this.superTabControlPanel18.TabIndex = 0;
-            this.superTabControlPanel18.TabItem = this.tabLBServices;
+            this.superTabControlPanel18.TabItem = this.lbServicesTab;
             // 
             // gridLBServices
             // 
-            this.gridLBServices.AllowGrouping = false;
-            this.gridLBServices.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridLBServices.ColNameContextual = null;
-            this.gridLBServices.CurrentDescriptor = null;
-            this.gridLBServices.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridLBServices.EntityType = CalnoRix.ZalriVio.eEntityType.LBService;
-            this.gridLBServices.GridTitle = "LB Services";
-            this.gridLBServices.Location = new System.Drawing.Point(0, 0);
-            this.gridLBServices.Margin = new System.Windows.Forms.Padding(0);
-            this.gridLBServices.Name = "gridLBServices";
-            this.gridLBServices.NoComputersMessageVisible = false;
-            this.gridLBServices.Padding = new System.Windows.Forms.Padding(1);
-            this.gridLBServices.RecordRowHeight = 40;
-            this.gridLBServices.sHiddenFilter = "";
-            this.gridLBServices.Size = new System.Drawing.Size(930, 428);
-            this.gridLBServices.TabIndex = 3;
-            this.gridLBServices.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.lbServicesGrid.AllowGrouping = false;
+            this.lbServicesGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.lbServicesGrid.ColNameContextual = null;
+            this.lbServicesGrid.CurrentDescriptor = null;
+            this.lbServicesGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.lbServicesGrid.EntityType = CalnoRix.ZalriVio.eEntityType.LBService;
+            this.lbServicesGrid.GridTitle = "LB Services";
+            this.lbServicesGrid.Location = new System.Drawing.Point(0, 0);
+            this.lbServicesGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.lbServicesGrid.Name = "gridLBServices";
+            this.lbServicesGrid.NoComputersMessageVisible = false;
+            this.lbServicesGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.lbServicesGrid.RecordRowHeight = 40;
+            this.lbServicesGrid.sHiddenFilter = "";
+            this.lbServicesGrid.Size = new System.Drawing.Size(930, 428);
+            this.lbServicesGrid.TabIndex = 3;
+            this.lbServicesGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabLBServices
             // 
-            this.tabLBServices.AttachedControl = this.superTabControlPanel18;
-            this.tabLBServices.GlobalItem = false;
-            this.tabLBServices.Name = "tabLBServices";
+            this.lbServicesTab.AttachedControl = this.superTabControlPanel18;
+            this.lbServicesTab.GlobalItem = false;
+            this.lbServicesTab.Name = "tabLBServices";
             mouseOverGradient14.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState14.Background = mouseOverGradient14;
             colorStates14.MouseOver = mouseOverState14;
@@ -1341,44 +1341,44 @@ namespace paConsole.UI
             selectedMouseOverState14.Background = selectedMouseOverGradient14;
             colorStates14.SelectedMouseOver = selectedMouseOverState14;
             itemColorTable14.Default = colorStates14;
-            this.tabLBServices.TabColor = itemColorTable14;
-            this.tabLBServices.Text = "LB Services";
+            this.lbServicesTab.TabColor = itemColorTable14;
+            this.lbServicesTab.Text = "LB Services";
             // 
             // superTabControlPanel19
             // 
-            this.superTabControlPanel19.Controls.Add(this.gridHDXSessions);
+            this.superTabControlPanel19.Controls.Add(this.hdxSessionsGrid);
             this.superTabControlPanel19.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel19.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel19.Name = "superTabControlPanel19";
             this.superTabControlPanel19.Size = new System.Drawing.Size(1500, 428);
             this.superTabControlPanel19.TabIndex = 0;
-            this.superTabControlPanel19.TabItem = this.tabHDXSessions;
+            this.superTabControlPanel19.TabItem = this.hdxSessionsTab;
             // 
             // gridHDXSessions
             // 
-            this.gridHDXSessions.AllowGrouping = false;
-            this.gridHDXSessions.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridHDXSessions.ColNameContextual = null;
-            this.gridHDXSessions.CurrentDescriptor = null;
-            this.gridHDXSessions.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridHDXSessions.EntityType = CalnoRix.ZalriVio.eEntityType.HDXSession;
-            this.gridHDXSessions.GridTitle = "HDX Sessions";
-            this.gridHDXSessions.Location = new System.Drawing.Point(0, 0);
-            this.gridHDXSessions.Margin = new System.Windows.Forms.Padding(0);
-            this.gridHDXSessions.Name = "gridHDXSessions";
-            this.gridHDXSessions.NoComputersMessageVisible = false;
-            this.gridHDXSessions.Padding = new System.Windows.Forms.Padding(1);
-            this.gridHDXSessions.RecordRowHeight = 40;
-            this.gridHDXSessions.sHiddenFilter = "";
-            this.gridHDXSessions.Size = new System.Drawing.Size(1500, 428);
-            this.gridHDXSessions.TabIndex = 3;
-            this.gridHDXSessions.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.hdxSessionsGrid.AllowGrouping = false;
+            this.hdxSessionsGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.hdxSessionsGrid.ColNameContextual = null;
+            this.hdxSessionsGrid.CurrentDescriptor = null;
+            this.hdxSessionsGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.hdxSessionsGrid.EntityType = CalnoRix.ZalriVio.eEntityType.HDXSession;
+            this.hdxSessionsGrid.GridTitle = "HDX Sessions";
+            this.hdxSessionsGrid.Location = new System.Drawing.Point(0, 0);
+            this.hdxSessionsGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.hdxSessionsGrid.Name = "gridHDXSessions";
+            this.hdxSessionsGrid.NoComputersMessageVisible = false;
+            this.hdxSessionsGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.hdxSessionsGrid.RecordRowHeight = 40;
+            this.hdxSessionsGrid.sHiddenFilter = "";
+            this.hdxSessionsGrid.Size = new System.Drawing.Size(1500, 428);
+            this.hdxSessionsGrid.TabIndex = 3;
+            this.hdxSessionsGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabHDXSessions
             // 
-            this.tabHDXSessions.AttachedControl = this.superTabControlPanel19;
-            this.tabHDXSessions.GlobalItem = false;
-            this.tabHDXSessions.Name = "tabHDXSessions";
+            this.hdxSessionsTab.AttachedControl = this.superTabControlPanel19;
+            this.hdxSessionsTab.GlobalItem = false;
+            this.hdxSessionsTab.Name = "tabHDXSessions";
             mouseOverGradient15.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState15.Background = mouseOverGradient15;
             colorStates15.MouseOver = mouseOverState15;
@@ -1389,43 +1389,43 @@ namespace paConsole.UI
             selectedMouseOverState15.Background = selectedMouseOverGradient15;
             colorStates15.SelectedMouseOver = selectedMouseOverState15;
             itemColorTable15.Default = colorStates15;
-            this.tabHDXSessions.TabColor = itemColorTable15;
-            this.tabHDXSessions.Text = "HDX Sessions";
+            this.hdxSessionsTab.TabColor = itemColorTable15;
+            this.hdxSessionsTab.Text = "HDX Sessions";
             // 
             // superTabControlPanel17
             // 
-            this.superTabControlPanel17.Controls.Add(this.gridLBServiceGroups);
+            this.superTabControlPanel17.Controls.Add(this.lbServiceGroupsGrid);
             this.superTabControlPanel17.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel17.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel17.Name = "superTabControlPanel17";
             this.superTabControlPanel17.Size = new System.Drawing.Size(930, 428);
             this.superTabControlPanel17.TabIndex = 0;
-            this.superTabControlPanel17.TabItem = this.tabLBServiceGroups;
+            this.superTabControlPanel17.TabItem = this.lbServiceGroupsTab;
             // 
             // gridLBServiceGroups
             // 
-            this.gridLBServiceGroups.AllowGrouping = false;
-            this.gridLBServiceGroups.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridLBServiceGroups.ColNameContextual = null;
-            this.gridLBServiceGroups.CurrentDescriptor = null;
-            this.gridLBServiceGroups.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridLBServiceGroups.EntityType = CalnoRix.ZalriVio.eEntityType.LBServiceGroup;
-            this.gridLBServiceGroups.GridTitle = "LB Service Groups";
-            this.gridLBServiceGroups.Location = new System.Drawing.Point(0, 0);
-            this.gridLBServiceGroups.Margin = new System.Windows.Forms.Padding(0);
-            this.gridLBServiceGroups.Name = "gridLBServiceGroups";
-            this.gridLBServiceGroups.NoComputersMessageVisible = false;
-            this.gridLBServiceGroups.Padding = new System.Windows.Forms.Padding(1);
-            this.gridLBServiceGroups.RecordRowHeight = 40;
-            this.gridLBServiceGroups.sHiddenFilter = "";
-            this.gridLBServiceGroups.Size = new System.Drawing.Size(930, 428);
-            this.gridLBServiceGroups.TabIndex = 3;
+            this.lbServiceGroupsGrid.AllowGrouping = false;
+            this.lbServiceGroupsGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.lbServiceGroupsGrid.ColNameContextual = null;
+            this.lbServiceGroupsGrid.CurrentDescriptor = null;
+            this.lbServiceGroupsGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.lbServiceGroupsGrid.EntityType = CalnoRix.ZalriVio.eEntityType.LBServiceGroup;
+            this.lbServiceGroupsGrid.GridTitle = "LB Service Groups";
+            this.lbServiceGroupsGrid.Location = new System.Drawing.Point(0, 0);
+            this.lbServiceGroupsGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.lbServiceGroupsGrid.Name = "gridLBServiceGroups";
+            this.lbServiceGroupsGrid.NoComputersMessageVisible = false;
+            this.lbServiceGroupsGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.lbServiceGroupsGrid.RecordRowHeight = 40;
+            this.lbServiceGroupsGrid.sHiddenFilter = "";
+            this.lbServiceGroupsGrid.Size = new System.Drawing.Size(930, 428);
+            this.lbServiceGroupsGrid.TabIndex = 3;
             // 
             // tabLBServiceGroups
             // 
-            this.tabLBServiceGroups.AttachedControl = this.superTabControlPanel17;
-            this.tabLBServiceGroups.GlobalItem = false;
-            this.tabLBServiceGroups.Name = "tabLBServiceGroups";
+            this.lbServiceGroupsTab.AttachedControl = this.superTabControlPanel17;
+            this.lbServiceGroupsTab.GlobalItem = false;
+            this.lbServiceGroupsTab.Name = "tabLBServiceGroups";
             mouseOverGradient16.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState16.Background = mouseOverGradient16;
             colorStates16.MouseOver = mouseOverState16;
@@ -1436,44 +1436,44 @@ namespace paConsole.UI
             selectedMouseOverState16.Background = selectedMouseOverGradient16;
             colorStates16.SelectedMouseOver = selectedMouseOverState16;
             itemColorTable16.Default = colorStates16;
-            this.tabLBServiceGroups.TabColor = itemColorTable16;
-            this.tabLBServiceGroups.Text = "LB Service Groups";
+            this.lbServiceGroupsTab.TabColor = itemColorTable16;
+            this.lbServiceGroupsTab.Text = "LB Service Groups";
             // 
             // superTabControlPanel16
             // 
-            this.superTabControlPanel16.Controls.Add(this.gridLoadBalancers);
+            this.superTabControlPanel16.Controls.Add(this.loadBalancersGrid);
             this.superTabControlPanel16.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel16.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel16.Name = "superTabControlPanel16";
             this.superTabControlPanel16.Size = new System.Drawing.Size(930, 428);
             this.superTabControlPanel16.TabIndex = 0;
-            this.superTabControlPanel16.TabItem = this.tabLoadBalancers;
+            this.superTabControlPanel16.TabItem = this.loadBalancersTab;
             // 
             // gridLoadBalancers
             // 
-            this.gridLoadBalancers.AllowGrouping = false;
-            this.gridLoadBalancers.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridLoadBalancers.ColNameContextual = null;
-            this.gridLoadBalancers.CurrentDescriptor = null;
-            this.gridLoadBalancers.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridLoadBalancers.EntityType = CalnoRix.ZalriVio.eEntityType.LoadBalancer;
-            this.gridLoadBalancers.GridTitle = "Load Balancers";
-            this.gridLoadBalancers.Location = new System.Drawing.Point(0, 0);
-            this.gridLoadBalancers.Margin = new System.Windows.Forms.Padding(0);
-            this.gridLoadBalancers.Name = "gridLoadBalancers";
-            this.gridLoadBalancers.NoComputersMessageVisible = false;
-            this.gridLoadBalancers.Padding = new System.Windows.Forms.Padding(1);
-            this.gridLoadBalancers.RecordRowHeight = 40;
-            this.gridLoadBalancers.sHiddenFilter = "";
-            this.gridLoadBalancers.Size = new System.Drawing.Size(930, 428);
-            this.gridLoadBalancers.TabIndex = 3;
-            this.gridLoadBalancers.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.loadBalancersGrid.AllowGrouping = false;
+            this.loadBalancersGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.loadBalancersGrid.ColNameContextual = null;
+            this.loadBalancersGrid.CurrentDescriptor = null;
+            this.loadBalancersGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.loadBalancersGrid.EntityType = CalnoRix.ZalriVio.eEntityType.LoadBalancer;
+            this.loadBalancersGrid.GridTitle = "Load Balancers";
+            this.loadBalancersGrid.Location = new System.Drawing.Point(0, 0);
+            this.loadBalancersGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.loadBalancersGrid.Name = "gridLoadBalancers";
+            this.loadBalancersGrid.NoComputersMessageVisible = false;
+            this.loadBalancersGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.loadBalancersGrid.RecordRowHeight = 40;
+            this.loadBalancersGrid.sHiddenFilter = "";
+            this.loadBalancersGrid.Size = new System.Drawing.Size(930, 428);
+            this.loadBalancersGrid.TabIndex = 3;
+            this.loadBalancersGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabLoadBalancers
             // 
-            this.tabLoadBalancers.AttachedControl = this.superTabControlPanel16;
-            this.tabLoadBalancers.GlobalItem = false;
-            this.tabLoadBalancers.Name = "tabLoadBalancers";
+            this.loadBalancersTab.AttachedControl = this.superTabControlPanel16;
+            this.loadBalancersTab.GlobalItem = false;
+            this.loadBalancersTab.Name = "tabLoadBalancers";
             mouseOverGradient17.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState17.Background = mouseOverGradient17;
             colorStates17.MouseOver = mouseOverState17;
@@ -1484,44 +1484,44 @@ namespace paConsole.UI
             selectedMouseOverState17.Background = selectedMouseOverGradient17;
             colorStates17.SelectedMouseOver = selectedMouseOverState17;
             itemColorTable17.Default = colorStates17;
-            this.tabLoadBalancers.TabColor = itemColorTable17;
-            this.tabLoadBalancers.Text = "Load Balancers";
+            this.loadBalancersTab.TabColor = itemColorTable17;
+            this.loadBalancersTab.Text = "Load Balancers";
             // 
             // superTabControlPanel15
             // 
-            this.superTabControlPanel15.Controls.Add(this.gridNetScalers);
+            this.superTabControlPanel15.Controls.Add(this.netScalersGrid);
             this.superTabControlPanel15.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel15.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel15.Name = "superTabControlPanel15";
             this.superTabControlPanel15.Size = new System.Drawing.Size(930, 428);
             this.superTabControlPanel15.TabIndex = 0;
-            this.superTabControlPanel15.TabItem = this.tabNetScalers;
+            this.superTabControlPanel15.TabItem = this.netScalersTab;
             // 
             // gridNetScalers
             // 
-            this.gridNetScalers.AllowGrouping = false;
-            this.gridNetScalers.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridNetScalers.ColNameContextual = null;
-            this.gridNetScalers.CurrentDescriptor = null;
-            this.gridNetScalers.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridNetScalers.EntityType = CalnoRix.ZalriVio.eEntityType.NetScaler;
-            this.gridNetScalers.GridTitle = "NetScalers";
-            this.gridNetScalers.Location = new System.Drawing.Point(0, 0);
-            this.gridNetScalers.Margin = new System.Windows.Forms.Padding(0);
-            this.gridNetScalers.Name = "gridNetScalers";
-            this.gridNetScalers.NoComputersMessageVisible = false;
-            this.gridNetScalers.Padding = new System.Windows.Forms.Padding(1);
-            this.gridNetScalers.RecordRowHeight = 40;
-            this.gridNetScalers.sHiddenFilter = "";
-            this.gridNetScalers.Size = new System.Drawing.Size(930, 428);
-            this.gridNetScalers.TabIndex = 3;
-            this.gridNetScalers.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.netScalersGrid.AllowGrouping = false;
+            this.netScalersGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.netScalersGrid.ColNameContextual = null;
+            this.netScalersGrid.CurrentDescriptor = null;
+            this.netScalersGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.netScalersGrid.EntityType = CalnoRix.ZalriVio.eEntityType.NetScaler;
+            this.netScalersGrid.GridTitle = "NetScalers";
+            this.netScalersGrid.Location = new System.Drawing.Point(0, 0);
+            this.netScalersGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.netScalersGrid.Name = "gridNetScalers";
+            this.netScalersGrid.NoComputersMessageVisible = false;
+            this.netScalersGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.netScalersGrid.RecordRowHeight = 40;
+            this.netScalersGrid.sHiddenFilter = "";
+            this.netScalersGrid.Size = new System.Drawing.Size(930, 428);
+            this.netScalersGrid.TabIndex = 3;
+            this.netScalersGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabNetScalers
             // 
-            this.tabNetScalers.AttachedControl = this.superTabControlPanel15;
-            this.tabNetScalers.GlobalItem = false;
-            this.tabNetScalers.Name = "tabNetScalers";
+            this.netScalersTab.AttachedControl = this.superTabControlPanel15;
+            this.netScalersTab.GlobalItem = false;
+            this.netScalersTab.Name = "tabNetScalers";
             mouseOverGradient18.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState18.Background = mouseOverGradient18;
             colorStates18.MouseOver = mouseOverState18;
@@ -1532,44 +1532,44 @@ namespace paConsole.UI
             selectedMouseOverState18.Background = selectedMouseOverGradient18;
             colorStates18.SelectedMouseOver = selectedMouseOverState18;
             itemColorTable18.Default = colorStates18;
-            this.tabNetScalers.TabColor = itemColorTable18;
-            this.tabNetScalers.Text = "NetScalers";
+            this.netScalersTab.TabColor = itemColorTable18;
+            this.netScalersTab.Text = "NetScalers";
             // 
             // superTabControlPanel21
             // 
-            this.superTabControlPanel21.Controls.Add(this.gridSTAs);
+            this.superTabControlPanel21.Controls.Add(this.stasGrid);
             this.superTabControlPanel21.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel21.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel21.Name = "superTabControlPanel21";
             this.superTabControlPanel21.Size = new System.Drawing.Size(930, 428);
             this.superTabControlPanel21.TabIndex = 0;
-            this.superTabControlPanel21.TabItem = this.tabSTAs;
+            this.superTabControlPanel21.TabItem = this.stasTab;
             // 
             // gridSTAs
             // 
-            this.gridSTAs.AllowGrouping = false;
-            this.gridSTAs.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridSTAs.ColNameContextual = null;
-            this.gridSTAs.CurrentDescriptor = null;
-            this.gridSTAs.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridSTAs.EntityType = CalnoRix.ZalriVio.eEntityType.STA;
-            this.gridSTAs.GridTitle = "STAs";
-            this.gridSTAs.Location = new System.Drawing.Point(0, 0);
-            this.gridSTAs.Margin = new System.Windows.Forms.Padding(0);
-            this.gridSTAs.Name = "gridSTAs";
-            this.gridSTAs.NoComputersMessageVisible = false;
-            this.gridSTAs.Padding = new System.Windows.Forms.Padding(1);
-            this.gridSTAs.RecordRowHeight = 40;
-            this.gridSTAs.sHiddenFilter = "";
-            this.gridSTAs.Size = new System.Drawing.Size(930, 428);
-            this.gridSTAs.TabIndex = 3;
-            this.gridSTAs.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.stasGrid.AllowGrouping = false;
+            this.stasGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.stasGrid.ColNameContextual = null;
+            this.stasGrid.CurrentDescriptor = null;
+            this.stasGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.stasGrid.EntityType = CalnoRix.ZalriVio.eEntityType.STA;
+            this.stasGrid.GridTitle = "STAs";
+            this.stasGrid.Location = new System.Drawing.Point(0, 0);
+            this.stasGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.stasGrid.Name = "gridSTAs";
+            this.stasGrid.NoComputersMessageVisible = false;
+            this.stasGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.stasGrid.RecordRowHeight = 40;
+            this.stasGrid.sHiddenFilter = "";
+            this.stasGrid.Size = new System.Drawing.Size(930, 428);
+            this.stasGrid.TabIndex = 3;
+            this.stasGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabSTAs
             // 
-            this.tabSTAs.AttachedControl = this.superTabControlPanel21;
-            this.tabSTAs.GlobalItem = false;
-            this.tabSTAs.Name = "tabSTAs";
+            this.stasTab.AttachedControl = this.superTabControlPanel21;
+            this.stasTab.GlobalItem = false;
+            this.stasTab.Name = "tabSTAs";
             mouseOverGradient19.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState19.Background = mouseOverGradient19;
             colorStates19.MouseOver = mouseOverState19;
@@ -1580,44 +1580,44 @@ namespace paConsole.UI
             selectedMouseOverState19.Background = selectedMouseOverGradient19;
             colorStates19.SelectedMouseOver = selectedMouseOverState19;
             itemColorTable19.Default = colorStates19;
-            this.tabSTAs.TabColor = itemColorTable19;
-            this.tabSTAs.Text = "STAs";
+            this.stasTab.TabColor = itemColorTable19;
+            this.stasTab.Text = "STAs";
             // 
             // superTabControlPanel20
             // 
-            this.superTabControlPanel20.Controls.Add(this.gridGateway);
+            this.superTabControlPanel20.Controls.Add(this.gatewaysGrid);
             this.superTabControlPanel20.Dock = System.Windows.Forms.DockStyle.Fill;
             this.superTabControlPanel20.Location = new System.Drawing.Point(0, 23);
             this.superTabControlPanel20.Name = "superTabControlPanel20";
             this.superTabControlPanel20.Size = new System.Drawing.Size(930, 428);
             this.superTabControlPanel20.TabIndex = 0;
-            this.superTabControlPanel20.TabItem = this.tabGateways;
+            this.superTabControlPanel20.TabItem = this.gatewaysTab;
             // 
             // gridGateway
             // 
-            this.gridGateway.AllowGrouping = false;
-            this.gridGateway.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
-            this.gridGateway.ColNameContextual = null;
-            this.gridGateway.CurrentDescriptor = null;
-            this.gridGateway.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.gridGateway.EntityType = CalnoRix.ZalriVio.eEntityType.Gateway;
-            this.gridGateway.GridTitle = "Gateways";
-            this.gridGateway.Location = new System.Drawing.Point(0, 0);
-            this.gridGateway.Margin = new System.Windows.Forms.Padding(0);
-            this.gridGateway.Name = "gridGateway";
-            this.gridGateway.NoComputersMessageVisible = false;
-            this.gridGateway.Padding = new System.Windows.Forms.Padding(1);
-            this.gridGateway.RecordRowHeight = 40;
-            this.gridGateway.sHiddenFilter = "";
-            this.gridGateway.Size = new System.Drawing.Size(930, 428);
-            this.gridGateway.TabIndex = 3;
-            this.gridGateway.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
+            this.gatewaysGrid.AllowGrouping = false;
+            this.gatewaysGrid.BackColor = System.Drawing.Color.FromArgb(174, 174, 174);
+            this.gatewaysGrid.ColNameContextual = null;
+            this.gatewaysGrid.CurrentDescriptor = null;
+            this.gatewaysGrid.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.gatewaysGrid.EntityType = CalnoRix.ZalriVio.eEntityType.Gateway;
+            this.gatewaysGrid.GridTitle = "Gateways";
+            this.gatewaysGrid.Location = new System.Drawing.Point(0, 0);
+            this.gatewaysGrid.Margin = new System.Windows.Forms.Padding(0);
+            this.gatewaysGrid.Name = "gridGateway";
+            this.gatewaysGrid.NoComputersMessageVisible = false;
+            this.gatewaysGrid.Padding = new System.Windows.Forms.Padding(1);
+            this.gatewaysGrid.RecordRowHeight = 40;
+            this.gatewaysGrid.sHiddenFilter = "";
+            this.gatewaysGrid.Size = new System.Drawing.Size(930, 428);
+            this.gatewaysGrid.TabIndex = 3;
+            this.gatewaysGrid.sortedColumnChanged += new System.EventHandler(this.FireSelectedColumnChanged);
             // 
             // tabGateways
             // 
-            this.tabGateways.AttachedControl = this.superTabControlPanel20;
-            this.tabGateways.GlobalItem = false;
-            this.tabGateways.Name = "tabGateways";
+            this.gatewaysTab.AttachedControl = this.superTabControlPanel20;
+            this.gatewaysTab.GlobalItem = false;
+            this.gatewaysTab.Name = "tabGateways";
             mouseOverGradient20.Colors = new System.Drawing.Color[] { System.Drawing.Color.FromArgb(76, 98, 118) };
             mouseOverState20.Background = mouseOverGradient20;
             colorStates20.MouseOver = mouseOverState20;
@@ -1628,8 +1628,8 @@ namespace paConsole.UI
             selectedMouseOverState20.Background = selectedMouseOverGradient20;
             colorStates20.SelectedMouseOver = selectedMouseOverState20;
             itemColorTable20.Default = colorStates20;
-            this.tabGateways.TabColor = itemColorTable20;
-            this.tabGateways.Text = "Gateways";
+            this.gatewaysTab.TabColor = itemColorTable20;
+            this.gatewaysTab.Text = "Gateways";
             // 
             // timerDelayA
             // 
@@ -1681,9 +1681,9 @@ namespace paConsole.UI
             // panel1
             // 
             this.panel1.AutoSize = true;
-            this.panel1.Controls.Add(this.ucRemoteDxSessionsUnUsed1);
-            this.panel1.Controls.Add(this.ucAlertStatus1);
-            this.panel1.Controls.Add(this.ucSuggestedDrillDownAlert1);
+            this.panel1.Controls.Add(this.remoteDxSessionsUnUsed);
+            this.panel1.Controls.Add(this.alertStatus);
+            this.panel1.Controls.Add(this.suggestedDrillDownAlert);
             this.panel1.Dock = System.Windows.Forms.DockStyle.Top;
             this.panel1.Location = new System.Drawing.Point(0, 44);
             this.panel1.Name = "panel1";
@@ -1692,38 +1692,38 @@ namespace paConsole.UI
             // 
             // ucRemoteDxSessionsUnUsed1
             // 
-            this.ucRemoteDxSessionsUnUsed1.BackColor = System.Drawing.Color.FromArgb(76, 91, 113);
-            this.ucRemoteDxSessionsUnUsed1.Dock = System.Windows.Forms.DockStyle.Top;
-            this.ucRemoteDxSessionsUnUsed1.ForeColor = System.Drawing.Color.Black;
-            this.ucRemoteDxSessionsUnUsed1.Location = new System.Drawing.Point(0, 65);
-            this.ucRemoteDxSessionsUnUsed1.Name = "ucRemoteDxSessionsUnUsed1";
-            this.ucRemoteDxSessionsUnUsed1.Size = new System.Drawing.Size(1955, 27);
-            this.ucRemoteDxSessionsUnUsed1.TabIndex = 18;
+            this.remoteDxSessionsUnUsed.BackColor = System.Drawing.Color.FromArgb(76, 91, 113);
+            this.remoteDxSessionsUnUsed.Dock = System.Windows.Forms.DockStyle.Top;
+            this.remoteDxSessionsUnUsed.ForeColor = System.Drawing.Color.Black;
+            this.remoteDxSessionsUnUsed.Location = new System.Drawing.Point(0, 65);
+            this.remoteDxSessionsUnUsed.Name = "ucRemoteDxSessionsUnUsed1";
+            this.remoteDxSessionsUnUsed.Size = new System.Drawing.Size(1955, 27);
+            this.remoteDxSessionsUnUsed.TabIndex = 18;
             // 
             // ucAlertStatus1
             // 
-            this.ucAlertStatus1.BackColor = System.Drawing.Color.FromArgb(255, 255, 128);
-            this.ucAlertStatus1.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.ucAlertStatus1.Dock = System.Windows.Forms.DockStyle.Top;
-            this.ucAlertStatus1.Location = new System.Drawing.Point(0, 40);
-            this.ucAlertStatus1.Name = "ucAlertStatus1";
-            this.ucAlertStatus1.Size = new System.Drawing.Size(1955, 25);
-            this.ucAlertStatus1.TabIndex = 14;
-            this.ucAlertStatus1.AlertStatusClicked += new System.EventHandler<AlertStatusEventArgs>(this.ucAlertStatus1_AlertStatusClicked);
-            this.ucAlertStatus1.AlertClosedClicked += new System.EventHandler(this.ucAlertStatus1_AlertClosedClicked);
+            this.alertStatus.BackColor = System.Drawing.Color.FromArgb(255, 255, 128);
+            this.alertStatus.Cursor = System.Windows.Forms.Cursors.Hand;
+            this.alertStatus.Dock = System.Windows.Forms.DockStyle.Top;
+            this.alertStatus.Location = new System.Drawing.Point(0, 40);
+            this.alertStatus.Name = "ucAlertStatus1";
+            this.alertStatus.Size = new System.Drawing.Size(1955, 25);
+            this.alertStatus.TabIndex = 14;
+            this.alertStatus.AlertStatusClicked += new System.EventHandler<AlertStatusEventArgs>(this.ucAlertStatus1_AlertStatusClicked);
+            this.alertStatus.AlertClosedClicked += new System.EventHandler(this.ucAlertStatus1_AlertClosedClicked);
             // 
             // ucSuggestedDrillDownAlert1
             // 
-            this.ucSuggestedDrillDownAlert1.BackColor = System.Drawing.Color.FromArgb(56, 146, 204);
-            this.ucSuggestedDrillDownAlert1.Dock = System.Windows.Forms.DockStyle.Top;
-            this.ucSuggestedDrillDownAlert1.Location = new System.Drawing.Point(0, 0);
-            this.ucSuggestedDrillDownAlert1.Name = "ucSuggestedDrillDownAlert1";
-            this.ucSuggestedDrillDownAlert1.Size = new System.Drawing.Size(1955, 40);
-            this.ucSuggestedDrillDownAlert1.TabIndex = 8;
+            this.suggestedDrillDownAlert.BackColor = System.Drawing.Color.FromArgb(56, 146, 204);
+            this.suggestedDrillDownAlert.Dock = System.Windows.Forms.DockStyle.Top;
+            this.suggestedDrillDownAlert.Location = new System.Drawing.Point(0, 0);
+            this.suggestedDrillDownAlert.Name = "ucSuggestedDrillDownAlert1";
+            this.suggestedDrillDownAlert.Size = new System.Drawing.Size(1955, 40);
+            this.suggestedDrillDownAlert.TabIndex = 8;
             // 
             // panel2
             // 
-            this.panel2.Controls.Add(this.splitContainer1);
+            this.panel2.Controls.Add(this.splitContainer);
             this.panel2.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel2.Location = new System.Drawing.Point(0, 136);
             this.panel2.Name = "panel2";
@@ -1732,53 +1732,53 @@ namespace paConsole.UI
             // 
             // tasksBottomPanel
             // 
-            this.tasksBottomPanel.BackColor = System.Drawing.Color.White;
-            this.tasksBottomPanel.CanvasColor = System.Drawing.SystemColors.Control;
-            this.tasksBottomPanel.ColorSchemeStyle = DevComponents.DotNetBar.eDotNetBarStyle.Office2007;
-            this.tasksBottomPanel.DisabledBackColor = System.Drawing.Color.Empty;
-            this.tasksBottomPanel.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.tasksBottomPanel.DrawTitleBox = false;
-            this.tasksBottomPanel.Expanded = true;
-            this.tasksBottomPanel.GoToImage = null;
-            this.tasksBottomPanel.ItemsSize = new System.Drawing.Size(180, 35);
-            this.tasksBottomPanel.Location = new System.Drawing.Point(0, 740);
-            this.tasksBottomPanel.Name = "tasksBottomPanel";
-            this.tasksBottomPanel.Size = new System.Drawing.Size(1955, 46);
-            this.tasksBottomPanel.Style.BackColor2SchemePart = DevComponents.DotNetBar.eColorSchemePart.PanelBackground2;
-            this.tasksBottomPanel.Style.BackColorGradientAngle = 90;
-            this.tasksBottomPanel.Style.BackColorSchemePart = DevComponents.DotNetBar.eColorSchemePart.PanelBackground;
-            this.tasksBottomPanel.Style.BorderBottom = DevComponents.DotNetBar.eStyleBorderType.Solid;
-            this.tasksBottomPanel.Style.BorderBottomWidth = 1;
-            this.tasksBottomPanel.Style.BorderColorSchemePart = DevComponents.DotNetBar.eColorSchemePart.PanelBorder;
-            this.tasksBottomPanel.Style.BorderLeft = DevComponents.DotNetBar.eStyleBorderType.Solid;
-            this.tasksBottomPanel.Style.BorderLeftWidth = 1;
-            this.tasksBottomPanel.Style.BorderRight = DevComponents.DotNetBar.eStyleBorderType.Solid;
-            this.tasksBottomPanel.Style.BorderRightWidth = 1;
-            this.tasksBottomPanel.Style.BorderTop = DevComponents.DotNetBar.eStyleBorderType.Solid;
-            this.tasksBottomPanel.Style.BorderTopWidth = 1;
-            this.tasksBottomPanel.Style.CornerDiameter = 4;
-            this.tasksBottomPanel.Style.CornerType = DevComponents.DotNetBar.eCornerType.Square;
-            this.tasksBottomPanel.Style.TextAlignment = DevComponents.DotNetBar.eStyleTextAlignment.Center;
-            this.tasksBottomPanel.Style.TextColorSchemePart = DevComponents.DotNetBar.eColorSchemePart.PanelText;
-            this.tasksBottomPanel.Style.TextLineAlignment = DevComponents.DotNetBar.eStyleTextAlignment.Near;
-            this.tasksBottomPanel.StyleMouseDown.CornerType = DevComponents.DotNetBar.eCornerType.Square;
-            this.tasksBottomPanel.StyleMouseOver.CornerType = DevComponents.DotNetBar.eCornerType.Square;
-            this.tasksBottomPanel.TabIndex = 6;
-            this.tasksBottomPanel.GotoActionsClick += new System.EventHandler(this.tasksBottomPanel_GotoActionsClick);
+            this.actionsProgressBar.BackColor = System.Drawing.Color.White;
+            this.actionsProgressBar.CanvasColor = System.Drawing.SystemColors.Control;
+            this.actionsProgressBar.ColorSchemeStyle = DevComponents.DotNetBar.eDotNetBarStyle.Office2007;
+            this.actionsProgressBar.DisabledBackColor = System.Drawing.Color.Empty;
+            this.actionsProgressBar.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.actionsProgressBar.DrawTitleBox = false;
+            this.actionsProgressBar.Expanded = true;
+            this.actionsProgressBar.GoToImage = null;
+            this.actionsProgressBar.ItemsSize = new System.Drawing.Size(180, 35);
+            this.actionsProgressBar.Location = new System.Drawing.Point(0, 740);
+            this.actionsProgressBar.Name = "tasksBottomPanel";
+            this.actionsProgressBar.Size = new System.Drawing.Size(1955, 46);
+            this.actionsProgressBar.Style.BackColor2SchemePart = DevComponents.DotNetBar.eColorSchemePart.PanelBackground2;
+            this.actionsProgressBar.Style.BackColorGradientAngle = 90;
+            this.actionsProgressBar.Style.BackColorSchemePart = DevComponents.DotNetBar.eColorSchemePart.PanelBackground;
+            this.actionsProgressBar.Style.BorderBottom = DevComponents.DotNetBar.eStyleBorderType.Solid;
+            this.actionsProgressBar.Style.BorderBottomWidth = 1;
+            this.actionsProgressBar.Style.BorderColorSchemePart = DevComponents.DotNetBar.eColorSchemePart.PanelBorder;
+            this.actionsProgressBar.Style.BorderLeft = DevComponents.DotNetBar.eStyleBorderType.Solid;
+            this.actionsProgressBar.Style.BorderLeftWidth = 1;
+            this.actionsProgressBar.Style.BorderRight = DevComponents.DotNetBar.eStyleBorderType.Solid;
+            this.actionsProgressBar.Style.BorderRightWidth = 1;
+            this.actionsProgressBar.Style.BorderTop = DevComponents.DotNetBar.eStyleBorderType.Solid;
+            this.actionsProgressBar.Style.BorderTopWidth = 1;
+            this.actionsProgressBar.Style.CornerDiameter = 4;
+            this.actionsProgressBar.Style.CornerType = DevComponents.DotNetBar.eCornerType.Square;
+            this.actionsProgressBar.Style.TextAlignment = DevComponents.DotNetBar.eStyleTextAlignment.Center;
+            this.actionsProgressBar.Style.TextColorSchemePart = DevComponents.DotNetBar.eColorSchemePart.PanelText;
+            this.actionsProgressBar.Style.TextLineAlignment = DevComponents.DotNetBar.eStyleTextAlignment.Near;
+            this.actionsProgressBar.StyleMouseDown.CornerType = DevComponents.DotNetBar.eCornerType.Square;
+            this.actionsProgressBar.StyleMouseOver.CornerType = DevComponents.DotNetBar.eCornerType.Square;
+            this.actionsProgressBar.TabIndex = 6;
+            this.actionsProgressBar.GotoActionsClick += new System.EventHandler(this.tasksBottomPanel_GotoActionsClick);
             // 
             // toolBar
             // 
-            this.toolBar.ButtonBackEnabled = false;
-            this.toolBar.ButtonForwardEnabled = false;
-            this.toolBar.Dock = System.Windows.Forms.DockStyle.Top;
-            this.toolBar.HistoryCount = 10;
-            this.toolBar.Location = new System.Drawing.Point(0, 0);
-            this.toolBar.MinimumSize = new System.Drawing.Size(460, 0);
-            this.toolBar.Name = "toolBar";
-            this.toolBar.Size = new System.Drawing.Size(1955, 44);
-            this.toolBar.TabIndex = 12;
-            this.toolBar.BackButtonClick += new System.EventHandler(this.toolBar_BackButtonClick);
-            this.toolBar.ForwardButtonClick += new System.EventHandler(this.toolBar_ForwardButtonClick);
+            this.navigationToolBar.ButtonBackEnabled = false;
+            this.navigationToolBar.ButtonForwardEnabled = false;
+            this.navigationToolBar.Dock = System.Windows.Forms.DockStyle.Top;
+            this.navigationToolBar.HistoryCount = 10;
+            this.navigationToolBar.Location = new System.Drawing.Point(0, 0);
+            this.navigationToolBar.MinimumSize = new System.Drawing.Size(460, 0);
+            this.navigationToolBar.Name = "toolBar";
+            this.navigationToolBar.Size = new System.Drawing.Size(1955, 44);
+            this.navigationToolBar.TabIndex = 12;
+            this.navigationToolBar.BackButtonClick += new System.EventHandler(this.toolBar_BackButtonClick);
+            this.navigationToolBar.ForwardButtonClick += new System.EventHandler(this.toolBar_ForwardButtonClick);
             // 
             // ucNavigationGrid
             // 
@@ -1786,16 +1786,16 @@ namespace paConsole.UI
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.panel2);
             this.Controls.Add(this.panel1);
-            this.Controls.Add(this.tasksBottomPanel);
-            this.Controls.Add(this.toolBar);
+            this.Controls.Add(this.actionsProgressBar);
+            this.Controls.Add(this.navigationToolBar);
             this.Name = "ucNavigationGrid";
             this.Size = new System.Drawing.Size(1955, 786);
-            this.splitContainer1.Panel1.ResumeLayout(false);
-            this.splitContainer1.Panel2.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this.splitContainer1)).EndInit();
-            this.splitContainer1.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this.ViewSelector)).EndInit();
-            this.ViewSelector.ResumeLayout(false);
+            this.splitContainer.Panel1.ResumeLayout(false);
+            this.splitContainer.Panel2.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.splitContainer)).EndInit();
+            this.splitContainer.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.superTabControl)).EndInit();
+            this.superTabControl.ResumeLayout(false);
             this.superTabControlPanel27.ResumeLayout(false);
             this.superTabControlPanel28.ResumeLayout(false);
             this.superTabControlPanel26.ResumeLayout(false);
@@ -1824,7 +1824,7 @@ namespace paConsole.UI
             this.superTabControlPanel20.ResumeLayout(false);
             this.panel1.ResumeLayout(false);
             this.panel2.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this.admControlsComponent1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.admControlsComponent)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
         }
