@@ -45,7 +45,7 @@ public partial class ucComputersRepository : UserControl
 	{
 		// Only the auto-connect view shows checkboxes. In any other mode a tree change leaves the
 		// check state alone.
-		if (U != ComputerTreeEditModes.ShowAutoConnect)
+		if (editMode != ComputerTreeEditModes.ShowAutoConnect)
 		{
 			return;
 		}
@@ -53,7 +53,7 @@ public partial class ucComputersRepository : UserControl
 		// from the root folder's own auto-connect setting.
 		if (args.Node.Parent == null)
 		{
-			BX(W.FolderTree.RootFolder.eAutoConnect == AutoConnectState.True, new List<paRepositoryRecord> { args.Record });
+			BX(engine.FolderTree.RootFolder.eAutoConnect == AutoConnectState.True, new List<paRepositoryRecord> { args.Record });
 		}
 		else if (args.Record.eAutoConnect == AutoConnectState.Inherit)
 		{
@@ -75,12 +75,12 @@ public partial class ucComputersRepository : UserControl
 		{
 			// QueueSafeInvoke returns true when it has re-posted the call to the UI thread. The
 			// body then runs only on the second, marshalled pass, and never after W is disposed.
-			if (!W.bDisposed && !this.QueueSafeInvoke(new object[2] { sender, e }))
+			if (!engine.bDisposed && !this.QueueSafeInvoke(new object[2] { sender, e }))
 			{
 				paLinuxDCConnection paLinuxDCConnection = sender as paLinuxDCConnection;
 				if (paLinuxDCConnection != null)
 				{
-					TreeNode node = RW.GetNode(paLinuxDCConnection);
+					TreeNode node = foldersTree.GetNode(paLinuxDCConnection);
 					if (node != null)
 					{
 						node.ToolTipText = paLinuxDCConnection.ConnectionError;
@@ -90,7 +90,7 @@ public partial class ucComputersRepository : UserControl
 		}
 		catch (Exception ex)
 		{
-			J.Error("Error during OLinuxRecord_ConnectionErrorChanged.", ex);
+			log.Error("Error during OLinuxRecord_ConnectionErrorChanged.", ex);
 		}
 	}
 
@@ -115,14 +115,14 @@ public partial class ucComputersRepository : UserControl
 	{
 		try
 		{
-			if (W.bDisposed || this.QueueSafeInvoke(new object[2] { sender, e }))
+			if (engine.bDisposed || this.QueueSafeInvoke(new object[2] { sender, e }))
 			{
 				return;
 			}
 			IExtensionConnectionRecord extensionConnectionRecord = sender as IExtensionConnectionRecord;
 			if (extensionConnectionRecord != null)
 			{
-				TreeNode node = RW.GetNode(extensionConnectionRecord.Connection);
+				TreeNode node = foldersTree.GetNode(extensionConnectionRecord.Connection);
 				if (node != null)
 				{
 					node.ToolTipText = extensionConnectionRecord.ConnectionError;
@@ -138,17 +138,17 @@ public partial class ucComputersRepository : UserControl
 	{
 		try
 		{
-			if (W.bDisposed || this.QueueSafeInvoke(new object[2] { sender, e }))
+			if (engine.bDisposed || this.QueueSafeInvoke(new object[2] { sender, e }))
 			{
 				return;
 			}
 			foreach (paRepositoryRecord vSan in e.vSans)
 			{
-				TreeNode node = RW.GetNode(vSan);
+				TreeNode node = foldersTree.GetNode(vSan);
 				if (node != null)
 				{
 					node.ToolTipText = e.ErrorMessage;
-					int imageIndexByType = SV.GetImageIndexByType(vSan, eClientState.Error);
+					int imageIndexByType = repositoryTreeImages.GetImageIndexByType(vSan, eClientState.Error);
 					node.SelectedImageIndex = imageIndexByType;
 					node.ImageIndex = imageIndexByType;
 				}
@@ -161,20 +161,20 @@ public partial class ucComputersRepository : UserControl
 
 	private void OnExtensionConnectionStateChanged(object sender, EventArgs e)
 	{
-		if (W.bDisposed || this.QueueSafeInvoke(new object[2] { sender, e }))
+		if (engine.bDisposed || this.QueueSafeInvoke(new object[2] { sender, e }))
 		{
 			return;
 		}
 		IExtensionConnectionRecord extensionConnectionRecord = sender as IExtensionConnectionRecord;
 		if (extensionConnectionRecord != null)
 		{
-			TreeNode node = RW.GetNode(extensionConnectionRecord.Connection);
+			TreeNode node = foldersTree.GetNode(extensionConnectionRecord.Connection);
 			// While a connection is still connecting, the animation timer owns the icon. Writing a
 			// static icon here would fight the animated frames.
 			if (node != null && !IsConnectingState(extensionConnectionRecord))
 			{
 				bool isVolatile = extensionConnectionRecord.IsVolatile;
-				int imageIndexByType = SV.GetImageIndexByType(extensionConnectionRecord.Connection, null, null, isVolatile);
+				int imageIndexByType = repositoryTreeImages.GetImageIndexByType(extensionConnectionRecord.Connection, null, null, isVolatile);
 				node.SelectedImageIndex = imageIndexByType;
 				node.ImageIndex = imageIndexByType;
 				// A Horizon site's parent folder icon depends on its child connections, so it is
@@ -191,10 +191,10 @@ public partial class ucComputersRepository : UserControl
 		{
 			return;
 		}
-		TreeNode node = RW.GetNode(paXDSiteConnection.Parent);
+		TreeNode node = foldersTree.GetNode(paXDSiteConnection.Parent);
 		if (node != null)
 		{
-			int imageIndexByType = SV.GetImageIndexByType(paXDSiteConnection.Parent);
+			int imageIndexByType = repositoryTreeImages.GetImageIndexByType(paXDSiteConnection.Parent);
 			node.SelectedImageIndex = imageIndexByType;
 			node.ImageIndex = imageIndexByType;
 		}
@@ -212,17 +212,17 @@ public partial class ucComputersRepository : UserControl
 		// Horizon parent folders get the animated frame.
 		if (parent != null && parent.sName != "EUC Environments")
 		{
-			TreeNode node = RW.GetNode(parent);
+			TreeNode node = foldersTree.GetNode(parent);
 			if (node != null)
 			{
-				node.ImageIndex = (node.SelectedImageIndex = SV.L(frame));
+				node.ImageIndex = (node.SelectedImageIndex = repositoryTreeImages.L(frame));
 			}
 		}
 	}
 
 	private void OnResourceFolderStateChanged(object sender, EventArgs e)
 	{
-		if (W.bDisposed || this.QueueSafeInvoke(new object[2] { sender, e }))
+		if (engine.bDisposed || this.QueueSafeInvoke(new object[2] { sender, e }))
 		{
 			return;
 		}
@@ -236,10 +236,10 @@ public partial class ucComputersRepository : UserControl
 				return;
 			}
 		}
-		TreeNode node = RW.GetNode(paFolderRecord);
+		TreeNode node = foldersTree.GetNode(paFolderRecord);
 		if (node != null)
 		{
-			int imageIndexByType = SV.GetImageIndexByType(paFolderRecord);
+			int imageIndexByType = repositoryTreeImages.GetImageIndexByType(paFolderRecord);
 			node.SelectedImageIndex = imageIndexByType;
 			node.ImageIndex = imageIndexByType;
 		}
@@ -319,7 +319,7 @@ public partial class ucComputersRepository : UserControl
 		// With no edit mode set, every moved node is refreshed. Otherwise only nodes that K.W
 		// accepts for the current mode are refreshed. The walk always recurses into all
 		// descendants either way.
-		if (!U.HasValue || K.W(node, U.Value))
+		if (!editMode.HasValue || K.W(node, editMode.Value))
 		{
 			JX(node);
 		}
@@ -333,7 +333,7 @@ public partial class ucComputersRepository : UserControl
 	{
 		try
 		{
-			if (W.bDisposed || this.QueueSafeInvoke(new object[2] { sender, e }))
+			if (engine.bDisposed || this.QueueSafeInvoke(new object[2] { sender, e }))
 			{
 				return;
 			}
@@ -342,10 +342,10 @@ public partial class ucComputersRepository : UserControl
 			{
 				return;
 			}
-			TreeNode node = RW.GetNode(paMachineRecord);
+			TreeNode node = foldersTree.GetNode(paMachineRecord);
 			if (node != null)
 			{
-				int imageIndexByType = SV.GetImageIndexByType(paMachineRecord);
+				int imageIndexByType = repositoryTreeImages.GetImageIndexByType(paMachineRecord);
 				node.SelectedImageIndex = imageIndexByType;
 				node.ImageIndex = imageIndexByType;
 			}
@@ -359,7 +359,7 @@ public partial class ucComputersRepository : UserControl
 	{
 		try
 		{
-			if (W.bDisposed || this.QueueSafeInvoke(new object[2] { sender, e }))
+			if (engine.bDisposed || this.QueueSafeInvoke(new object[2] { sender, e }))
 			{
 				return;
 			}
@@ -368,7 +368,7 @@ public partial class ucComputersRepository : UserControl
 			{
 				return;
 			}
-			TreeNode node = RW.GetNode(paMachineRecord);
+			TreeNode node = foldersTree.GetNode(paMachineRecord);
 			if (node != null)
 			{
 				node.ToolTipText = paMachineRecord.sLastError;
@@ -384,14 +384,14 @@ public partial class ucComputersRepository : UserControl
 		// IsInUpdate and BeginUpdate are paired with the resets at the end of the method. If PX
 		// throws, the tree stays in update mode, because nothing here runs the reset in a finally
 		// block.
-		RW.IsInUpdate = true;
-		RW.BeginUpdate();
+		foldersTree.IsInUpdate = true;
+		foldersTree.BeginUpdate();
 		bool isChecked = TB.Checked;
 		AutoConnectState eAutoConnectState = (isChecked ? AutoConnectState.True : AutoConnectState.False);
 		List<paRepositoryRecord> selectedRecords = SD();
 		PX(selectedRecords, eAutoConnectState, isChecked);
-		RW.IsInUpdate = false;
-		RW.EndUpdate();
+		foldersTree.IsInUpdate = false;
+		foldersTree.EndUpdate();
 	}
 
 	private void OnWakeOnLanClick(object sender, EventArgs e)
@@ -449,7 +449,7 @@ public partial class ucComputersRepository : UserControl
 			}
 			if (DevComponents.DotNetBar.MessageBoxEx.Show(string.Format("A power-on signal will be sent to the selected machine/s network interface/s. Would you like to continue?", Array.Empty<object>()), "Wake-On-Lan", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
 			{
-				W.ActionManager.AddOperation("6fd861e8-31db-4575-8240-1ba370f0899e", list3, null, null, false, "");
+				engine.ActionManager.AddOperation("6fd861e8-31db-4575-8240-1ba370f0899e", list3, null, null, false, "");
 			}
 		}
 		catch (Exception ex3)
@@ -461,94 +461,94 @@ public partial class ucComputersRepository : UserControl
 	private void OnShowAutoConnectModeChanged(object sender, EventArgs e)
 	{
 		OE(sender);
-		RW.IsInUpdate = true;
-		RW.BeginUpdate();
+		foldersTree.IsInUpdate = true;
+		foldersTree.BeginUpdate();
 		try
 		{
 			// Node expansion state is captured before checkboxes are toggled and restored
 			// afterwards by TX. Switching CheckBoxes rebuilds the node handles and would otherwise
 			// collapse the tree.
 			Dictionary<TreeNode, bool> dictionary = new Dictionary<TreeNode, bool>();
-			HX(dictionary, RW.Nodes);
-			RW.CheckBoxes = U == ComputerTreeEditModes.ShowAutoConnect;
+			HX(dictionary, foldersTree.Nodes);
+			foldersTree.CheckBoxes = editMode == ComputerTreeEditModes.ShowAutoConnect;
 			// The scroll position is read after CheckBoxes changes and written back at the end, so
 			// the view stays put after the restyle.
-			Point scrollPosition = RW.ScrollPosition;
-			if (RW.CheckBoxes)
+			Point scrollPosition = foldersTree.ScrollPosition;
+			if (foldersTree.CheckBoxes)
 			{
 				// In auto-connect mode the handler is attached before the initial check pass. That
 				// pass sets checks programmatically, and OnTreeAfterCheck acts only on mouse
 				// actions, so the pass triggers no saves.
-				RW.AfterCheck += OnTreeAfterCheck;
-				if (RW.Nodes.Count > 0)
+				foldersTree.AfterCheck += OnTreeAfterCheck;
+				if (foldersTree.Nodes.Count > 0)
 				{
-					UX(RW.Nodes[0], W.FolderTree.RootFolder.eAutoConnect == AutoConnectState.True);
-					DX(RW.Nodes[0]);
+					UX(foldersTree.Nodes[0], engine.FolderTree.RootFolder.eAutoConnect == AutoConnectState.True);
+					DX(foldersTree.Nodes[0]);
 				}
 			}
 			else
 			{
-				RW.AfterCheck -= OnTreeAfterCheck;
-				RW.ResetNodesStyle();
+				foldersTree.AfterCheck -= OnTreeAfterCheck;
+				foldersTree.ResetNodesStyle();
 			}
-			TX(dictionary, RW.Nodes);
-			RW.ScrollPosition = scrollPosition;
+			TX(dictionary, foldersTree.Nodes);
+			foldersTree.ScrollPosition = scrollPosition;
 		}
 		catch (Exception ex)
 		{
-			J.WarnFormat("Error occurred while setting auto connect mode.\r\n{0}", sxEventLog.GetExceptionDescription(ex, true));
+			log.WarnFormat("Error occurred while setting auto connect mode.\r\n{0}", sxEventLog.GetExceptionDescription(ex, true));
 		}
-		RW.IsInUpdate = false;
-		RW.EndUpdate();
+		foldersTree.IsInUpdate = false;
+		foldersTree.EndUpdate();
 	}
 
 	private void OnSynchronizationModeChanged(object sender, EventArgs e)
 	{
 		OE(sender);
-		RW.IsInUpdate = true;
-		RW.BeginUpdate();
+		foldersTree.IsInUpdate = true;
+		foldersTree.BeginUpdate();
 		try
 		{
 			Dictionary<TreeNode, bool> dictionary = new Dictionary<TreeNode, bool>();
-			HX(dictionary, RW.Nodes);
-			RW.CheckBoxes = U == ComputerTreeEditModes.EnableSynchronization;
-			Point scrollPosition = RW.ScrollPosition;
-			if (RW.CheckBoxes)
+			HX(dictionary, foldersTree.Nodes);
+			foldersTree.CheckBoxes = editMode == ComputerTreeEditModes.EnableSynchronization;
+			Point scrollPosition = foldersTree.ScrollPosition;
+			if (foldersTree.CheckBoxes)
 			{
-				if (RW.Nodes.Count > 0)
+				if (foldersTree.Nodes.Count > 0)
 				{
-					QX(RW.Nodes[0]);
+					QX(foldersTree.Nodes[0]);
 					XX(G.Values.ToArray());
 					// In synchronization mode the handler is attached only after QX and XX have
 					// set the initial checks. With an empty tree it is never attached.
-					RW.AfterCheck += OnTreeAfterCheck;
+					foldersTree.AfterCheck += OnTreeAfterCheck;
 				}
 			}
 			else
 			{
-				RW.AfterCheck -= OnTreeAfterCheck;
-				RW.ResetNodesStyle();
+				foldersTree.AfterCheck -= OnTreeAfterCheck;
+				foldersTree.ResetNodesStyle();
 			}
-			TX(dictionary, RW.Nodes);
-			RW.ScrollPosition = scrollPosition;
+			TX(dictionary, foldersTree.Nodes);
+			foldersTree.ScrollPosition = scrollPosition;
 		}
 		catch (Exception ex)
 		{
-			J.WarnFormat("Error occurred while setting auto connect mode.\r\n{0}", sxEventLog.GetExceptionDescription(ex, true));
+			log.WarnFormat("Error occurred while setting auto connect mode.\r\n{0}", sxEventLog.GetExceptionDescription(ex, true));
 		}
-		RW.IsInUpdate = false;
-		RW.EndUpdate();
+		foldersTree.IsInUpdate = false;
+		foldersTree.EndUpdate();
 	}
 
 	private async void OnTreeAfterCheck(object sender, TreeViewEventArgs e)
 	{
-		if (U == ComputerTreeEditModes.EnableSynchronization)
+		if (editMode == ComputerTreeEditModes.EnableSynchronization)
 		{
 			// Only user clicks trigger propagation. Programmatic checks made by OX or QX raise
 			// AfterCheck with a non-mouse action and are ignored, which prevents recursion.
 			if (e.Action == TreeViewAction.ByMouse)
 			{
-				DX(RW.Nodes[0]);
+				DX(foldersTree.Nodes[0]);
 			}
 		}
 		else if (e.Action == TreeViewAction.ByMouse)
@@ -557,7 +557,7 @@ public partial class ucComputersRepository : UserControl
 			List<paRepositoryRecord> list = new List<paRepositoryRecord>();
 			// With more than one node selected, the click applies to the whole selection.
 			// Otherwise it applies only to the clicked node's record.
-			if (RW.SelectedNodes.Count > 1)
+			if (foldersTree.SelectedNodes.Count > 1)
 			{
 				list = KD();
 			}
@@ -579,7 +579,7 @@ public partial class ucComputersRepository : UserControl
 					OX(node2, eAutoConnectState == AutoConnectState.True);
 				}
 			}
-			DX(RW.Nodes[0]);
+			DX(foldersTree.Nodes[0]);
 			// async void: an exception thrown by FX after the await is not caught here and
 			// surfaces on the UI synchronization context.
 			await FX(list, eAutoConnectState);
@@ -699,7 +699,7 @@ public partial class ucComputersRepository : UserControl
 			}
 			// P advances once per tick and selects the animation frame.
 			value.P++;
-			TreeNode node = RW.GetNode(value.J.Connection);
+			TreeNode node = foldersTree.GetNode(value.J.Connection);
 			if (node == null)
 			{
 				S.Remove(value.W);
@@ -719,13 +719,13 @@ public partial class ucComputersRepository : UserControl
 		if (record is paHypervisorConnection paHypervisorConnection)
 		{
 			bool isVolatile = (record as IExtensionConnectionRecord).IsVolatile;
-			return SV.R(frame, paHypervisorConnection.HypervisorConfiguration.eHypervisorType, isXenApp: false, isVolatile);
+			return repositoryTreeImages.R(frame, paHypervisorConnection.HypervisorConfiguration.eHypervisorType, isXenApp: false, isVolatile);
 		}
 		if (record.EntityType == eEntityType.XDSite && record is paXDSiteConnection paXDSiteConnection)
 		{
-			return SV.R(frame, paXDSiteConnection.XDConfiguration.eXDFolderTypes, paXDSiteConnection.XDConfiguration.IsHorizonStandard, isVolatile: false);
+			return repositoryTreeImages.R(frame, paXDSiteConnection.XDConfiguration.eXDFolderTypes, paXDSiteConnection.XDConfiguration.IsHorizonStandard, isVolatile: false);
 		}
-		return SV.R(frame, record.EntityType);
+		return repositoryTreeImages.R(frame, record.EntityType);
 	}
 
 	private async void OnCompaniesSummaryRefresh(object sender, EventArgs e)
@@ -733,9 +733,9 @@ public partial class ucComputersRepository : UserControl
 		// The two-second delay comes before the summary reloads. The reload happens only if the
 		// summary view is still open at that point.
 		await Task.Delay(2000);
-		if (RW.IsOpenNodeByObject("COMPANIES-SUMMARY"))
+		if (foldersTree.IsOpenNodeByObject("COMPANIES-SUMMARY"))
 		{
-			RW.OpenNodeByObject("COMPANIES-SUMMARY", Q.GetCompaniesSummaryForm(null));
+			foldersTree.OpenNodeByObject("COMPANIES-SUMMARY", Q.GetCompaniesSummaryForm(null));
 		}
 	}
 
@@ -765,9 +765,9 @@ public partial class ucComputersRepository : UserControl
 	{
 		// Exactly one selected machine is focused as a machine. Any other selection, including
 		// mixed or multiple selections, falls back to focusing the folder.
-		if (RW.SelectedNodes.Count == 1 && RW.SelectedTypes.MatchesExactly(eEntityType.Machine))
+		if (foldersTree.SelectedNodes.Count == 1 && foldersTree.SelectedTypes.MatchesExactly(eEntityType.Machine))
 		{
-			GD(RW.SelectedNodes.LastSelected.Tag as paMachineRecord);
+			GD(foldersTree.SelectedNodes.LastSelected.Tag as paMachineRecord);
 		}
 		else
 		{
@@ -778,7 +778,7 @@ public partial class ucComputersRepository : UserControl
 	private void OnRemoteDesktopClick(object sender, EventArgs e)
 	{
 		List<paRecord> list = new List<paRecord>();
-		List<paRepositoryRecord> selectedRecords = RW.GetSelectedRecords();
+		List<paRepositoryRecord> selectedRecords = foldersTree.GetSelectedRecords();
 		StartRemoteDesktop(ref list, selectedRecords);
 	}
 
@@ -805,7 +805,7 @@ public partial class ucComputersRepository : UserControl
 				}
 				records.Add(item);
 			}
-			W.StartOperation("6ea010be-f248-462b-bcbe-c29939b6712e", InstructionType.Basic, records);
+			engine.StartOperation("6ea010be-f248-462b-bcbe-c29939b6712e", InstructionType.Basic, records);
 		}
 		catch (ActionAbortedException)
 		{

@@ -85,13 +85,13 @@ namespace paConsole.UI.TreeViews
 			// Only the root folder gets mock folders. Before anything is created, every name from
 			// EW plus (YW+1) through EW plus IW is checked, so a partial earlier batch blocks a
 			// new one instead of producing duplicate names.
-			if (QW && folder != null && ReferenceEquals(folder, RW._oFoldersTree.RootFolder))
+			if (QW && folder != null && ReferenceEquals(folder, foldersTree._oFoldersTree.RootFolder))
 			{
 				for (int index = YW; index < IW; index++)
 				{
 					string folderName = string.Format("{0}{1}", EW, index + 1);
 					paRepositoryRecord existing;
-					if (RW._oFoldersTree.TryFindRecordByExactName(folderName, out existing))
+					if (foldersTree._oFoldersTree.TryFindRecordByExactName(folderName, out existing))
 					{
 						MessageBox.Show("You must clear Mock Folders before creating new ones");
 						return;
@@ -101,14 +101,14 @@ namespace paConsole.UI.TreeViews
 				// OnMockFolderAddEnded, which starts the next, so XW stays true until the chain
 				// finishes and blocks a second click.
 				UW = folder;
-				RW.MockFolderAddEnded += OnMockFolderAddEnded;
+				foldersTree.MockFolderAddEnded += OnMockFolderAddEnded;
 				// The first name uses YW itself, while the pre-check above starts at YW+1. For
 				// example, with YW=0 and IW=3, the check covers names 1 to 3 and the chain creates
 				// 0, 1, 2 and 3.
 				VW = string.Format("{0}{1}", EW, YW);
 				XW = true;
 				ZW = YW;
-				RW.AddMockFolderWithName(folder, VW);
+				foldersTree.AddMockFolderWithName(folder, VW);
 			}
 		}
 
@@ -126,14 +126,14 @@ namespace paConsole.UI.TreeViews
 				// XW stays true.
 				if (ZW == IW)
 				{
-					RW.MockFolderAddEnded -= OnMockFolderAddEnded;
+					foldersTree.MockFolderAddEnded -= OnMockFolderAddEnded;
 					UW = null;
 					XW = false;
 					return;
 				}
 				ZW++;
 				VW = string.Format("{0}{1}", EW, ZW);
-				RW.AddMockFolderWithName(UW, VW);
+				foldersTree.AddMockFolderWithName(UW, VW);
 			}
 		}
 
@@ -245,7 +245,7 @@ namespace paConsole.UI.TreeViews
 		{
 			try
 			{
-				if (RW.Nodes.Count == 0)
+				if (foldersTree.Nodes.Count == 0)
 				{
 					return;
 				}
@@ -284,7 +284,7 @@ namespace paConsole.UI.TreeViews
 				{
 					// These three entries appear only for a single selection of the root folder,
 					// and only when P is set.
-					QB.Visible = CB.Visible = VB.Visible = selected != null && selected.Count == 1 && ReferenceEquals(selected[0], RW._oFoldersTree.RootFolder);
+					QB.Visible = CB.Visible = VB.Visible = selected != null && selected.Count == 1 && ReferenceEquals(selected[0], foldersTree._oFoldersTree.RootFolder);
 				}
 				else
 				{
@@ -302,29 +302,29 @@ namespace paConsole.UI.TreeViews
 				RV.Visible = operations.ContainsKey(ContextMenuOps.ConnectionSettings);
 				if (RV.Visible)
 				{
-					if (RW.SelectedTypes.Contains(eEntityType.Hypervisor))
+					if (foldersTree.SelectedTypes.Contains(eEntityType.Hypervisor))
 					{
 						RV.Image = YDE.server_setting_gear16p;
 					}
-					else if (RW.SelectedTypes.Contains(eEntityType.XDSite))
+					else if (foldersTree.SelectedTypes.Contains(eEntityType.XDSite))
 					{
 						// The Horizon icon is used only when every selected item is a Horizon
 						// site; a mixed selection gets the XD icon.
 						RV.Image = horizonSiteCount == selected.Count ? YDE.Tree_Icon_Horizon_Conn_Settings : YDE.XD_Settings;
 					}
-					else if (RW.SelectedTypes.Contains(eEntityType.XDFolder) && horizonFolderCount == selected.Count)
+					else if (foldersTree.SelectedTypes.Contains(eEntityType.XDFolder) && horizonFolderCount == selected.Count)
 					{
 						RV.Image = YDE.Tree_Icon_Horizon_Conn_Settings;
 					}
-					else if (RW.SelectedTypes.Contains(eEntityType.AWSConnection))
+					else if (foldersTree.SelectedTypes.Contains(eEntityType.AWSConnection))
 					{
 						RV.Image = YDE.Cloud_Setting;
 					}
-					else if (RW.SelectedTypes.Contains(eEntityType.NetScaler))
+					else if (foldersTree.SelectedTypes.Contains(eEntityType.NetScaler))
 					{
 						RV.Image = YDE.NetScaler_setting_1;
 					}
-					else if (RW.SelectedTypes.Contains(eEntityType.LinuxDC))
+					else if (foldersTree.SelectedTypes.Contains(eEntityType.LinuxDC))
 					{
 						RV.Image = YDE.Linux_Setting_2;
 					}
@@ -335,7 +335,7 @@ namespace paConsole.UI.TreeViews
 				// entity type. So wake-on-LAN can be visible but disabled, and it is never shown
 				// for the root or for connection, folder or cloud entity types.
 				QV.Enabled = operations.ContainsKey(ContextMenuOps.WOL);
-				bool canWakeOnLan = !RW.IsRootSelected && !RW.SelectedTypes.ContainsAny(new eEntityType[]
+				bool canWakeOnLan = !foldersTree.IsRootSelected && !foldersTree.SelectedTypes.ContainsAny(new eEntityType[]
 				{
 					eEntityType.HFolder,
 					eEntityType.Hypervisor,
@@ -371,14 +371,14 @@ namespace paConsole.UI.TreeViews
 			}
 			catch (Exception ex)
 			{
-				J.Warn("Unexpected error occurred during opening the context menu.", ex);
+				log.Warn("Unexpected error occurred during opening the context menu.", ex);
 			}
 		}
 
 		private bool IsOutboundCommunicationEnabled()
 		{
 			// Outbound entries need both the agent setting and a configuration revision above 1.
-			return W.AgentSettingsComponent.AgentSettings.EnableOutboundCommunication && W.PublicConfiguration.Revision > 1;
+			return engine.AgentSettingsComponent.AgentSettings.EnableOutboundCommunication && engine.PublicConfiguration.Revision > 1;
 		}
 
 		private bool CanUseOutboundOperations(List<paRepositoryRecord> records)
@@ -399,7 +399,7 @@ namespace paConsole.UI.TreeViews
 		/// </summary>
 		private void UpdateInteractiveMenu(ToolStripMenuItem menuItem, List<paRepositoryRecord> records)
 		{
-			InteractiveOperationCollection operations = InteractiveOperationFactory.GetAvailableOperation(RW.SelectedTypes, string.Empty, string.Empty);
+			InteractiveOperationCollection operations = InteractiveOperationFactory.GetAvailableOperation(foldersTree.SelectedTypes, string.Empty, string.Empty);
 			KW.RecalcSelection(records);
 			for (int operationIndex = 0; operationIndex < operations.Count; operationIndex++)
 			{

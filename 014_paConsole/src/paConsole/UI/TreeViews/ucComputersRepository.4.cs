@@ -30,15 +30,15 @@ namespace paConsole.UI.TreeViews
             // The cursor goes back to 0, meaning no match has been stepped to yet. The first Next
             // click then paints every match and moves the cursor to key 1.
             RP = 0;
-            RW.SelectedNodes.Clear();
+            foldersTree.SelectedNodes.Clear();
             // The old matches must be restyled before the dictionary is cleared. Once it is
             // emptied, the nodes underlined or coloured by the previous search can no longer be
             // reached.
             ClearFilterList();
-            IE.Text = string.Empty;
+            label1.Text = string.Empty;
             // The search always starts from the first root node. Matches under any other top-level
             // node are not found.
-            TreeNode node = RW.Nodes[0];
+            TreeNode node = foldersTree.Nodes[0];
 
             FindNextNodes(node);
 
@@ -46,14 +46,14 @@ namespace paConsole.UI.TreeViews
             // disables both arrows.
             HandelButtonStats();
 
-            if (MP == null || MP.Count == 0)
+            if (nodesByIndex == null || nodesByIndex.Count == 0)
             {
-                IE.Text = "0";
+                label1.Text = "0";
                 return;
             }
 
             List<TreeNode> parents = new List<TreeNode>();
-            foreach (TreeNode tn in MP.Values)
+            foreach (TreeNode tn in nodesByIndex.Values)
             {
                 // Nodes without a parent have no ancestor folders to underline, so they are
                 // skipped.
@@ -62,7 +62,7 @@ namespace paConsole.UI.TreeViews
 
                 // The organization node is excluded by its display text. A folder elsewhere in the
                 // tree that has the same text is excluded as well.
-                if (tn.Parent.Text.Equals(W.CurrentOrganization.OrganizationName))
+                if (tn.Parent.Text.Equals(engine.CurrentOrganization.OrganizationName))
                     continue;
 
                 parents.Add(tn.Parent);
@@ -72,10 +72,10 @@ namespace paConsole.UI.TreeViews
 
             // Every match is selected at once. Stepping with Next or Prev then replaces this
             // selection with a single node.
-            RW.SelectedNodes.AddRange(MP.Values);
+            foldersTree.SelectedNodes.AddRange(nodesByIndex.Values);
             // The label shows only the total count here. The "current/total" form appears only
             // after stepping.
-            IE.Text = string.Format("{0}", MP.Count);
+            label1.Text = string.Format("{0}", nodesByIndex.Count);
         }
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace paConsole.UI.TreeViews
             StyleAllFolderParents(currTreeNode.Parent); // ******Re-cursive to next parent********
 
             //change style only to ancestors folders 
-            if (currTreeNode != null && !currTreeNode.Text.Equals(W.CurrentOrganization.OrganizationName))
+            if (currTreeNode != null && !currTreeNode.Text.Equals(engine.CurrentOrganization.OrganizationName))
             {
                 // A new Font is created for each node on each call. Matches that share ancestors
                 // create several fonts for the same folder.
@@ -121,13 +121,13 @@ namespace paConsole.UI.TreeViews
         /// </summary>
         private void ClearFilterList()
         {
-            if (MP == null)
+            if (nodesByIndex == null)
             {
                 return;
             }
 
-            DefaultStyleToFilterdNodes(MP);
-            MP.Clear();
+            DefaultStyleToFilterdNodes(nodesByIndex);
+            nodesByIndex.Clear();
 
         }
 
@@ -177,12 +177,12 @@ namespace paConsole.UI.TreeViews
         {
             // The match is a case-insensitive substring test. Lowercasing both sides makes "Srv"
             // match a node named "PROD-SRV01".
-            if (curr.Text.ToLower().Contains(EE.Text.ToLower()))
+            if (curr.Text.ToLower().Contains(searchTextBox.Text.ToLower()))
             {
                 // Keys run 1..Count in depth-first order, so the cursor can step through matches
                 // by key. Three matches get keys 1, 2, 3, and key 0 is never used.
-                int nextKey = MP.Count + 1;
-                MP.Add(nextKey, curr);
+                int nextKey = nodesByIndex.Count + 1;
+                nodesByIndex.Add(nextKey, curr);
             }
 
             // This recursion visits the node before its children, so the keys follow the order the
@@ -198,7 +198,7 @@ namespace paConsole.UI.TreeViews
         private void HandelButtonStats()
         {
             // No matching nodes for filter and disable the buttons.
-            if (MP.Count == 0)
+            if (nodesByIndex.Count == 0)
             {
                  BE.Image = paConsole.UI.Properties.Resources.btnDownDisabled;
                  VE.Image = paConsole.UI.Properties.Resources.btnUpDisabled;
@@ -215,7 +215,7 @@ namespace paConsole.UI.TreeViews
             }
 
             // Enable both buttons on a middle node.
-            if ((RP > 1) && (RP < MP.Count))
+            if ((RP > 1) && (RP < nodesByIndex.Count))
             {
                 VE.Image = paConsole.UI.Properties.Resources.btnUpEnabled;
                 BE.Image = paConsole.UI.Properties.Resources.btnDownEnabled;
@@ -234,50 +234,50 @@ namespace paConsole.UI.TreeViews
         /// <param name="e"></param>
         private void HandleButtonNextClick(object sender, EventArgs e)
         {
-            if (MP.Count == 0)
+            if (nodesByIndex.Count == 0)
             {
                 return;
             }
 
             // Stepping past the last key is refused. Keys stop at Count, and MP[RP] would throw on
             // a missing key.
-            if ((RP + 1) > MP.Count)
+            if ((RP + 1) > nodesByIndex.Count)
             {               
                 return;
             }
 
-            RW.SelectedNodes.Clear();
+            foldersTree.SelectedNodes.Clear();
 
             // On the first step, every match gets the base highlight colour. Later steps only
             // repaint the node being left.
             if (RP == 0)
             {
-                foreach (var node in MP.Values)
+                foreach (var node in nodesByIndex.Values)
                 {
                     node.BackColor = PW;
                 }
             }
-            else if (RP > 0 && MP.ContainsKey(RP))
+            else if (RP > 0 && nodesByIndex.ContainsKey(RP))
             {
-                MP[RP].BackColor = PW;
+                nodesByIndex[RP].BackColor = PW;
             }
 
             // The cursor is advanced before it is used as the key. The first step therefore lands
             // on key 1, because key 0 does not exist.
             RP++;
-            MP[RP].BackColor = WW;
+            nodesByIndex[RP].BackColor = WW;
 
-            RW.SelectedNodes.Add(MP[RP]);
-            MP[RP].EnsureVisible();
+            foldersTree.SelectedNodes.Add(nodesByIndex[RP]);
+            nodesByIndex[RP].EnsureVisible();
 
             // The matched node is expanded so that its children show. Prev does not do this.
-            if (!MP[RP].IsExpanded)
+            if (!nodesByIndex[RP].IsExpanded)
             {
-                MP[RP].Expand();
+                nodesByIndex[RP].Expand();
             }
 
             // The label shows the position as "current/total", for example "2/5".
-            IE.Text = string.Format("{0}/{1}", RP, MP.Count);
+            label1.Text = string.Format("{0}/{1}", RP, nodesByIndex.Count);
 
             HandelButtonStats();
         }
@@ -289,7 +289,7 @@ namespace paConsole.UI.TreeViews
         /// <param name="e"></param>
         private void HandleButtonPrevClick(object sender, EventArgs e)
         {
-            if (MP.Count == 0)
+            if (nodesByIndex.Count == 0)
             {
                 return;
             }
@@ -304,23 +304,23 @@ namespace paConsole.UI.TreeViews
 
             // The selection is cleared before the key check. If that check returns, the tree is
             // left with nothing selected.
-            RW.SelectedNodes.Clear();
+            foldersTree.SelectedNodes.Clear();
 
-            if (!MP.ContainsKey(RP))
+            if (!nodesByIndex.ContainsKey(RP))
             {
                 return;
             }
 
-            MP[RP].BackColor = PW;
+            nodesByIndex[RP].BackColor = PW;
             // The node being left gets the base colour back, and the new current node gets the
             // stronger colour.
             RP--;
-            MP[RP].BackColor = WW;
+            nodesByIndex[RP].BackColor = WW;
 
-            RW.SelectedNodes.Add(MP[RP]);
-            MP[RP].EnsureVisible();
+            foldersTree.SelectedNodes.Add(nodesByIndex[RP]);
+            nodesByIndex[RP].EnsureVisible();
 
-            IE.Text = string.Format("{0}/{1}", RP, MP.Count);
+            label1.Text = string.Format("{0}/{1}", RP, nodesByIndex.Count);
 
             HandelButtonStats();
         }
@@ -334,12 +334,12 @@ namespace paConsole.UI.TreeViews
         {
             // Typing switches off the watermark, so the placeholder text is not treated as the
             // search term.
-            if (EE.WaterMarkMode)
-                EE.WaterMarkMode = false;
+            if (searchTextBox.WaterMarkMode)
+                searchTextBox.WaterMarkMode = false;
 
             // A search runs only on Enter and only with non-empty text. Other keys leave the
             // current matches in place.
-            if (e.KeyCode == Keys.Return && !String.IsNullOrEmpty(EE.Text))
+            if (e.KeyCode == Keys.Return && !String.IsNullOrEmpty(searchTextBox.Text))
             {
                 HighlightNext();
                 JW = true;
@@ -356,7 +356,7 @@ namespace paConsole.UI.TreeViews
         {
             // Focus loss resets the search UI only when the box is empty. A non-empty term keeps
             // its matches visible.
-            if (String.IsNullOrEmpty(EE.Text))
+            if (String.IsNullOrEmpty(searchTextBox.Text))
             {
                 HN(false);
                 KN();
@@ -419,7 +419,7 @@ namespace paConsole.UI.TreeViews
                 foreach (paMachineRecord _repositoryMachine in _deployments)
                 {
                     // find the svr member in the grid
-                    TreeNode node = RW.GetNode(_repositoryMachine);
+                    TreeNode node = foldersTree.GetNode(_repositoryMachine);
 
                     // was it found?
                     if (node != null)
@@ -431,20 +431,20 @@ namespace paConsole.UI.TreeViews
                         // avoids duplicate entries in the selection collection.
                         if ((bSelect == true) && (node.IsSelected == false))
                         {
-                            RW.SelectedNodes.Add(node);
+                            foldersTree.SelectedNodes.Add(node);
                         }
                         else if ((bSelect == false) && (node.IsSelected == true))
                         {
-                            RW.SelectedNodes.Remove(node);
+                            foldersTree.SelectedNodes.Remove(node);
                         }
                     }
                 }
 
                 // The view scrolls to the selection only when exactly one node ends up selected.
                 // With several nodes it would have no single target.
-                if (bSelect && RW.SelectedNodes.Count == 1)
+                if (bSelect && foldersTree.SelectedNodes.Count == 1)
                 {
-                    TreeNode selected = RW.SelectedNodes.First();
+                    TreeNode selected = foldersTree.SelectedNodes.First();
                     selected.EnsureVisible();
                 }
             }
@@ -789,12 +789,12 @@ namespace paConsole.UI.TreeViews
             WP.Clear();
             VP = 0;
 
-            bool bSelectedRootNode = RW.IsRootSelected;
-            bool bSelectedHypervisorRootFolder = RW.IsSelected(W.FolderTree.GetHypervisorRootFolder());
-            bool bSelectedXDSiteRootFolder = RW.IsSelected(W.FolderTree.XenDesktopRoot);
-            bool bSelectedAwsConnnectionRootFolder = RW.IsSelected(W.FolderTree.CloudConnectionRoot);
-            bool bSelectedNsConnnectionRootFolder = RW.IsSelected(W.FolderTree.NetScalerRoot);
-            bool bLinuxDCConnnectionRootFolder = RW.IsSelected(W.FolderTree.LinuxDCRoot);
+            bool bSelectedRootNode = foldersTree.IsRootSelected;
+            bool bSelectedHypervisorRootFolder = foldersTree.IsSelected(engine.FolderTree.GetHypervisorRootFolder());
+            bool bSelectedXDSiteRootFolder = foldersTree.IsSelected(engine.FolderTree.XenDesktopRoot);
+            bool bSelectedAwsConnnectionRootFolder = foldersTree.IsSelected(engine.FolderTree.CloudConnectionRoot);
+            bool bSelectedNsConnnectionRootFolder = foldersTree.IsSelected(engine.FolderTree.NetScalerRoot);
+            bool bLinuxDCConnnectionRootFolder = foldersTree.IsSelected(engine.FolderTree.LinuxDCRoot);
 
             // This step first builds the allowed set by intersecting the list for each selected
             // type. The next step then subtracts the removal set.
@@ -825,19 +825,19 @@ namespace paConsole.UI.TreeViews
             // selection carries over.
             BP.Clear();
 
-            bool bVolatileHyperVisorReSummarized = RW.SelectedTypes.Contains(eEntityType.Hypervisor);
-            bool bHyperVisorFolderReSummarized = RW.SelectedTypes.Contains(eEntityType.HFolder);
-            bool bXDFolderReSummarized = RW.SelectedTypes.Contains(eEntityType.XDFolder);
-            bool bNsFolderReSummarized = RW.SelectedTypes.Contains(eEntityType.NetScalerFolder);
-            bool bLinuxDCReSummarized = RW.SelectedTypes.Contains(eEntityType.LinuxDC);
-            bool bMachineReSummarized = RW.SelectedTypes.Contains(eEntityType.Machine);
+            bool bVolatileHyperVisorReSummarized = foldersTree.SelectedTypes.Contains(eEntityType.Hypervisor);
+            bool bHyperVisorFolderReSummarized = foldersTree.SelectedTypes.Contains(eEntityType.HFolder);
+            bool bXDFolderReSummarized = foldersTree.SelectedTypes.Contains(eEntityType.XDFolder);
+            bool bNsFolderReSummarized = foldersTree.SelectedTypes.Contains(eEntityType.NetScalerFolder);
+            bool bLinuxDCReSummarized = foldersTree.SelectedTypes.Contains(eEntityType.LinuxDC);
+            bool bMachineReSummarized = foldersTree.SelectedTypes.Contains(eEntityType.Machine);
 
             // With several nodes, or any XD folder, selected, ConnectionSettings is always
             // removed. AgentProperties is also removed when machines are mixed with other types.
-            if (RW.SelectedNodes.Count > 1 || bXDFolderReSummarized)
+            if (foldersTree.SelectedNodes.Count > 1 || bXDFolderReSummarized)
             {
                 BP.Add(ContextMenuOps.ConnectionSettings);
-                if(bMachineReSummarized && RW.SelectedTypesDict.Count > 1)
+                if(bMachineReSummarized && foldersTree.SelectedTypesDict.Count > 1)
                     BP.Add(eToolBarHomeOperations.AgentProperties);
             }      
            else if (bVolatileHyperVisorReSummarized)
@@ -864,7 +864,7 @@ namespace paConsole.UI.TreeViews
 
             // WOL is offered only when the selection is plain folders with no machines mixed in,
             // and even then only if KI() returns true.
-            if (bMachineReSummarized ||  !RW.SelectedTypes.Contains(eEntityType.Folder) )
+            if (bMachineReSummarized ||  !foldersTree.SelectedTypes.Contains(eEntityType.Folder) )
             {
                 if (!KI())
                 {
@@ -903,7 +903,7 @@ namespace paConsole.UI.TreeViews
                 SummarizePossibleActionList(AP);
 
             //  // Handle all entityTypes.-> An (sample) example that show the logic-> Folder Entitytype->{Only 1 Selected (not Root)} 
-            foreach (var entityType in RW.SelectedTypesDict)
+            foreach (var entityType in foldersTree.SelectedTypesDict)
             {
                 if (entityType.Value == 1 && 
                     ((entityType.Key == eEntityType.Folder && isRootSelected) ||
@@ -956,7 +956,7 @@ namespace paConsole.UI.TreeViews
 
         private void HandleHypervisorSpecificActions()
         {
-            foreach (TreeNode treeNode in RW.SelectedNodes)
+            foreach (TreeNode treeNode in foldersTree.SelectedNodes)
             {
                 var connection = treeNode.Tag as paHypervisorConnection;
                 if (connection != null)
@@ -977,7 +977,7 @@ namespace paConsole.UI.TreeViews
         {
             // This runs only for a single selected node whose type is a machine, so the first node
             // is that machine.
-            var machine = RW.SelectedNodes.First().Tag as paMachineRecord;
+            var machine = foldersTree.SelectedNodes.First().Tag as paMachineRecord;
             // A machine that is not ready and not in error cannot be disconnected. A ready machine
             // cannot be connected again.
             if(!machine.IsReady && machine.eState != eClientState.Error)
@@ -992,7 +992,7 @@ namespace paConsole.UI.TreeViews
 
         private void HandleHypervisorlOptionState()
         {
-            var hypervisor = RW.SelectedNodes.First().Tag as paHypervisorConnection;
+            var hypervisor = foldersTree.SelectedNodes.First().Tag as paHypervisorConnection;
             // Connect is removed unless the connection is idle, and it is never removed for
             // clusters.
             if (!hypervisor.IsIdle && !hypervisor.IsCluster)
@@ -1025,7 +1025,7 @@ namespace paConsole.UI.TreeViews
 
             // Every selected node's tag is cast to a hypervisor connection. This is reached only
             // when a hypervisor is among the selected types.
-            if(RW.SelectedNodes.Any(tn => ((paHypervisorConnection)tn.Tag).IsVolatile))
+            if(foldersTree.SelectedNodes.Any(tn => ((paHypervisorConnection)tn.Tag).IsVolatile))
                 BP.AddMany(PP[FP]);
         }
 

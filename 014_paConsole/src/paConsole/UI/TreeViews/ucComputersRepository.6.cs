@@ -32,7 +32,7 @@ namespace paConsole.UI.TreeViews
         {
             // Synchronization and auto-connect handling are independent checks, and a null edit
             // mode matches neither unless its default value equals one of them.
-            if (U.GetValueOrDefault() == ComputerTreeEditModes.EnableSynchronization)
+            if (editMode.GetValueOrDefault() == ComputerTreeEditModes.EnableSynchronization)
             {
                 XX(new TreeNode[1]
                 {
@@ -40,7 +40,7 @@ namespace paConsole.UI.TreeViews
                 });
             }
 
-            if (U.GetValueOrDefault() == ComputerTreeEditModes.ShowAutoConnect)
+            if (editMode.GetValueOrDefault() == ComputerTreeEditModes.ShowAutoConnect)
             {
                 DX(node);
             }
@@ -82,14 +82,14 @@ namespace paConsole.UI.TreeViews
             bool bCreated;
             // CreateAwsRoot may return an existing root; bCreated tells whether it is new and must
             // be added to the batch.
-            cuAwsFolderTreeItem myFolderItem = W.ConfigurationManager.CreateAwsRoot(out bCreated);
+            cuAwsFolderTreeItem myFolderItem = engine.ConfigurationManager.CreateAwsRoot(out bCreated);
             try
             {
                 BatchFolderUpdate folderUpdate = LE.InitializeUpdate();
                 using (CloudSettingsDialog cloudSettingsDialog = new CloudSettingsDialog())
                 {
                     cloudSettingsDialog.Icon = YDE.Zalrivio;
-                    cloudSettingsDialog.InitCreateNew(myFolderItem.ObjectGuid, W, source);
+                    cloudSettingsDialog.InitCreateNew(myFolderItem.ObjectGuid, engine, source);
                     // The root is added to the batch before the dialog result is known, but a
                     // cancel returns before SubmitChanges, so nothing is sent.
                     if (bCreated)
@@ -106,7 +106,7 @@ namespace paConsole.UI.TreeViews
                     {
                         foreach (cuAwsConnectionTreeItem awsConnection in cloudSettingsDialog.AwsConnections)
                         {
-                            W.FolderTree.AddNewConnection(folderUpdate, myFolderItem, awsConnection);
+                            engine.FolderTree.AddNewConnection(folderUpdate, myFolderItem, awsConnection);
                         }
                     }
                     else if (cloudSettingsDialog.SelectedType == ExtensionTypes.Azure)
@@ -119,7 +119,7 @@ namespace paConsole.UI.TreeViews
                 // Changes are submitted before the private configuration is saved, so a failed
                 // submit leaves the saved configuration untouched.
                 await LE.SubmitChanges(folderUpdate, false);
-                W.ConfigurationManager.SavePrivateConfiguration();
+                engine.ConfigurationManager.SavePrivateConfiguration();
             }
             catch (Exception ex)
             {
@@ -132,9 +132,9 @@ namespace paConsole.UI.TreeViews
         {
             try
             {
-                J.DebugFormat("Entered AddComputers");
+                log.DebugFormat("Entered AddComputers");
                 List<paRepositoryRecord> selectedRecords = NX();
-                J.DebugFormat("AddComputers - After selected records {0}", selectedRecords.Count);
+                log.DebugFormat("AddComputers - After selected records {0}", selectedRecords.Count);
                 // Only the first selected record is used, and an empty selection throws here and
                 // is reported by the outer catch.
                 paFolderRecord paFolderRecord = selectedRecords[0] as paFolderRecord;
@@ -160,17 +160,17 @@ namespace paConsole.UI.TreeViews
                 // the root folder instead of failing.
                 if (paFolderRecord == null || paFolderRecord.EntityType == eEntityType.HFolder || paFolderRecord.EntityType == eEntityType.HRFolder || paFolderRecord.EntityType == eEntityType.Hypervisor || paFolderRecord.EntityType == eEntityType.XDFolder || paFolderRecord.EntityType == eEntityType.XDRFolder || paFolderRecord.EntityType == eEntityType.XDSite || paFolderRecord.EntityType == eEntityType.AWSFolder || paFolderRecord.EntityType == eEntityType.AWSConnection || paFolderRecord.EntityType == eEntityType.AzureConnection || paFolderRecord.EntityType == eEntityType.AzureResourceGroup || paFolderRecord.EntityType == eEntityType.NetScalerFolder || paFolderRecord.EntityType == eEntityType.NetScaler || paFolderRecord.EntityType == eEntityType.LinuxDCFolder || paFolderRecord.EntityType == eEntityType.LinuxDC || paFolderRecord.EntityType == eEntityType.vSan)
                 {
-                    paFolderRecord = W.FolderTree.RootFolder;
+                    paFolderRecord = engine.FolderTree.RootFolder;
                 }
 
                 try
                 {
-                    J.DebugFormat("AddComputers - Before evaluate permissions");
+                    log.DebugFormat("AddComputers - Before evaluate permissions");
                     // The permission is checked against the folder actually receiving the
                     // computers, after any redirect to the root, so the check matches where the
                     // change lands.
                     SecurityPolicyFactory.Instance.EvaluateRightOrCustomPermission(paFolderRecord.SecurableRecord, "DF16ECC3-7F60-495D-85BF-5EE2F1C24D8D");
-                    J.DebugFormat("AddComputers - After evaluate permissions");
+                    log.DebugFormat("AddComputers - After evaluate permissions");
                 }
                 catch (EvaluationFailedException ex)
                 {
@@ -179,7 +179,7 @@ namespace paConsole.UI.TreeViews
                 }
                 catch (Exception exception)
                 {
-                    J.Error("Failed during AddComputers on evaluate permissions.", exception);
+                    log.Error("Failed during AddComputers on evaluate permissions.", exception);
                     sxTrace.WriteEvent(TraceEventType.Error, "Unexpected error occurred during add machines permission evaluation.\r\n" + sxDebug.GetRecursiveException(exception));
                     return;
                 }
@@ -192,7 +192,7 @@ namespace paConsole.UI.TreeViews
             }
             catch (Exception exception2)
             {
-                J.Error("Failed during AddComputers.\r\n" + sxDebug.GetStackTrace(), exception2);
+                log.Error("Failed during AddComputers.\r\n" + sxDebug.GetStackTrace(), exception2);
                 MessageBoxEx.Show(exception2.Message, "Add Computers Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
@@ -206,9 +206,9 @@ namespace paConsole.UI.TreeViews
 
             using (frmSelectComputers selectComputersForm = new frmSelectComputers())
             {
-                J.DebugFormat("AddComputers - Before init frmSelectComputers.");
-                selectComputersForm.Init(Q, W.FolderTree.RootFolder, W.FolderTree.HiddenMachines, source, W.ClusterSitesComponent.ClusterSites);
-                J.DebugFormat("AddComputers - After init frmSelectComputers.");
+                log.DebugFormat("AddComputers - Before init frmSelectComputers.");
+                selectComputersForm.Init(Q, engine.FolderTree.RootFolder, engine.FolderTree.HiddenMachines, source, engine.ClusterSitesComponent.ClusterSites);
+                log.DebugFormat("AddComputers - After init frmSelectComputers.");
                 if (selectComputersForm.ShowDialog() == DialogResult.OK)
                 {
                     string selectedLinuxDC = selectComputersForm.GetSelectedLinuxDC();
@@ -217,14 +217,14 @@ namespace paConsole.UI.TreeViews
                     // known LinuxDC connection or nothing is added.
                     if (selectedLinuxDC.Length == 0)
                     {
-                        await W.FolderTree.AddNewComputers(folder, selectComputersForm.SelectedComputers);
+                        await engine.FolderTree.AddNewComputers(folder, selectComputersForm.SelectedComputers);
                     }
                     else
                     {
                         cuLinuxDCConnectionTreeItem value;
                         // If the selected collector name is not found in the public configuration,
                         // the dialog result is dropped without a message.
-                        if (W.PublicConfiguration.PublicConfig.FolderTree.LinuxDCConnections.TryGetValue(selectedLinuxDC, out value))
+                        if (engine.PublicConfiguration.PublicConfig.FolderTree.LinuxDCConnections.TryGetValue(selectedLinuxDC, out value))
                         {
                             KeyChainItem selectedKeyChainItem = selectComputersForm.GetSelectedKeyChainItem();
                             BindingList<WZE> bindingList = WZE.LI(selectComputersForm.SelectedComputers, selectedKeyChainItem);
@@ -247,7 +247,7 @@ namespace paConsole.UI.TreeViews
                 using (EucEnvironmentSettingsDialog xdHorizonConnectionDlg = new EucEnvironmentSettingsDialog())
                 {
                     xdHorizonConnectionDlg.Icon = YDE.Zalrivio;
-                    xdHorizonConnectionDlg.InitCreateNew("3D7D036F-E57D-4184-9AAE-F2E1D623381E", W, source);
+                    xdHorizonConnectionDlg.InitCreateNew("3D7D036F-E57D-4184-9AAE-F2E1D623381E", engine, source);
                     if (xdHorizonConnectionDlg.ShowDialog() != DialogResult.OK)
                     {
                         return;
@@ -264,7 +264,7 @@ namespace paConsole.UI.TreeViews
                 BatchFolderUpdate folderUpdate = LE.InitializeUpdate();
                 // The root is created inside the same batch, so it is only persisted if
                 // SubmitChanges succeeds.
-                cuXDFolderTreeItem folderItem = W.RepositoryTree.CreateXDRoot(folderUpdate, cuXDSiteConnectionItem.eXDFolderTypes == ExtensionTypes.Horizon);
+                cuXDFolderTreeItem folderItem = engine.RepositoryTree.CreateXDRoot(folderUpdate, cuXDSiteConnectionItem.eXDFolderTypes == ExtensionTypes.Horizon);
                 if (cuXDSiteConnectionItem.eXDFolderTypes == ExtensionTypes.Horizon)
                 {
                     foreach (cuXDSiteConnectionItem connection in eucConnections)
@@ -308,7 +308,7 @@ namespace paConsole.UI.TreeViews
                 // otherwise only the first connection is added to the root.
                 if (list.Any())
                 {
-                    folderItem = W.FolderTree.CreateHZEnvironmentFolder(folderUpdate, cuXDSiteConnectionItem.sName, cuXDSiteConnectionItem.ObjectGuid, folderItem);
+                    folderItem = engine.FolderTree.CreateHZEnvironmentFolder(folderUpdate, cuXDSiteConnectionItem.sName, cuXDSiteConnectionItem.ObjectGuid, folderItem);
                     list2 = HZ(folderItem.ObjectGuid, list);
                 }
                 else
@@ -321,11 +321,11 @@ namespace paConsole.UI.TreeViews
 
                 foreach (cuXDSiteConnectionItem connection in list2)
                 {
-                    W.FolderTree.AddNewConnection(folderUpdate, folderItem, connection);
+                    engine.FolderTree.AddNewConnection(folderUpdate, folderItem, connection);
                 }
 
                 await LE.SubmitChanges(folderUpdate, false);
-                W.ConfigurationManager.SavePrivateConfiguration();
+                engine.ConfigurationManager.SavePrivateConfiguration();
             }
             catch (Exception ex)
             {
