@@ -318,6 +318,20 @@ namespace paConsole.UI.TreeViews
 
         private DevComponents.DotNetBar.PanelEx panelEx1;
 
+        /// <summary>
+        /// Context menu operations that stand beside the toolbar home operations in the per-type
+        /// operation lists and decide which context menu items show.
+        /// </summary>
+        internal enum ContextMenuOps
+        {
+            AgentControl,
+            AutoConnect,
+            ConnectionSettings,
+            Diagnostics,
+            OrganizationProperties,
+            WOL
+        }
+
         public bool IsEmpty
         {
             get
