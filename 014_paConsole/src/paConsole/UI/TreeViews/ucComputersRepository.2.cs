@@ -11,6 +11,7 @@ using LibUserManagement;
 using paCommon.Core.NsLookup;
 using paConsole.UI.CompaniesSummary;
 using paConsole.UI.Forms;
+using paConsole.UI.Properties;
 using paConsole.UI.ResourcesMonitoring;
 using paConsole.UI.TreeOperations;
 using paConsole.UI.Views;

@@ -20,6 +20,7 @@ using CalnoRix.ZalriVio.Client.Folders;
 using paConsole.UI;
 using paConsole.UI.Forms;
 using paConsole.UI.Hypervisors;
+using paConsole.UI.Properties;
 using paConsole.UI.XenDesktop.XDService;
 using paConsole.UI.LinuxDC;
 using paConsole.UI.AWS;
@@ -40,7 +41,7 @@ namespace paConsole.UI.TreeViews
         private async Task OnAddHypervisorMenu(eAddComputerSource source)
         {
             bool hasDefaultRoot;
-            cuHyperFolderTreeItem configurationFolder = MainForm.ConfigurationManager.CreateHFolderRoot(out hasDefaultRoot);
+            cuHyperFolderTreeItem configurationFolder = engine.ConfigurationManager.CreateHFolderRoot(out hasDefaultRoot);
             // When no default root existed, the created root is replaced by a selected hypervisor
             // folder or the hypervisor root from the tree. Only when hasDefaultRoot is true does
             // the root returned here get added to the batch, so it is written together with the
@@ -53,7 +54,7 @@ namespace paConsole.UI.TreeViews
 
                 if (folder == null || folder.EntityType != eEntityType.HFolder)
                 {
-                    folder = MainForm.FolderTree.GetHypervisorRootFolder() as paHyperContainter;
+                    folder = engine.FolderTree.GetHypervisorRootFolder() as paHyperContainter;
                     if (folder == null) return;
                 }
 
@@ -72,7 +73,7 @@ namespace paConsole.UI.TreeViews
                 {
                     // The dialog receives the target folder's guid, which determines where the
                     // connections it builds will be placed.
-                    hvSettingsDialog.InitCreateNew(configurationFolder.ObjectGuid, this.MainForm, source);
+                    hvSettingsDialog.InitCreateNew(configurationFolder.ObjectGuid, this.engine, source);
 
                     // Cancelling the dialog leaves the configuration untouched and creates no
                     // batch.
@@ -88,13 +89,13 @@ namespace paConsole.UI.TreeViews
                     configurationUpdate.AddFolderItem(configurationFolder);
 
                 foreach (cuHypervisorConnectionItem configuration in hvConnections)
-                    this.MainForm.FolderTree.AddNewConnection(configurationUpdate, configurationFolder, configuration);
+                    this.engine.FolderTree.AddNewConnection(configurationUpdate, configurationFolder, configuration);
 
                 await this.FolderUpdateManager.SubmitChanges(configurationUpdate);
 
                 // The private configuration is saved only after the batch has been submitted. If
                 // the submit throws, control jumps to the message box and nothing is saved.
-                this.MainForm.ConfigurationManager.SavePrivateConfiguration();
+                this.engine.ConfigurationManager.SavePrivateConfiguration();
             }
             catch (Exception exception)
             {
@@ -108,7 +109,7 @@ namespace paConsole.UI.TreeViews
         private async Task OnAddNetScalerMenu(eAddComputerSource source)
         {
             bool hasDefaultRoot;
-            cuNetScalerFolderTreeItem configurationFolder = MainForm.ConfigurationManager.CreateNetScalerRoot(out hasDefaultRoot);
+            cuNetScalerFolderTreeItem configurationFolder = engine.ConfigurationManager.CreateNetScalerRoot(out hasDefaultRoot);
             if (!hasDefaultRoot) // Otherwise we couldn't find the default NetScaler root. We had to create it.
             {
                 paNetScalerContainer folder = null;
@@ -122,7 +123,7 @@ namespace paConsole.UI.TreeViews
 
                 if (folder == null || folder.EntityType != eEntityType.NetScalerFolder)
                 {
-                    folder = MainForm.FolderTree.GetNetScalerRootFolder() as paNetScalerContainer;
+                    folder = engine.FolderTree.GetNetScalerRootFolder() as paNetScalerContainer;
                     if (folder == null) return;
                 }
 
@@ -135,7 +136,7 @@ namespace paConsole.UI.TreeViews
                 using (NetScalerSettingsDialog nsSettingsDialog = new NetScalerSettingsDialog())
                 {
                     nsSettingsDialog.Icon = Resources.Zalrivio;
-                    nsSettingsDialog.InitCreateNew(configurationFolder.ObjectGuid, this.MainForm, source);
+                    nsSettingsDialog.InitCreateNew(configurationFolder.ObjectGuid, this.engine, source);
 
                     if (nsSettingsDialog.ShowDialog() != DialogResult.OK) return;
 
@@ -147,11 +148,11 @@ namespace paConsole.UI.TreeViews
                     configurationUpdate.AddFolderItem(configurationFolder);
 
                 foreach (cuNetScalerConnectionTreeItem configuration in nsConnections)
-                    this.MainForm.FolderTree.AddNewConnection(configurationUpdate, configurationFolder, configuration);
+                    this.engine.FolderTree.AddNewConnection(configurationUpdate, configurationFolder, configuration);
 
                 await this.FolderUpdateManager.SubmitChanges(configurationUpdate);
 
-                this.MainForm.ConfigurationManager.SavePrivateConfiguration();
+                this.engine.ConfigurationManager.SavePrivateConfiguration();
             }
             catch (Exception exception)
             {
@@ -167,7 +168,7 @@ namespace paConsole.UI.TreeViews
             bool hasDefaultRoot;
             // Unlike the hypervisor and NetScaler paths, the selection is ignored here and the
             // connections always go under the Linux data collector folder returned by this call.
-            cuLinuxDCFolderTreeItem configurationFolder = MainForm.ConfigurationManager.CreateLinuxDCFolder(out hasDefaultRoot);
+            cuLinuxDCFolderTreeItem configurationFolder = engine.ConfigurationManager.CreateLinuxDCFolder(out hasDefaultRoot);
 
             try
             {
@@ -175,14 +176,14 @@ namespace paConsole.UI.TreeViews
                 using (LinuxDCSettingsDialog linuxDCSettingsDialog = new LinuxDCSettingsDialog())
                 {
                     linuxDCSettingsDialog.Icon = Resources.Zalrivio;
-                    linuxDCSettingsDialog.InitCreateNew(configurationFolder.ObjectGuid, this.MainForm, source);
+                    linuxDCSettingsDialog.InitCreateNew(configurationFolder.ObjectGuid, this.engine, source);
 
                     if (linuxDCSettingsDialog.ShowDialog() != DialogResult.OK) return;
 
                     linuxDCconnections = linuxDCSettingsDialog.Connections;
                     // In this path the private configuration is saved before the batch is
                     // submitted, so it is written even when the submit later fails.
-                    this.MainForm.ConfigurationManager.SavePrivateConfiguration();
+                    this.engine.ConfigurationManager.SavePrivateConfiguration();
                 }
 
                 BatchFolderUpdate configurationUpdate = this.FolderUpdateManager.InitializeUpdate();
@@ -190,7 +191,7 @@ namespace paConsole.UI.TreeViews
                     configurationUpdate.AddFolderItem(configurationFolder);
 
                 foreach (cuLinuxDCConnectionTreeItem configuration in linuxDCconnections)
-                    this.MainForm.FolderTree.AddNewConnection(configurationUpdate, configurationFolder, configuration);
+                    this.engine.FolderTree.AddNewConnection(configurationUpdate, configurationFolder, configuration);
 
                 await this.FolderUpdateManager.SubmitChanges(configurationUpdate);
             }

@@ -58,7 +58,7 @@ namespace paConsole.UI.TreeViews
                         FocusSelectedFolder();
                         break;
                     case eToolBarHomeOperations.RemoveFocus:
-                        MainForm.sFocusedFolder = null;
+                        engine.sFocusedFolder = null;
                         break;
                     case eToolBarHomeOperations.ToogleHideComputersDomain:
                         // Tag must hold a boxed bool here, or the unboxing cast throws
@@ -123,7 +123,7 @@ namespace paConsole.UI.TreeViews
             //remove unrelated linux computers
             var dcOfflineRepoMachineGuids = new List<Guid>();
             var recordsToRemove = new List<paRepositoryRecord>();
-            var directConnections = MainForm.FolderTree.GetLinuxConnections();
+            var directConnections = engine.FolderTree.GetLinuxConnections();
 
             foreach (var record in selectedRepoRecords)
             {
@@ -131,7 +131,7 @@ namespace paConsole.UI.TreeViews
                 // EntityGuid. If no entry matches, FirstOrDefault gives a default pair whose Value
                 // is null, and the lines below dereference it.
                 var currentLinuxConnection = directConnections.FirstOrDefault(entry => entry.Value.InstanceGuid == record.EntityGuid).Value;
-                var linuxDcManager = new LinuxDCManager(MainForm, currentLinuxConnection, false);
+                var linuxDcManager = new LinuxDCManager(engine, currentLinuxConnection, false);
 
                 // Captures the connection state before any removal work, so a connection that was
                 // live can be reconnected if it has to be kept.
@@ -171,7 +171,7 @@ namespace paConsole.UI.TreeViews
         private async Task RemoveRecords(List<paRepositoryRecord> selectedRepoRecords)
         {
             // A null or empty selection, or a missing MainForm, does nothing.
-            if (selectedRepoRecords == null || selectedRepoRecords.Count == 0 || MainForm == null) return;
+            if (selectedRepoRecords == null || selectedRepoRecords.Count == 0 || engine == null) return;
 
             // The filter can shrink the list in place, so the count is checked again after it.
             FilterSelectedRecords(selectedRepoRecords);
@@ -184,9 +184,9 @@ namespace paConsole.UI.TreeViews
             var topLevelRecords = GetTopLevelRecords(removableRecords);
 
             if (topLevelRecords.Any())
-                await MainForm.FolderTree.Remove(topLevelRecords, TreeUpdateSource.ComputersView, true);
+                await engine.FolderTree.Remove(topLevelRecords, TreeUpdateSource.ComputersView, true);
             else if (removableRecords.Any())
-                await MainForm.FolderTree.Remove(removableRecords, TreeUpdateSource.ComputersView, true);
+                await engine.FolderTree.Remove(removableRecords, TreeUpdateSource.ComputersView, true);
         }
 
         /// <summary>
@@ -195,13 +195,13 @@ namespace paConsole.UI.TreeViews
         private async Task PerformDisconnectSelectedItems(List<paRepositoryRecord> selectedRepoRecords, bool rebuildNodes)
         {
             // Any() throws on a null list, so callers must pass a list, which may be empty.
-            if (!selectedRepoRecords.Any() || MainForm == null) return;
+            if (!selectedRepoRecords.Any() || engine == null) return;
 
             // Every connection is closed before its node leaves the tree.
             foreach (var recordItem in selectedRepoRecords)
                 ConnectionsManager.Disconnect(recordItem);
 
-            await MainForm.FolderTree.Remove(selectedRepoRecords, TreeUpdateSource.ComputersView, rebuildNodes);
+            await engine.FolderTree.Remove(selectedRepoRecords, TreeUpdateSource.ComputersView, rebuildNodes);
         }
 
         /// <summary>
@@ -217,7 +217,7 @@ namespace paConsole.UI.TreeViews
                 using (var wizard = new CloudSettingsDialog())
                 {
                     wizard.Icon = CalnoRix.ZalriVio.Icons.Zalrivio;
-                    wizard.InitAwsEditMode(MainForm, connection);
+                    wizard.InitAwsEditMode(engine, connection);
 
                     // Any result other than OK leaves the connection and the configuration
                     // untouched.
@@ -231,7 +231,7 @@ namespace paConsole.UI.TreeViews
                     // submitted. If the submit throws, the catch below runs and nothing is saved.
                     await FolderUpdateManager.SubmitChanges(batchFolderUpdate, false);
 
-                    MainForm.ConfigurationManager.SavePrivateConfiguration();
+                    engine.ConfigurationManager.SavePrivateConfiguration();
                 }
             }
             catch (Exception e)
@@ -264,7 +264,7 @@ namespace paConsole.UI.TreeViews
                 Point p = new Point(HostForm.Left, HostForm.Top);
                 // The selected guids are passed to the dialog so it can take the records being
                 // moved into account.
-                dialog.Init(MainForm, type, GetSelectedRecords().Select(entry => entry.EntityGuid));
+                dialog.Init(engine, type, GetSelectedRecords().Select(entry => entry.EntityGuid));
                 dialog.Location = p;
 
                 if (dialog.ShowDialog() == DialogResult.OK)

@@ -33,7 +33,7 @@ namespace paConsole.UI.TreeViews
             try
             {
                 using frmComputersProperties frmComputersProperties = new frmComputersProperties();
-                frmComputersProperties.Init(records, MainForm);
+                frmComputersProperties.Init(records, engine);
                 // Cancelling the dialog leaves both states unchanged.
                 if (frmComputersProperties.ShowDialog() != DialogResult.OK)
                 {
@@ -73,7 +73,7 @@ namespace paConsole.UI.TreeViews
             {
                 using CloudSettingsDialog dialog = new CloudSettingsDialog();
                 dialog.Icon = Resources.Zalrivio;
-                dialog.InitAzureEditMode(MainForm, azureConnection);
+                dialog.InitAzureEditMode(engine, azureConnection);
                 if (dialog.ShowDialog() != DialogResult.OK)
                 {
                     return;
@@ -85,13 +85,13 @@ namespace paConsole.UI.TreeViews
                 var subscriptionDisplayList = dialog.GetSubscriptionDisplayList();
                 // The Azure subscriptions are added under the folder returned here. The Changed
                 // flag it reports is not used.
-                cuAwsFolderTreeItem cuFolder = MainForm.ConfigurationManager.CreateAwsRoot(out var Changed);
+                cuAwsFolderTreeItem cuFolder = engine.ConfigurationManager.CreateAwsRoot(out var Changed);
                 AddAzureSubscriptions(batchFolderUpdate, subscriptionDisplayList, cuFolder);
                 // The dialog adds its own connection changes to the same batch as the
                 // subscriptions, so everything is submitted together.
                 dialog.FillBatchFolderUpdateForAzureConnection(batchFolderUpdate);
                 await BatchUpdater.SubmitChanges(batchFolderUpdate, false, null, false);
-                MainForm.ConfigurationManager.SavePrivateConfiguration();
+                engine.ConfigurationManager.SavePrivateConfiguration();
             }
             catch (Exception ex)
             {
@@ -111,7 +111,7 @@ namespace paConsole.UI.TreeViews
                 // The current connections are keyed by ObjectGuid and are used both to seed the
                 // dialog and to match the returned pods.
                 Dictionary<string, paXDSiteConnection> currentConnections = GetCurrentConnections(Folder);
-                eucEnvironmentSettingsDialog.InitHorizonEnvEditMode(Folder.sName, currentConnections.Values.ToList(), MainForm);
+                eucEnvironmentSettingsDialog.InitHorizonEnvEditMode(Folder.sName, currentConnections.Values.ToList(), engine);
                 if (eucEnvironmentSettingsDialog.ShowDialog() != DialogResult.OK)
                 {
                     return;
@@ -141,7 +141,7 @@ namespace paConsole.UI.TreeViews
                         // A new connection is attached to the edited environment folder before it
                         // is added to the batch.
                         value.Connection.ParentGuid = Folder.ObjectGuid;
-                        MainForm.FolderTree.AddNewConnection(batchFolderUpdate, Folder.TreeItemConfiguration, value.Connection);
+                        engine.FolderTree.AddNewConnection(batchFolderUpdate, Folder.TreeItemConfiguration, value.Connection);
                     }
                 }
                 // Updates and additions are submitted as one batch first. Removals follow as a
@@ -153,7 +153,7 @@ namespace paConsole.UI.TreeViews
                 }
                 // The private configuration is saved only after both the batch and any removals
                 // have finished. If either one throws, the catch below runs and nothing is saved.
-                MainForm.ConfigurationManager.SavePrivateConfiguration();
+                engine.ConfigurationManager.SavePrivateConfiguration();
             }
             catch (Exception ex)
             {
@@ -174,7 +174,7 @@ namespace paConsole.UI.TreeViews
                 hypervisorSettingsDialog.Icon = Resources.Zalrivio;
                 // The dialog is initialised from the connection's ObjectGuid rather than from the
                 // connection object itself.
-                hypervisorSettingsDialog.InitEditMode(Connection.ObjectGuid, MainForm);
+                hypervisorSettingsDialog.InitEditMode(Connection.ObjectGuid, engine);
                 if (hypervisorSettingsDialog.ShowDialog() != DialogResult.OK)
                 {
                     return;
@@ -182,7 +182,7 @@ namespace paConsole.UI.TreeViews
                 // The dialog builds the whole batch, and it is submitted unchanged.
                 var sysUpdate = hypervisorSettingsDialog.FillBatchFolderUpdate();
                 await BatchUpdater.SubmitChanges(sysUpdate, false, null, false);
-                MainForm.ConfigurationManager.SavePrivateConfiguration();
+                engine.ConfigurationManager.SavePrivateConfiguration();
             }
             catch (Exception ex)
             {
@@ -202,7 +202,7 @@ namespace paConsole.UI.TreeViews
             {
                 using LinuxDCSettingsDialog linuxDCSettingsDialog = new LinuxDCSettingsDialog();
                 linuxDCSettingsDialog.Icon = Resources.Zalrivio;
-                linuxDCSettingsDialog.InitEditMode(Connection, MainForm);
+                linuxDCSettingsDialog.InitEditMode(Connection, engine);
                 if (linuxDCSettingsDialog.ShowDialog() != DialogResult.OK)
                 {
                     return;
@@ -211,7 +211,7 @@ namespace paConsole.UI.TreeViews
                 await BatchUpdater.SubmitChanges(sysUpdate, false, null, false);
                 // This path saves through MainForm.SaveConfiguration, while the Azure, Horizon,
                 // hypervisor and XenDesktop paths call SavePrivateConfiguration.
-                MainForm.SaveConfiguration();
+                engine.SaveConfiguration();
             }
             catch (Exception ex)
             {
@@ -229,7 +229,7 @@ namespace paConsole.UI.TreeViews
             {
                 using NetScalerSettingsDialog netScalerSettingsDialog = new NetScalerSettingsDialog();
                 netScalerSettingsDialog.Icon = Resources.Zalrivio;
-                netScalerSettingsDialog.InitEditMode(connection, MainForm);
+                netScalerSettingsDialog.InitEditMode(connection, engine);
                 if (netScalerSettingsDialog.ShowDialog() != DialogResult.OK)
                 {
                     return;
@@ -238,7 +238,7 @@ namespace paConsole.UI.TreeViews
                 await BatchUpdater.SubmitChanges(sysUpdate, false, null, false);
                 // NetScaler edits are saved through MainForm.SaveConfiguration, the same way as
                 // the Linux path.
-                MainForm.SaveConfiguration();
+                engine.SaveConfiguration();
             }
             catch (Exception ex)
             {
@@ -256,7 +256,7 @@ namespace paConsole.UI.TreeViews
             {
                 using EucEnvironmentSettingsDialog eucEnvironmentSettingsDialog = new EucEnvironmentSettingsDialog();
                 eucEnvironmentSettingsDialog.Icon = Resources.Zalrivio;
-                eucEnvironmentSettingsDialog.InitEditMode(Connection, MainForm);
+                eucEnvironmentSettingsDialog.InitEditMode(Connection, engine);
                 if (eucEnvironmentSettingsDialog.ShowDialog() != DialogResult.OK)
                 {
                     return;
@@ -264,7 +264,7 @@ namespace paConsole.UI.TreeViews
                 Logger.Debug("ShowXDSiteProperties after closing the dialog");
                 var sysUpdate = eucEnvironmentSettingsDialog.FillBatchFolderUpdate();
                 await BatchUpdater.SubmitChanges(sysUpdate, false, null, false);
-                MainForm.ConfigurationManager.SavePrivateConfiguration();
+                engine.ConfigurationManager.SavePrivateConfiguration();
             }
             catch (Exception ex)
             {
@@ -307,7 +307,7 @@ namespace paConsole.UI.TreeViews
 
         private async Task UpdateTreeViewItem(TreeNode treeNode)
         {
-            var configAdapter = MainForm.GetProvider<IRepositoryTreeConfigurationAdapter>();
+            var configAdapter = engine.GetProvider<IRepositoryTreeConfigurationAdapter>();
             // When no configuration adapter is registered, the checkbox change is not stored
             // anywhere.
             if (configAdapter == null)

@@ -20,6 +20,7 @@ using CalnoRix.General;
 using CalnoRix.ServicesWrapper;
 using paConsole.UI.Dialogs;
 using paConsole.UI.ErrorHandling;
+using paConsole.UI.Properties;
 using paConsole.UI.RDP;
 using paConsole.UI.Views.RDP;
 
