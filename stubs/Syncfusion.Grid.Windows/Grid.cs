@@ -58,6 +58,41 @@ namespace Syncfusion.Windows.Forms.Grid
         public Font GdipFont => Font ?? Control.DefaultFont;
         /// <summary>Which cell the style is of (set by the grid that made it).</summary>
         public object Identity { get; set; }
+        /// <summary>The cell's four border lines.</summary>
+        public GridBordersInfo Borders { get; } = new GridBordersInfo();
+    }
+
+    public enum GridBorderStyle { Standard }
+    public enum GridBorderWeight { Thick }
+
+    /// <summary>One border line of a cell: its style, colour and weight.</summary>
+    public class GridBorder
+    {
+        public GridBorder(GridBorderStyle style, Color color, GridBorderWeight weight)
+        {
+            Style = style;
+            Color = color;
+            Weight = weight;
+        }
+
+        public GridBorderStyle Style { get; }
+        public Color Color { get; }
+        public GridBorderWeight Weight { get; }
+    }
+
+    /// <summary>The four border lines of a cell; a line left null is the grid's default.</summary>
+    public class GridBordersInfo
+    {
+        public GridBorder Top { get; set; }
+        public GridBorder Left { get; set; }
+        public GridBorder Right { get; set; }
+        public GridBorder Bottom { get; set; }
+
+        /// <summary>Puts all four lines back to the grid's default.</summary>
+        public void ResetAll()
+        {
+            Top = Left = Right = Bottom = null;
+        }
     }
 
     /// <summary>The options of a grid model.</summary>
