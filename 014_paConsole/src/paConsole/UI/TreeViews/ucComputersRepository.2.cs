@@ -683,19 +683,19 @@ public partial class ucComputersRepository : UserControl
 
 	private void OnConnectingAnimationTick(object sender, EventArgs e)
 	{
-		if (S.Count == 0)
+		if (nodeFrames.Count == 0)
 		{
 			MV.Stop();
 			return;
 		}
 		// The loop iterates over a copy because entries are removed from S during the loop.
-		foreach (RWE value in new List<RWE>(S.Values))
+		foreach (RWE value in new List<RWE>(nodeFrames.Values))
 		{
 			// An entry whose Z is cleared, or whose node is gone, is dropped. Once S is empty the
 			// timer stops, so it does not tick with nothing to animate.
 			if (!value.Z)
 			{
-				S.Remove(value.W);
+				nodeFrames.Remove(value.W);
 				continue;
 			}
 			// P advances once per tick and selects the animation frame.
@@ -703,13 +703,13 @@ public partial class ucComputersRepository : UserControl
 			TreeNode node = foldersTree.GetNode(value.J.Connection);
 			if (node == null)
 			{
-				S.Remove(value.W);
+				nodeFrames.Remove(value.W);
 				continue;
 			}
 			node.ImageIndex = (node.SelectedImageIndex = GetConnectingImageIndex(value.J.Connection, value.P));
 			UpdateHorizonParentConnectingImage(value.J.Connection, value.P);
 		}
-		if (S.Count == 0)
+		if (nodeFrames.Count == 0)
 		{
 			MV.Stop();
 		}

@@ -786,7 +786,7 @@ namespace paConsole.UI.TreeViews
         {
             // The allowed-action list and the counter are reset, so each call starts from an empty
             // intersection.
-            WP.Clear();
+            addedObjects.Clear();
             VP = 0;
 
             bool bSelectedRootNode = foldersTree.IsRootSelected;
@@ -806,7 +806,7 @@ namespace paConsole.UI.TreeViews
 
             // Get the Unique list from hastabale
             Hashtable hUniqueValues = new Hashtable();
-            foreach (object item in WP)
+            foreach (object item in addedObjects)
             {
                 hUniqueValues[item] = null;
             }
@@ -823,7 +823,7 @@ namespace paConsole.UI.TreeViews
         {
             // The removal set is rebuilt on every call. Nothing left over from an earlier
             // selection carries over.
-            BP.Clear();
+            removedObjects.Clear();
 
             bool bVolatileHyperVisorReSummarized = foldersTree.SelectedTypes.Contains(eEntityType.Hypervisor);
             bool bHyperVisorFolderReSummarized = foldersTree.SelectedTypes.Contains(eEntityType.HFolder);
@@ -836,9 +836,9 @@ namespace paConsole.UI.TreeViews
             // removed. AgentProperties is also removed when machines are mixed with other types.
             if (foldersTree.SelectedNodes.Count > 1 || bXDFolderReSummarized)
             {
-                BP.Add(ContextMenuOps.ConnectionSettings);
+                removedObjects.Add(ContextMenuOps.ConnectionSettings);
                 if(bMachineReSummarized && foldersTree.SelectedTypesDict.Count > 1)
-                    BP.Add(eToolBarHomeOperations.AgentProperties);
+                    removedObjects.Add(eToolBarHomeOperations.AgentProperties);
             }      
            else if (bVolatileHyperVisorReSummarized)
             {
@@ -868,7 +868,7 @@ namespace paConsole.UI.TreeViews
             {
                 if (!KI())
                 {
-                    BP.Add(ContextMenuOps.WOL);
+                    removedObjects.Add(ContextMenuOps.WOL);
                 }
             }
               
@@ -878,7 +878,7 @@ namespace paConsole.UI.TreeViews
                 HandleHypervisorSpecificActions();
             
             // Remove from the possible selections
-            WP = WP.Except(BP).ToList();
+            addedObjects = addedObjects.Except(removedObjects).ToList();
         }
 
         private void HandleSpecificEntityAndRootFolder(bool isRootSelected, bool hypervisorRootFolderSelected, bool xdSiteRootFolderSelected, bool awsConnnectionRootFolderSelected, bool nsConnnectionRootFolderSelected, bool LinuxDCRootFolderSelected)
@@ -937,17 +937,17 @@ namespace paConsole.UI.TreeViews
             // machine and a hypervisor, for example, leaves only the actions both lists share.
             if (VP == 0)
             {
-               WP.AddMany(hashTableValues);
+               addedObjects.AddMany(hashTableValues);
             }
             else
             {
                 // Once the intersection is empty it stays empty, so the remaining lists are
                 // skipped.
-                if (WP.Count == 0)
+                if (addedObjects.Count == 0)
                 {
                     return;
                 }
-                WP = WP.Intersect(hashTableValues).ToList();
+                addedObjects = addedObjects.Intersect(hashTableValues).ToList();
             }
             // The counter goes up only for keys that were found, so an unknown first type does not
             // count as the seed.
@@ -966,7 +966,7 @@ namespace paConsole.UI.TreeViews
                     if (connection.HypervisorConfiguration.eHypervisorType == ExtensionTypes.HyperV ||
                         connection.HypervisorConfiguration.eHypervisorType == ExtensionTypes.XenServer)
                     {
-                        BP.Add(eToolBarHomeOperations.Rename);
+                        removedObjects.Add(eToolBarHomeOperations.Rename);
                         break;
                     }
                 }
@@ -982,11 +982,11 @@ namespace paConsole.UI.TreeViews
             // cannot be connected again.
             if(!machine.IsReady && machine.eState != eClientState.Error)
             {
-                BP.Add(eToolBarHomeOperations.Disconnect);
+                removedObjects.Add(eToolBarHomeOperations.Disconnect);
             }
             else if (machine.IsReady)
             {
-                BP.Add(eToolBarHomeOperations.Connect);
+                removedObjects.Add(eToolBarHomeOperations.Connect);
             }
         }
 
@@ -996,10 +996,10 @@ namespace paConsole.UI.TreeViews
             // Connect is removed unless the connection is idle, and it is never removed for
             // clusters.
             if (!hypervisor.IsIdle && !hypervisor.IsCluster)
-                BP.Add(eToolBarHomeOperations.Connect);
+                removedObjects.Add(eToolBarHomeOperations.Connect);
 
             if (!hypervisor.IsConnectionSettingsConfigurable)
-                BP.Add(ContextMenuOps.ConnectionSettings);
+                removedObjects.Add(ContextMenuOps.ConnectionSettings);
         }
 
         /// <summary>
@@ -1014,7 +1014,7 @@ namespace paConsole.UI.TreeViews
             // conditions are required.
             if (!isAllows && bExpression)
             {
-                BP.AddMany( PP[NodeUri]);
+                removedObjects.AddMany( PP[NodeUri]);
             }
         }
 
@@ -1026,7 +1026,7 @@ namespace paConsole.UI.TreeViews
             // Every selected node's tag is cast to a hypervisor connection. This is reached only
             // when a hypervisor is among the selected types.
             if(foldersTree.SelectedNodes.Any(tn => ((paHypervisorConnection)tn.Tag).IsVolatile))
-                BP.AddMany(PP[FP]);
+                removedObjects.AddMany(PP[FP]);
         }
 
         #endregion
