@@ -78,7 +78,7 @@ namespace paConsole.UI.TreeViews
                 {
                     return;
                 }
-                Logger.Debug("ShowAzureConnectionProperties after closing the dialog");
+                log.Debug("ShowAzureConnectionProperties after closing the dialog");
                 // The batch is started only after the dialog returns OK, so cancelling leaves the
                 // configuration untouched.
                 BatchFolderUpdate batchFolderUpdate = BatchUpdater.InitializeUpdate();
@@ -97,7 +97,7 @@ namespace paConsole.UI.TreeViews
             {
                 // The failure is logged with the full exception, and the message box shows the
                 // recursive exception text.
-                Logger.Error("ShowAzureConnectionProperties has error:", ex);
+                log.Error("ShowAzureConnectionProperties has error:", ex);
                 MessageBoxEx.Show("The following error occurred while trying to add a new Azure connection.\r\n" + sxDebug.GetRecursiveException(ex), "Add New Azure Connection", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
@@ -157,7 +157,7 @@ namespace paConsole.UI.TreeViews
             }
             catch (Exception ex)
             {
-                Logger.Error("ShowHorizonEnvProperties has error:", ex);
+                log.Error("ShowHorizonEnvProperties has error:", ex);
                 MessageBoxEx.Show("The following error occurred while trying to edit an Horizon environment.\r\n" + sxDebug.GetRecursiveException(ex), "Edit EUC Environment Connection", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
@@ -261,14 +261,14 @@ namespace paConsole.UI.TreeViews
                 {
                     return;
                 }
-                Logger.Debug("ShowXDSiteProperties after closing the dialog");
+                log.Debug("ShowXDSiteProperties after closing the dialog");
                 var sysUpdate = eucEnvironmentSettingsDialog.FillBatchFolderUpdate();
                 await BatchUpdater.SubmitChanges(sysUpdate, false, null, false);
                 engine.ConfigurationManager.SavePrivateConfiguration();
             }
             catch (Exception ex)
             {
-                Logger.Error("ShowXDSiteProperties has error:", ex);
+                log.Error("ShowXDSiteProperties has error:", ex);
                 MessageBoxEx.Show("The following error occurred while trying to edit XenDesktop connection.\r\n" + sxDebug.GetRecursiveException(ex), "Edit EUC Environment Connection", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
