@@ -595,7 +595,7 @@ public partial class ucComputersRepository : UserControl
 	{
 		try
 		{
-			Q.ToolBarOperations.InsightsOperations.InvokeOperation(eToolBarInsightsOperations.UserAccess);
+			uiManager.ToolBarOperations.InsightsOperations.InvokeOperation(eToolBarInsightsOperations.UserAccess);
 		}
 		catch (Exception ex)
 		{
@@ -736,7 +736,7 @@ public partial class ucComputersRepository : UserControl
 		await Task.Delay(2000);
 		if (foldersTree.IsOpenNodeByObject("COMPANIES-SUMMARY"))
 		{
-			foldersTree.OpenNodeByObject("COMPANIES-SUMMARY", Q.GetCompaniesSummaryForm(null));
+			foldersTree.OpenNodeByObject("COMPANIES-SUMMARY", uiManager.GetCompaniesSummaryForm(null));
 		}
 	}
 

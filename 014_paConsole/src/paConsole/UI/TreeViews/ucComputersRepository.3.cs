@@ -358,7 +358,7 @@ namespace paConsole.UI.TreeViews
 				QV.Visible = canWakeOnLan;
 				UV.Visible = operations.ContainsKey(ContextMenuOps.OrganizationProperties) && !offlineOrOnPremises && RegistryHelper.IsMonitorClusterAdvancedManagementEnabled();
 				// A missing owner is compared as an empty SID.
-				UV.Enabled = SettingsHelper.IsOrganizationOwner(Q.Engine.OrganizationSettingsComponent.OrganizationSettings.SecuritySettings.Owner?.Sid ?? string.Empty);
+				UV.Enabled = SettingsHelper.IsOrganizationOwner(uiManager.Engine.OrganizationSettingsComponent.OrganizationSettings.SecuritySettings.Owner?.Sid ?? string.Empty);
 				HV.Visible = operations.ContainsKey(ContextMenuOps.Diagnostics);
 				FB.Visible = operations.ContainsKey(ContextMenuOps.AgentControl);
 				ZV.Visible = CanUseOutboundOperations(selected);

@@ -207,7 +207,7 @@ namespace paConsole.UI.TreeViews
             using (frmSelectComputers selectComputersForm = new frmSelectComputers())
             {
                 log.DebugFormat("AddComputers - Before init frmSelectComputers.");
-                selectComputersForm.Init(Q, engine.FolderTree.RootFolder, engine.FolderTree.HiddenMachines, source, engine.ClusterSitesComponent.ClusterSites);
+                selectComputersForm.Init(uiManager, engine.FolderTree.RootFolder, engine.FolderTree.HiddenMachines, source, engine.ClusterSitesComponent.ClusterSites);
                 log.DebugFormat("AddComputers - After init frmSelectComputers.");
                 if (selectComputersForm.ShowDialog() == DialogResult.OK)
                 {
