@@ -744,7 +744,7 @@ public partial class ucComputersRepository : UserControl
 	{
 		// The mocked-folders dialog is available only when P is true. On OK, its values are stored
 		// and QW marks them as pending.
-		if (!this.P)
+		if (!this.usingMockUI)
 		{
 			return;
 		}

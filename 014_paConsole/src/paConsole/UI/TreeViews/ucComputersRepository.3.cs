@@ -32,7 +32,7 @@ namespace paConsole.UI.TreeViews
 		{
 			// P, QW and XW are checked before looking at the selection, so no permission check or
 			// prompt runs when the feature is off or a batch is already running.
-			if (!this.P)
+			if (!this.usingMockUI)
 			{
 				return;
 			}
@@ -280,7 +280,7 @@ namespace paConsole.UI.TreeViews
 					TB.Checked = selected[0].IsAutoConnect();
 				}
 				EB.Visible = operations.Contains(eToolBarHomeOperations.AddFolder);
-				if (this.P)
+				if (this.usingMockUI)
 				{
 					// These three entries appear only for a single selection of the root folder,
 					// and only when P is set.

@@ -281,15 +281,15 @@ namespace paConsole.UI.TreeViews
 
             drgNodesCollection = new CalnoRix.Controls.msTreeView.__dragedNodesCollection();
             // Nodes are gathered only after the dialog closes, from the tree's current selection.
-            drgNodesCollection.Fill(RepositoryTreeView.SelectedNodes);
+            drgNodesCollection.Fill(foldersTree.SelectedNodes);
 
-            var parent = RepositoryTreeView.GetNode(selectedFolderRecord);
+            var parent = foldersTree.GetNode(selectedFolderRecord);
             if (parent == null)
                 return;
 
             // Only the top nodes are moved, so selected children travel inside their selected
             // parents rather than being moved twice.
-            await RepositoryTreeView.MoveNodes(drgNodesCollection.TopNodes, parent);
+            await foldersTree.MoveNodes(drgNodesCollection.TopNodes, parent);
         }
 
         #endregion
