@@ -55,7 +55,7 @@ namespace paConsole.UI.TreeViews
 
 			// Mock computers can only be added from the root, so the non-root branch below is
 			// never reached from here.
-			if (record != mFoldersRespository._oFoldersTree.RootFolder) {
+			if (record != foldersTree._oFoldersTree.RootFolder) {
 				MessageBox.Show("Add Mocked Computers must be done on the root");
 				return;
 			}
@@ -98,14 +98,14 @@ namespace paConsole.UI.TreeViews
 				return;
 			}
 
-			if (mFoldersRespository._oFoldersTree.RootFolder == folder) {
+			if (foldersTree._oFoldersTree.RootFolder == folder) {
 				// find the expected folders
 				for (var iFolder = 0; iFolder < diffFolders; iFolder++) {
 					var strFolderName = string.Format("MockFolder{0}", iFolder + 1);
 					paRepositoryRecord rec;
 					// Only exact-name matches that are folders count; a missing name leaves
 					// foldersToProcess short and the count check below stops the run.
-					if (mFoldersRespository._oFoldersTree.TryFindRecordByExactName(strFolderName, out rec)
+					if (foldersTree._oFoldersTree.TryFindRecordByExactName(strFolderName, out rec)
 						&& rec is paFolderRecord) {
 						var fldr = (paFolderRecord)rec;
 						// Targets must be empty so generated names never mix with existing
