@@ -295,7 +295,7 @@ namespace paConsole.UI
             }
             catch (Exception ex)
             {
-                log.ErrorFormat("Error occurred while handle configuration load on '{0}'.\r\n{1}", GetType().Name, ex.GetExceptionDescription());
+                log.ErrorFormat("Error occurred while handle configuration load on '{0}'.\r\n{1}", GetType().Name, sxEventLog.GetExceptionDescription(ex));
             }
         }
 
@@ -331,7 +331,7 @@ namespace paConsole.UI
             }
             catch (Exception ex)
             {
-                sxTrace.WriteEvent(System.Diagnostics.TraceEventType.Error, "Unexpected error occurred during initialize images for events view.\r\n".ConcatWith(ex.GetExceptionDescription()));
+                sxTrace.WriteEvent(System.Diagnostics.TraceEventType.Error, "Unexpected error occurred during initialize images for events view.\r\n".ConcatWith(sxEventLog.GetExceptionDescription(ex)));
             }
         }
 
@@ -367,7 +367,7 @@ namespace paConsole.UI
             }
             catch (Exception ex)
             {
-                CalnoRix.API.apiHelperFunctions.OutputDebugString(string.Format("An error on ucEvent grid on save table layout.\r\n{0}", ex.GetExceptionDescription()));
+                CalnoRix.API.apiHelperFunctions.OutputDebugString(string.Format("An error on ucEvent grid on save table layout.\r\n{0}", sxEventLog.GetExceptionDescription(ex)));
             }
         }
 
@@ -488,7 +488,7 @@ namespace paConsole.UI
             }
             catch (Exception ex)
             {
-                MessageBoxEx.Show("Error on choose columns in events view.\r\n".ConcatWith(ex.GetRecursiveExceptionDescription()),
+                MessageBoxEx.Show("Error on choose columns in events view.\r\n".ConcatWith(ex.GetRecursiveException()),
                     "Error on choose columns", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -851,7 +851,7 @@ namespace paConsole.UI
             }
             catch (Exception ex)
             {
-                System.Diagnostics.Trace.WriteLine("Error during add trigger operation ", ex.GetRecursiveExceptionDescription());
+                System.Diagnostics.Trace.WriteLine("Error during add trigger operation ", ex.GetRecursiveException());
             }
         }
 
@@ -931,7 +931,7 @@ namespace paConsole.UI
             }
             catch (Exception ex)
             {
-                MessageBoxEx.Show(("Error during open settings dialog. " + ex.GetRecursiveExceptionDescription()), "ZalriVio",
+                MessageBoxEx.Show(("Error during open settings dialog. " + ex.GetRecursiveException()), "ZalriVio",
                         MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -949,11 +949,11 @@ namespace paConsole.UI
             }
             catch (EvaluationFailedException ex)
             {
-                log.Error("Unexpected error occurred.\r\n".ConcatWith(ex.GetExceptionDescription()));
+                log.Error("Unexpected error occurred.\r\n".ConcatWith(sxEventLog.GetExceptionDescription(ex)));
             }
             catch (Exception e)
             {
-                log.ErrorFormat("Unexpected error occurred during add machines permission evaluation.\r\n".ConcatWith(e.GetRecursiveExceptionDescription()));
+                log.ErrorFormat("Unexpected error occurred during add machines permission evaluation.\r\n".ConcatWith(e.GetRecursiveException()));
             }
 
             menuItemNewTrigger.Enabled = bResult;
@@ -975,7 +975,7 @@ namespace paConsole.UI
             }
             catch (Exception ex)
             {
-                System.Diagnostics.Trace.WriteLine("Error during open remote event viewer. ", ex.GetRecursiveExceptionDescription());
+                System.Diagnostics.Trace.WriteLine("Error during open remote event viewer. ", ex.GetRecursiveException());
             }
         }
 
@@ -995,7 +995,7 @@ namespace paConsole.UI
             }
             catch(Exception ex)
             {
-                System.Diagnostics.Trace.WriteLine("Error during switch to RDP Viewer. ", ex.GetRecursiveExceptionDescription());
+                System.Diagnostics.Trace.WriteLine("Error during switch to RDP Viewer. ", ex.GetRecursiveException());
             }
         }
 
@@ -1105,7 +1105,7 @@ namespace paConsole.UI
             }
             catch (Exception ex)
             {
-                System.Diagnostics.Trace.WriteLine("Error during OpenSearch for event. " + ex.GetRecursiveExceptionDescription());
+                System.Diagnostics.Trace.WriteLine("Error during OpenSearch for event. " + ex.GetRecursiveException());
             }
         }
 
@@ -1152,7 +1152,7 @@ namespace paConsole.UI
             }
             catch (Exception ex)
             {
-                System.Diagnostics.Trace.WriteLine("An error occurred while trying to add event log filter from context menu.\r\n".ConcatWith(ex.GetExceptionDescription()));
+                System.Diagnostics.Trace.WriteLine("An error occurred while trying to add event log filter from context menu.\r\n".ConcatWith(sxEventLog.GetExceptionDescription(ex)));
             }
         }
         #region Test
