@@ -558,8 +558,8 @@ namespace paConsole.UI.TreeViews
             toolStripMenuItem13.Visible = visible;
             toolStripMenuItem27.Visible = visible;
             toolStripMenuItem29.Visible = visible;
-            ToolBarOperations.HomeOperations[eToolBarHomeOperations.RDP].Allowed = visible;
-            ToolBarOperations.HomeOperations[eToolBarHomeOperations.AgentOperation].Allowed = visible;
+            toolBarOperations.HomeOperations[eToolBarHomeOperations.RDP].Allowed = visible;
+            toolBarOperations.HomeOperations[eToolBarHomeOperations.AgentOperation].Allowed = visible;
         }
 
         private void ShowOperationsForMachines(bool machinesSelected)
@@ -568,8 +568,8 @@ namespace paConsole.UI.TreeViews
             toolStripMenuItem27.Visible = !machinesSelected;
             toolStripMenuItem29.Visible = !machinesSelected;
             toolStripMenuItem15.Visible = !machinesSelected;
-            ToolBarOperations.HomeOperations[eToolBarHomeOperations.RDP].Allowed = !machinesSelected;
-            ToolBarOperations.HomeOperations[eToolBarHomeOperations.AgentOperation].Allowed = !machinesSelected;
+            toolBarOperations.HomeOperations[eToolBarHomeOperations.RDP].Allowed = !machinesSelected;
+            toolBarOperations.HomeOperations[eToolBarHomeOperations.AgentOperation].Allowed = !machinesSelected;
         }
 
         private void OnNodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
