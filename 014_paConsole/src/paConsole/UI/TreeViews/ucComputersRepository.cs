@@ -318,6 +318,20 @@ namespace paConsole.UI.TreeViews
 
         private DevComponents.DotNetBar.PanelEx panelEx1;
 
+        /// <summary>
+        /// Context menu operations that stand beside the toolbar home operations in the per-type
+        /// operation lists and decide which context menu items show.
+        /// </summary>
+        internal enum ContextMenuOps
+        {
+            AgentControl,
+            AutoConnect,
+            ConnectionSettings,
+            Diagnostics,
+            OrganizationProperties,
+            WOL
+        }
+
         public bool IsEmpty
         {
             get
@@ -544,8 +558,8 @@ namespace paConsole.UI.TreeViews
             toolStripMenuItem13.Visible = visible;
             toolStripMenuItem27.Visible = visible;
             toolStripMenuItem29.Visible = visible;
-            ToolBarOperations.HomeOperations[eToolBarHomeOperations.RDP].Allowed = visible;
-            ToolBarOperations.HomeOperations[eToolBarHomeOperations.AgentOperation].Allowed = visible;
+            toolBarOperations.HomeOperations[eToolBarHomeOperations.RDP].Allowed = visible;
+            toolBarOperations.HomeOperations[eToolBarHomeOperations.AgentOperation].Allowed = visible;
         }
 
         private void ShowOperationsForMachines(bool machinesSelected)
@@ -554,8 +568,8 @@ namespace paConsole.UI.TreeViews
             toolStripMenuItem27.Visible = !machinesSelected;
             toolStripMenuItem29.Visible = !machinesSelected;
             toolStripMenuItem15.Visible = !machinesSelected;
-            ToolBarOperations.HomeOperations[eToolBarHomeOperations.RDP].Allowed = !machinesSelected;
-            ToolBarOperations.HomeOperations[eToolBarHomeOperations.AgentOperation].Allowed = !machinesSelected;
+            toolBarOperations.HomeOperations[eToolBarHomeOperations.RDP].Allowed = !machinesSelected;
+            toolBarOperations.HomeOperations[eToolBarHomeOperations.AgentOperation].Allowed = !machinesSelected;
         }
 
         private void OnNodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
