@@ -105,7 +105,7 @@ namespace paConsole.UI.ElvaVelMonitor
 
         void IZalriVioClusterManager.SetNewSite(ClusterSiteConfigElement newSite)
         {
-            ClusterSitesConfig csc = this.ConsoleEngine.ConfigurationManager.PublicConfig.ClusterSites;
+            ClusterSitesConfig csc = this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.ClusterSites;
             // When the configuration has no cluster sites section, the new site is dropped without
             // notice.
             if (csc != null)
@@ -160,7 +160,7 @@ namespace paConsole.UI.ElvaVelMonitor
                 // only the items added up to that point. Any earlier content is lost.
                 this.ConsoleCreds = new Dictionary<string, KeyChainItem>();
                 // now read up all the crednetials
-                CredentialsConfig credConfig = this.ConsoleEngine.ConfigurationManager.PublicConfig.MonitorSharedConfig.Credentials;
+                CredentialsConfig credConfig = this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.MonitorSharedConfig.Credentials;
                 if (credConfig != null)
                 {
                     foreach (KeyValuePair<string, CredentialConfigElement> kvp in credConfig)
@@ -189,7 +189,7 @@ namespace paConsole.UI.ElvaVelMonitor
                 }
 
                 SharedCredentialConfigCollection sharedCredConfigCollection =
-                    this.ConsoleEngine.ConfigurationManager.PublicConfig.SharedCredentials.SharedCredentials;
+                    this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.SharedCredentials.SharedCredentials;
 
                 // also read up the shared chain
                 if (sharedCredConfigCollection != null)
@@ -331,7 +331,7 @@ namespace paConsole.UI.ElvaVelMonitor
             {
                 if (updatedIdentities != null)
                 {
-                    ADConnectionsConfig configFile = this.ConsoleEngine.ConfigurationManager.PublicConfig.MonitorSharedConfig.ADConnections;
+                    ADConnectionsConfig configFile = this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.MonitorSharedConfig.ADConnections;
 
                     // ToList takes a snapshot so that entries can be removed from configFile while
                     // looping.
@@ -378,7 +378,7 @@ namespace paConsole.UI.ElvaVelMonitor
         {
             try
             {
-                MonitorSharedConfig config = this.ConsoleEngine.ConfigurationManager.PublicConfig.MonitorSharedConfig;
+                MonitorSharedConfig config = this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.MonitorSharedConfig;
                 // A null identity clears the primary connection and returns without re-reading, so
                 // DomainIdentityPrimary keeps its old value until the next ReadAll.
                 if (identity == null)
@@ -399,7 +399,7 @@ namespace paConsole.UI.ElvaVelMonitor
                 primary.ResourceId = MonitorResourceId;
                 primary.IsPrimary = true;
 
-                this.ConsoleEngine.ConfigurationManager.PublicConfig.MonitorSharedConfig.PrimaryADConnection = primary;
+                this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.MonitorSharedConfig.PrimaryADConnection = primary;
                 this._ReadPrimaryDomain();
             }
             catch (Exception ex)
@@ -445,21 +445,21 @@ namespace paConsole.UI.ElvaVelMonitor
                     bool monitorCredentialsModified;
 
                     // shared credentials
-                    var sharedCredentialConfig = this.ConsoleEngine.ConfigurationManager.PublicConfig.SharedCredentials.SharedCredentials;
+                    var sharedCredentialConfig = this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.SharedCredentials.SharedCredentials;
                     SaveAndRemoveCredentialConfig(sharedNew, sharedCredentialConfig, x => new SharedCredentialConfigElement(x), dateTimeStamp, credentialPromotedToAgents, out sharedCredentialsModified);
 
                     // monitor credentials
-                    var monitorSharedConfig = this.ConsoleEngine.ConfigurationManager.PublicConfig.MonitorSharedConfig.Credentials;
+                    var monitorSharedConfig = this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.MonitorSharedConfig.Credentials;
                     SaveAndRemoveCredentialConfig(monitorNew, monitorSharedConfig, x => new CredentialConfigElement(x, MonitorResourceId), dateTimeStamp, credentialPromotedToAgents, out monitorCredentialsModified);
 
                     if (sharedCredentialsModified)
                     {
-                        this.ConsoleEngine.ConfigurationManager.PublicConfig.SharedCredentials.TimeStamp = dateTimeStamp;
+                        this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.SharedCredentials.TimeStamp = dateTimeStamp;
                     }
 
                     if (monitorCredentialsModified)
                     {
-                        this.ConsoleEngine.ConfigurationManager.PublicConfig.MonitorSharedConfig.TimeStamp = dateTimeStamp;
+                        this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.MonitorSharedConfig.TimeStamp = dateTimeStamp;
                     }
 
                     hasConfigChanged = sharedCredentialsModified || monitorCredentialsModified;
@@ -639,7 +639,7 @@ namespace paConsole.UI.ElvaVelMonitor
             }
 
             ProxySettingsConfigElement proxyConfig;
-            if (this.ConsoleEngine.ConfigurationManager.PublicConfig.MonitorSharedConfig.ProxySettings.TryGetValue(resourceId, out proxyConfig))
+            if (this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.MonitorSharedConfig.ProxySettings.TryGetValue(resourceId, out proxyConfig))
             {
                 proxySettings = proxyConfig.Map();
             }
@@ -651,7 +651,7 @@ namespace paConsole.UI.ElvaVelMonitor
         {
             // Each link is null-checked, so a configuration that has not loaded yet gives an empty
             // dictionary, not an exception.
-            var proxySettings = this.ConsoleEngine?.ConfigurationManager?.PublicConfig?.MonitorSharedConfig?.ProxySettings;
+            var proxySettings = this.ConsoleEngine?.ConfigurationManager?.CurrentPublicConfiguration?.MonitorSharedConfig?.ProxySettings;
             if (proxySettings == null)
             {
                 return new Dictionary<string, ProxySettings>();
@@ -698,7 +698,7 @@ namespace paConsole.UI.ElvaVelMonitor
                 }
 
                 ProxySettingsConfig configFile =
-                    this.ConsoleEngine.ConfigurationManager.PublicConfig.MonitorSharedConfig.ProxySettings;
+                    this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.MonitorSharedConfig.ProxySettings;
 
                 // delete all that are in the config but not in the updated proxysettings anymore
                 foreach (KeyValuePair<string, ProxySettingsConfigElement> currentProxySetting in configFile.Where(x => !updatedProxySettings.ContainsKey(x.Key)))
@@ -714,7 +714,7 @@ namespace paConsole.UI.ElvaVelMonitor
                     // Every incoming entry is rebuilt and given its site name before comparing, so
                     // Equals sees the same shape as the stored element.
                     ProxySettingsConfigElement newProxySetting = new ProxySettingsConfigElement(kvp.Value, resourceId);
-                    newProxySetting.InitSiteName(this.ConsoleEngine.ConfigurationManager.PublicConfig, resourceId);
+                    newProxySetting.InitSiteName(this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration, resourceId);
                     bool alreadyInConfig = configFile.ContainsKey(resourceId);
 
                     // An equal entry is left as it is, which keeps the stored element instance.
@@ -781,7 +781,7 @@ namespace paConsole.UI.ElvaVelMonitor
                     return;
                 }
 
-                var smtpSK5 = this.ConsoleEngine.ConfigurationManager.PublicConfig.MonitorSharedConfig.SMTPSettings;
+                var smtpSK5 = this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.MonitorSharedConfig.SMTPSettings;
 
                 // The comparer flags a pair as different when the stored entry is missing, belongs
                 // to another resource, or has a different server name or credential key. Removal
@@ -843,7 +843,7 @@ namespace paConsole.UI.ElvaVelMonitor
                     return;
                 }
 
-                AdvancedSettingsConfig configFile = this.ConsoleEngine.ConfigurationManager.PublicConfig.MonitorSharedConfig.AdvancedSettings;
+                AdvancedSettingsConfig configFile = this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.MonitorSharedConfig.AdvancedSettings;
 
                 // The whole element is replaced, not merged, so fields missing from newValues are
                 // lost.
@@ -923,7 +923,7 @@ namespace paConsole.UI.ElvaVelMonitor
                     return;
                 }
 
-                ExportScheduleConfig configFile = this.ConsoleEngine.ConfigurationManager.PublicConfig.MonitorSharedConfig.ExportScheduleConfig;
+                ExportScheduleConfig configFile = this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.MonitorSharedConfig.ExportScheduleConfig;
 
                 // delete all that are in the config but not in the updateds settings anymore
                 foreach (KeyValuePair<string, ExportScheduleConfigElement> setting in configFile.Where(x => !newData.ContainsKey(x.Key)))
@@ -976,7 +976,7 @@ namespace paConsole.UI.ElvaVelMonitor
                     return;
                 }
 
-                MonitorSharedConfig monitorSharedConfig = this.ConsoleEngine.ConfigurationManager.PublicConfig.MonitorSharedConfig;
+                MonitorSharedConfig monitorSharedConfig = this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.MonitorSharedConfig;
 
                 if (monitorSharedConfig.ExportScheduleCredsConfig == null)
                 {
@@ -1065,12 +1065,12 @@ namespace paConsole.UI.ElvaVelMonitor
 
             // Only items assigned to a site, meaning those with a non-empty SiteId, are counted
             // across the six folder tree collections.
-            count += this.ConsoleEngine.ConfigurationManager.PublicConfig.FolderTree.Computers.Values.Count(item => !System.Extensions.IsNullOrEmpty(item.SiteId));
-            count += this.ConsoleEngine.ConfigurationManager.PublicConfig.FolderTree.Hypervisors.Values.Count(item => !System.Extensions.IsNullOrEmpty(item.SiteId));
-            count += this.ConsoleEngine.ConfigurationManager.PublicConfig.FolderTree.XDSites.Values.Count(item => !System.Extensions.IsNullOrEmpty(item.SiteId));
-            count += this.ConsoleEngine.ConfigurationManager.PublicConfig.FolderTree.NetScalerConnections.Values.Count(item => !System.Extensions.IsNullOrEmpty(item.SiteId));
-            count += this.ConsoleEngine.ConfigurationManager.PublicConfig.FolderTree.AwsConnections.Values.Count(item => !System.Extensions.IsNullOrEmpty(item.SiteId));
-            count += this.ConsoleEngine.ConfigurationManager.PublicConfig.FolderTree.AzureConnections.Values.Count(item => !System.Extensions.IsNullOrEmpty(item.SiteId));
+            count += this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.FolderTree.Computers.Values.Count(item => !System.Extensions.IsNullOrEmpty(item.SiteId));
+            count += this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.FolderTree.Hypervisors.Values.Count(item => !System.Extensions.IsNullOrEmpty(item.SiteId));
+            count += this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.FolderTree.XDSites.Values.Count(item => !System.Extensions.IsNullOrEmpty(item.SiteId));
+            count += this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.FolderTree.NetScalerConnections.Values.Count(item => !System.Extensions.IsNullOrEmpty(item.SiteId));
+            count += this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.FolderTree.AwsConnections.Values.Count(item => !System.Extensions.IsNullOrEmpty(item.SiteId));
+            count += this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.FolderTree.AzureConnections.Values.Count(item => !System.Extensions.IsNullOrEmpty(item.SiteId));
 
             return count;
         }
@@ -1079,10 +1079,10 @@ namespace paConsole.UI.ElvaVelMonitor
         {
             int numSites = 0;
 
-            if (this.ConsoleEngine.ConfigurationManager.PublicConfig.ClusterSites != null &&
-                this.ConsoleEngine.ConfigurationManager.PublicConfig.ClusterSites.ClusterSites != null)
+            if (this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.ClusterSites != null &&
+                this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.ClusterSites.ClusterSites != null)
             {
-                numSites += this.ConsoleEngine.ConfigurationManager.PublicConfig.ClusterSites.ClusterSites.Count;
+                numSites += this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.ClusterSites.ClusterSites.Count;
             }
 
             return numSites;
@@ -1109,7 +1109,7 @@ namespace paConsole.UI.ElvaVelMonitor
 
             this.DoingSaveAll = true;
 
-            object data = this.ConsoleEngine.ConfigurationManager.PublicConfig;
+            object data = this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration;
 
             // With nothing dirty, the flag is cleared at once and no commit is sent.
             if (!settingsDirty)
@@ -1120,7 +1120,7 @@ namespace paConsole.UI.ElvaVelMonitor
 
             // The shared configuration is stamped just before the commit, so the stored time is
             // the commit time.
-            this.ConsoleEngine.ConfigurationManager.PublicConfig.MonitorSharedConfig.ConfigTimeStamp = DateTime.UtcNow.Ticks;
+            this.ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.MonitorSharedConfig.ConfigTimeStamp = DateTime.UtcNow.Ticks;
 
             AsyncCallback asyncCallback = ar => this._OnEndSetData(ar, onError);
 

@@ -84,7 +84,7 @@ namespace paConsole.UI.Dialogs.Drilldowns
             if (consoleEngine != null)
             {
                 btnImport.Visible = false;
-                publicConfiguration = engine.ConfigurationManager.PublicConfig;
+                publicConfiguration = engine.ConfigurationManager.CurrentPublicConfiguration;
                 sourceRules = consoleEngine.PresetsManager.DrillDownRules;
                 useDefaultSettings = engine.PresetsManager.DisableDrillDownRules;
                 rulesDisabled = engine.PresetsManager.DisableDrillDownRules;
@@ -273,7 +273,7 @@ namespace paConsole.UI.Dialogs.Drilldowns
         {
             var publicPresetRules = new Dictionary<string, Dictionary<string, DrillDownRules>>();
 
-            var drillDownExpandConfig = consoleEngine?.ConfigurationManager?.PublicConfig?.DrillDownExpandConfiguration;
+            var drillDownExpandConfig = consoleEngine?.ConfigurationManager.CurrentPublicConfiguration?.DrillDownExpandConfiguration;
 
             if (drillDownExpandConfig == null || drillDownExpandConfig.RulesByTable == null)
             {
@@ -789,32 +789,32 @@ Error: ", ex.Message.ToString());
 
                     if (!isPublicConfigValueAl)
                     {
-                        publicObjectToCommit.Add(consoleEngine.ConfigurationManager.PublicConfig);
+                        publicObjectToCommit.Add(consoleEngine.ConfigurationManager.CurrentPublicConfiguration);
                     }
                     else
                     {
                         if(isDrilldownConfigValueAl)
                         {
-                            publicObjectToCommit.Add(consoleEngine.ConfigurationManager.PublicConfig.DrillDownConfiguration);
+                            publicObjectToCommit.Add(consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownConfiguration);
                         }
 
                         if(isFrontCustomNewElement)
                         {
-                            publicObjectToCommit.Add(consoleEngine.ConfigurationManager.PublicConfig.DrillDownCustomConfiguration);
+                            publicObjectToCommit.Add(consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownCustomConfiguration);
                         }
 
                         if(isExpandConfigValueAl)
                         {
-                            publicObjectToCommit.Add(consoleEngine.ConfigurationManager.PublicConfig.DrillDownExpandConfiguration);
+                            publicObjectToCommit.Add(consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownExpandConfiguration);
                         }
                     }
 
                 }
                 else
                 {
-                    RemoveUnapprovedCommonRulesFromPublicConfig(consoleEngine.ConfigurationManager.PublicConfig.DrillDownConfiguration);
-                    RemoveUnapprovedCommonRulesFromPublicConfig(consoleEngine.ConfigurationManager.PublicConfig.DrillDownCustomConfiguration);
-                    publicObjectToCommit.Add(consoleEngine.ConfigurationManager.PublicConfig);
+                    RemoveUnapprovedCommonRulesFromPublicConfig(consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownConfiguration);
+                    RemoveUnapprovedCommonRulesFromPublicConfig(consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownCustomConfiguration);
+                    publicObjectToCommit.Add(consoleEngine.ConfigurationManager.CurrentPublicConfiguration);
                     isResetPending = false;
                 }
 
@@ -859,13 +859,13 @@ Error: ", ex.Message.ToString());
             var newPropertyValue = true;
             var primaryFlag_temp = false;
 
-            if (consoleEngine.ConfigurationManager.PublicConfig.DrillDownConfiguration == null)
+            if (consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownConfiguration == null)
             {
-                consoleEngine.ConfigurationManager.PublicConfig.DrillDownConfiguration = DrillDownConfiguration.Default;
+                consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownConfiguration = DrillDownConfiguration.Default;
                 primaryFlag = false;
             }
 
-            var publicConfig = consoleEngine.ConfigurationManager.PublicConfig.DrillDownConfiguration;
+            var publicConfig = consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownConfiguration;
 
             var rulesByTable = publicConfig.RulesByTable;
 
@@ -958,13 +958,13 @@ Error: ", ex.Message.ToString());
             var noConfigFlag = true;
             var primaryFlag_temp = false;
 
-            if (consoleEngine.ConfigurationManager.PublicConfig.DrillDownExpandConfiguration == null)
+            if (consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownExpandConfiguration == null)
             {
-                consoleEngine.ConfigurationManager.PublicConfig.DrillDownExpandConfiguration = DrillDownConfiguration.Default;
+                consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownExpandConfiguration = DrillDownConfiguration.Default;
                 primaryFlag = false;
             }
 
-            var publicConfig = consoleEngine.ConfigurationManager.PublicConfig.DrillDownExpandConfiguration;
+            var publicConfig = consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownExpandConfiguration;
 
             var rulesByTable = publicConfig.RulesByTable;
 
@@ -1036,9 +1036,9 @@ Error: ", ex.Message.ToString());
             var primaryFlag = true;
             var excuteResult = false;
 
-            if (consoleEngine.ConfigurationManager.PublicConfig.DrillDownCustomConfiguration == null)
+            if (consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownCustomConfiguration == null)
             {
-                consoleEngine.ConfigurationManager.PublicConfig.DrillDownCustomConfiguration = DrillDownConfiguration.Default;
+                consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownCustomConfiguration = DrillDownConfiguration.Default;
                 noDefault = false;
             }
 
@@ -1047,7 +1047,7 @@ Error: ", ex.Message.ToString());
                 return false;
             }
 
-            var publicConfig = consoleEngine.ConfigurationManager.PublicConfig.DrillDownCustomConfiguration;
+            var publicConfig = consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownCustomConfiguration;
 
             var rulesByTable = publicConfig.RulesByTable;
 
@@ -1073,17 +1073,17 @@ Error: ", ex.Message.ToString());
                     targetViewRules_forCommon = consoleEngine.ConfigurationManager.CommonConfig.DrillDownCommonConfiguration.RulesByTable[rulesDictionary_by_Tview.Key];
                 }
 
-                if (!consoleEngine.ConfigurationManager.PublicConfig.DrillDownCustomConfiguration.RulesByTable.TryGetValue(rulesDictionary_by_Tview.Key, out publicViewConfig_forCustom))
+                if (!consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownCustomConfiguration.RulesByTable.TryGetValue(rulesDictionary_by_Tview.Key, out publicViewConfig_forCustom))
                 {
-                    consoleEngine.ConfigurationManager.PublicConfig.DrillDownCustomConfiguration.RulesByTable[rulesDictionary_by_Tview.Key] = new DrilldownViewConfig(rulesDictionary_by_Tview.Key, null);
+                    consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownCustomConfiguration.RulesByTable[rulesDictionary_by_Tview.Key] = new DrilldownViewConfig(rulesDictionary_by_Tview.Key, null);
 
-                    publicViewConfig_forCustom = consoleEngine.ConfigurationManager.PublicConfig.DrillDownCustomConfiguration.RulesByTable[rulesDictionary_by_Tview.Key];
+                    publicViewConfig_forCustom = consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownCustomConfiguration.RulesByTable[rulesDictionary_by_Tview.Key];
                 }
 
-                if (!consoleEngine.ConfigurationManager.PublicConfig.DrillDownConfiguration.RulesByTable.TryGetValue(rulesDictionary_by_Tview.Key, out customViewRulesToDelete))
+                if (!consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownConfiguration.RulesByTable.TryGetValue(rulesDictionary_by_Tview.Key, out customViewRulesToDelete))
                 {
-                    consoleEngine.ConfigurationManager.PublicConfig.DrillDownConfiguration.RulesByTable[rulesDictionary_by_Tview.Key] = new DrilldownViewConfig(rulesDictionary_by_Tview.Key, null);
-                    customViewRulesToDelete = consoleEngine.ConfigurationManager.PublicConfig.DrillDownConfiguration.RulesByTable[rulesDictionary_by_Tview.Key];
+                    consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownConfiguration.RulesByTable[rulesDictionary_by_Tview.Key] = new DrilldownViewConfig(rulesDictionary_by_Tview.Key, null);
+                    customViewRulesToDelete = consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownConfiguration.RulesByTable[rulesDictionary_by_Tview.Key];
                 }
 
                 foreach (var rule in rulesDictionary_by_Tview.Value.Values)
@@ -1519,25 +1519,25 @@ Error: ", ex.Message.ToString());
         {
             var noDefault = true;
 
-            if (consoleEngine.ConfigurationManager.PublicConfig.DrillDownCustomConfiguration == null)
+            if (consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownCustomConfiguration == null)
             {
-                consoleEngine.ConfigurationManager.PublicConfig.DrillDownCustomConfiguration = DrillDownConfiguration.Default;
+                consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownCustomConfiguration = DrillDownConfiguration.Default;
                 noDefault = false;
             }
 
             short uAC = Convert.ToInt16(userApprovedCommonConfig);
 
-            if (consoleEngine.ConfigurationManager.PublicConfig.DrillDownCustomConfiguration.UserApprovedCommonConfig != uAC)
+            if (consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownCustomConfiguration.UserApprovedCommonConfig != uAC)
             {
-                consoleEngine.ConfigurationManager.PublicConfig.DrillDownCustomConfiguration.UserApprovedCommonConfig = uAC;
+                consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownCustomConfiguration.UserApprovedCommonConfig = uAC;
 
                 if (noDefault)
                 {
-                    consoleEngine.ConfigurationAdapter.BeginCommitChanges(consoleEngine.ConfigurationManager.PublicConfig.DrillDownCustomConfiguration, null);
+                    consoleEngine.ConfigurationAdapter.BeginCommitChanges(consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownCustomConfiguration, null);
                 }
                 else
                 {
-                    consoleEngine.ConfigurationAdapter.BeginCommitChanges(consoleEngine.ConfigurationManager.PublicConfig, null);
+                    consoleEngine.ConfigurationAdapter.BeginCommitChanges(consoleEngine.ConfigurationManager.CurrentPublicConfiguration, null);
                 }
                 
             }
