@@ -388,7 +388,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
                 return new ActionResultValue() { IsSuccess = false, ErrorDescription = sxDebug.GetRecursiveException(ex) };
             }
 
-            if (result.eResult != eActionResult.OK)
+            if (result.eResult != eActionResult.Success)
             {
                 return new ActionResultValue() { IsSuccess = false, ErrorDescription = result.sMessage };
             }
@@ -1748,7 +1748,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
                 case FileSystemProviderOperationCode.GetFolders:
                     try
                     {
-                        if (result.eResult != eActionResult.OK)
+                        if (result.eResult != eActionResult.Success)
                         {
                             return new Exception(errorDescription);
                         }
@@ -1771,7 +1771,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
                 case FileSystemProviderOperationCode.GetFolderSize:
                     try
                     {
-                        if (result.eResult != eActionResult.OK)
+                        if (result.eResult != eActionResult.Success)
                         {
                             return new Exception(errorDescription);
                         }
@@ -1794,7 +1794,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
                     try
                     {
 
-                        if (result.eResult != eActionResult.OK)
+                        if (result.eResult != eActionResult.Success)
                         {
                             return new Exception(errorDescription);
                         }
@@ -1831,7 +1831,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
                 case FileSystemProviderOperationCode.RenameFolder:
                     try
                     {
-                        if (result.eResult == eActionResult.OK)
+                        if (result.eResult == eActionResult.Success)
                         {
                             ActionResultValue actionResults = result.GetProperty("response") as ActionResultValue;
                             if (actionResults == null)
@@ -1852,7 +1852,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
                 case FileSystemProviderOperationCode.SetPermission:
                     try
                     {
-                        if (result.eResult == eActionResult.OK)
+                        if (result.eResult == eActionResult.Success)
                         {
                             // "resultsmultimigrate" is read only when isMulti is true. Otherwise
                             // Value is set to null.
@@ -1899,7 +1899,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
                 case ActionCodesForUsers.GetUsers:
                     try
                     {
-                        if (result.eResult != eActionResult.OK)
+                        if (result.eResult != eActionResult.Success)
                         {
                             return new Exception(errorDescription);
                         }
@@ -1933,7 +1933,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
             {
                 // A non-OK result or a read failure yields an empty list. A successful result
                 // whose "response" is not a List<LoadedUserInfo> yields null.
-                if (result.eResult != eActionResult.OK)
+                if (result.eResult != eActionResult.Success)
                 {
                     return new List<LoadedUserInfo>();
                 }

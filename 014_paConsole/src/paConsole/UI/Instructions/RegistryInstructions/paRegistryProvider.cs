@@ -241,7 +241,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
             paAction result = RunInstruction("bfac1ae8-418b-4562-a04a-2131e4312dbf", defaultBag);
             // Synchronous reads give null on failure, without the agent's message. A null reply
             // gives null, while an empty reply gives an empty array.
-            if (result.eResult != eActionResult.Succeeded)
+            if (result.eResult != eActionResult.Success)
                 return null;
             string[] resultArr = result.GetProperty("response") as string[];
             if (resultArr == null) return null;
@@ -286,7 +286,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
 
 
             paAction result = RunInstruction("f6739e95-22bc-4cb5-a682-854f82a62169", defaultBag);
-            if (result.eResult != eActionResult.Succeeded)
+            if (result.eResult != eActionResult.Success)
                 return null;
             // A missing or wrongly typed response gives an empty array, not null, once the action
             // itself has succeeded.
@@ -321,7 +321,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
             paAction result = RunInstruction("1a9a7448-0cbb-4542-8786-59f072aafbf8", defaultBag);
             // Success depends only on the action's result. A failure hands the agent's message
             // back as the error description.
-            if (result.eResult == eActionResult.Succeeded)
+            if (result.eResult == eActionResult.Success)
                 return new ActionResultValue { IsSuccess = true };
 
             return new ActionResultValue { IsSuccess = false, ErrorDescription = result.sMessage };
@@ -337,7 +337,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
             SetOpCode(defaultBag, eRegRequests.DeleteSubKey);
 
             paAction result = RunInstruction("e460722c-46c9-484b-9a57-329dc302bb79", defaultBag);
-            if (result.eResult == eActionResult.Succeeded)
+            if (result.eResult == eActionResult.Success)
                 return new ActionResultValue { IsSuccess = true };
 
             return new ActionResultValue { IsSuccess = false, ErrorDescription = result.sMessage };
@@ -356,7 +356,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
 
 
             paAction result = RunInstruction("a2243c3f-c5d8-4679-afd7-574113e419c5", defaultBag);
-            if (result.eResult == eActionResult.Succeeded)
+            if (result.eResult == eActionResult.Success)
                 return new ActionResultValue { IsSuccess = true };
 
             return new ActionResultValue { IsSuccess = false, ErrorDescription = result.sMessage };
@@ -403,7 +403,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
 
 
             paAction result = RunInstruction("38613b96-0f94-47d5-8d8e-f495a1d8a3c2", defaultBag);
-            if (result.eResult == eActionResult.Succeeded)
+            if (result.eResult == eActionResult.Success)
                 return new ActionResultValue { IsSuccess = true };
 
             return new ActionResultValue { IsSuccess = false, ErrorDescription = result.sMessage };
@@ -420,7 +420,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
             defaultBag.TrySetValue("opCode", Convert.ToInt32(eRegRequests.CopySubKeyTree).ToString());
 
             paAction result = RunInstruction("a8a2e1e6-22f6-43e6-af71-6fafce4aa7b5", defaultBag);
-            if (result.eResult != eActionResult.Succeeded)
+            if (result.eResult != eActionResult.Success)
                 return null;
             // Any exception while decoding the name or the value turns into null, not an error.
             try
@@ -453,7 +453,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
             SetOpCode(defaultBag, eRegRequests.CreateValue);
 
             paAction result = RunInstruction("fc1cecbb-8afd-45c9-9f4a-b9994e1eb8b2", defaultBag);
-            if (result.eResult == eActionResult.Succeeded)
+            if (result.eResult == eActionResult.Success)
                 return new ActionResultValue { IsSuccess = true };
 
             return new ActionResultValue { IsSuccess = false, ErrorDescription = result.sMessage };
@@ -472,7 +472,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
             defaultBag.TrySetValue("opCode", Convert.ToInt32(eRegRequests.CopyValue).ToString());
 
             paAction result = RunInstruction("3b2a079c-9bf8-4668-ab89-e0655866f928", defaultBag);
-            if (result.eResult == eActionResult.Succeeded)
+            if (result.eResult == eActionResult.Success)
                 return new ActionResultValue { IsSuccess = true };
 
             return new ActionResultValue { IsSuccess = false, ErrorDescription = result.sMessage };
@@ -492,7 +492,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
             defaultBag.TrySetValue("opCode", Convert.ToInt32(eRegRequests.MoveValue).ToString());
 
             paAction result = RunInstruction("821962b8-06f5-4e56-9ddb-2eac8fd82b43", defaultBag);
-            if (result.eResult == eActionResult.Succeeded)
+            if (result.eResult == eActionResult.Success)
                 return new ActionResultValue { IsSuccess = true };
 
             return new ActionResultValue { IsSuccess = false, ErrorDescription = result.sMessage };
@@ -509,7 +509,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
             defaultBag.TrySetValue("opCode", Convert.ToInt32(eRegRequests.DeleteValue).ToString());
 
             paAction result = RunInstruction("1c01da17-d134-496c-89cc-2b039ea7a2eb", defaultBag);
-            if (result.eResult == eActionResult.Succeeded)
+            if (result.eResult == eActionResult.Success)
                 return new ActionResultValue { IsSuccess = true };
 
             return new ActionResultValue { IsSuccess = false, ErrorDescription = result.sMessage };
@@ -528,7 +528,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
 
 
             paAction result = RunInstruction("b7a56978-8ede-4767-bbcf-cd2b87fabbb4", defaultBag);
-            if (result.eResult == eActionResult.Succeeded)
+            if (result.eResult == eActionResult.Success)
                 return new ActionResultValue{ IsSuccess = true };
 
             return new ActionResultValue { IsSuccess = false, ErrorDescription = result.sMessage }; 
@@ -546,7 +546,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
 
 
             paAction result = RunInstruction("4c7ae3e3-0dee-4c92-b035-1fc1760ae5b9", defaultBag);
-            if (result.eResult == eActionResult.Succeeded)
+            if (result.eResult == eActionResult.Success)
                 return new ActionResultValue { IsSuccess = true };
 
             return new ActionResultValue { IsSuccess = false, ErrorDescription = result.sMessage }; 
@@ -567,7 +567,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
              
             try
             {
-                if (result.eResult != eActionResult.Succeeded)
+                if (result.eResult != eActionResult.Success)
                     return new List<LoadedUserInfo>();
 
                 // This can still give null when the response is not a List of LoadedUserInfo.
@@ -1125,7 +1125,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
 
                     // For listing requests, a failure is returned as an exception object, not
                     // thrown. The async caller has to check the type of the returned value.
-                    if (result.eResult != eActionResult.Succeeded)
+                    if (result.eResult != eActionResult.Success)
                     {
                         string sError = result.GetProperty("exceptionReason") as string;
                         // The reason string is compared exactly as the agent sends it. Only this
@@ -1143,7 +1143,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
 
                     return resultArr;
                 case eRegRequests.GetValues:
-                    if (result.eResult != eActionResult.Succeeded)
+                    if (result.eResult != eActionResult.Success)
                     {
 
                         string sError = result.GetProperty("exceptionReason") as string;
@@ -1188,14 +1188,14 @@ namespace paConsole.UI.Instructions.RegistryInstructions
 
                     // All write operations share one shape of result. The agent's message becomes
                     // the error description.
-                    if (result.eResult == eActionResult.Succeeded)
+                    if (result.eResult == eActionResult.Success)
                         return new ActionResultValue { IsSuccess = true };
 
                     return new ActionResultValue { IsSuccess = false, ErrorDescription = result.sMessage };
                 case eRegRequests.GetValue:
                     // A failed or undecodable single-value read gives null, so the agent's message
                     // is lost. Callers cannot tell "missing" apart from "error".
-                    if (result.eResult != eActionResult.Succeeded)
+                    if (result.eResult != eActionResult.Success)
                         return null;
                     try
                     {
@@ -1215,7 +1215,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
                     {
                         // A failure gives an empty list. A reply whose response is not a list
                         // still gives null, through the "as" cast.
-                        if (result.eResult != eActionResult.Succeeded)
+                        if (result.eResult != eActionResult.Success)
                             return new List<LoadedUserInfo>();
 
                         return result.GetProperty("response") as List<LoadedUserInfo>;

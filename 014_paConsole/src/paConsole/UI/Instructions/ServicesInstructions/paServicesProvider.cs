@@ -229,7 +229,7 @@ namespace paConsole.UI.Instructions.ServicesInstructions
                 return new ActionResultValue() { IsSuccess = false, ErrorDescription = CalnoRix.General.sxDebug.GetRecursiveException(ex) };
             }
             // A remote failure reports the action's own message rather than an exception.
-            if (oAction.eResult != eActionResult.SUCCEEDED)
+            if (oAction.eResult != eActionResult.Success)
             {
                 return new ActionResultValue() { IsSuccess = false, ErrorDescription = oAction.sMessage };
             }
@@ -585,7 +585,7 @@ namespace paConsole.UI.Instructions.ServicesInstructions
                 case ServiceProviderOperationCode.RestartService:
                     // Single-service failures still carry the service name, so the caller can
                     // match the reply to its row.
-                    if (oAction.eResult != eActionResult.SUCCEEDED)
+                    if (oAction.eResult != eActionResult.Success)
                     {
                         return new ActionResultValue()
                         {
@@ -622,7 +622,7 @@ namespace paConsole.UI.Instructions.ServicesInstructions
                 // Listing failures are returned as Exception objects, not thrown. Callers must
                 // check the type of the returned object.
                 case ServiceProviderOperationCode.GetAllServices:
-                    if (oAction.eResult != eActionResult.SUCCEEDED)
+                    if (oAction.eResult != eActionResult.Success)
                     {
                         return new Exception(oAction.sMessage);
                     }
