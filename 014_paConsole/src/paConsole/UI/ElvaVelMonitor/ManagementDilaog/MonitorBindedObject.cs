@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using CalnoRix.ZalriVio.Client.LoginSSO;
+using WcfMonitor = CalnoRix.ZalriVio.Client.WcfMonitor;
 
 namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog
 {

@@ -78,12 +78,12 @@ namespace paConsole.UI.ElvaVelMonitor.StatusDialog
             // value is also the position of the picture in actionsImagesList (the designer names
             // key 0 "Start-Remove (D-U)" through key 5 "Stop-Remove (U-U)"). Reordering the enum
             // or the image list breaks this mapping.
-            cellImageUnderMouse.Index = (int)eActionsColumnStates.ACTIONS_START_REMOVE_D_U;
-            cellImageClicked.Index = (int)eActionsColumnStates.ACTIONS_START_REMOVE_U_D;
-            cellImageUpperNA.Index = (int)eActionsColumnStates.ACTIONS_START_REMOVE_U_U;
-            cellImageLowerNA.Index = (int)eActionsColumnStates.ACTIONS_STOP_REMOVE_D_U;
-            cellImageNA.Index = (int)eActionsColumnStates.ACTIONS_STOP_REMOVE_U_D;
-            defaultPendingAction.Index = (int)eActionsColumnStates.ACTIONS_STOP_REMOVE_U_U;
+            cellImageUnderMouse.ImageIndex = (int)eActionsColumnStates.ACTIONS_START_REMOVE_D_U;
+            cellImageClicked.ImageIndex = (int)eActionsColumnStates.ACTIONS_START_REMOVE_U_D;
+            cellImageUpperNA.ImageIndex = (int)eActionsColumnStates.ACTIONS_START_REMOVE_U_U;
+            cellImageLowerNA.ImageIndex = (int)eActionsColumnStates.ACTIONS_STOP_REMOVE_D_U;
+            cellImageNA.ImageIndex = (int)eActionsColumnStates.ACTIONS_STOP_REMOVE_U_D;
+            defaultPendingAction.ImageIndex = (int)eActionsColumnStates.ACTIONS_STOP_REMOVE_U_U;
 
             _toolTip = new ToolTip();
             _toolTip.InitialDelay = (1000);

@@ -16,6 +16,7 @@ using CalnoRix.ZalriVio.Horizon;
 using CalnoRix.ZalriVio.HorizonView;
 using CalnoRix.Controls.Transparent;
 using CalnoRix.General;
+using paConsole.UI.Properties;
 
 namespace paConsole.UI.XenDesktop.UAG
 {

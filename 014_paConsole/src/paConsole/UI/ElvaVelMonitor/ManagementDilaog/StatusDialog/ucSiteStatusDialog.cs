@@ -11,6 +11,7 @@ using System.Drawing;
 using System.Reflection;
 using System.ServiceModel;
 using System.Windows.Forms;
+using paConsole.UI.Properties;
 
 namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog.StatusDialog
 {
