@@ -12,6 +12,7 @@ using CalnoRix.NTFSPermissions;
 using System.Diagnostics;
 using CalnoRix.ZalriVio;
 using System.IO;
+using CalnoRix.ZalriVio.Client.Controllers;
 
 namespace paConsole.UI.Instructions.FileSystemInstructions
 {
@@ -322,7 +323,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
             // The machine state is checked before any instruction is sent. A record that is not a
             // paMachineRecord is never checked, and a machine in any state other than CONFIGURED
             // fails at once with an exception.
-            if (this.record is paMachineRecord && ((paMachineRecord)this.record).eState != CalnoRix.ZalriVio.eClientState.CONFIGURED)
+            if (this.record is paMachineRecord && ((paMachineRecord)this.record).eState != CalnoRix.ZalriVio.eClientState.Ready)
             {
                 throw new Exception(string.Format("Machine {0} is not available at this moment.", ((paMachineRecord)this.record).sName));
             }
@@ -1002,7 +1003,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
         {
             // The stop request is skipped without an error when the machine is not CONFIGURED, so
             // stopping a copy on a disconnected machine is a silent no-op.
-            if (this.record is paMachineRecord && ((paMachineRecord)this.record).eState != CalnoRix.ZalriVio.eClientState.CONFIGURED)
+            if (this.record is paMachineRecord && ((paMachineRecord)this.record).eState != CalnoRix.ZalriVio.eClientState.Ready)
             {
                 return;
             }
@@ -1017,7 +1018,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
         {
             // Aborting copies is skipped without an error when the machine is not CONFIGURED.
             // Dispose relies on this method not throwing in that case.
-            if (this.record is paMachineRecord && ((paMachineRecord)this.record).eState != CalnoRix.ZalriVio.eClientState.CONFIGURED)
+            if (this.record is paMachineRecord && ((paMachineRecord)this.record).eState != CalnoRix.ZalriVio.eClientState.Ready)
             {
                 return;
             }
@@ -1192,7 +1193,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
                 // a machine that is not CONFIGURED, the property is still changed, but no message
                 // is posted.
                 this.folderSizeRequestAction.SetProperty("messageCode", "abortfoldersize");
-                if (this.record is paMachineRecord && ((paMachineRecord)this.record).eState != CalnoRix.ZalriVio.eClientState.CONFIGURED)
+                if (this.record is paMachineRecord && ((paMachineRecord)this.record).eState != CalnoRix.ZalriVio.eClientState.Ready)
                 {
                     return;
                 }
@@ -1226,7 +1227,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
                 // request used. Any other path is sent unchanged. A null path throws and is logged
                 // by the catch below.
                 this.folderSizeRequestAction.SetProperty("relativepath", path.EndsWith(":") ? path + "\\" : path);
-                if (this.record is paMachineRecord && ((paMachineRecord)this.record).eState != CalnoRix.ZalriVio.eClientState.CONFIGURED)
+                if (this.record is paMachineRecord && ((paMachineRecord)this.record).eState != CalnoRix.ZalriVio.eClientState.Ready)
                 {
                     return;
                 }
@@ -1513,7 +1514,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
         public void StopMigrateOperation(string path)
         {
             // Like the other stop methods, this does nothing when the machine is not CONFIGURED.
-            if (this.record is paMachineRecord && ((paMachineRecord)this.record).eState != CalnoRix.ZalriVio.eClientState.CONFIGURED)
+            if (this.record is paMachineRecord && ((paMachineRecord)this.record).eState != CalnoRix.ZalriVio.eClientState.Ready)
             {
                 return;
             }
@@ -1527,7 +1528,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
         public void StopAllMigrateOperation()
         {
             // This is silently skipped for a machine that is not CONFIGURED.
-            if (this.record is paMachineRecord && ((paMachineRecord)this.record).eState != CalnoRix.ZalriVio.eClientState.CONFIGURED)
+            if (this.record is paMachineRecord && ((paMachineRecord)this.record).eState != CalnoRix.ZalriVio.eClientState.Ready)
             {
                 return;
             }

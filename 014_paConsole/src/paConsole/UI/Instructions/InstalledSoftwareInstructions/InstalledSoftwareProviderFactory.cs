@@ -8,6 +8,7 @@ using CalnoRix.ZalriVio.Client.Records;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.General;
 using CalnoRix.InstalledSoftwareControllerShared;
+using CalnoRix.ZalriVio.Client.Controllers;
 
 namespace paConsole.UI.Instructions.InstalledSoftwareInstructions
 {

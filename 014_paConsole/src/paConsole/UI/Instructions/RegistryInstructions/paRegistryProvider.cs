@@ -10,6 +10,7 @@ using CalnoRix.RegMasterShared;
 using CalnoRix.General;
 using CalnoRix.ZalriVio;
 using Dashboards.Shared;
+using CalnoRix.ZalriVio.Client.Controllers;
 
 namespace paConsole.UI.Instructions.RegistryInstructions
 {
@@ -165,7 +166,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
         {
             // Checked before any request is sent, so nothing is queued for a machine that is not
             // available. The exception carries the machine name.
-            if (_oMachine.eState != eClientState.Available)
+            if (_oMachine.eState != eClientState.Ready)
             {
                 throw new Exception(String.Format("Machine {0} is not available at this moment.", _oMachine.sName));
             }
@@ -182,7 +183,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
 
         private void RunInstruction(AsyncOperationRequest<IRemoteHiveProvider> OperationRequest, string sInstructionId, ActionPropertyBag oBag)
         {
-            if (_oMachine.eState != eClientState.Available)
+            if (_oMachine.eState != eClientState.Ready)
             {
                 throw new Exception(String.Format("Machine {0} is not available at this moment.", _oMachine.sName));
             }
@@ -199,7 +200,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
         /// </summary>
         private paAction RunInstruction(string sInstructionId, ActionPropertyBag oBag, out paAction oAction)
         {
-            if (_oMachine.eState != eClientState.Available)
+            if (_oMachine.eState != eClientState.Ready)
             {
                 throw new Exception(String.Format("Machine {0} is not available at this moment.", _oMachine.sName));
             }
@@ -658,7 +659,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
                 // to the caller.
                 a.SetProperty("messageCode", "abort");
 
-                if (_oMachine.eState != eClientState.Available)
+                if (_oMachine.eState != eClientState.Ready)
                 {
                     throw new Exception(String.Format("Machine {0} is not available at this moment.", _oMachine.sName));
                 }
@@ -697,7 +698,7 @@ namespace paConsole.UI.Instructions.RegistryInstructions
                 // check _isSearching; it only checks that a search action is still held.
                 a.SetProperty("messageCode", "continue");
 
-                if (_oMachine.eState != eClientState.Available)
+                if (_oMachine.eState != eClientState.Ready)
                 {
                     throw new Exception(String.Format("Machine {0} is not available at this moment.", _oMachine.sName));
                 }

@@ -9,6 +9,7 @@ namespace paConsole.UI.Instructions.ServicesInstructions
     using System.Linq;
     using CalnoRix.ServicesDashboardShared;
     using Dashboards.Shared;
+    using CalnoRix.ZalriVio.Client.Controllers;
 
     /// <summary>
     /// Runs service operations on one remote machine. Each call builds the instruction's default
