@@ -230,11 +230,11 @@ namespace paConsole.UI.Instructions.InstalledSoftwareInstructions
 
                 switch (record.EntityType)
                 {
-                    case eEntityType.SMX_ENTITY_TYPE_MACHINE:
+                    case eEntityType.Machine:
                         showType = ProviderType.Machine;
                         break;
-                    case eEntityType.SMX_ENTITY_TYPE_SESSION:
-                    case eEntityType.SMX_ENTITY_TYPE_ACCOUNT:
+                    case eEntityType.Session:
+                    case eEntityType.Account:
                         showType = ProviderType.User;
                         break;
                     default:
@@ -315,7 +315,7 @@ namespace paConsole.UI.Instructions.InstalledSoftwareInstructions
         {
             List<ProviderDescriptor> retValue = new List<ProviderDescriptor>();
 
-            List<paRecord> accountRecords = this._oEngine.oRecordCache.GetConnectedRecords(eEntityType.SMX_ENTITY_TYPE_ACCOUNT);
+            List<paRecord> accountRecords = this._oEngine.oRecordCache.GetConnectedRecords(eEntityType.Account);
             // Each connected account produces one descriptor per related machine.
             foreach (paRecord accountRecord in accountRecords)
             {
@@ -333,7 +333,7 @@ namespace paConsole.UI.Instructions.InstalledSoftwareInstructions
         {
             List<ProviderDescriptor> retValue = new List<ProviderDescriptor>();
             // Records that are not machines, sessions or accounts produce an empty array.
-            if (oRecord.EntityType == eEntityType.SMX_ENTITY_TYPE_MACHINE)
+            if (oRecord.EntityType == eEntityType.Machine)
             {
                 paMachineRecord machineRecord = oRecord as paMachineRecord;
                 // A machine descriptor has no user fields, so it describes the whole machine.
@@ -341,7 +341,7 @@ namespace paConsole.UI.Instructions.InstalledSoftwareInstructions
             }
             else
             {
-                if (oRecord.EntityType == eEntityType.SMX_ENTITY_TYPE_SESSION)
+                if (oRecord.EntityType == eEntityType.Session)
                 {
                     paSessionRecord sessionRecord = oRecord as paSessionRecord;
                     // A session descriptor takes the machine from the session and the user
@@ -350,7 +350,7 @@ namespace paConsole.UI.Instructions.InstalledSoftwareInstructions
                 }
                 else
                 {
-                    if (oRecord.EntityType == eEntityType.SMX_ENTITY_TYPE_ACCOUNT)
+                    if (oRecord.EntityType == eEntityType.Account)
                     {
                         paAccountRecord accountRecord = oRecord as paAccountRecord;
                         retValue.AddRange(GetAccountDescriptions(accountRecord));
@@ -362,7 +362,7 @@ namespace paConsole.UI.Instructions.InstalledSoftwareInstructions
 
         public ProviderDescriptor[] GetAccountDescriptions(paAccountRecord oAccountRecord)
         {
-            var machineRecords = this._oEngine.oRecordCache.FindRelation(oAccountRecord, eEntityType.SMX_ENTITY_TYPE_MACHINE);
+            var machineRecords = this._oEngine.oRecordCache.FindRelation(oAccountRecord, eEntityType.Machine);
 
             List<ProviderDescriptor> retValue = new List<ProviderDescriptor>();
 
@@ -371,7 +371,7 @@ namespace paConsole.UI.Instructions.InstalledSoftwareInstructions
             {
                 // Only related records that are machines produce a descriptor, one per machine
                 // that the account is linked to.
-                if (machineRecord.EntityType == eEntityType.SMX_ENTITY_TYPE_MACHINE)
+                if (machineRecord.EntityType == eEntityType.Machine)
                 {
                     var machine = machineRecord as paMachineRecord;
                     ProviderDescriptor description = new ProviderDescriptor
