@@ -1126,7 +1126,7 @@ namespace paConsole.UI.ElvaVelMonitor
 
             // The callback travels as the async state, and _OnEndSetData reads it back from
             // AsyncState.
-            this.ConsoleEngine.ConfigurationAdapter.BeginCommitChanges(data, callback,
+            this.ConsoleEngine.ConfigurationAdapterInterface.BeginCommitChanges(data, callback,
                 AsyncOptions.CompleteOnCallback, asyncCallback);
         }
 
@@ -1142,7 +1142,7 @@ namespace paConsole.UI.ElvaVelMonitor
             {
                 try
                 {
-                    CheckInReport report = this.ConsoleEngine.ConfigurationAdapter.EndCommitChanges(result);
+                    CheckInReport report = this.ConsoleEngine.ConfigurationAdapterInterface.EndCommitChanges(result);
 
                     Action<CheckInReport> act = result.AsyncState as Action<CheckInReport>;
 

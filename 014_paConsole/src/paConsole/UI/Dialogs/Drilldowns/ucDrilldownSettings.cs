@@ -1533,11 +1533,11 @@ Error: ", ex.Message.ToString());
 
                 if (noDefault)
                 {
-                    consoleEngine.ConfigurationAdapter.BeginCommitChanges(consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownCustomConfiguration, null);
+                    consoleEngine.ConfigurationAdapterInterface.BeginCommitChanges(consoleEngine.ConfigurationManager.CurrentPublicConfiguration.DrillDownCustomConfiguration, null);
                 }
                 else
                 {
-                    consoleEngine.ConfigurationAdapter.BeginCommitChanges(consoleEngine.ConfigurationManager.CurrentPublicConfiguration, null);
+                    consoleEngine.ConfigurationAdapterInterface.BeginCommitChanges(consoleEngine.ConfigurationManager.CurrentPublicConfiguration, null);
                 }
                 
             }
