@@ -14,5 +14,19 @@ namespace System.Dataflow
             textBox.TextChanged += (sender, e) => source.Deliver();
             return source;
         }
+
+        public static Source<bool> ToSource(this CheckBox checkBox)
+        {
+            var source = new FuncSource<bool>(() => checkBox.Checked);
+            checkBox.CheckedChanged += (sender, e) => source.Deliver();
+            return source;
+        }
+
+        public static Source<bool> ToSource(this RadioButton radioButton)
+        {
+            var source = new FuncSource<bool>(() => radioButton.Checked);
+            radioButton.CheckedChanged += (sender, e) => source.Deliver();
+            return source;
+        }
     }
 }

@@ -124,21 +124,21 @@ namespace paConsole.UI.Dialogs.GalriRa
             var firstRow = gridRules.Rows.Cast<DataGridViewRow>().FirstOrDefault();
             if (firstRow != null)
                 firstRow.Selected = true;
-            _variableSource.DeliverValue();
+            _variableSource.Deliver();
         }
 
         private void btnEdit_Click(object sender, EventArgs e)
         {
             Log.Debug("ucProcessReductionListGroup event=btnEdit_Click");
             GetSelectedRule();
-            _variableSource.DeliverValue();
+            _variableSource.Deliver();
         }
 
         private void gridRules_DoubleClick(object sender, EventArgs e)
         {
             Log.Debug("ucProcessReductionListGroup event=gridRules_DoubleClick");
             GetSelectedRule();
-            _variableSource.DeliverValue();
+            _variableSource.Deliver();
         }
 
         private void btnImport_Click(object sender, EventArgs e)
@@ -156,7 +156,7 @@ namespace paConsole.UI.Dialogs.GalriRa
 
                 RefreshGrid();
 
-                _variableSource.DeliverValue();
+                _variableSource.Deliver();
             }
             catch (Exception ex)
             {
@@ -182,7 +182,7 @@ namespace paConsole.UI.Dialogs.GalriRa
 
             RefreshGrid();
 
-            _variableSource.DeliverValue();
+            _variableSource.Deliver();
         }
 
         private void btnExport_Click(object sender, EventArgs e)
