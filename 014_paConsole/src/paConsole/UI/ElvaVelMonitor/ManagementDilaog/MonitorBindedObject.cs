@@ -438,7 +438,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog
                 case WcfMonitor.Contracts.eMonitorStatus.Disconnected:
                     State = "Disconnected";
                     break;
-                case WcfMonitor.Contracts.eMonitorStatus.Loggedin:
+                case WcfMonitor.Contracts.eMonitorStatus.LoggedIn:
                     State = "Logged in";
                     break;
                 case WcfMonitor.Contracts.eMonitorStatus.Config: // loaded
