@@ -22,6 +22,16 @@ namespace paConsole.UI.Dialogs
 
         public bool Enabled { get; set; }
 
+        /// <summary>
+        /// Whether the value reads as checked (true or CheckState.Checked), as Paint reads it;
+        /// setting it stores the bool as the value.
+        /// </summary>
+        public bool IsChecked
+        {
+            get { return this.Value is bool && (bool)this.Value || this.Value is CheckState && (CheckState)this.Value == CheckState.Checked; }
+            set { this.Value = value; }
+        }
+
         public override object Clone()
         {
             DataGridViewDisableCheckBoxCell cell = (DataGridViewDisableCheckBoxCell)base.Clone();
