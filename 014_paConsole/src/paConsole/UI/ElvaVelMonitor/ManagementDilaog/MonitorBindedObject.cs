@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using CalnoRix.ZalriVio.Client.LoginSSO;
+using WcfMonitor = CalnoRix.ZalriVio.Client.WcfMonitor;
 
 namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog
 {
@@ -437,7 +438,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog
                 case WcfMonitor.Contracts.eMonitorStatus.Disconnected:
                     State = "Disconnected";
                     break;
-                case WcfMonitor.Contracts.eMonitorStatus.Loggedin:
+                case WcfMonitor.Contracts.eMonitorStatus.LoggedIn:
                     State = "Logged in";
                     break;
                 case WcfMonitor.Contracts.eMonitorStatus.Config: // loaded

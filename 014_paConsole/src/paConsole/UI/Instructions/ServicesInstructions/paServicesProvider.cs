@@ -9,6 +9,7 @@ namespace paConsole.UI.Instructions.ServicesInstructions
     using System.Linq;
     using CalnoRix.ServicesDashboardShared;
     using Dashboards.Shared;
+    using CalnoRix.ZalriVio.Client.Controllers;
 
     /// <summary>
     /// Runs service operations on one remote machine. Each call builds the instruction's default
@@ -229,7 +230,7 @@ namespace paConsole.UI.Instructions.ServicesInstructions
                 return new ActionResultValue() { IsSuccess = false, ErrorDescription = CalnoRix.General.sxDebug.GetRecursiveException(ex) };
             }
             // A remote failure reports the action's own message rather than an exception.
-            if (oAction.eResult != eActionResult.SUCCEEDED)
+            if (oAction.eResult != eActionResult.Success)
             {
                 return new ActionResultValue() { IsSuccess = false, ErrorDescription = oAction.sMessage };
             }
@@ -585,7 +586,7 @@ namespace paConsole.UI.Instructions.ServicesInstructions
                 case ServiceProviderOperationCode.RestartService:
                     // Single-service failures still carry the service name, so the caller can
                     // match the reply to its row.
-                    if (oAction.eResult != eActionResult.SUCCEEDED)
+                    if (oAction.eResult != eActionResult.Success)
                     {
                         return new ActionResultValue()
                         {
@@ -622,7 +623,7 @@ namespace paConsole.UI.Instructions.ServicesInstructions
                 // Listing failures are returned as Exception objects, not thrown. Callers must
                 // check the type of the returned object.
                 case ServiceProviderOperationCode.GetAllServices:
-                    if (oAction.eResult != eActionResult.SUCCEEDED)
+                    if (oAction.eResult != eActionResult.Success)
                     {
                         return new Exception(oAction.sMessage);
                     }
