@@ -26,6 +26,9 @@ namespace CalnoRix.ZalriVio.Instructions
         ExportToDistribute,
         RequestRegDeleteSubKey = DeleteSubKey,
         RequestRegDeleteValue = DeleteValue,
-        RequestRegRenameSubKey = RenameKey
+        RequestRegRenameSubKey = RenameKey,
+        CopyValue = COPY_VALUE,
+        MoveValue = MOVE_VALUE,
+        GetAccounts = GET_ACCOUNTS
     }
 }
