@@ -12,6 +12,7 @@ using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Client.SchemaFields;
 using CalnoRix.ZalriVio.Client.Config.CountersSettings;
 using CalnoRix.General;
+using eCounterProperties = ZalriVio.Common.Enums.CounterProperties;
 
 namespace paConsole.UI.CountersConfig
 {
@@ -264,11 +265,11 @@ namespace paConsole.UI.CountersConfig
                     return "Max";
                 case eCounterProperties.Min:
                     return "Min";
-                case eCounterProperties.PeakMax:
+                case eCounterProperties.MaxInHistory:
                     return "Max In History";
-                case eCounterProperties.Avg:
+                case eCounterProperties.Avarage:
                     return "Average";
-                case eCounterProperties.PeakAvg:
+                case eCounterProperties.AverageInHistory:
                     return "Average In History";
                 default:
                     break;
@@ -295,7 +296,7 @@ namespace paConsole.UI.CountersConfig
                 if (bIsCalcProperty
                     && defaultForCounter.SeverityValue == eCounterProperties.None)
                 {
-                    return GetTextOfCounterProp(eCounterProperties.PeakAvg, bIsCalcProperty);
+                    return GetTextOfCounterProp(eCounterProperties.AverageInHistory, bIsCalcProperty);
                 }
 
                 if (!bIsCalcProperty && defaultForCounter.DisplayValue != eCounterProperties.None)

@@ -9,10 +9,10 @@ using CalnoRix.ZalriVio.XenDesktop;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SecurityPolicy = CalnoRix.ZalriVio.Client.SecurityPolicy;
-
 namespace paConsole.UI.Interactive
 {
+    using SecurityPolicy = CalnoRix.ZalriVio.Client.SecurityPolicy;
+
     /// <summary>
     /// Returns true from FilterOperation to block an operation for the current selection, false to
     /// leave it alone; folders are sorted by type so each operation checks only the kind it acts

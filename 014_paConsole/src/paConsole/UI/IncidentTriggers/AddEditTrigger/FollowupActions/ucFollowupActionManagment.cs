@@ -6,6 +6,7 @@ using log4net;
 using CalnoRix.ZalriVio.Incidents;
 using CalnoRix.ZalriVio.Store.Domain;
 using ZalriVio.Common.Enums;
+using TimeUnits = ZalriVio.Common.Enums.TimeUnits;
 using DevComponents.DotNetBar;
 using System.ComponentModel;
 using CalnoRix.General;

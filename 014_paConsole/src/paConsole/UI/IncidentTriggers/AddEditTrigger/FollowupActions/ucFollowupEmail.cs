@@ -1,4 +1,5 @@
 using ZalriVio.Common.Enums;
+using TimeUnits = ZalriVio.Common.Enums.TimeUnits;
 using paConsole.UI.IncidentTriggers.AddEditTrigger;
 using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Client;

@@ -8,6 +8,7 @@ using UserManagement.DataContracts.ServiceUser;
 using System.Xml.Serialization;
 using DevComponents.DotNetBar;
 using ZalriVio.Common.Enums;
+using TimeUnits = ZalriVio.Common.Enums.TimeUnits;
 using paConsole.UI.IncidentTriggers.IncidentsTriggersScheduler;
 
 namespace paConsole.UI.IncidentTriggers.AddEditTrigger.FollowupActions

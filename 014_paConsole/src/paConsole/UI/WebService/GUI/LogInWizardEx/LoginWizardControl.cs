@@ -398,10 +398,10 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
         {
             switch (opResponse.OperationRequest.Type)
             {
-                case OperationType.Login:
-                case OperationType.NewAccount:
-                case OperationType.NameAvailability:
-                case OperationType.ForgotPassword:
+                case OperationType.LogIn:
+                case OperationType.CreateUser:
+                case OperationType.CheckNames:
+                case OperationType.SendResetPasswordLink:
                     if (Engine.LoadLoginCookie(Utils.PersistentFolder + "\\" + LoginCacheName, out LicenseInfo))
                     {
                         tabControl.SelectedTab = tabLogin;
@@ -469,7 +469,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
                 requestObj.UserName = wizardLoginControl1.NickName;
             }
 
-            StartOperation(OperationType.Login, requestObj, OnLogInResponse);
+            StartOperation(OperationType.LogIn, requestObj, OnLogInResponse);
         }
 
         /// <summary>
@@ -480,7 +480,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
         {
             AddAccountRequest requestObj = new AddAccountRequest();
             requestObj.UserAccount = wizardCreateUserControl1.GetAccount();
-            StartOperation(OperationType.NewAccount, requestObj, OnCreateUserResponse);
+            StartOperation(OperationType.CreateUser, requestObj, OnCreateUserResponse);
         }
 
 
@@ -491,7 +491,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
             requestObj.SearchByEMail = false;
             requestObj.UniqueName = wizardCreateUserControl1.GetAccount().UserName;
 
-            StartOperation(OperationType.NameAvailability, requestObj, OnAvailabilityCheck);
+            StartOperation(OperationType.CheckNames, requestObj, OnAvailabilityCheck);
         }
 
         private void wizardLoginControl1_EmailAvailabilityRequest(object sender, EventArgs e)
@@ -500,7 +500,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
             requestObj.SearchByEMail = true;
             requestObj.UniqueName = wizardCreateUserControl1.GetAccount().Email;
 
-            StartOperation(OperationType.NameAvailability, requestObj, OnAvailabilityCheck);
+            StartOperation(OperationType.CheckNames, requestObj, OnAvailabilityCheck);
         }
 
         private void wizardLoginControl1_ForgotPasswordClicked(object sender, EventArgs e)
@@ -514,7 +514,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
             {
                 requestObj.UserName = wizardLoginControl1.NickName;
             }
-            StartOperation(OperationType.ForgotPassword, requestObj, OnForgotPasswordResponse);
+            StartOperation(OperationType.SendResetPasswordLink, requestObj, OnForgotPasswordResponse);
         }
         /// <summary>
         /// Acceptance is written to the registry before the server call. Offline mode and later
@@ -550,7 +550,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
 
             requestObj.eOrganizationSize = e.eOrganizationSize;
 
-            StartOperation(OperationType.AddOrganization, requestObj, OnCreateOrganizationResponse);
+            StartOperation(OperationType.CreateOrganization, requestObj, OnCreateOrganizationResponse);
 
         }
         /// <summary>
@@ -757,7 +757,7 @@ Please use this link within the next {0} days in order to activate your new acco
                 ApplicationLogInRequest reqLogIn = new ApplicationLogInRequest();
                 reqLogIn.Password = nwReq.UserAccount.Password;
                 reqLogIn.UserName = nwReq.UserAccount.UserName;
-                StartOperation(OperationType.Login, reqLogIn, OnLogInResponse);
+                StartOperation(OperationType.LogIn, reqLogIn, OnLogInResponse);
             }
         }
 
@@ -918,7 +918,7 @@ Please use this link within the next {0} days in order to activate your new acco
                 // A sign-up whose name already exists is reported as "not an error".
                 // OnCreateUserResponse then goes on to log in with the entered name and password.
                 if (response.ErrorType == UserManagementErrors.UserExists && 
-                    response.OperationType == OperationType.NewAccount)
+                    response.OperationType == OperationType.CreateUser)
                 {
                     return false;
                 }
@@ -933,11 +933,11 @@ Please use this link within the next {0} days in order to activate your new acco
 
             switch (response.OperationType)
             {
-                case OperationType.Login:
+                case OperationType.LogIn:
                     action = "logging in user";
                     caption = "Log in";
                     break;
-                case OperationType.NewAccount:
+                case OperationType.CreateUser:
                     caption = "New Account";
                     action = "creating new account";
                     break;
@@ -948,10 +948,10 @@ Please use this link within the next {0} days in order to activate your new acco
                     // organizations after the failed fetch.
                     wizardOrganizationControl1.Init(new OrganizationInfoCollection(), string.Empty, false);
                     break;
-                case OperationType.NameAvailability:
+                case OperationType.CheckNames:
                     action = "checking name/e-mail availability";
                     break;
-                case OperationType.AddOrganization:
+                case OperationType.CreateOrganization:
                     caption = "New Organization";
                     action = "creating new organization";
                     break;
@@ -1005,7 +1005,7 @@ Please use this link within the next {0} days in order to activate your new acco
                                                        ActivateUserRequest activateMe = new ActivateUserRequest();
                                                        activateMe.UserId = new Guid(ui.UserId);
                                                        activateMe.AlternativeEmail = dlg.AlternativeEmail;
-                                                       StartOperation(OperationType.ActivateUser, activateMe, OnActivationLinkSent);
+                                                       StartOperation(OperationType.SendActivationLink, activateMe, OnActivationLinkSent);
                                                    }
                                                }
                                            }
@@ -1063,7 +1063,7 @@ Please use this link within the next {0} days in order to activate your new acco
             }
             // For login and sign-up, the error counts as known only if the login control or one of
             // the branches below dealt with it. Otherwise the caller shows the generic message.
-            if (response.OperationType == OperationType.NewAccount || response.OperationType == OperationType.Login)
+            if (response.OperationType == OperationType.CreateUser || response.OperationType == OperationType.LogIn)
             {
                 bool bSolved = wizardLoginControl1.ShowKnownError(response);
                 if (response.ErrorType == UserManagementErrors.InvalidName)
@@ -1554,7 +1554,7 @@ Please use this link within the next {0} days in order to activate your new acco
                 UserManagement.OfflineFile.OfflineRegistrationFileRequest orfReq = new UserManagement.OfflineFile.OfflineRegistrationFileRequest();
                 switch (operationRequest.Type)
                 {
-                    case OperationType.Login:
+                    case OperationType.LogIn:
                         LogInRequest logRequest = operationRequest.Request as LogInRequest;
                         if (logRequest != null)
                         {
@@ -1564,7 +1564,7 @@ Please use this link within the next {0} days in order to activate your new acco
                             orfReq.IsNewAccount = false;
                         }
                         break;
-                    case OperationType.NewAccount:
+                    case OperationType.CreateUser:
                         AddAccountRequest newAccountRequest = operationRequest.Request as AddAccountRequest;
                         if (newAccountRequest != null)
                         {
@@ -1596,11 +1596,11 @@ Please use this link within the next {0} days in order to activate your new acco
         {
             switch (operationType)
             {
-                case OperationType.Login:
-                case OperationType.ForgotPassword:
+                case OperationType.LogIn:
+                case OperationType.SendResetPasswordLink:
                     return tabLogin;
-                case OperationType.NewAccount:
-                case OperationType.NameAvailability:
+                case OperationType.CreateUser:
+                case OperationType.CheckNames:
                     return tabCreateUser;
                 default:
                     return tabControl.SelectedTab;

@@ -90,7 +90,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
         public bool ShowKnownError(OperationResponse response)
         {
             Control controlToShowError = null;
-            if (response.OperationType == OperationType.CreateAccount || response.OperationType == OperationType.LogIn) 
+            if (response.OperationType == OperationType.CreateUser || response.OperationType == OperationType.LogIn) 
             {
                 switch (response.ErrorType)
                 {
