@@ -460,7 +460,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
             requestObj.Password = wizardLoginControl1.Password;
             requestObj.AppVersion = Utils.Version.ToString();
 
-            if (LogInEngine.IsValidEmailAddress(wizardLoginControl1.NickName))
+            if (sxCommonRegex.IsValidEmailAddress(wizardLoginControl1.NickName))
             {
                 requestObj.EMail = wizardLoginControl1.NickName;
             }
@@ -506,7 +506,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
         private void wizardLoginControl1_ForgotPasswordClicked(object sender, EventArgs e)
         {
             ResetPasswordRequest requestObj = new ResetPasswordRequest();
-            if (LogInEngine.IsValidEmailAddress(wizardLoginControl1.NickName))
+            if (sxCommonRegex.IsValidEmailAddress(wizardLoginControl1.NickName))
             {
                 requestObj.UserMail = wizardLoginControl1.NickName;
             }

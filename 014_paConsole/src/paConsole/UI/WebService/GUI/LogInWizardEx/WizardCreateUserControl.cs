@@ -166,7 +166,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
 
         private bool ValidateEmailAddress(Control control)
         {
-            string error = LogInEngine.IsValidEmailAddress(control.Text) ? null : "Field value is not a valid email address";
+            string error = sxCommonRegex.IsValidEmailAddress(control.Text) ? null : "Field value is not a valid email address";
             ShowControlError(control, error);
             return string.IsNullOrEmpty(error);
         }

@@ -131,7 +131,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
                 return false;
             }
 
-            if(!LogInEngine.IsValidEmailAddress(txtEmail.Text))
+            if(!sxCommonRegex.IsValidEmailAddress(txtEmail.Text))
             {
                 ShowErrorOnControl(txtEmail, "\"" + txtEmail.Text + "\" is not a valid email!");
                 return false;
