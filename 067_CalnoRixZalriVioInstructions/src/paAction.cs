@@ -172,6 +172,21 @@ namespace CalnoRix.ZalriVio.Instructions
             // Only updates an existing entry. Unknown names are silently ignored.
             if (PropertyBag.TryGetValue(sPropertyName.ToLower(), out oProp)) oProp.SetValue(oValue);
         }
+        /// <summary>
+        /// Like SetProperty, but a name not yet in the bag is added as a new property holding the
+        /// value, under the lower-cased key the bag uses.
+        /// </summary>
+        public void AddOrSetProperty(string sPropertyName, object oValue)
+        {
+            if (PropertyBag == null || string.IsNullOrEmpty(sPropertyName)) return;
+            ActionProperty oProp;
+            if (!PropertyBag.TryGetValue(sPropertyName.ToLower(), out oProp))
+            {
+                oProp = new ActionProperty(sPropertyName);
+                PropertyBag.AddOrEdit(oProp);
+            }
+            oProp.SetValue(oValue);
+        }
         #endregion
 
         #region "Parent Access"
