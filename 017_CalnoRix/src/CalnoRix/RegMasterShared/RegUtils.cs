@@ -63,5 +63,72 @@ namespace CalnoRix.RegMasterShared
                 return binaryAsString ? System.Text.Encoding.Unicode.GetString(bytes).TrimEnd('\0') : BitConverter.ToString(bytes).Replace('-', ' ');
             return value == null ? string.Empty : value.ToString();
         }
+
+        /// <summary>
+        /// The kind a value type is named by in the type lists ("REG_SZ", "REG_DWORD", ...);
+        /// Unknown for any other text.
+        /// </summary>
+        public static RegistryValueKind StringToRegistryValueKind(string kindText)
+        {
+            switch (kindText)
+            {
+                case "REG_SZ": return RegistryValueKind.String;
+                case "REG_EXPAND_SZ": return RegistryValueKind.ExpandString;
+                case "REG_BINARY": return RegistryValueKind.Binary;
+                case "REG_DWORD": return RegistryValueKind.DWord;
+                case "REG_MULTI_SZ": return RegistryValueKind.MultiString;
+                case "REG_QWORD": return RegistryValueKind.QWord;
+                default: return RegistryValueKind.Unknown;
+            }
+        }
+
+        /// <summary>
+        /// The same reading of a type name as StringToRegistryValueKind.
+        /// </summary>
+        public static RegistryValueKind ValueKindFromString(string kindText)
+        {
+            return StringToRegistryValueKind(kindText);
+        }
+
+        /// <summary>
+        /// The name of a kind in the type lists ("REG_SZ", ...); empty for a kind they do not hold.
+        /// </summary>
+        public static string RegistryValueKindToString(RegistryValueKind kind)
+        {
+            switch (kind)
+            {
+                case RegistryValueKind.String: return "REG_SZ";
+                case RegistryValueKind.ExpandString: return "REG_EXPAND_SZ";
+                case RegistryValueKind.Binary: return "REG_BINARY";
+                case RegistryValueKind.DWord: return "REG_DWORD";
+                case RegistryValueKind.MultiString: return "REG_MULTI_SZ";
+                case RegistryValueKind.QWord: return "REG_QWORD";
+                default: return string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// The reverse of ObjectToString for a value typed as text: a DWORD or QWORD read unsigned,
+        /// in hex when asked (empty text reads as 0, as the value editors take it), stored as int
+        /// or long; a multi-string split into its lines; binary data read from hex bytes ("01 ff");
+        /// any other kind the text itself. Text that is no number of the kind throws.
+        /// </summary>
+        public static object StringToObject(string text, string kindText, bool hex)
+        {
+            System.Globalization.NumberStyles styles = hex ? System.Globalization.NumberStyles.HexNumber : System.Globalization.NumberStyles.Integer;
+            switch (StringToRegistryValueKind(kindText))
+            {
+                case RegistryValueKind.DWord:
+                    return string.IsNullOrEmpty(text) ? 0 : unchecked((int)uint.Parse(text, styles, System.Globalization.CultureInfo.CurrentCulture));
+                case RegistryValueKind.QWord:
+                    return string.IsNullOrEmpty(text) ? 0L : unchecked((long)ulong.Parse(text, styles, System.Globalization.CultureInfo.CurrentCulture));
+                case RegistryValueKind.MultiString:
+                    return (text ?? string.Empty).Split(new[] { "\r\n" }, StringSplitOptions.None);
+                case RegistryValueKind.Binary:
+                    return (text ?? string.Empty).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(b => Convert.ToByte(b, 16)).ToArray();
+                default:
+                    return text;
+            }
+        }
     }
 }
