@@ -6,6 +6,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows.Forms;
 using ZalriVio.Common.Enums;
+using CounterErrorStressLevel = ZalriVio.Common.Enums.CounterErrorStressLevel;
 using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.Controls;
 using paConsole.UI.Common;
