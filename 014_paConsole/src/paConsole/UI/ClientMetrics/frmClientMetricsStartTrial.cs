@@ -1,5 +1,6 @@
 using ZalriVio.WCFConnector.Engines;
 using LibUserManagement.DataContracts.License;
+using StartClientMetricsTrialPeriodResponse = LibUserManagement.DataContracts.License.StartClientMetricsTrialPeriodResponse;
 using log4net;
 using paConsole.UI;
 using paConsole.UI.Properties;

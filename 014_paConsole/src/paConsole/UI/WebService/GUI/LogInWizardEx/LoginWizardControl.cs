@@ -23,6 +23,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
     using License.WS.Shared.DataContracts;
 
     using ZalriVio.WCFConnector.Engines;
+    using CalnoRix.Core.Security;
 
     using DevComponents.DotNetBar;
     using DevComponents.DotNetBar.Validator;
