@@ -18,6 +18,12 @@ namespace paConsole.UI.ActionsUIComponents
 	public partial class ucRegCreateValue : UserControl, IActionUIComponent
 	{
 		private NumberStyles currentNumberFormat = NumberStyles.HexNumber;
+		private Image image;
+		// The value type shown before the last type change, so a QWORD to DWORD change can be seen.
+		private RegistryValueKind OldValue;
+		// The characters a number may be typed with in each base (compared lower-cased).
+		private const string strHex = "0123456789abcdef";
+		private const string strDec = "0123456789";
 
 		public ucRegCreateValue(bool isMachineView)
 		{
