@@ -80,7 +80,7 @@ namespace paConsole.UI
 
             string name = taggedTableDescriptor.Name;
             TableName = name;
-            EntityType = TableColumnNames.TableNameToEntityType(name);
+            EntityType = ZalriVioSchema.TableNameToEntityType(name);
             // Without an entity type there are no defaults to reset to, so reset and the help link
             // are hidden.
             if (EntityType == eEntityType.sxTableNone)

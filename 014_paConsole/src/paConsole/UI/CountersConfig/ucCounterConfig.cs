@@ -64,7 +64,7 @@ namespace paConsole.UI.CountersConfig
                     return; 
                 }
 
-                eEntityType = TableColumnNames.TableNameToEntityType(selectedColumn.TableName);
+                eEntityType = ZalriVioSchema.TableNameToEntityType(selectedColumn.TableName);
                 // This is loaded on the first Init call that has a column, and later calls reuse
                 // it.
                 if (defaultSettingsForTable == null)
@@ -323,7 +323,7 @@ namespace paConsole.UI.CountersConfig
             try
             {
                 ZalriVioSchemaProperties props = ZalriVioSchemaProperties.Current;
-                string tableName = TableColumnNames.EntityTypeToTableName(eEntityType);
+                string tableName = ZalriVioSchema.EntityTypeToTableName(eEntityType);
                 // Returns null when the schema lacks the table or the column; the description box
                 // then shows no text.
                 if (props == null || props[tableName] == null || props[tableName][ColumnSettingsItem.ColumnName] == null)

@@ -578,7 +578,7 @@ namespace paConsole.UI.StressSettings
         {
             try
             {
-                string tableName = TableColumnNames.EntityTypeToTableName(entity);
+                string tableName = ZalriVioSchema.EntityTypeToTableName(entity);
 
                 foreach (UICounterInfo info in this.GetEntityCounterInfos(entity))
                 {
@@ -630,7 +630,7 @@ namespace paConsole.UI.StressSettings
 
         private IEnumerable<UICounterInfo> GetEntityCounterInfos(eEntityType entity)
         {
-            Dictionary<string, UICounterInfo> dict = this.stressState.GetTableInfo(TableColumnNames.EntityTypeToTableName(entity));
+            Dictionary<string, UICounterInfo> dict = this.stressState.GetTableInfo(ZalriVioSchema.EntityTypeToTableName(entity));
             return dict.Values;
         }
 
@@ -1068,7 +1068,7 @@ namespace paConsole.UI.StressSettings
         /// </summary>
         internal void OpenCounterInfo(CounterInfoToDisplay counterInfo)
         {
-            eEntityType entityType = TableColumnNames.TableNameToEntityType(counterInfo.TableName);
+            eEntityType entityType = ZalriVioSchema.TableNameToEntityType(counterInfo.TableName);
             SwitchToView(entityType);
 
             Control control = superTabControl1.SelectedTab.AttachedControl.Controls[0];
