@@ -73,6 +73,8 @@ namespace paConsole.UI.IncidentTriggers.AddEditTrigger.FollowupActions
         private TriggerScope _triggerScope;
         private AutoActionDeclineReason _declineReason;
         private bool _userPressedWizardAA;
+        // The action list's font, which the owner-drawn items are written in.
+        private Font scriptFont;
         private HashSet<WcfDorveTiaClientManager> _monitors;
         /// <summary>
         /// Last known state per monitor client id. InitMonitorsError shows the monitor warning
