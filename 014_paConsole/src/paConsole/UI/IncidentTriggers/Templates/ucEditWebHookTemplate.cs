@@ -55,8 +55,8 @@ namespace paConsole.UI.IncidentTriggers.Templates
             }
             else
             {
-                headersRichTextBox.Text = paCommon.UI.Localization.IncidentTriggers.WebHookTemplateHeaderPlaceholder;
-                bodyRichTextBox.Text = paCommon.UI.Localization.IncidentTriggers.WebHookTemplateBodyPlaceholder;
+                headersRichTextBox.Text = Properties.Resources.WebHookTemplateHeaderPlaceholder;
+                bodyRichTextBox.Text = Properties.Resources.WebHookTemplateBodyPlaceholder;
             }
         }
 
