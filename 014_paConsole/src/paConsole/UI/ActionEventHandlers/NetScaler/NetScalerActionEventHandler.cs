@@ -224,7 +224,7 @@ namespace paConsole.UI.ActionEventHandlers.NetScaler
                 // and domain are stored as they are.
                 AESStringEncryptor encryptor = new AESStringEncryptor();
                 e.Action.AddOrSetProperty("impersonationUserName", _keyChainItem.UserName);
-                e.Action.AddOrSetProperty("impersonationPassword", encryptor.Encrypt(_keyChainItem.Password));
+                e.Action.AddOrSetProperty("impersonationPassword", encryptor.Encrypt(_keyChainItem.getClearTextPassword()));
                 e.Action.AddOrSetProperty("impersonateKeyChainID", _keyChainItem.Key);
                 e.Action.AddOrSetProperty("impersonationDomain", _keyChainItem.UserDomain);
             }
