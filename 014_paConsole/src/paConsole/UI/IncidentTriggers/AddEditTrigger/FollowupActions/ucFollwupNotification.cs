@@ -79,7 +79,7 @@ namespace paConsole.UI.IncidentTriggers.AddEditTrigger.FollowupActions
             // Recipients are stored as one semicolon-separated list of ids, for example "12;40;7".
             // GetAction writes the same format back.
             string[] ids = property.Value.Split(';');
-            m_ucOrganizationUsersSelections1.SetSelectedUsers(ids);
+            m_ucOrganizationUsersSelections1.SelectUsers(ids);
         }
 
         private void SchedulerInit()
