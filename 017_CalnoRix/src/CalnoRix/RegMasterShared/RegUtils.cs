@@ -95,6 +95,23 @@ namespace CalnoRix.RegMasterShared
         }
 
         /// <summary>
+        /// The name of a kind in the type lists ("REG_SZ", ...); empty for a kind they do not hold.
+        /// </summary>
+        public static string RegistryValueKindToString(RegistryValueKind kind)
+        {
+            switch (kind)
+            {
+                case RegistryValueKind.String: return "REG_SZ";
+                case RegistryValueKind.ExpandString: return "REG_EXPAND_SZ";
+                case RegistryValueKind.Binary: return "REG_BINARY";
+                case RegistryValueKind.DWord: return "REG_DWORD";
+                case RegistryValueKind.MultiString: return "REG_MULTI_SZ";
+                case RegistryValueKind.QWord: return "REG_QWORD";
+                default: return string.Empty;
+            }
+        }
+
+        /// <summary>
         /// The value kind of a registry type name; the same as ValueKindFromString.
         /// </summary>
         public static RegistryValueKind StringToRegistryValueKind(string kind)

@@ -12,6 +12,7 @@ using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.Client.SchemaFields;
 using CalnoRix.ZalriVio.Client.Config.CountersSettings;
 using CalnoRix.General;
+using eCounterProperties = ZalriVio.Common.Enums.CounterProperties;
 
 namespace paConsole.UI.CountersConfig
 {
@@ -63,7 +64,7 @@ namespace paConsole.UI.CountersConfig
                     return; 
                 }
 
-                eEntityType = TableColumnNames.TableNameToEntityType(selectedColumn.TableName);
+                eEntityType = ZalriVioSchema.TableNameToEntityType(selectedColumn.TableName);
                 // This is loaded on the first Init call that has a column, and later calls reuse
                 // it.
                 if (defaultSettingsForTable == null)
@@ -264,11 +265,11 @@ namespace paConsole.UI.CountersConfig
                     return "Max";
                 case eCounterProperties.Min:
                     return "Min";
-                case eCounterProperties.PeakMax:
+                case eCounterProperties.MaxInHistory:
                     return "Max In History";
-                case eCounterProperties.Avg:
+                case eCounterProperties.Avarage:
                     return "Average";
-                case eCounterProperties.PeakAvg:
+                case eCounterProperties.AverageInHistory:
                     return "Average In History";
                 default:
                     break;
@@ -295,7 +296,7 @@ namespace paConsole.UI.CountersConfig
                 if (bIsCalcProperty
                     && defaultForCounter.SeverityValue == eCounterProperties.None)
                 {
-                    return GetTextOfCounterProp(eCounterProperties.PeakAvg, bIsCalcProperty);
+                    return GetTextOfCounterProp(eCounterProperties.AverageInHistory, bIsCalcProperty);
                 }
 
                 if (!bIsCalcProperty && defaultForCounter.DisplayValue != eCounterProperties.None)
@@ -322,7 +323,7 @@ namespace paConsole.UI.CountersConfig
             try
             {
                 ZalriVioSchemaProperties props = ZalriVioSchemaProperties.Current;
-                string tableName = TableColumnNames.EntityTypeToTableName(eEntityType);
+                string tableName = ZalriVioSchema.EntityTypeToTableName(eEntityType);
                 // Returns null when the schema lacks the table or the column; the description box
                 // then shows no text.
                 if (props == null || props[tableName] == null || props[tableName][ColumnSettingsItem.ColumnName] == null)

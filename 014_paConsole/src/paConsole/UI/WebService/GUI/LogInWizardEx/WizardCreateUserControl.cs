@@ -90,7 +90,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
         public bool ShowKnownError(OperationResponse response)
         {
             Control controlToShowError = null;
-            if (response.OperationType == OperationType.CreateAccount || response.OperationType == OperationType.LogIn) 
+            if (response.OperationType == OperationType.CreateUser || response.OperationType == OperationType.LogIn) 
             {
                 switch (response.ErrorType)
                 {
@@ -166,7 +166,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
 
         private bool ValidateEmailAddress(Control control)
         {
-            string error = LogInEngine.IsValidEmailAddress(control.Text) ? null : "Field value is not a valid email address";
+            string error = sxCommonRegex.IsValidEmailAddress(control.Text) ? null : "Field value is not a valid email address";
             ShowControlError(control, error);
             return string.IsNullOrEmpty(error);
         }
