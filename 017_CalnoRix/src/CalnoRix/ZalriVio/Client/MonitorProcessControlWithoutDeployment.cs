@@ -627,7 +627,7 @@ namespace CalnoRix.ZalriVio.Client
                         oRemoteRegistry.GetRegValue(
                             RegistryHive.Users,
                             RemoteComponentSettings.ExplicitListenPortRegistryPath,
-                            Utils.CONST_Port,
+                            ZalriVio.Utils.CONST_Port,
                             Microsoft.Win32.RegistryValueKind.DWord
                         )
                       );
@@ -733,7 +733,7 @@ namespace CalnoRix.ZalriVio.Client
                         oRemoteRegistry.GetRegValue(
                             RegistryHive.Users,
                             RemoteComponentSettings.ComponentOrganizationRegistryPath,
-                            Utils.CONST_InstallMark,
+                            ZalriVio.Utils.CONST_InstallMark,
                             Microsoft.Win32.RegistryValueKind.DWord)
                         );
             }
@@ -760,7 +760,7 @@ namespace CalnoRix.ZalriVio.Client
 
                 // The port is written under the organization path here, not under
                 // ExplicitListenPortRegistryPath, which is the key read by GetListeningPort.
-                oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, Utils.CONST_Port, port, Microsoft.Win32.RegistryValueKind.DWord);
+                oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, ZalriVio.Utils.CONST_Port, port, Microsoft.Win32.RegistryValueKind.DWord);
             }
 
             catch (Exception ex)
@@ -791,22 +791,22 @@ namespace CalnoRix.ZalriVio.Client
                 oRemoteRegistry.CreateSubKey(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath);
 
                 // save install mark
-                oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, Utils.CONST_InstallMark, true, Microsoft.Win32.RegistryValueKind.DWord);
+                oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, ZalriVio.Utils.CONST_InstallMark, true, Microsoft.Win32.RegistryValueKind.DWord);
 
                 // save on which orgId the current local machine is squaring
-                oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, Utils.CONST_OrgId, state.OrgId.ToString(), Microsoft.Win32.RegistryValueKind.String);
+                oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, ZalriVio.Utils.CONST_OrgId, state.OrgId.ToString(), Microsoft.Win32.RegistryValueKind.String);
 
                 // save if the machine is considered as online to the above organization
-                oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, Utils.CONST_IsOnline, state.IsOnline, Microsoft.Win32.RegistryValueKind.DWord);
+                oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, ZalriVio.Utils.CONST_IsOnline, state.IsOnline, Microsoft.Win32.RegistryValueKind.DWord);
 
                 // save if the local machine is running in MSP mode
-                oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, Utils.CONST_IsMspMode, state.IsMspMode, Microsoft.Win32.RegistryValueKind.DWord);
+                oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, ZalriVio.Utils.CONST_IsMspMode, state.IsMspMode, Microsoft.Win32.RegistryValueKind.DWord);
 
                 // The alternate DNS suffix is written only when the machine name's suffix differed
                 // from the target domain at creation time.
                 if (!string.IsNullOrEmpty(_altDNSSuffix))
                 {
-                    oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, Utils.CONST_AlternateDNSSuffix, _altDNSSuffix, Microsoft.Win32.RegistryValueKind.String);
+                    oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, ZalriVio.Utils.CONST_AlternateDNSSuffix, _altDNSSuffix, Microsoft.Win32.RegistryValueKind.String);
 
                 }
 
@@ -834,10 +834,10 @@ namespace CalnoRix.ZalriVio.Client
 
         private void WriteTenantInfo(wmiRegistry oRemoteRegistry, BelmeZoSetupItemBase state)
         {
-            oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, Utils.CONST_IsTenantDomainMode, state.IsTenantDomain, Microsoft.Win32.RegistryValueKind.DWord);
-            oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, Utils.CONST_TenantDomain, state.DomainDnsName, Microsoft.Win32.RegistryValueKind.String);
+            oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, ZalriVio.Utils.CONST_IsTenantDomainMode, state.IsTenantDomain, Microsoft.Win32.RegistryValueKind.DWord);
+            oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, ZalriVio.Utils.CONST_TenantDomain, state.DomainDnsName, Microsoft.Win32.RegistryValueKind.String);
             // A tenant domain writes policy 2, otherwise the policy is 1.
-            oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, Utils.CONST_IOPFolderCredsPolicy, (state.IsTenantDomain ? 2 : 1), Microsoft.Win32.RegistryValueKind.DWord);
+            oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, ZalriVio.Utils.CONST_IOPFolderCredsPolicy, (state.IsTenantDomain ? 2 : 1), Microsoft.Win32.RegistryValueKind.DWord);
 
         }
 
@@ -905,7 +905,7 @@ namespace CalnoRix.ZalriVio.Client
             {
                 wmiRegistry oRemoteRegistry = new wmiRegistry(sRemoteMachine, oUserContext.TargetDomainDnsName, oUserContext.GetImpersonationCredential());
                 oRemoteRegistry.CreateSubKey(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath);
-                oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, Utils.CONST_InstallMark, false, Microsoft.Win32.RegistryValueKind.DWord);
+                oRemoteRegistry.SetRegValue(RegistryHive.Users, RemoteComponentSettings.ComponentOrganizationRegistryPath, ZalriVio.Utils.CONST_InstallMark, false, Microsoft.Win32.RegistryValueKind.DWord);
             }
             catch (Exception ex)
             {
@@ -1007,7 +1007,7 @@ namespace CalnoRix.ZalriVio.Client
                         if (!string.IsNullOrEmpty(productVersion))
                         {
                             Version version = new Version(productVersion);
-                            if (Utils.MonitorVersion.CompareTo(@version) == 0)
+                            if (ZalriVio.Utils.MonitorVersion.CompareTo(@version) == 0)
                             {
                                 // The GC mode is still applied when the copy is skipped, so a
                                 // changed setting reaches an up-to-date install.
