@@ -44,6 +44,7 @@ namespace CalnoRix.ZalriVio.Client
         public bool ExtractLocal { get; set; }
         public bool EnableAgentManager { get; set; }
         public bool OfferInstallDotNet { get; set; }
+        public bool IsDotNetDeployRequired { get; set; }
         public Version OSVersion { get; set; }
         public Version oDiferentVersion { get; set; }
         public AgentOperations OperationType { get; set; }
