@@ -1,3 +1,5 @@
+using CalnoRix.Security;
+
 namespace CalnoRix.ZalriVio
 {
     /// <summary>
@@ -6,6 +8,23 @@ namespace CalnoRix.ZalriVio
     /// </summary>
     public class paUserContext
     {
+        public paUserContext()
+        {
+        }
+
+        /// <summary>
+        /// A context for work done under the given credentials instead of the signed-in user's.
+        /// </summary>
+        public paUserContext(IsxCredential customCredential)
+        {
+            CustomCredential = customCredential;
+        }
+
+        /// <summary>
+        /// Credentials given for this machine in place of the signed-in user's.
+        /// </summary>
+        public IsxCredential CustomCredential { get; set; }
+
         /// <summary>
         /// The DNS name of the machine the work is done on.
         /// </summary>
