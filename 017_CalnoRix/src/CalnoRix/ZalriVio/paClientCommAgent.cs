@@ -1762,10 +1762,10 @@ namespace CalnoRix.ZalriVio {
 		private void TrySetOrganizationRemotely() {
 			try {
 				IsxCredential cred = oAgentProcessControl.oUserContext.GetImpersonationCredential();
-				OrganizationId oOrgId = OrganizationId.ReadOrganizationId(sServerFQDN, cred);
+				Client.OrganizationId oOrgId = Client.OrganizationId.ReadOrganizationId(sServerFQDN, cred);
 				if (oOrgId.Id == paUserInfo.Current.OrgId) {
 					oOrgId.IsSecured = true;
-					OrganizationId.SaveRemoteOrganizationId(oOrgId, sServerFQDN, cred);
+					Client.OrganizationId.SaveRemoteOrganizationId(oOrgId, sServerFQDN, cred);
 				}
 			}
 			catch (Exception) { }

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Management;
 using System.Threading;
+using log4net;
 using CalnoRix.WMI;
 
 namespace CalnoRix.ZalriVio.Client
@@ -16,6 +17,8 @@ namespace CalnoRix.ZalriVio.Client
         /// How often WaitForProcessToEnd asks the machine whether the process is still there.
         /// </summary>
         private const int PROCESS_END_POLL_MILLISECONDS = 500;
+
+        protected static readonly ILog log_CAM = LogManager.GetLogger("AgentManagerDeployment");
 
         /// <summary>
         /// The machine the component is controlled on.
