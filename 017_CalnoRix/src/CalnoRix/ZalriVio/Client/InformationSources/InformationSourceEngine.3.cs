@@ -199,7 +199,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
 
 		private AgentConnectionBuilder CreateConnectionBuilder(IConnectionState connectionState, ConnectionType connectionType)
 		{
-			AgentConnectionBuilder agentConnectionBuilder = AgentConnectionBuilderExtensions.CreateAgentConnectionBuilder(connectionState.TreeItem, connectionType, this.agentsManger.DeploymentProvider, false);
+			AgentConnectionBuilder agentConnectionBuilder = global::FolderTreeSync.AgentConnectionBuilderExtensions.CreateAgentConnectionBuilder(connectionState.TreeItem, connectionType, this.agentsManger.DeploymentProvider, false);
 			agentConnectionBuilder.AdditionalInfo.ExtensionConnectionId = connectionState.ExtensionConnectionGuid;
 			return agentConnectionBuilder;
 		}

@@ -23,9 +23,34 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
         [Serializable]
         private sealed partial class DelegateCache
         {
+            internal static readonly DelegateCache Instance = new DelegateCache();
+
             internal string GetRecordId(ZalriVioRecordData data)
             {
                 return data.RecordId;
+            }
+
+            internal IEnumerable<ZalriVioRecordData> GetRecords(RecordTableData table)
+            {
+                return table.Records;
+            }
+
+            /// <summary>
+            /// A snapshot record that is not diffed against stored records is reported as added.
+            /// </summary>
+            internal RecordEvent CreateAddedEvent(RecordTableData table, ZalriVioRecordData data)
+            {
+                return new RecordEvent(RecordEventType.Add, data);
+            }
+
+            internal IEnumerable<ZalriVioRecordData> GetTableRecords(RecordTableData table)
+            {
+                return table.Records;
+            }
+
+            internal ZalriVioRecordData PassThroughRecord(RecordTableData table, ZalriVioRecordData data)
+            {
+                return data;
             }
 
             /// <summary>
