@@ -35,6 +35,7 @@ using CalnoRix.ZalriVio.ConfigurationModels;
 using CalnoRix.ZalriVio.Utils.PartitionedThreading;
 using CalnoRix.ZalriVio.Events;
 using CalnoRix.ZalriVio.Tasks;
+using ZalriVio.Client.Base.Extensions;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 {

@@ -141,7 +141,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
             // carry the same non-aggregate property.
             if (withRecord != null && withoutRecord != null)
             {
-                foreach (var item in withRecord.Properties.Select(DelegateCache.Instance.GetPropertyUpdateName).Where(context.NotInAggregate).ToArray())
+                foreach (var item in withRecord.Properties.Select(DelegateCache.Instance.GetPropertyUpdateName2).Where(context.NotInAggregate).ToArray())
                 {
                     withoutRecord.Properties.RemovePropertyUpdate(item);
                 }

@@ -356,6 +356,18 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 			internal PerfData GetWriteLatency(paRecord datastoreRecord) => datastoreRecord.GetPropertyData<PerfData>("WriteLatency");
 
 			#endregion // VMware Datastore
+
+			#region Stats join
+
+			internal string GetRecordDataIdText(ZalriVioRecordData data) => data.RecordId;
+
+			internal string GetRecordIdGroupKey(IGrouping<string, ZalriVioRecordData> group) => group.Key;
+
+			internal string GetRecordDataIdentity(ZalriVioRecordData data) => data.RecordId;
+
+			internal string GetRecordDataIdValue(ZalriVioRecordData data) => data.RecordId;
+
+			#endregion // Stats join
 		}
 	}
 }
