@@ -350,7 +350,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             }
             if (currentMinNumber != float.MaxValue) //at least one counter has a real value (we didn't only encounter counters with ERR/N/A tags)
             {
-                ret.value = currentMinNumber;
+                ret.Value = currentMinNumber;
             }
             ret.Tag = vSanClusterWorstCounterTag;
             // With a single record there is no other record to name as worst, so the tag is
@@ -396,7 +396,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             }
             if (currentMaxNumber != float.MinValue)  //at least one counter has a real value (we didn't only encounter counters with ERR/N/A tags)
             {
-                ret.value = currentMaxNumber;
+                ret.Value = currentMaxNumber;
             }
             ret.Tag = vSanClusterBestCounterTag;
             // With a single record the tag is cleared, as in FindMinCounter.

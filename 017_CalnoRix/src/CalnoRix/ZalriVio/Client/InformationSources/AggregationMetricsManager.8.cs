@@ -206,7 +206,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
 
                                 break;
                             case XDFolderTypes.XDMachineCatalog:
-                            case XDFolderTypes.xdDeliveryGroup:
+                            case XDFolderTypes.XDDeliveryGroup:
                                 // Preparing stats
                                 site.LoadFromXenDesktopContainer(rec);
                                 owner.AggregateXenDesktopSite(xdVdasByPath, xdSessionsByPath, paFolder,

@@ -49,14 +49,14 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             // Only a direct move between UnRegistered and Registered raises an event. Any
             // transition involving None, and an unchanged state, falls through to the early
             // return.
-            if (previousState == XenDesktopAccessor.e_xdRegStates.UnRegistered && newState == XenDesktopAccessor.e_xdRegStates.Registered)
+            if (previousState == XenDesktopAccessor.e_xdRegStates.Unregistered && newState == XenDesktopAccessor.e_xdRegStates.Registered)
             {
                 log.VerboseFormat("VDA '{0}' switched to Registered state, creating BrokerRegistrationEvent", prevRecord.GuestHostName);
                 // Registration takes its address from the new update, because that is where the
                 // machine registered from.
                 hardRegistrationEvent = CreateWorkerRegistrationEvent(prevRecord, currentUpdate);
             }
-            else if (previousState == XenDesktopAccessor.e_xdRegStates.Registered && newState == XenDesktopAccessor.e_xdRegStates.UnRegistered)
+            else if (previousState == XenDesktopAccessor.e_xdRegStates.Registered && newState == XenDesktopAccessor.e_xdRegStates.Unregistered)
             {
                 log.VerboseFormat("VDA '{0}' switched to Unregistered state, creating BrokerDeregistrationEvent", prevRecord.GuestHostName);
                 // Deregistration takes its details from the stored record, since the update

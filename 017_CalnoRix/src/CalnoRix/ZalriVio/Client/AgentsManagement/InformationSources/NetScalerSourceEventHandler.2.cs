@@ -25,12 +25,12 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
             {
                 this.ValidateAgentVersion(zalriVioRecordData.AgentVersion, (ExtensionTypes)base.InformationSource.Settings.ExtensionType);
             }
-            DBTransaction transaction = this.RecordsDB.CreateTransaction(DBTransactionType.Connectivity);
+            DBTransaction transaction = this.m_RecordDB.CreateTransaction(DBTransactionType.Connectivity);
             // Read before OnSuccessfullConnection runs, so the decision reflects the source's
             // state before this snapshot.
             bool shouldSyncSnapshot = this.ShouldSyncSnapshot(base.InformationSource);
             base.InformationSource.OnSuccessfullConnection(transaction, zalriVioRecordData.Id);
-            this.WeightCalculator.UpdateRecordWeight(base.InformationSource.ExtensionConnection, weight);
+            this.m_weightCalculator.UpdateRecordWeight(base.InformationSource.ExtensionConnection, weight);
             this.AddOrReplaceNetscalerSnapshot(base.InformationSource, weight, transaction, shouldSyncSnapshot);
             // Status changes and notifications below happen only after a successful commit; an
             // exception above leaves the status unchanged.
