@@ -924,7 +924,7 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation;
             _actionLog.Error("Error on invoke targetId=" + action.sTargetAgent + " actionId=" + action.ActionId, ex);
             action.ErrorOnInvoke = true;
             action.eExecutionStatus = eActionState.Faulted;
-            action.eResult = eActionResult.Failed;
+            action.eResult = eActionResult.Error;
             action.sMessage = "An error occurred while sending action details to the target machine.\r\n" + CalnoRix.General.sxDebug.GetRecursiveException(ex);
             this.OnActionStatus(action, DateTime.Now);
         }

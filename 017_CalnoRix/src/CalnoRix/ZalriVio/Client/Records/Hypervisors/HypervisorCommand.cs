@@ -318,7 +318,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Hypervisors
             {
                 action = sender as paAction;
                 if (action != this._instructionAction) return;
-                if (action.eExecutionStatus != eActionState.ActionCompleted) return;
+                if (action.eExecutionStatus != eActionState.Done) return;
                 // Unsubscribes once complete so the handler runs only once per action.
                 action.StatusUpdated -= OnActionUpdate;
                 this._instructionAction = null;
@@ -529,7 +529,7 @@ namespace CalnoRix.ZalriVio.Client.Records.Hypervisors
             {
                 // Subscribes only while the action is still running, so a completion is never
                 // missed or handled twice.
-                if (act.eExecutionStatus != eActionState.ActionCompleted)
+                if (act.eExecutionStatus != eActionState.Done)
                 {
                     this._instructionAction = act;
                     act.StatusUpdated += OnActionUpdate;
