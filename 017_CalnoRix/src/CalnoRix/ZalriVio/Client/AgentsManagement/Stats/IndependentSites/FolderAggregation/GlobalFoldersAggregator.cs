@@ -77,15 +77,15 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats.IndependentSites.Folde
 
 					// The cache is updated before the folder update, so it already holds the
 					// merged data if that update throws.
-					_leafFolderStatsCache.Update(mergeStatsResult.folderRecordDataToAggregate, mergeStatsResult.relevantExistingFoldersToUpdate);
+					_leafFolderStatsCache.Update(mergeStatsResult.mergedUpdates, mergeStatsResult.folders);
 
 					Log.Debug($"event_name=UpdatingFoldersFromLeafStats correlation_id={correlationId} aggregation_record_count={aggregationRecords.Count}");
 					_folderStatsDataCollector.UpdateFoldersFromLeafStats(
-						mergeStatsResult.folderRecordDataToAggregate,
+						mergeStatsResult.mergedUpdates,
 						_repositoryTree,
 						_folderUpdateBridge,
-						mergeStatsResult.relevantExistingFoldersToUpdate,
-						mergeStatsResult.existingFolderRecordData);
+						mergeStatsResult.folders,
+						mergeStatsResult.missingFolders);
 					Log.Debug($"event_name=FoldersFromLeafStatsWereUpdated correlation_id={correlationId}");
 
 					// Handlers run while the lock is held. If one throws, the catch also raises
