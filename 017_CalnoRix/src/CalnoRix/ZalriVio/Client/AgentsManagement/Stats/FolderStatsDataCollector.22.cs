@@ -219,7 +219,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                 // This is the share of sessions with a nonzero client error code out of all
                 // sessions in the group. For example, 3 of 12 gives 25 if Percentage scales to
                 // 100.
-                statGroup.AddOrUpdateProperty(paUpdateCounterFilters.ClientHealthStatusPercentageErrors.PagePropertyName, (grp.Count(x => x.GetPropertyData<int>("ClientMetricsSessionErrorCode") != 0).Percentage(grp.Count())).Stat());
+                statGroup.AddOrUpdateProperty(paUpdateCounterFilters.ClientHealthStatusPercentageErrors.PagePropertyName, (grp.Count(x => x.GetPropertyData<int>("ClientMetricsSessionErrorCode") != 0).GetPercentage(grp.Count())).Stat());
                 statGroup.AddOrUpdateProperty(paUpdateCounterFilters.IncidentError.PagePropertyName, (grp.Count(x => x.GetPropertyData<ZalriVioSchema.IncidentStatus>("IncidentStatus") == ZalriVioSchema.IncidentStatus.Error)).Stat());
 
                 statGroup.AddOrUpdateProperty(paUpdateCounterFilters.ActiveSessions.PagePropertyName, activePool.Count().Stat());

@@ -59,6 +59,15 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 			return new CounterStat(value);
 		}
 
+		/// <summary>
+		/// The share of total that count makes, in percent: 3 of 12 gives 25. The callers check
+		/// that total is above zero.
+		/// </summary>
+		public static float GetPercentage(this int count, int total)
+		{
+			return (float)count * 100 / total;
+		}
+
 		#endregion
 
 		#region Aggregation Methods
