@@ -25,6 +25,11 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
         {
             internal static readonly DelegateCache Instance = new DelegateCache();
 
+            /// <summary>
+            /// The identity key selector of OrderGroupRecords, created on first use and then reused.
+            /// </summary>
+            internal static Func<ZalriVioRecordData, ZalriVioRecordData> CopyRecordData;
+
             internal string GetRecordId(ZalriVioRecordData data)
             {
                 return data.RecordId;
