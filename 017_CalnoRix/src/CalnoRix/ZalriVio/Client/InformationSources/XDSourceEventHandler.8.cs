@@ -23,9 +23,39 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
         [Serializable]
         private sealed partial class DelegateCache
         {
+            internal static readonly DelegateCache Instance = new DelegateCache();
+
+            /// <summary>
+            /// The identity key selector of OrderGroupRecords, created on first use and then reused.
+            /// </summary>
+            internal static Func<ZalriVioRecordData, ZalriVioRecordData> CopyRecordData;
+
             internal string GetRecordId(ZalriVioRecordData data)
             {
                 return data.RecordId;
+            }
+
+            internal IEnumerable<ZalriVioRecordData> GetRecords(RecordTableData table)
+            {
+                return table.Records;
+            }
+
+            /// <summary>
+            /// A snapshot record that is not diffed against stored records is reported as added.
+            /// </summary>
+            internal RecordEvent CreateAddedEvent(RecordTableData table, ZalriVioRecordData data)
+            {
+                return new RecordEvent(RecordEventType.Add, data);
+            }
+
+            internal IEnumerable<ZalriVioRecordData> GetTableRecords(RecordTableData table)
+            {
+                return table.Records;
+            }
+
+            internal ZalriVioRecordData PassThroughRecord(RecordTableData table, ZalriVioRecordData data)
+            {
+                return data;
             }
 
             /// <summary>
