@@ -87,6 +87,8 @@ namespace A
     }
     internal partial class RecordDataQueue
     {
+        private readonly Queue<ZalriVioRecordData> J;
+        private readonly Dictionary<string, ZalriVioRecordData> P;
         /// <summary>
         /// The queue keeps arrival order, and the map gives lookup by record id, ignoring case.
         /// </summary>

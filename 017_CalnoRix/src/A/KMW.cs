@@ -32,6 +32,8 @@ namespace A
 
         private readonly IComputersComponent computersComponent;
 
+        private readonly IAdvancedSettingsComponent AP;
+
         /// <summary>
         /// Incidents younger than this are skipped, so an agent that dropped only briefly has time
         /// to reconnect and be cleared from the disconnected-agents cache before it is counted as

@@ -4,6 +4,8 @@ namespace A
 {
     internal partial class LYV : RYV, MYV, SYV
     {
+        private IReadOnlyCollection<CalnoRix.ZalriVio.Schema.ZalriVioRecordData> J;
+
         /// <summary>
         /// Holds the most recent aggregation snapshot, which is replaced whole on each store.
         /// </summary>

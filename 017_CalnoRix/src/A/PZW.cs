@@ -7,6 +7,8 @@ namespace A
 {
     sealed partial class PZW
     {
+        private readonly IUnityContainer J;
+
         public PZW(IUnityContainer container)
         {
             J = container;

@@ -6,6 +6,9 @@ namespace A;
 
 internal partial class PersonalAccessTokenCache : IRB
 {
+    private readonly MemoryCache J;
+    private readonly CacheItemPolicy P;
+
     public PersonalAccessTokenCache()
     {
         J = new MemoryCache("PersonalAccessTokens");

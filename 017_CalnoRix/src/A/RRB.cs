@@ -34,6 +34,7 @@ namespace A
         private readonly IComputersComponent _computersComponent;
         private readonly QRB _outboundConnectionErrorReporter;
         private readonly IRB _personalAccessTokenCache;
+        private IServiceClientFactory<IMonitorOutboundSecurityServiceClient> G;
 
         public RRB(IZalriVioCloudServicesDirector cloudServicesDirector,
             IZalriVioSessionProvider zalriVioSessionProvider,

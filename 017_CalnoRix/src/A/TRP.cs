@@ -35,6 +35,8 @@ namespace A
     internal partial class TRP : IQueryBuilder
     {
         public string J;
+        public ZalriVioFieldDescriptor P;
+        public ZalriVioFieldDescriptor[] W;
         public TRP(string _baseTableName)
         {
             this.J = _baseTableName;

@@ -5,6 +5,8 @@ namespace A;
 
 internal partial class VdaEventRecord
 {
+    private readonly ZalriVioRecordData J;
+
     /// <summary>
     /// Null record data is rejected here, so every getter can dereference it.
     /// </summary>

@@ -10,6 +10,7 @@ namespace A
         private readonly MYV DC;
         private readonly CalnoRix.ZalriVio.Client.ClusterMonitor.IndependentSites.IIndependentSitesHelper ZC;
         private readonly OYV EY;
+        private IReadOnlyCollection<CalnoRix.ZalriVio.Schema.ZalriVioRecordData> CY;
 
         public WZV(MYV aggregationDataStorage, CalnoRix.ZalriVio.Client.ClusterMonitor.IndependentSites.IIndependentSitesHelper independentSitesHelper, OYV aggregationDataSubmitter)
         {

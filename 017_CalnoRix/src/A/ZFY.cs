@@ -230,6 +230,7 @@ namespace A
             return new KeyValuePair<string, string>(Constants.PFY.BFY.G, _extensionConfig.ExtensionName);
         }
 
+        private readonly ZalriVio.PowerShell.Configuration.IConfigurationService N;
         private readonly ZGY _extensionRecordsService;
         private readonly FGY _trackingPathsProvider;
 
