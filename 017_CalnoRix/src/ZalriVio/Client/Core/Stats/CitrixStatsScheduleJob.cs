@@ -11,6 +11,7 @@ using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Stats;
 using CalnoRix.ZalriVio.Stats.Telemetry;
 using CalnoRix.Services;
+using FolderTreeSync;
 
 namespace ZalriVio.Client.Core.Stats
 {
@@ -23,7 +24,7 @@ namespace ZalriVio.Client.Core.Stats
         private static readonly log4net.ILog Log = log4net.LogManager.GetLogger("CitrixStatsScheduleJob");
 
         private readonly IRecordsDB _recordsDB;
-        private readonly StatModel<CitrixStats> _stats;
+        private readonly StatModel<StatsReport> _stats;
 
         public CitrixStatsScheduleJob(IClusterController clusterController)
         {
@@ -37,11 +38,11 @@ namespace ZalriVio.Client.Core.Stats
         /// Returns null when the builder throws, and DoJob then skips every run for the lifetime of
         /// the job instead of failing on each cycle.
         /// </summary>
-        private StatModel<CitrixStats> GenerateStatModel()
+        private StatModel<StatsReport> GenerateStatModel()
         {
             try
             {
-                var stats = new ModelBuilder<CitrixStats>()
+                var stats = new ModelBuilder<StatsReport>()
                     .Module("CitrixDataCollection")
                     .Group(3)
                     .AppendKeyValue("stats", m => m)
@@ -50,7 +51,7 @@ namespace ZalriVio.Client.Core.Stats
                 stats.Level = LogLevel.Info;
                 // The list is created once and reused; FillStats clears it at the start of each
                 // run, so the model only ever holds the latest snapshot.
-                stats.State.ConnectionsStats = new List<CommonCitrixConnectionStats>();
+                stats.State.ConnectionsStats = new List<ConnectionDetails>();
 
                 return stats;
             }
@@ -123,7 +124,7 @@ namespace ZalriVio.Client.Core.Stats
                 }
                 else
                 {
-                    var connectionStats = new CitrixConnectionStats
+                    var connectionStats = new ConnectionStatistics
                         {
                             LastSuccessfulCollectionTime = connection.GetPropertyData<DateTime>("CVADLastSuccessfulDataCollection"),
 
@@ -169,9 +170,9 @@ namespace ZalriVio.Client.Core.Stats
         /// Builds the cloud variant; timestamps that were never recorded come out as null rather
         /// than as the default date.
         /// </summary>
-        private static ObviNexConnectionStats GetObviNexConnectionStats(paXDSiteConnection connection)
+        private static CollectionStatistics GetObviNexConnectionStats(paXDSiteConnection connection)
         {
-            var connectionStats = new ObviNexConnectionStats
+            var connectionStats = new CollectionStatistics
                                       {
                                           LastFullCollectionTime = GetNullableData<DateTime>(connection, "CVADLastFullDataCollection"),
                                           LastIncrementalCollectionTime = GetNullableData<DateTime>(connection, "CVADLastIncrementalDataCollection"),
@@ -234,7 +235,7 @@ namespace ZalriVio.Client.Core.Stats
         /// directly, so a missing state property throws and aborts the whole run through the catch
         /// in DoJob.
         /// </summary>
-        private static void UpdateCommonConnectionStats(CommonCitrixConnectionStats stats, paXDSiteConnection connection)
+        private static void UpdateCommonConnectionStats(ConnectionDetails stats, paXDSiteConnection connection)
         {
             stats.ConnectionId = connection.ObjectGuid;
             stats.ConnectionName = connection.sName;
