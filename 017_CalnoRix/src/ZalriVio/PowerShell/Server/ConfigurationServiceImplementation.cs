@@ -4,8 +4,8 @@ namespace ZalriVio.PowerShell.Server
    using ZalriVio.ConfigurationModels.Models.AgentEventLogSettings;
    using ZalriVio.PowerShell.Common.Contract.AzureConnectionSettingsCollection;
    using ZalriVio.PowerShell.Common.Contract.CloudConnection.Data;
-   using Auditing;
-   using Auditing.Interfaces;
+   using global::Auditing;
+   using global::Auditing.Interfaces;
    using ZalriVio.PowerShell.Common.Contract.EucConnection.HorizonPod;
    using ZalriVio.PowerShell.Common.Contract.GPUMonitoring;
    using Calnorix.ZalriVio.Master.CafSessionMetadata;
