@@ -6,6 +6,7 @@ using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.CoreComponents;
+using FolderTreeSync;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,7 +27,7 @@ namespace A
             _modelDescriptor = new ModelDescriptor()
             {
                 ModelName = "monitor-config-ad-connections",
-                Priority = FJS.J
+                Priority = IndexSequence.MinIndex
             };
         }
 
@@ -69,7 +70,7 @@ namespace A
         /// </summary>
         protected override void ValidateBeforeSubmitChanges(Changeset<ADConnectionModel> changeset)
         {
-            if (ELP.O<ADConnectionModel>(this.Objects, changeset).Count<ADConnectionModel>(connection => connection.IsPrimary) > 1)
+            if (ChangesetMerger.CollectChanges<ADConnectionModel>(this.Objects, changeset).Count<ADConnectionModel>(connection => connection.IsPrimary) > 1)
                 throw new ArgumentException("Primary AD connection should be single.");
         }
 
@@ -99,10 +100,10 @@ namespace A
                 changeset.Deleted.Where(connection => connection.IsPrimary).Concat(changeset.Updated.Where(item => item.Original.IsPrimary && !item.Modified.IsPrimary).Select(item => item.Modified)));
             // Only the non-primary split touches the collection; the primary slot is handled
             // below.
-            monitorSharedConfig.ADConnections = ELP.R<ADConnectionsConfig, ADConnectionConfigElement, ADConnectionModel>(monitorSharedConfig.ADConnections, nonPrimaryChangeset, (element, key, connection) => element.FillFromModel(connection), (Func<ADConnectionModel, string>) null);
+            monitorSharedConfig.ADConnections = ChangesetMerger.ApplyChangesetByKey<ADConnectionsConfig, ADConnectionConfigElement, ADConnectionModel>(monitorSharedConfig.ADConnections, nonPrimaryChangeset, (element, key, connection) => element.FillFromModel(connection), (Func<ADConnectionModel, string>) null);
             // Reads the primary from the post-change state rather than from the changeset, so a
             // primary left untouched by this batch is still found.
-            ADConnectionModel connectionModel = ELP.O<ADConnectionModel>(this.Objects, changeset).FirstOrDefault<ADConnectionModel>(connection => connection.IsPrimary);
+            ADConnectionModel connectionModel = ChangesetMerger.CollectChanges<ADConnectionModel>(this.Objects, changeset).FirstOrDefault<ADConnectionModel>(connection => connection.IsPrimary);
             // With no primary left after the change, the legacy slot is cleared even if the
             // changeset never mentioned a primary.
             if (connectionModel == null)

@@ -13,6 +13,7 @@ using CalnoRix.ZalriVio.Client.PAClient.Configuration;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.CoreComponents.Legacy;
+using FolderTreeSync;
 
 namespace A
 {
@@ -31,7 +32,7 @@ namespace A
             _modelDescriptor = new ModelDescriptor
             {
                 ModelName = "columns-limit-configuration",
-                Priority = SYP.Z,
+                Priority = IndexSequence.MinIndex,
             };
         }
 

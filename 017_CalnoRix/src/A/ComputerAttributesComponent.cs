@@ -9,6 +9,7 @@ using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using ZalriVio.ConfigurationModels.Abstractions;
 using ZalriVio.ConfigurationModels.Models.ComputerAttributes;
+using FolderTreeSync;
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -30,7 +31,7 @@ namespace A
         private readonly ModelDescriptor _modelDescriptor = new ModelDescriptor
         {
             ModelName = "computer-attributes",
-            Priority = ZSA.W
+            Priority = IndexSequence.CapacityPlusTwo
         };
 
         private readonly object _syncRoot = new object();
@@ -69,7 +70,7 @@ namespace A
 
             Instance = this;
             ComputerAttributesController = new ComputerAttributesConfigurationController(
-                ((JUA)JUA.Instance).ComputerController, 
+                ((ComputersComponent2)ComputersComponent2.Instance).ComputerController, 
                 PublicConfigurationInterface, 
                 LegacyConfigurationAdapter);
             ComputerAttributesController.Register();
@@ -146,7 +147,7 @@ namespace A
             foreach(var modelWrapper in updatedObjects)
             {
                 var model = modelWrapper.Model;
-                var computer = JUA.Instance.TryGetComputerByName(model.ComputerName);
+                var computer = ComputersComponent2.Instance.TryGetComputerByName(model.ComputerName);
                 if(modelWrapper.IsDeleted)
                 {
                     if(computer?.ComputerAttributes != null)
@@ -185,7 +186,7 @@ namespace A
                 }
 
                 // Apply the update to the local cache
-                ComputerAttributesExtensions.J(computer.ComputerAttributes, model);
+                ComputerAttributesExtensions.CopyFromModel(computer.ComputerAttributes, model);
             }
 
             FireComputerAttributesUpdated(added, updated, removed);
@@ -195,12 +196,12 @@ namespace A
         {
             // Before the computer list is loaded this returns an empty set rather than reading
             // partial data.
-            if (!JUA.Instance.IsLoaded)
+            if (!ComputersComponent2.Instance.IsLoaded)
             {
                 return Enumerable.Empty<ComputerAttributesModel>();
             }
 
-            return JUA.Instance.ComputerItems
+            return ComputersComponent2.Instance.ComputerItems
                 .Select(c => c.ComputerAttributes)
                 .Where(a => a != null)
                 .Select(a => a.ToModel());
