@@ -9,6 +9,7 @@ using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.CoreComponents;
+using FolderTreeSync;
 
 namespace ZalriVio.DX1612.Core.ConfigurationComponents
 {
@@ -37,7 +38,7 @@ namespace ZalriVio.DX1612.Core.ConfigurationComponents
                 return new ModelDescriptor
                 {
                     ModelName = "monitor-config-export-schedule-credentials",
-                    Priority = Priority.Low
+                    Priority = IndexSequence.MinIndex
                 };
             }
         }

@@ -9,6 +9,7 @@ using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.CoreComponents;
+using FolderTreeSync;
 
 namespace ZalriVio.DX1612.Core.ConfigurationComponents
 {
@@ -78,7 +79,7 @@ namespace ZalriVio.DX1612.Core.ConfigurationComponents
                 return new ModelDescriptor
                 {
                     ModelName = "monitor-config-smtp-settings",
-                    Priority = Priority.Low
+                    Priority = IndexSequence.MinIndex
                 };
             }
         }

@@ -6,6 +6,7 @@ using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.Configuration.Communicaton.Models;
 using CalnoRix.ZalriVio.CoreComponents;
+using FolderTreeSync;
 
 namespace ZalriVio.PA.Service.Registry.Components
 {
@@ -30,7 +31,7 @@ namespace ZalriVio.PA.Service.Registry.Components
             _modelDescriptor = new ModelDescriptor
             {
                 ModelName = "monitor-config-export-schedule-config",
-                Priority = ComponentPriorities.GlobalConfigurationPriority
+                Priority = IndexSequence.MinIndex
             };
         }
 

@@ -4,6 +4,7 @@ using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.CoreComponents;
 using System.Collections.Generic;
+using FolderTreeSync;
 
 namespace ZalriVio.PA.Service.Registry.Components
 {
@@ -28,7 +29,7 @@ namespace ZalriVio.PA.Service.Registry.Components
             _modelDescriptor = new ModelDescriptor
             {
                 ModelName = "monitor-config-export-schedule-credentials",
-                Priority = ComponentPriorities.GlobalConfigurationPriority
+                Priority = IndexSequence.MinIndex
             };
         }
 

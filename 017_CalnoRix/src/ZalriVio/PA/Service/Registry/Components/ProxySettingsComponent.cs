@@ -7,6 +7,7 @@ using CalnoRix.Configuration.Communicaton.Models;
 using System.Collections.Generic;
 using System.Linq;
 using ZalriVio.ConfigurationModels.Models.MonitorSharedConfig;
+using FolderTreeSync;
 
 namespace ZalriVio.PA.Service.Registry.Components
 {
@@ -34,7 +35,7 @@ namespace ZalriVio.PA.Service.Registry.Components
             _modelDescriptor = new ModelDescriptor
             {
                 ModelName = "monitor-config-proxy-settings",
-                Priority = ComponentPriorities.GlobalConfigurationPriority
+                Priority = IndexSequence.MinIndex
             };
         }
 
