@@ -45,7 +45,7 @@ namespace ZalriVio.DX1612.Core.ConfigurationComponents
             // ProxySettings is dereferenced without a null check, so legacy config must already
             // contain the collection.
             return GetMonitorSharedConfig(publicConfig).ProxySettings.Values
-                .Select(x => x.ToModel());
+                .Select(x => x.ToProxySettingsModel());
         }
 
         protected override IEnumerable<string> GetLegacyConfigurationCategories()

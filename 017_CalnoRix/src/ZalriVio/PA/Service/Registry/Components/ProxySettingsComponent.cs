@@ -61,7 +61,7 @@ namespace ZalriVio.PA.Service.Registry.Components
         {
             // One model is produced per legacy proxy entry. An empty collection gives an empty
             // sequence.
-            return publicConfig.MonitorSharedConfig.ProxySettings.Values.Select(x => x.ToModel());
+            return publicConfig.MonitorSharedConfig.ProxySettings.Values.Select(x => x.ToProxySettingsModel());
         }
 
         /// <summary>
