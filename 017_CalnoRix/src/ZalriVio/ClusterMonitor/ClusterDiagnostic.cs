@@ -5,6 +5,8 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.DataStructure.Accessors;
 using CalnoRix.ZalriVio.Client.Records.DB;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Schema;
+using CalnoRix.ZalriVio.Schema.Extensions;
+using EntityTypes = CalnoRix.ZalriVio.EntityTypes;
 using ZalriVio.ClusterMonitor.Shared.DataStructure;
 using ZalriVio.ClusterMonitor.Shared.Interfaces;
 

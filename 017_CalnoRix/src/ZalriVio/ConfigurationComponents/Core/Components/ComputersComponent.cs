@@ -25,6 +25,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
+using FolderTreeSync;
 
 namespace ZalriVio.ConfigurationComponents.Core.Components
 {
