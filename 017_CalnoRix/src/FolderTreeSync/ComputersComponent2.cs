@@ -152,7 +152,7 @@ namespace FolderTreeSync
             {
                 // Only device items are accepted. Any other type aborts the whole batch with an
                 // exception before subscribers are notified.
-                if (modelWrapper.Model.ItemType != FolderItemType.Device)
+                if (modelWrapper.Model.ItemType != FolderItemType.Computer)
                 {
                     throw new NotSupportedException($"Tree item type is not supported: {modelWrapper.Model.ItemType}");
                 }

@@ -155,7 +155,7 @@ namespace ZalriVio.ConfigurationComponents.Core.Components
             {
                 // Only desktop items are accepted; a single item of any other type aborts the
                 // whole batch before any computer event is raised.
-                if (objWrapper.Model.ItemType != FolderItemType.Desktop)
+                if (objWrapper.Model.ItemType != FolderItemType.Computer)
                 {
                     throw new NotSupportedException($"Tree item type is not supported: {objWrapper.Model.ItemType}");
                 }
