@@ -12,6 +12,7 @@ namespace ZalriVio.Components.RCP.MonitorSharedConfiguration.ConfigurationClient
     using CalnoRix.Configuration;
     using CalnoRix.Configuration.Communicaton.Models;
     using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
+    using FolderTreeSync;
 
     #if DEBUG
 
@@ -20,6 +21,8 @@ namespace ZalriVio.Components.RCP.MonitorSharedConfiguration.ConfigurationClient
 
     class ADConnectionsConfigurationClient : MultipleObjectsComponent<ADConnectionModel>
     {
+        private readonly ModelDescriptor modelDescriptor;
+
         public ADConnectionsConfigurationClient(
             IPublicConfiguration publicConfigurationModel,
             IConfigurationAdapter<PublicConfiguration> configurationAdapter,
@@ -29,7 +32,7 @@ namespace ZalriVio.Components.RCP.MonitorSharedConfiguration.ConfigurationClient
         {
             this.modelDescriptor = new ModelDescriptor
                                    {
-                                       ModelName = "monitor-config-ad-connections", Priority = OperationPriority.Low
+                                       ModelName = "monitor-config-ad-connections", Priority = IndexSequence.MinIndex
                                    };
         }
 

@@ -14,6 +14,7 @@ namespace ZalriVio.Components.RCP.MonitorSharedConfiguration.ConfigurationClient
     using CalnoRix.Configuration;
     using CalnoRix.Configuration.Communicaton.Models;
     using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
+    using FolderTreeSync;
 
     /// <summary>
     ///     Client for the advanced settings of the monitor shared configuration.
@@ -25,6 +26,8 @@ namespace ZalriVio.Components.RCP.MonitorSharedConfiguration.ConfigurationClient
 
     class AdvancedSettingsConfigurationClient : SingleObjectComponent<AdvancedSettingsModel>
     {
+        private readonly ModelDescriptor modelDescriptor;
+
         public AdvancedSettingsConfigurationClient(
             IPublicConfiguration publicConfigurationModel,
             IConfigurationAdapter<PublicConfiguration> configurationAdapter,
@@ -34,7 +37,7 @@ namespace ZalriVio.Components.RCP.MonitorSharedConfiguration.ConfigurationClient
         {
             this.modelDescriptor = new ModelDescriptor
                                    {
-                                       ModelName = "monitor-config-advanced-settings", Priority = OperationPriority.Low
+                                       ModelName = "monitor-config-advanced-settings", Priority = IndexSequence.MinIndex
                                    };
         }
 
