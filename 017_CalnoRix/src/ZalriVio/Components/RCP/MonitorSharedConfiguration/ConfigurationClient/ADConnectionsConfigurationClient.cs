@@ -51,7 +51,7 @@ namespace ZalriVio.Components.RCP.MonitorSharedConfiguration.ConfigurationClient
         /// <exception cref="ArgumentException">Thrown if <paramref name="changeset" /> doesn't match the model rules.</exception>
         protected override void ValidateBeforeSubmitChanges(Changeset<ADConnectionModel> changeset)
         {
-            if (this.Objects.MergeChanges(changeset).Count(x => x.IsPrimary) > 1)
+            if (ChangesetMerger.CollectChanges(this.Objects, changeset).Count(x => x.IsPrimary) > 1)
             {
                 throw new ArgumentException("Primary AD connection should be single.");
             }
@@ -104,7 +104,7 @@ namespace ZalriVio.Components.RCP.MonitorSharedConfiguration.ConfigurationClient
                 adConnectionsChangeset,
                 (original, guid, item) => MonitorSharedConfigExtensions.FillFromModel(original, item));
 
-            ADConnectionModel newPrimaryAdConnection = this.Objects.MergeChanges(changeset).FirstOrDefault(x => x.IsPrimary);
+            ADConnectionModel newPrimaryAdConnection = ChangesetMerger.CollectChanges(this.Objects, changeset).FirstOrDefault(x => x.IsPrimary);
 
             if (newPrimaryAdConnection is null)
             {
