@@ -10,6 +10,7 @@ using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.CoreComponents;
+using FolderTreeSync;
 
 namespace ZalriVio.DX1612.Core.ConfigurationComponents
 {
@@ -44,7 +45,7 @@ namespace ZalriVio.DX1612.Core.ConfigurationComponents
             // ProxySettings is dereferenced without a null check, so legacy config must already
             // contain the collection.
             return GetMonitorSharedConfig(publicConfig).ProxySettings.Values
-                .Select(x => x.ToModel());
+                .Select(x => x.ToProxySettingsModel());
         }
 
         protected override IEnumerable<string> GetLegacyConfigurationCategories()
@@ -80,7 +81,7 @@ namespace ZalriVio.DX1612.Core.ConfigurationComponents
                 return new ModelDescriptor
                 {
                     ModelName = "monitor-config-proxy-settings",
-                    Priority = Priority.Low
+                    Priority = IndexSequence.MinIndex
                 };
             }
         }

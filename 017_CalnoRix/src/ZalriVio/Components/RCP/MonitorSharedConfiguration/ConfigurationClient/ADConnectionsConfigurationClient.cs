@@ -12,6 +12,7 @@ namespace ZalriVio.Components.RCP.MonitorSharedConfiguration.ConfigurationClient
     using CalnoRix.Configuration;
     using CalnoRix.Configuration.Communicaton.Models;
     using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
+    using FolderTreeSync;
 
     #if DEBUG
 
@@ -20,6 +21,8 @@ namespace ZalriVio.Components.RCP.MonitorSharedConfiguration.ConfigurationClient
 
     class ADConnectionsConfigurationClient : MultipleObjectsComponent<ADConnectionModel>
     {
+        private readonly ModelDescriptor modelDescriptor;
+
         public ADConnectionsConfigurationClient(
             IPublicConfiguration publicConfigurationModel,
             IConfigurationAdapter<PublicConfiguration> configurationAdapter,
@@ -29,7 +32,7 @@ namespace ZalriVio.Components.RCP.MonitorSharedConfiguration.ConfigurationClient
         {
             this.modelDescriptor = new ModelDescriptor
                                    {
-                                       ModelName = "monitor-config-ad-connections", Priority = OperationPriority.Low
+                                       ModelName = "monitor-config-ad-connections", Priority = IndexSequence.MinIndex
                                    };
         }
 
@@ -48,7 +51,7 @@ namespace ZalriVio.Components.RCP.MonitorSharedConfiguration.ConfigurationClient
         /// <exception cref="ArgumentException">Thrown if <paramref name="changeset" /> doesn't match the model rules.</exception>
         protected override void ValidateBeforeSubmitChanges(Changeset<ADConnectionModel> changeset)
         {
-            if (this.Objects.MergeChanges(changeset).Count(x => x.IsPrimary) > 1)
+            if (ChangesetMerger.CollectChanges(this.Objects, changeset).Count(x => x.IsPrimary) > 1)
             {
                 throw new ArgumentException("Primary AD connection should be single.");
             }
@@ -101,7 +104,7 @@ namespace ZalriVio.Components.RCP.MonitorSharedConfiguration.ConfigurationClient
                 adConnectionsChangeset,
                 (original, guid, item) => MonitorSharedConfigExtensions.FillFromModel(original, item));
 
-            ADConnectionModel newPrimaryAdConnection = this.Objects.MergeChanges(changeset).FirstOrDefault(x => x.IsPrimary);
+            ADConnectionModel newPrimaryAdConnection = ChangesetMerger.CollectChanges(this.Objects, changeset).FirstOrDefault(x => x.IsPrimary);
 
             if (newPrimaryAdConnection is null)
             {
