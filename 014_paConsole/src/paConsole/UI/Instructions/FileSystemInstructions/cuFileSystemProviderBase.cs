@@ -9,6 +9,7 @@ using CalnoRix.ZalriVio.Instructions;
 using System.DirectoryServices;
 using CalnoRix.General;
 using CalnoRix.NTFSPermissions;
+using CalnoRix.RegMasterShared;
 using System.Diagnostics;
 using CalnoRix.ZalriVio;
 using System.IO;
