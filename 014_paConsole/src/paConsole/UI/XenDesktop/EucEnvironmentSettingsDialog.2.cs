@@ -120,7 +120,7 @@ namespace paConsole.UI.XenDesktop
 
             if (isMultipleConnections)
             {
-                UpdatePodFromControls(currentMultipleConnection);
+                UpdatePodFromControls(_currentPod);
                 // In edit mode the user confirms the pod changes. Cancelling leaves the dialog
                 // open, and nothing has been applied yet.
                 if (_isEditMode && ShowPodsChangesDialog() == DialogResult.Cancel)
@@ -744,17 +744,17 @@ namespace paConsole.UI.XenDesktop
             }
             else
             {
-                guid = currentMultipleConnection.Connection.ObjectGuid;
-                SingleKeyChainPreference legacyKeychainSingleTest = new SingleKeyChainPreference { KeyChainId = currentMultipleConnection.KeyChainItem?.Key, IsShared = currentMultipleConnection.KeyChainItem?.IsShared ?? false };
-                connectionSettings = (currentMultipleConnection.Connection.HorizonUagSettings == null)
+                guid = _currentPod.Connection.ObjectGuid;
+                SingleKeyChainPreference legacyKeychainSingleTest = new SingleKeyChainPreference { KeyChainId = _currentPod.KeyChainItem?.Key, IsShared = _currentPod.KeyChainItem?.IsShared ?? false };
+                connectionSettings = (_currentPod.Connection.HorizonUagSettings == null)
                     ? new TestVmConnectionSettings(legacyKeychainSingleTest)
-                    : new TestHorizonWithUagVmConnectionSettings(legacyKeychainSingleTest, currentMultipleConnection.UagKeyChainItem, currentMultipleConnection.Connection.GetHorizonUagSettingsData());
+                    : new TestHorizonWithUagVmConnectionSettings(legacyKeychainSingleTest, _currentPod.UagKeyChainItem, _currentPod.Connection.GetHorizonUagSettingsData());
 
                 connectionSettings.ExtensionType = (int)eXDFolderTypes.Horizon;
-                connectionSettings.Name = currentMultipleConnection.Connection.sName;
-                connectionSettings.Url = currentMultipleConnection.Connection.Url;
-                connectionSettings.User = currentMultipleConnection.KeyChainItem?.GetAccount();
-                connectionSettings.FailOverList = currentMultipleConnection.Connection.GetFailOverList();
+                connectionSettings.Name = _currentPod.Connection.sName;
+                connectionSettings.Url = _currentPod.Connection.Url;
+                connectionSettings.User = _currentPod.KeyChainItem?.GetAccount();
+                connectionSettings.FailOverList = _currentPod.Connection.GetFailOverList();
             }
             connectionSettings.ConnectionId = guid;
             // The flag is passed through as CheckXDVersionMismatch, so a keychain-only check also
@@ -974,11 +974,11 @@ namespace paConsole.UI.XenDesktop
                     {
                         // If there is neither a response nor an error message, IsError keeps its
                         // previous value.
-                        currentMultipleConnection.IsError = false;
+                        _currentPod.IsError = false;
                     }
                     else if (errorMsg != null)
                     {
-                        currentMultipleConnection.IsError = true;
+                        _currentPod.IsError = true;
                     }
 
                     TestNextMultipleConnection(setup.FirstResponse);

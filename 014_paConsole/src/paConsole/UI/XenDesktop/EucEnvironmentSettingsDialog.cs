@@ -83,6 +83,8 @@ namespace paConsole.UI.XenDesktop
 
         private Dictionary<string, HypervisorConnectionSetup> _uagConnectionSetups; //<uuid, setup>
         
+        private readonly Dictionary<string, HypervisorConnectionSetup> pendingTestingItems = new Dictionary<string, HypervisorConnectionSetup>(); //<ObjectGuid, setup> under test
+
         private string _lastPodError = null;
 
         private int? _selectedPodIndex = null;
