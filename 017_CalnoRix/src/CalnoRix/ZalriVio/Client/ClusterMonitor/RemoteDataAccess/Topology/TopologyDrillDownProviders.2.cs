@@ -23,7 +23,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
 
         private IEnumerable<EntityRecordData> DrillDownAzureMachine(DrilldownParams parameters)
         {
-            _log.Debug($"Enter to {this.GetCallerName()} with params= {parameters}");
+            _log.Debug($"Enter to {GetCallerName()} with params= {parameters}");
 
             List<EntityRecordData> records = new List<EntityRecordData>();
 
@@ -40,7 +40,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                 AddAzureResourceGroupEntities(RG, records);
 
             var msgs = records.Select(x => x.ToPrintableString());
-            _log.Debug($"{this.GetCallerName()} compelted. Resulted in {records.Count} records. \nDetails= {string.Join("\n",msgs)}");
+            _log.Debug($"{GetCallerName()} compelted. Resulted in {records.Count} records. \nDetails= {string.Join("\n",msgs)}");
             return records;
         }
 
@@ -65,7 +65,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
 
         private IEnumerable<EntityRecordData> DrillDownXdResource(DrilldownParams parameters)
         {
-            _log.Debug($"Enter to {this.GetCallerName()} with params= {parameters}");
+            _log.Debug($"Enter to {GetCallerName()} with params= {parameters}");
 
             List<EntityRecordData> records = new List<EntityRecordData>();
             var desktopRecord = parameters.SourceRecord as paXDResourceRecord;
@@ -130,14 +130,14 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
 
 
             var msgs = records.Select(x => x.ToPrintableString());
-            _log.Debug($"{this.GetCallerName()} compelted. Resulted in {records.Count} records. \nDetails= {string.Join("\n", msgs)}");
+            _log.Debug($"{GetCallerName()} compelted. Resulted in {records.Count} records. \nDetails= {string.Join("\n", msgs)}");
 
             return records;
         }
 
         private IEnumerable<EntityRecordData> DrillDownXdSession(IRecordsDB recordsDB, DrilldownParams parameters)
         {
-            _log.Debug($"Enter to {this.GetCallerName()} with params= {parameters}");
+            _log.Debug($"Enter to {GetCallerName()} with params= {parameters}");
 
             List<EntityRecordData> records = new List<EntityRecordData>();
 
@@ -193,7 +193,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
 
             }
             var msgs = records.Select(x => x.ToPrintableString());
-            _log.Debug($"{this.GetCallerName()} compelted. Resulted in {records.Count} records. \nDetails= {string.Join("\n", msgs)}");
+            _log.Debug($"{GetCallerName()} compelted. Resulted in {records.Count} records. \nDetails= {string.Join("\n", msgs)}");
             return records;
         }
 
@@ -239,7 +239,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
             DrilldownResult response = new DrilldownResult();
   
 
-            _log.Debug($"Enter to {this.GetCallerName()} with params= {parameters}");
+            _log.Debug($"Enter to {GetCallerName()} with params= {parameters}");
 
             var retError = string.Empty;
 
@@ -378,7 +378,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                         var tmp = GroupEntitiesByCategory(dataset);
                         var msgs = tmp.Select(x => x.ToPrintableString());
 
-                    _log.Debug($"{this.GetCallerName()} Total # of returned topology entities= {tmp.Count()}. Details= {string.Join("\n", msgs)}");
+                    _log.Debug($"{GetCallerName()} Total # of returned topology entities= {tmp.Count()}. Details= {string.Join("\n", msgs)}");
                     response.Dataset = tmp;
                     }
                 }

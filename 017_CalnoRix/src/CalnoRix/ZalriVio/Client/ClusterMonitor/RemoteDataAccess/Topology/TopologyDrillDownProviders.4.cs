@@ -57,7 +57,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                     // The disks entry carries the machine ID as its object GUID and a fixed name
                     // rather than a count, so it points back to this machine instead of listing
                     // each disk.
-                    ZalriVioRecordData fields2 = TopologyDrillDownProviders.CreateRecordData(new List<Tuple<string, object>>
+                    ZalriVioRecordData fields2 = CreateRecordData(new List<Tuple<string, object>>
                     {
                         Tuple.Create<string, object>(ObjectGuidKey, id),
                         Tuple.Create<string, object>(NameKey, DisksKey)
@@ -278,7 +278,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                 var gpus = this.QueryRecords(recordsDb, query);
                 if (gpus?.Any() == true)
                 {
-                    this.AddEntity(machines, CUEntityTypes.cuEntityTypes.gpus, eRelationType.aggregated, TopologyDrillDownProviders.CreateRecordData(
+                    this.AddEntity(machines, CUEntityTypes.cuEntityTypes.gpus, eRelationType.aggregated, CreateRecordData(
                         "value", gpus.Count(), null));
                 }
             }
@@ -289,7 +289,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Topology
                 var vgpus = this.QueryRecords(recordsDb, query);
                 if (vgpus?.Any() == true)
                 {
-                    this.AddEntity(machines, CUEntityTypes.cuEntityTypes.vgpus, eRelationType.aggregated, TopologyDrillDownProviders.CreateRecordData(
+                    this.AddEntity(machines, CUEntityTypes.cuEntityTypes.vgpus, eRelationType.aggregated, CreateRecordData(
                         "value", vgpus.Count(), null));
                 }
             }
