@@ -1,5 +1,6 @@
 using CalnoRix.ZalriVio.Client.ClusterMonitor.DataStructure.Accessors;
 using CalnoRix.ZalriVio.Communication.Data;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace CalnoRix.ZalriVio.Client.ClusterMonitor.ConfigurationService
 {
