@@ -140,40 +140,40 @@ namespace CalnoRix.ZalriVio.CoreComponents
         private void AddDefaultConfiguration(DrilldownConfigurationRulesUpdate objectsUpdate)
         {
             //Folders
-            FillToUpdate(CreateModel("Folders", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Hosts", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Computers", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Sessions", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Processes", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Accounts", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("ProcessGroups", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("LogicalDisks", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("FsLogixDisks", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Datastores", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Datastores on Hosts", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("vDisks", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("NetScalers", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("LoadBalancers", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("LBServiceGroups", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("LBServices", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("HDXSessions", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Gateways", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("STAs", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("NICs", "SeverityLevel", ExpandType.Current), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Folders", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Hosts", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Computers", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Sessions", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Processes", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Accounts", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("ProcessGroups", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("LogicalDisks", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("FsLogixDisks", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Datastores", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Datastores on Hosts", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("vDisks", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("NetScalers", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("LoadBalancers", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("LBServiceGroups", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("LBServices", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("HDXSessions", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Gateways", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("STAs", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("NICs", "SeverityLevel", ExpandType.Stress), DrilldownConfigurationType.Expand, objectsUpdate);
 
             //Custom
-            FillToUpdate(CreateModel("Hosts", "CPUScore", ExpandType.Custom), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Hosts", "DiskScore", ExpandType.Custom), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Hosts", "NetworkScore", ExpandType.Custom), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Hosts", "RAMScore", ExpandType.Custom), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Computers", "CPUScore", ExpandType.Custom), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Computers", "DiskScore", ExpandType.Custom), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Computers", "NetworkScore", ExpandType.Custom), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Computers", "RAMScore", ExpandType.Custom), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Computers", "UXScore", ExpandType.Custom), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Sessions", "UXScore", ExpandType.Custom), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Sessions", "ResourceConsumptionScore", ExpandType.Custom), DrilldownConfigurationType.Expand, objectsUpdate);
-            FillToUpdate(CreateModel("Sessions", "ClientDeviceScore", ExpandType.Custom), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Hosts", "CPUScore", ExpandType.Score), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Hosts", "DiskScore", ExpandType.Score), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Hosts", "NetworkScore", ExpandType.Score), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Hosts", "RAMScore", ExpandType.Score), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Computers", "CPUScore", ExpandType.Score), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Computers", "DiskScore", ExpandType.Score), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Computers", "NetworkScore", ExpandType.Score), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Computers", "RAMScore", ExpandType.Score), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Computers", "UXScore", ExpandType.Score), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Sessions", "UXScore", ExpandType.Score), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Sessions", "ResourceConsumptionScore", ExpandType.Score), DrilldownConfigurationType.Expand, objectsUpdate);
+            FillToUpdate(CreateModel("Sessions", "ClientDeviceScore", ExpandType.Score), DrilldownConfigurationType.Expand, objectsUpdate);
         }
 
         private void FillToUpdate(DrilldownRuleConfigModel ruleConfigModel, DrilldownConfigurationType configurationType, DrilldownConfigurationRulesUpdate objectsUpdate)
