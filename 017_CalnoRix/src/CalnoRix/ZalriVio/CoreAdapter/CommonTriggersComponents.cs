@@ -14,6 +14,7 @@ using System.Linq;
 using ZalriVio.ConfigurationModels.Abstractions;
 using ZalriVio.Common.Enums;
 using CalnoRix.Configuration.Communicaton.Models;
+using FolderTreeSync;
 
 namespace CalnoRix.ZalriVio.CoreAdapter
 {
@@ -31,7 +32,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
             ModelDescriptor = new ModelDescriptor
             {
                 ModelName = "common-contextual-navigation-rules",
-                Priority = ModelPriority.Medium
+                Priority = IndexSequence.MinIndex
             };
 
             _drilldownConfigurationRulesManager = drilldownConfigurationRulesManager;
@@ -120,7 +121,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
             ModelDescriptor = new ModelDescriptor
             {
                 ModelName = "common-incident-triggers",
-                Priority = ModelPriority.Medium
+                Priority = IndexSequence.MinIndex
             };
         }
 

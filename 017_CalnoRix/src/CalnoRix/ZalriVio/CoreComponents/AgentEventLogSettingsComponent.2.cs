@@ -12,6 +12,7 @@ using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.CoreAdapter;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.TrackingService;
+using FolderTreeSync;
 
 namespace CalnoRix.ZalriVio.CoreComponents
 {
@@ -35,7 +36,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
             MODEL_DESCRIPTOR = new ModelDescriptor
             {
                 ModelName = "agent-event-log-settings",
-                Priority = ModelPriority.Normal
+                Priority = IndexSequence.MinIndex
             };
         }
 

@@ -18,6 +18,7 @@ using CalnoRix.ZalriVio.CoreComponents.Events;
 using CalnoRix.Services;
 using CalnoRix.ZalriVio.SessionProviders;
 using CalnoRix.ZalriVio.Client.Configuration;
+using FolderTreeSync;
 
 namespace CalnoRix.ZalriVio.CoreComponents
 {
@@ -36,7 +37,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
             modelDescriptor = new ModelDescriptor()
             {
                 ModelName = "organization-settings",
-                Priority = ModelPriority.Low,
+                Priority = IndexSequence.BaseIndex,
             };
 
             // The settings must be set before any update can arrive, since

@@ -11,6 +11,7 @@ using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.Infrastructure;
 using CalnoRix.ZalriVio.Infrastructure.Configuration;
+using FolderTreeSync;
 
 namespace CalnoRix.ZalriVio.CoreComponents
 {
@@ -30,7 +31,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
             ModelDescriptor = new ModelDescriptor
             {
                 ModelName = "stress",
-                Priority = ModelPriority.High
+                Priority = IndexSequence.AltCapacityPlusOne
             };
         }
 
