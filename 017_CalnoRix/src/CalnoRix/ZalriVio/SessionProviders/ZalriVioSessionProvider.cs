@@ -577,7 +577,7 @@ namespace CalnoRix.ZalriVio.SessionProviders
                 // two are expected to be the same object.
                 var selectedAccount = CurrentSession.AccountContext.Account;
 
-                if (selectedAccount != null && selectedAccount.UserId != Guid.Empty && originalStatus == OnlineStatus.Connected)
+                if (selectedAccount != null && selectedAccount.UserId != Guid.Empty && originalStatus == OnlineStatus.Online)
                 {
                     request.Type = global::ZalriVio.WCFConnector.Engines.OperationType.ChangeStatus;
                     request.Tag = session;
@@ -841,9 +841,9 @@ namespace CalnoRix.ZalriVio.SessionProviders
 
                         // The session is forced to Connected only after both configurations load.
                         // OnSuccessfullLogin then starts the check-in loop.
-                        if(this.CurrentSession.LoginMode != OnlineStatus.Connected)
+                        if(this.CurrentSession.LoginMode != OnlineStatus.Online)
                         {
-                            this.CurrentSession.LoginMode = OnlineStatus.Connected;
+                            this.CurrentSession.LoginMode = OnlineStatus.Online;
                         }
 
                         await OnSuccessfullLogin();
@@ -1169,7 +1169,7 @@ namespace CalnoRix.ZalriVio.SessionProviders
                 this.ConfigurationManager.PrefferedServerAccessErrorCount = 0;
                 this.ConfigurationManager.ConfigErrorInfo = null;
 
-                if (session.LoginMode == OnlineStatus.Connected)
+                if (session.LoginMode == OnlineStatus.Online)
                 {
                     this.StartSimulateLogin(session);
                 }
