@@ -59,24 +59,24 @@ namespace CalnoRix.ZalriVio.CoreAdapter
         public bool TryGetRule(string tableName, string itemId,
             out DrilldownRuleConfigModel drilldownConfig)
         {
-            // Every lookup passes DrilldownConfigurationType.DrilldownDestination, the same type
+            // Every lookup passes DrilldownConfigurationType.Common, the same type
             // used when the rules are built in GetCoreObjects. Changing the type in one place
             // without the other would stop the lookups from finding the rules.
             return _drilldownConfigurationRulesManager.TryGetRule(CommonRules,
-                DrilldownConfigurationType.DrilldownDestination, tableName, itemId, out drilldownConfig);
+                DrilldownConfigurationType.Common, tableName, itemId, out drilldownConfig);
         }
 
         public bool TryGetConfig(string tableName, out DrilldownConfigurationRuleModel drilldownConfigurationRuleModel)
         {
             return _drilldownConfigurationRulesManager.TryGetConfig(CommonRules,
-                DrilldownConfigurationType.DrilldownDestination, tableName,
+                DrilldownConfigurationType.Common, tableName,
                 out drilldownConfigurationRuleModel);
         }
 
         public bool ContainsTable(string tableName)
         {
             return _drilldownConfigurationRulesManager.ContainsTable(CommonRules,
-                DrilldownConfigurationType.DrilldownDestination, tableName);
+                DrilldownConfigurationType.Common, tableName);
         }
 
         protected override void ExecuteUpdateConfigurationFile(Changeset<DrilldownConfigurationRuleModel> changeset)
@@ -106,7 +106,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
             // has to handle a null result, because it is not an empty list. Each rule is converted
             // as a drill-down destination rule.
             return config?.DrillDownCommonConfiguration?.RulesByTable
-                .Values.Select(rule => rule.ToModel(DrilldownConfigurationType.DrilldownDestination)).ToList();
+                .Values.Select(rule => rule.ToModel(DrilldownConfigurationType.Common)).ToList();
         }
     }
 
