@@ -14,6 +14,7 @@ using System.Linq;
 using ZalriVio.ConfigurationModels.Abstractions;
 using ZalriVio.Common.Enums;
 using CalnoRix.Configuration.Communicaton.Models;
+using FolderTreeSync;
 
 namespace CalnoRix.ZalriVio.CoreAdapter
 {
@@ -31,7 +32,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
             ModelDescriptor = new ModelDescriptor
             {
                 ModelName = "common-contextual-navigation-rules",
-                Priority = ModelPriority.Medium
+                Priority = IndexSequence.MinIndex
             };
 
             _drilldownConfigurationRulesManager = drilldownConfigurationRulesManager;
@@ -58,24 +59,24 @@ namespace CalnoRix.ZalriVio.CoreAdapter
         public bool TryGetRule(string tableName, string itemId,
             out DrilldownRuleConfigModel drilldownConfig)
         {
-            // Every lookup passes DrilldownConfigurationType.DrilldownDestination, the same type
+            // Every lookup passes DrilldownConfigurationType.Common, the same type
             // used when the rules are built in GetCoreObjects. Changing the type in one place
             // without the other would stop the lookups from finding the rules.
             return _drilldownConfigurationRulesManager.TryGetRule(CommonRules,
-                DrilldownConfigurationType.DrilldownDestination, tableName, itemId, out drilldownConfig);
+                DrilldownConfigurationType.Common, tableName, itemId, out drilldownConfig);
         }
 
         public bool TryGetConfig(string tableName, out DrilldownConfigurationRuleModel drilldownConfigurationRuleModel)
         {
             return _drilldownConfigurationRulesManager.TryGetConfig(CommonRules,
-                DrilldownConfigurationType.DrilldownDestination, tableName,
+                DrilldownConfigurationType.Common, tableName,
                 out drilldownConfigurationRuleModel);
         }
 
         public bool ContainsTable(string tableName)
         {
             return _drilldownConfigurationRulesManager.ContainsTable(CommonRules,
-                DrilldownConfigurationType.DrilldownDestination, tableName);
+                DrilldownConfigurationType.Common, tableName);
         }
 
         protected override void ExecuteUpdateConfigurationFile(Changeset<DrilldownConfigurationRuleModel> changeset)
@@ -105,7 +106,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
             // has to handle a null result, because it is not an empty list. Each rule is converted
             // as a drill-down destination rule.
             return config?.DrillDownCommonConfiguration?.RulesByTable
-                .Values.Select(rule => rule.ToModel(DrilldownConfigurationType.DrilldownDestination)).ToList();
+                .Values.Select(rule => rule.ToModel(DrilldownConfigurationType.Common)).ToList();
         }
     }
 
@@ -120,7 +121,7 @@ namespace CalnoRix.ZalriVio.CoreAdapter
             ModelDescriptor = new ModelDescriptor
             {
                 ModelName = "common-incident-triggers",
-                Priority = ModelPriority.Medium
+                Priority = IndexSequence.MinIndex
             };
         }
 
