@@ -947,7 +947,7 @@ namespace CalnoRix.ZalriVio.SessionProviders
                 if (fireTheForceLogOff || PassedTimeFromLastCheckInSucceded())
                 {
                     log.Debug( "PerformCheckInOnCloud(..) ==>  FireForceLogoff(..)" );
-                    FireForceLogoff( new SessionForceLogoffEventArgs(LogOffReason.PrivateCloudException, false) {Tag = response} );
+                    FireForceLogoff( new SessionForceLogoffEventArgs(LogOffReason.CheckInException, false) {Tag = response} );
                 }
             }
         }
@@ -1034,7 +1034,7 @@ namespace CalnoRix.ZalriVio.SessionProviders
             response.Response = ret;
             if (!response.Success)
             {
-                FireForceLogoff(new SessionForceLogoffEventArgs(LogOffReason.PrivateCloudException, false) { Tag = response });
+                FireForceLogoff(new SessionForceLogoffEventArgs(LogOffReason.CheckInException, false) { Tag = response });
             }
             ConsoleEngine.RestrictionsManager.SetLicenseInfo(ret.LicenseInfo);
             session.SessionContext.SetLicenseInfo(ret.LicenseInfo);
@@ -1130,7 +1130,7 @@ namespace CalnoRix.ZalriVio.SessionProviders
             {
                 if (fireTheForceLogOff || PassedTimeFromLastCheckInSucceded())
                 {
-                    FireForceLogoff( new SessionForceLogoffEventArgs(LogOffReason.PrivateCloudException, false) {Tag = response} );
+                    FireForceLogoff( new SessionForceLogoffEventArgs(LogOffReason.CheckInException, false) {Tag = response} );
                 }
             }
             return response;
@@ -1184,7 +1184,7 @@ namespace CalnoRix.ZalriVio.SessionProviders
             // includes failures within a day of the last success.
             if (!response.Success && (fireTheForceLogOff || PassedTimeFromLastCheckInSucceded()))
             {
-                FireForceLogoff( new SessionForceLogoffEventArgs(LogOffReason.PrivateCloudException, false) {Tag = response} );
+                FireForceLogoff( new SessionForceLogoffEventArgs(LogOffReason.CheckInException, false) {Tag = response} );
             }
             else
                 lastSuccessfullConnectionTime = DateTime.Now;
