@@ -86,7 +86,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                 // Every property currently on the record is listed as "Name.QueryLevel", joined by
                 // ';', so this must run after all fields are added. Two properties give, for
                 // example, "HostCount.1;AvgHostCPU.2".
-                var excludedFields = string.Join(";", x.Properties.Select(p => $"{p.Name}.{p.ReadPropertyValue((XmlSchemaStatisticProperty y) => y.QueryLevel)}"));
+                var excludedFields = string.Join(";", x.Properties.Select(p => $"{p.PropertyName}.{p.ReadPropertyValue((XmlSchemaStatisticProperty y) => y.QueryLevel)}"));
                 x.AddOrUpdateProperty("ExcludeFields", excludedFields);
             }
         }

@@ -131,7 +131,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                 machineData.AddOrUpdateProperty("ComputerDiskIOAvgLatency", new[] {
                     data.AvgDiskReadPerSec.Stat(),
                     data.AvgDiskWritePerSec.Stat()
-                }.SumAll());
+                }.AggSum());
 
                 if (machine is paLinuxComputerRecord linux)
                 {

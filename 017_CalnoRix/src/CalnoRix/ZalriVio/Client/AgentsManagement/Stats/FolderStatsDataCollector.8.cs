@@ -16,7 +16,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats {
 		private ZalriVioRecordData BuildUnmanagedSessionsStats(IEnumerable<paRecord> sessionRecords) {
 			// A session counts as unmanaged only when both filters hold; an empty group gives a
 			// count of zero.
-			var unmanagedSessions = sessionRecords.Where(IsAssociationMaskClear).Where(HasOwnerAccount);
+			var unmanagedSessions = sessionRecords.Where(DelegateCache.Instance.IsAssociationMaskClear).Where(DelegateCache.Instance.HasOwnerAccount);
 
 			var data = new ZalriVioRecordData(FolderStatsDataCollector.STATS, string.Empty);
 
@@ -28,7 +28,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats {
 		private IEnumerable<ZalriVioRecordData> BuildFolderStats(Dictionary<string, FarmInfo> farms, Dictionary<string, int> sessions) {
 
 			var hzStats = (from hz in this.recordsDB.QueryTable<paXDResourceFolder>("Folders")
-						   where IsActiveFolderType9(hz)
+						   where DelegateCache.Instance.IsActiveFolderType9(hz)
 						   select hz).ToList();
 
 			// Farms are registered before any stats are built, so every farm ID from the active
@@ -80,7 +80,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats {
 			if (!folderDataPoolId.IsNullOrEmpty()) {
 
 				if ((folderData as paXDResourceFolder)?.Children is IEnumerable<KeyValuePair<string, paRepositoryRecord>> children) {
-					isFarmAvailalbe = isFarmAvailalbe | children.Any(HasAvailableMachines);
+					isFarmAvailalbe = isFarmAvailalbe | children.Any(DelegateCache.Instance.HasAvailableMachines);
 				}
 			}
 			else {
@@ -163,13 +163,13 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats {
 
 		private IEnumerable<ZalriVioRecordData> BuildSessionAndBrokerStats() {
 			var sessionsByBrokerId = from record in this.recordsDB.Query("XD_Sessions")
-									 where IsHorizonConnection(record)
-									 group record by GetSessionFolderPath2(record);
+									 where DelegateCache.Instance.IsHorizonConnection(record)
+									 group record by DelegateCache.Instance.GetSessionFolderPath2(record);
 
 			var sessionStats = sessionsByBrokerId.MapToStats(this.BuildUnmanagedSessionsStats);
 
 			var brokerStats = (from br in this.recordsDB.Query("XD_Brokers")
-							   where IsHorizonBrokerConnection(br)
+							   where DelegateCache.Instance.IsHorizonBrokerConnection(br)
 							   group br by GetFolderPath(br)).MapToStats(this.CollectHorizonStats);
 
 			// Union removes duplicate records between the broker and session stats, using the
@@ -179,8 +179,8 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats {
 
 		private IEnumerable<ZalriVioRecordData> BuildUagStats() {
 			var uags = (from u in this.recordsDB.Query("UAGs")
-						group u by GetFolderPathAlt(u));
-			var uagStats = uags.MapToStats(BuildZalriVioRecords);
+						group u by DelegateCache.Instance.GetFolderPathAlt(u));
+			var uagStats = uags.MapToStats(DelegateCache.Instance.BuildZalriVioRecords);
 
 			return uagStats;
 		}
