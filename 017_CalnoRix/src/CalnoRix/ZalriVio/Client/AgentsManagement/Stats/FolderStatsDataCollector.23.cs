@@ -122,7 +122,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 			{
 				// The "is" pattern re-checks a parameter already typed paXDSiteConnection, so it
 				// only excludes null; the entity type test does the real filtering.
-				return connection.EntityType == eEntityType.TypeXDSiteConnection &&
+				return connection.EntityType == eEntityType.XDSite &&
 					connection is paXDSiteConnection site &&
 					site.XDConfiguration.eXDFolderTypes == global::ZalriVio.Common.Enums.ExtensionTypes.Horizon;
 			}

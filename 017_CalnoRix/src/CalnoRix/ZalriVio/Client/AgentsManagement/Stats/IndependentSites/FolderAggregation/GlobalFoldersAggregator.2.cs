@@ -18,11 +18,11 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats.IndependentSites.Folde
         /// </summary>
         async Task InitiateAggregationAsync(Guid correlationId, CancellationToken cancellationToken)
         {
-            var client = _serviceClientProvider.GetIndependentSitesServiceClient();
+            var client = _independentSitesClientManager.GetIndependentSitesServiceClient();
                 
             // Guid.Parse throws if CurrentSiteId is not a valid GUID.
             _ = await client.InitiateFolderAggregation (
-                new InitiateFolderAggregationRequest() { SiteId = Guid.Parse (_configurationManager.CurrentSiteId) },
+                new InitiateFolderAggregationRequest() { SiteId = Guid.Parse (_independentSitesHelper.CurrentSiteId) },
                 correlationId,
                 cancellationToken);
         }

@@ -21,10 +21,10 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats.IndependentSites.Folde
             // out.
             var initiateFolderAggregationRequest = new InitiateFolderAggregationRequest
             {
-                SiteId = System.Guid.Parse(m_applicationContext.CurrentSiteId),
+                SiteId = System.Guid.Parse(_independentSitesHelper.CurrentSiteId),
             };
 
-            await m_sitesServiceProvider.GetIndependentSitesServiceClient().InitiateFolderAggregation(initiateFolderAggregationRequest, correlationId, cancellationToken);
+            await _independentSitesClientManager.GetIndependentSitesServiceClient().InitiateFolderAggregation(initiateFolderAggregationRequest, correlationId, cancellationToken);
         }
     }
 }

@@ -19,12 +19,12 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats.IndependentSites.Licen
         /// </summary>
         async Task InitiateAggregationAsync(Guid correlationId, CancellationToken cancellationToken)
         {
-            var client = _serviceClientProvider.GetIndependentSitesServiceClient();
+            var client = _independentSitesClientManager.GetIndependentSitesServiceClient();
                 
             // Guid.Parse throws if CurrentSiteId is null or not a valid GUID, before any request
             // is sent.
             _ = await client.InitiateLicenseAggregation (
-                new InitiateLicenseAggregationRequest() { SiteId = Guid.Parse (_configurationManager.CurrentSiteId) },
+                new InitiateLicenseAggregationRequest() { SiteId = Guid.Parse (_independentSitesHelper.CurrentSiteId) },
                 correlationId,
                 cancellationToken);
         }

@@ -31,10 +31,10 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats.IndependentSites.Licen
             // is sent.
             var initiateLicenseAggregationRequest = new InitiateLicenseAggregationRequest
             {
-                SiteId = Guid.Parse(m_applicationContext.CurrentSiteId),
+                SiteId = Guid.Parse(_independentSitesHelper.CurrentSiteId),
             };
 
-            await m_sitesServiceProvider.GetIndependentSitesServiceClient().InitiateLicenseAggregation(initiateLicenseAggregationRequest, correlationId, cancellationToken);
+            await _independentSitesClientManager.GetIndependentSitesServiceClient().InitiateLicenseAggregation(initiateLicenseAggregationRequest, correlationId, cancellationToken);
         }
     }
 }
