@@ -115,7 +115,7 @@ public partial class FolderStatsDataCollector
 		// IDs match case-insensitively. Two folders whose IDs differ only by case make
 		// ToDictionary throw ArgumentException.
 		Dictionary<string, paFolderRecord> folders = systemFolders.ToDictionary((paFolderRecord f) => f.ID, StringComparer.OrdinalIgnoreCase);
-		IEnumerable<ZalriVioRecordData> system = CreateFolderUpdatesFromStats(stats, folders, missingFolders, createFoldersIfMissing: true, tree, pipelineUpdates);
+		IEnumerable<ZalriVioRecordData> system = CreateFolderUpdatesFromStats(stats, folders, missingFolders, completeVolatileFolders: true, tree, pipelineUpdates);
 		ApplyFolderEvents(system, systemFolders, tree);
 	}
 

@@ -148,7 +148,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
 
             // Works on a copy of the list, so reordering does not touch the source sequence; the
             // first sample's timestamp is still set on the shared sample object.
-            var history = perfData.History.ToList();
+            var history = perfData.HistorySamples.ToList();
             if (history.Count > 0)
             {
                 // The first sample is stamped with the current UTC time so it reads as live.
