@@ -233,7 +233,7 @@ public partial class FolderStatsDataCollector
 		case "datacenter":
 		case "hfolder":
 			flag = true;
-			eFolderType = HFolderType.HDatacenter;
+			eFolderType = HFolderType.Datacenter;
 			break;
 		case "hyperVHost":
 			cuFolderTreeItem = new VolatileHypervisorConnectionItem
@@ -244,12 +244,12 @@ public partial class FolderStatsDataCollector
 			break;
 		case "cluster":
 			flag = true;
-			eFolderType = HFolderType.HCluster;
+			eFolderType = HFolderType.Cluster;
 			break;
 		case "Farm":
 			cuFolderTreeItem = new cuXDFolderTreeItem
 			{
-				FolderType = XDFolderTypes.FARM_FOLDER
+				FolderType = XDFolderTypes.Farm
 			};
 			break;
 		case VsanDatastoreTypeValue:
@@ -259,31 +259,31 @@ public partial class FolderStatsDataCollector
 		case "deliveryGroup":
 			cuFolderTreeItem = new cuXDFolderTreeItem
 			{
-				FolderType = XDFolderTypes.DELIVERY_GROUP_FOLDER
+				FolderType = XDFolderTypes.DeliveryGroup
 			};
 			break;
 		case "deliveryGroupFolder":
 			cuFolderTreeItem = new cuXDFolderTreeItem
 			{
-				FolderType = XDFolderTypes.DELIVERY_GROUP_FOLDER_FOLDER
+				FolderType = XDFolderTypes.DeliveryGroupFolder
 			};
 			break;
 		case "DesktopPool":
 			cuFolderTreeItem = new cuXDFolderTreeItem
 			{
-				FolderType = XDFolderTypes.DESKTOP_POOL
+				FolderType = XDFolderTypes.DesktopPool
 			};
 			break;
 		case "RdsDesktopPool":
 			cuFolderTreeItem = new cuXDFolderTreeItem
 			{
-				FolderType = XDFolderTypes.RDS_DESKTOP_POOL
+				FolderType = XDFolderTypes.RdsDesktopPool
 			};
 			break;
 		case "azureResourceGroup":
 			cuFolderTreeItem = new cuAzureResourceGroupTreeItem
 			{
-				FolderType = AzureFolderType.RESOURCE_GROUP
+				FolderType = AzureFolderType.ResourceGroup
 			};
 			break;
 		case "Gpu":

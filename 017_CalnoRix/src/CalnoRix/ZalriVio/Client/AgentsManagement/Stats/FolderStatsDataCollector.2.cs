@@ -66,7 +66,7 @@ public partial class FolderStatsDataCollector
     {
         // Every field descriptor absent from the update is added as null, so each record carries
         // the full set of fields.
-        foreach (var field in this.FieldDescriptors.Where(x => !folderUpdate.Contains(x.Name)))
+        foreach (var field in this.FieldDescriptors.Where(x => !folderUpdate.HasProperty(x.Name)))
         {
             folderUpdate.AddOrUpdateProperty(field.Name, null);
         }
