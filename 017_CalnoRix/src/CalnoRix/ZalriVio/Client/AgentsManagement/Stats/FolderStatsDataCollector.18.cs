@@ -101,7 +101,7 @@ public partial class FolderStatsDataCollector
 		// GetValueOrDefault; for example, 3 red and 1 green give red=3, orange=0, yellow=0,
 		// green=1.
 		Dictionary<eRecordSeverityLevel, int> dictionary = (from p in records
-			group p by p.InfoLevel).ToDictionary((IGrouping<eRecordSeverityLevel, paRecord> p) => p.Key, (IGrouping<eRecordSeverityLevel, paRecord> p) => p.Count());
+			group p by p.RecordSeverityLevel).ToDictionary((IGrouping<eRecordSeverityLevel, paRecord> p) => p.Key, (IGrouping<eRecordSeverityLevel, paRecord> p) => p.Count());
 		record.AddOrUpdateProperty(infoRedPropertyName, dictionary.GetValueOrDefault(eRecordSeverityLevel.RedState).Stat());
 		record.AddOrUpdateProperty(infoOrangePropertyName, dictionary.GetValueOrDefault(eRecordSeverityLevel.OrangeState).Stat());
 		record.AddOrUpdateProperty(infoYellowPropertyName, dictionary.GetValueOrDefault(eRecordSeverityLevel.YellowState).Stat());

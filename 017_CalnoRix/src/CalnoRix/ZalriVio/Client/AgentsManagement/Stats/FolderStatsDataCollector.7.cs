@@ -207,7 +207,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
         {
             if (records != null)
             {
-                var recordsGroupedBySeverityLevels = records.GroupBy(s => s.SeverityLevel);
+                var recordsGroupedBySeverityLevels = records.GroupBy(s => s.RecordSeverityLevel);
                 if (recordsGroupedBySeverityLevels == null) return;
                 var t = recordsGroupedBySeverityLevels.ForEach(group =>
                 {
