@@ -206,16 +206,16 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                     // Severity levels other than these four are not counted in MachineStress.
                     switch (childMachine.RecordSeverityLevel)
                     {
-                        case eRecordSeverityLevel.eRecordServeredLowSeverity:
+                        case eRecordSeverityLevel.Low:
                             MachineStress.Low++;
                             break;
-                        case eRecordSeverityLevel.eRecordServeredMediumSeverity:
+                        case eRecordSeverityLevel.Medium:
                             MachineStress.Medium++;
                             break;
-                        case eRecordSeverityLevel.eRecordServeredHighSeverity:
+                        case eRecordSeverityLevel.High:
                             MachineStress.High++;
                             break;
-                        case eRecordSeverityLevel.eRecordServeredCriticalSeverity:
+                        case eRecordSeverityLevel.Critical:
                             MachineStress.Critical++;
                             break;
                     }
@@ -223,16 +223,16 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                     // Session and process stress are copied from the machine's own severity
                     // distributions, not counted from the sessions list.
                     ResourceSeverityDistribution sessDis = childMachine.SessionsSeverityDistribution;
-                    SessionsStress.Low = sessDis[eRecordSeverityLevel.eRecordServeredLowSeverity].Count;
-                    SessionsStress.Medium = sessDis[eRecordSeverityLevel.eRecordServeredMediumSeverity].Count;
-                    SessionsStress.High = sessDis[eRecordSeverityLevel.eRecordServeredHighSeverity].Count;
-                    SessionsStress.Critical = sessDis[eRecordSeverityLevel.eRecordServeredCriticalSeverity].Count;
+                    SessionsStress.Low = sessDis[eRecordSeverityLevel.Low].Count;
+                    SessionsStress.Medium = sessDis[eRecordSeverityLevel.Medium].Count;
+                    SessionsStress.High = sessDis[eRecordSeverityLevel.High].Count;
+                    SessionsStress.Critical = sessDis[eRecordSeverityLevel.Critical].Count;
 
                     ResourceSeverityDistribution procDis = childMachine.ProcessesSeverityDistribution;
-                    ProcessesStress.Low = procDis[eRecordSeverityLevel.eRecordServeredLowSeverity].Count;
-                    ProcessesStress.Medium = procDis[eRecordSeverityLevel.eRecordServeredMediumSeverity].Count;
-                    ProcessesStress.High = procDis[eRecordSeverityLevel.eRecordServeredHighSeverity].Count;
-                    ProcessesStress.Critical = procDis[eRecordSeverityLevel.eRecordServeredCriticalSeverity].Count;
+                    ProcessesStress.Low = procDis[eRecordSeverityLevel.Low].Count;
+                    ProcessesStress.Medium = procDis[eRecordSeverityLevel.Medium].Count;
+                    ProcessesStress.High = procDis[eRecordSeverityLevel.High].Count;
+                    ProcessesStress.Critical = procDis[eRecordSeverityLevel.Critical].Count;
 
                     // The -1 set in the constructor means no machine has been seen yet, so the
                     // first ready machine always sets the minimum. For example, with 4 sessions

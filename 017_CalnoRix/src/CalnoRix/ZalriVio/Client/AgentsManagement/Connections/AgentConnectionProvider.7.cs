@@ -50,7 +50,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 				log.Debug($"Connection Id '{connection.Id}' After set Branch Name. Elapsed time: {sw.ElapsedMilliseconds}ms");
 			}
 
-			AgentEventLogSettingsModel agentEventLogConfiguration = this._agentEventLogSettings;
+			AgentEventLogSettingsModel agentEventLogConfiguration = this.agentEventLogSettings;
 
 			var agentEventLogSettings = new AgentEventLogSettings();
 			AgentEventLogSettingsLegacyExtension.FillFromModel(agentEventLogConfiguration, agentEventLogSettings);
@@ -63,7 +63,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 				sw.Stop();
 				log.Debug($"Connection Id '{connection.Id}' After set Agent Config. Elapsed time: {sw.ElapsedMilliseconds}ms");
 			}
-			AppLoadTimeMonitoringConfig alt = this._appLoadTimeSettings;
+			AppLoadTimeMonitoringConfig alt = this.appLoadTimeMonitoringConfig;
 			if (null != alt)
 			{
 				log.Debug($"Connection Id '{connection.Id}' Before set ALT Config.");
@@ -73,7 +73,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 				log.Debug($"Connection Id '{connection.Id}' After set ALT Config. Elapsed time: {sw.ElapsedMilliseconds}ms");
 			}
 
-			if (Utils.IsClientMetricSupported(connection.AgentVersion) && _clientMetricsConfig is ClientMetricsConfig clientMetricsConfig)
+			if (Utils.IsClientMetricSupported(connection.AgentVersion) && this.clientMetricsConfig is ClientMetricsConfig clientMetricsConfig)
 			{
 				log.Debug($"Connection Id '{connection.Id}' Before set client metrics Config.");
 				sw = Stopwatch.StartNew();
@@ -125,7 +125,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 
 		public async Task AlertEvaluationTemplateUpdatedAsync(AppLoadTimeMonitoringConfig appLoadTimeSettings)
 		{
-			this._appLoadTimeSettings = appLoadTimeSettings;
+			this.appLoadTimeMonitoringConfig = appLoadTimeSettings;
 			await ForEachValidConnectionAsync(async con =>
 			{
 				await con.Channel.SetLoadTimeMonitoringConfig(appLoadTimeSettings);
@@ -133,9 +133,9 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 		}
 		public async Task SetAgentEventLogConfigurationModelAsync(AgentEventLogSettingsModel agentEventLogSettings)
 		{
-			this._agentEventLogSettings = agentEventLogSettings;
+			this.agentEventLogSettings = agentEventLogSettings;
 			AgentEventLogSettings s = new AgentEventLogSettings();
-			AgentEventLogSettingsLegacyExtension.FillFromModel(this._agentEventLogSettings, s);
+			AgentEventLogSettingsLegacyExtension.FillFromModel(this.agentEventLogSettings, s);
 
 			await ForEachValidConnectionAsync(async con =>
 			{
@@ -215,12 +215,12 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 
 		private async Task TerminateExtensionInformationSourceAsync(string extensionSource)
 		{
-			if (this._extensionInformationProvider == null)
+			if (this.extensionProvider == null)
 			{
 				return;
 			}
 
-			await this._extensionInformationProvider.TerminateExtensionInformationSource(extensionSource);
+			await this.extensionProvider.TerminateExtensionInformationSource(extensionSource);
 		}
 	}
 }
