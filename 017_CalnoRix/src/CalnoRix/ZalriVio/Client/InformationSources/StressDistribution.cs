@@ -12,6 +12,17 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
         public double Critical;
 
         /// <summary>
+        /// Adds the other distribution's count at each level to this one.
+        /// </summary>
+        public void Append(StressDistribution stress)
+        {
+            Low += stress.Low;
+            Medium += stress.Medium;
+            High += stress.High;
+            Critical += stress.Critical;
+        }
+
+        /// <summary>
         /// Each level divided by the count; a count of zero gives all zeros.
         /// </summary>
         public StressDistribution Devide(double count)

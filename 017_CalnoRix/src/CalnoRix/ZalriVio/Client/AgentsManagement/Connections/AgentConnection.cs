@@ -722,6 +722,14 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation;
             string error;
             var disconnect = ConnectionProvider.Disconnect(Id, ConnectionType, out error);
         }
+
+        /// <summary>
+        /// Writes the message to the connection log at info level.
+        /// </summary>
+        public void Info(string message)
+        {
+            log.Info(message);
+        }
         #region IDisposable Members
 
         /// <summary>

@@ -53,6 +53,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
         private IConnectionsMetricsLogger metricsLogger;
         public IConnectionsMetricsLogger MetricsLogger { get { return metricsLogger; } private set { metricsLogger = value; } }
         public IAgentsStateRepository AgentsStateRepository { get { return agentsStateRepository; } }
+        public AgentEventLogSettingsModel AgentConfiguration { get { return agentEventLogSettings; } }
         private IExtensionConnectionProvider extensionProvider;
         private ConcurrentDictionary<AgentConnectionKey, AgentConnection> connectionIndex = new ConcurrentDictionary<AgentConnectionKey, AgentConnection>();
         private ConcurrentDictionary<AgentConnectionKey, AgentConnection> pendingConnections = new ConcurrentDictionary<AgentConnectionKey, AgentConnection>();

@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using CalnoRix.ZalriVio.Client.InformationSources;
 using CalnoRix.ZalriVio.AWS;
 using CalnoRix.ZalriVio.AWS.Entities.Settings;
+using CalnoRix.ZalriVio.Client.CUCatalogService;
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
 {
@@ -14,16 +15,16 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
         async Task SyncCatalogsAsync(AwsEc2Settings currentSettings, AwsEc2Source source)
         {
             // With no catalog manager, catalog sync is skipped entirely.
-            if (catalogManagementImpl == null)
+            if (_cuCatalogProvider == null)
             {
                 return;
             }
 
-            var catalogChanges = await catalogManagementImpl.GetChanges(currentSettings.CatalogVersion);
+            var catalogChanges = await _cuCatalogProvider.GetChanges(currentSettings.CatalogVersion);
             // A version of 0 means no changes.
             if (catalogChanges != null && catalogChanges?.Version != 0)
             {
-                var catalog = await catalogManagementImpl.SyncCatalogs(currentSettings.Catalogs, catalogChanges);
+                var catalog = await _cuCatalogProvider.SyncCatalogs(currentSettings.Catalogs, catalogChanges);
 
                 // Replaced before the version check, so a version-0 result is stored but neither
                 // saved to disk nor applied.
@@ -38,7 +39,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                         InvalidateSettingsRequired = true,
                         IsResponse = false
                     };
-                    changeManagerDelegator.ApplyExtensionConnectionSettings(Channel, args);
+                    _engine.ApplyExtensionConnectionSettings(Channel, args);
                 }
             }
         }

@@ -14,16 +14,16 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
         async Task SyncCatalogsAsync(AzureSettings currentSettings, AzureSource source)
         {
             // With no catalog manager, catalog sync is skipped entirely.
-            if (catalogManagementImpl == null)
+            if (m_CUCatalogProvider == null)
             {
                 return;
             }
 
-            var catalogChanges = await catalogManagementImpl.GetChanges(currentSettings.CatalogVersion);
+            var catalogChanges = await m_CUCatalogProvider.GetChanges(currentSettings.CatalogVersion);
             // A version of 0 means no changes, so nothing is synced.
             if (catalogChanges != null && catalogChanges?.Version != 0)
             {
-                var catalog = await catalogManagementImpl.SyncCatalogs(currentSettings.Catalogs, catalogChanges);
+                var catalog = await m_CUCatalogProvider.SyncCatalogs(currentSettings.Catalogs, catalogChanges);
 
                 // Replaced before the version check, so a merged catalog with version 0 is still
                 // stored but not applied.
@@ -33,7 +33,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                     ExtensionConnectionSettingsChangedEventArgs args = new ExtensionConnectionSettingsChangedEventArgs();
                     args.InvalidateSettingsRequired = true;
                     args.IsResponse = false;
-                    changeManagerDelegator.ApplyExtensionConnectionSettings(Channel, args);
+                    m_engine.ApplyExtensionConnectionSettings(Channel, args);
                 }
             }
         }

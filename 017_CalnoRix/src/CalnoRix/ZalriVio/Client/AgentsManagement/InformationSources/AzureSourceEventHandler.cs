@@ -639,7 +639,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
             // With an unknown guid it becomes null.
             if (!string.IsNullOrEmpty(resourceGroupGuid))
             {
-                var resourceGroup = AzureRecordLookup.GetAzureResourceGroup(m_recordsDB, resourceGroupGuid);
+                var resourceGroup = AzureRecordLookup.GetResourceGroup(m_recordsDB, resourceGroupGuid);
                 record.sFolderPath = resourceGroup?.Path;
             }
 
@@ -716,7 +716,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                         .Data
                         .GetPropertyValueOrDefault("AZVMResourceGroupGuid", null)
                         .ToString();
-                    var resourceGroup = AzureRecordLookup.GetAzureResourceGroup(m_recordsDB, resourceGroupGuid);
+                    var resourceGroup = AzureRecordLookup.GetResourceGroup(m_recordsDB, resourceGroupGuid);
                     var machineRecord =
                         CreateAzureResourceRecord(eventData.Data) as paAzureMachineRecord;
                     machineRecord?.AssociateToParent(resourceGroupPath, resourceGroup);
@@ -734,8 +734,8 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                     {
                         var resourceGroupGuidForRecord = record
                             .GetPropertyValue("AZVMResourceGroupGuid") as string;
-                        var resourceGroupForRecord = AzureRecordLookup.GetAzureResourceGroup(m_recordsDB, resourceGroupGuidForRecord);
-                        resourceGroupForRecord?.RemoveAzureMachine(record);
+                        var resourceGroupForRecord = AzureRecordLookup.GetResourceGroup(m_recordsDB, resourceGroupGuidForRecord);
+                        resourceGroupForRecord?.RemoveAzureComputer(record);
 
                         state.ProcessRecordRemoval(transaction, eventData.Data);
                     }
@@ -772,7 +772,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                     var resourceGroupGuid = eventData
                                             .Data
                                             .GetPropertyValueOrDefault("AZVDResourceGroupGuid", null).ToString();
-                    var resourceGroup = AzureRecordLookup.GetAzureResourceGroup(m_recordsDB, resourceGroupGuid);
+                    var resourceGroup = AzureRecordLookup.GetResourceGroup(m_recordsDB, resourceGroupGuid);
                     vdiskRecord?.AssociateToParent(resourceGroupPath, resourceGroup);
                     transaction.AddRecord(vdiskRecord, true);
                     break;
@@ -790,8 +790,8 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                     if (vdiskRecordRecordToDelete != null)
                     {
                         var resourceGroupGuidForRecord = vdiskRecordRecordToDelete.GetPropertyValue("AZVDResourceGroupGuid") as string;
-                        var resourceGroupForRecord = AzureRecordLookup.GetAzureResourceGroup(m_recordsDB, resourceGroupGuidForRecord);
-                        resourceGroupForRecord?.RemoveAzureVirtualDisk(vdiskRecordRecordToDelete);
+                        var resourceGroupForRecord = AzureRecordLookup.GetResourceGroup(m_recordsDB, resourceGroupGuidForRecord);
+                        resourceGroupForRecord?.RemoveAzureDisk(vdiskRecordRecordToDelete);
                         state.ProcessRecordRemoval(transaction, eventData.Data);
                     }
                     break;
