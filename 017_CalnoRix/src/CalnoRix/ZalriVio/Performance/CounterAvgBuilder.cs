@@ -1,4 +1,5 @@
 using CalnoRix.ZalriVio.Schema.Adapters;
+using CalnoRix.ZalriVio.Schema.Properties;
 
 namespace CalnoRix.ZalriVio.Performance
 {
@@ -6,21 +7,18 @@ namespace CalnoRix.ZalriVio.Performance
     /// Averages a counter over many records: each appended value adds to a sum and a count, and a
     /// folder's builder takes in its child folders' sums and counts. A value that is missing,
     /// disabled or faulted is left out, and so is one above the cut-off limit when the limit is
-    /// above 0 (as PerfDataExtensions.Avg does).
+    /// above 0 (as PerfDataExtensions.Avg does). The builder is itself the sum-and-count pair, so
+    /// the aggregation maps pass it on as a SumAndCount unchanged.
     /// </summary>
-    public class CounterAvgBuilder
+    public class CounterAvgBuilder : SumAndCount
     {
-        public float Total { get; private set; }
-
-        public int Count { get; private set; }
-
         public void Append(PerfData data, int cutOffLimit)
         {
             if (data == null || data.IsDisabled() || data.IsFaulted())
                 return;
             if (cutOffLimit > 0 && data.fCurrentValue > cutOffLimit)
                 return;
-            Total += data.fCurrentValue;
+            Sum += data.fCurrentValue;
             Count += 1;
         }
 
@@ -28,7 +26,7 @@ namespace CalnoRix.ZalriVio.Performance
         {
             if (other == null)
                 return;
-            Total += other.Total;
+            Sum += other.Sum;
             Count += other.Count;
         }
 
@@ -39,7 +37,7 @@ namespace CalnoRix.ZalriVio.Performance
         {
             if (Count == 0)
                 return PerfCounterUpdateRequest.NA;
-            return new PerfCounterUpdateRequest(Total / Count);
+            return new PerfCounterUpdateRequest(Sum / Count);
         }
     }
 }

@@ -485,14 +485,14 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 									// Only the IsActiveMode read is made under syncRoot. If the
 									// mode is off, the loop ends without initializing or pulling
 									// anything.
-									Monitor.Enter(agentConnectionProvider.syncRoot, ref lockTaken);
+									System.Threading.Monitor.Enter(agentConnectionProvider.syncRoot, ref lockTaken);
 									isActiveMode = agentConnectionProvider.IsActiveMode;
 								}
 								finally
 								{
 									if (num < 0 && lockTaken)
 									{
-										Monitor.Exit(agentConnectionProvider.syncRoot);
+										System.Threading.Monitor.Exit(agentConnectionProvider.syncRoot);
 									}
 								}
 								if (!isActiveMode)
