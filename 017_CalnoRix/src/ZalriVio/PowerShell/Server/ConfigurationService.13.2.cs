@@ -22,7 +22,7 @@ namespace ZalriVio.PowerShell.Server
 
             // Site names are matched after trimming the request value and ignoring case; the first
             // match wins if two sites share a name.
-            var siteId = string.IsNullOrEmpty(request.SiteName) ? "1827B8ED-1333-4798-AEC2-054F05EB1A98" : ClusterSitesData.ClusterSites.FirstOrDefault(cs => string.Equals(request.SiteName.Trim(), cs.SiteName, StringComparison.OrdinalIgnoreCase))?.SiteId;
+            var siteId = string.IsNullOrEmpty(request.SiteName) ? "1827B8ED-1333-4798-AEC2-054F05EB1A98" : clusterSitesComponent.ClusterSites.FirstOrDefault(cs => string.Equals(request.SiteName.Trim(), cs.SiteName, StringComparison.OrdinalIgnoreCase))?.SiteId;
             // Credentials are looked up by keychain friendly name, ignoring case; an unknown name
             // leaves kcItem null, which ValidateData receives before kcItem is dereferenced.
             KeyChainItem kcItem = KeyChainDb.GetAllItems(false).
@@ -44,7 +44,7 @@ namespace ZalriVio.PowerShell.Server
                 ParentGuid = "3D7D036F-E57D-4184-9AAE-F2E1D623381E",
                 LastChangeSet = DateTime.UtcNow.Ticks,
                 KeyChainId = kcItem.GetKey(),
-                FolderType = XDFolderTypes.Site_Connection,
+                FolderType = XDFolderTypes.Site,
                 eXDFolderTypes = ExtensionTypes.Cloud,
                 Url = request.CustomerId,
                 ProxySettings = ValueAsProxy(request.Proxy),
@@ -57,10 +57,10 @@ namespace ZalriVio.PowerShell.Server
             // holding the connection while nothing is written to the folder tree.
             ValidateHypervisorAndUpdateMonitoring(instance);
 
-            BatchFolderUpdate batch = _objectsDataLayer.InitializeUpdate();
+            BatchFolderUpdate batch = treeItemUpdateDispatcher.InitializeUpdate();
             // The XD root is created within the same batch, so the root and the new connection are
             // submitted together.
-            cuXDFolderTreeItem xdsites = _foldersClient.CreateXDRoot(batch, false);
+            cuXDFolderTreeItem xdsites = repositoryTree.CreateXDRoot(batch, false);
 
             // Name and ObjectGuid come from the registered instance, so the returned ConnectionId
             // is the collector-side id. IsHorizonStandard is true when PodList is null or empty.
@@ -69,7 +69,7 @@ namespace ZalriVio.PowerShell.Server
                 ParentGuid = xdsites.ObjectGuid,
                 LastChangeSet = DateTime.UtcNow.Ticks,
                 KeyChainId = kcItem.GetKey(),
-                FolderType = XDFolderTypes.Site_Connection,
+                FolderType = XDFolderTypes.Site,
                 eXDFolderTypes = ExtensionTypes.Cloud,
                 sName = instance.Name,
                 Url = request.CustomerId,
@@ -81,8 +81,8 @@ namespace ZalriVio.PowerShell.Server
                 IsHorizonStandard = instance.PodList?.Any() != true
             };
 
-            _foldersClient.AddNewConnection(batch, xdsites, newConnection);
-            await _objectsDataLayer.SubmitChanges(batch, false, null, false);
+            repositoryTree.AddNewConnection(batch, xdsites, newConnection);
+            await treeItemUpdateDispatcher.SubmitChanges(batch, false, null, false);
 
             return new AddObviNexConnectionResponse { ConnectionId = newConnection.ObjectGuid };
         }
@@ -93,7 +93,7 @@ namespace ZalriVio.PowerShell.Server
 
             // When SiteName is empty the fixed default site id is used; a name that matches no
             // cluster site yields null, which ValidateData receives.
-            var siteId = string.IsNullOrEmpty(request.SiteName) ? "1827B8ED-1333-4798-AEC2-054F05EB1A98" : ClusterSitesData.ClusterSites.FirstOrDefault(cs => string.Equals(request.SiteName.Trim(), cs.SiteName, StringComparison.OrdinalIgnoreCase))?.SiteId;
+            var siteId = string.IsNullOrEmpty(request.SiteName) ? "1827B8ED-1333-4798-AEC2-054F05EB1A98" : clusterSitesComponent.ClusterSites.FirstOrDefault(cs => string.Equals(request.SiteName.Trim(), cs.SiteName, StringComparison.OrdinalIgnoreCase))?.SiteId;
             KeyChainItem kcitem = KeyChainDb.GetAllItems(false).
                 FirstOrDefault(kc => string.Equals(kc.FriendlyName, request.Credentials, StringComparison.OrdinalIgnoreCase));
 
@@ -108,7 +108,7 @@ namespace ZalriVio.PowerShell.Server
                 ParentGuid = "3D7D036F-E57D-4184-9AAE-F2E1D623381E",
                 LastChangeSet = DateTime.UtcNow.Ticks,
                 KeyChainId = kcitem.GetKey(),
-                FolderType = XDFolderTypes.Site_Connection,
+                FolderType = XDFolderTypes.Site,
                 eXDFolderTypes = ExtensionTypes.VMware,
                 Url = $"{request.BrokerAddress}{':'}{request.BrokerPort}",
             };
@@ -123,15 +123,15 @@ namespace ZalriVio.PowerShell.Server
             var failOverItems = ParsePowerShellFailOverItemsList(request.FailoverList, instance.FailOverList.Select(x => x.MachineName));
             ValidateFailOverItemConnectionInfo(failOverItems);
 
-            BatchFolderUpdate batch = _objectsDataLayer.InitializeUpdate();
-            cuXDFolderTreeItem xdsites = _foldersClient.CreateXDRoot(batch, false);
+            BatchFolderUpdate batch = treeItemUpdateDispatcher.InitializeUpdate();
+            cuXDFolderTreeItem xdsites = repositoryTree.CreateXDRoot(batch, false);
 
             cuXDSiteConnectionItem newConnection = new cuXDSiteConnectionItem
             {
                 ParentGuid = xdsites.ObjectGuid,
                 LastChangeSet = DateTime.UtcNow.Ticks,
                 KeyChainId = kcitem.GetKey(),
-                FolderType = XDFolderTypes.Site_Connection,
+                FolderType = XDFolderTypes.Site,
                 eXDFolderTypes = ExtensionTypes.VMware,
                 sName = instance.Name,
                 Url = connectionParams.Url,
@@ -146,8 +146,8 @@ namespace ZalriVio.PowerShell.Server
             // the saved item only if the two share state.
             connectionParams.UpdateFailOverList(failOverItems);
 
-            _foldersClient.AddNewConnection(batch, xdsites, newConnection);
-            await _objectsDataLayer.SubmitChanges(batch, false, null, false);
+            repositoryTree.AddNewConnection(batch, xdsites, newConnection);
+            await treeItemUpdateDispatcher.SubmitChanges(batch, false, null, false);
 
             return new AddCitrixConnectionResponse { ConnectionId = newConnection.ObjectGuid };
         }

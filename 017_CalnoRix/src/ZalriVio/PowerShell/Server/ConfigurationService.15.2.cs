@@ -90,7 +90,7 @@ namespace ZalriVio.PowerShell.Server
 
             // The schedule passed in is mapped into the response after creation, so it reflects
             // whatever the proxy set on it.
-            await _svcProxy.CreateTriggerSchedule(trigger);
+            await triggerRepository.CreateTriggerSchedule(trigger);
 
             return new CreateTriggerScheduleResponse
             {
@@ -116,7 +116,7 @@ namespace ZalriVio.PowerShell.Server
 
             // A schedule still referenced by any trigger is never deleted; every referencing
             // trigger name is listed, one per tab-indented line.
-            var scheduledTriggerNames = _svcProxy.GetTriggerNamesUsingSchedule(request.Id);
+            var scheduledTriggerNames = triggerRepository.GetTriggerNamesUsingSchedule(request.Id);
             if (scheduledTriggerNames.Any())
             {
                 var errorMessageBuilder = new StringBuilder();
@@ -129,7 +129,7 @@ namespace ZalriVio.PowerShell.Server
                 throw new InvalidOperationException(errorMessageBuilder.ToString());
             }
 
-            await _svcProxy.DeleteTriggerSchedule(customSchedule.ID);
+            await triggerRepository.DeleteTriggerSchedule(customSchedule.ID);
 
             return new DeleteTriggerScheduleResponse
             {
@@ -151,7 +151,7 @@ namespace ZalriVio.PowerShell.Server
 
             // The connection is removed through the records repository with the computers view as
             // the update source.
-            await _recordsRepository.Remove(new List<paRepositoryRecord> { connection }, TreeUpdateSource.ComputersView, true);
+            await repositoryTree.Remove(new List<paRepositoryRecord> { connection }, TreeUpdateSource.ComputersView, true);
         }
         public async Task RemoveCitrixVadConnectionAsync(string id)
         {
@@ -165,7 +165,7 @@ namespace ZalriVio.PowerShell.Server
                 throw new ArgumentException($"Citrix VAD connection with '{id}' ID wasn't found");
             }
 
-            await _recordsRepository.Remove(new List<paRepositoryRecord> { connection }, TreeUpdateSource.ComputersView, true);
+            await repositoryTree.Remove(new List<paRepositoryRecord> { connection }, TreeUpdateSource.ComputersView, true);
         }
         public async Task RemoveHorizonPodAsync(string id)
         {
@@ -177,7 +177,7 @@ namespace ZalriVio.PowerShell.Server
                 throw new ArgumentException($"Horizon POD with '{id}' ID wasn't found");
             }
 
-            await _recordsRepository.Remove(new List<paRepositoryRecord> { horizonViewPod }, TreeUpdateSource.ComputersView, true);
+            await repositoryTree.Remove(new List<paRepositoryRecord> { horizonViewPod }, TreeUpdateSource.ComputersView, true);
         }
         public async Task<RemoveIncidentTriggerResponse> RemoveTriggerAsync(long id)
         {
@@ -195,7 +195,7 @@ namespace ZalriVio.PowerShell.Server
                 throw new ArgumentException("Community trigger cannot be removed");
             }
 
-            await _svcProxy.DeleteTrigger(triggerToRemove);
+            await triggerRepository.DeleteTrigger(triggerToRemove);
 
             return new RemoveIncidentTriggerResponse
             {
@@ -239,7 +239,7 @@ namespace ZalriVio.PowerShell.Server
         {
             // The site must exist before the protected-id, global and last-site rules are applied,
             // since their messages use its name.
-            var site = _GI.ClusterSites.FirstOrDefault(x => x.SiteId == id);
+            var site = clusterSitesComponent.ClusterSites.FirstOrDefault(x => x.SiteId == id);
             if (site == null)
             {
                 throw new ArgumentException($"Site with '{id}' ID wasn't found");
@@ -258,7 +258,7 @@ namespace ZalriVio.PowerShell.Server
             // All() is also true when this site is the only one in the list, so this check blocks
             // removing the last remaining site; it runs after the lookup, so the list is known to
             // hold this id.
-            if (_GI.ClusterSites.All(s => s.SiteId == id))
+            if (clusterSitesComponent.ClusterSites.All(s => s.SiteId == id))
             {
                 throw new ArgumentException($"At least one site must remain");
             }
@@ -281,7 +281,7 @@ namespace ZalriVio.PowerShell.Server
 
             // Every tree item whose siteid matches blocks removal; the error lists each item by
             // name so the caller can reassign them.
-            var datasourcesInSite = _recordsRepository.GetTreeConfiguration().GetAllItems().Where(i => i.siteid == id).ToList();
+            var datasourcesInSite = repositoryTree.GetTreeConfiguration().GetAllItems().Where(i => i.SiteId == id).ToList();
             if (datasourcesInSite.Any())
             {
                 var errorMessageBuilder = new StringBuilder();
@@ -293,7 +293,7 @@ namespace ZalriVio.PowerShell.Server
                 }
                 throw new ArgumentException(errorMessageBuilder.ToString());
             }
-            await _GI.RemoveSite(id, false, false);
+            await clusterSitesComponent.RemoveSite(id, false, false);
         }
         public async Task UpdateOrganizationSettingsAsync(UpdateOrganizationSettingsConfigurationRequest request)
         {

@@ -35,7 +35,7 @@ namespace ZalriVio.PowerShell.Server
 		{
 			// The site ID is matched without regard to case, the same way as the DefaultSiteId
 			// check.
-			var site = _LastHypervisorsStore.ClusterSites.FirstOrDefault(item => string.Equals(item.SiteId, request.SiteId, StringComparison.OrdinalIgnoreCase));
+			var site = clusterSitesComponent.ClusterSites.FirstOrDefault(item => string.Equals(item.SiteId, request.SiteId, StringComparison.OrdinalIgnoreCase));
 			if (site == null)
 			{
 				throw new ArgumentException($"Site with '{request.SiteId}' ID wasn't found");
@@ -62,7 +62,7 @@ namespace ZalriVio.PowerShell.Server
 			// omitting it is checked the same way as clearing it.
 			ValidateGlobalSite(request.IsGlobal.GetValueOrDefault());
 
-			await _LastHypervisorsStore.UpdateSite(updatedSite, false, false);
+			await clusterSitesComponent.UpdateSite(updatedSite, false, false);
 
 			return new UpdateSiteResponse
 			{
@@ -90,7 +90,7 @@ namespace ZalriVio.PowerShell.Server
 			// rejecting it is left to ValidatePodRequest.
 			var siteId = string.IsNullOrWhiteSpace(request.SiteName) ?
 				lastHyperVisor.SiteId :
-				_LastHypervisorsStore.ClusterSites.FirstOrDefault(site =>
+				clusterSitesComponent.ClusterSites.FirstOrDefault(site =>
 					               string.Equals(site.SiteName, request.SiteName, StringComparison.OrdinalIgnoreCase))?.SiteId;
 			// Credentials are looked up by exact, case-sensitive name, unlike the site lookup,
 			// which ignores case.
@@ -152,7 +152,7 @@ namespace ZalriVio.PowerShell.Server
 				throw new ArgumentException($"Could not find the requested trigger with {triggerId} ID");
 			}
 
-			_Log.Debug($"UpdateIncidentTriggerAction: Trigger with {triggerId} ID was found");
+			log.Debug($"UpdateIncidentTriggerAction: Trigger with {triggerId} ID was found");
 
 			var triggerModel = incidentTrigger.ConfigElement.ToCoreModel();
 			var existedTriggerAction = triggerModel.Actions.FirstOrDefault(ta => ta.TriggerActionId == triggerActionId);
@@ -162,7 +162,7 @@ namespace ZalriVio.PowerShell.Server
 					$"Could not find the requested trigger action with {triggerActionId} ID");
 			}
 
-			_Log.Debug($"UpdateIncidentTriggerAction: Trigger action with {triggerActionId} ID was found");
+			log.Debug($"UpdateIncidentTriggerAction: Trigger action with {triggerActionId} ID was found");
 
 			var mappedTriggerAction = existedTriggerAction.Map();
 
@@ -196,7 +196,7 @@ namespace ZalriVio.PowerShell.Server
 
 			var triggerAction = ToTriggerActionModel(triggerActionRequestPatched, incidentTrigger.TriggerType,
 				incidentTrigger.ConfigElement.TriggerScheduleSettings?.TriggerRecordTypeEnum, mappedTriggerAction.TriggerActionId);
-			ValidateTriggerActions(new List<TriggerActionModel> { triggerAction }, triggerModel.TriggerType,
+			VerifyTriggerActions(new List<TriggerActionModel> { triggerAction }, triggerModel.TriggerType,
 				IsPowerBIEventSource);
 
 			// The edited action replaces the old one by being added at the end, so it moves to the

@@ -30,24 +30,24 @@ namespace ZalriVio.PowerShell.Server
 	{
 		private void checkIfsBuiltInTriggerScheduleAlreadyExists(string scheduleName)
 		{
-			if (GlobalSettings.GetBuiltInTriggerSchedules().Any(p => p.name == scheduleName))
+			if (triggerRepository.GetBuiltInTriggerSchedules().Any(p => p.FriendlyName == scheduleName))
 			{
 				throw new InvalidOperationException($"Built-in schedule '{scheduleName}' already exists");
 			}
-			if (GlobalSettings.GetCustomTriggerSchedules().Any(p => p.name == scheduleName))
+			if (triggerRepository.GetCustomTriggerSchedules().Any(p => p.FriendlyName == scheduleName))
 			{
 				throw new InvalidOperationException($"Custom schedule '{scheduleName}' already exists");
 			}
 		}
 		private bool TryGetBuiltinSchedule(string scheduleName, out IncidentSchedule schedule)
 		{
-			schedule = GlobalSettings.GetBuiltInTriggerSchedules().FirstOrDefault(p => p.name == scheduleName);
+			schedule = triggerRepository.GetBuiltInTriggerSchedules().FirstOrDefault(p => p.FriendlyName == scheduleName);
 			return schedule != null;
 		}
 
 		private bool TryGetCustomSchedule(string scheduleName, out IncidentSchedule schedule)
 		{
-			schedule = GlobalSettings.GetCustomTriggerSchedules().FirstOrDefault(p => p.name == scheduleName);
+			schedule = triggerRepository.GetCustomTriggerSchedules().FirstOrDefault(p => p.FriendlyName == scheduleName);
 			return schedule != null;
 		}
 		private static void AddSchedule(IncidentSchedule schedule, ICollection<DayHours> schedules)
@@ -62,7 +62,7 @@ namespace ZalriVio.PowerShell.Server
 		}
 		public GetTriggerTemplatesResponse GetTriggerTemplates(GetTriggerTemplatesRequest request)
 		{
-			var allTemplates = GlobalSettings.GetAllTriggerTemplates();
+			var allTemplates = triggerRepository.GetAllTriggerTemplates();
 
 			if (request.Source != null)
 			{
@@ -106,7 +106,7 @@ namespace ZalriVio.PowerShell.Server
 
 			var template = new TemplateModel(Guid.NewGuid().ToString(), TemplateType.Generic, formatType, request.Name, subject, body, false, string.Empty);
 
-			var createTriggerTemplateTask = GlobalSettings.CreateTriggerTemplate(template);
+			var createTriggerTemplateTask = triggerRepository.CreateTriggerTemplate(template);
 
 			createTriggerTemplateTask.GetAwaiter().GetResult();
 
@@ -152,7 +152,7 @@ namespace ZalriVio.PowerShell.Server
 		{
 			EnsurePermissions();
 
-			var existingTemplate = GlobalSettings.GetTriggerTemplate(request.Id);
+			var existingTemplate = triggerRepository.GetTriggerTemplate(request.Id);
 
 			if (existingTemplate == null)
 			{
@@ -199,7 +199,7 @@ namespace ZalriVio.PowerShell.Server
 
 			var newTemplate = new TemplateModel(existingTemplate.TemplateId, existingTemplate.TemplateType, existingTemplate.FormatType, templateNewName, subject, body, existingTemplate.IsDefault, existingTemplate.MinSupportedVersion);
 
-			var updateTriggerTemplateTask = GlobalSettings.UpdateTriggerTemplate(newTemplate);
+			var updateTriggerTemplateTask = triggerRepository.UpdateTriggerTemplate(newTemplate);
 
 			updateTriggerTemplateTask.GetAwaiter().GetResult();
 
@@ -215,7 +215,7 @@ namespace ZalriVio.PowerShell.Server
 		{
 			EnsurePermissions();
 
-			var template = GlobalSettings.GetTriggerTemplate(request.Id);
+			var template = triggerRepository.GetTriggerTemplate(request.Id);
 
 			if (template == null)
 			{
@@ -227,7 +227,7 @@ namespace ZalriVio.PowerShell.Server
 				throw new InvalidOperationException("Default trigger template could not be deleted");
 			}
 
-			var triggerNames = GlobalSettings.GetTriggerNamesUsingTemplate(request.Id);
+			var triggerNames = triggerRepository.GetTriggerNamesUsingTemplate(request.Id);
 
 			if (triggerNames.Any())
 			{
@@ -244,7 +244,7 @@ namespace ZalriVio.PowerShell.Server
 				throw new InvalidOperationException(builder.ToString());
 			}
 
-			GlobalSettings.DeleteTriggerTemplate(template);
+			triggerRepository.DeleteTriggerTemplate(template);
 
 			var response = new DeleteTriggerTemplateResponse
 			{
@@ -257,7 +257,7 @@ namespace ZalriVio.PowerShell.Server
 
 		private bool TemplateNameExists(string name)
 		{
-			return GlobalSettings.GetAllTriggerTemplates().Any(t => t.Name == name);
+			return triggerRepository.GetAllTriggerTemplates().Any(t => t.Name == name);
 		}
 		private static Common.Contract.Triggers.Templates.Data.TriggerTemplate ConvertFromCoreModel(TemplateModel coreModel)
 		{
