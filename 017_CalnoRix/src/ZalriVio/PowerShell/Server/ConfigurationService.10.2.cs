@@ -79,7 +79,7 @@ namespace ZalriVio.PowerShell.Server
         {
             if (parentRecord == null)
             {
-                Logger.ErrorFormat("Parent is null, folder for path {0} couldn't be found", addFolderRequest.ParentPath);
+                log.ErrorFormat("Parent is null, folder for path {0} couldn't be found", addFolderRequest.ParentPath);
                 return false;
             }
 
@@ -93,7 +93,7 @@ namespace ZalriVio.PowerShell.Server
             // restricting folders name duplication inside the db and inside the request
             if (folderDuplicatedInDb || folderDuplicatedInModule)
             {
-                Logger.ErrorFormat("Invalid folder name. Folder ({0}) with the same name already exists", addFolderRequest.Name);
+                log.ErrorFormat("Invalid folder name. Folder ({0}) with the same name already exists", addFolderRequest.Name);
                 setPairToBatchResult(resultItem,
                     false,
                     ConfigurationErrorCodes.PathAlreadyInUse,
@@ -101,11 +101,11 @@ namespace ZalriVio.PowerShell.Server
                 return false;
             }
 
-            if (!EvaluatePermission(parentRecord, AddFolderPermission, "Add Folder", resultItem)) return false;
+            if (!hasAddPermissions(parentRecord, AddFolderPermission, "Add Folder", resultItem)) return false;
 
             if (!ValidateObjectGuidFormat(addFolderRequest.ObjectGuid))
             {
-                Logger.ErrorFormat("Invalid folder GUID format (Folder '{0}').", addFolderRequest.Name);
+                log.ErrorFormat("Invalid folder GUID format (Folder '{0}').", addFolderRequest.Name);
                 return false;
             }
             
@@ -154,7 +154,7 @@ namespace ZalriVio.PowerShell.Server
             bool parentFound = (parent != null) || TryGetPendingFolderParent(addFolderRequest.ParentPath, resultItem, folderTreeItemPathLookup, out pending);
             if (!parentFound)
             {
-                Logger.ErrorFormat("Failed to find folder path ({0}).", addFolderRequest.ParentPath);
+                log.ErrorFormat("Failed to find folder path ({0}).", addFolderRequest.ParentPath);
                 setPairToBatchResult(resultItem, false, ConfigurationErrorCodes.InvalidFormat, "Invalid parent folder path. Parent folder path couldn't be found");
             }
 
@@ -203,15 +203,15 @@ namespace ZalriVio.PowerShell.Server
                 }
                 
                 paFolderRecord currentParentRecord;
-                if (TryGetFolderParentByGuid(computer.ParentGuid, resultItem, out currentParentRecord) &&
-                    !EvaluatePermission(currentParentRecord, RemoveComputerPermission, "Remove Computer", resultItem))
+                if (tryFindRecordByGuid(computer.ParentGuid, resultItem, out currentParentRecord) &&
+                    !hasAddPermissions(currentParentRecord, RemoveComputerPermission, "Remove Computer", resultItem))
                 {
                     continue;
                 }
 
                 paFolderRecord newParentRecord;
                 if (!TryGetFolderByPath(moveRequest.ParentPath ?? string.Empty, resultItem, out newParentRecord) ||
-                    !EvaluatePermission(newParentRecord, AddComputerPermission, "Add Computer", resultItem)) 
+                    !hasAddPermissions(newParentRecord, AddComputerPermission, "Add Computer", resultItem)) 
                 { 
                     continue;
                 }
@@ -261,8 +261,8 @@ namespace ZalriVio.PowerShell.Server
                 }
 
                 paFolderRecord parent;
-                if (TryGetFolderParentByGuid(item.ParentGuid, resultItem, out parent) &&
-                    !EvaluatePermission(parent,
+                if (tryFindRecordByGuid(item.ParentGuid, resultItem, out parent) &&
+                    !hasAddPermissions(parent,
                                         UpdateDescriptionPermission,
                                         "Update Description",
                                         resultItem))
@@ -464,8 +464,8 @@ namespace ZalriVio.PowerShell.Server
                 }
                 
                 paFolderRecord parent;
-                if (TryGetFolderParentByGuid(computer.ParentGuid, resultItem, out parent) &&
-                    !EvaluatePermission(parent, RemoveComputerPermission, "Remove Computer", resultItem))
+                if (tryFindRecordByGuid(computer.ParentGuid, resultItem, out parent) &&
+                    !hasAddPermissions(parent, RemoveComputerPermission, "Remove Computer", resultItem))
                 {
                     continue;
                 }
@@ -501,23 +501,23 @@ namespace ZalriVio.PowerShell.Server
                     !EvaluateFolderParentRecord(parent, resultItem))
                     continue;
 
-                WriteLmLogWithElapsedMs($"Check Parent Folder: {stopwatch.ElapsedMilliseconds}");
+                LogVerbose($"Check Parent Folder: {stopwatch.ElapsedMilliseconds}");
                 stopwatch.Restart();
-                if(!EvaluatePermission(parent, AddComputerPermission, "Add Computer", resultItem))
+                if(!hasAddPermissions(parent, AddComputerPermission, "Add Computer", resultItem))
                     continue;
 
-                WriteLmLogWithElapsedMs($"EvaluatePermission: {stopwatch.ElapsedMilliseconds}");
+                LogVerbose($"EvaluatePermission: {stopwatch.ElapsedMilliseconds}");
                 stopwatch.Restart();
-                if (!ValidateAddComputerParameters(addComputerRequest, resultItem, siteByDomainLookup,request.ValidateDomain))
+                if (!PrepareAddComputerRequest(addComputerRequest, resultItem, siteByDomainLookup,request.ValidateDomain))
                     continue;
 
-                WriteLmLogWithElapsedMs($"ValidateAddComputerParameters: {stopwatch.ElapsedMilliseconds}");
+                LogVerbose($"ValidateAddComputerParameters: {stopwatch.ElapsedMilliseconds}");
                 stopwatch.Restart();
                 bool alreadyExist = existingComputers.Contains(addComputerRequest.FQDN) 
                                     && batchFolderUpdate.Computers.Any(c => c.sFQDN.Equals(
                                         addComputerRequest.FQDN, StringComparison.OrdinalIgnoreCase));
 
-                WriteLmLogWithElapsedMs($"computerExist: {stopwatch.ElapsedMilliseconds}");
+                LogVerbose($"computerExist: {stopwatch.ElapsedMilliseconds}");
                 stopwatch.Restart();
                 if (alreadyExist)
                 {
@@ -550,7 +550,7 @@ namespace ZalriVio.PowerShell.Server
                 existingComputers.Add(addComputerRequest.FQDN);
                 batchFolderUpdate.AddFolderItem(parent.TreeItemConfiguration, computer);
                 
-                WriteLmLogWithElapsedMs($"batchFolderUpdate: {stopwatch.ElapsedMilliseconds}");
+                LogVerbose($"batchFolderUpdate: {stopwatch.ElapsedMilliseconds}");
                 resultItem.IsSuccess = true;
             }
         }

@@ -445,7 +445,7 @@ namespace ZalriVio.PowerShell.Server
 
         public string GetAgentRegistrationKey()
         {
-            return AgentSettings.RegistrationKey;
+            return ExistingAgentSettingsModel.RegistrationKey;
         }
         
         public void SetBrokerRatio( SetBrokerRatioRequest request )

@@ -98,8 +98,8 @@ namespace ZalriVio.PowerShell.Server
 
                 // The permission check runs only when the parent folder resolves. If it does not
                 // resolve, the check is skipped and the description is still written.
-                if (TryGetFolderById(node.ParentGuid, operationResult, out var parentFolder) &&
-                    !ValidateFolderPermissions(parentFolder, "017911AC-BA80-410F-B9AE-1ED372218870", "Update Description", operationResult))
+                if (tryFindRecordByGuid(node.ParentGuid, operationResult, out var parentFolder) &&
+                    !hasAddPermissions(parentFolder, "017911AC-BA80-410F-B9AE-1ED372218870", "Update Description", operationResult))
                 {
                     continue;
                 }
@@ -229,8 +229,8 @@ namespace ZalriVio.PowerShell.Server
                     continue;
                 }
 
-                if (TryGetFolderById(node.ParentGuid, operationResult, out var parentFolder) &&
-                    !ValidateFolderPermissions(parentFolder, "721F981F-115D-400F-A821-5C8C9A2CA3FA", "Remove Computer", operationResult))
+                if (tryFindRecordByGuid(node.ParentGuid, operationResult, out var parentFolder) &&
+                    !hasAddPermissions(parentFolder, "721F981F-115D-400F-A821-5C8C9A2CA3FA", "Remove Computer", operationResult))
                 {
                     continue;
                 }
@@ -262,22 +262,22 @@ namespace ZalriVio.PowerShell.Server
             {
                 sw.Restart();
                 var operationResult = result.CreateNew("Add Computer", computer.FQDN ?? computer.Name);
-                if (!TryGetParentFolder(computer.ParentPath, operationResult, out var parentFolder))
+                if (!tryFindRecordByPath(computer.ParentPath, operationResult, out var parentFolder))
                     continue;
 
-                if (!ValidateRepoType(parentFolder, operationResult))
+                if (!isFolderPathValid(parentFolder, operationResult))
                     continue;
 
                 LogVerbose($"Check Parent Folder: {sw.ElapsedMilliseconds}");
                 sw.Restart();
-                if (!ValidateFolderPermissions(parentFolder, "DF16ECC3-7F60-495D-85BF-5EE2F1C24D8D", "Add Computer", operationResult))
+                if (!hasAddPermissions(parentFolder, "DF16ECC3-7F60-495D-85BF-5EE2F1C24D8D", "Add Computer", operationResult))
                     continue;
 
                 LogVerbose($"EvaluatePermission: {sw.ElapsedMilliseconds}");
                 sw.Restart();
                 // Normalization may fill in or rewrite the FQDN, name and domain, so the duplicate
                 // check and the new item have to use the values it leaves behind.
-                if (!NormalizeComputerRequest(computer, operationResult, addedMachines, request.ValidateDomain))
+                if (!PrepareAddComputerRequest(computer, operationResult, addedMachines, request.ValidateDomain))
                 {
                     continue;
                 }
@@ -306,8 +306,8 @@ namespace ZalriVio.PowerShell.Server
                     DomainDnsName = computer.Domain,
                     SiteId = computer.SiteId,
                     Description = TruncateDescription(computer.Description),
-                    bInstallMode = !AgentSettings.IsTemporaryMode,
-                    iPort = AgentSettings.DefaultPort,
+                    bInstallMode = !ExistingAgentSettingsModel.IsTemporaryMode,
+                    iPort = ExistingAgentSettingsModel.DefaultPort,
                     ObjectGuid = Guid.NewGuid().ToString(),
                     eDeploymentStatus = MachineDeploymentStatus.None,
                     FrameworkTypeCode = 3,
@@ -344,16 +344,16 @@ namespace ZalriVio.PowerShell.Server
             foreach (var folderToAdd in request.AddFolders.OrderBy(f => f.ParentPath))
             {
                 var operationResult = result.CreateNew("Add Folder", folderToAdd.Name);
-                if (!ValidateFolderName(folderToAdd.Name, operationResult))
+                if (!isFolderNameValid(folderToAdd.Name, operationResult))
                     continue;
 
-                if (!ValidateParentFolder(folderToAdd, operationResult, createdFoldersPaths, out var folderRecord, out var parentItem))
+                if (!TryGetFolderParent(folderToAdd, operationResult, createdFoldersPaths, out var folderRecord, out var parentItem))
                     continue;
 
                 // ResolveFolder yields the record used for checks and the tree item the new
                 // folder's path is built from. Either one may come from a folder created earlier
                 // in this request.
-                var parentFolder = ResolveFolder(folderRecord, parentItem, out var actualParentItem);
+                var parentFolder = FindParentFolderActualParent(folderRecord, parentItem, out var actualParentItem);
                 if (!ValidateAddFolder(folderToAdd, operationResult, parentFolder, createdFoldersPaths))
                     continue;
 
@@ -410,7 +410,7 @@ namespace ZalriVio.PowerShell.Server
 
             // Permission is checked after the duplicate test, so a name clash is reported even
             // when the caller lacks rights.
-            if (!ValidateFolderPermissions(parentFolder, "CE68D9F7-B776-47AA-B8E3-0E9C356BBE49", "Add Folder", operationResult))
+            if (!hasAddPermissions(parentFolder, "CE68D9F7-B776-47AA-B8E3-0E9C356BBE49", "Add Folder", operationResult))
             {
                 return false;
             }
