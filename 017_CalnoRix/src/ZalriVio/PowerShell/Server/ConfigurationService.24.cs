@@ -23,7 +23,7 @@ namespace ZalriVio.PowerShell.Server
 {
     public partial class ConfigurationService
     {
-        private sealed partial class ExtensionConnectionBuilder
+        private sealed partial class ConnectionTestRunner
         {
             /// <summary>
             /// Validation errors are never thrown to the caller. Each message goes into
@@ -307,7 +307,7 @@ namespace ZalriVio.PowerShell.Server
             /// </summary>
             internal bool MatchesFormatType(TemplateModel template)
             {
-                return ToTemplateFormatType(template.FormatType) == Request.Type.Value;
+                return ConvertFromCoreModel(template.FormatType) == Request.Type.Value;
             }
 
             internal bool MatchesName(TemplateModel template)

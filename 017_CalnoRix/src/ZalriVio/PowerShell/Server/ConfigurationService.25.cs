@@ -120,7 +120,7 @@ namespace ZalriVio.PowerShell.Server
             CalnoRix.Core.CalnoRix.Crypto.KeyChain.KeyChainItem item = keyChainFactory.GetAllItems(false).FirstOrDefault(c => c.GetAccount() == request.PrivateKey);
             // Validation gathers every problem it finds and reports them together in one
             // ArgumentException, rather than failing on the first one.
-            var result = ValidateCloudConnectionSettings(siteId, item, request.Proxy);
+            var result = ValidateInputs(siteId, item, request.Proxy);
             if (result.Any()) 
             {
                 throw new ArgumentException(string.Join(" ", result));
@@ -147,7 +147,7 @@ namespace ZalriVio.PowerShell.Server
             // Runs on the probed connection info, so two requests that give different customer ids
             // but reach the same instance can still be caught. It runs before any tree update
             // starts.
-            ValidateObviNexConnectionUnique(connectionInfo);
+            ValidateIfObviNexConnectionExists(connectionInfo);
 
             BatchFolderUpdate batch = treeItemUpdateDispatcher.InitializeUpdate();
             // The root folder is created or fetched inside the same batch, so it is committed
@@ -193,7 +193,7 @@ namespace ZalriVio.PowerShell.Server
             CalnoRix.Core.CalnoRix.Crypto.KeyChain.KeyChainItem item = keyChainFactory.GetAllItems(false).FirstOrDefault(c => c.GetAccount() == request.PrivateKey);
             // The broker port is checked here, before it is joined into the URL. For example,
             // address "ddc01" and port 80 produce "ddc01:80".
-            var result = ValidateCitrixConnectionSettings(siteId, item, request.BrokerPort);
+            var result = ValidateInputSites(siteId, item, request.BrokerPort);
             if (result.Any())
             {
                 throw new ArgumentException(string.Join(" ", result));
@@ -212,13 +212,13 @@ namespace ZalriVio.PowerShell.Server
             // Probes the broker through the data collectors. The fail-over brokers it reports are
             // merged with the requested list further down.
             var connectionInfo = ValidateDataCollectorConnection(request.DataCollectorNames, connectVia, xDSite, item, null);
-            EnsureSiteConnectionNotDuplicate(connectionInfo);
+            ValidateIfConnectionExists(connectionInfo);
             // Combines the brokers the caller asked for with the broker names the probed site
             // reports, then validates the combined list before anything is written.
             List<FailOverItem> failOverList = BuildFailOverList(
                 request.FailoverList,
                 connectionInfo.FailOverList.Select(fail => fail.BrokerName));
-            ValidateFailOverList(failOverList);
+            ValidateAtLeastOneFailOverInUse(failOverList);
 
             // The batch is opened only after every validation has passed, so a rejected request
             // never starts a tree update.

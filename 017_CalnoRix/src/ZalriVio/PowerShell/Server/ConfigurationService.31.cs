@@ -77,7 +77,7 @@ namespace ZalriVio.PowerShell.Server
             // Blank credentials keep the current key chain item. Otherwise the first item whose
             // account matches, ignoring case, is used.
             KeyChainItem keyChainItem = string.IsNullOrWhiteSpace(request.Credentials) ? keyChainFactory.GetAllItems(false).FirstOrDefault(k => k.GetKey() == siteConnection.KeyChainId) : keyChainFactory.GetAllItems(false).FirstOrDefault(k => k.GetAccount().Equals(request.Credentials, StringComparison.InvariantCultureIgnoreCase));
-            List<string> errorMessages = ValidateCitrixConnectionSettings(siteId, keyChainItem, request.BrokerPort);
+            List<string> errorMessages = ValidateInputSites(siteId, keyChainItem, request.BrokerPort);
 
             if (errorMessages.Any())
             {
@@ -108,7 +108,7 @@ namespace ZalriVio.PowerShell.Server
             if (request.FailoverList?.Any() == true)
             {
                 var failOverList = BuildFailOverList(request.FailoverList, extensionConnectionInfo.FailOverList.Select(f => f.Name));
-                ValidateFailOverList(failOverList);
+                ValidateAtLeastOneFailOverInUse(failOverList);
                 updatedSiteConnection.UpdateFailOverList(failOverList);
             }
 
@@ -172,7 +172,7 @@ namespace ZalriVio.PowerShell.Server
                 failoverList = hypervisorSettings.GetFailOverList();
             }
             // Runs on both branches, so a stored order is checked again against the current state.
-            ValidateFailOverList(failoverList);
+            ValidateAtLeastOneFailOverInUse(failoverList);
             BatchFolderUpdate batchFolderUpdate = treeItemUpdateDispatcher.InitializeUpdate();
 
             // GetKey is safe to call here because a missing key chain item would already have

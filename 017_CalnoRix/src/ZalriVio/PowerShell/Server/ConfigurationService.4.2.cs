@@ -132,7 +132,7 @@ namespace ZalriVio.PowerShell.Server
                 throw new ArgumentException($"Trigger with {triggerName} name already exists");
             }
 
-            _log.Debug($"Trigger with {triggerName} name wasn't found");
+            log.Debug($"Trigger with {triggerName} name wasn't found");
         }
 
         private static void VerifyTriggerActions(IEnumerable<TriggerActionModel> actions, eIncidentType incidentType, paConsoleEngine nP)

@@ -82,7 +82,7 @@ namespace ZalriVio.PowerShell.Server
         /// </summary>
         private static void ValidateScheduleSettings(ScheduleTriggerSettingsModel value) 
         {
-            ValidateTimeSpanLimit(value.TriggerStressMdt, value.TimeUnits);
+            VerifyValidTimeBetweenIncidents(value.TriggerStressMdt, value.TimeUnits);
             // An EndTime left at default(DateTime) counts as not set. Any later value is accepted
             // only for DailyRecurringEvent, which is also the only type that range-checks it
             // below.

@@ -123,13 +123,13 @@ namespace ZalriVio.PowerShell.Server
 
             // The method waits until the stored settings no longer contain the id before it writes
             // the audit entry and returns, so the caller sees the removal already in effect.
-            WaitForSettingsUpdate(
+            WaitForPostSubmitObjectVerification(
                 m => !m.CollectionSettings.Rules.Any(r => r.Id == request.RuleId),
                 "rule_removed rule_id=" + request.RuleId);
 
             // The audit entry is built from the rule captured before removal, because the rule no
             // longer exists in the settings once the change has taken effect.
-            WriteEventLogRuleAudit(
+            LogEventLogRuleOperationAudit(
                 "Remove Event Log Monitoring Rule",
                 ruleToRemove.Name,
                 ruleToRemove.Id,
@@ -243,8 +243,8 @@ namespace ZalriVio.PowerShell.Server
 
             // Both filters are validated after merging, so a partial update is checked against the
             // combined result, not just the fields the request supplied.
-            ValidateEventFilter(effectiveEvents, "include");
-            ValidateEventFilter(effectiveExcludeEvents, "exclude");
+            ValidateNoOverlaps(effectiveEvents, "include");
+            ValidateNoOverlaps(effectiveExcludeEvents, "exclude");
 
             var updatedRuleModel = new EventLogCollectionRuleModel(
                 existingRule.Id,
@@ -290,12 +290,12 @@ namespace ZalriVio.PowerShell.Server
 
             // The check only confirms the rule id is still present, so it is met as soon as the
             // settings hold any rule with this id, whether or not the new values have arrived yet.
-            WaitForSettingsUpdate(
+            WaitForPostSubmitObjectVerification(
                 m => m.CollectionSettings.Rules
                     .Any(r => r.Id == existingRule.Id),
                 "rule_updated rule_id=" + existingRule.Id);
 
-            WriteEventLogRuleAudit(
+            LogEventLogRuleOperationAudit(
                 "Update Event Log Monitoring Rule",
                 effectiveName,
                 existingRule.Id,
@@ -306,8 +306,8 @@ namespace ZalriVio.PowerShell.Server
                     { "Log Name", effectiveLogName },
                     { "Provider Name", effectiveProviderName ?? "All" },
                     { "Enabled", effectiveEnabled.ToString() },
-                    { "Event Ids", DescribeEventFilter(effectiveEvents) },
-                    { "Exclude Event Ids", DescribeEventFilter(effectiveExcludeEvents) },
+                    { "Event Ids", FormatEventFilterForAudit(effectiveEvents) },
+                    { "Exclude Event Ids", FormatEventFilterForAudit(effectiveExcludeEvents) },
                     { "Levels", effectiveLevels != null && effectiveLevels.Count > 0
                         ? string.Join(", ", effectiveLevels.Select(l => l.ToString()))
                         : "All" }
@@ -342,7 +342,7 @@ namespace ZalriVio.PowerShell.Server
                 EventIdRanges = GetEventIdRanges(model.Events),
                 ExcludeEventIds = GetEventIds(model.ExcludeEvents),
                 ExcludeEventIdRanges = GetEventIdRanges(model.ExcludeEvents),
-                Levels = ConvertEventLogLevels(model.LogLevels),
+                Levels = MapLogLevelsToStrings(model.LogLevels),
                 IsEnabled = model.IsEnabled
             };
         }

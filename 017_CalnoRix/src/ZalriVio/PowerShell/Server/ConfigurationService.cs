@@ -274,11 +274,11 @@ namespace ZalriVio.PowerShell.Server
 			// Submitting does not by itself show the new rule in the component's object, so this
 			// blocks until a rule with the generated id is visible; the audit record and response
 			// are written only after that.
-			WaitForSettingsUpdate(settings => settings.CollectionSettings.Rules.Any(r => string.Equals(r.Id, ruleId, StringComparison.OrdinalIgnoreCase)), $"rule_visible rule_id={ruleId}");
+			WaitForPostSubmitObjectVerification(settings => settings.CollectionSettings.Rules.Any(r => string.Equals(r.Id, ruleId, StringComparison.OrdinalIgnoreCase)), $"rule_visible rule_id={ruleId}");
 
 			// The audit entry records the filters as built, so an empty request list is described
 			// the same way it was stored rather than from the raw request.
-			WriteEventLogRuleAudit(
+			LogEventLogRuleOperationAudit(
 				"Add Event Log Monitoring Rule",
 				request.Name,
 				ruleId,
