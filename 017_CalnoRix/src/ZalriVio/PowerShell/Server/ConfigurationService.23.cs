@@ -97,7 +97,7 @@ namespace ZalriVio.PowerShell.Server
                     // Returns the validated connection info on success. Every failure is caught
                     // below, its message appended to Context.Errors and null returned, so callers
                     // must treat null as "failed, see Errors" rather than expect an exception.
-                    return await Context.Owner.InformationSourceEngine.ValidateHypervisorConnectionSettings(Context.TestSettings, ConnectSettings, ExtensionTypes.paAzureExtension);
+                    return await Context.Owner.InformationSourceEngine.ValidateHypervisorConnectionSettings(Context.TestSettings, ConnectSettings, ExtensionTypes.Azure);
                 }
                 catch (ExtensionConnectionException e)
                 {

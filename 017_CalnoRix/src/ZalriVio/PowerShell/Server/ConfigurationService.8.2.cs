@@ -48,11 +48,11 @@ namespace ZalriVio.PowerShell.Server
         {
             try
             {
-                log.Debug($"UpdateHorizonEUCConnection UpdateEucConnectionRequest: Id={request.Id}, SiteName={request.SiteName}, Credentials={request.Credentials}, DataCollectorName={Parse.ToString(request.DataCollectorNames)}, FailoverList={Parse.ToString(request.FailoverList)}");
+                log.Debug($"UpdateHorizonEUCConnection UpdateEucConnectionRequest: Id={request.Id}, SiteName={request.SiteName}, Credentials={request.Credentials}, DataCollectorName={JoinCredentialNames(request.DataCollectorNames)}, FailoverList={JoinCredentialNames(request.FailoverList)}");
 
                 ISiteMap siteMap = ServiceDirector.GetService<ISiteMap>();
 
-                paRepositoryRecord record = FolderTree.XenDesktopRoot?.GetChildren().FirstOrDefault(r => r.ID == request.Id);
+                paRepositoryRecord record = consoleEngine.FolderTree.XenDesktopRoot?.GetChildren().FirstOrDefault(r => r.ID == request.Id);
                 if (record == null)
                 {
                     throw new ArgumentException("Cannot find euc connection with Id: " + request.Id);
@@ -121,7 +121,7 @@ namespace ZalriVio.PowerShell.Server
                 KeyedConfigurationCollection<HypervisorConnectViaSettings> connectViaCollection = request.DataCollectorNames != null ? new() : configuration.ConnectVia;
                 string[] dataCollectorNames = request.DataCollectorNames ?? configuration.ConnectVia.Values.Select(r => r.DisplayName).ToArray();
                 ExtensionConnectionInfo snapshotResult = ValidateConnection(dataCollectorNames, connectViaCollection, configuration.Url, configuration, keyChainItem);
-                log.Debug($"UpdateHorizonEUCConnection - Received FailOverList from validation: count={snapshotResult.FailOverList?.Count()}, failoverList={Parse.ToString(snapshotResult.FailOverList?.Select(r => r.ServerURL))}");
+                log.Debug($"UpdateHorizonEUCConnection - Received FailOverList from validation: count={snapshotResult.FailOverList?.Count()}, failoverList={JoinCredentialNames(snapshotResult.FailOverList?.Select(r => r.ServerURL))}");
 
                 var failOverList = new List<FailOverItem>();
                 // Failover servers are kept only when both the validation snapshot and the request
@@ -136,10 +136,10 @@ namespace ZalriVio.PowerShell.Server
                     // snapshot does not know. For example, a request of ["b", "x", "a"] against a
                     // snapshot {a, b} yields [b, a].
                     failOverList = request.FailoverList.Where(r => snapshotFailoverDictionary.ContainsKey(r)).Select(r => snapshotFailoverDictionary[r]).ToList();
-                    log.Debug($"UpdateHorizonEUCConnection - Updated connection FailOverList: count={failOverList?.Count}, failoverList={Parse.ToString(failOverList?.Select(r => r.ServerURL))}");
+                    log.Debug($"UpdateHorizonEUCConnection - Updated connection FailOverList: count={failOverList?.Count}, failoverList={JoinCredentialNames(failOverList?.Select(r => r.ServerURL))}");
 
                 }
-                var batchFolderUpdate = LegacyPowerShellServiceProvider.InitializeUpdate();
+                var batchFolderUpdate = treeItemUpdateDispatcher.InitializeUpdate();
                 // Updating a pod applies the same site, credentials, collectors and failover list
                 // to every child connection, all in one batch.
                 if (pod != null)
@@ -162,7 +162,7 @@ namespace ZalriVio.PowerShell.Server
                 log.Debug("UpdateHorizonEUCConnection - SubmitChanges start");
                 // Nothing is persisted before this point. Any validation failure above leaves the
                 // configuration untouched. The call blocks until the batch is submitted.
-                LegacyPowerShellServiceProvider.SubmitChanges(batchFolderUpdate, false, null, false).GetAwaiter().GetResult();
+                treeItemUpdateDispatcher.SubmitChanges(batchFolderUpdate, false, null, false).GetAwaiter().GetResult();
 
                 log.Debug("UpdateHorizonEUCConnection - Changes were submitted successfully");
             }
@@ -178,7 +178,7 @@ namespace ZalriVio.PowerShell.Server
             try
             {
                 // A missing root gives an empty result instead of an error.
-                List<paRepositoryRecord> xdFolderRecords = FolderTree.XenDesktopRoot?.GetChildren() ?? new List<paRepositoryRecord>();
+                List<paRepositoryRecord> xdFolderRecords = consoleEngine.FolderTree.XenDesktopRoot?.GetChildren() ?? new List<paRepositoryRecord>();
                 List<EucConnection> euc = new List<EucConnection>();
 
                 foreach (var record in xdFolderRecords)
@@ -195,7 +195,7 @@ namespace ZalriVio.PowerShell.Server
                     {
                         euc.AddRange(container.GetChildren()
                             .OfType<paXDSiteConnection>()
-                            .Where(r => r.FolderType == XDFolderTypes.XDSiteConnection)
+                            .Where(r => r.FolderType == XDFolderTypes.Site)
                             .Select(r => new EucConnection
                             {
                                 Id = r.ID,
@@ -219,17 +219,17 @@ namespace ZalriVio.PowerShell.Server
             try
             {
                 log.Debug($"RemoveEucConnections Id={id}");
-                var childList = FolderTree.XenDesktopRoot?.Children;
+                var childList = consoleEngine.FolderTree.XenDesktopRoot?.Children;
                 // This is a deferred query. Each Count, Any and Select below re-runs it against
                 // the live child list.
                 var recordsToRemove = childList.Values.Where(r => r.ID == id);
-                log.Debug($"RemoveEucConnections - Connection to remove: count={recordsToRemove.Count()} sName={Parse.ToString(recordsToRemove.Select(r=> r.sName))}");
+                log.Debug($"RemoveEucConnections - Connection to remove: count={recordsToRemove.Count()} sName={JoinCredentialNames(recordsToRemove.Select(r=> r.sName))}");
                 if (recordsToRemove.Any())
                 {
                     // The removal runs on a pool thread and is waited on. A failure arrives as an
                     // AggregateException and is rethrown by the catch below.
-                    Task.Run(() => FolderTree.RemoveFromRepositoryAndSubmitAsync(recordsToRemove)).Wait();
-                    log.Debug($"RemoveEucConnections - Removed from FolderTree successfully oGuid={Parse.ToString(recordsToRemove.Select(r => r.ID))}, sName={Parse.ToString(recordsToRemove.Select(r => r.sName))}");
+                    Task.Run(() => consoleEngine.FolderTree.RemoveFromRepositoryAndSubmitAsync(recordsToRemove)).Wait();
+                    log.Debug($"RemoveEucConnections - Removed from FolderTree successfully oGuid={JoinCredentialNames(recordsToRemove.Select(r => r.ID))}, sName={JoinCredentialNames(recordsToRemove.Select(r => r.sName))}");
                 }
             }
             catch (Exception exc)
@@ -259,7 +259,7 @@ namespace ZalriVio.PowerShell.Server
                      $"ConnectionId={horizonConntionSetting.ConnectionId}," +
                      $"User={horizonConntionSetting.User}," +
                      $"ExtensionType={horizonConntionSetting.ExtensionType}," +
-                     $"CredentialsCollection={Parse.ToString(horizonConntionSetting.CredentialsCollection?.Select(creds => $"user:{creds.Item1}, pass:***, domain:{creds.Item3}"))}");
+                     $"CredentialsCollection={JoinCredentialNames(horizonConntionSetting.CredentialsCollection?.Select(creds => $"user:{creds.Item1}, pass:***, domain:{creds.Item3}"))}");
 
             if (dataCollectorNames != null)
             {
@@ -298,7 +298,7 @@ namespace ZalriVio.PowerShell.Server
                 // method throws.
                 if (!connectViaCollection.Values.Any())
                 {
-                    log.Error($"Validate EUC Horizon Connection failed: data collector names {Parse.ToString(dataCollectorNames)} were not found in the configuration");
+                    log.Error($"Validate EUC Horizon Connection failed: data collector names {JoinCredentialNames(dataCollectorNames)} were not found in the configuration");
                 }
             }
             else
@@ -367,7 +367,7 @@ namespace ZalriVio.PowerShell.Server
             // updated.
             if (!isUpdateRequest)
             {
-                var childList = FolderTree.XenDesktopRoot?.Children;
+                var childList = consoleEngine.FolderTree.XenDesktopRoot?.Children;
                 // The display name must not already be a key among the root's children.
                 if (childList != null && childList.ContainsKey(displayName))
                 {
@@ -392,7 +392,7 @@ namespace ZalriVio.PowerShell.Server
 
         private List<paXDSiteConnection> GetAllXenDesktopSiteConnections()
         {
-            List<paRepositoryRecord> rootChildren = LegacyPowerShellServiceProvider.GetXenDesktopRootFolder()?.GetChildren();
+            List<paRepositoryRecord> rootChildren = repositoryTree.GetXenDesktopRootFolder()?.GetChildren();
             List<paXDSiteConnection> xdSiteConnections = new List<paXDSiteConnection>();
             if (rootChildren == null)
             {
@@ -415,7 +415,7 @@ namespace ZalriVio.PowerShell.Server
         {
             if (record is paXDSiteConnection site)
             {
-                if (site.FolderType == XDFolderTypes.XDSiteConnection)
+                if (site.FolderType == XDFolderTypes.Site)
                 {
                     xdSiteConnections.Add(site);
                 }
@@ -442,7 +442,7 @@ namespace ZalriVio.PowerShell.Server
                 ParentGuid = "3D7D036F-E57D-4184-9AAE-F2E1D623381E",
                 LastChangeSet = DateTime.UtcNow.Ticks,
                 KeyChainId = keyChainId,
-                FolderType = XDFolderTypes.XDSiteConnection,
+                FolderType = XDFolderTypes.Site,
                 eXDFolderTypes = ExtensionTypes.Horizon,
                 sName = request.ConnectionName,
                 Url = request.ServerName,
@@ -544,7 +544,7 @@ namespace ZalriVio.PowerShell.Server
                 batchFolderUpdate.UpdateItem<cuXDSiteConnectionItem>(configuration, (configItem) =>
                 {
                     configItem.eXDFolderTypes = ExtensionTypes.Horizon;
-                    configItem.FolderType = XDFolderTypes.XDSiteConnection;
+                    configItem.FolderType = XDFolderTypes.Site;
                     configItem.UpdateFailOverList(updatedConfig.FailOverList.Values.ToList());
                     configItem.ConnectVia = updatedConfig.ConnectVia;
                     // Connect modes are reset to exactly one mode: full detail, apps only.
