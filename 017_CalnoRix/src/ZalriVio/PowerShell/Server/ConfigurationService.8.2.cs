@@ -195,7 +195,7 @@ namespace ZalriVio.PowerShell.Server
                     {
                         euc.AddRange(container.GetChildren()
                             .OfType<paXDSiteConnection>()
-                            .Where(r => r.FolderType == XDFolderTypes.Site)
+                            .Where(r => r.FolderType == XDFolderTypes.XDSiteConnection)
                             .Select(r => new EucConnection
                             {
                                 Id = r.ID,
@@ -415,7 +415,7 @@ namespace ZalriVio.PowerShell.Server
         {
             if (record is paXDSiteConnection site)
             {
-                if (site.FolderType == XDFolderTypes.Site)
+                if (site.FolderType == XDFolderTypes.XDSiteConnection)
                 {
                     xdSiteConnections.Add(site);
                 }
@@ -442,7 +442,7 @@ namespace ZalriVio.PowerShell.Server
                 ParentGuid = "3D7D036F-E57D-4184-9AAE-F2E1D623381E",
                 LastChangeSet = DateTime.UtcNow.Ticks,
                 KeyChainId = keyChainId,
-                FolderType = XDFolderTypes.Site,
+                FolderType = XDFolderTypes.XDSiteConnection,
                 eXDFolderTypes = ExtensionTypes.Horizon,
                 sName = request.ConnectionName,
                 Url = request.ServerName,
@@ -544,7 +544,7 @@ namespace ZalriVio.PowerShell.Server
                 batchFolderUpdate.UpdateItem<cuXDSiteConnectionItem>(configuration, (configItem) =>
                 {
                     configItem.eXDFolderTypes = ExtensionTypes.Horizon;
-                    configItem.FolderType = XDFolderTypes.Site;
+                    configItem.FolderType = XDFolderTypes.XDSiteConnection;
                     configItem.UpdateFailOverList(updatedConfig.FailOverList.Values.ToList());
                     configItem.ConnectVia = updatedConfig.ConnectVia;
                     // Connect modes are reset to exactly one mode: full detail, apps only.
