@@ -208,9 +208,9 @@ namespace ZalriVio.PowerShell.Server
 
                 log.Debug($"AddHorizonEUCConnection - Validated request data successfully");
 
-                var newConnection = CreateSiteConnectionItem(request, selectedKeyChainItem.GetKey());
+                var newConnection = GetConifguration(request, selectedKeyChainItem.GetKey());
                 var connectVia = new KeyedConfigurationCollection<HypervisorConnectViaSettings>();
-                var validationResult = ValidateHorizonConnection(request.DataCollectorNames, connectVia, request.ServerName, newConnection, selectedKeyChainItem, null);
+                var validationResult = ValidateConnection(request.DataCollectorNames, connectVia, request.ServerName, newConnection, selectedKeyChainItem, null);
                 var podList = validationResult.PodList;
                 log.Debug($"AddHorizonEUCConnection - Received PodList from validation: count={podList.Count}, podList={JoinCredentialNames(podList.Select(__ => __.ToString()))}");
 
@@ -260,7 +260,7 @@ namespace ZalriVio.PowerShell.Server
                 else
                 {
                     rootFolder = consoleEngine.FolderTree.CreateHZEnvironmentFolder(updateToken, request.ConnectionName, validationResult.InstanceUUID, rootFolder);
-                    usedConnections.AddRange(CreatePodConnectionItems(validationResult.PodList, newConnection, rootFolder, request.FailoverList, selectedKeyChainItem.GetKey()));
+                    usedConnections.AddRange(GetConfigurations(validationResult.PodList, newConnection, rootFolder, request.FailoverList, selectedKeyChainItem.GetKey()));
                 }
 
                 foreach (var connection in usedConnections)

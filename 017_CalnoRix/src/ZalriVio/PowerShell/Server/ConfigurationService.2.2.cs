@@ -147,7 +147,7 @@ namespace ZalriVio.PowerShell.Server
 
         private List<paXDSiteConnection> GetSiteConnections()
         {
-            paFolderRecord rootFolder = paClusterSiteList.GetXenDesktopRootFolder();
+            paFolderRecord rootFolder = repositoryTree.GetXenDesktopRootFolder();
             // A missing root folder yields an empty list, so callers never receive null.
             return rootFolder?.GetChildren().OfType<paXDSiteConnection>().Where(connection => connection.IsXenDesktop).ToList() ?? new List<paXDSiteConnection>();
         }
@@ -508,7 +508,7 @@ namespace ZalriVio.PowerShell.Server
 
         private List<paXDSiteConnection> GetObviNexConnectionsList()
         {
-            paFolderRecord rootFolder = paClusterSiteList.GetXenDesktopRootFolder();
+            paFolderRecord rootFolder = repositoryTree.GetXenDesktopRootFolder();
             return rootFolder?.GetChildren().OfType<paXDSiteConnection>().Where(connection => connection.IsObviNex).ToList() ?? new List<paXDSiteConnection>();
         }
 

@@ -143,7 +143,7 @@ namespace ZalriVio.PowerShell.Server
             // It fills connectVia with the collectors that were used, and the result supplies the
             // name, instance UUID and pod list that the stored item takes on. This must run before
             // the batch is opened, so a failed probe leaves the tree untouched.
-            var connectionInfo = ValidateDataCollectorConnection(request.DataCollectorNames, connectVia, xDSite, item, null);
+            var connectionInfo = ValidateAndBuildXenDesktopConnectionInfo(request.DataCollectorNames, connectVia, xDSite, item, null);
             // Runs on the probed connection info, so two requests that give different customer ids
             // but reach the same instance can still be caught. It runs before any tree update
             // starts.
@@ -211,11 +211,11 @@ namespace ZalriVio.PowerShell.Server
             var connectVia = new CalnoRix.Configuration.KeyedConfigurationCollection<HypervisorConnectViaSettings>();
             // Probes the broker through the data collectors. The fail-over brokers it reports are
             // merged with the requested list further down.
-            var connectionInfo = ValidateDataCollectorConnection(request.DataCollectorNames, connectVia, xDSite, item, null);
+            var connectionInfo = ValidateAndBuildXenDesktopConnectionInfo(request.DataCollectorNames, connectVia, xDSite, item, null);
             ValidateIfConnectionExists(connectionInfo);
             // Combines the brokers the caller asked for with the broker names the probed site
             // reports, then validates the combined list before anything is written.
-            List<FailOverItem> failOverList = BuildFailOverList(
+            List<FailOverItem> failOverList = CreateFailOverItems(
                 request.FailoverList,
                 connectionInfo.FailOverList.Select(fail => fail.BrokerName));
             ValidateAtLeastOneFailOverInUse(failOverList);

@@ -65,7 +65,7 @@ namespace ZalriVio.PowerShell.Server
         public async Task UpdateCitrixConnectionAsync(UpdateCitrixConnectionRequest request)
         {
             CheckEucManagePermission();
-            var siteConnection = GetXenDesktopSiteConnections().FirstOrDefault(x => x.XDConfiguration.Id == request.Id)?.XDConfiguration;
+            var siteConnection = GetSiteConnections().FirstOrDefault(x => x.XDConfiguration.Id == request.Id)?.XDConfiguration;
 
             if (siteConnection == null)
             {
@@ -101,13 +101,13 @@ namespace ZalriVio.PowerShell.Server
 
             KeyedConfigurationCollection<HypervisorConnectViaSettings> hypervisorConnectViaSettings = new KeyedConfigurationCollection<HypervisorConnectViaSettings>();
             //we use this function to append the selected data collectors from the user to the hypervisorConnectViaSettings
-            ExtensionConnectionInfo extensionConnectionInfo = ValidateDataCollectorConnection(enabledDatacollectorNames, hypervisorConnectViaSettings, updatedSiteConnection.CloneElement<cuXDSiteConnectionItem>(), keyChainItem, null);
+            ExtensionConnectionInfo extensionConnectionInfo = ValidateAndBuildXenDesktopConnectionInfo(enabledDatacollectorNames, hypervisorConnectViaSettings, updatedSiteConnection.CloneElement<cuXDSiteConnectionItem>(), keyChainItem, null);
 
             // The failover order is replaced only when the request supplies one. It is built from
             // the names the data collector check returned.
             if (request.FailoverList?.Any() == true)
             {
-                var failOverList = BuildFailOverList(request.FailoverList, extensionConnectionInfo.FailOverList.Select(f => f.Name));
+                var failOverList = CreateFailOverItems(request.FailoverList, extensionConnectionInfo.FailOverList.Select(f => f.Name));
                 ValidateAtLeastOneFailOverInUse(failOverList);
                 updatedSiteConnection.UpdateFailOverList(failOverList);
             }
@@ -158,14 +158,14 @@ namespace ZalriVio.PowerShell.Server
             KeyedConfigurationCollection<HypervisorConnectViaSettings> hypervisorConnectViaSettings = request.DataCollectorNames != null ? new KeyedConfigurationCollection<HypervisorConnectViaSettings>() : hypervisorSettings.ConnectVia;
             var enabledDatacollectorNames = (request.DataCollectorNames != null) ? request.DataCollectorNames.ToList() : hypervisorSettings.ConnectVia.Values.Select(x => x.Name).ToList();
 
-            ExtensionConnectionInfo extensionConnectionInfo = ValidateHorizonConnection(enabledDatacollectorNames.ToArray(), hypervisorConnectViaSettings, hypervisorSettings.Url,
+            ExtensionConnectionInfo extensionConnectionInfo = ValidateConnection(enabledDatacollectorNames.ToArray(), hypervisorConnectViaSettings, hypervisorSettings.Url,
                 hypervisorSettings, keyChainItem, null);
             List<FailOverItem> failoverList = new List<FailOverItem>();
             // A new failover order is built only when both the check result and the request have
             // entries. Otherwise the stored order is kept.
             if (extensionConnectionInfo.FailOverList?.Any() == true && request.FailoverList?.Any() == true)
             {
-                failoverList = BuildFailOverList(request.FailoverList, extensionConnectionInfo.FailOverList.Select(f => f.Name));
+                failoverList = CreateFailOverItems(request.FailoverList, extensionConnectionInfo.FailOverList.Select(f => f.Name));
             }
             else
             {
@@ -177,7 +177,7 @@ namespace ZalriVio.PowerShell.Server
 
             // GetKey is safe to call here because a missing key chain item would already have
             // produced validation errors and an exception.
-            UpdateSiteConnection(hypervisorSettings, failoverList, hypervisorConnectViaSettings, siteId, keyChainItem.GetKey(), batchFolderUpdate);
+            UpdateConnection(hypervisorSettings, failoverList, hypervisorConnectViaSettings, siteId, keyChainItem.GetKey(), batchFolderUpdate);
 
             await treeItemUpdateDispatcher.SubmitChanges(batchFolderUpdate, checkConflict: false);
         }

@@ -141,10 +141,10 @@ namespace ZalriVio.PowerShell.Server
                     { "Log Name", ruleToRemove.LogName },
                     { "Provider Name", ruleToRemove.ProviderName ?? "All" },
                     { "Enabled", ruleToRemove.IsEnabled.ToString() },
-                    { "Event Ids", DescribeSpecificIds(ruleToRemove.Events) },
-                    { "Event Id Ranges", DescribeRanges(ruleToRemove.Events) },
-                    { "Exclude Event Ids", DescribeSpecificIds(ruleToRemove.ExcludeEvents) },
-                    { "Exclude Event Id Ranges", DescribeRanges(ruleToRemove.ExcludeEvents) },
+                    { "Event Ids", FormatIncludeEventFilterForAudit(ruleToRemove.Events) },
+                    { "Event Id Ranges", FormatIncludeRangesForAudit(ruleToRemove.Events) },
+                    { "Exclude Event Ids", FormatIncludeEventFilterForAudit(ruleToRemove.ExcludeEvents) },
+                    { "Exclude Event Id Ranges", FormatIncludeRangesForAudit(ruleToRemove.ExcludeEvents) },
                     { "Levels", ruleToRemove.LogLevels != null && ruleToRemove.LogLevels.Count > 0
                         ? string.Join(", ", ruleToRemove.LogLevels.Select(l => l.ToString()))
                         : "All" }

@@ -290,10 +290,10 @@ namespace ZalriVio.PowerShell.Server
 					{ "Log Name", request.LogName },
 					{ "Provider Name", request.ProviderName ?? "All" },
 					{ "Enabled", request.Enabled.ToString() },
-					{ "Event Ids", DescribeSpecificIds(eventFilter) },
-					{ "Event Id Ranges", DescribeRanges(eventFilter) },
-					{ "Exclude Event Ids", DescribeSpecificIds(excludeEventFilter) },
-					{ "Exclude Event Id Ranges", DescribeRanges(excludeEventFilter) },
+					{ "Event Ids", FormatIncludeEventFilterForAudit(eventFilter) },
+					{ "Event Id Ranges", FormatIncludeRangesForAudit(eventFilter) },
+					{ "Exclude Event Ids", FormatIncludeEventFilterForAudit(excludeEventFilter) },
+					{ "Exclude Event Id Ranges", FormatIncludeRangesForAudit(excludeEventFilter) },
 					{ "Levels", request.Levels != null && request.Levels.Length > 0 ? string.Join(", ", request.Levels.Select(l => ((EventLogLevel)l).ToString())) : "All" }
 				});
 
