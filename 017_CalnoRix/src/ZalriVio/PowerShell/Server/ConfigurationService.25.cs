@@ -109,7 +109,7 @@ namespace ZalriVio.PowerShell.Server
         #region Citrix Connections
         public async Task<AddObviNexConnectionResponse> AddObviNexConnectionAsync(AddObviNexConnectionRequest request)
         {
-            CheckEucManagePermission();
+            ValidateCredentials();
             // An empty site name falls back to a fixed site id. A name with no matching cluster
             // site gives a null siteId, which the validation below is expected to reject.
             string siteId = string.IsNullOrEmpty(request.SiteName) ? "1827B8ED-1333-4798-AEC2-054F05EB1A98" : clusterSitesComponent.ClusterSites.FirstOrDefault(x => x.SiteName == request.SiteName)?.SiteId;
@@ -188,7 +188,7 @@ namespace ZalriVio.PowerShell.Server
         /// </summary>
         public async Task<AddCitrixConnectionResponse> AddCitrixConnectionAsync(AddCitrixConnectionRequest request)
         {
-            CheckEucManagePermission();
+            ValidateCredentials();
             string siteId = string.IsNullOrEmpty(request.SiteName) ? "1827B8ED-1333-4798-AEC2-054F05EB1A98" : clusterSitesComponent.ClusterSites.FirstOrDefault(x => x.SiteName == request.SiteName)?.SiteId;
             CalnoRix.Core.CalnoRix.Crypto.KeyChain.KeyChainItem item = keyChainFactory.GetAllItems(false).FirstOrDefault(c => c.GetAccount() == request.PrivateKey);
             // The broker port is checked here, before it is joined into the URL. For example,

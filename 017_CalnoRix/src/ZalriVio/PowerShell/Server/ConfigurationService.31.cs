@@ -64,7 +64,7 @@ namespace ZalriVio.PowerShell.Server
         /// </summary>
         public async Task UpdateCitrixConnectionAsync(UpdateCitrixConnectionRequest request)
         {
-            CheckEucManagePermission();
+            ValidateCredentials();
             var siteConnection = GetSiteConnections().FirstOrDefault(x => x.XDConfiguration.Id == request.Id)?.XDConfiguration;
 
             if (siteConnection == null)
@@ -136,7 +136,7 @@ namespace ZalriVio.PowerShell.Server
         /// </summary>
         public async Task UpdatePodAsync(UpdateHorizonPodRequest request)
         {
-            CheckEucManagePermission();
+            ValidateCredentials();
             var hypervisorSettings = FindXenDesktopSiteConnection(request.Id)?.XDConfiguration;
 
             if (hypervisorSettings == null)
