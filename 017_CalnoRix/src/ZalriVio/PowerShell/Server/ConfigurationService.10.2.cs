@@ -185,14 +185,14 @@ namespace ZalriVio.PowerShell.Server
                 return;
             }
             
-            DirectoryItemFinder itemFinder = new DirectoryItemFinder(batchFolderUpdate);
+            FoldersLookupContext itemFinder = new FoldersLookupContext(batchFolderUpdate);
             foreach (MoveRequest moveRequest in moveRequests)
             {
                 ObjectDescriptor moveItem = moveRequest.Object;
                 ItemResult resultItem =
                     result.CreateNew("Move Computer", moveItem.Id ?? moveItem.NameOrPath);
 
-                cuComputerTreeItem computer = itemFinder.FindComputer(moveItem);
+                cuComputerTreeItem computer = itemFinder.GetComputer(moveItem);
                 if (computer == null)
                 {
                     setPairToBatchResult(resultItem, 
@@ -234,7 +234,7 @@ namespace ZalriVio.PowerShell.Server
                 return;
             }
         
-            DirectoryItemFinder itemFinder = new DirectoryItemFinder(batchFolderUpdate);
+            FoldersLookupContext itemFinder = new FoldersLookupContext(batchFolderUpdate);
             foreach (UpdateDescriptionRequest request in requests)
             {
                 ObjectDescriptor descriptor = request.Object;
@@ -243,7 +243,7 @@ namespace ZalriVio.PowerShell.Server
                 ItemResult resultItem =
                     result.CreateNew("Update Description", descriptor.Id ?? descriptor.NameOrPath);
 
-                cuComputerTreeItem item = itemFinder.FindComputer(descriptor);
+                cuComputerTreeItem item = itemFinder.GetComputer(descriptor);
                 if (item == null)
                 {
                     setPairToBatchResult(resultItem, 
@@ -297,14 +297,14 @@ namespace ZalriVio.PowerShell.Server
                 return;
             }
             
-            DirectoryItemFinder itemFinder = new DirectoryItemFinder(batchFolderUpdate);
+            FoldersLookupContext itemFinder = new FoldersLookupContext(batchFolderUpdate);
             foreach (UpdateOutboundReadyRequest request in requests)
             {
                 ObjectDescriptor descriptor = request.Object;
                 ItemResult resultItem =
                     result.CreateNew("Update OutboundReady", descriptor.Id ?? descriptor.NameOrPath);
 
-                cuComputerTreeItem item = itemFinder.FindComputer(descriptor);
+                cuComputerTreeItem item = itemFinder.GetComputer(descriptor);
                 if(item == null)
                 {
                     setPairToBatchResult(resultItem, 
@@ -447,13 +447,13 @@ namespace ZalriVio.PowerShell.Server
                 return;
             }
             
-            DirectoryItemFinder itemFinder = new DirectoryItemFinder(batchFolderUpdate);
+            FoldersLookupContext itemFinder = new FoldersLookupContext(batchFolderUpdate);
             foreach (ObjectDescriptor removeRequest in removeRequests)
             {
                 ItemResult resultItem =
                     result.CreateNew("Remove " + removeRequest.Table, removeRequest.Id ?? removeRequest.NameOrPath);
 
-                cuComputerTreeItem computer = itemFinder.FindComputer(removeRequest);
+                cuComputerTreeItem computer = itemFinder.GetComputer(removeRequest);
                 if (computer == null)
                 {
                     setPairToBatchResult(resultItem, 

@@ -69,7 +69,7 @@ namespace ZalriVio.PowerShell.Server
                 return;
             }
 
-            var heapler = new ComputerLookup(folderUpdate);
+            var heapler = new FoldersLookupContext(folderUpdate);
             foreach (var updateDescriptionRequest in updateDescription)
             {
                 var objectDescriptor = updateDescriptionRequest.Object;
@@ -78,7 +78,7 @@ namespace ZalriVio.PowerShell.Server
                 updateDescriptionRequest.Description = TruncateDescription(updateDescriptionRequest.Description);
                 var operationResult = result.CreateNew("Update Description", objectDescriptor.Id ?? objectDescriptor.NameOrPath);
 
-                var node = heapler.FindComputer(objectDescriptor);
+                var node = heapler.GetComputer(objectDescriptor);
                 if (node == null)
                 {
                     setPairToBatchResult(operationResult, false, ConfigurationErrorCodes.ObjectNotFound, //assumption - the most common reason for null machine object is NOT finding it in our list of registered machines
@@ -133,12 +133,12 @@ namespace ZalriVio.PowerShell.Server
                 return;
             }
 
-            var helper = new ComputerLookup(folderUpdate);
+            var helper = new FoldersLookupContext(folderUpdate);
             foreach (var updatOutboundReadyRequest in updateOutboundReady)
             {
                 var objectDescriptor = updatOutboundReadyRequest.Object;
                 ItemResult operationResult = result.CreateNew("Update OutboundReady", objectDescriptor.Id ?? objectDescriptor.NameOrPath);
-                var machine = helper.FindComputer(objectDescriptor);
+                var machine = helper.GetComputer(objectDescriptor);
                 if (machine == null)
                 {
                     setPairToBatchResult(operationResult, false, ConfigurationErrorCodes.ObjectNotFound,
@@ -214,13 +214,13 @@ namespace ZalriVio.PowerShell.Server
                 return;
             }
 
-            var heapler = new ComputerLookup(folderUpdate);
+            var heapler = new FoldersLookupContext(folderUpdate);
             foreach (var objectDescriptor in removeRequest)
             {
                 // The operation name includes the descriptor's table, so results read as "Remove "
                 // followed by the table name.
                 var operationResult = result.CreateNew("Remove " + objectDescriptor.Table, objectDescriptor.Id ?? objectDescriptor.NameOrPath);
-                var node = heapler.FindComputer(objectDescriptor);
+                var node = heapler.GetComputer(objectDescriptor);
                 if (node == null)
                 {
                     setPairToBatchResult(operationResult, false, ConfigurationErrorCodes.ObjectNotFound, //assumption - the most common reason for null machine object is NOT finding it in our list of registered machines
