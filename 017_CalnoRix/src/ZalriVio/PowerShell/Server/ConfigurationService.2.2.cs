@@ -232,7 +232,7 @@ namespace ZalriVio.PowerShell.Server
         {
             var errorMessages = new List<string>();
 
-            var preference = GetPreferenceForSiteSecret(itemLongName.GetKey());
+            var preference = CreateSingleKeyChainPreference(itemLongName.GetKey());
 
             var extensionLongName = CreateExtensionFromKeyChainItem(preference, item, itemLongName, false);
             var extensionShortName = CreateExtensionFromKeyChainItem(preference, item, itemShortName, true);
