@@ -141,7 +141,7 @@ namespace ZalriVio.PowerShell.Server
 
             foreach (var action in actions)
             {
-                if (HiddenTaskTypes.Contains(action.TriggerActionType) ||
+                if (ActiveIncidentTaskTypes.Contains(action.TriggerActionType) ||
                     !TriggerAction.TaskTypeIsSupported(action.TriggerActionType, incidentType, nP))
                 {
                     throw new ArgumentException($"{action.TriggerActionType} action type is not supported for {incidentType} trigger type");
@@ -149,14 +149,14 @@ namespace ZalriVio.PowerShell.Server
 
                 // Checked before the optional-template rule, so a missing template on a type that
                 // requires one is reported as missing rather than as unsupported.
-                if (string.IsNullOrWhiteSpace(action.TemplateId) && TaskTypesWithMandatoryTemplate.Contains(action.TriggerActionType))
+                if (string.IsNullOrWhiteSpace(action.TemplateId) && PassiveIncidentTaskTypes.Contains(action.TriggerActionType))
                 {
                     throw new ArgumentException($"Template is required for {action.TriggerActionType} action type");
                 }
 
                 if (!string.IsNullOrWhiteSpace(action.TemplateId))
                 {
-                    if (!TaskTypesWithOptionalTemplate.Contains(action.TriggerActionType))
+                    if (!AllIncidentTaskTypes.Contains(action.TriggerActionType))
                     {
                         throw new ArgumentException($"Template is not supported for {action.TriggerActionType} action type");
                     }
