@@ -307,16 +307,16 @@ namespace ZalriVio.PowerShell.Server
             var azureCollectingRulesMode = (AzureCollectingRulesMode)request.AzureCollectingRulesMode;
             // None is a defined member but is not accepted as a setting, so it is rejected
             // separately after the cast.
-            if (!CheckIfValidValueIsUsedInAzureCollectingRulesModeEnum(azureCollectingRulesMode))
+            if (!IsAzureCollectingRulesModeEnabled(azureCollectingRulesMode))
             {
                 throw new System.Exception($"Azure collecting rules mode value shouldn't be \"{AzureCollectingRulesMode.None}\" ({(int)AzureCollectingRulesMode.None}).");
             }
 
             // The update starts from the current organization settings and changes only the
             // collecting rules mode before submitting.
-            var organizationSettingsUpdate = new OrganizationSettingsUpdate(_organizationRepository.OrganizationSettings);
+            var organizationSettingsUpdate = new OrganizationSettingsUpdate(OrganizationSettingsComponent.OrganizationSettings);
             organizationSettingsUpdate.UpdateAzureCollectingRulesMode(azureCollectingRulesMode);
-            await _organizationRepository.SubmitChanges(organizationSettingsUpdate);
+            await OrganizationSettingsComponent.SubmitChanges(organizationSettingsUpdate);
         }
     }
 }

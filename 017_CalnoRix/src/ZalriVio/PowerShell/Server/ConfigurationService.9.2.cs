@@ -418,8 +418,8 @@ namespace ZalriVio.PowerShell.Server
                 //Folder operations
                 var batchFolderUpdate = requestHandlersManager.InitializeUpdate();
 
-                HandleFolderAddition(request, resultBatchReturn, batchFolderUpdate);
-                HandleRemovedFolders(request, resultBatchReturn, folderTreeConfiguration, batchFolderUpdate);
+                ProcessAddFolderRequests(request, resultBatchReturn, batchFolderUpdate);
+                ProcessRemoveFolderRequests(request, resultBatchReturn, folderTreeConfiguration, batchFolderUpdate);
 
                 // Folder changes are submitted and awaited before the computer batch is built, so
                 // computers added or moved in this request can resolve folders created in the same
@@ -434,22 +434,22 @@ namespace ZalriVio.PowerShell.Server
                 //Computer operations
                 var batchComputerUpdate = requestHandlersManager.InitializeUpdate();
                 var addComputersWatcher = Stopwatch.StartNew();
-                HandleAddComputers(request, resultBatchReturn, batchComputerUpdate);
+                ProcessAddComputerRequests(request, resultBatchReturn, batchComputerUpdate);
                 log.Debug($"event_name=AddComputer duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.AddComputers?.Count}");
                 addComputersWatcher.Restart();
-                HandleRemoveComputers(request, resultBatchReturn, batchComputerUpdate);
+                ProcessRemoveRequests(request, resultBatchReturn, batchComputerUpdate);
                 log.Debug($"event_name=RemoveComputers duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.Remove?.Count(co=>co.Type == ObjectType.Computer)}");
                 addComputersWatcher.Restart();
-                HandleMoveComputers(request, resultBatchReturn, batchComputerUpdate);
+                ProcessMoveRequests(request, resultBatchReturn, batchComputerUpdate);
                 log.Debug($"event_name=MoveComputers duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.Move?.Count}");
                 addComputersWatcher.Restart();
-                HandleComputerUpdate(request.ComputerDescription, resultBatchReturn, batchComputerUpdate);
+                ProcessUpdateDescription(request.ComputerDescription, resultBatchReturn, batchComputerUpdate);
                 log.Debug($"event_name=UpdateComputers duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.ComputerDescription?.Count}");
                 // These two handlers run without a Restart, so their logged durations are
                 // cumulative from the restart before HandleComputerUpdate rather than per step.
-                HandleComputerOutboundUpdate(request.ComputerOutboundReady, resultBatchReturn, batchComputerUpdate);
+                ProcessUpdateOutboundReady(request.ComputerOutboundReady, resultBatchReturn, batchComputerUpdate);
                 log.Debug($"event_name=UpdateComputersOutboundReady duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.ComputerOutboundReady?.Count}");
-                HandleAddComputersViaSyncByExtensionId(request.ComputerAddedViaSyncByExtensionId, resultBatchReturn, batchComputerUpdate);
+                ProcessUpdateAddedViaSyncByExtensionId(request.ComputerAddedViaSyncByExtensionId, resultBatchReturn, batchComputerUpdate);
                 log.Debug($"event_name=UpdateComputersAddedViaSyncByExtensionId duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.ComputerAddedViaSyncByExtensionId?.Count}");
                 resultBatchReturn.IsSuccess = true;
 
