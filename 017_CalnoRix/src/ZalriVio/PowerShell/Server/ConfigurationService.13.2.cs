@@ -25,7 +25,7 @@ namespace ZalriVio.PowerShell.Server
             var siteId = string.IsNullOrEmpty(request.SiteName) ? "1827B8ED-1333-4798-AEC2-054F05EB1A98" : clusterSitesComponent.ClusterSites.FirstOrDefault(cs => string.Equals(request.SiteName.Trim(), cs.SiteName, StringComparison.OrdinalIgnoreCase))?.SiteId;
             // Credentials are looked up by keychain friendly name, ignoring case; an unknown name
             // leaves kcItem null, which ValidateData receives before kcItem is dereferenced.
-            KeyChainItem kcItem = KeyChainDb.GetAllItems(false).
+            KeyChainItem kcItem = keyChainFactory.GetAllItems(false).
                                         FirstOrDefault(kc => string.Equals(kc.FriendlyName, request.Credentials, StringComparison.OrdinalIgnoreCase));
 
             var errors = ValidateData(siteId, kcItem, request.Proxy);
@@ -94,7 +94,7 @@ namespace ZalriVio.PowerShell.Server
             // When SiteName is empty the fixed default site id is used; a name that matches no
             // cluster site yields null, which ValidateData receives.
             var siteId = string.IsNullOrEmpty(request.SiteName) ? "1827B8ED-1333-4798-AEC2-054F05EB1A98" : clusterSitesComponent.ClusterSites.FirstOrDefault(cs => string.Equals(request.SiteName.Trim(), cs.SiteName, StringComparison.OrdinalIgnoreCase))?.SiteId;
-            KeyChainItem kcitem = KeyChainDb.GetAllItems(false).
+            KeyChainItem kcitem = keyChainFactory.GetAllItems(false).
                 FirstOrDefault(kc => string.Equals(kc.FriendlyName, request.Credentials, StringComparison.OrdinalIgnoreCase));
 
             var errors = ValidateData(siteId, kcitem, request.BrokerPort);

@@ -95,8 +95,8 @@ namespace ZalriVio.PowerShell.Server
 			// Credentials are looked up by exact, case-sensitive name, unlike the site lookup,
 			// which ignores case.
 			var credential = string.IsNullOrWhiteSpace(request.Credentials)
-				? _KeyChainProvider.GetAllItems(false).FirstOrDefault(item => item.Id == lastHyperVisor.CredentialsId)
-				: _KeyChainProvider.GetAllItems(false).FirstOrDefault(item => item.Name == request.Credentials);
+				? keyChainFactory.GetAllItems(false).FirstOrDefault(item => item.Id == lastHyperVisor.CredentialsId)
+				: keyChainFactory.GetAllItems(false).FirstOrDefault(item => item.Name == request.Credentials);
 			var validateErrors = ValidatePodRequest(credential, siteId, true, null, null);
 
 			if (validateErrors.Any())
@@ -114,7 +114,7 @@ namespace ZalriVio.PowerShell.Server
 			// connection info is rebuilt with the same collectors.
 			var dataCollectorNames = request.DataCollectorNames ??
 				lastHyperVisor.ConnectVia.Values.Select(item => item.Name).ToList();
-			var connectionInfo = CreateConnectionInfo(dataCollectorNames.ToArray(), connectVia, lastHyperVisor.Url, lastHyperVisor, credential, null);
+			var connectionInfo = ValidateConnection(dataCollectorNames.ToArray(), connectVia, lastHyperVisor.Url, lastHyperVisor, credential, null);
 
 			var failoverItems = new List<FailOverItem>();
 			// The requested failover order is only applied when both the request and the new
@@ -122,7 +122,7 @@ namespace ZalriVio.PowerShell.Server
 			// it is.
 			if (connectionInfo.FailOverList?.Any() == true && request.FailoverList?.Any() == true)
 			{
-				failoverItems = SelectFailOverItems(request.FailoverList, connectionInfo.FailOverList.Select(item => item.Name));
+				failoverItems = CreateFailOverItems(request.FailoverList, connectionInfo.FailOverList.Select(item => item.Name));
 			}
 			else
 			{
@@ -131,11 +131,11 @@ namespace ZalriVio.PowerShell.Server
 
 			FillFailOver(failoverItems);
 			// All hypervisor changes go into one batch and are submitted together.
-			var batchUpdate = _LastStoreClient.InitializeUpdate();
+			var batchUpdate = treeItemUpdateDispatcher.InitializeUpdate();
 			// This dereferences credential, so it relies on ValidatePodRequest having rejected a
 			// missing credential.
-			PrepareHypervisors(lastHyperVisor, failoverItems, connectVia, siteId, credential.GetKey(), batchUpdate);
-			await _LastStoreClient.SubmitChanges(batchUpdate, false, null, false);
+			UpdateConnection(lastHyperVisor, failoverItems, connectVia, siteId, credential.GetKey(), batchUpdate);
+			await treeItemUpdateDispatcher.SubmitChanges(batchUpdate, false, null, false);
 		}
 
 		public async Task UpdateIncidentTriggerActionAsync(Guid triggerId, Guid triggerActionId,
