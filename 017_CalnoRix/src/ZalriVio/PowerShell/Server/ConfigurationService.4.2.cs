@@ -27,7 +27,7 @@ namespace ZalriVio.PowerShell.Server
                 throw new ArgumentException("Scope folder path cannot be null or empty");
             }
 
-            var folder = NP.FolderTree.FindRecordByPath(folderPath);
+            var folder = consoleEngine.FolderTree.FindRecordByPath(folderPath);
             if (folder == null)
             {
                 throw new ArgumentException($"Scope folder '{folderPath}' was not found");
@@ -58,7 +58,7 @@ namespace ZalriVio.PowerShell.Server
             // Where the unit comes from ToTimeUnits on the same span, the limit is applied in
             // whatever unit that conversion picks for the value.
             VerifyValidTimeBetweenIncidents(incidentTrigger.MinTimeBetweenIncidents, FolderTreeSync.TriggerMapper.ToTimeUnits(incidentTrigger.MinTimeBetweenIncidents));
-            VerifyTriggerActions(incidentTrigger.Actions, incidentTrigger.TriggerType, NP);
+            VerifyTriggerActions(incidentTrigger.Actions, incidentTrigger.TriggerType, consoleEngine);
 
             // Filter validation for information events runs only when the table name is exactly
             // "Events", with case taken into account.

@@ -266,7 +266,7 @@ namespace ZalriVio.PowerShell.Server
                 // A collector is matched case-insensitively by either its name or its ConnectVia
                 // value.
                 var hashSet = dataCollectorNames.ToHashSet(StringComparer.OrdinalIgnoreCase);
-                List<cuComputerTreeItem> dataCollectorItems = ComputerItems.Where(item =>
+                List<cuComputerTreeItem> dataCollectorItems = computersComponent.ComputerItems.Where(item =>
                     hashSet.Contains(item.sName) || hashSet.Contains(item.ConnectVia)).ToList();
 
                 foreach (var dataCollectorName in dataCollectorNames)
