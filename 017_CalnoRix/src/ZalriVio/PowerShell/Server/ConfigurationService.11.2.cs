@@ -70,7 +70,7 @@ namespace ZalriVio.PowerShell.Server
             {
                 // An unknown folder path gives an empty list rather than an error. The ItemResult
                 // passed here is discarded, so the failure reason never reaches the caller.
-                if (!TryGetFolder(request.FolderPath, new ItemResult(), out var folder))
+                if (!tryFindRecordByPath(request.FolderPath, new ItemResult(), out var folder))
                 {
                     return result;
                 }
@@ -106,7 +106,7 @@ namespace ZalriVio.PowerShell.Server
             }
             else
             {
-                computers = ComputerStore.ComputerItems;
+                computers = computersComponent.ComputerItems;
             }
             
             // Search is used as a regular expression, not a plain substring. A missing search
@@ -232,8 +232,8 @@ namespace ZalriVio.PowerShell.Server
             }
             
             // Check if independent sites mode is enabled
-            var isIndependentSitesMode = SitesSettings.Value?.IsIndependentSiteMode ?? false;
-            var currentSiteId = SitesSettings.Value?.CurrentSiteId;
+            var isIndependentSitesMode = independentSitesHelper.Value?.IsIndependentSiteMode ?? false;
+            var currentSiteId = independentSitesHelper.Value?.CurrentSiteId;
             
             Log.Debug($"IsIndependentSitesMode: {isIndependentSitesMode}, CurrentSiteId: {currentSiteId}");
                 
@@ -333,7 +333,7 @@ namespace ZalriVio.PowerShell.Server
                     }
                     catch (Exception ex)
                     {
-                        SetItemResult(result, false, ConfigurationErrorCodes.InvalidDomainNameError,
+                        setPairToBatchResult(result, false, ConfigurationErrorCodes.InvalidDomainNameError,
                             $"Invalid domain name. {ex.Message}. The relevant AD Connection must be configured in the ZalriVio Monitor");
                         return false;
                     }
