@@ -142,7 +142,7 @@ namespace ZalriVio.PowerShell.Server
                     Port = item.iPort,
                     SiteId = item.SiteId,
                     Description = item.Description,
-                    Path = CoreClient.FolderTree.FindRecordByGuid(item.ParentGuid ?? string.Empty)?.Path,
+                    Path = consoleEngine.FolderTree.FindRecordByGuid(item.ParentGuid ?? string.Empty)?.Path,
                     MissedInEucSinceDateTimeUtc = lMissedInEucSinceDateTimeUtc,
                     AddedViaSyncByExtensionId = item.AddedViaSyncByExtensionId
                 });
@@ -256,7 +256,7 @@ namespace ZalriVio.PowerShell.Server
                 }
                 
                 // Get the folder record for permission checking
-                var folderRecord = CoreClient.FolderTree.FindRecordByPath(computer.Path) as paFolderRecord;
+                var folderRecord = consoleEngine.FolderTree.FindRecordByPath(computer.Path) as paFolderRecord;
                 // A computer whose folder path cannot be resolved is left out instead of being
                 // treated as visible. This includes computers with no parent folder, whose Path is
                 // null.
@@ -364,7 +364,7 @@ namespace ZalriVio.PowerShell.Server
                 Log.Debug("Getting folder details ...");
                 var result = new FolderDetailsResponse
                 {
-                    List = CoreClient.FolderTree.ListRepository(i => i.vType == paRecordType.Folder).Select(f => new FolderDetails
+                    List = consoleEngine.FolderTree.ListRepository(i => i.vType == paRecordType.Folder).Select(f => new FolderDetails
                     {
                         Id = f.ObjectGUID,
                         Name = f.sName,
@@ -440,7 +440,7 @@ namespace ZalriVio.PowerShell.Server
         
         public string GetAgentPubKey()
         {
-            return CoreClient.GetProvider<IAgentConnectionProvider>().OrgKeyPairProvider.GetPublicKey();
+            return consoleEngine.GetProvider<IAgentConnectionProvider>().OrgKeyPairProvider.GetPublicKey();
         }
 
         public string GetAgentRegistrationKey()
@@ -450,7 +450,7 @@ namespace ZalriVio.PowerShell.Server
         
         public void SetBrokerRatio( SetBrokerRatioRequest request )
         {
-            var brokerEditor = CoreClient.GetProvider<IAdvancedSettingsComponent>();
+            var brokerEditor = consoleEngine.GetProvider<IAdvancedSettingsComponent>();
             var model = brokerEditor.Object.WithBrokerRatio( request.BrokerRatio );
             brokerEditor.SubmitChanges( model ).GetAwaiter().GetResult();
         }
@@ -476,7 +476,7 @@ namespace ZalriVio.PowerShell.Server
         public RepositoryTreeAdapter CreateRepositoryTreeAdapter()
         {
             Log.Debug("Creating new RepositoryTreeAdapter instance");
-            return new RepositoryTreeAdapter( CoreClient, CoreClient.RecordsDB );
+            return new RepositoryTreeAdapter( consoleEngine, consoleEngine.RecordsDB );
         }
 
         public async Task<PermissionsResponse> SetupPolicy(SetupPolicyRequest request)
@@ -489,7 +489,7 @@ namespace ZalriVio.PowerShell.Server
             // callback runs, so a callback that never runs yields a PermissionsResponse(false).
             await UpdateSecurityPolicy((config, cancellationToken) =>
             {
-                plan.ApplyTo( CoreClient.GetProvider<IConfigurationValueHolder<SecurityPolicyFile>>()
+                plan.ApplyTo( consoleEngine.GetProvider<IConfigurationValueHolder<SecurityPolicyFile>>()
                     .Object, out var output );
                 // An error result with an empty message is what signals success here.
                 response = PermissionsResponse.WithError(string.Empty);
