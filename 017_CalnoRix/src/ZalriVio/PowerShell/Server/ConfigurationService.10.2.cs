@@ -210,7 +210,7 @@ namespace ZalriVio.PowerShell.Server
                 }
 
                 paFolderRecord newParentRecord;
-                if (!TryGetFolderByPath(moveRequest.ParentPath ?? string.Empty, resultItem, out newParentRecord) ||
+                if (!tryFindRecordByPath(moveRequest.ParentPath ?? string.Empty, resultItem, out newParentRecord) ||
                     !hasAddPermissions(newParentRecord, AddComputerPermission, "Add Computer", resultItem)) 
                 { 
                     continue;
@@ -431,9 +431,9 @@ namespace ZalriVio.PowerShell.Server
 
             if (computersToRemove.Any())
             {
-                BatchFolderUpdate computersUpdate = Store.InitializeUpdate();
+                BatchFolderUpdate computersUpdate = treeItemUpdateDispatcher.InitializeUpdate();
                 computersToRemove.ForEach(computersUpdate.RemoveFolderItem);
-                Store.SubmitChanges(computersUpdate, false, null, false).GetAwaiter().GetResult();
+                treeItemUpdateDispatcher.SubmitChanges(computersUpdate, false, null, false).GetAwaiter().GetResult();
             }
         }
         
@@ -497,8 +497,8 @@ namespace ZalriVio.PowerShell.Server
                     result.CreateNew("Add Computer", addComputerRequest.FQDN ?? addComputerRequest.Name);
 
                 paFolderRecord parent;
-                if (!TryGetFolderByPath(addComputerRequest.ParentPath, resultItem, out parent) ||
-                    !EvaluateFolderParentRecord(parent, resultItem))
+                if (!tryFindRecordByPath(addComputerRequest.ParentPath, resultItem, out parent) ||
+                    !isFolderPathValid(parent, resultItem))
                     continue;
 
                 LogVerbose($"Check Parent Folder: {stopwatch.ElapsedMilliseconds}");
@@ -537,8 +537,8 @@ namespace ZalriVio.PowerShell.Server
                         DomainDnsName    = addComputerRequest.Domain,
                         SiteId           = addComputerRequest.SiteId,
                         Description      = TrimDescription(addComputerRequest.Description),
-                        bInstallMode     = !ServiceSettings.IsTemporaryMode,
-                        iPort            = ServiceSettings.DefaultPort,
+                        bInstallMode     = !ExistingAgentSettingsModel.IsTemporaryMode,
+                        iPort            = ExistingAgentSettingsModel.DefaultPort,
                         ObjectGuid       = Guid.NewGuid().ToString(),
                         eDeploymentStatus = MachineDeploymentStatus.Initial,
                         FrameworkTypeCode = 3,

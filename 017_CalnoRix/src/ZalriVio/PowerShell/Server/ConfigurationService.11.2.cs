@@ -78,7 +78,7 @@ namespace ZalriVio.PowerShell.Server
                 // A fresh tree is built from the public config on every call. The subtree then
                 // covers the requested folder and everything below it, not just its direct
                 // children.
-                var tree = ConfigProvider.PublicConfig.FolderTree.CreateTree();
+                var tree = publicConfiguration.PublicConfig.FolderTree.CreateTree();
                 var computerTreeNode = tree.GetNode(folder.TreeItemConfiguration);
                 var tempTree = tree.SubTree(computerTreeNode);
 

@@ -413,7 +413,7 @@ namespace ZalriVio.PowerShell.Server
 
             try
             {
-                var folderTreeConfiguration = ClientContext.PublicConfig.FolderTree;
+                var folderTreeConfiguration = publicConfiguration.PublicConfig.FolderTree;
 
                 //Folder operations
                 var batchFolderUpdate = requestHandlersManager.InitializeUpdate();
