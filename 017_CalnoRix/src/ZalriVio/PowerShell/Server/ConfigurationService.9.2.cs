@@ -416,7 +416,7 @@ namespace ZalriVio.PowerShell.Server
                 var folderTreeConfiguration = publicConfiguration.PublicConfig.FolderTree;
 
                 //Folder operations
-                var batchFolderUpdate = requestHandlersManager.InitializeUpdate();
+                var batchFolderUpdate = treeItemUpdateDispatcher.InitializeUpdate();
 
                 ProcessAddFolderRequests(request, resultBatchReturn, batchFolderUpdate);
                 ProcessRemoveFolderRequests(request, resultBatchReturn, folderTreeConfiguration, batchFolderUpdate);
@@ -432,7 +432,7 @@ namespace ZalriVio.PowerShell.Server
                 }
 
                 //Computer operations
-                var batchComputerUpdate = requestHandlersManager.InitializeUpdate();
+                var batchComputerUpdate = treeItemUpdateDispatcher.InitializeUpdate();
                 var addComputersWatcher = Stopwatch.StartNew();
                 ProcessAddComputerRequests(request, resultBatchReturn, batchComputerUpdate);
                 log.Debug($"event_name=AddComputer duration={addComputersWatcher.ElapsedMilliseconds} total_number={request.AddComputers?.Count}");
@@ -466,7 +466,7 @@ namespace ZalriVio.PowerShell.Server
                 }
                 else
                 {
-                    requestHandlersManager.SubmitChanges(batchComputerUpdate, isSyncCall: false).GetAwaiter().GetResult();
+                    treeItemUpdateDispatcher.SubmitChanges(batchComputerUpdate, isSyncCall: false).GetAwaiter().GetResult();
                 }
             }
             catch (Exception ex)
@@ -499,7 +499,7 @@ namespace ZalriVio.PowerShell.Server
 
             try
             {
-                requestHandlersManager.SubmitChanges(batchFolderUpdate, isSyncCall: false, waitForRefreshFolderTree: true).GetAwaiter().GetResult();
+                treeItemUpdateDispatcher.SubmitChanges(batchFolderUpdate, isSyncCall: false, waitForRefreshFolderTree: true).GetAwaiter().GetResult();
 
                 log.Info("event_name=WaitingForFolderTreeUpdated");
                 // The 60-second wait result is only logged; a timeout does not fail the batch, and
@@ -517,18 +517,18 @@ namespace ZalriVio.PowerShell.Server
 
         private void submitChangesSyncWithEventPropagation(BatchFolderUpdate batchComputerUpdate, ChangeConfigurationRequest request)
         {
-            // Same pattern as submitChanges, but waits on ComputersTreeComponent.ComputersUpdated;
+            // Same pattern as submitChanges, but waits on computersComponent.ComputersUpdated;
             // a timeout after 60 seconds is logged and not treated as failure.
             var waitForEvent = new ManualResetEvent(false);
             EventHandler<FolderTreeUpdatedEventArgs> handler = (sender, e) =>
             {
                 waitForEvent.Set();
             };
-            ComputersTreeComponent.ComputersUpdated += handler;
+            computersComponent.ComputersUpdated += handler;
 
             try
             {
-                requestHandlersManager
+                treeItemUpdateDispatcher
                     .SubmitChanges(batchComputerUpdate, isSyncCall: false, waitForRefreshFolderTree: request.WaitForComputerUpdate).GetAwaiter().GetResult();
 
                 log.Info("event_name=WaitingForComputersUpdated");
@@ -538,7 +538,7 @@ namespace ZalriVio.PowerShell.Server
             finally
             {
                 // Always detached, so a failed submit leaves no handler on the shared component.
-                ComputersTreeComponent.ComputersUpdated -= handler;
+                computersComponent.ComputersUpdated -= handler;
             }
         }
         
@@ -570,7 +570,7 @@ namespace ZalriVio.PowerShell.Server
                 var advancedSettings = consoleEngine?.GetProvider<IAdvancedSettingsComponent>().Object;
                 if (advancedSettings != null)
                 {
-                    BLAuditEventReportHelper.ReportEvent(new ReportEventParameters
+                    EventReportHelper.ReportEvent(new ReportEventParameters
                     {
                         EventName = "MonitorManagerRequestReceived",
                         Message =
@@ -611,7 +611,7 @@ namespace ZalriVio.PowerShell.Server
             }
             catch (Exception e)
             {
-                BLAuditEventReportHelper.ReportEvent(new ReportEventParameters
+                EventReportHelper.ReportEvent(new ReportEventParameters
                 {
                     EventName = "MonitorManagerRequestReceived",
                     Message =
