@@ -241,7 +241,7 @@ namespace ZalriVio.PowerShell.Server
             {
                 // Collectors are matched on FqdnSamDomainUser, ignoring case, and the first match
                 // wins.
-                var cuComputerItem = ComputerTree.ComputerItems.FirstOrDefault(items => string.Equals(items.FqdnSamDomainUser, collectorName, StringComparison.InvariantCultureIgnoreCase));
+                var cuComputerItem = computersComponent.ComputerItems.FirstOrDefault(items => string.Equals(items.FqdnSamDomainUser, collectorName, StringComparison.InvariantCultureIgnoreCase));
                 if (cuComputerItem == null)
                 {
                     if (item.eXDFolderTypes == ExtensionTypes.ObviNex)
