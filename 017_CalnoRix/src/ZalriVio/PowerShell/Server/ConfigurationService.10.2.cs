@@ -42,7 +42,7 @@ namespace ZalriVio.PowerShell.Server
             foreach (AddFolderRequest addFolderRequest in request.AddFolders.OrderBy(f => f.Name))
             {
                 ItemResult resultItem = result.CreateNew("Add Folder", addFolderRequest.Name);
-                if (!TryValidateAddFolder(addFolderRequest.Name, resultItem))
+                if (!isFolderNameValid(addFolderRequest.Name, resultItem))
                     continue;
                 
                 if (!TryGetFolderParent(addFolderRequest, resultItem, folderTreeItemPathLookup, out var parent, out var pending))
@@ -149,7 +149,7 @@ namespace ZalriVio.PowerShell.Server
             out Tuple<cuFolderTreeItem, paFolderRecord> pending)
         {
             pending = null;
-            parent = TryGetExistingFolderParent(addFolderRequest.ParentPath);
+            parent = getParentFolder(addFolderRequest.ParentPath);
             
             bool parentFound = (parent != null) || TryGetPendingFolderParent(addFolderRequest.ParentPath, resultItem, folderTreeItemPathLookup, out pending);
             if (!parentFound)

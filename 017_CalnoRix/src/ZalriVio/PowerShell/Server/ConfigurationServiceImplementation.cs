@@ -198,7 +198,7 @@ namespace ZalriVio.PowerShell.Server
     string updatedProviderName = request.ProviderName ?? existingRule.ProviderName;
     bool updatedEnabled = request.Enabled ?? existingRule.IsEnabled;
     IReadOnlyCollection<EventLogLevel> updatedLevels = request.Levels != null
-        ? ParseEventLogLevels(request.Levels)
+        ? ToEventLogLevels(request.Levels)
         : existingRule.LogLevels;
 
     // Get updated event and exclude filters check if event filters updated
