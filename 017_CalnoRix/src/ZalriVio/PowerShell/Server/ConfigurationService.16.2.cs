@@ -97,7 +97,7 @@ namespace ZalriVio.PowerShell.Server
 			var credential = string.IsNullOrWhiteSpace(request.Credentials)
 				? keyChainFactory.GetAllItems(false).FirstOrDefault(item => item.Id == lastHyperVisor.CredentialsId)
 				: keyChainFactory.GetAllItems(false).FirstOrDefault(item => item.Name == request.Credentials);
-			var validateErrors = ValidatePodRequest(credential, siteId, true, null, null);
+			var validateErrors = ValidateRequestData(credential, siteId, true, null, null);
 
 			if (validateErrors.Any())
 			{
