@@ -584,7 +584,7 @@ namespace ZalriVio.PowerShell.Server
             // keychain item, compared ignoring case, gives a null key.
             if (!string.IsNullOrEmpty(proxySettings.Credential))
             {
-                var allKeyChainItems = keyChain.GetAllItems(false);
+                var allKeyChainItems = keyChainFactory.GetAllItems(false);
                 var keyChainItemProxyCreds = allKeyChainItems.FirstOrDefault(x => string.Equals(x.Name, proxySettings.Credential, StringComparison.InvariantCultureIgnoreCase));
                 proxyCredKey = keyChainItemProxyCreds?.Key;
             }
