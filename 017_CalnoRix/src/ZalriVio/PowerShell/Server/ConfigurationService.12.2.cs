@@ -374,7 +374,7 @@ namespace ZalriVio.PowerShell.Server
                 ConnectionId = connection.ID,
                 CustomerId = connection.XDConfiguration.Url,
                 Port = ObviNexPort,
-                SiteName = HPEntitiesProxy.ClusterSites.FirstOrDefault(x => x.ClusterId.ToString() == connection.ID)?.SiteName,
+                SiteName = clusterSitesComponent.ClusterSites.FirstOrDefault(x => x.ClusterId.ToString() == connection.ID)?.SiteName,
                 Credentials = connection.XDConfiguration.KeyChainId,
                 DataCollectorNames = connection.XDConfiguration.ConnectVia.Select(x => x.Value.DisplayName).ToList(),
                 ProxySettings = connection.XDConfiguration.ProxySettings == null ? null : new ZalriVio.PowerShell.Common.Contract.CloudConnection.Data.ProxySettings()
@@ -384,7 +384,7 @@ namespace ZalriVio.PowerShell.Server
                     ProxyPort = connection.XDConfiguration.ProxySettings.ProxyPort,
                     RequiresAuthentication = connection.XDConfiguration.ProxySettings.RequiresAuthentication,
                     AuthenticationScheme = (AuthenticationScheme)connection.XDConfiguration.ProxySettings.AuthenticationScheme,
-                    Credential = SharedKeyChain.GetAllItems(false).FirstOrDefault(c => c.ID == connection.ProxyCredential)?.FriendlyName
+                    Credential = keyChainFactory.GetAllItems(false).FirstOrDefault(c => c.ID == connection.ProxyCredential)?.FriendlyName
                 }
             };
             return ccSettings;
@@ -400,7 +400,7 @@ namespace ZalriVio.PowerShell.Server
         /// </summary>
         private SharedCredentials ConvertSharedCredentials(SharedCredentialsItemModel source)
         {
-            return ConvertSharedCredentialsModel(source);
+            return ToSharedCredentials(source);
         }
 
         #endregion
