@@ -194,10 +194,10 @@ namespace ZalriVio.PowerShell.Server
 					               : default)
 			};
 
-			var triggerAction = ToTriggerActionModel(triggerActionRequestPatched, incidentTrigger.TriggerType,
+			var triggerAction = BuildTriggerActionModel(triggerActionRequestPatched, incidentTrigger.TriggerType,
 				incidentTrigger.ConfigElement.TriggerScheduleSettings?.TriggerRecordTypeEnum, mappedTriggerAction.TriggerActionId);
 			VerifyTriggerActions(new List<TriggerActionModel> { triggerAction }, triggerModel.TriggerType,
-				IsPowerBIEventSource);
+				consoleEngine);
 
 			// The edited action replaces the old one by being added at the end, so it moves to the
 			// last place in the list.
