@@ -585,7 +585,7 @@ namespace ZalriVio.PowerShell.Server
             if (!string.IsNullOrEmpty(proxySettings.Credential))
             {
                 var allKeyChainItems = keyChainFactory.GetAllItems(false);
-                var keyChainItemProxyCreds = allKeyChainItems.FirstOrDefault(x => string.Equals(x.Name, proxySettings.Credential, StringComparison.InvariantCultureIgnoreCase));
+                var keyChainItemProxyCreds = allKeyChainItems.FirstOrDefault(x => string.Equals(x.FriendlyName, proxySettings.Credential, StringComparison.InvariantCultureIgnoreCase));
                 proxyCredKey = keyChainItemProxyCreds?.Key;
             }
 
