@@ -94,7 +94,7 @@ namespace ZalriVio.PowerShell.Server
 
 		public CreateTriggerTemplateResponse CreateTriggerTemplate(CreateTriggerTemplateRequest request)
 		{
-			EnsurePermissions();
+			CheckConfigureIncidentTriggersPermission();
 
 			if (TemplateNameExists(request.Name))
 			{
@@ -150,7 +150,7 @@ namespace ZalriVio.PowerShell.Server
 
 		public UpdateTriggerTemplateResponse UpdateTriggerTemplate(UpdateTriggerTemplateRequest request)
 		{
-			EnsurePermissions();
+			CheckConfigureIncidentTriggersPermission();
 
 			var existingTemplate = triggerRepository.GetTriggerTemplate(request.Id);
 
@@ -213,7 +213,7 @@ namespace ZalriVio.PowerShell.Server
 
 		public DeleteTriggerTemplateResponse DeleteTriggerTemplate(DeleteTriggerTemplateRequest request)
 		{
-			EnsurePermissions();
+			CheckConfigureIncidentTriggersPermission();
 
 			var template = triggerRepository.GetTriggerTemplate(request.Id);
 
@@ -302,7 +302,7 @@ namespace ZalriVio.PowerShell.Server
 		{
 			try
 			{
-				CheckIfInitContextCalled();
+				EnsurePublicConfigLoaded();
 
 				if (!AlertsFactory.Current.triggersCollection.TryGetIncidentById(triggerId.ToString(), out var trigger))
 				{
@@ -354,7 +354,7 @@ namespace ZalriVio.PowerShell.Server
 
 		public List<Common.Contract.Triggers.Data.IncidentTrigger> GetIncidentTriggers(GetIncidentTriggersRequest request)
 		{
-			CheckIfInitContextCalled();
+			EnsurePublicConfigLoaded();
 
 			try
 			{
@@ -618,7 +618,7 @@ namespace ZalriVio.PowerShell.Server
 		}
 		public List<TriggerAction> GetIncidentTriggerActions(Guid triggerId)
 		{
-			CheckIfInitContextCalled();
+			EnsurePublicConfigLoaded();
 
 			if (!AlertsFactory.Current.triggersCollection.TryGetIncidentById(triggerId.ToString(), out var trigger))
 			{
