@@ -28,7 +28,7 @@ namespace ZalriVio.PowerShell.Server
             KeyChainItem kcItem = keyChainFactory.GetAllItems(false).
                                         FirstOrDefault(kc => string.Equals(kc.FriendlyName, request.Credentials, StringComparison.OrdinalIgnoreCase));
 
-            var errors = ValidateData(siteId, kcItem, request.Proxy);
+            var errors = ValidateInputs(siteId, kcItem, request.Proxy);
             if (errors.Any())
             {
                 // All validation messages are joined with spaces into one exception, so the caller
@@ -47,7 +47,7 @@ namespace ZalriVio.PowerShell.Server
                 FolderType = XDFolderTypes.Site,
                 eXDFolderTypes = ExtensionTypes.Cloud,
                 Url = request.CustomerId,
-                ProxySettings = ValueAsProxy(request.Proxy),
+                ProxySettings = ToProxySettingsConfigElement(request.Proxy),
             };
 
             var connectViaData = new KeyedConfigurationCollection<HypervisorConnectViaSettings>();
@@ -73,7 +73,7 @@ namespace ZalriVio.PowerShell.Server
                 eXDFolderTypes = ExtensionTypes.Cloud,
                 sName = instance.Name,
                 Url = request.CustomerId,
-                ProxySettings = ValueAsProxy(request.Proxy),
+                ProxySettings = ToProxySettingsConfigElement(request.Proxy),
                 AccountName = kcItem.GetAccount(),
                 ConnectVia = connectViaData,
                 ObjectGuid = instance.InstanceUUID,
@@ -97,7 +97,7 @@ namespace ZalriVio.PowerShell.Server
             KeyChainItem kcitem = keyChainFactory.GetAllItems(false).
                 FirstOrDefault(kc => string.Equals(kc.FriendlyName, request.Credentials, StringComparison.OrdinalIgnoreCase));
 
-            var errors = ValidateData(siteId, kcitem, request.BrokerPort);
+            var errors = ValidateInputSites(siteId, kcitem, request.BrokerPort);
             if (errors.Any())
             {
                 throw new ArgumentException(string.Join(" ", errors));
@@ -120,8 +120,8 @@ namespace ZalriVio.PowerShell.Server
 
             // Requested failover entries are parsed against the machine names the collectors
             // reported for this instance.
-            var failOverItems = ParsePowerShellFailOverItemsList(request.FailoverList, instance.FailOverList.Select(x => x.MachineName));
-            ValidateFailOverItemConnectionInfo(failOverItems);
+            var failOverItems = CreateFailOverItems(request.FailoverList, instance.FailOverList.Select(x => x.MachineName));
+            ValidateAtLeastOneFailOverInUse(failOverItems);
 
             BatchFolderUpdate batch = treeItemUpdateDispatcher.InitializeUpdate();
             cuXDFolderTreeItem xdsites = repositoryTree.CreateXDRoot(batch, false);
