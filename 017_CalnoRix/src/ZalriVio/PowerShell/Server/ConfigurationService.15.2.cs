@@ -66,7 +66,7 @@ namespace ZalriVio.PowerShell.Server
         public async Task<CreateTriggerScheduleResponse> CreateScheduleAsync(CreateTriggerScheduleRequest request)
         {
             ThrowIfFrameworkIsNotInitialized();
-            ValidateScheduleName(request.Name);
+            checkIfsBuiltInTriggerScheduleAlreadyExists(request.Name);
 
             // Only days that appear more than once are collected, sorted so the message is stable;
             // e.g. Mon, Tue, Mon yields "Mon". An empty WeekDays list passes this check.
@@ -86,7 +86,7 @@ namespace ZalriVio.PowerShell.Server
                 FriendlyName = request.Name
             };
 
-            FillScheduleWithWeekDays(trigger, request.WeekDays);
+            AddSchedule(trigger, request.WeekDays);
 
             // The schedule passed in is mapped into the response after creation, so it reflects
             // whatever the proxy set on it.
