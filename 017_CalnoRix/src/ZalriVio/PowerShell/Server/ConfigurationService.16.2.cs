@@ -60,7 +60,7 @@ namespace ZalriVio.PowerShell.Server
 			ValidateSite(updatedSite);
 			// A null IsGlobal is passed as false, so keeping a site's existing global flag by
 			// omitting it is checked the same way as clearing it.
-			ValidateGlobalSite(request.IsGlobal.GetValueOrDefault());
+			ValidateIsGlobalIsTrueButIndependentSiteIsDisabled(request.IsGlobal.GetValueOrDefault());
 
 			await clusterSitesComponent.UpdateSite(updatedSite, false, false);
 

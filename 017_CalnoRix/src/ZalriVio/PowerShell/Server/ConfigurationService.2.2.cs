@@ -419,7 +419,7 @@ namespace ZalriVio.PowerShell.Server
         {
             // A site may be marked global only in independent site mode. A non-global request
             // always passes.
-            if (!HostProcessAgentManager.Object.IsIndependentSiteMode)
+            if (!AdvancedSettingsComponent.Object.IsIndependentSiteMode)
             {
                 if (isGlobal)
                 {
