@@ -462,7 +462,7 @@ namespace ZalriVio.PowerShell.Server
         {
             // The GUID is derived from the sites folder GUID and the pod id. The same pod
             // therefore always maps to the same ObjectGuid.
-            var childGuid = GuidUtils.CreateByName(SitesFolderGUID, pod.Id).ToString();
+            var childGuid = GuidUtils.CreateByName(ServiceGuid, pod.Id).ToString();
 
             // The pod's configuration starts as a clone of the parent, so the parent is not
             // changed. Identity, URL, name and credentials are then overwritten for the pod.
@@ -492,7 +492,7 @@ namespace ZalriVio.PowerShell.Server
             cuXDSiteConnectionItem connectionConfig = GetPodConfiguration(mergedConfiguration, pod, horizonRootEntryFolder, keyChainItemKey);
             // The failover list is built from the data collectors and this pod's connection
             // servers.
-            List<FailOverItem> failOverItems = GetFailOverItems(dataCollectors, pod.ConnectionServers);
+            List<FailOverItem> failOverItems = CreateFailOverItems(dataCollectors, pod.ConnectionServers);
             connectionConfig.UpdateFailOverList(failOverItems);
 
             return connectionConfig;
