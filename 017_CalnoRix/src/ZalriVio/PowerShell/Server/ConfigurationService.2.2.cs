@@ -546,7 +546,7 @@ namespace ZalriVio.PowerShell.Server
             if (proxySettings != null)
             {
                 // Address and port are required only for the Direct proxy type.
-                if (proxySettings.ProxyType == ProxyType.Direct)
+                if (proxySettings.ProxyType == ProxyType.Manual)
                 {
                     if (string.IsNullOrEmpty(proxySettings.ProxyAddress))
                     {
