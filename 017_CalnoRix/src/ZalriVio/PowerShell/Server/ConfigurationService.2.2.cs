@@ -545,7 +545,7 @@ namespace ZalriVio.PowerShell.Server
 
             if (proxySettings != null)
             {
-                // Address and port are required only for the Direct proxy type.
+                // Address and port are required only for the Manual proxy type.
                 if (proxySettings.ProxyType == ProxyType.Manual)
                 {
                     if (string.IsNullOrEmpty(proxySettings.ProxyAddress))
