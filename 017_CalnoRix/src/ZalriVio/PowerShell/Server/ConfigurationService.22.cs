@@ -83,7 +83,7 @@ using CalnoRix.UMPrivateCloud.Lib.Settings;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Extensions;
+using static System.Extensions;
 using System.Linq;
 using System.Net;
 using System.Threading;

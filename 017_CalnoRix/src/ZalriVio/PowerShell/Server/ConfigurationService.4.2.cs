@@ -13,7 +13,7 @@ using ZalriVio.PowerShell.Configuration;
 using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.IcidentsTriggers;
-using CalnoRix.ZalriVio.Client.TriggerScope;
+using static CalnoRix.ZalriVio.Client.TriggerScope;
 using CalnoRix.ZalriVio.Incidents;
 
 namespace ZalriVio.PowerShell.Server
