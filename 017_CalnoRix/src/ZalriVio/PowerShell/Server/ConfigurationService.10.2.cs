@@ -6,7 +6,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using ZalriVio.AdvancedAudit;
 using ZalriVio.Common.Enums;
-using ZalriVio.PowerShell.Common.Services;
+using ZalriVio.PowerShell.Common.Service;
 using ZalriVio.PowerShell.Common.Utils;
 using ZalriVio.PowerShell.Configuration;
 using ZalriVio.PowerShell.Configuration.AuditActivities;
