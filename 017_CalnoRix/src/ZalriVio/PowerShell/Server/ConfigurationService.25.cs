@@ -117,7 +117,7 @@ namespace ZalriVio.PowerShell.Server
             // request field holds an account name rather than key material. If nothing matches,
             // item is null, and the code below calls item.GetKey() only after validation has
             // passed.
-            CalnoRix.Core.CalnoRix.Crypto.KeyChain.KeyChainItem item = keyChainFactory.GetAllItems(false).FirstOrDefault(c => c.GetAccount() == request.PrivateKey);
+            CalnoRix.Core.CalnoRix.Crypto.KeyChain.KeyChainItem item = keyChainFactory.GetAllItems(false).FirstOrDefault(c => c.GetAccount() == request.Credentials);
             // Validation gathers every problem it finds and reports them together in one
             // ArgumentException, rather than failing on the first one.
             var result = ValidateInputs(siteId, item, request.Proxy);
@@ -190,7 +190,7 @@ namespace ZalriVio.PowerShell.Server
         {
             ValidateCredentials();
             string siteId = string.IsNullOrEmpty(request.SiteName) ? "1827B8ED-1333-4798-AEC2-054F05EB1A98" : clusterSitesComponent.ClusterSites.FirstOrDefault(x => x.SiteName == request.SiteName)?.SiteId;
-            CalnoRix.Core.CalnoRix.Crypto.KeyChain.KeyChainItem item = keyChainFactory.GetAllItems(false).FirstOrDefault(c => c.GetAccount() == request.PrivateKey);
+            CalnoRix.Core.CalnoRix.Crypto.KeyChain.KeyChainItem item = keyChainFactory.GetAllItems(false).FirstOrDefault(c => c.GetAccount() == request.Credentials);
             // The broker port is checked here, before it is joined into the URL. For example,
             // address "ddc01" and port 80 produce "ddc01:80".
             var result = ValidateInputSites(siteId, item, request.BrokerPort);
