@@ -439,7 +439,7 @@ namespace ZalriVio.PowerShell.Server
         public async Task<AddObviNexConnectionResponse> AddObviNexConnection(AddObviNexConnectionRequest request)
         {
             var connectionInfo = ValidateAndBuildCitrixConnectionInfo(request.SiteName, request.Credentials, null, request.Failovers, request.DataCollectorLongNames, request.DataCollectorShortNames);
-            var proxySettings = ValidateAndBuildCloudConnectorProxySettings(request.SiteName, request.Credentials, request.ProxySettings);
+            var proxySettings = ValidateAndBuildCloudConnectorProxySettings(request.SiteName, request.Credentials, request.Proxy);
 
             ValidateIfObviNexConnectionExists(connectionInfo);
 
