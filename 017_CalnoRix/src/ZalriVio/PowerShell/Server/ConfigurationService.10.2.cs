@@ -6,7 +6,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using ZalriVio.AdvancedAudit;
 using ZalriVio.Common.Enums;
-using ZalriVio.PowerShell.Common.Services;
+using ZalriVio.PowerShell.Common.Service;
 using ZalriVio.PowerShell.Common.Utils;
 using ZalriVio.PowerShell.Configuration;
 using ZalriVio.PowerShell.Configuration.AuditActivities;
@@ -42,7 +42,7 @@ namespace ZalriVio.PowerShell.Server
             foreach (AddFolderRequest addFolderRequest in request.AddFolders.OrderBy(f => f.Name))
             {
                 ItemResult resultItem = result.CreateNew("Add Folder", addFolderRequest.Name);
-                if (!TryValidateAddFolder(addFolderRequest.Name, resultItem))
+                if (!isFolderNameValid(addFolderRequest.Name, resultItem))
                     continue;
                 
                 if (!TryGetFolderParent(addFolderRequest, resultItem, folderTreeItemPathLookup, out var parent, out var pending))
@@ -79,7 +79,7 @@ namespace ZalriVio.PowerShell.Server
         {
             if (parentRecord == null)
             {
-                Logger.ErrorFormat("Parent is null, folder for path {0} couldn't be found", addFolderRequest.ParentPath);
+                log.ErrorFormat("Parent is null, folder for path {0} couldn't be found", addFolderRequest.ParentPath);
                 return false;
             }
 
@@ -93,7 +93,7 @@ namespace ZalriVio.PowerShell.Server
             // restricting folders name duplication inside the db and inside the request
             if (folderDuplicatedInDb || folderDuplicatedInModule)
             {
-                Logger.ErrorFormat("Invalid folder name. Folder ({0}) with the same name already exists", addFolderRequest.Name);
+                log.ErrorFormat("Invalid folder name. Folder ({0}) with the same name already exists", addFolderRequest.Name);
                 setPairToBatchResult(resultItem,
                     false,
                     ConfigurationErrorCodes.PathAlreadyInUse,
@@ -101,11 +101,11 @@ namespace ZalriVio.PowerShell.Server
                 return false;
             }
 
-            if (!EvaluatePermission(parentRecord, AddFolderPermission, "Add Folder", resultItem)) return false;
+            if (!hasAddPermissions(parentRecord, AddFolderPermission, "Add Folder", resultItem)) return false;
 
             if (!ValidateObjectGuidFormat(addFolderRequest.ObjectGuid))
             {
-                Logger.ErrorFormat("Invalid folder GUID format (Folder '{0}').", addFolderRequest.Name);
+                log.ErrorFormat("Invalid folder GUID format (Folder '{0}').", addFolderRequest.Name);
                 return false;
             }
             
@@ -149,12 +149,12 @@ namespace ZalriVio.PowerShell.Server
             out Tuple<cuFolderTreeItem, paFolderRecord> pending)
         {
             pending = null;
-            parent = TryGetExistingFolderParent(addFolderRequest.ParentPath);
+            parent = getParentFolder(addFolderRequest.ParentPath);
             
             bool parentFound = (parent != null) || TryGetPendingFolderParent(addFolderRequest.ParentPath, resultItem, folderTreeItemPathLookup, out pending);
             if (!parentFound)
             {
-                Logger.ErrorFormat("Failed to find folder path ({0}).", addFolderRequest.ParentPath);
+                log.ErrorFormat("Failed to find folder path ({0}).", addFolderRequest.ParentPath);
                 setPairToBatchResult(resultItem, false, ConfigurationErrorCodes.InvalidFormat, "Invalid parent folder path. Parent folder path couldn't be found");
             }
 
@@ -185,14 +185,14 @@ namespace ZalriVio.PowerShell.Server
                 return;
             }
             
-            DirectoryItemFinder itemFinder = new DirectoryItemFinder(batchFolderUpdate);
+            FoldersLookupContext itemFinder = new FoldersLookupContext(batchFolderUpdate);
             foreach (MoveRequest moveRequest in moveRequests)
             {
                 ObjectDescriptor moveItem = moveRequest.Object;
                 ItemResult resultItem =
                     result.CreateNew("Move Computer", moveItem.Id ?? moveItem.NameOrPath);
 
-                cuComputerTreeItem computer = itemFinder.FindComputer(moveItem);
+                cuComputerTreeItem computer = itemFinder.GetComputer(moveItem);
                 if (computer == null)
                 {
                     setPairToBatchResult(resultItem, 
@@ -203,15 +203,15 @@ namespace ZalriVio.PowerShell.Server
                 }
                 
                 paFolderRecord currentParentRecord;
-                if (TryGetFolderParentByGuid(computer.ParentGuid, resultItem, out currentParentRecord) &&
-                    !EvaluatePermission(currentParentRecord, RemoveComputerPermission, "Remove Computer", resultItem))
+                if (tryFindRecordByGuid(computer.ParentGuid, resultItem, out currentParentRecord) &&
+                    !hasAddPermissions(currentParentRecord, RemoveComputerPermission, "Remove Computer", resultItem))
                 {
                     continue;
                 }
 
                 paFolderRecord newParentRecord;
-                if (!TryGetFolderByPath(moveRequest.ParentPath ?? string.Empty, resultItem, out newParentRecord) ||
-                    !EvaluatePermission(newParentRecord, AddComputerPermission, "Add Computer", resultItem)) 
+                if (!tryFindRecordByPath(moveRequest.ParentPath ?? string.Empty, resultItem, out newParentRecord) ||
+                    !hasAddPermissions(newParentRecord, AddComputerPermission, "Add Computer", resultItem)) 
                 { 
                     continue;
                 }
@@ -234,7 +234,7 @@ namespace ZalriVio.PowerShell.Server
                 return;
             }
         
-            DirectoryItemFinder itemFinder = new DirectoryItemFinder(batchFolderUpdate);
+            FoldersLookupContext itemFinder = new FoldersLookupContext(batchFolderUpdate);
             foreach (UpdateDescriptionRequest request in requests)
             {
                 ObjectDescriptor descriptor = request.Object;
@@ -243,7 +243,7 @@ namespace ZalriVio.PowerShell.Server
                 ItemResult resultItem =
                     result.CreateNew("Update Description", descriptor.Id ?? descriptor.NameOrPath);
 
-                cuComputerTreeItem item = itemFinder.FindComputer(descriptor);
+                cuComputerTreeItem item = itemFinder.GetComputer(descriptor);
                 if (item == null)
                 {
                     setPairToBatchResult(resultItem, 
@@ -261,8 +261,8 @@ namespace ZalriVio.PowerShell.Server
                 }
 
                 paFolderRecord parent;
-                if (TryGetFolderParentByGuid(item.ParentGuid, resultItem, out parent) &&
-                    !EvaluatePermission(parent,
+                if (tryFindRecordByGuid(item.ParentGuid, resultItem, out parent) &&
+                    !hasAddPermissions(parent,
                                         UpdateDescriptionPermission,
                                         "Update Description",
                                         resultItem))
@@ -297,14 +297,14 @@ namespace ZalriVio.PowerShell.Server
                 return;
             }
             
-            DirectoryItemFinder itemFinder = new DirectoryItemFinder(batchFolderUpdate);
+            FoldersLookupContext itemFinder = new FoldersLookupContext(batchFolderUpdate);
             foreach (UpdateOutboundReadyRequest request in requests)
             {
                 ObjectDescriptor descriptor = request.Object;
                 ItemResult resultItem =
                     result.CreateNew("Update OutboundReady", descriptor.Id ?? descriptor.NameOrPath);
 
-                cuComputerTreeItem item = itemFinder.FindComputer(descriptor);
+                cuComputerTreeItem item = itemFinder.GetComputer(descriptor);
                 if(item == null)
                 {
                     setPairToBatchResult(resultItem, 
@@ -431,9 +431,9 @@ namespace ZalriVio.PowerShell.Server
 
             if (computersToRemove.Any())
             {
-                BatchFolderUpdate computersUpdate = Store.InitializeUpdate();
+                BatchFolderUpdate computersUpdate = treeItemUpdateDispatcher.InitializeUpdate();
                 computersToRemove.ForEach(computersUpdate.RemoveFolderItem);
-                Store.SubmitChanges(computersUpdate, false, null, false).GetAwaiter().GetResult();
+                treeItemUpdateDispatcher.SubmitChanges(computersUpdate, false, null, false).GetAwaiter().GetResult();
             }
         }
         
@@ -447,13 +447,13 @@ namespace ZalriVio.PowerShell.Server
                 return;
             }
             
-            DirectoryItemFinder itemFinder = new DirectoryItemFinder(batchFolderUpdate);
+            FoldersLookupContext itemFinder = new FoldersLookupContext(batchFolderUpdate);
             foreach (ObjectDescriptor removeRequest in removeRequests)
             {
                 ItemResult resultItem =
                     result.CreateNew("Remove " + removeRequest.Table, removeRequest.Id ?? removeRequest.NameOrPath);
 
-                cuComputerTreeItem computer = itemFinder.FindComputer(removeRequest);
+                cuComputerTreeItem computer = itemFinder.GetComputer(removeRequest);
                 if (computer == null)
                 {
                     setPairToBatchResult(resultItem, 
@@ -464,8 +464,8 @@ namespace ZalriVio.PowerShell.Server
                 }
                 
                 paFolderRecord parent;
-                if (TryGetFolderParentByGuid(computer.ParentGuid, resultItem, out parent) &&
-                    !EvaluatePermission(parent, RemoveComputerPermission, "Remove Computer", resultItem))
+                if (tryFindRecordByGuid(computer.ParentGuid, resultItem, out parent) &&
+                    !hasAddPermissions(parent, RemoveComputerPermission, "Remove Computer", resultItem))
                 {
                     continue;
                 }
@@ -497,27 +497,27 @@ namespace ZalriVio.PowerShell.Server
                     result.CreateNew("Add Computer", addComputerRequest.FQDN ?? addComputerRequest.Name);
 
                 paFolderRecord parent;
-                if (!TryGetFolderByPath(addComputerRequest.ParentPath, resultItem, out parent) ||
-                    !EvaluateFolderParentRecord(parent, resultItem))
+                if (!tryFindRecordByPath(addComputerRequest.ParentPath, resultItem, out parent) ||
+                    !isFolderPathValid(parent, resultItem))
                     continue;
 
-                WriteLmLogWithElapsedMs($"Check Parent Folder: {stopwatch.ElapsedMilliseconds}");
+                LogVerbose($"Check Parent Folder: {stopwatch.ElapsedMilliseconds}");
                 stopwatch.Restart();
-                if(!EvaluatePermission(parent, AddComputerPermission, "Add Computer", resultItem))
+                if(!hasAddPermissions(parent, AddComputerPermission, "Add Computer", resultItem))
                     continue;
 
-                WriteLmLogWithElapsedMs($"EvaluatePermission: {stopwatch.ElapsedMilliseconds}");
+                LogVerbose($"EvaluatePermission: {stopwatch.ElapsedMilliseconds}");
                 stopwatch.Restart();
-                if (!ValidateAddComputerParameters(addComputerRequest, resultItem, siteByDomainLookup,request.ValidateDomain))
+                if (!PrepareAddComputerRequest(addComputerRequest, resultItem, siteByDomainLookup,request.ValidateDomain))
                     continue;
 
-                WriteLmLogWithElapsedMs($"ValidateAddComputerParameters: {stopwatch.ElapsedMilliseconds}");
+                LogVerbose($"ValidateAddComputerParameters: {stopwatch.ElapsedMilliseconds}");
                 stopwatch.Restart();
                 bool alreadyExist = existingComputers.Contains(addComputerRequest.FQDN) 
                                     && batchFolderUpdate.Computers.Any(c => c.sFQDN.Equals(
                                         addComputerRequest.FQDN, StringComparison.OrdinalIgnoreCase));
 
-                WriteLmLogWithElapsedMs($"computerExist: {stopwatch.ElapsedMilliseconds}");
+                LogVerbose($"computerExist: {stopwatch.ElapsedMilliseconds}");
                 stopwatch.Restart();
                 if (alreadyExist)
                 {
@@ -537,8 +537,8 @@ namespace ZalriVio.PowerShell.Server
                         DomainDnsName    = addComputerRequest.Domain,
                         SiteId           = addComputerRequest.SiteId,
                         Description      = TrimDescription(addComputerRequest.Description),
-                        bInstallMode     = !ServiceSettings.IsTemporaryMode,
-                        iPort            = ServiceSettings.DefaultPort,
+                        bInstallMode     = !ExistingAgentSettingsModel.IsTemporaryMode,
+                        iPort            = ExistingAgentSettingsModel.DefaultPort,
                         ObjectGuid       = Guid.NewGuid().ToString(),
                         eDeploymentStatus = MachineDeploymentStatus.Initial,
                         FrameworkTypeCode = 3,
@@ -550,7 +550,7 @@ namespace ZalriVio.PowerShell.Server
                 existingComputers.Add(addComputerRequest.FQDN);
                 batchFolderUpdate.AddFolderItem(parent.TreeItemConfiguration, computer);
                 
-                WriteLmLogWithElapsedMs($"batchFolderUpdate: {stopwatch.ElapsedMilliseconds}");
+                LogVerbose($"batchFolderUpdate: {stopwatch.ElapsedMilliseconds}");
                 resultItem.IsSuccess = true;
             }
         }

@@ -70,7 +70,7 @@ namespace ZalriVio.PowerShell.Server
             {
                 // An unknown folder path gives an empty list rather than an error. The ItemResult
                 // passed here is discarded, so the failure reason never reaches the caller.
-                if (!TryGetFolder(request.FolderPath, new ItemResult(), out var folder))
+                if (!tryFindRecordByPath(request.FolderPath, new ItemResult(), out var folder))
                 {
                     return result;
                 }
@@ -78,7 +78,7 @@ namespace ZalriVio.PowerShell.Server
                 // A fresh tree is built from the public config on every call. The subtree then
                 // covers the requested folder and everything below it, not just its direct
                 // children.
-                var tree = ConfigProvider.PublicConfig.FolderTree.CreateTree();
+                var tree = publicConfiguration.PublicConfig.FolderTree.CreateTree();
                 var computerTreeNode = tree.GetNode(folder.TreeItemConfiguration);
                 var tempTree = tree.SubTree(computerTreeNode);
 
@@ -106,7 +106,7 @@ namespace ZalriVio.PowerShell.Server
             }
             else
             {
-                computers = ComputerStore.ComputerItems;
+                computers = computersComponent.ComputerItems;
             }
             
             // Search is used as a regular expression, not a plain substring. A missing search
@@ -142,7 +142,7 @@ namespace ZalriVio.PowerShell.Server
                     Port = item.iPort,
                     SiteId = item.SiteId,
                     Description = item.Description,
-                    Path = CoreClient.FolderTree.FindRecordByGuid(item.ParentGuid ?? string.Empty)?.Path,
+                    Path = consoleEngine.FolderTree.FindRecordByGuid(item.ParentGuid ?? string.Empty)?.Path,
                     MissedInEucSinceDateTimeUtc = lMissedInEucSinceDateTimeUtc,
                     AddedViaSyncByExtensionId = item.AddedViaSyncByExtensionId
                 });
@@ -232,8 +232,8 @@ namespace ZalriVio.PowerShell.Server
             }
             
             // Check if independent sites mode is enabled
-            var isIndependentSitesMode = SitesSettings.Value?.IsIndependentSiteMode ?? false;
-            var currentSiteId = SitesSettings.Value?.CurrentSiteId;
+            var isIndependentSitesMode = independentSitesHelper.Value?.IsIndependentSiteMode ?? false;
+            var currentSiteId = independentSitesHelper.Value?.CurrentSiteId;
             
             Log.Debug($"IsIndependentSitesMode: {isIndependentSitesMode}, CurrentSiteId: {currentSiteId}");
                 
@@ -256,7 +256,7 @@ namespace ZalriVio.PowerShell.Server
                 }
                 
                 // Get the folder record for permission checking
-                var folderRecord = CoreClient.FolderTree.FindRecordByPath(computer.Path) as paFolderRecord;
+                var folderRecord = consoleEngine.FolderTree.FindRecordByPath(computer.Path) as paFolderRecord;
                 // A computer whose folder path cannot be resolved is left out instead of being
                 // treated as visible. This includes computers with no parent folder, whose Path is
                 // null.
@@ -333,7 +333,7 @@ namespace ZalriVio.PowerShell.Server
                     }
                     catch (Exception ex)
                     {
-                        SetItemResult(result, false, ConfigurationErrorCodes.InvalidDomainNameError,
+                        setPairToBatchResult(result, false, ConfigurationErrorCodes.InvalidDomainNameError,
                             $"Invalid domain name. {ex.Message}. The relevant AD Connection must be configured in the ZalriVio Monitor");
                         return false;
                     }
@@ -364,7 +364,7 @@ namespace ZalriVio.PowerShell.Server
                 Log.Debug("Getting folder details ...");
                 var result = new FolderDetailsResponse
                 {
-                    List = CoreClient.FolderTree.ListRepository(i => i.vType == paRecordType.Folder).Select(f => new FolderDetails
+                    List = consoleEngine.FolderTree.ListRepository(i => i.vType == paRecordType.Folder).Select(f => new FolderDetails
                     {
                         Id = f.ObjectGUID,
                         Name = f.sName,
@@ -440,17 +440,17 @@ namespace ZalriVio.PowerShell.Server
         
         public string GetAgentPubKey()
         {
-            return CoreClient.GetProvider<IAgentConnectionProvider>().OrgKeyPairProvider.GetPublicKey();
+            return consoleEngine.GetProvider<IAgentConnectionProvider>().OrgKeyPairProvider.GetPublicKey();
         }
 
         public string GetAgentRegistrationKey()
         {
-            return AgentSettings.RegistrationKey;
+            return ExistingAgentSettingsModel.RegistrationKey;
         }
         
         public void SetBrokerRatio( SetBrokerRatioRequest request )
         {
-            var brokerEditor = CoreClient.GetProvider<IAdvancedSettingsComponent>();
+            var brokerEditor = consoleEngine.GetProvider<IAdvancedSettingsComponent>();
             var model = brokerEditor.Object.WithBrokerRatio( request.BrokerRatio );
             brokerEditor.SubmitChanges( model ).GetAwaiter().GetResult();
         }
@@ -476,7 +476,7 @@ namespace ZalriVio.PowerShell.Server
         public RepositoryTreeAdapter CreateRepositoryTreeAdapter()
         {
             Log.Debug("Creating new RepositoryTreeAdapter instance");
-            return new RepositoryTreeAdapter( CoreClient, CoreClient.RecordsDB );
+            return new RepositoryTreeAdapter( consoleEngine, consoleEngine.RecordsDB );
         }
 
         public async Task<PermissionsResponse> SetupPolicy(SetupPolicyRequest request)
@@ -489,7 +489,7 @@ namespace ZalriVio.PowerShell.Server
             // callback runs, so a callback that never runs yields a PermissionsResponse(false).
             await UpdateSecurityPolicy((config, cancellationToken) =>
             {
-                plan.ApplyTo( CoreClient.GetProvider<IConfigurationValueHolder<SecurityPolicyFile>>()
+                plan.ApplyTo( consoleEngine.GetProvider<IConfigurationValueHolder<SecurityPolicyFile>>()
                     .Object, out var output );
                 // An error result with an empty message is what signals success here.
                 response = PermissionsResponse.WithError(string.Empty);

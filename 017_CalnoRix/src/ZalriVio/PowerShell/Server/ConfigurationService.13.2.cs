@@ -22,13 +22,13 @@ namespace ZalriVio.PowerShell.Server
 
             // Site names are matched after trimming the request value and ignoring case; the first
             // match wins if two sites share a name.
-            var siteId = string.IsNullOrEmpty(request.SiteName) ? "1827B8ED-1333-4798-AEC2-054F05EB1A98" : ClusterSitesData.ClusterSites.FirstOrDefault(cs => string.Equals(request.SiteName.Trim(), cs.SiteName, StringComparison.OrdinalIgnoreCase))?.SiteId;
+            var siteId = string.IsNullOrEmpty(request.SiteName) ? "1827B8ED-1333-4798-AEC2-054F05EB1A98" : clusterSitesComponent.ClusterSites.FirstOrDefault(cs => string.Equals(request.SiteName.Trim(), cs.SiteName, StringComparison.OrdinalIgnoreCase))?.SiteId;
             // Credentials are looked up by keychain friendly name, ignoring case; an unknown name
             // leaves kcItem null, which ValidateData receives before kcItem is dereferenced.
-            KeyChainItem kcItem = KeyChainDb.GetAllItems(false).
+            KeyChainItem kcItem = keyChainFactory.GetAllItems(false).
                                         FirstOrDefault(kc => string.Equals(kc.FriendlyName, request.Credentials, StringComparison.OrdinalIgnoreCase));
 
-            var errors = ValidateData(siteId, kcItem, request.Proxy);
+            var errors = ValidateInputs(siteId, kcItem, request.Proxy);
             if (errors.Any())
             {
                 // All validation messages are joined with spaces into one exception, so the caller
@@ -44,10 +44,10 @@ namespace ZalriVio.PowerShell.Server
                 ParentGuid = "3D7D036F-E57D-4184-9AAE-F2E1D623381E",
                 LastChangeSet = DateTime.UtcNow.Ticks,
                 KeyChainId = kcItem.GetKey(),
-                FolderType = XDFolderTypes.Site_Connection,
+                FolderType = XDFolderTypes.Site,
                 eXDFolderTypes = ExtensionTypes.Cloud,
                 Url = request.CustomerId,
-                ProxySettings = ValueAsProxy(request.Proxy),
+                ProxySettings = ToProxySettingsConfigElement(request.Proxy),
             };
 
             var connectViaData = new KeyedConfigurationCollection<HypervisorConnectViaSettings>();
@@ -57,10 +57,10 @@ namespace ZalriVio.PowerShell.Server
             // holding the connection while nothing is written to the folder tree.
             ValidateHypervisorAndUpdateMonitoring(instance);
 
-            BatchFolderUpdate batch = _objectsDataLayer.InitializeUpdate();
+            BatchFolderUpdate batch = treeItemUpdateDispatcher.InitializeUpdate();
             // The XD root is created within the same batch, so the root and the new connection are
             // submitted together.
-            cuXDFolderTreeItem xdsites = _foldersClient.CreateXDRoot(batch, false);
+            cuXDFolderTreeItem xdsites = repositoryTree.CreateXDRoot(batch, false);
 
             // Name and ObjectGuid come from the registered instance, so the returned ConnectionId
             // is the collector-side id. IsHorizonStandard is true when PodList is null or empty.
@@ -69,11 +69,11 @@ namespace ZalriVio.PowerShell.Server
                 ParentGuid = xdsites.ObjectGuid,
                 LastChangeSet = DateTime.UtcNow.Ticks,
                 KeyChainId = kcItem.GetKey(),
-                FolderType = XDFolderTypes.Site_Connection,
+                FolderType = XDFolderTypes.Site,
                 eXDFolderTypes = ExtensionTypes.Cloud,
                 sName = instance.Name,
                 Url = request.CustomerId,
-                ProxySettings = ValueAsProxy(request.Proxy),
+                ProxySettings = ToProxySettingsConfigElement(request.Proxy),
                 AccountName = kcItem.GetAccount(),
                 ConnectVia = connectViaData,
                 ObjectGuid = instance.InstanceUUID,
@@ -81,8 +81,8 @@ namespace ZalriVio.PowerShell.Server
                 IsHorizonStandard = instance.PodList?.Any() != true
             };
 
-            _foldersClient.AddNewConnection(batch, xdsites, newConnection);
-            await _objectsDataLayer.SubmitChanges(batch, false, null, false);
+            repositoryTree.AddNewConnection(batch, xdsites, newConnection);
+            await treeItemUpdateDispatcher.SubmitChanges(batch, false, null, false);
 
             return new AddObviNexConnectionResponse { ConnectionId = newConnection.ObjectGuid };
         }
@@ -93,11 +93,11 @@ namespace ZalriVio.PowerShell.Server
 
             // When SiteName is empty the fixed default site id is used; a name that matches no
             // cluster site yields null, which ValidateData receives.
-            var siteId = string.IsNullOrEmpty(request.SiteName) ? "1827B8ED-1333-4798-AEC2-054F05EB1A98" : ClusterSitesData.ClusterSites.FirstOrDefault(cs => string.Equals(request.SiteName.Trim(), cs.SiteName, StringComparison.OrdinalIgnoreCase))?.SiteId;
-            KeyChainItem kcitem = KeyChainDb.GetAllItems(false).
+            var siteId = string.IsNullOrEmpty(request.SiteName) ? "1827B8ED-1333-4798-AEC2-054F05EB1A98" : clusterSitesComponent.ClusterSites.FirstOrDefault(cs => string.Equals(request.SiteName.Trim(), cs.SiteName, StringComparison.OrdinalIgnoreCase))?.SiteId;
+            KeyChainItem kcitem = keyChainFactory.GetAllItems(false).
                 FirstOrDefault(kc => string.Equals(kc.FriendlyName, request.Credentials, StringComparison.OrdinalIgnoreCase));
 
-            var errors = ValidateData(siteId, kcitem, request.BrokerPort);
+            var errors = ValidateInputSites(siteId, kcitem, request.BrokerPort);
             if (errors.Any())
             {
                 throw new ArgumentException(string.Join(" ", errors));
@@ -108,7 +108,7 @@ namespace ZalriVio.PowerShell.Server
                 ParentGuid = "3D7D036F-E57D-4184-9AAE-F2E1D623381E",
                 LastChangeSet = DateTime.UtcNow.Ticks,
                 KeyChainId = kcitem.GetKey(),
-                FolderType = XDFolderTypes.Site_Connection,
+                FolderType = XDFolderTypes.Site,
                 eXDFolderTypes = ExtensionTypes.VMware,
                 Url = $"{request.BrokerAddress}{':'}{request.BrokerPort}",
             };
@@ -120,18 +120,18 @@ namespace ZalriVio.PowerShell.Server
 
             // Requested failover entries are parsed against the machine names the collectors
             // reported for this instance.
-            var failOverItems = ParsePowerShellFailOverItemsList(request.FailoverList, instance.FailOverList.Select(x => x.MachineName));
-            ValidateFailOverItemConnectionInfo(failOverItems);
+            var failOverItems = CreateFailOverItems(request.FailoverList, instance.FailOverList.Select(x => x.MachineName));
+            ValidateAtLeastOneFailOverInUse(failOverItems);
 
-            BatchFolderUpdate batch = _objectsDataLayer.InitializeUpdate();
-            cuXDFolderTreeItem xdsites = _foldersClient.CreateXDRoot(batch, false);
+            BatchFolderUpdate batch = treeItemUpdateDispatcher.InitializeUpdate();
+            cuXDFolderTreeItem xdsites = repositoryTree.CreateXDRoot(batch, false);
 
             cuXDSiteConnectionItem newConnection = new cuXDSiteConnectionItem
             {
                 ParentGuid = xdsites.ObjectGuid,
                 LastChangeSet = DateTime.UtcNow.Ticks,
                 KeyChainId = kcitem.GetKey(),
-                FolderType = XDFolderTypes.Site_Connection,
+                FolderType = XDFolderTypes.Site,
                 eXDFolderTypes = ExtensionTypes.VMware,
                 sName = instance.Name,
                 Url = connectionParams.Url,
@@ -146,8 +146,8 @@ namespace ZalriVio.PowerShell.Server
             // the saved item only if the two share state.
             connectionParams.UpdateFailOverList(failOverItems);
 
-            _foldersClient.AddNewConnection(batch, xdsites, newConnection);
-            await _objectsDataLayer.SubmitChanges(batch, false, null, false);
+            repositoryTree.AddNewConnection(batch, xdsites, newConnection);
+            await treeItemUpdateDispatcher.SubmitChanges(batch, false, null, false);
 
             return new AddCitrixConnectionResponse { ConnectionId = newConnection.ObjectGuid };
         }

@@ -66,7 +66,7 @@ namespace ZalriVio.PowerShell.Server
         public async Task<CreateTriggerScheduleResponse> CreateScheduleAsync(CreateTriggerScheduleRequest request)
         {
             ThrowIfFrameworkIsNotInitialized();
-            ValidateScheduleName(request.Name);
+            checkIfsBuiltInTriggerScheduleAlreadyExists(request.Name);
 
             // Only days that appear more than once are collected, sorted so the message is stable;
             // e.g. Mon, Tue, Mon yields "Mon". An empty WeekDays list passes this check.
@@ -86,11 +86,11 @@ namespace ZalriVio.PowerShell.Server
                 FriendlyName = request.Name
             };
 
-            FillScheduleWithWeekDays(trigger, request.WeekDays);
+            AddSchedule(trigger, request.WeekDays);
 
             // The schedule passed in is mapped into the response after creation, so it reflects
             // whatever the proxy set on it.
-            await _svcProxy.CreateTriggerSchedule(trigger);
+            await triggerRepository.CreateTriggerSchedule(trigger);
 
             return new CreateTriggerScheduleResponse
             {
@@ -116,7 +116,7 @@ namespace ZalriVio.PowerShell.Server
 
             // A schedule still referenced by any trigger is never deleted; every referencing
             // trigger name is listed, one per tab-indented line.
-            var scheduledTriggerNames = _svcProxy.GetTriggerNamesUsingSchedule(request.Id);
+            var scheduledTriggerNames = triggerRepository.GetTriggerNamesUsingSchedule(request.Id);
             if (scheduledTriggerNames.Any())
             {
                 var errorMessageBuilder = new StringBuilder();
@@ -129,7 +129,7 @@ namespace ZalriVio.PowerShell.Server
                 throw new InvalidOperationException(errorMessageBuilder.ToString());
             }
 
-            await _svcProxy.DeleteTriggerSchedule(customSchedule.ID);
+            await triggerRepository.DeleteTriggerSchedule(customSchedule.ID);
 
             return new DeleteTriggerScheduleResponse
             {
@@ -143,7 +143,7 @@ namespace ZalriVio.PowerShell.Server
 
             // Ids are compared as strings in "D" format (lowercase hex with hyphens), so an id
             // passed in uppercase or without hyphens is not found.
-            var connection = GetObviNexSiteConnections().FirstOrDefault(x => x.ConnectionID.ToString("D") == id);
+            var connection = GetObviNexConnectionsList().FirstOrDefault(x => x.ConnectionID.ToString("D") == id);
             if (connection == null)
             {
                 throw new ArgumentException($"ObviNex connection with '{id}' ID wasn't found");
@@ -151,7 +151,7 @@ namespace ZalriVio.PowerShell.Server
 
             // The connection is removed through the records repository with the computers view as
             // the update source.
-            await _recordsRepository.Remove(new List<paRepositoryRecord> { connection }, TreeUpdateSource.ComputersView, true);
+            await repositoryTree.Remove(new List<paRepositoryRecord> { connection }, TreeUpdateSource.ComputersView, true);
         }
         public async Task RemoveCitrixVadConnectionAsync(string id)
         {
@@ -165,7 +165,7 @@ namespace ZalriVio.PowerShell.Server
                 throw new ArgumentException($"Citrix VAD connection with '{id}' ID wasn't found");
             }
 
-            await _recordsRepository.Remove(new List<paRepositoryRecord> { connection }, TreeUpdateSource.ComputersView, true);
+            await repositoryTree.Remove(new List<paRepositoryRecord> { connection }, TreeUpdateSource.ComputersView, true);
         }
         public async Task RemoveHorizonPodAsync(string id)
         {
@@ -177,7 +177,7 @@ namespace ZalriVio.PowerShell.Server
                 throw new ArgumentException($"Horizon POD with '{id}' ID wasn't found");
             }
 
-            await _recordsRepository.Remove(new List<paRepositoryRecord> { horizonViewPod }, TreeUpdateSource.ComputersView, true);
+            await repositoryTree.Remove(new List<paRepositoryRecord> { horizonViewPod }, TreeUpdateSource.ComputersView, true);
         }
         public async Task<RemoveIncidentTriggerResponse> RemoveTriggerAsync(long id)
         {
@@ -195,7 +195,7 @@ namespace ZalriVio.PowerShell.Server
                 throw new ArgumentException("Community trigger cannot be removed");
             }
 
-            await _svcProxy.DeleteTrigger(triggerToRemove);
+            await triggerRepository.DeleteTrigger(triggerToRemove);
 
             return new RemoveIncidentTriggerResponse
             {
@@ -239,7 +239,7 @@ namespace ZalriVio.PowerShell.Server
         {
             // The site must exist before the protected-id, global and last-site rules are applied,
             // since their messages use its name.
-            var site = _GI.ClusterSites.FirstOrDefault(x => x.SiteId == id);
+            var site = clusterSitesComponent.ClusterSites.FirstOrDefault(x => x.SiteId == id);
             if (site == null)
             {
                 throw new ArgumentException($"Site with '{id}' ID wasn't found");
@@ -258,7 +258,7 @@ namespace ZalriVio.PowerShell.Server
             // All() is also true when this site is the only one in the list, so this check blocks
             // removing the last remaining site; it runs after the lookup, so the list is known to
             // hold this id.
-            if (_GI.ClusterSites.All(s => s.SiteId == id))
+            if (clusterSitesComponent.ClusterSites.All(s => s.SiteId == id))
             {
                 throw new ArgumentException($"At least one site must remain");
             }
@@ -281,7 +281,7 @@ namespace ZalriVio.PowerShell.Server
 
             // Every tree item whose siteid matches blocks removal; the error lists each item by
             // name so the caller can reassign them.
-            var datasourcesInSite = _recordsRepository.GetTreeConfiguration().GetAllItems().Where(i => i.siteid == id).ToList();
+            var datasourcesInSite = repositoryTree.GetTreeConfiguration().GetAllItems().Where(i => i.SiteId == id).ToList();
             if (datasourcesInSite.Any())
             {
                 var errorMessageBuilder = new StringBuilder();
@@ -293,7 +293,7 @@ namespace ZalriVio.PowerShell.Server
                 }
                 throw new ArgumentException(errorMessageBuilder.ToString());
             }
-            await _GI.RemoveSite(id, false, false);
+            await clusterSitesComponent.RemoveSite(id, false, false);
         }
         public async Task UpdateOrganizationSettingsAsync(UpdateOrganizationSettingsConfigurationRequest request)
         {
@@ -307,16 +307,16 @@ namespace ZalriVio.PowerShell.Server
             var azureCollectingRulesMode = (AzureCollectingRulesMode)request.AzureCollectingRulesMode;
             // None is a defined member but is not accepted as a setting, so it is rejected
             // separately after the cast.
-            if (!CheckIfValidValueIsUsedInAzureCollectingRulesModeEnum(azureCollectingRulesMode))
+            if (!IsAzureCollectingRulesModeEnabled(azureCollectingRulesMode))
             {
                 throw new System.Exception($"Azure collecting rules mode value shouldn't be \"{AzureCollectingRulesMode.None}\" ({(int)AzureCollectingRulesMode.None}).");
             }
 
             // The update starts from the current organization settings and changes only the
             // collecting rules mode before submitting.
-            var organizationSettingsUpdate = new OrganizationSettingsUpdate(_organizationRepository.OrganizationSettings);
+            var organizationSettingsUpdate = new OrganizationSettingsUpdate(OrganizationSettingsComponent.OrganizationSettings);
             organizationSettingsUpdate.UpdateAzureCollectingRulesMode(azureCollectingRulesMode);
-            await _organizationRepository.SubmitChanges(organizationSettingsUpdate);
+            await OrganizationSettingsComponent.SubmitChanges(organizationSettingsUpdate);
         }
     }
 }

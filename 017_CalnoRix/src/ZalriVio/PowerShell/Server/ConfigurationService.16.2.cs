@@ -35,7 +35,7 @@ namespace ZalriVio.PowerShell.Server
 		{
 			// The site ID is matched without regard to case, the same way as the DefaultSiteId
 			// check.
-			var site = _LastHypervisorsStore.ClusterSites.FirstOrDefault(item => string.Equals(item.SiteId, request.SiteId, StringComparison.OrdinalIgnoreCase));
+			var site = clusterSitesComponent.ClusterSites.FirstOrDefault(item => string.Equals(item.SiteId, request.SiteId, StringComparison.OrdinalIgnoreCase));
 			if (site == null)
 			{
 				throw new ArgumentException($"Site with '{request.SiteId}' ID wasn't found");
@@ -60,9 +60,9 @@ namespace ZalriVio.PowerShell.Server
 			ValidateSite(updatedSite);
 			// A null IsGlobal is passed as false, so keeping a site's existing global flag by
 			// omitting it is checked the same way as clearing it.
-			ValidateGlobalSite(request.IsGlobal.GetValueOrDefault());
+			ValidateIsGlobalIsTrueButIndependentSiteIsDisabled(request.IsGlobal.GetValueOrDefault());
 
-			await _LastHypervisorsStore.UpdateSite(updatedSite, false, false);
+			await clusterSitesComponent.UpdateSite(updatedSite, false, false);
 
 			return new UpdateSiteResponse
 			{
@@ -90,14 +90,14 @@ namespace ZalriVio.PowerShell.Server
 			// rejecting it is left to ValidatePodRequest.
 			var siteId = string.IsNullOrWhiteSpace(request.SiteName) ?
 				lastHyperVisor.SiteId :
-				_LastHypervisorsStore.ClusterSites.FirstOrDefault(site =>
+				clusterSitesComponent.ClusterSites.FirstOrDefault(site =>
 					               string.Equals(site.SiteName, request.SiteName, StringComparison.OrdinalIgnoreCase))?.SiteId;
 			// Credentials are looked up by exact, case-sensitive name, unlike the site lookup,
 			// which ignores case.
 			var credential = string.IsNullOrWhiteSpace(request.Credentials)
-				? _KeyChainProvider.GetAllItems(false).FirstOrDefault(item => item.Id == lastHyperVisor.CredentialsId)
-				: _KeyChainProvider.GetAllItems(false).FirstOrDefault(item => item.Name == request.Credentials);
-			var validateErrors = ValidatePodRequest(credential, siteId, true, null, null);
+				? keyChainFactory.GetAllItems(false).FirstOrDefault(item => item.Id == lastHyperVisor.CredentialsId)
+				: keyChainFactory.GetAllItems(false).FirstOrDefault(item => item.Name == request.Credentials);
+			var validateErrors = ValidateRequestData(credential, siteId, true, null, null);
 
 			if (validateErrors.Any())
 			{
@@ -114,7 +114,7 @@ namespace ZalriVio.PowerShell.Server
 			// connection info is rebuilt with the same collectors.
 			var dataCollectorNames = request.DataCollectorNames ??
 				lastHyperVisor.ConnectVia.Values.Select(item => item.Name).ToList();
-			var connectionInfo = CreateConnectionInfo(dataCollectorNames.ToArray(), connectVia, lastHyperVisor.Url, lastHyperVisor, credential, null);
+			var connectionInfo = ValidateConnection(dataCollectorNames.ToArray(), connectVia, lastHyperVisor.Url, lastHyperVisor, credential, null);
 
 			var failoverItems = new List<FailOverItem>();
 			// The requested failover order is only applied when both the request and the new
@@ -122,7 +122,7 @@ namespace ZalriVio.PowerShell.Server
 			// it is.
 			if (connectionInfo.FailOverList?.Any() == true && request.FailoverList?.Any() == true)
 			{
-				failoverItems = SelectFailOverItems(request.FailoverList, connectionInfo.FailOverList.Select(item => item.Name));
+				failoverItems = CreateFailOverItems(request.FailoverList, connectionInfo.FailOverList.Select(item => item.Name));
 			}
 			else
 			{
@@ -131,11 +131,11 @@ namespace ZalriVio.PowerShell.Server
 
 			FillFailOver(failoverItems);
 			// All hypervisor changes go into one batch and are submitted together.
-			var batchUpdate = _LastStoreClient.InitializeUpdate();
+			var batchUpdate = treeItemUpdateDispatcher.InitializeUpdate();
 			// This dereferences credential, so it relies on ValidatePodRequest having rejected a
 			// missing credential.
-			PrepareHypervisors(lastHyperVisor, failoverItems, connectVia, siteId, credential.GetKey(), batchUpdate);
-			await _LastStoreClient.SubmitChanges(batchUpdate, false, null, false);
+			UpdateConnection(lastHyperVisor, failoverItems, connectVia, siteId, credential.GetKey(), batchUpdate);
+			await treeItemUpdateDispatcher.SubmitChanges(batchUpdate, false, null, false);
 		}
 
 		public async Task UpdateIncidentTriggerActionAsync(Guid triggerId, Guid triggerActionId,
@@ -152,7 +152,7 @@ namespace ZalriVio.PowerShell.Server
 				throw new ArgumentException($"Could not find the requested trigger with {triggerId} ID");
 			}
 
-			_Log.Debug($"UpdateIncidentTriggerAction: Trigger with {triggerId} ID was found");
+			log.Debug($"UpdateIncidentTriggerAction: Trigger with {triggerId} ID was found");
 
 			var triggerModel = incidentTrigger.ConfigElement.ToCoreModel();
 			var existedTriggerAction = triggerModel.Actions.FirstOrDefault(ta => ta.TriggerActionId == triggerActionId);
@@ -162,7 +162,7 @@ namespace ZalriVio.PowerShell.Server
 					$"Could not find the requested trigger action with {triggerActionId} ID");
 			}
 
-			_Log.Debug($"UpdateIncidentTriggerAction: Trigger action with {triggerActionId} ID was found");
+			log.Debug($"UpdateIncidentTriggerAction: Trigger action with {triggerActionId} ID was found");
 
 			var mappedTriggerAction = existedTriggerAction.Map();
 
@@ -194,10 +194,10 @@ namespace ZalriVio.PowerShell.Server
 					               : default)
 			};
 
-			var triggerAction = ToTriggerActionModel(triggerActionRequestPatched, incidentTrigger.TriggerType,
+			var triggerAction = BuildTriggerActionModel(triggerActionRequestPatched, incidentTrigger.TriggerType,
 				incidentTrigger.ConfigElement.TriggerScheduleSettings?.TriggerRecordTypeEnum, mappedTriggerAction.TriggerActionId);
-			ValidateTriggerActions(new List<TriggerActionModel> { triggerAction }, triggerModel.TriggerType,
-				IsPowerBIEventSource);
+			VerifyTriggerActions(new List<TriggerActionModel> { triggerAction }, triggerModel.TriggerType,
+				consoleEngine);
 
 			// The edited action replaces the old one by being added at the end, so it moves to the
 			// last place in the list.

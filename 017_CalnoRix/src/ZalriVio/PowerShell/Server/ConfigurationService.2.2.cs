@@ -147,7 +147,7 @@ namespace ZalriVio.PowerShell.Server
 
         private List<paXDSiteConnection> GetSiteConnections()
         {
-            paFolderRecord rootFolder = paClusterSiteList.GetXenDesktopRootFolder();
+            paFolderRecord rootFolder = repositoryTree.GetXenDesktopRootFolder();
             // A missing root folder yields an empty list, so callers never receive null.
             return rootFolder?.GetChildren().OfType<paXDSiteConnection>().Where(connection => connection.IsXenDesktop).ToList() ?? new List<paXDSiteConnection>();
         }
@@ -232,7 +232,7 @@ namespace ZalriVio.PowerShell.Server
         {
             var errorMessages = new List<string>();
 
-            var preference = GetPreferenceForSiteSecret(itemLongName.GetKey());
+            var preference = CreateSingleKeyChainPreference(itemLongName.GetKey());
 
             var extensionLongName = CreateExtensionFromKeyChainItem(preference, item, itemLongName, false);
             var extensionShortName = CreateExtensionFromKeyChainItem(preference, item, itemShortName, true);
@@ -241,7 +241,7 @@ namespace ZalriVio.PowerShell.Server
             {
                 // Collectors are matched on FqdnSamDomainUser, ignoring case, and the first match
                 // wins.
-                var cuComputerItem = ComputerTree.ComputerItems.FirstOrDefault(items => string.Equals(items.FqdnSamDomainUser, collectorName, StringComparison.InvariantCultureIgnoreCase));
+                var cuComputerItem = computersComponent.ComputerItems.FirstOrDefault(items => string.Equals(items.FqdnSamDomainUser, collectorName, StringComparison.InvariantCultureIgnoreCase));
                 if (cuComputerItem == null)
                 {
                     if (item.eXDFolderTypes == ExtensionTypes.ObviNex)
@@ -419,7 +419,7 @@ namespace ZalriVio.PowerShell.Server
         {
             // A site may be marked global only in independent site mode. A non-global request
             // always passes.
-            if (!HostProcessAgentManager.Object.IsIndependentSiteMode)
+            if (!AdvancedSettingsComponent.Object.IsIndependentSiteMode)
             {
                 if (isGlobal)
                 {
@@ -439,7 +439,7 @@ namespace ZalriVio.PowerShell.Server
         public async Task<AddObviNexConnectionResponse> AddObviNexConnection(AddObviNexConnectionRequest request)
         {
             var connectionInfo = ValidateAndBuildCitrixConnectionInfo(request.SiteName, request.Credentials, null, request.Failovers, request.DataCollectorLongNames, request.DataCollectorShortNames);
-            var proxySettings = ValidateAndBuildCloudConnectorProxySettings(request.SiteName, request.Credentials, request.ProxySettings);
+            var proxySettings = ValidateAndBuildCloudConnectorProxySettings(request.SiteName, request.Credentials, request.Proxy);
 
             ValidateIfObviNexConnectionExists(connectionInfo);
 
@@ -508,7 +508,7 @@ namespace ZalriVio.PowerShell.Server
 
         private List<paXDSiteConnection> GetObviNexConnectionsList()
         {
-            paFolderRecord rootFolder = paClusterSiteList.GetXenDesktopRootFolder();
+            paFolderRecord rootFolder = repositoryTree.GetXenDesktopRootFolder();
             return rootFolder?.GetChildren().OfType<paXDSiteConnection>().Where(connection => connection.IsObviNex).ToList() ?? new List<paXDSiteConnection>();
         }
 
@@ -545,8 +545,8 @@ namespace ZalriVio.PowerShell.Server
 
             if (proxySettings != null)
             {
-                // Address and port are required only for the Direct proxy type.
-                if (proxySettings.ProxyType == ProxyType.Direct)
+                // Address and port are required only for the Manual proxy type.
+                if (proxySettings.ProxyType == ProxyType.Manual)
                 {
                     if (string.IsNullOrEmpty(proxySettings.ProxyAddress))
                     {
@@ -584,8 +584,8 @@ namespace ZalriVio.PowerShell.Server
             // keychain item, compared ignoring case, gives a null key.
             if (!string.IsNullOrEmpty(proxySettings.Credential))
             {
-                var allKeyChainItems = keyChain.GetAllItems(false);
-                var keyChainItemProxyCreds = allKeyChainItems.FirstOrDefault(x => string.Equals(x.Name, proxySettings.Credential, StringComparison.InvariantCultureIgnoreCase));
+                var allKeyChainItems = keyChainFactory.GetAllItems(false);
+                var keyChainItemProxyCreds = allKeyChainItems.FirstOrDefault(x => string.Equals(x.FriendlyName, proxySettings.Credential, StringComparison.InvariantCultureIgnoreCase));
                 proxyCredKey = keyChainItemProxyCreds?.Key;
             }
 

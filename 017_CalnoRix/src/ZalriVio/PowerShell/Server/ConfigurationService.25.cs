@@ -109,7 +109,7 @@ namespace ZalriVio.PowerShell.Server
         #region Citrix Connections
         public async Task<AddObviNexConnectionResponse> AddObviNexConnectionAsync(AddObviNexConnectionRequest request)
         {
-            CheckEucManagePermission();
+            ValidateCredentials();
             // An empty site name falls back to a fixed site id. A name with no matching cluster
             // site gives a null siteId, which the validation below is expected to reject.
             string siteId = string.IsNullOrEmpty(request.SiteName) ? "1827B8ED-1333-4798-AEC2-054F05EB1A98" : clusterSitesComponent.ClusterSites.FirstOrDefault(x => x.SiteName == request.SiteName)?.SiteId;
@@ -117,10 +117,10 @@ namespace ZalriVio.PowerShell.Server
             // request field holds an account name rather than key material. If nothing matches,
             // item is null, and the code below calls item.GetKey() only after validation has
             // passed.
-            CalnoRix.Core.CalnoRix.Crypto.KeyChain.KeyChainItem item = keyChainFactory.GetAllItems(false).FirstOrDefault(c => c.GetAccount() == request.PrivateKey);
+            CalnoRix.Core.CalnoRix.Crypto.KeyChain.KeyChainItem item = keyChainFactory.GetAllItems(false).FirstOrDefault(c => c.GetAccount() == request.Credentials);
             // Validation gathers every problem it finds and reports them together in one
             // ArgumentException, rather than failing on the first one.
-            var result = ValidateCloudConnectionSettings(siteId, item, request.Proxy);
+            var result = ValidateInputs(siteId, item, request.Proxy);
             if (result.Any()) 
             {
                 throw new ArgumentException(string.Join(" ", result));
@@ -143,11 +143,11 @@ namespace ZalriVio.PowerShell.Server
             // It fills connectVia with the collectors that were used, and the result supplies the
             // name, instance UUID and pod list that the stored item takes on. This must run before
             // the batch is opened, so a failed probe leaves the tree untouched.
-            var connectionInfo = ValidateDataCollectorConnection(request.DataCollectorNames, connectVia, xDSite, item, null);
+            var connectionInfo = ValidateAndBuildXenDesktopConnectionInfo(request.DataCollectorNames, connectVia, xDSite, item, null);
             // Runs on the probed connection info, so two requests that give different customer ids
             // but reach the same instance can still be caught. It runs before any tree update
             // starts.
-            ValidateObviNexConnectionUnique(connectionInfo);
+            ValidateIfObviNexConnectionExists(connectionInfo);
 
             BatchFolderUpdate batch = treeItemUpdateDispatcher.InitializeUpdate();
             // The root folder is created or fetched inside the same batch, so it is committed
@@ -188,12 +188,12 @@ namespace ZalriVio.PowerShell.Server
         /// </summary>
         public async Task<AddCitrixConnectionResponse> AddCitrixConnectionAsync(AddCitrixConnectionRequest request)
         {
-            CheckEucManagePermission();
+            ValidateCredentials();
             string siteId = string.IsNullOrEmpty(request.SiteName) ? "1827B8ED-1333-4798-AEC2-054F05EB1A98" : clusterSitesComponent.ClusterSites.FirstOrDefault(x => x.SiteName == request.SiteName)?.SiteId;
-            CalnoRix.Core.CalnoRix.Crypto.KeyChain.KeyChainItem item = keyChainFactory.GetAllItems(false).FirstOrDefault(c => c.GetAccount() == request.PrivateKey);
+            CalnoRix.Core.CalnoRix.Crypto.KeyChain.KeyChainItem item = keyChainFactory.GetAllItems(false).FirstOrDefault(c => c.GetAccount() == request.Credentials);
             // The broker port is checked here, before it is joined into the URL. For example,
             // address "ddc01" and port 80 produce "ddc01:80".
-            var result = ValidateCitrixConnectionSettings(siteId, item, request.BrokerPort);
+            var result = ValidateInputSites(siteId, item, request.BrokerPort);
             if (result.Any())
             {
                 throw new ArgumentException(string.Join(" ", result));
@@ -211,14 +211,14 @@ namespace ZalriVio.PowerShell.Server
             var connectVia = new CalnoRix.Configuration.KeyedConfigurationCollection<HypervisorConnectViaSettings>();
             // Probes the broker through the data collectors. The fail-over brokers it reports are
             // merged with the requested list further down.
-            var connectionInfo = ValidateDataCollectorConnection(request.DataCollectorNames, connectVia, xDSite, item, null);
-            EnsureSiteConnectionNotDuplicate(connectionInfo);
+            var connectionInfo = ValidateAndBuildXenDesktopConnectionInfo(request.DataCollectorNames, connectVia, xDSite, item, null);
+            ValidateIfConnectionExists(connectionInfo);
             // Combines the brokers the caller asked for with the broker names the probed site
             // reports, then validates the combined list before anything is written.
-            List<FailOverItem> failOverList = BuildFailOverList(
+            List<FailOverItem> failOverList = CreateFailOverItems(
                 request.FailoverList,
                 connectionInfo.FailOverList.Select(fail => fail.BrokerName));
-            ValidateFailOverList(failOverList);
+            ValidateAtLeastOneFailOverInUse(failOverList);
 
             // The batch is opened only after every validation has passed, so a rejected request
             // never starts a tree update.

@@ -11,15 +11,15 @@ using ZalriVio.PowerShell.Common.Contract.EucConnection;
 using ZalriVio.PowerShell.Common.Contract.EucConnection.CitrixVAD;
 using ZalriVio.PowerShell.Common.Contract.EucConnection.HorizonPod;
 using ZalriVio.PowerShell.Common.Contract.EucConnection.XenDesktop;
-using ZalriVio.PowerShell.Common.Contract.ExportRules;
-using ZalriVio.PowerShell.Common.Contract.IncidentTriggers;
+using ZalriVio.PowerShell.Common.Contract.ExportRule;
+using ZalriVio.PowerShell.Common.Contract.IncidentTrigger;
 using ZalriVio.PowerShell.Common.Contract.OrganizationSettings;
 using ZalriVio.PowerShell.Common.Contract.Permissions;
 using ZalriVio.PowerShell.Common.Contract.Sites;
 using ZalriVio.PowerShell.Common.Contract.SharedCredentialas;
 using ZalriVio.PowerShell.Common.Contract.Sites.CommonResources;
 using ZalriVio.PowerShell.Common.Contract.Triggers;
-using ZalriVio.PowerShell.Common.Contract.Triggers.Schedulies;
+using ZalriVio.PowerShell.Common.Contract.Triggers.Schedules;
 using ZalriVio.PowerShell.Common.Contract.Triggers.Templates;
 using ZalriVio.PowerShell.Common.Interfaces;
 using ZalriVio.PowerShell.Common.Utils;
@@ -64,8 +64,8 @@ namespace ZalriVio.PowerShell.Server
         /// </summary>
         public async Task UpdateCitrixConnectionAsync(UpdateCitrixConnectionRequest request)
         {
-            CheckEucManagePermission();
-            var siteConnection = GetXenDesktopSiteConnections().FirstOrDefault(x => x.XDConfiguration.Id == request.Id)?.XDConfiguration;
+            ValidateCredentials();
+            var siteConnection = GetSiteConnections().FirstOrDefault(x => x.XDConfiguration.Id == request.Id)?.XDConfiguration;
 
             if (siteConnection == null)
             {
@@ -77,7 +77,7 @@ namespace ZalriVio.PowerShell.Server
             // Blank credentials keep the current key chain item. Otherwise the first item whose
             // account matches, ignoring case, is used.
             KeyChainItem keyChainItem = string.IsNullOrWhiteSpace(request.Credentials) ? keyChainFactory.GetAllItems(false).FirstOrDefault(k => k.GetKey() == siteConnection.KeyChainId) : keyChainFactory.GetAllItems(false).FirstOrDefault(k => k.GetAccount().Equals(request.Credentials, StringComparison.InvariantCultureIgnoreCase));
-            List<string> errorMessages = ValidateCitrixConnectionSettings(siteId, keyChainItem, request.BrokerPort);
+            List<string> errorMessages = ValidateInputSites(siteId, keyChainItem, request.BrokerPort);
 
             if (errorMessages.Any())
             {
@@ -101,14 +101,14 @@ namespace ZalriVio.PowerShell.Server
 
             KeyedConfigurationCollection<HypervisorConnectViaSettings> hypervisorConnectViaSettings = new KeyedConfigurationCollection<HypervisorConnectViaSettings>();
             //we use this function to append the selected data collectors from the user to the hypervisorConnectViaSettings
-            ExtensionConnectionInfo extensionConnectionInfo = ValidateDataCollectorConnection(enabledDatacollectorNames, hypervisorConnectViaSettings, updatedSiteConnection.CloneElement<cuXDSiteConnectionItem>(), keyChainItem, null);
+            ExtensionConnectionInfo extensionConnectionInfo = ValidateAndBuildXenDesktopConnectionInfo(enabledDatacollectorNames, hypervisorConnectViaSettings, updatedSiteConnection.CloneElement<cuXDSiteConnectionItem>(), keyChainItem, null);
 
             // The failover order is replaced only when the request supplies one. It is built from
             // the names the data collector check returned.
             if (request.FailoverList?.Any() == true)
             {
-                var failOverList = BuildFailOverList(request.FailoverList, extensionConnectionInfo.FailOverList.Select(f => f.Name));
-                ValidateFailOverList(failOverList);
+                var failOverList = CreateFailOverItems(request.FailoverList, extensionConnectionInfo.FailOverList.Select(f => f.Name));
+                ValidateAtLeastOneFailOverInUse(failOverList);
                 updatedSiteConnection.UpdateFailOverList(failOverList);
             }
 
@@ -136,7 +136,7 @@ namespace ZalriVio.PowerShell.Server
         /// </summary>
         public async Task UpdatePodAsync(UpdateHorizonPodRequest request)
         {
-            CheckEucManagePermission();
+            ValidateCredentials();
             var hypervisorSettings = FindXenDesktopSiteConnection(request.Id)?.XDConfiguration;
 
             if (hypervisorSettings == null)
@@ -158,26 +158,26 @@ namespace ZalriVio.PowerShell.Server
             KeyedConfigurationCollection<HypervisorConnectViaSettings> hypervisorConnectViaSettings = request.DataCollectorNames != null ? new KeyedConfigurationCollection<HypervisorConnectViaSettings>() : hypervisorSettings.ConnectVia;
             var enabledDatacollectorNames = (request.DataCollectorNames != null) ? request.DataCollectorNames.ToList() : hypervisorSettings.ConnectVia.Values.Select(x => x.Name).ToList();
 
-            ExtensionConnectionInfo extensionConnectionInfo = ValidateHorizonConnection(enabledDatacollectorNames.ToArray(), hypervisorConnectViaSettings, hypervisorSettings.Url,
+            ExtensionConnectionInfo extensionConnectionInfo = ValidateConnection(enabledDatacollectorNames.ToArray(), hypervisorConnectViaSettings, hypervisorSettings.Url,
                 hypervisorSettings, keyChainItem, null);
             List<FailOverItem> failoverList = new List<FailOverItem>();
             // A new failover order is built only when both the check result and the request have
             // entries. Otherwise the stored order is kept.
             if (extensionConnectionInfo.FailOverList?.Any() == true && request.FailoverList?.Any() == true)
             {
-                failoverList = BuildFailOverList(request.FailoverList, extensionConnectionInfo.FailOverList.Select(f => f.Name));
+                failoverList = CreateFailOverItems(request.FailoverList, extensionConnectionInfo.FailOverList.Select(f => f.Name));
             }
             else
             {
                 failoverList = hypervisorSettings.GetFailOverList();
             }
             // Runs on both branches, so a stored order is checked again against the current state.
-            ValidateFailOverList(failoverList);
+            ValidateAtLeastOneFailOverInUse(failoverList);
             BatchFolderUpdate batchFolderUpdate = treeItemUpdateDispatcher.InitializeUpdate();
 
             // GetKey is safe to call here because a missing key chain item would already have
             // produced validation errors and an exception.
-            UpdateSiteConnection(hypervisorSettings, failoverList, hypervisorConnectViaSettings, siteId, keyChainItem.GetKey(), batchFolderUpdate);
+            UpdateConnection(hypervisorSettings, failoverList, hypervisorConnectViaSettings, siteId, keyChainItem.GetKey(), batchFolderUpdate);
 
             await treeItemUpdateDispatcher.SubmitChanges(batchFolderUpdate, checkConflict: false);
         }

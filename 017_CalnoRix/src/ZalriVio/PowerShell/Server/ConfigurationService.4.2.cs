@@ -13,7 +13,7 @@ using ZalriVio.PowerShell.Configuration;
 using CalnoRix.ZalriVio;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.IcidentsTriggers;
-using CalnoRix.ZalriVio.Client.TriggerScope;
+using static CalnoRix.ZalriVio.Client.TriggerScope;
 using CalnoRix.ZalriVio.Incidents;
 
 namespace ZalriVio.PowerShell.Server
@@ -27,7 +27,7 @@ namespace ZalriVio.PowerShell.Server
                 throw new ArgumentException("Scope folder path cannot be null or empty");
             }
 
-            var folder = NP.FolderTree.FindRecordByPath(folderPath);
+            var folder = consoleEngine.FolderTree.FindRecordByPath(folderPath);
             if (folder == null)
             {
                 throw new ArgumentException($"Scope folder '{folderPath}' was not found");
@@ -58,7 +58,7 @@ namespace ZalriVio.PowerShell.Server
             // Where the unit comes from ToTimeUnits on the same span, the limit is applied in
             // whatever unit that conversion picks for the value.
             VerifyValidTimeBetweenIncidents(incidentTrigger.MinTimeBetweenIncidents, FolderTreeSync.TriggerMapper.ToTimeUnits(incidentTrigger.MinTimeBetweenIncidents));
-            VerifyTriggerActions(incidentTrigger.Actions, incidentTrigger.TriggerType, NP);
+            VerifyTriggerActions(incidentTrigger.Actions, incidentTrigger.TriggerType, consoleEngine);
 
             // Filter validation for information events runs only when the table name is exactly
             // "Events", with case taken into account.
@@ -132,7 +132,7 @@ namespace ZalriVio.PowerShell.Server
                 throw new ArgumentException($"Trigger with {triggerName} name already exists");
             }
 
-            _log.Debug($"Trigger with {triggerName} name wasn't found");
+            log.Debug($"Trigger with {triggerName} name wasn't found");
         }
 
         private static void VerifyTriggerActions(IEnumerable<TriggerActionModel> actions, eIncidentType incidentType, paConsoleEngine nP)
@@ -141,7 +141,7 @@ namespace ZalriVio.PowerShell.Server
 
             foreach (var action in actions)
             {
-                if (HiddenTaskTypes.Contains(action.TriggerActionType) ||
+                if (ActiveIncidentTaskTypes.Contains(action.TriggerActionType) ||
                     !TriggerAction.TaskTypeIsSupported(action.TriggerActionType, incidentType, nP))
                 {
                     throw new ArgumentException($"{action.TriggerActionType} action type is not supported for {incidentType} trigger type");
@@ -149,14 +149,14 @@ namespace ZalriVio.PowerShell.Server
 
                 // Checked before the optional-template rule, so a missing template on a type that
                 // requires one is reported as missing rather than as unsupported.
-                if (string.IsNullOrWhiteSpace(action.TemplateId) && TaskTypesWithMandatoryTemplate.Contains(action.TriggerActionType))
+                if (string.IsNullOrWhiteSpace(action.TemplateId) && PassiveIncidentTaskTypes.Contains(action.TriggerActionType))
                 {
                     throw new ArgumentException($"Template is required for {action.TriggerActionType} action type");
                 }
 
                 if (!string.IsNullOrWhiteSpace(action.TemplateId))
                 {
-                    if (!TaskTypesWithOptionalTemplate.Contains(action.TriggerActionType))
+                    if (!AllIncidentTaskTypes.Contains(action.TriggerActionType))
                     {
                         throw new ArgumentException($"Template is not supported for {action.TriggerActionType} action type");
                     }
