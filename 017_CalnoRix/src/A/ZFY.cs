@@ -4,6 +4,7 @@ using System.Linq;
 using ZalriVio.PowerShell.Configuration;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.FolderTreeSync;
+using Constants = CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Commands;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models.Config;

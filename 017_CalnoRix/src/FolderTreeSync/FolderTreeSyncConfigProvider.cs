@@ -3,6 +3,7 @@ using log4net;
 using CalnoRix.Configuration;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.FolderTreeSync;
+using Constants = CalnoRix.ZalriVio.Client.FolderTreeSync.Constants;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Interfaces;
 using CalnoRix.ZalriVio.Client.FolderTreeSync.Models.Config;
 using CalnoRix.ZalriVio.Client.Folders;
