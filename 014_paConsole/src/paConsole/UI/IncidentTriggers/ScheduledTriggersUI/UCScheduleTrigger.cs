@@ -92,7 +92,7 @@ namespace paConsole.UI.IncidentTriggers.ScheduledTriggersUI
             return new BindingList<SchedulerTypeDisplayItem>(
                 Enum.GetValues(typeof(SchedulerType))
                     .Cast<SchedulerType>()
-                    .Where(x => x != SchedulerType.Unknown)
+                    .Where(x => x != SchedulerType.None)
                     .Select(x => new SchedulerTypeDisplayItem()
                     {
                         Description = (x.GetType().GetField(x.ToString()).GetCustomAttribute(typeof(DescriptionAttribute)) as DescriptionAttribute)?.Description ?? x.ToString(),
@@ -245,7 +245,7 @@ namespace paConsole.UI.IncidentTriggers.ScheduledTriggersUI
 
             // Settings that cannot be mapped to a schedule type show as Daily. If no matching
             // option exists, the current selection is left unchanged.
-            if (selectedSchedulerType == SchedulerType.Unknown)
+            if (selectedSchedulerType == SchedulerType.None)
             {
                 selectedSchedulerType = SchedulerType.Daily;
             }
@@ -287,7 +287,7 @@ namespace paConsole.UI.IncidentTriggers.ScheduledTriggersUI
 
             // Unknown is filtered out of the options, but it is still mapped to Daily so the
             // settings never store Unknown.
-            if (selectedSchedulerType == SchedulerType.Unknown)
+            if (selectedSchedulerType == SchedulerType.None)
             {
                 selectedSchedulerType = SchedulerType.Daily;
             }

@@ -65,7 +65,7 @@ namespace paConsole.UI.IncidentTriggers.AddEditTrigger.FollowupActions
             {
                 _isAdvancedElement = TriggerItem.Type == eIncidentType.ComputerDown
                     || TriggerItem.Type == eIncidentType.SessionStateChanged
-                    || TriggerItem.Type.IsStressIncident()
+                    || IncidentsSchema.IsStressIncident(TriggerItem.Type)
                     ;
 
                 // While this flag is set, updateMinTimeBetweenIncidents returns at once. Filling
