@@ -84,14 +84,14 @@ namespace paConsole.UI.TreeViews
 
                 // All new connections, plus the root when needed, go into a single batch that is
                 // submitted once.
-                var configurationUpdate = this.FolderUpdateManager.InitializeUpdate();
+                var configurationUpdate = this.TreeItemUpdateDispatcher.InitializeUpdate();
                 if (hasDefaultRoot)
                     configurationUpdate.AddFolderItem(configurationFolder);
 
                 foreach (cuHypervisorConnectionItem configuration in hvConnections)
                     this.engine.FolderTree.AddNewConnection(configurationUpdate, configurationFolder, configuration);
 
-                await this.FolderUpdateManager.SubmitChanges(configurationUpdate);
+                await this.TreeItemUpdateDispatcher.SubmitChanges(configurationUpdate);
 
                 // The private configuration is saved only after the batch has been submitted. If
                 // the submit throws, control jumps to the message box and nothing is saved.
@@ -143,14 +143,14 @@ namespace paConsole.UI.TreeViews
                     nsConnections = nsSettingsDialog.Connections;
                 }
 
-                BatchFolderUpdate configurationUpdate = this.FolderUpdateManager.InitializeUpdate();
+                BatchFolderUpdate configurationUpdate = this.TreeItemUpdateDispatcher.InitializeUpdate();
                 if (hasDefaultRoot)
                     configurationUpdate.AddFolderItem(configurationFolder);
 
                 foreach (cuNetScalerConnectionTreeItem configuration in nsConnections)
                     this.engine.FolderTree.AddNewConnection(configurationUpdate, configurationFolder, configuration);
 
-                await this.FolderUpdateManager.SubmitChanges(configurationUpdate);
+                await this.TreeItemUpdateDispatcher.SubmitChanges(configurationUpdate);
 
                 this.engine.ConfigurationManager.SavePrivateConfiguration();
             }
@@ -186,14 +186,14 @@ namespace paConsole.UI.TreeViews
                     this.engine.ConfigurationManager.SavePrivateConfiguration();
                 }
 
-                BatchFolderUpdate configurationUpdate = this.FolderUpdateManager.InitializeUpdate();
+                BatchFolderUpdate configurationUpdate = this.TreeItemUpdateDispatcher.InitializeUpdate();
                 if (hasDefaultRoot)
                     configurationUpdate.AddFolderItem(configurationFolder);
 
                 foreach (cuLinuxDCConnectionTreeItem configuration in linuxDCconnections)
                     this.engine.FolderTree.AddNewConnection(configurationUpdate, configurationFolder, configuration);
 
-                await this.FolderUpdateManager.SubmitChanges(configurationUpdate);
+                await this.TreeItemUpdateDispatcher.SubmitChanges(configurationUpdate);
             }
             catch (Exception exception)
             {
@@ -206,13 +206,13 @@ namespace paConsole.UI.TreeViews
         /// </summary>
         private async Task ExcludeIncludeFromMonitoringAsync(List<paRepositoryRecord> records, AutoConnectState stateExcludeMonitor)
         {
-            BatchFolderUpdate configurationUpdate = this.FolderUpdateManager.InitializeUpdate();
+            BatchFolderUpdate configurationUpdate = this.TreeItemUpdateDispatcher.InitializeUpdate();
             // Each record adds its own change to the shared batch, and one submit applies them
             // all. An empty list still submits an empty batch.
             foreach (var record in records)
                 record.SetExcludeFromMonitorState(stateExcludeMonitor, configurationUpdate);
 
-            await this.FolderUpdateManager.SubmitChanges(configurationUpdate);
+            await this.TreeItemUpdateDispatcher.SubmitChanges(configurationUpdate);
         }
 
         /// <summary>

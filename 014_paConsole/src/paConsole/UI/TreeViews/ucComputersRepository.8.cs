@@ -78,16 +78,16 @@ namespace paConsole.UI.TreeViews
                     case eToolBarHomeOperations.AddHypervisorConnection:
                         // When Argument is missing or not an eAddComputerSource, the source falls
                         // back to Other. The other Add cases below work the same way.
-                        await AddHypervisorConnection(args.Argument is eAddComputerSource ? (eAddComputerSource)args.Argument : eAddComputerSource.Other);
+                        await AddHypervisorConnection(args.OperationInfo.Tag is eAddComputerSource ? (eAddComputerSource)args.OperationInfo.Tag : eAddComputerSource.Other);
                         break;
                     case eToolBarHomeOperations.AddXDSiteConnection:
-                        await AddXDSiteConnection(args.Argument is eAddComputerSource ? (eAddComputerSource)args.Argument : eAddComputerSource.Other);
+                        await AddXDSiteConnection(args.OperationInfo.Tag is eAddComputerSource ? (eAddComputerSource)args.OperationInfo.Tag : eAddComputerSource.Other);
                         break;
                     case eToolBarHomeOperations.AddCloudConnection:
-                        await AddCloudConnection(args.Argument is eAddComputerSource ? (eAddComputerSource)args.Argument : eAddComputerSource.Other);
+                        await AddCloudConnection(args.OperationInfo.Tag is eAddComputerSource ? (eAddComputerSource)args.OperationInfo.Tag : eAddComputerSource.Other);
                         break;
                     case eToolBarHomeOperations.AddNetScalerConnection:
-                        await AddNetScalerConnection(args.Argument is eAddComputerSource ? (eAddComputerSource)args.Argument : eAddComputerSource.Other);
+                        await AddNetScalerConnection(args.OperationInfo.Tag is eAddComputerSource ? (eAddComputerSource)args.OperationInfo.Tag : eAddComputerSource.Other);
                         break;
                     case eToolBarHomeOperations.SwitchConsoleEdition:
                         SwitchEdition();
@@ -103,7 +103,7 @@ namespace paConsole.UI.TreeViews
                         Disconnect();
                         break;
                     case eToolBarHomeOperations.AddMachine:
-                        await AddNew(args.Argument is eAddComputerSource ? (eAddComputerSource)args.Argument : eAddComputerSource.Other);
+                        await AddNew(args.OperationInfo.Tag is eAddComputerSource ? (eAddComputerSource)args.OperationInfo.Tag : eAddComputerSource.Other);
                         break;
                 }
             }
@@ -223,20 +223,20 @@ namespace paConsole.UI.TreeViews
                     // untouched.
                     if (wizard.ShowDialog() != DialogResult.OK)
                         return;
-                    Log.Debug("ShowAWSConnectionProperties after closing the dialog");
+                    log.Debug("ShowAWSConnectionProperties after closing the dialog");
                     // Apply updates
                     var batchFolderUpdate = wizard.FillBatchFolderUpdateForAwsConnection();
 
                     // The private configuration is saved only after the folder changes have been
                     // submitted. If the submit throws, the catch below runs and nothing is saved.
-                    await FolderUpdateManager.SubmitChanges(batchFolderUpdate, false);
+                    await TreeItemUpdateDispatcher.SubmitChanges(batchFolderUpdate, false);
 
                     engine.ConfigurationManager.SavePrivateConfiguration();
                 }
             }
             catch (Exception e)
             {
-                Log.Error("ShowAWSConnectionProperties has error:", e);
+                log.Error("ShowAWSConnectionProperties has error:", e);
                 // This message text talks about adding a connection, although the dialog edits an
                 // existing one.
                 MessageBoxEx.Show("The following error occurred while trying to add a new AWS connection.\r\n" + sxDebug.GetRecursiveException(e), "Add New AWS Connection", MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -81,7 +81,7 @@ namespace paConsole.UI.TreeViews
                 log.Debug("ShowAzureConnectionProperties after closing the dialog");
                 // The batch is started only after the dialog returns OK, so cancelling leaves the
                 // configuration untouched.
-                BatchFolderUpdate batchFolderUpdate = BatchUpdater.InitializeUpdate();
+                BatchFolderUpdate batchFolderUpdate = TreeItemUpdateDispatcher.InitializeUpdate();
                 var subscriptionDisplayList = dialog.GetSubscriptionDisplayList();
                 // The Azure subscriptions are added under the folder returned here. The Changed
                 // flag it reports is not used.
@@ -90,7 +90,7 @@ namespace paConsole.UI.TreeViews
                 // The dialog adds its own connection changes to the same batch as the
                 // subscriptions, so everything is submitted together.
                 dialog.FillBatchFolderUpdateForAzureConnection(batchFolderUpdate);
-                await BatchUpdater.SubmitChanges(batchFolderUpdate, false, null, false);
+                await TreeItemUpdateDispatcher.SubmitChanges(batchFolderUpdate, false, null, false);
                 engine.ConfigurationManager.SavePrivateConfiguration();
             }
             catch (Exception ex)
@@ -117,7 +117,7 @@ namespace paConsole.UI.TreeViews
                     return;
                 }
                 List<paRepositoryRecord> list = new List<paRepositoryRecord>();
-                BatchFolderUpdate batchFolderUpdate = BatchUpdater.InitializeUpdate();
+                BatchFolderUpdate batchFolderUpdate = TreeItemUpdateDispatcher.InitializeUpdate();
                 // Each pod in the dialog is matched against the folder's existing connections by
                 // ObjectGuid. An existing pod that is still added is updated, and an existing pod
                 // that is no longer added is queued for removal. A new pod that is added is
@@ -146,7 +146,7 @@ namespace paConsole.UI.TreeViews
                 }
                 // Updates and additions are submitted as one batch first. Removals follow as a
                 // separate call only when at least one pod was dropped.
-                await BatchUpdater.SubmitChanges(batchFolderUpdate, false, null, false);
+                await TreeItemUpdateDispatcher.SubmitChanges(batchFolderUpdate, false, null, false);
                 if (list.Any())
                 {
                     await RemoveRecords(list, false);
@@ -181,7 +181,7 @@ namespace paConsole.UI.TreeViews
                 }
                 // The dialog builds the whole batch, and it is submitted unchanged.
                 var sysUpdate = hypervisorSettingsDialog.FillBatchFolderUpdate();
-                await BatchUpdater.SubmitChanges(sysUpdate, false, null, false);
+                await TreeItemUpdateDispatcher.SubmitChanges(sysUpdate, false, null, false);
                 engine.ConfigurationManager.SavePrivateConfiguration();
             }
             catch (Exception ex)
@@ -208,7 +208,7 @@ namespace paConsole.UI.TreeViews
                     return;
                 }
                 var sysUpdate = linuxDCSettingsDialog.FillBatchFolderUpdate();
-                await BatchUpdater.SubmitChanges(sysUpdate, false, null, false);
+                await TreeItemUpdateDispatcher.SubmitChanges(sysUpdate, false, null, false);
                 // This path saves through MainForm.SaveConfiguration, while the Azure, Horizon,
                 // hypervisor and XenDesktop paths call SavePrivateConfiguration.
                 engine.SaveConfiguration();
@@ -235,7 +235,7 @@ namespace paConsole.UI.TreeViews
                     return;
                 }
                 var sysUpdate = netScalerSettingsDialog.FillBatchFolderUpdate();
-                await BatchUpdater.SubmitChanges(sysUpdate, false, null, false);
+                await TreeItemUpdateDispatcher.SubmitChanges(sysUpdate, false, null, false);
                 // NetScaler edits are saved through MainForm.SaveConfiguration, the same way as
                 // the Linux path.
                 engine.SaveConfiguration();
@@ -263,7 +263,7 @@ namespace paConsole.UI.TreeViews
                 }
                 log.Debug("ShowXDSiteProperties after closing the dialog");
                 var sysUpdate = eucEnvironmentSettingsDialog.FillBatchFolderUpdate();
-                await BatchUpdater.SubmitChanges(sysUpdate, false, null, false);
+                await TreeItemUpdateDispatcher.SubmitChanges(sysUpdate, false, null, false);
                 engine.ConfigurationManager.SavePrivateConfiguration();
             }
             catch (Exception ex)
