@@ -46,5 +46,14 @@ namespace CalnoRix.General
             }
             return true;
         }
+
+        /// <summary>
+        /// The text followed by the given text, as the console builds its error messages
+        /// ("Unexpected error occurred.\r\n".ConcatWith(description)).
+        /// </summary>
+        public static string ConcatWith(this string value, string other)
+        {
+            return string.Concat(value, other);
+        }
     }
 }
