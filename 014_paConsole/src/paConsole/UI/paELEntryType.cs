@@ -1,16 +1,16 @@
-using System.Diagnostics;
-
 namespace paConsole.UI
 {
     /// <summary>
-    /// The event log entry types as the events view keys them (the values of EventLogEntryType).
+    /// The event log entry types as the events view keys them: the ranks of
+    /// CalnoRix.ZalriVio.Client.paELEntryType (its ToInt), by which the event log queue counts the
+    /// visible entries and the view looks up their images.
     /// </summary>
     public static class paELEntryType
     {
-        public const int Error = (int)EventLogEntryType.Error;
-        public const int Warning = (int)EventLogEntryType.Warning;
-        public const int Information = (int)EventLogEntryType.Information;
-        public const int SuccessAudit = (int)EventLogEntryType.SuccessAudit;
-        public const int FailureAudit = (int)EventLogEntryType.FailureAudit;
+        public const int Warning = 0;
+        public const int Error = 1;
+        public const int FailureAudit = 2;
+        public const int Information = 3;
+        public const int SuccessAudit = 4;
     }
 }

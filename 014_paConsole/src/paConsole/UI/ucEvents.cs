@@ -105,6 +105,11 @@ namespace paConsole.UI
         FilterCondition ruleIdCondition = new FilterCondition();
         Dictionary<int, GPE> types = new Dictionary<int, GPE>();
         /// <summary>
+        /// The entry type images by paELEntryType int value, filled by init_images and read by
+        /// PaintGridCell.
+        /// </summary>
+        Dictionary<int, Image> ImageMaps;
+        /// <summary>
         /// Event log groups that reached their limit, keyed by group key. It is guarded by locking
         /// on itself because controller events may come from other threads.
         /// </summary>
@@ -589,19 +594,19 @@ namespace paConsole.UI
             oGrid.TableDescriptor.RecordFilters.LogicalOperator = FilterLogicalOperator.And;
 
             conditionError.CompareOperator = FilterCompareOperator.Equals;
-            conditionError.CompareValue = new paELEntryType(paEventLogEntryType.Error);
+            conditionError.CompareValue = new CalnoRix.ZalriVio.Client.paELEntryType(paEventLogEntryType.Error);
 
             conditionWarnings.CompareOperator = FilterCompareOperator.Equals;
-            conditionWarnings.CompareValue = new paELEntryType(paEventLogEntryType.Warning);
+            conditionWarnings.CompareValue = new CalnoRix.ZalriVio.Client.paELEntryType(paEventLogEntryType.Warning);
 
             conditionSuccess.CompareOperator = FilterCompareOperator.Equals;
-            conditionSuccess.CompareValue = new paELEntryType(paEventLogEntryType.SuccessAudit);
+            conditionSuccess.CompareValue = new CalnoRix.ZalriVio.Client.paELEntryType(paEventLogEntryType.SuccessAudit);
 
             conditionFailure.CompareOperator = FilterCompareOperator.Equals;
-            conditionFailure.CompareValue = new paELEntryType(paEventLogEntryType.FailureAudit);
+            conditionFailure.CompareValue = new CalnoRix.ZalriVio.Client.paELEntryType(paEventLogEntryType.FailureAudit);
 
             conditionInformation.CompareOperator = FilterCompareOperator.Equals;
-            conditionInformation.CompareValue = new paELEntryType(paEventLogEntryType.Information);
+            conditionInformation.CompareValue = new CalnoRix.ZalriVio.Client.paELEntryType(paEventLogEntryType.Information);
 
             
             // This -1 condition is never removed by the buttons, so the descriptor always has at
@@ -657,7 +662,7 @@ namespace paConsole.UI
         /// </summary>
         protected override void PaintGridCell(GridTableControlDrawCellEventArgs e, GridTableCellStyleInfo style, CalnoRix.ZalriVio.Client.Records.paRecord record, int colIndex, object value)
         {
-            paELEntryType type = value as paELEntryType;
+            CalnoRix.ZalriVio.Client.paELEntryType type = value as CalnoRix.ZalriVio.Client.paELEntryType;
             if (type == null)
                 return;
 
