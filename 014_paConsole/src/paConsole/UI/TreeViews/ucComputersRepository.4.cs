@@ -482,20 +482,20 @@ namespace paConsole.UI.TreeViews
                                                             eToolBarHomeOperations.MoveItem };
             // The removal lists overlap on purpose. Each is applied only when its own permission
             // check fails.
-            PP[DP] = allActionList;
+            PP[AllowManageHypervisorsKey] = allActionList;
 
             List<object> allFolderstList = new List<object> { eToolBarHomeOperations.AddFolder,
                                                             eToolBarHomeOperations.AddHypervisorConnection,
                                                             eToolBarHomeOperations.MoveItem,
                                                             eToolBarHomeOperations.Rename,
                                                             eToolBarHomeOperations.Delete };
-            PP[XP] = allFolderstList;
+            PP[AllowManageHypervisorFolderKey] = allFolderstList;
 
             List<object> allXDSiteList = new List<object> { eToolBarHomeOperations.AddXDSiteConnection,
                                                         ucComputersRepository.ContextMenuOps.ConnectionSettings,
                                                         eToolBarHomeOperations.Delete};
 
-            PP[UP] = allXDSiteList;
+            PP[AllowManageXDSitesKey] = allXDSiteList;
 
 
             List<object> allCloudConnectionList = new List<object> { eToolBarHomeOperations.AddCloudConnection,
@@ -503,7 +503,7 @@ namespace paConsole.UI.TreeViews
                                                         eToolBarHomeOperations.Delete
                                                         };
 
-            PP[KP] = allCloudConnectionList;
+            PP[AllowManageCloudsKey] = allCloudConnectionList;
 
            
             List<object> allXDFolderList = new List<object> { eToolBarHomeOperations.AddFolder,
@@ -512,14 +512,14 @@ namespace paConsole.UI.TreeViews
                                                         eToolBarHomeOperations.Rename,
                                                         eToolBarHomeOperations.Delete};
 
-            PP[QP] = allXDFolderList;
+            PP[AllowManageXDFolderKey] = allXDFolderList;
 
             List<object> allNsFolderList = new List<object> { eToolBarHomeOperations.AddFolder,
                                                                eToolBarHomeOperations.AddNetScalerConnection,
                                                                eToolBarHomeOperations.MoveItem,
                                                                eToolBarHomeOperations.Rename,
                                                                eToolBarHomeOperations.Delete};
-            PP[TP] = allNsFolderList;
+            PP[AllowManageNetScalerFolderKey] = allNsFolderList;
 
             List<object> allNsList = new List<object> { eToolBarHomeOperations.AddNetScalerConnection,
                                                         ucComputersRepository.ContextMenuOps.ConnectionSettings,
@@ -527,7 +527,7 @@ namespace paConsole.UI.TreeViews
                                                         eToolBarHomeOperations.AddFolder,
                                                         eToolBarHomeOperations.Delete,
                                                         eToolBarHomeOperations.MoveItem};
-            PP[HP] = allNsList;
+            PP[AllowManageNetScalersKey] = allNsList;
 
             List<object> allHypervisorVolatileList = new List<object> { eToolBarHomeOperations.Rename,
                                                         ucComputersRepository.ContextMenuOps.AutoConnect,
@@ -537,7 +537,7 @@ namespace paConsole.UI.TreeViews
                                                         eToolBarHomeOperations.MoveItem };
             // This list is removed whenever any selected hypervisor is volatile. That is why it
             // includes Connect and Disconnect.
-            PP[FP] = allHypervisorVolatileList;
+            PP[AllowVolatileHypervisorKey] = allHypervisorVolatileList;
 
             List<object> allLinuxDCConnectionList = new List<object> { eToolBarHomeOperations.Focus,
                                                               eToolBarHomeOperations.Connect,
@@ -547,7 +547,7 @@ namespace paConsole.UI.TreeViews
                                                               eToolBarHomeOperations.AgentProperties };
             // This entry goes into the allowed-actions table, not the removal table, so it depends
             // on that table already existing when this method runs.
-            JP[AP] = allLinuxDCConnectionList;
+            JP[RootLinuxDCConnectionKey] = allLinuxDCConnectionList;
         }
 
         /// <summary>
@@ -599,7 +599,7 @@ namespace paConsole.UI.TreeViews
                                                  };
             // The root node offers every "Add ... connection" action, because new connections of
             // any kind are created from here.
-            JP[EP] = allRootFolderList;
+            JP[RootFolderKey] = allRootFolderList;
 
             // Computer ops
             List<object> allComputerList = new List<object> { eToolBarHomeOperations.Connect,
@@ -647,7 +647,7 @@ namespace paConsole.UI.TreeViews
                                                               eToolBarHomeOperations.AddFolder,
                                                               eToolBarHomeOperations.AddHypervisorConnection,
                                                               eToolBarHomeOperations.AgentProperties  };
-            JP[CP] = allHypervisorRootFolderList;
+            JP[RootHypervisorsKey] = allHypervisorRootFolderList;
 
             // Hypervisor restricted folder ops
 
@@ -690,7 +690,7 @@ namespace paConsole.UI.TreeViews
                                                               eToolBarHomeOperations.AddFolder,
                                                               eToolBarHomeOperations.AddXDSiteConnection,
                                                               eToolBarHomeOperations.AgentProperties  };
-            JP[YP] = allXDRootFolderList;
+            JP[RootXDSitesKey] = allXDRootFolderList;
 
             // XD restricted folder ops
             List<object> allXDRFolderList = new List<object> { eToolBarHomeOperations.Focus };
@@ -713,7 +713,7 @@ namespace paConsole.UI.TreeViews
                                                                         ucComputersRepository.ContextMenuOps.AutoConnect,
                                                               eToolBarHomeOperations.AddCloudConnection,
                                                               eToolBarHomeOperations.AgentProperties  };
-            JP[ZP] = allConnectionRootFolderList;
+            JP[RootAwsConnectionKey] = allConnectionRootFolderList;
 
             // Cloud Connection ops
             List<object> allClouldConnectionList = new List<object> { eToolBarHomeOperations.Focus,
@@ -740,7 +740,7 @@ namespace paConsole.UI.TreeViews
                                                                          eToolBarHomeOperations.AddFolder,
                                                               eToolBarHomeOperations.AddNetScalerConnection
                                                                         };
-            JP[NP] = allNetScalerRootFolderList;
+            JP[RootNetScalerConnectionKey] = allNetScalerRootFolderList;
 
             // Netscaler folder ops
             List<object> allNetScalerFolderList = new List<object> { eToolBarHomeOperations.Focus,
@@ -852,11 +852,11 @@ namespace paConsole.UI.TreeViews
 
             // Each call removes the management actions for its folder type only when that type is
             // selected and the policy denies management.
-            PerformFilterToRemoveActionList(bHyperVisorFolderReSummarized, XP, SecurityPolicyFactory.Instance.IsAllowManageHypervisors());
+            PerformFilterToRemoveActionList(bHyperVisorFolderReSummarized, AllowManageHypervisorFolderKey, SecurityPolicyFactory.Instance.IsAllowManageHypervisors());
 
-            PerformFilterToRemoveActionList(bXDFolderReSummarized, QP, SecurityPolicyFactory.Instance.IsAllowManageXenDesktopSites());
+            PerformFilterToRemoveActionList(bXDFolderReSummarized, AllowManageXDFolderKey, SecurityPolicyFactory.Instance.IsAllowManageXenDesktopSites());
 
-            PerformFilterToRemoveActionList(bNsFolderReSummarized, TP, SecurityPolicyFactory.Instance.IsAllowManageNetScalerConnections());
+            PerformFilterToRemoveActionList(bNsFolderReSummarized, AllowManageNetScalerFolderKey, SecurityPolicyFactory.Instance.IsAllowManageNetScalerConnections());
 
             HandleVolatileHypervisor(bVolatileHyperVisorReSummarized);
 
@@ -885,22 +885,22 @@ namespace paConsole.UI.TreeViews
         {
             // Handle specific entities selected.
             if (isRootSelected)
-                SummarizePossibleActionList(EP);
+                SummarizePossibleActionList(RootFolderKey);
 
             if (hypervisorRootFolderSelected)
-                SummarizePossibleActionList(CP);
+                SummarizePossibleActionList(RootHypervisorsKey);
 
             if (xdSiteRootFolderSelected)
-                SummarizePossibleActionList(YP);
+                SummarizePossibleActionList(RootXDSitesKey);
 
             if (awsConnnectionRootFolderSelected)
-                SummarizePossibleActionList(ZP);
+                SummarizePossibleActionList(RootAwsConnectionKey);
 
             if (nsConnnectionRootFolderSelected)
-                SummarizePossibleActionList(NP);
+                SummarizePossibleActionList(RootNetScalerConnectionKey);
 
             if (LinuxDCRootFolderSelected)
-                SummarizePossibleActionList(AP);
+                SummarizePossibleActionList(RootLinuxDCConnectionKey);
 
             //  // Handle all entityTypes.-> An (sample) example that show the logic-> Folder Entitytype->{Only 1 Selected (not Root)} 
             foreach (var entityType in foldersTree.SelectedTypesDict)
@@ -1026,7 +1026,7 @@ namespace paConsole.UI.TreeViews
             // Every selected node's tag is cast to a hypervisor connection. This is reached only
             // when a hypervisor is among the selected types.
             if(foldersTree.SelectedNodes.Any(tn => ((paHypervisorConnection)tn.Tag).IsVolatile))
-                removedObjects.AddMany(PP[FP]);
+                removedObjects.AddMany(PP[AllowVolatileHypervisorKey]);
         }
 
         #endregion
