@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.MonikerService;
 using paConsole.UI.Views.Events;
 using Trace = System.Diagnostics.Trace;
