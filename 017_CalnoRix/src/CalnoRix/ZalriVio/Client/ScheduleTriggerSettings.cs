@@ -132,6 +132,12 @@ namespace CalnoRix.ZalriVio.Client
             set { Months = (int)value; }
         }
 
+        /// <summary>The flag of a month in MonthsEnum: bit n-1 for month n, January the lowest bit.</summary>
+        public static eMonthsFlags MonthEnumToFlags(eMonthsEnum month)
+        {
+            return (eMonthsFlags)(1 << ((int)month - 1));
+        }
+
         /// <summary>The kind of schedule the trigger runs on.</summary>
         public SchedulerType ConvertScheduleTypeToEnum(IncidentTriggerConfig triggerConfig)
         {
