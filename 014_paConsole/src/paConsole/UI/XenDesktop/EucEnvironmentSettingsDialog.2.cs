@@ -140,7 +140,7 @@ namespace paConsole.UI.XenDesktop
             {
                 // LastChangeSet is stamped in UTC ticks just before testing, so a saved
                 // configuration carries the time of its last change.
-                _extensionConfiguration.LastChangeSet = DateTime.UtcNow.Ticks;
+                _connection.LastChangeSet = DateTime.UtcNow.Ticks;
                 PerformHorizonEnvironmentTesting();
             }
             else
@@ -169,20 +169,20 @@ namespace paConsole.UI.XenDesktop
                 this.txtUrl.Text = failoverItem.DNS;
                 _ignoreIsDirtyChanges = tmpIsDirtyFlag;
 
-                _extensionConfiguration.Url = GetUrl();
+                _connection.Url = GetUrl();
             }
         }
 
         private void ApplyChangesToSetup()
         {
-            KeyChainItem selectedWebKeyChainItem = keyChainPickerWebCredentials.GetSelectedKeyChainItem();
-            ClusterSiteModel siteModel = cbSite.GetSite();
+            KeyChainItem selectedWebKeyChainItem = cmbEucCredentials.GetSelectedKeyChainItem();
+            ClusterSiteModel siteModel = cmbSites.GetSite();
 
-            _extensionConfiguration.Url = GetUrl();
-            _extensionConfiguration.AccountName = GetAccountName();
+            _connection.Url = GetUrl();
+            _connection.AccountName = GetAccountName();
 
-            List<FailOverItem> failoverItems = lbFailOverController.GetFailoverList();
-            _extensionConfiguration.UpdateFailOverList(failoverItems);
+            List<FailOverItem> failoverItems = failoverList.GetFailoverList();
+            _connection.UpdateFailOverList(failoverItems);
 
             // This runs after the failover list is stored, because it may rewrite Url from the
             // first failover entry.
@@ -190,36 +190,36 @@ namespace paConsole.UI.XenDesktop
 
             // Only a shared keychain item is stored by key. A non-shared selection leaves
             // KeyChainId null.
-            _extensionConfiguration.KeyChainId = selectedWebKeyChainItem.IsShared ? selectedWebKeyChainItem.Key : null;
+            _connection.KeyChainId = selectedWebKeyChainItem.IsShared ? selectedWebKeyChainItem.Key : null;
             SaveRemoteSessionMonitorChangesToConfiguration();
 
             if (IsNewLegacyPasswordKeyChain())
             {
-                CredentialsHelper.AddOrEditKeyChainPreferences(_extensionConfiguration, (s) => s == "MunarCreds");
+                CredentialsHelper.AddOrEditKeyChainPreferences(_connection, (s) => s == "MunarCreds");
             }
 
             if (_platform == ExtensionTypes.Horizon || _platform == ExtensionTypes.ObviNex)
             {
-                _extensionConfiguration.sName = txtXDSiteName.Text;
+                _connection.sName = txtName.Text;
             }
 
-            _extensionConfiguration.SiteId = siteModel?.SiteId;
+            _connection.SiteId = siteModel?.SiteId;
             if (isMultipleConnections)
             {
                 foreach (var podData in PodDisplayList.Values)
                 {
                     // All pods are given the environment's site, so they never point to different
                     // sites.
-                    podData.Connection.SiteId = _extensionConfiguration.SiteId;
+                    podData.Connection.SiteId = _connection.SiteId;
                 }
             }
-            serversAlternativeTestStatus.ApplyChangesToConfigurationObject();
+            connectionAlternatives.ApplyChangesToConfigurationObject();
         }
 
         private bool IsNewLegacyPasswordKeyChain()
         {
-            return _extensionConfiguration.KeyChainId != null &&
-                   KeyChainFactory.Instance.FindKeyChains(_extensionConfiguration.CredsPreferenceId).FirstOrDefault() == null;
+            return _connection.KeyChainId != null &&
+                   KeyChainFactory.Instance.FindKeyChains(_connection.CredsPreferenceId).FirstOrDefault() == null;
         }
 
         private bool IsItemUpdated()
@@ -227,7 +227,7 @@ namespace paConsole.UI.XenDesktop
             if (!_isEditMode)
                 return true;
 
-            ApplicationPendingChangesInfo res = ConfigurationAdapter<cuXDSiteConnectionItem>.GetElementUpdates(_extensionConfiguration, XDSiteConnectionItem);
+            ApplicationPendingChangesInfo res = ConfigurationAdapter<cuXDSiteConnectionItem>.GetElementUpdates(_connection, _originalConnection);
             // Only these four categories count as a change that requires a connection test. Other
             // edits are saved without testing.
             if (res.GetUpdatesByCategory("XenDesktopConnection").Count > 0 ||
@@ -244,28 +244,28 @@ namespace paConsole.UI.XenDesktop
         public BatchFolderUpdate FillBatchFolderUpdate()
         {
             BatchFolderUpdate updates =
-                _engine.TreeItemUpdateDispatcher.InitializeUpdate(XDSiteConnectionItem);
+                _engine.TreeItemUpdateDispatcher.InitializeUpdate(_originalConnection);
 
-            ApplicationPendingChangesInfo changes = ConfigurationAdapter<cuXDSiteConnectionItem>.GetElementUpdates(_extensionConfiguration, XDSiteConnectionItem);
+            ApplicationPendingChangesInfo changes = ConfigurationAdapter<cuXDSiteConnectionItem>.GetElementUpdates(_connection, _originalConnection);
             if (!changes.IsEmpty)
             {
                 // The connection item is updated only when the adapter finds a difference. The UAG
                 // folders and the pods are handled inside that same condition.
-                updates.UpdateItem(XDSiteConnectionItem, ApplyChangesToConnection);
+                updates.UpdateItem(_originalConnection, ApplyChangesToConnection);
 
                 // Added HorizonUag support
-                if (XDSiteConnectionItem.HorizonUagSettings == null && this._extensionConfiguration.HorizonUagSettings != null)
+                if (_originalConnection.HorizonUagSettings == null && this._connection.HorizonUagSettings != null)
                 {
                     // The container is added only when UAG was just enabled and the batch does not
                     // already contain one, so repeated calls do not create duplicates.
                     if (!updates.XDFolders.Any(f => f.XDFolderType == eXDFolderTypes.UagContainer))
                     {
-                        cuXDUagContainerTreeItem uagContainerFolder = cuFolderTreeConfiguration.CreateHZUagContainerFolder(XDSiteConnectionItem.ObjectGuid);
-                        updates.AddFolderItem(XDSiteConnectionItem, uagContainerFolder);
+                        cuXDUagContainerTreeItem uagContainerFolder = cuFolderTreeConfiguration.CreateHZUagContainerFolder(_originalConnection.ObjectGuid);
+                        updates.AddFolderItem(_originalConnection, uagContainerFolder);
                     }
                 }
                 // Removed HorizonUag support
-                else if (XDSiteConnectionItem.HorizonUagSettings != null && this._extensionConfiguration.HorizonUagSettings == null)
+                else if (_originalConnection.HorizonUagSettings != null && this._connection.HorizonUagSettings == null)
                 {
                     // ToList copies the matches first, so removing folders does not change the
                     // sequence while it is being enumerated.
@@ -293,7 +293,7 @@ namespace paConsole.UI.XenDesktop
 
             if (!_isEditMode)
             {
-                if (txtXDSiteName.Text is null)
+                if (txtName.Text is null)
                 {
                     ShowEnvironmentNameTextInHorizonTab(enterValidNameText);
                     return false;
@@ -301,7 +301,7 @@ namespace paConsole.UI.XenDesktop
 
                 // A new name is trimmed before the other checks, so surrounding spaces do not make
                 // a name unique or invalid.
-                txtXDSiteName.Text = txtXDSiteName.Text.Trim();
+                txtName.Text = txtName.Text.Trim();
             }
 
             if (!IsNameValid())
@@ -314,7 +314,7 @@ namespace paConsole.UI.XenDesktop
                 return false;
 
             // At least one connection server alternative is required in every mode.
-            if (serversAlternativeTestStatus.AlternativeCount == 0)
+            if (connectionAlternatives.AlternativeCount == 0)
             {
                 ShowConnectionServerRequired();
                 return false;
@@ -334,7 +334,7 @@ namespace paConsole.UI.XenDesktop
 
         private bool IsAccountCompleted()
         {
-            KeyChainItem selectedWebKeyChainItem = keyChainPickerWebCredentials.GetSelectedKeyChainItem();
+            KeyChainItem selectedWebKeyChainItem = cmbEucCredentials.GetSelectedKeyChainItem();
             if (selectedWebKeyChainItem == null)
             {
                 ShowToolTipInAccountTab("Please select a valid account for the connection.");
@@ -354,7 +354,7 @@ namespace paConsole.UI.XenDesktop
 
         private bool IsUAGAccountCompleted()
         {
-            KeyChainItem uagSelectedWebKeyChainItem = keyChainPickerUAGCredentials.GetSelectedKeyChainItem();
+            KeyChainItem uagSelectedWebKeyChainItem = cmbUagCredentials.GetSelectedKeyChainItem();
             if (uagSelectedWebKeyChainItem == null)
             {
                 ShowToolTipUAGAccountTab("Please select a valid account for UAG connection.");
@@ -422,15 +422,15 @@ namespace paConsole.UI.XenDesktop
             if (_platform != ExtensionTypes.ObviNex)
                 return true;
 
-            txtXDSiteName.Text = txtXDSiteName.Text.Trim();
+            txtName.Text = txtName.Text.Trim();
 
-            if (_isEditMode && string.IsNullOrEmpty(txtXDSiteName.Text))
+            if (_isEditMode && string.IsNullOrEmpty(txtName.Text))
             {
                 ShowEnvironmentNameTextInHorizonTab("You must enter a valid Connection Name.");
                 return false;
             }
 
-            if (txtXDSiteName.Text.IndexOfAny(new char[] { '/', '\\', ':', '*', '?', '"', '<', '>', '|', '{', '}' }) >= 0)
+            if (txtName.Text.IndexOfAny(new char[] { '/', '\\', ':', '*', '?', '"', '<', '>', '|', '{', '}' }) >= 0)
             {
                 ShowEnvironmentNameTextInHorizonTab("Invalid character in site name. The invalid characters are: '/', '\\', ':', '*','?','\"','<','>','|','{','}'");
                 return false;
@@ -438,7 +438,7 @@ namespace paConsole.UI.XenDesktop
 
             // Reserved root names are matched exactly here. The Horizon check below compares the
             // lower-cased name instead.
-            if (cuFolderTreeConfiguration.GetListOfInternalSavedTreeRootNames().Contains(txtXDSiteName.Text))
+            if (cuFolderTreeConfiguration.GetListOfInternalSavedTreeRootNames().Contains(txtName.Text))
             {
                 ShowEnvironmentNameTextInHorizonTab("This is a reserved folder name, please use a different site name.");
                 return false;
@@ -453,8 +453,8 @@ namespace paConsole.UI.XenDesktop
             {
                 if (_platform == ExtensionTypes.Horizon)
                 {
-                    var regexDisplayName = System.Text.RegularExpressions.Regex.Match(txtXDSiteName.Text, @"[^a-zA-Z0-9-. ]");
-                    if (regexDisplayName.Success || string.IsNullOrEmpty(txtXDSiteName.Text))
+                    var regexDisplayName = System.Text.RegularExpressions.Regex.Match(txtName.Text, @"[^a-zA-Z0-9-. ]");
+                    if (regexDisplayName.Success || string.IsNullOrEmpty(txtName.Text))
                     {
                         ShowEnvironmentNameTextInHorizonTab("The Environment name can only contain the following characters: A-Z, a-z, 0-9, \".\" (dot), \"-\" (hyphen), \":\" (colon), and \" \" (space)");
                         return false;
@@ -462,7 +462,7 @@ namespace paConsole.UI.XenDesktop
 
                     // Lower-casing the name means the reserved root names are matched without
                     // regard to case.
-                    if (cuFolderTreeConfiguration.GetListOfInternalSavedTreeRootNames().Contains(txtXDSiteName.Text.ToLower()))
+                    if (cuFolderTreeConfiguration.GetListOfInternalSavedTreeRootNames().Contains(txtName.Text.ToLower()))
                     {
                         ShowEnvironmentNameTextInHorizonTab(environmentNameContainsInvalidCharacters);
                         return false;
@@ -471,7 +471,7 @@ namespace paConsole.UI.XenDesktop
                     // Names already in the tree, in stored sites and in other extension
                     // environments are all rejected. The server address must also be unused, both
                     // here and in other environments.
-                    if (_engine.FolderTree.XenDesktopRoot != null && _engine.FolderTree.XenDesktopRoot.Children.ContainsKey(txtXDSiteName.Text))
+                    if (_engine.FolderTree.XenDesktopRoot != null && _engine.FolderTree.XenDesktopRoot.Children.ContainsKey(txtName.Text))
                     {
                         ShowEnvironmentNameTextInHorizonTab(environmentNameAlreadyExists);
                         return false;
@@ -479,7 +479,7 @@ namespace paConsole.UI.XenDesktop
 
                     EucData[] environments;
                     List<paXDSiteConnection> sites = getXDSiteConnectionItems(_platform, out environments);
-                    paXDSiteConnection existingHorizonEnvironment = sites.FirstOrDefault(item => item.sName == txtXDSiteName.Text);
+                    paXDSiteConnection existingHorizonEnvironment = sites.FirstOrDefault(item => item.sName == txtName.Text);
 
                     //When creating a new environment, the name would be new, if it's not, we make sure we're not an Environment.
                     if (existingHorizonEnvironment != null)
@@ -489,7 +489,7 @@ namespace paConsole.UI.XenDesktop
                     }
 
                     //Also check that we have no other Env with the same name and another extension type.
-                    if (Array.FindIndex(environments, item => item.Containers.Children.ContainsKey(txtXDSiteName.Text)) != -1)
+                    if (Array.FindIndex(environments, item => item.Containers.Children.ContainsKey(txtName.Text)) != -1)
                     {
                         ShowEnvironmentNameTextInHorizonTab(folderNameAlreadyExists);
                         return false;
@@ -514,16 +514,16 @@ namespace paConsole.UI.XenDesktop
 
         private string GetAccountName()
         {
-            KeyChainItem selectedWebKeyChainItem = keyChainPickerWebCredentials.GetSelectedKeyChainItem();
+            KeyChainItem selectedWebKeyChainItem = cmbEucCredentials.GetSelectedKeyChainItem();
             return selectedWebKeyChainItem?.GetAccount();
         }
 
         private void PerformHorizonEnvironmentTesting()
         {
             LockControlsOnConnectionTesting(false);
-            uagListView.Enabled = false;
+            uagGatewayList.Enabled = false;
             EnableTestButton(false);
-            serversAlternativeTestStatus.EnableTestButton(false);
+            connectionAlternatives.EnableTestButton(false);
 
             if (isMultipleConnections)
             {
@@ -532,7 +532,7 @@ namespace paConsole.UI.XenDesktop
             }
 
             List<HypervisorConnectionSetup> configurationItemsForValidation = new List<HypervisorConnectionSetup>();
-            configurationItemsForValidation.AddRange(serversAlternativeTestStatus.PrepareAvailabilityTestItems());
+            configurationItemsForValidation.AddRange(connectionAlternatives.PrepareAvailabilityTestItems());
 
             ConnectionTestState testState = GetTestConnectionState();
             TestHypervisorConfigurationsAvailability(configurationItemsForValidation, testState);
@@ -714,11 +714,11 @@ namespace paConsole.UI.XenDesktop
             {
                 // A new environment has no ObjectGuid yet, so a fresh GUID identifies this test
                 // connection.
-                guid = string.IsNullOrEmpty(_extensionConfiguration.ObjectGuid)
+                guid = string.IsNullOrEmpty(_connection.ObjectGuid)
                     ? Guid.NewGuid().ToString()
-                    : _extensionConfiguration.ObjectGuid;
+                    : _connection.ObjectGuid;
 
-                var selectedWebKeyChainItem = keyChainPickerWebCredentials.GetSelectedKeyChainItem();
+                var selectedWebKeyChainItem = cmbEucCredentials.GetSelectedKeyChainItem();
                 SingleKeyChainPreference keychainSingleTest = new SingleKeyChainPreference
                 {
                     KeyChainId = selectedWebKeyChainItem.Key,
@@ -727,19 +727,19 @@ namespace paConsole.UI.XenDesktop
 
                 if (cbUseDifferentCredentials.Checked)
                 {
-                    KeyChainItem uagKeyChainItem = keyChainPickerUAGCredentials.GetSelectedKeyChainItem();
-                    connectionSettings = new TestHorizonWithUagVmConnectionSettings(keychainSingleTest, uagKeyChainItem, _extensionConfiguration.GetHorizonUagSettingsData());
+                    KeyChainItem uagKeyChainItem = cmbUagCredentials.GetSelectedKeyChainItem();
+                    connectionSettings = new TestHorizonWithUagVmConnectionSettings(keychainSingleTest, uagKeyChainItem, _connection.GetHorizonUagSettingsData());
                 }
                 else
                 {
                     connectionSettings = new TestVmConnectionSettings(keychainSingleTest);
                 }
 
-                connectionSettings.ExtensionType = (int)_extensionConfiguration.eXDFolderTypes;
-                connectionSettings.Name = _extensionConfiguration.sName;
-                connectionSettings.Url = _extensionConfiguration.Url;
-                connectionSettings.User = _extensionConfiguration.AccountName;
-                connectionSettings.FailOverList = lbFailOverController.GetFailoverList();
+                connectionSettings.ExtensionType = (int)_connection.eXDFolderTypes;
+                connectionSettings.Name = _connection.sName;
+                connectionSettings.Url = _connection.Url;
+                connectionSettings.User = _connection.AccountName;
+                connectionSettings.FailOverList = failoverList.GetFailoverList();
                 connectionSettings.ProxySettings = GetProxySettings();
             }
             else
@@ -766,18 +766,18 @@ namespace paConsole.UI.XenDesktop
         private ProxySettings GetProxySettings()
         {
             ProxySettings proxySettings = null;
-            if (_extensionConfiguration.ProxySettings != null)
+            if (_connection.ProxySettings != null)
             {
                 proxySettings = new ProxySettings
                 {
-                    CredentialsKey = _extensionConfiguration.ProxySettings.CredentialsKey,
-                    eProxyType = (ProxyType)_extensionConfiguration.ProxySettings.ProxyType,
-                    sProxyAddress = _extensionConfiguration.ProxySettings.ProxyAddress,
-                    iProxyPort = _extensionConfiguration.ProxySettings.ProxyPort,
-                    bRequiresAuthentication = _extensionConfiguration.ProxySettings.RequiresAuthentication,
-                    eAuthenticationScheme = (AuthenticationScheme)_extensionConfiguration.ProxySettings.AuthenticationScheme,
-                    sUserName = _extensionConfiguration.ProxySettings.UserName,
-                    sDomain = _extensionConfiguration.ProxySettings.Domain
+                    CredentialsKey = _connection.ProxySettings.CredentialsKey,
+                    eProxyType = (ProxyType)_connection.ProxySettings.ProxyType,
+                    sProxyAddress = _connection.ProxySettings.ProxyAddress,
+                    iProxyPort = _connection.ProxySettings.ProxyPort,
+                    bRequiresAuthentication = _connection.ProxySettings.RequiresAuthentication,
+                    eAuthenticationScheme = (AuthenticationScheme)_connection.ProxySettings.AuthenticationScheme,
+                    sUserName = _connection.ProxySettings.UserName,
+                    sDomain = _connection.ProxySettings.Domain
                 };
 
                 // A password is looked up only when authentication is required and a scheme other
@@ -865,7 +865,7 @@ namespace paConsole.UI.XenDesktop
 
                         if (environmentNodeSuspectedForHashChange != null)
                         {
-                            _logger.Info($"setting node hash mismatch for environment node hash check mismatch : {environmentNodeSuspectedForHashChange.sName}");
+                            log.Info($"setting node hash mismatch for environment node hash check mismatch : {environmentNodeSuspectedForHashChange.sName}");
                             environmentNodeSuspectedForHashChange.setAsHashCheckMisMatch(true);
                         }
 
@@ -879,7 +879,7 @@ namespace paConsole.UI.XenDesktop
                 // In edit mode the service must report the same instance UUID as the stored
                 // ObjectGuid, compared case-insensitively. Otherwise the edited settings point at
                 // a different instance, and the test is failed with a Url reason.
-                if (_isEditMode && !isMultipleConnections && String.Compare(x.InstanceUUID, _extensionConfiguration.ObjectGuid, StringComparison.OrdinalIgnoreCase) != 0)
+                if (_isEditMode && !isMultipleConnections && String.Compare(x.InstanceUUID, _connection.ObjectGuid, StringComparison.OrdinalIgnoreCase) != 0)
                     throw new ExtensionConnectionException("The specified settings addresses a different service instance then the one initially configured.", ExtensionErrorReason.Url);
 
                 // A version mismatch still counts as a reached server. The indicator is 2 for an
@@ -888,9 +888,9 @@ namespace paConsole.UI.XenDesktop
                 {
                     globalItem.eTestState = eTestState.VersionMisMatch;
                     if (x.isXDVersionMisMatch)
-                        serversAlternativeTestStatus.SetVersionMisMatchIndicator(2);
+                        connectionAlternatives.SetVersionMisMatchIndicator(2);
                     else
-                        serversAlternativeTestStatus.SetVersionMisMatchIndicator(1);
+                        connectionAlternatives.SetVersionMisMatchIndicator(1);
                 }
                 else
                 {
@@ -905,7 +905,7 @@ namespace paConsole.UI.XenDesktop
                 // UAG statuses are taken only from the priority-0 alternative, so lower-priority
                 // servers do not overwrite the primary's UAG results.
                 if (viaSettings.Priority == 0 && x.UagTestResults != null && x.UagTestResults.Any())
-                    uagListView.UpdateStatuses(x.UagTestResults);
+                    uagGatewayList.UpdateStatuses(x.UagTestResults);
 
             }
             catch (AggregateException ex)
@@ -937,7 +937,7 @@ namespace paConsole.UI.XenDesktop
                         // Message.
                         if (cnt <= 1)
                             errorMsg = x.GetType() == typeof(UnauthorizedAccessException)
-                            ? $"There was an invalid credentials error when ZalriVio tried to connect to the environment with user {_extensionConfiguration.AccountName} "
+                            ? $"There was an invalid credentials error when ZalriVio tried to connect to the environment with user {_connection.AccountName} "
                             : x.Message;
 
                         if (x.GetType() != typeof(ExtensionConnectionException) ||
@@ -985,7 +985,7 @@ namespace paConsole.UI.XenDesktop
                     return;
                 }
 
-                uagListView.Enabled = true;
+                uagGatewayList.Enabled = true;
                 EnableTestButton(true);
 
                 // The next-step controls are enabled only when no other test is still pending.
@@ -995,7 +995,7 @@ namespace paConsole.UI.XenDesktop
                 // In sequential mode the alternatives' test button was disabled for this run and
                 // is given back here.
                 if (!setup.Concurrent)
-                    serversAlternativeTestStatus.EnableTestButton(true);
+                    connectionAlternatives.EnableTestButton(true);
 
                 if (setup.FirstResponse != null)
                 {
@@ -1041,7 +1041,7 @@ namespace paConsole.UI.XenDesktop
             }
 
             // An empty pod list marks the environment as standard.
-            _extensionConfiguration.IsHorizonStandard = (POD_list.Count == 0);
+            _connection.IsHorizonStandard = (POD_list.Count == 0);
             bool envCompleted = EnvironmentCompleted(horizonEnvCreated);
 
             if ((commandFollowupAction & CommandFollowupActions.CloseOnSuccess) != 0)
