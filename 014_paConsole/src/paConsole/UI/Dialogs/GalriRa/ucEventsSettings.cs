@@ -28,6 +28,9 @@ namespace paConsole.UI.Dialogs.GalriRa
         private int _showAdvancedEventTypeEventOptionsHeight;
         private int _showAdvanceExcludedEventsHeight;
         private int _showAdvancedFrequentEventsFilterHeight;
+        // The arrow images of the collapsible group panels, set by the constructor.
+        private Image _imageCloseHeight;
+        private Image _imageOpenHeight;
         private IContainer components;
         private DevComponents.DotNetBar.Controls.GroupPanel groupPanel1;
         private DevComponents.Editors.IntegerInput numEventsRetention;
@@ -187,7 +190,7 @@ namespace paConsole.UI.Dialogs.GalriRa
 
         private void ucFrequestEventsFilter1_FilterEntryAdded(object sender, EventLogFilterEventArgs e)
         {
-            ucEventLogFilterIn1.AddEventFilter(e.FilterRule);
+            ucEventLogFilterIn1.AddToList(e.FilterRule);
         }
 
         /// <summary>
@@ -254,7 +257,7 @@ namespace paConsole.UI.Dialogs.GalriRa
 
                     // The child's own state is saved only after SubmitChanges completes. If the
                     // submit throws, the child stays dirty.
-                    ucEventLogFilter1.Save();
+                    ucEventLogFilter1.SetAsClean();
                 }
 
                 if (ucFrequestEventsFilter1.IsDirty)
@@ -262,7 +265,7 @@ namespace paConsole.UI.Dialogs.GalriRa
                     Filter.SmartEventFiltering = ucFrequestEventsFilter1.UseSmartFilteringIsCheck;
                     Filter.DisableShowNotificationFilter = ucFrequestEventsFilter1.DisableShowNotificationFilterCheck;
                     Filter.SmartEventFilteringQueta = ucFrequestEventsFilter1.SmartFilterQuataValue;
-                    ucFrequestEventsFilter1.Save();
+                    ucFrequestEventsFilter1.OnResetSettings();
                 }
 
                 bIsDirty = false;
@@ -389,8 +392,8 @@ namespace paConsole.UI.Dialogs.GalriRa
             this.pnlTop = new DevComponents.DotNetBar.PanelEx();
             this.styleManagerAmbient1 = new DevComponents.DotNetBar.StyleManagerAmbient(this.components);
             this.ucFrequestEventsFilter1 = new paConsole.UI.EventLog.ucFrequestEventsFilter();
-            this.ucEventLogFilter1 = new paConsole.UI.Dialogs.GalriRa.ucEventLogFilter();
-            this.ucEventLogFilterIn1 = new paConsole.UI.Dialogs.GalriRa.ucEventLogFilterIn();
+            this.ucEventLogFilter1 = new paConsole.UI.Dialogs.ucEventLogFilter();
+            this.ucEventLogFilterIn1 = new paConsole.UI.Dialogs.ucEventLogFilterIn();
             this.ucLabelHeader1 = new paConsole.UI.Dialogs.GalriRa.ucLabelHeader();
             this.groupPanel1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.numEventsRetention)).BeginInit();
