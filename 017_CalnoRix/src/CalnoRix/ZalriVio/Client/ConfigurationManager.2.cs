@@ -33,6 +33,7 @@ namespace CalnoRix.ZalriVio.Client
 		public static string OldPrivateFilePath => CalnoRix.ZalriVio.Utils.PersistentFolder + @"\PrivateConfiguration.xml";
 		private bool HasLegacyPublicConfiguration => publicConfigurationManager?.IsLegacyPublicConfigurationLoaded ?? false;
 		public bool IsCommonConfigurationLoaded => commonConfigurationManager?.IsCommonConfigurationLoaded ?? false;
+		public CommonConfiguration CommonConfig => commonConfigurationManager?.CommonConfig;
 
 		public ConfigurationConnectionStatus ConnectionStatus
 		{
