@@ -88,13 +88,46 @@ namespace DevComponents.AdvTree
         public bool Editable { get; set; } = true;
         public bool Enabled { get; set; } = true;
         public string Tooltip { get; set; } = "";
+        public bool ShowToolTips { get; set; }
+        public string Name { get; set; } = "";
         public Node Parent { get; internal set; }
+
+        /// <summary>The cell's area in the tree: its node's row across its column; the first cell
+        /// starts where the node's text starts, and a tree without columns gives the first cell
+        /// the node's own bounds.</summary>
+        public Rectangle Bounds
+        {
+            get
+            {
+                Node node = Parent;
+                if (node == null || node.TreeView == null) return Rectangle.Empty;
+                Rectangle row = node.Bounds;
+                int index = node.Cells.IndexOf(this);
+                AdvTree tree = node.TreeControl;
+                if (tree == null || tree.Columns.Count == 0) return index == 0 ? row : Rectangle.Empty;
+                if (index < 0 || index >= tree.Columns.Count) return Rectangle.Empty;
+                int left = 0;
+                for (int i = 0; i < index; i++)
+                {
+                    if (tree.Columns[i].Visible) left += tree.Columns[i].Width.Absolute;
+                }
+                int right = left + tree.Columns[index].Width.Absolute;
+                if (index == 0) left = row.Left;
+                return new Rectangle(left, row.Top, Math.Max(0, right - left), row.Height);
+            }
+        }
+
+        /// <summary>The area the cell's text is drawn in: the stand-in draws it over the whole cell.</summary>
+        public Rectangle TextBounds => Bounds;
     }
 
     public class CellCollection : Collection<Cell>
     {
         private readonly Node _owner;
         internal CellCollection(Node owner) { _owner = owner; }
+
+        /// <summary>The cell with the given name, or null.</summary>
+        public Cell this[string name] => this.FirstOrDefault(c => c.Name == name);
 
         protected override void InsertItem(int index, Cell item)
         {
@@ -130,6 +163,15 @@ namespace DevComponents.AdvTree
         public bool Contains(Node node) => _nodes.Contains(node);
         public bool ContainsKey(string key) => _nodes.ContainsKey(key);
         public int IndexOf(Node node) => _nodes.IndexOf(node);
+
+        /// <summary>Puts the nodes in the order the comparer gives.</summary>
+        public void Sort(IComparer comparer)
+        {
+            Node[] nodes = this.ToArray();
+            Array.Sort(nodes, comparer);
+            _nodes.Clear();
+            _nodes.AddRange(nodes);
+        }
 
         public IEnumerator<Node> GetEnumerator() => _nodes.Cast<Node>().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -167,6 +209,16 @@ namespace DevComponents.AdvTree
         }
 
         public AdvTree TreeControl => TreeView as AdvTree;
+
+        /// <summary>Raised when the mouse comes over the node.</summary>
+        public event EventHandler NodeMouseHover;
+        internal void RaiseNodeMouseHover() => NodeMouseHover?.Invoke(this, EventArgs.Empty);
+
+        /// <summary>The cell at a point of the tree, or null.</summary>
+        public Cell GetCellAt(int x, int y) => Cells.FirstOrDefault(c => c.Bounds.Contains(x, y));
+
+        /// <summary>Repaints the node's row.</summary>
+        public void Invalidate() => TreeView?.Invalidate(new Rectangle(0, Bounds.Top, TreeView.ClientSize.Width, Bounds.Height));
     }
 
     /// <summary>A tree with columns (AdvTree) on TreeView.</summary>
@@ -245,7 +297,9 @@ namespace DevComponents.AdvTree
             if (node == _hovered) return;
             if (_hovered != null) NodeMouseLeave?.Invoke(_hovered, EventArgs.Empty);
             _hovered = node;
-            if (node != null) NodeMouseHover?.Invoke(node, EventArgs.Empty);
+            if (node == null) return;
+            NodeMouseHover?.Invoke(node, EventArgs.Empty);
+            node.RaiseNodeMouseHover();
         }
 
         /// <summary>Raises ColumnHeaderMouseDown for a press on a column header.</summary>
