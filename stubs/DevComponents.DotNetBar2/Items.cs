@@ -159,6 +159,8 @@ namespace DevComponents.DotNetBar
         public bool AutoExpandOnClick { get; set; }
         public bool ShowSubItems { get; set; } = true;
         public Size FixedSize { get; set; }
+        public Size Size { get; set; }
+        public Color ForeColor { get; set; } = Color.Empty;
         public Size ImageFixedSize { get; set; }
         public bool Expanded { get; private set; }
 

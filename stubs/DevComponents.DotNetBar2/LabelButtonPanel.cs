@@ -245,16 +245,33 @@ namespace DevComponents.DotNetBar
         }
     }
 
-    /// <summary>A panel with a title bar that collapses it (ExpandablePanel) on Panel.</summary>
+    /// <summary>A panel with a title bar that collapses it (ExpandablePanel) on Panel; the title bar
+    /// is a child panel (TitlePanel) across the top that paints the title text.</summary>
     public class ExpandablePanel : PanelEx
     {
         private const int TitleHeight = 26;
         private bool _expanded = true;
+        private string _titleText = "";
 
         public ExpandablePanel()
         {
             Padding = new Padding(0, TitleHeight, 0, 0);
+            TitlePanel = new PanelEx
+            {
+                Location = Point.Empty,
+                Size = new Size(Width, TitleHeight),
+                Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right
+            };
+            TitlePanel.Paint += TitlePanel_Paint;
+            TitlePanel.MouseClick += TitlePanel_MouseClick;
+            Controls.Add(TitlePanel);
         }
+
+        /// <summary>The title bar.</summary>
+        public PanelEx TitlePanel { get; }
+
+        /// <summary>Whether a click on the title bar collapses or expands the panel.</summary>
+        public bool ExpandOnTitleClick { get; set; } = true;
 
         public event ExpandChangeEventHandler ExpandedChanged;
 
@@ -262,7 +279,11 @@ namespace DevComponents.DotNetBar
         public ItemStyle TitleStyle { get; } = new ItemStyle();
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public ItemStyle TitleStyleMouseOver { get; } = new ItemStyle();
-        public string TitleText { get; set; } = "";
+        public string TitleText
+        {
+            get { return _titleText; }
+            set { _titleText = value ?? ""; TitlePanel.Invalidate(); }
+        }
         public eCollapseDirection CollapseDirection { get; set; } = eCollapseDirection.BottomToTop;
         public bool HideControlsWhenCollapsed { get; set; }
         public Rectangle ExpandedBounds { get; set; }
@@ -287,21 +308,19 @@ namespace DevComponents.DotNetBar
             {
                 if (horizontal) Width = ExpandedBounds.Width; else Height = ExpandedBounds.Height;
             }
-            if (HideControlsWhenCollapsed) foreach (Control c in Controls) c.Visible = value;
+            if (HideControlsWhenCollapsed) foreach (Control c in Controls) if (c != TitlePanel) c.Visible = value;
             ExpandedChanged?.Invoke(this, new ExpandedChangeEventArgs(source, value));
             Invalidate();
         }
 
-        protected override void OnMouseClick(MouseEventArgs e)
+        private void TitlePanel_MouseClick(object sender, MouseEventArgs e)
         {
-            base.OnMouseClick(e);
-            if (e.Y < TitleHeight) SetExpanded(!_expanded, eEventSource.Mouse);
+            if (ExpandOnTitleClick) SetExpanded(!_expanded, eEventSource.Mouse);
         }
 
-        protected override void OnPaint(PaintEventArgs e)
+        private void TitlePanel_Paint(object sender, PaintEventArgs e)
         {
-            base.OnPaint(e);
-            Rectangle title = new Rectangle(0, 0, Width, TitleHeight);
+            Rectangle title = TitlePanel.ClientRectangle;
             Color back = TitleStyle.BackColor1.Color.IsEmpty ? SystemColors.ActiveCaption : TitleStyle.BackColor1.Color;
             Color fore = TitleStyle.ForeColor.Color.IsEmpty ? SystemColors.ActiveCaptionText : TitleStyle.ForeColor.Color;
             using (SolidBrush brush = new SolidBrush(back)) e.Graphics.FillRectangle(brush, title);

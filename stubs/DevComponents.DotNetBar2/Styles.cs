@@ -19,6 +19,7 @@ namespace DevComponents.DotNetBar
     [TypeConverter(typeof(ExpandableObjectConverter))]
     public class ElementStyle : Component
     {
+        public string Name { get; set; } = "";
         public string Class { get; set; } = "";
         public eCornerType CornerType { get; set; }
         public eCornerType CornerTypeBottomLeft { get; set; }

@@ -158,6 +158,8 @@ namespace DevComponents.DotNetBar
         public SuperTabControl Owner { get; }
         public SubItemsCollection Tabs => Owner.Tabs;
         public SuperTabItem SelectedTab => Owner.SelectedTab;
+        /// <summary>Whether selecting a tab also selects (focuses) its attached panel.</summary>
+        public bool AutoSelectAttachedControl { get; set; } = true;
     }
 
     /// <summary>Tabs of panels (SuperTabControl) on TabControl.</summary>
