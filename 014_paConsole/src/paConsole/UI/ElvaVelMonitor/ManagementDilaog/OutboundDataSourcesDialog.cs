@@ -143,7 +143,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog
         {
             // Matches the monitor's source name against the machine's FQDN, ignoring case; a
             // machine not listed is treated as connected (Initialized).
-            eClientState sourceStatus = outboundDisconnectedSources.Any(o => string.Equals(o.Name, machine.sFQDN, StringComparison.OrdinalIgnoreCase)) ? eClientState.Disconnected : eClientState.Initialized;
+            eClientState sourceStatus = outboundDisconnectedSources.Any(o => string.Equals(o.Name, machine.sFQDN, StringComparison.OrdinalIgnoreCase)) ? eClientState.Disconnected : eClientState.Connected;
             return new OutboundDataSource(machine.sName, sourceStatus, machine.LastOutboundConnectionDate);
         }
 
