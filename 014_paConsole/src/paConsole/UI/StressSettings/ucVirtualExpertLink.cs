@@ -26,6 +26,14 @@ namespace paConsole.UI.StressSettings
         private bool _linkIsDisabled;
         public event EventHandler<VirtualExpertLink> DrillDownWithContextual;
 
+        // The rule icons: navigation and action, set by the constructor, and the script status
+        // icons, shared by every instance and set by the static constructor.
+        private Image NavigationRuleImage;
+        private Image ActionRuleImage;
+        private static Image ActionUninstalledRuleImage;
+        public static Image ActionNotInstallRuleImageSmall;
+        public static Image ActionUnauthorizedRuleImage;
+
         private IContainer components = null;
         private TableLayoutPanel tabelLayout;
         private PictureBox pictureBox1;
