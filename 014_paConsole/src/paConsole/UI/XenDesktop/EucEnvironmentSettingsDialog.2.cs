@@ -295,7 +295,7 @@ namespace paConsole.UI.XenDesktop
             {
                 if (txtName.Text is null)
                 {
-                    ShowEnvironmentNameTextInHorizonTab(enterValidNameText);
+                    ShowEnvironmentNameTextInHorizonTab(NO_SITE_NAME);
                     return false;
                 }
 
@@ -378,7 +378,7 @@ namespace paConsole.UI.XenDesktop
 
             if (txtUrl == null)
             {
-                ShowEnvironmentNameTextInHorizonTab(enterValidNameText);
+                ShowEnvironmentNameTextInHorizonTab(NO_SITE_NAME);
                 return false;
             }
 
