@@ -484,7 +484,7 @@ namespace paConsole.UI.XenDesktop
                             JX(PP);
                             return false;
                         }
-                        if (Array.FindIndex(existingEucFolders, folder => folder.instanceUUID == proposeMissingEUCData.existingPodDisplayData.Value.Connection.ObjectGuid) != -1)
+                        if (Array.FindIndex(existingEucFolders, folder => folder.objGuid == proposeMissingEUCData.existingPodDisplayData.Value.Connection.ObjectGuid) != -1)
                         {
                             JX(EP);
                             return false;
@@ -543,7 +543,7 @@ namespace paConsole.UI.XenDesktop
                         return false;
                     }
 
-                    if (Array.FindIndex(existingEucFolders, folder => folder.instanceUUID == proposeMissingPodInfo.consoleEnvironment.InstanceUUID) != -1)
+                    if (Array.FindIndex(existingEucFolders, folder => folder.objGuid == proposeMissingPodInfo.consoleEnvironment.InstanceUUID) != -1)
                     {
                         JX("The site connection with this broker already exists but you do not have sufficient permissions to view it. You cannot add the same site connection twice.");
                         return false;
