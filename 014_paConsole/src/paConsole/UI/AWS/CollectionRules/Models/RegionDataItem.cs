@@ -5,6 +5,15 @@ namespace paConsole.UI.AWS.CollectionRules.Models
     /// </summary>
     public class RegionDataItem
     {
+        /// <summary>
+        /// A region by its name and the name shown for it.
+        /// </summary>
+        public RegionDataItem(string name, string displayName)
+        {
+            Name = name;
+            DisplayName = displayName;
+        }
+
         #region Public Properties
 
         /// <summary>
