@@ -146,7 +146,7 @@ namespace paConsole.UI.Dialogs.Drilldowns
                     continue;
                 }
 
-                string uiName = ZalriVioSchema.TableNameToUITableDisplayName(pair.Key);
+                string uiName = ZalriVioSchema.TableNameToTableDisplayName(pair.Key);
                 // The key is the database view name. Add throws if a key repeats.
                 AllViews.Add(pair.Key, new CuViews() { DisplayName = pair.Key, UIDisplayName = uiName, TableName = pair.Value});
             }
