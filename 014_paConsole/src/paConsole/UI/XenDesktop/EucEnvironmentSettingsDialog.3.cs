@@ -43,7 +43,7 @@ namespace paConsole.UI.XenDesktop
             {
                 foreach (var cs in pod.ConnectionServers)
                 {
-                    if (cs.ToLower().Contains(YW.Text.ToLower()))
+                    if (cs.ToLower().Contains(txtUrl.Text.ToLower()))
                     {
                         return pod;
                     }
@@ -76,9 +76,9 @@ namespace paConsole.UI.XenDesktop
                 if (checkablePod.IsAdded && !checkablePod.IsMissing)
                 {
                     //recheck connection server as a pod resource
-                    Q = checkablePod;
+                    _currentPod = checkablePod;
                     var items = new List<HypervisorConnectionSetup>();
-                    items.AddRange(Q.PrepareAvailabilityTestItems());
+                    items.AddRange(_currentPod.PrepareAvailabilityTestItems());
                     ConnectionTestState state = FN();
                     WI(items, state, false);
 
@@ -95,7 +95,7 @@ namespace paConsole.UI.XenDesktop
 
             // After the loop, the selected pod is reset to N, the pod chosen when the layout
             // switched to pod mode.
-            Q = N;
+            _currentPod = _lastPod;
 
             var notAddedPods = new List<string>();
             HorizonPodDisplayData podAvailableForTest = null;
@@ -121,17 +121,17 @@ namespace paConsole.UI.XenDesktop
 
             if (podAvailableForTest != null)
             {//we need to check more candidates - Error pods from "added" state
-                TB.Enabled = true;
+                uagGatewayList.Enabled = true;
                 VN(true);
                 IX();
-                LB.EnableTestButton(true);
+                connectionAlternatives.EnableTestButton(true);
                 GN(notAddedPods);
 
                 // The pod id is captured before Q changes so the comparison below can tell whether
                 // the selection really moved. A pod without PodData compares as an empty string.
-                var selectedPodBeforeTest = Q.PodData?.Id ?? string.Empty;
+                var selectedPodBeforeTest = _currentPod.PodData?.Id ?? string.Empty;
 
-                Q = podAvailableForTest;
+                _currentPod = podAvailableForTest;
 
                 SX();
 
@@ -178,9 +178,9 @@ namespace paConsole.UI.XenDesktop
 
                 SX();
             }
-            else if (HW.Checked && _isEditMode)
+            else if (chkUseUag.Checked && _isEditMode)
             {
-                if (TB.GetEnabledGateways().Any())
+                if (uagGatewayList.GetEnabledGateways().Any())
                 {
                     return true;
                 }
@@ -193,10 +193,10 @@ namespace paConsole.UI.XenDesktop
 
             // Controls are re-enabled before the message box so the user can correct settings
             // after dismissing it. The same four steps appear in TestConnectionItem.
-            TB.Enabled = true;
+            uagGatewayList.Enabled = true;
             VN(true);
             IX();
-            LB.EnableTestButton(true);
+            connectionAlternatives.EnableTestButton(true);
 
             MessageBoxEx.Show(sb.ToString(), "UAG error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             return false;
@@ -238,7 +238,7 @@ namespace paConsole.UI.XenDesktop
             // If no pod owns the failing gateway, the gateways of the environment being edited, P,
             // are used instead.
             KeyedConfigurationCollection<HorizonGatewaySettings> addedHorizonGateways = proposedPodDisplayData.hasGateways?.Connection.HorizonUagSettings.Gateways
-                              ?? P.HorizonUagSettings.Gateways;
+                              ?? _connection.HorizonUagSettings.Gateways;
 
             var sb = new StringBuilder();
             if (proposedPodDisplayData.hasGateways != null)
@@ -256,7 +256,7 @@ namespace paConsole.UI.XenDesktop
                     return true;
                 }
             }
-            else if (HW.Checked)
+            else if (chkUseUag.Checked)
             {
                 sb.AppendLine("One or more enabled UAG gateways have not successfully passed the connection test:");
             }
@@ -276,10 +276,10 @@ namespace paConsole.UI.XenDesktop
             }
 
             //proceed with Edit Dialog
-            TB.Enabled = true;
+            uagGatewayList.Enabled = true;
             VN(true);
             IX();
-            LB.EnableTestButton(true);
+            connectionAlternatives.EnableTestButton(true);
             MessageBoxEx.Show(sb.ToString(), "UAG error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             return false;
         }
@@ -310,7 +310,7 @@ namespace paConsole.UI.XenDesktop
         {
             // The layout switches only when adding an environment that is not standard Horizon and
             // the command asked for association. In edit mode the layout is left as it is.
-            if (!_isEditMode && !P.IsHorizonStandard && isCommandAssociation)
+            if (!_isEditMode && !_connection.IsHorizonStandard && isCommandAssociation)
             {
                 HorizonDetectedMessageBox();
                 SwitchLayoutToHorizonAddUAGmode(true);
@@ -322,28 +322,28 @@ namespace paConsole.UI.XenDesktop
 
         private void UpdateConnectionSettings(ExtensionConnectionInfo consoleEnvironment, HorizonPodData selectedPodData)
         {
-            P.ObjectGuid = consoleEnvironment.InstanceUUID;
+            _connection.ObjectGuid = consoleEnvironment.InstanceUUID;
 
             // A credential preference is stored only when the environment has no key chain yet, so
             // an existing assignment is never overwritten here.
-            if (P.KeyChainId == null)
+            if (_connection.KeyChainId == null)
             {
-                var keyChainItem = EW.GetSelectedKeyChainItem();
+                var keyChainItem = cmbEucCredentials.GetSelectedKeyChainItem();
                 var singleKeyChainPreference = new SingleKeyChainPreference()
                 {
                     KeyChainId = keyChainItem.Key,
                     IsShared = keyChainItem.IsShared
                 };
 
-                KeyChainFactory.Instance.AddOrEditKeyChainPreference(P.CredsPreferenceId,
+                KeyChainFactory.Instance.AddOrEditKeyChainPreference(_connection.CredsPreferenceId,
                     singleKeyChainPreference);
             }
 
             // UAG credentials are stored under their own preference id, which is derived from P,
             // and only when UAG settings exist.
-            if (P.HorizonUagSettings != null)
+            if (_connection.HorizonUagSettings != null)
             {
-                var uagKeyChainItem = FW.GetSelectedKeyChainItem();
+                var uagKeyChainItem = cmbUagCredentials.GetSelectedKeyChainItem();
                 var uagKeyChainPreference = new SingleKeyChainPreference()
                 {
                     KeyChainId = uagKeyChainItem.Key,
@@ -351,17 +351,17 @@ namespace paConsole.UI.XenDesktop
                 };
 
                 KeyChainFactory.Instance.AddOrEditKeyChainPreference(
-                    CredentialsHelper.GetUagKeyChainPreferenceId(P), uagKeyChainPreference);
+                    CredentialsHelper.GetUagKeyChainPreferenceId(_connection), uagKeyChainPreference);
             }
 
             UX(consoleEnvironment.Name);
 
-            P.sName = consoleEnvironment.Name;
+            _connection.sName = consoleEnvironment.Name;
             // The fail-over list is reordered to the pod's connection servers before it is applied
             // to P and shown in WV.
             UpdateConnectionServersConfiguration(consoleEnvironment.FailOverList, selectedPodData?.ConnectionServers);
-            P.UpdateFailOverList(consoleEnvironment.FailOverList);
-            WV.UpdateFailoverList(P.FailOverList.Values.ToList());
+            _connection.UpdateFailOverList(consoleEnvironment.FailOverList);
+            failoverList.UpdateFailoverList(_connection.FailOverList.Values.ToList());
         }
 
         private void UpdateConnectionServersConfiguration(List<FailOverItem> failOverList, List<string> connectingServers)
@@ -395,7 +395,7 @@ namespace paConsole.UI.XenDesktop
                 // Pod display ids are name-based GUIDs built from S and the pod id, so the raw pod
                 // id is hashed the same way before comparing. If Q or its PodData is null, nothing
                 // matches.
-                if (Q?.PodData?.Id.CompareTo(GuidUtils.CreateByName(S, horizonPod.Id).ToString()) == 0)
+                if (_currentPod?.PodData?.Id.CompareTo(GuidUtils.CreateByName(S, horizonPod.Id).ToString()) == 0)
                 {
                     connectingServers = horizonPod.ConnectionServers;
                     break;
@@ -410,8 +410,8 @@ namespace paConsole.UI.XenDesktop
             }
 
             UpdateConnectionServersConfiguration(failOverList, connectingServers);
-            Q.Connection.UpdateFailOverList(failOverList);
-            WV.UpdateFailoverList(Q.Connection.FailOverList.Values.ToList());
+            _currentPod.Connection.UpdateFailOverList(failOverList);
+            failoverList.UpdateFailoverList(_currentPod.Connection.FailOverList.Values.ToList());
         }
 
         private bool HasHorizonPodDisplayDataList
@@ -557,7 +557,7 @@ namespace paConsole.UI.XenDesktop
                     }
                 }
             }
-            else if (_platform == ExtensionTypes.ObviNex && proposeMissingPodInfo.consoleEnvironment.Name != J.sName)
+            else if (_platform == ExtensionTypes.ObviNex && proposeMissingPodInfo.consoleEnvironment.Name != _originalConnection.sName)
             {
                 if (existingXenDesktopItems.Any(item => item == proposeMissingPodInfo.consoleEnvironment.Name))
                 {
@@ -711,7 +711,7 @@ namespace paConsole.UI.XenDesktop
         private void SynchronizePodCollectionList(IEnumerable<HorizonPodData> availablePods, bool podAvailableState, HorizonPodData missingSelectedPod = null)
         {
             Dictionary<string, string> newPodsIDs = new Dictionary<string, string>();
-            LB.ApplyChangesToConfigurationObject();
+            connectionAlternatives.ApplyChangesToConfigurationObject();
             foreach (HorizonPodData podData in availablePods)
             {
                 // Pods are looked up under the name-based GUID, but new entries are stored under
@@ -723,14 +723,14 @@ namespace paConsole.UI.XenDesktop
                 if (!PodDisplayList.TryGetValue(uniqueID, out HorizonPodDisplayData podDisplaySearchData))
                 {
                     PodDisplayList.Add(podData.Id, new HorizonPodDisplayData(podData
-                        , P
+                        , _connection
                         , podAvailableState
                         , uniqueID
                        , missingSelectedPod != null && missingSelectedPod.Id.CompareTo(podData.Id) == 0
-                        , EW.GetSelectedKeyChainItem()
-                        , HW.Checked ? FW.GetSelectedKeyChainItem() : null
-                        , LB.ConnectVia
-                        , TB.GetAllItems()));
+                        , cmbEucCredentials.GetSelectedKeyChainItem()
+                        , chkUseUag.Checked ? cmbUagCredentials.GetSelectedKeyChainItem() : null
+                        , connectionAlternatives.ConnectVia
+                        , uagGatewayList.GetAllItems()));
                 }
                 else
                 {
@@ -814,15 +814,15 @@ namespace paConsole.UI.XenDesktop
 
         private void SwitchLayoutToHorizonAddUAGmode(Boolean restoreUAGwindows)
         {
-            YW.Enabled = false;
+            txtUrl.Enabled = false;
             MW.Enabled = false;
-            CW.Enabled = false;
+            txtName.Enabled = false;
             UV.Enabled = false;
             HV.Text = "Pod Connection Settings";
             SV.Visible = true;
             // N keeps the first pod as the baseline that later code returns to. If PodDisplayList
             // is empty, both N and Q are null.
-            N = Q = PodDisplayList.FirstOrDefault().Value;
+            _lastPod = _currentPod = PodDisplayList.FirstOrDefault().Value;
             SX();
             // U is raised around setting JE.Checked, likely so a handler that reads U can tell
             // this change came from code.

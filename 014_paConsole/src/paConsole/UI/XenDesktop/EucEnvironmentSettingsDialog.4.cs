@@ -87,13 +87,13 @@ namespace paConsole.UI.XenDesktop
             // Selected items that are not added are the ones just connected. The item name is
             // appended only when exactly one such item is selected, so the message names one item
             // and no more.
-            var selectedItems = LB.GetSelectedItems(false).Where(c => !c.IsAdded).ToList();
+            var selectedItems = connectionAlternatives.GetSelectedItems(false).Where(c => !c.IsAdded).ToList();
             if (selectedItems.Count == 1)
             {
                 errorMessage = errorMessage + " on " + selectedItems[0].Name;
             }
 
-            this.LB.SetError(errorMessage);
+            this.connectionAlternatives.SetError(errorMessage);
         }
 
         private void ClearAllHighlights()
@@ -108,49 +108,49 @@ namespace paConsole.UI.XenDesktop
         private void ClearAllErrorMessages()
         {
             OW.SetError(KW, "");
-            OW.SetError(EW, "");
-            OW.SetError(FW, "");
+            OW.SetError(cmbEucCredentials, "");
+            OW.SetError(cmbUagCredentials, "");
         }
 
         #endregion
         private void SetDnsBoxHighlight(string msg)
         {           
-            AW.SetHighlightColor(YW,
+            highlighter.SetHighlightColor(txtUrl,
                 string.IsNullOrEmpty(msg)
                     ? DevComponents.DotNetBar.Validator.eHighlightColor.None
                     : DevComponents.DotNetBar.Validator.eHighlightColor.Red);
-            GW.SetError(YW, msg);
+            errorProvider.SetError(txtUrl, msg);
         }
 
         private void SetNameBoxHighlight(string msg)
         {
-            AW.SetHighlightColor(CW,
+            highlighter.SetHighlightColor(txtName,
                 string.IsNullOrEmpty(msg)
                     ? DevComponents.DotNetBar.Validator.eHighlightColor.None
                     : DevComponents.DotNetBar.Validator.eHighlightColor.Red);
-            GW.SetError(CW, msg);
+            errorProvider.SetError(txtName, msg);
         }
 
         private void SetUagHighlight(string msg)
         {
-            SetUagHighlightInance(FW, this.TW, msg);
+            SetUagHighlightInance(cmbUagCredentials, this.TW, msg);
         }
 
 
         private void SetKeyChainHighlight(string msg)
         {
-            SetUagHighlightInance(EW, this.KW, msg);
+            SetUagHighlightInance(cmbEucCredentials, this.KW, msg);
         }
 
         private void SetUagHighlightInance(CalnoRix.Controls.Credentials.ucSharedKeyChainCombo control,
             DevComponents.DotNetBar.LabelX label,
             string msg)
         {
-            AW.SetHighlightColor(control,
+            highlighter.SetHighlightColor(control,
                 string.IsNullOrEmpty(msg)
                     ? DevComponents.DotNetBar.Validator.eHighlightColor.None
                     : DevComponents.DotNetBar.Validator.eHighlightColor.Red);
-            GW.SetError(control, msg);
+            errorProvider.SetError(control, msg);
 
             // An empty string also gets here and clears the label error; only null leaves the
             // label as it is.
@@ -164,20 +164,20 @@ namespace paConsole.UI.XenDesktop
 
         private void SetProxyHighlight(string msg)
         {
-            AW.SetHighlightColor(AV,
+            highlighter.SetHighlightColor(AV,
                 string.IsNullOrEmpty(msg)
                     ? DevComponents.DotNetBar.Validator.eHighlightColor.None
                     : DevComponents.DotNetBar.Validator.eHighlightColor.Red);
-            GW.SetError(AV, msg);
+            errorProvider.SetError(AV, msg);
         }
 
         private void SetComboBoxHighlight(string error)
         {
-            this.AW.SetHighlightColor(this.MV,
+            this.highlighter.SetHighlightColor(this.MV,
                                                 string.IsNullOrEmpty(error)
                                                     ? DevComponents.DotNetBar.Validator.eHighlightColor.None
                                                     : DevComponents.DotNetBar.Validator.eHighlightColor.Red);
-            this.GW.SetError(this.MV, error);
+            this.errorProvider.SetError(this.MV, error);
         }
 
         private void SetHyperVisorConnectionAltsError()
@@ -194,12 +194,12 @@ namespace paConsole.UI.XenDesktop
             {
                 RI();
             }
-            this.AW.SetHighlightColor(this.LB,
+            this.highlighter.SetHighlightColor(this.connectionAlternatives,
                                                 string.IsNullOrEmpty(error)
                                                     ? DevComponents.DotNetBar.Validator.eHighlightColor.None
                                                     : DevComponents.DotNetBar.Validator.eHighlightColor.Red);
             var toolTip = new ToolTip();
-            toolTip.Show(error, this.LB);
+            toolTip.Show(error, this.connectionAlternatives);
         }
 
         private void DisableControlsForBackGroundWorker(bool clearAfterTest = false)
@@ -262,9 +262,9 @@ namespace paConsole.UI.XenDesktop
                 return;
             if (_platform != ExtensionTypes.Horizon)
             {
-                LB.UpdateAllStatusToWaiting();
-                WV.UpdateFailoverList(null);
-                P.FailOverList.Clear();
+                connectionAlternatives.UpdateAllStatusToWaiting();
+                failoverList.UpdateFailoverList(null);
+                _connection.FailOverList.Clear();
                 if (_platform != ExtensionTypes.ObviNex)
                 {
                     UpdateUagGateways("");
@@ -303,13 +303,13 @@ namespace paConsole.UI.XenDesktop
             if (_platform == ExtensionTypes.XD &&
                 displayText.IsNullOrEmpty())
             {
-                this.CW.Text = "Will be automatically populated";
-                this.CW.Font = Z;
+                this.txtName.Text = "Will be automatically populated";
+                this.txtName.Font = Z;
             }
             else
             {
-                this.CW.Text = displayText;
-                this.CW.Font = I;
+                this.txtName.Text = displayText;
+                this.txtName.Font = I;
             }
         }
 
@@ -340,7 +340,7 @@ namespace paConsole.UI.XenDesktop
             // When IN() fails, the combo goes back to the pod that was active.
             if (!IN())
             {
-                MV.SelectedItem = Q;
+                MV.SelectedItem = _currentPod;
                 return;
             }            
 
@@ -358,62 +358,62 @@ namespace paConsole.UI.XenDesktop
             //to visually stop the issue of trying to auth on pod changed
             ClearAllHighlights();
 
-            Q = MV.SelectedItem as HorizonPodDisplayData;
-            if (Q != null)
+            _currentPod = MV.SelectedItem as HorizonPodDisplayData;
+            if (_currentPod != null)
             {
                 // U keeps _chkAdded_CheckedChanged from treating this programmatic check as a user
                 // toggle and renaming the pod.
                 U = true;
-                JE.Checked = Q.IsAdded;
+                JE.Checked = _currentPod.IsAdded;
                 U = false;
 
                 // The outgoing pod N is saved first, while the controls still hold its values.
                 // Doing it after the controls are reloaded below would write the new pod's data
                 // into the old one.
-                UpdateUAGInformation(N);
+                UpdateUAGInformation(_lastPod);
 
-                var failovers = Q.Connection.FailOverList.Values.ToList();
-                WV.UpdateFailoverList(failovers);
+                var failovers = _currentPod.Connection.FailOverList.Values.ToList();
+                failoverList.UpdateFailoverList(failovers);
 
-                var alternatives = Q.GetConnectionAlternatives();
+                var alternatives = _currentPod.GetConnectionAlternatives();
                 // A pod with no connection options of its own takes copies of the previous pod's
                 // ConnectVia entries, so the two pods never share the same settings objects. A
                 // null list is left as it is.
                 if (alternatives != null && alternatives.Count == 0)
                 {
-                    alternatives = N.GetConnectionAlternatives();
-                    if (Q.Connection.ConnectVia == null)
-                        Q.Connection.ConnectVia = new KeyedConfigurationCollection<HypervisorConnectViaSettings>();
-                    foreach (var connectVia in N.Connection.ConnectVia)
+                    alternatives = _lastPod.GetConnectionAlternatives();
+                    if (_currentPod.Connection.ConnectVia == null)
+                        _currentPod.Connection.ConnectVia = new KeyedConfigurationCollection<HypervisorConnectViaSettings>();
+                    foreach (var connectVia in _lastPod.Connection.ConnectVia)
                     {
-                        Q.Connection.ConnectVia.Add(connectVia.Value.Clone() as HypervisorConnectViaSettings);
+                        _currentPod.Connection.ConnectVia.Add(connectVia.Value.Clone() as HypervisorConnectViaSettings);
                     }
                 }
 
-                LB.Init(_engine, Q.Connection.ConnectVia, alternatives, ExtensionTypes.Horizon, true);
-                TB.Init(Q.Connection.HorizonUagSettings);
+                connectionAlternatives.Init(_engine, _currentPod.Connection.ConnectVia, alternatives, ExtensionTypes.Horizon, true);
+                uagGatewayList.Init(_currentPod.Connection.HorizonUagSettings);
 
                 // Setting the key chain and UAG controls raises change events. The flag keeps
                 // assureFailOverItemExist from clearing the failover list while the pod is being
                 // loaded.
                 _ignoreIsDirtyChanges = true;
-                EW.SetSelectedObject(Q.KeyChainItem);
-                FW.SetSelectedObject(Q.UagKeyChainItem);
-                HW.Checked = Q.Connection.HorizonUagSettings != null;
+                cmbEucCredentials.SetSelectedObject(_currentPod.KeyChainItem);
+                cmbUagCredentials.SetSelectedObject(_currentPod.UagKeyChainItem);
+                chkUseUag.Checked = _currentPod.Connection.HorizonUagSettings != null;
                 _ignoreIsDirtyChanges = false;
 
                 // N moves to the new pod only once its values are in the controls, so the next pod
                 // change saves this pod.
-                N = Q;
+                _lastPod = _currentPod;
 
                 var candidate = getConnectionAlternativeCandidateFromFailOverItemList(failovers);
                 _ignoreIsDirtyChanges = true;
                 // The address box shows the active failover with the lowest priority number, or
                 // the pod URL when no failover is in use.
-                YW.Text = candidate != null ? candidate.DNS : Q.Connection.Url;
+                txtUrl.Text = candidate != null ? candidate.DNS : _currentPod.Connection.Url;
                 _ignoreIsDirtyChanges = false;
 
-                UpdateSyncStatus(Q.Connection, Q.IsAddedOriginal);
+                UpdateSyncStatus(_currentPod.Connection, _currentPod.IsAddedOriginal);
             }
         }
 
@@ -428,7 +428,7 @@ namespace paConsole.UI.XenDesktop
                 // "b.local") give "a.local".
                 display.Connection.FailOverList.Clear();
                 var first = true;
-                foreach (var failover in this.WV.GetFailoverList())
+                foreach (var failover in this.failoverList.GetFailoverList())
                 {
                     display.Connection.FailOverList.Add(failover);
                     if (first && !string.IsNullOrEmpty(failover.DNS))
@@ -438,7 +438,7 @@ namespace paConsole.UI.XenDesktop
                     }
                 }
 
-                var keyChain = this.EW.GetSelectedKeyChainItem();
+                var keyChain = this.cmbEucCredentials.GetSelectedKeyChainItem();
                 if (keyChain != null)
                 {
                     display.KeyChainItem = keyChain;
@@ -450,12 +450,12 @@ namespace paConsole.UI.XenDesktop
                 }
 
                 //UAGs
-                if (this.HW.Checked)
+                if (this.chkUseUag.Checked)
                 {
                     if (display.Connection.HorizonUagSettings == null)
                         display.Connection.HorizonUagSettings = new HorizonUagSettings();
 
-                    var uagKeyChain = this.FW.GetSelectedKeyChainItem();
+                    var uagKeyChain = this.cmbUagCredentials.GetSelectedKeyChainItem();
                     if (uagKeyChain != null)
                     {
                         display.UagKeyChainItem = uagKeyChain;
@@ -466,7 +466,7 @@ namespace paConsole.UI.XenDesktop
                     // Gateways are replaced as a whole, so gateways removed in the editor do not
                     // remain in the settings.
                     display.Connection.HorizonUagSettings.Gateways = new CalnoRix.Configuration.KeyedConfigurationCollection<HorizonGatewaySettings>();
-                    this.TB.GetAllItems().ForEach(val => display.Connection.HorizonUagSettings.Gateways.Add(val));
+                    this.uagGatewayList.GetAllItems().ForEach(val => display.Connection.HorizonUagSettings.Gateways.Add(val));
                 }
                 else
                 {
@@ -476,32 +476,32 @@ namespace paConsole.UI.XenDesktop
 
                 // The list's edits are applied to its ConnectVia before that collection is stored
                 // on the pod.
-                this.LB.ApplyChangesToConfigurationObject();
-                display.Connection.ConnectVia = this.LB.ConnectVia;
+                this.connectionAlternatives.ApplyChangesToConfigurationObject();
+                display.Connection.ConnectVia = this.connectionAlternatives.ConnectVia;
 
             }
         }
 
         private void UpdateUAGInformation()
         {
-            if (this.HW.Checked)
+            if (this.chkUseUag.Checked)
             {
-                if (this.P.HorizonUagSettings == null)
-                    this.P.HorizonUagSettings = new HorizonUagSettings();
+                if (this._connection.HorizonUagSettings == null)
+                    this._connection.HorizonUagSettings = new HorizonUagSettings();
 
-                var keyChain = this.FW.GetSelectedKeyChainItem();
+                var keyChain = this.cmbUagCredentials.GetSelectedKeyChainItem();
                 // The UAG key chain item is used with no null check, so a selection must exist
                 // whenever HW is checked.
-                this.P.HorizonUagSettings.Username = keyChain.GetAccount();
-                this.P.HorizonUagSettings.KeyChainId = keyChain.IsShared ? keyChain.Key : null;
+                this._connection.HorizonUagSettings.Username = keyChain.GetAccount();
+                this._connection.HorizonUagSettings.KeyChainId = keyChain.IsShared ? keyChain.Key : null;
 
-                this.P.HorizonUagSettings.Gateways = new KeyedConfigurationCollection<HorizonGatewaySettings>();
-                this.TB.GetAllItems().ForEach(XQ);
+                this._connection.HorizonUagSettings.Gateways = new KeyedConfigurationCollection<HorizonGatewaySettings>();
+                this.uagGatewayList.GetAllItems().ForEach(XQ);
 
             }
             else
             {
-                this.P.HorizonUagSettings = null;
+                this._connection.HorizonUagSettings = null;
             }
 
         }
@@ -525,25 +525,25 @@ namespace paConsole.UI.XenDesktop
         private void _chkAdded_CheckedChanged(object sender, EventArgs e)
         {
             if (this.U) return;
-            if (this.Q != null)
+            if (this._currentPod != null)
             {
-                Q.IsAdded = JE.Checked;
+                _currentPod.IsAdded = JE.Checked;
 
                 // A "(" anywhere in the name is taken as the start of the " (Added)" suffix, so
                 // each toggle either removes that suffix or appends it.
-                var lastIndexOfParenthesis = Q.DisplayName.IndexOf("(");
+                var lastIndexOfParenthesis = _currentPod.DisplayName.IndexOf("(");
 
                 if (lastIndexOfParenthesis > -1)
                 {
-                    Q.DisplayName = Q.DisplayName.Remove(lastIndexOfParenthesis).TrimEnd();                    
+                    _currentPod.DisplayName = _currentPod.DisplayName.Remove(lastIndexOfParenthesis).TrimEnd();                    
                 }
                 else
                 {
                     SetComboBoxHighlight(null);
-                    Q.DisplayName = Q.DisplayName + " (Added)";
+                    _currentPod.DisplayName = _currentPod.DisplayName + " (Added)";
                 }
                 UpdateCmbPods();
-                UpdateSyncStatus(Q.Connection, Q.IsAddedOriginal);
+                UpdateSyncStatus(_currentPod.Connection, _currentPod.IsAddedOriginal);
             }
         }
 
@@ -555,7 +555,7 @@ namespace paConsole.UI.XenDesktop
             MV.DataSource = null;
             MV.DataSource = PodDisplayList.Values.ToList();
             MV.DisplayMember = "DisplayName";
-            MV.SelectedItem = Q;
+            MV.SelectedItem = _currentPod;
 
             this.K = false;
         }
@@ -564,31 +564,31 @@ namespace paConsole.UI.XenDesktop
         {
             using (var form = new ConnectionProxyDialog())
             {
-                form.Init(this.P.ProxySettings, _isEditMode);
+                form.Init(this._connection.ProxySettings, _isEditMode);
                 if (form.ShowDialog() == DialogResult.OK)
                 {
                     var res = form.GetConfiguration();
                     // Choosing no proxy when the stored record has none leaves the proxy unset and
                     // does not update the label.
-                    if (this.J != null && this.J.ProxySettings == null && res.ProxyType == ProxyTypes.NoProxy)
+                    if (this._originalConnection != null && this._originalConnection.ProxySettings == null && res.ProxyType == ProxyTypes.NoProxy)
                     {
-                        this.P.ProxySettings = null;
+                        this._connection.ProxySettings = null;
                         return;
                     }
-                    if (this.J != null && this.J.ProxySettings != null)
+                    if (this._originalConnection != null && this._originalConnection.ProxySettings != null)
                     {
                         // Reusing the stored key makes the edited proxy replace the existing entry
                         // rather than adding a new one.
-                        res.Key = this.J.ProxySettings.Key;
+                        res.Key = this._originalConnection.ProxySettings.Key;
                     }
-                    if (this.P.ProxySettings == null)
+                    if (this._connection.ProxySettings == null)
                     {
                         if (res.ProxyType == ProxyTypes.NoProxy) return;
-                        this.P.ProxySettings = res;
+                        this._connection.ProxySettings = res;
                     }
                     else
                     {
-                        form.CopySettings(res, this.P.ProxySettings);
+                        form.CopySettings(res, this._connection.ProxySettings);
                     }
                     this.AV.Text = this.KI(res);
                 }
@@ -600,7 +600,7 @@ namespace paConsole.UI.XenDesktop
             using (var win = new SyncDialog())
             {
                 // QD picks the selected pod's connection over the main connection item.
-                cuXDSiteConnectionItem item = QD ? Q.Connection : this.P;
+                cuXDSiteConnectionItem item = QD ? _currentPod.Connection : this._connection;
                 win.Init(_engine, item, G, O);
                 if (win.ShowDialog() == DialogResult.OK)
                 {
@@ -624,7 +624,7 @@ namespace paConsole.UI.XenDesktop
         {
             using (var win = new CollectionRulesDialog())
             {
-                win.L(this.P.ObviNexCollectionRules);
+                win.L(this._connection.ObviNexCollectionRules);
                 if (win.ShowDialog() == DialogResult.OK)
                 {
                     var newCollectionSettings = win.FilterSubject != FilterSubjectState.None ? new ObviNexCollectionRulesSettings
@@ -636,7 +636,7 @@ namespace paConsole.UI.XenDesktop
                         IncludeUnassignedMachines = win.IncludeUnassignedMachines
                     }
                     : null;
-                    this.P.ObviNexCollectionRules = newCollectionSettings;
+                    this._connection.ObviNexCollectionRules = newCollectionSettings;
                     // For ObviNex only one site may include unassigned machines. Each other
                     // site that does gets a clone with the option off, queued in MP with its
                     // original.
@@ -647,7 +647,7 @@ namespace paConsole.UI.XenDesktop
                         {
                             // The current site is matched by GUID ignoring case, so it is never
                             // queued itself.
-                            if (!String.Equals(record.ObjectGuid, this.P.ObjectGuid, StringComparison.OrdinalIgnoreCase) &&
+                            if (!String.Equals(record.ObjectGuid, this._connection.ObjectGuid, StringComparison.OrdinalIgnoreCase) &&
                                 record.ObviNexCollectionRules != null && record.ObviNexCollectionRules.IncludeUnassignedMachines)
                             {
                                 var cloneRecord = AI(record);
