@@ -164,11 +164,11 @@ namespace paConsole.UI.XenDesktop
 
         private void SetProxyHighlight(string msg)
         {
-            highlighter.SetHighlightColor(AV,
+            highlighter.SetHighlightColor(txtProxy,
                 string.IsNullOrEmpty(msg)
                     ? DevComponents.DotNetBar.Validator.eHighlightColor.None
                     : DevComponents.DotNetBar.Validator.eHighlightColor.Red);
-            errorProvider.SetError(AV, msg);
+            errorProvider.SetError(txtProxy, msg);
         }
 
         private void SetComboBoxHighlight(string error)
@@ -216,8 +216,8 @@ namespace paConsole.UI.XenDesktop
                 ClearAllErrorMessages();
             }
 
-            WE.Visible = true;
-            WE.IsRunning = true;
+            progress.Visible = true;
+            progress.IsRunning = true;
         }
 
         private void EnableControlsForBackGroundWorker()
@@ -232,17 +232,17 @@ namespace paConsole.UI.XenDesktop
             {
                 return;
             }
-            WE.Visible = false;
-            WE.IsRunning = false;
+            progress.Visible = false;
+            progress.IsRunning = false;
         }
 
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && (VW != null))
+            if (disposing && (components != null))
             {
                 _isDisposed = true;
-                VW.Dispose();
+                components.Dispose();
             }
 
             base.Dispose(disposing);
@@ -590,7 +590,7 @@ namespace paConsole.UI.XenDesktop
                     {
                         form.CopySettings(res, this._connection.ProxySettings);
                     }
-                    this.AV.Text = this.KI(res);
+                    this.txtProxy.Text = this.KI(res);
                 }
             }
         }
