@@ -18,6 +18,16 @@ namespace paConsole.UI.AWS
 {
     public partial class CollectionRulesDialog : DevComponents.DotNetBar.Metro.MetroForm
     {
+        // What RefreshDataAsync loads: the offered regions and the selected ones, the resource
+        // groups, and the saved wildcard filter, all-regions choice and included/excluded paths.
+        private List<RegionDataItem> _regions;
+        private List<RegionDataItem> _selectedRegions;
+        private IReadOnlyList<ResourceGroupDataItem> _resourceGroupData;
+        private string _wildcardFilter;
+        private bool _selectedAllRegions;
+        private List<string> _excludedResourceGroupPaths;
+        private List<string> _includedResourceGroupPaths;
+
         /// <summary>
         /// Loads locations and resource groups for the given collector and fills the dialog's
         /// state. The boolean tells the caller whether the dialog may be shown, and the message
