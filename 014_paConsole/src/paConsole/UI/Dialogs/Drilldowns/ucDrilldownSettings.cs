@@ -1703,15 +1703,15 @@ Error: ", ex.Message.ToString());
             return new DrillDownRules() { From = lhs, To = rhs };
         }
 
-        private eSortedType CheckDirection(string direction)
+        private global::ZalriVio.Common.Enums.SortedType CheckDirection(string direction)
         {
             if (direction.CompareTo(string.Empty) == 0)
             {
-                return eSortedType.NotSorting;
+                return global::ZalriVio.Common.Enums.SortedType.None;
             }
             else
             {
-                return direction.Contains("Asc") ? eSortedType.AscSort :  eSortedType.DesSort;
+                return direction.Contains("Asc") ? global::ZalriVio.Common.Enums.SortedType.Ascending :  global::ZalriVio.Common.Enums.SortedType.Descending;
             }
         }
 
