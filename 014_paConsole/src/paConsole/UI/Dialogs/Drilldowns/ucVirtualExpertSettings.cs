@@ -665,7 +665,7 @@ namespace paConsole.UI.Dialogs.Drilldowns
                 DrilldownConfigurationRuleModel configurationRuleModel2 = configurationRuleModel1 != null ? configurationRuleModel1.Clone() : new DrilldownConfigurationRuleModel(DrilldownConfigurationType.Expand, tableKey, (Dictionary<string, DrilldownRuleConfigModel>)null);
                 foreach (DrillDownRules rule in dictRules.Value.Values)
                 {
-                    if (rule.To.ExpandType != eExpandType.None)
+                    if (rule.To.ExpandType != CalnoRix.ZalriVio.Client.Config.ExpandType.None)
                     {
                         try
                         {
