@@ -258,7 +258,7 @@ namespace paConsole.UI.XenDesktop
                 {
                     // The container is added only when UAG was just enabled and the batch does not
                     // already contain one, so repeated calls do not create duplicates.
-                    if (!updates.XDFolders.Any(f => f.XDFolderType == eXDFolderTypes.UagContainer))
+                    if (!updates.XDFolders.Any(f => f.FolderType == XDFolderTypes.UagContainer))
                     {
                         cuXDUagContainerTreeItem uagContainerFolder = cuFolderTreeConfiguration.CreateHZUagContainerFolder(_originalConnection.ObjectGuid);
                         updates.AddFolderItem(_originalConnection, uagContainerFolder);
@@ -269,7 +269,7 @@ namespace paConsole.UI.XenDesktop
                 {
                     // ToList copies the matches first, so removing folders does not change the
                     // sequence while it is being enumerated.
-                    var uagFolders = updates.XDFolders.Where(f => f.XDFolderType == eXDFolderTypes.UagContainer).ToList();
+                    var uagFolders = updates.XDFolders.Where(f => f.FolderType == XDFolderTypes.UagContainer).ToList();
                     foreach (var uagFolder in uagFolders)
                     {
                         updates.RemoveFolderItem(uagFolder);
@@ -750,7 +750,7 @@ namespace paConsole.UI.XenDesktop
                     ? new TestVmConnectionSettings(legacyKeychainSingleTest)
                     : new TestHorizonWithUagVmConnectionSettings(legacyKeychainSingleTest, _currentPod.UagKeyChainItem, _currentPod.Connection.GetHorizonUagSettingsData());
 
-                connectionSettings.ExtensionType = (int)eXDFolderTypes.Horizon;
+                connectionSettings.ExtensionType = (int)ExtensionTypes.Horizon;
                 connectionSettings.Name = _currentPod.Connection.sName;
                 connectionSettings.Url = _currentPod.Connection.Url;
                 connectionSettings.User = _currentPod.KeyChainItem?.GetAccount();
