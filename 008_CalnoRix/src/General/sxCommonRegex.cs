@@ -14,5 +14,14 @@ namespace CalnoRix.General
         {
             return !string.IsNullOrEmpty(text) && EmailAddress.IsMatch(text.Trim());
         }
+
+        private static readonly Regex MailSuffix = new Regex(@"^[A-Za-z0-9]([A-Za-z0-9-]*[A-Za-z0-9])?(\.[A-Za-z0-9]([A-Za-z0-9-]*[A-Za-z0-9])?)+$", RegexOptions.Compiled);
+
+        /// <summary>True when the text is a DNS domain name of the form example.com, the part of an
+        /// address after the @.</summary>
+        public static bool IsValidMailSuffix(string text)
+        {
+            return !string.IsNullOrEmpty(text) && MailSuffix.IsMatch(text.Trim());
+        }
     }
 }
