@@ -595,10 +595,10 @@ namespace paConsole.UI.StressSettings
                             CurrenRecordDescriptor.Add(tableStressDescriptor);
                         }
                         CounterStressDescriptorEx counterSettings;
-                        if (!tableStressDescriptor.CounterCollection.TryGetValue(counterName, out counterSettings))
+                        if (!tableStressDescriptor.CountersStress.TryGetValue(counterName, out counterSettings))
                         {
                             counterSettings = new CounterStressDescriptorEx(counterName);
-                            tableStressDescriptor.CounterCollection[counterName] = counterSettings;
+                            tableStressDescriptor.CountersStress[counterName] = counterSettings;
                         }
                         string filterName = counterFilter.StressDescriptor.FilterName;
                         CounterStressDescriptor settings;
