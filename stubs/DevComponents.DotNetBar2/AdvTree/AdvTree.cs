@@ -34,6 +34,13 @@ namespace DevComponents.AdvTree
         public Node Node { get; }
     }
 
+    /// <summary>Settings shared by all trees.</summary>
+    public static class AdvTreeSettings
+    {
+        /// <summary>Whether selecting a node also scrolls the tree sideways to bring it into view.</summary>
+        public static bool SelectedScrollIntoViewHorizontal { get; set; } = true;
+    }
+
     /// <summary>A column's width, absolute in pixels.</summary>
     public class ColumnWidth
     {
@@ -233,7 +240,7 @@ namespace DevComponents.AdvTree
 
         public event TreeNodeMouseEventHandler NodeMouseDown;
         public event TreeNodeMouseEventHandler NodeMouseUp;
-        public event EventHandler NodeMouseLeave;
+        public event TreeNodeMouseEventHandler NodeMouseLeave;
         public event EventHandler NodeMouseHover;
         public event MouseEventHandler ColumnHeaderMouseDown;
         public new event AdvTreeNodeCancelEventHandler BeforeExpand;
@@ -295,7 +302,7 @@ namespace DevComponents.AdvTree
             base.OnMouseMove(e);
             Node node = GetNodeAt(e.X, e.Y);
             if (node == _hovered) return;
-            if (_hovered != null) NodeMouseLeave?.Invoke(_hovered, EventArgs.Empty);
+            if (_hovered != null) NodeMouseLeave?.Invoke(this, new TreeNodeMouseEventArgs(_hovered, e.Button, e.Clicks, e.Delta, e.X, e.Y));
             _hovered = node;
             if (node == null) return;
             NodeMouseHover?.Invoke(node, EventArgs.Empty);
