@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
+using EmbeddedImages = paConsole.UI.Properties.Resources;
 using CalnoRix.ZalriVio.Client.WcfMonitor;
 
 namespace paConsole.UI.ElvaVelMonitor.MonitorStatusView

@@ -14,6 +14,7 @@ using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.General;
 using CalnoRix.Services;
 using MessageBoxWithState = paConsole.UI.Dialogs.MessageBoxWithState;
+using ImageProvider = paConsole.UI.Properties.Resources;
 
 namespace paConsole.UI.ElvaVelMonitor.SetupWizard
 {
