@@ -18,5 +18,10 @@ namespace Dashboards.Shared
         /// The service the action was on, for the services dashboard's results.
         /// </summary>
         public string ServiceName { get; set; }
+
+        /// <summary>
+        /// The software the action was on, for the installed software dashboard's results.
+        /// </summary>
+        public string SoftwareName { get; set; }
     }
 }

@@ -47,6 +47,15 @@ namespace Dashboards.Shared
             get { return string.IsNullOrEmpty(UserSid) ? Name : Name + "\\" + UserSid; }
         }
 
+        /// <summary>
+        /// A copy of the descriptor; its values are strings and flags, so the copy shares nothing
+        /// with this one.
+        /// </summary>
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
+
         public override bool Equals(object obj)
         {
             var other = obj as ProviderDescriptor;
