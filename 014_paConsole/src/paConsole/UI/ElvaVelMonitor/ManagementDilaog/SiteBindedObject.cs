@@ -43,7 +43,7 @@ namespace paConsole.UI.ElvaVelMonitor.ManagementDilaog
             MonitorSiteManager.ConnectedOutboundDataSourcesChanged += MonitorSiteManager_ConnectedOutboundDataSourcesChanged;
 
             MonitorSiteManager.DescriptionChanged += MonitorSiteManager_DescriptionChanged;
-            SiteImageState = Common.Enums.SiteImageStatesEnum.New_Site_Added;
+            SiteImageState = paConsole.UI.Properties.Resources.New_Site_Added;
         }
 
         private void MonitorSiteManager_DescriptionChanged(object sender, EventArgs e)
