@@ -73,6 +73,30 @@ namespace UserManagement.DataContracts.Organization
         public string ConfigurationServerUrl { get; set; }
 
         /// <summary>
+        /// The name of the organization's database, as the server sends it; the login cache keeps
+        /// it as the database's friendly name.
+        /// </summary>
+        [DataMember]
+        public string SQLDBName { get; set; }
+
+        /// <summary>
+        /// The name of the cluster the organization's database is on, as the server sends it.
+        /// </summary>
+        [DataMember]
+        public string ClusterName { get; set; }
+
+        /// <summary>
+        /// Not a data member: the client copies it from the configuration response.
+        /// </summary>
+        public bool IsSAML { get; set; }
+
+        /// <summary>
+        /// Not a data member: the client keeps here the thumbprint of the organization's
+        /// certificate, to find that certificate again in the store.
+        /// </summary>
+        public string CertificateThumbprint { get; set; }
+
+        /// <summary>
         /// Not a data member, so it is never sent and arrives at its default value.
         /// </summary>
         public ConfigurationMode eConfigurationMode { get; set; }

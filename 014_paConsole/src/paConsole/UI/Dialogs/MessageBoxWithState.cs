@@ -65,6 +65,25 @@ namespace paConsole.UI.Dialogs
             return result;
         }
 
+        /// <summary>
+        /// The answer remembered for these properties, read without showing the box (for callers
+        /// that may not ask the user); DialogResult.None when no answer is stored.
+        /// </summary>
+        public static DialogResult ReadPropertiesFromRegistry(MessageBoxProperties properties)
+        {
+            if (string.IsNullOrEmpty(properties.RegistrySubKey) || string.IsNullOrEmpty(properties.RegistryValue))
+                return DialogResult.None;
+
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(properties.RegistrySubKey))
+            {
+                object stored = key == null ? null : key.GetValue(properties.RegistryValue);
+                DialogResult remembered;
+                if (stored != null && Enum.TryParse(stored.ToString(), out remembered))
+                    return remembered;
+            }
+            return DialogResult.None;
+        }
+
         private static Form CreateForm(MessageBoxProperties properties, bool showCheckBox)
         {
             Form form = new Form
