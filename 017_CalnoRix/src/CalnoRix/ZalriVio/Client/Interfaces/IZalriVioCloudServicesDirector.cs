@@ -38,6 +38,11 @@ namespace CalnoRix.ZalriVio.Client.Interfaces
         bool IsUsingCloudServices();
         string GetLogonServer();
         string GetDownloadServer();
+        /// <summary>
+        /// The hosts the console's documentation and purchase links are built on.
+        /// </summary>
+        string GetDocumentationServer();
+        string GetPurchaseServer();
         void ResetLogonServer();
         string GetLoggerUrl();
         string GetServiceDirectorServer();
