@@ -66,11 +66,11 @@ namespace CalnoRix.ZalriVio.Instructions
                         {
                             case paConsole.UI.ActionsUIComponents.shutdownOperation.Shutdown:
                                 m_shutdownDialog.InstructionId = "E3ECA21A-B4EB-11DF-B7C2-1614DFD72085";
-                                m_shutdownDialog.SetCaption("Shutdown status");
+                                m_shutdownDialog.OnEmitText("Shutdown status");
                                 break;
                             case paConsole.UI.ActionsUIComponents.shutdownOperation.Reboot:
                                 m_shutdownDialog.InstructionId = "cf94f129-415d-4752-abab-2cf2354ec85e";
-                                m_shutdownDialog.SetCaption("Reboot status");
+                                m_shutdownDialog.OnEmitText("Reboot status");
                                 break;
                         }
                         // Init runs after the instruction id and engine are set, and before the

@@ -79,11 +79,11 @@ namespace CalnoRix.ZalriVio.Instructions
                         {
                             case shutdownOperation.Shutdown:
                                 sdDialog.InstructionId = "E3ECA21A-B4EB-11DF-B7C2-1614DFD72085";
-                                sdDialog.SetCaption("Shutdown status");
+                                sdDialog.OnEmitText("Shutdown status");
                                 break;
                             case shutdownOperation.Reboot:
                                 sdDialog.InstructionId = "cf94f129-415d-4752-abab-2cf2354ec85e";
-                                sdDialog.SetCaption("Reboot status");
+                                sdDialog.OnEmitText("Reboot status");
                                 break;
                         }
                         sdDialog.Init();
