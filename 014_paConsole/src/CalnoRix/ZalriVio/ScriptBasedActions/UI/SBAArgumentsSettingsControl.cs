@@ -307,7 +307,7 @@ namespace CalnoRix.ZalriVio.ScriptBasedActions.UI
             // Runs the handler once by hand so NumberFormat and ArgDelta match the current script
             // type before any rows are added. Watch is also registered before the rows are added.
             m_status_ScriptTypeChanged(m_status, EventArgs.Empty);
-            m_status.Watch(m_args);
+            m_status.SetArguments(m_args);
             foreach (SBAArgumentDescriptor argDescriptior in status.SBADescriptor.ExecutionDescriptor.GetArguments())
             {
                 ArgumentInfo argInfo = new ArgumentInfo();
