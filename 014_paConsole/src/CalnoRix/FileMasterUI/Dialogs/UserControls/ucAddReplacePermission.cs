@@ -98,14 +98,14 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
                     // Keys are looked up by lower-cased path. If the path is missing, _advControl
                     // is not initialized and Validate relies on its state as is.
                     if (this._files.TryGetValue(this.FullPath.ToLower(), out fileInfo))
-                        _advControl.Initialize(this._folders, this._files, fileInfo.Instances.Keys.ToArray(), request.CheckedInstances);
+                        _advControl.Init(this._folders, this._files, fileInfo.Instances.Keys.ToArray(), request.CheckedInstances);
                 }
                 else if (this._folders != null)
                 {
                     this._type = FileSystemObjectType.Folder;
                     EngineFolderInfo folderInfo;
                     if (this._folders.TryGetValue(this.FullPath.ToLower(), out folderInfo))
-                        _advControl.Initialize(this._folders, this._files, folderInfo.Instances.Keys.ToArray(), request.CheckedInstances);
+                        _advControl.Init(this._folders, this._files, folderInfo.Instances.Keys.ToArray(), request.CheckedInstances);
                 }
                 // The permission set is rebuilt on every init, so edits from an earlier init are
                 // discarded.
@@ -136,7 +136,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
         /// </summary>
         public bool Validate(ValidateFilesDashboardUCRequest request)
         {
-            if (!_advControl.ValidateSelectedInstances())
+            if (!_advControl.ValidateChildControl())
                 return false;
 
             if (string.IsNullOrEmpty(txtPath.Text))

@@ -110,7 +110,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
                 // Looks up the selected file by its lower-cased name, so keys in _files are
                 // expected in lower case; a name with no entry throws KeyNotFoundException here.
                 // The file's instance keys seed the target tree.
-                _selector.InitTreeView(_folders, _files, _files[Path.GetFileName(request.Path).ToLower()].Instances.Keys.ToArray(), request.Path, request.Nodes, request.CheckedInstances, false);
+                _selector.Init(_folders, _files, _files[Path.GetFileName(request.Path).ToLower()].Instances.Keys.ToArray(), request.Path, request.Nodes, request.CheckedInstances, false);
                 // For a file the default target is its containing folder, e.g. "C:\data\a.txt"
                 // gives "C:\data".
                 this.FullPath = Path.GetDirectoryName(request.Path);
@@ -119,7 +119,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
             {
                 // Folder case: the key is the whole lower-cased path, so the folder must be
                 // present in _folders or this throws.
-                _selector.InitTreeView(_folders, _files, _folders[request.Path.ToLower()].Instances.Keys.ToArray(), request.Path, request.Nodes, request.CheckedInstances, false);
+                _selector.Init(_folders, _files, _folders[request.Path.ToLower()].Instances.Keys.ToArray(), request.Path, request.Nodes, request.CheckedInstances, false);
             }
 
             // Runs after FullPath has already been set, so this change reaches only the caller's

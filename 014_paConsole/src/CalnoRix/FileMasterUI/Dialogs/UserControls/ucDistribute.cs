@@ -128,7 +128,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
             ucSelectCreds1.Init(true);
             // advInstances1 is created only in CreateAdvancedControl, so that method must run
             // before this one.
-            advInstances1.InitManualAdapter(this._folders, null, AllProviderDescriptor, request.CheckedInstances);
+            advInstances1.Init(this._folders, null, AllProviderDescriptor, request.CheckedInstances);
             // Set after the bandwidth box is disabled, so a limit only applies when the user ticks
             // the checkbox.
             numericUpDownBandwidth.Value = 32767;
@@ -146,7 +146,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
         {
             try
             {
-                if (!advInstances1.ValidateForm()) return false;
+                if (!advInstances1.ValidateChildControl()) return false;
                 if (string.IsNullOrEmpty(txtSource.Text))
                 {
                     errorProvider.SetIconAlignment(txtSource, ErrorIconAlignment.MiddleLeft);

@@ -90,7 +90,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
 
             // The key is the lower-cased file name, so _files must hold an entry for it or the
             // lookup throws KeyNotFoundException.
-            _ucAdvanceFiles.InitAdvUC(request.Files, _files[FileName.ToLower()].Instances.Keys.ToArray(),
+            _ucAdvanceFiles.Init(request.Files, _files[FileName.ToLower()].Instances.Keys.ToArray(),
                 request.FileIconsImageList, request.Items, request.CheckedInstances, null);
 
             return "Edit File Attributes";

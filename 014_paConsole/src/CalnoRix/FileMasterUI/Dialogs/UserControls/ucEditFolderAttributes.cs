@@ -69,7 +69,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
             _folders = request.Folders;
             // This runs before the colon fix below, so both the lookup key and the grid get the
             // raw path. The lower-cased path must exist in _folders or the lookup throws.
-            _ucAdvFolders.InitializeGrid(_folders, null, _folders[request.Path.ToLower()].Instances.Keys.ToArray(), request.Path,
+            _ucAdvFolders.Init(_folders, null, _folders[request.Path.ToLower()].Instances.Keys.ToArray(), request.Path,
                 request.Nodes, request.CheckedInstances, false);
 
             // A drive-relative path gets a backslash, e.g. "C:Data" becomes "C:\Data". Every colon
@@ -104,13 +104,13 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
             // "c:\data". With no match, the instance list keeps its previous contents.
             if (_folders.TryGetValue(node.RelativaPath.TrimEnd('\\').ToLower(), out fi))
             {
-                _ucAdvFolders.UpdateSelectedFolder(fi.Instances.Keys.ToArray());
+                _ucAdvFolders.Init(fi.Instances.Keys.ToArray());
             }
         }
 
         public bool Validate(ValidateFilesDashboardUCRequest request)
         {
-            if (!_ucAdvFolders.ValidateSelection())
+            if (!_ucAdvFolders.ValidateChildControl())
             {
                 return false;
             }

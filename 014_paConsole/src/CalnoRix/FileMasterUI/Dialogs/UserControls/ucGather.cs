@@ -112,7 +112,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
                         ucSelectCreds.Enabled = false;
                     }
 
-                    instancesSelector.LoadData(_folders, _files, instances, request.CheckedInstances);
+                    instancesSelector.Init(_folders, _files, instances, request.CheckedInstances);
                 }
                 else
                 {
@@ -125,7 +125,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
                         ucSelectCreds.Enabled = false;
                     }
 
-                    instancesSelector.LoadData(_folders, _files, instances, request.CheckedInstances);
+                    instancesSelector.Init(_folders, _files, instances, request.CheckedInstances);
                 }
             }
 
@@ -166,7 +166,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
         public bool Validate(ValidateFilesDashboardUCRequest request)
         {
             // The checks stop at the first failure, so at most one error icon is set per call.
-            if (!instancesSelector.ValidateInstances())
+            if (!instancesSelector.ValidateChildControl())
             {
                 return false;
             }

@@ -114,7 +114,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
             this.newFileName.Select();
 
             // Only machines that hold this file are offered as targets.
-            this._advFiles.InitManageFiles(request.Files, this._files[this.FileName.ToLower()].Instances.Keys.ToArray(), request.FileIconsImageList, request.Items, request.CheckedInstances, null);
+            this._advFiles.Init(request.Files, this._files[this.FileName.ToLower()].Instances.Keys.ToArray(), request.FileIconsImageList, request.Items, request.CheckedInstances, null);
             return "Rename File";            
         }   
      
@@ -146,7 +146,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
         {
             try
             {
-                if (!this._advFiles.IsControlValid())
+                if (!this._advFiles.ValidateChildControl())
                     return false;
                 // A name of only spaces counts as empty, but the untrimmed text is what gets used
                 // later.

@@ -78,7 +78,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
             this._folders = request.Folders;
 
             // Passes the raw path, and only machines that hold this folder are offered.
-            this._advFolders.InitDrivesAndFoldersTree(_folders, null, _folders[request.Path.ToLower()].Instances.Keys.ToArray(), request.Path, request.Nodes, request.CheckedInstances, false);
+            this._advFolders.Init(_folders, null, _folders[request.Path.ToLower()].Instances.Keys.ToArray(), request.Path, request.Nodes, request.CheckedInstances, false);
 
             // Makes "C:x" into "C:\x" so GetDirectoryName and the drive-root check see a rooted
             // path.
@@ -125,7 +125,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
         {           
             try
             {
-                if (!this._advFolders.IsControlValid())
+                if (!this._advFolders.ValidateChildControl())
                     return false;
                 
                 if (this.newFolderName.Text.Trim().Length == 0)

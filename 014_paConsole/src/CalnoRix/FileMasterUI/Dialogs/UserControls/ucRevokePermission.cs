@@ -103,7 +103,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
                 case FileSystemObjectType.File:
                     FullPath = Path.GetFileName(request.Path);
 
-                    _instancesView.InitInstance(
+                    _instancesView.Init(
                         _folders,
                         _files,
                         _files[FullPath.ToLower()].Instances.Keys.ToArray(),
@@ -111,7 +111,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
 
                     break;
                 case FileSystemObjectType.Folder:
-                    _instancesView.InitInstance(
+                    _instancesView.Init(
                         _folders,
                         _files,
                         _folders[FullPath.ToLower()].Instances.Keys.ToArray(),

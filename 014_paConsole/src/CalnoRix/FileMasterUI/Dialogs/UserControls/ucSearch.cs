@@ -55,7 +55,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
         public string InitFilesDashbordUC(InitFilesDashbordUCRequest request)
         {
             _folders = request.Folders;
-            _instancesView.UpdateInstanceView(
+            _instancesView.Init(
                 _folders,
                 null,
                 _folders[request.Path.ToLower()].Instances.Keys.ToArray(),
@@ -98,7 +98,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
             EngineFolderInfo folderInfo;
             if (_folders.TryGetValue(node.RelativaPath.TrimEnd('\\').ToLower(), out folderInfo))
             {
-                _instancesView.SetInstances(folderInfo.Instances.Keys.ToArray());
+                _instancesView.Init(folderInfo.Instances.Keys.ToArray());
             }
         }
 
