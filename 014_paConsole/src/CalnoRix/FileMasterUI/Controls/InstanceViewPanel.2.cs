@@ -250,7 +250,7 @@ namespace CalnoRix.FileMasterUI.Controls
 
         private void ResetGridsView()
         {
-            instanceViewPanelActions1.ResetView();
+            instanceViewPanelActions1.ClearAll();
         }
 
         private bool IsViewOfDescriptorsType(ControllersViewType viewType)

@@ -255,7 +255,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
             this.DescriptionRTF.Name = "DescriptionRTF";
             this.DescriptionRTF.ReadOnly = true;
             this.tableCreateAccount.SetRowSpan(this.DescriptionRTF, 9);
-            this.DescriptionRTF.RTFText = "{\\rtf1\\ansi\\ansicpg1252\\deff0\\deflang1033{\\fonttbl{\\f0\\fnil\\fcharset0 Microsoft Sans Serif;}}\r\n\\viewkind4\\uc1\\pard\\f0\\fs17\\par\r\n}\r\n";
+            this.DescriptionRTF.Rtf = "{\\rtf1\\ansi\\ansicpg1252\\deff0\\deflang1033{\\fonttbl{\\f0\\fnil\\fcharset0 Microsoft Sans Serif;}}\r\n\\viewkind4\\uc1\\pard\\f0\\fs17\\par\r\n}\r\n";
             this.DescriptionRTF.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.None;
             this.DescriptionRTF.Size = new System.Drawing.Size(536, 395);
             this.DescriptionRTF.TabIndex = 0;
