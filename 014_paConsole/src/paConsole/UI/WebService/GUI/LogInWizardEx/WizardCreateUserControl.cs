@@ -446,7 +446,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
             {
                 // The redirector URL is formatted with the privacy statement key and opened
                 // through the shell. Any failure is shown in a message box instead of propagating.
-                Process.Start(string.Format(CalnoRix.ZalriVio.Utils.LinkRedirectorUrl, CalnoRix.ZalriVio.Utils.HelpAboutPrivacyStatementKey));
+                Process.Start(string.Format(CalnoRix.ZalriVio.Utils.LinkRedirectorUrl, CalnoRix.ZalriVio.Client.LinksManager.HelpAboutPrivacyStatementKey));
             }
             catch (Exception ex)
             {
