@@ -268,7 +268,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
 
             Permissions.Recursive = this.ckbRecoursive.Checked;
             // Add is the default radio button. Any state where Add is not checked maps to REPLACE.
-            Permissions.PermissionMigrationType = this.rbAdd.Checked ? (int) NTFSPermissionSet.MigrationType.ADD : (int)NTFSPermissionSet.MigrationType.REPLACE;
+            Permissions.PermissionMigrationType = this.rbAdd.Checked ? (int) MigrationType.Add : (int)MigrationType.Replace;
             Permissions.OperationType = (int)FileAccessOperationType.MIGRATION;
 
             // Also refreshes the SelectedInstances property so it matches what was returned.
