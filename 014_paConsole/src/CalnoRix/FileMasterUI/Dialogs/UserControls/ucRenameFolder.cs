@@ -113,7 +113,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
             EngineFolderInfo _folder;
             if (this._folders.TryGetValue(_folderNode.RelativaPath.TrimEnd(new char[] { '\\' }).ToLower(), out _folder))
             {
-                this._advFolders.Update(_folder.Instances.Keys.ToArray());
+                this._advFolders.Init(_folder.Instances.Keys.ToArray());
             }
         }
 
