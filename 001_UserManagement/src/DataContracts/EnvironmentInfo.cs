@@ -167,6 +167,18 @@ namespace UserManagement.DataContracts
             }
         }
 
+        /// <summary>
+        /// Makes the Empty sentinel the current environment, so GetEnvironmentInfo() returns it
+        /// without a directory lookup until Reset.
+        /// </summary>
+        public static void SetCurrentEnvironmentEmpty()
+        {
+            lock (guard)
+            {
+                _instance = Empty;
+            }
+        }
+
 
 
 
