@@ -417,7 +417,7 @@ namespace GarmeRo
         {
             // Opens the monitors settings page with an action attached, so the add-monitor step
             // runs inside that dialog.
-            ShowSettingsDialogWithAction(SettingsType.ManageMonitors, new OpenAddMonitor());
+            ShowSettingsDialog(SettingsType.ManageMonitors, new OpenAddMonitor());
         }
 
         private void btnAddMachine_Click(object sender, EventArgs e)
