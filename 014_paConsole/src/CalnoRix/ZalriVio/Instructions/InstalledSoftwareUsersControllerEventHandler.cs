@@ -66,7 +66,7 @@ namespace CalnoRix.ZalriVio.Instructions
         {
             // Related entities are searched in both directions; non-machine results are skipped
             // below.
-            HashSet<paRecord> relatedMachines = Engine.GetProvider<IRelatedEntitiesProvider>().GetRelatedEntities(oAccountRecord, eEntityType.Machine, RelationTraversalModes.ChildrenAndParents);                        
+            HashSet<paRecord> relatedMachines = Engine.GetProvider<IRelatedEntitiesProvider>().GetRelatedEntities(oAccountRecord, eEntityType.Machine, RelationTraversalModes.UpAndDown);                        
             List<string> hives = new List<string>();
             // The account name must hold a backslash, e.g. "CORP\jdoe" splits to "CORP" and
             // "jdoe"; without one, index 1 throws.
