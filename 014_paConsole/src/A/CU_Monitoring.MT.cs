@@ -30,7 +30,7 @@ namespace A
         }
         bool paConsole.UI.ElvaVelMonitor.ICUClusterSiteNameUIBLLHelper.DoesSiteNameExists(string siteName)
         {
-            CalnoRix.ZalriVio.Client.ClusterSitesConfig clusterSites = ConsoleEngine.ConfigurationManager.PublicConfig.ClusterSites;
+            CalnoRix.ZalriVio.Client.ClusterSitesConfig clusterSites = ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.ClusterSites;
 
             if (clusterSites != null && clusterSites.ClusterSites != null)
             {
@@ -58,7 +58,7 @@ namespace A
 
         CalnoRix.ZalriVio.Client.ClusterSitesConfig paConsole.UI.ElvaVelMonitor.ICUClusterDataSourcesUIBLLHelper.GetPublicConfigSites()
         {
-            return ConsoleEngine.ConfigurationManager.PublicConfig.ClusterSites;
+            return ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.ClusterSites;
         }
 
         bool paConsole.UI.ElvaVelMonitor.ICUClusterDataSourcesUIBLLHelper.ShowDomainForComputers()
@@ -260,10 +260,10 @@ namespace A
                     // True if at least one hypervisor, XD site, NetScaler or AWS connection is
                     // configured.
                     return
-                        ConsoleEngine.ConfigurationManager.PublicConfig.FolderTree.HypervisorsCount > 0 ||
-                        ConsoleEngine.ConfigurationManager.PublicConfig.FolderTree.XDSitesCount > 0 ||
-                        ConsoleEngine.ConfigurationManager.PublicConfig.FolderTree.NetScalerConnectionCount > 0 ||
-                        ConsoleEngine.ConfigurationManager.PublicConfig.FolderTree.AwsConnectionCount > 0;
+                        ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.FolderTree.HypervisorsCount > 0 ||
+                        ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.FolderTree.XDSitesCount > 0 ||
+                        ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.FolderTree.NetScalerConnectionCount > 0 ||
+                        ConsoleEngine.ConfigurationManager.CurrentPublicConfiguration.FolderTree.AwsConnectionCount > 0;
                 }
                 catch
                 {
