@@ -14,17 +14,17 @@ namespace paConsole.UI
             imageList = new ImageList();
             // Insertion order fixes each icon's index (folder16 is 0, combo_arrow16 is 10), so
             // inserting or reordering shifts the icons every ImageIndex refers to.
-            sharedImageList.Images.Add(NES.folder16);
-            sharedImageList.Images.Add(NES.folder_blue_16);
-            sharedImageList.Images.Add(NES.Action_16);
-            sharedImageList.Images.Add(NES.Monitor_File_system_16);
-            sharedImageList.Images.Add(NES.Restart_Agent16);
-            sharedImageList.Images.Add(NES.hypervisor_folder16);
-            sharedImageList.Images.Add(NES.Monitor_services_16);
-            sharedImageList.Images.Add(NES.UninstallAgent_16);
-            sharedImageList.Images.Add(NES.Refresh_16);
-            sharedImageList.Images.Add(NES.Refresh_user_Policy_16);
-            sharedImageList.Images.Add(NES.combo_arrow16);
+            sharedImageList.Images.Add(Properties.Resources.folder16);
+            sharedImageList.Images.Add(Properties.Resources.folder_blue_16);
+            sharedImageList.Images.Add(Properties.Resources.Action_16);
+            sharedImageList.Images.Add(Properties.Resources.Monitor_File_system_16);
+            sharedImageList.Images.Add(Properties.Resources.Restart_Agent16);
+            sharedImageList.Images.Add(Properties.Resources.hypervisor_folder16);
+            sharedImageList.Images.Add(Properties.Resources.Monitor_services_16);
+            sharedImageList.Images.Add(Properties.Resources.UninstallAgent_16);
+            sharedImageList.Images.Add(Properties.Resources.Refresh_16);
+            sharedImageList.Images.Add(Properties.Resources.Refresh_user_Policy_16);
+            sharedImageList.Images.Add(Properties.Resources.combo_arrow16);
         }
 
         public static SharedImages GetInstance()
