@@ -83,7 +83,7 @@ namespace paConsole.UI
             EntityType = ZalriVioSchema.TableNameToEntityType(name);
             // Without an entity type there are no defaults to reset to, so reset and the help link
             // are hidden.
-            if (EntityType == eEntityType.sxTableNone)
+            if (EntityType == eEntityType.None)
             {
                 btnResetDefaults.Visible = false;
                 lblMoreInfo.Visible = false;

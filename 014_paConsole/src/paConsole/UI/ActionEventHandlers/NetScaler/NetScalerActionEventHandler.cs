@@ -201,7 +201,7 @@ namespace paConsole.UI.ActionEventHandlers.NetScaler
                 case CalnoRix.ZalriVio.eEntityType.HDXSession:
                     text = Convert.ToString(paNetScalerResourceRecord.Properties["HDXSessionUsername"].Value);
                     break;
-                case CalnoRix.ZalriVio.eEntityType.VPNVirtualServer:
+                case CalnoRix.ZalriVio.eEntityType.Gateway:
                     text = Convert.ToString(paNetScalerResourceRecord.Properties["GatewayName"].Value);
                     break;
             }
