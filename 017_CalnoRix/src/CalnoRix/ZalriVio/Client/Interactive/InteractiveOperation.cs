@@ -19,6 +19,7 @@ namespace CalnoRix.ZalriVio.Client.Interactive
         public string Category { set; get; }
         public bool IsSBA { set; get; }
         public string RegDisplayName { set; get; }
+        public Version MinSupportedClientAgentVersion { set; get; }
 
         public InstructionType iOperationType { set; get; }
 
