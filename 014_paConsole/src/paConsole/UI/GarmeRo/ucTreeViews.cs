@@ -380,7 +380,7 @@ namespace paConsole.UI.GarmeRo
                     // that handler from recalculating the buttons with a height that is only
                     // partly updated. It must be cleared again before the method leaves.
                     m_bBlockSwitchViewRecalc = true;
-                    if (!e.NewExpandedValue)
+                    if (!e.NewExpandedState)
                     {
                         // The width at the moment of collapsing is kept so the switcher can lay
                         // out its buttons for the same width when the pane expands again.

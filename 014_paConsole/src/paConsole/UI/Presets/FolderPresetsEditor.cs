@@ -95,7 +95,7 @@ namespace paConsole.UI.Presets
             {
                 // Cast assumes every XDFolder or XDSite record is a paXDContainer; a Sites
                 // container adds no views beyond the base two.
-                if (((paXDContainer)folder).FolderType != XDContainerFolderType.Sites)
+                if (((paXDContainer)folder).FolderType != ZalriVio.Common.Enums.XDFolderTypes.Site)
                 {
                     if (!isInVirtualServerMode)
                     {
