@@ -1,0 +1,8 @@
+namespace paConsole.UI.DTD.WPF.Grid.FolderTree;
+
+/// <summary>
+/// A folder of a built folder tree.
+/// </summary>
+internal interface IFolderTreeData
+{
+}
