@@ -99,6 +99,11 @@ namespace CalnoRix.Services
             GetServiceDirector().SetService(func, singleton, containerName);
         }
 
+        public static void SetService<TService>(Func<TService> creationFunc, string name, bool issingletone) where TService : class
+        {
+            GetServiceDirector().SetService(creationFunc, name, issingletone);
+        }
+
         public static void SetService<TService, TImplementaion>(bool singleton = true, string containerName = null)
             where TService : class
             where TImplementaion : TService
