@@ -72,6 +72,7 @@ using Newtonsoft.Json;
 using System.ServiceModel;
 using ZalriVio.Common.Enums;
 using System.Security.Policy;
+using CalnoRix.General;
 
 namespace CalnoRix.ZalriVio.Client.HistoricalReporting
 {

@@ -18,6 +18,7 @@ using CalnoRix.Core.WebServices;
 using CalnoRix.Core.WebServices.ArtifactoryService;
 using CalnoRix.Configuration.Lib.Interfaces;
 using System.Collections.Generic;
+using CalnoRix.General;
 
 namespace CalnoRix.ZalriVio.Client.Incidents
 {
