@@ -82,7 +82,7 @@ namespace CalnoRix.ZalriVio.Client
                             // When the user has their own stored version, its customizations are
                             // kept over the incoming shared rule; otherwise the local copy takes
                             // the shared rule unchanged.
-                            if (Q.TryGetRule(DrilldownConfigurationType.User,
+                            if (Q.TryGetRule(DrilldownConfigurationType.Custom,
                                 model.From.TableNameDisplay, model.DrillDownRuleID, out var root))
                             {
                                 custConfig.SyncCustomizations(config, root.ToLegacyModel());
@@ -105,7 +105,7 @@ namespace CalnoRix.ZalriVio.Client
                     // A newly shared rule takes in any valid fields the user already changed on a
                     // user rule with the same table and ID.
                     var config = ruleModel.Clone().ToLegacyModel();
-                    if (Q.TryGetRule(DrilldownConfigurationType.User, config.From.TableNameDisplay, config.DrillDownRuleID, out var userRule))
+                    if (Q.TryGetRule(DrilldownConfigurationType.Custom, config.From.TableNameDisplay, config.DrillDownRuleID, out var userRule))
                     {
                         config.FillValidChangedField(userRule.ToLegacyModel());
                     }
@@ -125,7 +125,7 @@ namespace CalnoRix.ZalriVio.Client
                     }
                     // With no user rule, or a disabled one (Enabled 0), the rule is dropped
                     // through WW and nothing is written to the store.
-                    if (!Q.TryGetRule(DrilldownConfigurationType.User, ruleModel.From.TableNameDisplay,
+                    if (!Q.TryGetRule(DrilldownConfigurationType.Custom, ruleModel.From.TableNameDisplay,
                             ruleModel.DrillDownRuleID, out var userModel))
                     {
                         WW(ruleModel.From.TableNameDisplay, ruleModel.DrillDownRuleID);
@@ -143,7 +143,7 @@ namespace CalnoRix.ZalriVio.Client
                     if (ruleFound)
                     {
                         WW(ruleModel.From.TableNameDisplay, ruleModel.DrillDownRuleID);
-                        if (Q.TryGetConfig(DrilldownConfigurationType.User,
+                        if (Q.TryGetConfig(DrilldownConfigurationType.Custom,
                                 ruleModel.From.TableNameDisplay, out var userConfig))
                         {
                             var userConfigClone = userConfig.Clone();
