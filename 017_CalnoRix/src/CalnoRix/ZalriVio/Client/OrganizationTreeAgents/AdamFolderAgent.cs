@@ -175,7 +175,7 @@ namespace CalnoRix.ZalriVio.Client.OrganizationTreeAgents
                             TreeNode<cuFolderTreeItem> oldParentNode = null;
                             // If the parent was already placed under another node, it is detached
                             // before being moved under the root.
-                            if (treeInMemory.TryGetNode(parentNode.Data, ref oldParentNode))
+                            if (treeInMemory.TryGetNode(parentNode.Data, out oldParentNode))
                             {
                                 treeInMemory.RemoveNode(oldParentNode.Data, parentNode.Data);
                             }
@@ -189,7 +189,7 @@ namespace CalnoRix.ZalriVio.Client.OrganizationTreeAgents
                             TreeNode<cuFolderTreeItem> currentNode = null;
                             // A folder already placed as one end of a loop is not added a second
                             // time.
-                            if (!treeInMemory.TryGetNode(folderTreeItemNode.Data, ref currentNode))
+                            if (!treeInMemory.TryGetNode(folderTreeItemNode.Data, out currentNode))
                             {
                                 // If node does not exist in our current tree structure - it means there was no loop for it - 
                                 // This means that its parent already exists and coorect so we just need to impose it
