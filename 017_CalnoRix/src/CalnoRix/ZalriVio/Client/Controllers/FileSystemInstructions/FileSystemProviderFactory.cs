@@ -313,7 +313,7 @@ namespace CalnoRix.ZalriVio.Client.Controllers.FileSystemInstructions
                     FileSystemCopyInfo info = oAction.GetProperty("copyInfo") as FileSystemCopyInfo;
                     if (info != null)
                     {
-                        if (oAction.eResult == eActionResult.Failure)
+                        if (oAction.eResult == eActionResult.Error)
                         {
                             // A failed copy reply marks the operation as errored before the
                             // progress bar is filled, so the fill happens with the error state

@@ -41,7 +41,7 @@ namespace CalnoRix.ZalriVio.Client.Controllers.FileSystemInstructions
             factory = _factory;
             ProviderDescriptor = _ProviderDescriptor;
             ProviderType = _ProviderDescriptor.Type;
-            if (ProviderType == ProviderType.cuMachine)
+            if (ProviderType == ProviderType.Machine)
             {
                 paMachineRecord machineRecord = _record as paMachineRecord;
                 if(machineRecord != null) machineRecord.CommunicationBroken += new EventHandler(PaMachineRecord_CommunicationBroken);
@@ -69,7 +69,7 @@ namespace CalnoRix.ZalriVio.Client.Controllers.FileSystemInstructions
         public string GetAbsoulotePathFromRelativePath(string relativePath)
         {
             string absolutePath = string.Empty;
-            if (ProviderType == ProviderType.cuMachine)
+            if (ProviderType == ProviderType.Machine)
             {
                 absolutePath = string.Format("\\\\{0}\\{1}", ProviderDescriptor.Name, relativePath).Replace(':', '$');
             }
