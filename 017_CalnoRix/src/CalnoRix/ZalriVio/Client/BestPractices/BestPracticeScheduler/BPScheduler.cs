@@ -107,7 +107,7 @@ namespace CalnoRix.ZalriVio.Client.BestPractices.BestPracticeScheduler
             }
 
             // Any resource type other than Machine is treated as a process.
-            var entityType = (checklist.ResourceType == GARVIDEXResourceType.Machine) ? eEntityType.Machine : eEntityType.Process;
+            var entityType = (checklist.ResourceType == GARVIDEXResourceType.Computer) ? eEntityType.Machine : eEntityType.Process;
 
             //relation traversal will return all level, starting from the given record 
             return new List<paRepositoryRecord>(
