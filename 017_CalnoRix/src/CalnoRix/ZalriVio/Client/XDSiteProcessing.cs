@@ -27,7 +27,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             get
             {
-                yield return FolderItemType.XenDesktopInstance;
+                yield return FolderItemType.XDSiteConnection;
             }
         }
 

@@ -37,7 +37,7 @@ namespace CalnoRix.ZalriVio.Client.OrganizationTreeAgents
 		{
 			get
 			{
-				yield return FolderItemType.ciAwsConnection;
+				yield return FolderItemType.AwsConnection;
 			}
 		}
 
