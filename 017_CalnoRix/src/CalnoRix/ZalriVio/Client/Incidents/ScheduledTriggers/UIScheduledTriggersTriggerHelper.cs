@@ -166,7 +166,7 @@ namespace CalnoRix.ZalriVio.Client.Incidents.ScheduledTriggers
             }
             else
             {
-                if ((monthlyDays & eDateInternalFlags.one) != 0)
+                if ((monthlyDays & eDateInternalFlags.One) != 0)
                 {
                     result += "1,";
                 }
