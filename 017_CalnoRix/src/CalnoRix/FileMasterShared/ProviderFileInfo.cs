@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 
 namespace CalnoRix.FileMasterShared
 {
@@ -9,5 +10,14 @@ namespace CalnoRix.FileMasterShared
     [Serializable]
     public class ProviderFileInfo
     {
+        /// <summary>
+        /// The file as the machine sees it: its name, size, attributes and times.
+        /// </summary>
+        public FileInfo Info { get; set; }
+
+        /// <summary>
+        /// The file's access control list in SDDL form, compared across machines.
+        /// </summary>
+        public string SDDLSecurity { get; set; }
     }
 }

@@ -18,19 +18,19 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuer
         /// </summary>
         public async Task<SerializableQueryResult<ZalriVioRecordData>> TryGetLatestDataAsync(string requestId, string queryId, string driverId, uint firstResultDelay)
         {
-            m_queryLogger.Debug($"function=TryGetLatestDataAsync logical_query_id={queryId} driver_id={driverId} requestId={requestId} state=started");
+            _logger.Debug($"function=TryGetLatestDataAsync logical_query_id={queryId} driver_id={driverId} requestId={requestId} state=started");
             try
             {
                 var result = await m_QuerySyncClient.GetContinualQueryPartitionClient(driverId).GetLatestDataAsync(queryId, requestId).ConfigureAwait(false);
 
-                m_queryLogger.Debug($"function=TryGetLatestDataAsync logical_query_id={queryId} driver_id={driverId} requestId={requestId} state=completed");
+                _logger.Debug($"function=TryGetLatestDataAsync logical_query_id={queryId} driver_id={driverId} requestId={requestId} state=completed");
                 return result;
             }
             catch (Exception e)
             {
                 // Any failure, including a network error, is swallowed and reported to the caller
                 // as not found.
-                m_queryLogger.Warn($"function=TryGetLatestDataAsync logical_query_id={queryId} driver_id={driverId} requestId={requestId} failed to get latest data", e);
+                _logger.Warn($"function=TryGetLatestDataAsync logical_query_id={queryId} driver_id={driverId} requestId={requestId} failed to get latest data", e);
             }
             return new SerializableQueryResult<ZalriVioRecordData>()
             {

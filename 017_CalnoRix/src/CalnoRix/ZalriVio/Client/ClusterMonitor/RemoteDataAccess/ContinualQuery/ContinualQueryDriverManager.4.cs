@@ -19,7 +19,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuer
         /// </summary>
         public async Task<SerializableQueryResult<ZalriVioRecordData>> TryGetLatestDataAsync(string requestId, string queryId, uint firstResultDelay)
         {
-            m_queryLogger.Debug($"function=TryGetLatestDataAsync logical_query_id={queryId} request_id={requestId} firstResultDelay={firstResultDelay} timeoutSeconds={m_DefaultTimeoutSeconds} state=started");
+            _logger.Debug($"function=TryGetLatestDataAsync logical_query_id={queryId} request_id={requestId} firstResultDelay={firstResultDelay} timeoutSeconds={m_DefaultTimeoutSeconds} state=started");
 
             if (m_ID2Runner.TryGetValue(queryId, out var runner))
             {
@@ -35,13 +35,13 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuer
                     // GetLatestDataAsync itself receives no token and may keep running after a
                     // timeout.
                     var result = await Task.Run(() => runner.GetLatestDataAsync(requestId, firstResultDelay), linkedCts.Token).ConfigureAwait(false);
-                    m_queryLogger.Debug($"function=TryGetLatestDataAsync logical_query_id={queryId} request_id={requestId} firstResultDelay={firstResultDelay} timeoutSeconds={m_DefaultTimeoutSeconds} state=completed");
+                    _logger.Debug($"function=TryGetLatestDataAsync logical_query_id={queryId} request_id={requestId} firstResultDelay={firstResultDelay} timeoutSeconds={m_DefaultTimeoutSeconds} state=completed");
                     return result;
                 }
                 catch (OperationCanceledException) when (timeoutCts.IsCancellationRequested)
                 {
                     // Timeout occurred
-                    m_queryLogger.Warn($"function=TryGetLatestDataAsync logical_query_id={queryId} request_id={requestId} firstResultDelay={firstResultDelay} timeoutSeconds={m_DefaultTimeoutSeconds} state=timeout");
+                    _logger.Warn($"function=TryGetLatestDataAsync logical_query_id={queryId} request_id={requestId} firstResultDelay={firstResultDelay} timeoutSeconds={m_DefaultTimeoutSeconds} state=timeout");
                     // Only timeout cancellation is turned into a result; a global cancellation or
                     // a runner exception propagates to the caller.
                     return new SerializableQueryResult<ZalriVioRecordData>
@@ -53,7 +53,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuer
                 }
             }
 
-            m_queryLogger.Debug($"function=TryGetLatestDataAsync logical_query_id={queryId} request_id={requestId} firstResultDelay={firstResultDelay} timeoutSeconds={m_DefaultTimeoutSeconds} state=NotFound");
+            _logger.Debug($"function=TryGetLatestDataAsync logical_query_id={queryId} request_id={requestId} firstResultDelay={firstResultDelay} timeoutSeconds={m_DefaultTimeoutSeconds} state=NotFound");
             return new SerializableQueryResult<ZalriVioRecordData>()
             {
                 Success = false,
