@@ -27,6 +27,16 @@ namespace CalnoRix.ZalriVio.Client
 
         protected paUserContext _oContext;
 
+        protected RemoteComponentInfo _remoteComponentSettings;
+
+        /// <summary>
+        /// The component this control installs and controls.
+        /// </summary>
+        public RemoteComponentInfo RemoteComponentSettings
+        {
+            get { return _remoteComponentSettings; }
+        }
+
         /// <summary>
         /// The user context the machine is reached under.
         /// </summary>

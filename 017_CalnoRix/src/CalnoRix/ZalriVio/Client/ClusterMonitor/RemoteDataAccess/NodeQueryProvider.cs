@@ -396,7 +396,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 						_timingLogger.Debug($"Start handle {((PropertyUpdate)perfUpdate).PropertyName} perfData.History (A).0  HistorySize= {perfUpdate.InnerValue.HistorySize}");
 
 
-						var tmpHistory = perfData.History.ToList();
+						var tmpHistory = perfData.HistorySamples.ToList();
 						_timingLogger.Debug($"\thandle {((PropertyUpdate)perfUpdate).PropertyName} perfData.History (A).1  after building tmpHistory");
 
 						var historySamples = Enumerable.Reverse(tmpHistory).Take(perfUpdate.InnerValue.HistorySize).ToList();
