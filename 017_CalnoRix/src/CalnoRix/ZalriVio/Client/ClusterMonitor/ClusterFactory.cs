@@ -277,7 +277,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
             var brokerActivationHandler = new BrokerRoleActivationHandler(engine.TaskScheduler);
             var monitorsManagerActivationHandler = new MonitorsManagerActivationHandler();
             var globalAggregationActivationHandler = new GlobalAggregationRoleActivator(engine.GetProvider<ITaskScheduler>(), controller.Cluster, engine.GetProvider<IRepositoryTree>(), engine.GetProvider<IIndependentSitesHelper>(), engine.GetProvider<IIndependentSitesClientManager>(), engine.GetProvider<IAllowedFolderPathProvider>(), engine.GetProvider<AgentsManagement.Stats.IndependentSites.IGlobalAggregationStatsInspector>(), rolesActivationSettings);
-            var citrixIncidentManagerActivationHandler = new CitrixIncidentManagerActivationHandler(engine.GetProvider<ITaskScheduler>(), controller.Cluster, engine.GetProvider<IRecordsDB>(), rolesActivationSettings, engine.GetProvider<CoreComponents.IComputersComponent>(), engine.GetProvider<IRepositoryTree>());
+            var citrixIncidentManagerActivationHandler = new CitrixIncidentManagerActivationHandler(engine.GetProvider<ITaskScheduler>(), controller.Cluster, engine.GetProvider<IRecordsDB>(), rolesActivationSettings, engine.GetProvider<IComputersComponent>(), engine.GetProvider<IRepositoryTree>());
 
             controller.RoleManager.RegisterRoleActivator(eRole.Monitoring, monitoringActivationHandler);
             controller.RoleManager.RegisterRoleActivator(eRole.FolderAggregation, folderAggregationActivationHandler);

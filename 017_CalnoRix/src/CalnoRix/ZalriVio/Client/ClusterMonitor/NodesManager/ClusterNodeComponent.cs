@@ -124,11 +124,11 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager
             diposableContainer.Add(TopologyServices.StartCleanupTimers());
             monitorCluster.LocalNode.CreateService<ITopologyService>(TopologyServices, "TopologyService");
             monitorCluster.LocalNode.CreateService<IClusterActionsService>(new Actions.ClusterActionsService(actionProvider), "MgmtActions");
-            monitorCluster.LocalNode.CreateService<IUserMembershipService>(new ClusterUserMembershipService(monitorCluster, new SiteMap(monitorCluster.Sites)), "UserMembershipService");
+            monitorCluster.LocalNode.CreateService<IUserMembershipService>(new global::FolderTreeSync.ClusterUserMembershipService(monitorCluster, new SiteMap(monitorCluster.Sites)), "UserMembershipService");
             monitorCluster.LocalNode.CreateService<IGraphConnectorService>(new GraphConnectorService(controller, repositoryTree, actionProvider, jsonQueryProvider), "GraphConnector");
             monitorCluster.LocalNode.CreateService<IClusterActionNotificationService>(new ClusterActionNotificationService(notificationProvider), "ActionNotificationService");
-            monitorCluster.LocalNode.CreateService<IConnectionReservationService>(new ConnectionReservationService(system.GetProvider<IReservationSource>(), system.GetProvider<IConnectionsMetricsLogger>()), "ConnectionReservationService");
-            monitorCluster.LocalNode.CreateService<IOutboundConnectionsService>(new OutboundConnectionsService(system.GetProvider<IAgentConnectionService>()), "OutboundConnectionService");
+            monitorCluster.LocalNode.CreateService<IConnectionReservationService>(new global::FolderTreeSync.ConnectionReservationService(system.GetProvider<global::FolderTreeSync.IReservationSource>(), system.GetProvider<IConnectionsMetricsLogger>()), "ConnectionReservationService");
+            monitorCluster.LocalNode.CreateService<IOutboundConnectionsService>(new global::FolderTreeSync.OutboundConnectionsService(system.GetProvider<global::FolderTreeSync.IAgentConnectionService>()), "OutboundConnectionService");
             monitorCluster.LocalNode.CreateService<IMonitorCredSynchronizerService>(new MonitorCredSynchronizerService(CalnoRix.Services.ServiceDirector.GetService<CalnoRix.ZalriVio.Stats.IStatsController>()), "MonitorCredentialsSynchronizerService");
             monitorCluster.LocalNode.CreateService<IOutboundExtensionService>(new OutboundExtensionService(system.GetProvider<IAgentConnectionProvider>()), "OutboundExtensionService");
             // Kept in a field because Stop disposes this service separately from the container.
