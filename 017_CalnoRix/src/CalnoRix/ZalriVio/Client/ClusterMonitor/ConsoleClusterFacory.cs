@@ -56,7 +56,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
 
         protected override AssociationNodeManager InitAssociationNodeManager(MonitorCluster monitorCluster)
         {
-            return new FolderTreeSync.ConsoleAssociationManager(monitorCluster, null);
+            return new global::FolderTreeSync.ConsoleAssociationManager(monitorCluster, null);
         }
 
         // Local
