@@ -1,7 +1,13 @@
+using System;
+using log4net;
+using CalnoRix.FileMasterShared;
+
 namespace CalnoRix.FileMasterEngine
 {
     public partial class FilesEngine
     {
+        private static readonly ILog log = LogManager.GetLogger(nameof(FilesEngine));
+
         /// <summary>
         /// The folder sizes of the engine's machines, as calculated and reported by them.
         /// </summary>
@@ -11,5 +17,30 @@ namespace CalnoRix.FileMasterEngine
         /// The id the next batch of copy or move operations takes; each batch takes a fresh one.
         /// </summary>
         private int nextCollectionId;
+
+        /// <summary>
+        /// The id the next ACL migration takes; each migration takes a fresh one.
+        /// </summary>
+        private int migrateIdCounter;
+
+        /// <summary>
+        /// The request of the current search, sent to every provider that takes part in it.
+        /// </summary>
+        private FileSystemSearchRequest searchRequest;
+
+        /// <summary>
+        /// Told when the last provider of the current search has finished.
+        /// </summary>
+        private EventHandler searchEndedHandler;
+
+        /// <summary>
+        /// Told when no provider could start the search.
+        /// </summary>
+        private EventHandler searchFailedHandler;
+
+        /// <summary>
+        /// Told of the matches a provider found for the current search.
+        /// </summary>
+        private EventHandler<SearchItemFoundEventArgs> searchItemFoundHandler;
     }
 }
