@@ -42,5 +42,15 @@ namespace CalnoRix.FileMasterEngine
         /// Told of the matches a provider found for the current search.
         /// </summary>
         private EventHandler<SearchItemFoundEventArgs> searchItemFoundHandler;
+
+        /// <summary>
+        /// Raised when a machine's provider cannot be reached, with the cause attached.
+        /// </summary>
+        public event EventHandler<ProviderUnavailableEventArgs> ProviderUnavailable;
+
+        private void OnProviderUnavailable(ProviderUnavailableEventArgs e)
+        {
+            ProviderUnavailable?.Invoke(this, e);
+        }
     }
 }
