@@ -70,7 +70,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
             {
                 Address = string.Empty,
                 Template = "Console",
-                Version = Utils.Version.ToString(),
+                Version = ZalriVio.Utils.Version.ToString(),
                 Status = eNodeState.Disconnected,
                 Name = id.ToString(),
                 Capacity = 5000,                                                    // "unlimited"
