@@ -276,7 +276,7 @@ namespace CalnoRix.ZalriVio.Client
                         {
                             // A failed cloud load is only written to the console; InitCache still
                             // runs and loading carries on.
-                            Console.WriteLine("*** Failed to load configuration file");
+                            System.Console.WriteLine("*** Failed to load configuration file");
                         }
                         else
                         {
@@ -893,7 +893,7 @@ namespace CalnoRix.ZalriVio.Client
                             Directory.Delete(introFullVideoPath, true);
                         }
                         catch (Exception ex)
-                        { Console.WriteLine(ex.ToString()); }
+                        { System.Console.WriteLine(ex.ToString()); }
                     }
 
 
@@ -922,11 +922,11 @@ namespace CalnoRix.ZalriVio.Client
                             introFullVideoPath = localBasePath + introVideoPath + @"\" + Path.GetFileName(mp4fileName);
                             if (File.Exists(introFullVideoPath) == false)
                             {
-                                Console.WriteLine("Downloading intro video from {0}...", introURI);
+                                System.Console.WriteLine("Downloading intro video from {0}...", introURI);
                                 using (var srv = new CalnoRixFilesServices(zalriVioInstanceDescriptor, CreateFilesServiceSettings(this)))
                                 {
                                     await srv.DownloadIntroVideoAsync(introURI);
-                                    Console.WriteLine("Intro video downloaded");
+                                    System.Console.WriteLine("Intro video downloaded");
                                 }
                             }
                         }
