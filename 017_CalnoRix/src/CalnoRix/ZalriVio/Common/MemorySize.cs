@@ -16,6 +16,14 @@ namespace CalnoRix.ZalriVio.Common
         private UInt64 iVal;
 
         /// <summary>
+        /// A byte count given as text, as records keep it ("8589934592").
+        /// </summary>
+        public MemorySize(string value)
+        {
+            iVal = Convert.ToUInt64(value, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
         /// The largest unit the value reaches, with at most two decimals: 1536 gives "1.5 (KB)";
         /// below 1024 the count is shown with no unit.
         /// </summary>
