@@ -16,7 +16,7 @@ namespace A
         /// Adds an entry into the main collection.
         /// Raises the raw-entries threshold event once the collection grows beyond the threshold.
         /// </summary>
-        public async Task AddAsync(AuditEntry entry)
+        public async Task AddEntry(AuditEntry entry)
         {
             await _mainCollectionSyncLocker.WaitAsync();
             try
@@ -52,7 +52,7 @@ namespace A
                 _logger.Info($"event_name=RawEntriesThresholdPreHandle main_collection_size={_mainCollection.Count} fault_collection_size={_rawEntryFaultCount} raw_collection_threshold={RawEntriesThreshold}");
                 // This also runs after the catch, so the event can still be raised after a failed
                 // add.
-                this.RawEntriesThresholdRiched?.Invoke(this, EventArgs.Empty);
+                this.RawEntriesThresholdReached?.Invoke(this, EventArgs.Empty);
             }
             catch (Exception error)
             {
@@ -64,7 +64,7 @@ namespace A
         /// Takes the entries of the main collection, passes each one to the handler
         /// and hands the failed ones back to the collection.
         /// </summary>
-        public async Task HandleEntriesAsync(Func<AuditEntry, Task<bool>> entryHandler)
+        public async Task HandleEntries(Func<AuditEntry, Task<bool>> entryHandler)
         {
             // This lock serialises whole handling runs, while the other lock guards only the
             // collection itself.
