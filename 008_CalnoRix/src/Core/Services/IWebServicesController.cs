@@ -26,5 +26,13 @@ namespace CalnoRix.Core.Services
         void SetProxySettings(global::CalnoRix.Communication.ProxySettings settings);
 
         WebProxy GetProxy(Uri proxyAddress);
+
+        bool IsCertificateError { get; }
+
+        bool ApproveCertificateError();
+
+        bool CheckIfProxyError(WebException exp);
+
+        void EnableInteractiveProxyQuery(bool enable);
     }
 }
