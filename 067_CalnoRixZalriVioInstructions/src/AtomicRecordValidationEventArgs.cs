@@ -24,5 +24,20 @@ namespace CalnoRix.ZalriVio.Instructions
         /// The selected record.
         /// </value>
         public Object SelectedRecord { get; set; }
+
+        /// <summary>
+        /// Gets or sets the instruction whose action is being validated.
+        /// </summary>
+        public Instruction InstructionAction { get; set; }
+
+        /// <summary>
+        /// Set by the handler when the records are not valid for the action.
+        /// </summary>
+        public bool Cancel { get; set; }
+
+        /// <summary>
+        /// Why the handler cancelled the action.
+        /// </summary>
+        public string CancleReason { get; set; }
     }
 }
