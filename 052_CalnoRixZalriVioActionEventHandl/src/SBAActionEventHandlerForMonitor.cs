@@ -36,6 +36,7 @@ using CalnoRix.ZalriVio.Schema.Properties;
 using CalnoRix.ZalriVio.Security;
 using CalnoRix.ZalriVio.Store;
 using CalnoRix.ZalriVio.Store.Domain;
+using SBAExecutionContext = CalnoRix.ZalriVio.Store.Domain.SBAExecutionContext;
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using CalnoRix.Security;
 using CalnoRix.Services;
