@@ -12,6 +12,8 @@ using CalnoRix.ZalriVio.Client.Interfaces.Impl;
 using ZalriVio.ClusterMonitor.Shared.DataStructure;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.Common;
+using CalnoRix.ZalriVio.DataContracts;
+using CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation;
 
 namespace CalnoRix.ZalriVio.ChangeLogLevelRemediation
 {
