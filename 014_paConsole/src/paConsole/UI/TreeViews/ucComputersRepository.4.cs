@@ -29,7 +29,7 @@ namespace paConsole.UI.TreeViews
         {
             // The cursor goes back to 0, meaning no match has been stepped to yet. The first Next
             // click then paints every match and moves the cursor to key 1.
-            RP = 0;
+            nodeCounter = 0;
             foldersTree.SelectedNodes.Clear();
             // The old matches must be restyled before the dictionary is cleared. Once it is
             // emptied, the nodes underlined or coloured by the previous search can no longer be
@@ -207,7 +207,7 @@ namespace paConsole.UI.TreeViews
             }
 
             // Set next button and disable previous button only on the first node.
-            if (RP <= 1)
+            if (nodeCounter <= 1)
             {
                 BE.Image = paConsole.UI.Properties.Resources.btnDownEnabled;
                 VE.Image = paConsole.UI.Properties.Resources.btnUpDisabled;
@@ -215,7 +215,7 @@ namespace paConsole.UI.TreeViews
             }
 
             // Enable both buttons on a middle node.
-            if ((RP > 1) && (RP < nodesByIndex.Count))
+            if ((nodeCounter > 1) && (nodeCounter < nodesByIndex.Count))
             {
                 VE.Image = paConsole.UI.Properties.Resources.btnUpEnabled;
                 BE.Image = paConsole.UI.Properties.Resources.btnDownEnabled;
@@ -241,7 +241,7 @@ namespace paConsole.UI.TreeViews
 
             // Stepping past the last key is refused. Keys stop at Count, and MP[RP] would throw on
             // a missing key.
-            if ((RP + 1) > nodesByIndex.Count)
+            if ((nodeCounter + 1) > nodesByIndex.Count)
             {               
                 return;
             }
@@ -250,34 +250,34 @@ namespace paConsole.UI.TreeViews
 
             // On the first step, every match gets the base highlight colour. Later steps only
             // repaint the node being left.
-            if (RP == 0)
+            if (nodeCounter == 0)
             {
                 foreach (var node in nodesByIndex.Values)
                 {
-                    node.BackColor = PW;
+                    node.BackColor = lightBlueColor;
                 }
             }
-            else if (RP > 0 && nodesByIndex.ContainsKey(RP))
+            else if (nodeCounter > 0 && nodesByIndex.ContainsKey(nodeCounter))
             {
-                nodesByIndex[RP].BackColor = PW;
+                nodesByIndex[nodeCounter].BackColor = lightBlueColor;
             }
 
             // The cursor is advanced before it is used as the key. The first step therefore lands
             // on key 1, because key 0 does not exist.
-            RP++;
-            nodesByIndex[RP].BackColor = WW;
+            nodeCounter++;
+            nodesByIndex[nodeCounter].BackColor = accentBlueColor;
 
-            foldersTree.SelectedNodes.Add(nodesByIndex[RP]);
-            nodesByIndex[RP].EnsureVisible();
+            foldersTree.SelectedNodes.Add(nodesByIndex[nodeCounter]);
+            nodesByIndex[nodeCounter].EnsureVisible();
 
             // The matched node is expanded so that its children show. Prev does not do this.
-            if (!nodesByIndex[RP].IsExpanded)
+            if (!nodesByIndex[nodeCounter].IsExpanded)
             {
-                nodesByIndex[RP].Expand();
+                nodesByIndex[nodeCounter].Expand();
             }
 
             // The label shows the position as "current/total", for example "2/5".
-            label1.Text = string.Format("{0}/{1}", RP, nodesByIndex.Count);
+            label1.Text = string.Format("{0}/{1}", nodeCounter, nodesByIndex.Count);
 
             HandelButtonStats();
         }
@@ -297,7 +297,7 @@ namespace paConsole.UI.TreeViews
             // A cursor of 1 refuses to go back, because key 0 does not exist. A cursor of 0,
             // before any Next click, passes this check and is then stopped by the ContainsKey
             // test.
-            if ((RP - 1) == 0)
+            if ((nodeCounter - 1) == 0)
             {
                 return;
             }
@@ -306,21 +306,21 @@ namespace paConsole.UI.TreeViews
             // left with nothing selected.
             foldersTree.SelectedNodes.Clear();
 
-            if (!nodesByIndex.ContainsKey(RP))
+            if (!nodesByIndex.ContainsKey(nodeCounter))
             {
                 return;
             }
 
-            nodesByIndex[RP].BackColor = PW;
+            nodesByIndex[nodeCounter].BackColor = lightBlueColor;
             // The node being left gets the base colour back, and the new current node gets the
             // stronger colour.
-            RP--;
-            nodesByIndex[RP].BackColor = WW;
+            nodeCounter--;
+            nodesByIndex[nodeCounter].BackColor = accentBlueColor;
 
-            foldersTree.SelectedNodes.Add(nodesByIndex[RP]);
-            nodesByIndex[RP].EnsureVisible();
+            foldersTree.SelectedNodes.Add(nodesByIndex[nodeCounter]);
+            nodesByIndex[nodeCounter].EnsureVisible();
 
-            label1.Text = string.Format("{0}/{1}", RP, nodesByIndex.Count);
+            label1.Text = string.Format("{0}/{1}", nodeCounter, nodesByIndex.Count);
 
             HandelButtonStats();
         }
