@@ -165,6 +165,27 @@ namespace DevComponents.DotNetBar
     /// <summary>The panel of a dock item (PanelDockContainer) on PanelEx.</summary>
     public class PanelDockContainer : PanelEx { }
 
+    /// <summary>The ribbon of a form (RibbonControl): its tabs, the one selected, and whether it is expanded.</summary>
+    public class RibbonControl : ContainerControl
+    {
+        private RibbonTabItem _selectedRibbonTabItem;
+
+        public bool Expanded { get; set; } = true;
+        public bool UseCustomizeDialog { get; set; } = true;
+        public bool EnableQatPlacement { get; set; } = true;
+
+        public RibbonTabItem SelectedRibbonTabItem
+        {
+            get { return _selectedRibbonTabItem; }
+            set
+            {
+                if (_selectedRibbonTabItem != null) _selectedRibbonTabItem.Checked = false;
+                _selectedRibbonTabItem = value;
+                if (value != null) value.Checked = true;
+            }
+        }
+    }
+
     /// <summary>A group of items with a title (RibbonBar) on Bar.</summary>
     public class RibbonBar : Bar
     {

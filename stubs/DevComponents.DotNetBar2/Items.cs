@@ -236,4 +236,40 @@ namespace DevComponents.DotNetBar
     public class Office2007StartButton : ButtonItem { }
 
     public class RibbonTabItem : ButtonItem { }
+
+    public delegate void CheckBoxChangeEventHandler(object sender, CheckBoxChangeEventArgs e);
+
+    public class CheckBoxChangeEventArgs : EventArgs
+    {
+        public CheckBoxChangeEventArgs(eEventSource eventSource) { EventSource = eventSource; }
+        public eEventSource EventSource { get; }
+    }
+
+    /// <summary>A check box shown as an item of a bar or a ribbon (CheckBoxItem).</summary>
+    public class CheckBoxItem : BaseItem
+    {
+        private bool _checked;
+
+        public event CheckBoxChangeEventHandler CheckedChanged;
+
+        public bool Checked
+        {
+            get { return _checked; }
+            set
+            {
+                if (_checked == value) return;
+                _checked = value;
+                CheckedChanged?.Invoke(this, new CheckBoxChangeEventArgs(eEventSource.Code));
+                OnChanged();
+            }
+        }
+
+        protected override void OnClick()
+        {
+            _checked = !_checked;
+            CheckedChanged?.Invoke(this, new CheckBoxChangeEventArgs(eEventSource.Mouse));
+            OnChanged();
+            base.OnClick();
+        }
+    }
 }

@@ -88,6 +88,53 @@ namespace GarmeRo
 
         private delegate void NotifyMsgTypeToUser(TorraBexMessageCollection torraBexMessageCollectionType);
 
+        /// <summary>
+        /// The console's UI manager: its engine, controllers UI manager, views and toolbar operations.
+        /// </summary>
+        private ZalriVioUIManager itsUIManager;
+        private ZalriVioUIManager m_mainController;
+
+        /// <summary>
+        /// The toolbar operations of the main controller (m_mainController.ToolBarOperations).
+        /// </summary>
+        private ToolBarOperations m_toolBarOperations
+        {
+            get { return m_mainController.ToolBarOperations; }
+        }
+
+        private RibbonControl itsRibbonMngr;
+
+        private RibbonTabItem tabItemConsole;
+        private RibbonTabItem tabItemRdp;
+        private RibbonTabItem tabItemEvents;
+        private RibbonTabItem tabItemControllers;
+        private RibbonTabItem tabItemSecurityPolicy;
+        private RibbonTabItem tabItemActions;
+        private RibbonTabItem tabItemIncidents;
+        private RibbonTabItem tabItemAnalytics;
+        private RibbonTabItem tabItemLicense;
+        private RibbonTabItem tabItemDatacollectors;
+
+        private CheckBoxItem chkAllowGrouping;
+        private CheckBoxItem chkDefaultLayout;
+        private CheckBoxItem chkEventsAllowGrouping;
+        private CheckBoxItem chkShowActionsPane;
+        private CheckBoxItem chkShowAddXDSite;
+        private CheckBoxItem chkShowApplications;
+        private CheckBoxItem chkShowComputersDomain;
+        private CheckBoxItem chkShowComputersWithErrors;
+        private CheckBoxItem chkShowConfigurationErrorBalloon;
+        private CheckBoxItem chkShowNavigationBar;
+        private CheckBoxItem chkShowNavigationHistory;
+        private CheckBoxItem chkShowParentGrid;
+        private CheckBoxItem chkShowParentGridView;
+        private CheckBoxItem chkShowPoweredOffComputers;
+        private CheckBoxItem chkShowPublishedApplications;
+        private CheckBoxItem chkShowRecommendations;
+        private CheckBoxItem chkShowSystemSessions;
+        private CheckBoxItem chkShowUnmanagedSessions;
+        private CheckBoxItem chkShowUnmanagedVMs;
+
         #endregion
 
         #region Event Handlers
