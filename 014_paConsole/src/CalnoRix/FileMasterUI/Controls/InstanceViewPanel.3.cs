@@ -128,7 +128,7 @@ namespace CalnoRix.FileMasterUI.Controls
 
                         if (attributes.IsMoveOperation)
                         {
-                            UpdateDebuggerStatus(string.Format("Moves {0} To {1}...", fileActionForm.Source, fileActionForm.Target));
+                            ReportAction(string.Format("Moves {0} To {1}...", fileActionForm.Source, fileActionForm.Target));
                             // The engine call returns without waiting, so errors the job hits
                             // later are not caught by the handler below.
                             _filesEngine.MoveFolderAsync(fileActionForm.Source, fileActionForm.Target, attributes.Overwrite, attributes.IsIgnoreFailure, fileActionForm.SelectedInstances);
@@ -139,7 +139,7 @@ namespace CalnoRix.FileMasterUI.Controls
                         else
                         {
 
-                            UpdateDebuggerStatus(string.Format("Copying {0} To {1}...", fileActionForm.Source, fileActionForm.Target));
+                            ReportAction(string.Format("Copying {0} To {1}...", fileActionForm.Source, fileActionForm.Target));
                             _filesEngine
                                 .CopyFolderAsync
                                 (
@@ -232,7 +232,7 @@ namespace CalnoRix.FileMasterUI.Controls
 
                     if (fileActionForm.ShowDialog(this) == DialogResult.OK)
                     {
-                        UpdateDebuggerStatus(string.Format("Renames {0} To {1}...", fileActionForm.Source, fileActionForm.Target));
+                        ReportAction(string.Format("Renames {0} To {1}...", fileActionForm.Source, fileActionForm.Target));
                         // Rename starts with no check on the dialog Tag or on whether any
                         // instances were chosen.
                         _filesEngine.RenameFolderAsync(fileActionForm.Source, fileActionForm.Target, fileActionForm.SelectedInstances);
@@ -323,7 +323,7 @@ namespace CalnoRix.FileMasterUI.Controls
                             return;
                         }
 
-                        UpdateDebuggerStatus(string.Format("Edites {0} attributes...", fileActionForm.Source));
+                        ReportAction(string.Format("Edites {0} attributes...", fileActionForm.Source));
                         // The wizard's Target is passed as the path. The true flag sets this call
                         // apart from the file version, which passes false.
                         _filesEngine.SetAttributesAsync(fileActionForm.Target, attributes, true, fileActionForm.SelectedInstances);
@@ -414,7 +414,7 @@ namespace CalnoRix.FileMasterUI.Controls
 
                     if (fileActionForm.ShowDialog(this) == DialogResult.OK)
                     {
-                        UpdateDebuggerStatus(string.Format("Renames {0} To {1}...", fileActionForm.Source, fileActionForm.Target));
+                        ReportAction(string.Format("Renames {0} To {1}...", fileActionForm.Source, fileActionForm.Target));
 
 
                         // Every "Shares\" segment is removed from both paths before they go to the
@@ -528,7 +528,7 @@ namespace CalnoRix.FileMasterUI.Controls
 
                         if (attributes.IsMoveOperation)
                         {
-                            UpdateDebuggerStatus(string.Format("Moves {0} To {1}...", fileActionForm.Source, fileActionForm.Target));
+                            ReportAction(string.Format("Moves {0} To {1}...", fileActionForm.Source, fileActionForm.Target));
                             _filesEngine
                                 .MoveFileAsync
                                 (
@@ -541,7 +541,7 @@ namespace CalnoRix.FileMasterUI.Controls
                         }
                         else
                         {
-                            UpdateDebuggerStatus(string.Format("Copying {0} To {1}...", fileActionForm.Source, fileActionForm.Target));
+                            ReportAction(string.Format("Copying {0} To {1}...", fileActionForm.Source, fileActionForm.Target));
                             _filesEngine
                                 .CopyFileAsync
                                 (
@@ -634,7 +634,7 @@ namespace CalnoRix.FileMasterUI.Controls
                             _filesEngine.SetProviderFactoryImpersonationObject(impersonationObject);
                         }
 
-                        UpdateDebuggerStatus(string.Format("Distributes {0} To {1}...", distributeForm.Source, distributeForm.Target));
+                        ReportAction(string.Format("Distributes {0} To {1}...", distributeForm.Source, distributeForm.Target));
                         _filesEngine.DistributeAsync(distributeForm.Source, distributeForm.Target, attributes, distributeForm.SelectedInstances);
                     }
                 }
@@ -744,7 +744,7 @@ namespace CalnoRix.FileMasterUI.Controls
 
                     if (fileActionForm.ShowDialog(this) == DialogResult.OK)
                     {
-                        UpdateDebuggerStatus(string.Format("Sets Owner of {0} To {1}...", fileActionForm.Source, fileActionForm.Target));
+                        ReportAction(string.Format("Sets Owner of {0} To {1}...", fileActionForm.Source, fileActionForm.Target));
                         // The false flag is passed as stated; the wizard's Target holds the new
                         // owner value.
                         _filesEngine.SetOwnerAsync(fileActionForm.Source, fileActionForm.Target, false, fileActionForm.SelectedInstances);
@@ -830,7 +830,7 @@ namespace CalnoRix.FileMasterUI.Controls
                             return;
                         }
 
-                        UpdateDebuggerStatus(string.Format("Edites {0} attributes...", fileActionForm.Source));
+                        ReportAction(string.Format("Edites {0} attributes...", fileActionForm.Source));
 
 
                         // Only the target path has "Shares\" removed, and only that path is passed
@@ -909,7 +909,7 @@ namespace CalnoRix.FileMasterUI.Controls
                         var source_string = distributeForm.Source.Replace("Shares\\", string.Empty);
                         var target_string = distributeForm.Target.Replace("Shares\\", string.Empty);
 
-                        UpdateDebuggerStatus(string.Format("Gathers {0} To {1}...", distributeForm.Source, distributeForm.Target));
+                        ReportAction(string.Format("Gathers {0} To {1}...", distributeForm.Source, distributeForm.Target));
 
                         _filesEngine.GatherAsync(source_string,
                             target_string,
@@ -978,7 +978,7 @@ namespace CalnoRix.FileMasterUI.Controls
                 // and the status is cleared.
                 if (fromTreeView != null && fromTreeView.RelativaPath.ToLower() == Path.GetDirectoryName(path.ToLower()))
                 {
-                    SetSearchStatus(null);
+                    ReportAction(null);
                     return;
                 }
 
@@ -1087,12 +1087,12 @@ namespace CalnoRix.FileMasterUI.Controls
                 string item = result.Path;
                 if (!foldersTreeView1.IsFolderLoaded(item))
                 {
-                    SetSearchStatus(string.Format("Search result '{0}'", item));
+                    ReportAction(string.Format("Search result '{0}'", item));
                     LoadSearchResultFolder(item, result);
                 }
                 else
                 {
-                    SetSearchStatus(null);
+                    ReportAction(null);
                     ShowSearchResultFile(item);
                 }
             }

@@ -480,7 +480,7 @@ namespace CalnoRix.FileMasterUI.Controls
                     {
                         // The status message shows the target before "Shares\" is stripped, so it
                         // can differ from the path actually sent.
-                        ReportStatus(String.Format("Sets Owner of {0} To {1}...", dlg.Source, dlg.Target));
+                        ReportAction(String.Format("Sets Owner of {0} To {1}...", dlg.Source, dlg.Target));
                         _filesEngine.SetOwnerAsync(dlg.Source, dlg.Target.Replace(@"Shares\", string.Empty), true, dlg.SelectedInstances);
                     }
                 }
@@ -565,7 +565,7 @@ namespace CalnoRix.FileMasterUI.Controls
                         set.OperationType = FileSystemOperations.Append;
                         // The status line uses the path before "Shares\" is removed on the next
                         // line.
-                        ReportStatus(String.Format("Sets Permissions of {0} To {1}...", set.Path, set.SourceAccount));
+                        ReportAction(String.Format("Sets Permissions of {0} To {1}...", set.Path, set.SourceAccount));
                         set.Path = set.Path.Replace(@"Shares\", string.Empty);
                         string AuditActionName = String.Format("Add Permission to a {0}", (fsType == FileSystemObjectType.File) ? "File" : "Folder");
                         var auditInformationbag = new AuditingInformationBag();
@@ -650,7 +650,7 @@ namespace CalnoRix.FileMasterUI.Controls
                         // status message or engine call.
                         if (set == null) return;
 
-                        ReportStatus(String.Format("Sets Permissions of {0} To {1}...", set.Path, set.SourceAccount));
+                        ReportAction(String.Format("Sets Permissions of {0} To {1}...", set.Path, set.SourceAccount));
                         set.Path = set.Path.Replace(@"Shares\", string.Empty);
                         var auditInformationbag = new AuditingInformationBag();
                         auditInformationbag.Add<string>("AuditActionName", "Revoke Permissions from a " + fsType.ToString());
@@ -735,7 +735,7 @@ namespace CalnoRix.FileMasterUI.Controls
                         // Setting Replace here is what makes the engine replace the permissions
                         // rather than append them.
                         set.OperationType = FileSystemOperations.Replace;
-                        ReportStatus(String.Format("Sets Permissions of {0} To {1}...", set.Path, set.SourceAccount));
+                        ReportAction(String.Format("Sets Permissions of {0} To {1}...", set.Path, set.SourceAccount));
                         set.Path = set.Path.Replace(@"Shares\", string.Empty);
 
                         var auditInformationbag = new AuditingInformationBag();
@@ -809,7 +809,7 @@ namespace CalnoRix.FileMasterUI.Controls
 
                         // The status names both accounts, source then target, and the path before
                         // "Shares\" is stripped.
-                        ReportStatus(String.Format("Migrates Permissions of {0} from {1} to {2}...", set.Path, set.SourceAccount, set.TargetAccount));
+                        ReportAction(String.Format("Migrates Permissions of {0} from {1} to {2}...", set.Path, set.SourceAccount, set.TargetAccount));
                         set.Path = set.Path.Replace(@"Shares\", string.Empty);
 
                         var auditInformationbag = new AuditingInformationBag();

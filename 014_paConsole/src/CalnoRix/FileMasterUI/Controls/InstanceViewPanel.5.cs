@@ -225,7 +225,7 @@ namespace CalnoRix.FileMasterUI.Controls
                     if (wizard.SelectedInstances.Length == 0)
                         return;
 
-                    SetStatusMessage(string.Format("Deletes {0}...", wizard.Target));
+                    ReportAction(string.Format("Deletes {0}...", wizard.Target));
                     // The "Shares\" prefix is removed from the target before it reaches the
                     // engine, for example "Shares\x\y.txt" becomes "x\y.txt".
                     await _filesEngine.DeleteFileAsync(wizard.Target.Replace("Shares\\", string.Empty), wizard.SelectedInstances);
