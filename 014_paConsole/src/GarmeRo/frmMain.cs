@@ -135,6 +135,18 @@ namespace GarmeRo
         private CheckBoxItem chkShowUnmanagedSessions;
         private CheckBoxItem chkShowUnmanagedVMs;
 
+        private NotifyIcon ntiApp;
+        private SplitContainer scMainForm;
+
+        private ButtonItem btnActionsMenu;
+        private ButtonItem ActionZalriVioCommitAction;
+        private ButtonItem ActionZalriVioRollbackAction;
+
+        private RibbonBar TabOperationsAdmin1;
+        private RibbonBar TabOperationsAdmin4;
+        private RibbonBar TabOperationsFind;
+        private RibbonBar TabOperationsEdit;
+
         #endregion
 
         #region Event Handlers
