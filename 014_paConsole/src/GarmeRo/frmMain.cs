@@ -141,6 +141,12 @@ namespace GarmeRo
         private ButtonItem btnActionsMenu;
         private ButtonItem ActionZalriVioCommitAction;
         private ButtonItem ActionZalriVioRollbackAction;
+        private ButtonItem btnFreezeColumn;
+        private ButtonItem btnBinaryAsHex;
+        private ButtonItem btnBinaryAsString;
+        private ButtonItem btnDwordAsHex;
+        private ButtonItem btnDwordAsDecimal;
+        private ButtonItem btnRdpConnectDisconnect;
 
         private RibbonBar TabOperationsAdmin1;
         private RibbonBar TabOperationsAdmin4;
