@@ -164,14 +164,14 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
 
                     _files = request.Files;
                     // _folders may still be null here when the target is a file.
-                    this._advInstances.T(this._folders, this._files, this._files[this.FullPath.ToLower()].Instances.Keys.ToArray(), request.CheckedInstances);
+                    this._advInstances.Init(this._folders, this._files, this._files[this.FullPath.ToLower()].Instances.Keys.ToArray(), request.CheckedInstances);
                     break;
                 case FileSystemObjectType.Folder:
                     FullPath = request.Path;
 
                     _folders = request.Folders;
                     // Folders are looked up by the full path lowercased, unlike files.
-                    this._advInstances.T(this._folders, this._files, this._folders[this.FullPath.ToLower()].Instances.Keys.ToArray(), request.CheckedInstances);
+                    this._advInstances.Init(this._folders, this._files, this._folders[this.FullPath.ToLower()].Instances.Keys.ToArray(), request.CheckedInstances);
                     break;
             }
 
@@ -193,7 +193,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
         /// </summary>
         public bool Validate(ValidateFilesDashboardUCRequest request)
         {
-            if (_advInstances.U() == false)
+            if (_advInstances.ValidateChildControl() == false)
             {
                 return false;
             }

@@ -226,7 +226,7 @@ namespace CalnoRix.FileMasterUI.Dialogs.UserControls
         /// </summary>
         public bool Validate(ValidateFilesDashboardUCRequest request)
         {
-            if (!(advinstance.IsAnyInstanceSelected()))
+            if (!(advinstance.ValidateChildControl()))
                 return false;
 
             if (string.IsNullOrEmpty(this.txtPath.Text))
