@@ -112,10 +112,18 @@ namespace DevComponents.DotNetBar
             set { _text = value ?? ""; TextChanged?.Invoke(this, EventArgs.Empty); OnChanged(); }
         }
 
+        public event EventHandler VisibleChanged;
+
         public bool Visible
         {
             get { return _visible; }
-            set { _visible = value; OnChanged(); }
+            set
+            {
+                bool changed = _visible != value;
+                _visible = value;
+                if (changed) VisibleChanged?.Invoke(this, EventArgs.Empty);
+                OnChanged();
+            }
         }
 
         public bool Enabled
