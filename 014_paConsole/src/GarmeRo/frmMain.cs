@@ -104,6 +104,11 @@ namespace GarmeRo
 
         private RibbonControl itsRibbonMngr;
 
+        /// <summary>
+        /// The form's lockdown extender: the ADM key that each ribbon tab is registered under.
+        /// </summary>
+        private ADMControlsComponent itsADMKeysProvider;
+
         private RibbonTabItem tabItemConsole;
         private RibbonTabItem tabItemRdp;
         private RibbonTabItem tabItemEvents;
