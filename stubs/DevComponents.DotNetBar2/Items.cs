@@ -112,10 +112,18 @@ namespace DevComponents.DotNetBar
             set { _text = value ?? ""; TextChanged?.Invoke(this, EventArgs.Empty); OnChanged(); }
         }
 
+        public event EventHandler VisibleChanged;
+
         public bool Visible
         {
             get { return _visible; }
-            set { _visible = value; OnChanged(); }
+            set
+            {
+                bool changed = _visible != value;
+                _visible = value;
+                if (changed) VisibleChanged?.Invoke(this, EventArgs.Empty);
+                OnChanged();
+            }
         }
 
         public bool Enabled
@@ -236,4 +244,40 @@ namespace DevComponents.DotNetBar
     public class Office2007StartButton : ButtonItem { }
 
     public class RibbonTabItem : ButtonItem { }
+
+    public delegate void CheckBoxChangeEventHandler(object sender, CheckBoxChangeEventArgs e);
+
+    public class CheckBoxChangeEventArgs : EventArgs
+    {
+        public CheckBoxChangeEventArgs(eEventSource eventSource) { EventSource = eventSource; }
+        public eEventSource EventSource { get; }
+    }
+
+    /// <summary>A check box shown as an item of a bar or a ribbon (CheckBoxItem).</summary>
+    public class CheckBoxItem : BaseItem
+    {
+        private bool _checked;
+
+        public event CheckBoxChangeEventHandler CheckedChanged;
+
+        public bool Checked
+        {
+            get { return _checked; }
+            set
+            {
+                if (_checked == value) return;
+                _checked = value;
+                CheckedChanged?.Invoke(this, new CheckBoxChangeEventArgs(eEventSource.Code));
+                OnChanged();
+            }
+        }
+
+        protected override void OnClick()
+        {
+            _checked = !_checked;
+            CheckedChanged?.Invoke(this, new CheckBoxChangeEventArgs(eEventSource.Mouse));
+            OnChanged();
+            base.OnClick();
+        }
+    }
 }

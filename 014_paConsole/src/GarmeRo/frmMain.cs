@@ -88,6 +88,76 @@ namespace GarmeRo
 
         private delegate void NotifyMsgTypeToUser(TorraBexMessageCollection torraBexMessageCollectionType);
 
+        /// <summary>
+        /// The console's UI manager: its engine, controllers UI manager, views and toolbar operations.
+        /// </summary>
+        private ZalriVioUIManager itsUIManager;
+        private ZalriVioUIManager m_mainController;
+
+        /// <summary>
+        /// The toolbar operations of the main controller (m_mainController.ToolBarOperations).
+        /// </summary>
+        private ToolBarOperations m_toolBarOperations
+        {
+            get { return m_mainController.ToolBarOperations; }
+        }
+
+        private RibbonControl itsRibbonMngr;
+
+        /// <summary>
+        /// The form's lockdown extender: the ADM key that each ribbon tab is registered under.
+        /// </summary>
+        private ADMControlsComponent itsADMKeysProvider;
+
+        private RibbonTabItem tabItemConsole;
+        private RibbonTabItem tabItemRdp;
+        private RibbonTabItem tabItemEvents;
+        private RibbonTabItem tabItemControllers;
+        private RibbonTabItem tabItemSecurityPolicy;
+        private RibbonTabItem tabItemActions;
+        private RibbonTabItem tabItemIncidents;
+        private RibbonTabItem tabItemAnalytics;
+        private RibbonTabItem tabItemLicense;
+        private RibbonTabItem tabItemDatacollectors;
+
+        private CheckBoxItem chkAllowGrouping;
+        private CheckBoxItem chkDefaultLayout;
+        private CheckBoxItem chkEventsAllowGrouping;
+        private CheckBoxItem chkShowActionsPane;
+        private CheckBoxItem chkShowAddXDSite;
+        private CheckBoxItem chkShowApplications;
+        private CheckBoxItem chkShowComputersDomain;
+        private CheckBoxItem chkShowComputersWithErrors;
+        private CheckBoxItem chkShowConfigurationErrorBalloon;
+        private CheckBoxItem chkShowNavigationBar;
+        private CheckBoxItem chkShowNavigationHistory;
+        private CheckBoxItem chkShowParentGrid;
+        private CheckBoxItem chkShowParentGridView;
+        private CheckBoxItem chkShowPoweredOffComputers;
+        private CheckBoxItem chkShowPublishedApplications;
+        private CheckBoxItem chkShowRecommendations;
+        private CheckBoxItem chkShowSystemSessions;
+        private CheckBoxItem chkShowUnmanagedSessions;
+        private CheckBoxItem chkShowUnmanagedVMs;
+
+        private NotifyIcon ntiApp;
+        private SplitContainer scMainForm;
+
+        private ButtonItem btnActionsMenu;
+        private ButtonItem ActionZalriVioCommitAction;
+        private ButtonItem ActionZalriVioRollbackAction;
+        private ButtonItem btnFreezeColumn;
+        private ButtonItem btnBinaryAsHex;
+        private ButtonItem btnBinaryAsString;
+        private ButtonItem btnDwordAsHex;
+        private ButtonItem btnDwordAsDecimal;
+        private ButtonItem btnRdpConnectDisconnect;
+
+        private RibbonBar TabOperationsAdmin1;
+        private RibbonBar TabOperationsAdmin4;
+        private RibbonBar TabOperationsFind;
+        private RibbonBar TabOperationsEdit;
+
         #endregion
 
         #region Event Handlers
