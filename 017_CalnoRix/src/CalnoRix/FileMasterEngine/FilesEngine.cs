@@ -21,6 +21,27 @@ namespace CalnoRix.FileMasterEngine
 {
     public partial class FilesEngine : IDisposable
     {
+        #region fields
+
+        /// <summary>
+        /// The provider of each machine, kept once created until it is cleared or the engine is
+        /// disposed.
+        /// </summary>
+        private readonly Dictionary<ProviderDescriptor, IFileSystemProvider> activeProviders = new Dictionary<ProviderDescriptor, IFileSystemProvider>();
+
+        /// <summary>
+        /// The operation requests, each under its hash code; those still here are cancelled when
+        /// the engine is disposed.
+        /// </summary>
+        private readonly Dictionary<int, DashboardOperationRequest<IFileSystemProvider>> pendingRequests = new Dictionary<int, DashboardOperationRequest<IFileSystemProvider>>();
+
+        /// <summary>
+        /// The search under way, with the providers still searching; null before the first search.
+        /// </summary>
+        private SearchSession currentSearch;
+
+        #endregion
+
         #region public methods
 
         /// <summary>
