@@ -39,7 +39,7 @@ namespace CalnoRix.ZalriVio {
 				// NeedRestart decides whether a reconnect follows. Start, Restart, a successful
 				// Upgrade and a port change on a running agent set it; Stop and Remove never do.
 				setUp.NeedRestart = false;
-				setUp.StartNewOperation();
+				setUp.OperationStarted();
 				// Permissions are checked before impersonation and before any change to the remote
 				// machine.
 				setUp.EvaluatePermissions();

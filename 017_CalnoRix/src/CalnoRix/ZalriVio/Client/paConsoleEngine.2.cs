@@ -57,9 +57,9 @@ namespace CalnoRix.ZalriVio.Client
         /// </summary>
         private void RegisterServices(bool isMonitor)
         {
-            this.log.DebugFormat("Init 1");
+            log.DebugFormat("Init 1");
             this.InitializeService<IZalriVioRemoting, ZalriVioRemoting>(ref zalriVioRemoting, () => new ZalriVioRemoting());
-            this.log.DebugFormat("Init 2");
+            log.DebugFormat("Init 2");
             // A pool that was already registered is reused, so a host that set these up before
             // startup keeps its own pools. New ones are made only when the lookup returns null.
             IPartitionedTaskFactory<Guid> connectionsTaskFactory = ServiceDirector.TryGetService<IConnectionsThreadPool>();

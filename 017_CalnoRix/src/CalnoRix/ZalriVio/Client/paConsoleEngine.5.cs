@@ -132,10 +132,10 @@ namespace CalnoRix.ZalriVio.Client
 			// reservation source through GetProvider<IReservationSource>() instead, so
 			// SetServiceAsStandAlone has to register it first.
 			IReservationSource reservationSource = null;
-			SetServiceAsStandAlone<IReservationSource, global::FolderTreeSync.ConnectionReservationsManager>(ref reservationSource, CreateConnectionsMetricsAdapter);
+			InitializeService<IReservationSource, global::FolderTreeSync.ConnectionReservationsManager>(ref reservationSource, CreateConnectionsMetricsAdapter);
 			// This fills the outboundAddressesProvider field by reference, and BrokerManager on
 			// the next lines depends on it.
-			SetServiceAsStandAlone<IOutboundAddressesProvider, DefaultOutboundAddressesProvider>(ref outboundAddressesProvider, () => new DefaultOutboundAddressesProvider());
+			InitializeService<IOutboundAddressesProvider, DefaultOutboundAddressesProvider>(ref outboundAddressesProvider, () => new DefaultOutboundAddressesProvider());
 			// One error reporter is shared by the broker, the connections manager, the token
 			// service and the gRPC host, so every outbound failure reaches the same auditing and
 			// agent-state sinks.
