@@ -9,6 +9,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using CalnoRix.General;
+using CalnoRix.General.Timers;
 using CalnoRix.FileMasterShared;
 using CalnoRix.Launcher.ZalriVio;
 using static CalnoRix.FileMasterShared.FilesProvider;
@@ -39,6 +40,18 @@ namespace CalnoRix.FileMasterEngine
         /// The search under way, with the providers still searching; null before the first search.
         /// </summary>
         private SearchSession currentSearch;
+
+        /// <summary>
+        /// The audit group id of each machine in a delete, so the start and completion entries of
+        /// one machine fall into the same group.
+        /// </summary>
+        private readonly Dictionary<ProviderDescriptor, string> providerNames = new Dictionary<ProviderDescriptor, string>();
+
+        /// <summary>
+        /// The engine's timer, disposed first when pending requests are cancelled so it stops
+        /// running tasks.
+        /// </summary>
+        private readonly MultiTaskTimer multiTaskTimer = new MultiTaskTimer();
 
         #endregion
 
