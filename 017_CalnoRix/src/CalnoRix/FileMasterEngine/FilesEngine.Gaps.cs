@@ -52,5 +52,47 @@ namespace CalnoRix.FileMasterEngine
         {
             ProviderUnavailable?.Invoke(this, e);
         }
+
+        /// <summary>
+        /// Raised when an action on the machines' files or folders has completed, with the result
+        /// of each machine.
+        /// </summary>
+        public event EventHandler<ActionResultArgs> ActionCompleted;
+
+        private void OnActionCompleted(ActionResultArgs e)
+        {
+            ActionCompleted?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised when the providers have begun calculating a folder size, with the absolute
+        /// paths of those that began.
+        /// </summary>
+        public event EventHandler<FolderSizeEventArgs> FolderSizeIsCalculating;
+
+        private void OnFolderSizeStarted(FolderSizeEventArgs e)
+        {
+            FolderSizeIsCalculating?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised once for the path when the calculation of a folder size was stopped.
+        /// </summary>
+        public event EventHandler<FolderSizeEventArgs> FolderSizeAbortedCalculating;
+
+        private void OnFolderSizeStopped(FolderSizeEventArgs e)
+        {
+            FolderSizeAbortedCalculating?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised when one provider has finished calculating a folder size, or failed to.
+        /// </summary>
+        public event EventHandler<FolderSizeEventArgs> ProviderFolderSizeFinished;
+
+        private void OnFolderSizeFinished(FolderSizeEventArgs e)
+        {
+            ProviderFolderSizeFinished?.Invoke(this, e);
+        }
     }
 }
