@@ -624,7 +624,7 @@ namespace CalnoRix.ZalriVio.Client {
 			// finds the counter already at 1 returns false at once instead of waiting. The finally
 			// block always resets it to 0, even if login or renewal throws.
 			if (Interlocked.Exchange(ref activeJobCount, 1) != 0) {
-				log.Error($"Leaving {nameof(paConsoleEngine)}.{nameof(Start)}() because concurrent call is already in-progress");
+				log.Error($"Leaving {nameof(paConsoleEngine)}.{nameof(TryStart)}() because concurrent call is already in-progress");
 				return false;
 			}
 
