@@ -140,6 +140,29 @@ namespace CalnoRix.FileMasterEngine
             return providers;
         }
 
+        /// <summary>
+        /// The provider of the machine, taken from the local cache or made by the providers'
+        /// factory and cached. A new provider reports its folder sizes and search results to the
+        /// engine.
+        /// </summary>
+        private IFileSystemProvider GetProvider(ProviderDescriptor descriptor)
+        {
+            lock (activeProviders)
+            {
+                IFileSystemProvider provider;
+                if (!activeProviders.TryGetValue(descriptor, out provider))
+                {
+                    provider = Provider.Create(descriptor);
+                    provider.SizeRetrived += OnFolderSizeRetrieved;
+                    provider.SearchResultFound += OnSearchResultFound;
+                    provider.SearchEnded += OnSearchEnded;
+                    activeProviders[descriptor] = provider;
+                }
+
+                return provider;
+            }
+        }
+
         #endregion
 
         public void SetProviderFactoryImpersonationObject(ImpersonationObject _impersonationObject)
