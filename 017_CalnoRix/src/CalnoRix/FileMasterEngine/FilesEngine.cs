@@ -9,6 +9,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using CalnoRix.General;
+using CalnoRix.General.Timers;
 using CalnoRix.FileMasterShared;
 using CalnoRix.Launcher.ZalriVio;
 using static CalnoRix.FileMasterShared.FilesProvider;
@@ -21,6 +22,39 @@ namespace CalnoRix.FileMasterEngine
 {
     public partial class FilesEngine : IDisposable
     {
+        #region fields
+
+        /// <summary>
+        /// The provider of each machine, kept once created until it is cleared or the engine is
+        /// disposed.
+        /// </summary>
+        private readonly Dictionary<ProviderDescriptor, IFileSystemProvider> activeProviders = new Dictionary<ProviderDescriptor, IFileSystemProvider>();
+
+        /// <summary>
+        /// The operation requests, each under its hash code; those still here are cancelled when
+        /// the engine is disposed.
+        /// </summary>
+        private readonly Dictionary<int, DashboardOperationRequest<IFileSystemProvider>> pendingRequests = new Dictionary<int, DashboardOperationRequest<IFileSystemProvider>>();
+
+        /// <summary>
+        /// The search under way, with the providers still searching; null before the first search.
+        /// </summary>
+        private SearchSession currentSearch;
+
+        /// <summary>
+        /// The audit group id of each machine in a delete, so the start and completion entries of
+        /// one machine fall into the same group.
+        /// </summary>
+        private readonly Dictionary<ProviderDescriptor, string> providerNames = new Dictionary<ProviderDescriptor, string>();
+
+        /// <summary>
+        /// The engine's timer, disposed first when pending requests are cancelled so it stops
+        /// running tasks.
+        /// </summary>
+        private readonly MultiTaskTimer multiTaskTimer = new MultiTaskTimer();
+
+        #endregion
+
         #region public methods
 
         /// <summary>
@@ -104,6 +138,29 @@ namespace CalnoRix.FileMasterEngine
             }
 
             return providers;
+        }
+
+        /// <summary>
+        /// The provider of the machine, taken from the local cache or made by the providers'
+        /// factory and cached. A new provider reports its folder sizes and search results to the
+        /// engine.
+        /// </summary>
+        private IFileSystemProvider GetProvider(ProviderDescriptor descriptor)
+        {
+            lock (activeProviders)
+            {
+                IFileSystemProvider provider;
+                if (!activeProviders.TryGetValue(descriptor, out provider))
+                {
+                    provider = Provider.Create(descriptor);
+                    provider.SizeRetrived += OnFolderSizeRetrieved;
+                    provider.SearchResultFound += OnSearchResultFound;
+                    provider.SearchEnded += OnSearchEnded;
+                    activeProviders[descriptor] = provider;
+                }
+
+                return provider;
+            }
         }
 
         #endregion
