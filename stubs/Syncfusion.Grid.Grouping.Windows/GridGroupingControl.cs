@@ -18,6 +18,97 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
     public enum GridColumnsMaxLengthStrategy { None, FirstNRecords, AllRecords }
     public enum GridListChangedInsertRemoveBehavior { InvalidateAll, InvalidateVisible, ScrollWithImmediateUpdate }
 
+    /// <summary>The shortcuts the engine may take; kept, the stand-in takes none.</summary>
+    [Flags]
+    public enum EngineOptimizations { None = 0, DisableCounters = 1, RecordsAsDisplayElements = 2, VirtualMode = 4, PassThroughSort = 8, All = 15 }
+
+    public enum FilterLogicalOperator { And, Or }
+    public enum FilterCompareOperator { Equals }
+
+    /// <summary>A condition on a field: its value compared with CompareValue.</summary>
+    public class FilterCondition
+    {
+        public FilterCompareOperator CompareOperator { get; set; }
+        public object CompareValue { get; set; }
+
+        /// <summary>Whether a field's value passes: equal values, or values whose text is the same.</summary>
+        public bool Matches(object value)
+        {
+            if (Equals(value, CompareValue)) return true;
+            return value != null && CompareValue != null && string.Equals(Convert.ToString(value), Convert.ToString(CompareValue), StringComparison.OrdinalIgnoreCase);
+        }
+    }
+
+    /// <summary>The conditions of a record filter.</summary>
+    public class FilterConditionCollection : IEnumerable<FilterCondition>
+    {
+        private readonly List<FilterCondition> _conditions = new List<FilterCondition>();
+        internal event EventHandler Changed;
+        public int Count => _conditions.Count;
+        public void Add(FilterCondition condition) { _conditions.Add(condition); Changed?.Invoke(this, EventArgs.Empty); }
+        public void Remove(FilterCondition condition) { if (_conditions.Remove(condition)) Changed?.Invoke(this, EventArgs.Empty); }
+        public bool Contains(FilterCondition condition) => _conditions.Contains(condition);
+        public IEnumerator<FilterCondition> GetEnumerator() => _conditions.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>A filter of a table's records on the field Name: its conditions joined by LogicalOperator.
+    /// Expression is kept as given; the stand-in does not evaluate expressions, so a filter with one passes every record.</summary>
+    public class RecordFilterDescriptor
+    {
+        private string _expression = "";
+        public RecordFilterDescriptor() { Conditions.Changed += (s, e) => Changed?.Invoke(this, EventArgs.Empty); }
+        internal event EventHandler Changed;
+        public string Name { get; set; } = "";
+        public FilterConditionCollection Conditions { get; } = new FilterConditionCollection();
+        public FilterLogicalOperator LogicalOperator { get; set; }
+        public string Expression
+        {
+            get { return _expression; }
+            set { _expression = value ?? ""; Changed?.Invoke(this, EventArgs.Empty); }
+        }
+
+        /// <summary>Whether a record passes: no condition, or its field meets all (And) or any (Or) of them.</summary>
+        public bool CompareRecord(Record record)
+        {
+            if (Conditions.Count == 0 || string.IsNullOrEmpty(Name)) return true;
+            object value;
+            try { value = record.GetValue(Name); }
+            catch (ArgumentException) { return true; }
+            return LogicalOperator == FilterLogicalOperator.And ? Conditions.All(c => c.Matches(value)) : Conditions.Any(c => c.Matches(value));
+        }
+    }
+
+    /// <summary>The record filters of a table, joined by LogicalOperator.</summary>
+    public class RecordFilterDescriptorCollection : IEnumerable<RecordFilterDescriptor>
+    {
+        private readonly List<RecordFilterDescriptor> _filters = new List<RecordFilterDescriptor>();
+        private FilterLogicalOperator _logicalOperator;
+        internal event EventHandler Changed;
+        public int Count => _filters.Count;
+        public FilterLogicalOperator LogicalOperator
+        {
+            get { return _logicalOperator; }
+            set { _logicalOperator = value; Changed?.Invoke(this, EventArgs.Empty); }
+        }
+        public void Add(RecordFilterDescriptor filter)
+        {
+            _filters.Add(filter);
+            filter.Changed += (s, e) => Changed?.Invoke(this, EventArgs.Empty);
+            Changed?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>Whether a record passes the filters: all (And) or any (Or) of them; with none, every record passes.</summary>
+        public bool CompareRecord(Record record)
+        {
+            if (_filters.Count == 0) return true;
+            return LogicalOperator == FilterLogicalOperator.And ? _filters.All(f => f.CompareRecord(record)) : _filters.Any(f => f.CompareRecord(record));
+        }
+
+        public IEnumerator<RecordFilterDescriptor> GetEnumerator() => _filters.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
     /// <summary>A column of a table: a field of the bound rows.</summary>
     public class GridColumnDescriptor
     {
@@ -30,6 +121,8 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
         public string HeaderText { get { return _headerText; } set { _headerText = value; TableDescriptor?.OnColumnChanged(); } }
         public int Width { get { return _width; } set { _width = value; TableDescriptor?.OnColumnChanged(); } }
         public bool ReadOnly { get; set; }
+        public bool AllowSort { get; set; } = true;
+        public bool AllowFilter { get; set; }
         public bool SortByDisplayMember { get; set; }
         public GridTableDescriptorAppearance Appearance { get; } = new GridTableDescriptorAppearance();
         internal GridTableDescriptor TableDescriptor { get; set; }
@@ -68,18 +161,27 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
     public class GridVisibleColumnDescriptorCollection : IEnumerable<GridVisibleColumnDescriptor>
     {
         private readonly List<GridVisibleColumnDescriptor> _columns = new List<GridVisibleColumnDescriptor>();
-        internal event EventHandler Changed;
+        /// <summary>Raised after a column is inserted or removed, or the columns are reset.</summary>
+        public event ListPropertyChangedEventHandler Changed;
+        private void OnChanged(ListPropertyChangedType action, int index, object item) => Changed?.Invoke(this, new ListPropertyChangedEventArgs(action, index, item));
         public int Count => _columns.Count;
         public GridVisibleColumnDescriptor this[int index] => _columns[index];
-        public void Add(GridVisibleColumnDescriptor column) { _columns.Add(column); Changed?.Invoke(this, EventArgs.Empty); }
+        public void Add(GridVisibleColumnDescriptor column) { _columns.Add(column); OnChanged(ListPropertyChangedType.Insert, _columns.Count - 1, column); }
         public void Add(string name) => Add(new GridVisibleColumnDescriptor(name));
-        public void Insert(int index, string name) { _columns.Insert(index, new GridVisibleColumnDescriptor(name)); Changed?.Invoke(this, EventArgs.Empty); }
-        public void Remove(string name) { _columns.RemoveAll(c => c.Name == name); Changed?.Invoke(this, EventArgs.Empty); }
-        public void Clear() { _columns.Clear(); Changed?.Invoke(this, EventArgs.Empty); }
+        public void Insert(int index, string name) { GridVisibleColumnDescriptor column = new GridVisibleColumnDescriptor(name); _columns.Insert(index, column); OnChanged(ListPropertyChangedType.Insert, index, column); }
+        public void Remove(string name)
+        {
+            int index = IndexOf(name);
+            if (index < 0) return;
+            GridVisibleColumnDescriptor column = _columns[index];
+            _columns.RemoveAt(index);
+            OnChanged(ListPropertyChangedType.Remove, index, column);
+        }
+        public void Clear() { _columns.Clear(); OnChanged(ListPropertyChangedType.Refresh, -1, null); }
         public bool Contains(string name) => _columns.Any(c => c.Name == name);
         public int IndexOf(string name) => _columns.FindIndex(c => c.Name == name);
         public void CopyTo(GridVisibleColumnDescriptor[] array, int index) => _columns.CopyTo(array, index);
-        internal void Reset(IEnumerable<string> names) { _columns.Clear(); _columns.AddRange(names.Select(n => new GridVisibleColumnDescriptor(n))); Changed?.Invoke(this, EventArgs.Empty); }
+        internal void Reset(IEnumerable<string> names) { _columns.Clear(); _columns.AddRange(names.Select(n => new GridVisibleColumnDescriptor(n))); OnChanged(ListPropertyChangedType.Refresh, -1, null); }
         public IEnumerator<GridVisibleColumnDescriptor> GetEnumerator() => _columns.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -118,6 +220,7 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
         public GridVisibleColumnDescriptorCollection VisibleColumns { get; } = new GridVisibleColumnDescriptorCollection();
         public GridRelationDescriptorCollection Relations { get; } = new GridRelationDescriptorCollection();
         public SortColumnDescriptorCollection SortedColumns { get; } = new SortColumnDescriptorCollection();
+        public RecordFilterDescriptorCollection RecordFilters { get; } = new RecordFilterDescriptorCollection();
         /// <summary>The grouped columns; the stand-in shows its records ungrouped.</summary>
         public SortColumnDescriptorCollection GroupedColumns { get; } = new SortColumnDescriptorCollection();
         public GridTableDescriptorAppearance Appearance { get; } = new GridTableDescriptorAppearance();
@@ -145,7 +248,14 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
     {
         private string _captionText = "";
         internal event EventHandler Changed;
+        private bool _showCaption = true;
         public bool ShowColumnHeaders { get; set; }
+        /// <summary>Whether the caption is shown above the group's records.</summary>
+        public bool ShowCaption
+        {
+            get { return _showCaption; }
+            set { _showCaption = value; Changed?.Invoke(this, EventArgs.Empty); }
+        }
         /// <summary>The caption shown above the group's records.</summary>
         public string CaptionText
         {
@@ -154,16 +264,41 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
         }
     }
 
-    /// <summary>The sorted (or grouped) columns of a table, by name.</summary>
-    public class SortColumnDescriptorCollection : IEnumerable<GridColumnDescriptor>
+    /// <summary>A sorted (or grouped) column: its name and direction.</summary>
+    public class SortColumnDescriptor
     {
-        private readonly List<GridColumnDescriptor> _columns = new List<GridColumnDescriptor>();
+        private ListSortDirection _sortDirection;
+        public SortColumnDescriptor(string name) : this(name, ListSortDirection.Ascending) { }
+        public SortColumnDescriptor(string name, ListSortDirection sortDirection) { Name = name; _sortDirection = sortDirection; }
+        public string Name { get; }
         internal event EventHandler Changed;
+        public ListSortDirection SortDirection
+        {
+            get { return _sortDirection; }
+            set { if (_sortDirection == value) return; _sortDirection = value; Changed?.Invoke(this, EventArgs.Empty); }
+        }
+    }
+
+    /// <summary>The sorted (or grouped) columns of a table, by name.</summary>
+    public class SortColumnDescriptorCollection : IEnumerable<SortColumnDescriptor>
+    {
+        private readonly List<SortColumnDescriptor> _columns = new List<SortColumnDescriptor>();
+        /// <summary>Raised after a column is inserted, removed or changes direction, or the columns are cleared.</summary>
+        public event ListPropertyChangedEventHandler Changed;
+        private void OnChanged(ListPropertyChangedType action, int index, object item) => Changed?.Invoke(this, new ListPropertyChangedEventArgs(action, index, item));
         public int Count => _columns.Count;
-        public GridColumnDescriptor this[int index] => _columns[index];
-        public void Add(string name) { _columns.Add(new GridColumnDescriptor(name)); Changed?.Invoke(this, EventArgs.Empty); }
-        public void Clear() { _columns.Clear(); Changed?.Invoke(this, EventArgs.Empty); }
-        public IEnumerator<GridColumnDescriptor> GetEnumerator() => _columns.GetEnumerator();
+        public SortColumnDescriptor this[int index] => _columns[index];
+        public SortColumnDescriptor this[string name] => _columns.FirstOrDefault(c => c.Name == name);
+        public bool Contains(string name) => _columns.Any(c => c.Name == name);
+        public void Add(string name) => Add(new SortColumnDescriptor(name));
+        public void Add(SortColumnDescriptor column)
+        {
+            _columns.Add(column);
+            column.Changed += (s, e) => { int index = _columns.IndexOf(column); if (index >= 0) OnChanged(ListPropertyChangedType.ItemChanged, index, column); };
+            OnChanged(ListPropertyChangedType.Insert, _columns.Count - 1, column);
+        }
+        public void Clear() { _columns.Clear(); OnChanged(ListPropertyChangedType.Refresh, -1, null); }
+        public IEnumerator<SortColumnDescriptor> GetEnumerator() => _columns.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
@@ -172,6 +307,8 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
     {
         internal GridEngine(GridTableDescriptor tableDescriptor) { TableDescriptor = tableDescriptor; }
         public GridTableDescriptor TableDescriptor { get; }
+        /// <summary>The source lists the engine listens to: the bound list, set with the grid's DataSource.</summary>
+        public List<IList> SourceListSet { get; } = new List<IList>();
     }
 
     /// <summary>The current cell of a table control, in the grid's indexes (a header row and column at 0).</summary>
@@ -206,6 +343,8 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
         public int ColumnsMaxLengthFirstNRecords { get; set; }
         public GridColumnsMaxLengthStrategy ColumnsMaxLengthStrategy { get; set; }
         public bool DrawTextWithGdiInterop { get; set; }
+        /// <summary>The width of a new column.</summary>
+        public int DefaultColumnWidth { get; set; } = 100;
         public bool VerticalPixelScroll { get; set; }
     }
 
@@ -250,6 +389,7 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
 
         private object _dataSource;
         private bool _syncing;
+        private bool _selecting;
 
         public GridGroupingControl()
         {
@@ -268,8 +408,12 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
             Controls.Add(GroupDropPanel);
             Table = new GridTable(TableDescriptor);
             TableDescriptor.VisibleColumns.Changed += (s, e) => { if (!_syncing) ShowColumns(); };
-            TableControl.SelectionChanged += (s, e) => Table.SetSelectedRecords(SelectedRowRecords());
-            Table.SelectedRecordsChanged += (s, e) => SelectedRecordsChanged?.Invoke(this, e);
+            TableControl.SelectionChanged += (s, e) => { if (!_selecting) Table.SetSelectedRecords(SelectedRowRecords()); };
+            Table.SelectedRecordsChanged += (s, e) => { SelectRows(); SelectedRecordsChanged?.Invoke(this, e); };
+            Table.ElementsShown = () => new Element[] { new ColumnHeaderElement(Table) }
+                .Concat(TableControl.Rows.Cast<DataGridViewRow>().Where(r => r.Visible).Select(r => (Element)RecordOf(r.Index))).ToList();
+            TableDescriptor.RecordFilters.Changed += (s, e) => ApplyFilters();
+            TableControl.DataBindingComplete += (s, e) => ApplyFilters();
             TableControl.GroupingControl = this;
             Engine = new GridEngine(TableDescriptor);
             Table.RowIndexOf = record => TableControl.Rows.Cast<DataGridViewRow>().Where(r => RecordOf(r.Index) == record).Select(r => r.Index + 1).DefaultIfEmpty(-1).First();
@@ -277,7 +421,7 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
             CaptionLabel = new Label { Dock = DockStyle.Top, Visible = false, AutoSize = false, Height = 22, TextAlign = ContentAlignment.MiddleLeft };
             Controls.Add(CaptionLabel);
             Controls.SetChildIndex(CaptionLabel, 1);
-            TopLevelGroupOptions.Changed += (s, e) => { CaptionLabel.Text = TopLevelGroupOptions.CaptionText; CaptionLabel.Visible = CaptionLabel.Text.Length > 0; };
+            TopLevelGroupOptions.Changed += (s, e) => { CaptionLabel.Text = TopLevelGroupOptions.CaptionText; CaptionLabel.Visible = TopLevelGroupOptions.ShowCaption && CaptionLabel.Text.Length > 0; };
             TableDescriptor.SortedColumns.Changed += (s, e) => ApplySort();
             TableDescriptor.ColumnChanged += (s, e) => { if (!_syncing) ShowColumns(); };
             RaiseTableControlEvents();
@@ -375,6 +519,12 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
         public GridGroupOptionsStyleInfo TopLevelGroupOptions { get; } = new GridGroupOptionsStyleInfo();
         public GridEngine Engine { get; }
         public string VersionInfo { get; set; }
+        /// <summary>Kept; the stand-in reads each value from the record as its cell is shown.</summary>
+        public bool CacheRecordValues { get; set; } = true;
+        /// <summary>Kept; the DataGridView draws the cells as it does.</summary>
+        public bool UseDefaultsForFasterDrawing { get; set; }
+        /// <summary>Kept; the stand-in's engine takes no shortcuts.</summary>
+        public EngineOptimizations AllowedOptimizations { get; set; }
         /// <summary>Kept; the DataGridView scrolls as its thumb is dragged.</summary>
         public bool HorizontalThumbTrack { get; set; }
         public bool VerticalThumbTrack { get; set; }
@@ -425,11 +575,13 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
                         TableDescriptor.Name = (value as System.Data.DataTable)?.TableName ?? "";
                     TableDescriptor.Columns.Clear();
                     foreach (PropertyDescriptor property in Table.Properties)
-                        TableDescriptor.Columns.Add(new GridColumnDescriptor(property.Name));
+                        TableDescriptor.Columns.Add(new GridColumnDescriptor(property.Name) { Width = TableOptions.DefaultColumnWidth });
                     TableDescriptor.VisibleColumns.Reset(TableDescriptor.Columns.Select(c => c.Name));
                 }
                 finally { _syncing = false; }
                 ShowColumns();
+                Engine.SourceListSet.Clear();
+                if (Table.List != null) Engine.SourceListSet.Add(Table.List);
                 TableControl.DataSource = Table.List;
                 ApplySort();
             }
@@ -478,14 +630,48 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
             return item == null ? null : Table.Records.FirstOrDefault(r => ReferenceEquals(r.GetData(), item) || Equals(r.GetData(), item));
         }
 
-        /// <summary>Sorts the bound list by the first sorted column, where the list can sort.</summary>
+        /// <summary>Sorts the bound list by the first sorted column in its direction, where the list can sort.</summary>
         private void ApplySort()
         {
             IBindingList list = Table.List as IBindingList;
             if (list == null || !list.SupportsSorting) return;
-            PropertyDescriptor property = TableDescriptor.SortedColumns.Count == 0 ? null : Table.Properties.Find(TableDescriptor.SortedColumns[0].Name, true);
-            if (property != null) list.ApplySort(property, ListSortDirection.Ascending);
+            SortColumnDescriptor sorted = TableDescriptor.SortedColumns.Count == 0 ? null : TableDescriptor.SortedColumns[0];
+            PropertyDescriptor property = sorted == null ? null : Table.Properties.Find(sorted.Name, true);
+            if (property != null) list.ApplySort(property, sorted.SortDirection);
             else if (list.IsSorted) list.RemoveSort();
+        }
+
+        /// <summary>Shows only the rows whose records pass the table descriptor's record filters.</summary>
+        private void ApplyFilters()
+        {
+            if (TableControl.DataSource == null || TableControl.BindingContext == null) return;
+            CurrencyManager manager = (CurrencyManager)TableControl.BindingContext[TableControl.DataSource];
+            manager.SuspendBinding();
+            try
+            {
+                foreach (DataGridViewRow row in TableControl.Rows)
+                {
+                    Record record = RecordOf(row.Index);
+                    row.Visible = record == null || TableDescriptor.RecordFilters.CompareRecord(record);
+                }
+            }
+            finally { manager.ResumeBinding(); }
+        }
+
+        /// <summary>Selects the rows of the table's selected records (when they were selected in code).</summary>
+        private void SelectRows()
+        {
+            if (_selecting) return;
+            _selecting = true;
+            try
+            {
+                foreach (DataGridViewRow row in TableControl.Rows)
+                {
+                    bool selected = Table.SelectedRecords.Contains(RecordOf(row.Index));
+                    if (row.Selected != selected) row.Selected = selected;
+                }
+            }
+            finally { _selecting = false; }
         }
 
         /// <summary>The style of a shown cell in the grid's indexes: row 0 is the column headers.</summary>

@@ -13,12 +13,42 @@ namespace Syncfusion.Grouping
 
     public delegate void SelectedRecordsChangedEventHandler(object sender, SelectedRecordsChangedEventArgs e);
 
+    /// <summary>How the selected records changed: one added, one removed, or all cleared.</summary>
+    public enum SelectedRecordsChangedType { Add, Remove, Clear }
+
     public class SelectedRecordsChangedEventArgs : EventArgs
     {
-        public SelectedRecordsChangedEventArgs(Table table, Record record) { Table = table; Record = record; }
+        public SelectedRecordsChangedEventArgs(Table table, Record record) : this(table, record, SelectedRecordsChangedType.Add) { }
+        public SelectedRecordsChangedEventArgs(Table table, Record record, SelectedRecordsChangedType action)
+        {
+            Table = table;
+            Record = record;
+            Action = action;
+            SelectedRecord = record == null ? null : new SelectedRecord(record);
+        }
         public Table Table { get; }
         public Record Record { get; }
+        public SelectedRecordsChangedType Action { get; }
+        /// <summary>The record added or removed; null when the selection was cleared.</summary>
+        public SelectedRecord SelectedRecord { get; }
     }
+
+    /// <summary>How a list changed: an item inserted, removed or changed, or the whole list reset.</summary>
+    public enum ListPropertyChangedType { Insert, Remove, ItemChanged, Refresh }
+
+    public delegate void ListPropertyChangedEventHandler(object sender, ListPropertyChangedEventArgs e);
+
+    /// <summary>A change of a list of descriptors: what happened, at which index, to which item.</summary>
+    public class ListPropertyChangedEventArgs : EventArgs
+    {
+        public ListPropertyChangedEventArgs(ListPropertyChangedType action, int index, object item) { Action = action; Index = index; Item = item; }
+        public ListPropertyChangedType Action { get; }
+        public int Index { get; }
+        public object Item { get; }
+    }
+
+    /// <summary>What an element of a table shows.</summary>
+    public enum DisplayElementKind { None, Caption, ColumnHeader, Header, Record }
 
     /// <summary>An element of a table.</summary>
     public abstract class Element
@@ -27,6 +57,21 @@ namespace Syncfusion.Grouping
         public Table ParentTable { get; }
         /// <summary>The bound item of a record; other elements (captions, headers) have none.</summary>
         public virtual object GetData() => null;
+        /// <summary>What the element shows.</summary>
+        public virtual DisplayElementKind Kind => DisplayElementKind.None;
+        /// <summary>How deep in the groups the element lies; the stand-in groups nothing, so 0.</summary>
+        public int GroupLevel => 0;
+        public bool IsRecord() => this is Record;
+        public static bool IsRecord(Element element) => element is Record;
+        /// <summary>The record of the element: itself when it is one, else null.</summary>
+        public Record GetRecord() => this as Record;
+    }
+
+    /// <summary>The column header row of a table.</summary>
+    public class ColumnHeaderElement : Element
+    {
+        public ColumnHeaderElement(Table parentTable) : base(parentTable) { }
+        public override DisplayElementKind Kind => DisplayElementKind.ColumnHeader;
     }
 
     /// <summary>A record: one item of the bound list.</summary>
@@ -38,6 +83,7 @@ namespace Syncfusion.Grouping
 
         /// <summary>The bound item itself.</summary>
         public override object GetData() => _data;
+        public override DisplayElementKind Kind => DisplayElementKind.Record;
 
         /// <summary>The row of the grid that shows this record; -1 when no grid shows it.</summary>
         public int GetRowIndex() => ParentTable.RowIndexOf?.Invoke(this) ?? -1;
@@ -77,8 +123,29 @@ namespace Syncfusion.Grouping
     public class SelectedRecordsCollection : IEnumerable<SelectedRecord>
     {
         private readonly List<Record> _records = new List<Record>();
+        private readonly Table _table;
+        internal SelectedRecordsCollection(Table table) { _table = table; }
         internal List<Record> Items => _records;
         public int Count => _records.Count;
+        /// <summary>Selects one more record (raising the table's SelectedRecordsChanged).</summary>
+        public void Add(Record record)
+        {
+            if (record == null || _records.Contains(record)) return;
+            _records.Add(record);
+            _table.OnSelectedRecordsChanged(record, SelectedRecordsChangedType.Add);
+        }
+        public void Remove(Record record)
+        {
+            if (!_records.Remove(record)) return;
+            _table.OnSelectedRecordsChanged(record, SelectedRecordsChangedType.Remove);
+        }
+        /// <summary>Selects no record (raising the table's SelectedRecordsChanged when some were).</summary>
+        public void Clear()
+        {
+            if (_records.Count == 0) return;
+            _records.Clear();
+            _table.OnSelectedRecordsChanged(null, SelectedRecordsChangedType.Clear);
+        }
         public SelectedRecord this[int index] => new SelectedRecord(_records[index]);
         public bool Contains(Record record) => _records.Contains(record);
         public void CopyTo(SelectedRecord[] array, int index) { foreach (SelectedRecord selected in this) array[index++] = selected; }
@@ -91,14 +158,27 @@ namespace Syncfusion.Grouping
     {
         private readonly List<Record> _records = new List<Record>();
 
-        public Table(string name) { Name = name; Records = new RecordsInTableCollection(_records); }
+        public Table(string name)
+        {
+            Name = name;
+            Records = new RecordsInTableCollection(_records);
+            SelectedRecords = new SelectedRecordsCollection(this);
+        }
 
         public event SelectedRecordsChangedEventHandler SelectedRecordsChanged;
 
         public string Name { get; }
         public RecordsInTableCollection Records { get; }
         public RecordsInTableCollection FilteredRecords => Records;
-        public SelectedRecordsCollection SelectedRecords { get; } = new SelectedRecordsCollection();
+        public SelectedRecordsCollection SelectedRecords { get; }
+        /// <summary>The elements shown, one a row: set by the grid that shows the table (its column header, then its records in
+        /// the order shown); without a grid, the records.</summary>
+        public IList<Element> Elements => ElementsShown?.Invoke() ?? _records.Cast<Element>().ToList();
+        public Func<IList<Element>> ElementsShown { get; set; }
+        /// <summary>Marks the records as to be read again from the list; kept, the stand-in's records follow the list as it loads.</summary>
+        public bool TableDirty { get; set; }
+        /// <summary>Marks the summaries as to be computed again; kept, the stand-in keeps no summaries.</summary>
+        public bool SummariesDirty { get; set; }
         public Record CurrentRecord { get; set; }
         public IList List { get; private set; }
         /// <summary>Set by the grid that shows the table: the row that shows a record.</summary>
@@ -127,14 +207,18 @@ namespace Syncfusion.Grouping
             return itemType == null ? PropertyDescriptorCollection.Empty : TypeDescriptor.GetProperties(itemType);
         }
 
-        /// <summary>Selects the given records, raising SelectedRecordsChanged when the set changes.</summary>
+        /// <summary>Selects the given records, raising SelectedRecordsChanged for each record removed and added
+        /// (or once, cleared, when none is left).</summary>
         public void SetSelectedRecords(IEnumerable<Record> records)
         {
             List<Record> next = new List<Record>(records);
             if (next.Count == SelectedRecords.Count && next.TrueForAll(SelectedRecords.Contains)) return;
-            SelectedRecords.Items.Clear();
-            SelectedRecords.Items.AddRange(next);
-            SelectedRecordsChanged?.Invoke(this, new SelectedRecordsChangedEventArgs(this, next.Count > 0 ? next[0] : null));
+            if (next.Count == 0) { SelectedRecords.Clear(); return; }
+            foreach (Record gone in SelectedRecords.Items.Where(r => !next.Contains(r)).ToList()) SelectedRecords.Remove(gone);
+            foreach (Record added in next) SelectedRecords.Add(added);
         }
+
+        internal void OnSelectedRecordsChanged(Record record, SelectedRecordsChangedType action) =>
+            SelectedRecordsChanged?.Invoke(this, new SelectedRecordsChangedEventArgs(this, record, action));
     }
 }
