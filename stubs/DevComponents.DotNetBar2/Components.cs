@@ -55,7 +55,23 @@ namespace DevComponents.DotNetBar
             Color = color;
         }
 
+        /// <summary>A tooltip that shows its header and footer even when they are empty, at a given size.</summary>
+        public SuperTooltipInfo(string headerText, string footerText, string bodyText, Image bodyImage, Image footerImage, eTooltipColor color,
+            bool headerVisible, bool footerVisible, Size customSize)
+            : this(headerText, footerText, bodyText, bodyImage, footerImage, color)
+        {
+            HeaderVisible = headerVisible;
+            FooterVisible = footerVisible;
+            CustomSize = customSize;
+        }
+
         public string HeaderText { get; set; } = "";
+        /// <summary>Whether the header shows when it is empty.</summary>
+        public bool HeaderVisible { get; set; }
+        /// <summary>Whether the footer shows when it is empty.</summary>
+        public bool FooterVisible { get; set; }
+        /// <summary>The size of the tooltip; empty for a size that fits its text.</summary>
+        public Size CustomSize { get; set; }
         public string FooterText { get; set; } = "";
         public string BodyText { get; set; } = "";
         public Image BodyImage { get; set; }

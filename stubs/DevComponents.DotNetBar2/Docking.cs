@@ -132,6 +132,7 @@ namespace DevComponents.DotNetBar
                 {
                     ToolStripButton button = new ToolStripButton(item.Text, menuItem.Image) { Name = item.Name, Enabled = item.Enabled, Checked = menuItem.Checked, ToolTipText = item.Tooltip };
                     button.Click += (s, e) => item.RaiseClick();
+                    MenuBuilder.Bind(button, item);
                     ts = button;
                 }
                 _strip.Items.Add(ts);
@@ -182,5 +183,23 @@ namespace DevComponents.DotNetBar
         public bool TitleVisible { get; set; } = true;
         public bool ContainerControlProcessDialogKey { get; set; }
         public bool DragDropSupport { get; set; }
+
+        /// <summary>The item shown at a point of the bar (in its client coordinates), or null.</summary>
+        public BaseItem HitTest(int x, int y)
+        {
+            foreach (Control control in Controls)
+            {
+                ToolStrip strip = control as ToolStrip;
+                if (strip == null || !strip.Visible || !strip.Bounds.Contains(x, y)) continue;
+                return MenuBuilder.ItemOf(strip.GetItemAt(x - strip.Left, y - strip.Top));
+            }
+            return null;
+        }
     }
+
+    /// <summary>The ribbon (RibbonControl) on ContainerControl: it hosts the ribbon bars of its tabs.</summary>
+    public class RibbonControl : ContainerControl { }
+
+    /// <summary>The strip of a ribbon's tabs (RibbonStrip) on ToolStrip.</summary>
+    public class RibbonStrip : ToolStrip { }
 }

@@ -32,6 +32,37 @@ namespace DevComponents.DotNetBar
         public bool Cancel { get; set; }
     }
 
+    /// <summary>The data of a check box item's CheckedChanged; the console's handlers read the item's Checked.</summary>
+    public class CheckBoxChangeEventArgs : EventArgs { }
+
+    /// <summary>A combo box item: a list of items, one of them selected.</summary>
+    public class ComboBoxItem : BaseItem
+    {
+        private object _selectedItem;
+
+        public ComboBoxItem() { }
+        public ComboBoxItem(string name, string text) { Name = name; Text = text; }
+
+        /// <summary>Raised when another item is selected.</summary>
+        public event EventHandler SelectedIndexChanged;
+
+        public IList Items { get; } = new ArrayList();
+
+        /// <summary>The selected item (one of Items, or null); setting another raises SelectedIndexChanged.</summary>
+        public object SelectedItem
+        {
+            get { return _selectedItem; }
+            set
+            {
+                if (value != null && !Items.Contains(value)) return;
+                if (Equals(_selectedItem, value)) return;
+                _selectedItem = value;
+                SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
+                OnChanged();
+            }
+        }
+    }
+
     /// <summary>The sub items of an item or the items of a bar.</summary>
     public class SubItemsCollection : CollectionBase
     {
@@ -91,6 +122,8 @@ namespace DevComponents.DotNetBar
 
         public event EventHandler Click;
         public event EventHandler TextChanged;
+        /// <summary>Raised after Visible changes.</summary>
+        public event EventHandler VisibleChanged;
         internal event EventHandler Changed;
 
         public string Name { get; set; } = "";
@@ -115,7 +148,13 @@ namespace DevComponents.DotNetBar
         public bool Visible
         {
             get { return _visible; }
-            set { _visible = value; OnChanged(); }
+            set
+            {
+                if (_visible == value) return;
+                _visible = value;
+                VisibleChanged?.Invoke(this, EventArgs.Empty);
+                OnChanged();
+            }
         }
 
         public bool Enabled
@@ -163,6 +202,8 @@ namespace DevComponents.DotNetBar
         public Color ForeColor { get; set; } = Color.Empty;
         public Size ImageFixedSize { get; set; }
         public bool Expanded { get; private set; }
+        /// <summary>Whether a mouse button is down on the item as it is shown.</summary>
+        public bool IsMouseDown { get; internal set; }
 
         public bool Checked
         {

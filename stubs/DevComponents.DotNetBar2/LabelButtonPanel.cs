@@ -4,6 +4,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace DevComponents.DotNetBar
@@ -98,6 +99,29 @@ namespace DevComponents.DotNetBar
 
         public event EventHandler PopupOpen;
 
+        private bool _checked;
+
+        /// <summary>Whether the button shows as checked (pressed).</summary>
+        public bool Checked
+        {
+            get { return _checked; }
+            set
+            {
+                if (_checked == value) return;
+                _checked = value;
+                FlatStyle = value ? FlatStyle.Flat : FlatStyle.Standard;
+                FlatAppearance.BorderSize = value ? 2 : 1;
+                Invalidate();
+            }
+        }
+
+        /// <summary>Lays the button out again (after its text or image changed) and repaints it.</summary>
+        public void RecalcLayout()
+        {
+            PerformLayout();
+            Invalidate();
+        }
+
         public eButtonColor ColorTable { get; set; }
         public eDotNetBarStyle Style { get; set; }
         public ShapeDescriptor Shape { get; set; }
@@ -165,9 +189,30 @@ namespace DevComponents.DotNetBar
     /// <summary>Builds a Windows Forms menu of items, whose clicks go to the items.</summary>
     internal static class MenuBuilder
     {
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<ToolStripItem, BaseItem> Shown = new System.Runtime.CompilerServices.ConditionalWeakTable<ToolStripItem, BaseItem>();
+
+        /// <summary>The item a tool strip item shows, or null.</summary>
+        internal static BaseItem ItemOf(ToolStripItem shown)
+        {
+            BaseItem item;
+            return shown != null && Shown.TryGetValue(shown, out item) ? item : null;
+        }
+
+        /// <summary>Ties a tool strip item to the item it shows: its mouse buttons set the item's IsMouseDown.</summary>
+        internal static void Bind(ToolStripItem shown, BaseItem item)
+        {
+            Shown.Remove(shown);
+            Shown.Add(shown, item);
+            ButtonItem button = item as ButtonItem;
+            if (button == null) return;
+            shown.MouseDown += (s, e) => button.IsMouseDown = true;
+            shown.MouseUp += (s, e) => button.IsMouseDown = false;
+            shown.MouseLeave += (s, e) => button.IsMouseDown = false;
+        }
+
         internal static ContextMenuStrip Build(SubItemsCollection items)
         {
-            ContextMenuStrip menu = new ContextMenuStrip();
+            MenuPanel menu = new MenuPanel();
             Fill(menu.Items, items);
             return menu;
         }
@@ -186,14 +231,29 @@ namespace DevComponents.DotNetBar
         {
             ButtonItem button = item as ButtonItem;
             ControlContainerItem container = item as ControlContainerItem;
-            if (container?.Control != null) return new ToolStripControlHost(container.Control) { Name = item.Name };
-            if (item is LabelItem) return new ToolStripLabel(item.Text) { Name = item.Name, Enabled = item.Enabled };
+            ToolStripItem shown;
+            if (container?.Control != null) shown = new ToolStripControlHost(container.Control) { Name = item.Name };
+            else if (item is LabelItem) shown = new ToolStripLabel(item.Text) { Name = item.Name, Enabled = item.Enabled };
+            else shown = MenuItemFor(item, button);
+            Bind(shown, item);
+            return shown;
+        }
+
+        private static ToolStripMenuItem MenuItemFor(BaseItem item, ButtonItem button)
+        {
             ToolStripMenuItem menuItem = new ToolStripMenuItem(item.Text, button?.Image) { Name = item.Name, Enabled = item.Enabled, ToolTipText = item.Tooltip };
             if (button != null) menuItem.Checked = button.Checked;
             Fill(menuItem.DropDownItems, item.SubItems);
             menuItem.Click += (s, e) => item.RaiseClick();
             return menuItem;
         }
+    }
+
+    /// <summary>The popup menu of items (MenuPanel) on ContextMenuStrip.</summary>
+    public class MenuPanel : ContextMenuStrip
+    {
+        /// <summary>The item under the mouse (or chosen with the keys), or null.</summary>
+        public BaseItem HotSubItem => MenuBuilder.ItemOf(Items.Cast<ToolStripItem>().FirstOrDefault(i => i.Selected));
     }
 
     /// <summary>A panel (PanelEx) on Panel that draws its text and plain style colours.</summary>

@@ -680,7 +680,7 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
             DataGridViewColumn column = TableControl.Columns[colIndex - 1];
             if (rowIndex == 0)
             {
-                GridTableCellStyleInfo header = new GridTableCellStyleInfo(new GridTableCellStyleInfoIdentity(Table, TableDescriptor.Columns[column.Name], null, GridTableCellType.ColumnHeaderCell, 0, colIndex));
+                GridTableCellStyleInfo header = new GridTableCellStyleInfo(new GridTableCellStyleInfoIdentity(Table, TableDescriptor.Columns[column.Name], new ColumnHeaderElement(Table), GridTableCellType.ColumnHeaderCell, 0, colIndex));
                 header.Text = column.HeaderText;
                 return header;
             }

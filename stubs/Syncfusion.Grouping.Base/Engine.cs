@@ -48,7 +48,7 @@ namespace Syncfusion.Grouping
     }
 
     /// <summary>What an element of a table shows.</summary>
-    public enum DisplayElementKind { None, Caption, ColumnHeader, Header, Record }
+    public enum DisplayElementKind { None, Header, Record }
 
     /// <summary>An element of a table.</summary>
     public abstract class Element
@@ -71,7 +71,7 @@ namespace Syncfusion.Grouping
     public class ColumnHeaderElement : Element
     {
         public ColumnHeaderElement(Table parentTable) : base(parentTable) { }
-        public override DisplayElementKind Kind => DisplayElementKind.ColumnHeader;
+        public override DisplayElementKind Kind => DisplayElementKind.Header;
     }
 
     /// <summary>A record: one item of the bound list.</summary>

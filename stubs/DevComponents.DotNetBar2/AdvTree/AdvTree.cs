@@ -203,6 +203,33 @@ namespace DevComponents.AdvTree
         public bool DragDropEnabled { get; set; } = true;
         public string DataKey { get; set; }
 
+        private bool _visible = true;
+        private TreeNodeCollection _hiddenFrom;
+        private int _hiddenAt;
+
+        /// <summary>Whether the node shows: a hidden node is taken out of its parent's nodes and put back at its place when shown.</summary>
+        public bool Visible
+        {
+            get { return _visible; }
+            set
+            {
+                if (_visible == value) return;
+                _visible = value;
+                if (!value)
+                {
+                    _hiddenFrom = base.Parent?.Nodes ?? TreeView?.Nodes;
+                    if (_hiddenFrom == null) return;
+                    _hiddenAt = Index;
+                    Remove();
+                }
+                else if (_hiddenFrom != null)
+                {
+                    _hiddenFrom.Insert(Math.Min(_hiddenAt, _hiddenFrom.Count), this);
+                    _hiddenFrom = null;
+                }
+            }
+        }
+
         public new string Text
         {
             get { return base.Text; }

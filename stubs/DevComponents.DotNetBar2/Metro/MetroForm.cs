@@ -31,6 +31,9 @@ namespace DevComponents.DotNetBar
         public int BottomRightCornerSize { get; set; }
     }
 
+    /// <summary>A form in the Office look (OfficeForm) on Form.</summary>
+    public class OfficeForm : Form { }
+
     /// <summary>A form that hosts a ribbon (Office2007RibbonForm) on Form.</summary>
     public class Office2007RibbonForm : Office2007Form
     {
