@@ -129,6 +129,17 @@ namespace DevComponents.DotNetBar
             _toolTip.Show(TextOf(info), c, 0, c.Height);
         }
 
+        /// <summary>Shows a control's tooltip at a point of the screen.</summary>
+        public void ShowTooltip(object control, Point screenLocation)
+        {
+            Control c = control as Control;
+            SuperTooltipInfo info = c == null ? null : GetSuperTooltip(c);
+            if (info == null) return;
+            _shownFor = c;
+            Point at = c.PointToClient(screenLocation);
+            _toolTip.Show(TextOf(info), c, at.X, at.Y);
+        }
+
         public void HideTooltip()
         {
             if (_shownFor != null) _toolTip.Hide(_shownFor);

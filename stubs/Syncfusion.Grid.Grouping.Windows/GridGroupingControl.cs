@@ -359,14 +359,50 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
         public GridTableDescriptor TableDescriptor => GroupingControl?.TableDescriptor;
         public GridTable Table => GroupingControl?.Table;
 
-        /// <summary>The row and column at a point (a header row and column at 0); false off the cells.</summary>
-        public bool PointToRowCol(Point pt, out int rowIndex, out int colIndex)
+        /// <summary>The table the control shows.</summary>
+        public GridTable GetTable() => Table;
+
+        /// <summary>The element shown at a point: the column header, a record, or null off the rows.</summary>
+        public Element PointToNestedDisplayElement(Point point)
         {
-            HitTestInfo hit = HitTest(pt.X, pt.Y);
-            rowIndex = hit.RowIndex + 1;
-            colIndex = hit.ColumnIndex + 1;
-            return hit.Type == DataGridViewHitTestType.Cell || hit.Type == DataGridViewHitTestType.ColumnHeader;
+            HitTestInfo hit = HitTest(point.X, point.Y);
+            if (hit.Type == DataGridViewHitTestType.ColumnHeader) return new ColumnHeaderElement(Table);
+            return hit.Type == DataGridViewHitTestType.Cell || hit.Type == DataGridViewHitTestType.RowHeader ? GroupingControl?.RecordOf(hit.RowIndex) : null;
         }
+
+        /// <summary>The bounds of a field's cell on an element's row (the header cell for the column header); empty when it is not shown.</summary>
+        public Rectangle RecordFieldToRectangle(Element element, string fieldName)
+        {
+            DataGridViewColumn column = Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.Name == fieldName);
+            if (column == null || element == null) return Rectangle.Empty;
+            if (element.Kind == DisplayElementKind.Header) return GetCellDisplayRectangle(column.Index, -1, false);
+            DataGridViewRow row = Rows.Cast<DataGridViewRow>().FirstOrDefault(r => GroupingControl?.RecordOf(r.Index) == element);
+            return row == null ? Rectangle.Empty : GetCellDisplayRectangle(column.Index, row.Index, false);
+        }
+
+        /// <summary>Whether the horizontal scroll bar shows: Disabled hides it.</summary>
+        public GridScrollbarMode HScrollBehavior
+        {
+            get { return ScrollBars == ScrollBars.Both || ScrollBars == ScrollBars.Horizontal ? GridScrollbarMode.Automatic : GridScrollbarMode.Disabled; }
+            set
+            {
+                bool vertical = ScrollBars == ScrollBars.Both || ScrollBars == ScrollBars.Vertical;
+                bool horizontal = value != GridScrollbarMode.Disabled;
+                ScrollBars = vertical ? (horizontal ? ScrollBars.Both : ScrollBars.Vertical) : (horizontal ? ScrollBars.Horizontal : ScrollBars.None);
+            }
+        }
+
+        /// <summary>How far the cells are scrolled to the left, in pixels.</summary>
+        public int GetCurrentHScrollPixelPos() => HorizontalScrollingOffset;
+        public void SetCurrentHScrollPixelPos(int position) => HorizontalScrollingOffset = Math.Max(0, position);
+        public int GetHScrollPixelMinimum() => 0;
+
+        /// <summary>The width of all the cells (the row headers and the shown columns), in pixels.</summary>
+        public int GetHScrollPixelWidth() =>
+            (RowHeadersVisible ? RowHeadersWidth : 0) + Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Sum(c => c.Width);
+
+        /// <summary>Lays the grid out again, so its scroll bars fit its cells.</summary>
+        public void UpdateScrollBars() => PerformLayout();
     }
 
     /// <summary>The model of a table control.</summary>
@@ -377,7 +413,7 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
         internal GridGroupingControl Owner { get; set; }
         public GridTable Table => Owner?.Table;
         /// <summary>The style of a shown cell, with its text: row 0 holds the column headers.</summary>
-        public GridStyleInfo this[int rowIndex, int colIndex] => Owner.CellStyleAt(rowIndex, colIndex);
+        public override GridStyleInfo this[int rowIndex, int colIndex] => Owner.CellStyleAt(rowIndex, colIndex);
     }
 
     /// <summary>A grid of a bound list's records (GridGroupingControl) on DataGridView.</summary>
@@ -456,6 +492,14 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
                 GridCurrentCellActivatingEventArgs activating = new GridCurrentCellActivatingEventArgs(e.RowIndex + 1, e.ColumnIndex + 1);
                 TableControlCurrentCellActivating?.Invoke(this, new GridTableControlCurrentCellActivatingEventArgs(t, activating));
                 if (activating.Cancel) { e.Cancel = true; return; }
+                if (activating.ColIndex != e.ColumnIndex + 1)
+                {
+                    // The handler made another cell of the row current instead (none for the header column).
+                    e.Cancel = true;
+                    int column = activating.ColIndex - 1;
+                    if (column >= 0 && column < t.ColumnCount) BeginInvoke((Action)(() => ((DataGridView)t).CurrentCell = t.Rows[e.RowIndex].Cells[column]));
+                    return;
+                }
                 TableControlCurrentCellStartEditing?.Invoke(this, new GridTableControlCancelEventArgs(t, e));
             };
             t.ResizingColumns += (s, e) => TableControlResizingColumns?.Invoke(this, new GridTableControlResizingColumnsEventArgs(t, e));
@@ -519,6 +563,8 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
         public GridGroupOptionsStyleInfo TopLevelGroupOptions { get; } = new GridGroupOptionsStyleInfo();
         public GridEngine Engine { get; }
         public string VersionInfo { get; set; }
+        /// <summary>The look of the scroll bars; kept, the DataGridView draws its own.</summary>
+        public OfficeScrollBars GridOfficeScrollBars { get; set; }
         /// <summary>Kept; the stand-in reads each value from the record as its cell is shown.</summary>
         public bool CacheRecordValues { get; set; } = true;
         /// <summary>Kept; the DataGridView draws the cells as it does.</summary>
@@ -624,7 +670,7 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
             TableControl.SelectedRows.Cast<DataGridViewRow>().OrderBy(r => r.Index).Select(r => RecordOf(r.Index)).Where(r => r != null);
 
         /// <summary>The record shown on a row of the table control (rows follow the sort, records the list).</summary>
-        private Record RecordOf(int row)
+        internal Record RecordOf(int row)
         {
             object item = row >= 0 && row < TableControl.Rows.Count ? TableControl.Rows[row].DataBoundItem : null;
             return item == null ? null : Table.Records.FirstOrDefault(r => ReferenceEquals(r.GetData(), item) || Equals(r.GetData(), item));

@@ -22,6 +22,24 @@ namespace Syncfusion.Windows.Forms.Grid
     }
 
     public delegate void GridResizingColumnsEventHandler(object sender, GridResizingColumnsEventArgs e);
+    public delegate void GridCellMouseEventHandler(object sender, GridCellMouseEventArgs e);
+    public delegate void GridRowColIndexChangingEventHandler(object sender, GridRowColIndexChangingEventArgs e);
+
+    /// <summary>The mouse over a cell.</summary>
+    public class GridCellMouseEventArgs : EventArgs
+    {
+        public GridCellMouseEventArgs(int rowIndex, int colIndex, MouseEventArgs mouseEventArgs) { RowIndex = rowIndex; ColIndex = colIndex; MouseEventArgs = mouseEventArgs; }
+        public int RowIndex { get; }
+        public int ColIndex { get; }
+        public MouseEventArgs MouseEventArgs { get; }
+    }
+
+    /// <summary>The grid scrolling to another top row or left column (RowColIndex); Cancel scrolls back.</summary>
+    public class GridRowColIndexChangingEventArgs : CancelEventArgs
+    {
+        public GridRowColIndexChangingEventArgs(int rowColIndex) { RowColIndex = rowColIndex; }
+        public int RowColIndex { get; }
+    }
     public delegate void GridRowColSizeEventHandler(object sender, GridRowColSizeEventArgs e);
 
     /// <summary>A column (or columns) being resized to Width; Cancel keeps the width it had.</summary>
@@ -60,12 +78,13 @@ namespace Syncfusion.Windows.Forms.Grid
         public MouseEventArgs MouseEventArgs { get; }
     }
 
-    /// <summary>A cell about to become the current cell; Cancel keeps it from becoming current.</summary>
+    /// <summary>A cell about to become the current cell; Cancel keeps it from becoming current, and a handler may
+    /// set ColIndex to make another cell of the row current instead (0, the header column, makes none).</summary>
     public class GridCurrentCellActivatingEventArgs : CancelEventArgs
     {
         public GridCurrentCellActivatingEventArgs(int rowIndex, int colIndex) { RowIndex = rowIndex; ColIndex = colIndex; }
         public int RowIndex { get; }
-        public int ColIndex { get; }
+        public int ColIndex { get; set; }
     }
 
     /// <summary>The text of a cell about to be drawn; a handler may change DisplayText or draw it itself.</summary>
