@@ -78,6 +78,9 @@ namespace AxMSTSCLib
             BackColor = Color.Black;
         }
 
+        /// <summary>The saved state of the control, kept as given (the plain control has no ActiveX state of its own).</summary>
+        public System.Windows.Forms.AxHost.State OcxState { get; set; }
+
         public event EventHandler OnConnecting;
         public event EventHandler OnConnected;
         public event EventHandler OnLoginComplete;

@@ -737,6 +737,14 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
         }
     }
 
+    /// <summary>A change of the source list of a table: the table and the list's own change.</summary>
+    public class TableListChangedEventArgs : EventArgs
+    {
+        public TableListChangedEventArgs(Table table, ListChangedEventArgs listChangedEventArgs) { Table = table; ListChangedEventArgs = listChangedEventArgs; }
+        public Table Table { get; }
+        public ListChangedEventArgs ListChangedEventArgs { get; }
+    }
+
     /// <summary>The colours of the Metro look of the grid.</summary>
     public class GridMetroColors
     {

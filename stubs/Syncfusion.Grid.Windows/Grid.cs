@@ -383,6 +383,9 @@ namespace Syncfusion.Windows.Forms.Grid
         public override GridCellRendererBase CreateRenderer(GridControlBase control) => new GridStaticCellRenderer(control, this);
     }
 
+    /// <summary>The filter bar of a grid (GridFilterBar); the console derives from it and sets it on no grid.</summary>
+    public class GridFilterBar { }
+
     /// <summary>The model of a header cell: read-only text.</summary>
     public class GridHeaderCellModel : GridStaticCellModel
     {
