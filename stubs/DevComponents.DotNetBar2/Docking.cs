@@ -1,6 +1,6 @@
 // Stands in for the docking and bar controls of the DotNetBar control library (DotNetBarManager,
 // DockSite, Bar, RibbonBar, DockContainerItem, PanelDockContainer, document containers), built on
-// Panel and ToolStrip: a bar shows its items as tool strip items and the control of its selected
+// Panel, ContainerControl and ToolStrip: a bar shows its items as tool strip items and the control of its selected
 // dock item; the docking layout itself is kept, not acted on.
 using System;
 using System.ComponentModel;
@@ -62,8 +62,8 @@ namespace DevComponents.DotNetBar
         public DocumentDockContainer DocumentDockContainer { get; set; }
     }
 
-    /// <summary>A bar (Bar) on Panel: a tool strip of its items, and the control of its dock item.</summary>
-    public class Bar : Panel
+    /// <summary>A bar (Bar) on ContainerControl: a tool strip of its items, and the control of its dock item.</summary>
+    public class Bar : ContainerControl
     {
         private readonly ToolStrip _strip = new ToolStrip { Dock = DockStyle.Top, GripStyle = ToolStripGripStyle.Hidden };
 
