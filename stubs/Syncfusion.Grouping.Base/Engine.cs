@@ -1,11 +1,18 @@
 // Stands in for the grouping engine of the Syncfusion grid (namespace Syncfusion.Grouping): a table
 // of records over a bound list (an IList, IListSource or DataTable); each record reads its fields
-// through the list's property descriptors.
+// through the list's property descriptors. The kinds of its elements (DisplayElementKind) are in the grouping grid's namespace.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using Syncfusion.Windows.Forms.Grid.Grouping;
+
+namespace Syncfusion.Windows.Forms.Grid.Grouping
+{
+    /// <summary>What an element of a table shows (declared in the grouping grid's namespace, where its callers look for it).</summary>
+    public enum DisplayElementKind { None, Header, Record }
+}
 
 namespace Syncfusion.Grouping
 {
@@ -46,9 +53,6 @@ namespace Syncfusion.Grouping
         public int Index { get; }
         public object Item { get; }
     }
-
-    /// <summary>What an element of a table shows.</summary>
-    public enum DisplayElementKind { None, Header, Record }
 
     /// <summary>An element of a table.</summary>
     public abstract class Element
