@@ -1,6 +1,6 @@
 // Stands in for the Syncfusion grid (namespaces Syncfusion.Drawing, Syncfusion.Windows.Forms and
 // Syncfusion.Windows.Forms.Grid): the grid model, the cell models and renderers that the console
-// derives from, and the style and option values it sets.
+// derives from, the Metro form, and the style and option values it sets.
 using System;
 using System.Drawing;
 using System.Runtime.Serialization;
@@ -23,8 +23,31 @@ namespace Syncfusion.Windows.Forms
     /// <summary>The look of a grid's scroll bars.</summary>
     public enum OfficeScrollBars { None, Metro }
 
-    /// <summary>A form in the Metro look (MetroForm) on Form.</summary>
-    public class MetroForm : Form { }
+    /// <summary>A form in the Metro look (MetroForm) on Form: its maximize and minimize boxes are the form's; its caption
+    /// and border colours, font and thickness are kept (the plain form draws the system caption and border).</summary>
+    public class MetroForm : Form
+    {
+        public Color BorderColor { get; set; }
+        public int BorderThickness { get; set; } = 1;
+        public Color CaptionBarColor { get; set; }
+        public Color CaptionButtonColor { get; set; }
+        public Color CaptionButtonHoverColor { get; set; }
+        public Font CaptionFont { get; set; }
+        public Color CaptionForeColor { get; set; }
+        public Color MetroColor { get; set; }
+
+        public bool ShowMaximizeBox
+        {
+            get { return MaximizeBox; }
+            set { MaximizeBox = value; }
+        }
+
+        public bool ShowMinimizeBox
+        {
+            get { return MinimizeBox; }
+            set { MinimizeBox = value; }
+        }
+    }
 
     /// <summary>A handler of the mouse over a part of a control: HitTest says whether the mouse is over its part
     /// (a non-zero value), and it then gets the mouse events until CancelMode.</summary>
