@@ -1,6 +1,6 @@
 // Stands in for the extender components of the DotNetBar control library (StyleManagerAmbient,
 // StyleManager, SuperTooltip, BalloonTip): they keep, per control, what the screens set; SuperTooltip shows
-// its text through a Windows Forms ToolTip.
+// its text through a Windows Forms ToolTip. ToastNotification shows a message over a control for a while.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -77,6 +77,37 @@ namespace DevComponents.DotNetBar
         public Image BodyImage { get; set; }
         public Image FooterImage { get; set; }
         public eTooltipColor Color { get; set; }
+    }
+
+    /// <summary>Short messages shown over a control (ToastNotification), each a label that goes away after its time.</summary>
+    public static class ToastNotification
+    {
+        /// <summary>Shows a message (with an image) over a control for timeoutInterval milliseconds, at the given place, with a glow of the given colour.</summary>
+        public static void Show(Control parent, string message, Image image, int timeoutInterval, eToastGlowColor glowColor, eToastPosition position)
+        {
+            if (parent == null || parent.IsDisposed) return;
+            Label toast = new Label
+            {
+                AutoSize = false,
+                Text = message ?? "",
+                Image = image,
+                ImageAlign = ContentAlignment.MiddleLeft,
+                TextAlign = ContentAlignment.MiddleRight,
+                Padding = new Padding(image == null ? 10 : image.Width + 14, 8, 10, 8),
+                BackColor = Color.FromArgb(48, 48, 48),
+                ForeColor = Color.White,
+                BorderStyle = BorderStyle.FixedSingle,
+            };
+            if (glowColor == eToastGlowColor.Red) toast.BackColor = Color.FromArgb(128, 24, 24);
+            toast.Size = toast.PreferredSize;
+            parent.Controls.Add(toast);
+            if (position == eToastPosition.BottomCenter)
+                toast.Location = new Point(Math.Max(0, (parent.ClientSize.Width - toast.Width) / 2), Math.Max(0, parent.ClientSize.Height - toast.Height - 12));
+            toast.BringToFront();
+            Timer timer = new Timer { Interval = Math.Max(1, timeoutInterval) };
+            timer.Tick += (s, e) => { timer.Dispose(); toast.Dispose(); };
+            timer.Start();
+        }
     }
 
     /// <summary>Balloon tips beside controls (BalloonTip); the screens only create one.</summary>

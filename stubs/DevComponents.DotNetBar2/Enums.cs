@@ -35,6 +35,9 @@ namespace DevComponents.DotNetBar
     public enum eStyleTextAlignment { Near, Center, Far }
     public enum eStyleTextTrimming { None, EllipsisWord }
     public enum eSuperTabStyle { Office2007, Office2010BackstageBlue }
+    public enum eSuperTabLayoutType { SingleLineFit }
+    public enum eToastGlowColor { Red }
+    public enum eToastPosition { BottomCenter }
     public enum eTabLayoutType { FitContainer, FixedWithNavigationBox }
     public enum eTabStripAlignment { Top, Left }
     public enum eTooltipColor { System, Lemon, Red, White }

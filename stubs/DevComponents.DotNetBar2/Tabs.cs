@@ -178,7 +178,8 @@ namespace DevComponents.DotNetBar
         public Size FixedTabSize { get; set; }
         public SuperTabColorTable TabStripColor { get; set; }
         public eSuperTabStyle TabStyle { get; set; }
-        public eTabLayoutType TabLayoutType { get; set; }
+        /// <summary>How the tabs are laid out; kept, the TabControl lays out its own.</summary>
+        public eSuperTabLayoutType TabLayoutType { get; set; }
 
         public eTabStripAlignment TabAlignment
         {
