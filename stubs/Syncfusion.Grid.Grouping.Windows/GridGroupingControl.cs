@@ -426,6 +426,7 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
         private object _dataSource;
         private bool _syncing;
         private bool _selecting;
+        private bool _filtering;
 
         public GridGroupingControl()
         {
@@ -690,7 +691,8 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
         /// <summary>Shows only the rows whose records pass the table descriptor's record filters.</summary>
         private void ApplyFilters()
         {
-            if (TableControl.DataSource == null || TableControl.BindingContext == null) return;
+            if (_filtering || TableControl.DataSource == null || TableControl.BindingContext == null) return;
+            _filtering = true;
             CurrencyManager manager = (CurrencyManager)TableControl.BindingContext[TableControl.DataSource];
             manager.SuspendBinding();
             try
@@ -698,10 +700,15 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
                 foreach (DataGridViewRow row in TableControl.Rows)
                 {
                     Record record = RecordOf(row.Index);
-                    row.Visible = record == null || TableDescriptor.RecordFilters.CompareRecord(record);
+                    bool shown = record == null || TableDescriptor.RecordFilters.CompareRecord(record);
+                    if (row.Visible != shown) row.Visible = shown;
                 }
             }
-            finally { manager.ResumeBinding(); }
+            finally
+            {
+                manager.ResumeBinding();
+                _filtering = false;
+            }
         }
 
         /// <summary>Selects the rows of the table's selected records (when they were selected in code).</summary>
