@@ -1,6 +1,6 @@
 // Stands in for the extender components of the DotNetBar control library (StyleManagerAmbient,
 // StyleManager, SuperTooltip, BalloonTip): they keep, per control, what the screens set; SuperTooltip shows
-// its text through a Windows Forms ToolTip.
+// its text through a Windows Forms ToolTip. ToastNotification shows a message over a control for a while.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -55,12 +55,59 @@ namespace DevComponents.DotNetBar
             Color = color;
         }
 
+        /// <summary>A tooltip that shows its header and footer even when they are empty, at a given size.</summary>
+        public SuperTooltipInfo(string headerText, string footerText, string bodyText, Image bodyImage, Image footerImage, eTooltipColor color,
+            bool headerVisible, bool footerVisible, Size customSize)
+            : this(headerText, footerText, bodyText, bodyImage, footerImage, color)
+        {
+            HeaderVisible = headerVisible;
+            FooterVisible = footerVisible;
+            CustomSize = customSize;
+        }
+
         public string HeaderText { get; set; } = "";
+        /// <summary>Whether the header shows when it is empty.</summary>
+        public bool HeaderVisible { get; set; }
+        /// <summary>Whether the footer shows when it is empty.</summary>
+        public bool FooterVisible { get; set; }
+        /// <summary>The size of the tooltip; empty for a size that fits its text.</summary>
+        public Size CustomSize { get; set; }
         public string FooterText { get; set; } = "";
         public string BodyText { get; set; } = "";
         public Image BodyImage { get; set; }
         public Image FooterImage { get; set; }
         public eTooltipColor Color { get; set; }
+    }
+
+    /// <summary>Short messages shown over a control (ToastNotification), each a label that goes away after its time.</summary>
+    public static class ToastNotification
+    {
+        /// <summary>Shows a message (with an image) over a control for timeoutInterval milliseconds, at the given place, with a glow of the given colour.</summary>
+        public static void Show(Control parent, string message, Image image, int timeoutInterval, eToastGlowColor glowColor, eToastPosition position)
+        {
+            if (parent == null || parent.IsDisposed) return;
+            Label toast = new Label
+            {
+                AutoSize = false,
+                Text = message ?? "",
+                Image = image,
+                ImageAlign = ContentAlignment.MiddleLeft,
+                TextAlign = ContentAlignment.MiddleRight,
+                Padding = new Padding(image == null ? 10 : image.Width + 14, 8, 10, 8),
+                BackColor = Color.FromArgb(48, 48, 48),
+                ForeColor = Color.White,
+                BorderStyle = BorderStyle.FixedSingle,
+            };
+            if (glowColor == eToastGlowColor.Red) toast.BackColor = Color.FromArgb(128, 24, 24);
+            toast.Size = toast.PreferredSize;
+            parent.Controls.Add(toast);
+            if (position == eToastPosition.BottomCenter)
+                toast.Location = new Point(Math.Max(0, (parent.ClientSize.Width - toast.Width) / 2), Math.Max(0, parent.ClientSize.Height - toast.Height - 12));
+            toast.BringToFront();
+            Timer timer = new Timer { Interval = Math.Max(1, timeoutInterval) };
+            timer.Tick += (s, e) => { timer.Dispose(); toast.Dispose(); };
+            timer.Start();
+        }
     }
 
     /// <summary>Balloon tips beside controls (BalloonTip); the screens only create one.</summary>
@@ -111,6 +158,17 @@ namespace DevComponents.DotNetBar
             if (info == null) return;
             _shownFor = c;
             _toolTip.Show(TextOf(info), c, 0, c.Height);
+        }
+
+        /// <summary>Shows a control's tooltip at a point of the screen.</summary>
+        public void ShowTooltip(object control, Point screenLocation)
+        {
+            Control c = control as Control;
+            SuperTooltipInfo info = c == null ? null : GetSuperTooltip(c);
+            if (info == null) return;
+            _shownFor = c;
+            Point at = c.PointToClient(screenLocation);
+            _toolTip.Show(TextOf(info), c, at.X, at.Y);
         }
 
         public void HideTooltip()

@@ -1,6 +1,6 @@
 // Stands in for the docking and bar controls of the DotNetBar control library (DotNetBarManager,
 // DockSite, Bar, RibbonBar, DockContainerItem, PanelDockContainer, document containers), built on
-// Panel and ToolStrip: a bar shows its items as tool strip items and the control of its selected
+// Panel, ContainerControl and ToolStrip: a bar shows its items as tool strip items and the control of its selected
 // dock item; the docking layout itself is kept, not acted on.
 using System;
 using System.ComponentModel;
@@ -62,8 +62,8 @@ namespace DevComponents.DotNetBar
         public DocumentDockContainer DocumentDockContainer { get; set; }
     }
 
-    /// <summary>A bar (Bar) on Panel: a tool strip of its items, and the control of its dock item.</summary>
-    public class Bar : Panel
+    /// <summary>A bar (Bar) on ContainerControl: a tool strip of its items, and the control of its dock item.</summary>
+    public class Bar : ContainerControl
     {
         private readonly ToolStrip _strip = new ToolStrip { Dock = DockStyle.Top, GripStyle = ToolStripGripStyle.Hidden };
 
@@ -132,6 +132,7 @@ namespace DevComponents.DotNetBar
                 {
                     ToolStripButton button = new ToolStripButton(item.Text, menuItem.Image) { Name = item.Name, Enabled = item.Enabled, Checked = menuItem.Checked, ToolTipText = item.Tooltip };
                     button.Click += (s, e) => item.RaiseClick();
+                    MenuBuilder.Bind(button, item);
                     ts = button;
                 }
                 _strip.Items.Add(ts);
@@ -203,5 +204,20 @@ namespace DevComponents.DotNetBar
         public bool TitleVisible { get; set; } = true;
         public bool ContainerControlProcessDialogKey { get; set; }
         public bool DragDropSupport { get; set; }
+
+        /// <summary>The item shown at a point of the bar (in its client coordinates), or null.</summary>
+        public BaseItem HitTest(int x, int y)
+        {
+            foreach (Control control in Controls)
+            {
+                ToolStrip strip = control as ToolStrip;
+                if (strip == null || !strip.Visible || !strip.Bounds.Contains(x, y)) continue;
+                return MenuBuilder.ItemOf(strip.GetItemAt(x - strip.Left, y - strip.Top));
+            }
+            return null;
+        }
     }
+
+    /// <summary>The strip of a ribbon's tabs (RibbonStrip) on ToolStrip.</summary>
+    public class RibbonStrip : ToolStrip { }
 }
