@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using ZalriVio.Core;
 using DevComponents.DotNetBar;
+using DevComponents.DotNetBar.Controls;
 using log4net;
 using CalnoRix.ZalriVio.Client.Analytics;
 using Calnorix.ZalriVio.Analytic;
