@@ -20,6 +20,24 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
 {
     public partial class AggregationMetricsManager : IAggregationMetricsManager, IRepetitiveJob, IDisposable
     {
+        /// <summary>
+        /// The main records store that the aggregation queries and writes through.
+        /// </summary>
+        protected IRecordsDB recordsDB;
+        protected IRepositoryTree tree;
+        protected IRepositoryTreeAdapter repositoryTreeAdapter;
+
+        public AggregationMetricsManager(IRecordsDB recordsDB, IRepositoryTree tree, IRepositoryTreeAdapter treeAdapter)
+        {
+            this.recordsDB = recordsDB;
+            this.tree = tree;
+            this.repositoryTreeAdapter = treeAdapter;
+        }
+
+        public TimeSpan FolderAggregationInterval { get; set; }
+
+        public TimeSpan ProcessAggregationInterval { get; set; }
+
         #region Static
 
         /// <summary>

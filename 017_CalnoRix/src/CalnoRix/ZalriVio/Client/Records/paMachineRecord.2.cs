@@ -65,6 +65,16 @@ namespace CalnoRix.ZalriVio.Client.Records
 
 		public AssociationRecord AssociationRecord { get => m_associationRecord; set => m_associationRecord = value; }
 
+		/// <summary>
+		/// The process records of this machine, looked up by process id.
+		/// </summary>
+		public paProcessRecordSet Processes { get; } = new paProcessRecordSet();
+
+		/// <summary>
+		/// The session records of this machine, looked up by session id.
+		/// </summary>
+		public paSessionRecordSet Sessions { get; } = new paSessionRecordSet();
+
 		#region Constructor
 
 		/// <summary>
