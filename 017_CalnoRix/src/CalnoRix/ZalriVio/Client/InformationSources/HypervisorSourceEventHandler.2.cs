@@ -15,6 +15,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 namespace CalnoRix.ZalriVio.Client.InformationSources
 {

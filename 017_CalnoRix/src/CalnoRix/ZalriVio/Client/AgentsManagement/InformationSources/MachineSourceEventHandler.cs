@@ -37,6 +37,7 @@ using System.Linq;
 using System.Net.NetworkInformation;
 using System.Reflection;
 using System.Threading.Tasks;
+using RecordEventType = PRINENOR.Package.RecordEventType;
 
 
 namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
