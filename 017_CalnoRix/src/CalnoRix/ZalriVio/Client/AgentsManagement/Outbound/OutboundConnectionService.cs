@@ -17,6 +17,8 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Outbound
 {
     internal partial class OutboundConnectionService : OutboundConnectionServiceBase, IOutboundConnectionService
     {
+        private static readonly ILog _logger = LogManager.GetLogger(nameof(OutboundConnectionService));
+
         /// <summary>
         /// Handles a first connect for a reserved computer. It marks the computer outbound-ready if
         /// needed and waits for the live connection to open. Any failure is reported to the UI and

@@ -13,6 +13,8 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats.RepetitiveJobs.Aggrega
 {
     internal partial class AggregateDataForIndependentSitesJob : CalnoRix.ZalriVio.Client.RepetitiveJob
     {
+        private static readonly log4net.ILog Log = log4net.LogManager.GetLogger(nameof(AggregateDataForIndependentSitesJob));
+
         /// <summary>
         /// Skips when independent-site mode is off, when there is no data, or when the data equals
         /// the last submission. Every failure is logged and swallowed, so one bad run never stops
