@@ -30,5 +30,10 @@ namespace CalnoRix.ZalriVio.Communication.Data
         [DataMember]
         [ProtoMember(2)]
         public RecordEventType EventType { get; set; }
+
+        /// <summary>
+        /// The table of the record this event carries.
+        /// </summary>
+        public string RecordTable => Data?.TableName;
     }
 }

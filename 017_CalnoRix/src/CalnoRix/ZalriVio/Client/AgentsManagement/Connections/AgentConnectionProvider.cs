@@ -411,14 +411,14 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
         /// </summary>
         private async Task ConfigureChannelAsync(AgentConnection connection, IAgentChannel channel)
         {
-            connection.Log("Connect");
+            connection.Info("Connect");
             await channel.Connect(20);
 
-            connection.Log("OnConnect");
+            connection.Info("OnConnect");
 
             if (channel.GuestAgentRegistration.GuestAgentClientId != connection.Id && connection.ConnectionType != ConnectionType.Outbound)
             {
-                connection.Log("Forcing agent disconnection");
+                connection.Info("Forcing agent disconnection");
                 await channel.Disconnect();
             }
 
