@@ -632,5 +632,22 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
             return tcs.Task;
         }
         #endregion
+
+        /// <summary>
+        /// A pending connection request: the task that creates the connection and the connection
+        /// object it was started for.
+        /// </summary>
+        private class ConnectionEntry
+        {
+            public ConnectionEntry(Task<AgentConnection> task, AgentConnection connection)
+            {
+                Task = task;
+                Connection = connection;
+            }
+
+            public Task<AgentConnection> Task { get; }
+
+            public AgentConnection Connection { get; }
+        }
     }
 }
