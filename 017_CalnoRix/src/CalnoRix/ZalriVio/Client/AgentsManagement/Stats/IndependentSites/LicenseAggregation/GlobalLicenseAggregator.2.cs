@@ -13,6 +13,11 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats.IndependentSites.Licen
 {
     internal partial class GlobalLicenseAggregator : IGlobalLicenseAggregator, IGlobalAggregator
     {
+        public Task InitiateAggregation(Guid correlationId, CancellationToken token)
+        {
+            return InitiateAggregationAsync(correlationId, token);
+        }
+
         /// <summary>
         /// Asks the remote service to start a license aggregation for this site. The response is
         /// discarded and errors propagate to the caller.
