@@ -719,6 +719,11 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             get { return _informationSource; }
         }
 
+        /// <summary>
+        /// The extension type of this channel's information source, as set in its settings.
+        /// </summary>
+        public ExtensionTypes ExtensionType => (ExtensionTypes)InformationSource.Settings.ExtensionType;
+
         public bool IsCanceled()
         {
             return canceled;
