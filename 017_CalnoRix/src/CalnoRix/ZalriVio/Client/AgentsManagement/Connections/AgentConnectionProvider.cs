@@ -411,14 +411,14 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
         /// </summary>
         private async Task ConfigureChannelAsync(AgentConnection connection, IAgentChannel channel)
         {
-            connection.Log("Connect");
+            connection.Info("Connect");
             await channel.Connect(20);
 
-            connection.Log("OnConnect");
+            connection.Info("OnConnect");
 
             if (channel.GuestAgentRegistration.GuestAgentClientId != connection.Id && connection.ConnectionType != ConnectionType.Outbound)
             {
-                connection.Log("Forcing agent disconnection");
+                connection.Info("Forcing agent disconnection");
                 await channel.Disconnect();
             }
 
@@ -632,5 +632,22 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
             return tcs.Task;
         }
         #endregion
+
+        /// <summary>
+        /// A pending connection request: the task that creates the connection and the connection
+        /// object it was started for.
+        /// </summary>
+        private class ConnectionEntry
+        {
+            public ConnectionEntry(Task<AgentConnection> task, AgentConnection connection)
+            {
+                Task = task;
+                Connection = connection;
+            }
+
+            public Task<AgentConnection> Task { get; }
+
+            public AgentConnection Connection { get; }
+        }
     }
 }
