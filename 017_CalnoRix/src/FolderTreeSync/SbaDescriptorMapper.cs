@@ -33,7 +33,7 @@ namespace FolderTreeSync
 
             // The descriptor is assigned back because UpdateOrCreate may return a new instance
             // when the target had none.
-            targetSbaConfigurationItem.SBADescriptor = targetSbaConfigurationItem.SBADescriptor.UpdateOrCreate(sbaModel.Descriptor, CopyFromModel);
+            targetSbaConfigurationItem.SBADescriptor = ModelExtensions.UpdateOrCreate(targetSbaConfigurationItem.SBADescriptor, sbaModel.Descriptor, CopyFromModel);
         }
 
         /// <summary>
@@ -62,9 +62,9 @@ namespace FolderTreeSync
 
             // Each nested object is reassigned from UpdateOrCreate so a missing target child can
             // be created from the model.
-            targetSbaDescriptor.Icon = targetSbaDescriptor.Icon.UpdateOrCreate(sbaDescriptorModel.Icon, CopyFromModel);
-            targetSbaDescriptor.ShareDescriptor = targetSbaDescriptor.ShareDescriptor.UpdateOrCreate(sbaDescriptorModel.ShareDescriptor, CopyFromModel);
-            targetSbaDescriptor.ExecutionDescriptor = targetSbaDescriptor.ExecutionDescriptor.UpdateOrCreate(sbaDescriptorModel.ExecutionDescriptor, CopyFromModel);
+            targetSbaDescriptor.Icon = ModelExtensions.UpdateOrCreate(targetSbaDescriptor.Icon, sbaDescriptorModel.Icon, CopyFromModel);
+            targetSbaDescriptor.ShareDescriptor = ModelExtensions.UpdateOrCreate(targetSbaDescriptor.ShareDescriptor, sbaDescriptorModel.ShareDescriptor, CopyFromModel);
+            targetSbaDescriptor.ExecutionDescriptor = ModelExtensions.UpdateOrCreate(targetSbaDescriptor.ExecutionDescriptor, sbaDescriptorModel.ExecutionDescriptor, CopyFromModel);
             targetSbaDescriptor.IsVersionAudited = sbaDescriptorModel.IsVersionAudited;
         }
 
@@ -94,7 +94,7 @@ namespace FolderTreeSync
             targetSbaExecutionDescriptor.AllowedEntitiesEx = sbaExecutionDescriptor.AllowedEntities;
             // The key for each allowed type is derived from the enum value itself, so two equal
             // values in the model would give duplicate keys and make ToDictionary throw.
-            targetSbaExecutionDescriptor.AllowedEntityTypes = targetSbaExecutionDescriptor.AllowedEntityTypes.SyncFromDictionary(
+            targetSbaExecutionDescriptor.AllowedEntityTypes = ChangesetMerger.SyncFromDictionary(targetSbaExecutionDescriptor.AllowedEntityTypes, 
                 sbaExecutionDescriptor.AllowedEntityTypes?.ToDictionary(eEntityType => eEntityType.ToEntityTypeKey()),
                 (sbaAllowedEntityType, key, eEntityType) => CopyFromModel(sbaAllowedEntityType, eEntityType));
 
@@ -110,7 +110,7 @@ namespace FolderTreeSync
             targetSbaExecutionDescriptor.eExecutionContext = sbaExecutionDescriptor.ExecutionContext;
             // Arguments are keyed by ArgumentId; duplicate ids in the model make ToDictionary
             // throw, and a null list passes null on.
-            targetSbaExecutionDescriptor.Arguments = targetSbaExecutionDescriptor.Arguments.SyncFromDictionary(sbaExecutionDescriptor.Arguments?.ToDictionary(x => x.ArgumentId, x => x),
+            targetSbaExecutionDescriptor.Arguments = ChangesetMerger.SyncFromDictionary(targetSbaExecutionDescriptor.Arguments, sbaExecutionDescriptor.Arguments?.ToDictionary(x => x.ArgumentId, x => x),
                 (sbaArgumentDescriptor, key, sbaArgumentDescriptorModel) => CopyFromModel(sbaArgumentDescriptor, sbaArgumentDescriptorModel));
             targetSbaExecutionDescriptor.InstructionsExecutionOnComputer = sbaExecutionDescriptor.InstructionsExecutionOnComputer;
             targetSbaExecutionDescriptor.SupressOutputDialog = sbaExecutionDescriptor.SuppressOutputDialog;
@@ -118,7 +118,7 @@ namespace FolderTreeSync
             targetSbaExecutionDescriptor.DefaultSharedCredGuid = sbaExecutionDescriptor.DefaultSharedCredentialsGuid;
             // Default computer parameters follow the same update-or-create rule as the other
             // nested descriptors.
-            targetSbaExecutionDescriptor.DefaultComputerParams = targetSbaExecutionDescriptor.DefaultComputerParams.UpdateOrCreate(sbaExecutionDescriptor.DefaultComputerParameters, CopyFromModel);
+            targetSbaExecutionDescriptor.DefaultComputerParams = ModelExtensions.UpdateOrCreate(targetSbaExecutionDescriptor.DefaultComputerParams, sbaExecutionDescriptor.DefaultComputerParameters, CopyFromModel);
         }
 
         /// <summary>
