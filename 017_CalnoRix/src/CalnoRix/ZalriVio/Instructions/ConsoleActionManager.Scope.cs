@@ -17,6 +17,11 @@ namespace CalnoRix.ZalriVio.Instructions
         private readonly IActionAuditingManager _auditingManager;
         private readonly ISecurityPoliciesComponent _securityPoliciesComponent;
 
+        /// <summary>
+        /// The auditing manager the actions are audited with, as given to the constructor.
+        /// </summary>
+        public IActionAuditingManager AuditingManager => _auditingManager;
+
         public ConsoleActionManager(IAgentsManager agentsManager, IRecordsDB recordsDB, IRelatedEntitiesProvider relationProvider,
             IActionAuditingManager auditingManager, ISecurityPoliciesComponent securityPoliciesComponent)
         {
