@@ -74,17 +74,17 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
         {
             // The configuration is read fresh on every call, so recent edits take effect without a
             // restart.
-            FolderTreeConfig folderTreeConfig = new JSONSettingsConfigurationService(this.PP).ReadConfiguration();
+            FolderTreeConfig folderTreeConfig = new JSONSettingsConfigurationService(this._paConsoleEngine).ReadConfiguration();
             IEnumerable<FolderTreeExtensionConfig> folderTreeExtensionConfigs = folderTreeConfig.ExtensionConfigs;
             Func<FolderTreeExtensionConfig, bool> predicate = (FolderTreeExtensionConfig X) => X.ExtensionConfigId == informationSource.Configuration.ExtensionId;
             // Single throws when no config, or more than one, matches the extension id; this
             // happens before the try, so that exception reaches the caller.
             FolderTreeExtensionConfig folderTreeExtensionConfig = folderTreeExtensionConfigs.Single(predicate);
-            DefaultFolderTreeRuleHandlerFactory ruleHandlerFactory = new DefaultFolderTreeRuleHandlerFactory(this.PP.TreeItemUpdateDispatcher, this.PP.PublicConfiguration);
+            DefaultFolderTreeRuleHandlerFactory ruleHandlerFactory = new DefaultFolderTreeRuleHandlerFactory(this._paConsoleEngine.TreeItemUpdateDispatcher, this._paConsoleEngine.PublicConfiguration);
             FolderTreeBranchesProviderFactory branchesProviderFactory = new FolderTreeBranchesProviderFactory(folderTreeExtensionConfig);
             // Marked as console-triggered, and the connection id is passed through to the
             // executor.
-            FolderTreeSyncExecutorFactory folderTreeSyncExecutorFactory = new FolderTreeSyncExecutorFactory(this.PP.GetProvider<IRecordsDB>(), this.PP, this.WP, ruleHandlerFactory, branchesProviderFactory, new DefaultRecordProviderFactory(), folderTreeExtensionConfig, TriggeredByEnum.Console, this.PP.GetProvider<ISiteMap>(), connectionId, new DefaultLayoutProviderServiceFactory());
+            FolderTreeSyncExecutorFactory folderTreeSyncExecutorFactory = new FolderTreeSyncExecutorFactory(this._paConsoleEngine.GetProvider<IRecordsDB>(), this._paConsoleEngine, this.WP, ruleHandlerFactory, branchesProviderFactory, new DefaultRecordProviderFactory(), folderTreeExtensionConfig, TriggeredByEnum.Console, this._paConsoleEngine.GetProvider<ISiteMap>(), connectionId, new DefaultLayoutProviderServiceFactory());
             try
             {
                 // Runs on the thread pool so a synchronous sync does not block the caller's
