@@ -150,7 +150,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             if (folderStat is CompositeFolderStat)
             {
                 folderInfo =
-                    (folderStat as CompositeFolderStat).GetInformationOf<EmptyFolderStat>();
+                    (folderStat as CompositeFolderStat).GetCacheItem<EmptyFolderStat>();
             }
             else
             {
@@ -283,7 +283,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             if (folderStat is CompositeFolderStat)
             {
                 folderInfo =
-                    (folderStat as CompositeFolderStat).GetInformationOf<ConnectionStats>();
+                    (folderStat as CompositeFolderStat).GetCacheItem<ConnectionStats>();
             }
             else
             {

@@ -25,7 +25,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             // record is then left unchanged.
             if (folderStatistics is CompositeFolderStat)
             {
-                connectionStatisticInfo = ((CompositeFolderStat) folderStatistics).GetSnapshot<XenDesktopFolderStat>();
+                connectionStatisticInfo = ((CompositeFolderStat) folderStatistics).GetCacheItem<XenDesktopFolderStat>();
             }
             else
             {

@@ -610,6 +610,20 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                     {typeof(EmptyFolderStat), new EmptyFolderStat() }
                 };
             }
+
+            /// <summary>
+            /// Returns the held stat of the wanted type, or the first held stat that is one, or
+            /// null when there is none.
+            /// </summary>
+            public T GetCacheItem<T>() where T : FolderStat
+            {
+                FolderStat stat;
+                if (FoldersValuesAggregationMap.TryGetValue(typeof(T), out stat))
+                {
+                    return stat as T;
+                }
+                return FoldersValuesAggregationMap.Values.OfType<T>().FirstOrDefault();
+            }
         }
     }
     #endregion

@@ -216,7 +216,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             // takes precedence over the plain cast.
             if (stat is CompositeFolderStat tempDesiredStat)
             {
-                result = tempDesiredStat.GetFolderStat<T>();
+                result = tempDesiredStat.GetCacheItem<T>();
             }
             return result;
         }
