@@ -269,7 +269,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                 // The connection exception is passed on when one was recorded, so the UI shows the
                 // real cause instead of a generic failure.
                 if (connectivityState.ConnectionException != null)
-                    sourceTask.InvokeConnectProgressFailure(connectivityState.ConnectionException);
+                    sourceTask.SetFailed(connectivityState.ConnectionException);
                 else
                     sourceTask.InvokeConnectProgressFailure();
 
@@ -281,7 +281,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             // and it is passed to the exception so the caller can see what holds the connection.
             if (!agentConnection.TryCreateNewAgentSource(agent, out source))
             {
-                sourceTask.InvokeConnectProgressFailure(new InformationSourceAlreayConnectedException(source));
+                sourceTask.SetFailed(new InformationSourceAlreayConnectedException(source));
                 throw new OperationCanceledException();
             }
 
@@ -293,7 +293,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             if (!_defensiveModeManager?.AddAgent(agent) ?? false)
             {
                 log.Warn("message=\"can't connect to agent due to defensive mode\" agent_id=" + agent.ObjectName);
-                sourceTask.InvokeConnectProgressFailure(new ApplicationException("Monitor is in defensive mode, can't connect to agent " + agent.ObjectName));
+                sourceTask.SetFailed(new ApplicationException("Monitor is in defensive mode, can't connect to agent " + agent.ObjectName));
                 throw new OperationCanceledException();
             }
 
