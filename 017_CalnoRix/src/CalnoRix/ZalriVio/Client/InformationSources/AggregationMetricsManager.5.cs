@@ -618,6 +618,14 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
         }
 
         /// <summary>
+        /// Called with the updates of a transaction just before it is committed. The base manager
+        /// does nothing here; this is virtual so derived managers can act on the batch.
+        /// </summary>
+        protected virtual void OnBeforeCommit(List<ZalriVioRecordData> allUpdates, DBTransaction transaction, params string[] tables)
+        {
+        }
+
+        /// <summary>
         /// Dispose only stops the job, through Stop.
         /// </summary>
         public void Dispose()
