@@ -91,7 +91,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                 // equals machineName exactly. The comparison is ordinal and case-sensitive, so a
                 // name differing only in case finds nothing.
                 List<Object> value = this.recordsDB.Query(new CalnoRix.ZalriVio.Client.Records.DB.ResourceDescriptor("Computers", CalnoRix.ZalriVio.Client.Records.DB.RecordsDBQueryType.Records));
-                paRecord performanceRecord = value?.Cast<paRecord>().FirstOrDefault(rec => rec.Name == machineName);
+                paRecord performanceRecord = value?.Cast<paRecord>().FirstOrDefault(rec => rec.ObjectName == machineName);
                 var PerformanceData = performanceRecord?.GetAttribute("oUserSessions") as CalnoRix.ZalriVio.Performance.PerfData;
                 // Null results when there is no matching record, no "oUserSessions" attribute, or
                 // an attribute that is not PerfData.
@@ -112,7 +112,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             try
             {
                 List<Object> value = this.recordsDB.Query(new CalnoRix.ZalriVio.Client.Records.DB.ResourceDescriptor("Computers", CalnoRix.ZalriVio.Client.Records.DB.RecordsDBQueryType.Records));
-                paRecord performanceRecord = value?.Cast<paRecord>().FirstOrDefault(rec => rec.Name == machineName);
+                paRecord performanceRecord = value?.Cast<paRecord>().FirstOrDefault(rec => rec.ObjectName == machineName);
                 // Returns the record ID, or null when no record matches.
                 if (performanceRecord != null)
                     return performanceRecord.ID;
