@@ -687,7 +687,7 @@ namespace CalnoRix.ZalriVio.Client.Records
         // Returns the stored value of the property as it is, for the callers to cast to its own type.
         public object GetCounterObject(string propertyName)
         {
-            return GetPropertyValue(propertyName);
+            return Properties[propertyName].Value;
         }
 
         public float GetCounterValue(string propertyName, global::ZalriVio.Common.Enums.CounterProperties counterProp = global::ZalriVio.Common.Enums.CounterProperties.Default)
