@@ -684,12 +684,6 @@ namespace CalnoRix.ZalriVio.Client.Records
             return counter;
         }
 
-        // Returns the stored value of the property as it is, for the callers to cast to its own type.
-        public object GetCounterObject(string propertyName)
-        {
-            return Properties[propertyName].Value;
-        }
-
         public float GetCounterValue(string propertyName, global::ZalriVio.Common.Enums.CounterProperties counterProp = global::ZalriVio.Common.Enums.CounterProperties.Default)
         {
             PerfCounter counter = GetCounter(propertyName);
