@@ -523,7 +523,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
 		private void AddProcess(paProcessRecord oRecord, paMachineRecord oMachineRecord, CacheChanges delta)
 		{
-			string sMachineFolder = oMachineRecord.sFolder;
+			string sMachineFolder = oMachineRecord.sFolderPath;
 
 			oMachineRecord.Processes.Add(oRecord);
 			// A new process takes its machine's filter state at once.
@@ -571,7 +571,7 @@ namespace CalnoRix.ZalriVio.Client.Records
             if (oMachineRecord == null)
                 throw new ArgumentNullException("Clear processes from cache was called with null machine object.");
 
-            paFolderRecord oMachineFolder = (this.oFolderTree[oMachineRecord.sFolder] as paFolderRecord);
+            paFolderRecord oMachineFolder = (this.oFolderTree[oMachineRecord.sFolderPath] as paFolderRecord);
 
             // When the caller passes the live collection itself, a copy is iterated instead,
             // because RemoveProcess below removes items from that collection during the loop.
