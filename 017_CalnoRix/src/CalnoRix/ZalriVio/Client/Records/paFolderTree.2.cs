@@ -62,7 +62,7 @@ namespace CalnoRix.ZalriVio.Client.Records
             cuComputerTreeItem[] computersAsTreeItems = newComputers.Select(msToTreeItem).ToArray();
             using (DBTransaction dbTransaction = repositoryTreeAdapter.CreateDBTrasaction(DBTransactionType.Add))
             {
-                foreach (cuComputerTreeItem ct in computersAsTreeItems.OrderBy(i => i.ObjectName))
+                foreach (cuComputerTreeItem ct in computersAsTreeItems.OrderBy(i => i.sName))
                 {
                     paComputerRecord record = new paComputerRecord(oFolder, ct);
 
@@ -698,13 +698,13 @@ namespace CalnoRix.ZalriVio.Client.Records
                 // Entries are de-duplicated by object name, ignoring case. A node that is already
                 // pending keeps its existing visibility flag.
                 if (pendingChanges.FirstOrDefault(ci =>
-                    ci.Item1.Data.ObjectName.Equals(rootTreeNode.Data.ObjectName,
+                    ci.Item1.Data.sName.Equals(rootTreeNode.Data.sName,
                         StringComparison.InvariantCultureIgnoreCase)) == null)
                     pendingChanges.Add(new Tuple<CalnoRix.Configuration.TreeNode<cuTreeItem>, bool>(rootTreeNode, anyStateSet));
 
                 foreach (var ci in this.configuration.LinuxDCConnections)
                 {
-                    if (pendingChanges.FirstOrDefault(ct => ct.Item1.Data.ObjectName.Equals(ci.Value.ObjectName, StringComparison.InvariantCultureIgnoreCase)) == null)
+                    if (pendingChanges.FirstOrDefault(ct => ct.Item1.Data.sName.Equals(ci.Value.sName, StringComparison.InvariantCultureIgnoreCase)) == null)
                     {
                         var child = tree.GetNode(ci.Value);
 
