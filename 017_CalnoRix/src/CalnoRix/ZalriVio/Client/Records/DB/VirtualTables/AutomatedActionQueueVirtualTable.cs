@@ -71,7 +71,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
 
                 // Any start time after DateTime.MinValue counts as started, so an action is
                 // Running once invoked and InQueue before that.
-                result.Status = action.InvokeStartTime > DateTime.MinValue ? AutomatedActionStatus.Running : AutomatedActionStatus.InQueue;
+                result.Status = action.InvokeStartTime > DateTime.MinValue ? AutomatedActionStatus.Running : AutomatedActionStatus.PendingExecution;
                 result.StartTime = action.InvokeStartTime;
 
                 // The unboxing cast throws if the bag holds something other than a DateTime, and
