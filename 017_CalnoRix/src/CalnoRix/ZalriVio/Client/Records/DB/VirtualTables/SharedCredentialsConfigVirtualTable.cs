@@ -1,5 +1,6 @@
 using ZalriVio.ConfigurationModels.Models.SharedCredentials;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.IndependentSites;
+using CalnoRix.ZalriVio.Client.Info;
 using CalnoRix.ZalriVio.CoreComponents;
 using CalnoRix.ZalriVio.Schema;
 using CalnoRix.Services;

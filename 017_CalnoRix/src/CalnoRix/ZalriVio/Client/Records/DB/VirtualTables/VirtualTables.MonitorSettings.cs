@@ -6,6 +6,7 @@ using CalnoRix.Services;
 using System.Linq;
 using ZalriVio.ConfigurationModels.Models.MonitorClients;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.IndependentSites;
+using CalnoRix.ZalriVio.Client.Info;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.NodesManager;
 
 namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
