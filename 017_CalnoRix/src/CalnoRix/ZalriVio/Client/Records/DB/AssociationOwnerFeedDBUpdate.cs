@@ -8,6 +8,9 @@ namespace CalnoRix.ZalriVio.Client.Records.DB
 	{
 		private string _associationName;
 
+		/// <summary>Backing field of LatestData.</summary>
+		private ZalriVioRecordData I;
+
 		/// <summary>
 		/// Update that feeds the latest data of an association's owner, routed by association name.
 		/// </summary>
