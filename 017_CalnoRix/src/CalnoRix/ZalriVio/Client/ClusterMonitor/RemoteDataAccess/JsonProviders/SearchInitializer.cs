@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.Auxiliary;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.DataCollection;
@@ -15,6 +17,107 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
 {
     public partial class SearchInitializer<T0> where T0 : INodeIterator, IEquatable<T0>
     {
+        private readonly T0[] nodeIterators;
+        private readonly bool useFirstResult;
+        private readonly int numOfNodes;
+        private readonly List<string> SearchNodesErrors = new List<string>();
+        private readonly Stopwatch searchDuration = new Stopwatch();
+        private bool returnBeforeAllNodesCompleted;
+        private TaskCompletionSource<SearchInitResult<T0>> resultsCompletionSource;
+        private T0 firstResult;
+        private int resultsReceived;
+        private int counter;
+
+        /// <summary>
+        /// useFirstResult is set for primary-key queries, where the first node with data is the
+        /// whole answer; wholeDataTimeout and acceptibleDataLoss are the provider's data-loss
+        /// defaults, which a request may replace before InitSearch.
+        /// </summary>
+        public SearchInitializer(T0[] iterators, bool useFirstResult, TimeSpan wholeDataTimeout, int acceptibleDataLoss)
+        {
+            this.nodeIterators = iterators ?? new T0[0];
+            this.useFirstResult = useFirstResult;
+            this.numOfNodes = this.nodeIterators.Length;
+            this.TimeoutForCompleteData = wholeDataTimeout;
+            this.AcceptibleDataLossPercentage = acceptibleDataLoss;
+        }
+
+        public IDistributedPageResultCache<T0> ResultCache { get; set; }
+
+        public TimeSpan TimeoutForCompleteData { get; set; }
+
+        public int AcceptibleDataLossPercentage { get; set; }
+
+        /// <summary>
+        /// A node that must have answered before partial results are reported.
+        /// </summary>
+        public string ExpectedNode { get; set; }
+
+        public int TotalNodes => this.numOfNodes;
+
+        /// <summary>
+        /// The first non-empty answer to a primary-key query is the whole answer, so it counts as
+        /// every node completed.
+        /// </summary>
+        public int CompletedNodesSuccessfully => this.useFirstResult && this.firstResult != null ? this.numOfNodes : this.resultsReceived;
+
+        public List<string> QueryErrors => this.SearchNodesErrors;
+
+        /// <summary>
+        /// Starts the search on every node at once and returns when all nodes are done, when the
+        /// first node with data answers a first-result search, or when partial results are
+        /// reported after TimeoutForCompleteData.
+        /// </summary>
+        public async Task<SearchInitResult<T0>> InitSearch(CancellationToken cancellationToken)
+        {
+            if (this.numOfNodes == 0)
+                return new SearchInitResult<T0>(this.nodeIterators);
+
+            var results = new ConcurrentBag<T0>();
+            var ct = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
+            this.resultsCompletionSource = new TaskCompletionSource<SearchInitResult<T0>>();
+            this.returnBeforeAllNodesCompleted = this.TimeoutForCompleteData > TimeSpan.Zero;
+            this.searchDuration.Restart();
+
+            var timer = AllNodesCompletionTimeoutTimer(this.resultsCompletionSource, results, this.resultsReceived, ct, this);
+            var nodeTasks = this.nodeIterators.Select(nodeQuery => InitSearchForNode(results, nodeQuery, ct)).ToArray();
+
+            var initResult = await this.resultsCompletionSource.Task;
+
+            // Nodes still searching after an early return are cancelled.
+            if (Interlocked.CompareExchange(ref this.counter, 0, 0) < this.numOfNodes)
+                ct.Cancel();
+
+            return initResult;
+        }
+
+        /// <summary>
+        /// Reports the results collected so far, with a warning when some nodes are missing, once
+        /// TimeoutForCompleteData has passed and the expected node, if one is named, has answered.
+        /// </summary>
+        private void GenerateAllNodesMetadata(TaskCompletionSource<SearchInitResult<T0>> resultsCompletionSource, ConcurrentBag<T0> results, int resultsReceived, List<string> errors, CancellationTokenSource ct)
+        {
+            if (ct.IsCancellationRequested || this.searchDuration.Elapsed < this.TimeoutForCompleteData)
+                return;
+
+            if (!string.IsNullOrEmpty(this.ExpectedNode) && !results.Any(r => string.Equals(r.NodeId, this.ExpectedNode, StringComparison.OrdinalIgnoreCase)))
+                return;
+
+            PartialDataWarning warning = null;
+            if (resultsReceived < this.numOfNodes)
+            {
+                warning = new PartialDataWarning
+                {
+                    totalNodes = this.numOfNodes,
+                    includedNodes = resultsReceived,
+                    threshold = this.AcceptibleDataLossPercentage,
+                    timeout = (int)this.TimeoutForCompleteData.TotalSeconds
+                };
+            }
+
+            resultsCompletionSource.TrySetResult(new SearchInitResult<T0>(results.ToArray(), warning));
+        }
+
         /// <summary>
         /// Starts the search on one node. Each call counts once toward numOfNodes, whether it
         /// succeeds, fails or is skipped after cancellation, so the all-nodes completion still
