@@ -12,6 +12,12 @@ namespace CalnoRix.API
         private static extern ulong GetTickCount64();
 
         /// <summary>
+        /// Fills the given memory status; false when the call fails.
+        /// </summary>
+        [DllImport("kernel32.dll", SetLastError = true)]
+        public static extern bool GlobalMemoryStatusEx([In, Out] MEMORYSTATUSEX lpBuffer);
+
+        /// <summary>
         /// The time since the machine started, from the system tick count.
         /// </summary>
         public static TimeSpan MachineUpTime
