@@ -145,7 +145,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
 
                 // An empty-data reason can turn an otherwise successful response into a failure
                 // with its own error code.
-                if (result.DataEmptyReason != QueryDataEmptyReason.None)
+                if (result.DataEmptyReason != QueryDataEmptyReason.Unknown)
                     ApplyEmptyReason(result.DataEmptyReason, response.Response);
             }
             catch (EvaluationFailedException ex)
