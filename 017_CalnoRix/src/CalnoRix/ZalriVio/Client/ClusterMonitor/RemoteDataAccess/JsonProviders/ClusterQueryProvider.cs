@@ -306,7 +306,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.JsonProviders
                 jsonResponse.CachedResultsInfo = new CachedDataInfo()
                 {
                     cachedNodes = cachedResults.Select(n => n.NodeId).ToArray(),
-                    maxAgeInSeconds = (int)(DateTime.UtcNow - cachedResults.Select(n => n.Timestamp).Min()).TotalSeconds,
+                    maxAgeInSeconds = (int)(DateTime.UtcNow - cachedResults.Select(n => n.UpdatedUTC).Min()).TotalSeconds,
                 };
                 // Total grows by every cached record, including those dropped above as duplicates
                 // by object id.
