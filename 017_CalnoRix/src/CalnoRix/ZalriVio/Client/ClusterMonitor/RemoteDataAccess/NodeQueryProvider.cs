@@ -269,7 +269,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess
 
 			if (sortKey != null)
 			{
-				if (sortKey.SortDirection == SortDirection.Ascending)
+				if (sortKey.SortDirection == QuerySortDirection.Asc)
 				{
 					sortItems = sortItems.OrderBy(si => si.SortKey);
 				}
