@@ -13,6 +13,7 @@ using CalnoRix.ZalriVio.Client.AgentsManagement.Stats;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Stats.CustomFolderStats;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Stats.IndependentSites;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Stats.IndependentSites.FolderAggregation;
+using CalnoRix.ZalriVio.Client.AgentsManagement.Stats.IndependentSites.LicenseAggregation;
 using CalnoRix.ZalriVio.Client.ClusterMonitor;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.IndependentSites;
 using CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess;
@@ -50,7 +51,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
         private GlobalAggregationJob _folderAggregationJob;
         private GlobalAggregationJob _licenseAggregationJob;
         private GlobalFoldersAggregator _foldersAggregator;
-        private LicenseAggregator _licenseAggregator;
+        private GlobalLicenseAggregator _licenseAggregator;
         private CheckInDataCollector _checkInLicenseUsageJob;
         /// <summary>
         /// Folder aggregation repeats every 5 seconds, while license aggregation runs every 30
@@ -99,7 +100,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
             set { _foldersAggregator = value; }
         }
 
-        private LicenseAggregator LicenseAggregator
+        private GlobalLicenseAggregator LicenseAggregator
         {
             get { return _licenseAggregator; }
             set { _licenseAggregator = value; }
@@ -185,12 +186,12 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
             // The direct cast means a registered ISystem that is not a paConsoleEngine fails here
             // with InvalidCastException, which makes the whole activation fail.
             var licenseInfo = ((CalnoRix.ZalriVio.Client.paConsoleEngine)CalnoRix.Services.ServiceDirector.GetService<CalnoRix.ZalriVio.Client.ISystem>()).RestrictionsManager.LicenseInfo;
-            var licenseUsageStatsDataCollector = new LicenseUsageStatsCollector(new LicenseUsageStatsDataCollector(
+            var licenseUsageStatsDataCollector = new LicenseUsageService(new LicenseUsageStatsDataCollector(
                 _monitorCluster.DBCatalog["Local Aggregation"],
                 _monitorCluster.DBCatalog["Central Aggregation"], licenseInfo));
             s_logger.Debug($"event_name=CreatingLicenseAggregator role_assignment_id={roleAssignmentId}");
 
-            LicenseAggregator = new LicenseAggregator(licenseUsageStatsDataCollector,
+            LicenseAggregator = new GlobalLicenseAggregator(licenseUsageStatsDataCollector,
                 _independentSitesHelper,
                 _independentSitesClientManager);
             s_logger.Debug($"event_name=CreatingLicenseAggregationJob role_assignment_id={roleAssignmentId}");
