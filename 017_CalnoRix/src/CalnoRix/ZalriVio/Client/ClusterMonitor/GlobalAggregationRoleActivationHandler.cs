@@ -8,6 +8,8 @@ using ZalriVio.ClusterMonitor.Shared.Interfaces;
 using ZalriVio.Common.Enums;
 using ZalriVio.ConfigurationModels.Engine;
 using log4net;
+using GlobalAggregationService = FolderTreeSync.GlobalAggregationService;
+using IRecordDataSerializer = FolderTreeSync.IRecordDataSerializer;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Stats;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Stats.CustomFolderStats;
@@ -274,7 +276,7 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor
         {
             // Register as Service API.
             _monitorCluster.LocalNode.CreateService<IGlobalAggregationService>(
-                new GlobalAggregationService(CalnoRix.Services.ServiceDirector.GetService<GlobalAggregationContext>(),
+                new GlobalAggregationService(CalnoRix.Services.ServiceDirector.GetService<IRecordDataSerializer>(),
                     FoldersAggregator, LicenseAggregator, _independentSitesClientManager, _partialFolderStatsCreator),
                 "GlobalAggregationService"
             );
