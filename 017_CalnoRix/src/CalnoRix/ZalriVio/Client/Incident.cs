@@ -208,11 +208,11 @@ namespace CalnoRix.ZalriVio.Client
             // Hypervisor, desktop-resource and Azure resource-group folders are mapped to their
             // owning connection or parent, and that owner's id is used as the folder id.
             var folder = AlertsFactory.Current.GetRecordFolder(Record);
-            if (folder.EntityType == eEntityType.HypervisorFolder)
+            if (folder.EntityType == eEntityType.HFolder)
             {
                 folder = ((paHypervisorFolder)folder).HypervisorConnection;
             }
-            else if (folder.EntityType == eEntityType.XDResourceFolder)
+            else if (folder.EntityType == eEntityType.XDRFolder)
             {
                 folder = ((paXDResourceFolder)folder).XenDesktopConnection;
             }

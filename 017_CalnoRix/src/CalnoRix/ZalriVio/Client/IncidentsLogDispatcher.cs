@@ -66,7 +66,7 @@ namespace CalnoRix.ZalriVio.Client
                     case eEntityType.Organization:
                     case eEntityType.Folder:
                     case eEntityType.HostsFolder:
-                    case eEntityType.HypervisorFolder:
+                    case eEntityType.HFolder:
                     case eEntityType.DataCenter:
                     case eEntityType.Cluster:
                     case eEntityType.SiteFolder:

@@ -621,13 +621,13 @@ namespace CalnoRix.ZalriVio.Client.ModelView {
     /// </summary>
     public paRecord GetDrillUpViewsForRecord(paRecord record) {
       switch (record.EntityType) {
-        case eEntityType.etVirtualMachine:
-        case eEntityType.etComputer:
+        case eEntityType.VirtualMachine:
+        case eEntityType.Machine:
         case eEntityType.etUser:
-        case eEntityType.etVDisk:
-        case eEntityType.etDatastoreOnHost:
+        case eEntityType.VDisk:
+        case eEntityType.DSHA:
           return GetSessionOrComputerFromGenericRecord(record);
-        case eEntityType.etProcess:
+        case eEntityType.Process:
           return GetHostsFromAppRecord(record as paProcessRecord);
       }
       return record;
@@ -649,14 +649,14 @@ namespace CalnoRix.ZalriVio.Client.ModelView {
     /// branch decides.
     /// </summary>
     private paRecord GetHostsFromAppRecord(paProcessRecord recordObject) {
-      if (DrillUpProperties.ToView == eEntityType.etSession) {
+      if (DrillUpProperties.ToView == eEntityType.Session) {
         return GetSessionsViewFromProcess(recordObject as paProcessRecord);
       }
-      if (DrillUpProperties.ToView == eEntityType.etComputer) {
+      if (DrillUpProperties.ToView == eEntityType.Machine) {
         return GetMachinesViewFromProcess(recordObject as paProcessRecord);
 
       }
-      if (DrillUpProperties.ToView == eEntityType.etProcessGroup) {
+      if (DrillUpProperties.ToView == eEntityType.ProcessGroup) {
         return GetApplicationFromProcess(recordObject as paProcessRecord);
       }
       return recordObject;
