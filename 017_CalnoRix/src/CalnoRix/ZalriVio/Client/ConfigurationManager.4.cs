@@ -645,6 +645,12 @@ namespace CalnoRix.ZalriVio.Client
         }
 
 
+        // Connectivity checks are traced at log4net's Verbose level on the client logger.
+        private static void Verbose(string str)
+        {
+            clientLogger.Logger.Log(null, log4net.Core.Level.Verbose, str, null);
+        }
+
         private bool TryConnectToService(CalnoRix.Configuration.Services.ServiceProviderDescriptor serviceProvider, out CalnoRix.Configuration.Communicaton.IConfigurationService service, out string errorMessage, out string failedMethod, out DateTime invocationTime, out DateTime failureTime)
         {
             service = null;

@@ -2600,7 +2600,7 @@ namespace CalnoRix.ZalriVio.Client
                 case eIncidentType.AZURE_RESOURCE:
                 case eIncidentType.GpuStress:
                 case eIncidentType.VGpuStress:
-                    if (Record.EntityType == eEntityType.ZalriVioService)
+                    if (Record.EntityType == eEntityType.Service)
                     {
                         var record = Record as paServiceRecord;
                         return " - Service \"" + record?.oData?.ServiceDisplayName + "\" is " + record?.oData?.ServiceStatus + " on " + record?.oData?.ComputerName;
