@@ -22,14 +22,14 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
         protected override void GenerateHRUploader()
         {
             // Passes itself twice, as the S3 credentials provider and as the status updater.
-            this._uploader = new ClusterHRUploader(this, this.factory, this);
+            this._uploader = new ClusterHRUploader(this, this._factory, this);
         }
 
         protected override void SetIdentifier()
         {
-            this.identifier.IsMonitor = true;
+            this._identifier.IsMonitor = true;
             // LocalNode.ID must be a parseable GUID string, or the Guid constructor throws.
-            this.identifier.MonitorId = new Guid(_cluster.LocalNode.ID);
+            this._identifier.MonitorId = new Guid(_cluster.LocalNode.ID);
         }
     }
 }
