@@ -18,6 +18,8 @@ namespace CalnoRix.ZalriVio.Client.Cache
 
         bool Started { get; }
 
+        IPacketManager PacketManager { get; }
+
         IUpdateSettingsAccordingToSchema SettingsUpdater { get; set; }
 
         void ResetAbort();
@@ -41,5 +43,7 @@ namespace CalnoRix.ZalriVio.Client.Cache
         void UpdateSettingsAccordingToSchema(ActivitySchemaAdapterClient schemaAdapterClient, bool isMonitor);
 
         void OnSessionCreated(ZalriVioSession session);
+
+        void Detach(ZalriVioSession current);
     }
 }
