@@ -316,7 +316,7 @@ namespace CalnoRix.ZalriVio.Client
 
                 // These handlers are attached only after a successful load; a failed load sets
                 // FailedToLoadConfiguration and rethrows without attaching them.
-                ConfigurationAdapter.CommittingChanges += ConfigurationAdapter_CommittingChanges;
+                ConfigurationAdapter.CommitingChanges += ConfigurationAdapter_CommittingChanges;
                 ConfigurationAdapter.ConfigurationPropertyRequested += ConfigurationAdapter_ConfigurationPropertyRequested;
             }
             catch (Exception ex)
