@@ -661,7 +661,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting
         {
             // The storage backend follows the same private-cloud or dual-uploader rule as
             // IsIOPOnprem.
-            return new IOProviderAbstractFactory(_engine.CurrentSession.IsPrivateCloud || CacheActivitySettings.IsDualUploader(true) ? IOProviderType.S3OnPremFileRecord : IOProviderType.AwsS3File);
+            return new IOProviderAbstractFactory(_engine.CurrentSession.IsPrivateCloud || CacheActivitySettings.IsDualUploader(true) ? IOProviderType.OnPrem : IOProviderType.Cloud);
         }
 
         private string BuildLocalPackageDirPath(ICacheActivitySettings settings)
