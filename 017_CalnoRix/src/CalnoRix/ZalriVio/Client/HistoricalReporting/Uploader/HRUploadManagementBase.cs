@@ -246,7 +246,7 @@ namespace CalnoRix.ZalriVio.Client.HistoricalReporting.Uploader
                     var serviceOlderData = false;
                     var needToClearFaultChain = false;
 
-                    if (packageDescriptor.Status == UploadPackageStatus.UPLOAD_COMPLETED)
+                    if (packageDescriptor.Status == ZalriVioPackageDescriptor.STATUS_UPLOADCOMPLETED)
                     {
                         _log.DebugFormat("HRUploaderRoutine : Delete Package Data because status was UPLOADCOMPLETED .\r\nUploader Info: {0}, Package Descriptor: {1}", uploaderInfo, packageDescriptor);
                         _packageManager.DeletePackageData(packageDescriptor, CloseTicketReason.UploadCompleted);
