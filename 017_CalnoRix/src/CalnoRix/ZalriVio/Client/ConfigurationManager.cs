@@ -356,6 +356,8 @@ namespace CalnoRix.ZalriVio.Client
 
 		private CalnoRix.Configuration.IJsonSerializer jsonSerializer = new ConfigurationServiceJsonSerializer();
 		private object syncLock = new object();
+		// Held while the public configuration is loaded into the adapter.
+		private readonly object _configurationLock = new object();
 		private EventHandler configurationCacheHandler;
 		/// <summary>
 		/// The converter list is filled only in the constructor, so once the constructor returns it
