@@ -316,7 +316,7 @@ namespace CalnoRix.ZalriVio.Client
 
                 // These handlers are attached only after a successful load; a failed load sets
                 // FailedToLoadConfiguration and rethrows without attaching them.
-                ConfigurationAdapter.CommittingChanges += ConfigurationAdapter_CommittingChanges;
+                ConfigurationAdapter.CommitingChanges += ConfigurationAdapter_CommittingChanges;
                 ConfigurationAdapter.ConfigurationPropertyRequested += ConfigurationAdapter_ConfigurationPropertyRequested;
             }
             catch (Exception ex)
@@ -644,6 +644,12 @@ namespace CalnoRix.ZalriVio.Client
             isPublicConfigurationLoaded = true;
         }
 
+
+        // Connectivity checks are traced at log4net's Verbose level on the client logger.
+        private static void Verbose(string str)
+        {
+            clientLogger.Logger.Log(null, log4net.Core.Level.Verbose, str, null);
+        }
 
         private bool TryConnectToService(CalnoRix.Configuration.Services.ServiceProviderDescriptor serviceProvider, out CalnoRix.Configuration.Communicaton.IConfigurationService service, out string errorMessage, out string failedMethod, out DateTime invocationTime, out DateTime failureTime)
         {
