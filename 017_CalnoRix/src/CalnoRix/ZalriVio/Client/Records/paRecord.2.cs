@@ -40,7 +40,7 @@ namespace CalnoRix.ZalriVio.Client.Records
     /// Abstract base class for paRecord,
     /// Encapsulates common implementation for various record types such as paMachineRecord, AggregatedMachineRecord, ProcessRecord etc.
     /// </summary>
-    public abstract class paRecord : ZalriVioBaseRecord, IPartitionAbleRecord
+    public abstract class paRecord : ZalriVioBaseRecord, IEntity, IPartitionAbleRecord
     {
         private static readonly ILog Logger = LogManager.GetLogger("CalnoRix.ZalriVio.Client.Records.Record");
 
