@@ -85,13 +85,13 @@ namespace paConsole.UI.Dialogs.Drilldowns
             {
                 btnImport.Visible = false;
                 publicConfiguration = engine.ConfigurationManager.CurrentPublicConfiguration;
-                sourceRules = consoleEngine.PresetsManager.DrillDownRules;
+                sourceRules = consoleEngine.VirtualExpertManager.DrillDownRules;
                 useDefaultSettings = engine.PresetsManager.DisableDrillDownRules;
                 rulesDisabled = engine.PresetsManager.DisableDrillDownRules;
                 useSuggestedSettings = engine.PresetsManager.DisableSuggestedDrilldown;
                 suggestedDrilldownDisabled = engine.PresetsManager.DisableSuggestedDrilldown;
                 viewDataProvider = new EngineViewDataProvider(consoleEngine);
-                consoleEngine.PresetsManager.ConfigurationUpdate += Current_ConfigurationUpdate;
+                consoleEngine.VirtualExpertManager.ConfigurationUpdate += Current_ConfigurationUpdate;
                 radioButtonUseDefault.Checked = engine.PresetsManager.UseDefaultDrillDownSettings;
                 radioButtonApply.Checked = !engine.PresetsManager.UseDefaultDrillDownSettings;
             }
@@ -217,7 +217,7 @@ namespace paConsole.UI.Dialogs.Drilldowns
 
         private void UpdateRules()
         {
-            sourceRules = consoleEngine.PresetsManager.DrillDownRules;
+            sourceRules = consoleEngine.VirtualExpertManager.DrillDownRules;
 
             var newSource = TransformTViewsToList(sourceRules);
 
@@ -1022,7 +1022,7 @@ Error: ", ex.Message.ToString());
         private DrilldownRuleConfig GetCommon(string tViewNameDisplay, string ruleID)
         {
             DrillDownRules desByPreset;
-            var result = consoleEngine.PresetsManager.TryGetRuleById(tViewNameDisplay, ruleID, out desByPreset);
+            var result = consoleEngine.VirtualExpertManager.TryGetRuleById(tViewNameDisplay, ruleID, out desByPreset);
 
             if (result)
             {
