@@ -109,6 +109,25 @@ namespace CalnoRix.ZalriVio.Schema
         }
 
         /// <summary>
+        /// For each table, the column name of each header its columns are shown under (the column
+        /// name itself when it has no header), keyed by table name and then by header.
+        /// </summary>
+        public Dictionary<string, Dictionary<string, string>> GetHeaderToColumnNameMapping()
+        {
+            var mapping = new Dictionary<string, Dictionary<string, string>>();
+            foreach (var table in Tables)
+            {
+                var columns = new Dictionary<string, string>();
+                foreach (var field in table.GetFields())
+                {
+                    columns[string.IsNullOrEmpty(field.Header) ? field.Name : field.Header] = field.Name;
+                }
+                mapping[table.Name] = columns;
+            }
+            return mapping;
+        }
+
+        /// <summary>
         /// Adds a secondary index; the indexed field is marked as indexed.
         /// </summary>
         public void AddIndex(ZalriVioTableIndexDescriptor index)
