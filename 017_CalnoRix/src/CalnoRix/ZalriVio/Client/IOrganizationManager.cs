@@ -53,6 +53,12 @@ namespace CalnoRix.ZalriVio.Client
         MultiOrgPermissions OrganizationPermissions { get; set; }
 
         /// <summary>
+        /// Historical reporting permissions held locally. UpdateHRPermissions sends changes to the
+        /// backend.
+        /// </summary>
+        HistoricalReportingPermissions HRPermissions { get; set; }
+
+        /// <summary>
         /// Statistics about data uploads.
         /// </summary>
         DataUploadStatistics DataUploadStatistics { get; set; }
@@ -116,6 +122,12 @@ namespace CalnoRix.ZalriVio.Client
         /// Sends the permissions to the backend and returns the operation response.
         /// </summary>
         OperationResponse UpdateOrgPermissions(MultiOrgPermissions orgPermissions);
+
+        /// <summary>
+        /// Sends the historical reporting permissions to the backend and returns the operation
+        /// response.
+        /// </summary>
+        OperationResponse UpdateHRPermissions(HistoricalReportingPermissions hrPermissions);
 
         /// <summary>
         /// Gets the collection of suffixes of all users' emails. Every member collection from a group that has

@@ -127,6 +127,12 @@ namespace CalnoRix.ZalriVio.Client
             set { m_OrgPermissions = value; }
         }
 
+        public HistoricalReportingPermissions HRPermissions
+        {
+            get { return m_HRPermissions; }
+            set { m_HRPermissions = value; }
+        }
+
         public DataUploadStatistics DataUploadStatistics
         {
             get { return m_DataUploadOccurance; }
@@ -155,6 +161,11 @@ namespace CalnoRix.ZalriVio.Client
         /// Returns null instead of a response, so callers must allow for a missing result.
         /// </summary>
         public global::ZalriVio.WCFConnector.Engines.OperationResponse UpdateOrgPermissions(MultiOrgPermissions orgPermissions)
+        {
+            return null;
+        }
+
+        public global::ZalriVio.WCFConnector.Engines.OperationResponse UpdateHRPermissions(HistoricalReportingPermissions hrPermissions)
         {
             return null;
         }
@@ -189,6 +200,7 @@ namespace CalnoRix.ZalriVio.Client
         #region Private data
 
         private MultiOrgPermissions m_OrgPermissions;
+        private HistoricalReportingPermissions m_HRPermissions;
         private LibUserManagement.DataContracts.Organization.DataUploadStatistics m_DataUploadOccurance;
         private bool m_WasDataImportedToPortal;
         private int m_AvailableReportsCount;
