@@ -86,14 +86,14 @@ namespace paConsole.UI.Dialogs.Drilldowns
                 btnImport.Visible = false;
                 publicConfiguration = engine.ConfigurationManager.CurrentPublicConfiguration;
                 sourceRules = consoleEngine.VirtualExpertManager.DrillDownRules;
-                useDefaultSettings = engine.PresetsManager.DisableDrillDownRules;
-                rulesDisabled = engine.PresetsManager.DisableDrillDownRules;
-                useSuggestedSettings = engine.PresetsManager.DisableSuggestedDrilldown;
-                suggestedDrilldownDisabled = engine.PresetsManager.DisableSuggestedDrilldown;
+                useDefaultSettings = engine.ConfigurationManager.PrivateConfig.DisableDrillDowns;
+                rulesDisabled = engine.ConfigurationManager.PrivateConfig.DisableDrillDowns;
+                useSuggestedSettings = engine.ConfigurationManager.PrivateConfig.DisableSuggestedDrillDowns;
+                suggestedDrilldownDisabled = engine.ConfigurationManager.PrivateConfig.DisableSuggestedDrillDowns;
                 viewDataProvider = new EngineViewDataProvider(consoleEngine);
                 consoleEngine.VirtualExpertManager.ConfigurationUpdate += Current_ConfigurationUpdate;
-                radioButtonUseDefault.Checked = engine.PresetsManager.UseDefaultDrillDownSettings;
-                radioButtonApply.Checked = !engine.PresetsManager.UseDefaultDrillDownSettings;
+                radioButtonUseDefault.Checked = engine.ConfigurationManager.PrivateConfig.UseDefaultDrillDownSettings;
+                radioButtonApply.Checked = !engine.ConfigurationManager.PrivateConfig.UseDefaultDrillDownSettings;
             }
             else
             {
@@ -740,16 +740,16 @@ Error: ", ex.Message.ToString());
         {
             if (IsContentDirty.Value)
             {
-                consoleEngine.PresetsManager.UseDefaultDrillDownSettings = radioButtonUseDefault.Checked;
+                consoleEngine.ConfigurationManager.PrivateConfig.UseDefaultDrillDownSettings = radioButtonUseDefault.Checked;
 
-                consoleEngine.PresetsManager.DisableSuggestedDrilldown = suggestedDrilldownDisabled;
+                consoleEngine.ConfigurationManager.PrivateConfig.DisableSuggestedDrillDowns = suggestedDrilldownDisabled;
                 
                 if(suggestedDrilldownDisabled)
                 {
                     this.DisableVirtualExpert?.Invoke(new object(), new EventArgs());
                 }
 
-                consoleEngine.PresetsManager.DisableDrillDownRules = rulesDisabled;
+                consoleEngine.ConfigurationManager.PrivateConfig.DisableDrillDowns = rulesDisabled;
 
                 if (!isResetPending)
                 {
