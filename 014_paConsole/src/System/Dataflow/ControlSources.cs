@@ -28,5 +28,12 @@ namespace System.Dataflow
             radioButton.CheckedChanged += (sender, e) => source.Deliver();
             return source;
         }
+
+        public static Source<DataGridViewSelectedRowCollection> ToSelectedRowsSource(this DataGridView grid)
+        {
+            var source = new FuncSource<DataGridViewSelectedRowCollection>(() => grid.SelectedRows);
+            grid.SelectionChanged += (sender, e) => source.Deliver();
+            return source;
+        }
     }
 }
