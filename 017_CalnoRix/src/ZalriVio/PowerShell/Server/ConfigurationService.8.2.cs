@@ -121,7 +121,7 @@ namespace ZalriVio.PowerShell.Server
                 KeyedConfigurationCollection<HypervisorConnectViaSettings> connectViaCollection = request.DataCollectorNames != null ? new() : configuration.ConnectVia;
                 string[] dataCollectorNames = request.DataCollectorNames ?? configuration.ConnectVia.Values.Select(r => r.DisplayName).ToArray();
                 ExtensionConnectionInfo snapshotResult = ValidateConnection(dataCollectorNames, connectViaCollection, configuration.Url, configuration, keyChainItem);
-                log.Debug($"UpdateHorizonEUCConnection - Received FailOverList from validation: count={snapshotResult.FailOverList?.Count()}, failoverList={JoinCredentialNames(snapshotResult.FailOverList?.Select(r => r.ServerURL))}");
+                log.Debug($"UpdateHorizonEUCConnection - Received FailOverList from validation: count={snapshotResult.FailOverList?.Count()}, failoverList={JoinCredentialNames(snapshotResult.FailOverList?.Select(r => r.DNS))}");
 
                 var failOverList = new List<FailOverItem>();
                 // Failover servers are kept only when both the validation snapshot and the request
@@ -131,12 +131,12 @@ namespace ZalriVio.PowerShell.Server
                 {
                     // ToDictionary throws if the snapshot holds two server URLs that differ only
                     // by letter case.
-                    var snapshotFailoverDictionary = snapshotResult.FailOverList.ToDictionary(r => r.ServerURL, StringComparer.OrdinalIgnoreCase);
+                    var snapshotFailoverDictionary = snapshotResult.FailOverList.ToDictionary(r => r.DNS, StringComparer.OrdinalIgnoreCase);
                     // The result keeps the request's order and silently drops URLs the validated
                     // snapshot does not know. For example, a request of ["b", "x", "a"] against a
                     // snapshot {a, b} yields [b, a].
                     failOverList = request.FailoverList.Where(r => snapshotFailoverDictionary.ContainsKey(r)).Select(r => snapshotFailoverDictionary[r]).ToList();
-                    log.Debug($"UpdateHorizonEUCConnection - Updated connection FailOverList: count={failOverList?.Count}, failoverList={JoinCredentialNames(failOverList?.Select(r => r.ServerURL))}");
+                    log.Debug($"UpdateHorizonEUCConnection - Updated connection FailOverList: count={failOverList?.Count}, failoverList={JoinCredentialNames(failOverList?.Select(r => r.DNS))}");
 
                 }
                 var batchFolderUpdate = treeItemUpdateDispatcher.InitializeUpdate();
