@@ -74,8 +74,8 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "";
             CounterStressDescriptor stressDescriptorEx8 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx8.SeverityBy = CounterProperties.Value;
-            // An error reading on this counter is rated eNormal, so a failed read raises no alarm.
-            stressDescriptorEx8.ErrStressLevel = CounterErrorStressLevel.eNormal;
+            // An error reading on this counter is rated OK, so a failed read raises no alarm.
+            stressDescriptorEx8.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(stressDescriptorEx8.HighValue, false, 0ul, 2);
             ApplyThreshold(stressDescriptorEx8.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
@@ -88,7 +88,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "";
             CounterStressDescriptor stressDescriptorEx7 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx7.SeverityBy = CounterProperties.Value;
-            stressDescriptorEx7.ErrStressLevel = CounterErrorStressLevel.eNormal;
+            stressDescriptorEx7.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(stressDescriptorEx7.HighValue, false, 0ul, 2);
             ApplyThreshold(stressDescriptorEx7.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
@@ -101,7 +101,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.NumberFormat = "";
             CounterStressDescriptor stressDescriptorEx6 = counterDescriptor.StressDescriptorEx.Default;
             stressDescriptorEx6.SeverityBy = CounterProperties.Value;
-            stressDescriptorEx6.ErrStressLevel = CounterErrorStressLevel.eNormal;
+            stressDescriptorEx6.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(stressDescriptorEx6.HighValue, false, 0ul, 2);
             ApplyThreshold(stressDescriptorEx6.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
@@ -293,7 +293,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptor.PaintStyle.MaxScale = 30L;
             counterDescriptor.PaintStyle.MinScale = 1u;
             CounterStressDescriptor stressDescriptorEx14 = counterDescriptor.StressDescriptorEx.Default;
-            stressDescriptorEx14.ErrStressLevel = CounterErrorStressLevel.eNormal;
+            stressDescriptorEx14.ErrStressLevel = CounterErrorStressLevel.OK;
             // The load value is 0 on both levels, unlike the 2/1 pair used elsewhere.
             ApplyThreshold(stressDescriptorEx14.HighValue, false, 0ul, 0);
             ApplyThreshold(stressDescriptorEx14.MidValue, false, 0ul, 0);
@@ -630,7 +630,7 @@ namespace CalnoRix.ZalriVio.Schema
             var cd = counterDescriptor.StressDescriptorEx.Default;
             cd.SeverityBy = CounterProperties.Value;
 
-            cd.ErrStressLevel = CounterErrorStressLevel.eNormal;
+            cd.ErrStressLevel = CounterErrorStressLevel.OK;
             // The byte limits are 209715200 = 200 * 1048576 (200 MiB) for critical and 524288000 =
             // 500 * 1048576 (500 MiB) for warning. As with DatastoreFreeSpace, the critical number
             // is the smaller one.
@@ -666,7 +666,7 @@ namespace CalnoRix.ZalriVio.Schema
             cd.HighValue.LoadValue = 2;
             cd.HighValue.TimeUnits = TimeUnits.Seconds;
 
-            cd.ErrStressLevel = CounterErrorStressLevel.eNormal;
+            cd.ErrStressLevel = CounterErrorStressLevel.OK;
 
             ApplyThreshold(cd.HighValue, true, 90ul, 2);
             ApplyThreshold(cd.MidValue, true, 95ul, 1);
@@ -695,9 +695,9 @@ namespace CalnoRix.ZalriVio.Schema
             // Keep this in mind if the order of these steps is changed.
             cd.HighValue.LoadValue = 3;
             cd.HighValue.TimeUnits = TimeUnits.Minutes;
-            // Both N/A and error readings are rated eNormal, so neither raises an alarm.
-            cd.NAStressLevel = CounterErrorStressLevel.eNormal;
-            cd.ErrStressLevel = CounterErrorStressLevel.eNormal;
+            // Both N/A and error readings are rated OK, so neither raises an alarm.
+            cd.NAStressLevel = CounterErrorStressLevel.OK;
+            cd.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(cd.HighValue, true, 30ul, 2);
             ApplyThreshold(cd.MidValue, true, 10ul, 1);
             collection.Add(counterDescriptor);
@@ -727,8 +727,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.HighValue.DurationInSeconds = 0;
             cd.HighValue.LoadValue = 3;
             cd.HighValue.TimeUnits = TimeUnits.Minutes;
-            cd.NAStressLevel = CounterErrorStressLevel.eNormal;
-            cd.ErrStressLevel = CounterErrorStressLevel.eNormal;
+            cd.NAStressLevel = CounterErrorStressLevel.OK;
+            cd.ErrStressLevel = CounterErrorStressLevel.OK;
             // The only alarm level is critical at 1. The warning level is passed false with 0.
             ApplyThreshold(cd.HighValue, true, 1ul, 2);
             ApplyThreshold(cd.MidValue, false, 0ul, 1);
@@ -754,8 +754,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.HighValue.DurationInSeconds = 0;
             cd.HighValue.LoadValue = 3;
             cd.HighValue.TimeUnits = TimeUnits.Minutes;
-            cd.NAStressLevel = CounterErrorStressLevel.eNormal;
-            cd.ErrStressLevel = CounterErrorStressLevel.eNormal;
+            cd.NAStressLevel = CounterErrorStressLevel.OK;
+            cd.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(cd.HighValue, true, 1ul, 2);
             ApplyThreshold(cd.MidValue, false, 0ul, 1);
             collection.Add(counterDescriptor);
@@ -778,8 +778,8 @@ namespace CalnoRix.ZalriVio.Schema
             cd.HighValue.DurationInSeconds = 0;
             cd.HighValue.TimeUnits = TimeUnits.Minutes;
 
-            cd.NAStressLevel = CounterErrorStressLevel.eNormal;
-            cd.ErrStressLevel = CounterErrorStressLevel.eNormal;
+            cd.NAStressLevel = CounterErrorStressLevel.OK;
+            cd.ErrStressLevel = CounterErrorStressLevel.OK;
             // Both levels are passed false with a load of 0. The 25 and 35 values are recorded,
             // but the flags match those of counters with no alarm. For this hit-rate counter,
             // critical is again below warning.
@@ -801,8 +801,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             cd.HighValue.DurationInSeconds = 0;
             cd.HighValue.TimeUnits = TimeUnits.Minutes;
-            cd.NAStressLevel = CounterErrorStressLevel.eNormal;
-            cd.ErrStressLevel = CounterErrorStressLevel.eNormal;
+            cd.NAStressLevel = CounterErrorStressLevel.OK;
+            cd.ErrStressLevel = CounterErrorStressLevel.OK;
             // As with vSANCacheHitRate, both levels are passed false with a load of 0. The
             // thresholds of 75 and 95 place critical below warning.
             ApplyThreshold(cd.HighValue, false, 75ul, 0);
@@ -823,8 +823,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             cd.HighValue.DurationInSeconds = 0;
             cd.HighValue.TimeUnits = TimeUnits.Minutes;
-            cd.NAStressLevel = CounterErrorStressLevel.eNormal;
-            cd.ErrStressLevel = CounterErrorStressLevel.eNormal;
+            cd.NAStressLevel = CounterErrorStressLevel.OK;
+            cd.ErrStressLevel = CounterErrorStressLevel.OK;
             // Critical is 10 and warning is 30, so a lower free-buffer percentage is the more
             // severe one.
             ApplyThreshold(cd.HighValue, true, 10ul, 2);

@@ -15,7 +15,7 @@ namespace CalnoRix.ZalriVio.Schema
             CounterDescriptor counterDescriptor = null;
 
             counterDescriptor = new CounterDescriptor("FreeSpace");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eRange;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             // The negative MaxScale differs from the 0 used by the other counters; keep it as it
             // is unless the scale handling in the paint code is understood.
@@ -38,7 +38,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("WriteLatency");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.MaxScale = 0;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -51,7 +51,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("IOPS");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.MaxScale = 0;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -70,7 +70,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("WriteIOPS");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.MaxScale = 0;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -83,7 +83,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("WriteRate");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.MaxScale = 0;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -99,7 +99,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("SDRSWriteIOPS");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.MaxScale = 0;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -113,7 +113,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("SDRSReadLatency");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.MaxScale = 0;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -127,7 +127,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("I/OLatency");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.MaxScale = 0;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -141,7 +141,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("SDRSReadRate");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.MaxScale = 0;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -153,7 +153,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("ActiveTime");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eRange;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.MaxScale = 0;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -167,7 +167,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("DatastoreMaxQueueDepth");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.MaxScale = 0;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -182,7 +182,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("ReadRate");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.MaxScale = 0;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -195,7 +195,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("SDRSWriteLatency");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.MaxScale = 0;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -207,7 +207,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("ReadLatency");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.MaxScale = 0;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -224,7 +224,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("ReadIOPS");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.MaxScale = 0;
             counterDescriptor.PaintStyle.MinScale = 10;
@@ -239,7 +239,7 @@ namespace CalnoRix.ZalriVio.Schema
             // No MinScale or MaxScale is set, so this counter keeps whatever defaults
             // CounterDescriptor provides.
             counterDescriptor = new CounterDescriptor("FreeSpacePercentage");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eRange;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.NumberFormat = "#0\\%";
             var fsptd = counterDescriptor.StressDescriptorEx.Default;
@@ -251,7 +251,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("vSANCongestions");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.NumberFormat = "#0";
             var vSANCongestionstd = counterDescriptor.StressDescriptorEx.Default;
@@ -276,7 +276,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("vSANOutstandingIO");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.NumberFormat = "#0";
             var vSANOutstandingIOtd = counterDescriptor.StressDescriptorEx.Default;
@@ -289,7 +289,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("vSANTotalUsedCapacity");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.NumberFormat = "Bytes";
             var vSANTotalUsedCapacitytd = counterDescriptor.StressDescriptorEx.Default;
@@ -300,7 +300,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("vSANTotalUsedPhysicallyWritten");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.NumberFormat = "Bytes";
             var vSANTotalUsedPhysicallyWrittentd = counterDescriptor.StressDescriptorEx.Default;
@@ -311,7 +311,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("vSANTotalUsedVMOverreserved");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.NumberFormat = "Bytes";
             var vSANTotalUsedVMOverreservedtd = counterDescriptor.StressDescriptorEx.Default;
@@ -322,7 +322,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("vSANTotalSystemOverhead");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eAbsolute;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.NumberFormat = "Bytes";
             var vSANTotalSystemOverheadtd = counterDescriptor.StressDescriptorEx.Default;
@@ -333,7 +333,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("vSANFreeCapacity");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eRange;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.NumberFormat = "Bytes";
             // MaxScale 1 differs from the FreeSpace setting of -17 even though both use the
@@ -353,7 +353,7 @@ namespace CalnoRix.ZalriVio.Schema
             retVal.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("vSANHealth");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.eRange;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             counterDescriptor.PaintStyle.DisplayBy = global::ZalriVio.Common.Enums.CounterProperties.ruleCounterEngine;
             counterDescriptor.PaintStyle.NumberFormat = "#0\\%";
             var vSANHealthtd = counterDescriptor.StressDescriptorEx.Default;

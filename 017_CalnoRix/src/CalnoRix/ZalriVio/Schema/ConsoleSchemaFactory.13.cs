@@ -88,7 +88,7 @@ namespace CalnoRix.ZalriVio.Schema
             newStressDescriptor.HighValue.Threshold = 20;
             // An error reading this counter is shown at normal severity rather than raised as
             // stress.
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             // For latency, higher is worse: 20 for the high level and 15 for the mid level.
             ApplyThreshold(newStressDescriptor.HighValue, true, 20, 2);
             ApplyThreshold(newStressDescriptor.MidValue, true, 15, 1);
@@ -118,7 +118,7 @@ namespace CalnoRix.ZalriVio.Schema
             newDescriptor.PaintStyle.NumberFormat = "#0";
             newStressDescriptor = newDescriptor.StressDescriptorEx.Default;
             newStressDescriptor.SeverityBy = CounterProperties.LoadId;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(newStressDescriptor.HighValue, true, 2000, 0);
             ApplyThreshold(newStressDescriptor.MidValue, true, 1000, 0);
             result.Add(newDescriptor);
@@ -132,7 +132,7 @@ namespace CalnoRix.ZalriVio.Schema
             newDescriptor.PaintStyle.NumberFormat = "#0 KB/s";
             newStressDescriptor = newDescriptor.StressDescriptorEx.Default;
             newStressDescriptor.SeverityBy = CounterProperties.LoadId;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             // Passed with the flag false and a value of 0. The same pattern appears below for
             // every counter that only displays without a threshold.
             ApplyThreshold(newStressDescriptor.HighValue, false, 0, 2);
@@ -177,7 +177,7 @@ namespace CalnoRix.ZalriVio.Schema
             newDescriptor.PaintStyle.NumberFormat = "#0 KB/s";
             newStressDescriptor = newDescriptor.StressDescriptorEx.Default;
             newStressDescriptor.SeverityBy = CounterProperties.LoadId;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(newStressDescriptor.HighValue, false, 0, 2);
             ApplyThreshold(newStressDescriptor.MidValue, false, 0, 1);
             result.Add(newDescriptor);
@@ -208,7 +208,7 @@ namespace CalnoRix.ZalriVio.Schema
             // together.
             newStressDescriptor.MidValue.Threshold = 17;
             newStressDescriptor.HighValue.Threshold = 22;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(newStressDescriptor.HighValue, true, 22, 2);
             ApplyThreshold(newStressDescriptor.MidValue, true, 17, 1);
             result.Add(newDescriptor);
@@ -222,7 +222,7 @@ namespace CalnoRix.ZalriVio.Schema
             newDescriptor.PaintStyle.NumberFormat = "#0";
             newStressDescriptor = newDescriptor.StressDescriptorEx.Default;
             newStressDescriptor.SeverityBy = CounterProperties.LoadId;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             // Same 2000 and 1000 levels as WriteIOPS, so read and write IOPS color alike.
             ApplyThreshold(newStressDescriptor.HighValue, true, 2000, 0);
             ApplyThreshold(newStressDescriptor.MidValue, true, 1000, 0);
@@ -260,8 +260,8 @@ namespace CalnoRix.ZalriVio.Schema
             newStressDescriptor.HighValue.DurationInSeconds = 0;
             newStressDescriptor.HighValue.TimeUnits = TimeUnits.Seconds;
             // A missing value (NA) and an error are both shown at normal severity.
-            newStressDescriptor.NAStressLevel = CounterErrorStressLevel.Normal;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.NAStressLevel = CounterErrorStressLevel.OK;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             // Congestion uses 30 for the high level and 10 for the mid level.
             ApplyThreshold(newStressDescriptor.HighValue, true, 30, 2);
             ApplyThreshold(newStressDescriptor.MidValue, true, 10, 1);
@@ -274,7 +274,7 @@ namespace CalnoRix.ZalriVio.Schema
             newDescriptor.PaintStyle.NumberFormat = "#0";
             newStressDescriptor = newDescriptor.StressDescriptorEx.Default;
             newStressDescriptor.SeverityBy = CounterProperties.LoadId;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(newStressDescriptor.HighValue, false, 0, 2);
             ApplyThreshold(newStressDescriptor.MidValue, false, 0, 1);
             result.Add(newDescriptor);
@@ -286,7 +286,7 @@ namespace CalnoRix.ZalriVio.Schema
             newDescriptor.PaintStyle.NumberFormat = "#0";
             newStressDescriptor = newDescriptor.StressDescriptorEx.Default;
             newStressDescriptor.SeverityBy = CounterProperties.LoadId;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(newStressDescriptor.HighValue, false, 0, 2);
             ApplyThreshold(newStressDescriptor.MidValue, false, 0, 1);
             result.Add(newDescriptor);
@@ -302,8 +302,8 @@ namespace CalnoRix.ZalriVio.Schema
             newStressDescriptor.MidValue.TimeUnits = TimeUnits.Seconds;
             newStressDescriptor.HighValue.DurationInSeconds = 0;
             newStressDescriptor.HighValue.TimeUnits = TimeUnits.Seconds;
-            newStressDescriptor.NAStressLevel = CounterErrorStressLevel.Normal;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.NAStressLevel = CounterErrorStressLevel.OK;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             // For hit rate, lower is worse: 25 is set on the high level and 35 on the mid level.
             // Both are passed with the flag false, so keep that order if the flag is turned on.
             ApplyThreshold(newStressDescriptor.HighValue, false, 25, 0);
@@ -319,7 +319,7 @@ namespace CalnoRix.ZalriVio.Schema
             newDescriptor.PaintStyle.NumberFormat = "#0.## Mbps";
             newStressDescriptor = newDescriptor.StressDescriptorEx.Default;
             newStressDescriptor.SeverityBy = CounterProperties.LoadId;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(newStressDescriptor.HighValue, false, 0, 2);
             ApplyThreshold(newStressDescriptor.MidValue, false, 0, 1);
             result.Add(newDescriptor);
@@ -331,7 +331,7 @@ namespace CalnoRix.ZalriVio.Schema
             newDescriptor.PaintStyle.NumberFormat = "#0.## Mbps";
             newStressDescriptor = newDescriptor.StressDescriptorEx.Default;
             newStressDescriptor.SeverityBy = CounterProperties.LoadId;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(newStressDescriptor.HighValue, false, 0, 2);
             ApplyThreshold(newStressDescriptor.MidValue, false, 0, 1);
             result.Add(newDescriptor);
@@ -343,7 +343,7 @@ namespace CalnoRix.ZalriVio.Schema
             newDescriptor.PaintStyle.NumberFormat = "#0";
             newStressDescriptor = newDescriptor.StressDescriptorEx.Default;
             newStressDescriptor.SeverityBy = CounterProperties.LoadId;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(newStressDescriptor.HighValue, false, 0, 2);
             ApplyThreshold(newStressDescriptor.MidValue, false, 0, 1);
             result.Add(newDescriptor);
@@ -355,7 +355,7 @@ namespace CalnoRix.ZalriVio.Schema
             newDescriptor.PaintStyle.NumberFormat = "#0";
             newStressDescriptor = newDescriptor.StressDescriptorEx.Default;
             newStressDescriptor.SeverityBy = CounterProperties.LoadId;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(newStressDescriptor.HighValue, false, 0, 2);
             ApplyThreshold(newStressDescriptor.MidValue, false, 0, 1);
             result.Add(newDescriptor);
@@ -369,7 +369,7 @@ namespace CalnoRix.ZalriVio.Schema
             newStressDescriptor.SeverityBy = CounterProperties.LoadId;
             newStressDescriptor.HighValue.DurationInSeconds = 0;
             newStressDescriptor.HighValue.TimeUnits = TimeUnits.Seconds;
-            newStressDescriptor.NAStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.NAStressLevel = CounterErrorStressLevel.OK;
             // Unlike the other counters, a read error on packet loss is shown at high severity,
             // while a missing value stays normal.
             newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.High;
@@ -388,7 +388,7 @@ namespace CalnoRix.ZalriVio.Schema
             newStressDescriptor.SeverityBy = CounterProperties.LoadId;
             newStressDescriptor.HighValue.DurationInSeconds = 0;
             newStressDescriptor.HighValue.TimeUnits = TimeUnits.Seconds;
-            newStressDescriptor.NAStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.NAStressLevel = CounterErrorStressLevel.OK;
             // Matches the inbound loss counter so that both directions are shown the same way.
             newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.High;
             ApplyThreshold(newStressDescriptor.HighValue, true, 1, 2);
@@ -408,7 +408,7 @@ namespace CalnoRix.ZalriVio.Schema
             // DisableThresholds is called before the two ApplyThreshold calls, so those calls come
             // after it and run on the same stress descriptor.
             newStressDescriptor.DisableThresholds();
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(newStressDescriptor.HighValue, false, 0, 2);
             ApplyThreshold(newStressDescriptor.MidValue, false, 0, 1);
             result.Add(newDescriptor);
@@ -437,7 +437,7 @@ namespace CalnoRix.ZalriVio.Schema
             newDescriptor.PaintStyle.DevideFactor = 1000;
             newStressDescriptor = newDescriptor.StressDescriptorEx.Default;
             newStressDescriptor.SeverityBy = CounterProperties.LoadId;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(newStressDescriptor.HighValue, false, 0, 2);
             ApplyThreshold(newStressDescriptor.MidValue, false, 0, 1);
             result.Add(newDescriptor);
@@ -450,7 +450,7 @@ namespace CalnoRix.ZalriVio.Schema
             newDescriptor.PaintStyle.DevideFactor = 1000;
             newStressDescriptor = newDescriptor.StressDescriptorEx.Default;
             newStressDescriptor.SeverityBy = CounterProperties.LoadId;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(newStressDescriptor.HighValue, false, 0, 2);
             ApplyThreshold(newStressDescriptor.MidValue, false, 0, 1);
             result.Add(newDescriptor);
@@ -466,8 +466,8 @@ namespace CalnoRix.ZalriVio.Schema
             newStressDescriptor.MidValue.TimeUnits = TimeUnits.Seconds;
             newStressDescriptor.HighValue.DurationInSeconds = 0;
             newStressDescriptor.HighValue.TimeUnits = TimeUnits.Seconds;
-            newStressDescriptor.NAStressLevel = CounterErrorStressLevel.Normal;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.NAStressLevel = CounterErrorStressLevel.OK;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             // Lower is worse: 75 is set on the high level and 95 on the mid level. Both are passed
             // with the flag false.
             ApplyThreshold(newStressDescriptor.HighValue, false, 75, 0);
@@ -485,8 +485,8 @@ namespace CalnoRix.ZalriVio.Schema
             newStressDescriptor.MidValue.TimeUnits = TimeUnits.Seconds;
             newStressDescriptor.HighValue.DurationInSeconds = 0;
             newStressDescriptor.HighValue.TimeUnits = TimeUnits.Seconds;
-            newStressDescriptor.NAStressLevel = CounterErrorStressLevel.Normal;
-            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.Normal;
+            newStressDescriptor.NAStressLevel = CounterErrorStressLevel.OK;
+            newStressDescriptor.ErrStressLevel = CounterErrorStressLevel.OK;
             // For minimum free buffer space, lower is worse: 10% is the high level and 30% the mid
             // level. At 20% the value passes only the mid level.
             ApplyThreshold(newStressDescriptor.HighValue, true, 10, 2);

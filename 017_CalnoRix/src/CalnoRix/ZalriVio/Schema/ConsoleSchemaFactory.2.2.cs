@@ -12,7 +12,7 @@ namespace CalnoRix.ZalriVio.Schema
             Client.CounterDescriptor cd = null;
 
             cd = new Client.CounterDescriptor(CalnoRix.ZalriVio.Config.Client.WellKnown.Counter.CPU);
-            cd.PaintStyle.DisplayType = eCounterDisplayType.Bars;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             cd.PaintStyle.DisplayBy = ZalriVio.Common.Enums.CounterProperties.Value;
             cd.PaintStyle.MaxScale = 100;
             cd.PaintStyle.MinScale = 100;
@@ -28,7 +28,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(cd);
 
             cd = new Client.CounterDescriptor(CalnoRix.ZalriVio.Config.Client.WellKnown.Counter.PageFaultPerSec);
-            cd.PaintStyle.DisplayType = eCounterDisplayType.Bars;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             cd.PaintStyle.DisplayBy = ZalriVio.Common.Enums.CounterProperties.Value;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 2000;
@@ -116,7 +116,7 @@ namespace CalnoRix.ZalriVio.Schema
             // This CPU entry is named by the string literal "CPU_Usage". Every other entry is
             // named by a WellKnown.Counter member.
             cd = new Client.CounterDescriptor("CPU_Usage");
-            cd.PaintStyle.DisplayType = eCounterDisplayType.Bars;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             cd.PaintStyle.DisplayBy = ZalriVio.Common.Enums.CounterProperties.Value;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
@@ -130,7 +130,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(cd);
 
             cd = new Client.CounterDescriptor(CalnoRix.ZalriVio.Config.Client.WellKnown.Counter.PageFaultPerSec);
-            cd.PaintStyle.DisplayType = eCounterDisplayType.Bars;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             cd.PaintStyle.DisplayBy = ZalriVio.Common.Enums.CounterProperties.Value;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
@@ -175,7 +175,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(cd);
 
             cd = new Client.CounterDescriptor(CalnoRix.ZalriVio.Config.Client.WellKnown.Counter.IOReadOperations);
-            cd.PaintStyle.DisplayType = eCounterDisplayType.Bars;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             cd.PaintStyle.DisplayBy = ZalriVio.Common.Enums.CounterProperties.Value;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
@@ -187,7 +187,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(cd);
 
             cd = new Client.CounterDescriptor(CalnoRix.ZalriVio.Config.Client.WellKnown.Counter.IOReadOperationsPerSec);
-            cd.PaintStyle.DisplayType = eCounterDisplayType.Bars;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             cd.PaintStyle.DisplayBy = ZalriVio.Common.Enums.CounterProperties.Value;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
@@ -197,7 +197,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(cd);
 
             cd = new Client.CounterDescriptor(CalnoRix.ZalriVio.Config.Client.WellKnown.Counter.IOWriteOperations);
-            cd.PaintStyle.DisplayType = eCounterDisplayType.Bars;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             cd.PaintStyle.DisplayBy = ZalriVio.Common.Enums.CounterProperties.Value;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
@@ -207,7 +207,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(cd);
 
             cd = new Client.CounterDescriptor(CalnoRix.ZalriVio.Config.Client.WellKnown.Counter.IOWriteOperationsPerSec);
-            cd.PaintStyle.DisplayType = eCounterDisplayType.Bars;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             cd.PaintStyle.DisplayBy = ZalriVio.Common.Enums.CounterProperties.Value;
             cd.PaintStyle.MaxScale = -17;
             cd.PaintStyle.MinScale = 10;
@@ -291,7 +291,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(cd);
 
             cd = new CalnoRix.ZalriVio.Client.CounterDescriptor(CalnoRix.ZalriVio.Config.Client.WellKnown.Counter.DiskReadKBs);
-            cd.PaintStyle.DisplayType = eCounterDisplayType.Bars;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             cd.PaintStyle.DisplayBy = ZalriVio.Common.Enums.CounterProperties.Value;
             cd.PaintStyle.NumberFormat = "IOPS";
             cd.PaintStyle.DevideFactor = ZalriVio.Common.MemorySize.KILO;
@@ -315,7 +315,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(cd);
 
             cd = new CalnoRix.ZalriVio.Client.CounterDescriptor(CalnoRix.ZalriVio.Config.Client.WellKnown.Counter.DiskWriteKBs);
-            cd.PaintStyle.DisplayType = eCounterDisplayType.Bars;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             cd.PaintStyle.DisplayBy = ZalriVio.Common.Enums.CounterProperties.Value;
             cd.PaintStyle.NumberFormat = "IOPS";
             cd.PaintStyle.DevideFactor = ZalriVio.Common.MemorySize.KILO;
@@ -325,7 +325,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(cd);
 
             cd = new CalnoRix.ZalriVio.Client.CounterDescriptor(CalnoRix.ZalriVio.Config.Client.WellKnown.Counter.ProcessIOKBs);
-            cd.PaintStyle.DisplayType = eCounterDisplayType.Bars;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             cd.PaintStyle.DisplayBy = ZalriVio.Common.Enums.CounterProperties.Value;
             cd.PaintStyle.NumberFormat = "IOPS";
             cd.PaintStyle.DevideFactor = ZalriVio.Common.MemorySize.KILO;
@@ -347,7 +347,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(cd);
 
             cd = new CalnoRix.ZalriVio.Client.CounterDescriptor(CalnoRix.ZalriVio.Config.Client.WellKnown.Counter.NetworkSendKBs);
-            cd.PaintStyle.DisplayType = eCounterDisplayType.Bars;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             cd.PaintStyle.DisplayBy = ZalriVio.Common.Enums.CounterProperties.Value;
             cd.PaintStyle.NumberFormat = "IOPS";
             cd.PaintStyle.DevideFactor = ZalriVio.Common.MemorySize.KILO;
@@ -367,7 +367,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptorCollection.Add(cd);
 
             cd = new CalnoRix.ZalriVio.Client.CounterDescriptor(CalnoRix.ZalriVio.Config.Client.WellKnown.Counter.NetworkReceiveKBs);
-            cd.PaintStyle.DisplayType = eCounterDisplayType.Bars;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             cd.PaintStyle.DisplayBy = ZalriVio.Common.Enums.CounterProperties.Value;
             cd.PaintStyle.NumberFormat = "IOPS";
             cd.PaintStyle.DevideFactor = ZalriVio.Common.MemorySize.KILO;
@@ -390,7 +390,7 @@ namespace CalnoRix.ZalriVio.Schema
             // Input delay sets each level field by field with its time unit in milliseconds, so
             // 400 and 2000 are read as milliseconds. This matches the "#0 ms" format.
             cd = new Client.CounterDescriptor(CalnoRix.ZalriVio.Config.Client.WellKnown.Counter.UserInputDelay);
-            cd.PaintStyle.DisplayType = eCounterDisplayType.Bars;
+            cd.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             cd.PaintStyle.DisplayBy = ZalriVio.Common.Enums.CounterProperties.Value;
             cd.PaintStyle.NumberFormat = @"#0 ms";
             sd = cd.StressDescriptorEx.Default;

@@ -27,7 +27,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region CPU_Usage
 
             descriptor = new CounterDescriptor("CPU_Usage");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 10;
@@ -69,7 +69,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region PageFaultPerSec
 
             descriptor = new CounterDescriptor("PageFaultPerSec");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             // This is the only counter here that displays by CurrentLoadState rather than Current.
             descriptor.PaintStyle.DisplayBy = CounterProperties.CurrentLoadState;
             descriptor.PaintStyle.MaxScale = 100;
@@ -90,7 +90,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region IOReadOperationsPerSec
 
             descriptor = new CounterDescriptor("IOReadOperationsPerSec");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 10;
@@ -108,7 +108,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region IOWriteOperationsPerSec
 
             descriptor = new CounterDescriptor("IOWriteOperationsPerSec");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 10;
@@ -126,7 +126,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region PrivateBytes
 
             descriptor = new CounterDescriptor("PrivateUsage");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             // The scale bounds are in bytes. MinScale is 500 MB (500 * MEGA), which is larger than
@@ -172,7 +172,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region WorkingSet
 
             descriptor = new CounterDescriptor("WorkingSet");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             // Has the same byte-based scale and MEGA edit factor as PrivateUsage above.
@@ -207,7 +207,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region TotalProccess
 
             descriptor = new CounterDescriptor("TotalProcesses");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             // MaxScale is -1 here. This is the only negative scale bound in this method.
             descriptor.PaintStyle.MaxScale = -1;
@@ -227,7 +227,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region IdleTime
 
             descriptor = new CounterDescriptor("oIdleTimeCounter");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             // 60 * 20 gives a MaxScale of 1200.
             descriptor.PaintStyle.MaxScale = 60 * 20;
@@ -249,7 +249,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region SessionLatency
 
             descriptor = new CounterDescriptor("SessionLatency");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 10;
@@ -269,7 +269,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region CitrixSessionBandwidth
 
             descriptor = new CounterDescriptor("SessionBandwidth");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 10;
@@ -293,7 +293,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region ProtocolRTT
 
             descriptor = new CounterDescriptor("ProtocolRTT");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             // MaxScale is 750 and MinScale is 1, the same as PacketLoss, FramesPerSecond and the
             // frame or encoding counters below.
@@ -313,7 +313,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region PacketLoss
 
             descriptor = new CounterDescriptor("PacketLoss");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 750;
             descriptor.PaintStyle.MinScale = 1;
@@ -340,7 +340,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region ImageFramesPerSec
 
             descriptor = new CounterDescriptor("FramesPerSecond");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 750;
             descriptor.PaintStyle.MinScale = 1;
@@ -363,7 +363,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region SessionLatencyAvg
 
             descriptor = new CounterDescriptor("SessionLatencyAvg");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 10;
@@ -381,7 +381,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region SessionBandwidthAvg
 
             descriptor = new CounterDescriptor("SessionBandwidthAvg");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 10;
@@ -402,7 +402,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region SessionBandwidthLimit
 
             descriptor = new CounterDescriptor("SessionBandwidthLimit");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 10;
@@ -420,7 +420,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region UserProfileLoadTime
 
             descriptor = new CounterDescriptor("UserProfileLoadTime");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 60;
@@ -442,7 +442,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region GroupPolicyProccesingTime
 
             descriptor = new CounterDescriptor("GroupPolicyProccesingTime");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 60;
@@ -461,7 +461,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region ShellLoadTime
 
             descriptor = new CounterDescriptor("ShellLoadTime");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 60;
@@ -480,7 +480,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region LogonDuration
 
             descriptor = new CounterDescriptor("LogonDuration");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 60;
@@ -504,7 +504,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region LegalNoticeDuration
 
             descriptor = new CounterDescriptor("LegalNoticeDuration");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 60;
@@ -526,7 +526,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region LogonDurationOther
 
             descriptor = new CounterDescriptor("LogonDurationOther");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 60;
@@ -548,7 +548,7 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region AppLoadTime
             descriptor = new CounterDescriptor("AppLoadTime");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             // MaxScale is 10 and the mid threshold is also 10. No durations are set, so Default's
             // durations apply.
@@ -568,7 +568,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region GPUUtilization
 
             descriptor = new CounterDescriptor("GPUUtilization");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 10;
             descriptor.PaintStyle.MinScale = 0;
@@ -587,7 +587,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region GPUFrameBufferMemoryUtilization
 
             descriptor = new CounterDescriptor("GPUFrameBufferMemoryUtilization");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 10;
             descriptor.PaintStyle.MinScale = 0;
@@ -604,7 +604,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region GPUEncoderUtilization
 
             descriptor = new CounterDescriptor("GPUEncoderUtilization");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 10;
             descriptor.PaintStyle.MinScale = 0;
@@ -621,7 +621,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region GPUDecoderUtilization
 
             descriptor = new CounterDescriptor("GPUDecoderUtilization");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 10;
             descriptor.PaintStyle.MinScale = 0;
@@ -638,7 +638,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region DiskReadKBs
 
             descriptor = new CounterDescriptor("DiskReadKBs");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             // The disk and network KB counters set no MinScale or MaxScale, so the values held in
             // Default stay. The raw value is divided by KILO before it is shown in "IOPS" format.
@@ -659,7 +659,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region DiskWriteKBs
 
             descriptor = new CounterDescriptor("DiskWriteKBs");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.NumberFormat = "IOPS";
             descriptor.PaintStyle.DevideFactor = MemorySize.KILO;
@@ -679,7 +679,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region NetworkSendKBs
 
             descriptor = new CounterDescriptor("NetworkSendKBs");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.NumberFormat = "IOPS";
             descriptor.PaintStyle.DevideFactor = MemorySize.KILO;
@@ -696,7 +696,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region NetworkReceiveKBs
 
             descriptor = new CounterDescriptor("NetworkReceiveKBs");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.NumberFormat = "IOPS";
             descriptor.PaintStyle.DevideFactor = MemorySize.KILO;
@@ -714,7 +714,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region UserInputDelay
 
             descriptor = new CounterDescriptor("UserInputDelay");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.NumberFormat = "#0 ms";
 
@@ -737,7 +737,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region WiFiSignal
 
             descriptor = new CounterDescriptor("WiFiSignal");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 10;
@@ -757,7 +757,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region EucGatewayLatency
 
             descriptor = new CounterDescriptor("EucGatewayLatency");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 10;
@@ -777,7 +777,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region ClientPacketLoss
 
             descriptor = new CounterDescriptor("ClientPacketLoss");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 10;
@@ -793,7 +793,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region LANLatency
 
             descriptor = new CounterDescriptor("LANLatency");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 10;
@@ -812,7 +812,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region ClientNICSpeed
 
             descriptor = new CounterDescriptor("ClientNICSpeed");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 10;
@@ -827,7 +827,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region TotalSessionLatency
 
             descriptor = new CounterDescriptor("TotalSessionLatency");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 10;
@@ -845,7 +845,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region InternetLatency
 
             descriptor = new CounterDescriptor("InternetLatency");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 10;
@@ -862,7 +862,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region ClientCPU
 
             descriptor = new CounterDescriptor("ClientCPU");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             // MinScale and MaxScale are both 100. The thresholds are 80 and 90 percent, set with
@@ -881,7 +881,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region IspLatency
 
             descriptor = new CounterDescriptor("IspLatency");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 10;
@@ -898,7 +898,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region FramesSkippedSecClientResources
 
             descriptor = new CounterDescriptor("FramesSkippedSecClientResources");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 750;
             descriptor.PaintStyle.MinScale = 1;
@@ -918,7 +918,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region FramesSkippedSecNetworkResources
 
             descriptor = new CounterDescriptor("FramesSkippedSecNetworkResources");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 750;
             descriptor.PaintStyle.MinScale = 1;
@@ -935,7 +935,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region FramesSkippedSecServerResources
 
             descriptor = new CounterDescriptor("FramesSkippedSecServerResources");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 750;
             descriptor.PaintStyle.MinScale = 1;
@@ -952,7 +952,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region AverageEncodingTime
 
             descriptor = new CounterDescriptor("AverageEncodingTime");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 750;
             descriptor.PaintStyle.MinScale = 1;
@@ -971,7 +971,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region BlastJitterUplink
 
             descriptor = new CounterDescriptor("BlastJitterUplink");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Graph;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 0;
@@ -989,7 +989,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region CitrixSessionStartupClientDuration
 
             descriptor = new CounterDescriptor("CitrixSessionStartupClientDuration");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 60;
@@ -1009,7 +1009,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region CitrixLaunchPageWebServerDuration
 
             descriptor = new CounterDescriptor("CitrixLaunchPageWebServerDuration");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 60;
@@ -1027,7 +1027,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region CitrixIcaFileDownloadDuration
 
             descriptor = new CounterDescriptor("CitrixIcaFileDownloadDuration");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 60;
@@ -1045,7 +1045,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region CitrixSessionCreationClientDuration
 
             descriptor = new CounterDescriptor("CitrixSessionCreationClientDuration");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 60;
@@ -1063,7 +1063,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region CitrixNameResolutionWebServerDuration
 
             descriptor = new CounterDescriptor("CitrixNameResolutionWebServerDuration");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 60;
@@ -1081,7 +1081,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region CitrixSessionLookupClientDuration
 
             descriptor = new CounterDescriptor("CitrixSessionLookupClientDuration");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 60;
@@ -1099,7 +1099,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region WindowsReconnectProcessingTime
 
             descriptor = new CounterDescriptor("WindowsReconnectProcessingTime");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 60;
@@ -1117,7 +1117,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region TotalReconnectTime
 
             descriptor = new CounterDescriptor("TotalReconnectTime");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 60;
@@ -1135,7 +1135,7 @@ namespace CalnoRix.ZalriVio.Schema
             #region ReconnectCount
 
             descriptor = new CounterDescriptor("ReconnectCount");
-            descriptor.PaintStyle.DisplayType = eCounterDisplayType.TrafficLight;
+            descriptor.PaintStyle.DisplayType = eCounterDisplayType.Bar;
             descriptor.PaintStyle.DisplayBy = CounterProperties.Current;
             descriptor.PaintStyle.MaxScale = 100;
             descriptor.PaintStyle.MinScale = 0;

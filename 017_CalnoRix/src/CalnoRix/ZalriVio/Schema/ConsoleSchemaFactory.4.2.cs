@@ -19,8 +19,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region CPU
             counter = new Client.CounterDescriptor("CPU");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 100;
             counter.PaintStyle.MinScale = 100;
             // The backslash makes the percent sign a literal in .NET custom numeric formatting, so
@@ -41,8 +41,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region SessionDisconnectRate
             counter = new Client.CounterDescriptor("SessionDisconnectRate");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 0;
             counter.PaintStyle.NumberFormat = "";
@@ -66,8 +66,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region PageFaultsPerSec
             counter = new Client.CounterDescriptor("PageFaultsPerSec");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.HistoryValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 2000;
             counter.PaintStyle.NumberFormat = "#0";
@@ -85,8 +85,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region AvgDiskReadPerSec
             counter = new Client.CounterDescriptor("AvgDiskReadPerSec");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 4;
             counter.PaintStyle.NumberFormat = "#0";
@@ -96,8 +96,8 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.TimeSpanCounterFormatter;
             tmpStress = counter.StressDescriptorEx.Default;
             // Severity is judged on the display value here, while the paint style also uses
-            // DisplayValue. Other disk counters below judge on HistoryValue instead.
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            // CurrentValue. Other disk counters below judge on AverageInHistory instead.
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.MidValue.Threshold = 15;
             tmpStress.MidValue.DurationInSeconds = 30;
             tmpStress.HighValue.Threshold = 20;
@@ -108,8 +108,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region NonPagedPoolMemory
             counter = new Client.CounterDescriptor("NonPagedPoolMemory");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -15;
             counter.PaintStyle.MinScale = 50;
             counter.PaintStyle.NumberFormat = "Bytes";
@@ -118,7 +118,7 @@ namespace CalnoRix.ZalriVio.Schema
             // format when adding a similar counter.
             counter.EditTresholdFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.HistoryValue;
+            tmpStress.SeverityBy = CounterProperties.AverageInHistory;
             // Thresholds are switched off here, so this counter is drawn but has no alert levels
             // by default.
             tmpStress.DisableThresholds();
@@ -128,8 +128,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region DiskReadsPerSec
             counter = new Client.CounterDescriptor("DiskReadsPerSec");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.HistoryValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 4;
             // "#0.#" shows at most one decimal. For example, 3.5 shows as "3.5" and 4 shows as
@@ -138,7 +138,7 @@ namespace CalnoRix.ZalriVio.Schema
             tmpStress = counter.StressDescriptorEx.Default;
             // These three disk-operation counters (reads, writes, transfers) share the same scale,
             // format and 1000/100 levels. Change them together to keep them comparable.
-            tmpStress.SeverityBy = CounterProperties.HistoryValue;
+            tmpStress.SeverityBy = CounterProperties.AverageInHistory;
             // High is passed true with 1000 and mid is passed false with 100, the same argument
             // pattern used by several rate counters below.
             ApplyThreshold(tmpStress.HighValue, true, 1000);
@@ -149,13 +149,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region DiskWritesPerSec
             counter = new Client.CounterDescriptor("DiskWritesPerSec");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.HistoryValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 4;
             counter.PaintStyle.NumberFormat = "#0.#";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.HistoryValue;
+            tmpStress.SeverityBy = CounterProperties.AverageInHistory;
             ApplyThreshold(tmpStress.HighValue, true, 1000);
             ApplyThreshold(tmpStress.MidValue, false, 100);
 
@@ -164,13 +164,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region DiskTransfersPerSec
             counter = new Client.CounterDescriptor("DiskTransfersPerSec");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.HistoryValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 4;
             counter.PaintStyle.NumberFormat = "#0.#";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.HistoryValue;
+            tmpStress.SeverityBy = CounterProperties.AverageInHistory;
             ApplyThreshold(tmpStress.HighValue, true, 1000);
             ApplyThreshold(tmpStress.MidValue, false, 100);
 
@@ -179,14 +179,14 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region AvgDiskWritePerSec
             counter = new Client.CounterDescriptor("AvgDiskWritePerSec");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 4;
             counter.PaintStyle.NumberFormat = "#0";
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.TimeSpanCounterFormatter;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.MidValue.Threshold = 15;
             tmpStress.MidValue.DurationInSeconds = 30;
             tmpStress.HighValue.Threshold = 20;
@@ -197,8 +197,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region NetSentData
             counter = new Client.CounterDescriptor("NetSentData");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.HistoryValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 0;
             // The unit text is appended to the format string, so 12.5 shows as "12.5 Mbps" and 3
@@ -215,8 +215,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region NetReceivedData
             counter = new Client.CounterDescriptor("NetReceivedData");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.HistoryValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 0;
             counter.PaintStyle.NumberFormat = "#0.## " + "Mbps";
@@ -229,8 +229,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region NetTotalData
             counter = new Client.CounterDescriptor("NetTotalData");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.HistoryValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 0;
             counter.PaintStyle.NumberFormat = "#0.## " + "Mbps";
@@ -243,8 +243,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region MinSpaceDrive
             counter = new Client.CounterDescriptor("MinSpaceDrive");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             // The scale floor is expressed in the same MegaByte unit as the thresholds below, so
             // 10 * MegaByte sits well under the 200 and 500 levels.
@@ -253,7 +253,7 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.DriveSpaceCounterFormatter;
             counter.EditTresholdFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             // The high level sits below the mid level (200 against 500 MegaByte). The levels are
             // ordered for a value where lower is worse, so for example 300 MegaByte lies between
             // them.
@@ -272,8 +272,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region TopCitrixlicenseutilization
             counter = new Client.CounterDescriptor("TopCitrixlicenseutilization");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 100;
             counter.PaintStyle.MinScale = 100;
             counter.PaintStyle.NumberFormat = @"#0\%";
@@ -282,7 +282,7 @@ namespace CalnoRix.ZalriVio.Schema
             // thresholds be set above the 100 scale shown for it.
             counter.TresholdExplicitLimit = 1000;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             // Mid at 95 and high at 100 means high is reached only at full utilisation.
             tmpStress.MidValue.Threshold = 95;
             tmpStress.HighValue.Threshold = 100;
@@ -292,8 +292,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region SystemDriveFreeSpace
             counter = new Client.CounterDescriptor("SystemDriveFreeSpace");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = (10 * ByteUnitScale);
             counter.PaintStyle.NumberFormat = "Bytes";
@@ -302,7 +302,7 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.DriveSpaceCounterFormatter;
             counter.EditTresholdFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.MidValue.Threshold = 500 * ByteUnitScale;
             tmpStress.HighValue.Threshold = 200 * ByteUnitScale;
             ApplyThreshold(tmpStress.HighValue, true, 209715200, 2);
@@ -313,15 +313,15 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region MaxSpaceDrive
             counter = new Client.CounterDescriptor("MaxSpaceDrive");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = (10 * ByteUnitScale);
             counter.PaintStyle.NumberFormat = "Bytes";
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.DriveSpaceCounterFormatter;
             counter.EditTresholdFactor = CalnoRix.ZalriVio.Common.MemorySize.MEGA;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             // MaxSpaceDrive keeps the drive-space display but has thresholds switched off, unlike
             // the two free-space counters above.
             tmpStress.DisableThresholds();
@@ -331,13 +331,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region MemoryInUse
             counter = new Client.CounterDescriptor("MemoryInUse");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 100;
             counter.PaintStyle.MinScale = 100;
             counter.PaintStyle.NumberFormat = @"#0\%";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.MidValue.Threshold = 70;
             // Memory in use has mid at 70 and high at 80. Compare CPU, which uses 80 and 95.
             tmpStress.HighValue.Threshold = 80;
@@ -347,13 +347,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region AvgDiskQueue
             counter = new Client.CounterDescriptor("AvgDiskQueue");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 4;
             counter.PaintStyle.NumberFormat = "#0.#";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             // Queue length alerts at 1 for mid and 2 for high, so any queueing at all raises at
             // least the mid level.
             tmpStress.MidValue.Threshold = 1;
@@ -364,8 +364,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region oErrorRate
             counter = new Client.CounterDescriptor("oErrorRate");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.HistoryValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "";
@@ -378,8 +378,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region oWarningRate
             counter = new Client.CounterDescriptor("oWarningRate");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.HistoryValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.AverageInHistory;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "";
@@ -392,14 +392,14 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region oActiveSessions
             counter = new Client.CounterDescriptor("oActiveSessions");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             // The session-count counters below all set thresholds off and share the scale pair 0
             // and 5, except oUserSessions, which has the two values the other way round.
             counter.PaintStyle.MaxScale = 0;
             counter.PaintStyle.MinScale = 5;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.DisableThresholds();
 
             collection.Add(counter);
@@ -407,12 +407,12 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region oIdleSessions
             counter = new Client.CounterDescriptor("oIdleSessions");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 0;
             counter.PaintStyle.MinScale = 5;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.DisableThresholds();
 
             collection.Add(counter);
@@ -420,12 +420,12 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region oDisconnectedSessions
             counter = new Client.CounterDescriptor("oDisconnectedSessions");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 0;
             counter.PaintStyle.MinScale = 5;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.DisableThresholds();
 
             collection.Add(counter);
@@ -433,12 +433,12 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region oOtherSessions
             counter = new Client.CounterDescriptor("oOtherSessions");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 0;
             counter.PaintStyle.MinScale = 5;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.DisableThresholds();
 
             collection.Add(counter);
@@ -446,13 +446,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region oUserSessions
             counter = new Client.CounterDescriptor("oUserSessions");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             // MaxScale and MinScale are swapped compared with the neighbouring session counters.
             counter.PaintStyle.MaxScale = 5;
             counter.PaintStyle.MinScale = 0;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.DisableThresholds();
 
             collection.Add(counter);
@@ -460,12 +460,12 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region TotalSessions
             counter = new Client.CounterDescriptor("TotalSessions");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 0;
             counter.PaintStyle.MinScale = 5;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.DisableThresholds();
 
             collection.Add(counter);
@@ -473,14 +473,14 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region DNSRegisteredIPs
             counter = new Client.CounterDescriptor("DNSRegisteredIPs");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 1;
             // The ratio formatter is used with no NumberFormat set.
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.RatioCounterFormatter;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             // High is enabled at 0 and mid is passed false at 1.
             ApplyThreshold(tmpStress.HighValue, true, 0);
             ApplyThreshold(tmpStress.MidValue, false, 1);
@@ -490,13 +490,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region ServerLoad
             counter = new Client.CounterDescriptor("ServerLoad");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             // DisableThresholds runs first and only the high level is switched back on, at 10000.
             // Moving the Enabled line above the call would leave no level on.
             tmpStress.DisableThresholds();
@@ -509,13 +509,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region TotalProcesses
             counter = new Client.CounterDescriptor("TotalProcesses");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 50;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.DisableThresholds();
 
             collection.Add(counter);
@@ -523,13 +523,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region AvgProcessorLength
             counter = new Client.CounterDescriptor("AvgProcessorLength");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 5;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.MidValue.Threshold = 5;
             // Both levels need a sustained value: mid at 5 for 300 seconds, and high at 10 for 600
             // seconds. That is five and ten minutes.
@@ -542,13 +542,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region PagingFile
             counter = new Client.CounterDescriptor("PagingFile");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 100;
             counter.PaintStyle.MinScale = 100;
             counter.PaintStyle.NumberFormat = @"#0\%";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.MidValue.Threshold = 40;
             // Paging-file usage alerts earlier than memory: mid at 40 and high at 70.
             tmpStress.HighValue.Threshold = 70;
@@ -558,13 +558,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region DiskTime
             counter = new Client.CounterDescriptor("DiskTime");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 100;
             counter.PaintStyle.MinScale = 100;
             counter.PaintStyle.NumberFormat = @"#0\%";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.MidValue.Threshold = 70;
             // LoadValue is set to 0 on both levels here, while the GPU counters set 1 and 2.
             tmpStress.MidValue.LoadValue = 0;
@@ -578,13 +578,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region AppResolusionTime
             counter = new Client.CounterDescriptor("AppResolusionTime");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 50;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(tmpStress.HighValue, true, 1000);
             ApplyThreshold(tmpStress.MidValue, false, 100);
 
@@ -593,13 +593,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region DataStoreConnectionFailure
             counter = new Client.CounterDescriptor("DataStoreConnectionFailure");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 5;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(tmpStress.HighValue, true, 100);
             // Both levels are passed true here, 100 for high and 10 for mid, unlike most counters
             // where the mid call passes false.
@@ -610,13 +610,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region BusyXMLThreadsCount
             counter = new Client.CounterDescriptor("BusyXMLThreadsCount");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             // Mid is reached at 10 busy threads and high at 16.
             tmpStress.MidValue.Threshold = 10;
             tmpStress.HighValue.Threshold = 16;
@@ -626,13 +626,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region ResolutionQueueReadyCount
             counter = new Client.CounterDescriptor("ResolutionQueueReadyCount");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             // Only the high level remains enabled, at 1. So a single ready item reaches high
             // severity directly.
             tmpStress.MidValue.Enabled = false;
@@ -643,13 +643,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region QueueReadyCount
             counter = new Client.CounterDescriptor("QueueReadyCount");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.MidValue.Enabled = false;
             tmpStress.HighValue.Threshold = 1;
 
@@ -658,13 +658,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region LicenseConnectionFailure
             counter = new Client.CounterDescriptor("LicenseConnectionFailure");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.MidValue.Threshold = 1;
             // The high level is far above the mid level (1440 against 1).
             tmpStress.HighValue.Threshold = 1440;
@@ -674,13 +674,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region LicenseLastCheckoutTime
             counter = new Client.CounterDescriptor("LicenseLastCheckoutTime");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 2000;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             // The scale floor and the mid threshold are both 2000. High is at 5000.
             tmpStress.MidValue.Threshold = 2000;
             tmpStress.HighValue.Threshold = 5000;
@@ -690,15 +690,15 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region AvgTransactionTime
             counter = new Client.CounterDescriptor("AvgTransactionTime");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 100;
             // "#0 sec" rounds to whole seconds. For example, 1.6 shows as "2 sec", while the
             // levels passed below are 2 and 1.
             counter.PaintStyle.NumberFormat = "#0 sec";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(tmpStress.HighValue, true, 2);
             ApplyThreshold(tmpStress.MidValue, false, 1);
 
@@ -707,15 +707,15 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region DBConnected
             counter = new Client.CounterDescriptor("DBConnected");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             // MaxScale and MinScale are both 1. The high level is set at threshold 0 with mid
             // disabled.
             counter.PaintStyle.MaxScale = 1;
             counter.PaintStyle.MinScale = 1;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.MidValue.Enabled = false;
             tmpStress.HighValue.Threshold = 0;
 
@@ -724,13 +724,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region DBTransactionsErrorRate
             counter = new Client.CounterDescriptor("DBTransactionsErrorRate");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.MidValue.Enabled = false;
             tmpStress.HighValue.Threshold = 1;
 
@@ -739,13 +739,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region ASPRequestQueued
             counter = new Client.CounterDescriptor("ASPRequestQueued");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 50;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(tmpStress.HighValue, true, 2);
             ApplyThreshold(tmpStress.MidValue, false, 1);
 
@@ -754,13 +754,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region ASPRequestRejected
             counter = new Client.CounterDescriptor("ASPRequestRejected");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 50;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.MidValue.Enabled = false;
             tmpStress.HighValue.Threshold = 1;
 
@@ -769,13 +769,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region CSGConnections
             counter = new Client.CounterDescriptor("CSGConnections");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.DisableThresholds();
 
             collection.Add(counter);
@@ -783,13 +783,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region XenAppPubAppCount
             counter = new Client.CounterDescriptor("XenAppPubAppCount");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.DisableThresholds();
 
             collection.Add(counter);
@@ -797,14 +797,14 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region LogonDurationAvg
             counter = new Client.CounterDescriptor("LogonDurationAvg");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 60;
             // Logon duration shows whole seconds. Mid is at 30 and high at 60.
             counter.PaintStyle.NumberFormat = "#0 sec";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.MidValue.Threshold = 30;
             tmpStress.HighValue.Threshold = 60;
 
@@ -813,13 +813,13 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region PVSRamCacheUsgae
             counter = new Client.CounterDescriptor("PVSRamCacheUsgae");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 50;
             counter.PaintStyle.NumberFormat = "Bytes";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.HistoryValue;
+            tmpStress.SeverityBy = CounterProperties.AverageInHistory;
             // DisableThresholds runs before both ApplyThreshold calls, so the values those
             // calls set are the ones left in effect. Both calls pass false here.
             tmpStress.DisableThresholds();
@@ -833,8 +833,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region AppLoadTime
             counter = new Client.CounterDescriptor("AppLoadTime");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 10;
             counter.PaintStyle.MinScale = 0;
             // "#0.0 sec" always shows one decimal. For example, 2 shows as "2.0 sec".
@@ -850,8 +850,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region GPUFrameBufferUsage
             counter = new Client.CounterDescriptor("GPUFrameBufferUsage");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 100;
             // The GPU usage counters below share the 0 to 100 scale, 70 and 90 levels, and
             // LoadValue 1 and 2. Change them as a group.
@@ -868,8 +868,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region GPUMemoryUsage
             counter = new Client.CounterDescriptor("GPUMemoryUsage");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 100;
             counter.PaintStyle.MinScale = 0;
             counter.PaintStyle.NumberFormat = @"#0\%";
@@ -884,8 +884,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region GPUUsage
             counter = new Client.CounterDescriptor("GPUUsage");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 100;
             counter.PaintStyle.MinScale = 0;
             counter.PaintStyle.NumberFormat = @"#0\%";
@@ -900,8 +900,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region GPUVideoDecoderUsage
             counter = new Client.CounterDescriptor("GPUVideoDecoderUsage");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 100;
             counter.PaintStyle.MinScale = 0;
             counter.PaintStyle.NumberFormat = @"#0\%";
@@ -916,8 +916,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region GPUVideoEncoderUsage
             counter = new Client.CounterDescriptor("GPUVideoEncoderUsage");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 100;
             counter.PaintStyle.MinScale = 0;
             counter.PaintStyle.NumberFormat = @"#0\%";
@@ -932,8 +932,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region GPUAvailableMemory
             counter = new Client.CounterDescriptor("GPUAvailableMemory");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 100;
             counter.PaintStyle.MinScale = 0;
             counter.PaintStyle.NumberFormat = "Bytes";
@@ -955,8 +955,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region TotalWriteRate
             counter = new Client.CounterDescriptor("TotalWriteRate");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "#0 KB/s";
@@ -964,7 +964,7 @@ namespace CalnoRix.ZalriVio.Schema
             // the error and home-drive latency counters below.
             counter.PaintStyle.AppendTagToDisplay = true;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(tmpStress.HighValue, true, 1000);
             ApplyThreshold(tmpStress.MidValue, false, 100);
 
@@ -973,14 +973,14 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region TotalReadRate
             counter = new Client.CounterDescriptor("TotalReadRate");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "#0 KB/s";
             counter.PaintStyle.AppendTagToDisplay = true;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(tmpStress.HighValue, true, 1000);
             ApplyThreshold(tmpStress.MidValue, false, 100);
 
@@ -989,8 +989,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region CPUSpeed
             counter = new Client.CounterDescriptor("CPUSpeed");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 3500;
             counter.PaintStyle.MinScale = 500;
             // "##,#" groups thousands, so 2400 shows as "2,400 MHz". A value of 0 prints no
@@ -1009,18 +1009,18 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region NetERRIn
             counter = new Client.CounterDescriptor("NetERRIn");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "#0";
             counter.PaintStyle.AppendTagToDisplay = true;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.MidValue.Threshold = 5;
             tmpStress.MidValue.Enabled = true;
             tmpStress.MidValue.DurationInSeconds = 10;
-            tmpStress.MidValue.TimeUnits = TimeUnits.Milliseconds;
+            tmpStress.MidValue.TimeUnits = TimeUnits.Seconds;
             tmpStress.HighValue.Threshold = 20;
 
             collection.Add(counter);
@@ -1028,18 +1028,18 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region NetERROut
             counter = new Client.CounterDescriptor("NetERROut");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "#0";
             counter.PaintStyle.AppendTagToDisplay = true;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             tmpStress.MidValue.Threshold = 5;
             tmpStress.MidValue.Enabled = true;
             tmpStress.MidValue.DurationInSeconds = 10;
-            tmpStress.MidValue.TimeUnits = TimeUnits.Milliseconds;
+            tmpStress.MidValue.TimeUnits = TimeUnits.Seconds;
             tmpStress.HighValue.Threshold = 20;
 
             collection.Add(counter);
@@ -1047,8 +1047,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region UptimeInDays
             counter = new Client.CounterDescriptor("UptimeInDays");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 50;
             counter.PaintStyle.MinScale = 6;
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.DaysCounterFormatter;
@@ -1062,52 +1062,52 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region AvgUserInputDelay
             counter = new Client.CounterDescriptor("AvgUserInputDelay");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             // The two input-delay counters share 400 and 2000 millisecond levels and set no scale.
             counter.PaintStyle.NumberFormat = "#0" + " ms";
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.MidValue.Threshold = 400;
             tmpStress.MidValue.LoadValue = 1;
-            tmpStress.MidValue.TimeUnits = TimeUnits.Milliseconds;
+            tmpStress.MidValue.TimeUnits = TimeUnits.Seconds;
             tmpStress.HighValue.Threshold = 2000;
             tmpStress.HighValue.LoadValue = 2;
-            tmpStress.HighValue.TimeUnits = TimeUnits.Milliseconds;
+            tmpStress.HighValue.TimeUnits = TimeUnits.Seconds;
             // SeverityBy is set last in these two blocks, after the level values. That is a
             // different order from the other blocks, but it touches a separate property.
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
 
             collection.Add(counter);
             #endregion
 
             #region MaxUserInputDelay
             counter = new Client.CounterDescriptor("MaxUserInputDelay");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.NumberFormat = "#0" + " ms";
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.MidValue.Threshold = 400;
             tmpStress.MidValue.LoadValue = 1;
-            tmpStress.MidValue.TimeUnits = TimeUnits.Milliseconds;
+            tmpStress.MidValue.TimeUnits = TimeUnits.Seconds;
             tmpStress.HighValue.Threshold = 2000;
             tmpStress.HighValue.LoadValue = 2;
-            tmpStress.HighValue.TimeUnits = TimeUnits.Milliseconds;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.HighValue.TimeUnits = TimeUnits.Seconds;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
 
             collection.Add(counter);
             #endregion
 
             #region XDeskDesktopServiceState
             counter = new global::CalnoRix.ZalriVio.Client.CounterDescriptor("XDeskDesktopServiceState");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 1;
             counter.PaintStyle.MinScale = 0;
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.CleanLabeledCounterFormatter;
             // This is the only counter that sets IgnoreMaxInHistory.
             counter.PaintStyle.IgnoreMaxInHistory = true;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             // Mid is passed 2 with 1, and high is passed 3 with 2. The same 2/1 and 3/2 pattern
             // appears on FsLogixService, FsLogixHealth and AvdTeamsWebSocketServiceStatus.
             ApplyThreshold(tmpStress.MidValue, true, 2, 1);
@@ -1118,12 +1118,12 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region PVSServerReconnectCount
             counter = new global::CalnoRix.ZalriVio.Client.CounterDescriptor("PVSServerReconnectCount");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 1;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(tmpStress.HighValue, true, 3, 2);
             ApplyThreshold(tmpStress.MidValue, true, 1, 1);
 
@@ -1132,12 +1132,12 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region PVSBootRetryCount
             counter = new global::CalnoRix.ZalriVio.Client.CounterDescriptor("PVSBootRetryCount");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 1;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(tmpStress.MidValue, true, 1, 1);
             // The levels are not evenly spaced: mid at 1 and high at 11 here, while UDP retries
             // use 11 and 1001.
@@ -1148,12 +1148,12 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region PVSUDPRetryCount
             counter = new global::CalnoRix.ZalriVio.Client.CounterDescriptor("PVSUDPRetryCount");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 1;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(tmpStress.HighValue, true, 1001, 2);
             ApplyThreshold(tmpStress.MidValue, true, 11, 1);
 
@@ -1162,14 +1162,14 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region PVSFreeSpaceWriteCacheDrive
             counter = new Client.CounterDescriptor("PVSFreeSpaceWriteCacheDrive");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 100;
             counter.PaintStyle.MinScale = 1;
             counter.PaintStyle.NumberFormat = @"#0\%";
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.DriveSpaceCounterFormatter;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             // Both durations are set before the ApplyThreshold calls. Values those calls
             // write would replace anything they share with these lines.
             tmpStress.MidValue.DurationInSeconds = 30;
@@ -1184,12 +1184,12 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region PVSBootTime
             counter = new Client.CounterDescriptor("PVSBootTime");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 1;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             // The formatter is set after tmpStress is taken. This is fine, because it changes the
             // paint style, not the stress descriptor.
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.LabeledCounterFormatter;
@@ -1201,27 +1201,27 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region PVSTargetDeviceHealth
             counter = new Client.CounterDescriptor("PVSTargetDeviceHealth");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MinScale = 1;
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.ConfigurableSeverityLevelCounterFormatter;
             // No thresholds are set here and tmpStress is not reassigned. It still refers to
             // PVSBootTime's descriptor until the next block reassigns it.
-            counter.StressDescriptorEx.Default.SeverityBy = CounterProperties.DisplayValue;
+            counter.StressDescriptorEx.Default.SeverityBy = CounterProperties.CurrentValue;
 
             collection.Add(counter);
             #endregion
 
             #region HomeDriveReadLatency
             counter = new Client.CounterDescriptor("HomeDriveReadLatency");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "#0" + " ms";
             counter.PaintStyle.AppendTagToDisplay = true;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             // Both home-drive latency counters use 1200 and 500 ms. Change them together.
             ApplyThreshold(tmpStress.HighValue, true, 1200);
             ApplyThreshold(tmpStress.MidValue, false, 500);
@@ -1231,14 +1231,14 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region HomeDriveWriteLatency
             counter = new Client.CounterDescriptor("HomeDriveWriteLatency");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.SmartTag;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 10;
             counter.PaintStyle.NumberFormat = "#0" + " ms";
             counter.PaintStyle.AppendTagToDisplay = true;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(tmpStress.HighValue, true, 1200);
             ApplyThreshold(tmpStress.MidValue, false, 500);
 
@@ -1291,8 +1291,8 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region FsLogixPercentSuccessfulDiskCompactionEvents
             counter = new Client.CounterDescriptor("FsLogixPercentSuccessfulDiskCompactionEvents");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 100;
             counter.PaintStyle.MinScale = 1;
             counter.PaintStyle.NumberFormat = @"#0\%";
@@ -1301,7 +1301,7 @@ namespace CalnoRix.ZalriVio.Schema
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.ReveresedCleanLabeledCounterFormatter;
 
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(tmpStress.HighValue, true, 33, 2);
             ApplyThreshold(tmpStress.MidValue, true, 99, 1);
 
@@ -1310,14 +1310,14 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region FsLogixTotalDiskCompactionEvents
             counter = new Client.CounterDescriptor("FsLogixTotalDiskCompactionEvents");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = -17;
             counter.PaintStyle.MinScale = 100;
             counter.PaintStyle.NumberFormat = @"";
 
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(tmpStress.MidValue, false, 0);
             ApplyThreshold(tmpStress.HighValue, false, 0);
 
@@ -1498,14 +1498,14 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region CtxConnectorServiceStatus
             counter = new Client.CounterDescriptor("CtxConnectorServiceStatus");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             counter.PaintStyle.MaxScale = 100;
             counter.PaintStyle.MinScale = 0;
             // The tag-only formatter is used, with high enabled at 1 and mid passed false at 0.
             counter.PaintStyle.FormatterName = Client.CounterFormmaterName.TagOnlyFormat;
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(tmpStress.HighValue, true, 1);
             ApplyThreshold(tmpStress.MidValue, false, 0);
 
@@ -1514,14 +1514,14 @@ namespace CalnoRix.ZalriVio.Schema
 
             #region CtxConnectorStoppedServices
             counter = new Client.CounterDescriptor("CtxConnectorStoppedServices");
-            counter.PaintStyle.DisplayType = eCounterDisplayType.Histogram;
-            counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
+            counter.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            counter.PaintStyle.DisplayBy = CounterProperties.CurrentValue;
             // The scale is 0 to 1, and the high level is enabled at 1.
             counter.PaintStyle.MaxScale = 1;
             counter.PaintStyle.MinScale = 0;
             counter.PaintStyle.NumberFormat = "";
             tmpStress = counter.StressDescriptorEx.Default;
-            tmpStress.SeverityBy = CounterProperties.DisplayValue;
+            tmpStress.SeverityBy = CounterProperties.CurrentValue;
             ApplyThreshold(tmpStress.HighValue, true, 1);
             ApplyThreshold(tmpStress.MidValue, false, 0);
 

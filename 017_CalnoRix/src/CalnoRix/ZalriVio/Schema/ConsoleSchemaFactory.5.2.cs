@@ -34,7 +34,7 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor _stress = null;
 
             _counter = new CounterDescriptor("CPU");
-            _counter.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            _counter.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             _counter.PaintStyle.DisplayBy = CounterProperties.Value;
             _counter.PaintStyle.MaxScale = 100;
             _counter.PaintStyle.MinScale = 100;
@@ -59,7 +59,7 @@ namespace CalnoRix.ZalriVio.Schema
 
 
             _counter = new CounterDescriptor("PageFaultPerSec");
-            _counter.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            _counter.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             // This is the only counter here painted from DisplayValue instead of Value.
             _counter.PaintStyle.DisplayBy = CounterProperties.DisplayValue;
             _counter.PaintStyle.MaxScale = -17;
@@ -475,7 +475,7 @@ namespace CalnoRix.ZalriVio.Schema
 
 
             _counter = new CounterDescriptor("UserInputDelayAvg");
-            _counter.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            _counter.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             _counter.PaintStyle.DisplayBy = CounterProperties.Value;
             _counter.PaintStyle.MaxScale = -17;
             _counter.PaintStyle.MinScale = 0;
@@ -625,7 +625,7 @@ namespace CalnoRix.ZalriVio.Schema
 
 
             _counter = new CounterDescriptor("ComputerDiskTransfersSec");
-            _counter.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            _counter.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             _counter.PaintStyle.DisplayBy = CounterProperties.Value;
             _counter.PaintStyle.MaxScale = -17;
             _counter.PaintStyle.MinScale = 4;
@@ -641,7 +641,7 @@ namespace CalnoRix.ZalriVio.Schema
 
 
             _counter = new CounterDescriptor("ComputerDiskIOAvgLatency");
-            _counter.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            _counter.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             _counter.PaintStyle.DisplayBy = CounterProperties.Value;
             _counter.PaintStyle.MaxScale = -17;
             _counter.PaintStyle.MinScale = 4;
@@ -659,7 +659,7 @@ namespace CalnoRix.ZalriVio.Schema
 
 
             _counter = new CounterDescriptor("ComputerNetTotal");
-            _counter.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            _counter.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             _counter.PaintStyle.DisplayBy = CounterProperties.Value;
             _counter.PaintStyle.MaxScale = -17;
             _counter.PaintStyle.MinScale = 0;
@@ -674,7 +674,7 @@ namespace CalnoRix.ZalriVio.Schema
 
 
             _counter = new CounterDescriptor("SessionsAvgProtocolLatency");
-            _counter.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            _counter.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             _counter.PaintStyle.DisplayBy = CounterProperties.Value;
             _counter.PaintStyle.MaxScale = -15;
             _counter.PaintStyle.MinScale = 0;
@@ -691,7 +691,7 @@ namespace CalnoRix.ZalriVio.Schema
 
 
             _counter = new CounterDescriptor("SessionsAvgProtocolBandwidth");
-            _counter.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            _counter.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             _counter.PaintStyle.DisplayBy = CounterProperties.Value;
             _counter.PaintStyle.MaxScale = -15;
             _counter.PaintStyle.MinScale = 0;

@@ -22,7 +22,7 @@ namespace CalnoRix.ZalriVio.Schema
             CounterDescriptor counterDescriptor = null;
 
             counterDescriptor = new CounterDescriptor("FreeSpacePercentage");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 100;
@@ -42,7 +42,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("FreeSpace");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
             // The scale floor is ten times MemorySize.MEGA, in the same byte unit as the value.
@@ -64,7 +64,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("Capacity");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = ByteUnitScale * 10;
@@ -80,7 +80,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("CurrentSize");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = ByteUnitScale * 10;
@@ -96,7 +96,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("CurrentSizeOs");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = ByteUnitScale * 10;
@@ -112,7 +112,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("FsLogixDiskCompactedSize");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = ByteUnitScale * 10;
@@ -128,7 +128,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("CurrentDiskQueueLength");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 4;
@@ -150,7 +150,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("AvgDiskQueueLength");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 4;
@@ -167,7 +167,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("AvgDiskReadQueueLength");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 4;
@@ -184,7 +184,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("AvgDiskWriteQueueLength");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 4;
@@ -357,7 +357,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("FsLogixDiskMountTime");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -373,7 +373,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("Health");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = 1;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -389,7 +389,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("FsLogixDiskPerecentageEmptyBlocks");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -405,7 +405,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("ThinProvisioned");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = 1;
             counterDescriptor.PaintStyle.MinScale = 0;
@@ -423,7 +423,7 @@ namespace CalnoRix.ZalriVio.Schema
             // The OS-volume percentage mirrors FreeSpacePercentage: High at 5 and Mid at 10 with
             // severities 2 and 1. Keep the two blocks matched if one changes.
             counterDescriptor = new CounterDescriptor("FreeSpacePercentageOs");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 100;
@@ -437,7 +437,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("FreeSpaceOs");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = -17;
             counterDescriptor.PaintStyle.MinScale = ByteUnitScale * 10;
@@ -454,7 +454,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("CurrentSizeVariancePercentage");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = 100;
             counterDescriptor.PaintStyle.MinScale = 100;
@@ -470,7 +470,7 @@ namespace CalnoRix.ZalriVio.Schema
             counterDescriptors.Add(counterDescriptor);
 
             counterDescriptor = new CounterDescriptor("NTFSDirtyBitState");
-            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.ProgressBar;
+            counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Percentage;
             counterDescriptor.PaintStyle.DisplayBy = CounterProperties.FreeSpace;
             counterDescriptor.PaintStyle.MaxScale = 1;
             counterDescriptor.PaintStyle.MinScale = 0;
