@@ -62,7 +62,7 @@ namespace ZalriVio.PowerShell.Server
                     Description = addFolderRequest.Description,
                     ExcludeFromMonitor = addFolderRequest.ExcludeOptions
                 };
-                newFolder.SetParent(parentItem);
+                newFolder.ResolvePath(parentItem);
                 batchFolderUpdate.AddFolderItem(newFolder);
 
                 Tuple<cuFolderTreeItem, paFolderRecord> newFolderRecord = Tuple.Create(newFolder, parentRecord);
@@ -218,7 +218,7 @@ namespace ZalriVio.PowerShell.Server
                 
                 batchFolderUpdate.UpdateItem(computer, c =>
                 {
-                    c.SetParent(newParentRecord.TreeItemConfiguration);
+                    c.ResolvePath(newParentRecord.TreeItemConfiguration);
                     c.IsModified = true;
                 });
                 resultItem.IsSuccess = true;

@@ -384,7 +384,7 @@ namespace ZalriVio.PowerShell.Server
                     ProxyPort = connection.XDConfiguration.ProxySettings.ProxyPort,
                     RequiresAuthentication = connection.XDConfiguration.ProxySettings.RequiresAuthentication,
                     AuthenticationScheme = (AuthenticationScheme)connection.XDConfiguration.ProxySettings.AuthenticationScheme,
-                    Credential = keyChainFactory.GetAllItems(false).FirstOrDefault(c => c.ID == connection.ProxyCredential)?.FriendlyName
+                    Credential = keyChainFactory.GetAllItems(false).FirstOrDefault(c => c.Key == connection.ProxyCredential)?.FriendlyName
                 }
             };
             return ccSettings;

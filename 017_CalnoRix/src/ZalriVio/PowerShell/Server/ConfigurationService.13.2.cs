@@ -120,7 +120,7 @@ namespace ZalriVio.PowerShell.Server
 
             // Requested failover entries are parsed against the machine names the collectors
             // reported for this instance.
-            var failOverItems = CreateFailOverItems(request.FailoverList, instance.FailOverList.Select(x => x.MachineName));
+            var failOverItems = CreateFailOverItems(request.FailoverList, instance.FailOverList.Select(x => x.Name));
             ValidateAtLeastOneFailOverInUse(failOverItems);
 
             BatchFolderUpdate batch = treeItemUpdateDispatcher.InitializeUpdate();

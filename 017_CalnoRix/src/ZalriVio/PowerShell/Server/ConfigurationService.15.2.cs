@@ -143,7 +143,7 @@ namespace ZalriVio.PowerShell.Server
 
             // Ids are compared as strings in "D" format (lowercase hex with hyphens), so an id
             // passed in uppercase or without hyphens is not found.
-            var connection = GetObviNexConnectionsList().FirstOrDefault(x => x.ConnectionID.ToString("D") == id);
+            var connection = GetObviNexConnectionsList().FirstOrDefault(x => x.oGuid.ToString("D") == id);
             if (connection == null)
             {
                 throw new ArgumentException($"ObviNex connection with '{id}' ID wasn't found");
@@ -159,7 +159,7 @@ namespace ZalriVio.PowerShell.Server
 
             // Same "D" format string comparison as for cloud connections; the id must match
             // exactly.
-            var connection = GetCitrixVadSiteConnections().FirstOrDefault(x => x.ConnectionID.ToString("D") == id);
+            var connection = GetCitrixVadSiteConnections().FirstOrDefault(x => x.oGuid.ToString("D") == id);
             if (connection == null)
             {
                 throw new ArgumentException($"Citrix VAD connection with '{id}' ID wasn't found");

@@ -95,7 +95,7 @@ namespace ZalriVio.PowerShell.Server
 			// Credentials are looked up by exact, case-sensitive name, unlike the site lookup,
 			// which ignores case.
 			var credential = string.IsNullOrWhiteSpace(request.Credentials)
-				? keyChainFactory.GetAllItems(false).FirstOrDefault(item => item.Id == lastHyperVisor.CredentialsId)
+				? keyChainFactory.GetAllItems(false).FirstOrDefault(item => item.Key == lastHyperVisor.CredentialsId)
 				: keyChainFactory.GetAllItems(false).FirstOrDefault(item => item.Name == request.Credentials);
 			var validateErrors = ValidateRequestData(credential, siteId, true, null, null);
 

@@ -117,7 +117,7 @@ namespace ZalriVio.PowerShell.Server
             // shows up as a child object.
             SharedParameters.ObjectDataManager.UpdateObjectData(InvokedDataType.UpdateChildObjectsOnly, Origin.AgentSettingsCore);
 
-            return new AddCitrixConnectionResponse { ConnectionId = siteConnection.ID };
+            return new AddCitrixConnectionResponse { ConnectionId = siteConnection.ObjectGuid };
         }
 
         #endregion
@@ -456,7 +456,7 @@ namespace ZalriVio.PowerShell.Server
             await paClient.Core.Factories.ExtensionFactory.AddExtension(siteConnection);
             SharedParameters.ObjectDataManager.UpdateObjectData(InvokedDataType.UpdateChildObjectsOnly, Origin.AgentSettingsCore);
 
-            return new AddObviNexConnectionResponse { ConnectionId = siteConnection.ID };
+            return new AddObviNexConnectionResponse { ConnectionId = siteConnection.ObjectGuid };
         }
 
         #endregion

@@ -217,7 +217,7 @@ namespace ZalriVio.PowerShell.Server
             // reports, then validates the combined list before anything is written.
             List<FailOverItem> failOverList = CreateFailOverItems(
                 request.FailoverList,
-                connectionInfo.FailOverList.Select(fail => fail.BrokerName));
+                connectionInfo.FailOverList.Select(fail => fail.Name));
             ValidateAtLeastOneFailOverInUse(failOverList);
 
             // The batch is opened only after every validation has passed, so a rejected request

@@ -65,7 +65,7 @@ namespace ZalriVio.PowerShell.Server
         public async Task UpdateCitrixConnectionAsync(UpdateCitrixConnectionRequest request)
         {
             ValidateCredentials();
-            var siteConnection = GetSiteConnections().FirstOrDefault(x => x.XDConfiguration.Id == request.Id)?.XDConfiguration;
+            var siteConnection = GetSiteConnections().FirstOrDefault(x => x.XDConfiguration.ObjectGuid == request.Id)?.XDConfiguration;
 
             if (siteConnection == null)
             {

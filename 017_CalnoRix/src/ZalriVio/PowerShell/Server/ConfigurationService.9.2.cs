@@ -466,7 +466,7 @@ namespace ZalriVio.PowerShell.Server
                 }
                 else
                 {
-                    treeItemUpdateDispatcher.SubmitChanges(batchComputerUpdate, isSyncCall: false).GetAwaiter().GetResult();
+                    treeItemUpdateDispatcher.SubmitChanges(batchComputerUpdate, syncMode: false).GetAwaiter().GetResult();
                 }
             }
             catch (Exception ex)
