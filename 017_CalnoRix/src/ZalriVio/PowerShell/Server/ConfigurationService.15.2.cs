@@ -159,7 +159,7 @@ namespace ZalriVio.PowerShell.Server
 
             // Same "D" format string comparison as for cloud connections; the id must match
             // exactly.
-            var connection = GetCitrixVadSiteConnections().FirstOrDefault(x => x.oGuid.ToString("D") == id);
+            var connection = GetSiteConnections().FirstOrDefault(x => x.oGuid.ToString("D") == id);
             if (connection == null)
             {
                 throw new ArgumentException($"Citrix VAD connection with '{id}' ID wasn't found");

@@ -50,6 +50,17 @@ namespace ZalriVio.PowerShell.Server
 			schedule = triggerRepository.GetCustomTriggerSchedules().FirstOrDefault(p => p.FriendlyName == scheduleName);
 			return schedule != null;
 		}
+		private bool TryGetBuiltInScheduleById(string scheduleId, out IncidentSchedule schedule)
+		{
+			schedule = triggerRepository.GetBuiltInTriggerSchedules().FirstOrDefault(p => p.ID == scheduleId);
+			return schedule != null;
+		}
+
+		private bool TryGetCustomScheduleById(string scheduleId, out IncidentSchedule schedule)
+		{
+			schedule = triggerRepository.GetCustomTriggerSchedules().FirstOrDefault(p => p.ID == scheduleId);
+			return schedule != null;
+		}
 		private static void AddSchedule(IncidentSchedule schedule, ICollection<DayHours> schedules)
 		{
 			foreach (var newSchedule in schedules)

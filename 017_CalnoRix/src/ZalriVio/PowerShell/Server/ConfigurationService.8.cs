@@ -421,6 +421,18 @@ namespace ZalriVio.PowerShell.Server
             log.Debug($"{nameof(CheckConfigureIncidentTriggersPermission)}: Permissions validation succeeded");
         }
         
+        private bool IsConfigurationReady
+        {
+            get
+            {
+                var publicConfiguration = this.consoleEngine.PublicConfiguration;
+                if (publicConfiguration == null)
+                    return false;
+
+                return publicConfiguration.IsPublicConfigurationLoaded;
+            }
+        }
+
         /// <summary>
         /// Validate organization public configuration exists, otherwise throw an exception
         /// </summary>

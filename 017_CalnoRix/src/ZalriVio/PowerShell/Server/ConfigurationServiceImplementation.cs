@@ -1001,7 +1001,7 @@ namespace ZalriVio.PowerShell.Server
 
       private paXDSiteConnection GetXenDesktopConnection(string connectionId)
       {
-         var connections = this.GetCitrixSiteConnections();
+         var connections = this.GetSiteConnections();
 
          return connections.FirstOrDefault(item => item.ConnectionId == connectionId);
       }
