@@ -51,7 +51,7 @@ namespace ZalriVio.PowerShell.Server
             };
 
             var connectViaData = new KeyedConfigurationCollection<HypervisorConnectViaSettings>();
-            ExtensionConnectionInfo instance = AddHypervisorToDbAndRestart(request.DataCollectorNames, connectViaData, connectionParams, kcItem, null);
+            ExtensionConnectionInfo instance = ValidateAndBuildXenDesktopConnectionInfo(request.DataCollectorNames, connectViaData, connectionParams, kcItem, null);
 
             // Validation runs after registration, so a failure here leaves the collectors already
             // holding the connection while nothing is written to the folder tree.
@@ -114,7 +114,7 @@ namespace ZalriVio.PowerShell.Server
             };
 
             var connectViaData = new KeyedConfigurationCollection<HypervisorConnectViaSettings>();
-            ExtensionConnectionInfo instance = AddHypervisorToDbAndRestart(request.DataCollectorNames, connectViaData, connectionParams, kcitem, null);
+            ExtensionConnectionInfo instance = ValidateAndBuildXenDesktopConnectionInfo(request.DataCollectorNames, connectViaData, connectionParams, kcitem, null);
 
             ValidateFailOverAndSetItToServer(instance);
 

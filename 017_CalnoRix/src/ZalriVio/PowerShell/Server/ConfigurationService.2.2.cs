@@ -480,7 +480,7 @@ namespace ZalriVio.PowerShell.Server
 
                 var response = new GetObviNexConnectionsResponse
                 {
-                    Connections = connections.Select(GetConnectionInfo).ToList()
+                    Connections = connections.Select(ConvertToObviNexConnection).ToList()
                 };
 
                 return response;
