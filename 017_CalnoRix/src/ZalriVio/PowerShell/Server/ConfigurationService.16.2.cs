@@ -71,6 +71,15 @@ namespace ZalriVio.PowerShell.Server
 			};
 		}
 
+		/// <summary>
+		/// Rejects the site when another site (a different SiteId) already has the same name.
+		/// </summary>
+		private void ValidateSite(ClusterSiteModel site)
+		{
+			if (clusterSitesComponent.ClusterSites.Any(o => o.SiteId != site.SiteId && o.SiteName.Equals(site.SiteName)))
+				throw new ArgumentException("Site with '" + site.SiteName + "' name already exists");
+		}
+
 		private async Task ValidateFailOverConnectionAsync(string fqdnOrIp, int port)
 		{
 			await ResolveFailOverItemAsync(fqdnOrIp, port);
