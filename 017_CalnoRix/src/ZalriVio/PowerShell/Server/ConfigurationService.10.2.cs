@@ -323,7 +323,7 @@ namespace ZalriVio.PowerShell.Server
 
                 batchFolderUpdate.UpdateItem(item, c =>
                 {
-                    c.OutboundReady = request.OutboundReady;
+                    c.SetOutboundReady(request.OutboundReady);
                     c.IsModified    = true;
                 });
                 resultItem.IsSuccess = true;

@@ -152,7 +152,7 @@ namespace ZalriVio.PowerShell.Server
                     continue;
                 }
 
-                folderUpdate.UpdateItem(machine, i => i.OutboundReady = updatOutboundReadyRequest.OutboundReady);
+                folderUpdate.UpdateItem(machine, i => i.SetOutboundReady(updatOutboundReadyRequest.OutboundReady));
                 operationResult.IsSuccess = true;
             }
         }
