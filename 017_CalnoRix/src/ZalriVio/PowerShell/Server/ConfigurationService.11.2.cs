@@ -87,7 +87,7 @@ namespace ZalriVio.PowerShell.Server
                 // typed Computer and castable to cuComputerTreeItem are collected.
                 tempTree.PostOrder((item) =>
                 {
-                    if (item.vType != cuTreeItem.ObjectType.Computer)
+                    if (item.eType != eItemType.Computer)
                     {
                         return;
                     }
@@ -102,7 +102,7 @@ namespace ZalriVio.PowerShell.Server
                 // Each tree computer is matched to the live client record by ObjectGuid. Tree
                 // nodes with no live record are dropped, so a folder can report fewer computers
                 // than its subtree holds.
-                computers = orphanFolderComputers.Select(comp => CoreClient.ComputerItems.FirstOrDefault(computer => computer.ObjectGuid == comp.ObjectGuid)).Where(comp => comp != null).ToList();
+                computers = orphanFolderComputers.Select(comp => computersComponent.ComputerItems.FirstOrDefault(computer => computer.ObjectGuid == comp.ObjectGuid)).Where(comp => comp != null).ToList();
             }
             else
             {
@@ -180,7 +180,7 @@ namespace ZalriVio.PowerShell.Server
                         Name = r.Name,
                         FQDN = r.FQDN,
                         Domain = r.DomainDnsName,
-                        SiteId = CoreAPIVDIComputerHelper.DefaultSiteId.ToString()
+                        SiteId = DefaultSiteId.ToString()
                     });
                 });
             }
