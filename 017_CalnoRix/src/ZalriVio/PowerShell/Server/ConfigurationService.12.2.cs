@@ -373,7 +373,7 @@ namespace ZalriVio.PowerShell.Server
             {
                 ConnectionId = connection.ID,
                 CustomerId = connection.XDConfiguration.Url,
-                Port = ObviNexPort,
+                Port = DefaultHttpsPort,
                 SiteName = clusterSitesComponent.ClusterSites.FirstOrDefault(x => x.ClusterId.ToString() == connection.ID)?.SiteName,
                 Credentials = connection.XDConfiguration.KeyChainId,
                 DataCollectorNames = connection.XDConfiguration.ConnectVia.Select(x => x.Value.DisplayName).ToList(),
