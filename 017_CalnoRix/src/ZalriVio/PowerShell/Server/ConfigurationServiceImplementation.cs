@@ -263,7 +263,7 @@ namespace ZalriVio.PowerShell.Server
         currentCollection.MaxRulesPerAgent
     );
 
-    AgentEventLogSettingsModel updatedSettings = BuildUpdatedSettingsModel(currentSettings, updatedCollection);
+    AgentEventLogSettingsModel updatedSettings = BuildAgentEventLogSettings(currentSettings, updatedCollection);
 
     // Submit to Master synchronously
     consoleEngine.ConfigurationManager.AgentEventLogSettingsComponent
