@@ -28,6 +28,8 @@ namespace ZalriVio.PowerShell.Server
     {
         private sealed partial class CloudCredentialSiteFilter
         {
+            public cuAzureConnectionTreeItem TreeItem;
+
             internal void ApplyChanges(cuAzureConnectionTreeItem target)
             {
                 // Copies this filter's TreeItem changes onto the given target item.
