@@ -86,7 +86,7 @@ namespace ZalriVio.PowerShell.Server
 
             // Changes are made on a clone so the stored item stays unchanged for the diff below
             // and remains the target of the batch update.
-            cuXDSiteConnectionItem updatedSiteConnection = siteConnection.CloneElement<cuXDSiteConnectionItem>();
+            cuXDSiteConnectionItem updatedSiteConnection = ConfigManager.CloneElement(siteConnection);
             updatedSiteConnection.KeyChainId = keyChainItem.GetKey();
             updatedSiteConnection.AccountName = keyChainItem.GetAccount();
             updatedSiteConnection.SiteId = siteId;
@@ -101,7 +101,7 @@ namespace ZalriVio.PowerShell.Server
 
             KeyedConfigurationCollection<HypervisorConnectViaSettings> hypervisorConnectViaSettings = new KeyedConfigurationCollection<HypervisorConnectViaSettings>();
             //we use this function to append the selected data collectors from the user to the hypervisorConnectViaSettings
-            ExtensionConnectionInfo extensionConnectionInfo = ValidateAndBuildXenDesktopConnectionInfo(enabledDatacollectorNames, hypervisorConnectViaSettings, updatedSiteConnection.CloneElement<cuXDSiteConnectionItem>(), keyChainItem, null);
+            ExtensionConnectionInfo extensionConnectionInfo = ValidateAndBuildXenDesktopConnectionInfo(enabledDatacollectorNames, hypervisorConnectViaSettings, ConfigManager.CloneElement(updatedSiteConnection), keyChainItem, null);
 
             // The failover order is replaced only when the request supplies one. It is built from
             // the names the data collector check returned.
@@ -126,7 +126,7 @@ namespace ZalriVio.PowerShell.Server
             }
             // The clone's properties are copied onto the stored item inside the batch, so the
             // stored item's identity in the tree is kept.
-            batchFolderUpdate.UpdateItem(siteConnection, x => updatedSiteConnection.CopyPropertiesTo(x));
+            batchFolderUpdate.UpdateItem(siteConnection, x => x.SynchronizeChanges(updatedSiteConnection));
             await treeItemUpdateDispatcher.SubmitChanges(batchFolderUpdate, checkConflict: false);
         }
 
