@@ -373,7 +373,7 @@ namespace ZalriVio.PowerShell.Server
             {
                 ConnectionId = connection.ID,
                 CustomerId = connection.XDConfiguration.Url,
-                Port = ObviNexPort,
+                Port = DefaultHttpsPort,
                 SiteName = clusterSitesComponent.ClusterSites.FirstOrDefault(x => x.ClusterId.ToString() == connection.ID)?.SiteName,
                 Credentials = connection.XDConfiguration.KeyChainId,
                 DataCollectorNames = connection.XDConfiguration.ConnectVia.Select(x => x.Value.DisplayName).ToList(),
@@ -384,7 +384,7 @@ namespace ZalriVio.PowerShell.Server
                     ProxyPort = connection.XDConfiguration.ProxySettings.ProxyPort,
                     RequiresAuthentication = connection.XDConfiguration.ProxySettings.RequiresAuthentication,
                     AuthenticationScheme = (AuthenticationScheme)connection.XDConfiguration.ProxySettings.AuthenticationScheme,
-                    Credential = keyChainFactory.GetAllItems(false).FirstOrDefault(c => c.ID == connection.ProxyCredential)?.FriendlyName
+                    Credential = keyChainFactory.GetAllItems(false).FirstOrDefault(c => c.Key == connection.ProxyCredential)?.FriendlyName
                 }
             };
             return ccSettings;

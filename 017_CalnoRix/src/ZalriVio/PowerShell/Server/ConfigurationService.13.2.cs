@@ -51,7 +51,7 @@ namespace ZalriVio.PowerShell.Server
             };
 
             var connectViaData = new KeyedConfigurationCollection<HypervisorConnectViaSettings>();
-            ExtensionConnectionInfo instance = AddHypervisorToDbAndRestart(request.DataCollectorNames, connectViaData, connectionParams, kcItem, null);
+            ExtensionConnectionInfo instance = ValidateAndBuildXenDesktopConnectionInfo(request.DataCollectorNames, connectViaData, connectionParams, kcItem, null);
 
             // Validation runs after registration, so a failure here leaves the collectors already
             // holding the connection while nothing is written to the folder tree.
@@ -114,13 +114,13 @@ namespace ZalriVio.PowerShell.Server
             };
 
             var connectViaData = new KeyedConfigurationCollection<HypervisorConnectViaSettings>();
-            ExtensionConnectionInfo instance = AddHypervisorToDbAndRestart(request.DataCollectorNames, connectViaData, connectionParams, kcitem, null);
+            ExtensionConnectionInfo instance = ValidateAndBuildXenDesktopConnectionInfo(request.DataCollectorNames, connectViaData, connectionParams, kcitem, null);
 
             ValidateFailOverAndSetItToServer(instance);
 
             // Requested failover entries are parsed against the machine names the collectors
             // reported for this instance.
-            var failOverItems = CreateFailOverItems(request.FailoverList, instance.FailOverList.Select(x => x.MachineName));
+            var failOverItems = CreateFailOverItems(request.FailoverList, instance.FailOverList.Select(x => x.Name));
             ValidateAtLeastOneFailOverInUse(failOverItems);
 
             BatchFolderUpdate batch = treeItemUpdateDispatcher.InitializeUpdate();

@@ -71,6 +71,15 @@ namespace ZalriVio.PowerShell.Server
 			};
 		}
 
+		/// <summary>
+		/// Rejects the site when another site (a different SiteId) already has the same name.
+		/// </summary>
+		private void ValidateSite(ClusterSiteModel site)
+		{
+			if (clusterSitesComponent.ClusterSites.Any(o => o.SiteId != site.SiteId && o.SiteName.Equals(site.SiteName)))
+				throw new ArgumentException("Site with '" + site.SiteName + "' name already exists");
+		}
+
 		private async Task ValidateFailOverConnectionAsync(string fqdnOrIp, int port)
 		{
 			await ResolveFailOverItemAsync(fqdnOrIp, port);
@@ -95,7 +104,7 @@ namespace ZalriVio.PowerShell.Server
 			// Credentials are looked up by exact, case-sensitive name, unlike the site lookup,
 			// which ignores case.
 			var credential = string.IsNullOrWhiteSpace(request.Credentials)
-				? keyChainFactory.GetAllItems(false).FirstOrDefault(item => item.Id == lastHyperVisor.CredentialsId)
+				? keyChainFactory.GetAllItems(false).FirstOrDefault(item => item.Key == lastHyperVisor.CredentialsId)
 				: keyChainFactory.GetAllItems(false).FirstOrDefault(item => item.Name == request.Credentials);
 			var validateErrors = ValidateRequestData(credential, siteId, true, null, null);
 

@@ -263,7 +263,7 @@ namespace ZalriVio.PowerShell.Server
         currentCollection.MaxRulesPerAgent
     );
 
-    AgentEventLogSettingsModel updatedSettings = BuildUpdatedSettingsModel(currentSettings, updatedCollection);
+    AgentEventLogSettingsModel updatedSettings = BuildAgentEventLogSettings(currentSettings, updatedCollection);
 
     // Submit to Master synchronously
     consoleEngine.ConfigurationManager.AgentEventLogSettingsComponent
@@ -1001,7 +1001,7 @@ namespace ZalriVio.PowerShell.Server
 
       private paXDSiteConnection GetXenDesktopConnection(string connectionId)
       {
-         var connections = this.GetCitrixSiteConnections();
+         var connections = this.GetSiteConnections();
 
          return connections.FirstOrDefault(item => item.ConnectionId == connectionId);
       }
