@@ -101,7 +101,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             // Port change, restart and uninstall end the running agent connection, so the inbound
             // connection is closed before the control job starts; the same flag later decides
             // whether a reconnect or a final disconnect follows.
-            var disconnectBeforeControl = operationType == AgentOperations.SetListeningPort || operationType == AgentOperations.Restart || operationType == AgentOperations.Uninstall;
+            var disconnectBeforeControl = operationType == AgentOperations.SetListeningPort || operationType == AgentOperations.Restart || operationType == AgentOperations.Remove;
             if (disconnectBeforeControl)
             {
                 await this.DisconnectComputer(computer, ConnectionType.Inbound, out error);

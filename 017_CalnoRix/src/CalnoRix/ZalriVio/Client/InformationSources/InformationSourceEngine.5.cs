@@ -82,7 +82,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
         private void SetDeployedStatus(cuComputerTreeItem item)
         {
             this.configAdapter.ApplyConfigurationChangesAsync<cuComputerTreeItem>(item,
-                x => item.eDeploymentStatus = MachineDeploymentStatus.Deployed);
+                x => item.eDeploymentStatus = MachineDeploymentStatus.Success);
         }
 
         /// <summary>

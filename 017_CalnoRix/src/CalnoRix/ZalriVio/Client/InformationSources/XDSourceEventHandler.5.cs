@@ -101,7 +101,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             // sensitive, and a numeric string also parses, to whatever value that number holds.
             if (!Enum.TryParse(stateString, out XenDesktopAccessor.e_xdRegStates state))
             {
-                return XenDesktopAccessor.e_xdRegStates.None;
+                return XenDesktopAccessor.e_xdRegStates.Unknown;
             }
 
             return state;
