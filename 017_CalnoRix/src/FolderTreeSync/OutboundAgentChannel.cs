@@ -17,6 +17,7 @@ using CalnoRix.ZalriVio.WCF;
 using System;
 using System.Threading.Tasks;
 using static CalnoRix.ZalriVio.WCF.paServiceSettings;
+using ClientMetrics = CalnoRix.ZalriVio.ClientMetrics;
 
 namespace FolderTreeSync
 {

@@ -132,7 +132,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                     var newPort = controlJob.SetupItem.Port;
                     configAdapter.ApplyConfigurationChangesAsync(monitorItem, (changedComputer) =>
                     {
-                        changedComputer.Port = newPort;
+                        changedComputer.iPort = newPort;
                     });
 
                     computer.oComputerItem.iPort = newPort;
