@@ -109,6 +109,14 @@ namespace CalnoRix.ZalriVio.Schema
         }
 
         /// <summary>
+        /// Whether that table is known and has that field.
+        /// </summary>
+        public bool ContainsField(string tableName, string fieldName)
+        {
+            return GetField(tableName, fieldName) != null;
+        }
+
+        /// <summary>
         /// For each table, the column name of each header its columns are shown under (the column
         /// name itself when it has no header), keyed by table name and then by header.
         /// </summary>
