@@ -380,6 +380,11 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             return ret;
         }
 
+        /// <summary>
+        /// The tag a vSAN counter carries when it failed to obtain its value.
+        /// </summary>
+        private const string ErrorTag = "ERR";
+
         private bool IsErrorOrNotApplicable(PerfCounter counter)
         {
             return counter.Tag.Equals(ErrorTag, StringComparison.OrdinalIgnoreCase) || counter.Tag.Equals("N/A", StringComparison.OrdinalIgnoreCase);
@@ -424,6 +429,11 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             }
             return ret;
         }
+
+        /// <summary>
+        /// The lower-case "DatastoreType" value of a vSAN datastore.
+        /// </summary>
+        private const string VsanDatastoreType = "vsan";
 
         private bool IsVsanDatastore(paDatastoreRecord datastore)
         {

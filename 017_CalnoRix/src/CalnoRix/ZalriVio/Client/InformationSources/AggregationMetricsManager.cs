@@ -20,6 +20,11 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
         private static readonly ILog Log = LogManager.GetLogger("CalnoRix.ZalriVio.Client.InformationSources.AggregationMetricsManager");
 
         /// <summary>
+        /// The "hzSource" value of machines that come from the Remote Desktop Services source.
+        /// </summary>
+        private const string RdsServiceName = "Remote Desktop Services";
+
+        /// <summary>
         /// Serialises commits and the start of the aggregation loop.
         /// </summary>
         protected readonly object syncRoot = new object();

@@ -32,6 +32,10 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
     {
         private sealed partial class FrameworkInfoApplier
         {
+            internal int FrameworkTypeCode;
+            internal int FrameworkReleaseNumber;
+            internal short FrameworkServicePack;
+
             internal void ApplyFrameworkInfo(cuComputerTreeItem machineRecord)
             {
                 // The deployment status is reset to Unknown whenever framework details are
