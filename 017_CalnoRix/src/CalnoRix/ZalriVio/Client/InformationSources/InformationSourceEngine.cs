@@ -307,7 +307,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                     // A Linux DC has no channel of its own in connectedExtensions. Reconnecting it
                     // resets and reconnects each of its Linux computers, and the DC's own status
                     // is left unchanged.
-                    if (extension.Connection.EntityType == HypervisorTypes.LinuxDC)
+                    if (extension.Connection.EntityType == eEntityType.LinuxDC)
                     {
                         ResetLinuxComputerStates(extension);
                         return;
