@@ -79,6 +79,16 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                 (c, ct) => c.ChangeAgentPort(GetMachineSetupItem(ct, port))).ConfigureAwait(false);
         }
 
+        public Task<paMachineSetupItem> DeployAgent(paMachineRecord machine)
+        {
+            return this.Deploy(machine, (c, ct) => c.DeployAgent(ct));
+        }
+
+        public Task<paMachineSetupItem> DeployAgentWithDotnet(paMachineRecord machine)
+        {
+            return this.Deploy(machine, (c, ct) => c.DeployAgentWithDotnet(ct));
+        }
+
         private void SetDeployedStatus(cuComputerTreeItem item)
         {
             this.configAdapter.ApplyConfigurationChangesAsync<cuComputerTreeItem>(item,
