@@ -347,7 +347,7 @@ public partial class InformationSourceEngine : IInformationSourceEngine
     {
         // Version checks run before the offline check, so an outdated agent that is also offline
         // reports a version error.
-        Version clientVersion = agentConnection.AgentInfo.CtrlUpVersion;
+        Version clientVersion = agentConnection.AgentInfo.Version;
         CheckExtensionVersion(clientVersion, extensionType, connectionSettings);
         if (agentConnection.AgentInfo.isOffline)
             throw new ExtensionConnectionException("Agent inactive too soon", ExtensionErrorReason.AgentStateOffline);
