@@ -35,6 +35,11 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                 return data.RecordId;
             }
 
+            internal string GetRecordId(paRecord record)
+            {
+                return record.ID;
+            }
+
             internal IEnumerable<ZalriVioRecordData> GetRecords(RecordTableData table)
             {
                 return table.Records;
