@@ -308,6 +308,12 @@ namespace FolderTreeSync
             });
 
         /// <summary>
+        /// Writes the model onto the existing element, through the same mapping as above.
+        /// </summary>
+        internal static void FillFromModel(this ProxySettingsConfigElement element, ProxySettingsModel model)
+            => element.ContainerFromModelMap(model);
+
+        /// <summary>
         /// Synchronizes presets by view name. It adds new names, removes missing ones and updates
         /// the rest, rather than rebuilding the collection.
         /// </summary>
