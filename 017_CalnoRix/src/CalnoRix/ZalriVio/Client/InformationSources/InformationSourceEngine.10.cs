@@ -101,7 +101,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
             // Port change, restart and uninstall end the running agent connection, so the inbound
             // connection is closed before the control job starts; the same flag later decides
             // whether a reconnect or a final disconnect follows.
-            var disconnectBeforeControl = operationType == AgentOperations.SetListeningPort || operationType == AgentOperations.Restart || operationType == AgentOperations.Uninstall;
+            var disconnectBeforeControl = operationType == AgentOperations.SetListeningPort || operationType == AgentOperations.Restart || operationType == AgentOperations.Remove;
             if (disconnectBeforeControl)
             {
                 await this.DisconnectComputer(computer, ConnectionType.Inbound, out error);
@@ -132,7 +132,7 @@ namespace CalnoRix.ZalriVio.Client.InformationSources
                     var newPort = controlJob.SetupItem.Port;
                     configAdapter.ApplyConfigurationChangesAsync(monitorItem, (changedComputer) =>
                     {
-                        changedComputer.Port = newPort;
+                        changedComputer.iPort = newPort;
                     });
 
                     computer.oComputerItem.iPort = newPort;
