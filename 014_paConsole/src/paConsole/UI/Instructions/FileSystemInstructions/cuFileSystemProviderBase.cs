@@ -213,7 +213,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
                 // Only a LocalMachine provider backed by a paMachineRecord subscribes to
                 // CommunicationBroken. Any other provider never raises MachineUnavailable from
                 // this source.
-                case ProviderType.LocalMachine:
+                case ProviderType.Machine:
                     paMachineRecord machine = _record as paMachineRecord;
                     if (machine != null)
                     {
@@ -250,7 +250,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
             // For a local machine, the relative path is turned into an administrative share path.
             // For example, with descriptor name "PC1" and relative path "C:\Temp", the result is
             // "\\PC1\C$\Temp".
-            if(this.ProviderType == Dashboards.Shared.ProviderType.LocalMachine )
+            if(this.ProviderType == Dashboards.Shared.ProviderType.Machine )
             {
                 toReturn= string.Format("\\\\{0}\\{1}", this.ProviderDescriptor.Name, relativePath);
                 // Every ':' in the whole string is replaced, not only the drive colon. The
