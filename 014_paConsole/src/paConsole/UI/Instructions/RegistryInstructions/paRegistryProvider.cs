@@ -125,11 +125,11 @@ namespace paConsole.UI.Instructions.RegistryInstructions
 
             switch (_hiveDescription.Type)
             {
-                case ProviderType.LocalMachineHive:
+                case ProviderType.Machine:
                     defaultBag.TrySetValue("hive", Convert.ToInt32(RegistryHive.LocalMachine));
                     defaultBag.TrySetValue("isMachine", true);
                     break;
-                case ProviderType.LoadedUserHive:
+                case ProviderType.User:
                     defaultBag.TrySetValue("hive", Convert.ToInt32(RegistryHive.Users));
                     defaultBag.TrySetValue("userSid", _hiveDescription.UserSid);
                     defaultBag.TrySetValue("isMachine", false);
