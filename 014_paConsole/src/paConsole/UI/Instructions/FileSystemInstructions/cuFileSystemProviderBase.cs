@@ -1898,7 +1898,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
                 #region  LoadedUserInfo
                 // The user-listing code shares this switch with the file-system codes. Its numeric
                 // value must not collide with any FileSystemProviderOperationCode value.
-                case ActionCodesForUsers.GetUsers:
+                case FileSystemProviderOperationCode.GetLoadedUsers:
                     try
                     {
                         if (result.eResult != eActionResult.Success)
@@ -1927,7 +1927,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
         public List<LoadedUserInfo> GetLoadedUsers()
         {
             var defaultBag = this.GetDefaultPropertyBag("2532da7a-aad6-45ed-868b-92a00015ced2");
-            this.SetOpCode(defaultBag, ActionCodesForUsers.GetUsers);
+            this.SetOpCode(defaultBag, FileSystemProviderOperationCode.GetLoadedUsers);
             // Errors from StartOperation itself, such as the timeout or a transport failure, are
             // outside the try and do propagate to the caller.
             var result = this.StartOperation("2532da7a-aad6-45ed-868b-92a00015ced2", defaultBag);
