@@ -72,7 +72,7 @@ namespace paConsole.UI.Instructions
         {
             get
             {
-                return this._Model.GetStatusImage(this._Action);
+                return this._Model.getImage(this._Action);
             }
         }
 
