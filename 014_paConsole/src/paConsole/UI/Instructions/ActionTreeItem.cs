@@ -41,7 +41,7 @@ namespace paConsole.UI.Instructions
 
         private void OnStatusUpdated(object sender, EventArgs e)
         {
-            this._Model.UpdateNode(this);
+            this._Model.NodesHandler(this);
         }
 
         public string Title
