@@ -1,4 +1,5 @@
 using ZalriVio.Common.Enums;
+using paConsole.UI.DTD.WPF.Grid.FolderTree.Azure;
 using paConsole.UI.AWS.CollectionRules.FolderTree;
 using paConsole.UI.AWS.CollectionRules.Models;
 using paConsole.UI.AWS.CollectionRules.Providers;
