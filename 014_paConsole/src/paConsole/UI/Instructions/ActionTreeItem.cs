@@ -41,7 +41,7 @@ namespace paConsole.UI.Instructions
 
         private void OnStatusUpdated(object sender, EventArgs e)
         {
-            this._Model.UpdateNode(this);
+            this._Model.NodesHandler(this);
         }
 
         public string Title
@@ -72,7 +72,7 @@ namespace paConsole.UI.Instructions
         {
             get
             {
-                return this._Model.GetStatusImage(this._Action);
+                return this._Model.getImage(this._Action);
             }
         }
 

@@ -213,7 +213,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
                 // Only a LocalMachine provider backed by a paMachineRecord subscribes to
                 // CommunicationBroken. Any other provider never raises MachineUnavailable from
                 // this source.
-                case ProviderType.LocalMachine:
+                case ProviderType.Machine:
                     paMachineRecord machine = _record as paMachineRecord;
                     if (machine != null)
                     {
@@ -250,7 +250,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
             // For a local machine, the relative path is turned into an administrative share path.
             // For example, with descriptor name "PC1" and relative path "C:\Temp", the result is
             // "\\PC1\C$\Temp".
-            if(this.ProviderType == Dashboards.Shared.ProviderType.LocalMachine )
+            if(this.ProviderType == Dashboards.Shared.ProviderType.Machine )
             {
                 toReturn= string.Format("\\\\{0}\\{1}", this.ProviderDescriptor.Name, relativePath);
                 // Every ':' in the whole string is replaced, not only the drive colon. The
@@ -1898,7 +1898,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
                 #region  LoadedUserInfo
                 // The user-listing code shares this switch with the file-system codes. Its numeric
                 // value must not collide with any FileSystemProviderOperationCode value.
-                case ActionCodesForUsers.GetUsers:
+                case FileSystemProviderOperationCode.GetLoadedUsers:
                     try
                     {
                         if (result.eResult != eActionResult.Success)
@@ -1927,7 +1927,7 @@ namespace paConsole.UI.Instructions.FileSystemInstructions
         public List<LoadedUserInfo> GetLoadedUsers()
         {
             var defaultBag = this.GetDefaultPropertyBag("2532da7a-aad6-45ed-868b-92a00015ced2");
-            this.SetOpCode(defaultBag, ActionCodesForUsers.GetUsers);
+            this.SetOpCode(defaultBag, FileSystemProviderOperationCode.GetLoadedUsers);
             // Errors from StartOperation itself, such as the timeout or a transport failure, are
             // outside the try and do propagate to the caller.
             var result = this.StartOperation("2532da7a-aad6-45ed-868b-92a00015ced2", defaultBag);
