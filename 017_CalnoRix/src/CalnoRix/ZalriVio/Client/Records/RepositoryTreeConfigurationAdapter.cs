@@ -203,7 +203,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
                     // Removing a Linux DC folder has to be cleared in both the Linux records
                     // handler and the information source manager.
-                    if (addedRecord.EntityType == EntityType.LinuxDCFolder)
+                    if (addedRecord.EntityType == eEntityType.LinuxDCFolder)
                     {
                         linuxRecordsHandler.RemoveLDC(addedRecord.ID);
                         informationSourceManager.RemoveLDC(addedRecord.oGuid);

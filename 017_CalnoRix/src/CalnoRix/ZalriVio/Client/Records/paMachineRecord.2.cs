@@ -1039,7 +1039,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 			get
 			{
 				// Any deployment status other than OK counts as a problem.
-				return this.oComputerItem.eDeploymentStatus != DeploymentStatus.OK;
+				return this.oComputerItem.eDeploymentStatus != MachineDeploymentStatus.Success;
 			} }
 		#endregion
 

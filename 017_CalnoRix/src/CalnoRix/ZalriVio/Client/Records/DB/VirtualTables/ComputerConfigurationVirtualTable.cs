@@ -54,28 +54,28 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
 
         protected override void DefineFields(ZalriVioTableBuilder<cuComputerTreeItem> builder)
         {
-            Define<int>(builder, nameof(cuTreeItem.Id), x => x.Id);
+            Define<int>(builder, nameof(cuComputerTreeItem.Id), x => x.Id);
             Define<string>(builder, "Guid", x => x.ObjectGuid);
             Define<string>(builder, nameof(cuTreeItem.sName), x => x.sName);
-            Define<string>(builder, nameof(cuTreeItem.sFQDN), x => x.sFQDN);
-            Define<string>(builder, nameof(cuTreeItem.DomainDnsName), x => x.DomainDnsName);
+            Define<string>(builder, nameof(cuComputerTreeItem.sFQDN), x => x.sFQDN);
+            Define<string>(builder, nameof(cuComputerTreeItem.DomainDnsName), x => x.DomainDnsName);
             // Any ComputerTypeCode above zero counts as Linux; zero or a negative code reads as
             // false.
             Define<bool>(builder, nameof(cuTreeItem.IsLinux), x => x.ComputerTypeCode > 0);
             Define<string>(builder, nameof(cuTreeItem.ParentGuid), x => x.ParentGuid);
             Define<string>(builder, nameof(cuTreeItem.Path), x => x.Path);
-            Define<string>(builder, nameof(cuTreeItem.DeploymentStatus), x => x.eDeploymentStatus.ToString());
+            Define<string>(builder, nameof(cuComputerTreeItem.DeploymentStatus), x => x.eDeploymentStatus.ToString());
             Define<int>(builder, nameof(cuTreeItem.Weight), x => x.Weight);
             Define<double>(builder, nameof(cuTreeItem.PreferredWeight), x => x.PreferredWeight);
             Define<string>(builder, nameof(cuTreeItem.SiteId), x => x.SiteId);
             // A missing sequence number is reported as 0, so the column is never null.
-            Define<long>(builder, nameof(cuTreeItem.OutboundReadySqn), x => x.OutboundReadySqn ?? 0);
+            Define<long>(builder, nameof(cuComputerTreeItem.OutboundReadySqn), x => x.OutboundReadySqn ?? 0);
 
             Define<int>(builder, nameof(cuTreeItem.ExcludeFromMonitor), x => x.ExcludeFromMonitor);
-            Define(builder, nameof(cuTreeItem.FrameworkTypeCode), x => x.FrameworkTypeCode);
+            Define(builder, nameof(cuComputerTreeItem.FrameworkTypeCode), x => x.FrameworkTypeCode);
             // A missing date is reported as DateTime.MinValue rather than null.
-            Define(builder, nameof(cuTreeItem.LastOutboundConnectionDate), x => x.LastOutboundConnectionDate ?? DateTime.MinValue);
-            Define(builder, nameof(cuTreeItem.MissedInEucSinceDateTimeUtc), x => x.MissedInEucSinceDateTimeUtc ?? DateTime.MinValue);
+            Define(builder, nameof(cuComputerTreeItem.LastOutboundConnectionDate), x => x.LastOutboundConnectionDate ?? DateTime.MinValue);
+            Define(builder, nameof(cuComputerTreeItem.MissedInEucSinceDateTimeUtc), x => x.MissedInEucSinceDateTimeUtc ?? DateTime.MinValue);
 
         }
     }

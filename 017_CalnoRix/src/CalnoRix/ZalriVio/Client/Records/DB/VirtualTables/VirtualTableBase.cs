@@ -101,4 +101,35 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.VirtualTables
             definitions[name] =(source) => getter(source as TModel);
         }
     }
+
+    /// <summary>
+    /// Base class for a virtual table whose records are TModel objects, so field getters take
+    /// the model itself.
+    /// </summary>
+    /// <typeparam name="TModel"></typeparam>
+    public abstract class VirtualTableBase<TModel> : VirtualTableBase where TModel : class
+    {
+        /// <summary>
+        /// Define fields using a builder typed for the model
+        /// </summary>
+        /// <param name="builder"></param>
+        protected abstract void DefineFields(ZalriVioTableBuilder<TModel> builder);
+
+        protected sealed override void DefineFields(ZalriVioTableBuilder builder)
+        {
+            DefineFields(new ZalriVioTableBuilder<TModel>(builder.Table));
+        }
+
+        /// <summary>
+        /// Defines one field read from the model
+        /// </summary>
+        /// <typeparam name="TResult"></typeparam>
+        /// <param name="builder"></param>
+        /// <param name="name"></param>
+        /// <param name="getter"></param>
+        protected void Define<TResult>(ZalriVioTableBuilder<TModel> builder, string name, Func<TModel, TResult> getter)
+        {
+            Define<TModel, TResult>(builder, name, getter);
+        }
+    }
 }
