@@ -42,10 +42,10 @@ namespace CalnoRix.ZalriVio.Client.Records.Associations.Links
 
             switch (match.UpdateType)
             {
-                case MatchUpdateType.Create:
+                case IndexMatchEvent.UpdateCreate:
                     CreateLink(message, transactionId);
                     break;
-                case MatchUpdateType.Break:
+                case IndexMatchEvent.UpdateBreak:
                     BreakLink(message, match.OwnerMembers, transactionId);
                     break;
                 default:
