@@ -148,7 +148,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
             // NetScalerFolder records are dropped here, before any permission check, so this method
             // never deletes them.
-            List<paRepositoryRecord> recordsToRemove = oRecords.Where(r => r.oType != eItemType.NetScalerFolder).ToList();
+            List<paRepositoryRecord> recordsToRemove = oRecords.Where(r => r.RepoType != eItemType.NetScalerFolder).ToList();
 
             var sb = new StringBuilder();
 
@@ -215,7 +215,7 @@ namespace CalnoRix.ZalriVio.Client.Records
             {
                 // With isRemoveHorizonEnv false, a hypervisor record is skipped entirely and stays
                 // in the tree and the database.
-                if (oRecord.oType == eItemType.Hypervisor)
+                if (oRecord.RepoType == eItemType.Hypervisor)
                 {
                     if (!isRemoveHorizonEnv)
                         continue;
@@ -231,7 +231,7 @@ namespace CalnoRix.ZalriVio.Client.Records
                 }
                 // Hypervisor records are paFolderRecords too, but they go to the else branch.
                 // There they are detached and removed as single records rather than leaf by leaf.
-                if (oRecord is paFolderRecord && oRecord.oType != eItemType.Hypervisor)
+                if (oRecord is paFolderRecord && oRecord.RepoType != eItemType.Hypervisor)
                 {
                     paFolderRecord oFolder = oRecord as paFolderRecord;
                     // Treat subtree's leaves
@@ -259,7 +259,7 @@ namespace CalnoRix.ZalriVio.Client.Records
 
                     // Every descendant folder of the same type has its direct children removed
                     // from the repository, and then its child list is emptied.
-                    foreach (paFolderRecord folder in oFolder.oSearchRecord(oFolder.oType).Select(r => r as paFolderRecord).Where(p => p != null))
+                    foreach (paFolderRecord folder in oFolder.oSearchRecord(oFolder.RepoType).Select(r => r as paFolderRecord).Where(p => p != null))
                     {
                         foreach (paRepositoryRecord child in folder.oChildRecords)
                             removeRecordFromRepository(child, dBTransaction, source);

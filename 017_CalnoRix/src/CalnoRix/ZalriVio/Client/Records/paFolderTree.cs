@@ -505,7 +505,7 @@ namespace CalnoRix.ZalriVio.Client.Records
             // Commands under the computers command container are also kept in user management. The
             // update is sent only when the command actually changed, which avoids a needless
             // remote write.
-            if (oRecord.EntityType == eEntityType.Command && oRecord.oFolder != null && oRecord.oFolder.oGuid == CalnoRix.ZalriVio.Master.Client.ctrmCommandsRepositoryRecord.ComputersCRecordContainerGuid)
+            if (oRecord.EntityType == eEntityType.Command && oRecord.Parent != null && oRecord.Parent.oGuid == CalnoRix.ZalriVio.Master.Client.ctrmCommandsRepositoryRecord.ComputersCRecordContainerGuid)
             {
                 var commandRecord = UserManagementClientApi.Instance.Commands().FindByID(oRecord.ID);
                 commandRecord.Name = name;

@@ -868,7 +868,7 @@ namespace CalnoRix.ZalriVio.Client.Records
         {
             get
             {
-                return TreeContainer.Contains(this.EntityType);
+                return EntityTypes.TreeContainer.Contains(this.EntityType);
             }
         }
 

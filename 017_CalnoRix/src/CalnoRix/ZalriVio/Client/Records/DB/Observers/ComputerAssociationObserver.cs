@@ -340,7 +340,7 @@ namespace CalnoRix.ZalriVio.Client.Records.DB.Observers
                 var linkProperty = GetLinkProperty(record.EntityName);
                 if (!string.IsNullOrEmpty(linkProperty))
                 {                    
-                    strResult = Convert.ToString(record.GetValueOrNull(linkProperty));
+                    strResult = Convert.ToString(record.GetPropertyValue(linkProperty));
                 }
 
                 // The property can list several addresses separated by CR, LF or semicolons, for
