@@ -61,6 +61,15 @@ namespace CalnoRix.ZalriVio.Client.Records
             }
         }
 
+        /// <summary>
+        /// Enumerates a copy of the records, as Values does, so a foreach runs after the lock is
+        /// released.
+        /// </summary>
+        public IEnumerator<T> GetEnumerator()
+        {
+            return Values.GetEnumerator();
+        }
+
         public bool Contains(String iKey)
         {
             lock (recordsByKey)
