@@ -107,7 +107,7 @@ namespace CalnoRix.ZalriVio.Client.Records
             timer.Restart();
             // Indexing starts from every parentless node of the full input tree, not just the
             // selected subtree, so records outside targetGuid's branch are indexed too.
-            foreach (var topNode in tree.Nodes.Where(treeNode => treeNode.ParentNode == null))
+            foreach (var topNode in tree.Nodes.Where(treeNode => treeNode.Parent == null))
             {
                 IndexRecordWithoutParent((cuTreeItem)topNode.Data, null);
             }
