@@ -275,5 +275,17 @@ namespace paConsole.UI.IncidentsViewer.Controls
             }
             base.Dispose(disposing);
         }
+
+        private static readonly log4net.ILog J = log4net.LogManager.GetLogger(System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType);
+
+        /// <summary>
+        /// The incident type whose group-by tab was last requested.
+        /// </summary>
+        private eIncidentType CurrentIncidentsView;
+
+        private System.ComponentModel.IContainer W = null;
+
+        // One group-by tab per incident type (see MapToolBarGroupItem).
+        private TabItem IW, UW, TB, AB, XV, LV, EC, ZC, XC, NC, ZZ, QZ, HY, FY, LY, JZ, VZ, EP, JE, Q, IE, DP, MP, PW;
     }
 }

@@ -684,7 +684,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
                     ShowMessage("Error checking name uniqueness.", response.ErrorDescription, true, tabLogin);
                 }
                 // Also marks the user-name field when the server rejected its characters.
-                if (response.ErrorType == UserManagementErrors.InvalidName)
+                if (response.ErrorType == UserManagementErrors.UserNameContainsIllegalChars)
                 {
                     wizardCreateUserControl1.UserNameContainsIllegalChars(response);
                 }
@@ -1067,7 +1067,7 @@ Please use this link within the next {0} days in order to activate your new acco
             if (response.OperationType == OperationType.CreateUser || response.OperationType == OperationType.LogIn)
             {
                 bool bSolved = wizardLoginControl1.ShowKnownError(response);
-                if (response.ErrorType == UserManagementErrors.InvalidName)
+                if (response.ErrorType == UserManagementErrors.UserNameContainsIllegalChars)
                 {
                     wizardCreateUserControl1.UserNameContainsIllegalChars(response);
                 }
@@ -1076,12 +1076,12 @@ Please use this link within the next {0} days in order to activate your new acco
                     bSolved = true;
                     ShowMessage("Account Creation", response.ErrorDescription, true, tabCreateUser);
                 }
-                else if (response.ErrorType == UserManagementErrors.TrialEnded)
+                else if (response.ErrorType == UserManagementErrors.EnvironmentIsExpired)
                 {
                     bSolved = true;
                     ShowMessage("Environment Is Expired", response.ErrorDescription, true, tabCreateUser);
                 }
-                else if (response.ErrorType == UserManagementErrors.UserIsDisabled)
+                else if (response.ErrorType == UserManagementErrors.AccountIsDisabled)
                 {
                     bSolved = true;
                     ShowMessage("Account Is Disabled", response.ErrorDescription, true, tabCreateUser);

@@ -94,17 +94,17 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
             {
                 switch (response.ErrorType)
                 {
-                    case UserManagementErrors.NameExist:
+                    case UserManagementErrors.AccountNameNotAvailable:
                         {
                             controlToShowError = txtNewUserName;
                         }
                         break;
-                    case UserManagementErrors.EmailExist:
+                    case UserManagementErrors.AccountMailNotAvailable:
                         {
                             controlToShowError = txtEmail;
                         }
                         break;
-                    case UserManagementErrors.SmtpError:
+                    case UserManagementErrors.ErrorSendingMail:
                         {
                             AddAccountRequest request = response.Request as AddAccountRequest;
                             UserAccount useColoonAcc = request.UserAccount;
@@ -115,7 +115,7 @@ namespace paConsole.UI.WebService.GUI.LogInWizardEx
                             response.ErrorDescription = string.Format("The user {0} was created successfully and can be used to for login purposes.\r\nHowever the activation mail was not successfully sent.\r\nPlease login to our web site and send a request for another activation mail.", useColoonAcc.UserName);
                             return false;
                         }
-                    case UserManagementErrors.IllegalUserName:
+                    case UserManagementErrors.UserNameContainsIllegalChars:
                         return false;
                 }
                 
