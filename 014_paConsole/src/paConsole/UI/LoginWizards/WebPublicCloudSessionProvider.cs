@@ -417,10 +417,10 @@ namespace paConsole.UI.LoginWizards {
                                                 {"login_id", loginIdLogLineMessage}
                                              });
                break;
-            case (int)ErrorCodes.ServiceError: 
+            case (int)ErrorCodes.ServiceDown: 
                ShowAndReportLoginError(ServerUnavailableMessage);
                break;
-            case (int)ErrorCodes.ListenerError:
+            case (int)ErrorCodes.WebSocketError:
                ShowAndReportLoginError(String.Format(WebSocketError, errorData.Port), isSessionError: true, warningText: errorData.ExceptionData?.Message);
                _loginDataProvider.ReportEvent(new Dictionary<string, string>()
                                              {
