@@ -94,5 +94,58 @@ namespace CalnoRix.FileMasterEngine
         {
             ProviderFolderSizeFinished?.Invoke(this, e);
         }
+
+        /// <summary>
+        /// Raised when setting the attributes of a folder has completed, with the result of each
+        /// machine.
+        /// </summary>
+        public event EventHandler<ActionResultArgs> SetAttributeFolderFinished;
+
+        private void OnSetFolderAttributesActionReceived(ActionResultArgs e)
+        {
+            SetAttributeFolderFinished?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised when setting the attributes of a file has completed, with the result of each
+        /// machine.
+        /// </summary>
+        public event EventHandler<ActionResultArgs> SetAttributeFileFinished;
+
+        private void OnSetFileAttributesActionReceived(ActionResultArgs e)
+        {
+            SetAttributeFileFinished?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised when a folder deletion that is part of a multiple deletion has completed; a
+        /// single deletion goes to the single-action event instead.
+        /// </summary>
+        public event EventHandler<ActionResultArgs> MultiFolderDeletedCompleted;
+
+        private void OnMultiFileControllerActionReceived(ActionResultArgs e)
+        {
+            MultiFolderDeletedCompleted?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised when an ACL migration starts, with its id, the permission set and the machines.
+        /// </summary>
+        public event EventHandler<FileSystemMigrateAclEventArgs> FileSystemMigrateAcl;
+
+        private void OnOperationForMigrateAclStarted(FileSystemMigrateAclEventArgs e)
+        {
+            FileSystemMigrateAcl?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised when an ACL migration has completed, with its id and each machine's results.
+        /// </summary>
+        public event EventHandler<FileSystemMigrateAclEventArgs> MigrateEnded;
+
+        private void OnOperationForMigrateAclCompleted(FileSystemMigrateAclEventArgs e)
+        {
+            MigrateEnded?.Invoke(this, e);
+        }
     }
 }
