@@ -1,4 +1,5 @@
 using System;
+using libCalnoRixCommon.CalnoRix.Threading;
 using log4net;
 using CalnoRix.FileMasterShared;
 
@@ -42,6 +43,19 @@ namespace CalnoRix.FileMasterEngine
         /// Told of the matches a provider found for the current search.
         /// </summary>
         private EventHandler<SearchItemFoundEventArgs> searchItemFoundHandler;
+
+        /// <summary>
+        /// Applies the folder sizes the providers report, one at a time on its own thread, so
+        /// provider callbacks never wait for the size manager.
+        /// </summary>
+        private readonly sxBackgroundWorker backgroundWorker = CreateStartedWorker();
+
+        private static sxBackgroundWorker CreateStartedWorker()
+        {
+            sxBackgroundWorker worker = new sxBackgroundWorker();
+            worker.Start();
+            return worker;
+        }
 
         /// <summary>
         /// Raised when a machine's provider cannot be reached, with the cause attached.
@@ -146,6 +160,16 @@ namespace CalnoRix.FileMasterEngine
         private void OnOperationForMigrateAclCompleted(FileSystemMigrateAclEventArgs e)
         {
             MigrateEnded?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised when the test of a machine's file system has completed, with its results.
+        /// </summary>
+        public event EventHandler<TestFileSystemCompletedEventArgs> TestFileSystemCompleted;
+
+        private void OnTestFileSystemCompleted(TestFileSystemResults results)
+        {
+            TestFileSystemCompleted?.Invoke(this, new TestFileSystemCompletedEventArgs(results));
         }
     }
 }
