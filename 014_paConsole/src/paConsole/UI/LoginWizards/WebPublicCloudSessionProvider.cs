@@ -97,7 +97,7 @@ namespace paConsole.UI.LoginWizards {
       /// When the service is reachable again, closing the form lets the login flow continue. While
       /// it is still unreachable, TryGetServiceState shows the error view again.
       /// </summary>
-      private void _mainForm_AvailabilityResolveAction(object sender, LogInWizardEx.UnavailableServerEventArgs e)
+      private void _mainForm_AvailabilityResolveAction(object sender, WebService.GUI.LogInWizardEx.UnavailableServerEventArgs e)
       {
          var success = TryGetServiceState();
          if (success)
