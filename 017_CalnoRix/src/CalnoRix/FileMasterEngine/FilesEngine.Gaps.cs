@@ -1,4 +1,5 @@
 using System;
+using libCalnoRixCommon.CalnoRix.Threading;
 using log4net;
 using CalnoRix.FileMasterShared;
 
@@ -42,6 +43,19 @@ namespace CalnoRix.FileMasterEngine
         /// Told of the matches a provider found for the current search.
         /// </summary>
         private EventHandler<SearchItemFoundEventArgs> searchItemFoundHandler;
+
+        /// <summary>
+        /// Applies the folder sizes the providers report, one at a time on its own thread, so
+        /// provider callbacks never wait for the size manager.
+        /// </summary>
+        private readonly sxBackgroundWorker backgroundWorker = CreateStartedWorker();
+
+        private static sxBackgroundWorker CreateStartedWorker()
+        {
+            sxBackgroundWorker worker = new sxBackgroundWorker();
+            worker.Start();
+            return worker;
+        }
 
         /// <summary>
         /// Raised when a machine's provider cannot be reached, with the cause attached.
@@ -93,6 +107,69 @@ namespace CalnoRix.FileMasterEngine
         private void OnFolderSizeFinished(FolderSizeEventArgs e)
         {
             ProviderFolderSizeFinished?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised when setting the attributes of a folder has completed, with the result of each
+        /// machine.
+        /// </summary>
+        public event EventHandler<ActionResultArgs> SetAttributeFolderFinished;
+
+        private void OnSetFolderAttributesActionReceived(ActionResultArgs e)
+        {
+            SetAttributeFolderFinished?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised when setting the attributes of a file has completed, with the result of each
+        /// machine.
+        /// </summary>
+        public event EventHandler<ActionResultArgs> SetAttributeFileFinished;
+
+        private void OnSetFileAttributesActionReceived(ActionResultArgs e)
+        {
+            SetAttributeFileFinished?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised when a folder deletion that is part of a multiple deletion has completed; a
+        /// single deletion goes to the single-action event instead.
+        /// </summary>
+        public event EventHandler<ActionResultArgs> MultiFolderDeletedCompleted;
+
+        private void OnMultiFileControllerActionReceived(ActionResultArgs e)
+        {
+            MultiFolderDeletedCompleted?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised when an ACL migration starts, with its id, the permission set and the machines.
+        /// </summary>
+        public event EventHandler<FileSystemMigrateAclEventArgs> FileSystemMigrateAcl;
+
+        private void OnOperationForMigrateAclStarted(FileSystemMigrateAclEventArgs e)
+        {
+            FileSystemMigrateAcl?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised when an ACL migration has completed, with its id and each machine's results.
+        /// </summary>
+        public event EventHandler<FileSystemMigrateAclEventArgs> MigrateEnded;
+
+        private void OnOperationForMigrateAclCompleted(FileSystemMigrateAclEventArgs e)
+        {
+            MigrateEnded?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised when the test of a machine's file system has completed, with its results.
+        /// </summary>
+        public event EventHandler<TestFileSystemCompletedEventArgs> TestFileSystemCompleted;
+
+        private void OnTestFileSystemCompleted(TestFileSystemResults results)
+        {
+            TestFileSystemCompleted?.Invoke(this, new TestFileSystemCompletedEventArgs(results));
         }
     }
 }
