@@ -157,13 +157,13 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                 var metricsToAdd = -1;
                 switch (machine.RecordSeverityLevel)
                 {
-                    case eRecordSeverityLevel.Normal:
+                    case eRecordSeverityLevel.Low:
                         metricsToAdd = 0;
                         break;
-                    case eRecordSeverityLevel.Warning:
+                    case eRecordSeverityLevel.Medium:
                         metricsToAdd = 1;
                         break;
-                    case eRecordSeverityLevel.Error:
+                    case eRecordSeverityLevel.High:
                         metricsToAdd = 2;
                         break;
                     case eRecordSeverityLevel.Critical:
@@ -190,22 +190,22 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                 var diskDistribution = machine.LogicalDisksSeverityDistribution;
 
 
-                machineData.AddOrUpdateProperty("LowStressedSessions", sessionsDistribution[eRecordSeverityLevel.Normal].Count.Stat());
-                machineData.AddOrUpdateProperty("MidStressedSessions", sessionsDistribution[eRecordSeverityLevel.Warning].Count.Stat());
-                machineData.AddOrUpdateProperty("HighStressedSessions", sessionsDistribution[eRecordSeverityLevel.Error].Count.Stat());
+                machineData.AddOrUpdateProperty("LowStressedSessions", sessionsDistribution[eRecordSeverityLevel.Low].Count.Stat());
+                machineData.AddOrUpdateProperty("MidStressedSessions", sessionsDistribution[eRecordSeverityLevel.Medium].Count.Stat());
+                machineData.AddOrUpdateProperty("HighStressedSessions", sessionsDistribution[eRecordSeverityLevel.High].Count.Stat());
                 machineData.AddOrUpdateProperty("CriticalStressedSessions", sessionsDistribution[eRecordSeverityLevel.Critical].Count.Stat());
                 machineData.AddOrUpdateProperty(nameof(ZalriVioRecordData.NoStressedClientSessions), clientMetricsSessionsDistribution[eScoringValue.Low].Count.Stat());
                 machineData.AddOrUpdateProperty(nameof(ZalriVioRecordData.MidStressedClientSessions), clientMetricsSessionsDistribution[eScoringValue.Mid].Count.Stat());
                 machineData.AddOrUpdateProperty(nameof(ZalriVioRecordData.HighStressedClientSessions), clientMetricsSessionsDistribution[eScoringValue.High].Count.Stat());
 
-                machineData.AddOrUpdateProperty("LowStressedProcesses", processesDistribution[eRecordSeverityLevel.Normal].Count.Stat());
-                machineData.AddOrUpdateProperty("MidStressedProcesses", processesDistribution[eRecordSeverityLevel.Warning].Count.Stat());
-                machineData.AddOrUpdateProperty("HighStressedProcesses", processesDistribution[eRecordSeverityLevel.Error].Count.Stat());
+                machineData.AddOrUpdateProperty("LowStressedProcesses", processesDistribution[eRecordSeverityLevel.Low].Count.Stat());
+                machineData.AddOrUpdateProperty("MidStressedProcesses", processesDistribution[eRecordSeverityLevel.Medium].Count.Stat());
+                machineData.AddOrUpdateProperty("HighStressedProcesses", processesDistribution[eRecordSeverityLevel.High].Count.Stat());
                 machineData.AddOrUpdateProperty("CriticalStressedProcesses", processesDistribution[eRecordSeverityLevel.Critical].Count.Stat());
 
-                machineData.AddOrUpdateProperty("LowStressedLogicalDisks", diskDistribution[eRecordSeverityLevel.Normal].Count.Stat());
-                machineData.AddOrUpdateProperty("MidStressedLogicalDisks", diskDistribution[eRecordSeverityLevel.Warning].Count.Stat());
-                machineData.AddOrUpdateProperty("HighStressedLogicalDisks", diskDistribution[eRecordSeverityLevel.Error].Count.Stat());
+                machineData.AddOrUpdateProperty("LowStressedLogicalDisks", diskDistribution[eRecordSeverityLevel.Low].Count.Stat());
+                machineData.AddOrUpdateProperty("MidStressedLogicalDisks", diskDistribution[eRecordSeverityLevel.Medium].Count.Stat());
+                machineData.AddOrUpdateProperty("HighStressedLogicalDisks", diskDistribution[eRecordSeverityLevel.High].Count.Stat());
                 machineData.AddOrUpdateProperty("CriticalStressedLogicalDisks", diskDistribution[eRecordSeverityLevel.Critical].Count.Stat());
                 // This value is read from the machine record itself, not from the data returned by
                 // GetData.

@@ -214,10 +214,10 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                     string propertyName;
                     switch (group.Key)
                     {
-                        case eRecordSeverityLevel.Warning:
+                        case eRecordSeverityLevel.Medium:
                             propertyName = levelTwoCountName;
                             break;
-                        case eRecordSeverityLevel.Error:
+                        case eRecordSeverityLevel.High:
                             propertyName = levelThreeCountName;
                             break;
                         case eRecordSeverityLevel.Critical:
