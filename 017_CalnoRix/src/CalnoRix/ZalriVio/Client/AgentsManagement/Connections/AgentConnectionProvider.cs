@@ -76,6 +76,19 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
         private LocalAgentConnection localAgentConnection;
         public LocalAgentConnection LocalConnection { get { return localAgentConnection; } private set { localAgentConnection = value; } }
         AgentConnectionClientCertificateProvider clientCertificateProvider;
+        public X509Certificate2 ClientCertificate { get { return clientCertificateProvider.ClientCertificate; } }
+        public IAuthKeyPairProvider OrgKeyPairProvider { get { return clientCertificateProvider.OrgKeyPairProvider; } }
+        public List<CalnoRix.ZalriVio.Communication.DataContracts.AuthorizedClaim> GenerateClaim(string claim, AgentChannelInfo agentInfo, string policy)
+        {
+            return clientCertificateProvider.GenerateClaims(claim, agentInfo, policy);
+        }
+        public bool IsActiveMode { get; set; }
+        public int ActiveModeConcurrency { get; set; }
+        public int ActiveModeInterval { get; set; }
+        public int LinuxInterval { get; set; }
+        public bool ProcessDisabled { get; set; }
+        public double ActiveCollectionCycleInSec { get; set; }
+        public event EventHandler<ConnectionMessageEventArgs> ConnectionMessageReceived;
         private readonly IAgentDataZipUploadService agentDataZipUploadService;
         private readonly IComputerDeferredActionHandler deferredActionHandler;
         BranchMappingModel branchMappingModel;
