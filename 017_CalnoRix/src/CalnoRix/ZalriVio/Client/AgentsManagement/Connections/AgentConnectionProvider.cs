@@ -89,6 +89,14 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
         public bool ProcessDisabled { get; set; }
         public double ActiveCollectionCycleInSec { get; set; }
         public event EventHandler<ConnectionMessageEventArgs> ConnectionMessageReceived;
+        public void UpdateAgentStatsFromInfo(AgentConnection connection, Version agentVersion, bool isOnConnect)
+        {
+            versionStatsManager.UpdateAgentStatsFromInfo(connection, agentVersion, isOnConnect);
+        }
+        public Task TerminateExtensionInformationSource(ExtensionInformationSource informationSource)
+        {
+            return TerminateExtensionSource(informationSource);
+        }
         private readonly IAgentDataZipUploadService agentDataZipUploadService;
         private readonly IComputerDeferredActionHandler deferredActionHandler;
         BranchMappingModel branchMappingModel;
