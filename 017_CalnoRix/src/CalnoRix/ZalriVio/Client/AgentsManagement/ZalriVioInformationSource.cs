@@ -43,6 +43,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement
         public bool IsConnectionSucceeded { get; set; }
 
         public AgentConnection Connection { get; private set; }
+        public AgentConnectionKey? ConnectionKey => Connection?.ConnectionKey;
 
         private readonly object sourceStateLocker = new object();
         private readonly object sourceActionsLocker = new object();
