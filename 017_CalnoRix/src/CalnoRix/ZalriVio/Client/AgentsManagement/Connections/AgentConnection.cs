@@ -1824,7 +1824,7 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation;
                 var encUsecase = AgentEncUsecase.NoSupport;
                 if (isEnabled)
                 {
-                    encUsecase = encEnabled ? AgentEncUsecase.EncEnabled : AgentEncUsecase.EncNotEnabled;
+                    encUsecase = encEnabled ? AgentEncUsecase.EncSuccess : AgentEncUsecase.EncDisabled;
                 }
                 ConnectionProvider.MetricsLogger.UpdateAgentEncUsecase(this.DnsName, encUsecase);
                 ConnectionProvider.MetricsLogger.UpdateNetFxDistribution(fxVersion, true);
