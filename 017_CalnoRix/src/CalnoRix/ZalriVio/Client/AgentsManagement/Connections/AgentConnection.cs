@@ -412,7 +412,7 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation;
                             ExtensionInformationSource informationSource = source as ExtensionInformationSource;
                             if (informationSource != null)
                             {
-                                informationSource.RaiseSettingsChanged(metadata);
+                                informationSource.DispatchSettingsChanged(metadata);
                             }
                         }
 
@@ -446,7 +446,7 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation;
                             ExtensionInformationSource informationSource = source as ExtensionInformationSource;
                             if (informationSource != null)
                             {
-                                informationSource.CompletePasswordFromUser(metadata);
+                                informationSource.DispatchPasswordNeeded(metadata);
                             }
                         }
 
@@ -467,7 +467,7 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation;
                                 ExtensionInformationSource informationSource = source as ExtensionInformationSource;
                                 if(informationSource != null)
                                 {
-                                    informationSource.RaiseLinuxInstallStatus(starter);
+                                    informationSource.DispatchLinuxInstallStatus(starter);
                                 }
                             }
                             message.SetConnectionObject(starter);
@@ -1287,7 +1287,7 @@ using CalnoRix.ZalriVio.Client.ClusterMonitor.MonitorRemediation;
             ExtensionInformationSource extensionInfoSource = source as ExtensionInformationSource;
             if (extensionInfoSource != null)
             {
-                extensionInfoSource.OnSourceFaulted(args);
+                extensionInfoSource.DispatchFaulted(args);
             }
         }
 
