@@ -329,5 +329,20 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Stats
                 ?.Where(x => x.IsObviNex && !x.IsLocalProvider && !x.IsVmm);
             return obviNex?.Select(GetXenDesktopSiteRecord);
         }
+
+        private ZalriVioRecordData GetXenDesktopSiteRecord(paXDSiteConnection connection)
+        {
+            return CreateCitrixAndCloudSiteStats(connection);
+        }
+
+        private ZalriVioRecordData GetXenDesktopSiteData(paXDSiteConnection connection)
+        {
+            return CreateCitrixSiteStats(connection);
+        }
+
+        private ZalriVioRecordData GetAwsConnectionRecord(CalnoRix.ZalriVio.Client.Records.AWS.paAwsConnection paAwsConnection)
+        {
+            return BuildAwsFolderStats(paAwsConnection).WriteId(paAwsConnection.Path);
+        }
     }
 }
