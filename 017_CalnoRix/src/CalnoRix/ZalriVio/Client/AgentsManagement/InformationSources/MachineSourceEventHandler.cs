@@ -931,7 +931,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                         {
                             Records.Storage.paLogicalDiskRecord ex_record = CreateRecord(agentState.Computer, record) as Records.Storage.paLogicalDiskRecord;
                             ex_record.EnsureNotNull("Logical disk object was not created correctly.");
-                            ex_record.SetPropertyData<string>("ComputerGuid", ex_record.oMachine.GetRecordIdentifier().ToString());
+                            ex_record.SetPropertyData("ComputerGuid", ex_record.oMachine.GetRecordIdentifier().ToString());
                             agentState.AppendNewRecord(ex_record);
                             transaction.AddRecord(ex_record, ignoreExistingRecordOnConflict);
                         }
@@ -941,7 +941,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.InformationSources
                         {
                             Records.Storage.paFsLogixDiskRecord ex_record = CreateRecord(agentState.Computer, record) as Records.Storage.paFsLogixDiskRecord;
                             ex_record.EnsureNotNull("FSLogix disk object was not created correctly.");
-                            ex_record.SetPropertyData<string>("ComputerGuid", ex_record.oMachine.GetRecordIdentifier().ToString());
+                            ex_record.SetPropertyData("ComputerGuid", ex_record.oMachine.GetRecordIdentifier().ToString());
                             agentState.AppendNewRecord(ex_record);
                             transaction.AddRecord(ex_record, ignoreExistingRecordOnConflict);
                         }
