@@ -166,7 +166,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 				channelInfo = await ExchangeKeysAsync(channel, agentInfo, userInfo);
 			}
 
-			state.SetChannelInfo(channelInfo);
+			state.OpenChannel(channelInfo);
 		}
 
 		/// <summary>
