@@ -176,8 +176,8 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 		{
 			var request = new ExchangeKeyRequest
 			{
-				PublicKey = _keyExchangeProvider.KeyExchangePublicKey,
-				KeySize = _keyExchangeProvider.KeyExchangeKeySize,
+				PublicKey = clientCertificateProvider.KeyExchangePublicKey,
+				KeySize = clientCertificateProvider.KeyExchangeKeySize,
 				UserInfo = user
 			};
 
@@ -188,7 +188,7 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Connections
 			}
 
 			byte[] blob = Convert.FromBase64String(response.Blob);
-			byte[] sessionKey = _keyExchangeProvider.DecryptSessionKey(blob);
+			byte[] sessionKey = clientCertificateProvider.DecryptSessionKey(blob);
 			string sessionId = response.SessionId;
 
 			byte[] key = new byte[16];
