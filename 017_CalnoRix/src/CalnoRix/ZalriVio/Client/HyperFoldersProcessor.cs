@@ -13,11 +13,11 @@ namespace CalnoRix.ZalriVio.Client
     {
         public HyperFoldersProcessor(IComponentDependenciesProvider dependenciesProvider, IJsonSerializer jsonSerializer) : base(dependenciesProvider, jsonSerializer) { }
 
-        public override IEnumerable<ZalriVio.Common.Enums.FolderItemType> ElementTypes
+        public override IEnumerable<global::ZalriVio.Common.Enums.FolderItemType> ElementTypes
         {
             get
             {
-                yield return ZalriVio.Common.Enums.FolderItemType.HypervisorFolder;
+                yield return global::ZalriVio.Common.Enums.FolderItemType.HypervisorFolder;
             }
         }
 

@@ -19,11 +19,11 @@ namespace CalnoRix.ZalriVio.Client
     {
         public LinuxDCConnectionProcessor(IComponentDependenciesProvider dependenciesProvider, IJsonSerializer jsonSerializer) : base(dependenciesProvider, jsonSerializer) { }
 
-        public override IEnumerable<ZalriVio.Common.Enums.FolderItemType> ElementTypes
+        public override IEnumerable<global::ZalriVio.Common.Enums.FolderItemType> ElementTypes
         {
             get
             {
-                yield return ZalriVio.Common.Enums.FolderItemType.LinuxDCConnection;
+                yield return global::ZalriVio.Common.Enums.FolderItemType.LinuxDCConnection;
             }
         }
 

@@ -51,6 +51,8 @@ namespace CalnoRix.ZalriVio.Client
             }
         }
 
+        private RecordData __recordData;
+
         private paELEntryType _entryType;
         /// <summary>
         /// Represents the type of this event log entry.
