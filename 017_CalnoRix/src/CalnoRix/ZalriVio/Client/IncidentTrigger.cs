@@ -89,6 +89,21 @@ namespace CalnoRix.ZalriVio.Client
             m_Inspections = new IncidentsCounter();
         }
 
+        /// <summary>
+        /// A trigger scoped to a folder: the folder record is kept so the trigger can be indexed
+        /// by the folder's Guid. A null record leaves the trigger out of the folder index.
+        /// </summary>
+        public IncidentTrigger(IncidentTriggerConfig config, paTreeContainerEntityRecord record, paConsoleEngine engine)
+            : this(config, engine)
+        {
+            Record = record;
+        }
+
+        /// <summary>
+        /// The folder record given to the constructor; null when none was found.
+        /// </summary>
+        public paTreeContainerEntityRecord Record { get; private set; }
+
         public IncidentsCounter IncidentsInvoked
         {
             get { return m_IncidentsInvoked; }
