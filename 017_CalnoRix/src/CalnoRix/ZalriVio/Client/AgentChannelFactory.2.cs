@@ -16,7 +16,7 @@ namespace CalnoRix.ZalriVio.Client
         /// </summary>
         private async Task<paClientSideGatway> CreateEncryptedChannel(string dnsName, int port, CallbackInstance callback, OpenChannelOptions options)
         {
-            var binding = Utils.AuthenticatebleBinding;
+            var binding = ZalriVio.Utils.AuthenticatebleBinding;
             binding.OpenTimeout = options.OpenTimeout;
             var scheme = $"{binding.Scheme}://{dnsName}:{port}/{GetServiceName()}/v2";
 
@@ -50,7 +50,7 @@ namespace CalnoRix.ZalriVio.Client
         /// </summary>
         private async Task<paClientSideGatway> CreateChannel(string dnsName, int port, CallbackInstance callback, OpenChannelOptions options)
         {
-            var binding = Utils.AuthenticatebleBinding;
+            var binding = ZalriVio.Utils.AuthenticatebleBinding;
             binding.OpenTimeout = options.OpenTimeout;
             var endpoint = new EndpointAddress(
                 new Uri($"{binding.Scheme}://{dnsName}:{port}/{GetServiceName()}"));

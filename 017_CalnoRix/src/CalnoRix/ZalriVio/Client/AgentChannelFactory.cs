@@ -104,7 +104,7 @@ namespace CalnoRix.ZalriVio.Client
 
 		private paClientSideGatway openAgentChannelWithAuthentication(string dnsName, int port, IpaClientCallBack callback, OpenChannelOptions options)
 		{
-			var enc = Utils.AuthenticatebleBinding;
+			var enc = ZalriVio.Utils.AuthenticatebleBinding;
 			enc.OpenTimeout = options.OpenTimeout;
 
 			var baseUri = $"{enc.Scheme}://{dnsName}:{port}/{GetServiceName()}/v2";
@@ -131,7 +131,7 @@ namespace CalnoRix.ZalriVio.Client
 
 		private paClientSideGatway openAgentChannel(string dnsName, int port, IpaClientCallBack callback, OpenChannelOptions options)
 		{
-			var enc = Utils.AuthenticatebleBinding;
+			var enc = ZalriVio.Utils.AuthenticatebleBinding;
 			enc.OpenTimeout = options.OpenTimeout;
 
 			var endpointAddress = new EndpointAddress(new Uri($"{enc.Scheme}://{dnsName}:{port}/{GetServiceName()}"));
@@ -143,7 +143,7 @@ namespace CalnoRix.ZalriVio.Client
 
 		private async Task<paClientSideGatway> openAgentChannelWithAuthenticationAsync(string dnsName, int port, IpaClientCallBack callback, OpenChannelOptions options)
 		{
-			var enc = Utils.AuthenticatebleBinding;
+			var enc = ZalriVio.Utils.AuthenticatebleBinding;
 			enc.OpenTimeout = options.OpenTimeout;
 
 			var baseUri = $"{enc.Scheme}://{dnsName}:{port}/{GetServiceName()}/v2";
@@ -172,7 +172,7 @@ namespace CalnoRix.ZalriVio.Client
 
 		private async Task<paClientSideGatway> openAgentChannelAsync(string dnsName, int port, IpaClientCallBack callback, OpenChannelOptions options)
 		{
-			var enc = Utils.AuthenticatebleBinding;
+			var enc = ZalriVio.Utils.AuthenticatebleBinding;
 			enc.OpenTimeout = options.OpenTimeout;
 
 			var endpointAddress = new EndpointAddress(new Uri($"{enc.Scheme}://{dnsName}:{port}/{GetServiceName()}"));
