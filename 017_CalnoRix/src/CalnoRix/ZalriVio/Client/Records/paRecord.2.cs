@@ -56,6 +56,8 @@ namespace CalnoRix.ZalriVio.Client.Records
         protected RecordPropertyUpdateContext currentUpdateContext;
         protected bool _bDisposed;
         protected string _sFolderPath;
+        protected string _sNodeName;
+        protected paMachineRecord _paHost;
         protected RecordIdentifier _recordIdentifier;
 
         private DateTime CreatedAt;
