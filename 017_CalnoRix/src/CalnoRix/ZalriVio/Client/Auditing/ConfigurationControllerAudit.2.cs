@@ -19,6 +19,18 @@ namespace CalnoRix.ZalriVio.Client.Auditing
         private Dictionary<string, IConfigurationContract> _previousReceivedConfigurations = new Dictionary<string, IConfigurationContract>();
 
         /// <summary>
+        /// Cleared when an insert fails; SendCompareAudits reports it.
+        /// </summary>
+        private bool _auditingDataStorageProviderIsOperational = true;
+
+        /// <summary>
+        /// The batch id and entry count of the batch each controller is sending, guarded by the
+        /// shared lock below.
+        /// </summary>
+        private static readonly Dictionary<ConfigurationControllerAudit, Tuple<string, int>> _configurationAuditBatchesInProgress = new Dictionary<ConfigurationControllerAudit, Tuple<string, int>>();
+        private static readonly object _auditingBatchesInProgressLock = new object();
+
+        /// <summary>
         /// Compares each current configuration with the one seen last time and queues one audit
         /// entry per added, edited or removed item, all tagged with one batch id. Returns the
         /// operational flag, which a failed insert clears and nothing here sets back.
@@ -64,7 +76,7 @@ namespace CalnoRix.ZalriVio.Client.Auditing
                         // An edit with no differing properties sends nothing.
                         if (auditEntry.Details.Count > 0)
                         {
-                            tasks.Enqueue(() => _auditingAck.InsertLogEntry(auditEntry));
+                            tasks.Enqueue(() => _auditManager.InsertLogEntry(auditEntry));
                         }
                     }
                     else
@@ -78,7 +90,7 @@ namespace CalnoRix.ZalriVio.Client.Auditing
                                 auditEntry.Details.Add(item.Key, item.Value);
                             }
                         }
-                        tasks.Enqueue(() => _auditingAck.InsertLogEntry(auditEntry));
+                        tasks.Enqueue(() => _auditManager.InsertLogEntry(auditEntry));
                     }
                 }
                 foreach (var id in deletedConfigIds)
@@ -86,7 +98,7 @@ namespace CalnoRix.ZalriVio.Client.Auditing
                     // Deleted ids are looked up in the previous snapshot; the id must be present
                     // there or the indexer throws KeyNotFoundException.
                     var auditEntry = AuditEntryCreator.CreateAuditEntry<ActionAuditLogEntry>("Remove", _previousReceivedConfigurations[id] as IConfigurationAuditElement, batchId, User, Origin);
-                    tasks.Enqueue(() => _auditingAck.InsertLogEntry(auditEntry));
+                    tasks.Enqueue(() => _auditManager.InsertLogEntry(auditEntry));
                 }
                 if (tasks.Count() > 0)
                 {

@@ -131,14 +131,14 @@ namespace CalnoRix.ZalriVio.Client.Auditing
 
             // The retry map is shared, so access is locked; the first id and entry count recorded
             // for a version are kept, and later saves with the same version leave them unchanged.
-            lock (auditRetryDataLock)
+            lock (_syncRootAuditResponse)
             {
                 // A version is recorded even when every send succeeded; an empty set of entries is
                 // never recorded.
-                if (actionLogEntryDictionary.Count > 0 && !auditRetryData.ContainsKey(versionNumber))
+                if (actionLogEntryDictionary.Count > 0 && !_auditVersions.ContainsKey(versionNumber))
                 {
                     // this will ensure that audit with this version are retried in case of failures
-                    auditRetryData.Add(versionNumber, new Tuple<string, int>(updateAuditIdString, actionLogEntryDictionary.Count()));
+                    _auditVersions.Add(versionNumber, new Tuple<string, int>(updateAuditIdString, actionLogEntryDictionary.Count()));
                 }
             }
 
