@@ -66,7 +66,7 @@ namespace CalnoRix.ZalriVio.Client
         /// </summary>
         public async Task<IAgentChannel> OpenChannelAsync(string dnsName, int port, CallbackInstance callback, OpenChannelOptions options)
         {
-            _logger.Debug($"event_name=openingAgentChannelAsync dnsName={dnsName} port={port}");
+            m_Logger.Debug($"event_name=openingAgentChannelAsync dnsName={dnsName} port={port}");
 
             if (options != null && options.IsLocalChannel)
             {

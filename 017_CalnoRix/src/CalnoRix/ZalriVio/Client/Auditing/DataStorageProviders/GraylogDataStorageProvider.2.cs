@@ -22,7 +22,7 @@ namespace CalnoRix.ZalriVio.Client.Auditing.DataStorageProviders
             }
             catch (Exception ex)
             {
-                _logger.Error(ex);
+                m_logger.Error(ex);
                 return false;
             }
         }
