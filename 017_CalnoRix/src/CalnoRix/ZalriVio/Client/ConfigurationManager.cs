@@ -94,7 +94,7 @@ namespace CalnoRix.ZalriVio.Client
 			ConfigurationAdapter.CreatingDefaultInstance += ConfigurationAdapter_CreatingDefaultInstance;
 			ConfigurationAdapter.LdsConfigurationLoaded += ConfigurationAdapter_LdsConfigurationLoaded;
 			ConfigurationAdapter.CachedConfigurationNotFound += ConfigurationAdapter_CachedConfigurationNotFound;
-			ConfigurationAdapter.QueryConfigurationFolder += ConfigurationAdapter_QueryConfigurationFolder;
+			ConfigurationAdapter.QueryString += ConfigurationAdapter_QueryConfigurationFolder;
 			// A failed commit goes to the same handler as a normal element update, so the client
 			// refreshes its view of the elements after a failure just as it does after a
 			// successful change.
@@ -158,9 +158,9 @@ namespace CalnoRix.ZalriVio.Client
 
 			commonConfigurationAdapter = commonConfigAdapter;
 			CommonConfigurationAdapter.CreatingDefaultInstance += OnCreateCommonInstance;
-			CommonConfigurationAdapter.ConfigurationLoaded += OnCommonConfigurationLoaded;
+			CommonConfigurationAdapter.OnConfigurationLoaded += OnCommonConfigurationLoaded;
 			CommonConfigurationAdapter.ConfigurationUnloaded += OnCommonConfigurationUnloaded;
-			CommonConfigurationAdapter.QueryConfigurationFolder += OnQueryStringRequested;
+			CommonConfigurationAdapter.QueryString += OnQueryStringRequested;
 			CommonConfigurationAdapter.RecoveringFromOffline += OnRecoveringFromOffline;
 			CommonConfigurationAdapter.ConfigurationServiceUnavailable += OnConfigurationUnavailable;
 			CommonConfigurationAdapter.SharedConfigurationFound += OnSharedConfigurationDiscovered;
@@ -179,14 +179,14 @@ namespace CalnoRix.ZalriVio.Client
 			// live as long as the static adapter events do.
 			foreach (var configurationComponentWithLegacyModeSupport in CoreConfigurationComponentManager.GetLegacyConfigurationComponentHandlers())
 			{
-				ConfigurationAdapter.ConfigurationLoaded += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationLoaded(e);
+				ConfigurationAdapter.OnConfigurationLoaded += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationLoaded(e);
 				ConfigurationAdapter.ConfigurationUpdate += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationUpdate(e);
 			}
 			// This mirrors the public loop for the common store. Common components receive only
 			// common-adapter events, never public ones.
 			foreach (var configurationComponentWithLegacyModeSupport in CoreCommonConfigurationComponentManager.GetLegacyConfigurationComponentHandlers())
 			{
-				CommonConfigurationAdapter.ConfigurationLoaded += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationLoaded(e);
+				CommonConfigurationAdapter.OnConfigurationLoaded += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationLoaded(e);
 				CommonConfigurationAdapter.ConfigurationUpdate += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationUpdate(e);
 			}
 
