@@ -195,7 +195,7 @@ namespace CalnoRix.ZalriVio.Client
 			engineAgentConfigurationManager = new EngineAgentConfigurationManager(new List<IEngineAgentConfigurationProvider>
 			{
 				new ServicesEngineAgentConfigurationProvider(),
-				new ProcessReductionEngineAgentConfigurationProvider(),
+				new global::FolderTreeSync.ProcessReductionEngineAgentConfigurationProvider(),
 				new OutboundEngineAgentConfigurationProvider(),
 				new ChromiumDataCollectionEngineAgentConfigurationProvider(),
 			}, consoleEngine);

@@ -1218,7 +1218,7 @@ namespace CalnoRix.ZalriVio.Client
             StringBuilder sb2 =
             sb.AppendLine($"Set proxy settings for monitor id = {_monitorId}");
             sb.AppendLine($"Proxy type = {proxySettings.eProxyType.ToString()}");
-            if (proxySettings.eProxyType == ProxyType.Manual)
+            if (proxySettings.eProxyType == global::ZalriVio.Common.Enums.ProxyType.Manual)
             {
                 var stringBuilder = sb.AppendLine($"User = {proxySettings.sUserName}");
             }

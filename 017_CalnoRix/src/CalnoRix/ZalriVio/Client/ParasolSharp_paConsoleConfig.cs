@@ -357,7 +357,7 @@ namespace CalnoRix.ZalriVio.Client
         public int iAutoConnectInterval { get; set; }
 
         [XmlElement("EventLogFilter")]
-        public Common.EventLogFilter EventLogFilter { get; set; }
+        public ZalriVio.Common.EventLogFilter EventLogFilter { get; set; }
 
         /// <summary>
         /// With no XmlElement attribute, the serializer uses the property name as the element name,
@@ -434,7 +434,7 @@ namespace CalnoRix.ZalriVio.Client
 
                 if (Config.EventLogFilter == null)
                  {
-                     Config.EventLogFilter = Common.EventLogFilter.Default;
+                     Config.EventLogFilter = ZalriVio.Common.EventLogFilter.Default;
                 }
                 else if(Config.EventLogFilter.FilterIn == null)
                 {
@@ -504,7 +504,7 @@ namespace CalnoRix.ZalriVio.Client
                 config.oAgentConfig = cuAgentConfig.DefaultConfig;
                 config.oInstructionsConfig = InstructionsConfig.Default;
                 config.UserPreferences = UserPreferences.Default;
-                config.EventLogFilter = Common.EventLogFilter.Default;
+                config.EventLogFilter = ZalriVio.Common.EventLogFilter.Default;
                 config.iAutoConnectInterval = 5;
 
                 return config;

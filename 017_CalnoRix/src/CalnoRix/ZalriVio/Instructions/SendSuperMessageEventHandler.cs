@@ -39,7 +39,7 @@ namespace CalnoRix.ZalriVio.Instructions
             // The timeout is validated to be at least 0, and no upper bound is set.
             oSignatureBuilder = oSignatureBuilder.In(new ActionParameter() { Name = "timeout", 
                 ParameterType = ActionUIParameterType.Numeric,
-                Description = "",Validator=new CalnoRix.ZalriVio.Client.Base.Actions.NumberValidator{Low=0}
+                Description = "",Validator=new CalnoRix.ZalriVio.Instructions.NumberValidator{Low=0}
                 });
 
             // Only the values "deny", "buttons" and "free-text" are accepted for the response

@@ -267,9 +267,9 @@ namespace CalnoRix.ZalriVio.Instructions.AWS
         /// <param name="oAction">The action which completed</param>
         protected void DisconnectMachines(paAction oAction)
         {
-            if (oAction.eExecutionStatus == CalnoRix.ZalriVio.Client.Records.eActionState.Completed)
+            if (oAction.eExecutionStatus == CalnoRix.ZalriVio.Instructions.eActionState.Done)
             {
-                if (oAction.eResult == CalnoRix.ZalriVio.Client.Records.eActionResult.Success)
+                if (oAction.eResult == CalnoRix.ZalriVio.Instructions.eActionResult.Success)
                 {
                     CalnoRix.ZalriVio.Instructions.VMPowerManagement.VMPowerManager.DisconnectMachines(oAction, recordsDB);
                     return;

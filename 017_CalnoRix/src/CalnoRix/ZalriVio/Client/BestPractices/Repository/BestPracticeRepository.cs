@@ -10,6 +10,7 @@ using CalnoRix.DrateVio.Lib.Evaluation;
 using CalnoRix.DrateVio.Lib.Execution;
 using CalnoRix.ZalriVio.Instructions;
 using CalnoRix.ZalriVio.Client.BestPractices.Repository.BehaviorsTypes;
+using CalnoRix.Configuration;
 
 
 

@@ -21,6 +21,7 @@ using CalnoRix.RegMasterEngine;
 using CalnoRix.RPCFileProvider;
 using CalnoRix.NTFSPermissions;
 using CalnoRix.Collections;
+using CalnoRix.ZalriVio.Client.Records.DB;
 
 namespace CalnoRix.ZalriVio.Client.Controllers.FileSystemInstructions
 {

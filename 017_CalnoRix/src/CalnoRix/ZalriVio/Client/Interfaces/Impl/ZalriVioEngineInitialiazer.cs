@@ -454,7 +454,7 @@ namespace CalnoRix.ZalriVio.Client.Interfaces.Impl
             // Resolves IClusterController on first use; GetService is used here, unlike the TryGet
             // in InitClusterComponents.
             ServiceDirector.SetService<IHealthCheckManager>(
-                () => new FolderTreeSync.ClusterHealthCheckManager(ServiceDirector.GetService<IClusterController>()),
+                () => new global::FolderTreeSync.ClusterHealthCheckManager(ServiceDirector.GetService<IClusterController>()),
                 true);
 
             ServiceDirector.SetService<CalnoRix.ZalriVio.Client.ClusterMonitor.ClusterHealthCheck.IHealthCheckService>(() => new HealthCheckService(ServiceDirector.GetService<IHealthCheckManager>()), true);
