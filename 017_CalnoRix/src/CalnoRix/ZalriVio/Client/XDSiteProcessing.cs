@@ -387,7 +387,7 @@ namespace CalnoRix.ZalriVio.Client
             foreach (CalnoRix.Configuration.ConfigurationElementUpdateEventArgs elm in
                 configurationUpdateEventsArgs.GetCategoryUpdates("XenDesktopFailOver"))
             {
-                var cpfi = CalnoRix.Configuration.ConfigManager.GetElementInstance<cuXDSiteConnectionItem>(elm.ElementInfo);
+                var cpfi = CalnoRix.Configuration.ConfigManager.GetElementInstance<cuXDSiteConnectionItem>(elm.ElementObjectInfo);
                 if (cpfi == null || foldersUpdateData.IsJustAdded(cpfi.ObjectGuid)) continue;
 
                 ExtensionConnectionSettingsChangedEventArgs eventArgs;
@@ -424,7 +424,7 @@ namespace CalnoRix.ZalriVio.Client
                     else
                     {
                         // Walk up the tree to nearest XDSiteConnectionItem
-                        var current = elm.ElementInfo;
+                        var current = elm.ElementObjectInfo;
                         while (current != null && site == null)
                         {
                             var inst = current.Instance as cuXDSiteConnectionItem;

@@ -1,5 +1,7 @@
 using System;
 using ZalriVio.ConfigurationModels.Models.BranchMapping;
+using CalnoRix.ZalriVio.Client.SessionBranchName;
+using FolderTreeSync;
 
 namespace CalnoRix.ZalriVio.CoreComponents
 {
@@ -18,6 +20,15 @@ namespace CalnoRix.ZalriVio.CoreComponents
                     0,
                     new BranchMappingItemModel[0]);
             }
+        }
+
+        /// <summary>
+        /// Builds the model from the branch names kept in the older configuration format, with
+        /// their default value and settings version.
+        /// </summary>
+        public static BranchMappingModel FromLegacyConfiguration(SessionBranchNameConfig legacyConfig)
+        {
+            return legacyConfig.ToBranchMapping();
         }
     }
 }
