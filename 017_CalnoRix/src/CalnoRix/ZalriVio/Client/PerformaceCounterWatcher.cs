@@ -362,7 +362,7 @@ namespace CalnoRix.ZalriVio.Client
 
                     while (nextIndex < _categoryItem.InstanceFormat.Length)
                     {
-                        ch = _categoryItem.InstanceFormat[nextIndex];
+                        char ch = _categoryItem.InstanceFormat[nextIndex];
                         if (ch == '}')
                         {
                             object val = null;
