@@ -29,7 +29,7 @@ namespace CalnoRix.ZalriVio.Client
                 var tableName = ZalriVioSchema.EntityTypeToAssociatedTableName(record.EntityType);
 
 
-                if (AlertsFactory.DisableIncidents)
+                if (DisableIncidents)
                     return new List<IncidentTrigger>();
 
                 var result = new List<IncidentTrigger>();
@@ -244,7 +244,7 @@ namespace CalnoRix.ZalriVio.Client
         /// </summary>
         private List<IncidentTrigger> QueryMatchingTriggers(paRecord record, eIncidentType type)
         {            
-            if (AlertsFactory.DisableIncidents)
+            if (DisableIncidents)
                 return new List<IncidentTrigger>();
 
             var result = new List<IncidentTrigger>();
@@ -336,7 +336,7 @@ namespace CalnoRix.ZalriVio.Client
         {
             try
             {
-                if (AlertsFactory.DisableIncidents)
+                if (DisableIncidents)
                     return false;
 
                 if (trigger.ShouldBeInvoked(record))
@@ -370,7 +370,7 @@ namespace CalnoRix.ZalriVio.Client
                 // and do not refresh it.
                 ValidateDisableIncidentsFromRegistry();
 
-                if (AlertsFactory.DisableIncidents)
+                if (DisableIncidents)
                 {
                     triggers = null;
                     return false;
