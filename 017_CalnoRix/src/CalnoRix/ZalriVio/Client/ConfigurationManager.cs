@@ -98,9 +98,9 @@ namespace CalnoRix.ZalriVio.Client
 			// A failed commit goes to the same handler as a normal element update, so the client
 			// refreshes its view of the elements after a failure just as it does after a
 			// successful change.
-			ConfigurationAdapter.FailedToCommitUpdates += OnElementsUpdated;
-			ConfigurationAdapter.UniqueConflictDiscoverd += ConfigurationAdapter_UniqueConflictDiscovered;
-			ConfigurationAdapter.ConfigurationUpdate += OnConfigurationUpdates;
+			ConfigurationAdapter.ElementsUpdated += OnElementsUpdated;
+			ConfigurationAdapter.UniqueConflict += ConfigurationAdapter_UniqueConflictDiscovered;
+			ConfigurationAdapter.ConfigurationUpdated += OnConfigurationUpdates;
 			TreeItemUpdateDispatcher.Instance.FolderTreeUpdated += OnFolderTreeUpdated;
 			consoleEngine.BranchMappingComponent.BranchMappingUpdated += OnBranchMappingUpdated;
 			// The agent settings events are static as well, and three of these subscriptions share
@@ -180,14 +180,14 @@ namespace CalnoRix.ZalriVio.Client
 			foreach (var configurationComponentWithLegacyModeSupport in CoreConfigurationComponentManager.GetLegacyConfigurationComponentHandlers())
 			{
 				ConfigurationAdapter.OnConfigurationLoaded += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationLoaded(e);
-				ConfigurationAdapter.ConfigurationUpdate += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationUpdate(e);
+				ConfigurationAdapter.ConfigurationUpdated += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationUpdate(e);
 			}
 			// This mirrors the public loop for the common store. Common components receive only
 			// common-adapter events, never public ones.
 			foreach (var configurationComponentWithLegacyModeSupport in CoreCommonConfigurationComponentManager.GetLegacyConfigurationComponentHandlers())
 			{
 				CommonConfigurationAdapter.OnConfigurationLoaded += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationLoaded(e);
-				CommonConfigurationAdapter.ConfigurationUpdate += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationUpdate(e);
+				CommonConfigurationAdapter.ConfigurationUpdated += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationUpdate(e);
 			}
 
 			// The engine agent providers are fixed at construction, and this list sets the order
