@@ -118,7 +118,7 @@ namespace CalnoRix.ZalriVio.Client
 			ConfigurationAdapter.ConfigurationServiceUnavailable += LogConfigurationUnavailable;
 			ConfigurationAdapter.ConfigurationCacheInvalided += OnPublicCacheInvalid;
 			ConfigurationAdapter.AfterPublish += OnConfigurationPublished;
-			ConfigurationAdapter.ConfigurationChangeSilentReload += OnRevisionChanged;
+			ConfigurationAdapter.ConfigurationChangeSilentReload += RevisionChangedHandler;
 			ConfigurationAdapter.ConnectionStatusChanged += OnCoreSyncRefreshed;
 			ConfigurationAdapter.BeginCommitChangesStarted += RaiseApplyChangesStarted;
 			ConfigurationAdapter.EndCommitChangesCompleted += ForwardApplyChangesCompleted;
@@ -179,15 +179,15 @@ namespace CalnoRix.ZalriVio.Client
 			// live as long as the static adapter events do.
 			foreach (var configurationComponentWithLegacyModeSupport in CoreConfigurationComponentManager.GetLegacyConfigurationComponentHandlers())
 			{
-				ConfigurationAdapter.OnConfigurationLoaded += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationLoaded(e);
-				ConfigurationAdapter.ConfigurationUpdated += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationUpdate(e);
+				ConfigurationAdapter.OnConfigurationLoaded += (s, e) => configurationComponentWithLegacyModeSupport.OnLegacyConfigurationLoaded(e);
+				ConfigurationAdapter.ConfigurationUpdated += (s, e) => configurationComponentWithLegacyModeSupport.OnLegacyConfigurationUpdated(e);
 			}
 			// This mirrors the public loop for the common store. Common components receive only
 			// common-adapter events, never public ones.
 			foreach (var configurationComponentWithLegacyModeSupport in CoreCommonConfigurationComponentManager.GetLegacyConfigurationComponentHandlers())
 			{
-				CommonConfigurationAdapter.OnConfigurationLoaded += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationLoaded(e);
-				CommonConfigurationAdapter.ConfigurationUpdated += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationUpdate(e);
+				CommonConfigurationAdapter.OnConfigurationLoaded += (s, e) => configurationComponentWithLegacyModeSupport.OnLegacyConfigurationLoaded(e);
+				CommonConfigurationAdapter.ConfigurationUpdated += (s, e) => configurationComponentWithLegacyModeSupport.OnLegacyConfigurationUpdated(e);
 			}
 
 			// The engine agent providers are fixed at construction, and this list sets the order
