@@ -202,7 +202,7 @@ namespace CalnoRix.ZalriVio.Client
 			// Agent configuration is initialised before private configuration is loaded, so
 			// anything raised while loading private settings can already reach the agent
 			// configuration.
-			AgentConfigurationManager.Init();
+			engineAgentConfigurationManager.Init();
 			LoadPrivateConfiguration();
 			// Mock settings are read last, after the private configuration, so values taken from
 			// the registry are applied on top of the loaded private settings.
