@@ -118,7 +118,7 @@ namespace CalnoRix.ZalriVio.Client
 			ConfigurationAdapter.ConfigurationServiceUnavailable += LogConfigurationUnavailable;
 			ConfigurationAdapter.ConfigurationCacheInvalided += OnPublicCacheInvalid;
 			ConfigurationAdapter.AfterPublish += OnConfigurationPublished;
-			ConfigurationAdapter.ConfigurationChangeSilentReload += RevisionChangedHandler;
+			ConfigurationAdapter.ConfigurationChangeSilentReload += OnRevisionChanged;
 			ConfigurationAdapter.ConnectionStatusChanged += OnCoreSyncRefreshed;
 			ConfigurationAdapter.BeginCommitChangesStarted += RaiseApplyChangesStarted;
 			ConfigurationAdapter.EndCommitChangesCompleted += ForwardApplyChangesCompleted;
