@@ -16,7 +16,7 @@ namespace CalnoRix.ZalriVio.Client
         /// </summary>
         private async Task<paClientSideGatway> CreateEncryptedChannel(string dnsName, int port, CallbackInstance callback, OpenChannelOptions options)
         {
-            var binding = Utils.AuthenticatebleBinding;
+            var binding = ZalriVio.Utils.AuthenticatebleBinding;
             binding.OpenTimeout = options.OpenTimeout;
             var scheme = $"{binding.Scheme}://{dnsName}:{port}/{GetServiceName()}/v2";
 
@@ -50,7 +50,7 @@ namespace CalnoRix.ZalriVio.Client
         /// </summary>
         private async Task<paClientSideGatway> CreateChannel(string dnsName, int port, CallbackInstance callback, OpenChannelOptions options)
         {
-            var binding = Utils.AuthenticatebleBinding;
+            var binding = ZalriVio.Utils.AuthenticatebleBinding;
             binding.OpenTimeout = options.OpenTimeout;
             var endpoint = new EndpointAddress(
                 new Uri($"{binding.Scheme}://{dnsName}:{port}/{GetServiceName()}"));
@@ -66,7 +66,7 @@ namespace CalnoRix.ZalriVio.Client
         /// </summary>
         public async Task<IAgentChannel> OpenChannelAsync(string dnsName, int port, CallbackInstance callback, OpenChannelOptions options)
         {
-            _logger.Debug($"event_name=openingAgentChannelAsync dnsName={dnsName} port={port}");
+            m_Logger.Debug($"event_name=openingAgentChannelAsync dnsName={dnsName} port={port}");
 
             if (options != null && options.IsLocalChannel)
             {

@@ -94,13 +94,13 @@ namespace CalnoRix.ZalriVio.Client
 			ConfigurationAdapter.CreatingDefaultInstance += ConfigurationAdapter_CreatingDefaultInstance;
 			ConfigurationAdapter.LdsConfigurationLoaded += ConfigurationAdapter_LdsConfigurationLoaded;
 			ConfigurationAdapter.CachedConfigurationNotFound += ConfigurationAdapter_CachedConfigurationNotFound;
-			ConfigurationAdapter.QueryConfigurationFolder += ConfigurationAdapter_QueryConfigurationFolder;
+			ConfigurationAdapter.QueryString += ConfigurationAdapter_QueryConfigurationFolder;
 			// A failed commit goes to the same handler as a normal element update, so the client
 			// refreshes its view of the elements after a failure just as it does after a
 			// successful change.
-			ConfigurationAdapter.FailedToCommitUpdates += OnElementsUpdated;
-			ConfigurationAdapter.UniqueConflictDiscoverd += ConfigurationAdapter_UniqueConflictDiscovered;
-			ConfigurationAdapter.ConfigurationUpdate += OnConfigurationUpdates;
+			ConfigurationAdapter.ElementsUpdated += OnElementsUpdated;
+			ConfigurationAdapter.UniqueConflict += ConfigurationAdapter_UniqueConflictDiscovered;
+			ConfigurationAdapter.ConfigurationUpdated += OnConfigurationUpdates;
 			TreeItemUpdateDispatcher.Instance.FolderTreeUpdated += OnFolderTreeUpdated;
 			consoleEngine.BranchMappingComponent.BranchMappingUpdated += OnBranchMappingUpdated;
 			// The agent settings events are static as well, and three of these subscriptions share
@@ -158,9 +158,9 @@ namespace CalnoRix.ZalriVio.Client
 
 			commonConfigurationAdapter = commonConfigAdapter;
 			CommonConfigurationAdapter.CreatingDefaultInstance += OnCreateCommonInstance;
-			CommonConfigurationAdapter.ConfigurationLoaded += OnCommonConfigurationLoaded;
+			CommonConfigurationAdapter.OnConfigurationLoaded += OnCommonConfigurationLoaded;
 			CommonConfigurationAdapter.ConfigurationUnloaded += OnCommonConfigurationUnloaded;
-			CommonConfigurationAdapter.QueryConfigurationFolder += OnQueryStringRequested;
+			CommonConfigurationAdapter.QueryString += OnQueryStringRequested;
 			CommonConfigurationAdapter.RecoveringFromOffline += OnRecoveringFromOffline;
 			CommonConfigurationAdapter.ConfigurationServiceUnavailable += OnConfigurationUnavailable;
 			CommonConfigurationAdapter.SharedConfigurationFound += OnSharedConfigurationDiscovered;
@@ -179,15 +179,15 @@ namespace CalnoRix.ZalriVio.Client
 			// live as long as the static adapter events do.
 			foreach (var configurationComponentWithLegacyModeSupport in CoreConfigurationComponentManager.GetLegacyConfigurationComponentHandlers())
 			{
-				ConfigurationAdapter.ConfigurationLoaded += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationLoaded(e);
-				ConfigurationAdapter.ConfigurationUpdate += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationUpdate(e);
+				ConfigurationAdapter.OnConfigurationLoaded += (s, e) => configurationComponentWithLegacyModeSupport.OnLegacyConfigurationLoaded(e);
+				ConfigurationAdapter.ConfigurationUpdated += (s, e) => configurationComponentWithLegacyModeSupport.OnLegacyConfigurationUpdated(e);
 			}
 			// This mirrors the public loop for the common store. Common components receive only
 			// common-adapter events, never public ones.
 			foreach (var configurationComponentWithLegacyModeSupport in CoreCommonConfigurationComponentManager.GetLegacyConfigurationComponentHandlers())
 			{
-				CommonConfigurationAdapter.ConfigurationLoaded += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationLoaded(e);
-				CommonConfigurationAdapter.ConfigurationUpdate += (s, e) => configurationComponentWithLegacyModeSupport.OnConfigurationUpdate(e);
+				CommonConfigurationAdapter.OnConfigurationLoaded += (s, e) => configurationComponentWithLegacyModeSupport.OnLegacyConfigurationLoaded(e);
+				CommonConfigurationAdapter.ConfigurationUpdated += (s, e) => configurationComponentWithLegacyModeSupport.OnLegacyConfigurationUpdated(e);
 			}
 
 			// The engine agent providers are fixed at construction, and this list sets the order
@@ -195,14 +195,14 @@ namespace CalnoRix.ZalriVio.Client
 			engineAgentConfigurationManager = new EngineAgentConfigurationManager(new List<IEngineAgentConfigurationProvider>
 			{
 				new ServicesEngineAgentConfigurationProvider(),
-				new ProcessReductionEngineAgentConfigurationProvider(),
+				new global::FolderTreeSync.ProcessReductionEngineAgentConfigurationProvider(),
 				new OutboundEngineAgentConfigurationProvider(),
 				new ChromiumDataCollectionEngineAgentConfigurationProvider(),
 			}, consoleEngine);
 			// Agent configuration is initialised before private configuration is loaded, so
 			// anything raised while loading private settings can already reach the agent
 			// configuration.
-			AgentConfigurationManager.Init();
+			engineAgentConfigurationManager.Init();
 			LoadPrivateConfiguration();
 			// Mock settings are read last, after the private configuration, so values taken from
 			// the registry are applied on top of the loaded private settings.
