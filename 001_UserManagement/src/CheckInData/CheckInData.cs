@@ -36,6 +36,51 @@ namespace UserManagement.CheckInData
         public string IncidentReporterLastError { get; set; }
         public int IncidentReporterErrorCount { get; set; }
 
+        public int TotalVMs { get; set; }
+        public int TotalHosts { get; set; }
+        public int XenServerHosts { get; set; }
+        public int MaxNutanixHosts { get; set; }
+        public int VSphereHosts { get; set; }
+        public int HyperVServerHosts { get; set; }
+        public int XDSessions { get; set; }
+        public int LastCountCloudInstances { get; set; }
+        public int LastCountNetScalers { get; set; }
+        public int LastCountUnmanagedVMs { get; set; }
+        public int ServerCoefficient { get; set; }
+        public int WorkstationCoefficient { get; set; }
+        public int CloudInstancesCoefficient { get; set; }
+        public int NetScalerRestrictions { get; set; }
+        public int UnmanagedVMsCoefficient { get; set; }
+        public int MaxVsanDatastores { get; set; }
+        public int MaxLinuxMachines { get; set; }
+        public int LastHorizonEnv { get; set; }
+        public int LastHorizonPods { get; set; }
+        public int LastHorizonPools { get; set; }
+        public int LastHorizonFarms { get; set; }
+        public int LastHorizonAppPools { get; set; }
+        public int LastHorizonSessions { get; set; }
+        public int LastHorizonMachines { get; set; }
+        public int TotalClientMetricsSessions { get; set; }
+        public int LastAzureSubscriptions { get; set; }
+        public int LastAzureMachines { get; set; }
+        public int LastAzureResourceGroups { get; set; }
+        public int LastAvdWorkSpaces { get; set; }
+        public int LastAvdMachines { get; set; }
+        public int LastAvdApplicationGroups { get; set; }
+        public int LastAvdHostPools { get; set; }
+        public int AddedMonitors { get; set; }
+        public int AddedHypervisors { get; set; }
+        public int AddedSites { get; set; }
+        public int AddedAWSCloudConnections { get; set; }
+        public int AAUseAttempt { get; set; }
+        public int TotalAA { get; set; }
+        public int EnabledAA { get; set; }
+        public int NumberRunsAA { get; set; }
+        public bool UsingCUVS { get; set; }
+        public bool UsingCUVH { get; set; }
+        public long CommitedBytes { get; set; }
+        public LibUserManagement.CuManagementOperations cuManagementOperations { get; set; }
+
         /// <summary>
         /// Field order here is the wire format; new fields must be appended at the end so older
         /// readers still parse the prefix.
@@ -173,6 +218,32 @@ namespace UserManagement.CheckInData
             IsCheckInSessionOnForeground = false;
             IsActiveForm = false;
             CheckInType = License.cuLicenseClass.Const_PROP_FreeLicenseClass;
+        }
+
+        /// <summary>
+        /// Clears the incident reporter's error count and last error after a check-in.
+        /// </summary>
+        public void ResetIncidentsErrors()
+        {
+            IncidentReporterLastError = null;
+            IncidentReporterErrorCount = 0;
+        }
+
+        /// <summary>
+        /// Clears the bytes committed since the last check-in.
+        /// </summary>
+        public void ResetCommitedBytes()
+        {
+            CommitedBytes = 0;
+        }
+
+        /// <summary>
+        /// Clears the automation attempt and run counts, as the engine does for its own copies.
+        /// </summary>
+        public void ResetAAValues()
+        {
+            AAUseAttempt = 0;
+            NumberRunsAA = 0;
         }
 
     }
