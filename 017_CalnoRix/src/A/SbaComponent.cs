@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using paClient.Core.SizeOptimization;
+using FolderTreeSync;
 
 namespace A
 {
@@ -190,8 +191,8 @@ namespace A
             {
                 var model = sbaUpdate.Model;
                 var script = new SBAConfigurationItem();
-                script.FromModel(model);
-                var key = script.GetKey();
+                script.CopyProperties(model);
+                var key = ((IKeyedItem)script).GetKey();
                 if (sbaUpdate.IsDeleted)
                 {
                     // A delete for a key that is not configured is ignored and raises no event.
@@ -239,7 +240,7 @@ namespace A
                         // it, so references other code holds to currentSba see the new values. The
                         // comparisons above must run before this line, because they read
                         // currentSba's old version and icon.
-                        currentSba.FromModel(model);
+                        currentSba.CopyProperties(model);
                     }
                 }
             }

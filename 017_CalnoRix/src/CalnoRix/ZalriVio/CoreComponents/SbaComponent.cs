@@ -12,6 +12,7 @@ using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.ScriptBasedActions;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.Store.Domain;
+using FolderTreeSync;
 
 namespace CalnoRix.ZalriVio.CoreComponents
 {
@@ -247,8 +248,8 @@ namespace CalnoRix.ZalriVio.CoreComponents
 			foreach (var updatedObject in updatedObjects) {
 				var newSba = updatedObject.Model;
 				var newItem = new SBAConfigurationItem();
-				newItem.Apply(newSba);
-				var itemKey = newItem.GetKey();
+				newItem.CopyProperties(newSba);
+				var itemKey = ((IKeyedItem)newItem).GetKey();
 
 				if (updatedObject.IsDeleted) {
 					// Only scripts that were actually present are reported as deleted, so a delete
@@ -291,7 +292,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
 				// The existing item is updated in place, after the comparisons, because the old
 				// version id and icon must still be readable above. Code holding a reference to
 				// the stored item sees the new values.
-				oldItem.Apply(newSba);
+				oldItem.CopyProperties(newSba);
 			}
 
 			// All five lists are raised together in one event, and NotifyEvents stays silent when
