@@ -17,8 +17,8 @@ namespace CalnoRix.ZalriVio.CoreComponents
 {
     internal class StressComponent : CoreComponentsBaseWithLegacyModeSupport<StressModel>,IStressComponent
     {
-        private readonly AlertSettingsEqualityComparer alertSettingsEqualityComparer;
-        private readonly CounterStressDescriptorEqualityComparer counterStressDescriptorEqualityComparer;
+        private readonly FolderAlertSettingsComparer alertSettingsEqualityComparer;
+        private readonly CounterStressDescriptorComparer counterStressDescriptorEqualityComparer;
 
         public StressComponent(IPublicConfiguration publicConfiguration,
             IConfigurationAdapter<PublicConfiguration> legacyConfigurationAdapter,
@@ -26,8 +26,8 @@ namespace CalnoRix.ZalriVio.CoreComponents
             IJsonSerializer jsonSerializer)
             : base(publicConfiguration,legacyConfigurationAdapter, writeCoreConfigurationClient, jsonSerializer)
         {
-            alertSettingsEqualityComparer = new AlertSettingsEqualityComparer();
-            counterStressDescriptorEqualityComparer = new CounterStressDescriptorEqualityComparer();
+            alertSettingsEqualityComparer = new FolderAlertSettingsComparer();
+            counterStressDescriptorEqualityComparer = new CounterStressDescriptorComparer();
             ModelDescriptor = new ModelDescriptor
             {
                 ModelName = "stress",
@@ -46,7 +46,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
                 ? Enumerable.Empty<StressModel>()
                 : publicConfig.FolderTree.GetAllFolderItems()
                     .Where(folderItem => folderItem.CustomStressSettings != null)
-                    .Select(folderItem => folderItem.CustomStressSettings.ConvertToModel(folderItem.ObjectGuid));
+                    .Select(folderItem => folderItem.CustomStressSettings.ToStressModel(folderItem.ObjectGuid));
         }
 
         private async Task SubmitStressSettingsLegacy(StressUpdate update, OperationDescriptor operationDescriptor)
@@ -275,7 +275,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
                 }
 
                 var currentStressDescriptor = folderTreeItem.CustomStressSettings;
-                var updatedStressDescriptor = stressModel.ConvertToDescriptor();
+                var updatedStressDescriptor = stressModel.ToRecordDescriptor();
 
                 // The difference must be computed before the folder's settings are replaced or
                 // synchronized below, since afterwards the current and updated descriptors would
@@ -324,8 +324,8 @@ namespace CalnoRix.ZalriVio.CoreComponents
         {
             // ToDictionary throws on duplicate Ids, so each counter Id must be unique across all
             // tables of one record.
-            var currentCounters = EnumerateCounters(currentStressDescriptor).ToDictionary(x=>x.Id, x=>x);
-            var updatedCounters = EnumerateCounters(updatedStressDescriptor).ToDictionary(x => x.Id, x => x);
+            var currentCounters = EnumerateCounters(currentStressDescriptor).ToDictionary(x=>x.DescriptorPath, x=>x);
+            var updatedCounters = EnumerateCounters(updatedStressDescriptor).ToDictionary(x => x.DescriptorPath, x => x);
 
             // Counters are reported in three passes, added then changed then removed. For example,
             // current {A,B} and updated {B,C} gives C added, B compared, and A removed.
@@ -364,7 +364,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
             }
         }
 
-        private static IEnumerable<CounterInTableWithRecord> EnumerateCounters(RecordStressDescriptor recordStressDescriptor)
+        private static IEnumerable<StressDescriptorGroup> EnumerateCounters(RecordStressDescriptor recordStressDescriptor)
         {
             // A null record or null dictionaries at any level yield no counters, so a folder with
             // no settings compares as empty.
@@ -378,7 +378,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
                     var counters = counterDescriptorEx.CountersStressSettings?.Values ?? Enumerable.Empty<CounterStressDescriptor>();
                     foreach (var counter in counters)
                     {
-                        yield return new CounterInTableWithRecord(table,counterDescriptorEx,counter);                                                
+                        yield return new StressDescriptorGroup(table,counterDescriptorEx,counter);                                                
                     }
                 }
             }
@@ -408,7 +408,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
                 // The changeset is built from the single new model against every current model, so
                 // the current state is read from the folder tree before anything is sent.
                 var changeSet = Changeset<StressModel>
-                                .CreateUpdated<StressModel>(new List<StressModel> { update.StressDescriptor.ConvertToModel(update.FolderItem.ObjectGuid) },
+                                .CreateUpdated(new List<StressModel> { update.StressDescriptor.ToStressModel(update.FolderItem.ObjectGuid) },
                                                             GetCurrentStateModels().ToList());
                 await SubmitChangesViaConfigService(changeSet, operationDescriptor).ConfigureAwait(false);
             }
@@ -433,7 +433,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
                 else
                 {
                     var changeSet = Changeset<StressModel>
-                                    .CreateRemoved(batchStressRemoval.FolderItems.Select(folderItem => folderItem.CustomStressSettings.ConvertToModel(folderItem.ObjectGuid))
+                                    .CreateRemoved(batchStressRemoval.FolderItems.Select(folderItem => folderItem.CustomStressSettings.ToStressModel(folderItem.ObjectGuid))
                                                                             .ToList());
                     await SubmitChangesViaConfigService(changeSet,operationDescriptor).ConfigureAwait(false);
                 }
