@@ -13,6 +13,7 @@ using CalnoRix.ZalriVio.Client.ScriptBasedActions;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.Store.Domain;
 using FolderTreeSync;
+using paClient.Core.SizeOptimization;
 
 namespace CalnoRix.ZalriVio.CoreComponents
 {
@@ -60,7 +61,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
 			// In legacy mode the models are built from the shared scripts in the public
 			// configuration, because the configuration models are not kept up to date in that
 			// state.
-			return publicConfig.ZalriVioStoreConfiguration.SharedScripts.Values.Select(SbaModelExtension.Create);
+			return publicConfig.ZalriVioStoreConfiguration.SharedScripts.Values.Select(SbaModelExtensions.ToModel);
 		}
 
 		/// <summary>
@@ -307,7 +308,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
 		protected override IEnumerable<SbaModel> GetCurrentStateModels() {
 			// The collection may be absent when the public configuration is not loaded yet; in
 			// that case an empty sequence is returned instead of null.
-			var currentModelsIfLoaded = SharedScriptsReference?.Values.Select(set => set.Create());
+			var currentModelsIfLoaded = SharedScriptsReference?.Values.Select(set => set.ToModel());
 			return currentModelsIfLoaded ?? Enumerable.Empty<SbaModel>();
 		}
 
@@ -346,7 +347,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
 					update.UpdatedScripts,
 					update.RemovedScripts,
 					GetCurrentStateModels(),
-					item => item.Create());
+					item => item.ToModel());
 
 				await SubmitChangesViaConfigService(changes, operationDescriptor)
 									.ConfigureAwait(continueOnCapturedContext: false);
@@ -365,7 +366,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
 			if (!addedItems.Any() && !deletedItems.Any() && !updatedVersions.Any() && !updatedIcons.Any() && !updatedSbaOnly.Any()) {
 				return;
 			}
-			var updateDescriptor = new SbaUpdatedEventArgs(addedItems, deletedItems, updatedVersions, updatedIcons, updatedSbaOnly: updatedSbaOnly);
+			var updateDescriptor = new SbaUpdatedEventArgs(addedItems, deletedItems, updatedVersions, updatedIcons, updatedSba: updatedSbaOnly);
 
 			SbaUpdated?.Invoke(this, updateDescriptor);
 		}
