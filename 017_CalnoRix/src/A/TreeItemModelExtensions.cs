@@ -13,6 +13,7 @@ using CalnoRix.ZalriVio.Client.Folders;
 using CalnoRix.ZalriVio.Client.Folders.Gpu;
 using CalnoRix.ZalriVio.Client.Records.Hypervisors;
 using CalnoRix.ZalriVio.Hypervisors;
+using FolderTreeSync;
 
 namespace A
 {
@@ -276,7 +277,7 @@ namespace A
         {
             // Proxy and authentication types are enums on the model but are stored as int on the
             // config element.
-            return current.ApplyValuesFromModel(model, (target, source) =>
+            return ModelExtensions.UpdateOrCreate(current, model, (target, source) =>
             {
                 target.Key = source.Key;
                 target.ResourceId = source.ResourceId;
@@ -354,7 +355,7 @@ namespace A
             // ?. leaves models null when the stored config has no data collectors section.
             var models = dataCollectors?.ToDictionary(collectors => collectors.ObjectGuid);
 
-            return connectVia.ApplyValuesFromDictionary(models, (target, key, source) =>
+            return ChangesetMerger.SyncFromDictionary(connectVia, models, (target, key, source) =>
             {
                 target.ObjectGuid = source.ObjectGuid;
                 target.DisplayName = source.DisplayName;
@@ -367,7 +368,7 @@ namespace A
         {
             // Nested exclusions are merged into the target's current collection rather than
             // replaced. The mapping collections are assigned straight from the model.
-            return current.ApplyValuesFromModel(model, (target, source) =>
+            return ModelExtensions.UpdateOrCreate(current, model, (target, source) =>
             {
                 target.Exclusions = MergeFolderSyncExclusions(target.Exclusions, source.Exclusions);
                 target.DnsMappings = source.DnsMappings;
@@ -387,7 +388,7 @@ namespace A
             // merging.
             var models = exclusionModels?.ToDictionary(exclusion => exclusion.FolderPath);
 
-            return exclusions.ApplyValuesFromDictionary(models, (target, key, source) =>
+            return ChangesetMerger.SyncFromDictionary(exclusions, models, (target, key, source) =>
             {
                 target.FolderPath = source.FolderPath;
             });
@@ -395,7 +396,7 @@ namespace A
 
         private static AzureCollectingRulesSettings MergeCollectingRulesSettings(AzureCollectingRulesSettings current, AzureCollectingRulesSettingsModel model)
         {
-            return current.ApplyValuesFromModel(model, (target, source) =>
+            return ModelExtensions.UpdateOrCreate(current, model, (target, source) =>
             {
                 // Regions and both resource group lists are merged by key. The flag and the
                 // wildcard are taken from the model as they are.
@@ -412,7 +413,7 @@ namespace A
             // Regions are keyed by Name. Duplicate names throw.
             var models = regionModels?.ToDictionary(region => region.Name);
 
-            return regions.ApplyValuesFromDictionary(models, (target, key, source) =>
+            return ChangesetMerger.SyncFromDictionary(regions, models, (target, key, source) =>
             {
                 target.Name = source.Name;
             });
@@ -424,7 +425,7 @@ namespace A
             // by FolderPath.
             var models = pathModels?.ToDictionary(path => path.FolderPath);
 
-            return paths.ApplyValuesFromDictionary(models, (target, key, source) =>
+            return ChangesetMerger.SyncFromDictionary(paths, models, (target, key, source) =>
             {
                 target.FolderPath = source.FolderPath;
             });
@@ -436,7 +437,7 @@ namespace A
             // b→b}. A repeated id throws.
             var models = keyChainIdModels?.ToDictionary(keyChainId => keyChainId);
 
-            return keyChainIds.ApplyValuesFromDictionary(models, (target, key, source) =>
+            return ChangesetMerger.SyncFromDictionary(keyChainIds, models, (target, key, source) =>
             {
                 target.KeyChainId = source;
             });
@@ -444,7 +445,7 @@ namespace A
 
         private static cuHypervisorAttributes MergeHypervisorAttributes(cuHypervisorAttributes current, HypervisorAttributesModel model)
         {
-            return current.ApplyValuesFromModel(model, (target, source) =>
+            return ModelExtensions.UpdateOrCreate(current, model, (target, source) =>
             {
                 target.MaxHostCount = source.MaxHostCount;
                 target.MaxTotalHostSockets = source.MaxTotalHostSockets;
@@ -459,7 +460,7 @@ namespace A
             // host may appear only once.
             var models = failoverModels?.ToDictionary(failover => failover.Dns);
 
-            return failovers.ApplyValuesFromDictionary(models, (target, key, source) =>
+            return ChangesetMerger.SyncFromDictionary(failovers, models, (target, key, source) =>
             {
                 target.DNS = source.Dns;
                 target.IsUse = source.IsUse;
@@ -469,7 +470,7 @@ namespace A
 
         private static ObviNexCollectionRulesSettings MergeObviNexCollectionRules(ObviNexCollectionRulesSettings current, ObviNexCollectionRulesSettingsModel model)
         {
-            return current.ApplyValuesFromModel(model, (target, source) =>
+            return ModelExtensions.UpdateOrCreate(current, model, (target, source) =>
             {
                 target.FilterSubject = source.FilterSubject;
                 // Each of the three filters is merged into its own existing object through the
@@ -483,7 +484,7 @@ namespace A
 
         private static ObviNexCollectionFilter MergeObviNexFilter(ObviNexCollectionFilter current, ObviNexCollectionFilterModel model)
         {
-            return current.ApplyValuesFromModel(model, (target, source) =>
+            return ModelExtensions.UpdateOrCreate(current, model, (target, source) =>
             {
                 target.FilterType = source.FilterType;
                 target.Filter = source.Filter;
@@ -492,7 +493,7 @@ namespace A
 
         private static CitrixBlackHoleSettings MergeBlackHoleSettings(CitrixBlackHoleSettings current, XDBlackHoleSettingsModel model)
         {
-            return current.ApplyValuesFromModel(model, (target, source) =>
+            return ModelExtensions.UpdateOrCreate(current, model, (target, source) =>
             {
                 target.ConnectionAttemptsInterval = source.ConnectionAttemptsInterval;
                 target.FailedConnectionAttemptsNumber = source.FailedConnectionAttemptsNumber;
@@ -510,7 +511,7 @@ namespace A
 
                 // Gateways are keyed by the model's GetKey(). The Id, Name, Address, Port and
                 // Enabled values are copied onto the entry with the matching key.
-                target.Gateways = target.Gateways.ApplyValuesFromDictionary(source.Gateways?.ToDictionary(gateway => gateway.GetKey()), (gatewaySettings, key, gatewayModel) =>
+                target.Gateways = ChangesetMerger.SyncFromDictionary(target.Gateways, source.Gateways?.ToDictionary(gateway => gateway.GetKey()), (gatewaySettings, key, gatewayModel) =>
                 {
                     gatewaySettings.Id = gatewayModel.Id;
                     gatewaySettings.Name = gatewayModel.Name;
@@ -520,7 +521,7 @@ namespace A
                 });
             }
 
-            return current.ApplyValuesFromModel(model, InitializeGateways);
+            return ModelExtensions.UpdateOrCreate(current, model, InitializeGateways);
         }
         #endregion
         #region Projections
