@@ -11,6 +11,7 @@ using CalnoRix.ZalriVio.Client.ScheduleElements;
 using CalnoRix.ZalriVio.CoreAdapter;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using ZalriVio.ConfigurationModels.Models.IncidentScheduleConfigs;
+using FolderTreeSync;
 
 namespace CalnoRix.ZalriVio.CoreComponents
 {
@@ -38,7 +39,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
             ModelDescriptor = new ModelDescriptor
             {
                 ModelName = "incident-schedule-configs",
-                Priority = PriorityLevel.P1
+                Priority = IndexSequence.MinIndex
             };
         }
 
@@ -175,7 +176,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
 
                 var schedule = new IncidentSchedule(legacyModel);
 
-                return schedule.GetMinHours();
+                return schedule.GetMinimumSetHourCount();
             }
 
             return 0;
@@ -196,7 +197,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
 
             // Applies only the changeset to the existing keyed collection and reassigns it, so
             // legacy schedules not in the changeset stay as they are.
-            scheduleManager.Schedules = scheduleManager.Schedules.UpdateCollection<KeyedConfigurationCollection<IncidentScheduleConfig>, IncidentScheduleConfig, IncidentScheduleConfigModel>(changeset, (legacyModel, _, coreModel) => legacyModel.FillFromLegacyModel(coreModel));
+            scheduleManager.Schedules = ChangesetMerger.ApplyChangesetByKey<KeyedConfigurationCollection<IncidentScheduleConfig>, IncidentScheduleConfig, IncidentScheduleConfigModel>(scheduleManager.Schedules, changeset, (legacyModel, _, coreModel) => legacyModel.FillFromLegacyModel(coreModel));
         }
 
         protected override IEnumerable<IncidentScheduleConfigModel> GetModelsFromLegacyConfiguration(PublicConfiguration publicConfig)

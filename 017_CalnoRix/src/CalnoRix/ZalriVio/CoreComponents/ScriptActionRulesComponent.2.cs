@@ -10,6 +10,7 @@ using CalnoRix.Configuration;
 using CalnoRix.Configuration.Communicaton.Models;
 using System.Linq;
 using CalnoRix.Collections;
+using FolderTreeSync;
 
 
 namespace CalnoRix.ZalriVio.CoreComponents
@@ -27,7 +28,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
             ModelDescriptor = new ModelDescriptor
             {
                 ModelName = "script-action-rules",
-                Priority = PublicConfigurationCoreComponent.DefaultConfigurationComonentPriority,
+                Priority = IndexSequence.MinIndex,
             };
         }
 
@@ -54,8 +55,8 @@ namespace CalnoRix.ZalriVio.CoreComponents
 
             // Legacy rules are keyed by TableDisplayName; two models with the same display name
             // map to the same entry.
-            legacyScriptAction.RulesByTable = legacyScriptAction.RulesByTable.ApplyKeyedChangeset(actionsChangeset, (DrilldownViewConfig config, string key, DrilldownConfigurationRuleModel model) => DrilldownConfigurationRulesModelExtensions.FillFromModel(config, model), n => n.TableDisplayName);
-            legacyScriptTriggerAction.RulesByTable = legacyScriptTriggerAction.RulesByTable.ApplyKeyedChangeset(triggeredActionsChangeset, (DrilldownViewConfig config, string key, DrilldownConfigurationRuleModel model) => DrilldownConfigurationRulesModelExtensions.FillFromModel(config, model), n => n.TableDisplayName);
+            legacyScriptAction.RulesByTable = ChangesetMerger.ApplyChangesetByKey(legacyScriptAction.RulesByTable, actionsChangeset, (DrilldownViewConfig config, string key, DrilldownConfigurationRuleModel model) => DrilldownConfigurationRulesModelExtensions.FillFromModel(config, model), n => n.TableDisplayName);
+            legacyScriptTriggerAction.RulesByTable = ChangesetMerger.ApplyChangesetByKey(legacyScriptTriggerAction.RulesByTable, triggeredActionsChangeset, (DrilldownViewConfig config, string key, DrilldownConfigurationRuleModel model) => DrilldownConfigurationRulesModelExtensions.FillFromModel(config, model), n => n.TableDisplayName);
         }
 
         /// <summary>

@@ -8,6 +8,7 @@ using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.CoreAdapter;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
+using FolderTreeSync;
 
 namespace CalnoRix.ZalriVio.CoreComponents
 {
@@ -30,7 +31,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
             ModelDescriptor = new ModelDescriptor
             {
                 ModelName = ModuleNames.Templates,
-                Priority = PriorityLevel.P1
+                Priority = IndexSequence.MinIndex
             };
         }
         /// <summary>
@@ -48,7 +49,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
 
             // Merges only the changed templates into the existing keyed collection and reassigns
             // it, leaving unchanged templates untouched.
-            templateConfig.Templates = templateConfig.Templates.UpdateCollection<KeyedConfigurationCollection<global::CalnoRix.ZalriVio.Incidents.Contracts.Info.UserTemplate>, global::CalnoRix.ZalriVio.Incidents.Contracts.Info.UserTemplate, TemplateModel>(changeset, (legacyModel, _, coreModel) => legacyModel.FillFromModel(coreModel));
+            templateConfig.Templates = ChangesetMerger.ApplyChangesetByKey<KeyedConfigurationCollection<global::CalnoRix.ZalriVio.Incidents.Contracts.Info.UserTemplate>, global::CalnoRix.ZalriVio.Incidents.Contracts.Info.UserTemplate, TemplateModel>(templateConfig.Templates, changeset, (legacyModel, _, coreModel) => legacyModel.FillFromModel(coreModel));
         }
 
         protected override IEnumerable<TemplateModel> GetModelsFromLegacyConfiguration(PublicConfiguration publicConfig)
