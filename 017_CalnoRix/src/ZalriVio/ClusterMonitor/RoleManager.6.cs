@@ -28,6 +28,15 @@ namespace ZalriVio.ClusterMonitor
     {
         private sealed partial class DelegateCache
         {
+            internal static readonly DelegateCache Instance = new DelegateCache();
+
+            internal static Action<IRoleAssigner> StopAssigner;
+
+            internal void StopRoleAssigner(IRoleAssigner assigner)
+            {
+                assigner.Stop();
+            }
+
             internal NodeDataAccessor CreateNodeAccessor2(paRecord record)
             {
                 return new NodeDataAccessor(record);

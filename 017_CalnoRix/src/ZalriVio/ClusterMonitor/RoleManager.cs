@@ -253,12 +253,12 @@ namespace ZalriVio.ClusterMonitor
         public FreeRoleResponse FreeRole(FreeRoleRequest request)
         {
             IEnumerable<paRecord> allNodes = monitorCluster.DBCatalog["Coordinator"].Query("Nodes");
-            var node1 = allNodes.Select(n => new NodeDataAccessor(n)).Single(n => n.Id == request.DestinationNodeId);
+            var node1 = allNodes.Select(n => new NodeDataAccessor(n)).Single(n => n.Id == request.NodeId);
 
             var query = monitorCluster.DBCatalog["Coordinator"].Query("RoleAssignment").Select(n => new RoleDataAccessor(n)).Where(n => n.Role == request.Role);
             // First throws when the destination node has no assignment for the requested role, so
             // the request fails before the assigner is called.
-            var roleDesc = query.Where(n => n.NodeId == request.DestinationNodeId).First();
+            var roleDesc = query.Where(n => n.NodeId == request.NodeId).First();
 
             var roleAssigner = GetRoleAssigner(request.Role);
             bool res = roleAssigner.DeActivateRole(node1);
