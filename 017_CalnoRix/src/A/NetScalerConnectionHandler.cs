@@ -13,6 +13,7 @@ using CalnoRix.ZalriVio.Client.InformationSources;
 using CalnoRix.ZalriVio.Client.Records.NetScaler;
 using CalnoRix.ZalriVio.CoreComponents;
 using static A.FolderItemModelHelper;
+using FolderTreeSync;
 
 namespace A
 {
@@ -87,7 +88,7 @@ namespace A
         /// <param name="configurationModel">The configuration model values.</param>
         protected override void UpdateItemFromParameters(cuNetScalerConnectionTreeItem connectionItem, NetScalerConnectionModel configurationModel)
         {
-            FolderItemModelHelper.UpdateItemFromModel(connectionItem, configurationModel);
+            ModelMapping.CopyNetScalerConnection(connectionItem, configurationModel);
         }
 
         /// <summary>
@@ -106,7 +107,7 @@ namespace A
                 connectionItem.SiteId,
                 connectionItem.Weight,
                 connectionItem.PreferredWeight,
-                GetItemSource(connectionItem),
+                ModelMapping.GetViewPresets(connectionItem),
                 connectionItem.OverridePresets,
                 connectionItem.FolderType,
                 connectionItem.LastChangeSet,

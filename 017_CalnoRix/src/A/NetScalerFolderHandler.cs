@@ -9,6 +9,7 @@ using FolderItemType = ZalriVio.Common.Enums.FolderItemType;
 using ZalriVio.ConfigurationModels.Models.SharedModels;
 using ZalriVio.ConfigurationModels.Models.TreeItems;
 using static A.FolderItemModelHelper;
+using FolderTreeSync;
 
 namespace A
 {
@@ -60,7 +61,7 @@ namespace A
 
         protected override void UpdateItemFromParameters(cuNetScalerFolderTreeItem item, NetScalerFolderModel model)
         {
-            FolderItemModelHelper.UpdateItemFromModel(item, model);
+            ModelMapping.CopyNetScalerFolder(item, model);
         }
 
         protected override FolderItemModel GetItemSettingsParameters(cuNetScalerFolderTreeItem item)
@@ -74,7 +75,7 @@ namespace A
                 item.SiteId,
                 item.Weight,
                 item.PreferredWeight,
-                GetItemSource(item),
+                ModelMapping.GetViewPresets(item),
                 item.OverridePresets,
                 item.FolderType,
                 item.LastChangeSet);

@@ -6,6 +6,7 @@ using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.CoreComponents;
 using System;
 using System.Collections.Generic;
+using FolderTreeSync;
 
 namespace A
 {
@@ -56,7 +57,7 @@ namespace A
 
         protected override void UpdateItemFromParameters(cuRDPConnectionTreeItem item, RdpConnectionModel model)
         {            
-            FolderItemModelHelper.UpdateItemFromModel(item, model);
+            ModelMapping.CopyRdpConnection(item, model);
         }
 
         protected override FolderItemModel GetItemSettingsParameters(cuRDPConnectionTreeItem item)

@@ -8,6 +8,7 @@ using CalnoRix.ZalriVio.CoreComponents;
 using System;
 using System.Collections.Generic;
 using static A.FolderItemModelHelper;
+using FolderTreeSync;
 
 namespace A
 {
@@ -126,7 +127,7 @@ namespace A
         }
         protected override void UpdateItemFromParameters(cuXDFolderTreeItem item, XDFolderModel model)
         {
-            FolderItemModelHelper.UpdateItemFromModel(item, model);
+            ModelMapping.CopyXDFolder(item, model);
         }
 
         protected override FolderItemModel GetItemSettingsParameters(cuXDFolderTreeItem item)
@@ -145,7 +146,7 @@ namespace A
                         item.SiteId,
                         item.Weight,
                         item.PreferredWeight,
-                        GetItemSource(item),
+                        ModelMapping.GetViewPresets(item),
                         item.OverridePresets,
                         item.FolderType);
 
@@ -159,7 +160,7 @@ namespace A
                         item.SiteId,
                         item.Weight,
                         item.PreferredWeight,
-                        GetItemSource(item),
+                        ModelMapping.GetViewPresets(item),
                         item.OverridePresets,
                         item.FolderType);
 
@@ -173,7 +174,7 @@ namespace A
                         item.SiteId,
                         item.Weight,
                         item.PreferredWeight,
-                        GetItemSource(item),
+                        ModelMapping.GetViewPresets(item),
                         item.OverridePresets,
                         item.FolderType);
 
@@ -187,7 +188,7 @@ namespace A
                         item.SiteId,
                         item.Weight,
                         item.PreferredWeight,
-                        GetItemSource(item),
+                        ModelMapping.GetViewPresets(item),
                         item.OverridePresets,
                         item.FolderType);
 
@@ -201,7 +202,7 @@ namespace A
                         item.SiteId,
                         item.Weight,
                         item.PreferredWeight,
-                        GetItemSource(item),
+                        ModelMapping.GetViewPresets(item),
                         item.OverridePresets,
                         item.FolderType);
             }
