@@ -116,7 +116,7 @@ namespace A
                 connectionItem.Protocol,
                 connectionItem.UserName,
                 connectionItem.RunActionUserID,
-                GetDataCollectorsPolicyFromLegacy(connectionItem.ConnectVia),
+                ModelMapping.ToDataCollectorModels(connectionItem.ConnectVia),
                 connectionItem.KeyChainId);
         }
 
