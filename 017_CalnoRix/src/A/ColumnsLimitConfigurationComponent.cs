@@ -85,7 +85,7 @@ namespace A
             var legacyConfig = GetColumnsLimitConfiguration(PublicConfiguration);
             // The legacy Columns dictionary is replaced by the updated result rather than changed
             // in place, so the assignment is needed for the change to stick.
-            legacyConfig.Columns = legacyConfig.Columns.Update(changeset, (legacyModel, id, model) => legacyModel.FillFromModel(model));
+            legacyConfig.Columns = ChangesetMerger.ApplyChangesetByKey<KeyedConfigurationCollection<ColumnLimitConfigElement>, ColumnLimitConfigElement, ColumnsLimitConfigurationItemModel>(legacyConfig.Columns, changeset, (legacyModel, id, model) => legacyModel.FillFromModel(model));
         }
 
         protected override IEnumerable<object> GetLegacyConfigurationObjects(PublicConfiguration publicConfig)
