@@ -12,6 +12,8 @@ using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.ScriptBasedActions;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.Store.Domain;
+using FolderTreeSync;
+using paClient.Core.SizeOptimization;
 
 namespace CalnoRix.ZalriVio.CoreComponents
 {
@@ -59,7 +61,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
 			// In legacy mode the models are built from the shared scripts in the public
 			// configuration, because the configuration models are not kept up to date in that
 			// state.
-			return publicConfig.ZalriVioStoreConfiguration.SharedScripts.Values.Select(SbaModelExtension.Create);
+			return publicConfig.ZalriVioStoreConfiguration.SharedScripts.Values.Select(SbaModelExtensions.ToModel);
 		}
 
 		/// <summary>
@@ -247,8 +249,8 @@ namespace CalnoRix.ZalriVio.CoreComponents
 			foreach (var updatedObject in updatedObjects) {
 				var newSba = updatedObject.Model;
 				var newItem = new SBAConfigurationItem();
-				newItem.Apply(newSba);
-				var itemKey = newItem.GetKey();
+				newItem.CopyProperties(newSba);
+				var itemKey = ((IKeyedItem)newItem).GetKey();
 
 				if (updatedObject.IsDeleted) {
 					// Only scripts that were actually present are reported as deleted, so a delete
@@ -291,7 +293,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
 				// The existing item is updated in place, after the comparisons, because the old
 				// version id and icon must still be readable above. Code holding a reference to
 				// the stored item sees the new values.
-				oldItem.Apply(newSba);
+				oldItem.CopyProperties(newSba);
 			}
 
 			// All five lists are raised together in one event, and NotifyEvents stays silent when
@@ -306,7 +308,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
 		protected override IEnumerable<SbaModel> GetCurrentStateModels() {
 			// The collection may be absent when the public configuration is not loaded yet; in
 			// that case an empty sequence is returned instead of null.
-			var currentModelsIfLoaded = SharedScriptsReference?.Values.Select(set => set.Create());
+			var currentModelsIfLoaded = SharedScriptsReference?.Values.Select(set => set.ToModel());
 			return currentModelsIfLoaded ?? Enumerable.Empty<SbaModel>();
 		}
 
@@ -345,7 +347,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
 					update.UpdatedScripts,
 					update.RemovedScripts,
 					GetCurrentStateModels(),
-					item => item.Create());
+					item => item.ToModel());
 
 				await SubmitChangesViaConfigService(changes, operationDescriptor)
 									.ConfigureAwait(continueOnCapturedContext: false);
@@ -364,7 +366,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
 			if (!addedItems.Any() && !deletedItems.Any() && !updatedVersions.Any() && !updatedIcons.Any() && !updatedSbaOnly.Any()) {
 				return;
 			}
-			var updateDescriptor = new SbaUpdatedEventArgs(addedItems, deletedItems, updatedVersions, updatedIcons, updatedSbaOnly: updatedSbaOnly);
+			var updateDescriptor = new SbaUpdatedEventArgs(addedItems, deletedItems, updatedVersions, updatedIcons, updatedSba: updatedSbaOnly);
 
 			SbaUpdated?.Invoke(this, updateDescriptor);
 		}
