@@ -12,7 +12,6 @@ using CalnoRix.ZalriVio.Client.Interfaces;
 using CalnoRix.ZalriVio.Client.ScriptBasedActions;
 using CalnoRix.ZalriVio.CoreAdapter.Interfaces;
 using CalnoRix.ZalriVio.Store.Domain;
-using FolderTreeSync;
 using paClient.Core.SizeOptimization;
 
 namespace CalnoRix.ZalriVio.CoreComponents
@@ -249,7 +248,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
 			foreach (var updatedObject in updatedObjects) {
 				var newSba = updatedObject.Model;
 				var newItem = new SBAConfigurationItem();
-				newItem.CopyProperties(newSba);
+				newItem.Apply(newSba);
 				var itemKey = ((IKeyedItem)newItem).GetKey();
 
 				if (updatedObject.IsDeleted) {
@@ -293,7 +292,7 @@ namespace CalnoRix.ZalriVio.CoreComponents
 				// The existing item is updated in place, after the comparisons, because the old
 				// version id and icon must still be readable above. Code holding a reference to
 				// the stored item sees the new values.
-				oldItem.CopyProperties(newSba);
+				oldItem.Apply(newSba);
 			}
 
 			// All five lists are raised together in one event, and NotifyEvents stays silent when
