@@ -24,7 +24,7 @@ namespace CalnoRix.ZalriVio.Schema
             //#region Connection servers
 
             tmp_description = new CounterDescriptor("HzHealthyConnectionServersPercent");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MaxScale = 100;
             tmp_description.PaintStyle.MinScale = 0;
@@ -50,7 +50,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptions.Add(tmp_description);
 
             tmp_description = new CounterDescriptor("HzConnectionServers");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MinScale = 1;
             // The comma between digit placeholders turns on group separators: 12345 shows as
@@ -63,7 +63,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptions.Add(tmp_description);
 
             tmp_description = new CounterDescriptor("HzHealthyConnectionServers");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MinScale = 1;
             tmp_description.PaintStyle.NumberFormat = "#,###,0";
@@ -73,7 +73,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptions.Add(tmp_description);
 
             tmp_description = new CounterDescriptor("HzTotalConnections");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MinScale = 1;
             tmp_description.PaintStyle.NumberFormat = "#,###,0";
@@ -83,7 +83,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptions.Add(tmp_description);
 
             tmp_description = new CounterDescriptor("HzMaxConnectionCount");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MinScale = 1;
             tmp_description.PaintStyle.NumberFormat = "#,###,0";
@@ -119,7 +119,7 @@ namespace CalnoRix.ZalriVio.Schema
             //#region UAG
 
             tmp_description = new CounterDescriptor("HzUagCpuLoadAvg");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MaxScale = 100;
             tmp_description.PaintStyle.MinScale = 0;
@@ -134,7 +134,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptions.Add(tmp_description);
 
             tmp_description = new CounterDescriptor("HzUagUsedDiskSpaceAvg");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MaxScale = 100;
             tmp_description.PaintStyle.MinScale = 0;
@@ -146,7 +146,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptions.Add(tmp_description);
 
             tmp_description = new CounterDescriptor("HzUagBlastSessionCapacityAvg");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MaxScale = 100;
             tmp_description.PaintStyle.MinScale = 0;
@@ -158,7 +158,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptions.Add(tmp_description);
 
             tmp_description = new CounterDescriptor("HzUagPCoIPSessionCapacityAvg");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MaxScale = 100;
             tmp_description.PaintStyle.MinScale = 0;
@@ -170,7 +170,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptions.Add(tmp_description);
 
             tmp_description = new CounterDescriptor("HzUagMemoryUtilizationPercentAvg");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MaxScale = 100;
             tmp_description.PaintStyle.MinScale = 0;
@@ -195,7 +195,7 @@ namespace CalnoRix.ZalriVio.Schema
             CounterDescriptor tmp_description = new CounterDescriptor(name)
             {
                 PaintStyle = {
-                    DisplayType = eCounterDisplayType.Bar,
+                    DisplayType = eCounterDisplayType.Stepped,
                     DisplayBy = CounterProperties.DisplayIntValue,
                     MaxScale = 100,
                     MinScale = 100,
@@ -229,12 +229,12 @@ namespace CalnoRix.ZalriVio.Schema
             ApplyThreshold(tmp_stressDescriptor.HighValue, true, 33, (int)eLoadLevel.high);
             ApplyThreshold(tmp_stressDescriptor.MidValue, true, 99, (int)eLoadLevel.medium);
 
-            var xxx_AvdPublishedOnCount = AddCountCounter(descriptions, "AvdPublishedOnCount", eCounterDisplayType.Bar);
-            var xxx_AvdAvailableOnCount = AddCountCounter(descriptions, "AvdAvailableOnCount", eCounterDisplayType.Bar);
+            var xxx_AvdPublishedOnCount = AddCountCounter(descriptions, "AvdPublishedOnCount", eCounterDisplayType.Stepped);
+            var xxx_AvdAvailableOnCount = AddCountCounter(descriptions, "AvdAvailableOnCount", eCounterDisplayType.Stepped);
 
             // t) Farm Status
             tmp_description = new CounterDescriptor("ApplicationStatus");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MaxScale = 1;
             tmp_description.PaintStyle.MinScale = 0;
@@ -265,7 +265,7 @@ namespace CalnoRix.ZalriVio.Schema
             CounterDescriptor tmp_description;
             CounterStressDescriptor tmp_stressDescriptor;
             tmp_description = new CounterDescriptor(name);
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             if (min.HasValue)
                 tmp_description.PaintStyle.MinScale = min.Value;
@@ -312,7 +312,7 @@ namespace CalnoRix.ZalriVio.Schema
             CounterStressDescriptor tmp_stressDescriptor;
 
             tmp_description = new CounterDescriptor("AzureProvState");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MaxScale = 1;
             tmp_description.PaintStyle.MinScale = 0;
@@ -329,7 +329,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptions.Add(tmp_description);
 
             tmp_description = new CounterDescriptor("AzureBootDiagnosticState");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MaxScale = 1;
             tmp_description.PaintStyle.MinScale = 0;
@@ -343,7 +343,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptions.Add(tmp_description);
 
             tmp_description = new CounterDescriptor("AzurePowerState");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MaxScale = 1;
             tmp_description.PaintStyle.MinScale = 0;
@@ -359,7 +359,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptions.Add(tmp_description);
 
             tmp_description = new CounterDescriptor("AzureWinAutoUpdates");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MaxScale = 1;
             tmp_description.PaintStyle.MinScale = 0;
@@ -371,7 +371,7 @@ namespace CalnoRix.ZalriVio.Schema
             descriptions.Add(tmp_description);
 
             tmp_description = new CounterDescriptor("AzureAgentProvEnabled");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MaxScale = 1;
             tmp_description.PaintStyle.MinScale = 0;
@@ -384,7 +384,7 @@ namespace CalnoRix.ZalriVio.Schema
 
 
             tmp_description = new CounterDescriptor("AvdMachineHealthCheckPercentage");
-            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            tmp_description.PaintStyle.DisplayType = eCounterDisplayType.Stepped;
             tmp_description.PaintStyle.DisplayBy = CounterProperties.DisplayIntValue;
             tmp_description.PaintStyle.MaxScale = 100;
             tmp_description.PaintStyle.MinScale = 1;
