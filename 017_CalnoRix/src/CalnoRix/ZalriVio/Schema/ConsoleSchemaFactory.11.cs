@@ -755,14 +755,14 @@ namespace CalnoRix.ZalriVio.Schema
             csd.MidValue.Threshold = 10;
             csd.MidValue.DurationInSeconds = 0;
             csd.MidValue.LoadValue = (int)StressLevel.Medium;
-            csd.MidValue.TimeUnits = TimeUnits.Minutes;
+            csd.MidValue.TimeUnits = TimeUnits.Ticks;
             csd.HighValue.Enabled = true;
             csd.HighValue.Threshold = 30;
             csd.HighValue.DurationInSeconds = 0;
             // LoadValue is the literal 3 here, not a StressLevel member, while the ApplyThreshold
             // call below passes StressLevel.High.
             csd.HighValue.LoadValue = 3;
-            csd.HighValue.TimeUnits = TimeUnits.Minutes;
+            csd.HighValue.TimeUnits = TimeUnits.Ticks;
             // Both the not-available state and the error state map to OK, so a missing or failing
             // congestion sample never raises this counter's severity.
             csd.NAStressLevel = CounterErrorStressLevel.OK;
@@ -791,7 +791,7 @@ namespace CalnoRix.ZalriVio.Schema
             csd.HighValue.Threshold = 0;
             csd.HighValue.DurationInSeconds = 0;
             csd.HighValue.LoadValue = 3;
-            csd.HighValue.TimeUnits = TimeUnits.Minutes;
+            csd.HighValue.TimeUnits = TimeUnits.Ticks;
             csd.NAStressLevel = CounterErrorStressLevel.OK;
             csd.ErrStressLevel = CounterErrorStressLevel.OK;
             // The high threshold is first written as 0 and then passed to ApplyThreshold as 1, so
@@ -817,7 +817,7 @@ namespace CalnoRix.ZalriVio.Schema
             csd.HighValue.Threshold = 0;
             csd.HighValue.DurationInSeconds = 0;
             csd.HighValue.LoadValue = 3;
-            csd.HighValue.TimeUnits = TimeUnits.Minutes;
+            csd.HighValue.TimeUnits = TimeUnits.Ticks;
             csd.NAStressLevel = CounterErrorStressLevel.OK;
             csd.ErrStressLevel = CounterErrorStressLevel.OK;
             ApplyThreshold(csd.HighValue, true, 1, (int)StressLevel.High);
@@ -835,9 +835,9 @@ namespace CalnoRix.ZalriVio.Schema
             csd.SeverityBy = CounterProperties.Last;
             csd.MidValue.Enabled = false;
             csd.MidValue.DurationInSeconds = 0;
-            csd.MidValue.TimeUnits = TimeUnits.Minutes;
+            csd.MidValue.TimeUnits = TimeUnits.Ticks;
             csd.HighValue.DurationInSeconds = 0;
-            csd.HighValue.TimeUnits = TimeUnits.Minutes;
+            csd.HighValue.TimeUnits = TimeUnits.Ticks;
             csd.NAStressLevel = CounterErrorStressLevel.OK;
             csd.ErrStressLevel = CounterErrorStressLevel.OK;
             // Both cache hit-rate thresholds carry StressLevel.OK and are passed with false, so
@@ -858,9 +858,9 @@ namespace CalnoRix.ZalriVio.Schema
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Last;
             csd.MidValue.DurationInSeconds = 0;
-            csd.MidValue.TimeUnits = TimeUnits.Minutes;
+            csd.MidValue.TimeUnits = TimeUnits.Ticks;
             csd.HighValue.DurationInSeconds = 0;
-            csd.HighValue.TimeUnits = TimeUnits.Minutes;
+            csd.HighValue.TimeUnits = TimeUnits.Ticks;
             csd.NAStressLevel = CounterErrorStressLevel.OK;
             csd.ErrStressLevel = CounterErrorStressLevel.OK;
             // As with vSANCacheHitRate, both levels are OK and passed with false. 75 and 95 only
@@ -878,9 +878,9 @@ namespace CalnoRix.ZalriVio.Schema
             csd = cd.StressDescriptorEx.Default;
             csd.SeverityBy = CounterProperties.Last;
             csd.MidValue.DurationInSeconds = 0;
-            csd.MidValue.TimeUnits = TimeUnits.Minutes;
+            csd.MidValue.TimeUnits = TimeUnits.Ticks;
             csd.HighValue.DurationInSeconds = 0;
-            csd.HighValue.TimeUnits = TimeUnits.Minutes;
+            csd.HighValue.TimeUnits = TimeUnits.Ticks;
             csd.NAStressLevel = CounterErrorStressLevel.OK;
             csd.ErrStressLevel = CounterErrorStressLevel.OK;
             // Minimum free write-buffer percentage is a falling metric: medium is 30 and high is

@@ -235,9 +235,9 @@ namespace CalnoRix.ZalriVio.Schema
       // each sample as it arrives, with no hold-time qualifier. The same settings appear on the
       // hit-rate and write-buffer percentage counters.
       s_14.MidValue.DurationInSeconds = 0;
-      s_14.MidValue.TimeUnits = TimeUnits.Seconds;
+      s_14.MidValue.TimeUnits = TimeUnits.None;
       s_14.HighValue.DurationInSeconds = 0;
-      s_14.HighValue.TimeUnits = TimeUnits.Seconds;
+      s_14.HighValue.TimeUnits = TimeUnits.None;
       s_14.NAStressLevel = CounterErrorStressLevel.OK;
       s_14.ErrStressLevel = CounterErrorStressLevel.OK;
       ApplyThreshold(s_14.HighValue, true, 30, 2);
@@ -273,9 +273,9 @@ namespace CalnoRix.ZalriVio.Schema
       CounterStressDescriptor s_17 = counter.StressDescriptorEx.Default;
       s_17.SeverityBy = CounterProperties.EntityIndex;
       s_17.MidValue.DurationInSeconds = 0;
-      s_17.MidValue.TimeUnits = TimeUnits.Seconds;
+      s_17.MidValue.TimeUnits = TimeUnits.None;
       s_17.HighValue.DurationInSeconds = 0;
-      s_17.HighValue.TimeUnits = TimeUnits.Seconds;
+      s_17.HighValue.TimeUnits = TimeUnits.None;
       s_17.NAStressLevel = CounterErrorStressLevel.OK;
       s_17.ErrStressLevel = CounterErrorStressLevel.OK;
       // HighValue is 25 and MidValue 35, so a lower hit rate is the worse state. Both calls pass
@@ -339,7 +339,7 @@ namespace CalnoRix.ZalriVio.Schema
       // Only HighValue gets the zero duration here. MidValue keeps its default because it is
       // disabled below.
       s_22.HighValue.DurationInSeconds = 0;
-      s_22.HighValue.TimeUnits = TimeUnits.Seconds;
+      s_22.HighValue.TimeUnits = TimeUnits.None;
       s_22.NAStressLevel = CounterErrorStressLevel.OK;
       // The packet-loss counters are the only ones that map a counter error to Err instead of OK,
       // so a failed reading shows as an error. A missing reading, set by NAStressLevel, still
@@ -358,7 +358,7 @@ namespace CalnoRix.ZalriVio.Schema
       CounterStressDescriptor s_23 = counter.StressDescriptorEx.Default;
       s_23.SeverityBy = CounterProperties.EntityIndex;
       s_23.HighValue.DurationInSeconds = 0;
-      s_23.HighValue.TimeUnits = TimeUnits.Seconds;
+      s_23.HighValue.TimeUnits = TimeUnits.None;
       s_23.NAStressLevel = CounterErrorStressLevel.OK;
       s_23.ErrStressLevel = CounterErrorStressLevel.Err;
       // Mirrors the inbound packet-loss counter: errors map to Err, only the high level is enabled
@@ -430,9 +430,9 @@ namespace CalnoRix.ZalriVio.Schema
       CounterStressDescriptor s_28 = counter.StressDescriptorEx.Default;
       s_28.SeverityBy = CounterProperties.EntityIndex;
       s_28.MidValue.DurationInSeconds = 0;
-      s_28.MidValue.TimeUnits = TimeUnits.Seconds;
+      s_28.MidValue.TimeUnits = TimeUnits.None;
       s_28.HighValue.DurationInSeconds = 0;
-      s_28.HighValue.TimeUnits = TimeUnits.Seconds;
+      s_28.HighValue.TimeUnits = TimeUnits.None;
       s_28.NAStressLevel = CounterErrorStressLevel.OK;
       s_28.ErrStressLevel = CounterErrorStressLevel.OK;
       // As with vSANCacheHitRate, the cut-offs run downward: 75 for HighValue and 95 for MidValue.
@@ -449,9 +449,9 @@ namespace CalnoRix.ZalriVio.Schema
       CounterStressDescriptor s_29 = counter.StressDescriptorEx.Default;
       s_29.SeverityBy = CounterProperties.EntityIndex;
       s_29.MidValue.DurationInSeconds = 0;
-      s_29.MidValue.TimeUnits = TimeUnits.Seconds;
+      s_29.MidValue.TimeUnits = TimeUnits.None;
       s_29.HighValue.DurationInSeconds = 0;
-      s_29.HighValue.TimeUnits = TimeUnits.Seconds;
+      s_29.HighValue.TimeUnits = TimeUnits.None;
       s_29.NAStressLevel = CounterErrorStressLevel.OK;
       s_29.ErrStressLevel = CounterErrorStressLevel.OK;
       // WriteBufferMinFreePercentage has its high level at 10 and its mid level at 30, so a lower

@@ -238,7 +238,7 @@ namespace CalnoRix.ZalriVio.Schema
             // This is the only storage counter shown as a Size, and it uses the tag-only formatter
             // instead of a NumberFormat. Its stress descriptor gets no SeverityBy setting here.
             item = new CounterDescriptor("vDiskShareAllocation");
-            item.PaintStyle.DisplayType = eCounterDisplayType.Bar;
+            item.PaintStyle.DisplayType = eCounterDisplayType.Size;
             item.PaintStyle.DisplayBy = CounterProperties.Name;
             item.PaintStyle.FormatterName = CounterFormmaterName.TagOnlyFormat;
             CounterStressDescriptor descriptor23 = item.StressDescriptorEx.Default;

@@ -1020,7 +1020,7 @@ namespace CalnoRix.ZalriVio.Schema
             tmpStress.MidValue.Threshold = 5;
             tmpStress.MidValue.Enabled = true;
             tmpStress.MidValue.DurationInSeconds = 10;
-            tmpStress.MidValue.TimeUnits = TimeUnits.Seconds;
+            tmpStress.MidValue.TimeUnits = TimeUnits.Milliseconds;
             tmpStress.HighValue.Threshold = 20;
 
             collection.Add(counter);
@@ -1039,7 +1039,7 @@ namespace CalnoRix.ZalriVio.Schema
             tmpStress.MidValue.Threshold = 5;
             tmpStress.MidValue.Enabled = true;
             tmpStress.MidValue.DurationInSeconds = 10;
-            tmpStress.MidValue.TimeUnits = TimeUnits.Seconds;
+            tmpStress.MidValue.TimeUnits = TimeUnits.Milliseconds;
             tmpStress.HighValue.Threshold = 20;
 
             collection.Add(counter);
@@ -1069,10 +1069,10 @@ namespace CalnoRix.ZalriVio.Schema
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.MidValue.Threshold = 400;
             tmpStress.MidValue.LoadValue = 1;
-            tmpStress.MidValue.TimeUnits = TimeUnits.Seconds;
+            tmpStress.MidValue.TimeUnits = TimeUnits.Milliseconds;
             tmpStress.HighValue.Threshold = 2000;
             tmpStress.HighValue.LoadValue = 2;
-            tmpStress.HighValue.TimeUnits = TimeUnits.Seconds;
+            tmpStress.HighValue.TimeUnits = TimeUnits.Milliseconds;
             // SeverityBy is set last in these two blocks, after the level values. That is a
             // different order from the other blocks, but it touches a separate property.
             tmpStress.SeverityBy = CounterProperties.CurrentValue;
@@ -1088,10 +1088,10 @@ namespace CalnoRix.ZalriVio.Schema
             tmpStress = counter.StressDescriptorEx.Default;
             tmpStress.MidValue.Threshold = 400;
             tmpStress.MidValue.LoadValue = 1;
-            tmpStress.MidValue.TimeUnits = TimeUnits.Seconds;
+            tmpStress.MidValue.TimeUnits = TimeUnits.Milliseconds;
             tmpStress.HighValue.Threshold = 2000;
             tmpStress.HighValue.LoadValue = 2;
-            tmpStress.HighValue.TimeUnits = TimeUnits.Seconds;
+            tmpStress.HighValue.TimeUnits = TimeUnits.Milliseconds;
             tmpStress.SeverityBy = CounterProperties.CurrentValue;
 
             collection.Add(counter);

@@ -29,7 +29,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		#region Disk Free Space Percentage Descriptor
 
 		c = new CounterDescriptor("FreeSpacePercentage");
-		c.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+		c.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
 		c.PaintStyle.DisplayBy = CounterProperties.ConsumerCauser;
 		c.PaintStyle.MaxScale = 100L;
 		c.PaintStyle.MinScale = 100;
@@ -53,7 +53,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		#region Disk Free Space Descriptor
 
 		c = new CounterDescriptor("FreeSpace");
-		c.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+		c.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
 		c.PaintStyle.DisplayBy = CounterProperties.ConsumerCauser;
 		c.PaintStyle.MaxScale = -17L;
 		// 10u makes this an unsigned multiplication, so ByteUnitScale is taken as unsigned or
@@ -82,7 +82,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		#region Disk Queue Length Descriptor
 
 		c = new CounterDescriptor("CurrentDiskQueueLength");
-		c.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+		c.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
 		c.PaintStyle.DisplayBy = CounterProperties.ConsumerCauser;
 		c.PaintStyle.MaxScale = -17L;
 		c.PaintStyle.MinScale = 0 + 4;
@@ -109,7 +109,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		#region Average Disk Queue Length Descriptor
 
 		c = new CounterDescriptor("AvgDiskQueueLength");
-		c.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+		c.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
 		c.PaintStyle.DisplayBy = CounterProperties.ConsumerCauser;
 		c.PaintStyle.MaxScale = -17L;
 		c.PaintStyle.MinScale = 0 + 4;
@@ -131,7 +131,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		#region Average Read Disk Queue Length Descriptor
 
 		c = new CounterDescriptor("AvgDiskReadQueueLength");
-		c.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+		c.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
 		c.PaintStyle.DisplayBy = CounterProperties.ConsumerCauser;
 		c.PaintStyle.MaxScale = -17L;
 		c.PaintStyle.MinScale = 0 + 4;
@@ -153,7 +153,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		#region Average Write Disk Queue Length Descriptor
 
 		c = new CounterDescriptor("AvgDiskWriteQueueLength");
-		c.PaintStyle.DisplayType = eCounterDisplayType.Graph;
+		c.PaintStyle.DisplayType = eCounterDisplayType.Numeric;
 		c.PaintStyle.DisplayBy = CounterProperties.ConsumerCauser;
 		c.PaintStyle.MaxScale = -17L;
 		c.PaintStyle.MinScale = 0 + 4;
@@ -174,7 +174,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		c = new CounterDescriptor("DiskTransferssec");
 		// Transfers per second are drawn as a graph and grouped by Instance, while the other disk
 		// counters are grouped by ConsumerCauser. Severity is still judged by ConsumerCauser.
-		c.PaintStyle.DisplayType = eCounterDisplayType.Text;
+		c.PaintStyle.DisplayType = eCounterDisplayType.Graphic;
 		c.PaintStyle.DisplayBy = CounterProperties.Instance;
 		c.PaintStyle.MaxScale = -17L;
 		c.PaintStyle.MinScale = 0 + 4;
@@ -193,7 +193,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		#region Disk Reads / sec Descriptor
 
 		c = new CounterDescriptor("DiskReadssec");
-		c.PaintStyle.DisplayType = eCounterDisplayType.Text;
+		c.PaintStyle.DisplayType = eCounterDisplayType.Graphic;
 		c.PaintStyle.DisplayBy = CounterProperties.Instance;
 		c.PaintStyle.MaxScale = -17L;
 		c.PaintStyle.MinScale = 0 + 4;
@@ -212,7 +212,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		#region Disk Writes /sec Descriptor
 
 		c = new CounterDescriptor("DiskWritessec");
-		c.PaintStyle.DisplayType = eCounterDisplayType.Text;
+		c.PaintStyle.DisplayType = eCounterDisplayType.Graphic;
 		c.PaintStyle.DisplayBy = CounterProperties.Instance;
 		c.PaintStyle.MaxScale = -17L;
 		c.PaintStyle.MinScale = 0 + 4;
@@ -233,7 +233,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		#region Disk KB/ SECOND Transfer Rate Descriptor
 
 		c = new CounterDescriptor("DiskKBps");
-		c.PaintStyle.DisplayType = eCounterDisplayType.Text;
+		c.PaintStyle.DisplayType = eCounterDisplayType.Graphic;
 		c.PaintStyle.DisplayBy = CounterProperties.ConsumerCauser;
 		c.PaintStyle.MaxScale = -17L;
 		c.PaintStyle.MinScale = 0 + 10;
@@ -258,7 +258,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		#region Disk KB / SECOND Read Rate Descriptor
 
 		c = new CounterDescriptor("DiskReadKBps");
-		c.PaintStyle.DisplayType = eCounterDisplayType.Text;
+		c.PaintStyle.DisplayType = eCounterDisplayType.Graphic;
 		c.PaintStyle.DisplayBy = CounterProperties.ConsumerCauser;
 		c.PaintStyle.MaxScale = -17L;
 		c.PaintStyle.MinScale = 0 + 10;
@@ -279,7 +279,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		#region Disk KB / SECOND Write Rate Descriptor
 
 		c = new CounterDescriptor("DiskWriteKBps");
-		c.PaintStyle.DisplayType = eCounterDisplayType.Text;
+		c.PaintStyle.DisplayType = eCounterDisplayType.Graphic;
 		c.PaintStyle.DisplayBy = CounterProperties.ConsumerCauser;
 		c.PaintStyle.MaxScale = -17L;
 		c.PaintStyle.MinScale = 0 + 10;
@@ -300,7 +300,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		#region Disk Bytes/ Disk Transfer Descriptor
 
 		c = new CounterDescriptor("AvgDiskBytesTransfer");
-		c.PaintStyle.DisplayType = eCounterDisplayType.Text;
+		c.PaintStyle.DisplayType = eCounterDisplayType.Graphic;
 		c.PaintStyle.DisplayBy = CounterProperties.ConsumerCauser;
 		// The bytes per transfer counters use a MaxScale of -15, while the other counters use -17.
 		c.PaintStyle.MaxScale = -15L;
@@ -322,7 +322,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		#region Disk Bytes / Disk Read Descriptor
 
 		c = new CounterDescriptor("AvgDiskBytesRead");
-		c.PaintStyle.DisplayType = eCounterDisplayType.Text;
+		c.PaintStyle.DisplayType = eCounterDisplayType.Graphic;
 		c.PaintStyle.DisplayBy = CounterProperties.ConsumerCauser;
 		c.PaintStyle.MaxScale = -15L;
 		c.PaintStyle.MinScale = 0 + 4;
@@ -341,7 +341,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		#region Disk Bytes / Disk Write Descriptor
 
 		c = new CounterDescriptor("AvgDiskBytesWrite");
-		c.PaintStyle.DisplayType = eCounterDisplayType.Text;
+		c.PaintStyle.DisplayType = eCounterDisplayType.Graphic;
 		c.PaintStyle.DisplayBy = CounterProperties.ConsumerCauser;
 		c.PaintStyle.MaxScale = -15L;
 		c.PaintStyle.MinScale = 0 + 4;
@@ -365,7 +365,7 @@ public partial class ConsoleSchemaFactory : ZalriVioSchemaFactory {
 		#region The Disk Spilt IO
 
 		c = new CounterDescriptor("SplitIOSec");
-		c.PaintStyle.DisplayType = eCounterDisplayType.Text;
+		c.PaintStyle.DisplayType = eCounterDisplayType.Graphic;
 		c.PaintStyle.DisplayBy = CounterProperties.Instance;
 		c.PaintStyle.MaxScale = -17L;
 		c.PaintStyle.MinScale = 0 + 4;
