@@ -30,7 +30,7 @@ namespace CalnoRix.ZalriVio.Schema
 			ApplyThreshold(defaultStressDescriptor.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDRunningPublishedRatio");
-			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
+			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
 			counterDescriptor.PaintStyle.DisplayBy = CounterProperties.Entity;
 			counterDescriptor.PaintStyle.MaxScale = 100L;
 			counterDescriptor.PaintStyle.MinScale = 1u;
@@ -44,7 +44,7 @@ namespace CalnoRix.ZalriVio.Schema
 			ApplyThreshold(defaultStressDescriptor2.MidValue, false, 0uL, 0);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDRunningOnManagedComputersRatio");
-			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
+			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
 			counterDescriptor.PaintStyle.DisplayBy = CounterProperties.Entity;
 			counterDescriptor.PaintStyle.MaxScale = 100L;
 			counterDescriptor.PaintStyle.MinScale = 1u;
@@ -58,7 +58,7 @@ namespace CalnoRix.ZalriVio.Schema
 			ApplyThreshold(defaultStressDescriptor3.MidValue, true, 100uL, 0);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDRunningAvailableRatio");
-			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
+			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
 			counterDescriptor.PaintStyle.DisplayBy = CounterProperties.Entity;
 			counterDescriptor.PaintStyle.MaxScale = 100L;
 			counterDescriptor.PaintStyle.MinScale = 1u;
@@ -71,7 +71,7 @@ namespace CalnoRix.ZalriVio.Schema
 			ApplyThreshold(defaultStressDescriptor4.MidValue, false, 76uL, 0);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDAvailablePublishedRatio");
-			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
+			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
 			counterDescriptor.PaintStyle.DisplayBy = CounterProperties.Entity;
 			// The scale ends at 99 here, while the other ratio gauges end at 100.
 			counterDescriptor.PaintStyle.MaxScale = 99L;
@@ -93,7 +93,7 @@ namespace CalnoRix.ZalriVio.Schema
 			ApplyThreshold(defaultStressDescriptor6.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDTotalSession");
-			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
+			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
 			counterDescriptor.PaintStyle.DisplayBy = CounterProperties.Entity;
 			counterDescriptor.PaintStyle.MaxScale = 40L;
 			counterDescriptor.PaintStyle.MinScale = 1u;
@@ -137,7 +137,7 @@ namespace CalnoRix.ZalriVio.Schema
 			ApplyThreshold(defaultStressDescriptor10.MidValue, true, 99uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDTotalUsers");
-			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
+			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
 			counterDescriptor.PaintStyle.DisplayBy = CounterProperties.Entity;
 			counterDescriptor.PaintStyle.MaxScale = 40L;
 			counterDescriptor.PaintStyle.MinScale = 1u;
@@ -166,7 +166,7 @@ namespace CalnoRix.ZalriVio.Schema
 			ApplyThreshold(defaultStressDescriptor12.MidValue, true, 30uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDApplicationAvgCpu");
-			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
+			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
 			counterDescriptor.PaintStyle.DisplayBy = CounterProperties.Entity;
 			counterDescriptor.PaintStyle.MaxScale = 100L;
 			counterDescriptor.PaintStyle.MinScale = 1u;
@@ -190,7 +190,7 @@ namespace CalnoRix.ZalriVio.Schema
 			ApplyThreshold(defaultStressDescriptor14.MidValue, true, 70uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDApplicationAvgDiskOperations");
-			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
+			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
 			counterDescriptor.PaintStyle.DisplayBy = CounterProperties.Entity;
 			// This maximum is a negative number, unlike the fixed positive maxima above. The same
 			// value is shared by the disk, network, bandwidth and latency counters and by the
@@ -203,7 +203,7 @@ namespace CalnoRix.ZalriVio.Schema
 			ApplyThreshold(defaultStressDescriptor15.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDApplicationAvgNetwork");
-			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
+			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
 			counterDescriptor.PaintStyle.DisplayBy = CounterProperties.Entity;
 			counterDescriptor.PaintStyle.MaxScale = -17L;
 			counterDescriptor.PaintStyle.MinScale = 1u;
@@ -215,7 +215,7 @@ namespace CalnoRix.ZalriVio.Schema
 			ApplyThreshold(defaultStressDescriptor16.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDPubAppsAvgBandwidth");
-			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
+			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
 			counterDescriptor.PaintStyle.DisplayBy = CounterProperties.Entity;
 			counterDescriptor.PaintStyle.MaxScale = -17L;
 			// The bandwidth and latency gauges start their scale at 10, whereas the network gauge
@@ -228,7 +228,7 @@ namespace CalnoRix.ZalriVio.Schema
 			ApplyThreshold(defaultStressDescriptor17.MidValue, false, 0uL, 1);
 			counterDescriptorCollection.Add(counterDescriptor);
 			counterDescriptor = new CounterDescriptor("XDPubAppsAvgLatency");
-			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Text;
+			counterDescriptor.PaintStyle.DisplayType = eCounterDisplayType.Gauge;
 			counterDescriptor.PaintStyle.DisplayBy = CounterProperties.Entity;
 			counterDescriptor.PaintStyle.MaxScale = -17L;
 			counterDescriptor.PaintStyle.MinScale = 10u;
