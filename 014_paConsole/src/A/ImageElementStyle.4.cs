@@ -7,9 +7,9 @@ namespace A
     {
         public ImageElementStyle()
         {
-            // Binds every instance to the one shared list from OHB.L(), so indexes mean the same
-            // image everywhere.
-            customImageList = OHB.L().sharedImageList;
+            // Binds every instance to the one shared list from SharedImages.GetInstance(), so indexes
+            // mean the same image everywhere.
+            customImageList = SharedImages.GetInstance().sharedImageList;
         }
 
         #region Public Members
