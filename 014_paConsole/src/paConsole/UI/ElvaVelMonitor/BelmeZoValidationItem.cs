@@ -1,0 +1,9 @@
+namespace paConsole.UI.ElvaVelMonitor
+{
+    /// <summary>
+    /// The item a BelmeZoValidator is created for.
+    /// </summary>
+    public class BelmeZoValidationItem
+    {
+    }
+}
