@@ -198,7 +198,7 @@ namespace paConsole.UI.LoginWizards
                 // The response_type field is compared as text against the numeric value of the
                 // enum, so a service sending 3 or "3" both match when the enum value is 3; a
                 // missing field falls through to ApplicationLoginResponse.
-                if (((int)ResponseTypes.AdvanceAuthentication).ToString() == joResponseObject["response_type"]?.ToString())
+                if (((int)LoginStatus.CertificateQuery).ToString() == joResponseObject["response_type"]?.ToString())
                 {
                     response = JsonConvert.DeserializeObject<AdvancedAuthenticationResponse>(respnseString);
                 }
