@@ -38,6 +38,9 @@ namespace CalnoRix.FileMasterShared
         /// <summary>The copy runs on the console itself (a gather from the simulator).</summary>
         public bool IsConsole { get; set; }
 
+        /// <summary>The copy brings the machine's file or folder to the console (a gather).</summary>
+        public bool IsGather { get; set; }
+
         public CommonPathType CommonType { get; set; }
 
         public string RelativeSource { get; set; }
