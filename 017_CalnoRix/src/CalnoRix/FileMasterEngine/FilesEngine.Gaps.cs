@@ -171,5 +171,65 @@ namespace CalnoRix.FileMasterEngine
         {
             TestFileSystemCompleted?.Invoke(this, new TestFileSystemCompletedEventArgs(results));
         }
+
+        /// <summary>
+        /// Raised for each machine just before its folders are asked for, with the listed path.
+        /// </summary>
+        public event EventHandler<DirectoriesRetrievedEventArgs> FoldersRetrievedStarted;
+
+        private void OnDirectriesRetrieving(DirectoriesRetrievedEventArgs e)
+        {
+            FoldersRetrievedStarted?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised for each machine when its folders have been listed, or the listing failed.
+        /// </summary>
+        public event EventHandler<DirectoriesRetrievedEventArgs> FoldersRetrievedEnded;
+
+        private void OnDirectriesRetrieved(DirectoriesRetrievedEventArgs e)
+        {
+            FoldersRetrievedEnded?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised when the folders of all the machines have been listed, with the merged listing.
+        /// </summary>
+        public event EventHandler<DirectoriesRetrievedEventArgs> FoldersRetrieved;
+
+        private void GetFoldersAsync_InvokeSyncSuccessful(GetFoldersResults results)
+        {
+            FoldersRetrieved?.Invoke(this, new DirectoriesRetrievedEventArgs(results));
+        }
+
+        /// <summary>
+        /// Raised for each machine just before its files are asked for, with the listed path.
+        /// </summary>
+        public event EventHandler<FilesRetrievedEventArgs> FilesRetrievedStarted;
+
+        private void OnFilesRetrieving(FilesRetrievedEventArgs e)
+        {
+            FilesRetrievedStarted?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised for each machine when its files have been listed, or the listing failed.
+        /// </summary>
+        public event EventHandler<FilesRetrievedEventArgs> FilesRetrievedEnded;
+
+        private void OnFilesRetrieved(FilesRetrievedEventArgs e)
+        {
+            FilesRetrievedEnded?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Raised when the files of all the machines have been listed, with the merged listing.
+        /// </summary>
+        public event EventHandler<FilesRetrievedEventArgs> FilesRetrieved;
+
+        private void OnFilesByInstanceRetrieved(GetFilesResults results)
+        {
+            FilesRetrieved?.Invoke(this, new FilesRetrievedEventArgs(results));
+        }
     }
 }
