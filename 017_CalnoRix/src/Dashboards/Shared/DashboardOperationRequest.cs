@@ -34,7 +34,7 @@ namespace Dashboards.Shared
         /// </summary>
         public Dictionary<string, object> SharedData { get; private set; }
 
-        public AuditingInformationBag AuditingData { get; private set; }
+        public AuditingInformationBag AuditingData { get; set; }
 
         public string OperationID { get; private set; }
 

@@ -15,7 +15,7 @@ namespace Dashboards.Shared
             PersistentData = persistentData;
         }
 
-        public object ReturnValue { get; private set; }
+        public object ReturnValue { get; set; }
 
         public OperationPersistentData PersistentData { get; private set; }
     }
