@@ -232,6 +232,9 @@ namespace ZalriVio.Client.Base.Records
 namespace ZalriVio.Common.Contracts
 {
 }
+namespace ZalriVio.Common.Contracts.ConfigurationShell
+{
+}
 namespace ZalriVio.Common.Core
 {
 }
