@@ -11,20 +11,20 @@ namespace A
     /// </summary>
     internal class UES : RepetitiveJob
     {
-        private readonly XES _job;
-        public UES(XES job)
+        private readonly ZalriVio.Client.Core.IRemoteAppUsageLocalAggregator _job;
+        public UES(ZalriVio.Client.Core.IRemoteAppUsageLocalAggregator job)
         {
             _job = job ?? throw new ArgumentNullException(nameof(job));
         }
 
         protected override void DoJob(CancellationToken token)
         {
-            _job.DoJob();
+            _job.ExecuteAggregation();
         }
 
         protected override TimeSpan GetJobInterval()
         {
-            return _job.UpdateInterval;
+            return _job.JobInterval;
         }
     }
 }
