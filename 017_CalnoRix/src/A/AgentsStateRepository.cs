@@ -1,4 +1,5 @@
 using System;
+using FolderTreeSync;
 using System.Collections.Generic;
 using System.Linq;
 using log4net;
@@ -25,8 +26,8 @@ namespace A
         private readonly Dictionary<AgentConnectionKey, AgentStateData> _agentsState =
             new Dictionary<AgentConnectionKey, AgentStateData>();
 
-        private readonly Dictionary<AgentErrorsKey, RNV> _agentErrors =
-            new Dictionary<AgentErrorsKey, RNV>();
+        private readonly Dictionary<AgentErrorsKey, AgentErrorHistory> _agentErrors =
+            new Dictionary<AgentErrorsKey, AgentErrorHistory>();
 
         private readonly ISystemClock _systemClock;
 
@@ -163,12 +164,12 @@ namespace A
                 var agentsErrorsKey = new AgentErrorsKey(computerName, connectionType);
                 if (!_agentErrors.TryGetValue(agentsErrorsKey, out var agentsErrorsData))
                 {
-                    agentsErrorsData = new RNV();
+                    agentsErrorsData = new AgentErrorHistory();
                     _agentErrors.Add(agentsErrorsKey, agentsErrorsData);
                 }
 
                 var agentErrorData = new AgentErrorData(error, errorDetails, _systemClock.UtcNow);
-                agentsErrorsData.Z(agentErrorData);
+                agentsErrorsData.Add(agentErrorData);
             }
         }
 
@@ -184,10 +185,10 @@ namespace A
                 {
                     if (_agentErrors.TryGetValue(newError.Key, out var agentsErrorsData))
                     {
-                        agentsErrorsData.N(newError.Value);
+                        agentsErrorsData.RemoveErrors(newError.Value);
                         // A key is dropped once it has no errors left, so GetAgentErrors never
                         // returns an empty group.
-                        if (!agentsErrorsData.W)
+                        if (!agentsErrorsData.HasErrors)
                         {
                             _agentErrors.Remove(newError.Key);
                         }
@@ -202,7 +203,7 @@ namespace A
             {
                 // Each group is copied through I() under the lock, so the snapshot is unaffected
                 // by later additions.
-                return _agentErrors.ToDictionary(item => item.Key, item => item.Value.I());
+                return _agentErrors.ToDictionary(item => item.Key, item => item.Value.ToList());
             }
         }
 
