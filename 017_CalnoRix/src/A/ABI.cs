@@ -3,6 +3,7 @@ using CalnoRix.ZalriVio.Client.AgentsManagement;
 using CalnoRix.ZalriVio.Client.AgentsManagement.AgentStateReporting;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Connections;
 using System;
+using FolderTreeSync;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +22,7 @@ namespace A
         private readonly Dictionary<AgentConnectionKey, AgentStateData> m_connectionsToState =
             new Dictionary<AgentConnectionKey, AgentStateData>();
 
-        private readonly Dictionary<AgentErrorsKey, HKI> m_agentErrors = new Dictionary<AgentErrorsKey, HKI>();
+        private readonly Dictionary<AgentErrorsKey, AgentErrorHistory> m_agentErrors = new Dictionary<AgentErrorsKey, AgentErrorHistory>();
 
         public ABI(EBI systemClock)
         {
@@ -167,11 +168,11 @@ namespace A
                 // The error bucket for a computer and type is created on the first error only.
                 if (!this.m_agentErrors.TryGetValue(key, out var data))
                 {
-                    data = new HKI();
+                    data = new AgentErrorHistory();
                     this.m_agentErrors.Add(key, data);
                 }
 
-                data.I(new AgentErrorData(error, errorDetails, this.m_systemClock.M));
+                data.Add(new AgentErrorData(error, errorDetails, this.m_systemClock.M));
             }
         }
 
@@ -185,10 +186,10 @@ namespace A
                     {
                         // Only the given errors are removed from the bucket; errors added after
                         // the caller's snapshot stay.
-                        data.O(error.Value);
+                        data.RemoveErrors(error.Value);
                         // An emptied bucket is dropped so the dictionary holds no keys without
                         // errors.
-                        if (!data.K)
+                        if (!data.HasErrors)
                         {
                             this.m_agentErrors.Remove(error.Key);
                         }
@@ -203,7 +204,7 @@ namespace A
             {
                 // Each bucket is converted under the lock so callers get a snapshot, not the live
                 // buckets.
-                return this.m_agentErrors.ToDictionary(x => x.Key, x => x.Value.R());
+                return this.m_agentErrors.ToDictionary(x => x.Key, x => x.Value.ToList());
             }
         }
     }
