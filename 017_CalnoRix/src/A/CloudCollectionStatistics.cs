@@ -1,4 +1,5 @@
 using System;
+using FolderTreeSync;
 
 namespace A
 {
@@ -6,7 +7,7 @@ namespace A
     /// Plain holder of collection timings and request counts; every setter accepts any value, so
     /// callers own accumulation and resets.
     /// </summary>
-    internal class CloudCollectionStatistics : GZV
+    internal class CloudCollectionStatistics : ConnectionDetails
     {
         /// <summary>
         /// A null time means that kind of collection has not happened yet, rather than one that
