@@ -21,11 +21,11 @@ namespace CalnoRix.ZalriVio.Client
         [SoapDocumentMethod("http://webservices.example/ReportEvents", RequestNamespace = "http://webservices.example",
             ResponseNamespace = "http://webservices.example", Use = System.Web.Services.Description.SoapBindingUse.Literal,
             ParameterStyle = SoapParameterStyle.Wrapped)]
-        public ZalriVioEvents.Lib.EventReportResponse ReportEvents(EventReportRequest request)
+        public global::ZalriVioEvents.Lib.EventReportResponse ReportEvents(EventReportRequest request)
         {
             var results = Invoke("ReportEvents", new object[]{
                     request});
-            return ((ZalriVioEvents.Lib.EventReportResponse)(results[0]));
+            return ((global::ZalriVioEvents.Lib.EventReportResponse)(results[0]));
         }
     }
 }
