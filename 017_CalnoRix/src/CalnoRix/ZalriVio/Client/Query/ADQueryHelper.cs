@@ -592,7 +592,7 @@ namespace CalnoRix.ZalriVio.Client.Query
             cloudEventEntry.NumAttribute1 = this.TranslateComputersToString(count);
             cloudEventEntry.TextAttribute1 = this.m_OrgId.ToString();
 
-            Logger.Log(cloudEventEntry);
+            CloudLogger.Logger.Log(cloudEventEntry);
         }//onLogOrganizationSize
 
         /// <summary>
