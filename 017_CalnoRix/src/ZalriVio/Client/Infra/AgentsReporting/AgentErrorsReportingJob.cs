@@ -5,6 +5,7 @@ using log4net;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.AgentsManagement;
 using CalnoRix.ZalriVio.Client.AgentsManagement.AgentStateReporting;
+using paClient.Core.Agents.AgentsStateReporting;
 
 namespace ZalriVio.Client.Infra.AgentsReporting
 {
@@ -17,12 +18,12 @@ namespace ZalriVio.Client.Infra.AgentsReporting
         private static readonly ILog Logger = LogManager.GetLogger("AgentErrorsReportingJob");
         private static readonly TimeSpan JobInterval = TimeSpan.FromSeconds(5);
 
-        private readonly AgentsStateReporter _agentsStateReporter;
+        private readonly IAgentsStateReporter _agentsStateReporter;
         private readonly ISystemClock _systemClock;
 
         private DateTime? NextAllowedTimeForReportingAttempt { get; set; }
 
-        public AgentErrorsReportingJob(AgentsStateReporter agentsStateReporter, ISystemClock systemClock)
+        public AgentErrorsReportingJob(IAgentsStateReporter agentsStateReporter, ISystemClock systemClock)
         {
             _agentsStateReporter = agentsStateReporter ?? throw new ArgumentNullException(nameof(agentsStateReporter));
             _systemClock = systemClock ?? throw new ArgumentNullException(nameof(systemClock));
@@ -52,7 +53,7 @@ namespace ZalriVio.Client.Infra.AgentsReporting
                     return;
                 }
 
-                await _agentsStateReporter.ReportAgentStateErrorsAsync(token).ConfigureAwait(false);
+                await _agentsStateReporter.ReportAgentErrors(token).ConfigureAwait(false);
             }
             catch (AgentStateServiceIsNotConfiguredException)
             {
