@@ -5,6 +5,7 @@ using log4net;
 using CalnoRix.ZalriVio.Client;
 using CalnoRix.ZalriVio.Client.AgentsManagement;
 using CalnoRix.ZalriVio.Client.AgentsManagement.AgentStateReporting;
+using paClient.Core.Agents.AgentsStateReporting;
 
 namespace ZalriVio.Client.Infra.AgentsReporting
 {
@@ -18,7 +19,7 @@ namespace ZalriVio.Client.Infra.AgentsReporting
         private static readonly TimeSpan JobInterval = TimeSpan.FromSeconds(5);
         private static readonly TimeSpan StateReportingInterval = TimeSpan.FromHours(1);
 
-        private readonly AgentsStateReporter _agentsStateReporter;
+        private readonly IAgentsStateReporter _agentsStateReporter;
         private readonly ISystemClock _systemClock;
 
         /// <summary>
@@ -27,7 +28,7 @@ namespace ZalriVio.Client.Infra.AgentsReporting
         private DateTime LastFullStateReportingTimestamp { get; set; }
         private DateTime? NextAllowedTimeForReportingAttempt { get; set; }
 
-        public AgentsStateReportingJob(AgentsStateReporter agentsStateReporter, ISystemClock systemClock)
+        public AgentsStateReportingJob(IAgentsStateReporter agentsStateReporter, ISystemClock systemClock)
         {
             _agentsStateReporter = agentsStateReporter ?? throw new ArgumentNullException(nameof(agentsStateReporter));
             _systemClock = systemClock ?? throw new ArgumentNullException(nameof(systemClock));
@@ -63,14 +64,14 @@ namespace ZalriVio.Client.Infra.AgentsReporting
                 // the first tick at or after 11:00 sends full again.
                 if (now - LastFullStateReportingTimestamp >= StateReportingInterval)
                 {
-                    await _agentsStateReporter.ReportFullAgentsStateAsync(token).ConfigureAwait(false);
+                    await _agentsStateReporter.ReportFullAgentsState(token).ConfigureAwait(false);
                     // Set only after a full report succeeds, so a failed full report is tried
                     // again on the next tick instead of falling back to differences.
                     LastFullStateReportingTimestamp = now;
                 }
                 else
                 {
-                    await _agentsStateReporter.ReportAgentsStateDifferenceAsync(token).ConfigureAwait(false);
+                    await _agentsStateReporter.ReportModifiedAgentsState(token).ConfigureAwait(false);
                 }
             }
             catch (AgentStateServiceIsNotConfiguredException)
