@@ -2,6 +2,7 @@ using Grpc.Core;
 using Grpc.Core.Interceptors;
 using CalnoRix.ZalriVio.Client.AgentsManagement.Outbound.Exceptions;
 using CalnoRix.ZalriVio.Communication.Outbound.Grpc;
+using FolderTreeSync;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -23,9 +24,9 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Outbound.Authentication
             "/securityService.v1.SecurityService/CreatePat"
         };
 
-        private readonly PersonalAccessTokenService _personalAccessTokenService;
+        private readonly ISessionAuthenticator _personalAccessTokenService;
 
-        public OutboundAuthenticationServerInterceptor(PersonalAccessTokenService personalAccessTokenService)
+        public OutboundAuthenticationServerInterceptor(ISessionAuthenticator personalAccessTokenService)
         {
             _personalAccessTokenService = personalAccessTokenService ?? throw new ArgumentNullException(nameof(personalAccessTokenService));
         }
@@ -44,16 +45,16 @@ namespace CalnoRix.ZalriVio.Client.AgentsManagement.Outbound.Authentication
 
                 try
                 {
-                    var claimsPrincipal = await _personalAccessTokenService.ValidateConnectingPat(pat, computerName);
+                    var claimsPrincipal = await _personalAccessTokenService.AuthenticateAsync(pat, computerName);
                     // Runs only after validation succeeds, so a connection is never established
                     // for a call whose PAT failed.
-                    OutboundAuthenticationServerInvoker.EstablishOutboundConnection(context, claimsPrincipal);
+                    CallContextExtensions.SetClaimsPrincipal(context, claimsPrincipal);
                 }
                 catch (InvalidPatException ex)
                 {
                     // Invalid-PAT failures keep their own error code so the agent can tell a bad
                     // token from other failures.
-                    throw ex.ToStatusException(OutboundConnectionError.InvalidPat);
+                    throw ex.ToRpcExceptionWithMetadata(OutboundConnectionError.InvalidPat);
                 }
                 catch (Exception ex)
                 {
