@@ -9,10 +9,6 @@ namespace CalnoRix.FileMasterShared
     /// </summary>
     public class SearchResultFoundEventArgs : EventArgs
     {
-        public SearchResultFoundEventArgs()
-        {
-        }
-
         public ProviderDescriptor Description { get; set; }
 
         public string[] SearchResult { get; set; }
