@@ -9,6 +9,7 @@ namespace CalnoRix.Tests.Instructions
     public class InstructionHandlerTests
     {
         private const string StartService = "F7741AE0-B40D-11DF-AC17-B985DFD72085";
+        private const string RestartService = "46660cd1-1954-417e-9ef1-bffd48ae3b3a";
 
         private class RecordingManager : IInsructionManager
         {
@@ -44,6 +45,21 @@ namespace CalnoRix.Tests.Instructions
             Assert.Equal("Spooler", action.GetProperty("serviceName"));
             Assert.Equal(Environment.UserDomainName + "\\" + Environment.UserName, action.GetProperty("zalriVioUserId"));
             Assert.Null(action.GetProperty("notDeclared"));
+        }
+
+        [Fact]
+        public void RestartServiceInstructionSetsTheRestartCodeThroughItsEventHandler()
+        {
+            ActionEventHandler handler = InstructionFactory.GetInstructionByID(RestartService).GetActionEventHandler();
+            Assert.IsType<RestartServiceEventHandler>(handler);
+
+            var action = new paAction { InstructionId = RestartService, PropertyBag = handler.CreateDefaultActionPropertyBag() };
+            action.SetProperty("serviceName", "Spooler");
+            action.SetProperty("opCode", (int)ServiceProviderOperationCode.Start);
+            handler.OnActionCreated(new ActionCreatedEventArgs(null, action));
+
+            Assert.Equal((int)ServiceProviderOperationCode.OPCODE_SERVICE_RESTART, action.GetProperty("opCode"));
+            Assert.Equal("Spooler", action.GetProperty("serviceName"));
         }
 
         [Fact]
