@@ -52,6 +52,7 @@ namespace SshHost
 
         public SshServer Start()
         {
+            SshSession.MakeHostKey();
             listener.Start();
             new Thread(AcceptLoop) { IsBackground = true }.Start();
             return this;
