@@ -85,8 +85,8 @@ namespace NutanixAccessor.Records
                 if (tmpVMsResponseV2.StatusCode == StatusCode.OK)
                 {
                     list.AddRange(tmpVMsResponseV2.Entities.ToList());
-                    totalEntities = tmpVMsResponseV2.Metadata.Count;
-                    processed += tmpVMsResponseV2.Metadata.GrandTotalEntities;
+                    totalEntities = tmpVMsResponseV2.Metadata.GrandTotalEntities;
+                    processed += tmpVMsResponseV2.Metadata.Count;
                     offset++;
                 }
                 else

@@ -53,6 +53,25 @@ namespace CalnoRix.Tests.Nutanix
         }
 
         [Fact]
+        public void Start_WithMoreVirtualMachinesThanOnePage_ReadsTheNicsOfTheLaterPages()
+        {
+            var vms = (JArray)_prism.Inventory["vms"];
+            for (int i = 3; i <= 1001; i++)
+            {
+                var vm = (JObject)vms[1].DeepClone();
+                vm["uuid"] = "v" + i;
+                vm["vm_nics"] = new JArray(new JObject { ["ip_address"] = "10.0.0." + (i % 250) });
+                vms.Add(vm);
+            }
+            var collector = Collector();
+            collector.RepositoryRefreshed += (s, e) => { };
+            collector.Start();
+            collector.Stop();
+
+            Assert.Equal("10.0.0.1", collector.GetAllVMs().Single(v => v.Uuid == "v1001").VmNics.Single().IPAddress);
+        }
+
+        [Fact]
         public void PostData_PowersOnAVmOnTheAppliance()
         {
             var collector = Collector();
