@@ -27,7 +27,7 @@ namespace AzureCloud.API.Services
                 return;
             }
 
-            _domainNameSuffixes[networkInterface.Id] = networkInterface.Properties?.DnsSettings?.InternalDomainNameSuffix;
+            _domainNameSuffixes[networkInterface.Id.NormalizeAzureString()] = networkInterface.Properties?.DnsSettings?.InternalDomainNameSuffix;
         }
     }
 }
