@@ -236,7 +236,8 @@ namespace App
             FetchAndExpand(sourceItem, new ScaleSetVmFetchContext { Loader = this, AuthHeader = az, SourceItem = sourceItem, CancellationToken = cancellationToken }.FetchScaleSetVms);
 
         private Task<(AzureResponse, List<IAzureSourceItem>)> FetchItemsFromCacheAsync(IAzureSourceItem sourceItem, AuthenticationHeaderValue az, AuthenticationHeaderValue ms, CancellationToken cancellationToken) =>
-            FetchAndExpand(sourceItem, new SkuFetchContext { Loader = this, SkuFilter = ((SkuDetailsSourceItem)sourceItem).Location, AuthHeader = az, SourceItem = sourceItem, CancellationToken = cancellationToken }.FetchSkus);
+            FetchAndExpand(sourceItem, new SkuFetchContext { Loader = this, SkuFilter = ((SkuDetailsSourceItem)sourceItem).Location, AuthHeader = az, SourceItem = sourceItem, CancellationToken = cancellationToken }.FetchSkus,
+                (response, items) => response.value.ForEach(sku => sku.Location = ((SkuDetailsSourceItem)sourceItem).Location));
 
         private Task<(AzureResponse, List<IAzureSourceItem>)> AllocateGroupsFilteredAsync(IAzureSourceItem sourceItem, AuthenticationHeaderValue az, AuthenticationHeaderValue ms, CancellationToken cancellationToken) =>
             FetchAndExpand(sourceItem, new MetricFetchContext { Loader = this, AuthHeader = az, SourceItem = sourceItem, CancellationToken = cancellationToken }.FetchMetrics);
