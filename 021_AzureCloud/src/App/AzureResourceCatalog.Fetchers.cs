@@ -203,7 +203,15 @@ namespace App
         private Task<(AzureResponse, List<IAzureSourceItem>)> AllocateGroupsPagedAsync(IAzureSourceItem sourceItem, AuthenticationHeaderValue az, AuthenticationHeaderValue ms, CancellationToken cancellationToken)
         {
             var context = new UsageFetchContext { Loader = this, AuthHeader = az, SourceItem = sourceItem, CancellationToken = cancellationToken };
-            return FetchAndExpand(sourceItem, context.FetchUsages, (response, items) => response.value = response.value.Where(SelectorCache.Instance.HasUsage).ToList());
+            return FetchAndExpand(sourceItem, context.FetchUsages, (response, items) =>
+            {
+                response.value = response.value.Where(SelectorCache.Instance.HasUsage).ToList();
+                foreach (var usage in response.value)
+                {
+                    usage.SubscriptionId = sourceItem.SubscriptionId;
+                    usage.Location = ((UsagesSourceItem)sourceItem).RegionName;
+                }
+            });
         }
 
         private Task<(AzureResponse, List<IAzureSourceItem>)> AllocateGroupsRetryAsync(IAzureSourceItem sourceItem, AuthenticationHeaderValue az, AuthenticationHeaderValue ms, CancellationToken cancellationToken)
