@@ -34,7 +34,9 @@ namespace CalnoRix.Tests.Horizon
         private class Configuration : IConfigurationProvider
         {
             // An hour between samples: no timer tick races the first sample of a slow run.
-            public DataCollectorConfiguration GetCollectorConfiguration() => new DataCollectorConfiguration { Interval = 3600 };
+            public int PageSize = 1000;
+
+            public DataCollectorConfiguration GetCollectorConfiguration() => new DataCollectorConfiguration { Interval = 3600, QueryCreatePageSize = PageSize };
         }
 
         /// <summary>
@@ -63,7 +65,7 @@ namespace CalnoRix.Tests.Horizon
             }
         }
 
-        private IDataCollector Collector(string password = "secret")
+        private IDataCollector Collector(string password = "secret", int pageSize = 1000)
         {
             var setting = new ConnectionSetting
             {
@@ -71,7 +73,7 @@ namespace CalnoRix.Tests.Horizon
                 Credentials = new ConnectionCredentials { Domain = "CORP", Username = "admin", Password = password }
             };
             var port = int.Parse(_server.Address.Split(':')[1]);
-            return new HorizonDataCollectorFactory().CreateHorizonDataCollector(new Configuration(), setting, new StandInClients(port));
+            return new HorizonDataCollectorFactory().CreateHorizonDataCollector(new Configuration { PageSize = pageSize }, setting, new StandInClients(port));
         }
 
         [Fact]
@@ -97,6 +99,20 @@ namespace CalnoRix.Tests.Horizon
             var server = sample.ToAdd.OfType<ConnectionServer>().Single();
             Assert.Equal("OK", server.ConnectionServerHealthStatus);
             Assert.Equal(50, server.MaxConnectionCount);
+        }
+
+        [Fact]
+        public async Task Start_WithMoreMachinesThanOnePage_SamplesTheMachinesOfEveryPage()
+        {
+            var machines = (JArray)_server.Inventory["/rest/inventory/machines"];
+            for (int i = 3; i <= 12; i++)
+                machines.Add(new JObject { ["id"] = "m-" + i, ["name"] = "win10-" + i, ["desktop_pool_id"] = "pool-1", ["state"] = "AVAILABLE" });
+            var collector = Collector(pageSize: 11);
+            SampleEventArgs sample = null;
+            collector.DataSampled += e => sample = e;
+            Assert.True(await collector.Start());
+            await collector.Stop();
+            Assert.Equal(12, sample.ToAdd.OfType<Computer>().Count());
         }
 
         [Fact]

@@ -166,10 +166,10 @@ namespace ZalriVio.Horizon.API.DaevreMex
                         var hasMoreRecords = result.Headers.TryGetValues(HAS_MORE_RECORDS, out var values) &&
                                              values.FirstOrDefault() == "true";
 
-                        // When paging is off, every page the server flags with more records is
-                        // fetched and merged into one list; when paging is on, only the first page
-                        // is returned.
-                        if (hasMoreRecords && !options.Paging)
+                        // When paging is on, every page the server flags with more records is
+                        // fetched and merged into one list; when paging is off, the one answer is
+                        // returned, since its URL carries no page to move on to.
+                        if (hasMoreRecords && options.Paging)
                         {
                             pageCount++;
                             continue;
