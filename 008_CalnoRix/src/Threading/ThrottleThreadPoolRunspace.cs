@@ -73,14 +73,17 @@ namespace CalnoRix.Threading
         {
             #region "ThreadPool"
             Job j = ((Job)state);
-
-            // A skipped job still reaches the finally block, so its slot is released and the next
-            // queued job can start.
-            if (j == null || j.IsAborted || j.IsSuspended || j.Context.State == JobState.Running) {
+            if (j == null) {
                 return;
             }
 
             try {
+                // A skipped job still reaches the finally block, so its slot is released and the next
+                // queued job can start.
+                if (j.IsAborted || j.IsSuspended || j.Context.State == JobState.Running) {
+                    return;
+                }
+
                 _log.DebugFormat("Enter task '{0}' , Tasks throttle cacpcity: '{1}' , Tasks in work: '{2}'", j.Method.Method.Name, _throttle, _taskCount);
 
                 Runspace.Invoke(j);

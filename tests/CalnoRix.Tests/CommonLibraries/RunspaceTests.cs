@@ -36,6 +36,24 @@ namespace CalnoRix.Tests.CommonLibraries
         }
 
         [Fact]
+        public void ThrottledPoolFreesTheSlotOfAJobAbortedWhileItWaited()
+        {
+            var runspace = RunspaceFactory.Create<ThrottleThreadPoolRunspace>("throttle-abort");
+            runspace.SetCapacity(1);
+            var gate = new ManualResetEvent(false);
+            var ran = new ManualResetEvent(false);
+            var first = runspace.Create(() => gate.WaitOne(5000)).Begin();
+            var aborted = runspace.Create(() => { }).Begin();
+            aborted.Abort(0);
+            gate.Set();
+            first.WaitForCompletion();
+            runspace.Create(() => ran.Set()).Begin();
+
+            Assert.True(ran.WaitOne(5000));
+            runspace.Dispose();
+        }
+
+        [Fact]
         public void WorkerTakesTheChildWithTheLowestPriorityNumberFirstAndClearDropsWaitingJobs()
         {
             var parent = RunspaceFactory.Create<BackgroundWorkerRunspace>("parent");
