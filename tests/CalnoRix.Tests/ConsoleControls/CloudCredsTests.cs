@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Windows.Forms;
 using CalnoRix.Controls.Credentials;
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
@@ -28,6 +29,24 @@ namespace CalnoRix.Tests.ConsoleControls
                 secretBox.Text = "n3w";
                 Assert.True(control.TryGetCreds(out IsxCredential typed));
                 Assert.Equal("n3w", typed.GetPlainPassword());
+            }
+        }
+
+        [Fact]
+        public void AMissingSecretIsFlaggedUntilOneIsTyped()
+        {
+            using (var control = new ucCloudCreds())
+            {
+                ((TextBox)control.Controls.Find("AccessKeyTextbox", true)[0]).Text = "app-id";
+                var secretPanel = control.Controls.Find("splitContainer1", true)[0];
+                var errors = (ErrorProvider)typeof(ucCloudCreds).GetField("errorProvider", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(control);
+
+                Assert.False(control.TryGetCreds(out IsxCredential none));
+                Assert.Equal("Enter Secret Key", errors.GetError(secretPanel));
+
+                ((TextBox)control.Controls.Find("SecretKeyTextBox", true)[0]).Text = "s3cret";
+                Assert.True(control.TryGetCreds(out IsxCredential creds));
+                Assert.Equal("", errors.GetError(secretPanel));
             }
         }
     }

@@ -245,7 +245,7 @@ namespace CalnoRix.Controls.Credentials
         internal void ClearErrors()
         {
             ShowValidationError(AccessKeyTextbox, string.Empty);
-            ShowValidationError(SecretKeyTextBox, string.Empty);
+            ShowValidationError(splitContainer1, string.Empty);
         }
 
         private void cbCredentialType_SelectedIndexChanged(object sender, EventArgs e)
