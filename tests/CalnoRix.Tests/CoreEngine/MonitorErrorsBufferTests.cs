@@ -42,5 +42,18 @@ namespace CalnoRix.Tests.CoreEngine
             buffer.RemoveSyncError("proxy-key", eErrorStatus.Proxy);
             Assert.False(buffer.GetMonitorErrorsInfo().HasCredsSyncError);
         }
+
+        [Fact]
+        public void CredentialsWhoseSyncErrorsWereClearedByTypeAreNoLongerReported()
+        {
+            var buffer = new MonitorErrorsBuffer();
+            buffer.AddSyncError("proxy-key", eErrorStatus.Proxy, ErrorLevel.Error, "", "missing password");
+
+            buffer.RemoveSyncErrorByType(eErrorStatus.Proxy);
+
+            var info = buffer.GetMonitorErrorsInfo();
+            Assert.False(info.HasCredsSyncError);
+            Assert.Empty(info.FailedToSyncCreds);
+        }
     }
 }

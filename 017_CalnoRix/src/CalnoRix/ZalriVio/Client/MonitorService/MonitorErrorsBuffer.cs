@@ -31,6 +31,8 @@ namespace CalnoRix.ZalriVio.Client.MonitorService
                 info.AllErrors.AddRange(Errors.Values);
                 foreach (var syncErrors in SyncConfigErrors)
                 {
+                    if (syncErrors.Value.Count == 0)
+                        continue;
                     info.AllErrors.AddRange(syncErrors.Value.Values);
                     info.FailedToSyncCreds.Add(syncErrors.Key);
                 }
