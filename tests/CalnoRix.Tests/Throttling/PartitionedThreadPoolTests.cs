@@ -49,6 +49,36 @@ namespace CalnoRix.Tests.Throttling
         }
 
         [Fact]
+        public void APartitionsQueuedActionsLeaveTheBacklogCountAsTheyEnteredIt()
+        {
+            using (var pool = new PartitionedThreadPool<Guid>(false, null, null, 1))
+            using (var first = new ManualResetEventSlim())
+            using (var gate = new ManualResetEventSlim())
+            using (var chained = new CountdownEvent(4))
+            {
+                pool.Regulator.HighThreshold = 2;
+                pool.Regulator.LowThreshold = 0;
+                pool.Regulator.Enabled = true;
+                var queue = new PartitionQueue<Guid>(pool);
+                queue.Enqueue(new UserAction(() => { first.Wait(); chained.Signal(); }));
+                for (int i = 0; i < 3; i++)
+                    queue.Enqueue(new UserAction(() => chained.Signal()));
+                first.Set();
+                Assert.True(chained.Wait(5000));
+
+                pool.StartNew(new UserAction(() => gate.Wait()));
+                for (int i = 0; i < 2; i++)
+                    pool.StartNew(new UserAction(() => { }));
+                var supplier = Task.Run(() => pool.Regulator.WaitForBatch());
+                bool passedEarly = supplier.Wait(300);
+                gate.Set();
+
+                Assert.False(passedEarly);
+                Assert.True(supplier.Wait(5000));
+            }
+        }
+
+        [Fact]
         public void ACancelledActionIsSkippedAndTheNextOneRuns()
         {
             using (var pool = new PartitionedThreadPool<Guid>(false, null, null, 1))

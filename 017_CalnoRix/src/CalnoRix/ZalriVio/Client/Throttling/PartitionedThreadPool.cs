@@ -226,6 +226,7 @@ namespace CalnoRix.ZalriVio.Client.Throttling
 
             if (nextT != null)
             {
+                Regulator.Increment();
                 _queues.Enqueue(nextT);
             }
         }
