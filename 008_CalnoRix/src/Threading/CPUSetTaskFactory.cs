@@ -170,7 +170,7 @@ namespace CalnoRix.Threading
                 return new CurrentThreadTaskRunner(m_totalCores);
             }
 
-            return new CPUSetTaskRunner(coreMask.Mask, m_totalCores);
+            return new CPUSetTaskRunner(coreMask.Mask, coreMask.Cores);
         }
     }
 }
