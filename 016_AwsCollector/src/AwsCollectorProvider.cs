@@ -398,13 +398,7 @@ namespace AwsCollector
                         // The upfront fee is spread over one year of hours. For example, an
                         // upfront price of 876 gives 876 / 8760 = 0.1 per hour.
                         riUpFrontPerHour = entry.UpfrontPrice / (365 * 24);
-                        if (entry.RecurringCharges != 0)
-                        {
-                            entry.UsagePrice += entry.RecurringCharges;
-                        }
-
-
-                        return entry.UsagePrice;
+                        return entry.UsagePrice + entry.RecurringCharges;
                     }
                 }
             }

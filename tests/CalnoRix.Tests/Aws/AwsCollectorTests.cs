@@ -56,6 +56,22 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_PricesEveryInstanceOfAReservationAtItsUsagePricePlusItsRecurringCharge()
+        {
+            var db = (JObject)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"][1];
+            db["instanceType"] = "t3.micro";
+            db["instanceState"] = new JObject { ["code"] = 16, ["name"] = "running" };
+            _aws.Inventory["ec2"]["reservedInstancesSet"] = JArray.Parse(@"[{ ""reservedInstancesId"": ""ri-1"", ""instanceType"": ""t3.micro"", ""instanceCount"": 2,
+                ""usagePrice"": 0.004, ""fixedPrice"": 0, ""state"": ""active"", ""scope"": ""Region"", ""start"": ""2024-01-01T00:00:00Z"", ""end"": ""2099-01-01T00:00:00Z"",
+                ""recurringCharges"": [ { ""frequency"": ""Hourly"", ""amount"": 0.002 } ] }]");
+
+            var units = Provider().GetData(new FolderUnit());
+
+            Assert.Equal(0.006, units["i-0web"].EC2Cost, 6);
+            Assert.Equal(0.006, units["i-0db"].EC2Cost, 6);
+        }
+
+        [Fact]
         public void Ec2Collector_Start_ReportsTheInstancesAsAddedLeavingOutTerminatedOnes()
         {
             var instances = (JArray)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"];
