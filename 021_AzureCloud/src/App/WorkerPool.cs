@@ -186,7 +186,7 @@ namespace App
             if (exception is AzureApiException apiException && apiException.StatusCode == HttpStatusCode.NotFound)
             {
                 _items.TryRemove(item.GetKey(), out _);
-                Notify(m => m.OnParentItemNotFound(this, new ParentItemNotFoundEventArgs(item.Id, _accessTokenBalancer.GetSubscriptionsRequestLimits(_settingsAccessor.SubscriptionReadsLimit), _errorCounter.GetCount())));
+                Notify(m => m.OnParentItemNotFound(this, new ParentItemNotFoundEventArgs(item.ParentId, _accessTokenBalancer.GetSubscriptionsRequestLimits(_settingsAccessor.SubscriptionReadsLimit), _errorCounter.GetCount())));
                 return;
             }
 
