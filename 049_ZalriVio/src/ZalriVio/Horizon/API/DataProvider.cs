@@ -158,7 +158,7 @@ namespace ZalriVio.Horizon.API
             var pods = await _servicesProvider.GetActionService<IPodFederationDataService>().GetAllRecords();
             if (pods != null)
             {
-                info.PodList.AddRange(pods.Select(p => new PodData { Id = p.Id, Name = p.Name, ConnectionServers = p.EndpointList }));
+                info.PodList.AddRange(pods.Select(p => new PodData { Id = p.Id, Name = p.DisplayName ?? p.Name, ConnectionServers = p.EndpointList }));
             }
             return info;
         }
