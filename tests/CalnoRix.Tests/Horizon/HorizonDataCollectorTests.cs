@@ -149,6 +149,17 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task TestConnection_InAPodFederation_ListsThePodsWithTheirNameAndConnectionServers()
+        {
+            var info = await Collector().TestConnection();
+
+            Assert.True(info.IsConnected);
+            var pod = info.PodList.Single();
+            Assert.Equal("Pod-East", pod.Name);
+            Assert.Equal(new[] { "https://cs01.corp.local:443" }, pod.ConnectionServers);
+        }
+
+        [Fact]
         public async Task TestConnection_WhenTheServerDropsTheConnection_ReportsNotConnected()
         {
             _server.DropConnections = true;

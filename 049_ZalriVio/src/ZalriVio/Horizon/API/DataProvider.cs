@@ -158,7 +158,11 @@ namespace ZalriVio.Horizon.API
             var pods = await _servicesProvider.GetActionService<IPodFederationDataService>().GetAllRecords();
             if (pods != null)
             {
-                info.PodList.AddRange(pods.Select(p => new PodData { Id = p.Id, Name = p.DisplayName ?? p.Name, ConnectionServers = p.EndpointList }));
+                foreach (var p in pods)
+                {
+                    var endpoints = await _servicesProvider.GetActionService<IEndPointService>().GetEndpoints(p.Id);
+                    info.PodList.Add(new PodData { Id = p.Id, Name = p.DisplayName ?? p.Name, ConnectionServers = endpoints?.Select(e => e.ServerAddress).ToList() });
+                }
             }
             return info;
         }
