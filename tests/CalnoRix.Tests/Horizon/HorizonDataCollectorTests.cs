@@ -116,6 +116,21 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task Start_CountsTheSessionsOfEachApplicationItsSessionsName()
+        {
+            _server.Inventory["/rest/inventory/application-pools"] = JArray.Parse("[{'id':'app-1','name':'calc','display_name':'Calculator','desktop_pool_id':'pool-1','enabled':true}]");
+            _server.Inventory["/rest/inventory/sessions"][0]["application_names"] = new JArray("calc");
+            var collector = Collector();
+            SampleEventArgs sample = null;
+            collector.DataSampled += e => sample = e;
+            Assert.True(await collector.Start());
+            await collector.Stop();
+            var application = sample.ToAdd.OfType<Application>().Single();
+            Assert.Equal(1, application.SessionActive);
+            Assert.Equal(1, application.UsersTotal);
+        }
+
+        [Fact]
         public async Task EnterMaintenanceMode_PutsTheMachineInMaintenanceOnTheServer()
         {
             var response = await Collector().EnterMaintenanceMode("m-2");

@@ -125,7 +125,7 @@ namespace ZalriVio.Horizon.API.CollectorServices
 
         private void SetAggregatedData(Application appData)
         {
-            if (_appAggregatedData.TryGetValue(appData.Id, out var aggregatedData))
+            if (_appAggregatedData.TryGetValue(appData.Name, out var aggregatedData))
             {
                 appData.SessionActive = aggregatedData.SessionActive;
                 appData.SessionDisconnected = aggregatedData.SessionDisconnected;
