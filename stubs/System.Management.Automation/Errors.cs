@@ -145,4 +145,15 @@ namespace System.Management.Automation
         {
         }
     }
+
+    /// <summary>
+    /// An item, such as a rule asked for by its id, that is not there; the event log rule cmdlets
+    /// report a missing rule with it.
+    /// </summary>
+    public class ItemNotFoundException : RuntimeException
+    {
+        public ItemNotFoundException(string message) : base(message)
+        {
+        }
+    }
 }
