@@ -64,7 +64,7 @@ namespace HyperVCollector
         {
             // https://docs.microsoft.com/en-us/windows/win32/cimwin32prov/win32-processor
             return WmiHelpers.QueryWmi("Select NumberOfLogicalProcessors from Win32_Processor", "root\\cimv2")
-                .Select(p => (int)WmiHelpers.GetPropertyValue<uint>(p, "NumberOfLogicalProcessors")).First();
+                .Select(p => (int)WmiHelpers.GetPropertyValue<uint>(p, "NumberOfLogicalProcessors")).Sum();
         }
 
         [Marker]

@@ -38,7 +38,9 @@ namespace CalnoRix.Tests.Accessors
   ""types"": {""ReplicationMode"": ""uint16"", ""EnabledState"": ""uint16"", ""CreationClassName"": ""string"", ""LastReplicationTime"": ""datetime""},
   ""instances"": [" + vms.Replace(@"""Caption""", @"""CreationClassName"": ""Msvm_ComputerSystem"", ""Caption""") + @"]}}},
 ""root\\cimv2"": {""classes"": {""Win32_ComputerSystem"": {""types"": {""TotalPhysicalMemory"": ""uint64""},
-  ""instances"": [{""TotalPhysicalMemory"": 34359738368, ""Manufacturer"": ""Contoso""}]}}}}}");
+  ""instances"": [{""TotalPhysicalMemory"": 34359738368, ""Manufacturer"": ""Contoso""}]},
+""Win32_Processor"": {""types"": {""NumberOfCores"": ""uint32"", ""NumberOfLogicalProcessors"": ""uint32""},
+  ""instances"": [{""NumberOfCores"": 8, ""NumberOfLogicalProcessors"": 16}, {""NumberOfCores"": 8, ""NumberOfLogicalProcessors"": 16}]}}}}}");
             Environment.SetEnvironmentVariable("WMI_REPOSITORY", path);
         }
 
@@ -56,6 +58,16 @@ namespace CalnoRix.Tests.Accessors
             Assert.Equal(((VMState?)VMState.Running, (VMState?)VMState.Off), (State(result, Web), State(result, Db)));
             Assert.Equal((34359738368UL, "Contoso"), ((ulong)result.HostValues["PhysicalMem"], (string)result.HostValues["ServerVendor"]));
             Assert.Null(result.DatastoreValues);
+        }
+
+        [Fact]
+        public void Collect_OnATwoSocketHost_CountsTheCoresAndLogicalProcessorsOfBothSockets()
+        {
+            Host();
+
+            var result = new Collector(null, e => { }).Collect(false);
+
+            Assert.Equal((16, 32), ((int)result.HostValues["CPUTotalCores"], (int)result.HostValues["CPULogicalProcessors"]));
         }
 
         [Fact]
