@@ -424,7 +424,8 @@ namespace CalnoRix.ZalriVio.Instructions
 
         /// <summary>
         /// Whether the instruction runs a script action, the category such an action is listed
-        /// under, and the entity types it may run on; as the instruction's information holds them.
+        /// under, and the entity types it may run on; as the instruction's information holds them
+        /// (with no list of entity types, the types of its entity flags).
         /// </summary>
         public bool IsSBA => _instructionInfo.IsSBA;
 
@@ -434,8 +435,9 @@ namespace CalnoRix.ZalriVio.Instructions
 
         public string RegDisplayName => _instructionInfo.RegDisplayName;
 
-        public EntityTypeSet AllowedEntityTypes =>
-            EntityTypeSet.For((_instructionInfo.AllowedEntityTypes ?? new ulong[0]).Select(et => (eEntityType)et));
+        public EntityTypeSet AllowedEntityTypes => _instructionInfo.AllowedEntityTypes == null
+            ? EntityTypeHelper.FromLegacyFlagsValue(_instructionInfo.AllowedEntities)
+            : EntityTypeSet.For(_instructionInfo.AllowedEntityTypes.Select(et => (eEntityType)et));
 
         /// <summary>
         /// What the instruction's information carries for its handlers (a script action's
