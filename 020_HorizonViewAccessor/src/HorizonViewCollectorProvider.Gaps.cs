@@ -35,7 +35,15 @@ namespace HorizonViewAccessor
                 var servers = new List<string>();
                 foreach (var endpoint in pod.endpoints ?? new PodEndpointId[0])
                 {
-                    var server = GetFQDN(service.PodEndpoint.PodEndpoint_Get(endpoint)?.serverAddress);
+                    string server = null;
+                    try
+                    {
+                        server = GetFQDN(service.PodEndpoint.PodEndpoint_Get(endpoint)?.serverAddress);
+                    }
+                    catch (Exception ex)
+                    {
+                        _dataLog.Error("Failed during retrieve endpoint server address due to:", ex);
+                    }
                     if (!string.IsNullOrEmpty(server))
                         servers.Add(server);
                 }

@@ -87,6 +87,16 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public void TestConnection_InAPodFederation_SkipsAnEndpointTheServerDoesNotKnow()
+        {
+            _server.Inventory["PodEndpoint"] = JArray.Parse("[{'id':{'id':'ep-2'},'serverAddress':'https://cs2.corp.local:443'}]");
+
+            Assert.True(Provider().TestConnection(null, out var pods, out _, out _, out _));
+
+            Assert.Equal(new[] { "cs2.corp.local" }, pods.SelectMany(p => p.ConnectionServers));
+        }
+
+        [Fact]
         public void TestConnection_WithoutPods_ListsTheConnectionServersAndTheirHorizonId()
         {
             _server.Inventory["Pod"] = new JArray();
