@@ -62,7 +62,7 @@ namespace App
             {
                 var id = record.ResouceId.NormalizeAzureString();
                 Add(_itemCosts.GetOrAdd(id, _ => new CostRecord { ResouceId = record.ResouceId }), record);
-                ids.Add(record.ResouceId);
+                ids.Add(id);
 
                 var resourceGroup = AzureStringUtils.ExtractResourceGroupNameFromAzureId(id);
                 var containers = resourceGroup == null

@@ -153,6 +153,37 @@ namespace CalnoRix.Tests.Azure
             Assert.Equal(new[] { "rg1", "rg3" }, added.OfType<ResourceGroup>().Select(g => g.Name).OrderBy(n => n));
         }
 
+        [Fact]
+        public async Task GroupNamedByACostLineIsNotAlsoReportedAsUpdated()
+        {
+            Server.Lists["/subscriptions"] = new List<JObject> { JObject.FromObject(new { id = "/subscriptions/s1", subscriptionId = "s1", displayName = "Subscription 1", tenantId = "t1" }) };
+            Server.RawAnswers["/subscriptions/s1/providers/Microsoft.CostManagement/query"] = JsonConvert.SerializeObject(new
+            {
+                id = "subscriptions/s1/providers/Microsoft.CostManagement/query/q1",
+                properties = new { columns = new[] { new { name = "Cost" }, new { name = "ResourceId" }, new { name = "Currency" } }, rows = new[] { new object[] { 2.5m, "/subscriptions/s1/resourceGroups/RG1", "EUR" } } },
+            });
+            var rules = new AzureCollectingRulesSettingsItem { ConnectionId = "c1", PrimaryConnection = true, SelectedAllRegions = true };
+            var connection = new AzureConnectionSettings
+            {
+                ConnectionId = "c1",
+                IdentityType = IdentityType.SystemAssignedManagedIdentity,
+                CollectingRulesSettings = new AzureCollectingRulesSettings { CollectingRules = new[] { rules } },
+                AdditionalAzureSourceItems = new Type[0],
+                IsAvdCollectionDisabled = true,
+            };
+            var added = new List<AzureBaseDataItem>();
+            var updated = new List<AzureBaseDataItem>();
+
+            using (var accessor = new AzureCloudAccessorFactory().Create(connection))
+            {
+                accessor.ItemsReceived += (s, e) => { lock (added) { added.AddRange(e.ToAdd); updated.AddRange(e.ToUpdate); } };
+                await accessor.StartWithSnapshot();
+            }
+
+            Assert.Contains("rg1", added.OfType<ResourceGroup>().Select(g => g.Name));
+            Assert.DoesNotContain("rg1", updated.OfType<ResourceGroup>().Select(g => g.Name));
+        }
+
         private static IAuthService SystemIdentity() => new ManagedIdentityAuthService(IdentityType.SystemAssignedManagedIdentity, null, Scope);
 
         private static Task<System.Net.Http.Headers.AuthenticationHeaderValue> SignIn() => SystemIdentity().GetAccessToken(CancellationToken.None);
