@@ -158,9 +158,10 @@ namespace ZalriVio.Horizon.API
             var pods = await _servicesProvider.GetActionService<IPodFederationDataService>().GetAllRecords();
             if (pods != null)
             {
+                var endpointService = _servicesProvider.GetActionService<IEndPointService>();
                 foreach (var p in pods)
                 {
-                    var endpoints = await _servicesProvider.GetActionService<IEndPointService>().GetEndpoints(p.Id);
+                    var endpoints = await endpointService.GetEndpoints(p.Id);
                     info.PodList.Add(new PodData { Id = p.Id, Name = p.DisplayName ?? p.Name, ConnectionServers = endpoints?.Select(e => e.ServerAddress).ToList() });
                 }
             }
