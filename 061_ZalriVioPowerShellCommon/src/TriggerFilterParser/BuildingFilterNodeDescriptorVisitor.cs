@@ -22,9 +22,9 @@ namespace ZalriVio.PowerShell.Common.TriggerFilterParser
                 // parse failure.
                 if (_stack.Count != 1) { throw new InvalidOperationException("Failed to parse filter expression"); }
 
-                // A root collection is unwrapped into its children, and a lone comparison comes
+                // A root collection is unwrapped into its children unless negated, and a lone comparison comes
                 // back as a one-element array.
-                return _stack.Peek().ChildNodes == null
+                return _stack.Peek().ChildNodes == null || _stack.Peek().IsNegation
                     ? _stack.ToArray()
                     : _stack.Peek().ChildNodes.ToArray();
             }

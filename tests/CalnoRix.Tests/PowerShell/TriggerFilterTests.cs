@@ -28,6 +28,14 @@ namespace CalnoRix.Tests.PowerShell
             Assert.Equal(text, text.ToNodeDescriptors().ToList().ToFilterString());
         }
 
+        [Fact]
+        public void ANegatedGroupStandingAloneKeepsItsNegation()
+        {
+            var nodes = "not (Cpu -gt 5 or Memory -gt 3)".ToNodeDescriptors().ToList();
+
+            Assert.Equal("NOT (Cpu -gt 5 OR Memory -gt 3)", nodes.ToFilterString());
+        }
+
         [Theory]
         [InlineData("Name -gt \"firefox\"")]
         [InlineData("Memory -ge 1.5gb")]
