@@ -117,16 +117,15 @@ namespace RPCRegistryProvider
             {
                 var targetFullKeyName = targetParentKeyName + "\\" + sourceKeyName.GetKeyNameFromPath();
 
-                var targetKey = _parentKey.CreateSubKey(targetFullKeyName);
-                if (targetKey == null)
-                    return new ActionResultValue { IsSuccess = false, ErrorDescription = "can't create " + targetFullKeyName };
-
-
                 ActionResultValue res = new ActionResultValue();
                 using (RegistryKey sourceKey = _parentKey.OpenSubKey(sourceKeyName))
                 {
                     if (sourceKey == null)
                         return new ActionResultValue { IsSuccess = false, ErrorDescription = "can't open " + sourceKeyName };
+
+                    var targetKey = _parentKey.CreateSubKey(targetFullKeyName);
+                    if (targetKey == null)
+                        return new ActionResultValue { IsSuccess = false, ErrorDescription = "can't create " + targetFullKeyName };
 
                     RecurseCopyKey(sourceKey, targetKey,isOverwrite,res);
                 }

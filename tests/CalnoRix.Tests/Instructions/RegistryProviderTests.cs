@@ -75,5 +75,15 @@ namespace CalnoRix.Tests.Instructions
                 Assert.DoesNotContain("Source", provider.GetSubKeysNames(""));
             }
         }
+
+        [Fact]
+        public void CopyingAMissingKeyFailsWithoutCreatingItUnderTheTarget()
+        {
+            using (var provider = new LocalProvider())
+            {
+                Assert.False(provider.CopySubKeyTree("Missing", "Target", true).IsSuccess);
+                Assert.Single(provider.GetSubKeysNames("Target"));
+            }
+        }
     }
 }
