@@ -530,7 +530,7 @@ namespace RPCRegistryProvider
                     if (sourceKeyKey == null)
                         return new ActionResultValue { IsSuccess = false, ErrorDescription = "can't open " + sourceKey };
 
-                    targetKey.SetValue(valueName, sourceKeyKey.GetValue(valueName));
+                    targetKey.SetValue(valueName, sourceKeyKey.GetValue(valueName), sourceKeyKey.GetValueKind(valueName));
                 }
                 return new ActionResultValue { IsSuccess = true };
             }
@@ -565,7 +565,7 @@ namespace RPCRegistryProvider
                     if (sourceKeyKey == null)
                         return new ActionResultValue { IsSuccess = false, ErrorDescription = "can't open " + sourceKey };
 
-                    targetKey.SetValue(valueName, sourceKeyKey.GetValue(valueName));
+                    targetKey.SetValue(valueName, sourceKeyKey.GetValue(valueName), sourceKeyKey.GetValueKind(valueName));
                     sourceKeyKey.DeleteValue(valueName);
                 }
                 return new ActionResultValue { IsSuccess = true };

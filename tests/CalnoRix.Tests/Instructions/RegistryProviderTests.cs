@@ -77,6 +77,18 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void AMovedValueKeepsItsKind()
+        {
+            using (var provider = new LocalProvider())
+            {
+                provider.CreateValue("Source", new RegMasterRegistryValue { Name = "Size", Value = 5L, Kind = RegistryValueKind.QWord });
+
+                Assert.True(provider.MoveValue("Source", "Target", "Size", true).IsSuccess);
+                Assert.Equal(RegistryValueKind.QWord, provider.GetValue("Target", "Size").Kind);
+            }
+        }
+
+        [Fact]
         public void CopyingAMissingKeyFailsWithoutCreatingItUnderTheTarget()
         {
             using (var provider = new LocalProvider())
