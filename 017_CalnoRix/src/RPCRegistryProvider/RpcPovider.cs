@@ -388,7 +388,7 @@ namespace RPCRegistryProvider
             // Copy values
             foreach (string valueName in sourceKey.GetValueNames())
             {
-                object objValue = sourceKey.GetValue(valueName);
+                object objValue = sourceKey.GetValue(valueName, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
 
                 if (!isOverwrite)
                 {
@@ -445,7 +445,7 @@ namespace RPCRegistryProvider
             // Copy values
             foreach (string valueName in sourceKey.GetValueNames())
             {
-                object objValue = sourceKey.GetValue(valueName);
+                object objValue = sourceKey.GetValue(valueName, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
 
                 RegistryValueKind valKind = sourceKey.GetValueKind(valueName);
 
@@ -493,7 +493,7 @@ namespace RPCRegistryProvider
                     if (parentKey == null)
                         return new ActionResultValue { IsSuccess = false, ErrorDescription = "can't open " + sourceKey };
 
-                    object valObj = parentKey.GetValue(oldName);
+                    object valObj = parentKey.GetValue(oldName, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
                     RegistryValueKind valKind = parentKey.GetValueKind(oldName);
 
                     parentKey.SetValue(newName, valObj, valKind);
@@ -530,7 +530,7 @@ namespace RPCRegistryProvider
                     if (sourceKeyKey == null)
                         return new ActionResultValue { IsSuccess = false, ErrorDescription = "can't open " + sourceKey };
 
-                    targetKey.SetValue(valueName, sourceKeyKey.GetValue(valueName), sourceKeyKey.GetValueKind(valueName));
+                    targetKey.SetValue(valueName, sourceKeyKey.GetValue(valueName, null, RegistryValueOptions.DoNotExpandEnvironmentNames), sourceKeyKey.GetValueKind(valueName));
                 }
                 return new ActionResultValue { IsSuccess = true };
             }
@@ -565,7 +565,7 @@ namespace RPCRegistryProvider
                     if (sourceKeyKey == null)
                         return new ActionResultValue { IsSuccess = false, ErrorDescription = "can't open " + sourceKey };
 
-                    targetKey.SetValue(valueName, sourceKeyKey.GetValue(valueName), sourceKeyKey.GetValueKind(valueName));
+                    targetKey.SetValue(valueName, sourceKeyKey.GetValue(valueName, null, RegistryValueOptions.DoNotExpandEnvironmentNames), sourceKeyKey.GetValueKind(valueName));
                     sourceKeyKey.DeleteValue(valueName);
                 }
                 return new ActionResultValue { IsSuccess = true };

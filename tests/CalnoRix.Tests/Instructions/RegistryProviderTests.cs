@@ -89,6 +89,18 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void ACopiedKeyKeepsItsExpandableStringsUnexpanded()
+        {
+            using (var provider = new LocalProvider())
+            {
+                provider.CreateValue("Source", new RegMasterRegistryValue { Name = "Dir", Value = @"%PATH%\x", Kind = RegistryValueKind.ExpandString });
+
+                Assert.True(provider.CopySubKeyTree("Source", "Target", true).IsSuccess);
+                Assert.Equal(@"%PATH%\x", provider.GetValues(@"Target\Source").Single(v => v.Name == "dir").Value);
+            }
+        }
+
+        [Fact]
         public void CopyingAMissingKeyFailsWithoutCreatingItUnderTheTarget()
         {
             using (var provider = new LocalProvider())
