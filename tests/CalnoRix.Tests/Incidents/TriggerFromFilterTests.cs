@@ -1,4 +1,5 @@
 using CalnoRix.ZalriVio.Client;
+using CalnoRix.ZalriVio.Client.IcidentsTriggers;
 using CalnoRix.ZalriVio.Schema.Properties;
 using Xunit;
 
@@ -17,6 +18,17 @@ namespace CalnoRix.Tests.Incidents
             Assert.True(new RecordLDAPFromFilter("(sessionstate=Active)").Satisfies(before));
             Assert.False(new RecordLDAPFromFilter("(sessionstate=Idle)").Satisfies(before));
             Assert.False(new RecordLDAPFromFilter("(&(SessionState=Active)(ClientName=*))").Satisfies(before));
+        }
+
+        [Fact]
+        public void AStoredFromFilterKeepsItsConditionsRegexFlag()
+        {
+            var root = new FilterNodeDescriptor(0, 0, true, string.Empty, false);
+            root.Childrens.Add(new FilterNodeDescriptor(0, 0, false, "SessionState=^Act", true));
+            var before = new RecordPropertyCollection();
+            before.Add("SessionState", new RecordProperty(null) { Value = "Active" });
+
+            Assert.True(root.CreateFromFilter().Satisfies(before));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using CalnoRix.General;
 using CalnoRix.ZalriVio.Schema.Properties;
@@ -11,8 +12,8 @@ namespace CalnoRix.ZalriVio.Client
     /// </summary>
     public class RecordLDAPFromFilter : sxLDAPQueryString<RecordPropertyCollection, RecordLDAPFromQueryNode>
     {
-        public RecordLDAPFromFilter(string sLDAPString)
-            : base(sLDAPString)
+        public RecordLDAPFromFilter(string sLDAPString, IDictionary<string, bool> expressions = null)
+            : base(sLDAPString, expressions)
         {
         }
     }

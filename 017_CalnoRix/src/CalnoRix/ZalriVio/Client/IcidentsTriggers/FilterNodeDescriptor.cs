@@ -101,7 +101,9 @@ namespace CalnoRix.ZalriVio.Client.IcidentsTriggers
 
         public RecordLDAPFromFilter CreateFromFilter()
         {
-            return new RecordLDAPFromFilter(ToLDAPString(this) ?? string.Empty);
+            var expressions = new Dictionary<string, bool>();
+            CollectExpressions(this, expressions);
+            return new RecordLDAPFromFilter(ToLDAPString(this) ?? string.Empty, expressions);
         }
 
         /// <summary>
