@@ -482,6 +482,7 @@ namespace CalnoRix.General
                 sxLDAPQueryNode<T> child = _oOwner.root.CreateNewInstance();
                 child.sLDAPString = this._sLADPString;
                 child.oOwner = this._oOwner;
+                child.AttributesRegex = _oOwner.root.AttributesRegex;
                 child.Analyze();
                 _lstChildren.Add(child);
                 return;
@@ -501,6 +502,7 @@ namespace CalnoRix.General
                 sxLDAPQueryNode<T> child = _oOwner.root.CreateNewInstance();
                 child.sLDAPString = sChild;
                 child.oOwner = this._oOwner;
+                child.AttributesRegex = _oOwner.root.AttributesRegex;
                 child.Analyze();
                 _lstChildren.Add(child);
 

@@ -25,8 +25,10 @@ namespace CalnoRix.Tests.Incidents
         {
             var root = new FilterNodeDescriptor(0, 0, true, string.Empty, false);
             root.Childrens.Add(new FilterNodeDescriptor(0, 0, false, "SessionState=^Act", true));
+            root.Childrens.Add(new FilterNodeDescriptor(0, 0, false, "ClientName=pc1", false));
             var before = new RecordPropertyCollection();
             before.Add("SessionState", new RecordProperty(null) { Value = "Active" });
+            before.Add("ClientName", new RecordProperty(null) { Value = "pc1" });
 
             Assert.True(root.CreateFromFilter().Satisfies(before));
         }
