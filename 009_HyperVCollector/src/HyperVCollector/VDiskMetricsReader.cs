@@ -103,8 +103,9 @@ namespace HyperVCollector
                     int lastQuote = volumeProperty.LastIndexOf('"') - 1;
                     string vol = volumeProperty.Substring(firstQuote, (lastQuote - firstQuote) + 1).Replace(@"\\", @"\");
                     // The first volume whose path prefixes the image path wins; later matches are
-                    // never checked because every matching branch ends in break.
-                    if (vhdPath.StartsWith(vol, StringComparison.CurrentCultureIgnoreCase))
+                    // never checked because every matching branch ends in break. The separator
+                    // keeps Volume1 from claiming the disks of Volume10.
+                    if (vhdPath.StartsWith(vol.TrimEnd('\\') + @"\", StringComparison.CurrentCultureIgnoreCase))
                     {
                         var csvName = vmCsvMap[prop];
                         string[] s = csvName.Split('=');

@@ -29,18 +29,18 @@ namespace CalnoRix.Tests.Accessors
 {""Name"": """ + Db + @""", ""ElementName"": ""db01"", ""Caption"": ""Virtual Machine"", ""ReplicationMode"": 1, ""EnabledState"": 3},
 {""Name"": ""9A3C2E43-9D5F-4083-BC2D-3E4F5A6B7C83"", ""ElementName"": ""web01-replica"", ""Caption"": ""Virtual Machine"", ""ReplicationMode"": 2, ""EnabledState"": 3}";
 
-        private void Host(string vms = Vms, bool denied = false)
+        private void Host(string vms = Vms, bool denied = false, string v2Classes = "", string namespaces = "")
         {
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
             files.Add(path);
             File.WriteAllText(path, @"{""namespaces"": {
 ""root\\virtualization\\v2"": {""denied"": " + (denied ? "true" : "false") + @", ""classes"": {""Msvm_ComputerSystem"": {
   ""types"": {""ReplicationMode"": ""uint16"", ""EnabledState"": ""uint16"", ""CreationClassName"": ""string"", ""LastReplicationTime"": ""datetime""},
-  ""instances"": [" + vms.Replace(@"""Caption""", @"""CreationClassName"": ""Msvm_ComputerSystem"", ""Caption""") + @"]}}},
+  ""instances"": [" + vms.Replace(@"""Caption""", @"""CreationClassName"": ""Msvm_ComputerSystem"", ""Caption""") + @"]}" + v2Classes + @"}},
 ""root\\cimv2"": {""classes"": {""Win32_ComputerSystem"": {""types"": {""TotalPhysicalMemory"": ""uint64""},
   ""instances"": [{""TotalPhysicalMemory"": 34359738368, ""Manufacturer"": ""Contoso""}]},
 ""Win32_Processor"": {""types"": {""NumberOfCores"": ""uint32"", ""NumberOfLogicalProcessors"": ""uint32""},
-  ""instances"": [{""NumberOfCores"": 8, ""NumberOfLogicalProcessors"": 16}, {""NumberOfCores"": 8, ""NumberOfLogicalProcessors"": 16}]}}}}}");
+  ""instances"": [{""NumberOfCores"": 8, ""NumberOfLogicalProcessors"": 16}, {""NumberOfCores"": 8, ""NumberOfLogicalProcessors"": 16}]}}}" + namespaces + "}}");
             Environment.SetEnvironmentVariable("WMI_REPOSITORY", path);
         }
 
@@ -68,6 +68,23 @@ namespace CalnoRix.Tests.Accessors
             var result = new Collector(null, e => { }).Collect(false);
 
             Assert.Equal((16, 32), ((int)result.HostValues["CPUTotalCores"], (int)result.HostValues["CPULogicalProcessors"]));
+        }
+
+        [Fact]
+        public void Collect_OnAClusteredHost_PutsEachDiskOnTheSharedVolumeItsPathIsOn()
+        {
+            Host(v2Classes: @", ""Msvm_StorageAllocationSettingData"": {""instances"": [
+{""InstanceID"": ""Microsoft:" + Web + @"\\D1"", ""Caption"": ""Hard Disk Image"", ""HostResource"": [""C:\\ClusterStorage\\Volume10\\web01.vhdx""]}]}",
+                namespaces: @", ""root\\MSCluster"": {""classes"": {""MSCluster_Resource"": {""types"": {""IsClusterSharedVolume"": ""boolean""}, ""instances"": [
+{""Id"": ""csv-1"", ""Name"": ""Cluster Disk 1"", ""IsClusterSharedVolume"": true}, {""Id"": ""csv-10"", ""Name"": ""Cluster Disk 10"", ""IsClusterSharedVolume"": true}]},
+""MSCluster_ClusterSharedVolumeToResource"": {""instances"": [
+{""GroupComponent"": ""MSCluster_ClusterSharedVolume.Name=\""C:\\\\ClusterStorage\\\\Volume1\"""", ""PartComponent"": ""MSCluster_Resource.Name=\""Cluster Disk 1\""""},
+{""GroupComponent"": ""MSCluster_ClusterSharedVolume.Name=\""C:\\\\ClusterStorage\\\\Volume10\"""", ""PartComponent"": ""MSCluster_Resource.Name=\""Cluster Disk 10\""""}]}}}");
+
+            var result = new Collector(null, e => { }).Collect(true);
+
+            var disk = result.VDisks.Single().Key;
+            Assert.Equal(("Cluster Disk 10", "csv-10"), ((string)result.VDiskValues[new VDiskMetric(disk, "DatastoreName")], (string)result.VDiskValues[new VDiskMetric(disk, "DatastoreGuid")]));
         }
 
         [Fact]
