@@ -670,6 +670,7 @@ namespace AwsCollector
         private void FillElasticIps(AwsUnit result, List<Address> addresses)
         {
             StringBuilder sb = new StringBuilder();
+            result.ElasticIPCost = 0;
             if (addresses != null)
             {
                 foreach (Address address in addresses)

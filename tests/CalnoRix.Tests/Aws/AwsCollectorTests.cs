@@ -56,6 +56,19 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_OnTheNextRunAfterAnAddressIsReleased_NoLongerChargesForIt()
+        {
+            var provider = Provider();
+            provider.GetData(new FolderUnit());
+            ((JArray)_aws.Inventory["ec2"]["addressesSet"]).RemoveAt(1);
+
+            var web = provider.GetData(new FolderUnit())["i-0web"];
+
+            Assert.Equal("54.1.2.3", web.ElasticIp);
+            Assert.Equal(0, web.ElasticIPCost);
+        }
+
+        [Fact]
         public void GetData_PricesEveryInstanceOfAReservationAtItsUsagePricePlusItsRecurringCharge()
         {
             var db = (JObject)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"][1];
