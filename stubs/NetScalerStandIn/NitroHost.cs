@@ -18,7 +18,7 @@ namespace NetScalerStandIn
     public class NitroHost
     {
         private const string Prefix = "/nitro/v1/";
-        private static readonly string[] KeyFields = { "name", "servicegroupname", "certkey", "filename" };
+        private static readonly string[] KeyFields = { "name", "vservername", "servicegroupname", "certkey", "filename" };
         private readonly string _user;
         private readonly string _password;
         private readonly HashSet<string> _sessions = new HashSet<string>();
