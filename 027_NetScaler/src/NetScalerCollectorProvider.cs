@@ -50,7 +50,7 @@ namespace NetScaler
         /// This format is used for certificate expiry dates. As with ApplianceDateFormat, the call
         /// site passes its own literal copy.
         /// </summary>
-        private const string CertificateDateFormat = "MMM dd HH:mm:ss yyyy Z";
+        private const string CertificateDateFormat = "MMM d HH:mm:ss yyyy Z";
 
         private readonly NetScalerAPI Api;
         private readonly string NetScalerName;
@@ -1205,7 +1205,7 @@ namespace NetScaler
                         sslcertkey certKeyEntity = certKeyParserResult as sslcertkey;
                         if (certKeyEntity != null)
                         {
-                            if (DateHelper(certKeyEntity.clientcertnotafter, "MMM dd HH:mm:ss yyyy Z", out DateTime expirationDate))
+                            if (DateHelper(certKeyEntity.clientcertnotafter, "MMM d HH:mm:ss yyyy Z", out DateTime expirationDate))
                             {
                                 advancedGatewayInfo.CertificateExpirationDate = expirationDate;
                             }

@@ -46,6 +46,19 @@ namespace CalnoRix.Tests.NetScaler
         }
 
         [Fact]
+        public void GetOnlyAdvancedData_ReadsTheExpiryOfAGatewayCertificateDueOnASingleDigitDay()
+        {
+            var config = (JObject)_appliance.Inventory["config"];
+            config["sslvserver_sslcertkey_binding"] = JArray.Parse(@"[{ ""vservername"": ""gw-1"", ""certkeyname"": ""gw-cert"" }]");
+            config["sslcertkey"] = JArray.Parse(@"[{ ""certkey"": ""gw-cert"", ""clientcertnotafter"": ""Jan  5 12:00:00 2027 GMT"", ""daystoexpiration"": 30 }]");
+
+            var gateway = LoggedIn().GetOnlyAdvancedData().Gateways.Single();
+
+            Assert.Equal("gw-cert", gateway.CertificateName);
+            Assert.Equal(new DateTime(2027, 1, 5, 12, 0, 0), gateway.CertificateExpirationDate.ToUniversalTime());
+        }
+
+        [Fact]
         public void DisableLoadBalancer_TakesItOutOfService()
         {
             var provider = LoggedIn();
