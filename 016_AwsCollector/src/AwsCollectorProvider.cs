@@ -351,7 +351,10 @@ namespace AwsCollector
                 result.CatalogPrice = _CATALOG_PROVIDER.GetCatalogPrice(_region.DisplayName, platform, result.InstanceType, result.Tenancy);
             //if host is stopeed we dont calculate the price, and we dont assing RI because the RI should handle it
             if (instance.State.Name != InstanceStateName.Running)
+            {
+                result.EC2Cost = result.RICost = 0;
                 return;
+            }
 
             result.EC2Cost = GetEc2Price(result, riMap, out var riPayUpfron, out DateTime riStartTime, out double riUpFront);
             if (riPayUpfron != DateTime.MinValue)

@@ -85,6 +85,21 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_OnTheNextRunAfterAnInstanceStops_NoLongerChargesItsReservation()
+        {
+            _aws.Inventory["ec2"]["reservedInstancesSet"] = JArray.Parse(@"[{ ""reservedInstancesId"": ""ri-1"", ""instanceType"": ""t3.micro"", ""instanceCount"": 1,
+                ""usagePrice"": 0.004, ""fixedPrice"": 87.6, ""state"": ""active"", ""scope"": ""Region"", ""start"": ""2024-01-01T00:00:00Z"", ""end"": ""2099-01-01T00:00:00Z"" }]");
+            var provider = Provider();
+            provider.GetData(new FolderUnit());
+            provider.StopInstance(new List<string> { "i-0web" });
+
+            var web = provider.GetData(new FolderUnit())["i-0web"];
+
+            Assert.Equal("stopped", web.State);
+            Assert.Equal((0d, 0d), (web.EC2Cost, web.RICost));
+        }
+
+        [Fact]
         public void Ec2Collector_Start_ReportsTheInstancesAsAddedLeavingOutTerminatedOnes()
         {
             var instances = (JArray)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"];
