@@ -26,14 +26,16 @@ namespace NutanixrAccessor
 
         private readonly string _userName;
         private readonly string _password;
-        private readonly HttpClient _client;
+        private readonly Uri _baseAddress;
+        private HttpClient _client;
 
         public NutanixAPI(string userName, string password, string ip)
         {
             _userName = userName;
             _password = password;
             string address = ip.Contains("://") ? ip.TrimEnd('/') : DefaultScheme + ip + DefaultPort;
-            _client = new HttpClient { BaseAddress = new Uri(address + RestPath) };
+            _baseAddress = new Uri(address + RestPath);
+            _client = new HttpClient { BaseAddress = _baseAddress };
         }
 
         /// <summary>
@@ -136,6 +138,9 @@ namespace NutanixrAccessor
                 Convert.ToBase64String(Encoding.UTF8.GetBytes(userName + ":" + password)));
             try
             {
+                // Made again after Dispose, so a collector that is stopped and started again can still call.
+                if (_client == null)
+                    _client = new HttpClient { BaseAddress = _baseAddress };
                 using (HttpResponseMessage response = _client.SendAsync(request).GetAwaiter().GetResult())
                 {
                     status = (StatusCode)(int)response.StatusCode;
@@ -152,7 +157,8 @@ namespace NutanixrAccessor
 
         public void Dispose()
         {
-            _client.Dispose();
+            _client?.Dispose();
+            _client = null;
         }
     }
 }

@@ -72,6 +72,21 @@ namespace CalnoRix.Tests.Nutanix
         }
 
         [Fact]
+        public void Start_AfterStop_CollectsAgain()
+        {
+            var collector = Collector();
+            collector.RepositoryRefreshed += (s, e) => { };
+            collector.Start();
+            collector.Stop();
+            _prism.Inventory["vms"][0]["name"] = "web-02";
+
+            collector.Start();
+            collector.Stop();
+
+            Assert.Equal("web-02", collector.GetAllVMs().Single(v => v.Uuid == "v1").VMName);
+        }
+
+        [Fact]
         public void PostData_PowersOnAVmOnTheAppliance()
         {
             var collector = Collector();
