@@ -56,6 +56,19 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_OnTheNextRunAfterAnAddressIsReleased_NoLongerChargesForIt()
+        {
+            var provider = Provider();
+            provider.GetData(new FolderUnit());
+            ((JArray)_aws.Inventory["ec2"]["addressesSet"]).RemoveAt(1);
+
+            var web = provider.GetData(new FolderUnit())["i-0web"];
+
+            Assert.Equal("54.1.2.3", web.ElasticIp);
+            Assert.Equal(0, web.ElasticIPCost);
+        }
+
+        [Fact]
         public void GetData_PricesEveryInstanceOfAReservationAtItsUsagePricePlusItsRecurringCharge()
         {
             var db = (JObject)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"][1];
@@ -69,6 +82,21 @@ namespace CalnoRix.Tests.Aws
 
             Assert.Equal(0.006, units["i-0web"].EC2Cost, 6);
             Assert.Equal(0.006, units["i-0db"].EC2Cost, 6);
+        }
+
+        [Fact]
+        public void GetData_OnTheNextRunAfterAnInstanceStops_NoLongerChargesItsReservation()
+        {
+            _aws.Inventory["ec2"]["reservedInstancesSet"] = JArray.Parse(@"[{ ""reservedInstancesId"": ""ri-1"", ""instanceType"": ""t3.micro"", ""instanceCount"": 1,
+                ""usagePrice"": 0.004, ""fixedPrice"": 87.6, ""state"": ""active"", ""scope"": ""Region"", ""start"": ""2024-01-01T00:00:00Z"", ""end"": ""2099-01-01T00:00:00Z"" }]");
+            var provider = Provider();
+            provider.GetData(new FolderUnit());
+            provider.StopInstance(new List<string> { "i-0web" });
+
+            var web = provider.GetData(new FolderUnit())["i-0web"];
+
+            Assert.Equal("stopped", web.State);
+            Assert.Equal((0d, 0d), (web.EC2Cost, web.RICost));
         }
 
         [Fact]
