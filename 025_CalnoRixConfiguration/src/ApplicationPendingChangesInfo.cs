@@ -120,7 +120,8 @@ namespace CalnoRix.Configuration
 
 			foreach (KeyValuePair<string, ConfigurationElementInfo> pair in referenceItems.Where(p => !recentItems.ContainsKey(p.Key)))
 			{
-				if (!IsCompared(pair.Value, method))
+				// A dropped element is removed in either mode: applying a remove deletes only what it names.
+				if (pair.Value.Element == null)
 				{
 					continue;
 				}

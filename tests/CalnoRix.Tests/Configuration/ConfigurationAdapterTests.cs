@@ -39,6 +39,17 @@ namespace CalnoRix.Tests.Configuration
             Assert.Equal(new[] { "a", "c" }, target.Items.Keys.OrderBy(k => k));
         }
 
+        [Fact]
+        public void AnItemTheNewerCopyDropsIsRemovedFromTheThird()
+        {
+            var changes = ConfigurationAdapter<Settings>.GetElementUpdates(Make(1, "a"), Make(1, "a", "b"));
+            var target = Make(1, "a", "b");
+
+            ConfigurationAdapter<Settings>.ApplyChanges(target, changes);
+
+            Assert.Equal(new[] { "a" }, target.Items.Keys);
+        }
+
         private static Settings Make(int port, params string[] items)
         {
             var settings = new Settings { Port = port };
