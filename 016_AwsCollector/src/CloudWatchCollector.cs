@@ -128,7 +128,7 @@ namespace AwsCollector
 
                     if (!found)
                     {
-                        var newCwInstance = new CloudWatchUnit() { MonitoringEnabled = monitoringEnabled, InstanceID = instance.Value.InstaceResponse.InstanceId };
+                        var newCwInstance = new CloudWatchUnit() { MonitoringEnabled = monitoringEnabled, InstanceID = instance.Key };
                         newCwInstance.Volumes = instance.Value.VolumeResponse.Keys.ToList();
                         _processedInstancesCloudWatchData.Add(instance.Key, newCwInstance);
                     }

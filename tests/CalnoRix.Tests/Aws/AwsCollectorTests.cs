@@ -153,6 +153,14 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_WhenAnAddressNamesAnInstanceNotInTheList_StillBuildsTheListedInstances()
+        {
+            ((JArray)_aws.Inventory["ec2"]["addressesSet"]).Add(new JObject { ["publicIp"] = "54.1.2.9", ["instanceId"] = "i-0new", ["domain"] = "vpc" });
+
+            Assert.Equal(new[] { "i-0db", "i-0web" }, Provider().GetData(new FolderUnit()).Keys.OrderBy(k => k));
+        }
+
+        [Fact]
         public void GetData_WithAMalformedInstanceList_ReportsThatNoInstancesWereRetrieved()
         {
             _aws.RawAnswers["DescribeInstances"] = "<DescribeInstancesResponse><reservationSet><item>";
