@@ -657,6 +657,8 @@ namespace AwsCollector
 
         private void FillInstanceStatus(AwsUnit result, InstanceStatusEvent instanceStatusEvent)
         {
+            result.ScheduledEventCode = result.ScheduledEventDescription = null;
+            result.ScheduledEventsDate = default(DateTime);
             if (instanceStatusEvent == null) return;
             result.ScheduledEventCode = instanceStatusEvent.Code;
             result.ScheduledEventDescription = instanceStatusEvent.Description;

@@ -100,6 +100,19 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_OnTheNextRunAfterAScheduledEventIsGone_NoLongerShowsIt()
+        {
+            var status = JObject.Parse(@"{ ""instanceId"": ""i-0web"", ""systemStatus"": { ""status"": ""ok"" }, ""instanceStatus"": { ""status"": ""ok"" },
+                ""eventsSet"": [ { ""code"": ""system-reboot"", ""description"": ""reboot soon"", ""notBefore"": ""2099-01-01T00:00:00Z"" } ] }");
+            _aws.Inventory["ec2"]["instanceStatusSet"] = new JArray(status);
+            var provider = Provider();
+            Assert.Equal("system-reboot", provider.GetData(new FolderUnit())["i-0web"].ScheduledEventCode);
+            status["eventsSet"] = new JArray();
+
+            Assert.Null(provider.GetData(new FolderUnit())["i-0web"].ScheduledEventCode);
+        }
+
+        [Fact]
         public void Ec2Collector_Start_ReportsTheInstancesAsAddedLeavingOutTerminatedOnes()
         {
             var instances = (JArray)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"];
