@@ -300,7 +300,7 @@ namespace AwsCollector
                     {
                         folder.NumOfUnUtilized += entry.UsedInstances;
                         //SO estimated cost will assume the entrie experation time
-                        folder.CostOfUnUtilized += entry.UsedInstances + entry.UpfrontPrice / (365 * 24);
+                        folder.CostOfUnUtilized += entry.UsedInstances * entry.UpfrontPrice / (365 * 24);
                     }
                 }
             }

@@ -100,6 +100,19 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_WithReservedUnitsLeftUnused_CostsThemAtTheirShareOfTheUpfrontPrice()
+        {
+            _aws.Inventory["ec2"]["reservedInstancesSet"] = JArray.Parse(@"[{ ""reservedInstancesId"": ""ri-1"", ""instanceType"": ""t3.micro"", ""instanceCount"": 3,
+                ""usagePrice"": 0.004, ""fixedPrice"": 87.6, ""state"": ""active"", ""scope"": ""Region"", ""start"": ""2024-01-01T00:00:00Z"", ""end"": ""2099-01-01T00:00:00Z"" }]");
+            var folder = new FolderUnit();
+
+            Provider().GetData(folder);
+
+            Assert.Equal(2, folder.NumOfUnUtilized);
+            Assert.Equal(0.02, folder.CostOfUnUtilized, 6);
+        }
+
+        [Fact]
         public void GetData_OnTheNextRunAfterAScheduledEventIsGone_NoLongerShowsIt()
         {
             var status = JObject.Parse(@"{ ""instanceId"": ""i-0web"", ""systemStatus"": { ""status"": ""ok"" }, ""instanceStatus"": { ""status"": ""ok"" },
