@@ -349,6 +349,8 @@ namespace AwsCollector
 
             if (_CATALOG_PROVIDER != null)
                 result.CatalogPrice = _CATALOG_PROVIDER.GetCatalogPrice(_region.DisplayName, platform, result.InstanceType, result.Tenancy);
+            result.NumberOfDaysToExperation = 0;
+            result.ExperationDate = result.StartDate = DateTime.MinValue;
             //if host is stopeed we dont calculate the price, and we dont assing RI because the RI should handle it
             if (instance.State.Name != InstanceStateName.Running)
             {

@@ -96,7 +96,7 @@ namespace CalnoRix.Tests.Aws
             var web = provider.GetData(new FolderUnit())["i-0web"];
 
             Assert.Equal("stopped", web.State);
-            Assert.Equal((0d, 0d), (web.EC2Cost, web.RICost));
+            Assert.Equal((0d, 0d, 0), (web.EC2Cost, web.RICost, web.NumberOfDaysToExperation));
         }
 
         [Fact]
