@@ -114,7 +114,7 @@ namespace ZalriVio.PowerShell.Common.TriggerFilterParser
 
             // double.TryParse uses the current culture, so whether a value counts as a number, and
             // how it is written back, depends on that culture.
-            if (double.TryParse(nodeExpression.Value, out var doubleValue))
+            if (!nodeExpression.IsRegex && double.TryParse(nodeExpression.Value, out var doubleValue))
             {
                 stringBuilder.Append(ToFilterString(nodeExpression.ComparisonOperator));
                 stringBuilder.Append(UnarySpace);

@@ -29,6 +29,12 @@ namespace CalnoRix.Tests.PowerShell
         }
 
         [Fact]
+        public void AMatchOnDigitsIsWrittenBackAsAMatch()
+        {
+            Assert.Equal("Path -match \"10\"", "Path -match \"10\"".ToNodeDescriptors().ToList().ToFilterString());
+        }
+
+        [Fact]
         public void ANegatedGroupStandingAloneKeepsItsNegation()
         {
             var nodes = "not (Cpu -gt 5 or Memory -gt 3)".ToNodeDescriptors().ToList();
