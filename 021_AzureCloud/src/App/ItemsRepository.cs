@@ -48,9 +48,11 @@ namespace App
         /// <summary>Removes and returns the items found under the parent id (their ids start with its path).</summary>
         public IEnumerable<AzureBaseDataItem> RemovedByParentId(string parentId)
         {
+            // A top-level source item (tenants, the Resource Graph query) has an empty parent id:
+            // the prefix would be "/" alone, under which every item lies, so nothing is removed.
             var prefix = parentId.TrimEnd('/') + "/";
             var removed = _items.Values
-                .Where(i => i.Id != null && i.Id.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
+                .Where(i => prefix != "/" && i.Id != null && i.Id.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
                 .ToList();
             removed.ForEach(i =>
             {

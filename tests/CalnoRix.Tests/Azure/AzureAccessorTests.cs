@@ -184,6 +184,47 @@ namespace CalnoRix.Tests.Azure
             Assert.DoesNotContain("rg1", updated.OfType<ResourceGroup>().Select(g => g.Name));
         }
 
+        [Fact]
+        public async Task AListWithoutParentThatIsNotFoundRemovesNothingOnTheNextPass()
+        {
+            // The tenants list and the Resource Graph query (top-level, no parent) answer 404 here.
+            Server.Lists["/subscriptions"] = new List<JObject> { JObject.FromObject(new { id = "/subscriptions/s1", subscriptionId = "s1", displayName = "Subscription 1", tenantId = "t1" }) };
+            var rules = new AzureCollectingRulesSettingsItem { ConnectionId = "c1", PrimaryConnection = true, SelectedAllRegions = true };
+            var connection = new AzureConnectionSettings
+            {
+                ConnectionId = "c1",
+                IdentityType = IdentityType.SystemAssignedManagedIdentity,
+                CollectingRulesSettings = new AzureCollectingRulesSettings { CollectingRules = new[] { rules } },
+                AdditionalAzureSourceItems = new Type[0],
+                IsAvdCollectionDisabled = true,
+            };
+            var updated = new List<AzureBaseDataItem>();
+            var removed = new List<AzureBaseDataItem>();
+            using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
+            {
+                key.SetValue("DataCollectionInterval(sec)", "10,10,10");
+            }
+
+            try
+            {
+                using (var accessor = new AzureCloudAccessorFactory().Create(connection))
+                {
+                    accessor.ItemsReceived += (s, e) => { lock (updated) { updated.AddRange(e.ToUpdate); removed.AddRange(e.ToRemove); } };
+                    await accessor.StartWithSnapshot();
+                    Assert.True(SpinWait.SpinUntil(() => { lock (updated) return updated.Concat(removed).OfType<AzureCloud.API.Models.Subscriptions.Subscription>().Any(); }, 60000));
+                }
+            }
+            finally
+            {
+                using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
+                {
+                    key.DeleteValue("DataCollectionInterval(sec)", false);
+                }
+            }
+
+            Assert.Empty(removed.OfType<AzureCloud.API.Models.Subscriptions.Subscription>());
+        }
+
         private static IAuthService SystemIdentity() => new ManagedIdentityAuthService(IdentityType.SystemAssignedManagedIdentity, null, Scope);
 
         private static Task<System.Net.Http.Headers.AuthenticationHeaderValue> SignIn() => SystemIdentity().GetAccessToken(CancellationToken.None);
