@@ -248,6 +248,8 @@ namespace LinuxAccessor
             }
             _isConnected = false;
             _prevDateTime = DateTime.MinValue;
+            _diskIntervalSW.Reset();
+            _previousDiskIntervalSeconds = 0;
             _linuxMachine=null;
             _osMajorVersion = 0;
         }

@@ -71,6 +71,29 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void AfterARestartTheFirstRefreshKeepsTheUptimeJustRead()
+        {
+            using (var host = Host())
+            {
+                var provider = new LinuxCollectorProvider();
+                Assert.True(provider.Start("127.0.0.1", host.Port, "root", "secret", false, out var error), error?.Message);
+                provider.GetFirstData("web01.example.com");
+                provider.RefreshData();
+                provider.Stop();
+                System.Threading.Thread.Sleep(1500);
+
+                Assert.True(provider.Start("127.0.0.1", host.Port, "root", "secret", false, out error), error?.Message);
+                var machine = provider.GetFirstData("web01.example.com").Computer;
+                var uptime = machine.UptimeInSeconds;
+                provider.RefreshData();
+                provider.Stop();
+
+                // The time the collector was stopped is not the host's: the count starts over.
+                Assert.Equal(uptime, machine.UptimeInSeconds);
+            }
+        }
+
+        [Fact]
         public void StartWithAWrongPasswordFails()
         {
             using (var host = Host())
