@@ -171,6 +171,18 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void ChangeSettings_BackToTheFirstKeysAfterOthers_CollectsWithTheFirstKeysAgain()
+        {
+            var provider = Provider();
+            provider.ChangeSettings(AccessKey, "wrong", null, null);
+            Assert.Throws<InstancesNotRetrivedException>(() => provider.GetData(new FolderUnit()));
+
+            provider.ChangeSettings(AccessKey, SecretKey, null, null);
+
+            Assert.Equal(new[] { "i-0db", "i-0web" }, provider.GetData(new FolderUnit()).Keys.OrderBy(k => k));
+        }
+
+        [Fact]
         public void GetData_WithNoInstances_ReturnsNoUnits()
         {
             _aws.Inventory["ec2"]["reservationSet"] = new JArray();
