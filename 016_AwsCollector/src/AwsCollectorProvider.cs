@@ -919,6 +919,8 @@ namespace AwsCollector
                 tasks.Add(Task.Factory.StartNew(() => snapshotResult = AttemptAndGetDefault(request => _client.DescribeSnapshots(request), reqSnapShot)));
 
             }
+            else
+                _imagesIds.ExceptWith(imagesIds); // not requested in this run, so asked for at the next refresh
 
 
             // Each task writes only its own captured variable, and all results are read only after

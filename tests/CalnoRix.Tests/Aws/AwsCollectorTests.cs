@@ -126,6 +126,22 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_WithAnInstanceOfANewImageBetweenRefreshes_ResolvesItsPlatformAtTheNextRefresh()
+        {
+            var provider = Provider();
+            provider.GetData(new FolderUnit());
+            var added = (JObject)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"][1].DeepClone();
+            added["instanceId"] = "i-0new";
+            added["imageId"] = "ami-rhel";
+            ((JArray)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"]).Add(added);
+            ((JArray)_aws.Inventory["ec2"]["imagesSet"]).Add(new JObject { ["imageId"] = "ami-rhel", ["name"] = "rhel-9" });
+            provider.GetData(new FolderUnit());
+            typeof(AwsCollectorProvider).GetField("_LastDescribeSanpshop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(provider, DateTime.MinValue);
+
+            Assert.Equal(AwsPlatforms.RHEL, provider.GetData(new FolderUnit())["i-0new"].ImagePlatform);
+        }
+
+        [Fact]
         public void Ec2Collector_Start_ReportsTheInstancesAsAddedLeavingOutTerminatedOnes()
         {
             var instances = (JArray)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"];
