@@ -275,6 +275,7 @@ namespace AwsCollector
                 // snapshot costs are added to the folder only in FillRiAndPricing, which does so
                 // for running instances only.
                 folder.StorageCost += tmpUnit.StorageCost;
+                folder.ElasticIPCost += tmpUnit.ElasticIPCost;
 
                 _cloudWatchCollector.SetProperties(tmpUnit);
                 // The image-derived platform replaces the instance platform when the instance

@@ -69,6 +69,18 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_AddsTheInstancesAddressCostsToTheAccountFolder()
+        {
+            ((JArray)_aws.Inventory["ec2"]["addressesSet"]).Add(new JObject { ["publicIp"] = "54.1.2.5", ["instanceId"] = "i-0db", ["domain"] = "vpc" });
+            ((JArray)_aws.Inventory["ec2"]["addressesSet"]).Add(new JObject { ["publicIp"] = "54.1.2.6", ["instanceId"] = "i-0db", ["domain"] = "vpc" });
+            var folder = new FolderUnit();
+
+            Provider().GetData(folder);
+
+            Assert.Equal(0.01, folder.ElasticIPCost, 6);
+        }
+
+        [Fact]
         public void GetData_PricesEveryInstanceOfAReservationAtItsUsagePricePlusItsRecurringCharge()
         {
             var db = (JObject)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"][1];
