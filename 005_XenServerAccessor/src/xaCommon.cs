@@ -566,7 +566,10 @@ namespace XenServerAccessor
                     return;
                 }
             }
-            cachedValues[CuUUID] += interval;
+            else
+            {
+                cachedValues[CuUUID] += interval;
+            }
             UptimeInSeconds = cachedValues[CuUUID];
         }
         public int VIFCount

@@ -53,6 +53,23 @@ namespace CalnoRix.Tests.XenServer
         }
 
         [Fact]
+        public void Start_Again_GivesARunningVmTheUptimeSinceItsStartTime()
+        {
+            var collector = Collector();
+            XenServerRepositoryRefreshEventArgs refreshed = null;
+            collector.RepositoryRefreshed += (s, e) => refreshed = e;
+            collector.Start();
+            collector.Stop();
+            System.Threading.Thread.Sleep(2100);
+            collector.Start();
+            collector.Stop();
+
+            var web = refreshed.SyncResult.ExistingItems.OfType<xaVMWrapper>().Single(v => v.UUID == "vm-1");
+            double sinceStart = (DateTime.UtcNow - new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+            Assert.InRange(web.UptimeInSeconds.Value, sinceStart - 1, sinceStart);
+        }
+
+        [Fact]
         public void Poweron_StartsAHaltedVmAndRefusesARunningOne()
         {
             var collector = Collector();
