@@ -264,7 +264,7 @@ namespace RPCRegistryProvider
                     if (key == null)
                         return null;
 
-                    return new RegMasterRegistryValue { Value = key.GetValue(valueName), Kind = key.GetValueKind(valueName), Name = valueName };
+                    return new RegMasterRegistryValue { Value = key.GetValue(valueName, null, RegistryValueOptions.DoNotExpandEnvironmentNames), Kind = key.GetValueKind(valueName), Name = valueName };
                 }
             }
             catch { }

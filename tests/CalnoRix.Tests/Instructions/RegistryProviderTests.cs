@@ -101,6 +101,17 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void AReadExpandableStringIsGivenAsStored()
+        {
+            using (var provider = new LocalProvider())
+            {
+                provider.CreateValue("Source", new RegMasterRegistryValue { Name = "Dir", Value = @"%PATH%\x", Kind = RegistryValueKind.ExpandString });
+
+                Assert.Equal(@"%PATH%\x", provider.GetValue("Source", "Dir").Value);
+            }
+        }
+
+        [Fact]
         public void CopyingAMissingKeyFailsWithoutCreatingItUnderTheTarget()
         {
             using (var provider = new LocalProvider())
