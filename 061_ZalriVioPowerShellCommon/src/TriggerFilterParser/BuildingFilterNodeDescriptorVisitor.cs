@@ -103,7 +103,7 @@ namespace ZalriVio.PowerShell.Common.TriggerFilterParser
             // The operand is visited first so the flag lands on the node it produced. For a
             // parenthesized operand, that is the whole group.
             filterNode.NegatedNode.Accept(this);
-            _stack.Peek().IsNegation = true;
+            _stack.Peek().IsNegation = !_stack.Peek().IsNegation;
         }
 
         public void Visit(LogicalOperandFilterNode filterNode)

@@ -42,6 +42,12 @@ namespace CalnoRix.Tests.PowerShell
             Assert.Equal("NOT (Cpu -gt 5 OR Memory -gt 3)", nodes.ToFilterString());
         }
 
+        [Fact]
+        public void ANegatedNegationCancelsOut()
+        {
+            Assert.Equal("Cpu -gt 5", "not (not Cpu -gt 5)".ToNodeDescriptors().ToList().ToFilterString());
+        }
+
         [Theory]
         [InlineData("Name -gt \"firefox\"")]
         [InlineData("Memory -ge 1.5gb")]
