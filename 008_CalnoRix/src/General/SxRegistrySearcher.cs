@@ -24,14 +24,12 @@ namespace CalnoRix.General
         public SxRegistrySearcher()
         { }
 
-        /// <summary>
-        /// IsCaseSensitive is not taken from the request and stays false until set.
-        /// </summary>
         public SxRegistrySearcher(InitSearcherObject initObj)
         {
             // Assigning through the property also sets _TermLower.
             Term = initObj.request.Term;
             IsTermRegEx = initObj.request.IsTermRegEx;
+            IsCaseSensitive = initObj.request.IsCaseSensitive;
             IsSearchKeys = initObj.request.IsSearchKeys;
             IsSearchValues = initObj.request.IsSearchValues;
             IsSearchData = initObj.request.IsSearchData;

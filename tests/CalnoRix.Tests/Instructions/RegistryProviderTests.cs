@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using CalnoRix.General;
 using CalnoRix.RegMasterShared;
 using Dashboards.Shared;
 using Microsoft.Win32;
@@ -108,6 +111,23 @@ namespace CalnoRix.Tests.Instructions
                 provider.CreateValue("Source", new RegMasterRegistryValue { Name = "Dir", Value = @"%PATH%\x", Kind = RegistryValueKind.ExpandString });
 
                 Assert.Equal(@"%PATH%\x", provider.GetValue("Source", "Dir").Value);
+            }
+        }
+
+        [Fact]
+        public void TheFirstSearchOfAProviderIsAlreadyCaseSensitiveWhenAsked()
+        {
+            using (var provider = new LocalProvider())
+            {
+                var found = new List<string>();
+                var ended = new ManualResetEvent(false);
+                provider.SearchResultFound += (s, e) => { found.Add(e.SearchResult[0].Path); ThreadPool.QueueUserWorkItem(_ => provider.FindNext()); };
+                provider.SearchEnded += (s, e) => ended.Set();
+
+                provider.StartSearch(new RegistrySearchRequest { Term = "KEPT", IsCaseSensitive = true, IsSearchData = true });
+
+                Assert.True(ended.WaitOne(5000));
+                Assert.Empty(found);
             }
         }
 
