@@ -245,7 +245,7 @@ namespace CalnoRix.General
                 }
                 else
                 {
-                    if (IsCaseSensitive)
+                    if (IsCaseSensitive && type != _LookInTypeEnum.Keys)
                     {
                         return input.Contains(Term);
                     }

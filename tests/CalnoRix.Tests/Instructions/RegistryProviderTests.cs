@@ -114,21 +114,29 @@ namespace CalnoRix.Tests.Instructions
             }
         }
 
+        private static List<string> Search(RpcPovider provider, RegistrySearchRequest request)
+        {
+            var found = new List<string>();
+            var ended = new ManualResetEvent(false);
+            provider.SearchResultFound += (s, e) => { found.Add(e.SearchResult[0].Path); ThreadPool.QueueUserWorkItem(_ => provider.FindNext()); };
+            provider.SearchEnded += (s, e) => ended.Set();
+            provider.StartSearch(request);
+            Assert.True(ended.WaitOne(5000));
+            return found;
+        }
+
         [Fact]
         public void TheFirstSearchOfAProviderIsAlreadyCaseSensitiveWhenAsked()
         {
             using (var provider = new LocalProvider())
-            {
-                var found = new List<string>();
-                var ended = new ManualResetEvent(false);
-                provider.SearchResultFound += (s, e) => { found.Add(e.SearchResult[0].Path); ThreadPool.QueueUserWorkItem(_ => provider.FindNext()); };
-                provider.SearchEnded += (s, e) => ended.Set();
+                Assert.Empty(Search(provider, new RegistrySearchRequest { Term = "KEPT", IsCaseSensitive = true, IsSearchData = true }));
+        }
 
-                provider.StartSearch(new RegistrySearchRequest { Term = "KEPT", IsCaseSensitive = true, IsSearchData = true });
-
-                Assert.True(ended.WaitOne(5000));
-                Assert.Empty(found);
-            }
+        [Fact]
+        public void ACaseSensitiveKeySearchMatchesTheKeysOwnNameNotItsParents()
+        {
+            using (var provider = new LocalProvider())
+                Assert.Single(Search(provider, new RegistrySearchRequest { Term = "arget", IsCaseSensitive = true, IsSearchKeys = true }));
         }
 
         [Fact]
