@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using CalnoRix.General;
 using CalnoRix.RegMasterShared;
 using Dashboards.Shared;
 using Microsoft.Win32;
@@ -98,6 +101,42 @@ namespace CalnoRix.Tests.Instructions
                 Assert.True(provider.CopySubKeyTree("Source", "Target", true).IsSuccess);
                 Assert.Equal(@"%PATH%\x", provider.GetValues(@"Target\Source").Single(v => v.Name == "dir").Value);
             }
+        }
+
+        [Fact]
+        public void AReadExpandableStringIsGivenAsStored()
+        {
+            using (var provider = new LocalProvider())
+            {
+                provider.CreateValue("Source", new RegMasterRegistryValue { Name = "Dir", Value = @"%PATH%\x", Kind = RegistryValueKind.ExpandString });
+
+                Assert.Equal(@"%PATH%\x", provider.GetValue("Source", "Dir").Value);
+            }
+        }
+
+        private static List<string> Search(RpcPovider provider, RegistrySearchRequest request)
+        {
+            var found = new List<string>();
+            var ended = new ManualResetEvent(false);
+            provider.SearchResultFound += (s, e) => { found.Add(e.SearchResult[0].Path); ThreadPool.QueueUserWorkItem(_ => provider.FindNext()); };
+            provider.SearchEnded += (s, e) => ended.Set();
+            provider.StartSearch(request);
+            Assert.True(ended.WaitOne(5000));
+            return found;
+        }
+
+        [Fact]
+        public void TheFirstSearchOfAProviderIsAlreadyCaseSensitiveWhenAsked()
+        {
+            using (var provider = new LocalProvider())
+                Assert.Empty(Search(provider, new RegistrySearchRequest { Term = "KEPT", IsCaseSensitive = true, IsSearchData = true }));
+        }
+
+        [Fact]
+        public void ACaseSensitiveKeySearchMatchesTheKeysOwnNameNotItsParents()
+        {
+            using (var provider = new LocalProvider())
+                Assert.Single(Search(provider, new RegistrySearchRequest { Term = "arget", IsCaseSensitive = true, IsSearchKeys = true }));
         }
 
         [Fact]
