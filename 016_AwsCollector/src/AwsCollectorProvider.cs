@@ -606,6 +606,7 @@ namespace AwsCollector
         {
             result.StorageCost = 0;
             result.SnapshotCost = 0;
+            result.RootDeviceSize = 0;
             foreach (var pair in volumesResponse)
             {
                 var item = pair.Value;

@@ -69,6 +69,16 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_OnTheNextRunAfterTheRootVolumeIsGone_NoLongerShowsItsSize()
+        {
+            var provider = Provider();
+            provider.GetData(new FolderUnit());
+            _aws.Inventory["ec2"]["volumeSet"] = new JArray();
+
+            Assert.Equal(0, provider.GetData(new FolderUnit())["i-0web"].RootDeviceSize);
+        }
+
+        [Fact]
         public void GetData_AddsTheInstancesAddressCostsToTheAccountFolder()
         {
             ((JArray)_aws.Inventory["ec2"]["addressesSet"]).Add(new JObject { ["publicIp"] = "54.1.2.5", ["instanceId"] = "i-0db", ["domain"] = "vpc" });
