@@ -241,6 +241,11 @@ namespace CalnoRix.General
                 {
                     // IsCaseSensitive does not apply here. An invalid pattern throws, is caught
                     // below, and counts as no match.
+                    if (type == _LookInTypeEnum.Keys)
+                    {
+                        string[] parts = input.TrimEnd(new char[] { '\\' }).Split('\\');
+                        input = parts[parts.Length - 1];
+                    }
                     return System.Text.RegularExpressions.Regex.Match(input, Term).Success;
                 }
                 else

@@ -140,6 +140,13 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void ARegexKeySearchMatchesEachKeysOwnName()
+        {
+            using (var provider = new LocalProvider())
+                Assert.Equal(2, Search(provider, new RegistrySearchRequest { Term = "(?i)^source$", IsTermRegEx = true, IsSearchKeys = true }).Count);
+        }
+
+        [Fact]
         public void CopyingAMissingKeyFailsWithoutCreatingItUnderTheTarget()
         {
             using (var provider = new LocalProvider())
