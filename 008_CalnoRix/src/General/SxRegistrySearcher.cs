@@ -180,7 +180,7 @@ namespace CalnoRix.General
                                 rel.Add(
                                     new RegistrySearchResult()
                                     {
-                                        Path = (String.IsNullOrEmpty(pack.Path) ? key.Name : pack.Path) + "\\" + valueName,
+                                        Path = (String.IsNullOrEmpty(pack.Path) ? "" : pack.Path + "\\") + valueName,
                                         IsValue = true
                                     }
                                 );

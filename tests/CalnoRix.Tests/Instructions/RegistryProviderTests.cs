@@ -147,6 +147,17 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void AValueFoundOnTheProvidersRootKeyIsGivenUnderThatKeyOnce()
+        {
+            using (var provider = new LocalProvider())
+            {
+                provider.CreateValue("", new RegMasterRegistryValue { Name = "Top", Value = "t", Kind = RegistryValueKind.String });
+
+                Assert.Equal(new[] { Registry.CurrentUser.Name + @"\" + TestKey + @"\Top" }, Search(provider, new RegistrySearchRequest { Term = "top", IsSearchValues = true }), StringComparer.OrdinalIgnoreCase);
+            }
+        }
+
+        [Fact]
         public void CopyingAMissingKeyFailsWithoutCreatingItUnderTheTarget()
         {
             using (var provider = new LocalProvider())
