@@ -51,8 +51,10 @@ namespace App
             // A top-level source item (tenants, the Resource Graph query) has an empty parent id:
             // the prefix would be "/" alone, under which every item lies, so nothing is removed.
             var prefix = parentId.TrimEnd('/') + "/";
+            if (prefix == "/")
+                return Enumerable.Empty<AzureBaseDataItem>();
             var removed = _items.Values
-                .Where(i => prefix != "/" && i.Id != null && i.Id.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
+                .Where(i => i.Id != null && i.Id.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
                 .ToList();
             removed.ForEach(i =>
             {
