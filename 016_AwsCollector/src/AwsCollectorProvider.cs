@@ -821,8 +821,7 @@ namespace AwsCollector
             if (instance.RootDeviceType != null)
                 result.RootDeviceType = instance.RootDeviceType.Value;
 
-            if (instance.IamInstanceProfile != null)
-                result.IAM_Role = instance.IamInstanceProfile.Arn;
+            result.IAM_Role = instance.IamInstanceProfile?.Arn;
 
             if (instance.VirtualizationType != null)
                 result.Virtualization = instance.VirtualizationType.Value;

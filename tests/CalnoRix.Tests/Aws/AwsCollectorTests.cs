@@ -148,6 +148,18 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_OnTheNextRunAfterTheInstanceProfileIsDetached_NoLongerShowsItsRole()
+        {
+            var instance = (JObject)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"][0];
+            instance["iamInstanceProfile"] = new JObject { ["arn"] = "arn:aws:iam::123456789012:instance-profile/web", ["id"] = "AIPA1" };
+            var provider = Provider();
+            Assert.Equal("arn:aws:iam::123456789012:instance-profile/web", provider.GetData(new FolderUnit())["i-0web"].IAM_Role);
+            instance.Remove("iamInstanceProfile");
+
+            Assert.Null(provider.GetData(new FolderUnit())["i-0web"].IAM_Role);
+        }
+
+        [Fact]
         public void GetData_WithAnInstanceOfANewImageBetweenRefreshes_ResolvesItsPlatformAtTheNextRefresh()
         {
             var provider = Provider();
