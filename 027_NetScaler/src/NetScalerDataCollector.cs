@@ -89,7 +89,7 @@ namespace NetScaler
             this.mNetScalerCollectorProvider = new NetScalerCollectorProvider(netScalerName, serviceIp, protocol, user, password);
             this.netScalerRecords = new Dictionary<string, NetScalerRecord>();
             this.netScalerRecordsAfterCycle = new Dictionary<string, NetScalerRecord>();
-            this.ns = new NetScalerAppliance();
+            this.ns = new NetScalerAppliance() { NetScalerName = netScalerName, RecordName = netScalerName };
             this.loadBalancerName = netScalerName;
 
             this.ReadIntervalsFromRegistry();

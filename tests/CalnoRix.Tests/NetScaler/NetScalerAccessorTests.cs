@@ -46,6 +46,20 @@ namespace CalnoRix.Tests.NetScaler
         }
 
         [Fact]
+        public void DataCollectorStart_ReportsTheApplianceUnderItsOwnName()
+        {
+            var collector = new NetScalerDataCollector("ns-1", _appliance.Address, "http", "nsroot", "secret");
+            nsSmapleEventArgs sample = null;
+            collector.DataSampled += e => sample = e;
+
+            Assert.True(collector.Start(out _));
+            collector.Stop();
+
+            var appliance = sample.ToAdd.OfType<NetScalerAppliance>().Single();
+            Assert.Equal("ns-1", appliance.RecordName);
+        }
+
+        [Fact]
         public void GetOnlyAdvancedData_ReadsTheExpiryOfAGatewayCertificateDueOnASingleDigitDay()
         {
             var config = (JObject)_appliance.Inventory["config"];
