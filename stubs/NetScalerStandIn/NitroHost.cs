@@ -184,7 +184,8 @@ namespace NetScalerStandIn
 
         /// <summary>
         /// enable and disable set the state of the named resource (for "vserver", of any virtual
-        /// server) in its configuration and its statistics; kill ends the matching ICA connections.
+        /// server; for "service", also of its bindings) in its configuration and its statistics;
+        /// kill ends the matching ICA connections.
         /// </summary>
         private void Act(string resource, string action, JObject target)
         {
@@ -206,6 +207,11 @@ namespace NetScalerStandIn
                 .Where(p => resource == "vserver" ? p.Name.EndsWith("vserver") : p.Name == resource)
                 .SelectMany(p => p.Value is JArray ? p.Value.Children<JObject>() : Enumerable.Empty<JObject>())
                 .Where(o => Key(o) == name).ToList();
+            // A service's state shows as well in the bindings of the virtual servers it serves.
+            if (resource == "service")
+                items.AddRange(((JObject)Inventory["config"] ?? new JObject()).Properties().Where(p => p.Name.EndsWith("_service_binding"))
+                    .SelectMany(p => p.Value is JArray ? p.Value.Children<JObject>() : Enumerable.Empty<JObject>())
+                    .Where(o => (string)o["servicename"] == name));
             if (items.Count == 0)
                 throw new NitroError(404, 258, "No such resource [" + resource + ", " + name + "]");
             foreach (var item in items)

@@ -84,6 +84,17 @@ namespace CalnoRix.Tests.NetScaler
         }
 
         [Fact]
+        public void DisableLBService_TakesItOutOfServiceOnItsLoadBalancer()
+        {
+            var config = (JObject)_appliance.Inventory["config"];
+            config["lbvserver_service_binding"] = JArray.Parse(@"[{ ""name"": ""lb-web"", ""servicename"": ""svc-1"", ""curstate"": ""UP"" }]");
+            var provider = LoggedIn();
+            provider.DisableLBService("svc-1", "", "");
+
+            Assert.Equal("OUT OF SERVICE", provider.GetOnlyAdvancedData().LoadBalancers.Single().LBServices.Single().State);
+        }
+
+        [Fact]
         public void GetOnlyStatsData_AfterTheSessionExpires_LogsInAgain()
         {
             var provider = LoggedIn();
