@@ -35,8 +35,9 @@ namespace CalnoRix.Tests.Horizon
         {
             // An hour between samples: no timer tick races the first sample of a slow run.
             public int PageSize = 1000;
+            public int Interval = 3600;
 
-            public DataCollectorConfiguration GetCollectorConfiguration() => new DataCollectorConfiguration { Interval = 3600, QueryCreatePageSize = PageSize };
+            public DataCollectorConfiguration GetCollectorConfiguration() => new DataCollectorConfiguration { Interval = Interval, QueryCreatePageSize = PageSize };
         }
 
         /// <summary>
@@ -65,7 +66,7 @@ namespace CalnoRix.Tests.Horizon
             }
         }
 
-        private IDataCollector Collector(string password = "secret", int pageSize = 1000)
+        private IDataCollector Collector(string password = "secret", int pageSize = 1000, int interval = 3600)
         {
             var setting = new ConnectionSetting
             {
@@ -73,7 +74,7 @@ namespace CalnoRix.Tests.Horizon
                 Credentials = new ConnectionCredentials { Domain = "CORP", Username = "admin", Password = password }
             };
             var port = int.Parse(_server.Address.Split(':')[1]);
-            return new HorizonDataCollectorFactory().CreateHorizonDataCollector(new Configuration { PageSize = pageSize }, setting, new StandInClients(port));
+            return new HorizonDataCollectorFactory().CreateHorizonDataCollector(new Configuration { PageSize = pageSize, Interval = interval }, setting, new StandInClients(port));
         }
 
         [Fact]
@@ -113,6 +114,31 @@ namespace CalnoRix.Tests.Horizon
             Assert.True(await collector.Start());
             await collector.Stop();
             Assert.Equal(12, sample.ToAdd.OfType<Computer>().Count());
+        }
+
+        [Fact]
+        public async Task Sample_AfterTheServerDropsTheConnection_JoinsEveryMachineToItsPoolFromTheLastData()
+        {
+            // The shortest interval: the second timed sample comes after the first data expired.
+            var collector = Collector(interval: 10);
+            var samples = 0;
+            var stale = new TaskCompletionSource<SampleEventArgs>();
+            collector.DataSampled += e =>
+            {
+                // The first timed sample still finds the first data fresh; the next one asks again.
+                if (Interlocked.Increment(ref samples) == 2)
+                    _server.DropConnections = true;
+                else if (samples == 3)
+                    stale.TrySetResult(e);
+            };
+            Assert.True(await collector.Start());
+
+            var sample = await stale.Task;
+            await collector.Stop();
+
+            var computers = sample.ToUpdate.OfType<Computer>().ToList();
+            Assert.Equal(2, computers.Count);
+            Assert.All(computers, c => Assert.Equal("Win10", c.PoolName));
         }
 
         [Fact]

@@ -114,7 +114,7 @@ namespace ZalriVio.Horizon.API.DaevreMex
             if (_cacheManager.TryGetFromCache<T1>(key, out var data, _expiration))
             {
                 Logger.Debug($"Query Data found in cache {key} expiration {_expiration}");
-                return data;
+                return OrStale(key, data);
             }
 
             // execute action
@@ -128,7 +128,7 @@ namespace ZalriVio.Horizon.API.DaevreMex
                 if (_cacheManager.TryGetFromCache<T1>(key, out data, _expiration))
                 {
                     Logger.Debug($"Query Data found in cache {key} expiration {_expiration}");
-                    return data;
+                    return OrStale(key, data);
                 }
 
 
@@ -143,6 +143,15 @@ namespace ZalriVio.Horizon.API.DaevreMex
                 // one semaphore per key ever requested.
                 _semaphores.TryRemove(key, out var _);
             }
+        }
+
+        /// <summary>
+        /// A failed response cached in this cycle gives what its fetch gave: the stale data when
+        /// there is some.
+        /// </summary>
+        private TResponse OrStale<TResponse>(string key, TResponse cached) where TResponse : Response
+        {
+            return cached.Failed && _cacheManager.TryGetFromStale(key, out TResponse staleData, _staleExpiration) ? staleData : cached;
         }
 
         /// <summary>
