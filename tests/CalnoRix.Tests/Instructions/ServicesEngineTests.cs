@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using CalnoRix.ServicesDashboardEngine;
 using CalnoRix.ServicesDashboardShared;
+using CalnoRix.ZalriVio.Instructions.Core.Actions;
 using Dashboards.Shared;
 using Xunit;
 
@@ -13,6 +14,7 @@ namespace CalnoRix.Tests.Instructions
         private class MachineProvider : IServicesProvider
         {
             public ServiceData[] Services;
+            public AuditingInformationBag Audit;
             public ProviderDescriptor ProviderDescriptor { get; set; }
             public void GetAllServicesAsync(AsyncOperationRequest<IServicesProvider> request) { request.SetProviderResponse(this, Services); }
             public void StartAsync(AsyncOperationRequest<IServicesProvider> request, string serviceName) { }
@@ -20,7 +22,7 @@ namespace CalnoRix.Tests.Instructions
             public void PauseAsync(AsyncOperationRequest<IServicesProvider> request, string serviceName) { }
             public void RestartAsync(AsyncOperationRequest<IServicesProvider> request, string serviceName) { }
             public void RemoveAsync(AsyncOperationRequest<IServicesProvider> request, string serviceName) { }
-            public void EditPropertiesAsync(AsyncOperationRequest<IServicesProvider> request, string serviceName, ServiceProperties oServiceProperties) { }
+            public void EditPropertiesAsync(AsyncOperationRequest<IServicesProvider> request, string serviceName, ServiceProperties oServiceProperties) { Audit = request.AuditingData; request.SetProviderResponse(this, new ActionResultValue { IsSuccess = true }); }
             public void ChangeLogLevel(AsyncOperationRequest<IServicesProvider> request, string serviceName) { }
             public void SetMonitorGcServerMode(AsyncOperationRequest<IServicesProvider> request, string serviceName) { }
             public void Dispose() { }
@@ -78,6 +80,35 @@ namespace CalnoRix.Tests.Instructions
             Assert.Equal("spool", results.Services["spool service"].Name);
             Assert.False(results.Services["spool service"].IsPropertiesIdentical);
             Assert.True(results.Services["w32time service"].IsPropertiesIdentical);
+        }
+
+        [Fact]
+        public void EditingAServiceOnSeveralMachinesAuditsEachMachinesStartupTypeChange()
+        {
+            var machines = new Machines();
+            machines.Known["pc1"] = new MachineProvider();
+            machines.Known["pc2"] = new MachineProvider();
+            ServicesProvider.Provider = machines;
+            var service = new EngineServiceInfo { Name = "spool" };
+            service.Instances[new ProviderDescriptor { Type = ProviderType.Machine, Name = "pc1" }] = Service("spool", "Running");
+            service.Instances[new ProviderDescriptor { Type = ProviderType.Machine, Name = "pc2" }] = Service("spool", "Stopped");
+
+            var engine = new ServicesEngine();
+            ActionCompletedEventArgs completed = null;
+            var done = new ManualResetEvent(false);
+            engine.ActionCompleted += (s, e) => { completed = e; done.Set(); };
+            try
+            {
+                engine.EditPropertiesAsync(service, new List<ProviderDescriptor>(service.Instances.Keys).ToArray(), new ServiceProperties { IsEditStartupType = true, StartupType = "Manual" });
+                Assert.True(done.WaitOne(5000));
+            }
+            finally
+            {
+                engine.Dispose();
+            }
+
+            Assert.Equal(2, completed.Results.Count);
+            Assert.Equal(("spool service", "Automatic", "Manual"), (machines.Known["pc2"].Audit["servicedisplayname"], machines.Known["pc2"].Audit["startuptypefrom"], machines.Known["pc2"].Audit["startuptypeto"]));
         }
     }
 }

@@ -13,7 +13,7 @@ namespace CalnoRix.ZalriVio.Instructions.Core.Actions
         /// </summary>
         public void Add<T>(string name, T value)
         {
-            Add(name, value == null ? null : value.ToString());
+            base.Add(name, value == null ? null : value.ToString());
         }
     }
 }
