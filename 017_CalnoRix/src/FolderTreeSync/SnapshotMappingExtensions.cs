@@ -148,7 +148,7 @@ namespace FolderTreeSync
             }
             else if (data.DateTimeUpdate != null)
             {
-                return new DateTimeUpdate { InnerValue = TimestampMappings.FromProtoTimestamp(data.DateTimeUpdate.InnerValue) };
+                return new DateTimeUpdate { InnerValue = data.DateTimeUpdate.InnerValue != null ? TimestampMappings.FromProtoTimestamp(data.DateTimeUpdate.InnerValue) : default(Nullable<DateTime>) };
             }
             else if (data.TimeSpanUpdate != null)
             {
@@ -166,7 +166,7 @@ namespace FolderTreeSync
             }
             else if (data.MemorySizeClassUpdate != null)
             {
-                return new MemorySizeClassUpdate { InnerValue = data.MemorySizeClassUpdate.InnerValue.ToMemorySize() };
+                return new MemorySizeClassUpdate { InnerValue = data.MemorySizeClassUpdate.InnerValue != null ? data.MemorySizeClassUpdate.InnerValue.ToMemorySize() : default(Nullable<MemorySize>) };
             }
             else if (data.PerfDataUpdate != null)
             {

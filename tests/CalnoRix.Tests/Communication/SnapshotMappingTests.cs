@@ -44,5 +44,23 @@ namespace CalnoRix.Tests.Communication
             Assert.True(received.Properties.ContainsProperty("eType"));
             Assert.Null(received.GetProperty("eType"));
         }
+
+        [Fact]
+        public void AnAbsentTimeOrMemorySizeArrivesAbsent()
+        {
+            var machine = new ZalriVioRecordData { TableName = "Machines", RecordId = "m1", Properties = new PropertyUpdateCollection
+            {
+                new DateTimeUpdate { PropertyName = "dBooted" },
+                new MemorySizeClassUpdate { PropertyName = "iMemory" }
+            } };
+
+            var sent = (PRINENOR.Package.ComputerSnapshot)Map("A.ComputerSnapshotConverter", "ToGrpc", new ComputerSnapshot { Machine = machine });
+            var received = ((ComputerSnapshot)Map("FolderTreeSync.SnapshotMappingExtensions", "ToSnapshot",
+                PRINENOR.Package.ComputerSnapshot.Parser.ParseFrom(sent.ToByteArray()))).Machine;
+
+            Assert.True(received.Properties.ContainsProperty("dBooted"));
+            Assert.Null(received.GetProperty("dBooted"));
+            Assert.Null(received.GetProperty("iMemory"));
+        }
     }
 }
