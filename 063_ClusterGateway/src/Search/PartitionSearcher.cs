@@ -140,7 +140,7 @@ internal class PartitionSearcher<TQuery, TRecord> : IPartitionSearcher<TRecord>,
     {
         // Pages are grouped by cache id ignoring case, and each group becomes one iterator with
         // its pages in offset order.
-        var queryPartitionGroups = _pages.GroupBy(p => p.QueryCacheId, StringComparer.OrdinalIgnoreCase);
+        var queryPartitionGroups = ReadPages().GroupBy(p => p.QueryCacheId, StringComparer.OrdinalIgnoreCase);
         foreach (var group in queryPartitionGroups)
         {
             var queryCacheId = group.Key;

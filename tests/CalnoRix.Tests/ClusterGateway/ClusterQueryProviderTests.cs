@@ -58,6 +58,18 @@ namespace CalnoRix.Tests.ClusterGateway
             Assert.Equal(new[] { "p1" }, tolerated.PartialDataWarning.MissingNodes);
         }
 
+        [Fact]
+        public async Task ALaterPageSkipsAToleratedFailedPartition()
+        {
+            var partitions = Values.Select((v, i) => new Partition("p" + i, v)).ToArray();
+            partitions[2].Fails = true;
+
+            var result = await NewProvider(partitions, dataLossPerc: 50).Query(new Query { Offset = 3, Size = 5 }, false, CancellationToken.None);
+
+            Assert.True(result.Success, result.Error);
+            Assert.Equal(new[] { 5, 7, 8, 10, 11 }, result.Data.Select(r => (int)r["v"]));
+        }
+
         private static ClusterQueryProvider<Query, Record> NewProvider(Partition[] partitions, int dataLossPerc = 0)
         {
             var reader = new Reader { DataLoss = new DataLossOptions { DataLossPerc = dataLossPerc } };
