@@ -751,6 +751,11 @@ namespace RPCRegistryProvider
 
         private void HandleSearchEnded()
         {
+            lock (_searchSyncRoot)
+            {
+                IsSearching = false;
+            }
+
             if (_searchEnded != null)
                 _searchEnded(this, new SearchEndedEventArgs(_currentSearch));
         }

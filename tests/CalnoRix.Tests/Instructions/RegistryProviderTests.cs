@@ -133,6 +133,17 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void ASecondSearchOfAProviderRunsItsOwnRequest()
+        {
+            using (var provider = new LocalProvider())
+            {
+                Search(provider, new RegistrySearchRequest { Term = "count", IsSearchValues = true });
+
+                Assert.Equal(new[] { "Version", "Version" }, Search(provider, new RegistrySearchRequest { Term = "version", IsSearchValues = true }).Select(p => p.Substring(p.LastIndexOf('\\') + 1)));
+            }
+        }
+
+        [Fact]
         public void ACaseSensitiveKeySearchMatchesTheKeysOwnNameNotItsParents()
         {
             using (var provider = new LocalProvider())
