@@ -720,7 +720,7 @@ namespace RPCRegistryProvider
             if (_parentKey.Name.Contains("HKEY_USERS"))
             {
                 var suffix = recreateHKEYCOMPath(_parentKey.Name);
-                fullname = "HKEY_CURRENT_USER" + @"\" + suffix.ToString();
+                fullname = suffix.Length > 0 ? "HKEY_CURRENT_USER" + @"\" + suffix.ToString() : "HKEY_CURRENT_USER";
             }
             e.SearchResult[0].Path = fullname + "\\" + e.SearchResult[0].Path;
 

@@ -25,6 +25,17 @@ namespace CalnoRix.Tests.Instructions
             }
         }
 
+        // A user's provider roots itself at the user's key under HKEY_USERS.
+        private class UserProvider : RpcPovider
+        {
+            public UserProvider() : base(new ProviderDescriptor { Type = ProviderType.Local, Name = Environment.MachineName })
+            {
+                _parentKey = Registry.Users.CreateSubKey(UserSid);
+            }
+        }
+
+        private const string UserSid = "S-1-5-21-CalnoRixTests";
+
         public RegistryProviderTests()
         {
             Registry.CurrentUser.DeleteSubKeyTree(TestKey, false);
@@ -40,6 +51,7 @@ namespace CalnoRix.Tests.Instructions
         public void Dispose()
         {
             Registry.CurrentUser.DeleteSubKeyTree(TestKey, false);
+            Registry.Users.DeleteSubKeyTree(UserSid, false);
         }
 
         [Fact]
@@ -165,6 +177,18 @@ namespace CalnoRix.Tests.Instructions
                 provider.CreateValue("", new RegMasterRegistryValue { Name = "Top", Value = "t", Kind = RegistryValueKind.String });
 
                 Assert.Equal(new[] { Registry.CurrentUser.Name + @"\" + TestKey + @"\Top" }, Search(provider, new RegistrySearchRequest { Term = "top", IsSearchValues = true }), StringComparer.OrdinalIgnoreCase);
+            }
+        }
+
+        [Fact]
+        public void AValueFoundInAUsersHiveIsGivenUnderTheCurrentUsersHive()
+        {
+            using (var provider = new UserProvider())
+            {
+                provider.CreateSubKey("", "App");
+                provider.CreateValue("App", new RegMasterRegistryValue { Name = "Level", Value = "1", Kind = RegistryValueKind.String });
+
+                Assert.Equal(new[] { @"HKEY_CURRENT_USER\App\Level" }, Search(provider, new RegistrySearchRequest { Term = "level", IsSearchValues = true }), StringComparer.OrdinalIgnoreCase);
             }
         }
 
