@@ -169,7 +169,7 @@ namespace CalnoRix.General
                                 // Data is searched in its display form: binary as ASCII text, a
                                 // DWORD of 255 as "0x000000ff", a QWORD as "0x" plus 16 hex
                                 // digits.
-                                if (search(valueDataToString(key.GetValue(valueName, null), true, true), _LookInTypeEnum.Data))
+                                if (search(valueDataToString(key.GetValue(valueName, null, RegistryValueOptions.DoNotExpandEnvironmentNames), true, true), _LookInTypeEnum.Data))
                                 {
                                     added = true;
                                 }

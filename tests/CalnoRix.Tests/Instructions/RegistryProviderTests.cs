@@ -138,6 +138,17 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void ADataSearchReadsAnExpandableStringAsStored()
+        {
+            using (var provider = new LocalProvider())
+            {
+                provider.CreateValue("Source", new RegMasterRegistryValue { Name = "Dir", Value = @"%PATH%\x", Kind = RegistryValueKind.ExpandString });
+
+                Assert.Single(Search(provider, new RegistrySearchRequest { Term = "%path%", IsSearchData = true }));
+            }
+        }
+
+        [Fact]
         public void TheFirstSearchOfAProviderIsAlreadyCaseSensitiveWhenAsked()
         {
             using (var provider = new LocalProvider())
