@@ -515,15 +515,15 @@ namespace RPCRegistryProvider
             try
             {
                 RegistryKey targetKey = _parentKey.OpenSubKey(targetParentKeyName, true);
+                if (targetKey == null)
+                    return new ActionResultValue { IsSuccess = false, ErrorDescription = "can't open " + targetParentKeyName };
+
                 if (!isOverwrite)
                 {
                     if(targetKey.ValueExists(valueName))
                         throw new Exception("Value already exist.");
 
                 }
-
-                if (targetKey == null)
-                    return new ActionResultValue { IsSuccess = false, ErrorDescription = "can't open " + targetParentKeyName };
 
                 using (RegistryKey sourceKeyKey = _parentKey.OpenSubKey(sourceKey))
                 {
@@ -550,15 +550,15 @@ namespace RPCRegistryProvider
             try
             {
                 RegistryKey targetKey = _parentKey.OpenSubKey(targetParentKeyName, true);
+                if (targetKey == null)
+                    return new ActionResultValue { IsSuccess = false, ErrorDescription = "can't open " + targetParentKeyName };
+
                 if (!isOverwrite)
                 {
                     if (targetKey.ValueExists(valueName))
                         throw new Exception("Value already exist.");
 
                 }
-
-                if (targetKey == null)
-                    return new ActionResultValue { IsSuccess = false, ErrorDescription = "can't open " + targetParentKeyName };
 
                 using (RegistryKey sourceKeyKey = _parentKey.OpenSubKey(sourceKey, true))
                 {

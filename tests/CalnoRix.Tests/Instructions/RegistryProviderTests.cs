@@ -104,6 +104,13 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void CopyingAValueIntoAMissingKeyFailsNamingThatKey()
+        {
+            using (var provider = new LocalProvider())
+                Assert.Equal("can't open Missing", provider.CopyValue("Source", "Missing", "Version", false).ErrorDescription);
+        }
+
+        [Fact]
         public void ACopiedKeyKeepsItsExpandableStringsUnexpanded()
         {
             using (var provider = new LocalProvider())
