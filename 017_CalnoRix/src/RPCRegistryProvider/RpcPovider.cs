@@ -515,15 +515,15 @@ namespace RPCRegistryProvider
             try
             {
                 RegistryKey targetKey = _parentKey.OpenSubKey(targetParentKeyName, true);
+                if (targetKey == null)
+                    return new ActionResultValue { IsSuccess = false, ErrorDescription = "can't open " + targetParentKeyName };
+
                 if (!isOverwrite)
                 {
                     if(targetKey.ValueExists(valueName))
                         throw new Exception("Value already exist.");
 
                 }
-
-                if (targetKey == null)
-                    return new ActionResultValue { IsSuccess = false, ErrorDescription = "can't open " + targetParentKeyName };
 
                 using (RegistryKey sourceKeyKey = _parentKey.OpenSubKey(sourceKey))
                 {
@@ -550,15 +550,15 @@ namespace RPCRegistryProvider
             try
             {
                 RegistryKey targetKey = _parentKey.OpenSubKey(targetParentKeyName, true);
+                if (targetKey == null)
+                    return new ActionResultValue { IsSuccess = false, ErrorDescription = "can't open " + targetParentKeyName };
+
                 if (!isOverwrite)
                 {
                     if (targetKey.ValueExists(valueName))
                         throw new Exception("Value already exist.");
 
                 }
-
-                if (targetKey == null)
-                    return new ActionResultValue { IsSuccess = false, ErrorDescription = "can't open " + targetParentKeyName };
 
                 using (RegistryKey sourceKeyKey = _parentKey.OpenSubKey(sourceKey, true))
                 {
@@ -720,7 +720,7 @@ namespace RPCRegistryProvider
             if (_parentKey.Name.Contains("HKEY_USERS"))
             {
                 var suffix = recreateHKEYCOMPath(_parentKey.Name);
-                fullname = "HKEY_CURRENT_USER" + @"\" + suffix.ToString();
+                fullname = suffix.Length > 0 ? "HKEY_CURRENT_USER" + @"\" + suffix.ToString() : "HKEY_CURRENT_USER";
             }
             e.SearchResult[0].Path = fullname + "\\" + e.SearchResult[0].Path;
 
@@ -751,6 +751,11 @@ namespace RPCRegistryProvider
 
         private void HandleSearchEnded()
         {
+            lock (_searchSyncRoot)
+            {
+                IsSearching = false;
+            }
+
             if (_searchEnded != null)
                 _searchEnded(this, new SearchEndedEventArgs(_currentSearch));
         }

@@ -25,6 +25,17 @@ namespace CalnoRix.Tests.Instructions
             }
         }
 
+        // A user's provider roots itself at the user's key under HKEY_USERS.
+        private class UserProvider : RpcPovider
+        {
+            public UserProvider() : base(new ProviderDescriptor { Type = ProviderType.Local, Name = Environment.MachineName })
+            {
+                _parentKey = Registry.Users.CreateSubKey(UserSid);
+            }
+        }
+
+        private const string UserSid = "S-1-5-21-CalnoRixTests";
+
         public RegistryProviderTests()
         {
             Registry.CurrentUser.DeleteSubKeyTree(TestKey, false);
@@ -40,6 +51,7 @@ namespace CalnoRix.Tests.Instructions
         public void Dispose()
         {
             Registry.CurrentUser.DeleteSubKeyTree(TestKey, false);
+            Registry.Users.DeleteSubKeyTree(UserSid, false);
         }
 
         [Fact]
@@ -92,6 +104,13 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void CopyingAValueIntoAMissingKeyFailsNamingThatKey()
+        {
+            using (var provider = new LocalProvider())
+                Assert.Equal("can't open Missing", provider.CopyValue("Source", "Missing", "Version", false).ErrorDescription);
+        }
+
+        [Fact]
         public void ACopiedKeyKeepsItsExpandableStringsUnexpanded()
         {
             using (var provider = new LocalProvider())
@@ -126,10 +145,32 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void ADataSearchReadsAnExpandableStringAsStored()
+        {
+            using (var provider = new LocalProvider())
+            {
+                provider.CreateValue("Source", new RegMasterRegistryValue { Name = "Dir", Value = @"%PATH%\x", Kind = RegistryValueKind.ExpandString });
+
+                Assert.Single(Search(provider, new RegistrySearchRequest { Term = "%path%", IsSearchData = true }));
+            }
+        }
+
+        [Fact]
         public void TheFirstSearchOfAProviderIsAlreadyCaseSensitiveWhenAsked()
         {
             using (var provider = new LocalProvider())
                 Assert.Empty(Search(provider, new RegistrySearchRequest { Term = "KEPT", IsCaseSensitive = true, IsSearchData = true }));
+        }
+
+        [Fact]
+        public void ASecondSearchOfAProviderRunsItsOwnRequest()
+        {
+            using (var provider = new LocalProvider())
+            {
+                Search(provider, new RegistrySearchRequest { Term = "count", IsSearchValues = true });
+
+                Assert.Equal(new[] { "Version", "Version" }, Search(provider, new RegistrySearchRequest { Term = "version", IsSearchValues = true }).Select(p => p.Substring(p.LastIndexOf('\\') + 1)));
+            }
         }
 
         [Fact]
@@ -154,6 +195,18 @@ namespace CalnoRix.Tests.Instructions
                 provider.CreateValue("", new RegMasterRegistryValue { Name = "Top", Value = "t", Kind = RegistryValueKind.String });
 
                 Assert.Equal(new[] { Registry.CurrentUser.Name + @"\" + TestKey + @"\Top" }, Search(provider, new RegistrySearchRequest { Term = "top", IsSearchValues = true }), StringComparer.OrdinalIgnoreCase);
+            }
+        }
+
+        [Fact]
+        public void AValueFoundInAUsersHiveIsGivenUnderTheCurrentUsersHive()
+        {
+            using (var provider = new UserProvider())
+            {
+                provider.CreateSubKey("", "App");
+                provider.CreateValue("App", new RegMasterRegistryValue { Name = "Level", Value = "1", Kind = RegistryValueKind.String });
+
+                Assert.Equal(new[] { @"HKEY_CURRENT_USER\App\Level" }, Search(provider, new RegistrySearchRequest { Term = "level", IsSearchValues = true }), StringComparer.OrdinalIgnoreCase);
             }
         }
 

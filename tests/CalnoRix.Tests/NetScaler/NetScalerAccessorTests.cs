@@ -46,6 +46,20 @@ namespace CalnoRix.Tests.NetScaler
         }
 
         [Fact]
+        public void DataCollectorStart_ReportsTheApplianceUnderItsOwnName()
+        {
+            var collector = new NetScalerDataCollector("ns-1", _appliance.Address, "http", "nsroot", "secret");
+            nsSmapleEventArgs sample = null;
+            collector.DataSampled += e => sample = e;
+
+            Assert.True(collector.Start(out _));
+            collector.Stop();
+
+            var appliance = sample.ToAdd.OfType<NetScalerAppliance>().Single();
+            Assert.Equal("ns-1", appliance.RecordName);
+        }
+
+        [Fact]
         public void GetOnlyAdvancedData_ReadsTheExpiryOfAGatewayCertificateDueOnASingleDigitDay()
         {
             var config = (JObject)_appliance.Inventory["config"];
@@ -67,6 +81,17 @@ namespace CalnoRix.Tests.NetScaler
             var stats = provider.GetOnlyStatsData();
             Assert.Equal("OUT OF SERVICE", stats.LoadBalancers.Single().State);
             Assert.Equal(0, stats.PercentageOfLBsUp);
+        }
+
+        [Fact]
+        public void DisableLBService_TakesItOutOfServiceOnItsLoadBalancer()
+        {
+            var config = (JObject)_appliance.Inventory["config"];
+            config["lbvserver_service_binding"] = JArray.Parse(@"[{ ""name"": ""lb-web"", ""servicename"": ""svc-1"", ""curstate"": ""UP"" }]");
+            var provider = LoggedIn();
+            provider.DisableLBService("svc-1", "", "");
+
+            Assert.Equal("OUT OF SERVICE", provider.GetOnlyAdvancedData().LoadBalancers.Single().LBServices.Single().State);
         }
 
         [Fact]
