@@ -133,7 +133,8 @@ namespace CalnoRix.Tests.Horizon
             };
             Assert.True(await collector.Start());
 
-            var sample = await stale.Task;
+            Assert.Same(stale.Task, await Task.WhenAny(stale.Task, Task.Delay(TimeSpan.FromMinutes(2))));
+            var sample = stale.Task.Result;
             await collector.Stop();
 
             var computers = sample.ToUpdate.OfType<Computer>().ToList();
