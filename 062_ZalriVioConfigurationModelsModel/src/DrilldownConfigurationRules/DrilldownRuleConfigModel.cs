@@ -1,5 +1,6 @@
 using System;
 using ZalriVio.ConfigurationModels.Models.DrillDownConfiguration;
+using Newtonsoft.Json;
 
 namespace ZalriVio.ConfigurationModels.Models.DrilldownConfigurationRules
 {
@@ -9,6 +10,7 @@ namespace ZalriVio.ConfigurationModels.Models.DrilldownConfigurationRules
     /// </summary>
     public class DrilldownRuleConfigModel : IEquatable<DrilldownRuleConfigModel>
     {
+        [JsonConstructor]
         public DrilldownRuleConfigModel(string drillDownRuleID, DrillDownCellModel from, DrillDownToCellModel to, bool isCommon, short enabled,
             int priority, bool isIgnoreVirtualExpert, string objectPath)
         {
