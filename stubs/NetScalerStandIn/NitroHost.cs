@@ -184,8 +184,8 @@ namespace NetScalerStandIn
 
         /// <summary>
         /// enable and disable set the state of the named resource (for "vserver", of any virtual
-        /// server; for "service", also of its bindings) in its configuration and its statistics;
-        /// kill ends the matching ICA connections.
+        /// server; for "service", also of its bindings; for "servicegroup", also of its members'
+        /// bindings) in its configuration and its statistics; kill ends the matching ICA connections.
         /// </summary>
         private void Act(string resource, string action, JObject target)
         {
@@ -212,6 +212,11 @@ namespace NetScalerStandIn
                 items.AddRange(((JObject)Inventory["config"] ?? new JObject()).Properties().Where(p => p.Name.EndsWith("_service_binding"))
                     .SelectMany(p => p.Value is JArray ? p.Value.Children<JObject>() : Enumerable.Empty<JObject>())
                     .Where(o => (string)o["servicename"] == name));
+            // A service group's members go out of service with it in the virtual servers' bindings of them.
+            var members = resource != "servicegroup" ? new List<JObject>() : ((JObject)Inventory["config"] ?? new JObject()).Properties()
+                .Where(p => p.Name.EndsWith("_servicegroupmember_binding")).SelectMany(p => p.Value is JArray ? p.Value.Children<JObject>() : Enumerable.Empty<JObject>())
+                .Where(o => (string)o["servicegroupname"] == name).ToList();
+            members.ForEach(m => m["curstate"] = enable ? "UP" : "OUT OF SERVICE");
             if (items.Count == 0)
                 throw new NitroError(404, 258, "No such resource [" + resource + ", " + name + "]");
             foreach (var item in items)

@@ -95,6 +95,22 @@ namespace CalnoRix.Tests.NetScaler
         }
 
         [Fact]
+        public void DisableLBServiceGroup_TakesItsMembersOutOfService()
+        {
+            var config = (JObject)_appliance.Inventory["config"];
+            config["lbvserver_servicegroup_binding"] = JArray.Parse(@"[{ ""name"": ""lb-web"", ""servicename"": ""sg-1"", ""servicegroupname"": ""sg-1"" }]");
+            config["servicegroup"] = JArray.Parse(@"[{ ""servicegroupname"": ""sg-1"", ""state"": ""ENABLED"" }]");
+            config["lbvserver_servicegroupmember_binding"] = JArray.Parse(@"[{ ""name"": ""lb-web"", ""servicegroupname"": ""sg-1"", ""ipv46"": ""10.0.0.1"", ""port"": 80, ""curstate"": ""UP"" },
+                { ""name"": ""lb-web"", ""servicegroupname"": ""sg-1"", ""ipv46"": ""10.0.0.2"", ""port"": 80, ""curstate"": ""UP"" }]");
+            var provider = LoggedIn();
+            provider.DisableLBServiceGroup("sg-1", "", "");
+
+            var group = provider.GetOnlyAdvancedData().LoadBalancers.Single().LBServiceGroups.Single();
+            Assert.Equal("DISABLED", group.State);
+            Assert.Equal(0, group.ServicesUpTotal);
+        }
+
+        [Fact]
         public void GetOnlyStatsData_AfterTheSessionExpires_LogsInAgain()
         {
             var provider = LoggedIn();
