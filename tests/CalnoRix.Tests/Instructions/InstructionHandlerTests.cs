@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CalnoRix.ServicesDashboardShared;
+using CalnoRix.ZalriVio.Client.Instructions;
 using CalnoRix.ZalriVio.Instructions;
 using Xunit;
 
@@ -98,6 +99,17 @@ namespace CalnoRix.Tests.Instructions
             Assert.Equal(eActionResult.Error, failed.eResult);
             Assert.Equal(eActionState.Done, failed.eExecutionStatus);
             Assert.Contains("service not found", failed.sMessage);
+        }
+
+        [Fact]
+        public void ARunningActionIsDeletedByItsIdGivenInAnotherCase()
+        {
+            var running = new TargetRunningList();
+            var action = new paAction { ActionId = Guid.NewGuid().ToString(), sTargetAgent = "pc1" };
+            running.Add(action);
+
+            Assert.Same(action, running.Delete(action.ActionId.ToUpperInvariant()));
+            Assert.Equal(0, running.GetActionCount("pc1"));
         }
     }
 }

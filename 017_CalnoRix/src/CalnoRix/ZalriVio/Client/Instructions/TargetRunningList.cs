@@ -76,10 +76,8 @@ namespace CalnoRix.ZalriVio.Client.Instructions
                     List<paAction> targetList;
                     if (_mainList.TryGetValue(targetName, out targetList))
                     {
-                        // Find uses ordinal, case-sensitive equality, unlike the case-insensitive
-                        // map lookup. An ID that differs only in case is found in _actionIdList
-                        // but not here, and the entries stay in place.
-                        var act = targetList.Find(x => x.ActionId.Equals(actionId));
+                        // Compared without regard to case, as the maps above compare the same ID.
+                        var act = targetList.Find(x => string.Equals(x.ActionId, actionId, StringComparison.InvariantCultureIgnoreCase));
                         if (act != null)
                         {
                             var retVal = targetList.Remove(act);
