@@ -115,7 +115,7 @@ namespace RPCRegistryProvider
         {
             try
             {
-                var targetFullKeyName = targetParentKeyName + "\\" + sourceKeyName.GetKeyNameFromPath();
+                var targetFullKeyName = (String.IsNullOrEmpty(targetParentKeyName) ? "" : targetParentKeyName + "\\") + sourceKeyName.GetKeyNameFromPath();
 
                 ActionResultValue res = new ActionResultValue();
                 using (RegistryKey sourceKey = _parentKey.OpenSubKey(sourceKeyName))

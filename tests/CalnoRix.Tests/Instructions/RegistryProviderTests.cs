@@ -92,6 +92,18 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void AKeyMovedToTheProvidersRootKeyLandsThere()
+        {
+            using (var provider = new LocalProvider())
+            {
+                provider.DeleteSubKey("Source");
+
+                Assert.True(provider.MoveSubKeyTree(@"Target\Source", "", false).IsSuccess);
+                Assert.Equal("kept", provider.GetValue("Source", "Version").Value);
+            }
+        }
+
+        [Fact]
         public void AMovedValueKeepsItsKind()
         {
             using (var provider = new LocalProvider())
