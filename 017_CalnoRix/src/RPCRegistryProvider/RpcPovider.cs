@@ -610,6 +610,8 @@ namespace RPCRegistryProvider
                             _searcher.Term = request.Term;
                         }
                     }
+                    else
+                        return;
                 }
 
                 // The search itself runs off the calling thread. Results come back through the

@@ -186,6 +186,20 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void AStartWhileASearchRunsDoesNotRunThatSearchAgain()
+        {
+            using (var provider = new LocalProvider())
+            {
+                int results = 0;
+                provider.SearchResultFound += (s, e) => { if (Interlocked.Increment(ref results) == 1) provider.StartSearch(new RegistrySearchRequest { Term = "count", IsSearchValues = true }); };
+                var found = Search(provider, new RegistrySearchRequest { Term = "version", IsSearchValues = true });
+
+                Thread.Sleep(500);
+                Assert.Equal(2, found.Count);
+            }
+        }
+
+        [Fact]
         public void ACaseSensitiveKeySearchMatchesTheKeysOwnNameNotItsParents()
         {
             using (var provider = new LocalProvider())
