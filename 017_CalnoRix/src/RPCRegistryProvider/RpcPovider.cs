@@ -497,7 +497,8 @@ namespace RPCRegistryProvider
                     RegistryValueKind valKind = parentKey.GetValueKind(oldName);
 
                     parentKey.SetValue(newName, valObj, valKind);
-                    parentKey.DeleteValue(oldName);
+                    if (String.Compare(oldName, newName) != 0)
+                        parentKey.DeleteValue(oldName);
                 }
 
                 return new ActionResultValue { IsSuccess = true };

@@ -116,6 +116,16 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void RenamingAValueToItsOwnNameKeepsIt()
+        {
+            using (var provider = new LocalProvider())
+            {
+                Assert.True(provider.RenameValue("Source", "Version", "Version").IsSuccess);
+                Assert.Equal("1.2", provider.GetValue("Source", "Version").Value);
+            }
+        }
+
+        [Fact]
         public void CopyingAValueIntoAMissingKeyFailsNamingThatKey()
         {
             using (var provider = new LocalProvider())
