@@ -115,7 +115,7 @@ namespace RPCRegistryProvider
         {
             try
             {
-                var targetFullKeyName = targetParentKeyName + "\\" + sourceKeyName.GetKeyNameFromPath();
+                var targetFullKeyName = (String.IsNullOrEmpty(targetParentKeyName) ? "" : targetParentKeyName + "\\") + sourceKeyName.GetKeyNameFromPath();
 
                 ActionResultValue res = new ActionResultValue();
                 using (RegistryKey sourceKey = _parentKey.OpenSubKey(sourceKeyName))
@@ -497,7 +497,8 @@ namespace RPCRegistryProvider
                     RegistryValueKind valKind = parentKey.GetValueKind(oldName);
 
                     parentKey.SetValue(newName, valObj, valKind);
-                    parentKey.DeleteValue(oldName);
+                    if (String.Compare(oldName, newName) != 0)
+                        parentKey.DeleteValue(oldName);
                 }
 
                 return new ActionResultValue { IsSuccess = true };
@@ -610,6 +611,8 @@ namespace RPCRegistryProvider
                             _searcher.Term = request.Term;
                         }
                     }
+                    else
+                        return;
                 }
 
                 // The search itself runs off the calling thread. Results come back through the

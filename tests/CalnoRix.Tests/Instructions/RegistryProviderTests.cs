@@ -92,6 +92,18 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void AKeyMovedToTheProvidersRootKeyLandsThere()
+        {
+            using (var provider = new LocalProvider())
+            {
+                provider.DeleteSubKey("Source");
+
+                Assert.True(provider.MoveSubKeyTree(@"Target\Source", "", false).IsSuccess);
+                Assert.Equal("kept", provider.GetValue("Source", "Version").Value);
+            }
+        }
+
+        [Fact]
         public void AMovedValueKeepsItsKind()
         {
             using (var provider = new LocalProvider())
@@ -100,6 +112,16 @@ namespace CalnoRix.Tests.Instructions
 
                 Assert.True(provider.MoveValue("Source", "Target", "Size", true).IsSuccess);
                 Assert.Equal(RegistryValueKind.QWord, provider.GetValue("Target", "Size").Kind);
+            }
+        }
+
+        [Fact]
+        public void RenamingAValueToItsOwnNameKeepsIt()
+        {
+            using (var provider = new LocalProvider())
+            {
+                Assert.True(provider.RenameValue("Source", "Version", "Version").IsSuccess);
+                Assert.Equal("1.2", provider.GetValue("Source", "Version").Value);
             }
         }
 
@@ -170,6 +192,20 @@ namespace CalnoRix.Tests.Instructions
                 Search(provider, new RegistrySearchRequest { Term = "count", IsSearchValues = true });
 
                 Assert.Equal(new[] { "Version", "Version" }, Search(provider, new RegistrySearchRequest { Term = "version", IsSearchValues = true }).Select(p => p.Substring(p.LastIndexOf('\\') + 1)));
+            }
+        }
+
+        [Fact]
+        public void AStartWhileASearchRunsDoesNotRunThatSearchAgain()
+        {
+            using (var provider = new LocalProvider())
+            {
+                int results = 0;
+                provider.SearchResultFound += (s, e) => { if (Interlocked.Increment(ref results) == 1) provider.StartSearch(new RegistrySearchRequest { Term = "count", IsSearchValues = true }); };
+                var found = Search(provider, new RegistrySearchRequest { Term = "version", IsSearchValues = true });
+
+                Thread.Sleep(500);
+                Assert.Equal(2, found.Count);
             }
         }
 
