@@ -11,6 +11,7 @@ using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Communication.DataContracts;
 using CalnoRix.ZalriVio.Instructions;
+using CalnoRix.ZalriVio.Schema;
 using CalnoRix.ZalriVio.WCF;
 using paServer.Communication.Abstractions;
 using ZalriVio.Communication.Grpc.v1;
@@ -45,6 +46,7 @@ namespace CalnoRix.Tests.Communication
         {
             public ExchangeKeyRequest Request;
             public IpaClientCallBack Callback;
+            public GetBufferedEventsResponse Events;
 
             public ExchangeKeyResponse ExchangeKey(ExchangeKeyRequest request, IpaClientCallBack callback)
             {
@@ -57,7 +59,7 @@ namespace CalnoRix.Tests.Communication
             public RegisterResponse Register(RegisterRequest request, IpaClientCallBack callback, bool isOutbound) => throw new NotSupportedException();
             public void UnRegister(IpaClientCallBack callback) => throw new NotSupportedException();
             public void SetAgentConfig(AgentEventLogSettings config, IpaClientCallBack callback) => throw new NotSupportedException();
-            public GetBufferedEventsResponse GetBufferedEvents(GetBufferedEventsRequest request, IpaClientCallBack callback) => throw new NotSupportedException();
+            public GetBufferedEventsResponse GetBufferedEvents(GetBufferedEventsRequest request, IpaClientCallBack callback) => Events ?? throw new NotSupportedException();
             public string GetServiceStatus(GetServiceStatusRequest request) => throw new NotSupportedException();
             public void StartReceiving(IpaClientCallBack callback) => throw new NotSupportedException();
             public void SetLoadTimeMonitoringConfig(AppLoadTimeMonitoringConfig config, IpaClientCallBack callback) => throw new NotSupportedException();
@@ -141,6 +143,25 @@ namespace CalnoRix.Tests.Communication
             Assert.Equal(CallbackType.GetServiceStatus, result.CallbackType);
             Assert.Equal(new NotSupportedException().Message, result.Error);
             Assert.Null(result.GetServiceStatusResponseData);
+        }
+
+        [Fact]
+        public void BufferedEventsAskedForAsBytesArriveWithEveryRecordOfACollection()
+        {
+            var service = new AgentService { Events = new GetBufferedEventsResponse { Snapshots = new InformationSourceSnapshots
+            {
+                new ComputerSnapshot { Sessions = new RecordDataCollection { new ZalriVioRecordData("Sessions", "s1"), new ZalriVioRecordData("Sessions", "s2") } }
+            } } };
+            var result = Answer(new MonitorCallbackRequest
+            {
+                RequestId = "r3",
+                CallbackType = CallbackType.GetBufferedEvents,
+                GetBufferedEventsRequestData = new GetBufferedEventsRequestData { ConfigurationLatestUpdate = new AgentConfigurationLatestUpdateModuleData(), SupportsResponseBytes = true }
+            }, service, out _).Item1;
+
+            Assert.Equal("", result.Error);
+            var received = ProtoBuf.Serializer.Deserialize<GetBufferedEventsResponse>(new System.IO.MemoryStream(result.GetBufferedEventsCallResultBytes.ToByteArray()));
+            Assert.Equal(new[] { "s1", "s2" }, received.Snapshots.Single().Sessions.Select(s => s.RecordId));
         }
     }
 }

@@ -15,7 +15,7 @@ namespace CalnoRix.ZalriVio.Schema
     /// </summary>
     [DataContract]
     [ProtoContract(IgnoreListHandling = true)]
-    public class ZalriVioRecordData : IEnumerable<PropertyUpdate>
+    public class ZalriVioRecordData
     {
         public ZalriVioRecordData()
         {
@@ -176,16 +176,6 @@ namespace CalnoRix.ZalriVio.Schema
             text.Append(string.Join(", ", Properties.Select(u => u.ToString())));
             text.Append('}');
             return text.ToString();
-        }
-
-        public IEnumerator<PropertyUpdate> GetEnumerator()
-        {
-            return Properties.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
 
         public override string ToString()
