@@ -11,7 +11,9 @@ using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Communication.Data;
 using CalnoRix.ZalriVio.Communication.DataContracts;
 using CalnoRix.ZalriVio.Instructions;
+using CalnoRix.ZalriVio.Miscellaneous;
 using CalnoRix.ZalriVio.Schema;
+using CalnoRix.ZalriVio.Schema.Properties;
 using CalnoRix.ZalriVio.WCF;
 using paServer.Communication.Abstractions;
 using ZalriVio.Communication.Grpc.v1;
@@ -162,6 +164,36 @@ namespace CalnoRix.Tests.Communication
             Assert.Equal("", result.Error);
             var received = ProtoBuf.Serializer.Deserialize<GetBufferedEventsResponse>(new System.IO.MemoryStream(result.GetBufferedEventsCallResultBytes.ToByteArray()));
             Assert.Equal(new[] { "s1", "s2" }, received.Snapshots.Single().Sessions.Select(s => s.RecordId));
+        }
+
+        [Fact]
+        public void AProcesssAffinityMemoryAndEventLogTypeTravelInTheBytesReply()
+        {
+            var affinity = new ProcessAffinityClass();
+            affinity.SetAffinity(5);
+            affinity.SetProcessorsCount(4);
+            var process = new ZalriVioRecordData("Processes", "p1") { Properties = new PropertyUpdateCollection
+            {
+                new ProcessAffinityClassUpdate { PropertyName = "sAffinity", InnerValue = affinity },
+                new MemorySizeClassUpdate { PropertyName = "iMemory", InnerValue = 2048UL },
+                new paELEntryTypeUpdate { PropertyName = "eType", InnerValue = paEventLogEntryType.Warning }
+            } };
+            var service = new AgentService { Events = new GetBufferedEventsResponse { Snapshots = new InformationSourceSnapshots
+            {
+                new ComputerSnapshot { Processes = new RecordDataCollection { process } }
+            } } };
+            var result = Answer(new MonitorCallbackRequest
+            {
+                RequestId = "r4",
+                CallbackType = CallbackType.GetBufferedEvents,
+                GetBufferedEventsRequestData = new GetBufferedEventsRequestData { ConfigurationLatestUpdate = new AgentConfigurationLatestUpdateModuleData(), SupportsResponseBytes = true }
+            }, service, out _).Item1;
+
+            Assert.Equal("", result.Error);
+            var received = ProtoBuf.Serializer.Deserialize<GetBufferedEventsResponse>(new System.IO.MemoryStream(result.GetBufferedEventsCallResultBytes.ToByteArray())).Snapshots.Single().Processes.Single();
+            Assert.Equal(5UL, ((ProcessAffinityClass)received.GetProperty("sAffinity")).GetAffinity());
+            Assert.Equal(2048UL, ((MemorySize)received.GetProperty("iMemory")).GetiVal());
+            Assert.Equal(paEventLogEntryType.Warning, received.GetProperty("eType"));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using ProtoBuf;
 
 namespace CalnoRix.ZalriVio.Common
 {
@@ -7,12 +8,14 @@ namespace CalnoRix.ZalriVio.Common
     /// MemorySizeRightGrid of the file master grid does), with the unit sizes the counters use.
     /// </summary>
     [Serializable]
+    [ProtoContract]
     public struct MemorySize : IComparable
     {
         public static readonly UInt64 GIGA = 1L * 1024 * 1024 * 1024;
         public static readonly UInt64 MEGA = 1L * 1024 * 1024;
         public static readonly UInt64 KILO = 1L * 1024;
 
+        [ProtoMember(1)]
         private UInt64 iVal;
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using ProtoBuf;
 
 namespace CalnoRix.ZalriVio.Miscellaneous
 {
@@ -7,9 +8,12 @@ namespace CalnoRix.ZalriVio.Miscellaneous
     /// of processors of its machine (so the mask can be shown and checked against it).
     /// </summary>
     [Serializable]
+    [ProtoContract]
     public struct ProcessAffinityClass
     {
+        [ProtoMember(1)]
         private ulong _affinity;
+        [ProtoMember(2)]
         private int _processorsCount;
 
         public ulong GetAffinity() => _affinity;

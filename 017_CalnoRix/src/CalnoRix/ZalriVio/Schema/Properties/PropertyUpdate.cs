@@ -45,6 +45,9 @@ namespace CalnoRix.ZalriVio.Schema.Properties
     [ProtoInclude(24, typeof(PerfDataUpdate))]
     [ProtoInclude(25, typeof(AggPairUpdate))]
     [ProtoInclude(26, typeof(DefaultUpdate))]
+    [ProtoInclude(27, typeof(ProcessAffinityClassUpdate))]
+    [ProtoInclude(28, typeof(MemorySizeClassUpdate))]
+    [ProtoInclude(29, typeof(paELEntryTypeUpdate))]
     public abstract class PropertyUpdate
     {
         [DataMember]
