@@ -134,11 +134,10 @@ namespace HorizonRestProvider
             computer.GuestOperatingSystem = machine.OperatingSystem;
             computer.RemoteExperienceAgentVersion = machine.RemoteExperienceAgentBuildNumber;
 
-            // The raw value is taken as ticks by the DateTime constructor; a negative value or one
-            // past DateTime.MaxValue.Ticks throws.
-            computer.CreateTime = new DateTime(machine.ManagedMachineData.CreateTime);
+            // Times arrive as Unix epoch milliseconds, like the session and pool times.
+            computer.CreateTime = DateTimeOffset.FromUnixTimeMilliseconds(machine.ManagedMachineData.CreateTime).UtcDateTime.ToLocalTime();
             computer.CloningErrorMessage = machine.ManagedMachineData.CloneErrorMessage;
-            computer.CloningErrorTime = new DateTime(machine.ManagedMachineData.CloneErrorTime);
+            computer.CloningErrorTime = DateTimeOffset.FromUnixTimeMilliseconds(machine.ManagedMachineData.CloneErrorTime).UtcDateTime.ToLocalTime();
             computer.MaintenanceMode = machine.ManagedMachineData.InMaintenanceMode;
             computer.HostName = machine.ManagedMachineData.HostName;
             computer.Memory = machine.ManagedMachineData.MemoryMb;

@@ -57,6 +57,20 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task GetVDIComputers_GivesTheMachinesCreationTimeFromItsEpochMilliseconds()
+        {
+            foreach (JObject machine in (JArray)_server.Inventory["/rest/inventory/machines"])
+                machine["managed_machine_data"] = new JObject { ["virtual_center_id"] = "vc-1", ["create_time"] = 1700000000000 };
+            var client = Client();
+            Assert.True(await client.Login("CORP", "admin", "secret"));
+            await client.UpdateHorizonData();
+
+            var computers = await new VDIComputersManager().GetVDIComputers(client);
+
+            Assert.Equal(new DateTime(2023, 11, 14, 22, 13, 20, DateTimeKind.Utc), computers.Data.First().CreateTime.Value.ToUniversalTime());
+        }
+
+        [Fact]
         public async Task Login_WithWrongPassword_IsRefused()
         {
             Assert.False(await Client().Login("CORP", "admin", "wrong"));
