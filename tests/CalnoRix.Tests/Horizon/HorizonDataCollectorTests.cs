@@ -176,6 +176,22 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task Start_AfterTheSettingsCorrectARefusedPassword_Connects()
+        {
+            var collector = Collector("wrong");
+            Assert.True((await collector.Init()).Failed);
+
+            await collector.UpdateConnectionSettings(new ConnectionSetting
+            {
+                ConnectionServers = new Collection<string> { "127.0.0.1" },
+                Credentials = new ConnectionCredentials { Domain = "CORP", Username = "admin", Password = "secret" }
+            });
+
+            Assert.True(await collector.Start());
+            await collector.Stop();
+        }
+
+        [Fact]
         public async Task Start_WithAnEmptyInventory_SamplesNoRecords()
         {
             foreach (var list in _server.Inventory.Properties().Where(p => p.Value is JArray && p.Name != "/rest/monitor/connection-servers").ToList())

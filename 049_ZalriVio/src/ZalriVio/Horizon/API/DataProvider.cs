@@ -55,7 +55,8 @@ namespace ZalriVio.Horizon.API
                 if (!_connected)
                 {
                     var result = await _connectionPool.Connect(CancellationToken.None);
-                    if (!result.IsConnected())
+                    // A pool a settings update has already reconnected gives no new result.
+                    if (!result.IsConnected() && _connectionPool.IsFaulty())
                     {
                         var failed = result.Results.FirstOrDefault(r => !r.IsConnected);
                         log.Warn($"Unable to connect: {failed?.ErrorCode} {failed?.Error}");
