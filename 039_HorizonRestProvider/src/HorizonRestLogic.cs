@@ -28,8 +28,9 @@ namespace HorizonRestProvider
 
         private void AggregatePoolDataToPodRest(RestViewData data)
         {
-            // Only the first pod gets the counts, and nothing is counted when there is no pod.
-            var pod = data.Pods?.Values?.FirstOrDefault();
+            // Only the local pod gets the counts (farms carry its name), and nothing is counted
+            // when there is none.
+            var pod = data.Pods?.Values?.FirstOrDefault(p => p.IsLocalPod);
 
             if (pod == null)
             {

@@ -115,7 +115,8 @@ namespace HorizonRestProvider
                 DisplayName = federationPod.Name,
                 EndpointList = federationPod.Endpoints,
                 EndpointId = endpointId,
-                EndpointURL = serverAddress
+                EndpointURL = serverAddress,
+                IsLocalPod = federationPod.LocalPod
             };
 
             if (monitorEndpointData != null)

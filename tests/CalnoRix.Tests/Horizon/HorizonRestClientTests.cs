@@ -57,6 +57,24 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task SetAdditionalDataRest_InAPodFederation_CountsTheAvailablePoolsOnTheLocalPod()
+        {
+            ((JArray)_server.Inventory["/rest/federation/pods"]).Insert(0, JObject.Parse("{'id':'pod-2','name':'Pod-West','site_id':'site-1','local_pod':false,'endpoints':['ep-1']}"));
+            var client = Client();
+            Assert.True(await client.Login("CORP", "admin", "secret"));
+            await client.UpdateHorizonData();
+            var data = new RestViewData
+            {
+                Pods = (await new PodsManager().GetPods(client, new FirstServer())).Data.ToDictionary(p => p.Id),
+                Pools = (await new PoolsManager().GetPools(client)).Data.ToDictionary(p => p.Id)
+            };
+
+            new HorizonRestLogic().SetAdditionalDataRest(data);
+
+            Assert.Equal(1, data.Pods["pod-1"].AvailableDesktopPools);
+        }
+
+        [Fact]
         public async Task GetVDIComputers_GivesTheMachinesCreationTimeFromItsEpochMilliseconds()
         {
             foreach (JObject machine in (JArray)_server.Inventory["/rest/inventory/machines"])
