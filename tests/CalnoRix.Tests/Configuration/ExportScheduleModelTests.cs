@@ -24,5 +24,17 @@ namespace CalnoRix.Tests.Configuration
             Assert.Equal(schedule.Key, readBack.Key);
             Assert.True(ExportAutomaticConfig.Equals(schedule, readBack));
         }
+
+        [Fact]
+        public void AWindowAcrossMidnightExportsAtItsFirstAndLastMinute()
+        {
+            var now = System.DateTime.Now;
+            var minute = now.Date.AddHours(now.Hour).AddMinutes(now.Minute);
+            var startingNow = new ExportAutomaticConfig { StartTime = minute, EndTime = minute.AddMinutes(-1) };
+            var endingNow = new ExportAutomaticConfig { StartTime = minute.AddMinutes(1), EndTime = minute };
+
+            Assert.True(startingNow.ShouldExportNow());
+            Assert.True(endingNow.ShouldExportNow());
+        }
     }
 }

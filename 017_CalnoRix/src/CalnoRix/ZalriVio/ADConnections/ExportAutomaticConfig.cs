@@ -196,11 +196,11 @@ namespace CalnoRix.ZalriVio.ADConnections
                     return false;
                 }
 
-                if (currentTime > minTime)
+                if (currentTime >= minTime)
                 {
                     maxTime = maxTime.AddDays(1);
                 }
-                else if (currentTime < maxTime)
+                else if (currentTime <= maxTime)
                 {
                     minTime = minTime.AddDays(-1);
                 }
