@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AzureCloud.API.Models;
 using AzureCloud.API.Models.ManagedDisks;
+using AzureCloud.API.Utils;
 
 namespace App
 {
@@ -35,11 +36,15 @@ namespace App
             return isNew;
         }
 
-        /// <summary>Removes and returns the items of this type that the refresh did not mark.</summary>
-        public IEnumerable<AzureBaseDataItem> RemovedUnmarkedItems(string type)
+        /// <summary>
+        /// Removes and returns the items of this type (in this subscription, when one is given)
+        /// that the refresh did not mark.
+        /// </summary>
+        public IEnumerable<AzureBaseDataItem> RemovedUnmarkedItems(string type, string subscriptionId)
         {
             var removed = _items.Values
-                .Where(i => string.Equals(i.Type, type, StringComparison.OrdinalIgnoreCase) && !_marked.Contains(i.Id))
+                .Where(i => string.Equals(i.Type, type, StringComparison.OrdinalIgnoreCase) && !_marked.Contains(i.Id) &&
+                            (subscriptionId == null || string.Equals(i.Id.ExtractSubscriptionIdFromAzureId(), subscriptionId, StringComparison.OrdinalIgnoreCase)))
                 .ToList();
             removed.ForEach(i => _items.Remove(i.Id));
             return removed;

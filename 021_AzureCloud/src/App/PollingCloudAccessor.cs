@@ -242,7 +242,7 @@ namespace App
                 var removedItems = new List<AzureBaseDataItem>();
 
                 var timeoutMessage = string.Empty;
-                var updatedRelatedCostTypes = new HashSet<string>();
+                var updatedRelatedCostTypes = new HashSet<(string Type, string SubscriptionId)>();
                 var allKnownRelatedCostTypes = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
                 foreach (var azureResponse in e.Items)
@@ -313,7 +313,9 @@ namespace App
                         }
                     }
 
-                    foreach (var type in items.Select(x => x.Type).Distinct())
+                    // A list is swept within the subscription its items stand in; the items
+                    // that are subscriptions (or tenants) themselves are swept across all.
+                    foreach (var type in items.Select(x => (x.Type, SubscriptionScope(x.Id))).Distinct())
                     {
                         updatedRelatedCostTypes.Add(type);
                     }
@@ -332,7 +334,7 @@ namespace App
                 // items.
                 foreach (var key in updatedRelatedCostTypes)
                 {
-                    removedItems.AddRange(_itemsRepository.RemovedUnmarkedItems(key));
+                    removedItems.AddRange(_itemsRepository.RemovedUnmarkedItems(key.Type, key.SubscriptionId));
                 }
 
                 // This must run before ItemsReceived is raised because it appends to updatedItems.
@@ -418,6 +420,12 @@ namespace App
             Logger.InfoWithMethodName($"event=Finish items_count={itemsToUpdate.Count} update_count={counter}");
 
             updatedItems.AddRange(itemsToUpdate);
+        }
+
+        private static string SubscriptionScope(string id)
+        {
+            var subscriptionId = AzureStringUtils.ExtractSubscriptionIdFromAzureId(id);
+            return subscriptionId != null && id.TrimEnd('/').Length > ("/subscriptions/" + subscriptionId).Length ? subscriptionId : null;
         }
 
         private static bool IncludeItem(AzureBaseDataItem item)

@@ -225,6 +225,59 @@ namespace CalnoRix.Tests.Azure
             Assert.Empty(removed.OfType<AzureCloud.API.Models.Subscriptions.Subscription>());
         }
 
+        [Fact]
+        public async Task AListThatFailsInOneSubscriptionRemovesNothingWhileAnotherSubscriptionsListAnswers()
+        {
+            Server.Lists["/subscriptions"] = new[] { "s1", "s2" }.Select(s => JObject.FromObject(new { id = "/subscriptions/" + s, subscriptionId = s, displayName = s, tenantId = "t1" })).ToList();
+            Server.Lists["/subscriptions/s2/resourcegroups"] = new List<JObject> { JObject.FromObject(new { id = "/subscriptions/s2/resourceGroups/rg4", name = "rg4", location = "westeurope", type = "Microsoft.Resources/resourceGroups" }) };
+            foreach (var subscription in new[] { "/subscriptions/s1/", "/subscriptions/s2/" })
+            {
+                // Every other list of the subscriptions answers (a 404 would remove what lies under them).
+                foreach (var list in new[] { "providers/Microsoft.Consumption/budgets", "providers/Microsoft.ResourceHealth/availabilityStatuses", "providers/Microsoft.Compute/virtualMachineScaleSets", "providers/Microsoft.Network/networkInterfaces", "locations" })
+                    Server.Lists[subscription + list] = new List<JObject>();
+                foreach (var query in new[] { "query", "forecast" })
+                    Server.RawAnswers[subscription + "providers/Microsoft.CostManagement/" + query] = "{\"properties\":{\"columns\":[{\"name\":\"Cost\"},{\"name\":\"ResourceId\"},{\"name\":\"Currency\"}],\"rows\":[]}}";
+                Server.RawAnswers[subscription + "providers/Microsoft.CostManagement/generateCostDetailsReport"] = "{}";
+            }
+
+            var rules = new AzureCollectingRulesSettingsItem { ConnectionId = "c1", PrimaryConnection = true, SelectedAllRegions = true };
+            var connection = new AzureConnectionSettings
+            {
+                ConnectionId = "c1",
+                IdentityType = IdentityType.SystemAssignedManagedIdentity,
+                CollectingRulesSettings = new AzureCollectingRulesSettings { CollectingRules = new[] { rules } },
+                AdditionalAzureSourceItems = new Type[0],
+                IsAvdCollectionDisabled = true,
+            };
+            var updated = new List<AzureBaseDataItem>();
+            var removed = new List<AzureBaseDataItem>();
+            using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
+            {
+                key.SetValue("DataCollectionInterval(sec)", "10,10,10");
+            }
+
+            try
+            {
+                using (var accessor = new AzureCloudAccessorFactory().Create(connection))
+                {
+                    accessor.ItemsReceived += (s, e) => { lock (updated) { updated.AddRange(e.ToUpdate); removed.AddRange(e.ToRemove); } };
+                    await accessor.StartWithSnapshot();
+                    Server.RawAnswers["/subscriptions/s2/resourcegroups"] = "{\"value\": [{\"id\": ";
+                    Assert.True(SpinWait.SpinUntil(() => { lock (updated) return updated.OfType<ResourceGroup>().Any(); }, 60000));
+                }
+            }
+            finally
+            {
+                using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
+                {
+                    key.DeleteValue("DataCollectionInterval(sec)", false);
+                }
+            }
+
+            Assert.Contains("rg1", updated.OfType<ResourceGroup>().Select(g => g.Name));
+            Assert.Empty(removed.OfType<ResourceGroup>());
+        }
+
         private static IAuthService SystemIdentity() => new ManagedIdentityAuthService(IdentityType.SystemAssignedManagedIdentity, null, Scope);
 
         private static Task<System.Net.Http.Headers.AuthenticationHeaderValue> SignIn() => SystemIdentity().GetAccessToken(CancellationToken.None);
