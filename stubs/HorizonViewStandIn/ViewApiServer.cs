@@ -309,6 +309,8 @@ namespace HorizonViewStandIn
             }
             else if (token.Type == JTokenType.Boolean)
                 element.Value = (bool)token ? "true" : "false";
+            else if (token.Type == JTokenType.Date)
+                element.Value = System.Xml.XmlConvert.ToString((DateTime)token, System.Xml.XmlDateTimeSerializationMode.RoundtripKind);
             else
                 element.Value = token.ToString();
             return element;

@@ -55,6 +55,16 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public void MachineGetInfos_GivesTheMachinesCreationTime()
+        {
+            _server.Inventory["Machine"][0]["managedMachineData"] = JObject.Parse("{'createTime':'2023-11-14T22:13:20Z'}");
+
+            var info = Connect().Machine.Machine_GetInfos(new[] { new MachineId { id = "m-1" } }).Single();
+
+            Assert.Equal(new DateTime(2023, 11, 14, 22, 13, 20, DateTimeKind.Utc), info.managedMachineData.createTime.ToUniversalTime());
+        }
+
+        [Fact]
         public void Connect_WithWrongPassword_IsRefusedByTheServer()
         {
             var fault = Assert.Throws<FaultException>(() => Connect("wrong"));
