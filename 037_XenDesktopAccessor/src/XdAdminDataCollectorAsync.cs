@@ -1584,6 +1584,9 @@ namespace XenDesktopAccessor
         {
             List<ManualResetEvent> events = new List<ManualResetEvent>();
 
+            // The site's controller list is read anew each cycle, so one the site no longer lists
+            // is not reported again.
+            brokerHeathCollection.Clear();
             var client = new XDAdminExecutionContext(string.Format("Get-BrokerController -AdminAddress {0}", QuoteForPowerShell(Url)), managmentConnectionCreds, _RunspacePool, brokerHeathCollection, runPSCommandsSync);
 
 
@@ -1609,6 +1612,11 @@ namespace XenDesktopAccessor
 
 
 
+
+            foreach (string gone in brokerAndConnectionHeathCollection.Keys.Where(key => !brokerHeathCollection.Keys.Any(uuid => uuid.ToString() == key)).ToList())
+            {
+                brokerAndConnectionHeathCollection.Remove(gone);
+            }
 
             // At start-up only the controller list is gathered. The per-service checks for each
             // broker are skipped to keep the first collection short.

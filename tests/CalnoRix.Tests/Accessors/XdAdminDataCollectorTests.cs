@@ -86,6 +86,20 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void GetData_AControllerTheSiteNoLongerLists_IsLeftOutOfTheNextRun()
+        {
+            Guid kept = Guid.NewGuid(), removed = Guid.NewGuid();
+            var collector = Collector(("Get-BrokerSite", new PSObject[0]), ("Get-BrokerDesktopGroup", new PSObject[0]),
+                ("Get-BrokerController", new[] { Record(("DNSName", "ddc1.corp.local"), ("UUID", kept), ("State", 2)), Record(("DNSName", "ddc2.corp.local"), ("UUID", removed), ("State", 2)) }));
+            collector.GetData(true, false, true);
+            SiteCmdlet.Answers["Get-BrokerController"] = new[] { Record(("DNSName", "ddc1.corp.local"), ("UUID", kept), ("State", 2)) };
+
+            var data = collector.GetData(true, false, true);
+
+            Assert.Equal(new[] { kept }, data.Controllers.Keys);
+        }
+
+        [Fact]
         public void RunActionForPublishedApp_DisablesTheApplicationOnTheSite()
         {
             var collector = Collector();
