@@ -131,7 +131,8 @@ namespace Monitoring
         /// The store's snapshot, after each kept entity's links that the answers left out are set
         /// from the ids it holds (a session's machine and user, an instance's session and
         /// application, a connection's and a failure's session, a failure's machine), since the
-        /// snapshot's criteria read them.
+        /// snapshot's criteria read them. A link set in an earlier cycle gives way to the entity the
+        /// store now holds, since a merge replaces the changed ones.
         /// </summary>
         private static MonitorSnapshot LinkedSnapshot(MonitorSnapshotStore source)
         {
@@ -139,22 +140,22 @@ namespace Monitoring
 
             foreach (var session in source.Sessions.Values)
             {
-                session.Machine = session.Machine ?? Find(source.Machines, session.MachineId?.ToString() ?? string.Empty);
-                session.User = session.User ?? Find(source.Users, session.UserId ?? 0);
+                session.Machine = Find(source.Machines, session.MachineId?.ToString() ?? string.Empty) ?? session.Machine;
+                session.User = Find(source.Users, session.UserId ?? 0) ?? session.User;
             }
             foreach (var instance in source.ApplicationInstances.Values)
             {
-                instance.Session = instance.Session ?? Find(source.Sessions, instance.SessionKey.ToString());
-                instance.Application = instance.Application ?? Find(source.Applications, instance.ApplicationId?.ToString() ?? string.Empty);
+                instance.Session = Find(source.Sessions, instance.SessionKey.ToString()) ?? instance.Session;
+                instance.Application = Find(source.Applications, instance.ApplicationId?.ToString() ?? string.Empty) ?? instance.Application;
             }
             foreach (var connection in source.Connections.Values)
             {
-                connection.Session = connection.Session ?? Find(source.Sessions, connection.SessionKey.ToString());
+                connection.Session = Find(source.Sessions, connection.SessionKey.ToString()) ?? connection.Session;
             }
             foreach (var failure in source.ConnectionFailureLogs.Values)
             {
-                failure.Session = failure.Session ?? Find(source.Sessions, failure.SessionKey.ToString());
-                failure.Machine = failure.Machine ?? Find(source.Machines, failure.MachineId ?? string.Empty);
+                failure.Session = Find(source.Sessions, failure.SessionKey.ToString()) ?? failure.Session;
+                failure.Machine = Find(source.Machines, failure.MachineId ?? string.Empty) ?? failure.Machine;
             }
             return source.ToSnapshot();
         }

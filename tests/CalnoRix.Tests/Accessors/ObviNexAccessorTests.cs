@@ -83,8 +83,9 @@ namespace CalnoRix.Tests.Accessors
             Assert.Contains(host.Requests, r => r.Path.EndsWith("/cust1/tokens/clients") && r.Body.Contains("client_secret=secret"));
         }
 
-        // The snapshot of the monitor's first sample after Login, as Start collects it.
-        private ObviNexSnapshot Collect()
+        // The snapshot of the monitor's first sample after Login, as Start collects it; with changes,
+        // of the delta collection the monitor's next request makes after them.
+        private ObviNexSnapshot Collect(Action changes = null)
         {
             accessor.PageSize = 100;
             accessor.Login("cust1", "client1", "secret").Wait();
@@ -96,6 +97,11 @@ namespace CalnoRix.Tests.Accessors
             monitor.GetType().GetEvent("DataCollected").AddEventHandler(monitor, new EventHandler<DataCollectedEventArgs<MonitorSnapshot>>((s, e) => { sample = e; collected.Set(); }));
             monitor.GetType().GetMethod("Start").Invoke(monitor, null);
             Assert.True(collected.Wait(TimeSpan.FromSeconds(60)));
+            if (changes != null)
+            {
+                changes();
+                monitor.GetType().GetMethod("Collect").MakeGenericMethod(monitor.GetType().Assembly.GetType("Monitoring.MonitorRequest")).Invoke(monitor, null);
+            }
             monitor.GetType().GetMethod("Stop").Invoke(monitor, null);
             return ((Task<ObviNexSnapshot>)collector.GetType().GetMethod("Snapshot").Invoke(collector, new object[] { sample })).Result;
         }
@@ -111,6 +117,18 @@ namespace CalnoRix.Tests.Accessors
             Assert.Equal((1, 1, 1, 0), (group.ComputerCount, group.DistinctCountPublishedApplications, group.UserSessions, group.AvaialableMachineCount));
             Assert.Equal((1, "Calc", "jdoe@corp"), (snapshot.Monitor.Applications[AppId].InstanceCount, snapshot.Monitor.Sessions[SessionKey].NamesOfAppInUse.Single(), snapshot.Monitor.Users["S-1-5-21-9"].Upn));
             Assert.Equal(("East", "East"), (snapshot.Location.CloudConnectors["cc1"].ResourceLocation.name, snapshot.Delivery.Catalogs[Catalog].ResourceLocation.name));
+        }
+
+        [Fact]
+        public void DeltaCollectionLinksAnUnchangedSessionToItsChangedMachine()
+        {
+            var snapshot = Collect(() =>
+            {
+                Set("Machines", host.EntitySets["Machines"].Single().Replace("VDA01\"", "VDA02\""));
+                Set("Sessions");
+            });
+
+            Assert.Equal("CORP\\VDA02", snapshot.Monitor.Sessions[SessionKey].Machine.Name);
         }
 
         [Fact]
