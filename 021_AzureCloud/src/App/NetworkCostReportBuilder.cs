@@ -131,15 +131,15 @@ namespace App
         private decimal? GetMachineCost(ResourceSummaries.Summary machineCost, Dictionary<Guid, string> meterIds, string meterName)
         {
             // The indexer throws for a meter id missing from the map, so every cost in a summary
-            // must carry one of the ids passed to GetItemsByIds. Only the first cost whose meter
-            // maps to meterName is taken.
-            var meterCost = machineCost.Costs.FirstOrDefault(costsForMeter => meterIds[costsForMeter.MeterId] == meterName);
-            if (meterCost == null)
+            // must carry one of the ids passed to GetItemsByIds. The costs of every meter that
+            // maps to meterName add up.
+            var meterCosts = machineCost.Costs.Where(costsForMeter => meterIds[costsForMeter.MeterId] == meterName).ToList();
+            if (!meterCosts.Any())
             {
                 return null;
             }
 
-            return meterCost.Cost;
+            return meterCosts.Sum(costsForMeter => costsForMeter.Cost);
         }
 
         /// <summary>
