@@ -13,11 +13,12 @@ namespace App {
         /// </summary>
         public System.Collections.Generic.List<ResourceSummaries.Summary> GetItemsByIds(System.Collections.Generic.IEnumerable<UsageRecord> records, System.Collections.Generic.IEnumerable<System.Guid> meterIds, params MatchRule[] filters) {
             // Filters are OR-ed, and an empty filter list keeps every record on a chosen meter.
+            // Resource ids are grouped without regard to case (kept in lower case).
             // The currency comes only from the first record of each resource group. Costs follow
             // the order of meterIds, with one entry per id (duplicates included) and 0 where the
             // resource has no records. For example, meters A and B with A records costing 2 and 3
             // give [A: 5, B: 0].
-            var matchResult = from r in records where meterIds.Contains(r.MeterId) && (!filters.Any() || filters.Any(m => m.Match.Invoke(r))) group r by r.ResourceId into rdg let meterGroups = rdg.GroupBy(i => i.MeterId) select new Summary { ResourceId = rdg.Key, BillingCurrencyCode = GetCurrencyCode(rdg.First()), Costs = meterIds.Select(m => new Summary.MeterCost { MeterId = m, Cost = meterGroups.FirstOrDefault(g => g.Key == m)?.Sum(d => d.CostInBillingCurrency) ?? 0 }).ToList() };
+            var matchResult = from r in records where meterIds.Contains(r.MeterId) && (!filters.Any() || filters.Any(m => m.Match.Invoke(r))) group r by r.ResourceId?.ToLowerInvariant() into rdg let meterGroups = rdg.GroupBy(i => i.MeterId) select new Summary { ResourceId = rdg.Key, BillingCurrencyCode = GetCurrencyCode(rdg.First()), Costs = meterIds.Select(m => new Summary.MeterCost { MeterId = m, Cost = meterGroups.FirstOrDefault(g => g.Key == m)?.Sum(d => d.CostInBillingCurrency) ?? 0 }).ToList() };
             return matchResult.ToList();
         }
         /// <summary>

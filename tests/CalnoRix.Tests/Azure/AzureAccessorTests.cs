@@ -232,6 +232,30 @@ namespace CalnoRix.Tests.Azure
         }
 
         [Fact]
+        public void AMachinesNetworkCostLinesWithItsIdInAnotherCaseAddUp()
+        {
+            var program = typeof(AzureCloud.API.Models.Costs.Cost).Assembly;
+            var builder = Activator.CreateInstance(program.GetType("App.NetworkCostReportBuilder"), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public, null, new[] { Activator.CreateInstance(program.GetType("App.ResourceSummaries"), true) }, null);
+            var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            var meter = Guid.NewGuid();
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "report.csv"),
+                "ResourceId,MeterCategory,MeterSubCategory,MeterRegion,CostInBillingCurrency,MeterId,BillingCurrencyCode,ConsumedService\n" +
+                Machine + ",Bandwidth,Inter-Region,Zone 1,1.5," + meter + ",EUR,Microsoft.Compute\n" +
+                Machine.ToLowerInvariant() + ",Bandwidth,Inter-Region,Zone 1,4," + meter + ",EUR,Microsoft.Compute\n");
+            try
+            {
+                var costs = (AzureCloud.API.Services.CostDetailsReport.Models.NetworkCostData)builder.GetType().GetMethod("GetNetworkCost").Invoke(builder, new object[] { folder });
+
+                Assert.Equal(5.5m, costs.Machines.Single().InterRegionBandwidthCost);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public async Task AListWithoutParentThatIsNotFoundRemovesNothingOnTheNextPass()
         {
             // The tenants list and the Resource Graph query (top-level, no parent) answer 404 here.
