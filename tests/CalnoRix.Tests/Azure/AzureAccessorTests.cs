@@ -154,6 +154,30 @@ namespace CalnoRix.Tests.Azure
         }
 
         [Fact]
+        public async Task AGroupWhosePathIsInTheIncludedListIsCollectedOutsideTheSelectedRegions()
+        {
+            Server.Lists["/subscriptions"] = new List<JObject> { JObject.FromObject(new { id = "/subscriptions/s1", subscriptionId = "s1", displayName = "Subscription 1", tenantId = "t1" }) };
+            var rules = new AzureCollectingRulesSettingsItem { ConnectionId = "c1", PrimaryConnection = true, SelectedAllRegions = false, Regions = new[] { "eastus" }, IncludedResourceGroups = new[] { @"Azure\Subscription 1\rg2" } };
+            var connection = new AzureConnectionSettings
+            {
+                ConnectionId = "c1",
+                IdentityType = IdentityType.SystemAssignedManagedIdentity,
+                CollectingRulesSettings = new AzureCollectingRulesSettings { CollectingRules = new[] { rules } },
+                AdditionalAzureSourceItems = new Type[0],
+                IsAvdCollectionDisabled = true,
+            };
+            var added = new List<AzureBaseDataItem>();
+
+            using (var accessor = new AzureCloudAccessorFactory().Create(connection))
+            {
+                accessor.ItemsReceived += (s, e) => { lock (added) added.AddRange(e.ToAdd); };
+                await accessor.StartWithSnapshot();
+            }
+
+            Assert.Equal(new[] { "rg2" }, added.OfType<ResourceGroup>().Select(g => g.Name).OrderBy(n => n));
+        }
+
+        [Fact]
         public async Task GroupNamedByACostLineIsNotAlsoReportedAsUpdated()
         {
             Server.Lists["/subscriptions"] = new List<JObject> { JObject.FromObject(new { id = "/subscriptions/s1", subscriptionId = "s1", displayName = "Subscription 1", tenantId = "t1" }) };
@@ -182,6 +206,53 @@ namespace CalnoRix.Tests.Azure
 
             Assert.Contains("rg1", added.OfType<ResourceGroup>().Select(g => g.Name));
             Assert.DoesNotContain("rg1", updated.OfType<ResourceGroup>().Select(g => g.Name));
+        }
+
+        [Fact]
+        public void AMachinesNetworkCostAddsUpEveryMeterOfTheSameKind()
+        {
+            var program = typeof(AzureCloud.API.Models.Costs.Cost).Assembly;
+            var builder = Activator.CreateInstance(program.GetType("App.NetworkCostReportBuilder"), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public, null, new[] { Activator.CreateInstance(program.GetType("App.ResourceSummaries"), true) }, null);
+            var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "report.csv"),
+                "ResourceId,MeterCategory,MeterSubCategory,MeterRegion,CostInBillingCurrency,MeterId,BillingCurrencyCode,ConsumedService\n" +
+                Machine + ",Bandwidth,Inter-Region,Zone 1,1.5," + Guid.NewGuid() + ",EUR,Microsoft.Compute\n" +
+                Machine + ",Bandwidth,Inter-Region,Zone 2,4," + Guid.NewGuid() + ",EUR,Microsoft.Compute\n");
+            try
+            {
+                var costs = (AzureCloud.API.Services.CostDetailsReport.Models.NetworkCostData)builder.GetType().GetMethod("GetNetworkCost").Invoke(builder, new object[] { folder });
+
+                Assert.Equal(5.5m, costs.Machines.Single().InterRegionBandwidthCost);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void AMachinesNetworkCostLinesWithItsIdInAnotherCaseAddUp()
+        {
+            var program = typeof(AzureCloud.API.Models.Costs.Cost).Assembly;
+            var builder = Activator.CreateInstance(program.GetType("App.NetworkCostReportBuilder"), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public, null, new[] { Activator.CreateInstance(program.GetType("App.ResourceSummaries"), true) }, null);
+            var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            var meter = Guid.NewGuid();
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "report.csv"),
+                "ResourceId,MeterCategory,MeterSubCategory,MeterRegion,CostInBillingCurrency,MeterId,BillingCurrencyCode,ConsumedService\n" +
+                Machine + ",Bandwidth,Inter-Region,Zone 1,1.5," + meter + ",EUR,Microsoft.Compute\n" +
+                Machine.ToLowerInvariant() + ",Bandwidth,Inter-Region,Zone 1,4," + meter + ",EUR,Microsoft.Compute\n");
+            try
+            {
+                var costs = (AzureCloud.API.Services.CostDetailsReport.Models.NetworkCostData)builder.GetType().GetMethod("GetNetworkCost").Invoke(builder, new object[] { folder });
+
+                Assert.Equal(5.5m, costs.Machines.Single().InterRegionBandwidthCost);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
         }
 
         [Fact]
