@@ -84,8 +84,8 @@ namespace AzureCloud.API.Services.ResourceGroupsAllocation
 
         private bool IsIncluded(ICollection<string> included, string resourceGroupName)
         {
-            // An entry is the group's folder path, so it ends with the group's name.
-            return included.Any(x => x.EndsWith(resourceGroupName, StringComparison.CurrentCultureIgnoreCase));
+            // An entry is the group's folder path; the name ends with its last part (a suffix match).
+            return included.Any(x => resourceGroupName.EndsWith(x.Split('\\').Last(), StringComparison.CurrentCultureIgnoreCase));
         }
 
         private static (string matchedRegion, bool matched) IsRegionMatched(bool selectedAllRegions, ICollection<string> regions, string resourceRegion)
