@@ -154,31 +154,7 @@ namespace CalnoRix.Tests.Azure
         }
 
         [Fact]
-        public async Task AGroupWhosePathIsInTheIncludedListIsCollectedOutsideTheSelectedRegions()
-        {
-            Server.Lists["/subscriptions"] = new List<JObject> { JObject.FromObject(new { id = "/subscriptions/s1", subscriptionId = "s1", displayName = "Subscription 1", tenantId = "t1" }) };
-            var rules = new AzureCollectingRulesSettingsItem { ConnectionId = "c1", PrimaryConnection = true, SelectedAllRegions = false, Regions = new[] { "eastus" }, IncludedResourceGroups = new[] { @"Azure\Subscription 1\rg2" } };
-            var connection = new AzureConnectionSettings
-            {
-                ConnectionId = "c1",
-                IdentityType = IdentityType.SystemAssignedManagedIdentity,
-                CollectingRulesSettings = new AzureCollectingRulesSettings { CollectingRules = new[] { rules } },
-                AdditionalAzureSourceItems = new Type[0],
-                IsAvdCollectionDisabled = true,
-            };
-            var added = new List<AzureBaseDataItem>();
-
-            using (var accessor = new AzureCloudAccessorFactory().Create(connection))
-            {
-                accessor.ItemsReceived += (s, e) => { lock (added) added.AddRange(e.ToAdd); };
-                await accessor.StartWithSnapshot();
-            }
-
-            Assert.Equal(new[] { "rg2" }, added.OfType<ResourceGroup>().Select(g => g.Name).OrderBy(n => n));
-        }
-
-        [Fact]
-        public async Task AGroupWhoseNameIsOnlyTheTailOfAnIncludedPathIsNotCollected()
+        public async Task AnIncludedPathCollectsItsGroupOutsideTheSelectedRegionsButNotAGroupNamedByItsTail()
         {
             Server.Lists["/subscriptions"] = new List<JObject> { JObject.FromObject(new { id = "/subscriptions/s1", subscriptionId = "s1", displayName = "Subscription 1", tenantId = "t1" }) };
             Server.Lists[Groups] = new[] { "rg2", "g2" }.Select(n => JObject.FromObject(new { id = Groups + "/" + n, name = n, location = "westeurope", type = "Microsoft.Resources/resourceGroups" })).ToList();
