@@ -207,16 +207,16 @@ namespace NetScalerStandIn
                 .Where(p => resource == "vserver" ? p.Name.EndsWith("vserver") : p.Name == resource)
                 .SelectMany(p => p.Value is JArray ? p.Value.Children<JObject>() : Enumerable.Empty<JObject>())
                 .Where(o => Key(o) == name).ToList();
+            // The virtual servers' bindings that name this resource in the given field.
+            List<JObject> Bindings(string suffix, string field) => ((JObject)Inventory["config"] ?? new JObject()).Properties()
+                .Where(p => p.Name.EndsWith(suffix)).SelectMany(p => p.Value is JArray ? p.Value.Children<JObject>() : Enumerable.Empty<JObject>())
+                .Where(o => (string)o[field] == name).ToList();
             // A service's state shows as well in the bindings of the virtual servers it serves.
             if (resource == "service")
-                items.AddRange(((JObject)Inventory["config"] ?? new JObject()).Properties().Where(p => p.Name.EndsWith("_service_binding"))
-                    .SelectMany(p => p.Value is JArray ? p.Value.Children<JObject>() : Enumerable.Empty<JObject>())
-                    .Where(o => (string)o["servicename"] == name));
+                items.AddRange(Bindings("_service_binding", "servicename"));
             // A service group's members go out of service with it in the virtual servers' bindings of them.
-            var members = resource != "servicegroup" ? new List<JObject>() : ((JObject)Inventory["config"] ?? new JObject()).Properties()
-                .Where(p => p.Name.EndsWith("_servicegroupmember_binding")).SelectMany(p => p.Value is JArray ? p.Value.Children<JObject>() : Enumerable.Empty<JObject>())
-                .Where(o => (string)o["servicegroupname"] == name).ToList();
-            members.ForEach(m => m["curstate"] = enable ? "UP" : "OUT OF SERVICE");
+            if (resource == "servicegroup")
+                Bindings("_servicegroupmember_binding", "servicegroupname").ForEach(m => m["curstate"] = enable ? "UP" : "OUT OF SERVICE");
             if (items.Count == 0)
                 throw new NitroError(404, 258, "No such resource [" + resource + ", " + name + "]");
             foreach (var item in items)
