@@ -115,5 +115,23 @@ namespace CalnoRix.Tests.Throttling
             Assert.Equal(Enumerable.Range(0, 10).Select(i => i * 2), order[0]);
             Assert.Equal(Enumerable.Range(0, 10).Select(i => i * 2 + 1), order[1]);
         }
+
+        [Fact]
+        public void RaisingTheFactorysThreadsStartsTheTasksWaitingBehindBusyOnes()
+        {
+            var factory = new PartitionedTaskFactory<int>(1);
+            using (var gate = new ManualResetEventSlim(false))
+            using (var started = new CountdownEvent(3))
+            {
+                var tasks = Enumerable.Range(0, 3).Select(i => factory.StartNew(i, () => { started.Signal(); gate.Wait(); })).ToArray();
+                Assert.True(SpinWait.SpinUntil(() => started.CurrentCount == 2, 5000));
+
+                factory.ConcurrentThreads = 3;
+
+                Assert.True(started.Wait(5000));
+                gate.Set();
+                Assert.True(Task.WaitAll(tasks, 5000));
+            }
+        }
     }
 }

@@ -45,7 +45,7 @@ namespace CalnoRix.ZalriVio.Client.Throttling
             lock (_tasks)
             {
                 _maxDegreeOfParallelism = maxDegreeOfParallelism;
-                while (_delegatesQueuedOrRunning < _maxDegreeOfParallelism && _delegatesQueuedOrRunning < _tasks.Count)
+                for (int waiting = _tasks.Count; waiting > 0 && _delegatesQueuedOrRunning < _maxDegreeOfParallelism; waiting--)
                     StartWorker();
             }
         }
