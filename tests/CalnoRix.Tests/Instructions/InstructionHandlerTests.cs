@@ -111,5 +111,19 @@ namespace CalnoRix.Tests.Instructions
             Assert.Same(action, running.Delete(action.ActionId.ToUpperInvariant()));
             Assert.Equal(0, running.GetActionCount("pc1"));
         }
+
+        [Fact]
+        public void ATimedOutActionCarriesItsStartTimeAsADate()
+        {
+            var running = new TargetRunningList();
+            var late = new paAction { ActionId = Guid.NewGuid().ToString(), sTargetAgent = "pc1", Timeout = TimeSpan.FromSeconds(-10), PropertyBag = new ActionPropertyBag() };
+            var waiting = new paAction { ActionId = Guid.NewGuid().ToString(), sTargetAgent = "pc1", Timeout = TimeSpan.FromMinutes(5), PropertyBag = new ActionPropertyBag() };
+            running.Add(late);
+            running.Add(waiting);
+
+            Assert.Equal(new[] { late }, running.DeleteTimeoutActions());
+            var started = Assert.IsType<DateTime>(late.GetProperty("startTime"));
+            Assert.InRange(DateTime.UtcNow - started, TimeSpan.Zero, TimeSpan.FromMinutes(1));
+        }
     }
 }

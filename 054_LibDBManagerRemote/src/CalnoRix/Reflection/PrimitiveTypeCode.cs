@@ -1,7 +1,8 @@
 namespace CalnoRix.Reflection
 {
     /// <summary>
-    /// The kind of a value kept as text: the codes of System.TypeCode, plus TimeSpan. Empty (0)
+    /// The kind of a value kept as text: the codes of System.TypeCode, plus TimeSpan, with DateTime
+    /// (kept as ticks) under 101, the code a running action's start time is written with. Empty (0)
     /// stands for null; Object for any other type, kept as XML.
     /// </summary>
     public enum PrimitiveTypeCode : uint
@@ -22,7 +23,7 @@ namespace CalnoRix.Reflection
         Single = 13,
         Double = 14,
         Decimal = 15,
-        DateTime = 16,
+        DateTime = 101,
         String = 18,
         TimeSpan = 19
     }

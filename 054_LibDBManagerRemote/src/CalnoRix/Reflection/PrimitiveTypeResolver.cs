@@ -57,8 +57,8 @@ namespace CalnoRix.Reflection
         }
 
         /// <summary>
-        /// The code of a value's type: Empty for null, TimeSpan, the System.TypeCode of a primitive,
-        /// string, decimal or date, and Object for any other type (enums included).
+        /// The code of a value's type: Empty for null, TimeSpan, DateTime, the System.TypeCode of a
+        /// primitive, string or decimal, and Object for any other type (enums included).
         /// </summary>
         public static PrimitiveTypeCode GetTypeCode(object value)
         {
@@ -66,6 +66,8 @@ namespace CalnoRix.Reflection
                 return PrimitiveTypeCode.Empty;
             if (value is TimeSpan)
                 return PrimitiveTypeCode.TimeSpan;
+            if (value is DateTime)
+                return PrimitiveTypeCode.DateTime;
             Type type = value.GetType();
             if (type.IsEnum || !(type.IsPrimitive || value is string || value is decimal || value is DateTime || value is DBNull))
                 return PrimitiveTypeCode.Object;
