@@ -121,10 +121,9 @@ namespace ClusterGateway.Driver
 
 
                 resp.Total = result.Total;
-                // Subtracts now from the epoch, so for any current date the result is negative
-                // seconds since 1970. Convert.ToInt32 rounds to the nearest value and throws
-                // OverflowException once the magnitude passes Int32 range.
-                resp.CurrentTime = Convert.ToInt32(s_epoch.Subtract(DateTime.UtcNow).TotalSeconds);
+                // Seconds since 1970 (UTC). Convert.ToInt32 rounds to the nearest value and throws
+                // OverflowException once the value passes Int32 range.
+                resp.CurrentTime = Convert.ToInt32(DateTime.UtcNow.Subtract(s_epoch).TotalSeconds);
                 resp.Success = true;
                 resp.RequestId = _queryFormatReader.GetRequestId(q);
                 resp.Stats = result.Stats;
@@ -174,7 +173,7 @@ namespace ClusterGateway.Driver
         {
             var resp = new QueryResult<TRecord>
             {
-                CurrentTime = Convert.ToInt32(s_epoch.Subtract(DateTime.UtcNow).TotalSeconds),
+                CurrentTime = Convert.ToInt32(DateTime.UtcNow.Subtract(s_epoch).TotalSeconds),
                 Stats = new ExecutionStats(),
                 RequestId = _queryFormatReader.GetRequestId(q)
             };

@@ -43,6 +43,20 @@ namespace CalnoRix.Tests.ClusterGateway
         }
 
         [Fact]
+        public async Task AQueryAndASingleNodeQueryCarryTheCurrentTimeInEpochSeconds()
+        {
+            var partitions = Values.Select((v, i) => new Partition("p" + i, v)).ToArray();
+            var provider = NewProvider(partitions);
+            int now = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+
+            var merged = await provider.Query(new Query { Size = 5 }, false, CancellationToken.None);
+            var single = await provider.QuerySingleNode("p1", new Query { Size = 5 }, false, CancellationToken.None);
+
+            Assert.InRange(merged.CurrentTime, now - 60, now + 60);
+            Assert.InRange(single.CurrentTime, now - 60, now + 60);
+        }
+
+        [Fact]
         public async Task AFailedPartitionAbortsTheQueryPastTheAcceptableDataLoss()
         {
             var partitions = Values.Select((v, i) => new Partition("p" + i, v)).ToArray();
