@@ -132,7 +132,7 @@ namespace A
             // columns up by name through ReadHeader, so it never depends on that order.
             // AppendRowContent, however, writes values in a fixed order, and that order has to
             // match this header.
-            properties = typeof(ConfigurationElement).GetProperties().Where(p => p.Name != "Children").ToArray();
+            properties = typeof(ConfigurationElement).GetProperties().Where(p => p.Name != "Children" && p.Name != "TotalElementsCount").ToArray();
             header.Append("Index");
             header.Append(",");
             foreach (PropertyInfo property in properties)

@@ -9,7 +9,8 @@ using Xunit;
 
 namespace CalnoRix.Tests.Configuration
 {
-    // The adapter's commit of model changes, and store updates applied to a configuration object.
+    // The adapter's commit of model changes, store updates applied to a configuration object, and
+    // its cache file read back.
     public class ConfigurationAdapterTests
     {
         [Fact]
@@ -48,6 +49,33 @@ namespace CalnoRix.Tests.Configuration
             ConfigurationAdapter<Settings>.ApplyChanges(target, changes);
 
             Assert.Equal(new[] { "a" }, target.Items.Keys);
+        }
+
+        [Fact]
+        public void AConfigurationWrittenToTheCacheFileIsReadBackWithItsElements()
+        {
+            var root = new ConfigurationElement(7) { Name = "Settings", Path = "Settings", IsContainter = true };
+            root.Children.Add(new ConfigurationElement(7) { Name = "Port", Path = "Settings\\Port", TypeName = "System.Int32", IsAttribute = true, DataString = "8080", ComparableValue = "8080" });
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ConfigurationAdapter<Settings>.V4CacheSuffix);
+            try
+            {
+                var writer = typeof(ConfigurationBaseObject).Assembly.GetType("A.ConfigurationCacheFile", true);
+                writer.GetMethod("Save").Invoke(Activator.CreateInstance(writer), new object[] { new ConfigurationBaseObject { RootElement = root, InstanceName = "monitor" }, path });
+                ConfigurationCache cache = null;
+                SyncType type = SyncType.Full;
+
+                var read = new Version4CachedConfiguration().LoadConfigurationFile(ref cache, ref type, path, null);
+
+                Assert.Equal("monitor", read.InstanceName);
+                Assert.Equal("Settings", read.RootElement.Name);
+                var port = Assert.Single(read.RootElement.Children.Items.Values);
+                Assert.Equal(new[] { "Port", "Settings\\Port", "System.Int32", "8080", "8080" }, new[] { port.Name, port.Path, port.TypeName, port.DataString, port.ComparableValue });
+                Assert.True(port.IsAttribute);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
         }
 
         private static Settings Make(int port, params string[] items)
