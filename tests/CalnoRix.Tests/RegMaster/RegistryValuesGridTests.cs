@@ -1,8 +1,11 @@
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using CalnoRix.RegMasterEngine;
 using CalnoRix.RegMasterShared;
 using CalnoRix.RegMasterUI.Controls;
+using CalnoRix.RegMasterUI.Dialogs.RegistryUserControls;
 using Dashboards.Shared;
 using Microsoft.Win32;
 using Xunit;
@@ -41,6 +44,29 @@ namespace CalnoRix.Tests.RegMaster
                 var copied = new RegMasterRegistryValue();
                 Assert.Equal(new[] { pc3, pc1 }, grid.GetValueCopyData(ref copied));
                 Assert.Equal(10, copied.Value);
+            }
+        }
+
+        [Fact]
+        public void ChoosingSeveralValuesListsTheirMachinesWithoutAddingThemToTheFirstValue()
+        {
+            var pc1 = new ProviderDescriptor { Name = "PC1", Type = ProviderType.Machine };
+            var pc2 = new ProviderDescriptor { Name = "PC2", Type = ProviderType.Machine };
+            var a = new EngineRegistryValue();
+            a.ValuesInHives[pc1] = new RegMasterRegistryValue { Name = "A", Value = "x", Kind = RegistryValueKind.String };
+            var b = new EngineRegistryValue();
+            b.ValuesInHives[pc2] = new RegMasterRegistryValue { Name = "B", Value = 1, Kind = RegistryValueKind.DWord };
+            var values = new ConcurrentDictionary<string, EngineRegistryValue> { [@"HKLM\Soft\A"] = a, [@"HKLM\Soft\B"] = b };
+            using (var list = new ListView())
+            using (var control = new ucAdvValues())
+            {
+                list.Items.Add("A");
+                list.Items.Add("B");
+                control.Init(values, list.Items, @"HKLM\Soft", "A;B", null);
+                control.Execute();
+
+                Assert.Equal(new[] { pc1, pc2 }, control.CheckedInstances.OrderBy(h => h.Name));
+                Assert.Equal(new[] { pc1 }, a.ValuesInHives.Keys);
             }
         }
     }

@@ -202,9 +202,9 @@ namespace CalnoRix.RegMasterUI.Dialogs.RegistryUserControls
                 string[] tmpValuesList = ValueName.Split(new char[] { ';' });
                 string valKey = targetKeyName + "\\" + (string.Compare(tmpValuesList[0], "(Default)", true) == 0 ? string.Empty : tmpValuesList[0]);
 
-                // This is the value's own ValuesInHives dictionary, not a copy, so the adds in the
-                // loop below also change the entry stored in registryValues for the first value.
-                hivesWithTheValue = registryValues[valKey].ValuesInHives;
+                // A copy of the value's ValuesInHives, so the adds in the loop below leave the
+                // entry stored in registryValues for the first value as it was.
+                hivesWithTheValue = new Dictionary<Dashboards.Shared.ProviderDescriptor, CalnoRix.RegMasterShared.RegMasterRegistryValue>(registryValues[valKey].ValuesInHives);
 
                 foreach (string currentValueName in tmpValuesList)
                 {
