@@ -69,5 +69,26 @@ namespace CalnoRix.Tests.RegMaster
                 Assert.Equal(new[] { pc1 }, a.ValuesInHives.Keys);
             }
         }
+
+        [Fact]
+        public void AnOperationOnSeveralKeysGivesTheSameKeysEachTimeItIsTaken()
+        {
+            var pc1 = new ProviderDescriptor { Name = "PC1", Type = ProviderType.Machine };
+            var keys = new ConcurrentDictionary<string, List<ProviderDescriptor>>
+            {
+                [@"HKLM\Soft\A"] = new List<ProviderDescriptor> { pc1 },
+                [@"HKLM\Soft\B"] = new List<ProviderDescriptor> { pc1 },
+            };
+            using (var tree = new TreeView())
+            using (var control = new ucAdvKeys())
+            {
+                control.Init(keys, tree.Nodes, @"HKLM\Soft\A;HKLM\Soft\B", null);
+                control.Execute();
+                control.Execute();
+
+                Assert.Equal("HKLM;HKLM", control.ParentKey);
+                Assert.Equal(@"Soft\A;Soft\B", control.KeyName);
+            }
+        }
     }
 }

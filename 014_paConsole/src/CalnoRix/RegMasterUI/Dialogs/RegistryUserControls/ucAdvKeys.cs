@@ -212,6 +212,7 @@ namespace CalnoRix.RegMasterUI.Dialogs.RegistryUserControls
         {
             if (SelectedKeyName.Contains(";"))
             {
+                ParentKey = KeyName = string.Empty;
                 foreach (var item in SelectedKeyName.Split(';'))
                 {
                     // Roots and key names are appended in the same order, so the i-th part of
