@@ -90,5 +90,32 @@ namespace CalnoRix.Tests.RegMaster
                 Assert.Equal(@"Soft\A;Soft\B", control.KeyName);
             }
         }
+
+        [Fact]
+        public void AKeyOperationForOneMachineStaysOnThatMachineWhenAnotherKeyIsPicked()
+        {
+            var pc1 = new ProviderDescriptor { Name = "PC1", Type = ProviderType.Machine };
+            var pc2 = new ProviderDescriptor { Name = "PC2", Type = ProviderType.Machine };
+            var keys = new ConcurrentDictionary<string, List<ProviderDescriptor>>
+            {
+                ["HKLM"] = new List<ProviderDescriptor> { pc1, pc2 },
+                [@"HKLM\Soft"] = new List<ProviderDescriptor> { pc1, pc2 },
+            };
+            using (var form = new Form())
+            using (var tree = new TreeView())
+            using (var control = new ucAdvKeys())
+            {
+                form.Controls.Add(control);
+                form.Show();
+                tree.Nodes.Add("HKLM").Nodes.Add("Soft");
+                control.Init(keys, tree.Nodes, @"HKLM\Soft", null);
+                control.SelectOnlyOneHive(pc1);
+                ((KeysTreeView)control.Controls.Find("keysTreeView1", true).Single()).SelectNode("HKLM");
+                control.Execute();
+
+                Assert.Equal("HKLM", control.SelectedKeyName);
+                Assert.Equal(new[] { pc1 }, control.CheckedInstances);
+            }
+        }
     }
 }

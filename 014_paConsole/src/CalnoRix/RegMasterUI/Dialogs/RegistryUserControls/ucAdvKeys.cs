@@ -181,11 +181,11 @@ namespace CalnoRix.RegMasterUI.Dialogs.RegistryUserControls
             selectedKeyLabel.Text = "Selected Key: " + e.Node.FullPath;
             // Selecting a node switches the list to the hives that hold that key's full path.
             targetHivesListView.Init(_keys[e.Node.FullPath].ToArray(), checkedHives);
-            if (selectOnlyOneHive && selectedHive != null)
-                SelectOnlyOneHive(selectedHive);
             // Re-initialises the list with only those instances of the node whose UniqueName was
             // recorded at Init, replacing the list set up above.
             FillByUniqueCheckedInstances(e.Node.FullPath);
+            if (selectOnlyOneHive && selectedHive != null)
+                SelectOnlyOneHive(selectedHive);
             if (AfterSelect != null)
             {
                 AfterSelect(this, e);
