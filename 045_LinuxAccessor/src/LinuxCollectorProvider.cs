@@ -92,7 +92,7 @@ namespace LinuxAccessor
         private readonly Guid PROVIDER_SIGNATURE_GUID = new Guid("7A4517D2-837C-4504-A941-1AA9F3945806");
         private Stopwatch _diskIntervalSW;
         #endregion members
-        private List<string> linux_language;
+        private List<string> linux_language = new List<string>();
         public LinuxCollectorProvider() {
             _sw = new Stopwatch();
             _installSw = new Stopwatch();
@@ -1219,8 +1219,7 @@ namespace LinuxAccessor
         {
             string cmd = "sudo -S S_TIME_FORMAT=iso pidstat -d -p ALL 1 2 | grep ^Average";
             // linux_language is only filled by GetComputerlanguages. If that method never ran,
-            // this line throws, and UpdateProcessesDiskIO's caller catches it as a
-            // process-collection failure.
+            // the list is empty and the English keyword is kept.
             if (linux_language.Contains("french"))
             {
                 cmd = "sudo -S S_TIME_FORMAT=iso pidstat -d -p ALL 1 2 | grep ^Moyenne";

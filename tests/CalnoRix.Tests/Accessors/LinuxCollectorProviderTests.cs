@@ -71,6 +71,23 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void WithoutPidstatOnTheHostTheProcessesAreKeptWithoutDiskData()
+        {
+            using (var host = Host(Outputs.Where(o => o.Key != "pidstat").ToDictionary(o => o.Key, o => o.Value)))
+            {
+                var provider = new LinuxCollectorProvider();
+                Assert.True(provider.Start("127.0.0.1", host.Port, "root", "secret", false, out var error), error?.Message);
+                provider.GetFirstData("web01.example.com");
+                var data = provider.RefreshData();
+                provider.Stop();
+
+                // Without the disk rows only the executables tell which processes are alive.
+                var nginx = data.Processes.Single(p => p.PID == "812");
+                Assert.Equal((2, -2f, -2f), (data.Processes.Count, nginx.DiskRead, nginx.DiskWrite));
+            }
+        }
+
+        [Fact]
         public void AfterARestartTheFirstRefreshKeepsTheUptimeJustRead()
         {
             using (var host = Host())
