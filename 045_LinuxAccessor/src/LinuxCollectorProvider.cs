@@ -857,7 +857,9 @@ namespace LinuxAccessor
                     // have a physical address
                     if (line.Contains(HWADDR_STRING))
                     {
-                        var address = parsedLine.GetElementByIndex(10);
+                        // This line starts with the interface name, padded to a fixed width, so the
+                        // address is the token after HWaddr rather than one at a fixed index.
+                        var address = parsedLine.GetElementByIndex(Array.IndexOf(parsedLine, HWADDR_STRING) + 1);
                         if (!address.IsNullOrEmpty())
                         {
                             ifconfigData.PhysicalAddresses.Add(address);

@@ -88,6 +88,28 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void OnAVersion6HostTheAddressOfEachInterfaceIsReadWhateverItsNameLength()
+        {
+            var outputs = new Dictionary<string, string>(Outputs)
+            {
+                ["rpm -E"] = "6\n",
+                // ifconfig pads each interface name to nine columns before "Link encap".
+                ["/sbin/ifconfig"] = "eth0      Link encap:Ethernet  HWaddr 00:0C:29:AB:CD:EF  \n\n" +
+                    "em1       Link encap:Ethernet  HWaddr 00:0C:29:AB:CD:F0  \n",
+            };
+            using (var host = Host(outputs))
+            {
+                var provider = new LinuxCollectorProvider();
+                Assert.True(provider.Start("127.0.0.1", host.Port, "root", "secret", false, out var error), error?.Message);
+                var machine = provider.GetFirstData("web01.example.com").Computer;
+                provider.RefreshData();
+                provider.Stop();
+
+                Assert.Equal("00:0C:29:AB:CD:EF\n00:0C:29:AB:CD:F0", machine.PhysicalAddresses);
+            }
+        }
+
+        [Fact]
         public void AfterARestartTheFirstRefreshKeepsTheUptimeJustRead()
         {
             using (var host = Host())
