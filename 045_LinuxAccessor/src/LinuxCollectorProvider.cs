@@ -92,7 +92,7 @@ namespace LinuxAccessor
         private readonly Guid PROVIDER_SIGNATURE_GUID = new Guid("7A4517D2-837C-4504-A941-1AA9F3945806");
         private Stopwatch _diskIntervalSW;
         #endregion members
-        private List<string> linux_language;
+        private List<string> linux_language = new List<string>();
         public LinuxCollectorProvider() {
             _sw = new Stopwatch();
             _installSw = new Stopwatch();
@@ -857,7 +857,9 @@ namespace LinuxAccessor
                     // have a physical address
                     if (line.Contains(HWADDR_STRING))
                     {
-                        var address = parsedLine.GetElementByIndex(10);
+                        // This line starts with the interface name, padded to a fixed width, so the
+                        // address is the token after HWaddr rather than one at a fixed index.
+                        var address = parsedLine.GetElementByIndex(Array.IndexOf(parsedLine, HWADDR_STRING) + 1);
                         if (!address.IsNullOrEmpty())
                         {
                             ifconfigData.PhysicalAddresses.Add(address);
@@ -1219,8 +1221,7 @@ namespace LinuxAccessor
         {
             string cmd = "sudo -S S_TIME_FORMAT=iso pidstat -d -p ALL 1 2 | grep ^Average";
             // linux_language is only filled by GetComputerlanguages. If that method never ran,
-            // this line throws, and UpdateProcessesDiskIO's caller catches it as a
-            // process-collection failure.
+            // the list is empty and the English keyword is kept.
             if (linux_language.Contains("french"))
             {
                 cmd = "sudo -S S_TIME_FORMAT=iso pidstat -d -p ALL 1 2 | grep ^Moyenne";
