@@ -744,6 +744,10 @@ namespace AwsCollector
                 _CATALOG_PROVIDER.GetTypeMapping(instance.InstanceType, out cpu, out mem);
             // AWSCatalog.CPU_ERROR marks a type the catalog could not map, and that value is not
             // copied. With no catalog configured, cpu and mem stay 0 and are copied as 0.
+            // Both are cleared first, so an instance resized to an unmapped type does not keep
+            // the figures of its previous type.
+            result.Cpu = 0;
+            result.Memory = 0;
             if (cpu != AWSCatalog.CPU_ERROR)
             {
                 result.Cpu = cpu;

@@ -10,6 +10,7 @@ using AwsCollector.DataUnits;
 using AwsCollector.Models;
 using AwsCollector.Workspaces;
 using AwsStandIn;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -157,6 +158,19 @@ namespace CalnoRix.Tests.Aws
             instance.Remove("iamInstanceProfile");
 
             Assert.Null(provider.GetData(new FolderUnit())["i-0web"].IAM_Role);
+        }
+
+        [Fact]
+        public void GetData_OnTheNextRunAfterTheInstanceIsResizedToATypeTheCatalogDoesNotMap_NoLongerShowsTheOldTypesSize()
+        {
+            var provider = Provider();
+            provider.ChangeSettings(AccessKey, SecretKey, null, new CUExternalCatalogs { Typemapping = new List<TypeMappingItem> { new TypeMappingItem("t3.micro", 2, 1) } });
+            Assert.Equal(2, provider.GetData(new FolderUnit())["i-0web"].Cpu);
+            _aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"][0]["instanceType"] = "m7i.large";
+
+            var web = provider.GetData(new FolderUnit())["i-0web"];
+
+            Assert.Equal((0, 0d), (web.Cpu, web.Memory));
         }
 
         [Fact]
