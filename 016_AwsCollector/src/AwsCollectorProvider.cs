@@ -237,7 +237,9 @@ namespace AwsCollector
 
             //sort the instances root on their launch time, the next foreach will give them order.
             var instList = latestValues.ToList();
-            instList.Sort((left, right) => left.Value?.InstaceResponse?.LaunchTime?.CompareTo(right.Value?.InstaceResponse?.LaunchTime) ?? -1);
+            // Entries with no instance description sort first, and two of them compare equal, so
+            // the comparison stays consistent when several such entries are present.
+            instList.Sort((left, right) => Nullable.Compare(left.Value?.InstaceResponse?.LaunchTime, right.Value?.InstaceResponse?.LaunchTime));
 
             foreach (var entry in instList)
             {//order is not guaranteed.

@@ -255,9 +255,10 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
-        public void GetData_WhenAnAddressNamesAnInstanceNotInTheList_StillBuildsTheListedInstances()
+        public void GetData_WhenAddressesNameInstancesNotInTheList_StillBuildsTheListedInstances()
         {
-            ((JArray)_aws.Inventory["ec2"]["addressesSet"]).Add(new JObject { ["publicIp"] = "54.1.2.9", ["instanceId"] = "i-0new", ["domain"] = "vpc" });
+            for (int i = 0; i < 16; i++)
+                ((JArray)_aws.Inventory["ec2"]["addressesSet"]).Add(new JObject { ["publicIp"] = "54.1.3." + i, ["instanceId"] = "i-0new" + i, ["domain"] = "vpc" });
 
             Assert.Equal(new[] { "i-0db", "i-0web" }, Provider().GetData(new FolderUnit()).Keys.OrderBy(k => k));
         }
