@@ -237,7 +237,9 @@ namespace AwsCollector
 
             //sort the instances root on their launch time, the next foreach will give them order.
             var instList = latestValues.ToList();
-            instList.Sort((left, right) => left.Value?.InstaceResponse?.LaunchTime?.CompareTo(right.Value?.InstaceResponse?.LaunchTime) ?? -1);
+            // Entries with no instance description sort first, and two of them compare equal, so
+            // the comparison stays consistent when several such entries are present.
+            instList.Sort((left, right) => Nullable.Compare(left.Value?.InstaceResponse?.LaunchTime, right.Value?.InstaceResponse?.LaunchTime));
 
             foreach (var entry in instList)
             {//order is not guaranteed.
@@ -744,6 +746,10 @@ namespace AwsCollector
                 _CATALOG_PROVIDER.GetTypeMapping(instance.InstanceType, out cpu, out mem);
             // AWSCatalog.CPU_ERROR marks a type the catalog could not map, and that value is not
             // copied. With no catalog configured, cpu and mem stay 0 and are copied as 0.
+            // Both are cleared first, so an instance resized to an unmapped type does not keep
+            // the figures of its previous type.
+            result.Cpu = 0;
+            result.Memory = 0;
             if (cpu != AWSCatalog.CPU_ERROR)
             {
                 result.Cpu = cpu;

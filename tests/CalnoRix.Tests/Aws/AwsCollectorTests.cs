@@ -10,6 +10,7 @@ using AwsCollector.DataUnits;
 using AwsCollector.Models;
 using AwsCollector.Workspaces;
 using AwsStandIn;
+using CalnoRix.ZalriVio.ValvaRex.Contracts;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -160,6 +161,19 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_OnTheNextRunAfterTheInstanceIsResizedToATypeTheCatalogDoesNotMap_NoLongerShowsTheOldTypesSize()
+        {
+            var provider = Provider();
+            provider.ChangeSettings(AccessKey, SecretKey, null, new CUExternalCatalogs { Typemapping = new List<TypeMappingItem> { new TypeMappingItem("t3.micro", 2, 1) } });
+            Assert.Equal(2, provider.GetData(new FolderUnit())["i-0web"].Cpu);
+            _aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"][0]["instanceType"] = "m7i.large";
+
+            var web = provider.GetData(new FolderUnit())["i-0web"];
+
+            Assert.Equal((0, 0d), (web.Cpu, web.Memory));
+        }
+
+        [Fact]
         public void GetData_WithAnInstanceOfANewImageBetweenRefreshes_ResolvesItsPlatformAtTheNextRefresh()
         {
             var provider = Provider();
@@ -241,9 +255,10 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
-        public void GetData_WhenAnAddressNamesAnInstanceNotInTheList_StillBuildsTheListedInstances()
+        public void GetData_WhenAddressesNameInstancesNotInTheList_StillBuildsTheListedInstances()
         {
-            ((JArray)_aws.Inventory["ec2"]["addressesSet"]).Add(new JObject { ["publicIp"] = "54.1.2.9", ["instanceId"] = "i-0new", ["domain"] = "vpc" });
+            for (int i = 0; i < 16; i++)
+                ((JArray)_aws.Inventory["ec2"]["addressesSet"]).Add(new JObject { ["publicIp"] = "54.1.3." + i, ["instanceId"] = "i-0new" + i, ["domain"] = "vpc" });
 
             Assert.Equal(new[] { "i-0db", "i-0web" }, Provider().GetData(new FolderUnit()).Keys.OrderBy(k => k));
         }
