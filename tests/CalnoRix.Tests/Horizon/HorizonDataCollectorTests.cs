@@ -158,6 +158,19 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task Start_GivesAnApplicationItsAvailabilityOverTheServersOfItsFarm()
+        {
+            _server.Inventory["/rest/inventory/application-pools"] = JArray.Parse("[{'id':'app-1','name':'calc','display_name':'Calculator','farm_id':'farm-1','enabled':true}]");
+            _server.Inventory["/rest/inventory/rds-servers"] = JArray.Parse("[{'id':'rds-1','name':'rds01','farm_id':'farm-1','state':'AVAILABLE'},{'id':'rds-2','name':'rds02','farm_id':'farm-1','state':'CONNECTED'}]");
+            var collector = Collector();
+            SampleEventArgs sample = null;
+            collector.DataSampled += e => sample = e;
+            Assert.True(await collector.Start());
+            await collector.Stop();
+            Assert.Equal(50f, sample.ToAdd.OfType<Application>().Single().Availability);
+        }
+
+        [Fact]
         public async Task EnterMaintenanceMode_PutsTheMachineInMaintenanceOnTheServer()
         {
             var response = await Collector().EnterMaintenanceMode("m-2");

@@ -93,6 +93,8 @@ namespace ZalriVio.Horizon.API.CollectorServices
             SetAggregatedData(record);
             CountDesktopMachines(record);
             CountRDSMachines(record);
+            if (record.PublishedOnCount != 0)
+                record.Availability = (float)(record.AvailableOnCount * 100.0 / record.PublishedOnCount);
 
             return new List<Task> { Task.CompletedTask };
         }
