@@ -143,8 +143,8 @@ namespace HorizonRestProvider
             computer.Memory = machine.ManagedMachineData.MemoryMb;
             computer.PowerState = machine.ManagedMachineData.VirtualMachinePowerState;
 
-            // Source and PoolId both hold the pool id, not the pool name.
-            computer.Source = machine.DesktopPoolId;
+            // Source is the machine source of the pool (INSTANT_CLONE, ...), as the REST collector gives it.
+            computer.Source = desktopPool.Source;
 
             computer.AgentVersion = machine.AgentVersion;
             computer.OperatingSystem = machine.OperatingSystem;

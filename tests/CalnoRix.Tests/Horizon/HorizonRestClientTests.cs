@@ -89,6 +89,20 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task GetVDIComputers_GivesEachMachineTheSourceOfItsPool()
+        {
+            foreach (JObject machine in (JArray)_server.Inventory["/rest/inventory/machines"])
+                machine["managed_machine_data"] = new JObject { ["virtual_center_id"] = "vc-1" };
+            var client = Client();
+            Assert.True(await client.Login("CORP", "admin", "secret"));
+            await client.UpdateHorizonData();
+
+            var computers = await new VDIComputersManager().GetVDIComputers(client);
+
+            Assert.All(computers.Data, c => Assert.Equal("INSTANT_CLONE", c.Source));
+        }
+
+        [Fact]
         public async Task Login_WithWrongPassword_IsRefused()
         {
             Assert.False(await Client().Login("CORP", "admin", "wrong"));
