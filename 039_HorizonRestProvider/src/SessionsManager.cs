@@ -31,11 +31,10 @@ namespace HorizonRestProvider
             {
                 var restHorizonData = restHorizonClient.RestHorizonData;
                 // Site and pod are looked up once because every session is stamped with the local
-                // pod and site; if the local pod is missing, localPod.SiteId on the next line
-                // throws and the whole call fails.
+                // pod and site; with no local pod both stay null and the sessions get neither.
                 var localPod = restHorizonData.FederationPods.ObjectsList.Find(fp => fp.Id.Equals(restHorizonData.LocalPodId));
                 // Easier access to site
-                var localSite = restHorizonData.Sites.ObjectsList.Find(s => s.Id.Equals(localPod.SiteId));
+                var localSite = restHorizonData.Sites.ObjectsList.Find(s => null != localPod && s.Id.Equals(localPod.SiteId));
 
                 foreach (var sessionInfo in restHorizonData.Sessions.ObjectsList)
                 {

@@ -103,6 +103,20 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task GetSessions_WithoutAPodFederation_GivesTheSessionsWithoutPodOrSite()
+        {
+            _server.Inventory["/rest/federation/pods"] = new JArray();
+            var client = Client();
+            Assert.True(await client.Login("CORP", "admin", "secret"));
+            await client.UpdateHorizonData();
+
+            var sessions = await new SessionsManager().GetSessions(client, new Dictionary<string, global::ZalriVio.Horizon.API.Application>());
+
+            Assert.True(sessions.IsSuccess);
+            Assert.Null(sessions.Data.Single().PodName);
+        }
+
+        [Fact]
         public async Task Login_WithWrongPassword_IsRefused()
         {
             Assert.False(await Client().Login("CORP", "admin", "wrong"));
