@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AzureCloud.API.Models;
 using AzureCloud.API.Models.ManagedDisks;
+using AzureCloud.API.Models.Usages;
 using AzureCloud.API.Utils;
 
 namespace App
@@ -37,18 +38,24 @@ namespace App
         }
 
         /// <summary>
-        /// Removes and returns the items of this type (in this subscription, when one is given)
-        /// that the refresh did not mark.
+        /// Removes and returns the items of this type (in this subscription, or quota list, when one
+        /// is given) that the refresh did not mark.
         /// </summary>
         public IEnumerable<AzureBaseDataItem> RemovedUnmarkedItems(string type, string subscriptionId)
         {
             var removed = _items.Values
                 .Where(i => string.Equals(i.Type, type, StringComparison.OrdinalIgnoreCase) && !_marked.Contains(i.Id) &&
-                            (subscriptionId == null || string.Equals(i.Id.ExtractSubscriptionIdFromAzureId(), subscriptionId, StringComparison.OrdinalIgnoreCase)))
+                            (subscriptionId == null || string.Equals(QuotaListScope(i) ?? i.Id.ExtractSubscriptionIdFromAzureId(), subscriptionId, StringComparison.OrdinalIgnoreCase)))
                 .ToList();
             removed.ForEach(i => _items.Remove(i.Id));
             return removed;
         }
+
+        /// <summary>
+        /// The list a quota is read in, its subscription and region (its id, "s1/westeurope/cores",
+        /// names no subscription path); null for other items.
+        /// </summary>
+        public static string QuotaListScope(AzureBaseDataItem item) => item is Usage usage ? usage.SubscriptionId + "/" + usage.Location : null;
 
         /// <summary>Removes and returns the items found under the parent id (their ids start with its path).</summary>
         public IEnumerable<AzureBaseDataItem> RemovedByParentId(string parentId)

@@ -350,6 +350,51 @@ namespace CalnoRix.Tests.Azure
             Assert.Empty(removed.OfType<ResourceGroup>());
         }
 
+        [Fact]
+        public async Task AQuotaListThatFailsInOneRegionRemovesNothingWhileAnotherRegionsListAnswers()
+        {
+            Server.Lists["/subscriptions"] = new List<JObject> { JObject.FromObject(new { id = "/subscriptions/s1", subscriptionId = "s1", displayName = "Subscription 1", tenantId = "t1" }) };
+            Server.Lists["/subscriptions/s1/providers/Microsoft.Web/geoRegions"] = new[] { "westeurope", "eastus" }.Select(r => JObject.FromObject(new { id = "/subscriptions/s1/providers/Microsoft.Web/geoRegions/" + r, name = r })).ToList();
+            foreach (var region in new[] { "westeurope", "eastus" })
+                Server.Lists["/subscriptions/s1/providers/Microsoft.Compute/locations/" + region + "/usages"] = new List<JObject> { JObject.FromObject(new { name = new { value = "cores" }, currentValue = 4, limit = 10 }) };
+            var rules = new AzureCollectingRulesSettingsItem { ConnectionId = "c1", PrimaryConnection = true, SelectedAllRegions = true };
+            var connection = new AzureConnectionSettings
+            {
+                ConnectionId = "c1",
+                IdentityType = IdentityType.SystemAssignedManagedIdentity,
+                CollectingRulesSettings = new AzureCollectingRulesSettings { CollectingRules = new[] { rules } },
+                AdditionalAzureSourceItems = new[] { typeof(AzureCloud.API.Models.GeoRegions.GeoRegionsSourceItem), typeof(AzureCloud.API.Models.Usages.UsagesSourceItem) },
+                IsAvdCollectionDisabled = true,
+            };
+            var updated = new List<AzureBaseDataItem>();
+            var removed = new List<AzureBaseDataItem>();
+            using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
+            {
+                key.SetValue("DataCollectionInterval(sec)", "10,10,10");
+            }
+
+            try
+            {
+                using (var accessor = new AzureCloudAccessorFactory().Create(connection))
+                {
+                    accessor.ItemsReceived += (s, e) => { lock (updated) { updated.AddRange(e.ToUpdate); removed.AddRange(e.ToRemove); } };
+                    await accessor.StartWithSnapshot();
+                    Server.RawAnswers["/subscriptions/s1/providers/Microsoft.Compute/locations/eastus/usages"] = "{\"value\": [{\"id\": ";
+                    Assert.True(SpinWait.SpinUntil(() => { lock (updated) return updated.OfType<AzureCloud.API.Models.Usages.Usage>().Any(); }, 60000));
+                }
+            }
+            finally
+            {
+                using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
+                {
+                    key.DeleteValue("DataCollectionInterval(sec)", false);
+                }
+            }
+
+            Assert.Equal(new[] { "s1/westeurope/cores" }, updated.OfType<AzureCloud.API.Models.Usages.Usage>().Select(u => u.Id));
+            Assert.Empty(removed.OfType<AzureCloud.API.Models.Usages.Usage>());
+        }
+
         private static IAuthService SystemIdentity() => new ManagedIdentityAuthService(IdentityType.SystemAssignedManagedIdentity, null, Scope);
 
         private static Task<System.Net.Http.Headers.AuthenticationHeaderValue> SignIn() => SystemIdentity().GetAccessToken(CancellationToken.None);
