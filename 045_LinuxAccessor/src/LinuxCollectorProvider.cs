@@ -1594,7 +1594,7 @@ namespace LinuxAccessor
         private float ConvertToFloat(string str)
         {
             float convertedValue;
-            if (!float.TryParse(str, out convertedValue))
+            if (!float.TryParse(str, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentCulture, out convertedValue))
             {
                 // The first parse uses the current culture. On failure the decimal separator is
                 // swapped both ways, so "1.5" and "1,5" both parse under either a dot or comma

@@ -88,6 +88,23 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void OnAHostWritingDecimalCommasTheProcessCpuIsReadAsTheDecimal()
+        {
+            // A host under a comma locale (French, German...) prints ps's %CPU as "200,0".
+            var outputs = Outputs.Where(o => o.Key != "pidstat").ToDictionary(o => o.Key, o => o.Value.Replace("2.0 ", "2,0 ").Replace("200.0", "200,0"));
+            using (var host = Host(outputs))
+            {
+                var provider = new LinuxCollectorProvider();
+                Assert.True(provider.Start("127.0.0.1", host.Port, "root", "secret", false, out var error), error?.Message);
+                provider.GetFirstData("web01.example.com");
+                var data = provider.RefreshData();
+                provider.Stop();
+
+                Assert.Equal((0.5f, 50f), (data.Processes.Single(p => p.PID == "1").CPU, data.Processes.Single(p => p.PID == "812").CPU));
+            }
+        }
+
+        [Fact]
         public void OnAVersion6HostTheAddressOfEachInterfaceIsReadWhateverItsNameLength()
         {
             var outputs = new Dictionary<string, string>(Outputs)
