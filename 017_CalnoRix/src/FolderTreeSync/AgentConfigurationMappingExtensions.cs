@@ -131,10 +131,10 @@ namespace FolderTreeSync
                 Type = (int)settings.Type,
                 EnableBrowserTabsCollection = settings.EnableBrowserTabsCollection,
                 ListenerPortNumber = settings.ListenerPortNumber,
-                ListenerUrl = settings.ListenerUrl,
+                ListenerUrl = settings.ListenerUrl.ToGrpcString(),
                 TabDataCollectionPeriodInSeconds = settings.TabDataCollectionPeriodInSeconds,
-                ChromeExtensionId = settings.ChromeExtensionId,
-                EdgeExtensionId = settings.EdgeExtensionId
+                ChromeExtensionId = settings.ChromeExtensionId.ToGrpcString(),
+                EdgeExtensionId = settings.EdgeExtensionId.ToGrpcString()
             };
         }
 

@@ -96,10 +96,10 @@ namespace paServer.Communication.Core.Grpc.Callback.DataMapping
                 Type = (AgentConfigurationType)data.Type,
                 EnableBrowserTabsCollection = data.EnableBrowserTabsCollection,
                 ListenerPortNumber = data.ListenerPortNumber,
-                ListenerUrl = data.ListenerUrl,
+                ListenerUrl = data.ListenerUrl.FromGrpcString(),
                 TabDataCollectionPeriodInSeconds = data.TabDataCollectionPeriodInSeconds,
-                ChromeExtensionId = data.ChromeExtensionId,
-                EdgeExtensionId = data.EdgeExtensionId
+                ChromeExtensionId = data.ChromeExtensionId.FromGrpcString(),
+                EdgeExtensionId = data.EdgeExtensionId.FromGrpcString()
             };
         }
 
