@@ -76,7 +76,7 @@ namespace FolderTreeSync
                 EncryptedRequestId = message.EncryptedRequestId.ToGrpcString(),
                 RemediationUploaderUrl = message.RemediationUploaderUrl.ToGrpcString(),
                 ChannelId = message.ChannelID.ToGrpcString(),
-                FileData = fileBytes != null ? ByteString.CopyFrom(fileBytes) : null
+                FileData = fileBytes != null ? ByteString.CopyFrom(fileBytes) : ByteString.Empty
             };
             return result;
         }

@@ -49,6 +49,18 @@ namespace CalnoRix.Tests.Communication
         }
 
         [Fact]
+        public void AnUploadRequestWithNoFileCrossesTheWireWithoutOne()
+        {
+            var message = new UploadAgentDataMessage { OrgId = "org1", RequestId = "r1", ChannelID = "ch1" };
+
+            var wire = UploadAgentDataRequestModuleData.Parser.ParseFrom(((UploadAgentDataRequestModuleData)Map("UploadAgentDataExtensions", "ToGrpcRequest", message)).ToByteArray());
+            var back = (UploadAgentDataMessage)Map("UploadAgentDataExtensions", "ToDataMessage", wire);
+
+            Assert.Equal(new[] { "org1", "r1", "ch1" }, new[] { back.OrgId, back.RequestId, back.ChannelID });
+            Assert.Equal(0, back.FileStream?.Length ?? 0);
+        }
+
+        [Fact]
         public void AReportTimedInAnotherScaleIsRefused()
         {
             var wire = new TelemetryReportRequestModuleData { Timestamp = new PRINENOR.Package.DateTime { Value = 3, Scale = PRINENOR.Package.DateTime.Types.TimeSpanScale.Days } };
