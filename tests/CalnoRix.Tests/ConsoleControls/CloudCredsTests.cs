@@ -1,8 +1,11 @@
+using System;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using CalnoRix.Controls.Credentials;
 using CalnoRix.Core.CalnoRix.Crypto.KeyChain;
 using CalnoRix.Credentials;
+using CalnoRix.General;
 using CalnoRix.Security;
 using Xunit;
 
@@ -47,6 +50,41 @@ namespace CalnoRix.Tests.ConsoleControls
                 ((TextBox)control.Controls.Find("SecretKeyTextBox", true)[0]).Text = "s3cret";
                 Assert.True(control.TryGetCreds(out IsxCredential creds));
                 Assert.Equal("", errors.GetError(secretPanel));
+            }
+        }
+
+        [Fact]
+        public void ACredentialRemovedFromTheSharedChainLeavesTheSharedPicker()
+        {
+            FieldInfo current = typeof(ApplicationRunner).GetField("s_Current", BindingFlags.Static | BindingFlags.NonPublic);
+            object runner = current.GetValue(null);
+            new ApplicationRunner();
+            KeyChain shared = KeyChainFactory.SharedChain;
+            var kept = new KeyChainItem { Key = Guid.NewGuid().ToString(), FriendlyName = "ops-kept", Creds = new sxCredentials { UserName = "ops1", UserDomain = "CORP" } };
+            var removed = new KeyChainItem { Key = Guid.NewGuid().ToString(), FriendlyName = "ops-removed", Creds = new sxCredentials { UserName = "ops2", UserDomain = "CORP" } };
+            kept.Creds.SetPassword("a");
+            removed.Creds.SetPassword("b");
+            shared.AddItem(kept, true);
+            shared.AddItem(removed, true);
+            try
+            {
+                using (var picker = new ucSharedKeyChainCombo())
+                {
+                    picker.Init(false, filter: item => true);
+                    var items = ((ComboBox)picker.Controls.Find("comboItems", true)[0]).Items;
+                    Assert.Contains(removed, items.Cast<object>());
+
+                    shared.RemoveItem(removed);
+
+                    Assert.DoesNotContain(removed, items.Cast<object>());
+                    Assert.Contains(kept, items.Cast<object>());
+                }
+            }
+            finally
+            {
+                shared.RemoveItem(kept);
+                shared.RemoveItem(removed);
+                current.SetValue(null, runner);
             }
         }
     }

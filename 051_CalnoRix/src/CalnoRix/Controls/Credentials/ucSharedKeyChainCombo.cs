@@ -203,6 +203,7 @@ public class ucSharedKeyChainCombo : ucKeyChainCombo
 		{
 			if (e.ChangeType == KeyChainListChangeType.ItemRemoved)
 			{
+				comboItems.Items.Remove(e.Item);
 				_ReloadItems();
 				return;
 			}
