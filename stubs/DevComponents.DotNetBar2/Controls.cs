@@ -194,6 +194,11 @@ namespace DevComponents.DotNetBar.Controls
     /// <summary>A slider with a label (Slider) on TrackBar.</summary>
     public class Slider : TrackBar
     {
+        public Slider()
+        {
+            Maximum = 100;
+        }
+
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public ElementStyle BackgroundStyle { get; } = new ElementStyle();
         public eDotNetBarStyle Style { get; set; }
