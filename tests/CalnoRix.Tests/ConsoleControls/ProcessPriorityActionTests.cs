@@ -33,5 +33,21 @@ namespace CalnoRix.Tests.ConsoleControls
 
             Assert.Equal((uint)e_ProcessPriorityClass.Idle, current.GetValue());
         }
+
+        [Fact]
+        public void TheCpuLimitPanelHandsBackTheLimitItOpensWithWhenLeftAsItIs()
+        {
+            var limit = new ActionProperty("cpulimit");
+            limit.SetValue("100");
+            var bag = new ActionPropertyBag { { "cpulimit", limit } };
+
+            using (var panel = new ucCPUThrottling())
+            {
+                panel.InitFormPropertyBag(new InitActionUIArgs(bag));
+                panel.SetProperties(new ActionConfig { PropertyBag = bag });
+            }
+
+            Assert.Equal(100, limit.GetValue());
+        }
     }
 }

@@ -12,8 +12,8 @@ namespace paConsole.UI.ActionsUIComponents.Process
         /// </summary>
         private bool supressAllEventHandler;
         /// <summary>
-        /// Holds the value that SetProperties stores. It starts at 0 and changes only through these
-        /// handlers, even though both controls start at 100 in the designer.
+        /// Holds the value that SetProperties stores. It starts at the slider's designer value and
+        /// then changes only through these handlers.
         /// </summary>
         private int _labelValue;
         private System.Drawing.Image _image;
@@ -21,6 +21,7 @@ namespace paConsole.UI.ActionsUIComponents.Process
         public ucCPUThrottling()
         {
             InitializeComponent();
+            _labelValue = cpuSlider.Value;
         }
 
         private void cpuSlider_ValueChanged(object sender, EventArgs e)
