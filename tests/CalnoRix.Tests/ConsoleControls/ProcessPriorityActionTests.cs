@@ -49,5 +49,23 @@ namespace CalnoRix.Tests.ConsoleControls
 
             Assert.Equal(100, limit.GetValue());
         }
+
+        [Fact]
+        public void TheAffinityPanelTicksAllOnlyWhenEveryProcessorOfTheActionIsChosen()
+        {
+            var count = new ActionProperty("processorscount");
+            count.SetValue(2);
+            var old = new ActionProperty("oldaffinity");
+            old.SetValue(1L);
+            var bag = new ActionPropertyBag { { "processorscount", count }, { "oldaffinity", old } };
+
+            using (var panel = new ucAffinitySelection())
+            {
+                panel.InitFormPropertyBag(new InitActionUIArgs(bag));
+
+                Assert.False(((CheckBox)panel.Controls.Find("cbxAll", true)[0]).Checked);
+                Assert.Equal(1, panel.GetAffinitySelection());
+            }
+        }
     }
 }

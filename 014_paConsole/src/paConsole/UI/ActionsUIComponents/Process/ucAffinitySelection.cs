@@ -40,6 +40,10 @@ namespace paConsole.UI.ActionsUIComponents.Process
             {
                 AddCheckBox(index,affinity);
             }
+            // A box left unchecked raised no event, so "All" is set here from every processor box.
+            supressAllEventHandler = true;
+            cbxAll.Checked = processorCount > 0 && CheckAllProcessors();
+            supressAllEventHandler = false;
             // Every box is docked to the top, and bringing each to the front in turn reorders the
             // stack so the boxes appear in a single column.
             foreach (var c in this.panelEx1.Controls)
