@@ -33,5 +33,39 @@ namespace CalnoRix.Tests.ConsoleControls
 
             Assert.Equal((uint)e_ProcessPriorityClass.Idle, current.GetValue());
         }
+
+        [Fact]
+        public void TheCpuLimitPanelHandsBackTheLimitItOpensWithWhenLeftAsItIs()
+        {
+            var limit = new ActionProperty("cpulimit");
+            limit.SetValue("100");
+            var bag = new ActionPropertyBag { { "cpulimit", limit } };
+
+            using (var panel = new ucCPUThrottling())
+            {
+                panel.InitFormPropertyBag(new InitActionUIArgs(bag));
+                panel.SetProperties(new ActionConfig { PropertyBag = bag });
+            }
+
+            Assert.Equal(100, limit.GetValue());
+        }
+
+        [Fact]
+        public void TheAffinityPanelTicksAllOnlyWhenEveryProcessorOfTheActionIsChosen()
+        {
+            var count = new ActionProperty("processorscount");
+            count.SetValue(2);
+            var old = new ActionProperty("oldaffinity");
+            old.SetValue(1L);
+            var bag = new ActionPropertyBag { { "processorscount", count }, { "oldaffinity", old } };
+
+            using (var panel = new ucAffinitySelection())
+            {
+                panel.InitFormPropertyBag(new InitActionUIArgs(bag));
+
+                Assert.False(((CheckBox)panel.Controls.Find("cbxAll", true)[0]).Checked);
+                Assert.Equal(1, panel.GetAffinitySelection());
+            }
+        }
     }
 }
