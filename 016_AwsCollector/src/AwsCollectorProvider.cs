@@ -244,9 +244,13 @@ namespace AwsCollector
             foreach (var entry in instList)
             {//order is not guaranteed.
                 // Entries can exist only because an address, volume or status referred to an
-                // instance id. Such entries carry no instance description and are skipped.
+                // instance id. Such entries carry no instance description and are skipped, and a
+                // unit built for that id on an earlier run is not returned.
                 if (entry.Value == null || entry.Value.InstaceResponse == null)
+                {
+                    _awsUnitsMap.Remove(entry.Key);
                     continue;
+                }
                 var instanceResponse = entry.Value.InstaceResponse;
                 if (instanceResponse.InstanceId == null)
                     continue;

@@ -264,6 +264,16 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_OnTheNextRunAfterAnInstanceLeavesTheListWhileAnAddressStillNamesIt_NoLongerReturnsIt()
+        {
+            var provider = Provider();
+            provider.GetData(new FolderUnit());
+            ((JArray)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"]).RemoveAt(0);
+
+            Assert.Equal(new[] { "i-0db" }, provider.GetData(new FolderUnit()).Keys);
+        }
+
+        [Fact]
         public void GetData_WithAMalformedInstanceList_ReportsThatNoInstancesWereRetrieved()
         {
             _aws.RawAnswers["DescribeInstances"] = "<DescribeInstancesResponse><reservationSet><item>";
