@@ -277,10 +277,11 @@ namespace AwsCollector
                 tmpUnit.ImagePlatform = entry.Value.ImagePlatform;
 
                 FillPairToUnit(tmpUnit, instanceResponse, addressResponse, volumeResponse, reservationResponse, eventResponse, entry.Value);
-                // Storage cost is added for every instance, including stopped ones. EC2 and
-                // snapshot costs are added to the folder only in FillRiAndPricing, which does so
-                // for running instances only.
+                // Storage and snapshot costs are added for every instance, including stopped ones.
+                // EC2 cost is added to the folder only in FillRiAndPricing, which does so for
+                // running instances only.
                 folder.StorageCost += tmpUnit.StorageCost;
+                folder.SnapshotCost += tmpUnit.SnapshotCost;
                 folder.ElasticIPCost += tmpUnit.ElasticIPCost;
 
                 _cloudWatchCollector.SetProperties(tmpUnit);
@@ -382,7 +383,6 @@ namespace AwsCollector
             }
             result.RICost = riUpFront;
             folder.EC2Cost += result.EC2Cost;
-            folder.SnapshotCost += result.SnapshotCost;
         }
 
         private double GetEc2Price(AwsUnit unit, Dictionary<InstanceType, List<ReservedInstancePricing>> ris, out DateTime riPaymentDateTime, out DateTime riStartTime, out double riUpFrontPerHour)

@@ -92,6 +92,22 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_AddsTheSnapshotCostOfAStoppedInstanceToTheAccountFolder()
+        {
+            ((JArray)_aws.Inventory["ec2"]["volumeSet"]).Add(JObject.Parse(@"{ ""volumeId"": ""vol-2"", ""size"": 20, ""volumeType"": ""gp2"",
+                ""attachmentSet"": [ { ""volumeId"": ""vol-2"", ""instanceId"": ""i-0db"", ""device"": ""/dev/sda1"", ""status"": ""attached"" } ] }"));
+            _aws.Inventory["ec2"]["snapshotSet"] = JArray.Parse(@"[ { ""snapshotId"": ""snap-2"", ""volumeId"": ""vol-2"", ""volumeSize"": 20 } ]");
+            var provider = Provider();
+            provider.ChangeSettings(AccessKey, SecretKey, null, new CUExternalCatalogs { Snapshots = new List<SnapshotItem> { new SnapshotItem { Region = "USEast1", Price = 0.05m } } });
+            var folder = new FolderUnit();
+
+            var db = provider.GetData(folder)["i-0db"];
+
+            Assert.True(db.SnapshotCost > 0);
+            Assert.Equal(db.SnapshotCost, folder.SnapshotCost, 9);
+        }
+
+        [Fact]
         public void GetData_PricesEveryInstanceOfAReservationAtItsUsagePricePlusItsRecurringCharge()
         {
             var db = (JObject)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"][1];
