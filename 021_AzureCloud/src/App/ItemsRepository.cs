@@ -4,7 +4,6 @@ using System.Linq;
 using AzureCloud.API.Models;
 using AzureCloud.API.Models.ManagedDisks;
 using AzureCloud.API.Models.Usages;
-using AzureCloud.API.Models.VirtualMachineScalesSetVMs;
 using AzureCloud.API.Utils;
 
 namespace App
@@ -39,37 +38,24 @@ namespace App
         }
 
         /// <summary>
-        /// Removes and returns the items of this type (in this subscription, or the list ListScope
-        /// names, when one is given) that the refresh did not mark.
+        /// Removes and returns the items of this type (in this subscription, or quota list, when one
+        /// is given) that the refresh did not mark.
         /// </summary>
         public IEnumerable<AzureBaseDataItem> RemovedUnmarkedItems(string type, string subscriptionId)
         {
             var removed = _items.Values
                 .Where(i => string.Equals(i.Type, type, StringComparison.OrdinalIgnoreCase) && !_marked.Contains(i.Id) &&
-                            (subscriptionId == null || string.Equals(ListScope(i) ?? i.Id.ExtractSubscriptionIdFromAzureId(), subscriptionId, StringComparison.OrdinalIgnoreCase)))
+                            (subscriptionId == null || string.Equals(QuotaListScope(i) ?? i.Id.ExtractSubscriptionIdFromAzureId(), subscriptionId, StringComparison.OrdinalIgnoreCase)))
                 .ToList();
             removed.ForEach(i => _items.Remove(i.Id));
             return removed;
         }
 
         /// <summary>
-        /// The list a quota or a scale set instance is read in: the quota's subscription and region
-        /// (its id, "s1/westeurope/cores", names no subscription path), the instance's scale set;
-        /// null for other items.
+        /// The list a quota is read in, its subscription and region (its id, "s1/westeurope/cores",
+        /// names no subscription path); null for other items.
         /// </summary>
-        public static string ListScope(AzureBaseDataItem item)
-        {
-            switch (item)
-            {
-                case Usage usage:
-                    return usage.SubscriptionId + "/" + usage.Location;
-                case VirtualMachineScalesSetsVMsRecord instance:
-                    var id = instance.Id ?? string.Empty;
-                    return id.Substring(0, Math.Max(0, id.LastIndexOf("/virtualmachines/", StringComparison.OrdinalIgnoreCase)));
-                default:
-                    return null;
-            }
-        }
+        public static string QuotaListScope(AzureBaseDataItem item) => item is Usage usage ? usage.SubscriptionId + "/" + usage.Location : null;
 
         /// <summary>Removes and returns the items found under the parent id (their ids start with its path).</summary>
         public IEnumerable<AzureBaseDataItem> RemovedByParentId(string parentId)

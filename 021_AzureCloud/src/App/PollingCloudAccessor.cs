@@ -314,9 +314,9 @@ namespace App
                     }
 
                     // A list is swept within the subscription its items stand in; the items
-                    // that are subscriptions (or tenants) themselves are swept across all, quotas
-                    // within their subscription and region, scale set instances within their set.
-                    foreach (var type in items.Select(x => (x.Type, ItemsRepository.ListScope(x) ?? SubscriptionScope(x.Id))).Distinct())
+                    // that are subscriptions (or tenants) themselves are swept across all, and
+                    // quotas within their subscription and region.
+                    foreach (var type in items.Select(x => (x.Type, ItemsRepository.QuotaListScope(x) ?? SubscriptionScope(x.Id))).Distinct())
                     {
                         updatedRelatedCostTypes.Add(type);
                     }

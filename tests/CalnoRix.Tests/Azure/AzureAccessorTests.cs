@@ -395,57 +395,6 @@ namespace CalnoRix.Tests.Azure
             Assert.Empty(removed.OfType<AzureCloud.API.Models.Usages.Usage>());
         }
 
-        [Fact]
-        public async Task AScaleSetsInstanceListThatFailsRemovesNothingWhileAnotherScaleSetsListAnswers()
-        {
-            const string ScaleSets = "/subscriptions/s1/resourceGroups/rg1/providers/Microsoft.Compute/virtualMachineScaleSets";
-            Server.Lists["/subscriptions"] = new List<JObject> { JObject.FromObject(new { id = "/subscriptions/s1", subscriptionId = "s1", displayName = "Subscription 1", tenantId = "t1" }) };
-            Server.Lists["/subscriptions/s1/providers/Microsoft.Compute/virtualMachineScaleSets"] = new[] { "ss1", "ss2" }.Select(n => JObject.FromObject(new { id = ScaleSets + "/" + n, name = n })).ToList();
-            foreach (var set in new[] { "ss1", "ss2" })
-                Server.Lists[ScaleSets + "/" + set + "/virtualMachines"] = new List<JObject> { JObject.FromObject(new { id = ScaleSets + "/" + set + "/virtualMachines/0", name = set + "_0" }) };
-            // Every other list of the subscription answers (a 404 would remove what lies under it).
-            foreach (var list in new[] { "providers/Microsoft.Consumption/budgets", "providers/Microsoft.ResourceHealth/availabilityStatuses", "providers/Microsoft.Network/networkInterfaces", "locations" })
-                Server.Lists["/subscriptions/s1/" + list] = new List<JObject>();
-            foreach (var query in new[] { "query", "forecast" })
-                Server.RawAnswers["/subscriptions/s1/providers/Microsoft.CostManagement/" + query] = "{\"properties\":{\"columns\":[{\"name\":\"Cost\"},{\"name\":\"ResourceId\"},{\"name\":\"Currency\"}],\"rows\":[]}}";
-            Server.RawAnswers["/subscriptions/s1/providers/Microsoft.CostManagement/generateCostDetailsReport"] = "{}";
-            var rules = new AzureCollectingRulesSettingsItem { ConnectionId = "c1", PrimaryConnection = true, SelectedAllRegions = true };
-            var connection = new AzureConnectionSettings
-            {
-                ConnectionId = "c1",
-                IdentityType = IdentityType.SystemAssignedManagedIdentity,
-                CollectingRulesSettings = new AzureCollectingRulesSettings { CollectingRules = new[] { rules } },
-                AdditionalAzureSourceItems = new Type[0],
-                IsAvdCollectionDisabled = true,
-            };
-            var updated = new List<AzureBaseDataItem>();
-            var removed = new List<AzureBaseDataItem>();
-            using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
-            {
-                key.SetValue("DataCollectionInterval(sec)", "10,10,10");
-            }
-
-            try
-            {
-                using (var accessor = new AzureCloudAccessorFactory().Create(connection))
-                {
-                    accessor.ItemsReceived += (s, e) => { lock (updated) { updated.AddRange(e.ToUpdate); removed.AddRange(e.ToRemove); } };
-                    await accessor.StartWithSnapshot();
-                    Server.RawAnswers[ScaleSets + "/ss1/virtualMachines"] = "{\"value\": [{\"id\": ";
-                    Assert.True(SpinWait.SpinUntil(() => { lock (updated) return updated.OfType<AzureCloud.API.Models.VirtualMachineScalesSetVMs.VirtualMachineScalesSetsVMsRecord>().Any(); }, 60000));
-                }
-            }
-            finally
-            {
-                using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
-                {
-                    key.DeleteValue("DataCollectionInterval(sec)", false);
-                }
-            }
-
-            Assert.Empty(removed.OfType<AzureCloud.API.Models.VirtualMachineScalesSetVMs.VirtualMachineScalesSetsVMsRecord>());
-        }
-
         private static IAuthService SystemIdentity() => new ManagedIdentityAuthService(IdentityType.SystemAssignedManagedIdentity, null, Scope);
 
         private static Task<System.Net.Http.Headers.AuthenticationHeaderValue> SignIn() => SystemIdentity().GetAccessToken(CancellationToken.None);
