@@ -47,26 +47,39 @@ namespace CalnoRix.Tests.Horizon
         private class StandInClients : IHttpClientFactory
         {
             private readonly int _port;
+            private readonly string _slowPath;
 
-            public StandInClients(int port) => _port = port;
+            public StandInClients(int port, string slowPath = null)
+            {
+                _port = port;
+                _slowPath = slowPath;
+            }
 
-            public HttpClient CreateHttpClient(bool ignoreSslErrors, string server) => new HttpClient(new ToPort(_port));
+            public HttpClient CreateHttpClient(bool ignoreSslErrors, string server) => new HttpClient(new ToPort(_port, _slowPath));
 
             private class ToPort : DelegatingHandler
             {
                 private readonly int _port;
+                private readonly string _slowPath;
 
-                public ToPort(int port) : base(new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true }) => _port = port;
+                public ToPort(int port, string slowPath) : base(new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true })
+                {
+                    _port = port;
+                    _slowPath = slowPath;
+                }
 
-                protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token)
+                protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token)
                 {
                     request.RequestUri = new UriBuilder(request.RequestUri) { Port = _port }.Uri;
-                    return base.SendAsync(request, token);
+                    // A slow list: its answer comes after the other lists have been answered.
+                    if (_slowPath != null && request.RequestUri.AbsolutePath.EndsWith(_slowPath))
+                        await Task.Delay(1000, token);
+                    return await base.SendAsync(request, token);
                 }
             }
         }
 
-        private IDataCollector Collector(string password = "secret", int pageSize = 1000, int interval = 3600)
+        private IDataCollector Collector(string password = "secret", int pageSize = 1000, int interval = 3600, string slowPath = null)
         {
             var setting = new ConnectionSetting
             {
@@ -74,7 +87,7 @@ namespace CalnoRix.Tests.Horizon
                 Credentials = new ConnectionCredentials { Domain = "CORP", Username = "admin", Password = password }
             };
             var port = int.Parse(_server.Address.Split(':')[1]);
-            return new HorizonDataCollectorFactory().CreateHorizonDataCollector(new Configuration { PageSize = pageSize, Interval = interval }, setting, new StandInClients(port));
+            return new HorizonDataCollectorFactory().CreateHorizonDataCollector(new Configuration { PageSize = pageSize, Interval = interval }, setting, new StandInClients(port, slowPath));
         }
 
         [Fact]
@@ -168,6 +181,19 @@ namespace CalnoRix.Tests.Horizon
             Assert.True(await collector.Start());
             await collector.Stop();
             Assert.Equal(50f, sample.ToAdd.OfType<Application>().Single().Availability);
+        }
+
+        [Fact]
+        public async Task Start_GivesAnRdsServerThePoolOfItsFarm()
+        {
+            _server.Inventory["/rest/inventory/farms"] = JArray.Parse("[{'id':'farm-1','name':'F1','enabled':true,'desktop_pool_id':'pool-1'}]");
+            _server.Inventory["/rest/inventory/rds-servers"] = JArray.Parse("[{'id':'rds-1','name':'rds01','farm_id':'farm-1','state':'AVAILABLE'}]");
+            var collector = Collector(slowPath: "/farms");
+            SampleEventArgs sample = null;
+            collector.DataSampled += e => sample = e;
+            Assert.True(await collector.Start());
+            await collector.Stop();
+            Assert.Equal("Win10", sample.ToAdd.OfType<RDSComputer>().Single().PoolName);
         }
 
         [Fact]

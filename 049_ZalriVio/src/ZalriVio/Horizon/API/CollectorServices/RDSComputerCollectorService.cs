@@ -36,9 +36,8 @@ namespace ZalriVio.Horizon.API.CollectorServices
 
         protected override List<Task> GetAdditionalInfoTasks(RDSComputer record)
         {
-            // These run together, so AddPoolInfo can read PoolId before AddFarmInfo has set it
-            // from the farm.
-            return new List<Task> { UpdateMonitorInfo(record), AddFarmInfo(record), AddPoolInfo(record), AddPodInfo(record) };
+            // These run together; the pool is looked up by AddFarmInfo once the farm gave its PoolId.
+            return new List<Task> { UpdateMonitorInfo(record), AddFarmInfo(record), AddPodInfo(record) };
         }
 
         private async Task UpdateMonitorInfo(RDSComputer computer)
@@ -57,6 +56,7 @@ namespace ZalriVio.Horizon.API.CollectorServices
             // A missing farm clears FarmName and PoolId to null rather than leaving older values.
             computer.FarmName = farm?.Name;
             computer.PoolId = farm?.PoolId;
+            await AddPoolInfo(computer);
         }
 
         private async Task AddPoolInfo(RDSComputer computer)
