@@ -153,6 +153,7 @@ namespace AwsCollector
                 var config2 = (AmazonCloudWatchConfig)CreateConfigWithURL(string.Format(AWS_URL_CLOUDWATCH, _region.ServiceUrl), proxy, new AmazonCloudWatchConfig());
                 _client = new AmazonEC2Client(cred, config1);
                 _cloudWatchClient = new AmazonCloudWatchClient(cred, config2);
+                _cloudWatchCollector.ChangeClient(_cloudWatchClient);
                 _accessKeyId = accessKeyId;
                 _secretKey = secretKey;
             }

@@ -64,6 +64,14 @@ namespace AwsCollector
         }
 
         /// <summary>
+        /// Later metric queries go through this client, such as one rebuilt with new keys.
+        /// </summary>
+        public void ChangeClient(AmazonCloudWatchClient client)
+        {
+            _cloudWatchClient = client;
+        }
+
+        /// <summary>
         /// Copies the cached figures onto the reported record. Disk figures include the volume
         /// averages, so -1 plus 0 stays -1 when nothing is known. Records not yet synced are left
         /// untouched.

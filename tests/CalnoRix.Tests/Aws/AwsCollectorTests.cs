@@ -263,6 +263,36 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void ChangeSettings_ToOtherKeys_ReadsTheInstancesMetricsWithTheOtherKeys()
+        {
+            _aws.Inventory["metrics"] = JObject.Parse(@"{ ""i-0web"": { ""CPUUtilization"": 42 } }");
+            var previous = new AwsServer(_aws.Inventory, "AKIDPREVIOUS", SecretKey);
+            previous.Start();
+            var provider = new AwsCollectorProvider("AKIDPREVIOUS", SecretKey, "USEast1", previous.BaseAddress, null, 60, 300);
+            previous.Stop();
+            var current = new AwsServer(_aws.Inventory, AccessKey, SecretKey);
+            current.Start(new Uri(previous.BaseAddress).Port);
+            try
+            {
+                provider.ChangeSettings(AccessKey, SecretKey, null, null);
+                provider.GetData(new FolderUnit());
+                provider.Start();
+                double cpu = 0;
+                for (int i = 0; i < 100 && cpu == 0; i++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    cpu = provider.GetData(new FolderUnit())["i-0web"].CPUUtilization;
+                }
+
+                Assert.Equal(42, cpu);
+            }
+            finally
+            {
+                current.Stop();
+            }
+        }
+
+        [Fact]
         public void GetData_WithNoInstances_ReturnsNoUnits()
         {
             _aws.Inventory["ec2"]["reservationSet"] = new JArray();
