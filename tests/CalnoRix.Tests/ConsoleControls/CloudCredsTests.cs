@@ -54,6 +54,30 @@ namespace CalnoRix.Tests.ConsoleControls
         }
 
         [Fact]
+        public void AnAddNewClosedWithoutSavingPutsBackTheChoiceThePickerOpenedWith()
+        {
+            EventHandler cancelDialog = (s, e) => Application.OpenForms.OfType<KeyChainItemSettingsDialogConsole>().FirstOrDefault(f => f.Visible)?.Close();
+            using (var picker = new ucKeyChainCombo { AllowAddNew = true })
+            {
+                picker.Init(false);
+                var combo = (ComboBox)picker.Controls.Find("comboItems", true)[0];
+                Assert.True(picker.IsCurrentUserSelected);
+
+                Application.Idle += cancelDialog;
+                try
+                {
+                    combo.SelectedItem = picker.sAddNew;
+                }
+                finally
+                {
+                    Application.Idle -= cancelDialog;
+                }
+
+                Assert.True(picker.IsCurrentUserSelected);
+            }
+        }
+
+        [Fact]
         public void ACredentialRemovedFromTheSharedChainLeavesTheSharedPicker()
         {
             FieldInfo current = typeof(ApplicationRunner).GetField("s_Current", BindingFlags.Static | BindingFlags.NonPublic);

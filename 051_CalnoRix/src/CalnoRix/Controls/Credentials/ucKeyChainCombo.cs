@@ -241,6 +241,9 @@ namespace CalnoRix.Controls.Credentials
                     }
                 }
 
+                // The selection made here already stands at index 0 most of the time and then
+                // raises no SelectedIndexChanged, which is the only other place LastSelected is set.
+                LastSelected = comboItems.SelectedItem;
             }
         }
 
