@@ -59,7 +59,7 @@ namespace CalnoRix.General
 
             bool bInsideQuote, bAlreadyDivided, bCheckQuote;
             bInsideQuote = false;
-            bAlreadyDivided = false;
+            bAlreadyDivided = true;     // The line start opens the first field as a separator opens the others.
             bCheckQuote = false;
 
             string[] sRes = new string[1];

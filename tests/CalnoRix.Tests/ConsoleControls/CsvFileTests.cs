@@ -1,0 +1,32 @@
+using System.IO;
+using System.Text;
+using CalnoRix.General;
+using Xunit;
+
+namespace CalnoRix.Tests.ConsoleControls
+{
+    // The CSV file the console's file browser previews: quoted fields keep their commas.
+    public class CsvFileTests
+    {
+        [Fact]
+        public void AQuotedFirstFieldKeepsItsCommaAsAnyOtherQuotedFieldDoes()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, "\"Doe, John\",jdoe,\"Sales, EMEA\"\r\nRoe,rroe,IT\r\n");
+
+                var file = new sxCSVFile(path, 0, Encoding.UTF8);
+
+                Assert.Null(file.sLastError);
+                Assert.Equal(3, file.iNOColumns);
+                Assert.Equal(new[] { "Doe, John", "jdoe", "Sales, EMEA" }, file.Columns);
+                Assert.Equal("rroe", file.arrFile[1, 1]);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+    }
+}
