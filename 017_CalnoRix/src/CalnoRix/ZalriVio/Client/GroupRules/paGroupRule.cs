@@ -129,7 +129,7 @@ namespace CalnoRix.ZalriVio.Client.GroupRules
 
                 for (int i = 0; i < 4; i++)
                 {
-                    ltemp = (long)2 << (8 * (3 - i)) - 1;
+                    ltemp = (long)1 << (8 * (3 - i));
                     lFcfrom += byFrom[i] * ltemp;
                     lFCto += byTo[i] * ltemp;
                 }
