@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using ZalriVio.PowerShell.Common.Contract.Triggers;
@@ -112,13 +113,12 @@ namespace ZalriVio.PowerShell.Common.TriggerFilterParser
             stringBuilder.Append(nodeExpression.Column);
             stringBuilder.Append(UnarySpace);
 
-            // double.TryParse uses the current culture, so whether a value counts as a number, and
-            // how it is written back, depends on that culture.
-            if (!nodeExpression.IsRegex && double.TryParse(nodeExpression.Value, out var doubleValue))
+            // Values are held in invariant form, as the parser writes them, whatever the culture.
+            if (!nodeExpression.IsRegex && double.TryParse(nodeExpression.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var doubleValue))
             {
                 stringBuilder.Append(ToFilterString(nodeExpression.ComparisonOperator));
                 stringBuilder.Append(UnarySpace);
-                stringBuilder.Append(doubleValue);
+                stringBuilder.Append(doubleValue.ToString(CultureInfo.InvariantCulture));
 
                 return;
             }

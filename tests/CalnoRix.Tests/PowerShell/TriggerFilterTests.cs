@@ -48,6 +48,21 @@ namespace CalnoRix.Tests.PowerShell
             Assert.Equal("Cpu -gt 5", "not (not Cpu -gt 5)".ToNodeDescriptors().ToList().ToFilterString());
         }
 
+        [Fact]
+        public void ADecimalValueIsWrittenBackAsItWasReadUnderACommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("Cpu -gt 1.5", "Cpu -gt 1.5".ToNodeDescriptors().ToList().ToFilterString());
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         [Theory]
         [InlineData("Name -gt \"firefox\"")]
         [InlineData("Memory -ge 1.5gb")]
