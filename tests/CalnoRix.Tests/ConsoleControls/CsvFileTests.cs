@@ -28,5 +28,23 @@ namespace CalnoRix.Tests.ConsoleControls
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void AnEmptyQuotedLastFieldIsEmptyAsAnEmptyQuotedMiddleFieldIs()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, "\"Doe\",\"\",\"\"\r\n");
+
+                var file = new sxCSVFile(path, 0, Encoding.UTF8);
+
+                Assert.Equal(new[] { "Doe", "", "" }, file.Columns);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }

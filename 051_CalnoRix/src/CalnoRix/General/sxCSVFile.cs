@@ -97,7 +97,7 @@ namespace CalnoRix.General
                         else
                         {
                             // Quote characters left at either end of an unquoted field are
-                            // stripped here. The final field after the loop is not trimmed.
+                            // stripped here, as they are from the final field after the loop.
                             sCur = sCur.Trim('"');
                             sRes[sRes.Length - 1] = sCur;
                             // The result grows by one slot per separator outside quotes. A line
@@ -115,7 +115,7 @@ namespace CalnoRix.General
                 }
             }
             // The text after the last separator always becomes the final column.
-            if (sCur != null) sRes[sRes.Length - 1] = sCur;
+            if (sCur != null) sRes[sRes.Length - 1] = sCur.Trim('"');
 
             return sRes;
         }
