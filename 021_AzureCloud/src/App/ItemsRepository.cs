@@ -38,24 +38,31 @@ namespace App
         }
 
         /// <summary>
-        /// Removes and returns the items of this type (in this subscription, or quota list, when one
-        /// is given) that the refresh did not mark.
+        /// Removes and returns the items of this type (within this ListScope, when one is given)
+        /// that the refresh did not mark.
         /// </summary>
-        public IEnumerable<AzureBaseDataItem> RemovedUnmarkedItems(string type, string subscriptionId)
+        public IEnumerable<AzureBaseDataItem> RemovedUnmarkedItems(string type, string scope)
         {
             var removed = _items.Values
                 .Where(i => string.Equals(i.Type, type, StringComparison.OrdinalIgnoreCase) && !_marked.Contains(i.Id) &&
-                            (subscriptionId == null || string.Equals(QuotaListScope(i) ?? i.Id.ExtractSubscriptionIdFromAzureId(), subscriptionId, StringComparison.OrdinalIgnoreCase)))
+                            (scope == null || string.Equals(ListScope(i), scope, StringComparison.OrdinalIgnoreCase)))
                 .ToList();
             removed.ForEach(i => _items.Remove(i.Id));
             return removed;
         }
 
         /// <summary>
-        /// The list a quota is read in, its subscription and region (its id, "s1/westeurope/cores",
-        /// names no subscription path); null for other items.
+        /// The list an item is swept within: a quota's subscription and region (its id,
+        /// "s1/westeurope/cores", names no subscription path), another item's subscription, and
+        /// null for the subscriptions (or tenants) themselves, which are swept across all.
         /// </summary>
-        public static string QuotaListScope(AzureBaseDataItem item) => item is Usage usage ? usage.SubscriptionId + "/" + usage.Location : null;
+        public static string ListScope(AzureBaseDataItem item)
+        {
+            if (item is Usage usage)
+                return usage.SubscriptionId + "/" + usage.Location;
+            var subscriptionId = item.Id.ExtractSubscriptionIdFromAzureId();
+            return subscriptionId != null && item.Id.TrimEnd('/').Length > ("/subscriptions/" + subscriptionId).Length ? subscriptionId : null;
+        }
 
         /// <summary>Removes and returns the items found under the parent id (their ids start with its path).</summary>
         public IEnumerable<AzureBaseDataItem> RemovedByParentId(string parentId)

@@ -242,7 +242,7 @@ namespace App
                 var removedItems = new List<AzureBaseDataItem>();
 
                 var timeoutMessage = string.Empty;
-                var updatedRelatedCostTypes = new HashSet<(string Type, string SubscriptionId)>();
+                var updatedRelatedCostTypes = new HashSet<(string Type, string Scope)>();
                 var allKnownRelatedCostTypes = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
                 foreach (var azureResponse in e.Items)
@@ -313,10 +313,8 @@ namespace App
                         }
                     }
 
-                    // A list is swept within the subscription its items stand in; the items
-                    // that are subscriptions (or tenants) themselves are swept across all, and
-                    // quotas within their subscription and region.
-                    foreach (var type in items.Select(x => (x.Type, ItemsRepository.QuotaListScope(x) ?? SubscriptionScope(x.Id))).Distinct())
+                    // A list is swept within the scope its items stand in (ItemsRepository.ListScope).
+                    foreach (var type in items.Select(x => (x.Type, ItemsRepository.ListScope(x))).Distinct())
                     {
                         updatedRelatedCostTypes.Add(type);
                     }
@@ -335,7 +333,7 @@ namespace App
                 // items.
                 foreach (var key in updatedRelatedCostTypes)
                 {
-                    removedItems.AddRange(_itemsRepository.RemovedUnmarkedItems(key.Type, key.SubscriptionId));
+                    removedItems.AddRange(_itemsRepository.RemovedUnmarkedItems(key.Type, key.Scope));
                 }
 
                 // This must run before ItemsReceived is raised because it appends to updatedItems.
@@ -421,12 +419,6 @@ namespace App
             Logger.InfoWithMethodName($"event=Finish items_count={itemsToUpdate.Count} update_count={counter}");
 
             updatedItems.AddRange(itemsToUpdate);
-        }
-
-        private static string SubscriptionScope(string id)
-        {
-            var subscriptionId = AzureStringUtils.ExtractSubscriptionIdFromAzureId(id);
-            return subscriptionId != null && id.TrimEnd('/').Length > ("/subscriptions/" + subscriptionId).Length ? subscriptionId : null;
         }
 
         private static bool IncludeItem(AzureBaseDataItem item)
