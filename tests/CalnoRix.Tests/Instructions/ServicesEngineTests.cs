@@ -14,9 +14,10 @@ namespace CalnoRix.Tests.Instructions
         private class MachineProvider : IServicesProvider
         {
             public ServiceData[] Services;
+            public Exception Failure;
             public AuditingInformationBag Audit;
             public ProviderDescriptor ProviderDescriptor { get; set; }
-            public void GetAllServicesAsync(AsyncOperationRequest<IServicesProvider> request) { request.SetProviderResponse(this, Services); }
+            public void GetAllServicesAsync(AsyncOperationRequest<IServicesProvider> request) { request.SetProviderResponse(this, (object)Failure ?? Services); }
             public void StartAsync(AsyncOperationRequest<IServicesProvider> request, string serviceName) { }
             public void StopAsync(AsyncOperationRequest<IServicesProvider> request, string serviceName) { }
             public void PauseAsync(AsyncOperationRequest<IServicesProvider> request, string serviceName) { }
@@ -80,6 +81,33 @@ namespace CalnoRix.Tests.Instructions
             Assert.Equal("spool", results.Services["spool service"].Name);
             Assert.False(results.Services["spool service"].IsPropertiesIdentical);
             Assert.True(results.Services["w32time service"].IsPropertiesIdentical);
+        }
+
+        [Fact]
+        public void AMachineWhoseProviderAnswersWithAnErrorIsReportedAmongTheErrors()
+        {
+            var machines = new Machines();
+            machines.Known["pc1"] = new MachineProvider { Services = new[] { Service("spool", "Running") } };
+            machines.Known["pc2"] = new MachineProvider { Failure = new InvalidOperationException("access denied") };
+            ServicesProvider.Provider = machines;
+
+            var engine = new ServicesEngine();
+            GetServicesResults results = null;
+            var done = new ManualResetEvent(false);
+            engine.ServicesRetrieved += (s, e) => { results = e.Results; done.Set(); };
+            try
+            {
+                engine.GetServicesAsync(new[] { new ProviderDescriptor { Type = ProviderType.Machine, Name = "pc1" }, new ProviderDescriptor { Type = ProviderType.Machine, Name = "pc2" } });
+                Assert.True(done.WaitOne(5000));
+            }
+            finally
+            {
+                engine.Dispose();
+            }
+
+            Assert.Single(results.Services["spool service"].Instances);
+            var error = Assert.Single(results.Errors);
+            Assert.Equal(("pc2", false, "access denied"), (error.Key.Name, error.Value.IsSuccess, error.Value.ErrorDescription));
         }
 
         [Fact]

@@ -15,7 +15,25 @@ namespace Dashboards.Shared
             PersistentData = persistentData;
         }
 
-        public object ReturnValue { get; set; }
+        /// <summary>
+        /// The provider's result; when the provider answered with the exception it met, reading
+        /// the result throws that exception.
+        /// </summary>
+        public object ReturnValue
+        {
+            get
+            {
+                if (_returnValue is Exception exception)
+                {
+                    throw exception;
+                }
+
+                return _returnValue;
+            }
+            set { _returnValue = value; }
+        }
+
+        private object _returnValue;
 
         public OperationPersistentData PersistentData { get; private set; }
     }
