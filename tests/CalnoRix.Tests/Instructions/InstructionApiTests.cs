@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Threading;
+using CalnoRix.ZalriVio.Client.ActionsApiHandlers;
 using CalnoRix.ZalriVio.Instructions;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -30,6 +33,40 @@ namespace CalnoRix.Tests.Instructions
             ActionConfig config = WriteInput(instruction.ID, new Dictionary<string, object> { { "force", true }, { "wait", 60 } });
             Assert.Equal("/target:computer /force /wait:60", config.GetProperty("args"));
             Assert.Equal("/target:computer", WriteInput(instruction.ID, new Dictionary<string, object>()).GetProperty("args"));
+        }
+
+        private class ActionsChangedWhileListed : IListActionsBuilder
+        {
+            private readonly List<object> _names = new List<object> { "first" };
+            public event EventHandler<InstructionEventArgs> InstructionChanged;
+            public IEnumerable<object> ListAll()
+            {
+                var listed = _names.ToArray();
+                if (_names.Count == 1)
+                {
+                    Thread.Sleep(2);
+                    _names.Add("second");
+                    InstructionChanged?.Invoke(this, new InstructionEventArgs("second"));
+                    Thread.Sleep(2);
+                }
+                return listed;
+            }
+            public void Dispose() { }
+        }
+
+        [Fact]
+        public void AnInstructionChangedWhileTheActionsAreListedIsInTheNextListing()
+        {
+            var cache = new CacheActionBuilder(new ActionsChangedWhileListed(), "test");
+            try
+            {
+                Assert.Equal(new object[] { "first" }, cache.ListAll());
+                Assert.Equal(new object[] { "first", "second" }, cache.ListAll());
+            }
+            finally
+            {
+                cache.Dispose();
+            }
         }
 
         [Fact]

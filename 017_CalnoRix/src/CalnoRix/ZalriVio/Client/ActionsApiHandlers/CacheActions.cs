@@ -82,6 +82,9 @@ namespace CalnoRix.ZalriVio.Client.ActionsApiHandlers
                 {
                     if (IsExpired())
                     {
+                        // The build is stamped with its start, so a change noticed while it runs
+                        // leaves the list expired.
+                        var buildStart = DateTime.UtcNow.Ticks;
                         var task = System.Threading.Tasks.Task.Factory.StartNew(() => _actionBuilder.ListAll());
                         if (System.Threading.Tasks.Task.WaitAny(task, System.Threading.Tasks.Task.Delay(_cachingWindow)) == 0)
                         {
@@ -89,7 +92,7 @@ namespace CalnoRix.ZalriVio.Client.ActionsApiHandlers
                             _cache.Set(_key, task.Result, _itemPolicy);
                             var now = Interlocked.Exchange(
                                 ref _lastBuild,
-                                DateTime.UtcNow.Ticks);
+                                buildStart);
                         }
                         else
                         {
