@@ -1087,6 +1087,8 @@ namespace LinuxAccessor
                         int pidInt;
                         if (int.TryParse(line[0], out pidInt))
                         {
+                            // A name with spaces (e.g. "Web Content") spans several elements before lstart's five.
+                            int nameLength = Math.Max(1, line.Count - 12);
                             var p = new LinuxProcess
                             {
                                 ComputerName = _linuxMachine?.ComputerName,
@@ -1098,16 +1100,16 @@ namespace LinuxAccessor
                                 CPU = GetProcCPU(line.GetElementByIndex(4)),
                                 MemoryWorkingSet = GetMemorySize(line.GetElementByIndex(5)),
                                 NumThreads = ConvertToFloat(line.GetElementByIndex(6)),
-                                Name = line.GetElementByIndex(7)
+                                Name = string.Join(" ", line.Skip(7).Take(nameLength))
                             };
                             // start date (from ps lstart) is 5 elements (thats what + 8 is about, together with index #7), and not always present
                             if (line.Count >= 13) // if ps succeeded
                             {
-                                string day_of_week = line.GetElementByIndex(8);
-                                string month = line.GetElementByIndex(9);
-                                string day = line.GetElementByIndex(10);
-                                string p_time = line.GetElementByIndex(11);
-                                string year = line.GetElementByIndex(12);
+                                string day_of_week = line.GetElementByIndex(7 + nameLength);
+                                string month = line.GetElementByIndex(8 + nameLength);
+                                string day = line.GetElementByIndex(9 + nameLength);
+                                string p_time = line.GetElementByIndex(10 + nameLength);
+                                string year = line.GetElementByIndex(11 + nameLength);
                                 p.StartTime = GetProcessStartTime(day_of_week, month, day, p_time, year);
                             }
                             p.GeneratedGuid = GuidUtils.CreateByName(PROVIDER_SIGNATURE_GUID, p.Identity);

@@ -105,6 +105,23 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void AProcessNameWithASpaceIsReadWholeAndItsStartTimeAfterIt()
+        {
+            var outputs = new Dictionary<string, string>(Outputs) { ["/bin/ps axo"] = Outputs["/bin/ps axo"].Replace(" nginx ", " Web Content ") };
+            using (var host = Host(outputs))
+            {
+                var provider = new LinuxCollectorProvider();
+                Assert.True(provider.Start("127.0.0.1", host.Port, "root", "secret", false, out var error), error?.Message);
+                provider.GetFirstData("web01.example.com");
+                var data = provider.RefreshData();
+                provider.Stop();
+
+                var process = data.Processes.Single(p => p.PID == "812");
+                Assert.Equal(("Web Content", new DateTime(2026, 12, 13, 8, 1, 0)), (process.Name, process.StartTime));
+            }
+        }
+
+        [Fact]
         public void OnAVersion6HostTheAddressOfEachInterfaceIsReadWhateverItsNameLength()
         {
             var outputs = new Dictionary<string, string>(Outputs)
