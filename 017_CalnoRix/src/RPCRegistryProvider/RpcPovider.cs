@@ -595,6 +595,7 @@ namespace RPCRegistryProvider
                         InitSearcherObject init = new InitSearcherObject(request);
                         IsSearching = true;
                         _currentSearch = request;
+                        _searchResultFoundHandle.Reset();
                         if (_searcher == null)
                         {
                             _searcher = new SxRegistrySearcher(init);

@@ -210,6 +210,31 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void AFindNextAfterASearchEndedDoesNotReleaseAResultOfTheNextSearch()
+        {
+            using (var provider = new LocalProvider())
+            {
+                var found = new SemaphoreSlim(0);
+                var ended = new ManualResetEvent(false);
+                provider.SearchResultFound += (s, e) => found.Release();
+                provider.SearchEnded += (s, e) => ended.Set();
+                provider.StartSearch(new RegistrySearchRequest { Term = "count", IsSearchValues = true });
+                Assert.True(found.Wait(5000));
+                provider.FindNext();
+                Assert.True(ended.WaitOne(5000));
+                provider.FindNext();
+
+                ended.Reset();
+                provider.StartSearch(new RegistrySearchRequest { Term = "version", IsSearchValues = true });
+                Assert.True(found.Wait(5000));
+                Assert.False(found.Wait(500));
+                provider.SearchResultFound += (s, e) => provider.FindNext();
+                provider.FindNext();
+                Assert.True(ended.WaitOne(5000));
+            }
+        }
+
+        [Fact]
         public void ACaseSensitiveKeySearchMatchesTheKeysOwnNameNotItsParents()
         {
             using (var provider = new LocalProvider())
