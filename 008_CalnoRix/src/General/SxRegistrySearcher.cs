@@ -49,7 +49,7 @@ namespace CalnoRix.General
               if (String.IsNullOrEmpty(value))
                 _TermLower = value;
               else
-                _TermLower = value.ToLower();
+                _TermLower = value.ToLowerInvariant();
             }
         }
 
@@ -275,12 +275,12 @@ namespace CalnoRix.General
                             }
                             else
                             {
-                                return keyName.ToLower().Contains(_TermLower);
+                                return keyName.ToLowerInvariant().Contains(_TermLower);
                             }
                         }
                         else
                         {
-                            return input.ToLower().Contains(_TermLower);
+                            return input.ToLowerInvariant().Contains(_TermLower);
                         }
                     }
                 }

@@ -185,6 +185,22 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void ACaseInsensitiveSearchFindsNamesWithAnIUnderATurkishCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            try
+            {
+                using (var provider = new LocalProvider())
+                    Assert.Equal(2, Search(provider, new RegistrySearchRequest { Term = "VERSION", IsSearchValues = true }).Count);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void ASecondSearchOfAProviderRunsItsOwnRequest()
         {
             using (var provider = new LocalProvider())
