@@ -185,6 +185,22 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void ACaseInsensitiveSearchFindsNamesWithAnIUnderATurkishCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            try
+            {
+                using (var provider = new LocalProvider())
+                    Assert.Equal(2, Search(provider, new RegistrySearchRequest { Term = "VERSION", IsSearchValues = true }).Count);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void ASecondSearchOfAProviderRunsItsOwnRequest()
         {
             using (var provider = new LocalProvider())
@@ -206,6 +222,31 @@ namespace CalnoRix.Tests.Instructions
 
                 Thread.Sleep(500);
                 Assert.Equal(2, found.Count);
+            }
+        }
+
+        [Fact]
+        public void AFindNextAfterASearchEndedDoesNotReleaseAResultOfTheNextSearch()
+        {
+            using (var provider = new LocalProvider())
+            {
+                var found = new SemaphoreSlim(0);
+                var ended = new ManualResetEvent(false);
+                provider.SearchResultFound += (s, e) => found.Release();
+                provider.SearchEnded += (s, e) => ended.Set();
+                provider.StartSearch(new RegistrySearchRequest { Term = "count", IsSearchValues = true });
+                Assert.True(found.Wait(5000));
+                provider.FindNext();
+                Assert.True(ended.WaitOne(5000));
+                provider.FindNext();
+
+                ended.Reset();
+                provider.StartSearch(new RegistrySearchRequest { Term = "version", IsSearchValues = true });
+                Assert.True(found.Wait(5000));
+                Assert.False(found.Wait(500));
+                provider.SearchResultFound += (s, e) => provider.FindNext();
+                provider.FindNext();
+                Assert.True(ended.WaitOne(5000));
             }
         }
 
