@@ -173,12 +173,17 @@ namespace AwsStandIn
                     case "DescribeSubnets":
                         answer.Add(Element("subnetSet", Filter(Set(ec2, "subnetSet"), "subnetId", Listed(form, "SubnetId"))));
                         break;
+                    case "DescribeInstanceStatus":
+                        // Without IncludeAllInstances, EC2 answers the statuses of running instances only.
+                        bool allInstances = form["IncludeAllInstances"] == "true";
+                        answer.Add(Element("instanceStatusSet", new JArray(Set(ec2, "instanceStatusSet").Where(s => allInstances
+                            || Set(ec2, "reservationSet").SelectMany(r => r["instancesSet"]).Any(i => (string)i["instanceId"] == (string)s["instanceId"] && (string)i["instanceState"]?["name"] == "running")))));
+                        break;
                     case "DescribeVolumes":
                     case "DescribeAddresses":
-                    case "DescribeInstanceStatus":
                     case "DescribeReservedInstances":
                     case "DescribeSnapshots":
-                        string set = new Dictionary<string, string> { ["DescribeVolumes"] = "volumeSet", ["DescribeAddresses"] = "addressesSet", ["DescribeInstanceStatus"] = "instanceStatusSet", ["DescribeReservedInstances"] = "reservedInstancesSet", ["DescribeSnapshots"] = "snapshotSet" }[action];
+                        string set = new Dictionary<string, string> { ["DescribeVolumes"] = "volumeSet", ["DescribeAddresses"] = "addressesSet", ["DescribeReservedInstances"] = "reservedInstancesSet", ["DescribeSnapshots"] = "snapshotSet" }[action];
                         answer.Add(Element(set, Set(ec2, set)));
                         break;
                     case "StartInstances":

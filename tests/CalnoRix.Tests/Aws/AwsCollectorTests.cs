@@ -165,6 +165,20 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_OnTheNextRunAfterAnInstanceStops_NoLongerShowsItsStatusChecks()
+        {
+            _aws.Inventory["ec2"]["instanceStatusSet"] = JArray.Parse(@"[ { ""instanceId"": ""i-0web"", ""systemStatus"": { ""status"": ""ok"" }, ""instanceStatus"": { ""status"": ""ok"" } } ]");
+            var provider = Provider();
+            Assert.Equal("ok", provider.GetData(new FolderUnit())["i-0web"].SystemStatus);
+            provider.StopInstance(new List<string> { "i-0web" });
+
+            var web = provider.GetData(new FolderUnit())["i-0web"];
+
+            Assert.Null(web.SystemStatus);
+            Assert.Null(web.InstanceStatus);
+        }
+
+        [Fact]
         public void GetData_OnTheNextRunAfterTheInstanceProfileIsDetached_NoLongerShowsItsRole()
         {
             var instance = (JObject)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"][0];
