@@ -904,7 +904,7 @@ namespace AwsCollector
                     continue;
                 // _imagesIds lives for the provider's lifetime, so each image id is requested only
                 // once. Later collections resolve the platform from _imagesMap. If that single
-                // request fails, the image is not requested again.
+                // request fails, the image is requested again at the next refresh.
                 if (_imagesIds.Contains(id)) continue;
                 _imagesIds.Add(id);
                 imagesIds.Add(id);
@@ -931,13 +931,13 @@ namespace AwsCollector
                 tasks.Add(Task.Factory.StartNew(() => snapshotResult = AttemptAndGetDefault(request => _client.DescribeSnapshots(request), reqSnapShot)));
 
             }
-            else
-                _imagesIds.ExceptWith(imagesIds); // not requested in this run, so asked for at the next refresh
 
 
             // Each task writes only its own captured variable, and all results are read only after
             // every task has finished.
             Task.WaitAll(tasks.ToArray());
+            if (imagesResult == null)
+                _imagesIds.ExceptWith(imagesIds); // not requested or not answered in this run, so asked for at the next refresh
             var volumeResponseSnapshotByInstanceId = new Dictionary<string, VolumePricing>();
 
             var returnedAddresses = new List<Address>();

@@ -220,6 +220,18 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_AfterTheImagesCouldNotBeDescribed_ResolvesThePlatformAtTheNextRefresh()
+        {
+            _aws.RawAnswers["DescribeImages"] = "<DescribeImagesResponse><imagesSet><item>";
+            var provider = Provider();
+            provider.GetData(new FolderUnit());
+            _aws.RawAnswers.TryRemove("DescribeImages", out _);
+            typeof(AwsCollectorProvider).GetField("_LastDescribeSanpshop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(provider, DateTime.MinValue);
+
+            Assert.Equal(AwsPlatforms.Windows, provider.GetData(new FolderUnit())["i-0web"].ImagePlatform);
+        }
+
+        [Fact]
         public void Ec2Collector_Start_ReportsTheInstancesAsAddedLeavingOutTerminatedOnes()
         {
             var instances = (JArray)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"];
