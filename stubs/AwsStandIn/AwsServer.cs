@@ -198,6 +198,8 @@ namespace AwsStandIn
                                 throw new AwsError(400, "IncorrectInstanceState", "The instance '" + id + "' is not in a state from which it can be " + (start ? "started." : "stopped."));
                             state["code"] = start ? 16 : 80;
                             state["name"] = start ? "running" : "stopped";
+                            if (start)
+                                Instance(ec2, id)["launchTime"] = DateTime.UtcNow; // EC2 stamps the launch time again at each start
                             changes.Add(new JObject { ["instanceId"] = id, ["currentState"] = state.DeepClone(), ["previousState"] = previous });
                         }
                         answer.Add(Element("instancesSet", changes));

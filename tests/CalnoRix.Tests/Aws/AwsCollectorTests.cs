@@ -139,6 +139,21 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_AfterAnInstanceIsStartedAgain_GivesTheReservationToTheInstanceLaunchedBeforeIt()
+        {
+            _aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"][1]["instanceType"] = "t3.micro";
+            _aws.Inventory["ec2"]["reservedInstancesSet"] = JArray.Parse(@"[{ ""reservedInstancesId"": ""ri-1"", ""instanceType"": ""t3.micro"", ""instanceCount"": 1,
+                ""usagePrice"": 0.004, ""fixedPrice"": 0, ""state"": ""active"", ""scope"": ""Region"", ""start"": ""2024-01-01T00:00:00Z"", ""end"": ""2099-01-01T00:00:00Z"" }]");
+            var provider = Provider();
+            provider.StartInstance(new List<string> { "i-0db" });
+
+            var units = provider.GetData(new FolderUnit());
+
+            Assert.Equal(0.004, units["i-0web"].EC2Cost, 6);
+            Assert.Equal(0, units["i-0db"].EC2Cost);
+        }
+
+        [Fact]
         public void GetData_WithReservedUnitsLeftUnused_CostsThemAtTheirShareOfTheUpfrontPrice()
         {
             _aws.Inventory["ec2"]["reservedInstancesSet"] = JArray.Parse(@"[{ ""reservedInstancesId"": ""ri-1"", ""instanceType"": ""t3.micro"", ""instanceCount"": 3,
