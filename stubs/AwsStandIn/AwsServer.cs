@@ -173,12 +173,17 @@ namespace AwsStandIn
                     case "DescribeSubnets":
                         answer.Add(Element("subnetSet", Filter(Set(ec2, "subnetSet"), "subnetId", Listed(form, "SubnetId"))));
                         break;
+                    case "DescribeInstanceStatus":
+                        // Without IncludeAllInstances, EC2 answers the statuses of running instances only.
+                        bool allInstances = form["IncludeAllInstances"] == "true";
+                        answer.Add(Element("instanceStatusSet", new JArray(Set(ec2, "instanceStatusSet").Where(s => allInstances
+                            || Set(ec2, "reservationSet").SelectMany(r => r["instancesSet"]).Any(i => (string)i["instanceId"] == (string)s["instanceId"] && (string)i["instanceState"]?["name"] == "running")))));
+                        break;
                     case "DescribeVolumes":
                     case "DescribeAddresses":
-                    case "DescribeInstanceStatus":
                     case "DescribeReservedInstances":
                     case "DescribeSnapshots":
-                        string set = new Dictionary<string, string> { ["DescribeVolumes"] = "volumeSet", ["DescribeAddresses"] = "addressesSet", ["DescribeInstanceStatus"] = "instanceStatusSet", ["DescribeReservedInstances"] = "reservedInstancesSet", ["DescribeSnapshots"] = "snapshotSet" }[action];
+                        string set = new Dictionary<string, string> { ["DescribeVolumes"] = "volumeSet", ["DescribeAddresses"] = "addressesSet", ["DescribeReservedInstances"] = "reservedInstancesSet", ["DescribeSnapshots"] = "snapshotSet" }[action];
                         answer.Add(Element(set, Set(ec2, set)));
                         break;
                     case "StartInstances":
@@ -193,6 +198,8 @@ namespace AwsStandIn
                                 throw new AwsError(400, "IncorrectInstanceState", "The instance '" + id + "' is not in a state from which it can be " + (start ? "started." : "stopped."));
                             state["code"] = start ? 16 : 80;
                             state["name"] = start ? "running" : "stopped";
+                            if (start)
+                                Instance(ec2, id)["launchTime"] = DateTime.UtcNow; // EC2 stamps the launch time again at each start
                             changes.Add(new JObject { ["instanceId"] = id, ["currentState"] = state.DeepClone(), ["previousState"] = previous });
                         }
                         answer.Add(Element("instancesSet", changes));

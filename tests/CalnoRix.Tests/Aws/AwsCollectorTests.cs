@@ -139,6 +139,21 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_AfterAnInstanceIsStartedAgain_GivesTheReservationToTheInstanceLaunchedBeforeIt()
+        {
+            _aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"][1]["instanceType"] = "t3.micro";
+            _aws.Inventory["ec2"]["reservedInstancesSet"] = JArray.Parse(@"[{ ""reservedInstancesId"": ""ri-1"", ""instanceType"": ""t3.micro"", ""instanceCount"": 1,
+                ""usagePrice"": 0.004, ""fixedPrice"": 0, ""state"": ""active"", ""scope"": ""Region"", ""start"": ""2024-01-01T00:00:00Z"", ""end"": ""2099-01-01T00:00:00Z"" }]");
+            var provider = Provider();
+            provider.StartInstance(new List<string> { "i-0db" });
+
+            var units = provider.GetData(new FolderUnit());
+
+            Assert.Equal(0.004, units["i-0web"].EC2Cost, 6);
+            Assert.Equal(0, units["i-0db"].EC2Cost);
+        }
+
+        [Fact]
         public void GetData_WithReservedUnitsLeftUnused_CostsThemAtTheirShareOfTheUpfrontPrice()
         {
             _aws.Inventory["ec2"]["reservedInstancesSet"] = JArray.Parse(@"[{ ""reservedInstancesId"": ""ri-1"", ""instanceType"": ""t3.micro"", ""instanceCount"": 3,
@@ -162,6 +177,20 @@ namespace CalnoRix.Tests.Aws
             status["eventsSet"] = new JArray();
 
             Assert.Null(provider.GetData(new FolderUnit())["i-0web"].ScheduledEventCode);
+        }
+
+        [Fact]
+        public void GetData_OnTheNextRunAfterAnInstanceStops_NoLongerShowsItsStatusChecks()
+        {
+            _aws.Inventory["ec2"]["instanceStatusSet"] = JArray.Parse(@"[ { ""instanceId"": ""i-0web"", ""systemStatus"": { ""status"": ""ok"" }, ""instanceStatus"": { ""status"": ""ok"" } } ]");
+            var provider = Provider();
+            Assert.Equal("ok", provider.GetData(new FolderUnit())["i-0web"].SystemStatus);
+            provider.StopInstance(new List<string> { "i-0web" });
+
+            var web = provider.GetData(new FolderUnit())["i-0web"];
+
+            Assert.Null(web.SystemStatus);
+            Assert.Null(web.InstanceStatus);
         }
 
         [Fact]
@@ -203,6 +232,18 @@ namespace CalnoRix.Tests.Aws
             typeof(AwsCollectorProvider).GetField("_LastDescribeSanpshop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(provider, DateTime.MinValue);
 
             Assert.Equal(AwsPlatforms.RHEL, provider.GetData(new FolderUnit())["i-0new"].ImagePlatform);
+        }
+
+        [Fact]
+        public void GetData_AfterTheImagesCouldNotBeDescribed_ResolvesThePlatformAtTheNextRefresh()
+        {
+            _aws.RawAnswers["DescribeImages"] = "<DescribeImagesResponse><imagesSet><item>";
+            var provider = Provider();
+            provider.GetData(new FolderUnit());
+            _aws.RawAnswers.TryRemove("DescribeImages", out _);
+            typeof(AwsCollectorProvider).GetField("_LastDescribeSanpshop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(provider, DateTime.MinValue);
+
+            Assert.Equal(AwsPlatforms.Windows, provider.GetData(new FolderUnit())["i-0web"].ImagePlatform);
         }
 
         [Fact]
