@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using Syncfusion.Windows.Forms.Grid.Grouping;
 using Xunit;
@@ -30,6 +31,23 @@ namespace CalnoRix.Tests.ConsoleControls
                 grid.TableDescriptor.VisibleColumns.Remove("Sessions");
 
                 Assert.Equal(new[] { "Name" }, grid.TableControl.Columns.Cast<System.Windows.Forms.DataGridViewColumn>().Select(c => c.DataPropertyName));
+            }
+        }
+
+        [Fact]
+        public void RowsAddedToTheBoundListAfterBindingBecomeRecordsAndRemovedOnesLeave()
+        {
+            // The services view binds its list empty and fills it afterwards.
+            var machines = new BindingList<Machine>();
+            using (var grid = new GridGroupingControl())
+            {
+                grid.DataSource = machines;
+                machines.Add(new Machine { Name = "alpha" });
+                machines.Add(new Machine { Name = "beta" });
+                machines.RemoveAt(0);
+
+                Assert.Equal(1, grid.Table.Records.Count);
+                Assert.Same(machines[0], grid.Table.Records[0].GetData());
             }
         }
     }
