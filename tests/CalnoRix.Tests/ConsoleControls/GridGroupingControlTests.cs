@@ -35,6 +35,26 @@ namespace CalnoRix.Tests.ConsoleControls
         }
 
         [Fact]
+        public void ARecordFilterHidesTheRowsItRejectsTheCurrentOneToo()
+        {
+            var machines = new List<Machine> { new Machine { Name = "alpha" }, new Machine { Name = "beta" }, new Machine { Name = "gamma" } };
+            using (var form = new System.Windows.Forms.Form())
+            using (var grid = new GridGroupingControl())
+            {
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = machines;
+                var filter = new RecordFilterDescriptor { Name = "Name", LogicalOperator = FilterLogicalOperator.Or };
+                filter.Conditions.Add(new FilterCondition { CompareValue = "beta" });
+                filter.Conditions.Add(new FilterCondition { CompareValue = "gamma" });
+
+                grid.TableDescriptor.RecordFilters.Add(filter);
+
+                Assert.Equal(new[] { false, true, true }, grid.TableControl.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => r.Visible));
+            }
+        }
+
+        [Fact]
         public void RowsAddedToTheBoundListAfterBindingBecomeRecordsAndRemovedOnesLeave()
         {
             // The services view binds its list empty and fills it afterwards.
