@@ -694,9 +694,6 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
             if (_filtering || TableControl.DataSource == null || TableControl.BindingContext == null) return;
             _filtering = true;
             CurrencyManager manager = (CurrencyManager)TableControl.BindingContext[TableControl.DataSource];
-            // Mono will not hide the row at the list's position, binding suspended or not: the position moves to the first row left shown.
-            DataGridViewRow first = TableControl.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => RecordOf(r.Index) == null || TableDescriptor.RecordFilters.CompareRecord(RecordOf(r.Index)));
-            if (first != null) manager.Position = first.Index;
             manager.SuspendBinding();
             try
             {

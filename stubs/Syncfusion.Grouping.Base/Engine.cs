@@ -193,7 +193,6 @@ namespace Syncfusion.Grouping
         public void Load(object dataSource)
         {
             IList list = dataSource is IListSource source ? source.GetList() : dataSource as IList;
-            if (List is IBindingList old) old.ListChanged -= OnListChanged;
             List = list;
             _records.Clear();
             SelectedRecords.Items.Clear();
@@ -201,18 +200,6 @@ namespace Syncfusion.Grouping
             if (list == null) { Properties = PropertyDescriptorCollection.Empty; return; }
             Properties = list is ITypedList typed ? typed.GetItemProperties(null) : PropertiesOf(list);
             foreach (object item in list) _records.Add(new Record(this, item));
-            if (list is IBindingList bound) bound.ListChanged += OnListChanged;
-        }
-
-        /// <summary>Follows the bound list as items are added, removed or reordered: a record an item, in the list's order,
-        /// each item keeping the record it had.</summary>
-        private void OnListChanged(object sender, ListChangedEventArgs e)
-        {
-            if (e.ListChangedType == ListChangedType.ItemChanged) return;
-            if (e.ListChangedType == ListChangedType.ItemAdded && List.Count == _records.Count + 1) { _records.Insert(e.NewIndex, new Record(this, List[e.NewIndex])); return; }
-            List<Record> known = new List<Record>(_records);
-            _records.Clear();
-            foreach (object item in List) _records.Add(known.FirstOrDefault(r => ReferenceEquals(r.GetData(), item) || Equals(r.GetData(), item)) ?? new Record(this, item));
         }
 
         private static PropertyDescriptorCollection PropertiesOf(IList list)
