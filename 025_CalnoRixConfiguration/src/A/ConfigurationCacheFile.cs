@@ -324,9 +324,10 @@ namespace A
             row.Append(ResolveString(wrapper.element.DataString) + ",");
 
             Object data = null;
-            string text = wrapper.element.Data as string;
-            // Line breaks and commas are removed from text Data, because they would break the row
-            // and column splitting. Those characters are lost on reload.
+            // Data of any type is written as its text, and line breaks and commas are removed from
+            // it, because they would break the row and column splitting (a number under a comma
+            // culture, a flags enum). Those characters are lost on reload.
+            string text = Convert.ToString(wrapper.element.Data, System.Globalization.CultureInfo.InvariantCulture);
             if (text != null)
                 data = text.Replace("\r\n", "").Replace("\n", "").Replace(",", "");
             else

@@ -78,6 +78,30 @@ namespace CalnoRix.Tests.Configuration
             }
         }
 
+        [Fact]
+        public void AnAttributeWhoseValueReadsWithACommaKeepsItsRestrictionsInTheCacheFile()
+        {
+            var root = new ConfigurationElement(7) { Name = "Settings", Path = "Settings", IsContainter = true };
+            root.Children.Add(new ConfigurationElement(7) { Name = "Mode", Path = "Settings\\Mode", IsAttribute = true, Data = FileAttributes.ReadOnly | FileAttributes.Hidden, Restrictions = new[] { "unique" }, ComparableValue = "42" });
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ConfigurationAdapter<Settings>.V4CacheSuffix);
+            try
+            {
+                var writer = typeof(ConfigurationBaseObject).Assembly.GetType("A.ConfigurationCacheFile", true);
+                writer.GetMethod("Save").Invoke(Activator.CreateInstance(writer), new object[] { new ConfigurationBaseObject { RootElement = root }, path });
+                ConfigurationCache cache = null;
+                SyncType type = SyncType.Full;
+
+                var mode = Assert.Single(new Version4CachedConfiguration().LoadConfigurationFile(ref cache, ref type, path, null).RootElement.Children.Items.Values);
+
+                Assert.Equal(new[] { "unique" }, mode.Restrictions);
+                Assert.Equal("42", mode.ComparableValue);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         private static Settings Make(int port, params string[] items)
         {
             var settings = new Settings { Port = port };
