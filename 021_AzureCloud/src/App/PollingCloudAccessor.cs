@@ -614,7 +614,7 @@ namespace App
                         // Ownership is compared case-insensitively against the machine id. An
                         // attached disk managed by another resource is flagged false rather than
                         // skipped.
-                        disk.ManagedDisk.ManagedByCurrentMachine = managedDisk.ManagedBy.Equals(vmId, StringComparison.OrdinalIgnoreCase);
+                        disk.ManagedDisk.ManagedByCurrentMachine = string.Equals(managedDisk.ManagedBy, vmId, StringComparison.OrdinalIgnoreCase);
                         disk.DiskSizeGB = managedDisk.Properties.DiskSizeGB;
                         disk.ManagedDisk.StorageAccountType = managedDisk.Sku.Name;
                     }

@@ -11,6 +11,7 @@ using AzureCloud.API.Extensions;
 using AzureCloud.API.Interfaces;
 using AzureCloud.API.Models;
 using AzureCloud.API.Models.ResourceGroups;
+using AzureCloud.API.Models.VirtualMachines;
 using AzureCloud.API.Services;
 using AzureCloud.API.Settings;
 using AzureStandIn;
@@ -348,6 +349,55 @@ namespace CalnoRix.Tests.Azure
 
             Assert.Contains("rg1", updated.OfType<ResourceGroup>().Select(g => g.Name));
             Assert.Empty(removed.OfType<ResourceGroup>());
+        }
+
+        [Fact]
+        public async Task ADiskAttachedSinceTheLastPassAndListedAfterItsMachineLetsThePassThrough()
+        {
+            Server.Lists["/subscriptions"] = new List<JObject> { JObject.FromObject(new { id = "/subscriptions/s1", subscriptionId = "s1", displayName = "Subscription 1", tenantId = "t1" }) };
+            const string Graph = "/providers/Microsoft.ResourceGraph/resources";
+            const string Disk = "/subscriptions/s1/resourceGroups/rg1/providers/Microsoft.Compute/disks/d1";
+            Func<string, JObject> machine = size => JObject.FromObject(new
+            {
+                id = Machine, name = "vm1", type = "microsoft.compute/virtualmachines", location = "westeurope",
+                properties = new { hardwareProfile = new { vmSize = size }, storageProfile = new { dataDisks = new[] { new { lun = 0, managedDisk = new { id = Disk } } } }, networkProfile = new { networkInterfaces = new object[0] } },
+            });
+            Func<string, JObject> disk = managedBy => JObject.FromObject(new { id = Disk, name = "d1", type = "microsoft.compute/disks", managedBy, sku = new { name = "Premium_LRS" }, properties = new { diskSizeGB = 64 } });
+            Server.RawAnswers[Graph] = new JObject { ["data"] = new JArray(disk(null), machine("Standard_D2s_v3")) }.ToString();
+            var rules = new AzureCollectingRulesSettingsItem { ConnectionId = "c1", PrimaryConnection = true, SelectedAllRegions = true };
+            var connection = new AzureConnectionSettings
+            {
+                ConnectionId = "c1",
+                IdentityType = IdentityType.SystemAssignedManagedIdentity,
+                CollectingRulesSettings = new AzureCollectingRulesSettings { CollectingRules = new[] { rules } },
+                AdditionalAzureSourceItems = new Type[0],
+                IsAvdCollectionDisabled = true,
+            };
+            var machines = new List<VirtualMachine>();
+            using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
+            {
+                key.SetValue("DataCollectionInterval(sec)", "10,10,10");
+            }
+
+            try
+            {
+                using (var accessor = new AzureCloudAccessorFactory().Create(connection))
+                {
+                    accessor.ItemsReceived += (s, e) => { lock (machines) machines.AddRange(e.ToAdd.Concat(e.ToUpdate).OfType<VirtualMachine>()); };
+                    await accessor.StartWithSnapshot();
+                    Server.RawAnswers[Graph] = new JObject { ["data"] = new JArray(machine("Standard_D4s_v3"), disk(Machine)) }.ToString();
+                    SpinWait.SpinUntil(() => { lock (machines) return machines.Any(m => m.Properties.HardwareProfile.VmSize == "Standard_D4s_v3"); }, 60000);
+                }
+            }
+            finally
+            {
+                using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
+                {
+                    key.DeleteValue("DataCollectionInterval(sec)", false);
+                }
+            }
+
+            Assert.Contains("Standard_D4s_v3", machines.Select(m => m.Properties.HardwareProfile.VmSize));
         }
 
         [Fact]
