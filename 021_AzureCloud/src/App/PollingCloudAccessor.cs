@@ -337,8 +337,8 @@ namespace App
                 }
 
                 // This must run before ItemsReceived is raised because it appends to updatedItems.
-                // Resources named by a cost line that were not already new or updated in this
-                // batch are looked up, fed to the cost formatter again, and reported as updates.
+                // Resources named by a cost line are looked up and fed to the cost formatter
+                // again; those not already new or updated in this batch are reported as updates.
                 UpdateCostsForAffectedItems(allKnownRelatedCostTypes, newItems, updatedItems);
 
                 // Raised on every refresh, even when all three lists are empty.
@@ -383,12 +383,11 @@ namespace App
             IEnumerable<AzureBaseDataItem> newItems,
             List<AzureBaseDataItem> updatedItems)
         {
-            // Resources already new or updated in this batch are left out, so none is reported
-            // twice in the same event.
+            // Resources already new or updated in this batch take the costs again but are not
+            // reported a second time in the same event.
             var relatedResources = new HashSet<string>(newItems.Concat(updatedItems).Select(x => x.Id));
 
             var itemsToUpdate = relatedCostResourceIds
-                .Where(x => !relatedResources.Contains(x))
                 .Select(x =>
                 {
                     // A cost line whose resource is not in the repository is dropped rather than
@@ -418,7 +417,7 @@ namespace App
 
             Logger.InfoWithMethodName($"event=Finish items_count={itemsToUpdate.Count} update_count={counter}");
 
-            updatedItems.AddRange(itemsToUpdate);
+            updatedItems.AddRange(itemsToUpdate.Where(x => !relatedResources.Contains(x.Id)));
         }
 
         private static bool IncludeItem(AzureBaseDataItem item)

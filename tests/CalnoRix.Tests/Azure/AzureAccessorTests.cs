@@ -211,6 +211,38 @@ namespace CalnoRix.Tests.Azure
         }
 
         [Fact]
+        public async Task ASubscriptionReadBeforeItsCostInThePassCarriesThatCost()
+        {
+            Server.Lists["/subscriptions"] = new List<JObject> { JObject.FromObject(new { id = "/subscriptions/s1", subscriptionId = "s1", displayName = "Subscription 1", tenantId = "t1" }) };
+            Server.RawAnswers["/subscriptions/s1/providers/Microsoft.CostManagement/query"] = JsonConvert.SerializeObject(new
+            {
+                id = "subscriptions/s1/providers/Microsoft.CostManagement/query/q1",
+                properties = new { columns = new[] { new { name = "Cost" }, new { name = "ResourceId" }, new { name = "Currency" } }, rows = new[] { new object[] { 2.5m, Machine, "EUR" } } },
+            });
+            var rules = new AzureCollectingRulesSettingsItem { ConnectionId = "c1", PrimaryConnection = true, SelectedAllRegions = true };
+            var connection = new AzureConnectionSettings
+            {
+                ConnectionId = "c1",
+                IdentityType = IdentityType.SystemAssignedManagedIdentity,
+                CollectingRulesSettings = new AzureCollectingRulesSettings { CollectingRules = new[] { rules } },
+                AdditionalAzureSourceItems = new Type[0],
+                IsAvdCollectionDisabled = true,
+            };
+            var added = new List<AzureBaseDataItem>();
+            var updated = new List<AzureBaseDataItem>();
+
+            using (var accessor = new AzureCloudAccessorFactory().Create(connection))
+            {
+                accessor.ItemsReceived += (s, e) => { lock (added) { added.AddRange(e.ToAdd); updated.AddRange(e.ToUpdate); } };
+                await accessor.StartWithSnapshot();
+            }
+
+            var subscription = added.OfType<AzureCloud.API.Models.Subscriptions.Subscription>().Single();
+            Assert.Equal(2.5m, subscription.ContainerCost.All.Cost);
+            Assert.DoesNotContain(subscription, updated);
+        }
+
+        [Fact]
         public void AMachinesNetworkCostAddsUpEveryMeterOfTheSameKind()
         {
             var program = typeof(AzureCloud.API.Models.Costs.Cost).Assembly;
