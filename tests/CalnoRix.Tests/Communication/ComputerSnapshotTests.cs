@@ -1,5 +1,8 @@
 using System;
+using System.IO;
+using CalnoRix.ZalriVio.Common;
 using CalnoRix.ZalriVio.Communication.Data;
+using CalnoRix.ZalriVio.Miscellaneous;
 using CalnoRix.ZalriVio.Schema;
 using Xunit;
 
@@ -17,7 +20,9 @@ namespace CalnoRix.Tests.Communication
             ZalriVioSchemaFactory.Schema.Add(new ZalriVioTableBuilder { TableName = Table }
                 .AppendField("ObjectGuid", null, null, null, SchemaRole.Key)
                 .AppendField("Name")
-                .AppendField("Booted", typeof(DateTime)).Table);
+                .AppendField("Booted", typeof(DateTime))
+                .AppendField("Memory", typeof(MemorySize))
+                .AppendField("Affinity", typeof(ProcessAffinityClass)).Table);
         }
 
         private static ZalriVioRecordData Host(string id, DateTime booted)
@@ -45,6 +50,25 @@ namespace CalnoRix.Tests.Communication
             foreach (var record in records)
                 Assert.Equal(DateTimeKind.Local, ((DateTime)record.GetPropertyValueOrDefault("Booted")).Kind);
             Assert.Equal(booted.ToLocalTime(), received.Machine.GetPropertyValueOrDefault("Booted"));
+        }
+    
+        [Fact]
+        public void AMachinesMemorySizeAndAffinityArriveAsSet()
+        {
+            var affinity = new ProcessAffinityClass();
+            affinity.SetAffinity(5);
+            affinity.SetProcessorsCount(4);
+            var machine = Host("m1", DateTime.UtcNow);
+            machine.AddOrUpdateProperty("Memory", (MemorySize)2048UL);
+            machine.AddOrUpdateProperty("Affinity", affinity);
+
+            var bytes = new MemoryStream();
+            ProtoBuf.Serializer.Serialize(bytes, new ComputerSnapshot { Machine = machine });
+            var received = ProtoBuf.Serializer.Deserialize<ComputerSnapshot>(new MemoryStream(bytes.ToArray())).Machine;
+
+            Assert.Equal(2048UL, ((MemorySize)received.GetProperty("Memory")).GetiVal());
+            var back = (ProcessAffinityClass)received.GetProperty("Affinity");
+            Assert.Equal((5UL, 4), (back.GetAffinity(), back.GetProcessorCount()));
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using CalnoRix.ZalriVio.Common;
+using CalnoRix.ZalriVio.Miscellaneous;
 using CalnoRix.ZalriVio.Performance;
 using CalnoRix.ZalriVio.Schema.Properties;
 
@@ -29,6 +31,8 @@ namespace CalnoRix.ZalriVio.Schema.Adapters
             { typeof(TimeSpan), () => new TimeSpanUpdate() },
             { typeof(Guid), () => new GuidUpdate() },
             { typeof(SumAndCount), () => new AggPairUpdate() },
+            { typeof(MemorySize), () => new MemorySizeClassUpdate() },
+            { typeof(ProcessAffinityClass), () => new ProcessAffinityClassUpdate() },
         };
 
         public PropertyUpdate GetPropertyUpdateByType(Type type)
