@@ -13,6 +13,11 @@ namespace CalnoRix.DrateVio.Lib.PropertyModel
         {
         }
 
+        protected override int Compare(RegistryValue value1, object value2)
+        {
+            return Compare(value1, (RegistryValue)value2);
+        }
+
         int Compare(RegistryValue value1, RegistryValue value2)
         {
             // The type comes only from the first value. A second value of another type is parsed

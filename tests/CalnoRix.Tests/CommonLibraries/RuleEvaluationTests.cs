@@ -1,5 +1,6 @@
 using CalnoRix.DrateVio.Lib.Enums;
 using CalnoRix.DrateVio.Lib.Evaluation;
+using CalnoRix.DrateVio.Lib.PropertyModel;
 using CalnoRix.DrateVio.Lib.Rules;
 using CalnoRix.DrateVio.Lib.Templates;
 using Xunit;
@@ -9,6 +10,13 @@ namespace CalnoRix.Tests.CommonLibraries
     public class ServiceNameCheck : TemplateBase
     {
         public string ServiceName { get; set; }
+    }
+
+    // Mono gives a class with no Guid attribute the empty GUID, under which the repository keys its templates.
+    [System.Runtime.InteropServices.Guid("5b0c6a4e-2f1d-4c8e-9a37-6d2e8f1b4c90")]
+    public class RegistryValueCheck : TemplateBase
+    {
+        public RegistryValue Value { get; set; }
     }
 
     public class RuleEvaluationTests
@@ -47,6 +55,15 @@ namespace CalnoRix.Tests.CommonLibraries
             check.RulesCollection.Add(Rule(2, Severity.Critical, group));
 
             Assert.Equal((int)Severity.Low, new ExpressionEvaluator().EvaluateScore(check).Score);
+        }
+
+        [Fact]
+        public void ARegistryValueRuleComparesByTheValueType()
+        {
+            var check = new RegistryValueCheck { Value = new RegistryValue("10") { ValueType = eRegistryValueType.DWORD } };
+            check.RulesCollection.Add(Rule(1, Severity.High, new RuleExpression { Prop = "Value", Operator = "GreaterThan", Value = "9" }));
+
+            Assert.Equal((int)Severity.High, new ExpressionEvaluator().EvaluateScore(check).Score);
         }
     }
 }
