@@ -59,6 +59,19 @@ namespace CalnoRix.Tests.CommonLibraries
             Assert.Equal(DBNull.Value, back[2].Value);
         }
 
+        [Fact]
+        public void AFloatingPointParameterCrossesTheServiceWhole()
+        {
+            var remote = new RemoteDataBase();
+            using (var db = new sxRemoteDBAccess("Server=127.0.0.1", eDBType.SQLServer, remote))
+                db.ExecSPScalar("SP_SetRatio", new List<DbParameter>
+                {
+                    sxDBAccess.CreateParam(eDBType.SqlClient, "Ratio", eDBFieldType.Decimal, ParameterDirection.Input, 0.1 + 0.2),
+                });
+
+            Assert.Equal(0.1 + 0.2, DBParameterDescriptor.Convert(remote.Received.Single()).Value);
+        }
+
         // Once a SOAP client has run in the test process, Mono's System.Web serves the configuration
         // from web settings; the factory reads the test's own settings in a domain of its own.
         [Fact]

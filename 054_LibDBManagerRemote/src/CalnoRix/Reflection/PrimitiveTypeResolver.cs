@@ -24,6 +24,8 @@ namespace CalnoRix.Reflection
                 return "Bytes" + Separator + Convert.ToBase64String((byte[])value);
             if (value is DateTime)
                 return TypeCode.DateTime.ToString() + Separator + ((DateTime)value).ToString("o", CultureInfo.InvariantCulture);
+            if (value is double || value is float)
+                return ((IConvertible)value).GetTypeCode().ToString() + Separator + ((IFormattable)value).ToString("R", CultureInfo.InvariantCulture);
 
             IConvertible convertible = value as IConvertible;
             if (convertible == null)
