@@ -93,6 +93,38 @@ namespace CalnoRix.Tests.Throttling
             }
         }
 
+        private class WaitingCounter : IPartitionedPoolLogger
+        {
+            public int Waiting;
+            public void IncrementWaitingCount(int count) { Interlocked.Add(ref Waiting, count); }
+            public void IncrementPartitions(int count) { }
+            public void IncrementQueueOrRunning(int count) { }
+            public void IncrementRunning(int count) { }
+            public void IncrementExecutionWaitingList(int count) { }
+            public void IncrementExecutedItems(int v) { }
+        }
+
+        [Fact]
+        public void ThePoolsWaitingCountRisesWithQueuedActionsAndFallsAsTheyRun()
+        {
+            var counter = new WaitingCounter();
+            using (var pool = new PartitionedThreadPool<Guid>(false, null, counter, 1))
+            using (var started = new ManualResetEventSlim())
+            using (var gate = new ManualResetEventSlim())
+            using (var done = new CountdownEvent(3))
+            {
+                pool.StartNew(new UserAction(() => { started.Set(); gate.Wait(); }));
+                for (int i = 0; i < 3; i++)
+                    pool.StartNew(new UserAction(() => done.Signal()));
+                Assert.True(started.Wait(5000));
+                Assert.Equal(3, counter.Waiting);
+
+                gate.Set();
+                Assert.True(done.Wait(5000));
+                Assert.Equal(0, counter.Waiting);
+            }
+        }
+
         [Fact]
         public void TasksOfOnePartitionRunOneAtATimeInTheirOrder()
         {

@@ -167,6 +167,7 @@ namespace CalnoRix.ZalriVio.Client.Throttling
         {
             // Queue new task
             Regulator.Increment();
+            _logger?.IncrementWaitingCount(1);
             _queues.Enqueue(task);
         }
 
@@ -227,6 +228,7 @@ namespace CalnoRix.ZalriVio.Client.Throttling
             if (nextT != null)
             {
                 Regulator.Increment();
+                _logger?.IncrementWaitingCount(1);
                 _queues.Enqueue(nextT);
             }
         }
