@@ -110,7 +110,9 @@ namespace Monitoring
         }
 
         /// <summary>
-        /// The changes, less those outside the breakdown's scope.
+        /// The changes, less those outside the breakdown's scope. The scope is judged by links the
+        /// answers leave out (a session's machine, an instance's or a connection's session, a
+        /// failure's machine), so the changes are linked first, to the changes and the store.
         /// </summary>
         private async Task<MonitorSnapshot2> LoadChangesAsync(DateTimeOffset since)
         {
@@ -123,6 +125,7 @@ namespace Monitoring
                 await client.GetConnectionsDeltaAsync(decorator, pageSize, since, faultsState),
                 await client.GetCatalogsDeltaAsync(decorator, pageSize, since, faultsState),
                 await client.GetUsersDeltaAsync(decorator, pageSize, since, faultsState));
+            Link(diff, diff, store);
             diff.ApplyFilter(scopeSource.Report);
             return diff;
         }
@@ -136,28 +139,38 @@ namespace Monitoring
         /// </summary>
         private static MonitorSnapshot LinkedSnapshot(MonitorSnapshotStore source)
         {
-            T Find<TKey, T>(IReadOnlyDictionary<TKey, T> entities, TKey key) where T : class => entities.TryGetValue(key, out var entity) ? entity : null;
-
-            foreach (var session in source.Sessions.Values)
-            {
-                session.Machine = Find(source.Machines, session.MachineId?.ToString() ?? string.Empty) ?? session.Machine;
-                session.User = Find(source.Users, session.UserId ?? 0) ?? session.User;
-            }
-            foreach (var instance in source.ApplicationInstances.Values)
-            {
-                instance.Session = Find(source.Sessions, instance.SessionKey.ToString()) ?? instance.Session;
-                instance.Application = Find(source.Applications, instance.ApplicationId?.ToString() ?? string.Empty) ?? instance.Application;
-            }
-            foreach (var connection in source.Connections.Values)
-            {
-                connection.Session = Find(source.Sessions, connection.SessionKey.ToString()) ?? connection.Session;
-            }
-            foreach (var failure in source.ConnectionFailureLogs.Values)
-            {
-                failure.Session = Find(source.Sessions, failure.SessionKey.ToString()) ?? failure.Session;
-                failure.Machine = Find(source.Machines, failure.MachineId ?? string.Empty) ?? failure.Machine;
-            }
+            Link(source, source);
             return source.ToSnapshot();
+        }
+
+        /// <summary>
+        /// Sets the entities' links from the ids they hold, each to the entity the first of the
+        /// sources holds under that id.
+        /// </summary>
+        private static void Link(IMonitorCache entities, params IMonitorCache[] sources)
+        {
+            T Find<TKey, T>(Func<IMonitorCache, IReadOnlyDictionary<TKey, T>> set, TKey key) where T : class =>
+                sources.Select(source => set(source).TryGetValue(key, out var entity) ? entity : null).FirstOrDefault(entity => entity != null);
+
+            foreach (var session in entities.Sessions.Values)
+            {
+                session.Machine = Find(s => s.Machines, session.MachineId?.ToString() ?? string.Empty) ?? session.Machine;
+                session.User = Find(s => s.Users, session.UserId ?? 0) ?? session.User;
+            }
+            foreach (var instance in entities.ApplicationInstances.Values)
+            {
+                instance.Session = Find(s => s.Sessions, instance.SessionKey.ToString()) ?? instance.Session;
+                instance.Application = Find(s => s.Applications, instance.ApplicationId?.ToString() ?? string.Empty) ?? instance.Application;
+            }
+            foreach (var connection in entities.Connections.Values)
+            {
+                connection.Session = Find(s => s.Sessions, connection.SessionKey.ToString()) ?? connection.Session;
+            }
+            foreach (var failure in entities.ConnectionFailureLogs.Values)
+            {
+                failure.Session = Find(s => s.Sessions, failure.SessionKey.ToString()) ?? failure.Session;
+                failure.Machine = Find(s => s.Machines, failure.MachineId ?? string.Empty) ?? failure.Machine;
+            }
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Microsoft.Win32;
 using ObviNex.API;
 using ObviNex.API.MonitorData;
+using ObviNex.API.Settings;
 using ODataHost;
 using Xunit;
 
@@ -129,6 +130,27 @@ namespace CalnoRix.Tests.Accessors
             });
 
             Assert.Equal("CORP\\VDA02", snapshot.Monitor.Sessions[SessionKey].Machine.Name);
+        }
+
+        // In a delivery group breakdown the changed session is judged by its machine's group,
+        // which the delta answer does not carry.
+        [Fact]
+        public void DeltaCollectionInAGroupBreakdownTakesAChangedSession()
+        {
+            accessor.BreakdownSettings = new BreakdownSettings
+            {
+                FilterSubject = BreakdownFilterSubject.DeliveryGroups,
+                ConnectionBreakdowns = new[]
+                {
+                    new ConnectionBreakdownSettings { ConnectionId = "finance", InclusionFilter = new BreakdownFilterSettings { FilterType = BreakdownFilterType.Wildcard, Filter = "Fin*" } },
+                    new ConnectionBreakdownSettings { ConnectionId = "others" },
+                },
+                CurrentConnectionId = "finance",
+            };
+
+            var snapshot = Collect(() => Set("Sessions", host.EntitySets["Sessions"].Single().Replace("\"ConnectionState\":5", "\"ConnectionState\":2")));
+
+            Assert.Equal(2, snapshot.Monitor.Sessions[SessionKey].ConnectionState);
         }
 
         [Fact]
