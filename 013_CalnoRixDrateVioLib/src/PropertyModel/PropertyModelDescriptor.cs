@@ -159,7 +159,11 @@ namespace CalnoRix.DrateVio.Lib.PropertyModel
         {
             // An unknown operator name throws KeyNotFoundException. The operator's return value is
             // converted to bool, so any convertible result is accepted.
-            return Convert.ToBoolean(this._operators2[op].Method.Invoke(this._typeInstance, args));
+            MethodInfo method = this._operators2[op].Method;
+            // A unary operator (IsEmpty) takes the current value alone.
+            if (args.Length > method.GetParameters().Length)
+                Array.Resize(ref args, method.GetParameters().Length);
+            return Convert.ToBoolean(method.Invoke(this._typeInstance, args));
         }
 
         /// <summary>

@@ -48,5 +48,14 @@ namespace CalnoRix.Tests.CommonLibraries
 
             Assert.Equal((int)Severity.Low, new ExpressionEvaluator().EvaluateScore(check).Score);
         }
+
+        [Fact]
+        public void AnEmptyCheckRuleHoldsForAnEmptyValue()
+        {
+            var check = new ServiceNameCheck { ServiceName = "" };
+            check.RulesCollection.Add(Rule(1, Severity.High, Name("IsEmpty", "")));
+
+            Assert.Equal((int)Severity.High, new ExpressionEvaluator().EvaluateScore(check).Score);
+        }
     }
 }
