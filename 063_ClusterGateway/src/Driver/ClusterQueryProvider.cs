@@ -565,6 +565,9 @@ namespace ClusterGateway.Driver
                             }
 
                             hasNext = shouldInclude;
+                            // The narrowed batch is measured again before it is read, so readMore
+                            // drops by the pages actually read.
+                            break;
                         }
 
                     }

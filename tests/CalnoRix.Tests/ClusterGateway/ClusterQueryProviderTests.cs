@@ -25,12 +25,13 @@ namespace CalnoRix.Tests.ClusterGateway
         };
 
         [Theory]
-        [InlineData(0, 5)]
-        [InlineData(5, 4)]
-        [InlineData(12, 10)]
-        public async Task QueryMergesThePartitionsInSortOrder(int offset, int take)
+        [InlineData(0, 5, 2)]
+        [InlineData(5, 4, 2)]
+        [InlineData(12, 10, 2)]
+        [InlineData(1, 5, 1)]
+        public async Task QueryMergesThePartitionsInSortOrder(int offset, int take, int pageSize)
         {
-            var partitions = Values.Select((v, i) => new Partition("p" + i, v)).ToArray();
+            var partitions = Values.Select((v, i) => new Partition("p" + i, v, pageSize)).ToArray();
             var provider = NewProvider(partitions);
 
             var result = await provider.Query(new Query { Offset = offset, Size = take }, false, CancellationToken.None);
@@ -123,14 +124,16 @@ namespace CalnoRix.Tests.ClusterGateway
             }
         }
 
-        // A partition holding its records sorted by "v", cut into pages of two.
+        // A partition holding its records sorted by "v", cut into pages of two unless told otherwise.
         private class Partition : IPartitionQueryProvider<Query, Record>
         {
             private readonly Record[] _records;
+            private readonly int _pageSize;
 
-            public Partition(string id, int[] values)
+            public Partition(string id, int[] values, int pageSize = 2)
             {
                 PartitionId = id;
+                _pageSize = pageSize;
                 _records = values.Select(v => new Record { ["id"] = id + v, ["v"] = v }).ToArray();
             }
 
@@ -161,8 +164,8 @@ namespace CalnoRix.Tests.ClusterGateway
             private Page[] Pages(int from, int to)
             {
                 var pages = new List<Page>();
-                for (var o = from; o < to; o += 2)
-                    pages.Add(new Page { Node = PartitionId, QueryCacheId = "q-" + PartitionId, Offset = o, Records = _records.Skip(o).Take(Math.Min(2, to - o)).ToArray() });
+                for (var o = from; o < to; o += _pageSize)
+                    pages.Add(new Page { Node = PartitionId, QueryCacheId = "q-" + PartitionId, Offset = o, Records = _records.Skip(o).Take(Math.Min(_pageSize, to - o)).ToArray() });
                 return pages.ToArray();
             }
         }
