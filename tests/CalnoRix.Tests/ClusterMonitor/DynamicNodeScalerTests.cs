@@ -48,5 +48,34 @@ namespace CalnoRix.Tests.ClusterMonitor
             Assert.False(scaler.IsRunning("n1"));
             Assert.Equal(afterStop, Volatile.Read(ref calls));
         }
+
+        [Fact]
+        public async Task ANodeThatRejoinsWhileItsFirstAttemptRunsCanBeStoppedAgain()
+        {
+            int calls = 0;
+            var firstAttempt = new TaskCompletionSource<bool>();
+            var scaler = new DynamicNodeScaler<object, object>("q3", Retry, TimeSpan.FromHours(1), async node =>
+            {
+                if (Interlocked.Increment(ref calls) == 1)
+                    await firstAttempt.Task;
+                else
+                    throw new InvalidOperationException("node busy");
+            });
+
+            scaler.RunQueryOnNodes("n1");
+            Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref calls) == 1, 30000));
+            scaler.StopQueryOnNodes("n1");
+            scaler.RunQueryOnNodes("n1");
+            Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref calls) > 2, 30000));
+            firstAttempt.SetResult(true);
+            await Task.Delay(100);
+
+            Assert.True(scaler.IsRunning("n1"));
+            scaler.StopQueryOnNodes("n1");
+            await Task.Delay(100);
+            int afterStop = Volatile.Read(ref calls);
+            await Task.Delay(150);
+            Assert.Equal(afterStop, Volatile.Read(ref calls));
+        }
     }
 }

@@ -129,9 +129,10 @@ namespace CalnoRix.ZalriVio.Client.ClusterMonitor.RemoteDataAccess.ContinualQuer
 		private void InitSuccessfully(InitNodeQueryPeriodicTask<TQuery, TRecord> o, string nodeId)
 		{
 			// Subscribers are told first, then the node leaves the pending set, so IsRunning
-			// returns false for it once init succeeds.
+			// returns false for it once init succeeds. Only this task's entry is removed: a node
+			// that left and joined again while this attempt ran keeps its newer task.
 			NodeInitSucceededEvent?.Invoke(nodeId);
-			_queryNodes.TryRemove(nodeId, out _);
+			((ICollection<KeyValuePair<string, InitNodeQueryPeriodicTask<TQuery, TRecord>>>)_queryNodes).Remove(new KeyValuePair<string, InitNodeQueryPeriodicTask<TQuery, TRecord>>(nodeId, o));
 		}
 
 		/// <summary>
