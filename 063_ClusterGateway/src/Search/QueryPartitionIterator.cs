@@ -33,6 +33,9 @@ internal class QueryPartitionIterator<TQuery, TRecord> : IPagable<TRecord>
         CurrentPageIndex = Math.Min(0, pages.Length-1);
         ReadingPageIndex = CurrentPageIndex;
         TotalPagesFetched += pages.Length;
+        // The node's count of records, fixed here: a drill-down replaces the pages with a window
+        // of them, and pages fetched later extend them up to this count.
+        Count = pages.Sum(i => i.Count());
         _comparer = comparer;
         _recordWriter = recordWriter;
     }
@@ -101,7 +104,7 @@ internal class QueryPartitionIterator<TQuery, TRecord> : IPagable<TRecord>
 
     public IPageInfo LastPage => _pages.Length == 0 ? EmptyPageInfo.s_empty : _pages[_pages.Length - 1];
 
-    public int Count => _pages.Length == 0 ? 0 : _pages.Sum(i => i.Count());
+    public int Count { get; }
 
     /// <summary>
     /// True once reading has passed the first page, so that a previous page exists to backtrack

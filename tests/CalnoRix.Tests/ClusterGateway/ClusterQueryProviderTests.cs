@@ -44,6 +44,19 @@ namespace CalnoRix.Tests.ClusterGateway
         }
 
         [Fact]
+        public async Task TheLastPageIsReadAfterTheSeekDrillsDownIntoFinerPages()
+        {
+            // Pages of 12 are wider than the smallest page size, so the seek drills down.
+            var partitions = Enumerable.Range(0, 3)
+                .Select(k => new Partition("p" + k, Enumerable.Range(0, 60).Select(i => i * 3 + k + 1).ToArray(), 12)).ToArray();
+
+            var result = await NewProvider(partitions).Query(new Query { Offset = 175, Size = 10 }, false, CancellationToken.None);
+
+            Assert.True(result.Success, result.Error);
+            Assert.Equal(new[] { 176, 177, 178, 179, 180 }, result.Data.Select(r => (int)r["v"]));
+        }
+
+        [Fact]
         public async Task AQueryAndASingleNodeQueryCarryTheCurrentTimeInEpochSeconds()
         {
             var partitions = Values.Select((v, i) => new Partition("p" + i, v)).ToArray();
@@ -159,13 +172,15 @@ namespace CalnoRix.Tests.ClusterGateway
                 => Task.FromResult<IReadOnlyCollection<Record>>(_records.Skip(offset).Take(count).ToArray());
 
             public Task<IReadOnlyCollection<IPageInfo>> GetPages(string nodeId, string queryCacheId, int offset, int upperbound, int smallestPageSize, int maxPages, CancellationToken cancellationToken)
-                => Task.FromResult<IReadOnlyCollection<IPageInfo>>(Pages(offset, Math.Min(upperbound + 1, _records.Length)));
+                => Task.FromResult<IReadOnlyCollection<IPageInfo>>(Pages(offset, Math.Min(upperbound + 1, _records.Length), Math.Min(_pageSize, smallestPageSize)));
 
-            private Page[] Pages(int from, int to)
+            // Pages asked for later are cut no wider than the smallest page size asked for.
+            private Page[] Pages(int from, int to, int pageSize = 0)
             {
+                pageSize = pageSize > 0 ? pageSize : _pageSize;
                 var pages = new List<Page>();
-                for (var o = from; o < to; o += _pageSize)
-                    pages.Add(new Page { Node = PartitionId, QueryCacheId = "q-" + PartitionId, Offset = o, Records = _records.Skip(o).Take(Math.Min(_pageSize, to - o)).ToArray() });
+                for (var o = from; o < to; o += pageSize)
+                    pages.Add(new Page { Node = PartitionId, QueryCacheId = "q-" + PartitionId, Offset = o, Records = _records.Skip(o).Take(Math.Min(pageSize, to - o)).ToArray() });
                 return pages.ToArray();
             }
         }
