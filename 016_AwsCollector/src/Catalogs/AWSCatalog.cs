@@ -130,6 +130,7 @@ namespace AwsCollector.Catalogs
                     if (val.Updated < item.Updated)
                     {
                         val.Price = item.Price;
+                        val.Updated = item.Updated;
                     }
                 }
                 else
@@ -152,6 +153,7 @@ namespace AwsCollector.Catalogs
                     if (val.Updated < item.Updated)
                     {
                         val.Price = item.Price;
+                        val.Updated = item.Updated;
                     }
                 }
                 else
@@ -176,6 +178,7 @@ namespace AwsCollector.Catalogs
                         if (val2.Updated < item.Updated)
                         {
                             val2.Price = item.Price;
+                            val2.Updated = item.Updated;
                         }
                     }
                     else
@@ -213,12 +216,13 @@ namespace AwsCollector.Catalogs
                             if (val3.TryGetValue(item.Tenancy.ToLower(), out PriceCatalogItem val4))
                             {
                                 // When a duplicate region, OS, type and tenancy arrives, only the
-                                // stored entry's Price is overwritten, and only when the new entry
-                                // is strictly newer. The stored entry keeps its own Updated value.
+                                // stored entry's Price and Updated are overwritten, and only when the
+                                // new entry is strictly newer, so the newest price wins in any order.
                                 // An equal Updated keeps the price that came first in the list.
                                 if (val4.Updated < item.Updated)
                                 {
                                     val4.Price = item.Price;
+                                    val4.Updated = item.Updated;
                                 }
                             }
                             else

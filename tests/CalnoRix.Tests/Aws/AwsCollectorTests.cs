@@ -108,6 +108,21 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_WithSeveralPricesOfTheRegionInTheCatalog_CostsTheSnapshotAtTheNewestPrice()
+        {
+            _aws.Inventory["ec2"]["snapshotSet"] = JArray.Parse(@"[ { ""snapshotId"": ""snap-1"", ""volumeId"": ""vol-1"", ""volumeSize"": 30 } ]");
+            var provider = Provider();
+            provider.ChangeSettings(AccessKey, SecretKey, null, new CUExternalCatalogs { Snapshots = new List<SnapshotItem> {
+                new SnapshotItem { Region = "USEast1", Price = 0.01m, Updated = new DateTime(2024, 1, 1) },
+                new SnapshotItem { Region = "USEast1", Price = 0.05m, Updated = new DateTime(2024, 3, 1) },
+                new SnapshotItem { Region = "USEast1", Price = 0.02m, Updated = new DateTime(2024, 2, 1) } } });
+
+            var web = provider.GetData(new FolderUnit())["i-0web"];
+
+            Assert.Equal(0.05 * 30 / (24 * DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month)), web.SnapshotCost, 9);
+        }
+
+        [Fact]
         public void GetData_PricesEveryInstanceOfAReservationAtItsUsagePricePlusItsRecurringCharge()
         {
             var db = (JObject)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"][1];
