@@ -242,7 +242,7 @@ namespace RPCRegistryProvider
                     string[] names = key.GetValueNames();
                     foreach (string name in names)
                     {
-                        values.Add(new RegMasterRegistryValue { Name = name.ToLower(), Value = key.GetValue(name, null, RegistryValueOptions.DoNotExpandEnvironmentNames), Kind = key.GetValueKind(name) });
+                        values.Add(new RegMasterRegistryValue { Name = name.ToLowerInvariant(), Value = key.GetValue(name, null, RegistryValueOptions.DoNotExpandEnvironmentNames), Kind = key.GetValueKind(name) });
                     }
                 }
 

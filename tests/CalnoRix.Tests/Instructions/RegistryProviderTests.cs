@@ -77,6 +77,26 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void ValueNamesAreListedInLowerCaseWithAnIUnderATurkishCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            try
+            {
+                using (var provider = new LocalProvider())
+                {
+                    provider.CreateValue("Source", new RegMasterRegistryValue { Name = "Index", Value = "1", Kind = RegistryValueKind.String });
+
+                    Assert.Contains("index", provider.GetValues("Source").Select(v => v.Name));
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void CopyingAKeyTreeKeepsExistingValuesUnlessOverwriting()
         {
             using (var provider = new LocalProvider())
