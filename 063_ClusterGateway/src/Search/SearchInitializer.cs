@@ -65,7 +65,7 @@ internal class SearchInitializer<TRecord>
             if (_timeoutForCompleteData > TimeSpan.Zero)
             {
                 var expected = tasks.FirstOrDefault(t => ExpectedPartition != null && string.Equals(t.Key.PartitionId, ExpectedPartition, StringComparison.OrdinalIgnoreCase)).Value;
-                waitFor.Add(WaitForTimeout(expected, cts.Token));
+                waitFor.Add(WaitForTimeout(expected, allDone, cts.Token));
             }
 
             await Task.WhenAny(waitFor);
@@ -103,20 +103,21 @@ internal class SearchInitializer<TRecord>
         }
     }
 
-    private async Task WaitForTimeout(Task expectedPartition, CancellationToken cancellationToken)
+    private async Task WaitForTimeout(Task<bool> expectedPartition, Task allDone, CancellationToken cancellationToken)
     {
         try
         {
             await Task.Delay(_timeoutForCompleteData, cancellationToken);
-            if (expectedPartition != null)
-                await expectedPartition;
+            // An expected partition that failed has not answered, so every partition is waited for.
+            if (expectedPartition != null && !await expectedPartition)
+                await allDone;
         }
         catch (OperationCanceledException)
         {
         }
     }
 
-    private async Task InitSearchForPartition(IPartitionSearcher<TRecord> searcher,
+    private async Task<bool> InitSearchForPartition(IPartitionSearcher<TRecord> searcher,
         ConcurrentQueue<IPartitionSearcher<TRecord>> completed,
         TaskCompletionSource<IPartitionSearcher<TRecord>> firstResult,
         TaskCompletionSource<bool> fatal,
@@ -129,6 +130,7 @@ internal class SearchInitializer<TRecord>
             completed.Enqueue(searcher);
             if (_useFirstResult && searcher.DataIsNonEmpty())
                 firstResult.TrySetResult(searcher);
+            return true;
         }
         catch (UnrecoverableQueryErrorException e)
         {
@@ -146,5 +148,6 @@ internal class SearchInitializer<TRecord>
                 Tuple.Create<string, object>("partitionId", searcher.PartitionId),
                 Tuple.Create<string, object>("errorMsg", e.Message));
         }
+        return false;
     }
 }

@@ -98,9 +98,24 @@ namespace CalnoRix.Tests.ClusterGateway
             Assert.Equal(new[] { 5, 7, 8, 10, 11 }, result.Data.Select(r => (int)r["v"]));
         }
 
-        private static ClusterQueryProvider<Query, Record> NewProvider(Partition[] partitions, int dataLossPerc = 0)
+        [Fact]
+        public async Task TheDataLossTimeoutWaitsForEveryPartitionWhenTheExpectedOneFailed()
         {
-            var reader = new Reader { DataLoss = new DataLossOptions { DataLossPerc = dataLossPerc } };
+            var partitions = Values.Select((v, i) => new Partition("p" + i, v)).ToArray();
+            partitions[0].Delay = 500;
+            partitions[2].Fails = true;
+            var provider = NewProvider(partitions, dataLossPerc: 70, timeout: TimeSpan.FromMilliseconds(50), expectedPartition: "p2");
+
+            var result = await provider.Query(new Query { Size = 5 }, false, CancellationToken.None);
+
+            Assert.True(result.Success, result.Error);
+            Assert.Equal(new[] { 1, 2, 4, 5, 7 }, result.Data.Select(r => (int)r["v"]));
+            Assert.Equal(new[] { "p2" }, result.PartialDataWarning.MissingNodes);
+        }
+
+        private static ClusterQueryProvider<Query, Record> NewProvider(Partition[] partitions, int dataLossPerc = 0, TimeSpan timeout = default, string expectedPartition = null)
+        {
+            var reader = new Reader { DataLoss = new DataLossOptions { DataLossPerc = dataLossPerc, Timeout = timeout }, ExpectedPartition = expectedPartition };
             return new ClusterQueryProvider<Query, Record>(new Logger(), new Factory(partitions), reader, new Writer(), new Resolver(), new ViewNodeResultsCache<Query, Record>(reader));
         }
 
@@ -151,19 +166,21 @@ namespace CalnoRix.Tests.ClusterGateway
             }
 
             public bool Fails;
+            public int Delay;
             public string PartitionId { get; }
             public string PartitionName => PartitionId;
 
-            public Task<PartitionQueryResult<Record>> Query(Query query, CancellationToken cancellationToken)
+            public async Task<PartitionQueryResult<Record>> Query(Query query, CancellationToken cancellationToken)
             {
+                await Task.Delay(Delay);
                 if (Fails)
                     throw new InvalidOperationException("node down");
-                return Task.FromResult<PartitionQueryResult<Record>>(new Result
+                return new Result
                 {
                     Total = _records.Length,
                     Records = _records.Take(query.Offset + query.Size).ToArray(),
                     PageList = Pages(0, _records.Length),
-                });
+                };
             }
 
             public Task ClearPartition(string nodeId, string queryCacheId, CancellationToken cancellationToken) => Task.CompletedTask;
@@ -196,6 +213,7 @@ namespace CalnoRix.Tests.ClusterGateway
         private class Reader : IQueryFormatReader<Query>
         {
             public DataLossOptions DataLoss;
+            public string ExpectedPartition;
             public SortBy GetSortByPolicy(Query query) => new SortBy { Field = "v" };
             public int GetQueryOffset(Query query) => query.Offset;
             public int GetQuerySize(Query query) => query.Size;
@@ -204,7 +222,7 @@ namespace CalnoRix.Tests.ClusterGateway
             public Query MarkAsSingleNode(Query query) { query.Single = true; return query; }
             public bool SinglePartition(Query query) => query.Single;
             public DataLossOptions ReadDataLossOptions(Query query) => DataLoss;
-            public string ReadExpectedPartition(Query query) => null;
+            public string ReadExpectedPartition(Query query) => ExpectedPartition;
             public string ReadQueryCacheIdentifier(Query query) => query.Offset + "/" + query.Size;
             public string GetRequestId(Query query) => "r1";
             public SubDriverMode GetSubDriverMode(Query query) => SubDriverMode.None;
