@@ -15,20 +15,20 @@ namespace CalnoRix.DrateVio.Lib.PropertyModel
         [ModelOperator]
         public bool Contains(string @this, object value)
         {
-            return Convert.ToString(@this).Contains(Convert.ToString(value));
+            return Convert.ToString((object)@this).Contains(Convert.ToString(value));
         }
 
         [ModelOperator]
         public bool StartsWith(string @this, object value)
         {
-            return Convert.ToString(@this).StartsWith(Convert.ToString(value));
+            return Convert.ToString((object)@this).StartsWith(Convert.ToString(value));
         }
 
 
         [ModelOperator]
         public bool EndsWith(string @this, object value)
         {
-            return Convert.ToString(@this).EndsWith(Convert.ToString(value));
+            return Convert.ToString((object)@this).EndsWith(Convert.ToString(value));
         }
 
         [ModelOperator]

@@ -74,5 +74,15 @@ namespace CalnoRix.Tests.CommonLibraries
 
             Assert.Equal((int)Severity.High, new ExpressionEvaluator().EvaluateScore(check).Score);
         }
+
+        [Fact]
+        public void ATextRuleOnAnUnsetValueDoesNotHold()
+        {
+            var check = new ServiceNameCheck { ServiceName = null };
+            check.RulesCollection.Add(Rule(1, Severity.High, Name("IsEmpty", "")));
+            check.RulesCollection.Add(Rule(2, Severity.Critical, Name("Contains", "SQL")));
+
+            Assert.Equal((int)Severity.High, new ExpressionEvaluator().EvaluateScore(check).Score);
+        }
     }
 }
