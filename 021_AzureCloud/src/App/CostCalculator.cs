@@ -42,7 +42,7 @@ namespace App
         /// <summary>
         /// Keeps each resource's cost (the rows of one resource, as days of a month, add up) and
         /// adds it to its resource group's and subscription's overall totals; returns
-        /// the ids of the resources named.
+        /// the ids of the resources named and of the containers whose totals they change.
         /// </summary>
         public IReadOnlyCollection<string> PrepareCostData(Cost cost)
         {
@@ -71,6 +71,7 @@ namespace App
                 foreach (var containerId in containers)
                 {
                     Add(_containerCosts.GetOrAdd(containerId, _ => new ItemsContainerCost(containerId, _costExportType)).All, record);
+                    ids.Add(containerId);
                 }
             }
 

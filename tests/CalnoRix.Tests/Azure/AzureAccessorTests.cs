@@ -243,6 +243,35 @@ namespace CalnoRix.Tests.Azure
         }
 
         [Fact]
+        public async Task AGroupReadBeforeTheCostOfItsMachineInThePassCarriesThatCost()
+        {
+            Server.Lists["/subscriptions"] = new List<JObject> { JObject.FromObject(new { id = "/subscriptions/s1", subscriptionId = "s1", displayName = "Subscription 1", tenantId = "t1" }) };
+            Server.RawAnswers["/subscriptions/s1/providers/Microsoft.CostManagement/query"] = JsonConvert.SerializeObject(new
+            {
+                id = "subscriptions/s1/providers/Microsoft.CostManagement/query/q1",
+                properties = new { columns = new[] { new { name = "Cost" }, new { name = "ResourceId" }, new { name = "Currency" } }, rows = new[] { new object[] { 2.5m, Machine, "EUR" } } },
+            });
+            var rules = new AzureCollectingRulesSettingsItem { ConnectionId = "c1", PrimaryConnection = true, SelectedAllRegions = true };
+            var connection = new AzureConnectionSettings
+            {
+                ConnectionId = "c1",
+                IdentityType = IdentityType.SystemAssignedManagedIdentity,
+                CollectingRulesSettings = new AzureCollectingRulesSettings { CollectingRules = new[] { rules } },
+                AdditionalAzureSourceItems = new Type[0],
+                IsAvdCollectionDisabled = true,
+            };
+            var added = new List<AzureBaseDataItem>();
+
+            using (var accessor = new AzureCloudAccessorFactory().Create(connection))
+            {
+                accessor.ItemsReceived += (s, e) => { lock (added) added.AddRange(e.ToAdd); };
+                await accessor.StartWithSnapshot();
+            }
+
+            Assert.Equal(2.5m, added.OfType<ResourceGroup>().Single(g => g.Name == "rg1").ContainerCost.All.Cost);
+        }
+
+        [Fact]
         public void AMachinesNetworkCostAddsUpEveryMeterOfTheSameKind()
         {
             var program = typeof(AzureCloud.API.Models.Costs.Cost).Assembly;
