@@ -227,9 +227,7 @@ namespace CalnoRix.ZalriVio.Client.Throttling
 
             if (nextT != null)
             {
-                Regulator.Increment();
-                _logger?.IncrementWaitingCount(1);
-                _queues.Enqueue(nextT);
+                StartNew(nextT);
             }
         }
 
