@@ -726,7 +726,8 @@ namespace RPCRegistryProvider
                 var suffix = recreateHKEYCOMPath(_parentKey.Name);
                 fullname = suffix.Length > 0 ? "HKEY_CURRENT_USER" + @"\" + suffix.ToString() : "HKEY_CURRENT_USER";
             }
-            e.SearchResult[0].Path = fullname + "\\" + e.SearchResult[0].Path;
+            // The root key itself comes from the searcher under its full name.
+            e.SearchResult[0].Path = e.SearchResult[0].Path == _parentKey.Name ? fullname : fullname + "\\" + e.SearchResult[0].Path;
 
             if (_searchResultFound != null)
                 _searchResultFound(this, e);

@@ -296,6 +296,13 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void AKeySearchMatchingTheProvidersRootKeyGivesThatKeyOnce()
+        {
+            using (var provider = new LocalProvider())
+                Assert.Equal(new[] { Registry.CurrentUser.Name + @"\" + TestKey }, Search(provider, new RegistrySearchRequest { Term = "provider", IsSearchKeys = true }), StringComparer.OrdinalIgnoreCase);
+        }
+
+        [Fact]
         public void AValueFoundInAUsersHiveIsGivenUnderTheCurrentUsersHive()
         {
             using (var provider = new UserProvider())
