@@ -898,14 +898,14 @@ namespace XenDesktopAccessor
                 Guid uuid = (Guid)GetPowerShellProperty(record, "SiteGuid");
                 SiteAllData sideData = new SiteAllData(GetPowerShellProperty(record, "SiteName") as string, uuid);
 
-                // The version string is parsed with the current culture. If parsing fails, or the
-                // string is empty, the version stays 0.0, which never passes the greater-than-7.13
-                // check.
+                // The version string is read with a dot decimal whatever the culture. If parsing
+                // fails, or the string is empty, the version stays 0.0, which never passes the
+                // greater-than-7.13 check.
                 string version = Convert.ToString(GetPowerShellProperty(record, "ProductVersion"));
                 float productVer = 0.0f;
                 if (!string.IsNullOrEmpty(version))
                 {
-                    float.TryParse(version, out productVer);
+                    float.TryParse(version, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out productVer);
                 }
 
                 string productEdition = Convert.ToString(GetPowerShellProperty(record, "ProductEdition"));

@@ -129,6 +129,24 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void ShouldTryOData_UnderAGermanCulture_ReadsTheSiteVersionAsDecimal()
+        {
+            var collector = Collector(("Get-ConfigSite", new[] { Record(("SiteGuid", Guid.NewGuid()), ("SiteName", "Main"), ("ProductVersion", "7.12")) }));
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                // 7.12 is below 7.13 and the edition is not PLT: the site takes no OData.
+                Assert.False(collector.ShouldTryOData(out var version, out _));
+                Assert.Equal(7.12f, version);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void Init_WithoutTheAdminSnapIns_StopsAtTheFirstMissingOne()
         {
             var collector = new XdAdminDataCollectorAsync(new XDCollectingSettings());
@@ -175,6 +193,9 @@ namespace CalnoRix.Tests.Accessors
 
     [Cmdlet(VerbsCommon.Get, "BrokerController")]
     public class GetBrokerControllerCommand : SiteCmdlet { }
+
+    [Cmdlet(VerbsCommon.Get, "ConfigSite")]
+    public class GetConfigSiteCommand : SiteCmdlet { }
 
     [Cmdlet(VerbsCommon.Set, "BrokerApplication")]
     public class SetBrokerApplicationCommand : SiteCmdlet
