@@ -1475,12 +1475,13 @@ namespace LinuxAccessor
                         }
                         else
                         {
-                            float totalTime;
-                            if (float.TryParse(line.GetElementByIndex(1), out totalTime))
+                            float totalTime = ConvertToFloat(line.GetElementByIndex(1));
+                            if (totalTime != COUNTERS_NO_DATA)
                             {
                                 totalReadDiskTime += totalTime;
                             }
-                            if (float.TryParse(line.GetElementByIndex(2), out totalTime))
+                            totalTime = ConvertToFloat(line.GetElementByIndex(2));
+                            if (totalTime != COUNTERS_NO_DATA)
                             {
                                 totalWriteDiskTime += totalTime;
                             }

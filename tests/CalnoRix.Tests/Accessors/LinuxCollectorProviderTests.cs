@@ -105,6 +105,34 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void UnderACommaCultureADeviceWithoutAFileSystemCountsItsDotDecimalReads()
+        {
+            // iostat's two reports; dm-0 has no df row of its own, sda is df's sda1.
+            string report = "12/15/2026 09:00:00 PM\navg-cpu: %iowait %steal %idle\n1.00 0.20 0.00 98.30\n\nDevice: r/s w/s rkB/s wkB/s\n" +
+                "sda 0.50 0.50 4.00 4.00\ndm-0 1.50 0.50 8.00 4.00\n\n";
+            var outputs = new Dictionary<string, string>(Outputs) { ["iostat -xktN"] = "Linux 3.10.0 (web01) 12/15/2026 _x86_64_ (4\n\n" + report + report };
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            using (var host = Host(outputs))
+            {
+                try
+                {
+                    var provider = new LinuxCollectorProvider();
+                    Assert.True(provider.Start("127.0.0.1", host.Port, "root", "secret", false, out var error), error?.Message);
+                    var machine = provider.GetFirstData("web01.example.com").Computer;
+                    provider.RefreshData();
+                    provider.Stop();
+
+                    Assert.Equal((1f, 0.5f), (machine.AvgDiskReadTime, machine.AvgDiskWriteTime));
+                }
+                finally
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                }
+            }
+        }
+
+        [Fact]
         public void AProcessNameWithASpaceIsReadWholeAndItsStartTimeAfterIt()
         {
             var outputs = new Dictionary<string, string>(Outputs) { ["/bin/ps axo"] = Outputs["/bin/ps axo"].Replace(" nginx ", " Web Content ") };
