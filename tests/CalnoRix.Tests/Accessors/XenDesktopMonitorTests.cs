@@ -86,6 +86,27 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void UnderAFinnishCultureTheDateFiltersKeepTheirIsoTimes()
+        {
+            var collector = Collector("secret");
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            // Finnish writes times as 21.02.59.
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fi-FI");
+            try
+            {
+                collector.GetData(null, getPublishedApps: true);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            var filters = host.Requests.Select(r => r.Query["$filter"]).Where(f => f != null && f.Contains("Date")).ToList();
+            Assert.Equal(4, filters.Distinct().Count());
+            Assert.All(filters, f => Assert.Matches(@"Date g[et] \d{4}-\d\d-\d\dT\d\d:\d\d:\d\dZ", f));
+        }
+
+        [Fact]
         public void RefusedLoginFailsTheConnectionTest()
         {
             Assert.False(Collector("wrong").TestConnection());

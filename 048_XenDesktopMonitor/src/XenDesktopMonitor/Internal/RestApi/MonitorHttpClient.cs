@@ -106,7 +106,7 @@ namespace XenDesktopMonitor.Internal.RestApi
         public async Task<Dictionary<long, Connection>> QueryConnections(IHttpCallDecorator decorator, int pageSize, DataCollectionFaultsState faultState)
         {
             var querySpecs = Connections.Clone();
-            querySpecs.Filter = string.Format(Connections.Filter, $"{DateTimeOffset.UtcNow - SettingsProvider.MaxConnectionsAge:yyyy-MM-ddTHH:mm:ssZ}");
+            querySpecs.Filter = string.Format(Connections.Filter, FormattableString.Invariant($"{DateTimeOffset.UtcNow - SettingsProvider.MaxConnectionsAge:yyyy-MM-ddTHH:mm:ssZ}"));
             if (!_connectionsExpandSupportsConnectionFailureLog)
             {
                 querySpecs.Expand = ConnectionsExpandWithoutFailureLog;
@@ -132,10 +132,10 @@ namespace XenDesktopMonitor.Internal.RestApi
         public async Task<Dictionary<long, ConnectionFailureLog>> QueryConnectionFailureLogs(IHttpCallDecorator decorator, DateTimeOffset? modifiedAfter, int pageSize, DataCollectionFaultsState faultState)
         {
             var querySpecs = ConnectionFailureLogs.Clone();
-            querySpecs.Filter = ConnectionFailureLogs.Filter + $"{DateTimeOffset.UtcNow - SettingsProvider.MaxConnectionFailureLogsAge:yyyy-MM-ddTHH:mm:ssZ}";
+            querySpecs.Filter = ConnectionFailureLogs.Filter + FormattableString.Invariant($"{DateTimeOffset.UtcNow - SettingsProvider.MaxConnectionFailureLogsAge:yyyy-MM-ddTHH:mm:ssZ}");
             if (modifiedAfter.HasValue)
             {
-                querySpecs.Filter += $" and ModifiedDate gt {modifiedAfter.Value.ToUniversalTime():yyyy-MM-ddTHH:mm:ss.fffZ}";
+                querySpecs.Filter += FormattableString.Invariant($" and ModifiedDate gt {modifiedAfter.Value.ToUniversalTime():yyyy-MM-ddTHH:mm:ss.fffZ}");
             }
 
             if (!_connectionFailureLogsExpandSupported)
@@ -206,7 +206,7 @@ namespace XenDesktopMonitor.Internal.RestApi
             // Fills the {0} placeholder with a UTC timestamp MaxAgeForClosedApplications in the
             // past, so sessions ended within that window are still returned; the shared static
             // spec is cloned so its template stays intact.
-            result.Filter = string.Format(querySpecs.Filter, $"{DateTimeOffset.UtcNow - SettingsProvider.MaxAgeForClosedApplications:yyyy-MM-ddTHH:mm:ssZ}");
+            result.Filter = string.Format(querySpecs.Filter, FormattableString.Invariant($"{DateTimeOffset.UtcNow - SettingsProvider.MaxAgeForClosedApplications:yyyy-MM-ddTHH:mm:ssZ}"));
             return result;
         }
         public async Task<Dictionary<TKey, TEntity>> Query<TKey, TEntity>(IHttpCallDecorator decorator, int pageSize, QuerySpecs specs, Func<TEntity, TKey> keyMap, EntityType entityType, DataCollectionFaultsState faultState)
