@@ -167,8 +167,8 @@ namespace Monitoring
             // The first date bounds how long ended sessions (state 3) stay in the result, using
             // the closed-application age. The second date bounds failed sessions. Both are taken
             // from the current UTC time on each call.
-            var applicationInstancesDate = string.Format("{0:yyyy-MM-ddTHH:mm:ssZ}", DateTime.UtcNow - ApplicationInstance.MaxAgeForClosedApplications);
-            var failureDate = string.Format("{0:yyyy-MM-ddTHH:mm:ssZ}", DateTime.UtcNow - Session.MaxSessionFailureAge);
+            var applicationInstancesDate = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:yyyy-MM-ddTHH:mm:ssZ}", DateTime.UtcNow - ApplicationInstance.MaxAgeForClosedApplications);
+            var failureDate = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:yyyy-MM-ddTHH:mm:ssZ}", DateTime.UtcNow - Session.MaxSessionFailureAge);
             return Sessions.WithFilter(string.Format(Sessions.Filter, applicationInstancesDate, failureDate));
         }
 
@@ -197,7 +197,7 @@ namespace Monitoring
 
         private static QuerySpecs GetApplicationInstancesQuery()
         {
-            return ApplicationInstances.WithFilter(string.Format(ApplicationInstances.Filter, string.Format("{0:yyyy-MM-ddTHH:mm:ssZ}", DateTime.UtcNow - ApplicationInstance.MaxAgeForClosedApplications)));
+            return ApplicationInstances.WithFilter(string.Format(ApplicationInstances.Filter, string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:yyyy-MM-ddTHH:mm:ssZ}", DateTime.UtcNow - ApplicationInstance.MaxAgeForClosedApplications)));
         }
         public async Task<Dictionary<long, ConnectionFailureLog>> GetConnectionFailureLogsAsync(IHttpCallDecorator hcd, BreakdownScopeFilter mqc, int batchSize, DataCollectionFaultsState state)
         {
@@ -215,7 +215,7 @@ namespace Monitoring
 
         private static QuerySpecs GetConnectionFailureLogsQuery()
         {
-            return ConnectionFailureLogs.WithFilter(string.Format(ConnectionFailureLogs.Filter, string.Format("{0:yyyy-MM-ddTHH:mm:ssZ}", DateTime.UtcNow - ConnectionFailureLog.MaxConnectionFailureLogsAge)));
+            return ConnectionFailureLogs.WithFilter(string.Format(ConnectionFailureLogs.Filter, string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:yyyy-MM-ddTHH:mm:ssZ}", DateTime.UtcNow - ConnectionFailureLog.MaxConnectionFailureLogsAge)));
         }
 
         public async Task<Dictionary<long, Connection>> GetConnectionsAsync(IHttpCallDecorator hcd, BreakdownScopeFilter mqc, int batchSize, DataCollectionFaultsState state)
@@ -234,7 +234,7 @@ namespace Monitoring
 
         private static QuerySpecs GetConnectionsQuery()
         {
-            return Connections.WithFilter(string.Format(Connections.Filter, string.Format("{0:yyyy-MM-ddTHH:mm:ssZ}", DateTime.UtcNow - Connection.MaxConnectionAge)));
+            return Connections.WithFilter(string.Format(Connections.Filter, string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:yyyy-MM-ddTHH:mm:ssZ}", DateTime.UtcNow - Connection.MaxConnectionAge)));
         }
         public Task<Dictionary<long, User>> GetUsersAsync(IHttpCallDecorator hcd, int batchSize, DataCollectionFaultsState state)
         {
@@ -263,7 +263,7 @@ namespace Monitoring
         {
             var dateFilter = " or ";
             var filter = string.Join(dateFilter, checkPropertyName.Select(prop => $"{prop} ge {{0}}"));
-            var mainFilterCondition = string.Format(filter, $"{cutoff:yyyy-MM-ddTHH:mm:ssZ}");
+            var mainFilterCondition = string.Format(filter, FormattableString.Invariant($"{cutoff:yyyy-MM-ddTHH:mm:ssZ}"));
             return queryCondition.WithFilter(mainFilterCondition);
         }
         /// <summary>
@@ -799,7 +799,7 @@ namespace Monitoring
             // were truncated to seconds, the filter would restart earlier than the last item and
             // re-read more duplicates.
             var updatedQueryCondition = fallbackDate != null
-                ? capsule.queryCondition.WithFilter(MergeFiltersWithConjunction(capsule.queryCondition.Filter, $"CreatedDate ge {fallbackDate:yyyy-MM-ddTHH:mm:ss.ffffffZ}"))
+                ? capsule.queryCondition.WithFilter(MergeFiltersWithConjunction(capsule.queryCondition.Filter, FormattableString.Invariant($"CreatedDate ge {fallbackDate:yyyy-MM-ddTHH:mm:ss.ffffffZ}")))
                 : capsule.queryCondition;
             return this.monitorDataQueryURLFactory.GetUrl(updatedQueryCondition, this.tokenHandler.CustomerID, 0, 0, false, "CreatedDate," + capsule.queryCondition.FallbackSortKey);
         }

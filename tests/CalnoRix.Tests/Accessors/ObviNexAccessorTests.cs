@@ -121,6 +121,27 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void UnderAFinnishCultureTheQueryDatesKeepTheirIsoTimes()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            // Finnish writes times as 21.02.59.
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fi-FI");
+            try
+            {
+                Collect(() => { });
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            var dates = host.Requests.Select(r => r.Query["$filter"]).Where(f => f != null)
+                .SelectMany(f => System.Text.RegularExpressions.Regex.Matches(f, @"Date g[et] ([^ )]+)").Cast<System.Text.RegularExpressions.Match>()).Select(m => m.Groups[1].Value).ToList();
+            Assert.NotEmpty(dates);
+            Assert.All(dates, d => Assert.Matches(@"^\d{4}-\d\d-\d\dT\d\d:\d\d:\d\d(\.\d+)?Z$", d));
+        }
+
+        [Fact]
         public void DeltaCollectionLinksAnUnchangedSessionToItsChangedMachine()
         {
             var snapshot = Collect(() =>
