@@ -1360,7 +1360,7 @@ namespace AwsCollector
                             // An alarm is counted for every instance-id dimension that names a
                             // known instance. The state text is matched case-insensitively against
                             // ok, data (insufficient data) and alarm.
-                            if ((dim.Name.ToLower().Contains("instanceid"))
+                            if ((dim.Name.ToLowerInvariant().Contains("instanceid"))
                                 && latestResponses.TryGetValue(dim.Value, out ec2resp))
                             {
                                 var value = alarm.StateValue.Value;

@@ -57,6 +57,23 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_UnderATurkishCulture_StillCountsTheInstancesAlarms()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            try
+            {
+                var web = Provider().GetData(new FolderUnit())["i-0web"];
+
+                Assert.Equal((1, 1), (web.alarmAlarm, web.alarmOk));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void GetData_OnTheNextRunAfterAnAddressIsReleased_NoLongerChargesForIt()
         {
             var provider = Provider();
