@@ -16,7 +16,7 @@ namespace AwsCollector
 		public async Task<Dictionary<int, ICollection<TResult>>> RunInBatchesAsync<TResult>(ICollection<Task<TResult>> operations, int batchSize, TimeSpan? delayBetweenBatches = default)
 		{
 			var dict = new Dictionary<int, ICollection<TResult>>();
-			if (operations == null || operations.Count == 0) throw new ArgumentException("Operations list must not be null or empty");
+			if (operations == null) throw new ArgumentException("Operations list must not be null");
 			// Rounds up so a short final batch is still run; for example, 10 operations with a
 			// batch size of 4 give 3 batches of 4, 4 and 2.
 			var nBatchesRequired = (int)Math.Ceiling((double)operations.Count / (double)batchSize);

@@ -436,6 +436,14 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public async Task BackgroundUpdates_BeforeAnyWorkspaceIsKnown_EndWithoutFailing()
+        {
+            var provider = WorkspaceProvider();
+
+            Assert.Null(await Record.ExceptionAsync(() => Task.WhenAll(provider.ForceUpdateTagsState(), provider.ForceUpdateConnectionAliases())));
+        }
+
+        [Fact]
         public async Task GetDataAsync_WithAMalformedWorkspaceList_KeepsTheWorkspacesCollectedBefore()
         {
             var provider = WorkspaceProvider();
