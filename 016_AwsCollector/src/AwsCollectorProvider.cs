@@ -957,7 +957,7 @@ namespace AwsCollector
             {
                 var volumes = (DescribeVolumesResponse)volumesResult;
                 if (volumes != null)
-                    volumeResponseSnapshotByInstanceId = PairInstanstncesToVolumes(result, volumes, volumesIdsToInstanceIdMap);
+                    volumeResponseSnapshotByInstanceId = PairInstanstncesToVolumes(result, volumes, volumesIdsToInstanceIdMap) ?? volumeResponseSnapshotByInstanceId;
             }
 
             var snapshot = snapshotResult == null ? _lastSnapshot : (DescribeSnapshotsResponse)snapshotResult;

@@ -97,6 +97,15 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_WithAVolumeAttachedToTwoInstances_StillBuildsTheInstances()
+        {
+            ((JArray)_aws.Inventory["ec2"]["volumeSet"]).Add(JObject.Parse(@"{ ""volumeId"": ""vol-2"", ""size"": 20, ""volumeType"": ""io2"", ""attachmentSet"": [
+                { ""instanceId"": ""i-0web"", ""device"": ""/dev/sdf"" }, { ""instanceId"": ""i-0db"", ""device"": ""/dev/sdf"" } ] }"));
+
+            Assert.Equal(30, Provider().GetData(new FolderUnit())["i-0web"].RootDeviceSize);
+        }
+
+        [Fact]
         public void GetData_AddsTheInstancesAddressCostsToTheAccountFolder()
         {
             ((JArray)_aws.Inventory["ec2"]["addressesSet"]).Add(new JObject { ["publicIp"] = "54.1.2.5", ["instanceId"] = "i-0db", ["domain"] = "vpc" });
