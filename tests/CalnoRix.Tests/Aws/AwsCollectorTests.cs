@@ -57,6 +57,23 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_UnderATurkishCulture_StillCountsTheInstancesAlarms()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            try
+            {
+                var web = Provider().GetData(new FolderUnit())["i-0web"];
+
+                Assert.Equal((1, 1), (web.alarmAlarm, web.alarmOk));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void GetData_OnTheNextRunAfterAnAddressIsReleased_NoLongerChargesForIt()
         {
             var provider = Provider();
@@ -77,6 +94,15 @@ namespace CalnoRix.Tests.Aws
             _aws.Inventory["ec2"]["volumeSet"] = new JArray();
 
             Assert.Equal(0, provider.GetData(new FolderUnit())["i-0web"].RootDeviceSize);
+        }
+
+        [Fact]
+        public void GetData_WithAVolumeAttachedToTwoInstances_StillBuildsTheInstances()
+        {
+            ((JArray)_aws.Inventory["ec2"]["volumeSet"]).Add(JObject.Parse(@"{ ""volumeId"": ""vol-2"", ""size"": 20, ""volumeType"": ""io2"", ""attachmentSet"": [
+                { ""instanceId"": ""i-0web"", ""device"": ""/dev/sdf"" }, { ""instanceId"": ""i-0db"", ""device"": ""/dev/sdf"" } ] }"));
+
+            Assert.Equal(30, Provider().GetData(new FolderUnit())["i-0web"].RootDeviceSize);
         }
 
         [Fact]
@@ -416,6 +442,14 @@ namespace CalnoRix.Tests.Aws
             _aws.Inventory["workspaces"] = new JArray();
 
             Assert.Empty(await WorkspaceProvider().GetDataAsync(new WorkspaceFolderUnit()));
+        }
+
+        [Fact]
+        public async Task BackgroundUpdates_BeforeAnyWorkspaceIsKnown_EndWithoutFailing()
+        {
+            var provider = WorkspaceProvider();
+
+            Assert.Null(await Record.ExceptionAsync(() => Task.WhenAll(provider.ForceUpdateTagsState(), provider.ForceUpdateConnectionAliases())));
         }
 
         [Fact]
