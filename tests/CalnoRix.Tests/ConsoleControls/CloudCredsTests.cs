@@ -111,5 +111,19 @@ namespace CalnoRix.Tests.ConsoleControls
                 current.SetValue(null, runner);
             }
         }
+
+        [Fact]
+        public void ATickedSelectAllIsNotListedAmongTheChosenNames()
+        {
+            using (var combo = new CheckedComboBox { SelectAllEnabled = true, ItemsToDisplay = 5 })
+            {
+                combo.Items.Add("<Select All>", true);
+                combo.Items.Add("us-east-1", true);
+                combo.Items.Add("eu-west-1", true);
+                combo.InvalidateText();
+
+                Assert.Equal("us-east-1, eu-west-1", combo.InnerComboBox.Text);
+            }
+        }
     }
 }

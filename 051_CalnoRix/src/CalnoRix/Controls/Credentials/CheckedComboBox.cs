@@ -238,10 +238,11 @@ public partial class CheckedComboBox : UserControl, IMessageFilter
         if (CheckedItemsCount > ItemsToDisplay)
             return string.Format("{0} Selected of {1}", CheckedItemsCount, AllItemsCount);
 
-        // This joins CheckedItems directly, so a ticked select-all entry appears in the list of
-        // names.
-        var text = _dropdownCheckedListBox.CheckedItems[0].ToString();
-        for (var i = 1; i < _dropdownCheckedListBox.CheckedItems.Count; i++)
+        // A ticked select-all entry is the first checked item; it is left out of the names as it
+        // is of the count.
+        var first = _dropdownCheckedListBox.CheckedItems.Count - CheckedItemsCount;
+        var text = _dropdownCheckedListBox.CheckedItems[first].ToString();
+        for (var i = first + 1; i < _dropdownCheckedListBox.CheckedItems.Count; i++)
             text += string.Format(", {0}", _dropdownCheckedListBox.CheckedItems[i]);
         return text;
     }
