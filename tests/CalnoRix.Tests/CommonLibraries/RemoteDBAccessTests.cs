@@ -72,6 +72,23 @@ namespace CalnoRix.Tests.CommonLibraries
             Assert.Equal(0.1 + 0.2, DBParameterDescriptor.Convert(remote.Received.Single()).Value);
         }
 
+        [Fact]
+        public void ASqlDateParameterCrossesTheServiceAsItsDate()
+        {
+            // The CRM sync passes its dates as SqlDateTime, an unset one as SQL NULL.
+            var remote = new RemoteDataBase();
+            using (var db = new sxRemoteDBAccess("Server=127.0.0.1", eDBType.SQLServer, remote))
+                db.ExecSPScalar("SP_SF_CreateOrUpdateLead", new List<DbParameter>
+                {
+                    sxDBAccess.CreateParam(eDBType.SqlClient, "DownloadTime", eDBFieldType.DateTime, ParameterDirection.Input, new System.Data.SqlTypes.SqlDateTime(2020, 5, 1, 10, 30, 0)),
+                    sxDBAccess.CreateParam(eDBType.SqlClient, "WhenCreated", eDBFieldType.DateTime, ParameterDirection.Input, System.Data.SqlTypes.SqlDateTime.Null),
+                });
+
+            var back = remote.Received.Select(DBParameterDescriptor.Convert).ToList();
+            Assert.Equal(new DateTime(2020, 5, 1, 10, 30, 0), back[0].Value);
+            Assert.Equal(DBNull.Value, back[1].Value);
+        }
+
         // Once a SOAP client has run in the test process, Mono's System.Web serves the configuration
         // from web settings; the factory reads the test's own settings in a domain of its own.
         [Fact]

@@ -6,7 +6,7 @@ namespace CalnoRix.Reflection
     /// <summary>
     /// Writes a simple value (a primitive, string, decimal, date, Guid, byte array or DBNull) as
     /// text that keeps its type, and reads it back, so values can cross a web service as strings.
-    /// Null stays null.
+    /// Null stays null; a SqlDateTime goes as its date, or as DBNull when it is SQL NULL.
     /// </summary>
     public static class PrimitiveTypeResolver
     {
@@ -16,6 +16,8 @@ namespace CalnoRix.Reflection
         {
             if (value == null)
                 return null;
+            if (value is System.Data.SqlTypes.SqlDateTime)
+                value = ((System.Data.SqlTypes.SqlDateTime)value).IsNull ? (object)DBNull.Value : ((System.Data.SqlTypes.SqlDateTime)value).Value;
             if (value is DBNull)
                 return "DBNull" + Separator;
             if (value is Guid)
