@@ -322,9 +322,11 @@ namespace ClusterGateway.Driver
 
                         crossed = Math.Max(0, crossed);
 
-                        var ittt = TryToExclude(itrs, offset, comparer);
+                        // Every partition is read, also one still at its first page that sorts after
+                        // the others: none of its records fall before the offset, but they may fill
+                        // the page, and the reads of next pages below never take a first page.
                         sw.Restart();
-                        var result2 = (await ittt.SelectAsync(x => x.GoBackAndRead(crossed, isSubDriver, cancellationToken))).ToArray();
+                        var result2 = (await itrs.SelectAsync(x => x.GoBackAndRead(crossed, isSubDriver, cancellationToken))).ToArray();
                         sw.Stop();
 
                         _queryLogger.VerboseEvent("ReadData",

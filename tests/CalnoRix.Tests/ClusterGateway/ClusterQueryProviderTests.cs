@@ -57,6 +57,17 @@ namespace CalnoRix.Tests.ClusterGateway
         }
 
         [Fact]
+        public async Task APartitionWhoseFirstPageSortsAfterTheOffsetStillFillsThePage()
+        {
+            var partitions = new[] { new Partition("p0", Enumerable.Range(1, 30).ToArray(), 10), new Partition("p1", Enumerable.Range(100, 20).ToArray(), 10) };
+
+            var result = await NewProvider(partitions).Query(new Query { Offset = 15, Size = 30 }, false, CancellationToken.None);
+
+            Assert.True(result.Success, result.Error);
+            Assert.Equal(Enumerable.Range(16, 15).Concat(Enumerable.Range(100, 15)), result.Data.Select(r => (int)r["v"]));
+        }
+
+        [Fact]
         public async Task AQueryAndASingleNodeQueryCarryTheCurrentTimeInEpochSeconds()
         {
             var partitions = Values.Select((v, i) => new Partition("p" + i, v)).ToArray();
