@@ -272,6 +272,24 @@ namespace CalnoRix.Tests.Azure
         }
 
         [Fact]
+        public void ALastMonthCostQueryNamesItsPeriodInInvariantFormUnderAThaiCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+            try
+            {
+                var month = DateTime.Now.AddMonths(-1);
+                var body = new CostQueryOptions(new AzureCloud.API.Models.Costs.CostSourceItems.LastBillingMonthCostSourceItem("s1", default, default)).Body;
+
+                Assert.Contains("\"from\":\"" + month.ToString("yyyy-MM", System.Globalization.CultureInfo.InvariantCulture) + "-01T00:00:00\"", body);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void AMachinesNetworkCostAddsUpEveryMeterOfTheSameKind()
         {
             var program = typeof(AzureCloud.API.Models.Costs.Cost).Assembly;

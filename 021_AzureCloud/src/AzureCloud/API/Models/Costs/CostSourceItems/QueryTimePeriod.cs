@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace AzureCloud.API.Models.Costs.CostSourceItems
 {
@@ -21,8 +22,8 @@ namespace AzureCloud.API.Models.Costs.CostSourceItems
 
                 return new QueryTimePeriod()
                 {
-                    from = new DateTime(dateTime.Year, dateTime.Month, 1).ToString("yyyy-MM-ddTHH:mm:ss"),
-                    to = new DateTime(dateTime.Year, dateTime.Month, DateTime.DaysInMonth(dateTime.Year, dateTime.Month), 23, 59, 0).ToString("yyyy-MM-ddTHH:mm:ss")
+                    from = new DateTime(dateTime.Year, dateTime.Month, 1).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture),
+                    to = new DateTime(dateTime.Year, dateTime.Month, DateTime.DaysInMonth(dateTime.Year, dateTime.Month), 23, 59, 0).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture)
                 };
             }
         }
@@ -36,8 +37,8 @@ namespace AzureCloud.API.Models.Costs.CostSourceItems
                 var dateTime = DateTime.Now.AddMonths(-1);
                 return new QueryTimePeriod()
                 {
-                    from = new DateTime(dateTime.Year, dateTime.Month, 1).ToString("yyyy-MM-ddTHH:mm:ss"),
-                    to = new DateTime(dateTime.Year, dateTime.Month, DateTime.DaysInMonth(dateTime.Year, dateTime.Month), 23, 59, 59).ToString("yyyy-MM-ddTHH:mm:ss")
+                    from = new DateTime(dateTime.Year, dateTime.Month, 1).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture),
+                    to = new DateTime(dateTime.Year, dateTime.Month, DateTime.DaysInMonth(dateTime.Year, dateTime.Month), 23, 59, 59).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture)
                 };
             }
         }
@@ -53,8 +54,8 @@ namespace AzureCloud.API.Models.Costs.CostSourceItems
                 var startCycle = currentCycle.AddMonths(-11);
                 return new QueryTimePeriod()
                 {
-                    to = currentCycle.ToString("yyyy-MM-ddTHH:mm:ss"),
-                    from = startCycle.ToString("yyyy-MM-ddTHH:mm:ss")
+                    to = currentCycle.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture),
+                    from = startCycle.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture)
                 };
             }
         }
