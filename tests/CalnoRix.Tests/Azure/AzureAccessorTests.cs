@@ -180,6 +180,26 @@ namespace CalnoRix.Tests.Azure
         }
 
         [Fact]
+        public void GroupNamesInOtherCaseAreExcludedAndMatchedUnderATurkishCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            try
+            {
+                var rules = new AzureCollectingRulesSettingsItem { ConnectionId = "c1", PrimaryConnection = true, SelectedAllRegions = true, ExcludedResourceGroups = new[] { @"Azure\Subscription 1\rg-infra" }, WildcardFilter = "*infra*" };
+                var groups = new[] { "RG-INFRA", "INFRA-01", "rg1" }.Select(n => new ResourceGroup { Id = Groups + "/" + n, Name = n, Location = "westeurope" }).ToList();
+
+                var split = new CollectingRules(new AzureCollectingRulesSettings { CollectingRules = new[] { rules } }).GetResourceGroupsSplittedByConnections(groups);
+
+                Assert.Equal(new[] { "INFRA-01" }, split["c1"].Select(g => g.Name));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public async Task GroupNamedByACostLineIsNotAlsoReportedAsUpdated()
         {
             Server.Lists["/subscriptions"] = new List<JObject> { JObject.FromObject(new { id = "/subscriptions/s1", subscriptionId = "s1", displayName = "Subscription 1", tenantId = "t1" }) };

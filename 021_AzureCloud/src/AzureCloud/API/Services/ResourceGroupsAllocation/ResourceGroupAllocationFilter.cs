@@ -85,7 +85,7 @@ namespace AzureCloud.API.Services.ResourceGroupsAllocation
         private bool IsIncluded(ICollection<string> included, string resourceGroupName)
         {
             // An entry is the group's folder path; the name ends with its last part (a suffix match).
-            return included.Any(x => resourceGroupName.EndsWith(x.Split('\\').Last(), StringComparison.CurrentCultureIgnoreCase));
+            return included.Any(x => resourceGroupName.EndsWith(x.Split('\\').Last(), StringComparison.OrdinalIgnoreCase));
         }
 
         private static (string matchedRegion, bool matched) IsRegionMatched(bool selectedAllRegions, ICollection<string> regions, string resourceRegion)
@@ -114,7 +114,7 @@ namespace AzureCloud.API.Services.ResourceGroupsAllocation
             // becomes "^web.*$", which matches "Web-01" but not "myweb".
             var pattern = "^" + Regex.Escape(wildcard).Replace("\\*", ".*") + "$";
 
-            var isMatched = Regex.IsMatch(resourceName, pattern, RegexOptions.IgnoreCase);
+            var isMatched = Regex.IsMatch(resourceName, pattern, RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
             return (wildcard, isMatched);
         }
 
@@ -123,7 +123,7 @@ namespace AzureCloud.API.Services.ResourceGroupsAllocation
             // Only the text after the last backslash of an entry is compared, and it must equal
             // the whole name.
             return excluded.Any(x =>
-                string.Equals(x.Split('\\').Last(), resourceGroupName, StringComparison.CurrentCultureIgnoreCase)
+                string.Equals(x.Split('\\').Last(), resourceGroupName, StringComparison.OrdinalIgnoreCase)
             );
         }
 
