@@ -77,6 +77,7 @@ namespace CalnoRix.Configuration
                     if (this.Properties.TryGetValue(keyPropName, out prop))
                     {
                         _keyProperty = prop;
+                        this.HasKeyProperty = true;
                     }
                 }
             }
@@ -87,10 +88,6 @@ namespace CalnoRix.Configuration
 
         public Dictionary<string, IPropertyAccessor> Properties { get; private set; }
 
-        /// <summary>
-        /// Never set inside this class, so it stays false unless a caller assigns it, even when a
-        /// key property was found.
-        /// </summary>
         public bool HasKeyProperty { get; set; }
 
         public bool HasNotNullRestrictions { get; set; }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using CalnoRix.Configuration;
 using CalnoRix.Configuration.Communicaton.Models;
+using CalnoRix.ZalriVio.Client.Config.CountersSettings;
 using CalnoRix.ZalriVio.Client.Interfaces;
 using Xunit;
 
@@ -100,6 +101,18 @@ namespace CalnoRix.Tests.Configuration
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void AnItemKeyedByItsConfigElementKeyIsReadBackIntoItsCollection()
+        {
+            var settings = new CountersCalcSettings();
+            settings.TablesCountersSettings["Machines"] = new TableCountersCalcSettings { TableName = "Machines", IsTableStressByVisibility = true };
+            var tree = new ModelSerializer(1) { map = new ConfigurationMap() }.CreateElementTree(typeof(CountersCalcSettings), settings, new CreateElementArguments(0) { Name = "Counters" });
+
+            var read = (CountersCalcSettings)new ModelSerializer(1) { map = new ConfigurationMap() }.CreateInstance(typeof(CountersCalcSettings), tree, new CreateElementArguments(0) { Name = "Counters" });
+
+            Assert.True(read.TablesCountersSettings["Machines"].IsTableStressByVisibility);
         }
 
         private static Settings Make(int port, params string[] items)
