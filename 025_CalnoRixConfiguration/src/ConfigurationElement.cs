@@ -270,7 +270,7 @@ namespace CalnoRix.Configuration
                 {
                     // The value is lowercased before hashing, so "ABC" and "abc" give the same
                     // comparable value. Null Data passes null to the renderer.
-                    string comparableOriginal = this.Data != null ? Convert.ToString(Data).ToLower().GetHashCode().ToString() : null;
+                    string comparableOriginal = this.Data != null ? Convert.ToString(Data).ToLowerInvariant().GetHashCode().ToString() : null;
                     this.ComparableValue = renderer.PrepareForSubmission(comparableOriginal, true);
                 }
             }

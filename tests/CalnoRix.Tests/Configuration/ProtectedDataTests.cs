@@ -1,4 +1,5 @@
 using System;
+using CalnoRix.Configuration;
 using CalnoRix.Configuration.Exceptions;
 using CalnoRix.Configuration.Security;
 using Xunit;
@@ -24,6 +25,29 @@ namespace CalnoRix.Tests.Configuration
 
             Assert.Equal(value, readBack);
             Assert.IsType(value.GetType(), readBack);
+        }
+
+        [Fact]
+        public void UniqueValuesDifferingOnlyInCaseGoToTheStoreAsOneUnderATurkishCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            try
+            {
+                var request = new ConfigurationCheckInRequest { ElementUpdates = new ElementsUpdateCollection() };
+                foreach (var name in new[] { "Info", "info" })
+                {
+                    request.ElementUpdates.Add(new ConfigurationElementUpdate { Element = new ConfigurationElement { Name = "Name", IsAttribute = true, Data = name, Restrictions = new[] { "unique" } } });
+                }
+
+                request.PrepareForSubmission(new DefaultDataRenderer());
+
+                Assert.Equal(request.ElementUpdates[0].Element.ComparableValue, request.ElementUpdates[1].Element.ComparableValue);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
