@@ -114,7 +114,7 @@ namespace ZalriVio.PowerShell.Common.TriggerFilterParser
             stringBuilder.Append(UnarySpace);
 
             // Values are held in invariant form, as the parser writes them, whatever the culture.
-            if (!nodeExpression.IsRegex && double.TryParse(nodeExpression.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var doubleValue))
+            if (!nodeExpression.IsRegex && double.TryParse(nodeExpression.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var doubleValue))
             {
                 stringBuilder.Append(ToFilterString(nodeExpression.ComparisonOperator));
                 stringBuilder.Append(UnarySpace);

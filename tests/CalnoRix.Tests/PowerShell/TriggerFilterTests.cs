@@ -35,6 +35,12 @@ namespace CalnoRix.Tests.PowerShell
         }
 
         [Fact]
+        public void AQuotedValueWithACommaIsWrittenBackAsText()
+        {
+            Assert.Equal("Name -eq \"1,5\"", "Name -eq \"1,5\"".ToNodeDescriptors().ToList().ToFilterString());
+        }
+
+        [Fact]
         public void ANegatedGroupStandingAloneKeepsItsNegation()
         {
             var nodes = "not (Cpu -gt 5 or Memory -gt 3)".ToNodeDescriptors().ToList();
