@@ -105,7 +105,7 @@ namespace HyperVCollector
                     // The first volume whose path prefixes the image path wins; later matches are
                     // never checked because every matching branch ends in break. The separator
                     // keeps Volume1 from claiming the disks of Volume10.
-                    if (vhdPath.StartsWith(vol.TrimEnd('\\') + @"\", StringComparison.CurrentCultureIgnoreCase))
+                    if (vhdPath.StartsWith(vol.TrimEnd('\\') + @"\", StringComparison.OrdinalIgnoreCase))
                     {
                         var csvName = vmCsvMap[prop];
                         string[] s = csvName.Split('=');

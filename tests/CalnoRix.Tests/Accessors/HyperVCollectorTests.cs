@@ -88,6 +88,32 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void Collect_UnderATurkishCulture_PutsADiskOnItsSharedVolumeWhateverTheCaseOfItsPath()
+        {
+            Host(v2Classes: @", ""Msvm_StorageAllocationSettingData"": {""instances"": [
+{""InstanceID"": ""Microsoft:" + Web + @"\\D1"", ""Caption"": ""Hard Disk Image"", ""HostResource"": [""C:\\ClusterStorage\\vdi\\web01.vhdx""]}]}",
+                namespaces: @", ""root\\MSCluster"": {""classes"": {""MSCluster_Resource"": {""types"": {""IsClusterSharedVolume"": ""boolean""}, ""instances"": [
+{""Id"": ""csv-1"", ""Name"": ""Cluster Disk 1"", ""IsClusterSharedVolume"": true}]},
+""MSCluster_ClusterSharedVolumeToResource"": {""instances"": [
+{""GroupComponent"": ""MSCluster_ClusterSharedVolume.Name=\""C:\\\\ClusterStorage\\\\VDI\"""", ""PartComponent"": ""MSCluster_Resource.Name=\""Cluster Disk 1\""""}]}}}");
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            // The readers run in parallel; in Turkish, I and i are not the same letter in two cases.
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            CollectionResult result;
+            try
+            {
+                result = new Collector(null, e => { }).Collect(true);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.DefaultThreadCurrentCulture = null;
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.Equal<object>("Cluster Disk 1", result.VDiskValues[new VDiskMetric(result.VDisks.Single().Key, "DatastoreName")]);
+        }
+
+        [Fact]
         public void PowerOff_TurnsTheVMOffAndARepeatIsRefusedByTheHost()
         {
             Host();
