@@ -197,6 +197,29 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task Start_UnderATurkishCulture_GivesAServerThePodItsClusterNameIsDescribedIn()
+        {
+            _server.Inventory["/rest/config/connection-servers"][0]["cluster_name"] = "Cluster-MAIN";
+            _server.Inventory["/rest/federation/pods"][0]["description"] = "Pod of MAIN";
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            SampleEventArgs sample = null;
+            try
+            {
+                var collector = Collector();
+                collector.DataSampled += e => sample = e;
+                Assert.True(await collector.Start());
+                await collector.Stop();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.Equal("Pod-East", sample.ToAdd.OfType<ConnectionServer>().Single().PodName);
+        }
+
+        [Fact]
         public async Task EnterMaintenanceMode_PutsTheMachineInMaintenanceOnTheServer()
         {
             var response = await Collector().EnterMaintenanceMode("m-2");

@@ -133,7 +133,7 @@ namespace ZalriVio.Horizon.API.CollectorServices
 
             // Lowercases the cluster name and strips "cluster-" so that "Cluster-East" becomes
             // "east" and can be looked up inside a pod description.
-            var clusterName = connectionServer.ClusterName?.ToLower().Replace("cluster-", string.Empty);
+            var clusterName = connectionServer.ClusterName?.ToLowerInvariant().Replace("cluster-", string.Empty);
             // Takes the first pod whose description contains the server name or the stripped
             // cluster name, ignoring case, so overlapping descriptions resolve to whichever pod
             // comes first.
