@@ -276,7 +276,7 @@ namespace HorizonRestProvider
         /// </summary>
         public async Task<Result<List<BaseSnapshotInfoV2>>> GetBaseSnapshots(string basVmId, string vcenterId)
         {
-            var url = $"/rest/external/v2/base-snapshots?id=" + basVmId + "&vcenter_id =" + vcenterId;
+            var url = $"/rest/external/v2/base-snapshots?base_vm_id=" + basVmId + "&vcenter_id=" + vcenterId;
             return await GetDataList<BaseSnapshotInfoV2>(url, Token);
         }
 
