@@ -379,7 +379,7 @@ namespace HorizonViewAccessor
         {
             if (sender is HttpWebRequest)
             {
-                if (((HttpWebRequest)sender).Address.ToString().ToLower().Contains(_viewConnectionServer?.ToLower()))
+                if (((HttpWebRequest)sender).Address.ToString().ToLowerInvariant().Contains(_viewConnectionServer?.ToLowerInvariant()))
                 {
                     e.Approve = true;
                 }

@@ -78,6 +78,27 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public void Start_UnderATurkishCulture_TrustsTheCertificateOfTheServerGivenInCapitals()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            try
+            {
+                var provider = new HorizonViewCollectorProvider();
+                provider.Init("HORIZON-CS.INVALID", "CORP", "admin", new System.Security.SecureString(), null, true);
+                Assert.ThrowsAny<Exception>(() => provider.Start());
+
+                // What the runtime asks about the server's self-signed certificate.
+                var request = System.Net.WebRequest.Create("https://horizon-cs.invalid/view-vlsi/sdk");
+                Assert.True(System.Net.ServicePointManager.ServerCertificateValidationCallback(request, null, null, System.Net.Security.SslPolicyErrors.RemoteCertificateChainErrors));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void TestConnection_InAPodFederation_ListsThePodsWithTheirConnectionServers()
         {
             Assert.True(Provider().TestConnection(null, out var pods, out var servers, out _, out _));
