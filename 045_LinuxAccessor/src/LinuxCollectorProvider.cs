@@ -822,7 +822,7 @@ namespace LinuxAccessor
             var ifconfig = ExecuteCommand("/sbin/ifconfig", "Net, PhysicalAddresses").Split(new string[] { "\n" }, StringSplitOptions.None);
             // IGEL hosts are routed by output format, not by RHEL version. A version other than 6
             // falls through to the newer ifconfig layout.
-            if ((_linuxMachine.OperatingSystem).ToLower().Contains("igel"))
+            if ((_linuxMachine.OperatingSystem).ToLowerInvariant().Contains("igel"))
             {
                 if (_osMajorVersion == 6)
                 {

@@ -172,6 +172,34 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void UnderATurkishCultureAnIgelHostStillHasItsInterfaceAddressRead()
+        {
+            // An IGEL host has no rpm, so only its release name routes it to the newer layout.
+            var outputs = Outputs.Where(o => o.Key != "rpm -E").ToDictionary(o => o.Key, o => o.Value);
+            outputs["cat /etc/system-release"] = "IGEL OS 11\n";
+            outputs["/sbin/ifconfig"] = "eth0: flags=4163<UP,BROADCAST,RUNNING,MULTICAST>  mtu 1500\n        ether 00:0c:29:ab:cd:ef  txqueuelen 1000  (Ethernet)\n";
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            using (var host = Host(outputs))
+            {
+                try
+                {
+                    var provider = new LinuxCollectorProvider();
+                    Assert.True(provider.Start("127.0.0.1", host.Port, "root", "secret", false, out var error), error?.Message);
+                    var machine = provider.GetFirstData("igel01").Computer;
+                    provider.RefreshData();
+                    provider.Stop();
+
+                    Assert.Equal("00:0c:29:ab:cd:ef", machine.PhysicalAddresses);
+                }
+                finally
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                }
+            }
+        }
+
+        [Fact]
         public void AfterARestartTheFirstRefreshKeepsTheUptimeJustRead()
         {
             using (var host = Host())
