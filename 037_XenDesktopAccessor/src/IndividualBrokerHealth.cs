@@ -179,14 +179,13 @@ public class IndividualBrokerHealth
                 Dictionary<string, BrokerCommandInfo> validated = this.validator.ValidateBroker(settings, BrokerInfo, info, this.ServicesStatus.Keys.ToArray(), this.HealthActions);
             }
             // DBUnconfigured on the broker is moved to the site database state, and the broker is
-            // then reported OK. The next check therefore also sets the site database to OK,
-            // because the broker status is now OK.
+            // then reported OK.
             if (info.Info.BrokerServiceStatus == ServiceStatus.DBUnconfigured)
             {
                 info.Info.SiteDatabaseState = ServiceStatus.DBUnconfigured;
                 info.Info.BrokerServiceStatus = ServiceStatus.OK;
             }
-            if (info.Info.BrokerServiceStatus == ServiceStatus.OK)
+            else if (info.Info.BrokerServiceStatus == ServiceStatus.OK)
             {
                 info.Info.SiteDatabaseState = ServiceStatus.OK;
             }

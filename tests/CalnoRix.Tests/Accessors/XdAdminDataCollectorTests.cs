@@ -147,6 +147,21 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void GetData_ABrokerWithAnUnconfiguredDatabase_ReportsTheSiteDatabaseUnconfigured()
+        {
+            var uuid = Guid.NewGuid();
+            var collector = Collector(("Get-BrokerSite", new PSObject[0]), ("Get-BrokerDesktopGroup", new PSObject[0]),
+                ("Get-BrokerController", new[] { Record(("DNSName", "ddc1.corp.local"), ("UUID", uuid), ("State", 2)) }),
+                ("Get-BrokerServiceStatus", new[] { Record(("ServiceStatus", ServiceStatus.DBUnconfigured)) }));
+
+            var broker = collector.GetData(false, false, true).Controllers[uuid];
+
+            // The broker's health is filled in on the thread pool after GetData returns.
+            System.Threading.SpinWait.SpinUntil(() => broker.BrokerServiceStatus == ServiceStatus.OK && broker.SiteDatabaseState != ServiceStatus.Unknown, 10000);
+            Assert.Equal((ServiceStatus.OK, ServiceStatus.DBUnconfigured), (broker.BrokerServiceStatus, broker.SiteDatabaseState));
+        }
+
+        [Fact]
         public void Init_WithoutTheAdminSnapIns_StopsAtTheFirstMissingOne()
         {
             var collector = new XdAdminDataCollectorAsync(new XDCollectingSettings());
@@ -193,6 +208,9 @@ namespace CalnoRix.Tests.Accessors
 
     [Cmdlet(VerbsCommon.Get, "BrokerController")]
     public class GetBrokerControllerCommand : SiteCmdlet { }
+
+    [Cmdlet(VerbsCommon.Get, "BrokerServiceStatus")]
+    public class GetBrokerServiceStatusCommand : SiteCmdlet { }
 
     [Cmdlet(VerbsCommon.Get, "ConfigSite")]
     public class GetConfigSiteCommand : SiteCmdlet { }
