@@ -161,8 +161,9 @@ namespace CalnoRix.DrateVio.Lib.PropertyModel
             // converted to bool, so any convertible result is accepted.
             MethodInfo method = this._operators2[op].Method;
             // A unary operator (IsEmpty) takes the current value alone.
-            if (args.Length > method.GetParameters().Length)
-                Array.Resize(ref args, method.GetParameters().Length);
+            int parameterCount = method.GetParameters().Length;
+            if (args.Length > parameterCount)
+                Array.Resize(ref args, parameterCount);
             return Convert.ToBoolean(method.Invoke(this._typeInstance, args));
         }
 

@@ -16,8 +16,8 @@ namespace CalnoRix.Reflection
         {
             if (value == null)
                 return null;
-            if (value is System.Data.SqlTypes.SqlDateTime)
-                value = ((System.Data.SqlTypes.SqlDateTime)value).IsNull ? (object)DBNull.Value : ((System.Data.SqlTypes.SqlDateTime)value).Value;
+            if (value is System.Data.SqlTypes.SqlDateTime sqlDate)
+                value = sqlDate.IsNull ? (object)DBNull.Value : sqlDate.Value;
             if (value is DBNull)
                 return "DBNull" + Separator;
             if (value is Guid)
