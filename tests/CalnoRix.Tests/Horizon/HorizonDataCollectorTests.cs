@@ -254,6 +254,18 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task Start_AfterAStartTheServerDropped_ConnectsOnTheNextStart()
+        {
+            var collector = Collector();
+            _server.DropConnections = true;
+            Assert.False(await collector.Start());
+
+            _server.DropConnections = false;
+            Assert.True(await collector.Start());
+            await collector.Stop();
+        }
+
+        [Fact]
         public async Task Start_WithAnEmptyInventory_SamplesNoRecords()
         {
             foreach (var list in _server.Inventory.Properties().Where(p => p.Value is JArray && p.Name != "/rest/monitor/connection-servers").ToList())

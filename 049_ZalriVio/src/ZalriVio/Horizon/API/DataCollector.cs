@@ -91,6 +91,7 @@ namespace ZalriVio.Horizon.API
                 if (!await _dataProvider.Start())
                 {
                     log.Warn("Start Horizon Data collector - Failed to connect to the provider.");
+                    await Stop();
                     return false;
                 }
 
