@@ -274,9 +274,9 @@ namespace AwsCollector
 
                 collectionTasks.Add(Task.Factory.StartNew(() => GetAverageForCloudWatchProperty(volumeMetricStatisticsRequestForReadOps, (valueToSet) =>
                 {
-                    // These sums run on several tasks at once, and each failed volume query adds
-                    // -1.
-                    volumeRead += valueToSet;
+                    // These sums run on several tasks at once; a failed volume query (-1) adds
+                    // nothing.
+                    volumeRead += Math.Max(valueToSet, 0);
                 }, instance.MonitoringEnabled)));
 
                 // get volume write ops
@@ -285,15 +285,13 @@ namespace AwsCollector
 
                 collectionTasks.Add(Task.Factory.StartNew(() => GetAverageForCloudWatchProperty(volumeMetricStatisticsRequestForWriteOps, (valueToSet) =>
                 {
-                    volumeWrite += valueToSet;
+                    volumeWrite += Math.Max(valueToSet, 0);
                 }, instance.MonitoringEnabled)));
 
             }
 
             Task.WaitAll(collectionTasks.ToArray());
             logger.Debug("CPuutils:" + instance.CPUUtilization.ToString());
-            // The floor hides failed volume queries. For example, reads of 4 + (-1) give 3, and
-            // two failures give -2, which becomes 0.
             if (volumeRead < 0) volumeRead = 0;
             if (volumeWrite < 0) volumeWrite = 0;
             instance.VolumeWriteOps = volumeWrite;

@@ -375,6 +375,24 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_WithAVolumeThatHasNoReadings_TotalsTheReadOpsOfTheOtherVolume()
+        {
+            ((JArray)_aws.Inventory["ec2"]["volumeSet"]).Add(JObject.Parse(@"{ ""volumeId"": ""vol-2"", ""size"": 20, ""attachmentSet"": [ { ""instanceId"": ""i-0web"", ""device"": ""/dev/sdf"" } ] }"));
+            _aws.Inventory["metrics"] = JObject.Parse(@"{ ""vol-1"": { ""VolumeReadOps"": 40 } }");
+            var provider = new AwsCollectorProvider(AccessKey, SecretKey, "USEast1", _aws.BaseAddress, null, 60, 300);
+            provider.GetData(new FolderUnit());
+            provider.Start();
+            double reads = 0;
+            for (int i = 0; i < 100 && reads == 0; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                reads = provider.GetData(new FolderUnit())["i-0web"].VolumeReadOps;
+            }
+
+            Assert.Equal(40, reads);
+        }
+
+        [Fact]
         public void GetData_WithNoInstances_ReturnsNoUnits()
         {
             _aws.Inventory["ec2"]["reservationSet"] = new JArray();
