@@ -73,8 +73,8 @@ namespace AwsCollector
 
         /// <summary>
         /// Copies the cached figures onto the reported record. Disk figures include the volume
-        /// averages, so -1 plus 0 stays -1 when nothing is known. Records not yet synced are left
-        /// untouched.
+        /// averages; a -1 disk figure (no reading) is not added to them, and stays -1 when nothing
+        /// is known. Records not yet synced are left untouched.
         /// </summary>
         public void SetProperties(AwsUnit instanceResult)
         {
@@ -94,8 +94,8 @@ namespace AwsCollector
             {
                 instanceResult.NetworkIn = cloudWatchInstanceData.NetworkIn;
                 instanceResult.NetworkOut = cloudWatchInstanceData.NetworkOut;
-                instanceResult.DiskReadOps = cloudWatchInstanceData.DiskReadOps + cloudWatchInstanceData.VolumeReadOps;
-                instanceResult.DiskWriteOps = cloudWatchInstanceData.DiskWriteOps + cloudWatchInstanceData.VolumeWriteOps;
+                instanceResult.DiskReadOps = cloudWatchInstanceData.DiskReadOps < 0 && cloudWatchInstanceData.VolumeReadOps > 0 ? cloudWatchInstanceData.VolumeReadOps : cloudWatchInstanceData.DiskReadOps + cloudWatchInstanceData.VolumeReadOps;
+                instanceResult.DiskWriteOps = cloudWatchInstanceData.DiskWriteOps < 0 && cloudWatchInstanceData.VolumeWriteOps > 0 ? cloudWatchInstanceData.VolumeWriteOps : cloudWatchInstanceData.DiskWriteOps + cloudWatchInstanceData.VolumeWriteOps;
                 instanceResult.CPUUtilization = cloudWatchInstanceData.CPUUtilization;
                 instanceResult.VolumeWriteOps = cloudWatchInstanceData.VolumeWriteOps;
                 instanceResult.VolumeReadOps = cloudWatchInstanceData.VolumeReadOps;

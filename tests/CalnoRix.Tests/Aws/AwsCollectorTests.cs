@@ -393,6 +393,23 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_WithoutInstanceStoreReadings_GivesTheVolumesReadOpsAsTheDiskReadOps()
+        {
+            _aws.Inventory["metrics"] = JObject.Parse(@"{ ""vol-1"": { ""VolumeReadOps"": 40 } }");
+            var provider = new AwsCollectorProvider(AccessKey, SecretKey, "USEast1", _aws.BaseAddress, null, 60, 300);
+            provider.GetData(new FolderUnit());
+            provider.Start();
+            AwsUnit unit = null;
+            for (int i = 0; i < 100 && (unit == null || unit.VolumeReadOps == 0); i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                unit = provider.GetData(new FolderUnit())["i-0web"];
+            }
+
+            Assert.Equal(40, unit.DiskReadOps);
+        }
+
+        [Fact]
         public void GetData_WithNoInstances_ReturnsNoUnits()
         {
             _aws.Inventory["ec2"]["reservationSet"] = new JArray();
