@@ -73,8 +73,8 @@ namespace AwsCollector
 
         /// <summary>
         /// Copies the cached figures onto the reported record. Disk figures include the volume
-        /// averages, so -1 plus 0 stays -1 when nothing is known. Records not yet synced are left
-        /// untouched.
+        /// averages; a -1 disk figure (no reading) is not added to them, and stays -1 when nothing
+        /// is known. Records not yet synced are left untouched.
         /// </summary>
         public void SetProperties(AwsUnit instanceResult)
         {
@@ -94,8 +94,8 @@ namespace AwsCollector
             {
                 instanceResult.NetworkIn = cloudWatchInstanceData.NetworkIn;
                 instanceResult.NetworkOut = cloudWatchInstanceData.NetworkOut;
-                instanceResult.DiskReadOps = cloudWatchInstanceData.DiskReadOps + cloudWatchInstanceData.VolumeReadOps;
-                instanceResult.DiskWriteOps = cloudWatchInstanceData.DiskWriteOps + cloudWatchInstanceData.VolumeWriteOps;
+                instanceResult.DiskReadOps = cloudWatchInstanceData.DiskReadOps < 0 && cloudWatchInstanceData.VolumeReadOps > 0 ? cloudWatchInstanceData.VolumeReadOps : cloudWatchInstanceData.DiskReadOps + cloudWatchInstanceData.VolumeReadOps;
+                instanceResult.DiskWriteOps = cloudWatchInstanceData.DiskWriteOps < 0 && cloudWatchInstanceData.VolumeWriteOps > 0 ? cloudWatchInstanceData.VolumeWriteOps : cloudWatchInstanceData.DiskWriteOps + cloudWatchInstanceData.VolumeWriteOps;
                 instanceResult.CPUUtilization = cloudWatchInstanceData.CPUUtilization;
                 instanceResult.VolumeWriteOps = cloudWatchInstanceData.VolumeWriteOps;
                 instanceResult.VolumeReadOps = cloudWatchInstanceData.VolumeReadOps;
@@ -274,9 +274,9 @@ namespace AwsCollector
 
                 collectionTasks.Add(Task.Factory.StartNew(() => GetAverageForCloudWatchProperty(volumeMetricStatisticsRequestForReadOps, (valueToSet) =>
                 {
-                    // These sums run on several tasks at once, and each failed volume query adds
-                    // -1.
-                    volumeRead += valueToSet;
+                    // These sums run on several tasks at once; a failed volume query (-1) adds
+                    // nothing.
+                    volumeRead += Math.Max(valueToSet, 0);
                 }, instance.MonitoringEnabled)));
 
                 // get volume write ops
@@ -285,15 +285,13 @@ namespace AwsCollector
 
                 collectionTasks.Add(Task.Factory.StartNew(() => GetAverageForCloudWatchProperty(volumeMetricStatisticsRequestForWriteOps, (valueToSet) =>
                 {
-                    volumeWrite += valueToSet;
+                    volumeWrite += Math.Max(valueToSet, 0);
                 }, instance.MonitoringEnabled)));
 
             }
 
             Task.WaitAll(collectionTasks.ToArray());
             logger.Debug("CPuutils:" + instance.CPUUtilization.ToString());
-            // The floor hides failed volume queries. For example, reads of 4 + (-1) give 3, and
-            // two failures give -2, which becomes 0.
             if (volumeRead < 0) volumeRead = 0;
             if (volumeWrite < 0) volumeWrite = 0;
             instance.VolumeWriteOps = volumeWrite;
