@@ -197,6 +197,21 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task Start_CountsAPoolsMachinesByTheStatesTheRestInterfaceNames()
+        {
+            _server.Inventory["/rest/inventory/machines"][0]["state"] = "AGENT_ERROR_INVALID_IP";
+            _server.Inventory["/rest/inventory/machines"][1]["state"] = "WAITING_FOR_AGENT";
+            var collector = Collector();
+            SampleEventArgs sample = null;
+            collector.DataSampled += e => sample = e;
+            Assert.True(await collector.Start());
+            await collector.Stop();
+            var pool = sample.ToAdd.OfType<Pool>().Single();
+            Assert.Equal(1, pool.ProblematicMachines);
+            Assert.Equal(1, pool.HZPreparingMachines);
+        }
+
+        [Fact]
         public async Task Start_UnderATurkishCulture_GivesAServerThePodItsClusterNameIsDescribedIn()
         {
             _server.Inventory["/rest/config/connection-servers"][0]["cluster_name"] = "Cluster-MAIN";

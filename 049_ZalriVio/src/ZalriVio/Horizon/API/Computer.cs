@@ -216,11 +216,11 @@ namespace ZalriVio.Horizon.API
             "UNASSIGNED_USER_CONNECTED",
             "ERROR",
             "AGENT_UNREACHABLE",
-            "AGENT_ERR_DISABLED",
-            "AGENT_ERR_INVALID_IP",
-            "AGENT_ERR_NEED_REBOOT",
-            "AGENT_ERR_PROTOCOL_FAILURE",
-            "AGENT_ERR_DOMAIN_FAILURE",
+            "AGENT_ERROR_DISABLED",
+            "AGENT_ERROR_INVALID_IP",
+            "AGENT_ERROR_NEEDS_REBOOT",
+            "AGENT_ERROR_PROTOCOL_FAILURE",
+            "AGENT_ERROR_DOMAIN_FAILURE",
             "AGENT_CONFIG_ERROR",
             "UNKNOWN",
             "ALREADY_USED",
@@ -229,16 +229,16 @@ namespace ZalriVio.Horizon.API
 
         /// <summary>
         /// Drain and maintenance states count as preparing rather than problematic.
-        /// AGENT_ERR_STARTUP_IN_PROGRESS is placed here although it has the AGENT_ERR prefix, so it
-        /// must not be moved to the problematic set by prefix.
+        /// AGENT_ERROR_STARTUP_IN_PROGRESS is placed here although it has the AGENT_ERROR prefix, so
+        /// it must not be moved to the problematic set by prefix.
         /// </summary>
         private static HashSet<string> MachineStatePreparingStates = new HashSet<string>
         {
           "PROVISIONING" ,
-          "WAIT_FOR_AGENT" ,
+          "WAITING_FOR_AGENT" ,
           "CUSTOMIZING" ,
           "DELETING" ,
-          "AGENT_ERR_STARTUP_IN_PROGRESS" ,
+          "AGENT_ERROR_STARTUP_IN_PROGRESS" ,
           "VALIDATING" ,
           "AGENT_DRAIN_MODE" ,
           "AGENT_DRAIN_UNTIL_RESTART" ,
