@@ -35,17 +35,16 @@ namespace A
         /// <summary>
         /// The current counter to value StringDictionary
         /// </summary>
-        private static int stringCounter;
+        private int stringCounter;
 
         /// <summary>
         /// The current counter to Index
         /// </summary>
-        private static int elementIndex;
+        private int elementIndex;
         #endregion CTORS
         /// <summary>
-        /// Resets the shared static counters, so string keys restart after 2 and element indexes
-        /// restart at 1. Both fields are static, so a second instance or a parallel save changes
-        /// the numbering of the first one.
+        /// Starts this file's counters, so string keys start after 2 and element indexes start at
+        /// 1.
         /// </summary>
         public ConfigurationCacheFile()
         {
@@ -675,7 +674,7 @@ namespace A
 
         private ConfigurationBaseObject BuildTree(Dictionary<int, ConfigElementWrapper> elements, ConfigurationBaseObject config)
         {
-            // elementIndex is the static counter. Within this class, BuildContent sets it to 1 and
+            // elementIndex is this file's counter. Within this class, BuildContent sets it to 1 and
             // so does BuildTree before it returns, so the root is looked up under 1. If no row has
             // that index, this line throws.
             ConfigElementWrapper root = elements[elementIndex];

@@ -104,6 +104,32 @@ namespace CalnoRix.Tests.Configuration
         }
 
         [Fact]
+        public void ACacheFileReadWhileAnotherIsWrittenLeavesThatWriteWhole()
+        {
+            string other = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ConfigurationAdapter<Settings>.V4CacheSuffix);
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ConfigurationAdapter<Settings>.V4CacheSuffix);
+            var writer = typeof(ConfigurationBaseObject).Assembly.GetType("A.ConfigurationCacheFile", true);
+            Action<ConfigurationElement, string> save = (root, file) => writer.GetMethod("Save").Invoke(Activator.CreateInstance(writer), new object[] { new ConfigurationBaseObject { RootElement = root }, file });
+            try
+            {
+                save(new ConfigurationElement(7) { Name = "Other", Path = "Other" }, other);
+                var settings = new ConfigurationElement(7) { Name = "Settings", Path = "Settings", IsContainter = true };
+                settings.Children.Add(new ConfigurationElement(7) { Name = "Port", Path = "Settings\\Port", IsAttribute = true, Data = new ReadsWhenWritten(other), ComparableValue = "8080" });
+                save(settings, path);
+
+                var read = Read(path).RootElement;
+
+                Assert.Equal("Settings", read.Name);
+                Assert.Equal("8080", Assert.Single(read.Children.Items.Values).ComparableValue);
+            }
+            finally
+            {
+                File.Delete(path);
+                File.Delete(other);
+            }
+        }
+
+        [Fact]
         public void AnItemKeyedByItsConfigElementKeyIsReadBackIntoItsCollection()
         {
             var settings = new CountersCalcSettings();
@@ -133,6 +159,22 @@ namespace CalnoRix.Tests.Configuration
         {
             [ConfigAttribute] public string Name { get; set; }
             public string GetKey() => Name;
+        }
+
+        private static ConfigurationBaseObject Read(string path)
+        {
+            ConfigurationCache cache = null;
+            SyncType type = SyncType.Full;
+            return new Version4CachedConfiguration().LoadConfigurationFile(ref cache, ref type, path, null);
+        }
+
+        // Data whose text is taken while its element is written; meanwhile another adapter reads
+        // its own cache file.
+        private class ReadsWhenWritten
+        {
+            private readonly string path;
+            public ReadsWhenWritten(string path) => this.path = path;
+            public override string ToString() => Read(path).RootElement.Name;
         }
 
         private static ModelChanges Changes(string model) => new ModelChanges { Version = new ModelVersion { ModelName = model } };
