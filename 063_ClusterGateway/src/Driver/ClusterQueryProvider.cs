@@ -543,7 +543,7 @@ namespace ClusterGateway.Driver
                             };
                         });
 
-                        var nextPagesInNode = order.OrderByDescending(x => x.NextPage.MinValue()).Select(x => x.Pageable).ToList();
+                        var nextPagesInNode = order.OrderByDescending(x => x.NextPage.MinValue(), Comparer<IComparable>.Create(comparer.Compare)).Select(x => x.Pageable).ToList();
 
                         for (var i = 0; i < nextPagesInNode.Count; i++)
                         {

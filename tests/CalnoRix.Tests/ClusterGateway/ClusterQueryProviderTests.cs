@@ -68,6 +68,17 @@ namespace CalnoRix.Tests.ClusterGateway
         }
 
         [Fact]
+        public async Task ADescendingLaterPageReadsTheNextPagesInSortOrder()
+        {
+            var partitions = new[] { new Partition("p0", new[] { 13, 12, 11, 10, 9, 8, 4, 3, 2, 1 }, 3), new Partition("p1", new[] { 7, 6, 5 }, 1) };
+
+            var result = await NewProvider(partitions, descending: true).Query(new Query { Offset = 3, Size = 6 }, false, CancellationToken.None);
+
+            Assert.True(result.Success, result.Error);
+            Assert.Equal(new[] { 10, 9, 8, 7, 6, 5 }, result.Data.Select(r => (int)r["v"]));
+        }
+
+        [Fact]
         public async Task AQueryAndASingleNodeQueryCarryTheCurrentTimeInEpochSeconds()
         {
             var partitions = Values.Select((v, i) => new Partition("p" + i, v)).ToArray();
@@ -124,9 +135,9 @@ namespace CalnoRix.Tests.ClusterGateway
             Assert.Equal(new[] { "p2" }, result.PartialDataWarning.MissingNodes);
         }
 
-        private static ClusterQueryProvider<Query, Record> NewProvider(Partition[] partitions, int dataLossPerc = 0, TimeSpan timeout = default, string expectedPartition = null)
+        private static ClusterQueryProvider<Query, Record> NewProvider(Partition[] partitions, int dataLossPerc = 0, TimeSpan timeout = default, string expectedPartition = null, bool descending = false)
         {
-            var reader = new Reader { DataLoss = new DataLossOptions { DataLossPerc = dataLossPerc, Timeout = timeout }, ExpectedPartition = expectedPartition };
+            var reader = new Reader { DataLoss = new DataLossOptions { DataLossPerc = dataLossPerc, Timeout = timeout }, ExpectedPartition = expectedPartition, Descending = descending };
             return new ClusterQueryProvider<Query, Record>(new Logger(), new Factory(partitions), reader, new Writer(), new Resolver(), new ViewNodeResultsCache<Query, Record>(reader));
         }
 
@@ -225,7 +236,8 @@ namespace CalnoRix.Tests.ClusterGateway
         {
             public DataLossOptions DataLoss;
             public string ExpectedPartition;
-            public SortBy GetSortByPolicy(Query query) => new SortBy { Field = "v" };
+            public bool Descending;
+            public SortBy GetSortByPolicy(Query query) => new SortBy { Field = "v", Descending = Descending };
             public int GetQueryOffset(Query query) => query.Offset;
             public int GetQuerySize(Query query) => query.Size;
             public bool IsExport(Query query) => false;
