@@ -263,7 +263,7 @@ namespace Monitoring
         {
             var dateFilter = " or ";
             var filter = string.Join(dateFilter, checkPropertyName.Select(prop => $"{prop} ge {{0}}"));
-            var mainFilterCondition = string.Format(filter, FormattableString.Invariant($"{cutoff:yyyy-MM-ddTHH:mm:ssZ}"));
+            var mainFilterCondition = string.Format(filter, FormattableString.Invariant($"{cutoff.ToUniversalTime():yyyy-MM-ddTHH:mm:ssZ}"));
             return queryCondition.WithFilter(mainFilterCondition);
         }
         /// <summary>

@@ -174,6 +174,19 @@ namespace CalnoRix.Tests.Accessors
             Assert.Equal(2, snapshot.Monitor.Sessions[SessionKey].ConnectionState);
         }
 
+        // The last success is the local clock's time (UTC+2 here); the delta filter carries it in UTC.
+        [Fact]
+        public void DeltaCollectionWritesTheCutoffInUtc()
+        {
+            Collect(() =>
+            {
+                var monitor = Member(Member(Member(Member(accessor, "_monitorDataCollector"), "lazyProviderMonitor"), "Value"), "_dataAggregator");
+                monitor.GetType().GetField("lastSuccess", Members).SetValue(monitor, (DateTimeOffset?)new DateTimeOffset(2026, 1, 1, 12, 0, 0, TimeSpan.FromHours(2)));
+            });
+
+            Assert.Contains(host.Requests, r => r.Path.EndsWith("/Machines") && (r.Query["$filter"] ?? "").Contains("ge 2026-01-01T10:00:00Z"));
+        }
+
         [Fact]
         public void MachineMaintenanceModeIsSetOnItsSite()
         {
