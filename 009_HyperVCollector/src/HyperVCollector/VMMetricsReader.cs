@@ -22,8 +22,7 @@ namespace HyperVCollector
             // latestVMs maps VM ID to name; this collects every ID whose name is shared with
             // another VM, so that those VMs are left out of name-keyed lookups.
             this.duplicateVMIDs = new HashSet<string>(
-                from vm in latestVMs
-                group vm by vm.Value into g
+                from g in latestVMs.GroupBy(vm => vm.Value, StringComparer.OrdinalIgnoreCase)
                 where g.Count() > 1
                 from vm in g
                 select vm.Key,

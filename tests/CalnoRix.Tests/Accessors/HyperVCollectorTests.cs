@@ -114,6 +114,17 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void Collect_WithTwoVMsNamedAlikeButForCase_KeepsBothVMsAndTheirStates()
+        {
+            Host(Vms.Replace(@"""db01""", @"""WEB01"""));
+
+            var result = new Collector(null, e => { }).Collect(false);
+
+            Assert.Equal(new[] { (Web, "web01"), (Db, "WEB01") }, result.VMs.Select(vm => (vm.Key, vm.Value)));
+            Assert.Equal(((VMState?)VMState.Running, (VMState?)VMState.Off), (State(result, Web), State(result, Db)));
+        }
+
+        [Fact]
         public void PowerOff_TurnsTheVMOffAndARepeatIsRefusedByTheHost()
         {
             Host();
