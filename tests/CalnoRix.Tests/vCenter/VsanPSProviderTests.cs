@@ -63,6 +63,16 @@ namespace CalnoRix.Tests.vCenter
         }
 
         [Fact]
+        public void ConnenctTovSAN_PasswordWithDollarAndQuote_IsNotExpandedInTheDoubleQuotedArgument()
+        {
+            ScriptHost(PowerCli);
+            var provider = VsanFactory.GetVsanProvider(DataType.PSProvider, "administrator", "Pa$$w0rd\"1", "corp");
+            provider.ConnenctTovSAN("https://vc.corp.local/sdk");
+
+            Assert.Contains(_scripts, s => s.StartsWith("Connect-VIServer") && s.Contains("-password \"Pa`$`$w0rd`\"1\" -Force"));
+        }
+
+        [Fact]
         public void ConnenctTovSAN_WhenConnectViServerRefusesTheLogin_IsNotConnected()
         {
             ScriptHost(script => script.StartsWith("Connect-VIServer") ? throw new InvalidOperationException("incorrect user name or password") : PowerCli(script));
