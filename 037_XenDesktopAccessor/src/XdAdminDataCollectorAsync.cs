@@ -195,10 +195,10 @@ namespace XenDesktopAccessor
             // apps and app instances being the last two entries.
             commandstrings = new string[]
             {
-                string.Format("Get-BrokerDesktopGroup -AdminAddress {0} -MaxRecordCount 50000", QuoteForPowerShell(Url)),
-                string.Format("Get-BrokerSite -AdminAddress {0}", QuoteForPowerShell(Url)),
-                string.Format("Get-BrokerApplication -AdminAddress {0} -MaxRecordCount 50000", QuoteForPowerShell(Url)),
-                string.Format("Get-BrokerApplicationInstance -AdminAddress {0} -MaxRecordCount 50000", QuoteForPowerShell(Url)),
+                "Get-BrokerDesktopGroup -AdminAddress {0} -MaxRecordCount 50000",
+                "Get-BrokerSite -AdminAddress {0}",
+                "Get-BrokerApplication -AdminAddress {0} -MaxRecordCount 50000",
+                "Get-BrokerApplicationInstance -AdminAddress {0} -MaxRecordCount 50000",
             };
 
             actions = new Action<PSObject, object>[]
@@ -979,7 +979,7 @@ namespace XenDesktopAccessor
             // groups and sites.
             for (int i = 0; i < numberOfCommands; i++)
             {
-                var client = new XDAdminExecutionContext(commandstrings[i], managmentConnectionCreds, _RunspacePool, result, runPSCommandsSync);
+                var client = new XDAdminExecutionContext(string.Format(commandstrings[i], QuoteForPowerShell(Url)), managmentConnectionCreds, _RunspacePool, result, runPSCommandsSync);
                 events.Add(client.RunAdminCommand(actions[i]));
                 context.Add(client);
             }

@@ -23,6 +23,7 @@ namespace CalnoRix.Tests.Accessors
         public void Dispose()
         {
             SiteCmdlet.Refused = false;
+            SiteCmdlet.AdminAddresses.Clear();
             registered.ForEach(name => Registry.LocalMachine.DeleteSubKeyTree(SnapIns + name, false));
         }
 
@@ -97,6 +98,19 @@ namespace CalnoRix.Tests.Accessors
             var data = collector.GetData(true, false, true);
 
             Assert.Equal(new[] { kept }, data.Controllers.Keys);
+        }
+
+        [Fact]
+        public void GetData_AfterTheSiteAddressChanges_AsksTheNewAddressOnly()
+        {
+            var collector = Collector(("Get-BrokerSite", new PSObject[0]), ("Get-BrokerDesktopGroup", new PSObject[0]), ("Get-BrokerController", new PSObject[0]));
+            collector.GetData(true, false, true);
+            collector.ApplyConnectionParameters("ddc2.corp.local", "admin", "corp", new SecureString());
+            SiteCmdlet.AdminAddresses.Clear();
+
+            collector.GetData(true, false, true);
+
+            Assert.Equal(new[] { "ddc2.corp.local" }, SiteCmdlet.AdminAddresses.Distinct());
         }
 
         [Fact]
