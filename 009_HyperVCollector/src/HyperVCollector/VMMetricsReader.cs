@@ -683,7 +683,7 @@ namespace HyperVCollector
             return GetLogicalDrivePerfCounterValues("Hyper-V Virtual Storage Device", "Read Operations/Sec",
                 driveName => this.DriveIDToVMID(driveName),
                 driveName => DictionaryExtensions.GetValueOrDefault(this.driveIDToVMID.Value, driveName),
-                (accum, next) => accum + next, (accum, next) => accum > next);
+                (accum, next) => accum + next, (accum, next) => next > accum);
         }
 
         [Marker]
@@ -693,7 +693,7 @@ namespace HyperVCollector
             return GetLogicalDrivePerfCounterValues("Hyper-V Virtual Storage Device", "Read Bytes/sec",
                 driveName => this.DriveIDToVMID(driveName),
                 driveName => DictionaryExtensions.GetValueOrDefault(this.driveIDToVMID.Value, driveName),
-                (accum, next) => accum + next, (accum, next) => accum > next,
+                (accum, next) => accum + next, (accum, next) => next > accum,
                 v => v / 1024);
         }
 
@@ -703,7 +703,7 @@ namespace HyperVCollector
             return GetLogicalDrivePerfCounterValues("Hyper-V Virtual Storage Device", "Write Operations/Sec",
                 driveName => this.DriveIDToVMID(driveName),
                 driveName => DictionaryExtensions.GetValueOrDefault(this.driveIDToVMID.Value, driveName),
-                (accum, next) => accum + next, (accum, next) => accum > next);
+                (accum, next) => accum + next, (accum, next) => next > accum);
         }
 
         [Marker]
@@ -712,7 +712,7 @@ namespace HyperVCollector
             return GetLogicalDrivePerfCounterValues("Hyper-V Virtual Storage Device", "Write Bytes/sec",
                 driveName => this.DriveIDToVMID(driveName),
                 driveName => DictionaryExtensions.GetValueOrDefault(this.driveIDToVMID.Value, driveName),
-                (accum, next) => accum + next, (accum, next) => accum > next,
+                (accum, next) => accum + next, (accum, next) => next > accum,
                 v => v / 1024);
         }
 
