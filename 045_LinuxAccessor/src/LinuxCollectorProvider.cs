@@ -276,9 +276,8 @@ namespace LinuxAccessor
                 }
                 OnPackageInstalled(0, string.Empty);
                 // In key mode the command string still holds the {SCRIPT_LINUX_PATH} placeholder,
-                // and nothing in the shown code substitutes it. The test reads the _isSSH field,
-                // not the isSSH parameter.
-                var sudoPassword = !_isSSH ? "/tmp/cu_deploy.sh -p " + QuoteForShell(password) + " -c repo" : "{SCRIPT_LINUX_PATH} -c repo";
+                // and nothing in the shown code substitutes it.
+                var sudoPassword = !isSSH ? "/tmp/cu_deploy.sh -p " + QuoteForShell(password) + " -c repo" : "{SCRIPT_LINUX_PATH} -c repo";
                 int installResult;
                 string commandError;
                 var retVal = ExecuteInstallCommand(sshClient, sudoPassword, password, out installResult, out commandError);

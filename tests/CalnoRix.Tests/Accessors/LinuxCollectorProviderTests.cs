@@ -291,6 +291,20 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void InstallWithAPasswordAfterAFailedKeyTestGivesTheScriptThePassword()
+        {
+            var asked = new List<string>();
+            using (var host = Host(new Dictionary<string, string>(Outputs) { ["which scp"] = "/usr/bin/scp\n", ["cu_deploy.sh"] = "" }, asked))
+            {
+                var provider = new LinuxCollectorProvider();
+                Assert.False(provider.TestConnection("127.0.0.1", host.Port, "root", "not a key", true, out _));
+
+                Assert.True(provider.Install("127.0.0.1", host.Port, "root", "secret", false, out _, out _));
+                Assert.Contains("/tmp/cu_deploy.sh -p 'secret' -c repo", asked);
+            }
+        }
+
+        [Fact]
         public void InstallWithoutScpOnTheHostIsRefused()
         {
             using (var host = Host())
