@@ -79,14 +79,14 @@ namespace CalnoRix.Tests.Horizon
             }
         }
 
-        private IDataCollector Collector(string password = "secret", int pageSize = 1000, int interval = 3600, string slowPath = null)
+        private IDataCollector Collector(string password = "secret", int pageSize = 1000, int interval = 3600, string slowPath = null, HorizonRestServer server = null)
         {
             var setting = new ConnectionSetting
             {
                 ConnectionServers = new Collection<string> { "127.0.0.1" },
                 Credentials = new ConnectionCredentials { Domain = "CORP", Username = "admin", Password = password }
             };
-            var port = int.Parse(_server.Address.Split(':')[1]);
+            var port = int.Parse((server ?? _server).Address.Split(':')[1]);
             return new HorizonDataCollectorFactory().CreateHorizonDataCollector(new Configuration { PageSize = pageSize, Interval = interval }, setting, new StandInClients(port, slowPath));
         }
 
@@ -266,6 +266,31 @@ namespace CalnoRix.Tests.Horizon
 
             Assert.True(await collector.Start());
             await collector.Stop();
+        }
+
+        [Fact]
+        public async Task Start_AfterTheSettingsChangeTheSharpSOfAPasswordToSs_SignsInWithTheNewPassword()
+        {
+            var server = new HorizonRestServer(_server.Inventory, "admin", "Strasse", "CORP");
+            server.Start();
+            try
+            {
+                var collector = Collector("Stra\u00dfe", server: server);
+                Assert.True((await collector.Init()).Failed);
+
+                await collector.UpdateConnectionSettings(new ConnectionSetting
+                {
+                    ConnectionServers = new Collection<string> { "127.0.0.1" },
+                    Credentials = new ConnectionCredentials { Domain = "CORP", Username = "admin", Password = "Strasse" }
+                });
+
+                Assert.True(await collector.Start());
+                await collector.Stop();
+            }
+            finally
+            {
+                server.Stop();
+            }
         }
 
         [Fact]

@@ -24,7 +24,7 @@ namespace ZalriVio.Horizon.API.Models
 
             // Domain and user name are compared ignoring case, but the password must match
             // exactly.
-            return string.Equals(Domain, other.Domain, StringComparison.InvariantCultureIgnoreCase) && string.Equals(Username, other.Username, StringComparison.InvariantCultureIgnoreCase) && string.Equals(Password, other.Password, StringComparison.InvariantCulture);
+            return string.Equals(Domain, other.Domain, StringComparison.InvariantCultureIgnoreCase) && string.Equals(Username, other.Username, StringComparison.InvariantCultureIgnoreCase) && string.Equals(Password, other.Password, StringComparison.Ordinal);
         }
 
         public override int GetHashCode()
