@@ -316,5 +316,32 @@ namespace CalnoRix.Tests.Horizon
             Assert.False(info.IsConnected);
             Assert.NotEqual(401, info.ErrorCode);
         }
+
+        private class Recording : IHttpClientFactory
+        {
+            public readonly System.Collections.Generic.List<string> Servers = new System.Collections.Generic.List<string>();
+            public IHttpClientFactory Inner;
+            public HttpClient CreateHttpClient(bool ignoreSslErrors, string server) { Servers.Add(server); return Inner.CreateHttpClient(ignoreSslErrors, server); }
+        }
+
+        // Excluded servers are written as the servers are, port and all.
+        [Fact]
+        public async Task Start_LeavesOutAnExcludedServerWrittenWithItsPort()
+        {
+            var clients = new Recording { Inner = new StandInClients(int.Parse(_server.Address.Split(':')[1])) };
+            var setting = new ConnectionSetting
+            {
+                ConnectionServers = new Collection<string> { "127.0.0.1:443", "localhost:443" },
+                ExcludedConnectionServers = new Collection<string> { "localhost:443" },
+                Credentials = new ConnectionCredentials { Domain = "CORP", Username = "admin", Password = "secret" }
+            };
+            var collector = new HorizonDataCollectorFactory().CreateHorizonDataCollector(new Configuration(), setting, clients);
+
+            Assert.True(await collector.Start());
+            await collector.Stop();
+
+            Assert.Contains("127.0.0.1", clients.Servers);
+            Assert.DoesNotContain("localhost", clients.Servers);
+        }
     }
 }

@@ -38,7 +38,7 @@ namespace ZalriVio.Horizon.API.DaevreMex
         {
             if (connectionSetting.ExcludedConnectionServers != null)
             {
-                _excludedConnectionServers = new HashSet<string>(connectionSetting.ExcludedConnectionServers,
+                _excludedConnectionServers = new HashSet<string>(connectionSetting.ExcludedConnectionServers.Select(NormalizeServer),
                     StringComparer.InvariantCultureIgnoreCase);
             }
         }
@@ -137,7 +137,7 @@ namespace ZalriVio.Horizon.API.DaevreMex
             // set and are added back below; servers that are newly excluded are removed from the
             // pool.
             var servers = new HashSet<string>(_excludedConnectionServers, StringComparer.InvariantCultureIgnoreCase);
-            foreach (var server in newServers)
+            foreach (var server in newServers.Select(NormalizeServer))
             {
                 if (servers.Contains(server))
                     servers.Remove(server);
@@ -147,7 +147,7 @@ namespace ZalriVio.Horizon.API.DaevreMex
 
             // The new exclusions take effect before re-adding, so a server named in the new list
             // is rejected by Connect.
-            _excludedConnectionServers = new HashSet<string>(newServers, StringComparer.InvariantCultureIgnoreCase);
+            _excludedConnectionServers = new HashSet<string>(newServers.Select(NormalizeServer), StringComparer.InvariantCultureIgnoreCase);
             foreach (var server in servers)
             {
                 await AddServer(server, token);
