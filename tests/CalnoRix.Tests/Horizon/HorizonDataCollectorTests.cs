@@ -316,5 +316,38 @@ namespace CalnoRix.Tests.Horizon
             Assert.False(info.IsConnected);
             Assert.NotEqual(401, info.ErrorCode);
         }
+
+        /// <summary>
+        /// A connection server whose answers the test sets.
+        /// </summary>
+        private class Answers : IConnection
+        {
+            public int Code;
+            public Task<ConnectionResult> Connect(CancellationToken token) => Task.FromResult(new ConnectionResult());
+            public Task<DataResponse<T>> GetData<T>(DataRequest request) => Task.FromResult(new DataResponse<T> { ErrorCode = Code, Error = "Service Unavailable" });
+            public Task<QueryResponse<T>> QueryData<T>(DataRequest request, QueryOptions<T> options) => throw new NotSupportedException();
+            public Task<DataResponse<T>> SendData<T>(DataRequest request, object data) => throw new NotSupportedException();
+            public bool IsFaulty() => false;
+            public void Disconnect() { }
+            public void Dispose() { }
+        }
+
+        [Fact]
+        public async Task ScoredConnection_AFailureAGoodAnswerCleared_DoesNotShortenTheLaterFailuresDelay()
+        {
+            var server = new Answers { Code = 503 };
+            var scored = new global::ZalriVio.Horizon.API.DaevreMex.ScoredConnection(server, 3, TimeSpan.FromSeconds(2));
+            await scored.GetData<string>(new DataRequest("q"));
+            server.Code = 0;
+            await scored.GetData<string>(new DataRequest("q"));
+            await Task.Delay(1000);
+            server.Code = 503;
+            for (var i = 0; i < 3; i++)
+                await scored.GetData<string>(new DataRequest("q"));
+
+            // The first failure's delay is over, the last three's are not.
+            await Task.Delay(1400);
+            Assert.True(scored.IsFaulty());
+        }
     }
 }

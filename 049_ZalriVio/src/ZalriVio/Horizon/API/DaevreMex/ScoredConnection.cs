@@ -54,19 +54,17 @@ namespace ZalriVio.Horizon.API.DaevreMex
                 : client.IsFaulty();
         }
 
-        private void updateOnNextConnectionFailure(Task task)
+        private void updateOnNextConnectionFailure(DateTime failedAt)
         {
-            // The time is taken before waiting on the lock, so it reflects when the timer fired.
-            var now = DateTime.Now;
             lock (this.failuresSyncRoot)
             {
                 // Guards against going below zero when timers fire after a reset or Disconnect has
                 // already cleared the count.
                 if (connectionFailures <= 0) return;
 
-                // The expiry only applies if the timer fires after the last reset stamp set by an
-                // inconclusive reply.
-                if (now > this.lastFaultyTime)
+                // The expiry only applies to a failure counted since the last reset stamp set by
+                // an inconclusive reply; one the reset already cleared leaves the count alone.
+                if (failedAt >= this.lastFaultyTime)
                 {
                     this.connectionFailures--;
                     log.Info($"Server {this.client} failures restored to {this.connectionFailures}");
@@ -97,8 +95,9 @@ namespace ZalriVio.Horizon.API.DaevreMex
                     // Each counted failure schedules its own decrement after the delay, so
                     // failures expire one by one. For example, with a 60 second delay, three
                     // failures at 0s, 10s and 20s expire at about 60s, 70s and 80s.
+                    var failedAt = DateTime.Now;
                     Task.Delay(this.connectionFailureDelayTimeout)
-                        .ContinueWith(this.updateOnNextConnectionFailure);
+                        .ContinueWith(task => this.updateOnNextConnectionFailure(failedAt));
                 }
                 else
                     log.Warn($"Server {this.client} maximum failures reached {this.connectionFailures}");
