@@ -269,6 +269,21 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task UpdateConnectionSettings_WithTheSameCredentialsAndNoExcludedServers_KeepsTheConnection()
+        {
+            var collector = Collector();
+            Assert.False((await collector.Init()).Failed);
+
+            await collector.UpdateConnectionSettings(new ConnectionSetting
+            {
+                ConnectionServers = new Collection<string> { "127.0.0.1" },
+                Credentials = new ConnectionCredentials { Domain = "CORP", Username = "admin", Password = "secret" }
+            });
+
+            Assert.True((await collector.TestConnection()).IsConnected);
+        }
+
+        [Fact]
         public async Task Start_AfterAStartTheServerDropped_ConnectsOnTheNextStart()
         {
             var collector = Collector();

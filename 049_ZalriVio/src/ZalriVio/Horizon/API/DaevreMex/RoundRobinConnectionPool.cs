@@ -120,7 +120,7 @@ namespace ZalriVio.Horizon.API.DaevreMex
             else
             {
                 Log.Info("Credentials was not updated UpdateServerList stated ");
-                await UpdateServerList(connectionSetting.ExcludedConnectionServers, token);
+                await UpdateServerList(connectionSetting.ExcludedConnectionServers ?? new Collection<string>(), token);
                 InitExcludedConnectionServer(connectionSetting);
             }
         }
