@@ -1,3 +1,4 @@
+using CalnoRix.ZalriVio.Instructions;
 using log4net;
 using Microsoft.Win32;
 using System;
@@ -53,7 +54,7 @@ namespace vCenterAccessor
 
             bool connected = false;
             bool hasError;
-            string script = string.Format(VsanSchema.PSScripts.ConnectViServer, vcName, CalnoRix.ZalriVio.Instructions.PowerShellEscaping.EscapeForDoubleQuotes(_user), CalnoRix.ZalriVio.Instructions.PowerShellEscaping.EscapeForDoubleQuotes(_password));
+            string script = string.Format(VsanSchema.PSScripts.ConnectViServer, vcName, PowerShellEscaping.EscapeForDoubleQuotes(_user), PowerShellEscaping.EscapeForDoubleQuotes(_password));
             string scriptError;
             Collection<PSObject> results = RunPsScriptManager.Instance.runScript(script, out hasError, _runspacePool, out scriptError);
             connected = !hasError && results != null;
