@@ -537,7 +537,7 @@ namespace vCenterAccessor
                 {
                     AddValue(result, name, value);
                 }
-                else if (name != null && value == null)
+                else if (name != null && value == null && !result.ContainsKey(name.ToString()))
                 {
                     result[name.ToString()] = Enumerable.Empty<int>();
                 }

@@ -63,6 +63,18 @@ namespace CalnoRix.Tests.vCenter
         }
 
         [Fact]
+        public void GetVsanDSHAInfo_ADiskGroupWithoutAReading_KeepsTheOtherGroupsLatency()
+        {
+            ScriptHost(script => script.Contains("foreach ($dg in $Diskgroup)")
+                ? new[] { Metric("Performance.ReadCacheReadLatency", 9), Metric("Performance.ReadCacheReadLatency", null) }
+                : PowerCli(script));
+            var provider = VsanFactory.GetVsanProvider(DataType.PSProvider, "administrator", "secret", "corp");
+            provider.ConnenctTovSAN("https://vc.corp.local/sdk");
+
+            Assert.Equal(9f, provider.GetVsanDSHAInfo("esx1", "Cluster").LatencyRcRead);
+        }
+
+        [Fact]
         public void ConnenctTovSAN_PasswordWithDollarAndQuote_IsNotExpandedInTheDoubleQuotedArgument()
         {
             ScriptHost(PowerCli);
