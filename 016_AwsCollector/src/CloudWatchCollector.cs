@@ -94,12 +94,17 @@ namespace AwsCollector
             {
                 instanceResult.NetworkIn = cloudWatchInstanceData.NetworkIn;
                 instanceResult.NetworkOut = cloudWatchInstanceData.NetworkOut;
-                instanceResult.DiskReadOps = cloudWatchInstanceData.DiskReadOps < 0 && cloudWatchInstanceData.VolumeReadOps > 0 ? cloudWatchInstanceData.VolumeReadOps : cloudWatchInstanceData.DiskReadOps + cloudWatchInstanceData.VolumeReadOps;
-                instanceResult.DiskWriteOps = cloudWatchInstanceData.DiskWriteOps < 0 && cloudWatchInstanceData.VolumeWriteOps > 0 ? cloudWatchInstanceData.VolumeWriteOps : cloudWatchInstanceData.DiskWriteOps + cloudWatchInstanceData.VolumeWriteOps;
+                instanceResult.DiskReadOps = WithVolumeOps(cloudWatchInstanceData.DiskReadOps, cloudWatchInstanceData.VolumeReadOps);
+                instanceResult.DiskWriteOps = WithVolumeOps(cloudWatchInstanceData.DiskWriteOps, cloudWatchInstanceData.VolumeWriteOps);
                 instanceResult.CPUUtilization = cloudWatchInstanceData.CPUUtilization;
                 instanceResult.VolumeWriteOps = cloudWatchInstanceData.VolumeWriteOps;
                 instanceResult.VolumeReadOps = cloudWatchInstanceData.VolumeReadOps;
             }
+        }
+
+        private static double WithVolumeOps(double diskOps, double volumeOps)
+        {
+            return diskOps < 0 && volumeOps > 0 ? volumeOps : diskOps + volumeOps;
         }
 
         /// <summary>
@@ -292,8 +297,6 @@ namespace AwsCollector
 
             Task.WaitAll(collectionTasks.ToArray());
             logger.Debug("CPuutils:" + instance.CPUUtilization.ToString());
-            if (volumeRead < 0) volumeRead = 0;
-            if (volumeWrite < 0) volumeWrite = 0;
             instance.VolumeWriteOps = volumeWrite;
             instance.VolumeReadOps = volumeRead;
             logger.Debug("Finished Collecting for instance" + instance.InstanceID);

@@ -137,7 +137,8 @@ namespace ZalriVio.Horizon.API.DaevreMex
             // set and are added back below; servers that are newly excluded are removed from the
             // pool.
             var servers = new HashSet<string>(_excludedConnectionServers, StringComparer.InvariantCultureIgnoreCase);
-            foreach (var server in newServers.Select(NormalizeServer))
+            var newExcluded = newServers.Select(NormalizeServer).ToList();
+            foreach (var server in newExcluded)
             {
                 if (servers.Contains(server))
                     servers.Remove(server);
@@ -147,7 +148,7 @@ namespace ZalriVio.Horizon.API.DaevreMex
 
             // The new exclusions take effect before re-adding, so a server named in the new list
             // is rejected by Connect.
-            _excludedConnectionServers = new HashSet<string>(newServers.Select(NormalizeServer), StringComparer.InvariantCultureIgnoreCase);
+            _excludedConnectionServers = new HashSet<string>(newExcluded, StringComparer.InvariantCultureIgnoreCase);
             foreach (var server in servers)
             {
                 await AddServer(server, token);
