@@ -84,6 +84,36 @@ namespace CalnoRix.Tests.Instructions
         }
 
         [Fact]
+        public void ServicePathsThatDifferOnlyInCaseAreTheSameUnderATurkishConsole()
+        {
+            var machines = new Machines();
+            var upper = Service("w32time", "Running");
+            upper.ExePath = upper.ExePath.ToUpperInvariant();
+            machines.Known["pc1"] = new MachineProvider { Services = new[] { upper } };
+            machines.Known["pc2"] = new MachineProvider { Services = new[] { Service("w32time", "Running") } };
+            ServicesProvider.Provider = machines;
+
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            var engine = new ServicesEngine();
+            GetServicesResults results = null;
+            var done = new ManualResetEvent(false);
+            engine.ServicesRetrieved += (s, e) => { results = e.Results; done.Set(); };
+            try
+            {
+                engine.GetServicesAsync(new[] { new ProviderDescriptor { Type = ProviderType.Machine, Name = "pc1" }, new ProviderDescriptor { Type = ProviderType.Machine, Name = "pc2" } });
+                Assert.True(done.WaitOne(5000));
+            }
+            finally
+            {
+                engine.Dispose();
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.True(results.Services["w32time service"].IsPropertiesIdentical);
+        }
+
+        [Fact]
         public void AMachineWhoseProviderAnswersWithAnErrorIsReportedAmongTheErrors()
         {
             var machines = new Machines();

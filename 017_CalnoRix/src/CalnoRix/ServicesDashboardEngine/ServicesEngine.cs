@@ -675,14 +675,14 @@ namespace CalnoRix.ServicesDashboardEngine
                     {
                         // A null ExePath on any instance throws here; the whole service is then
                         // skipped with only a log line.
-                        if (firstItem.ExePath.ToLower() != curItem.ExePath.ToLower())
+                        if (firstItem.ExePath.ToLowerInvariant() != curItem.ExePath.ToLowerInvariant())
                         {
                             results.Services[serviceName].IsPropertiesIdentical = false;
                             // Once the paths differ, the remaining checks for this instance are
                             // skipped because the flag is already false.
                             continue;
                         }
-                        if (firstItem.LogonAs?.ToLower() != curItem.LogonAs?.ToLower() ||
+                        if (firstItem.LogonAs?.ToLowerInvariant() != curItem.LogonAs?.ToLowerInvariant() ||
                             firstItem.StartupType != curItem.StartupType ||
                             firstItem.Status != curItem.Status)
                         {
