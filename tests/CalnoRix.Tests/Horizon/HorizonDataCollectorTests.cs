@@ -116,6 +116,20 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task Start_InAPodFederation_SamplesTheLocalPod()
+        {
+            var collector = Collector();
+            SampleEventArgs sample = null;
+            collector.DataSampled += e => sample = e;
+            Assert.True(await collector.Start());
+            await collector.Stop();
+
+            var pod = sample.ToAdd.OfType<Pod>().Single();
+            Assert.True(pod.IsLocalPod);
+            Assert.Equal("East", pod.SiteName);
+        }
+
+        [Fact]
         public async Task Start_WithMoreMachinesThanOnePage_SamplesTheMachinesOfEveryPage()
         {
             var machines = (JArray)_server.Inventory["/rest/inventory/machines"];

@@ -17,7 +17,7 @@ namespace ZalriVio.Horizon.API.Rest
 
         /// <summary>
         /// Status code the federation query returns when pod federation is turned off, which marks
-        /// a cloud-managed deployment.
+        /// a standard deployment without a cloud pod federation.
         /// </summary>
         private const int FederationPodDisabled = 409;
 
@@ -33,8 +33,8 @@ namespace ZalriVio.Horizon.API.Rest
                 return _localPod;
             }
 
-            // On a cloud-managed deployment the pod list is never queried and null is returned.
-            if (await IsHorizonStandard())
+            // On a standard deployment the pod list is never queried and null is returned.
+            if (!await IsHorizonStandard())
             {
                 var pods = await GetAllRecords();
                 // Stays null when no record is flagged local, so the next call queries again.
@@ -49,7 +49,7 @@ namespace ZalriVio.Horizon.API.Rest
 
         private bool IsHorizonCloudPodFederation(QueryResponse<FederationPod> response)
         {
-            return response.ErrorCode == FederationPodDisabled;
+            return response.ErrorCode != FederationPodDisabled;
         }
 
         public async Task<bool> IsHorizonStandard()
