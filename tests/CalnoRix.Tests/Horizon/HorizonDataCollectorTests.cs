@@ -130,6 +130,20 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task Start_GivesTheLocalPodTheTimeOfItsConnection()
+        {
+            var before = DateTime.UtcNow.Ticks;
+            var collector = Collector();
+            SampleEventArgs sample = null;
+            collector.DataSampled += e => sample = e;
+            Assert.True(await collector.Start());
+            await collector.Stop();
+
+            var state = sample.ToAdd.OfType<Pod>().Single().DataCollectionHorizonFaultsState;
+            Assert.InRange(state.LastConnectHorizonTimestamp, before, DateTime.UtcNow.Ticks);
+        }
+
+        [Fact]
         public async Task Start_WithMoreMachinesThanOnePage_SamplesTheMachinesOfEveryPage()
         {
             var machines = (JArray)_server.Inventory["/rest/inventory/machines"];

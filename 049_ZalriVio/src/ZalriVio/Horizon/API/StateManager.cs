@@ -24,13 +24,20 @@ namespace ZalriVio.Horizon.API
 
 
         /// <summary>
-        /// Counters and per-server faults reset at each cycle start, so all figures describe the
-        /// current cycle only.
+        /// Counters and per-server faults reset at each cycle start, so they describe the current
+        /// cycle only. The timings and the connect time carry over, as the cycle reports them.
         /// </summary>
         public void StartCycle()
         {
             _timespanStopwatch = Stopwatch.StartNew();
-            _state = new FaultsState();
+            var previous = _state;
+            _state = new FaultsState
+            {
+                LastFetchDataDurationSec = previous.LastFetchDataDurationSec,
+                MaxFetchDataDurationSec = previous.MaxFetchDataDurationSec,
+                LastSuccessfullCycleTimestamp = previous.LastSuccessfullCycleTimestamp,
+                LastConnectHorizonTimestamp = previous.LastConnectHorizonTimestamp
+            };
             _faultsRecordList.Clear();
         }
 
