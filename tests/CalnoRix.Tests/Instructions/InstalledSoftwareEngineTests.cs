@@ -74,5 +74,37 @@ namespace CalnoRix.Tests.Instructions
             Assert.True(results.Softwares["Viewer"].IsVersionIdentical);
             Assert.Equal("Viewer", results.Softwares["Viewer"].UniqueName);
         }
+
+        [Fact]
+        public void UninstallStringsThatDifferOnlyInCaseAreTheSameUnderATurkishConsole()
+        {
+            var machines = new Machines();
+            var upper = Program("Editor", "1.0");
+            upper.UninstallString = @"MSIEXEC.EXE /I{1}";
+            var lower = Program("Editor", "1.0");
+            lower.UninstallString = @"MsiExec.exe /i{1}";
+            machines.Known["pc1"] = new MachineProvider { Programs = new[] { upper } };
+            machines.Known["pc2"] = new MachineProvider { Programs = new[] { lower } };
+            InstalledSoftwareControllerProvider.Provider = machines;
+
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            var engine = new InstalledSoftwareEngine();
+            SoftwaresResults results = null;
+            var done = new ManualResetEvent(false);
+            engine.SoftwaresRetrieved += (s, e) => { results = e.Results; done.Set(); };
+            try
+            {
+                engine.GetSoftwaresAsync(new[] { new ProviderDescriptor { Type = ProviderType.Machine, Name = "pc1" }, new ProviderDescriptor { Type = ProviderType.Machine, Name = "pc2" } });
+                Assert.True(done.WaitOne(5000));
+            }
+            finally
+            {
+                engine.Dispose();
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.True(results.Softwares["Editor"].IsUninstallStringIdentical);
+        }
     }
 }

@@ -152,35 +152,35 @@ namespace CalnoRix.InstalledSoftwareControllerEngine
                         // Comparisons ignore case and are always made against the first instance.
                         // Two null values count as equal, and a null against a non-null value
                         // counts as a difference.
-                        if (string.Compare(firstInstance.Version, instance.Version, true) != 0)
+                        if (string.Compare(firstInstance.Version, instance.Version, StringComparison.OrdinalIgnoreCase) != 0)
                         {
                             outValues.Softwares[uniqueKey].IsVersionIdentical = false;
                         }
-                        if (string.Compare(firstInstance.InstalledOn, instance.InstalledOn, true) != 0)
+                        if (string.Compare(firstInstance.InstalledOn, instance.InstalledOn, StringComparison.OrdinalIgnoreCase) != 0)
                         {
                             outValues.Softwares[uniqueKey].IsInstalledOnIdentical = false;
                         }
-                        if (string.Compare(firstInstance.Size, instance.Size, true) != 0)
+                        if (string.Compare(firstInstance.Size, instance.Size, StringComparison.OrdinalIgnoreCase) != 0)
                         {
                             outValues.Softwares[uniqueKey].IsSizeIdentical = false;
                         }
-                        if (string.Compare(firstInstance.Source, instance.Source, true) != 0)
+                        if (string.Compare(firstInstance.Source, instance.Source, StringComparison.OrdinalIgnoreCase) != 0)
                         {
                             outValues.Softwares[uniqueKey].IsSourceIdentical = false;
                         }
-                        if (string.Compare(firstInstance.Location, instance.Location, true) != 0)
+                        if (string.Compare(firstInstance.Location, instance.Location, StringComparison.OrdinalIgnoreCase) != 0)
                         {
                             outValues.Softwares[uniqueKey].IsLocationIdentical = false;
                         }
-                        if (string.Compare(firstInstance.UninstallString, instance.UninstallString, true) != 0)
+                        if (string.Compare(firstInstance.UninstallString, instance.UninstallString, StringComparison.OrdinalIgnoreCase) != 0)
                         {
                             outValues.Softwares[uniqueKey].IsUninstallStringIdentical = false;
                         }
-                        if (string.Compare(firstInstance.ModifyString, instance.ModifyString, true) != 0)
+                        if (string.Compare(firstInstance.ModifyString, instance.ModifyString, StringComparison.OrdinalIgnoreCase) != 0)
                         {
                             outValues.Softwares[uniqueKey].IsModifyStringIdentical = false;
                         }
-                        if (string.Compare(firstInstance.Publisher, instance.Publisher, true) != 0)
+                        if (string.Compare(firstInstance.Publisher, instance.Publisher, StringComparison.OrdinalIgnoreCase) != 0)
                         {
                             outValues.Softwares[uniqueKey].IsPublisherIdentical = false;
                         }
