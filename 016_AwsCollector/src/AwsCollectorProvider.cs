@@ -887,7 +887,7 @@ namespace AwsCollector
             }
             catch (Exception ex)
             {
-                throw new InstancesNotRetrivedException(ex.Message, ex.InnerException);
+                throw new InstancesNotRetrivedException(ex.Message, ex);
             }
 
 

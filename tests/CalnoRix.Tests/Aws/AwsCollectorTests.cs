@@ -345,6 +345,17 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_WhenTheInstancesCannotBeListed_KeepsTheServiceErrorAsTheCause()
+        {
+            var provider = Provider();
+            provider.ChangeSettings(AccessKey, "wrong", null, null);
+
+            var error = Assert.Throws<InstancesNotRetrivedException>(() => provider.GetData(new FolderUnit()));
+
+            Assert.Equal("AuthFailure", Assert.IsType<Amazon.EC2.AmazonEC2Exception>(error.InnerException).ErrorCode);
+        }
+
+        [Fact]
         public void ChangeSettings_ToOtherKeys_ReadsTheInstancesMetricsWithTheOtherKeys()
         {
             _aws.Inventory["metrics"] = JObject.Parse(@"{ ""i-0web"": { ""CPUUtilization"": 42 } }");
