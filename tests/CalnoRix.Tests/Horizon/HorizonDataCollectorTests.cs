@@ -412,6 +412,29 @@ namespace CalnoRix.Tests.Horizon
             Assert.DoesNotContain("localhost", clients.Servers);
         }
 
+        // The collectors run at once, so their failed requests report their servers at once.
+        [Fact]
+        public void StateManager_ServersFailingAtOnce_CountsEveryServersErrors()
+        {
+            var state = new StateManager();
+            for (var cycle = 0; cycle < 200; cycle++)
+            {
+                state.StartCycle();
+                using (var go = new ManualResetEventSlim())
+                {
+                    var requests = Enumerable.Range(0, 8).Select(i => Task.Factory.StartNew(() =>
+                    {
+                        go.Wait();
+                        state.ConnectionError(typeof(Computer), i % 2 == 0 ? "cs01:443" : "cs02:443", new Response { ErrorCode = 503, Error = "Service Unavailable" });
+                    }, TaskCreationOptions.LongRunning)).ToArray();
+                    go.Set();
+                    Task.WaitAll(requests);
+                }
+                Assert.Equal(4, state.GetFaultState("cs01").ConnectionErrors);
+                Assert.Equal(4, state.GetFaultState("cs02").ConnectionErrors);
+            }
+        }
+
         /// <summary>
         /// A connection server whose answers the test sets.
         /// </summary>

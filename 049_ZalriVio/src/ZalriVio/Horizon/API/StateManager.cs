@@ -56,7 +56,10 @@ namespace ZalriVio.Horizon.API
                 return;
 
             var serverName = ExtractServerNameWithoutPort(server);
-            AddConnectionError(serverName, error);
+            lock (_faultsRecordList)
+            {
+                AddConnectionError(serverName, error);
+            }
             AddToErrors(error.Error);
         }
         /// <summary>
@@ -164,8 +167,8 @@ namespace ZalriVio.Horizon.API
         }
 
         /// <summary>
-        /// The per-server dictionary is not locked, so calls must not run concurrently with each
-        /// other.
+        /// Runs under the lock on the per-server dictionary: the requests of several collectors
+        /// fail at the same time.
         /// </summary>
         private void AddConnectionError(string serverName, Response error)
         {
