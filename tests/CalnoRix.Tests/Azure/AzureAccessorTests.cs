@@ -10,6 +10,7 @@ using AzureCloud.API.Http;
 using AzureCloud.API.Extensions;
 using AzureCloud.API.Interfaces;
 using AzureCloud.API.Models;
+using AzureCloud.API.Models.Costs.CostSourceItems;
 using AzureCloud.API.Models.ResourceGroups;
 using AzureCloud.API.Models.VirtualMachines;
 using AzureCloud.API.Services;
@@ -542,6 +543,18 @@ namespace CalnoRix.Tests.Azure
 
             Assert.Equal(new[] { "s1/westeurope/cores" }, updated.OfType<AzureCloud.API.Models.Usages.Usage>().Select(u => u.Id));
             Assert.Empty(removed.OfType<AzureCloud.API.Models.Usages.Usage>());
+        }
+
+        [Fact]
+        public void ALastMonthCostQueryKeptIntoANewMonthAsksForTheMonthBeforeIt()
+        {
+            var item = new LastBillingMonthCostSourceItem("s1", ExportType.ActualCost, TotalCostName.Cost);
+            var lastMonth = QueryTimePeriod.LastMonth.from;
+
+            // The query as the item built a month earlier holds it: it names the month before that one.
+            typeof(BaseCostSourceItem).GetProperty("RequestBody").SetValue(item, new CostQueryOptions(item).Body.Replace(lastMonth, "2000-01-01T00:00:00"));
+
+            Assert.Contains(lastMonth, new CostQueryOptions(item).Body);
         }
 
         private static IAuthService SystemIdentity() => new ManagedIdentityAuthService(IdentityType.SystemAssignedManagedIdentity, null, Scope);

@@ -42,9 +42,22 @@ namespace AzureCloud.API.Models.Costs.CostSourceItems
                     }
                 }
             };
-            // The body is fixed at construction; changing these fields later has no effect on the
-            // request.
-            RequestBody = Newtonsoft.Json.JsonConvert.SerializeObject(costsQueryParams);
+            _queryParams = costsQueryParams;
+        }
+
+        private readonly CostsQueryParams _queryParams;
+
+        /// <summary>
+        /// The period is taken again at each request, so an item kept past the month asks for the
+        /// month before the current one.
+        /// </summary>
+        public override string RequestBody
+        {
+            get
+            {
+                _queryParams.timePeriod = QueryTimePeriod.LastMonth;
+                return Newtonsoft.Json.JsonConvert.SerializeObject(_queryParams);
+            }
         }
 
         public override AzureDataType DataType
