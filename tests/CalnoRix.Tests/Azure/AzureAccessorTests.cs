@@ -557,6 +557,18 @@ namespace CalnoRix.Tests.Azure
             Assert.Contains(lastMonth, new CostQueryOptions(item).Body);
         }
 
+        [Fact]
+        public void AnAnnualCostQueryKeptIntoANewMonthEndsAtTheCurrentMonth()
+        {
+            var item = new AnnualCostSourceItem("s1", ExportType.ActualCost, TotalCostName.Cost);
+            var currentMonth = QueryTimePeriod.Annual.to;
+
+            // The query as the item built a month earlier holds it: its window ends at that month.
+            typeof(BaseCostSourceItem).GetProperty("RequestBody").SetValue(item, new CostQueryOptions(item).Body.Replace(currentMonth, "2000-01-01T00:00:00"));
+
+            Assert.Contains(currentMonth, new CostQueryOptions(item).Body);
+        }
+
         private static IAuthService SystemIdentity() => new ManagedIdentityAuthService(IdentityType.SystemAssignedManagedIdentity, null, Scope);
 
         private static Task<System.Net.Http.Headers.AuthenticationHeaderValue> SignIn() => SystemIdentity().GetAccessToken(CancellationToken.None);

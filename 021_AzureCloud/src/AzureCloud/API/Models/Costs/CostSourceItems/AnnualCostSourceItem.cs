@@ -31,9 +31,23 @@ namespace AzureCloud.API.Models.Costs.CostSourceItems
                     }
                 }
             };
-            // Serialized once, so the window is fixed at construction: from is the first of the
-            // month eleven months back and to is the first of the current month.
-            RequestBody = JsonConvert.SerializeObject(dataQuery);
+            _dataQuery = dataQuery;
+        }
+
+        private readonly CostsQueryParams _dataQuery;
+
+        /// <summary>
+        /// The window is taken again at each request, so an item kept past the month moves with
+        /// it: from is the first of the month eleven months back and to is the first of the
+        /// current month.
+        /// </summary>
+        public override string RequestBody
+        {
+            get
+            {
+                _dataQuery.timePeriod = QueryTimePeriod.Annual;
+                return JsonConvert.SerializeObject(_dataQuery);
+            }
         }
 
         public override AzureDataType DataType => AzureDataType.AnnualCosts;
