@@ -31,7 +31,7 @@ namespace ZalriVio.PowerShell.User.Cmdlets.Sites
                     SiteId = SiteId,
                     SiteName = SiteName,
                     Description = Description,
-                    IsGlobal = IsGlobal.IsPresent ? new bool?(true) : null
+                    IsGlobal = IsParameterBound(nameof(IsGlobal)) ? IsGlobal.IsPresent : (bool?)null
                 };
 
                 // Blocks on the asynchronous call and writes the whole response.

@@ -94,6 +94,17 @@ namespace CalnoRix.Tests.PowerShell
         }
 
         [Fact]
+        public void SiteUpdateSendsAGlobalSwitchGivenAsFalse()
+        {
+            using (var monitor = new MonitorServiceListener(typeof(ConfigurationServiceProxy)))
+            {
+                Assert.ThrowsAny<RuntimeException>(() => ModuleHost.Command("Update-CUSite", "SiteId", "s1", "IsGlobal", false).Invoke());
+                Assert.True(monitor.Request.Wait(TimeSpan.FromSeconds(30)));
+                Assert.Contains("IsGlobal>false</", monitor.Request.Result.Body);
+            }
+        }
+
+        [Fact]
         public void SecuredCmdletSendsTheCurrentApiTokenWithItsRequests()
         {
             AssertMonitorNotReached(ModuleHost.Command("Get-CUSites"), "ConfigurationService");
