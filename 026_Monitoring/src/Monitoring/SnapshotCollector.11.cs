@@ -45,12 +45,12 @@ namespace Monitoring
                 };
 
                 // Only one of the two cloud connector loads is added: directly, or through the
-                // connector lookup once that is ready.
+                // connector lookup, which the first such request fills.
                 if (connectionBreakdownsMatch && !snapshotBuilder.IsLoading)
                 {
                     functions.Add(closure.RefreshCloudConnectors);
                 }
-                else if (snapshotBuilder.IsReady)
+                else
                 {
                     functions.Add(closure.RefreshLocationData);
                 }

@@ -174,6 +174,23 @@ namespace CalnoRix.Tests.Accessors
             Assert.Equal(2, snapshot.Monitor.Sessions[SessionKey].ConnectionState);
         }
 
+        // A breakdown other than the first reads the connectors through the collector's lookup,
+        // which its first snapshot fills.
+        [Fact]
+        public void SecondBreakdownCollectsTheCloudConnectors()
+        {
+            accessor.BreakdownSettings = new BreakdownSettings
+            {
+                FilterSubject = BreakdownFilterSubject.DeliveryGroups,
+                ConnectionBreakdowns = new[] { new ConnectionBreakdownSettings { ConnectionId = "first" }, new ConnectionBreakdownSettings { ConnectionId = "second" } },
+                CurrentConnectionId = "second",
+            };
+
+            var snapshot = Collect();
+
+            Assert.Equal("cc1.corp", snapshot.Location.CloudConnectors.Values.Single().fqdn);
+        }
+
         // The last success is the local clock's time (UTC+2 here); the delta filter carries it in UTC.
         [Fact]
         public void DeltaCollectionWritesTheCutoffInUtc()
