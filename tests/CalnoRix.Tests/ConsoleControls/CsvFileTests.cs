@@ -1,5 +1,8 @@
+using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
+using CalnoRix.Controls;
 using CalnoRix.General;
 using Xunit;
 
@@ -45,6 +48,26 @@ namespace CalnoRix.Tests.ConsoleControls
             {
                 File.Delete(path);
             }
+        }
+    }
+
+    [Collection("Windows Forms")]
+    public class CsvControlsTests
+    {
+        [Fact]
+        public void ASkippedIndexColumnMovesToTheFirstColumnWhenThatIsTheFreeOne()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "Id,Name\r\n1,a\r\n");
+            using (var selector = new ucCSVColumnSelector())
+            {
+                selector.Init(new sxCSVFile(path, 0, Encoding.UTF8), true, false, null, null, null);
+                selector.SetIndexColumn(2);
+                selector.AddSkipColumn(1);
+                selector.PlaceSelectedColumn();
+                Assert.Equal(1, selector.iIndexColumn);
+            }
+            File.Delete(path);
         }
     }
 }

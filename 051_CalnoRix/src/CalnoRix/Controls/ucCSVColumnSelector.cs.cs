@@ -132,7 +132,7 @@ namespace CalnoRix.Controls
 
                     iColumnToSelect = _SearchColumn(ColumnNavigation.Error);
 
-                    if (iColumnToSelect > 0)
+                    if (iColumnToSelect >= 0)
                     {
                         numIndexColumn.Value = iColumnToSelect + 1;
                     }
