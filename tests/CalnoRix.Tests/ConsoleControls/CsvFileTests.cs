@@ -69,5 +69,25 @@ namespace CalnoRix.Tests.ConsoleControls
             }
             File.Delete(path);
         }
+
+        [Fact]
+        public void AClearedPathLeavesTheBrowserWithoutTheFileChosenBefore()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "Id,Name\r\n1,a\r\n");
+            using (var browser = sxCSVFile.ucBrows4CSV)
+            {
+                browser.evntValidFileSelected += ok => { };
+                var box = browser.Controls.Find("txtPriInputFile", true)[0];
+                var leave = typeof(ucCSVFileBrowser).GetMethod("txtPriInputFile_Leave", BindingFlags.Instance | BindingFlags.NonPublic);
+                box.Text = path;
+                leave.Invoke(browser, new object[] { box, EventArgs.Empty });
+                Assert.True(browser.bSelectedFileOK);
+                box.Text = "";
+                leave.Invoke(browser, new object[] { box, EventArgs.Empty });
+                Assert.Null(browser.oFile);
+            }
+            File.Delete(path);
+        }
     }
 }

@@ -100,6 +100,7 @@ namespace CalnoRix.Controls
             try
             {
                 txtPriInputFile.Text = input;
+                m_oFile = null;
 
                 if ((input == null) || (input == ""))
                 {
