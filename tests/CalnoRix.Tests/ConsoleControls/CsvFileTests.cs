@@ -89,5 +89,16 @@ namespace CalnoRix.Tests.ConsoleControls
             }
             File.Delete(path);
         }
+
+        [Fact]
+        public void AClearedPreviewGridCountsNoColumnsOrRows()
+        {
+            using (var grid = new sxArrayGrid())
+            {
+                grid.Init(new[,] { { "Id", "Name" }, { "1", "a" } }, true);
+                grid.ClearGrid();
+                Assert.Equal(0, grid.nCols + grid.nRows);
+            }
+        }
     }
 }

@@ -220,6 +220,8 @@ namespace CalnoRix.Controls
         public void ClearGrid ()
         {
             m_arrLogicalTable = null;
+            m_iCols = 0;
+            m_iRows = 0;
             this.Rows.Clear();
             this.Columns.Clear();
         }
