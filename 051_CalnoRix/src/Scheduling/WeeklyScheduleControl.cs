@@ -28,7 +28,7 @@ namespace Scheduling
 			{
 				// Text is checked rather than Value because the picker can be nullable; an empty
 				// entry stops here and no day is changed and no event is raised.
-				if (string.IsNullOrEmpty(this.dateTimeInputAll.Text.ToString()))
+				if (string.IsNullOrWhiteSpace(this.dateTimeInputAll.Text.ToString()))
 				{
 					DevComponents.DotNetBar.MessageBoxEx.Show(this, "The value can't be empty.", base.FindForm().Text, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, true);
 				}

@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using CalnoRix.Controls.Schedule;
 using Xunit;
 
@@ -52,6 +54,26 @@ namespace CalnoRix.Tests.ConsoleControls
                 var schedule = (sxSchedDaily)type.GetProperty("Schedule", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(control);
                 Assert.Equal(new[] { today.AddHours(9).AddMinutes(45), today.AddHours(17) }, schedule.lTimes);
                 Assert.Equal(15, schedule.iIncrement);
+            }
+        }
+
+        [Fact]
+        public void ABlankTimeForAllDaysIsRefusedAndTheCheckedDaysKeepTheirTimes()
+        {
+            Type type = typeof(sxSchedWeekly).Assembly.GetType("Scheduling.WeeklyScheduleControl", true);
+            using (var form = new Form())
+            using (var control = (UserControl)Activator.CreateInstance(type))
+            {
+                form.Controls.Add(control);
+                form.Show();
+                DateTime nineThirty = DateTime.Today.AddHours(9).AddMinutes(30);
+                Invoke(control, "ResetAllTimes");
+                Invoke(control, "LoadSchedule", new sxSchedWeekly(1, new sxDay(DayOfWeek.Monday, true, nineThirty)));
+                EventHandler closeMessage = (s, e) => Application.OpenForms.Cast<Form>().Where(f => f != form && f.Visible).ToList().ForEach(f => f.Close());
+                Application.Idle += closeMessage;
+                try { Invoke(control, "btnApply_Click", null, EventArgs.Empty); }
+                finally { Application.Idle -= closeMessage; }
+                Assert.Equal(nineThirty, ((sxSchedWeekly)type.GetProperty("Schedule", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(control)).lDays.Single().oTime);
             }
         }
     }
