@@ -37,7 +37,7 @@ namespace Scheduling
                 }
                 DateTime dtTime;
                 // An empty Text means the picker is blank, so no schedule can be built.
-                if (string.IsNullOrEmpty(dateTimeInputTime.Text))
+                if (string.IsNullOrWhiteSpace(dateTimeInputTime.Text))
                 {
                     throw new Exception("Time was not inserted.");
                 }

@@ -76,5 +76,21 @@ namespace CalnoRix.Tests.ConsoleControls
                 Assert.Equal(nineThirty, ((sxSchedWeekly)type.GetProperty("Schedule", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(control)).lDays.Single().oTime);
             }
         }
+
+        [Fact]
+        public void AMonthlyScheduleWhoseTimeWasClearedIsRefused()
+        {
+            Type type = typeof(sxSchedMonthly).Assembly.GetType("Scheduling.MonthlyScheduleControl", true);
+            using (var form = new Form())
+            using (var control = (UserControl)Activator.CreateInstance(type))
+            {
+                form.Controls.Add(control);
+                form.Show();
+                Invoke(control, "LoadSchedule", new sxSchedMonthly(new System.Collections.Generic.List<int> { 15 }, DateTime.Today.AddHours(9), 15));
+                Invoke(control, "ClearSelection");
+                var error = Assert.Throws<TargetInvocationException>(() => type.GetProperty("Schedule", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(control));
+                Assert.Equal("Time was not inserted.", error.InnerException.Message);
+            }
+        }
     }
 }
