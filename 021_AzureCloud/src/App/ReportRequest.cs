@@ -16,10 +16,6 @@ namespace App
 		/// </summary>
 		public ReportRequest(string subscriptionId) : base(subscriptionId)
 		{
-			// The body is built once, here. The month is fixed when the instance is created and
-			// does not move if the instance outlives that month.
-			var generateCostDetailsReportParams = BuildCostDetailsReportParameter();
-			RequestBody = JsonConvert.SerializeObject(generateCostDetailsReportParams);
 		}
 
 		/// <summary>
@@ -28,9 +24,9 @@ namespace App
 		public override AzureDataType DataType => AzureDataType.RunCostDetailsReportGeneration;
 
 		/// <summary>
-		/// Gets or sets the request body
+		/// Gets the request body, built at each request for the month of that moment
 		/// </summary>
-		public string RequestBody { get; protected set; }
+		public string RequestBody => JsonConvert.SerializeObject(BuildCostDetailsReportParameter());
 
 		/// <summary>
 		/// Returns the Id of this collected data

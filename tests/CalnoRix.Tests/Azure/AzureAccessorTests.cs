@@ -569,6 +569,20 @@ namespace CalnoRix.Tests.Azure
             Assert.Contains(currentMonth, new CostQueryOptions(item).Body);
         }
 
+        [Fact]
+        public void ACostReportRequestKeptIntoANewMonthAsksForTheCurrentMonth()
+        {
+            var type = typeof(GenerateReportRequest).Assembly.GetType("App.ReportRequest");
+            var item = Activator.CreateInstance(type, "s1");
+            var month = QueryTimePeriod.CurrentMonth.from;
+            Func<string> body = () => ((GenerateReportRequest)Activator.CreateInstance(typeof(GenerateReportRequest), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new[] { item }, null)).Body;
+
+            // The body as the item built a month earlier holds it, where the item keeps one.
+            type.GetProperty("RequestBody").GetSetMethod(true)?.Invoke(item, new object[] { body().Replace(month, "2000-01-01T00:00:00") });
+
+            Assert.Contains(month, body());
+        }
+
         private static IAuthService SystemIdentity() => new ManagedIdentityAuthService(IdentityType.SystemAssignedManagedIdentity, null, Scope);
 
         private static Task<System.Net.Http.Headers.AuthenticationHeaderValue> SignIn() => SystemIdentity().GetAccessToken(CancellationToken.None);
