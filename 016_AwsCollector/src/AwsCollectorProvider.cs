@@ -57,10 +57,9 @@ namespace AwsCollector
         private const int HOURS_PER_YEAR = 24 * DAYS_PER_YEAR;
         private const int HOURS_PER_DAY = 24;
         /// <summary>
-        /// This is fixed when the provider is built, so a long-lived provider keeps the month it
-        /// was created in. A 30-day month gives 720 hours.
+        /// Hours of the current month, taken at each use. A 30-day month gives 720 hours.
         /// </summary>
-        private readonly int HOURS_PER_MONTH = 24 * DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month);
+        private int HOURS_PER_MONTH => 24 * DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month);
         private const double ELASTIC_IP_HOURLY_PRICE = 0.005; // elastic ip is 0.005$ per hour. https://aws.amazon.com/ec2/pricing/
 
         // volume types:

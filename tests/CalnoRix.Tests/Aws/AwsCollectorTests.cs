@@ -149,6 +149,20 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_WithAProviderBuiltInAnotherMonth_CostsTheSnapshotByTheHoursOfTheCurrentMonth()
+        {
+            var provider = Provider();
+            provider.ChangeSettings(AccessKey, SecretKey, null, new CUExternalCatalogs { Snapshots = new List<SnapshotItem> { new SnapshotItem { Region = "USEast1", Price = 0.05m } } });
+            _aws.Inventory["ec2"]["snapshotSet"] = JArray.Parse(@"[ { ""snapshotId"": ""snap-1"", ""volumeId"": ""vol-1"", ""volumeSize"": 30 } ]");
+            var days = DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month);
+
+            // The hours the provider took when built in a month of another length, where it keeps them.
+            typeof(AwsCollectorProvider).GetField("HOURS_PER_MONTH", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.SetValue(provider, 24 * (days == 31 ? 30 : 31));
+
+            Assert.Equal(0.05 * 30 / (24 * days), provider.GetData(new FolderUnit())["i-0web"].SnapshotCost, 9);
+        }
+
+        [Fact]
         public void GetData_PricesEveryInstanceOfAReservationAtItsUsagePricePlusItsRecurringCharge()
         {
             var db = (JObject)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"][1];
