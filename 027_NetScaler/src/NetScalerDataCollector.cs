@@ -447,6 +447,7 @@ namespace NetScaler
                 c.PrimaryIPAddress = lb.PrimaryIPAddress;
                 c.PrimaryPort = lb.PrimaryPort;
                 c.Protocol = lb.Protocol;
+                c.ManagementIP = lb.ManagementIP;
             }
         }
 

@@ -60,6 +60,19 @@ namespace CalnoRix.Tests.NetScaler
         }
 
         [Fact]
+        public void DataCollectorStart_ReportsTheLoadBalancerWithItsManagementAddress()
+        {
+            var collector = new NetScalerDataCollector("ns-1", _appliance.Address, "http", "nsroot", "secret");
+            nsSmapleEventArgs sample = null;
+            collector.DataSampled += e => sample = e;
+
+            Assert.True(collector.Start(out _));
+            collector.Stop();
+
+            Assert.Equal(_appliance.Address, sample.ToAdd.OfType<LoadBalancer>().Single().ManagementIP);
+        }
+
+        [Fact]
         public void GetOnlyAdvancedData_ReadsTheExpiryOfAGatewayCertificateDueOnASingleDigitDay()
         {
             var config = (JObject)_appliance.Inventory["config"];
