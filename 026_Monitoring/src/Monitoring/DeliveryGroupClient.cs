@@ -143,7 +143,7 @@ namespace Monitoring
                 FullName = contract.FullName,
                 InMaintenanceMode = contract.InMaintenanceMode ?? false,
                 DeliveryKind = contract.DeliveryType,
-                DesktopKind = contract.DeliveryType,
+                DesktopKind = contract.SharingKind,
                 DesktopsFaulted = contract.DesktopsFaulted ?? 0,
                 MinimumFunctionalLevel = contract.MinimumFunctionalLevel,
                 TotalApplications = contract.TotalApplications ?? 0,

@@ -121,6 +121,18 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void DeliveryGroupKeepsItsDeliveryTypeAndSharingKindApart()
+        {
+            var answer = host.Answer;
+            host.Answer = r => r.Path == "/cvad/manage/DeliveryGroups"
+                ? new ODataReply(200, "{\"Items\":[{\"Id\":\"" + Group + "\",\"Name\":\"Finance\",\"DeliveryType\":\"DesktopsAndApps\",\"SharingKind\":\"Shared\"}]}") : answer(r);
+
+            var group = Collect().Delivery.DeliveryGroups[Group];
+
+            Assert.Equal(("DesktopsAndApps", "Shared"), (group.DeliveryKind, group.DesktopKind));
+        }
+
+        [Fact]
         public void UnderAFinnishCultureTheQueryDatesKeepTheirIsoTimes()
         {
             var culture = Thread.CurrentThread.CurrentCulture;
