@@ -69,6 +69,7 @@ namespace NutanixDomain
 
 
             dest.Uuid = this.Uuid;
+            dest.HostUuid = HostUuid;
 
             dest.VmNics = VmNics;
         }

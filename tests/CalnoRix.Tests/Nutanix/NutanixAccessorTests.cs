@@ -86,6 +86,30 @@ namespace CalnoRix.Tests.Nutanix
             Assert.Equal("web-02", collector.GetAllVMs().Single(v => v.Uuid == "v1").VMName);
         }
 
+        // With the controller-VM filter the older list names only controller VMs; the others come
+        // from the newer list alone and still join their host.
+        [Fact]
+        public void Start_WithTheControllerVmFilter_JoinsAVmToItsHost()
+        {
+            const string settings = @"SOFTWARE\CalnoRix\ZalriVio\Agent\Nutanix";
+            using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(settings))
+                key.SetValue("EnableFilterByCVM", 1);
+            try
+            {
+                var collector = Collector();
+                collector.RepositoryRefreshed += (s, e) => { };
+                collector.Start();
+                collector.Stop();
+
+                Assert.Equal("Xeon", collector.GetAllVMs().Single(v => v.Uuid == "v1").CPUModel);
+            }
+            finally
+            {
+                using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(settings))
+                    key.DeleteValue("EnableFilterByCVM", false);
+            }
+        }
+
         [Fact]
         public void PostData_PowersOnAVmOnTheAppliance()
         {
