@@ -4,15 +4,18 @@ using System;
 
 namespace System.Management.Automation
 {
-    public class CmdletInfo
+    public abstract class CommandInfo
+    {
+        public string Name { get; protected set; }
+    }
+
+    public class CmdletInfo : CommandInfo
     {
         public CmdletInfo(string name, Type implementingType)
         {
             Name = name;
             ImplementingType = implementingType;
         }
-
-        public string Name { get; }
 
         public Type ImplementingType { get; }
     }

@@ -51,10 +51,10 @@ namespace System.Management.Automation
             return this;
         }
 
-        public PowerShell AddCommand(CmdletInfo commandInfo)
+        public PowerShell AddCommand(CommandInfo commandInfo)
         {
             AddCommand(commandInfo.Name);
-            _cmdletType = commandInfo.ImplementingType;
+            _cmdletType = (commandInfo as CmdletInfo)?.ImplementingType;
             return this;
         }
 

@@ -105,6 +105,21 @@ namespace CalnoRix.Tests.PowerShell
         }
 
         [Fact]
+        public void ObservableTriggerDumpQueriesTheTriggersTableAndFields()
+        {
+            const string trigger = "<GetObservableTriggerResponse xmlns=\"http://tempuri.org/\"><GetObservableTriggerResult xmlns:a=\"http://schemas.datacontract.org/2004/07/ZalriVio.PowerShell.Common.Contract.ObservableTriggerService\" xmlns:b=\"http://schemas.microsoft.com/2003/10/Serialization/Arrays\">"
+                + "<a:Filters><b:string>CpuUsage</b:string></a:Filters><a:Folders><b:string>Site</b:string></a:Folders><a:Table>Machines</a:Table></GetObservableTriggerResult></GetObservableTriggerResponse>";
+            using (new MonitorServiceListener(typeof(ObservableTriggerServiceProxy), trigger))
+            using (var query = new MonitorServiceListener(typeof(QueryMonitorServiceProxy)))
+            {
+                Assert.ThrowsAny<RuntimeException>(() => ModuleHost.Command("Get-CUObservableTriggerDump", "Trigger", "High CPU").Invoke());
+                Assert.True(query.Request.Wait(TimeSpan.FromSeconds(30)));
+                Assert.Contains("Machines", query.Request.Result.Body);
+                Assert.Contains("CpuUsage", query.Request.Result.Body);
+            }
+        }
+
+        [Fact]
         public void SecuredCmdletSendsTheCurrentApiTokenWithItsRequests()
         {
             AssertMonitorNotReached(ModuleHost.Command("Get-CUSites"), "ConfigurationService");

@@ -46,14 +46,14 @@ namespace CalnoRix.Tests.PowerShell
 
     // Stands in for the monitor behind one of the module's service proxies: the proxy is made
     // afresh, as the module makes it, but on a local HTTP address, and the first request its
-    // client sends there is kept and refused.
+    // client sends there is kept and refused, or answered with the SOAP body given.
     internal sealed class MonitorServiceListener : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
         private readonly FieldInfo _instance;
         private readonly object _moduleInstance;
 
-        internal MonitorServiceListener(Type proxyType)
+        internal MonitorServiceListener(Type proxyType, string reply = null)
         {
             _instance = proxyType.GetField("LazyInstance", BindingFlags.NonPublic | BindingFlags.Static);
             _moduleInstance = _instance.GetValue(null);
@@ -72,7 +72,13 @@ namespace CalnoRix.Tests.PowerShell
             Request = _listener.GetContextAsync().ContinueWith(t =>
             {
                 var request = (t.Result.Request.Headers["SOAPAction"], new StreamReader(t.Result.Request.InputStream).ReadToEnd());
-                t.Result.Response.StatusCode = 500;
+                t.Result.Response.StatusCode = reply == null ? 500 : 200;
+                if (reply != null)
+                {
+                    t.Result.Response.ContentType = "text/xml; charset=utf-8";
+                    var body = System.Text.Encoding.UTF8.GetBytes($"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>{reply}</s:Body></s:Envelope>");
+                    t.Result.Response.OutputStream.Write(body, 0, body.Length);
+                }
                 t.Result.Response.Close();
                 return request;
             });
