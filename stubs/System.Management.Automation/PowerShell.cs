@@ -39,6 +39,8 @@ namespace System.Management.Automation
 
         public RunspacePool RunspacePool { get; set; }
 
+        public Runspace Runspace { get; set; }
+
         public bool HadErrors { get; private set; }
 
         public PowerShell AddCommand(string cmdlet)
@@ -99,9 +101,9 @@ namespace System.Management.Automation
         }
 
         /// <summary>
-        /// A command run in a runspace pool finds the pool's commands.
+        /// A command run in a runspace pool or a runspace finds its commands.
         /// </summary>
-        private InitialSessionState Session => RunspacePool?.InitialSessionState ?? _sessionState;
+        private InitialSessionState Session => RunspacePool?.InitialSessionState ?? Runspace?.InitialSessionState ?? _sessionState;
 
         private Collection<PSObject> RunCmdlet(Type cmdletType)
         {

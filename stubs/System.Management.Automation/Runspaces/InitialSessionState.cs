@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Microsoft.Win32;
 
 namespace System.Management.Automation.Runspaces
 {
@@ -13,7 +14,15 @@ namespace System.Management.Automation.Runspaces
 
         public static InitialSessionState Create() => new InitialSessionState();
 
-        public static InitialSessionState CreateDefault() => new InitialSessionState();
+        /// <summary>
+        /// A session with the engine's own commands, here Get-PSSnapin.
+        /// </summary>
+        public static InitialSessionState CreateDefault()
+        {
+            var sessionState = new InitialSessionState();
+            sessionState.Cmdlets["Get-PSSnapin"] = typeof(GetPSSnapinCommand);
+            return sessionState;
+        }
 
         /// <summary>
         /// Loads each binary module by its path, runs its module initializers, and adds each of
@@ -60,6 +69,35 @@ namespace System.Management.Automation.Runspaces
             catch (ReflectionTypeLoadException e)
             {
                 return e.Types.Where(t => t != null);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Get-PSSnapin -Registered: the snap-ins registered on this machine, under
+    /// HKLM\SOFTWARE\Microsoft\PowerShell\1\PowerShellSnapIns, by name. The session's own
+    /// snap-ins, listed without -Registered, are none here.
+    /// </summary>
+    [Cmdlet("Get", "PSSnapin")]
+    internal sealed class GetPSSnapinCommand : Cmdlet
+    {
+        [Parameter]
+        public SwitchParameter Registered { get; set; }
+
+        protected override void ProcessRecord()
+        {
+            if (!Registered)
+            {
+                return;
+            }
+            using (var key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\PowerShell\1\PowerShellSnapIns"))
+            {
+                foreach (var name in key?.GetSubKeyNames() ?? new string[0])
+                {
+                    var snapIn = new PSObject();
+                    snapIn.Properties.Add(new PSNoteProperty("Name", name));
+                    WriteObject(snapIn);
+                }
             }
         }
     }

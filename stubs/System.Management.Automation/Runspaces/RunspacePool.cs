@@ -84,8 +84,30 @@ namespace System.Management.Automation.Runspaces
         }
     }
 
+    /// <summary>
+    /// A runspace a PowerShell runs its commands in, with the commands of its session state.
+    /// </summary>
+    public sealed class Runspace
+    {
+        internal Runspace(InitialSessionState initialSessionState)
+        {
+            InitialSessionState = initialSessionState;
+        }
+
+        public InitialSessionState InitialSessionState { get; }
+
+        public void Open()
+        {
+        }
+    }
+
     public static class RunspaceFactory
     {
+        public static Runspace CreateRunspace()
+        {
+            return new Runspace(InitialSessionState.CreateDefault());
+        }
+
         public static RunspacePool CreateRunspacePool(InitialSessionState initialSessionState)
         {
             return new RunspacePool(initialSessionState);

@@ -114,6 +114,17 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void ValidateSnapIns_ListsTheRegisteredSnapIns()
+        {
+            var collector = new XdAdminDataCollectorAsync(new XDCollectingSettings());
+            Assert.False(collector.ValidateSnapIns());
+            collector.ApplyConnectionParameters("ddc1.corp.local", "admin", "corp", new SecureString());
+            RegisterAsAsked(collector.Init);
+
+            Assert.True(collector.ValidateSnapIns());
+        }
+
+        [Fact]
         public void RunActionForPublishedApp_DisablesTheApplicationOnTheSite()
         {
             var collector = Collector();
