@@ -38,6 +38,15 @@ namespace System.Management.Automation
         public PSDataCollection<WarningRecord> Warning { get; } = new PSDataCollection<WarningRecord>();
 
         public PSDataCollection<DebugRecord> Debug { get; } = new PSDataCollection<DebugRecord>();
+
+        public PSDataCollection<ProgressRecord> Progress { get; } = new PSDataCollection<ProgressRecord>();
+    }
+
+    /// <summary>
+    /// A record a script writes to the progress stream.
+    /// </summary>
+    public class ProgressRecord
+    {
     }
 
     public abstract class InformationalRecord

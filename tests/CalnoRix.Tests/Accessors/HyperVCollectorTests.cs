@@ -171,4 +171,29 @@ namespace CalnoRix.Tests.Accessors
             Assert.Null(State(result, Web));
         }
     }
+
+    // The host's maintenance mode: its cluster cmdlets run as a script, handed to the ScriptHost
+    // that the PowerShell stand-in gives scripts to (shared with the vSAN tests, hence their collection).
+    [Collection("Machine registry")]
+    public class HyperVOperationsTests
+    {
+        [Fact]
+        public void HostMaintainenceMode_RunsTheClusterNodeScripts()
+        {
+            var scripts = new List<string>();
+            var scriptHost = typeof(System.Management.Automation.PowerShell).GetProperty("ScriptHost");
+            scriptHost.SetValue(null, (Func<string, System.Collections.IEnumerable>)(script => { scripts.Add(script); return new object[0]; }));
+            try
+            {
+                Operations.EnableHostMaintainenceMode();
+                Operations.DisableHostMaintainenceMode();
+            }
+            finally
+            {
+                scriptHost.SetValue(null, null);
+            }
+
+            Assert.Equal(new[] { "PowerShell {Suspend-ClusterNode -Drain}", "PowerShell {Resume-ClusterNode -Failback Immediate}" }, scripts);
+        }
+    }
 }
