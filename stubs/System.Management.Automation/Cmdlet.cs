@@ -125,6 +125,11 @@ namespace System.Management.Automation
         /// The parameters given, by the name the cmdlet declares.
         /// </summary>
         public Dictionary<string, object> BoundParameters { get; } = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// The line and place in the script; none here, where no script is parsed.
+        /// </summary>
+        public string PositionMessage { get; }
     }
 
     public sealed class SessionState

@@ -70,6 +70,11 @@ namespace System.Management.Automation
 
         public ErrorCategoryInfo CategoryInfo { get; }
 
+        /// <summary>
+        /// Where in a script the error rose; none here, where no script is parsed.
+        /// </summary>
+        public InvocationInfo InvocationInfo { get; }
+
         public override string ToString() => Exception?.Message ?? FullyQualifiedErrorId;
     }
 
@@ -155,5 +160,9 @@ namespace System.Management.Automation
         public ItemNotFoundException(string message) : base(message)
         {
         }
+    }
+
+    public class CmdletProviderInvocationException : RuntimeException
+    {
     }
 }

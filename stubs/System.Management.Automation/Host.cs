@@ -15,11 +15,47 @@ namespace System.Management.Automation.Host
 
         public abstract string ReadLine();
     }
+
+    // Types of a host's members that nothing here calls.
+    public abstract class PSHostRawUserInterface
+    {
+    }
+
+    public sealed class FieldDescription
+    {
+    }
+
+    public sealed class ChoiceDescription
+    {
+    }
 }
 
 namespace System.Management.Automation
 {
     using System.Management.Automation.Host;
+
+    // Types of a host's members that nothing here calls.
+    public sealed class PSCredential
+    {
+    }
+
+    [Flags]
+    public enum PSCredentialTypes
+    {
+        Generic = 1,
+        Domain = 2,
+        Default = Generic | Domain,
+    }
+
+    [Flags]
+    public enum PSCredentialUIOptions
+    {
+        None = 0,
+        ValidateUserNameSyntax = 1,
+        AlwaysPrompt = 2,
+        ReadOnlyUserName = 3,
+        Default = ValidateUserNameSyntax,
+    }
 
     internal sealed class ConsoleHost : PSHost
     {

@@ -9,6 +9,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Management.Automation.Runspaces;
+using System.Runtime.ExceptionServices;
+using System.Threading.Tasks;
 
 namespace System.Management.Automation
 {
@@ -43,6 +45,14 @@ namespace System.Management.Automation
 
         public bool HadErrors { get; private set; }
 
+        public PSInvocationStateInfo InvocationStateInfo { get; private set; } = new PSInvocationStateInfo(PSInvocationState.NotStarted, null);
+
+        public PowerShell AddScript(string script)
+        {
+            Commands.AddScript(script);
+            return this;
+        }
+
         public PowerShell AddCommand(string cmdlet)
         {
             if (_command != null)
@@ -76,6 +86,12 @@ namespace System.Management.Automation
         }
 
         /// <summary>
+        /// Gives an argument by position. A cmdlet here binds by name only and refuses it; a script
+        /// of the script host, as with named parameters, does not see it.
+        /// </summary>
+        public PowerShell AddArgument(object value) => AddParameter(null, value);
+
+        /// <summary>
         /// Gives a switch parameter.
         /// </summary>
         public PowerShell AddParameter(string parameterName) => AddParameter(parameterName, SwitchParameter.Present);
@@ -98,6 +114,60 @@ namespace System.Management.Automation
                     $"The term '{_command}' is not recognized as the name of a cmdlet, function, script file, or operable program.");
             }
             return RunCmdlet(cmdletType);
+        }
+
+        /// <summary>
+        /// Cmdlets here take no pipeline input: a command given input is refused.
+        /// </summary>
+        public Collection<PSObject> Invoke(IEnumerable input)
+        {
+            if (input != null && input.Cast<object>().Any())
+            {
+                throw new NotSupportedException("This host passes no pipeline input to a command.");
+            }
+            return Invoke();
+        }
+
+        public IAsyncResult BeginInvoke() => BeginInvoke<PSObject, PSObject>(null, new PSDataCollection<PSObject>());
+
+        /// <summary>
+        /// Runs Invoke on another thread, adding each object written to the output as it comes.
+        /// An exception thrown by the command fails the invocation and is thrown by EndInvoke.
+        /// </summary>
+        public IAsyncResult BeginInvoke<TInput, TOutput>(PSDataCollection<TInput> input, PSDataCollection<TOutput> output)
+        {
+            InvocationStateInfo = new PSInvocationStateInfo(PSInvocationState.Running, null);
+            return Task.Run(() =>
+            {
+                try
+                {
+                    foreach (var item in Invoke(input))
+                    {
+                        output.Add((TOutput)(object)item);
+                    }
+                    InvocationStateInfo = new PSInvocationStateInfo(PSInvocationState.Completed, null);
+                }
+                catch (Exception e)
+                {
+                    InvocationStateInfo = new PSInvocationStateInfo(PSInvocationState.Failed, e);
+                    throw;
+                }
+                return output as PSDataCollection<PSObject>;
+            });
+        }
+
+        public PSDataCollection<PSObject> EndInvoke(IAsyncResult asyncResult)
+        {
+            var task = (Task<PSDataCollection<PSObject>>)asyncResult;
+            try
+            {
+                return task.Result;
+            }
+            catch (AggregateException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
+            }
         }
 
         /// <summary>
@@ -168,5 +238,29 @@ namespace System.Management.Automation
         public void Dispose()
         {
         }
+    }
+
+    public enum PSInvocationState
+    {
+        NotStarted = 0,
+        Running = 1,
+        Stopping = 2,
+        Stopped = 3,
+        Completed = 4,
+        Failed = 5,
+        Disconnected = 6,
+    }
+
+    public sealed class PSInvocationStateInfo
+    {
+        internal PSInvocationStateInfo(PSInvocationState state, Exception reason)
+        {
+            State = state;
+            Reason = reason;
+        }
+
+        public PSInvocationState State { get; }
+
+        public Exception Reason { get; }
     }
 }

@@ -14,7 +14,16 @@ namespace System.Management.Automation
 
         public T this[int index] => _items[index];
 
-        public void Add(T item) => _items.Add(item);
+        /// <summary>
+        /// Raised after each item is added, with its index.
+        /// </summary>
+        public event EventHandler<DataAddedEventArgs> DataAdded;
+
+        public void Add(T item)
+        {
+            _items.Add(item);
+            DataAdded?.Invoke(this, new DataAddedEventArgs(_items.Count - 1));
+        }
 
         /// <summary>
         /// Takes every item out of the collection.
@@ -29,6 +38,16 @@ namespace System.Management.Automation
         public IEnumerator<T> GetEnumerator() => _items.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public sealed class DataAddedEventArgs : EventArgs
+    {
+        internal DataAddedEventArgs(int index)
+        {
+            Index = index;
+        }
+
+        public int Index { get; }
     }
 
     public sealed class PSDataStreams

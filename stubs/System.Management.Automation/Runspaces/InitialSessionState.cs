@@ -12,6 +12,11 @@ namespace System.Management.Automation.Runspaces
     {
         internal readonly Dictionary<string, Type> Cmdlets = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
 
+        /// <summary>
+        /// The variables the session starts with; a script of the script host does not see them.
+        /// </summary>
+        public InitialSessionStateEntryCollection<SessionStateVariableEntry> Variables { get; } = new InitialSessionStateEntryCollection<SessionStateVariableEntry>();
+
         public static InitialSessionState Create() => new InitialSessionState();
 
         /// <summary>
@@ -71,6 +76,33 @@ namespace System.Management.Automation.Runspaces
                 return e.Types.Where(t => t != null);
             }
         }
+    }
+
+    public sealed class InitialSessionStateEntryCollection<T> : IEnumerable<T>
+    {
+        private readonly List<T> _items = new List<T>();
+
+        public void Add(T item) => _items.Add(item);
+
+        public IEnumerator<T> GetEnumerator() => _items.GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public sealed class SessionStateVariableEntry
+    {
+        public SessionStateVariableEntry(string name, object value, string description)
+        {
+            Name = name;
+            Value = value;
+            Description = description;
+        }
+
+        public string Name { get; }
+
+        public object Value { get; }
+
+        public string Description { get; }
     }
 
     /// <summary>

@@ -20,6 +20,8 @@ namespace System.Management.Automation
 
 namespace System.Management.Automation.Runspaces
 {
+    using System.Management.Automation.Host;
+
     public enum RunspacePoolState
     {
         BeforeOpen = 0,
@@ -84,10 +86,30 @@ namespace System.Management.Automation.Runspaces
         }
     }
 
+    public enum RunspaceState
+    {
+        BeforeOpen = 0,
+        Opening = 1,
+        Opened = 2,
+        Closed = 3,
+        Closing = 4,
+        Broken = 5,
+    }
+
+    public sealed class RunspaceStateInfo
+    {
+        internal RunspaceStateInfo(RunspaceState state)
+        {
+            State = state;
+        }
+
+        public RunspaceState State { get; }
+    }
+
     /// <summary>
     /// A runspace a PowerShell runs its commands in, with the commands of its session state.
     /// </summary>
-    public sealed class Runspace
+    public sealed class Runspace : IDisposable
     {
         internal Runspace(InitialSessionState initialSessionState)
         {
@@ -96,8 +118,21 @@ namespace System.Management.Automation.Runspaces
 
         public InitialSessionState InitialSessionState { get; }
 
+        public RunspaceStateInfo RunspaceStateInfo { get; private set; } = new RunspaceStateInfo(RunspaceState.BeforeOpen);
+
         public void Open()
         {
+            RunspaceStateInfo = new RunspaceStateInfo(RunspaceState.Opened);
+        }
+
+        public void Close()
+        {
+            RunspaceStateInfo = new RunspaceStateInfo(RunspaceState.Closed);
+        }
+
+        public void Dispose()
+        {
+            Close();
         }
     }
 
@@ -106,6 +141,19 @@ namespace System.Management.Automation.Runspaces
         public static Runspace CreateRunspace()
         {
             return new Runspace(InitialSessionState.CreateDefault());
+        }
+
+        public static Runspace CreateRunspace(InitialSessionState initialSessionState)
+        {
+            return new Runspace(initialSessionState);
+        }
+
+        /// <summary>
+        /// What the commands run here write goes to the stand-in's console host, not the host given.
+        /// </summary>
+        public static Runspace CreateRunspace(PSHost host, InitialSessionState initialSessionState)
+        {
+            return new Runspace(initialSessionState);
         }
 
         public static RunspacePool CreateRunspacePool(InitialSessionState initialSessionState)

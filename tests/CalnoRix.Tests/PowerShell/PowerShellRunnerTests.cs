@@ -1,0 +1,44 @@
+using System;
+using System.Collections;
+using System.Threading.Tasks;
+using Xunit;
+using ZalriVio.PowerShell.Runner;
+
+namespace CalnoRix.Tests.PowerShell
+{
+    // The script runner the program starts as /PsRunner: the action's script is handed to the
+    // ScriptHost the PowerShell stand-in gives scripts to (shared with the vSAN tests, hence their collection).
+    [Collection("Machine registry")]
+    public class PowerShellRunnerTests
+    {
+        private sealed class ActionService : IActionService
+        {
+            public ExecutionResult Result;
+            public void Connect(string url) { }
+            public Task<ExecutionParams> GetActionExecutionParamsAsync(string actionId) => Task.FromResult(new ExecutionParams { ScriptBody = "Get-Date" });
+            public Task SetExecutionResultAsync(string actionId, ExecutionResult result) { Result = result; return Task.CompletedTask; }
+            public event EventHandler<AbortedArgs> ActionAborted { add { } remove { } }
+            public void Abort(string actionId) { }
+        }
+
+        [Fact]
+        public async Task RunAction_RunsTheScriptAndSendsItsOutput()
+        {
+            var scriptHost = typeof(System.Management.Automation.PowerShell).GetProperty("ScriptHost");
+            scriptHost.SetValue(null, (Func<string, IEnumerable>)(script => new object[] { script + " ran" }));
+            var service = new ActionService();
+            try
+            {
+                var client = new PSRunnerClient(service, new PowerShellRunnerAllOutput());
+                client.Init("runner");
+                await client.UpdateResult("1", await client.RunAction("1"));
+            }
+            finally
+            {
+                scriptHost.SetValue(null, null);
+            }
+
+            Assert.Equal((ExecutionStatus.Success, "Get-Date ran"), (service.Result.Status, service.Result.Output));
+        }
+    }
+}
