@@ -181,8 +181,7 @@ namespace CalnoRix.Tests.Accessors
         public void HostMaintainenceMode_RunsTheClusterNodeScripts()
         {
             var scripts = new List<string>();
-            var scriptHost = typeof(System.Management.Automation.PowerShell).GetProperty("ScriptHost");
-            scriptHost.SetValue(null, (Func<string, System.Collections.IEnumerable>)(script => { scripts.Add(script); return new object[0]; }));
+            vCenter.VsanPSProviderTests.ScriptHost(script => { scripts.Add(script); return new object[0]; });
             try
             {
                 Operations.EnableHostMaintainenceMode();
@@ -190,7 +189,7 @@ namespace CalnoRix.Tests.Accessors
             }
             finally
             {
-                scriptHost.SetValue(null, null);
+                vCenter.VsanPSProviderTests.ScriptHost(null);
             }
 
             Assert.Equal(new[] { "PowerShell {Suspend-ClusterNode -Drain}", "PowerShell {Resume-ClusterNode -Failback Immediate}" }, scripts);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Threading.Tasks;
 using Xunit;
 using ZalriVio.PowerShell.Runner;
@@ -24,8 +23,7 @@ namespace CalnoRix.Tests.PowerShell
         [Fact]
         public async Task RunAction_RunsTheScriptAndSendsItsOutput()
         {
-            var scriptHost = typeof(System.Management.Automation.PowerShell).GetProperty("ScriptHost");
-            scriptHost.SetValue(null, (Func<string, IEnumerable>)(script => new object[] { script + " ran" }));
+            vCenter.VsanPSProviderTests.ScriptHost(script => new object[] { script + " ran" });
             var service = new ActionService();
             try
             {
@@ -35,7 +33,7 @@ namespace CalnoRix.Tests.PowerShell
             }
             finally
             {
-                scriptHost.SetValue(null, null);
+                vCenter.VsanPSProviderTests.ScriptHost(null);
             }
 
             Assert.Equal((ExecutionStatus.Success, "Get-Date ran"), (service.Result.Status, service.Result.Output));

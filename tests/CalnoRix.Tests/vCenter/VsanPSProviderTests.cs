@@ -23,7 +23,7 @@ namespace CalnoRix.Tests.vCenter
 
         public void Dispose() => ScriptHost(null);
 
-        private static void ScriptHost(Func<string, IEnumerable> host) =>
+        internal static void ScriptHost(Func<string, IEnumerable> host) =>
             typeof(System.Management.Automation.PowerShell).GetProperty("ScriptHost").SetValue(null, host);
 
         private static PSObject Metric(string name, object value)
