@@ -1,6 +1,7 @@
 // Stands in for XenAPI.Session of the XenServer SDK: a JSON-RPC connection to a pool master.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
@@ -19,7 +20,9 @@ namespace XenAPI
     {
         internal static readonly JsonSerializer Serializer = JsonSerializer.Create(new JsonSerializerSettings
         {
-            Converters = { new StringEnumConverter(), new XenRefConverter() },
+            // XenAPI sends a datetime as a UTC string in ISO 8601's basic date form, 20240101T00:00:00Z.
+            Converters = { new StringEnumConverter(), new XenRefConverter(),
+                new IsoDateTimeConverter { DateTimeFormat = "yyyyMMdd'T'HH:mm:ss'Z'", DateTimeStyles = DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal } },
         });
 
         private readonly Uri _url;
