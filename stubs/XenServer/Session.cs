@@ -21,7 +21,7 @@ namespace XenAPI
         internal static readonly JsonSerializer Serializer = JsonSerializer.Create(new JsonSerializerSettings
         {
             // XenAPI sends a datetime as a UTC string in ISO 8601's basic date form, 20240101T00:00:00Z.
-            Converters = { new StringEnumConverter(), new XenRefConverter(),
+            Converters = { new XenEnumConverter(), new XenRefConverter(),
                 new IsoDateTimeConverter { DateTimeFormat = "yyyyMMdd'T'HH:mm:ss'Z'", DateTimeStyles = DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal } },
         });
 
@@ -86,6 +86,22 @@ namespace XenAPI
                 result.Add(new XenRef<T>(record.Name), item);
             }
             return result;
+        }
+    }
+
+    /// <summary>An enum value by its name; a name the enum lacks reads as its unknown member, as XenAPI reads it.</summary>
+    internal class XenEnumConverter : StringEnumConverter
+    {
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+        {
+            try
+            {
+                return base.ReadJson(reader, objectType, existingValue, serializer);
+            }
+            catch (JsonSerializationException)
+            {
+                return Enum.Parse(objectType, "unknown");
+            }
         }
     }
 }

@@ -178,9 +178,9 @@ namespace XenServerStandIn
             switch ((string)vm["power_state"])
             {
                 case "Halted":
-                    return new[] { "start" };
+                    return new[] { "start", "clone", "copy", "snapshot", "export" };
                 case "Running":
-                    return new[] { "clean_shutdown", "hard_shutdown", "clean_reboot", "hard_reboot" };
+                    return new[] { "clean_shutdown", "hard_shutdown", "clean_reboot", "hard_reboot", "pause", "suspend", "snapshot", "checkpoint" };
                 case "Suspended":
                     return new[] { "hard_shutdown" };
                 default:

@@ -94,6 +94,14 @@ namespace CalnoRix.Tests.XenServer
         }
 
         [Fact]
+        public void ShutdownVM_StopsARunningVmWhoseOperationsTheStubDoesNotName()
+        {
+            Collector().ShutdownVM("vm-1", "", "");
+
+            Assert.Equal("Halted", (string)_xen.Inventory["VM"]["OpaqueRef:vm1"]["power_state"]);
+        }
+
+        [Fact]
         public void Start_WithWrongPassword_FailsAtLogin()
         {
             var ex = Assert.Throws<XenServerDataCollectionException>(() => Collector("wrong").Start());
