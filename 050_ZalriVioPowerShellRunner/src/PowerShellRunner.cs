@@ -213,7 +213,7 @@ namespace ZalriVio.PowerShell.Runner
         {
 
             // Exceptions carry no output. Their HResult becomes the error code.
-            return HandleError(e.HResult, e, e.Data.ToString(), "", 5);
+            return HandleError(e.HResult, e, e.Message, "", 5);
         }
 
         private ExecutionResult HandleError(int errorCode, Exception exception, string error, string output=null, int exitCode=5)

@@ -13,8 +13,9 @@ namespace CalnoRix.Tests.PowerShell
         private sealed class ActionService : IActionService
         {
             public ExecutionResult Result;
+            public string Script = "Get-Date";
             public void Connect(string url) { }
-            public Task<ExecutionParams> GetActionExecutionParamsAsync(string actionId) => Task.FromResult(new ExecutionParams { ScriptBody = "Get-Date" });
+            public Task<ExecutionParams> GetActionExecutionParamsAsync(string actionId) => Task.FromResult(new ExecutionParams { ScriptBody = Script });
             public Task SetExecutionResultAsync(string actionId, ExecutionResult result) { Result = result; return Task.CompletedTask; }
             public event EventHandler<AbortedArgs> ActionAborted { add { } remove { } }
             public void Abort(string actionId) { }
@@ -37,6 +38,17 @@ namespace CalnoRix.Tests.PowerShell
             }
 
             Assert.Equal((ExecutionStatus.Success, "Get-Date ran"), (service.Result.Status, service.Result.Output));
+        }
+
+        [Fact]
+        public async Task RunAction_WithNoScriptSendsTheReasonAsItsError()
+        {
+            var service = new ActionService { Script = "" };
+            var client = new PSRunnerClient(service, new PowerShellRunnerAllOutput());
+            client.Init("runner");
+            await client.UpdateResult("2", await client.RunAction("2"));
+
+            Assert.Equal((ExecutionStatus.Error, "Script cannot be empty."), (service.Result.Status, service.Result.Error));
         }
     }
 }
