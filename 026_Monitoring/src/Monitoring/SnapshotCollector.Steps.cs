@@ -175,8 +175,8 @@ namespace Monitoring
                     AvailableMachines = g.Count(m => m.IsAvailable()),
                     NeverRegisteredMachines = g.Count(m => m.IsNeverRegistered()),
                     PreparingMachines = g.Count(m => m.IsPreparing),
-                    // Fault state 0 is no fault.
-                    FaultedMachines = g.Count(m => m.FaultState != 0),
+                    // Fault state 1 is no fault (0 is unknown).
+                    FaultedMachines = g.Count(m => m.FaultState != 1),
                     ComputersCount = g.Count()
                 })
                 .Enrich(deliverySnapshot.DeliveryGroups, x => x.Key, (x, deliveryGroup) =>

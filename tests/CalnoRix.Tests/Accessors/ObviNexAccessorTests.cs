@@ -50,7 +50,7 @@ namespace CalnoRix.Tests.Accessors
                     default: return null;
                 }
             };
-            Set("Machines", "{\"Id\":\"" + MachineId + "\",\"Name\":\"CORP\\\\VDA01\",\"DnsName\":\"vda01.corp\",\"LifecycleState\":0,\"MachineRole\":0,\"CurrentRegistrationState\":1," +
+            Set("Machines", "{\"Id\":\"" + MachineId + "\",\"Name\":\"CORP\\\\VDA01\",\"DnsName\":\"vda01.corp\",\"LifecycleState\":0,\"MachineRole\":0,\"CurrentRegistrationState\":1,\"FaultState\":1," +
                 "\"CatalogId\":\"" + Catalog + "\",\"DesktopGroupId\":\"" + Group + "\",\"CreatedDate\":\"" + Recent + "\",\"ModifiedDate\":\"" + Recent + "\"}");
             Set("Sessions", "{\"SessionKey\":\"" + SessionKey + "\",\"MachineId\":\"" + MachineId + "\",\"UserId\":9,\"ConnectionState\":5,\"SessionType\":0,\"LogOnDuration\":3000," +
                 "\"ConnectionStateChangeDate\":\"" + Recent + "\",\"CreatedDate\":\"" + Recent + "\",\"ModifiedDate\":\"" + Recent + "\"}");
@@ -130,6 +130,13 @@ namespace CalnoRix.Tests.Accessors
             var group = Collect().Delivery.DeliveryGroups[Group];
 
             Assert.Equal(("DesktopsAndApps", "Shared"), (group.DeliveryKind, group.DesktopKind));
+        }
+
+        // The monitor data gives a machine without a fault FaultState 1 (None); 0 is Unknown.
+        [Fact]
+        public void MachineWithoutAFaultIsNotCountedFaulted()
+        {
+            Assert.Equal(0, Collect().Delivery.DeliveryGroups[Group].DesktopsFaulted);
         }
 
         [Fact]
