@@ -1460,7 +1460,7 @@ namespace XenDesktopAccessor
                     Enabled = Convert.ToBoolean(GetPowerShellProperty(record, "Enabled")),
                     InMaintenanceMode = Convert.ToBoolean(GetPowerShellProperty(record, "InMaintenanceMode")),
                     IsRemotePC = Convert.ToBoolean(GetPowerShellProperty(record, "IsRemotePC")),
-                    MinimumFunctionalLevel = GetPowerShellProperty(record, "MinimumFunctionalLevel") as String,
+                    MinimumFunctionalLevel = GetPowerShellProperty(record, "MinimumFunctionalLevel")?.ToString(),
                     Name = GetPowerShellProperty(record, "Name") as String,
                     Sessions = Convert.ToInt32(GetPowerShellProperty(record, "Sessions")),
                     SessionSupport = (SessionSupport)((GetPowerShellProperty(record, "SessionSupport") != null) ? ((SessionSupport)GetPowerShellProperty(record, "SessionSupport")) : SessionSupport.SingleSession),

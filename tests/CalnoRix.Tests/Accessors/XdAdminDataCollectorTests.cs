@@ -153,6 +153,18 @@ namespace CalnoRix.Tests.Accessors
             Assert.Throws<InvalidCastException>(() => collector.GetData(true, false, true));
         }
 
+        // The snap-in gives a group's minimum functional level as a value of its own enum.
+        public enum FunctionalLevel { L5, L7, L7_9 }
+
+        [Fact]
+        public void GetData_AGroupsMinimumFunctionalLevel_IsKeptByItsName()
+        {
+            var collector = Collector(("Get-BrokerSite", new PSObject[0]), ("Get-BrokerController", new PSObject[0]),
+                ("Get-BrokerDesktopGroup", new[] { Record(("Name", "Finance"), ("UUID", Guid.NewGuid()), ("MinimumFunctionalLevel", FunctionalLevel.L7_9)) }));
+
+            Assert.Equal("L7_9", collector.GetData(true, false, true).DesktopGroups.Values.Single().MinimumFunctionalLevel);
+        }
+
         [Fact]
         public void ShouldTryOData_UnderAGermanCulture_ReadsTheSiteVersionAsDecimal()
         {
