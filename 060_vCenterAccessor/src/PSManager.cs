@@ -548,7 +548,7 @@ namespace vCenterAccessor
 
         private void AddValue(Dictionary<string, IEnumerable<int>> result, object name, object value)
         {
-            int number = int.Parse(value.ToString());
+            int number = Convert.ToInt32(double.Parse(value.ToString()));
             string key = name.ToString();
             IEnumerable<int> values;
             if (result.TryGetValue(key, out values))

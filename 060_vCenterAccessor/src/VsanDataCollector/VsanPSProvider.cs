@@ -563,7 +563,7 @@ namespace vCenterAccessor.VsanDataCollector
                 var resultDisksGroupList = _psMngr.GetNameValueCollectionByScriptForMultipleResult(
                string.Format(VsanSchema.PSScripts.GetDiskGroupsMetrics, _host, cluster, hostName,
                RoundDown(DateTime.Now.Add(TimeSpan.FromMinutes(-2)), TimeSpan.FromMinutes(5))));
-                // Disk-group metrics come back as several integer values per key and are
+                // Disk-group metrics come back as several values per key, kept as integers, and are
                 // aggregated. The string-based results above are read one value per key.
                 SetvSanMetrics(resultDisksGroupList, vsanInfo);
                 vsanInfo.vSANDiskConfiguration = GetDiskConfigurationType(IsHybridEnabled(hostName));

@@ -75,6 +75,19 @@ namespace CalnoRix.Tests.vCenter
         }
 
         [Fact]
+        public void GetVsanDSHAInfo_DiskGroupReadingsWithFractions_GiveTheBusiestGroupsLatency()
+        {
+            // Get-VsanStat gives each reading's Value as a Double.
+            ScriptHost(script => script.Contains("foreach ($dg in $Diskgroup)")
+                ? new[] { Metric("Performance.ReadCacheReadLatency", 0.4), Metric("Performance.ReadCacheReadLatency", 9.0) }
+                : PowerCli(script));
+            var provider = VsanFactory.GetVsanProvider(DataType.PSProvider, "administrator", "secret", "corp");
+            provider.ConnenctTovSAN("https://vc.corp.local/sdk");
+
+            Assert.Equal(9f, provider.GetVsanDSHAInfo("esx1", "Cluster").LatencyRcRead);
+        }
+
+        [Fact]
         public void ConnenctTovSAN_PasswordWithDollarAndQuote_IsNotExpandedInTheDoubleQuotedArgument()
         {
             ScriptHost(PowerCli);
