@@ -22,7 +22,7 @@ namespace XenAPI
         {
             // XenAPI sends a datetime as a UTC string in ISO 8601's basic date form, 20240101T00:00:00Z.
             Converters = { new XenEnumConverter(), new XenRefConverter(),
-                new IsoDateTimeConverter { DateTimeFormat = "yyyyMMdd'T'HH:mm:ss'Z'", DateTimeStyles = DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal } },
+                new IsoDateTimeConverter { DateTimeFormat = "yyyyMMdd'T'HH:mm:ss'Z'", Culture = CultureInfo.InvariantCulture, DateTimeStyles = DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal } },
         });
 
         private readonly Uri _url;

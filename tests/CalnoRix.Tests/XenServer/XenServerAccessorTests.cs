@@ -84,6 +84,29 @@ namespace CalnoRix.Tests.XenServer
         }
 
         [Fact]
+        public void Start_ReadsAStartTimeInXenAPIsBasicFormUnderACultureWithAnotherCalendar()
+        {
+            _xen.Inventory["VM_metrics"]["OpaqueRef:vmm1"]["start_time"] = "20240101T00:00:00Z";
+            var collector = Collector();
+            XenServerRepositoryRefreshEventArgs refreshed = null;
+            collector.RepositoryRefreshed += (s, e) => refreshed = e;
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+            try
+            {
+                collector.Start();
+                collector.Stop();
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            var web = refreshed.SyncResult.NewItems.OfType<xaVMWrapper>().Single(v => v.UUID == "vm-1");
+            Assert.Equal(new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc), web.LastBoot.Value.ToUniversalTime());
+        }
+
+        [Fact]
         public void Poweron_StartsAHaltedVmAndRefusesARunningOne()
         {
             var collector = Collector();
