@@ -103,6 +103,23 @@ namespace CalnoRix.Tests.vCenter
         }
 
         [Fact]
+        public void QueryContainerView_ReadsTheDeviceAndBackingTypesAVCenterNames()
+        {
+            const string devices = "<val xmlns=\"urn:vim25\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\">" +
+                "<VirtualDevice xsi:type=\"ParaVirtualSCSIController\"><key>1000</key><busNumber>0</busNumber></VirtualDevice><VirtualDevice xsi:type=\"VirtualKeyboard\"><key>600</key></VirtualDevice>" +
+                "<VirtualDevice xsi:type=\"VirtualDisk\"><key>2000</key><backing xsi:type=\"VirtualDiskFlatVer2BackingInfo\"><fileName>[ds1] web01/web01.vmdk</fileName></backing>" +
+                "<controllerKey>1000</controllerKey><unitNumber>1</unitNumber></VirtualDevice></val>";
+            var serializer = new System.Xml.Serialization.XmlSerializer(typeof(VirtualDevice[]), new System.Xml.Serialization.XmlRootAttribute("val") { Namespace = "urn:vim25" });
+            _vcenter.Inventory.SetProperty(_vcenter.Inventory.Find(Ref("VirtualMachine", "vm-1")), "config.hardware.device", serializer.Deserialize(new System.IO.StringReader(devices)));
+            using (var session = Connect())
+            {
+                var records = vCenterFactory.CreateRecords(session.QueryContainerView(new[] { vCenterFactory.VMSpec }), null, out var vsanClusters);
+
+                Assert.Equal(new[] { "4201-aa@scsi0:1", "vm-1" }, records.Keys.OrderBy(k => k));
+            }
+        }
+
+        [Fact]
         public void CollectObjectMetrics_ReadsTheLatestSamplesOfTheCountersLookedUp()
         {
             using (var session = Connect())
