@@ -42,7 +42,7 @@ namespace Amazon.Runtime.Internal.StandIn
             web.Proxy = config.GetWebProxy();
             string target = targetPrefix + "." + operation;
             web.Headers["X-Amz-Target"] = target;
-            Sign(web, uri, body, target, config.AuthenticationServiceName ?? config.RegionEndpointServiceName, config.AuthenticationRegion ?? "us-east-1", credentials.GetCredentials());
+            Sign(web, uri, body, target, config.AuthenticationServiceName ?? config.RegionEndpointServiceName, config.AuthenticationRegion ?? Amazon.Util.AWSSDKUtils.DetermineRegion(config.ServiceURL), credentials.GetCredentials());
             using (var stream = web.GetRequestStream())
                 stream.Write(body, 0, body.Length);
             HttpWebResponse response;

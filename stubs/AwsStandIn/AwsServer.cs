@@ -66,7 +66,8 @@ namespace AwsStandIn
             }
             BaseAddress = "http://127.0.0.1:" + port;
             _listener = new HttpListener();
-            _listener.Prefixes.Add(BaseAddress + "/");
+            // Any host name: a request through a proxy names the regional endpoint it is meant for.
+            _listener.Prefixes.Add("http://*:" + port + "/");
             _listener.Start();
             new Thread(Listen) { IsBackground = true }.Start();
         }
@@ -136,6 +137,10 @@ namespace AwsStandIn
             if (!match.Success || match.Groups[1].Value != _accessKey)
                 return false;
             string scope = match.Groups[2].Value, signedHeaders = match.Groups[3].Value;
+            // A regional endpoint (service.REGION.amazonaws.com) refuses a credential scoped to another region.
+            var region = Regex.Match(request.Headers["Host"] ?? "", @"([^.:]+)\.amazonaws\.com");
+            if (region.Success && scope.Split('/')[1] != region.Groups[1].Value)
+                return false;
             string headers = string.Concat(signedHeaders.Split(';').Select(h => h + ":" + Regex.Replace((request.Headers[h] ?? "").Trim(), " +", " ") + "\n"));
             string query = string.Join("&", (request.Url.Query.TrimStart('?')).Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries).OrderBy(p => p, StringComparer.Ordinal));
             string payload = request.Headers["x-amz-content-sha256"] ?? Hex(Sha256(body));

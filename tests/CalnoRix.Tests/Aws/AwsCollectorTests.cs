@@ -74,6 +74,15 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_ThroughAProxyInAnotherRegion_StillCountsTheInstancesAlarms()
+        {
+            var proxy = new Proxy("127.0.0.1", new Uri(_aws.BaseAddress).Port, null, Proxy.ProxyType.Manual);
+            var web = new AwsCollectorProvider(AccessKey, SecretKey, "EUWest1", "http://eu-west-1.amazonaws.com", proxy).GetData(new FolderUnit())["i-0web"];
+
+            Assert.Equal((1, 1), (web.alarmAlarm, web.alarmOk));
+        }
+
+        [Fact]
         public void GetData_OnTheNextRunAfterAnAddressIsReleased_NoLongerChargesForIt()
         {
             var provider = Provider();
