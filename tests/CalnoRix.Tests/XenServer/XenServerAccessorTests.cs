@@ -70,20 +70,6 @@ namespace CalnoRix.Tests.XenServer
         }
 
         [Fact]
-        public void Start_ReadsAStartTimeInXenAPIsBasicForm()
-        {
-            _xen.Inventory["VM_metrics"]["OpaqueRef:vmm1"]["start_time"] = "20240101T00:00:00Z";
-            var collector = Collector();
-            XenServerRepositoryRefreshEventArgs refreshed = null;
-            collector.RepositoryRefreshed += (s, e) => refreshed = e;
-            collector.Start();
-            collector.Stop();
-
-            var web = refreshed.SyncResult.NewItems.OfType<xaVMWrapper>().Single(v => v.UUID == "vm-1");
-            Assert.Equal(new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc), web.LastBoot.Value.ToUniversalTime());
-        }
-
-        [Fact]
         public void Start_ReadsAStartTimeInXenAPIsBasicFormUnderACultureWithAnotherCalendar()
         {
             _xen.Inventory["VM_metrics"]["OpaqueRef:vmm1"]["start_time"] = "20240101T00:00:00Z";
