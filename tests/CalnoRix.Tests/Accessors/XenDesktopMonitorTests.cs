@@ -85,6 +85,18 @@ namespace CalnoRix.Tests.Accessors
             Assert.Equal(1, data.DeliveryGroupConnectionStatistics[Group].Statistics15Min.SuccessfulConnections);
         }
 
+        // An application closed in a session that goes on comes back with its EndDate.
+        [Fact]
+        public void AnEndedInstanceIsNotInUse()
+        {
+            host.EntitySets["ApplicationInstances"].Add("{\"Id\":13,\"ApplicationId\":\"" + AppId + "\",\"SessionKey\":\"" + SessionKey + "\",\"StartDate\":\"" + Now + "\",\"EndDate\":\"" + Now + "\",\"CreatedDate\":\"" + Now + "\",\"ModifiedDate\":\"" + Now + "\"}");
+
+            var data = Collector("secret").GetData(null, getPublishedApps: true);
+
+            Assert.Equal((1, 1), (data.Machines[MachineId].PublishedApplicationInstancesCount, data.PublishedApps[AppId].InstancesCount));
+            Assert.NotNull(data.ApplicationInstances["13"].EndDate);
+        }
+
         [Fact]
         public void UnderAFinnishCultureTheDateFiltersKeepTheirIsoTimes()
         {

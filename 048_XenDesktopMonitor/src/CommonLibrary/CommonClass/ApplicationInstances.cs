@@ -11,8 +11,8 @@ namespace CommonLibrary.CommonClass
 
         /// <summary>
         /// Builds the instance records keyed by instance id, and fills the lookups by user,
-        /// application, machine and session. Instances without a user, machine or session key are
-        /// left out of that lookup only.
+        /// application, machine and session, which hold what runs. Instances without a user, machine
+        /// or session key are left out of that lookup only; an ended instance is left out of all.
         /// </summary>
         public static Dictionary<string, FluentApplicationInstancesDefinition> CreateApplicationInstances(List<CommonApplicationInstance> instances, ref ApplicationInstancesDictionaries dictionaries)
         {
@@ -40,6 +40,10 @@ namespace CommonLibrary.CommonClass
                     Instances = instance.instances
                 };
                 result[definition.Key] = definition;
+
+                // An ended instance keeps its record but no longer runs anywhere.
+                if (instance.EndDate.HasValue)
+                    continue;
 
                 AddToList(dictionaries.appinstanceDictionary, instance.ApplicationId.ToString(), definition);
 
