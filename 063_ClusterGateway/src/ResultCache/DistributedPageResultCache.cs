@@ -28,7 +28,7 @@ public class DistributedPageResultCache<TRecord> : IDistributedPageResultCache<I
 
     public DateTime LastUpdateTimeUtc { get; private set; }
 
-    public void AppendResult(IPartitionResult<TRecord> result)
+    public void AppendResult(IPartitionResult<TRecord> result, bool isSubDriver)
     {
         var now = DateTime.UtcNow;
         LastUpdateTimeUtc = now;
@@ -36,7 +36,7 @@ public class DistributedPageResultCache<TRecord> : IDistributedPageResultCache<I
         {
             PartitionId = result.PartitionId,
             UpdatedUtc = now,
-            Data = (result.ReadBufferedData(false) ?? Enumerable.Empty<TRecord>()).ToArray(),
+            Data = (result.ReadBufferedData(isSubDriver) ?? Enumerable.Empty<TRecord>()).ToArray(),
             Count = result.Count
         };
     }

@@ -7,7 +7,7 @@ namespace ClusterGateway.ResultCache;
 /// </summary>
 public interface IDistributedPageResultCache<TResult, TRecord>
 {
-    void AppendResult(TResult result);
+    void AppendResult(TResult result, bool isSubDriver);
 
     void RemoveResult(string partitionId);
 

@@ -56,7 +56,7 @@ internal class SearchInitializer<TRecord>
             var completed = new ConcurrentQueue<IPartitionSearcher<TRecord>>();
             var firstResult = new TaskCompletionSource<IPartitionSearcher<TRecord>>();
             var fatal = new TaskCompletionSource<bool>();
-            var tasks = _searchers.ToDictionary(s => s, s => InitSearchForPartition(s, completed, firstResult, fatal, cts.Token));
+            var tasks = _searchers.ToDictionary(s => s, s => InitSearchForPartition(s, isSubDriver, completed, firstResult, fatal, cts.Token));
 
             var allDone = Task.WhenAll(tasks.Values);
             var waitFor = new List<Task> { allDone, fatal.Task };
@@ -117,7 +117,7 @@ internal class SearchInitializer<TRecord>
         }
     }
 
-    private async Task<bool> InitSearchForPartition(IPartitionSearcher<TRecord> searcher,
+    private async Task<bool> InitSearchForPartition(IPartitionSearcher<TRecord> searcher, bool isSubDriver,
         ConcurrentQueue<IPartitionSearcher<TRecord>> completed,
         TaskCompletionSource<IPartitionSearcher<TRecord>> firstResult,
         TaskCompletionSource<bool> fatal,
@@ -126,7 +126,7 @@ internal class SearchInitializer<TRecord>
         try
         {
             await searcher.InitializeSearch(cancellationToken);
-            ResultCache?.AppendResult(searcher);
+            ResultCache?.AppendResult(searcher, isSubDriver);
             completed.Enqueue(searcher);
             if (_useFirstResult && searcher.DataIsNonEmpty())
                 firstResult.TrySetResult(searcher);

@@ -135,9 +135,23 @@ namespace CalnoRix.Tests.ClusterGateway
             Assert.Equal(new[] { "p2" }, result.PartialDataWarning.MissingNodes);
         }
 
-        private static ClusterQueryProvider<Query, Record> NewProvider(Partition[] partitions, int dataLossPerc = 0, TimeSpan timeout = default, string expectedPartition = null, bool descending = false)
+        [Fact]
+        public async Task AClientFirstPageKeepsThePartitionIdsItsSubDriversGave()
         {
-            var reader = new Reader { DataLoss = new DataLossOptions { DataLossPerc = dataLossPerc, Timeout = timeout }, ExpectedPartition = expectedPartition, Descending = descending };
+            var partitions = Values.Select((v, i) => new Partition("p" + i, v)).ToArray();
+            for (var i = 0; i < partitions.Length; i++)
+                foreach (var r in await partitions[i].CollectQueryData(null, null, 0, 6, CancellationToken.None))
+                    r["partitionId"] = "part" + i;
+            var reader = new Reader { Mode = SubDriverMode.Client, NodeIds = true };
+
+            var result = await NewProvider(partitions, reader: reader).Query(new Query { Size = 3 }, false, CancellationToken.None);
+
+            Assert.Equal(new[] { "part0/p0", "part1/p1", "part2/p2" }, result.Data.Select(r => r["partitionId"] + "/" + r["nodeId"]));
+        }
+
+        private static ClusterQueryProvider<Query, Record> NewProvider(Partition[] partitions, int dataLossPerc = 0, TimeSpan timeout = default, string expectedPartition = null, bool descending = false, Reader reader = null)
+        {
+            reader ??= new Reader { DataLoss = new DataLossOptions { DataLossPerc = dataLossPerc, Timeout = timeout }, ExpectedPartition = expectedPartition, Descending = descending };
             return new ClusterQueryProvider<Query, Record>(new Logger(), new Factory(partitions), reader, new Writer(), new Resolver(), new ViewNodeResultsCache<Query, Record>(reader));
         }
 
@@ -248,10 +262,12 @@ namespace CalnoRix.Tests.ClusterGateway
             public string ReadExpectedPartition(Query query) => ExpectedPartition;
             public string ReadQueryCacheIdentifier(Query query) => query.Offset + "/" + query.Size;
             public string GetRequestId(Query query) => "r1";
-            public SubDriverMode GetSubDriverMode(Query query) => SubDriverMode.None;
+            public SubDriverMode Mode;
+            public SubDriverMode GetSubDriverMode(Query query) => Mode;
             public TimeSpan GetMaxCacheAge(Query query) => TimeSpan.FromMinutes(2);
             public bool IsContinualQuery(Query query) => false;
-            public bool IncludeNodeId(Query query) => false;
+            public bool NodeIds;
+            public bool IncludeNodeId(Query query) => NodeIds;
         }
 
         private class Writer : IRecordWriter<Record>
