@@ -93,8 +93,8 @@ namespace CalnoRix.Configuration
 		/// <summary>
 		/// Applies updates to the element tree alone, parents first: an added element is placed
 		/// under its parent (in place of one of the same name), an updated one takes over the new
-		/// values and a removed one leaves its parent. An update whose place is not in the tree is
-		/// skipped.
+		/// values (or, when the tree lacks it, is placed as an added one) and a removed one leaves
+		/// its parent. An update whose place is not in the tree is skipped.
 		/// </summary>
 		public void SyncUpdatesForUnbindedObject(ElementsUpdateCollection updates)
 		{
@@ -127,8 +127,9 @@ namespace CalnoRix.Configuration
 						if (element != null && update.Element != null)
 						{
 							element.SyncFromStorage(update.Element);
+							break;
 						}
-						break;
+						goto case UpdateRequestType.Add;
 					case UpdateRequestType.Remove:
 						if (parent != null && element != null)
 						{

@@ -53,6 +53,20 @@ namespace CalnoRix.Tests.Configuration
         }
 
         [Fact]
+        public void AnItemTheStoreReportsAsUpdatedIsAddedToACachedCopyThatLacksIt()
+        {
+            var cached = new ConfigurationBaseObject { RootElement = Tree(Make(1, "a")) };
+            var item = Tree(Make(1, "b")).Children["Items"].Children.Values.Single();
+            var updates = new ElementsUpdateCollection();
+            updates.Add(new ConfigurationElementUpdate { Element = item, ElementPath = item.Path, UpdateType = UpdateRequestType.Update });
+
+            cached.SyncUpdatesForUnbindedObject(updates);
+
+            var read = (Settings)new ModelSerializer(1) { map = new ConfigurationMap() }.CreateInstance(typeof(Settings), cached.RootElement, new CreateElementArguments(0) { Name = "Settings" });
+            Assert.Equal(new[] { "a", "b" }, read.Items.Keys.OrderBy(k => k));
+        }
+
+        [Fact]
         public void AConfigurationWrittenToTheCacheFileIsReadBackWithItsElements()
         {
             var root = new ConfigurationElement(7) { Name = "Settings", Path = "Settings", IsContainter = true };
@@ -140,6 +154,8 @@ namespace CalnoRix.Tests.Configuration
 
             Assert.True(read.TablesCountersSettings["Machines"].IsTableStressByVisibility);
         }
+
+        private static ConfigurationElement Tree(Settings settings) => new ModelSerializer(1) { map = new ConfigurationMap() }.CreateElementTree(typeof(Settings), settings, new CreateElementArguments(0) { Name = "Settings" });
 
         private static Settings Make(int port, params string[] items)
         {
