@@ -4,7 +4,7 @@
 // @odata.count; filters and expansions are not applied, so a test gives the entities the query
 // would select, already expanded), signs callers in with one user's password (Basic) or with a
 // bearer token it issued for one client's secret, and answers any other request through the
-// function a test gives it.
+// function a test gives it (an answer starting with '<' goes out as Atom, as a v2/v3 site writes it).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -121,7 +121,7 @@ namespace ODataHost
                 if (reply.Status == 401 && User != null)
                     response.AddHeader("WWW-Authenticate", "Basic realm=\"stand-in\"");
                 var bytes = Encoding.UTF8.GetBytes(reply.Body ?? string.Empty);
-                response.ContentType = "application/json; charset=utf-8";
+                response.ContentType = (reply.Body ?? string.Empty).StartsWith("<") ? "application/atom+xml; charset=utf-8" : "application/json; charset=utf-8";
                 response.ContentLength64 = bytes.Length;
                 response.OutputStream.Write(bytes, 0, bytes.Length);
                 response.Close();

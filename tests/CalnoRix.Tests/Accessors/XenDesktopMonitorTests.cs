@@ -97,6 +97,31 @@ namespace CalnoRix.Tests.Accessors
             Assert.NotNull(data.ApplicationInstances["13"].EndDate);
         }
 
+        // A site on the v3 API answers Atom feeds; the application closed in the session comes back with its EndDate.
+        [Fact]
+        public void OnAV3SiteAnEndedInstanceIsNotRunningOnItsSession()
+        {
+            using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
+                key.SetValue("ApiVersion", "3");
+            string Entry(string properties, string links = "") => "<entry><id>http://e/" + Guid.NewGuid() + "</id><title/><updated>" + Now + "</updated><author><name/></author>" + links +
+                "<content type=\"application/xml\"><m:properties>" + properties + "</m:properties></content></entry>";
+            string Key(string name, string value) => "<d:" + name + " m:type=\"Edm.Guid\">" + value + "</d:" + name + ">";
+            var feeds = new Dictionary<string, string>
+            {
+                ["Machines()"] = Entry(Key("Id", MachineId) + "<d:Name>CORP\\VDA01</d:Name>"),
+                ["Sessions()"] = Entry(Key("SessionKey", SessionKey) + Key("MachineId", MachineId)),
+                ["ApplicationInstances()"] = Entry("<d:Id m:type=\"Edm.Int64\">13</d:Id>" + Key("SessionKey", SessionKey) + "<d:EndDate m:type=\"Edm.DateTime\">" + Now + "</d:EndDate>",
+                    "<link rel=\"http://schemas.microsoft.com/ado/2007/08/dataservices/related/Application\" type=\"application/atom+xml;type=entry\" title=\"Application\" href=\"http://e/a\"><m:inline>" + Entry("<d:Name>Word</d:Name>") + "</m:inline></link>")
+            };
+            host.Answer = r => new ODataReply(200, r.Path.EndsWith("$count") ? "1" : "<feed xmlns=\"http://www.w3.org/2005/Atom\" xmlns:d=\"http://schemas.microsoft.com/ado/2007/08/dataservices\" " +
+                "xmlns:m=\"http://schemas.microsoft.com/ado/2007/08/dataservices/metadata\"><id>http://f</id><title/><updated>" + Now + "</updated>" + (feeds.TryGetValue(r.Path.Split('/').Last(), out var feed) ? feed : "") + "</feed>");
+
+            var session = Collector("secret").GetData(null, getPublishedApps: true).Sessions[SessionKey];
+
+            Assert.Null(session.ApplicationsInUse);
+            Assert.Null(session.InstancesRunningOnSession);
+        }
+
         [Fact]
         public void UnderAFinnishCultureTheDateFiltersKeepTheirIsoTimes()
         {

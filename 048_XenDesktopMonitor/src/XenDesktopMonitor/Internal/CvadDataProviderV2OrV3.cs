@@ -718,9 +718,9 @@ namespace XenDesktopMonitor.Internal
             List<Session> tmpSessions, List<CommonApplicationInstance> tmpApplicationInstances)
         {
             var allSessions = new Dictionary<string, FluentSessionDefinition>();
-            // Groups instances by session key once so each session lookup is a dictionary hit; a
-            // null list gives an empty map.
-            var appInstanceTypeHash = (tmpApplicationInstances ?? new List<CommonApplicationInstance>()).ToList().GroupBy(a => a.SessionKey).ToDictionary(g => g.Key,
+            // Groups instances with no EndDate by session key once so each session lookup is a
+            // dictionary hit; a null list gives an empty map.
+            var appInstanceTypeHash = (tmpApplicationInstances ?? new List<CommonApplicationInstance>()).Where(a => !a.EndDate.HasValue).GroupBy(a => a.SessionKey).ToDictionary(g => g.Key,
                 g => g);
             foreach (var newSession in tmpSessions.Select(CreateSession))
             {
