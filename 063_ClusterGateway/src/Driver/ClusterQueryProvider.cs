@@ -431,9 +431,9 @@ namespace ClusterGateway.Driver
 
             foreach (var item in source)
             {
-                // The first item, or any item whose key is null, becomes the current minimum. A
-                // null key is therefore replaced by the next item rather than compared.
-                if (min == null || minKey == null)
+                // The first item becomes the current minimum. A null key is compared like any
+                // other, so it stays the minimum where the sort puts nulls first.
+                if (min == null)
                 {
                     minKey = sortKeyGetter(item);
                     min = item;

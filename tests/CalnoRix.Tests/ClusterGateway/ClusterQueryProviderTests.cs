@@ -79,6 +79,17 @@ namespace CalnoRix.Tests.ClusterGateway
         }
 
         [Fact]
+        public async Task ADescendingLaterPageCountsTheRecordsWithNoValueFirst()
+        {
+            var partitions = new[] { new Partition("p0", new int?[] { null, 9, 7, 5, 3, 1 }, 1), new Partition("p1", new int?[] { null, 8, 6, 4, 2, 0 }, 1) };
+
+            var result = await NewProvider(partitions, descending: true).Query(new Query { Offset = 4, Size = 4 }, false, CancellationToken.None);
+
+            Assert.True(result.Success, result.Error);
+            Assert.Equal(new[] { 7, 6, 5, 4 }, result.Data.Select(r => (int)r["v"]));
+        }
+
+        [Fact]
         public async Task AQueryAndASingleNodeQueryCarryTheCurrentTimeInEpochSeconds()
         {
             var partitions = Values.Select((v, i) => new Partition("p" + i, v)).ToArray();
@@ -170,8 +181,8 @@ namespace CalnoRix.Tests.ClusterGateway
             public Record[] Records;
             public int PageOffset() => Offset;
             public int Count() => Records.Length;
-            public IComparable MinValue() => (int)Records.First()["v"];
-            public IComparable MaxValue() => (int)Records.Last()["v"];
+            public IComparable MinValue() => (IComparable)Records.First()["v"];
+            public IComparable MaxValue() => (IComparable)Records.Last()["v"];
         }
 
         private class Result : PartitionQueryResult<Record>
@@ -194,7 +205,11 @@ namespace CalnoRix.Tests.ClusterGateway
             private readonly Record[] _records;
             private readonly int _pageSize;
 
-            public Partition(string id, int[] values, int pageSize = 2)
+            public Partition(string id, int[] values, int pageSize = 2) : this(id, values.Select(v => (int?)v).ToArray(), pageSize)
+            {
+            }
+
+            public Partition(string id, int?[] values, int pageSize = 2)
             {
                 PartitionId = id;
                 _pageSize = pageSize;
