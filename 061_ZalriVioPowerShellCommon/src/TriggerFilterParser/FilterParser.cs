@@ -34,7 +34,7 @@ namespace ZalriVio.PowerShell.Common.TriggerFilterParser
             Parser.Map<char, Unit, Func<FilterNode, FilterNode>>(_ => expression => new NegationFilterNode(expression), parser);
 
         private static readonly Parser<char, Func<FilterNode, FilterNode>> NotParser =
-            NegationParser(TokenParser(Parser.CIString("not")).IgnoreResult());
+            NegationParser(TokenParser(Parser.CIString("not").Before(Parser.Not(Parser.LetterOrDigit))).IgnoreResult());
 
         private static readonly Parser<char, Func<FilterNode, FilterNode, FilterNode>> AndParser =
             LogicalParser(TokenParser(Parser.CIString("and")).ThenReturn(FilterLogicalOperator.And));

@@ -55,6 +55,14 @@ namespace CalnoRix.Tests.PowerShell
         }
 
         [Fact]
+        public void AColumnWhoseNameBeginsWithNotIsNotReadAsANegation()
+        {
+            var node = "NotManagedComputerName -eq \"pc1\"".ToNodeDescriptors().Single();
+
+            Assert.Equal(("NotManagedComputerName", false), (node.ExpressionDescriptor.Column, node.IsNegation));
+        }
+
+        [Fact]
         public void ADecimalValueIsWrittenBackAsItWasReadUnderACommaCulture()
         {
             var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
