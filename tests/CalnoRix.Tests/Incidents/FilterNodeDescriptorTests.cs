@@ -1,4 +1,6 @@
+using CalnoRix.ZalriVio.AgentConfiguration;
 using CalnoRix.ZalriVio.Client.IcidentsTriggers;
+using CalnoRix.ZalriVio.Client.IcidentsTriggers.ServicesTriggerValidator;
 using Xunit;
 
 namespace CalnoRix.Tests.Incidents
@@ -39,6 +41,18 @@ namespace CalnoRix.Tests.Incidents
             var narrowed = Root(new FilterNodeDescriptor(0, 0, false, "EntryType=Information", false),
                 new FilterNodeDescriptor(0, 0, false, "EventID=7036", false));
             Assert.True(EventTriggerValidator.ValidateInformationEventFilter(narrowed.ToXml()).IsValid);
+        }
+
+        [Fact]
+        public void AServiceConditionIsValidWhenAMonitoredServiceHasThatExactName()
+        {
+            var services = new ServicesConfigurationSettings();
+            services.Rules.Add(new AgentConfigurationRule("1", "Dnscache"));
+            services.Rules.Add(new AgentConfigurationRule("2", "DNS"));
+            var validator = new ServiceTriggerValidator(services);
+            validator.Init();
+
+            Assert.True(validator.Validate(Root(new FilterNodeDescriptor(0, 0, false, "ServiceDisplayName=DNS", false)).ToXml()).IsValid);
         }
     }
 }

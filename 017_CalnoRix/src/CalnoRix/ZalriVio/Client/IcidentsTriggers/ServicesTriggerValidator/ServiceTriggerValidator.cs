@@ -41,7 +41,7 @@ namespace CalnoRix.ZalriVio.Client.IcidentsTriggers.ServicesTriggerValidator
         /// <summary>
         /// Each display-name term must match a monitored service name, ignoring case. A term with *
         /// matches any name containing the rest of the term, so "*sql*" matches "MSSQLSERVER".
-        /// Without * the first name containing the term must equal it.
+        /// Without * the term must equal one of the names.
         /// </summary>
         public override ValidationResult Validate(string triggerFilter)
         {
@@ -80,9 +80,7 @@ namespace CalnoRix.ZalriVio.Client.IcidentsTriggers.ServicesTriggerValidator
                 //strip the * from the term
                 string termToSearch = containsWildCard? term.Replace(WildCard, string.Empty).ToUpper() : term.ToUpper();
 
-                // Picks the first name containing the term; when several do, only that first one
-                // is tested for an exact match, so another name equal to the term can still fail.
-                string filterTerm = _serviceAgentConfigNames.FirstOrDefault(item => item.ToUpper().Contains(termToSearch));
+                string filterTerm = _serviceAgentConfigNames.FirstOrDefault(item => containsWildCard ? item.ToUpper().Contains(termToSearch) : item.ToUpper().Equals(termToSearch));
 
                 // A term made only of * characters, such as "**", ends up empty here and is
                 // rejected.
