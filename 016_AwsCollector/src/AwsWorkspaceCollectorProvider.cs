@@ -150,7 +150,7 @@ namespace AwsCollector
                 var connectionAliases = _awsEntitiesStateProvider.GetCollectionAliasesState(workspace.DirectoryId);
                 // One subnet is looked up per subnet id of the desktop's directory, in the
                 // directory's order.
-                var subnets = workspaceDirectory.SubnetIds.Select(_awsEntitiesStateProvider.GetSubnet).ToList();
+                var subnets = workspaceDirectory?.SubnetIds.Select(_awsEntitiesStateProvider.GetSubnet).ToList();
 
                 var mappedWorkspace = workspace.ToAWSWorkspace();
                 var mappedWorkspaceBundle = workspaceBundleState.ToAWSWorkspaceBundle();
@@ -163,8 +163,10 @@ namespace AwsCollector
 
                 // Aliases are attached to the directory and subnets to the directory description.
                 // Both are then attached to the desktop.
-                mappedWorkspaceDirectory.ConnectionAliases = mappedConnectionAliases;
-                mappedMappedDirectoryDescription.Subnets = subnetsMapped;
+                if (mappedWorkspaceDirectory != null)
+                    mappedWorkspaceDirectory.ConnectionAliases = mappedConnectionAliases;
+                if (mappedMappedDirectoryDescription != null)
+                    mappedMappedDirectoryDescription.Subnets = subnetsMapped;
                 mappedWorkspace.Bundle = mappedWorkspaceBundle;
                 mappedWorkspace.ConnectionStatus = mappedWorkspaceConnectionStatuses;
                 mappedWorkspace.Tags = mappedWorkspaceTags;

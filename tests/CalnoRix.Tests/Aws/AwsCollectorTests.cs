@@ -535,6 +535,23 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public async Task GetDataAsync_WithAWorkspaceOfADirectoryNotCollectedYet_StillGivesEveryWorkspace()
+        {
+            var provider = WorkspaceProvider();
+            await provider.UpdateWorkspacesFullState();
+            await provider.ForceUpdateDirectoriesState();
+            await provider.ForceUpdateConnectionAliases();
+            ((JArray)_aws.Inventory["workspaces"]).Add(JObject.Parse("{ \"WorkspaceId\": \"ws-2\", \"DirectoryId\": \"d-2\", \"UserName\": \"bob\", \"BundleId\": \"wsb-1\", \"State\": \"AVAILABLE\" }"));
+
+            var workspaces = await provider.GetDataAsync(new WorkspaceFolderUnit());
+
+            Assert.Equal(new[] { "ws-1", "ws-2" }, workspaces.Keys.OrderBy(k => k));
+            Assert.Equal("10.0.1.0/24", workspaces["ws-1"].DirectoryDescription.Subnets.Single().CidrBlock);
+            Assert.Equal("bob", workspaces["ws-2"].UserName);
+            Assert.Null(workspaces["ws-2"].WorkspaceDirectory);
+        }
+
+        [Fact]
         public void CheckConnection_OfWorkspaces_WithAWrongKey_IsRefused()
         {
             var provider = new AwsWorkspaceCollectorProvider(new AwsEntitiesStateProvider(), new AWSClientConfig("AKIDOTHER", SecretKey, _aws.BaseAddress),
