@@ -150,7 +150,7 @@ namespace AwsCollector
                 var connectionAliases = _awsEntitiesStateProvider.GetCollectionAliasesState(workspace.DirectoryId);
                 // One subnet is looked up per subnet id of the desktop's directory, in the
                 // directory's order.
-                var subnets = workspaceDirectory?.SubnetIds.Select(_awsEntitiesStateProvider.GetSubnet).ToList();
+                var subnets = workspaceDirectory?.SubnetIds.Select(_awsEntitiesStateProvider.GetSubnet).Where(s => s != null).ToList();
 
                 var mappedWorkspace = workspace.ToAWSWorkspace();
                 var mappedWorkspaceBundle = workspaceBundleState.ToAWSWorkspaceBundle();

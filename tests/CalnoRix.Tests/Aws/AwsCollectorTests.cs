@@ -552,6 +552,20 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public async Task GetDataAsync_WithADirectorySubnetThatEc2DoesNotList_StillGivesTheWorkspaceWithItsOtherSubnets()
+        {
+            ((JArray)_aws.Inventory["workspaceDirectories"][0]["SubnetIds"]).Add("subnet-2");
+            var provider = WorkspaceProvider();
+            await provider.UpdateWorkspacesFullState();
+            await provider.ForceUpdateDirectoriesState();
+
+            var workspace = (await provider.GetDataAsync(new WorkspaceFolderUnit()))["ws-1"];
+
+            Assert.Equal("CORP", workspace.DirectoryDescription.ShortName);
+            Assert.Equal("subnet-1", workspace.DirectoryDescription.Subnets.Single().SubnetId);
+        }
+
+        [Fact]
         public void CheckConnection_OfWorkspaces_WithAWrongKey_IsRefused()
         {
             var provider = new AwsWorkspaceCollectorProvider(new AwsEntitiesStateProvider(), new AWSClientConfig("AKIDOTHER", SecretKey, _aws.BaseAddress),
