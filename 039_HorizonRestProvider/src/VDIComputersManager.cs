@@ -54,15 +54,13 @@ namespace HorizonRestProvider
                             computer.PodName = federationPod.Name;
                         }
 
-                        // Find returns null when no center matches, and the next line then throws;
-                        // that exception drops the whole list, not just this machine.
                         VirtualCenterMonitorInfoV3 vc = temp.VirtualCenters.ObjectsList.Find(
                             vcenter =>
                             {
                                 return (vcenter.Id.Equals(machine.ManagedMachineData.VirtualCenterId));
                             }
                         );
-                        computer.VirtualCenter = vc.Name;
+                        computer.VirtualCenter = vc?.Name;
                         // Awaited once per machine, so a large pool means that many sequential
                         // base snapshot requests.
                         var result = await this.GetVGPUName(restHorizonClient, desktopPool, machine);

@@ -117,6 +117,22 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task GetVDIComputers_WithAMachineOfAVCenterTheMonitorDoesNotList_StillGivesEveryMachine()
+        {
+            _server.Inventory["/rest/inventory/machines"][0]["managed_machine_data"] = new JObject { ["virtual_center_id"] = "vc-1" };
+            _server.Inventory["/rest/inventory/machines"][1]["managed_machine_data"] = new JObject { ["virtual_center_id"] = "vc-2" };
+            var client = Client();
+            Assert.True(await client.Login("CORP", "admin", "secret"));
+            await client.UpdateHorizonData();
+
+            var computers = await new VDIComputersManager().GetVDIComputers(client);
+
+            Assert.True(computers.IsSuccess);
+            Assert.Equal("vcenter.corp.local", computers.Data.Single(c => c.Id == "m-1").VirtualCenter);
+            Assert.Null(computers.Data.Single(c => c.Id == "m-2").VirtualCenter);
+        }
+
+        [Fact]
         public async Task GetSessions_WithoutAPodFederation_GivesTheSessionsWithoutPodOrSite()
         {
             _server.Inventory["/rest/federation/pods"] = new JArray();
