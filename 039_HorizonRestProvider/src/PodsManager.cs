@@ -73,10 +73,8 @@ namespace HorizonRestProvider
                     }
 
                     var pod = Convert(federationPod, currEndpointId, serverAddress, monitorEndpointData);
-                    // Find returns null for an unknown SiteId and the Name access then throws,
-                    // which fails every pod, not only this one.
                     pod.SiteName = restHorizonClient.RestHorizonData.Sites.ObjectsList
-                        .Find(site => site.Id == pod.SiteId).Name;
+                        .Find(site => site.Id == pod.SiteId)?.Name;
                     podList.Add(pod);
                 }
                 return new Result<List<Pod>>() { IsSuccess = true, Data = podList };

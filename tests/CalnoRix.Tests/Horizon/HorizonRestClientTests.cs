@@ -57,6 +57,21 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task GetPods_WithAPodOfASiteTheSiteListLacks_StillGivesEveryPod()
+        {
+            ((JArray)_server.Inventory["/rest/federation/pods"]).Add(JObject.Parse("{'id':'pod-2','name':'Pod-West','site_id':'site-2','local_pod':false,'endpoints':['ep-2']}"));
+            var client = Client();
+            Assert.True(await client.Login("CORP", "admin", "secret"));
+            await client.UpdateHorizonData();
+
+            var pods = await new PodsManager().GetPods(client, new FirstServer());
+
+            Assert.True(pods.IsSuccess);
+            Assert.Equal("East", pods.Data.Single(p => p.Id == "pod-1").SiteName);
+            Assert.Null(pods.Data.Single(p => p.Id == "pod-2").SiteName);
+        }
+
+        [Fact]
         public async Task SetAdditionalDataRest_InAPodFederation_CountsTheAvailablePoolsOnTheLocalPod()
         {
             ((JArray)_server.Inventory["/rest/federation/pods"]).Insert(0, JObject.Parse("{'id':'pod-2','name':'Pod-West','site_id':'site-1','local_pod':false,'endpoints':['ep-1']}"));
