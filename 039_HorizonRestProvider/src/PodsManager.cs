@@ -67,9 +67,7 @@ namespace HorizonRestProvider
                     if (endpointsSession.IsSuccess)
                     {
                         var endPointInfo = endpointsSession.Data.FirstOrDefault(x => x.Id == currEndpointId);
-                        // This throws when the selected id is missing from the list, and the catch
-                        // below then fails the whole result.
-                        serverAddress = endPointInfo.ServerAddress;
+                        serverAddress = endPointInfo?.ServerAddress;
                     }
 
                     var pod = Convert(federationPod, currEndpointId, serverAddress, monitorEndpointData);

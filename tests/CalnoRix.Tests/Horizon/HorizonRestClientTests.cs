@@ -72,6 +72,22 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task GetPods_WithAPodWhoseEndpointListLacksItsSelectedEndpoint_StillGivesEveryPod()
+        {
+            ((JArray)_server.Inventory["/rest/federation/pods"]).Add(JObject.Parse("{'id':'pod-2','name':'Pod-West','site_id':'site-1','local_pod':false,'endpoints':['ep-2']}"));
+            _server.Inventory["/rest/federation/pods/pod-2/endpoints"] = JArray.Parse("[{'id':'ep-3','name':'CS03','enabled':true,'server_address':'https://cs03.corp.local:443'}]");
+            var client = Client();
+            Assert.True(await client.Login("CORP", "admin", "secret"));
+            await client.UpdateHorizonData();
+
+            var pods = await new PodsManager().GetPods(client, new FirstServer());
+
+            Assert.True(pods.IsSuccess);
+            Assert.Equal("https://cs01.corp.local:443", pods.Data.Single(p => p.Id == "pod-1").EndpointURL);
+            Assert.Null(pods.Data.Single(p => p.Id == "pod-2").EndpointURL);
+        }
+
+        [Fact]
         public async Task SetAdditionalDataRest_InAPodFederation_CountsTheAvailablePoolsOnTheLocalPod()
         {
             ((JArray)_server.Inventory["/rest/federation/pods"]).Insert(0, JObject.Parse("{'id':'pod-2','name':'Pod-West','site_id':'site-1','local_pod':false,'endpoints':['ep-1']}"));
