@@ -552,9 +552,7 @@ namespace NetScaler
                             // A piece shorter than 14 characters throws here. The catch below then
                             // logs it and the dates already found are kept.
                             string stripped = line.Remove(0, line.Length - 14);
-                            // DateTime.TryParse with no culture argument uses the current culture,
-                            // so the accepted formats depend on the host's regional settings.
-                            if (DateTime.TryParse(stripped.Remove(stripped.Length - 3, 2), out DateTime date))
+                            if (DateTime.TryParse(stripped.Remove(stripped.Length - 3, 2), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date))
                             {
                                 allDates.Add(date);
                             }

@@ -86,6 +86,26 @@ namespace CalnoRix.Tests.NetScaler
         }
 
         [Fact]
+        public void GetOnlyAdvancedData_UnderAnArabicCulture_StillReadsTheLicenceExpiry()
+        {
+            var license = "INCREMENT CNS_V1000_SERVER CITRIX 2024.0101 15-aug-2027 1 \\\n\tHOSTID=hostid-1 SIGN=\"0\"\n";
+            var config = (JObject)_appliance.Inventory["config"];
+            config["systemfile"] = JArray.FromObject(new[] { new { filename = "ns.lic", filelocation = "/nsconfig/license", filecontent = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(license)) } });
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ar-SA");
+            try
+            {
+                var appliance = LoggedIn().GetOnlyAdvancedData();
+
+                Assert.Equal(new DateTime(2027, 8, 15), appliance.LicenseExpirationDate);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void DisableLoadBalancer_TakesItOutOfService()
         {
             var provider = LoggedIn();
