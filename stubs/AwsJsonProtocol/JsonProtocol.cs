@@ -75,7 +75,7 @@ namespace Amazon.Runtime.Internal.StandIn
         /// <summary>Signature Version 4 over host, x-amz-date and x-amz-target.</summary>
         private static void Sign(HttpWebRequest web, Uri uri, byte[] body, string target, string service, string region, ImmutableCredentials credentials)
         {
-            string amzDate = DateTime.UtcNow.ToString("yyyyMMdd'T'HHmmss'Z'");
+            string amzDate = DateTime.UtcNow.ToString("yyyyMMdd'T'HHmmss'Z'", System.Globalization.CultureInfo.InvariantCulture);
             string date = amzDate.Substring(0, 8);
             web.Headers["X-Amz-Date"] = amzDate;
             string host = uri.IsDefaultPort ? uri.Host : uri.Host + ":" + uri.Port;

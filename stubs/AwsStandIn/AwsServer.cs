@@ -289,7 +289,7 @@ namespace AwsStandIn
             else if (value is JArray array)
                 element.Add(array.Select(i => Element("item", i)));
             else if (value.Type == JTokenType.Date)
-                element.Value = ((DateTime)value).ToUniversalTime().ToString("yyyy-MM-dd'T'HH:mm:ss.fff'Z'");
+                element.Value = ((DateTime)value).ToUniversalTime().ToString("yyyy-MM-dd'T'HH:mm:ss.fff'Z'", System.Globalization.CultureInfo.InvariantCulture);
             else if (value.Type == JTokenType.Boolean)
                 element.Value = (bool)value ? "true" : "false";
             else
