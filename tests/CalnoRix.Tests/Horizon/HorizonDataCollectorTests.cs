@@ -48,24 +48,28 @@ namespace CalnoRix.Tests.Horizon
         {
             private readonly int _port;
             private readonly string _slowPath;
+            private readonly string _failPath;
 
-            public StandInClients(int port, string slowPath = null)
+            public StandInClients(int port, string slowPath = null, string failPath = null)
             {
                 _port = port;
                 _slowPath = slowPath;
+                _failPath = failPath;
             }
 
-            public HttpClient CreateHttpClient(bool ignoreSslErrors, string server) => new HttpClient(new ToPort(_port, _slowPath));
+            public HttpClient CreateHttpClient(bool ignoreSslErrors, string server) => new HttpClient(new ToPort(_port, _slowPath, _failPath));
 
             private class ToPort : DelegatingHandler
             {
                 private readonly int _port;
                 private readonly string _slowPath;
+                private readonly string _failPath;
 
-                public ToPort(int port, string slowPath) : base(new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true })
+                public ToPort(int port, string slowPath, string failPath) : base(new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true })
                 {
                     _port = port;
                     _slowPath = slowPath;
+                    _failPath = failPath;
                 }
 
                 protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token)
@@ -74,12 +78,15 @@ namespace CalnoRix.Tests.Horizon
                     // A slow list: its answer comes after the other lists have been answered.
                     if (_slowPath != null && request.RequestUri.AbsolutePath.EndsWith(_slowPath))
                         await Task.Delay(1000, token);
+                    // A failing list: the server answers it with 503.
+                    if (_failPath != null && request.RequestUri.AbsolutePath.EndsWith(_failPath))
+                        return new HttpResponseMessage(System.Net.HttpStatusCode.ServiceUnavailable);
                     return await base.SendAsync(request, token);
                 }
             }
         }
 
-        private IDataCollector Collector(string password = "secret", int pageSize = 1000, int interval = 3600, string slowPath = null, HorizonRestServer server = null)
+        private IDataCollector Collector(string password = "secret", int pageSize = 1000, int interval = 3600, string slowPath = null, HorizonRestServer server = null, string failPath = null)
         {
             var setting = new ConnectionSetting
             {
@@ -87,7 +94,7 @@ namespace CalnoRix.Tests.Horizon
                 Credentials = new ConnectionCredentials { Domain = "CORP", Username = "admin", Password = password }
             };
             var port = int.Parse((server ?? _server).Address.Split(':')[1]);
-            return new HorizonDataCollectorFactory().CreateHorizonDataCollector(new Configuration { PageSize = pageSize, Interval = interval }, setting, new StandInClients(port, slowPath));
+            return new HorizonDataCollectorFactory().CreateHorizonDataCollector(new Configuration { PageSize = pageSize, Interval = interval }, setting, new StandInClients(port, slowPath, failPath));
         }
 
         [Fact]
@@ -141,6 +148,32 @@ namespace CalnoRix.Tests.Horizon
 
             var state = sample.ToAdd.OfType<Pod>().Single().DataCollectionHorizonFaultsState;
             Assert.InRange(state.LastConnectHorizonTimestamp, before, DateTime.UtcNow.Ticks);
+        }
+
+        [Fact]
+        public async Task Start_WithAListFailingFromTheFirstCycle_GivesTheLocalPodItsLastFreshTimeInUtc()
+        {
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+            SampleEventArgs sample = null;
+            var before = DateTime.UtcNow;
+            try
+            {
+                var collector = Collector(failPath: "/licenses/usage-metrics");
+                collector.DataSampled += e => sample = e;
+                Assert.True(await collector.Start());
+                await collector.Stop();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+
+            var diagnostics = sample.ToAdd.OfType<Pod>().Single().HZCollectDiagnostics;
+            Assert.True(diagnostics.HasLastCollectionUsedStale);
+            Assert.InRange(diagnostics.LastNonStaleCollection.Value, before, DateTime.UtcNow);
         }
 
         [Fact]

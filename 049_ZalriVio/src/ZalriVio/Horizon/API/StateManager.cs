@@ -19,7 +19,7 @@ namespace ZalriVio.Horizon.API
 
         private Stopwatch _timespanStopwatch = new Stopwatch();
         private readonly object _updateStatusTextLock = new object();
-        private DateTime _lastNonStaleDataCollection = DateTime.Now;
+        private DateTime _lastNonStaleDataCollection = DateTime.UtcNow;
         private string _allConnectionServers = string.Empty;
 
 
@@ -105,8 +105,6 @@ namespace ZalriVio.Horizon.API
             // non-stale time moves to now.
             if (_faultsRecordList.Count == 0)
             {
-                // Stored in UTC while the field starts from local time, so the first stale figure
-                // can be off by the zone offset.
                 diagnostics.LastNonStaleCollection = _lastNonStaleDataCollection = DateTime.UtcNow;
                 diagnostics.TimeSinceLastNonStale = 0;
                 diagnostics.HasLastCollectionUsedStale = false;
