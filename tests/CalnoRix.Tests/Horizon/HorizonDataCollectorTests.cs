@@ -177,6 +177,33 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public async Task Sample_AMinuteAfterAListStartedFailing_GivesTheLocalPodTheMinutesSinceItsLastFreshCycle()
+        {
+            var collector = Collector(interval: 10);
+            var fresh = DateTime.MinValue;
+            var stale = new TaskCompletionSource<Pod>();
+            collector.DataSampled += e =>
+            {
+                // After the first sample the sessions list is gone, so every later cycle fails it.
+                if (fresh == DateTime.MinValue)
+                {
+                    fresh = DateTime.UtcNow;
+                    ((JObject)_server.Inventory).Remove("/rest/inventory/sessions");
+                }
+                else if (DateTime.UtcNow - fresh > TimeSpan.FromSeconds(75))
+                    stale.TrySetResult(e.ToUpdate.OfType<Pod>().Single());
+            };
+            Assert.True(await collector.Start());
+
+            Assert.Same(stale.Task, await Task.WhenAny(stale.Task, Task.Delay(TimeSpan.FromMinutes(3))));
+            await collector.Stop();
+
+            var diagnostics = stale.Task.Result.HZCollectDiagnostics;
+            Assert.True(diagnostics.HasLastCollectionUsedStale);
+            Assert.True(diagnostics.TimeSinceLastNonStale >= 1);
+        }
+
+        [Fact]
         public async Task Start_WithMoreMachinesThanOnePage_SamplesTheMachinesOfEveryPage()
         {
             var machines = (JArray)_server.Inventory["/rest/inventory/machines"];

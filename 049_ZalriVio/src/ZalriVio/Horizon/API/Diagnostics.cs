@@ -31,9 +31,6 @@ namespace ZalriVio.Horizon.API
             set { mylastNonStaleCollection = value; }
         }
 
-        /// <summary>
-        /// Not refreshed by UpdateRecord; any change to it has to be set directly.
-        /// </summary>
         private int mytimeSinceLastNonStale;
         public int TimeSinceLastNonStale
         {
@@ -96,8 +93,7 @@ namespace ZalriVio.Horizon.API
             // Nulls are copied as well, so a newer copy without a last non-stale time clears the
             // old one.
             LastNonStaleCollection = hzCollectDiagnostics.LastNonStaleCollection;
-            // TimeSinceLastNonStale is not copied here and keeps its earlier value, even though
-            // LastNonStaleCollection changes.
+            TimeSinceLastNonStale = hzCollectDiagnostics.TimeSinceLastNonStale;
             CollectionCycleTime = hzCollectDiagnostics.CollectionCycleTime;
             HasLastCollectionUsedStale = hzCollectDiagnostics.HasLastCollectionUsedStale;
             LastConnectionServerFailover = hzCollectDiagnostics.LastConnectionServerFailover;
