@@ -266,10 +266,9 @@ namespace ZalriVio.PowerShell.User.Cmdlets.QueryMonitorService
                         computer.ParentFolderPath :
                         computerFolderPath;
 
-            // Replace removes every occurrence of FolderPath, not only the prefix; if
-            // ParentFolderPath is null too, this throws. For example, Root\Vms\A with FolderPath
-            // Root\Vms gives A.
-            return computerFolderPath.Replace(this.FolderPath, string.Empty).Trim('\\');
+            // Only the FolderPath prefix is removed; if ParentFolderPath is null too, this throws.
+            // For example, Root\Vms\A with FolderPath Root\Vms gives A.
+            return computerFolderPath.Substring(computerFolderPath.StartsWith(this.FolderPath, StringComparison.Ordinal) ? this.FolderPath.Length : 0).Trim('\\');
         }
     }
 }

@@ -120,6 +120,22 @@ namespace CalnoRix.Tests.PowerShell
         }
 
         [Fact]
+        public void VendorVmsGiveEachMachinesFolderBelowTheTargetFolder()
+        {
+            Func<string, string> answer = data => "<ExecuteQueryResponse xmlns=\"http://tempuri.org/\"><ExecuteQueryResult xmlns:a=\"http://schemas.datacontract.org/2004/07/ZalriVio.PowerShell.Common\">"
+                + $"<a:Data>{System.Security.SecurityElement.Escape(data)}</a:Data><a:Returned>1</a:Returned><a:Success>true</a:Success><a:Total>1</a:Total></ExecuteQueryResult></ExecuteQueryResponse>";
+            var folder = answer("[{\"IsConnected\":true,\"EntityType\":8}]");
+            var machines = answer("[{\"sName\":\"vm1\",\"hFolderPath\":\"Lab\\\\Lab Hosts\\\\Rack2\"}]");
+            using (new MonitorServiceListener(typeof(QueryMonitorServiceProxy), folder, machines))
+            {
+                var output = ModuleHost.Command("Get-CUVendorVMs", "FolderPath", "Lab").Invoke().Single().BaseObject;
+
+                var machine = ((System.Collections.IEnumerable)output.GetType().GetProperty("Data").GetValue(output)).Cast<object>().Single();
+                Assert.Equal(@"Lab Hosts\Rack2", machine.GetType().GetProperty("folderPath").GetValue(machine));
+            }
+        }
+
+        [Fact]
         public void SecuredCmdletSendsTheCurrentApiTokenWithItsRequests()
         {
             AssertMonitorNotReached(ModuleHost.Command("Get-CUSites"), "ConfigurationService");

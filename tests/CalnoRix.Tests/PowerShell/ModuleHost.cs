@@ -46,14 +46,15 @@ namespace CalnoRix.Tests.PowerShell
 
     // Stands in for the monitor behind one of the module's service proxies: the proxy is made
     // afresh, as the module makes it, but on a local HTTP address, and the first request its
-    // client sends there is kept and refused, or answered with the SOAP body given.
+    // client sends there is kept and refused, or answered with the SOAP body given (and the
+    // requests after it with the later bodies given, in turn).
     internal sealed class MonitorServiceListener : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
         private readonly FieldInfo _instance;
         private readonly object _moduleInstance;
 
-        internal MonitorServiceListener(Type proxyType, string reply = null)
+        internal MonitorServiceListener(Type proxyType, string reply = null, params string[] laterReplies)
         {
             _instance = proxyType.GetField("LazyInstance", BindingFlags.NonPublic | BindingFlags.Static);
             _moduleInstance = _instance.GetValue(null);
@@ -69,19 +70,28 @@ namespace CalnoRix.Tests.PowerShell
             _instance.SetValue(null, Activator.CreateInstance(_instance.FieldType, factory));
             _listener.Prefixes.Add(address);
             _listener.Start();
-            Request = _listener.GetContextAsync().ContinueWith(t =>
+            Request = _listener.GetContextAsync().ContinueWith(t => Answer(t.Result, reply));
+            Request.ContinueWith(async t =>
             {
-                var request = (t.Result.Request.Headers["SOAPAction"], new StreamReader(t.Result.Request.InputStream).ReadToEnd());
-                t.Result.Response.StatusCode = reply == null ? 500 : 200;
-                if (reply != null)
+                foreach (var later in laterReplies)
                 {
-                    t.Result.Response.ContentType = "text/xml; charset=utf-8";
-                    var body = System.Text.Encoding.UTF8.GetBytes($"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>{reply}</s:Body></s:Envelope>");
-                    t.Result.Response.OutputStream.Write(body, 0, body.Length);
+                    Answer(await _listener.GetContextAsync(), later);
                 }
-                t.Result.Response.Close();
-                return request;
             });
+        }
+
+        private static (string, string) Answer(HttpListenerContext context, string reply)
+        {
+            var request = (context.Request.Headers["SOAPAction"], new StreamReader(context.Request.InputStream).ReadToEnd());
+            context.Response.StatusCode = reply == null ? 500 : 200;
+            if (reply != null)
+            {
+                context.Response.ContentType = "text/xml; charset=utf-8";
+                var body = System.Text.Encoding.UTF8.GetBytes($"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>{reply}</s:Body></s:Envelope>");
+                context.Response.OutputStream.Write(body, 0, body.Length);
+            }
+            context.Response.Close();
+            return request;
         }
 
         // The SOAP action and the envelope.
