@@ -136,6 +136,20 @@ namespace CalnoRix.Tests.PowerShell
         }
 
         [Fact]
+        public void AChangeRefusedForANameNotFoundStopsWithTheNameNotFoundCode()
+        {
+            const string result = "<ChangeConfigurationResponse xmlns=\"http://tempuri.org/\"><ChangeConfigurationResult xmlns:a=\"http://schemas.datacontract.org/2004/07/ZalriVio.PowerShell.Configuration\"><a:IsSuccess>true</a:IsSuccess><a:Items><a:ItemResult>"
+                + "<a:ActionName>Remove</a:ActionName><a:ErrorCode>3</a:ErrorCode><a:ErrorDescription>Computer pc-77 was not found</a:ErrorDescription><a:IsSuccess>false</a:IsSuccess><a:Subject>pc-77</a:Subject></a:ItemResult></a:Items></ChangeConfigurationResult></ChangeConfigurationResponse>";
+            using (new MonitorServiceListener(typeof(ConfigurationServiceProxy), result))
+            {
+                var error = Assert.ThrowsAny<RuntimeException>(() => ModuleHost.Command("Remove-CUComputer", "Name", "pc-77", "Force", true).Invoke()).ErrorRecord;
+
+                Assert.Equal("Computer pc-77 was not found", error.Exception.Message);
+                Assert.StartsWith("NameNotFound,", error.FullyQualifiedErrorId);
+            }
+        }
+
+        [Fact]
         public void SecuredCmdletSendsTheCurrentApiTokenWithItsRequests()
         {
             AssertMonitorNotReached(ModuleHost.Command("Get-CUSites"), "ConfigurationService");

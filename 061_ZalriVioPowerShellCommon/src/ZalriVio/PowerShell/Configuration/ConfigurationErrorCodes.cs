@@ -59,18 +59,5 @@ namespace ZalriVio.PowerShell.Configuration
         InvalidParentFolderId = 23,
         [EnumMember]
         BatchChangeConfigurationError = 24,
-
-        // The names the monitor's folder checks use for the codes above.
-        ErrorCode_Code1_InvalidFolderName = InvalidCharacter,
-        ErrorCode_Code2_ReservedFolderName = ReservedName,
-        ErrorCode_Code3_InvalidParentFolderPath = NameNotFound,
-        ErrorCode_Code6_PauthCouldNotGivenPermission = InsufficientPermissions,
-        ErrorCode_Code7_ReservedFolderPath = ReservedFolder,
-        InvalidCharacterErrorCode = InvalidCharacter,
-        InvalidReservedNameErrorCode = ReservedName,
-        InvalidParentFolderPath = NameNotFound,
-        MissingPermissions = InsufficientPermissions,
-        InvalidDomainNameError = InvalidDomain,
-        InvalidComputerDomain = InvalidDomain,
     }
 }
