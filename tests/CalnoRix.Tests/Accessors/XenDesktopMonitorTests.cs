@@ -143,6 +143,20 @@ namespace CalnoRix.Tests.Accessors
             Assert.All(filters, f => Assert.Matches(@"Date g[et] \d{4}-\d\d-\d\dT\d\d:\d\d:\d\dZ", f));
         }
 
+        // The site serves its monitor data under /Citrix/Monitor/OData/v{n}/Data on its host.
+        [Theory]
+        [InlineData("4")]
+        [InlineData("3")]
+        public void TheSiteIsAskedOnItsMonitorODataPath(string version)
+        {
+            using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
+                key.SetValue("ApiVersion", version);
+
+            Collector("secret").TestConnection();
+
+            Assert.StartsWith("/Citrix/Monitor/OData/v" + version + "/Data/", host.Requests.First().Path);
+        }
+
         [Fact]
         public void RefusedLoginFailsTheConnectionTest()
         {

@@ -51,7 +51,7 @@ namespace XenDesktopMonitor.Internal
             // The exception's message is set to the parameter name, not a descriptive text.
             _decorator = decorator ?? throw new ArgumentException(nameof(decorator));
 
-            var url = $"{SettingsProvider.GetServerUrl(serverAddress)}/Citrix/Monitor/OData/v4/Data";
+            var url = $"{SettingsProvider.GetServerUrl(serverAddress)}Citrix/Monitor/OData/v4/Data";
 
             _monitorHttpClient = new MonitorHttpClient(new MonitorDataQueryUrlFactory(url), networkCredential, dataCollectorErrorsLogger);
             // This check runs after the HTTP client has been built. If it throws, that client is

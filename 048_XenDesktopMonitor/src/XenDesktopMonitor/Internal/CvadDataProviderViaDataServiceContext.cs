@@ -26,7 +26,7 @@ namespace XenDesktopMonitor.Internal
 
         protected abstract int VersionNumber { get; }
 
-        protected Uri ServiceRoot => new Uri($"{_serverUrl}/Citrix/Monitor/OData/v{VersionNumber}/Data");
+        protected Uri ServiceRoot => new Uri($"{_serverUrl}Citrix/Monitor/OData/v{VersionNumber}/Data");
 
         public abstract bool TestConnection();
 

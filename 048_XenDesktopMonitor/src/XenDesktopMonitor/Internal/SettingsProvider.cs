@@ -66,8 +66,7 @@ namespace XenDesktopMonitor.Internal
 
             Log.Debug("CVAD URL: " + serverUrl);
 
-            // With a port set, the string already has a trailing slash from UriBuilder, so
-            // ServiceRoot then contains a double slash after the host.
+            // The Uri always ends with a slash after the host; the callers append their path to it.
             return new Uri(serverUrl);
         }
 
