@@ -51,9 +51,9 @@ namespace HorizonRestProvider
                 : string.Empty;
             string vcenterId = pool.VcenterId;
 
-            if (!string.IsNullOrEmpty(snapshotId) && !string.IsNullOrEmpty(vcenterId))
+            if (!string.IsNullOrEmpty(parentVmId) && !string.IsNullOrEmpty(vcenterId))
             {
-                Result<BaseVMInfoV2> getBaseVmResult = await restHorizonClient.GetSpecifiedBaseVm(snapshotId, vcenterId);
+                Result<BaseVMInfoV2> getBaseVmResult = await restHorizonClient.GetSpecifiedBaseVm(parentVmId, vcenterId);
                 return getBaseVmResult;
             }
 

@@ -262,17 +262,17 @@ namespace HorizonRestProvider
         }
 
         /// <summary>
-        /// The id and vcenter id are concatenated into the query string exactly as passed, with no
-        /// URL encoding applied.
+        /// The base VM id goes into the path and the vcenter id into the query string exactly as
+        /// passed, with no URL encoding applied.
         /// </summary>
-        public async Task<Result<BaseVMInfoV2>> GetSpecifiedBaseVm(string snapshotId, string vcenterId)
+        public async Task<Result<BaseVMInfoV2>> GetSpecifiedBaseVm(string baseVmId, string vcenterId)
         {
-            var url = $"/rest/external/v2/base-vms?id=" + snapshotId + "&vcenter_id =" + vcenterId;
+            var url = $"/rest/external/v2/base-vms/" + baseVmId + "?vcenter_id=" + vcenterId;
             return await GetData<BaseVMInfoV2>(url, Token);
         }
 
         /// <summary>
-        /// Same query construction as GetSpecifiedBaseVm, here keyed by the base VM id.
+        /// The base VM id and vcenter id are concatenated into the query string exactly as passed.
         /// </summary>
         public async Task<Result<List<BaseSnapshotInfoV2>>> GetBaseSnapshots(string basVmId, string vcenterId)
         {

@@ -106,17 +106,18 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
-        public async Task GetPools_GivesAPoolThePathOfItsPendingImageSnapshot()
+        public async Task GetPools_GivesAPoolThePathsOfItsPendingImageSnapshotAndBaseVm()
         {
             _server.Inventory["/rest/inventory/desktop-pools"][0]["provisioning_status_data"] = JObject.Parse("{'instant_clone_pending_image_snapshot_id':'snap-2','instant_clone_pending_image_parent_vm_id':'vm-1'}");
             _server.Inventory["/rest/external/base-snapshots"] = JArray.Parse("[{'id':'snap-2','base_vm_id':'vm-1','vcenter_id':'vc-1','path':'/gold/s2'}]");
+            _server.Inventory["/rest/external/base-vms"] = JArray.Parse("[{'id':'vm-1','vcenter_id':'vc-1','path':'/gold/vm1'}]");
             var client = Client();
             Assert.True(await client.Login("CORP", "admin", "secret"));
             await client.UpdateHorizonData();
 
             var pools = await new PoolsManager().GetPools(client);
 
-            Assert.Equal("/gold/s2", pools.Data.Single().PendingImageSnapshotPath);
+            Assert.Equal(("/gold/s2", "/gold/vm1"), (pools.Data.Single().PendingImageSnapshotPath, pools.Data.Single().PendingImageParentVmPath));
         }
 
         [Fact]
