@@ -338,7 +338,7 @@ namespace CalnoRix.Mutex
 
             public override string ToString()
             {
-                return string.Format(mutexRecordFormat, this.dtTimeStamp.ToString(timeStampStringFormat), this.sMutexId);
+                return string.Format(mutexRecordFormat, this.dtTimeStamp.ToString(timeStampStringFormat, CultureInfo.InvariantCulture), this.sMutexId);
             }
 
             public static bool CreateLockRecord(string sMutexID, string sTargetFilePath)
