@@ -25,8 +25,7 @@ namespace CalnoRix.ZalriVio.Client.MasterService
         public CheckMasterResponse CheckMasterStatus(Identifier identifier, string dbFriendlyName, string currentSessionJwt, IndependentSitesMasterData independentSitesData)
         {
             // The nested initializer sets a property on the NotifierDescriptor the response
-            // already holds; it does not create a new one, so it throws NullReferenceException if
-            // CheckMasterResponse does not create that descriptor itself.
+            // already holds; it does not create a new one.
             return new CheckMasterResponse
             {
                 IsMaster = false,
