@@ -78,9 +78,8 @@ namespace ZalriVio.PowerShell.Common.TriggerFilterParser
                 .Between(Parser.Char('\"'))));
 
         /// <summary>
-        /// Rejecting a trailing letter stops "10mb" being read as 10 followed by stray text, so the
-        /// memory parser gets its turn. The Try in the parser that tries this one first restores
-        /// the digits already consumed here.
+        /// Rejecting a trailing letter refuses "1.5gb" rather than reading 1.5 followed by stray
+        /// text. Whole numbers with a unit never reach here: the memory parser is tried first.
         /// </summary>
         private static readonly Parser<char, ValueFilterNode> FloatingValueParser =
             Parser.Map<char, double, ValueFilterNode>(value => new FloatingPointNumberFilterNode(value),
@@ -107,7 +106,7 @@ namespace ZalriVio.PowerShell.Common.TriggerFilterParser
         private static readonly Parser<char, ValueFilterNode> MemoryValueParser =
             Parser.Map<char, long, MemoryUnit, ValueFilterNode>((value, type) =>
                     new MemoryValueFilterNode(value, type),
-                    Parser.LongNum, MemoryTypeParser)
+                    Parser.LongNum.Before(Parser.SkipWhitespaces), MemoryTypeParser)
                 .Labelled("Use 'gb', 'mb', 'kb', empty space");
 
         private static readonly Parser<char, ValueFilterNode> NullValueParser =
@@ -115,8 +114,8 @@ namespace ZalriVio.PowerShell.Common.TriggerFilterParser
                 TokenParser(Parser.CIString("null").IgnoreResult()));
 
         private static readonly Parser<char, ValueFilterNode> NumericComparedValueParser =
-            TokenParser(Parser.Try(FloatingValueParser)
-            .Or(MemoryValueParser));
+            TokenParser(Parser.Try(MemoryValueParser)
+            .Or(FloatingValueParser));
 
         private static readonly Parser<char, ValueFilterNode> MatchingValueParser =
             TokenParser(StringValueParser.Or(NullValueParser));

@@ -78,6 +78,15 @@ namespace CalnoRix.Tests.PowerShell
         }
 
         [Theory]
+        [InlineData("10 kb", "10240")]
+        [InlineData("10 mb", "10485760")]
+        [InlineData("10 gb", "10737418240")]
+        public void AMemoryValueWithASpaceBeforeItsUnitIsReadInBytes(string value, string bytes)
+        {
+            Assert.Equal("Memory -ge " + bytes + " AND Cpu -gt 5", ("Memory -ge " + value + " and Cpu -gt 5").ToNodeDescriptors().ToList().ToFilterString());
+        }
+
+        [Theory]
         [InlineData("Name -gt \"firefox\"")]
         [InlineData("Memory -ge 1.5gb")]
         [InlineData("Cpu -gt 5 Memory -gt 2")]
