@@ -9,7 +9,7 @@ namespace CalnoRix.Configuration
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public class UniqueRestrictionAttribute : Attribute
     {
-        public UniqueRestrictionAttribute(string restrictionId) : this(restrictionId, RestrictionScope.All)
+        public UniqueRestrictionAttribute(string restrictionId) : this(restrictionId, RestrictionScope.ParentElement)
         {
         }
 
