@@ -265,13 +265,14 @@ namespace ZalriVio.WebSocket.SocketIO
 
         private void PrepareRequest(string eventString, object inboundMessage, bool ignoreThrottle, SocketAckPayLoad payload)
         {
+            var inQ = ignoreThrottle ? 0 : Interlocked.Increment(ref _inQ);
             payload.Data = messageCreator.GetMessage(inboundMessage);
             JObject messageObj = inboundMessage as JObject;
             if (messageObj != null)
             {
                 // For a JObject, Previous is the sibling token before it in its parent, so this
                 // check only applies when the payload sits in a container next to a token naming
-                // the event. A mismatch is rejected with 404 before any throttle slot is taken.
+                // the event. A mismatch is rejected with 404.
                 string prev = messageObj.Previous?.ToString();
                 if (!string.IsNullOrEmpty(prev))
                 {
@@ -287,7 +288,7 @@ namespace ZalriVio.WebSocket.SocketIO
             // runs in the caller's finally and decrements it again, so rejected requests leave the
             // count unchanged. With _maxQ = 100, the 101st concurrent request sees 101 and is
             // refused with code 415.
-            if (!ignoreThrottle && Interlocked.Increment(ref _inQ) > _maxQ)
+            if (!ignoreThrottle && inQ > _maxQ)
             {
                 string error = $"Failed to run the request, query queue reached the maximum {_maxQ}";
                 _logger.Debug($"Channel is too busy. {eventString} id= {payload.RequestId} wont be executed (Tasks in Q= {_inQ}). ");
