@@ -69,6 +69,14 @@ namespace CalnoRix.Threading
             }
         }
 
+        /// <summary>
+        /// A due timer queues the job, so a timed run takes a slot as any queued job does.
+        /// </summary>
+        protected override void DoTimeJob(Threading.Job job, TimeSpan dueIn, TimeSpan interval)
+        {
+            ((TimerJobContext)job.Context).TimeCallback(state => DoQueue((Job)state), job, dueIn, interval);
+        }
+
         protected override void TimerElapsed(object state)
         {
             #region "ThreadPool"
