@@ -36,7 +36,7 @@ namespace CalnoRix.Threading
 
         private void DoTimerElapsed(object state)
         {
-            Runspace.Invoke((Job)state);
+            base.TimerElapsed(state);
         }
         #endregion
     }
