@@ -70,6 +70,39 @@ namespace CalnoRix.Tests.XenServer
         }
 
         [Fact]
+        public void Start_UnderADaylightSavingZone_GivesAVmStartedInTheOtherSeasonItsUptimeSinceItsStartTime()
+        {
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+            TimeZoneInfo.ClearCachedData();
+            xaVMWrapper web;
+            DateTime started;
+            try
+            {
+                // A start in summer if now is winter time, in winter if now is summer time.
+                started = TimeZoneInfo.Local.IsDaylightSavingTime(DateTime.UtcNow)
+                    ? new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc)
+                    : new DateTime(2024, 7, 1, 0, 0, 0, DateTimeKind.Utc);
+                _xen.Inventory["VM_metrics"]["OpaqueRef:vmm1"]["start_time"] = started.ToString("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture);
+                var collector = Collector();
+                XenServerRepositoryRefreshEventArgs refreshed = null;
+                collector.RepositoryRefreshed += (s, e) => refreshed = e;
+                collector.Start();
+                collector.Stop();
+                web = refreshed.SyncResult.NewItems.OfType<xaVMWrapper>().Single(v => v.UUID == "vm-1");
+                Assert.NotNull(web.LastBoot);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+
+            double sinceStart = (DateTime.UtcNow - started).TotalSeconds;
+            Assert.InRange(web.UptimeInSeconds.Value, sinceStart - 60, sinceStart);
+        }
+
+        [Fact]
         public void Start_ReadsAStartTimeInXenAPIsBasicFormUnderACultureWithAnotherCalendar()
         {
             _xen.Inventory["VM_metrics"]["OpaqueRef:vmm1"]["start_time"] = "20240101T00:00:00Z";

@@ -50,7 +50,7 @@ namespace CalnoRix.Common
         {
             if (!IsDatetimeMinValue(uptime))
             {
-                return DateTime.Now.ToLocalTime().Subtract(uptime).TotalSeconds;
+                return DateTime.UtcNow.Subtract(uptime.ToUniversalTime()).TotalSeconds;
             }
             return -1.0;
         }
