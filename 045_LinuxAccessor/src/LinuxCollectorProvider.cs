@@ -778,7 +778,7 @@ namespace LinuxAccessor
             // Stop resets _prevDateTime so reconnects start over.
             if (_prevDateTime == DateTime.MinValue)
             {
-                _prevDateTime = DateTime.Now;
+                _prevDateTime = DateTime.UtcNow;
                 _prevNetTotal = currNetTotal;
                 _prevRXSum = network.RXSum;
                 _prevTXSum = network.TXSum;
@@ -796,7 +796,7 @@ namespace LinuxAccessor
                     _prevTXErrorsSum == COUNTERS_NO_DATA ? COUNTERS_NO_DATA : ERROR_COUNTERS;
                 return;
             }
-            DateTime currDateTime = DateTime.Now;
+            DateTime currDateTime = DateTime.UtcNow;
             var currRXSum = network.RXSum;
             var currTXSum = network.TXSum;
             var currRXErrorsSum = network.RXErrorsSum;
@@ -970,8 +970,8 @@ namespace LinuxAccessor
             var diff = secondProp - firstProp;
             var seconds = (currentTime - _prevDateTime).TotalSeconds;
             // Counters are cumulative. A negative difference, as after an interface reset or
-            // reboot, yields no data instead of a negative rate. The result is per second over
-            // wall-clock time.
+            // reboot, yields no data instead of a negative rate. The result is per second over the
+            // time that passed.
             if (diff >= 0 && seconds > 0)
             {
                 return (diff / seconds);
