@@ -45,5 +45,30 @@ namespace CalnoRix.Tests.CommonLibraries
 
             Assert.Equal(new[] { 40, 80, 120, 160 }, order);
         }
+
+        [Fact]
+        public void TimerRunsATaskAtItsDueTimeWhenTheLocalClockIsSetBackAnHour()
+        {
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            var timer = new MultiTaskTimer("test");
+            var done = new ManualResetEvent(false);
+            try
+            {
+                // Summer time, then winter time: the local clock goes back an hour as at the autumn change.
+                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-2");
+                TimeZoneInfo.ClearCachedData();
+                timer.AddGenericTask<int>(DateTime.Now.AddSeconds(1), d => done.Set(), 0);
+                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-1");
+                TimeZoneInfo.ClearCachedData();
+
+                Assert.True(done.WaitOne(5000));
+            }
+            finally
+            {
+                timer.Dispose();
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
     }
 }

@@ -213,7 +213,7 @@ namespace CalnoRix.General.Timers
 		{
 			public MyTask(DateTime due, WaitCallback cb, object state)
 			{
-				this.DueTime = due;
+				this.DueTime = due.ToUniversalTime();
 				this.Function = cb;
 				this.State = state;
 			}
@@ -225,7 +225,7 @@ namespace CalnoRix.General.Timers
 				get
 				{
 					//计算剩余时间（毫秒）
-					var poor = DueTime.Subtract(DateTime.Now);
+					var poor = DueTime.Subtract(DateTime.UtcNow);
 					var total = poor.TotalMilliseconds;
 					if (total < 0)
 						total = 0;
