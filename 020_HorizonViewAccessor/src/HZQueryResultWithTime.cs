@@ -3,7 +3,7 @@ using System;
 namespace HorizonViewAccessor
 {
     /// <summary>
-    /// Holds one cached query result and the local time it was stored, so its age can be checked
+    /// Holds one cached query result and the UTC time it was stored, so its age can be checked
     /// against the shared maximum validity period.
     /// </summary>
     public class HZQueryResultWithTime
@@ -16,7 +16,7 @@ namespace HorizonViewAccessor
         }
 
         public void Update(object queryResult) {
-            LastResultTime = System.DateTime.Now;
+            LastResultTime = System.DateTime.UtcNow;
             QueryResult = queryResult;
         }
 
@@ -28,7 +28,7 @@ namespace HorizonViewAccessor
         /// is already stale.
         /// </summary>
         public bool IsValid() {
-            return (DateTime.Now - LastResultTime) < HZCachedQueries.maxValidTime;
+            return (DateTime.UtcNow - LastResultTime) < HZCachedQueries.maxValidTime;
         }
     }
 }

@@ -78,6 +78,34 @@ namespace CalnoRix.Tests.Horizon
         }
 
         [Fact]
+        public void QueryServiceObjects_WhenTheServerIsGoneJustAfterTheLocalClockMovedOnAnHour_ServesTheLastObjectsAsStaleData()
+        {
+            _server.Inventory["MachineNamesView"] = _server.Inventory["Machine"];
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            try
+            {
+                // Winter time, then summer time: the local clock skips an hour as at the spring change.
+                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-1");
+                TimeZoneInfo.ClearCachedData();
+                var provider = Provider();
+                provider.Start();
+                provider.QueryServiceObjects("MachineNamesView", out _);
+                _server.Stop();
+                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-2");
+                TimeZoneInfo.ClearCachedData();
+
+                var machines = provider.QueryServiceObjects("MachineNamesView", out _).Cast<MachineNamesView>();
+
+                Assert.Equal("win10-01", machines.Single().@base.name);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        [Fact]
         public void Start_UnderATurkishCulture_TrustsTheCertificateOfTheServerGivenInCapitals()
         {
             var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
