@@ -340,7 +340,7 @@ namespace AwsCollector
             {
                 foreach (var ri in list.Value)
                 {
-                    var daysToExpire = ri.ExperiationTime - DateTime.Now;
+                    var daysToExpire = ri.ExperiationTime.ToUniversalTime() - DateTime.UtcNow;
                     if (daysToExpire.Days < minDays)
                     {
                         minDays = daysToExpire.Days;
@@ -373,7 +373,7 @@ namespace AwsCollector
             {
                 // Whole days until the reservation ends. Expired or same-day reservations leave
                 // the expiration fields unset.
-                var expTime = (riPayUpfron - DateTime.Now).Days;
+                var expTime = (riPayUpfron.ToUniversalTime() - DateTime.UtcNow).Days;
                 if (expTime > 0)
                 {
                     result.NumberOfDaysToExperation = expTime;

@@ -218,6 +218,30 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_UnderADaylightSavingZone_CountsTheWholeDaysLeftOfAReservation()
+        {
+            var end = DateTime.UtcNow.AddDays(1).AddMinutes(30).ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", System.Globalization.CultureInfo.InvariantCulture);
+            _aws.Inventory["ec2"]["reservedInstancesSet"] = JArray.Parse(@"[{ ""reservedInstancesId"": ""ri-1"", ""instanceType"": ""t3.micro"", ""instanceCount"": 1,
+                ""usagePrice"": 0.004, ""fixedPrice"": 87.6, ""state"": ""active"", ""scope"": ""Region"", ""start"": ""2024-01-01T00:00:00Z"", ""end"": """ + end + @""" }]");
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+            TimeZoneInfo.ClearCachedData();
+            var folder = new FolderUnit();
+            AwsUnit web;
+            try
+            {
+                web = Provider().GetData(folder)["i-0web"];
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+
+            Assert.Equal((1, 1), (web.NumberOfDaysToExperation, folder.DaysToExpiration));
+        }
+
+        [Fact]
         public void GetData_WithReservedUnitsLeftUnused_CostsThemAtTheirShareOfTheUpfrontPrice()
         {
             _aws.Inventory["ec2"]["reservedInstancesSet"] = JArray.Parse(@"[{ ""reservedInstancesId"": ""ri-1"", ""instanceType"": ""t3.micro"", ""instanceCount"": 3,
