@@ -182,30 +182,30 @@ namespace NutanixAccessor
             // LastUpdate is set only when items came back. An empty category keeps
             // DateTime.MinValue, which VerifyIfNeedSync treats as having no polled data.
             if (nutanixCollectData.VMachinesData.VMachine.Count > 0)
-                nutanixCollectData.VMachinesData.LastUpdate = DateTime.Now;
+                nutanixCollectData.VMachinesData.LastUpdate = DateTime.UtcNow;
 
             nutanixCollectData.DatastoresData.Datastore = this.GetResponsesOfType<DatastoreResponse, Datastore>(requestsResponses).ToDictionary(c => c.Uuid, c => c);
 
             if (nutanixCollectData.DatastoresData.Datastore.Count > 0)
-                nutanixCollectData.DatastoresData.LastUpdate = DateTime.Now;
+                nutanixCollectData.DatastoresData.LastUpdate = DateTime.UtcNow;
 
             nutanixCollectData.HostsData.Host = this.GetResponsesOfType<HostResponse, Host>(requestsResponses).ToDictionary(c => c.Uuid, c => c);
 
             if (nutanixCollectData.HostsData.Host.Count > 0)
-                nutanixCollectData.HostsData.LastUpdate = DateTime.Now;
+                nutanixCollectData.HostsData.LastUpdate = DateTime.UtcNow;
 
             // VDisks that are not attached to a VM are dropped here, so they never appear in
             // change events or in the per-VM maxima.
             nutanixCollectData.VDisksData.VDisk = this.GetResponsesOfType<VDiskResponse, VDisk>(requestsResponses).Where(c => !String.IsNullOrEmpty(c.VmUuid)).ToDictionary(c => c.Uuid, c => c);
 
             if (nutanixCollectData.VDisksData.VDisk.Count > 0)
-                nutanixCollectData.VDisksData.LastUpdate = DateTime.Now;
+                nutanixCollectData.VDisksData.LastUpdate = DateTime.UtcNow;
 
             nutanixCollectData.SnapshotsData.Snapshots = this.GetResponsesOfType<SnapshotsResponse, Snapshots>(requestsResponses)
                 .ToDictionary(c => c.Uuid, c => c);
 
             if (nutanixCollectData.SnapshotsData.Snapshots.Count > 0)
-                nutanixCollectData.SnapshotsData.LastUpdate = DateTime.Now;
+                nutanixCollectData.SnapshotsData.LastUpdate = DateTime.UtcNow;
 
             // Linking runs on the freshly polled objects before they are compared with the stored
             // state, so the linked values are included in the change events.
@@ -602,7 +602,7 @@ namespace NutanixAccessor
                     nutanix.VDisksData.VDisk.Add(vm.Key, vm.Value);
 
                 }
-                nutanix.VDisksData.LastUpdate = DateTime.Now;
+                nutanix.VDisksData.LastUpdate = DateTime.UtcNow;
             }
         }
 
@@ -616,7 +616,7 @@ namespace NutanixAccessor
             // but one at 10:11 replaces it with nothing and reports every item as deleted.
             return ( polledDataLastUpdate != DateTime.MinValue && polledDataLastUpdate.AddMinutes(2) > currentPolledStorageLastUpdate)
                     || (currentPolledStorageLastUpdate != DateTime.MinValue
-                        && currentPolledStorageLastUpdate.AddMinutes(10) < DateTime.Now);
+                        && currentPolledStorageLastUpdate.AddMinutes(10) < DateTime.UtcNow);
         }
 
         private void UpadateHostPopulated(Dictionary<string, Host> hosts, DateTime collectedDataLastUpdate)
@@ -651,7 +651,7 @@ namespace NutanixAccessor
 
                 }
 
-                nutanix.HostsData.LastUpdate = DateTime.Now;
+                nutanix.HostsData.LastUpdate = DateTime.UtcNow;
             }
         }
 
@@ -687,7 +687,7 @@ namespace NutanixAccessor
 
                 }
 
-                nutanix.DatastoresData.LastUpdate = DateTime.Now;
+                nutanix.DatastoresData.LastUpdate = DateTime.UtcNow;
             }
 
         }
@@ -724,7 +724,7 @@ namespace NutanixAccessor
                   
                 }
 
-                nutanix.VMachinesData.LastUpdate = DateTime.Now;
+                nutanix.VMachinesData.LastUpdate = DateTime.UtcNow;
             }
         }
 
@@ -750,7 +750,7 @@ namespace NutanixAccessor
                     nutanix.SnapshotsData.Snapshots.Add(vm.Key, vm.Value);
                 }
 
-                nutanix.SnapshotsData.LastUpdate = DateTime.Now;
+                nutanix.SnapshotsData.LastUpdate = DateTime.UtcNow;
             }
         }
 

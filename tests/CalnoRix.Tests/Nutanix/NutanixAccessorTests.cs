@@ -86,6 +86,35 @@ namespace CalnoRix.Tests.Nutanix
             Assert.Equal("web-02", collector.GetAllVMs().Single(v => v.Uuid == "v1").VMName);
         }
 
+        [Fact]
+        public void Start_AfterTheLocalClockWentBackAnHour_CollectsTheChangedInventory()
+        {
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            var collector = Collector();
+            collector.RepositoryRefreshed += (s, e) => { };
+            try
+            {
+                // Summer time, then winter time: the local clock goes back an hour as at the autumn change.
+                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-2");
+                TimeZoneInfo.ClearCachedData();
+                collector.Start();
+                collector.Stop();
+                _prism.Inventory["vms"][0]["name"] = "web-02";
+                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-1");
+                TimeZoneInfo.ClearCachedData();
+
+                collector.Start();
+                collector.Stop();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+
+            Assert.Equal("web-02", collector.GetAllVMs().Single(v => v.Uuid == "v1").VMName);
+        }
+
         // With the controller-VM filter the older list names only controller VMs; the others come
         // from the newer list alone and still join their host.
         [Fact]
