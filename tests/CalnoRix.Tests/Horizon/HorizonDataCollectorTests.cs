@@ -527,5 +527,34 @@ namespace CalnoRix.Tests.Horizon
             await Task.Delay(1400);
             Assert.True(scored.IsFaulty());
         }
+
+        [Fact]
+        public async Task ScoredConnection_FailuresAfterTheLocalClockWentBackAnHour_StillExpireAfterTheirDelay()
+        {
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            try
+            {
+                // Summer time, then winter time: the local clock goes back an hour as at the autumn change.
+                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-2");
+                TimeZoneInfo.ClearCachedData();
+                var server = new Answers { Code = 0 };
+                var scored = new global::ZalriVio.Horizon.API.DaevreMex.ScoredConnection(server, 3, TimeSpan.FromSeconds(1));
+                await scored.GetData<string>(new DataRequest("q"));
+                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-1");
+                TimeZoneInfo.ClearCachedData();
+                server.Code = 503;
+                for (var i = 0; i < 3; i++)
+                    await scored.GetData<string>(new DataRequest("q"));
+                Assert.True(scored.IsFaulty());
+
+                await Task.Delay(2500);
+                Assert.False(scored.IsFaulty());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
     }
 }

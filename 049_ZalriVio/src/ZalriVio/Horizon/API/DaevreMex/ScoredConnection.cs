@@ -39,7 +39,7 @@ namespace ZalriVio.Horizon.API.DaevreMex
 
             // Starts the reset stamp at construction time, so the first scheduled expiries fire
             // after it.
-            this.lastFaultyTime = DateTime.Now;
+            this.lastFaultyTime = DateTime.UtcNow;
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace ZalriVio.Horizon.API.DaevreMex
                 // reset time.
                 if (this.inconclusiveErrorCodes.Contains(errorCode))
                 {
-                    this.lastFaultyTime = DateTime.Now;
+                    this.lastFaultyTime = DateTime.UtcNow;
                     this.connectionFailures = 0;
                     return;
                 }
@@ -95,7 +95,7 @@ namespace ZalriVio.Horizon.API.DaevreMex
                     // Each counted failure schedules its own decrement after the delay, so
                     // failures expire one by one. For example, with a 60 second delay, three
                     // failures at 0s, 10s and 20s expire at about 60s, 70s and 80s.
-                    var failedAt = DateTime.Now;
+                    var failedAt = DateTime.UtcNow;
                     Task.Delay(this.connectionFailureDelayTimeout)
                         .ContinueWith(task => this.updateOnNextConnectionFailure(failedAt));
                 }
