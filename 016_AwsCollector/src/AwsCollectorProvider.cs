@@ -921,9 +921,9 @@ namespace AwsCollector
             // _lastSnapshot responses are reused. _LastDescribeSanpshop starts at
             // DateTime.MinValue, so the first collection always refreshes. The timestamp is set
             // before the calls run, so a failed refresh still waits the full interval.
-            if ((DateTime.Now - _LastDescribeSanpshop).TotalSeconds > 300)
+            if ((DateTime.UtcNow - _LastDescribeSanpshop).TotalSeconds > 300)
             {
-                _LastDescribeSanpshop = DateTime.Now;
+                _LastDescribeSanpshop = DateTime.UtcNow;
                 tasks.Add(Task.Factory.StartNew(() => reservedInstancesResult = AttemptAndGetDefault(() => _client.DescribeReservedInstances())));
                 if (imagesIds.Count != 0)
                     tasks.Add(Task.Factory.StartNew(() => imagesResult = AttemptAndGetDefault(request => _client.DescribeImages(request), reqImages)));

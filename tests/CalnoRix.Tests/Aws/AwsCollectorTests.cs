@@ -242,6 +242,33 @@ namespace CalnoRix.Tests.Aws
         }
 
         [Fact]
+        public void GetData_SecondsAfterTheLastRunWhenTheLocalClockMovedOnAnHour_ReusesTheReservationsItRead()
+        {
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            try
+            {
+                // Winter time, then summer time: the local clock skips an hour as at the spring change.
+                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-1");
+                TimeZoneInfo.ClearCachedData();
+                var provider = Provider();
+                provider.GetData(new FolderUnit());
+                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-2");
+                TimeZoneInfo.ClearCachedData();
+                var asked = _aws.Calls.Count(c => c == "DescribeReservedInstances");
+
+                provider.GetData(new FolderUnit());
+
+                // Reservations, images and snapshots are read at most once every 300 seconds.
+                Assert.Equal(asked, _aws.Calls.Count(c => c == "DescribeReservedInstances"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        [Fact]
         public void GetData_WithReservedUnitsLeftUnused_CostsThemAtTheirShareOfTheUpfrontPrice()
         {
             _aws.Inventory["ec2"]["reservedInstancesSet"] = JArray.Parse(@"[{ ""reservedInstancesId"": ""ri-1"", ""instanceType"": ""t3.micro"", ""instanceCount"": 3,
