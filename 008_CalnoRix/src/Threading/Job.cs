@@ -156,7 +156,12 @@ namespace CalnoRix.Threading
 
         internal void Queued()
         {
-            Context.State = JobState.Queued;
+            // A run still going keeps its state, so the runspace does not start a second one.
+            lock (_sync)
+            {
+                if (Context.State != JobState.Running)
+                    Context.State = JobState.Queued;
+            }
         }
 
         /// <summary>
