@@ -7,8 +7,9 @@ using Xunit;
 
 namespace CalnoRix.Tests.CommonLibraries
 {
-    // The job library under the runspaces: the throttled pool's capacity, the background worker's
-    // order and priorities, suspension, repeats, abort and the failure a job keeps.
+    // The job library under the runspaces: the throttled pool's capacity (timed runs included), the
+    // background worker's order and priorities, suspension, repeats that never overlap, a Begin
+    // during a run, abort and the failure a job keeps.
     public class RunspaceTests
     {
         [Fact]
@@ -113,6 +114,84 @@ namespace CalnoRix.Tests.CommonLibraries
             var e = Assert.Throws<InvalidOperationException>(() => job.ThrowExceptionIfNeeds());
             Assert.Equal("broken", e.Message);
             Assert.Throws<InvalidOperationException>(() => runspace.Create(() => { }).StartIn(TimeSpan.FromSeconds(1)).BeginCore());
+        }
+
+        [Fact]
+        public void ThrottledPoolKeepsItsCapacityAfterADelayedJobHasRun()
+        {
+            var runspace = RunspaceFactory.Create<ThrottleThreadPoolRunspace>("throttle-delayed");
+            runspace.SetCapacity(1);
+            var delayed = runspace.Create(() => { });
+            delayed.StartIn(TimeSpan.FromMilliseconds(20));
+            delayed.Begin().WaitForCompletion();
+            Thread.Sleep(100);
+
+            int running = 0, most = 0;
+            var jobs = new List<Job>();
+            for (int i = 0; i < 4; i++)
+            {
+                jobs.Add(runspace.Create(() =>
+                {
+                    int now = Interlocked.Increment(ref running);
+                    most = Math.Max(most, now);
+                    Thread.Sleep(30);
+                    Interlocked.Decrement(ref running);
+                }).Begin());
+            }
+            jobs.ForEach(j => j.WaitForCompletion());
+            runspace.Dispose();
+
+            Assert.Equal(1, most);
+        }
+
+        [Fact]
+        public void RunLongerThanTheIntervalIsNotOverlappedByTheNextTick()
+        {
+            var runspace = RunspaceFactory.Create<NewThreadRunspace>("new-thread-repeat");
+            int running = 0, most = 0, runs = 0;
+            var job = runspace.Create(() =>
+            {
+                int now = Interlocked.Increment(ref running);
+                most = Math.Max(most, now);
+                Interlocked.Increment(ref runs);
+                Thread.Sleep(150);
+                Interlocked.Decrement(ref running);
+            });
+            job.RepeatExecution(TimeSpan.FromMilliseconds(30));
+            job.Begin();
+            Thread.Sleep(600);
+            job.Abort(1000);
+            runspace.Dispose();
+
+            Assert.True(runs >= 2);
+            Assert.Equal(1, most);
+        }
+
+        [Fact]
+        public void JobBegunAgainWhileRunningIsNotRunTwiceAtOnce()
+        {
+            var runspace = RunspaceFactory.Create<ThreadPoolRunspace>("pool-begin-again");
+            var started = new ManualResetEvent(false);
+            var gate = new ManualResetEvent(false);
+            int running = 0, most = 0;
+            var job = runspace.Create(() =>
+            {
+                int now = Interlocked.Increment(ref running);
+                most = Math.Max(most, now);
+                started.Set();
+                gate.WaitOne(1000);
+                Interlocked.Decrement(ref running);
+            });
+            job.Begin();
+            Assert.True(started.WaitOne(5000));
+            job.Begin();
+            Thread.Sleep(300);
+            gate.Set();
+            job.WaitForCompletion();
+            Thread.Sleep(100);
+            runspace.Dispose();
+
+            Assert.Equal(1, most);
         }
     }
 }
