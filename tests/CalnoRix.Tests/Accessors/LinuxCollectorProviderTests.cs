@@ -228,32 +228,23 @@ namespace CalnoRix.Tests.Accessors
             string Ifconfig(long received) => "eth0: flags=4163<UP,BROADCAST,RUNNING,MULTICAST>  mtu 1500\n" +
                 "        RX packets 10  bytes " + received + " (1.0 MB)\n        TX packets 10  bytes 5000 (5.0 KB)\n";
             var outputs = new Dictionary<string, string>(Outputs) { ["/sbin/ifconfig"] = Ifconfig(1000000) };
-            var zone = Environment.GetEnvironmentVariable("TZ");
             using (var host = Host(outputs))
             {
-                try
+                var provider = new LinuxCollectorProvider();
+                Assert.True(provider.Start("127.0.0.1", host.Port, "root", "secret", false, out var error), error?.Message);
+                var machine = provider.GetFirstData("web01.example.com").Computer;
+                // Winter time, then summer time: the local clock skips an hour as at the spring change.
+                using (var zone = new LocalZone("Etc/GMT-1"))
                 {
-                    var provider = new LinuxCollectorProvider();
-                    Assert.True(provider.Start("127.0.0.1", host.Port, "root", "secret", false, out var error), error?.Message);
-                    var machine = provider.GetFirstData("web01.example.com").Computer;
-                    // Winter time, then summer time: the local clock skips an hour as at the spring change.
-                    Environment.SetEnvironmentVariable("TZ", "Etc/GMT-1");
-                    TimeZoneInfo.ClearCachedData();
                     var elapsed = System.Diagnostics.Stopwatch.StartNew();
                     provider.RefreshData();
                     outputs["/sbin/ifconfig"] = Ifconfig(1060000);
-                    Environment.SetEnvironmentVariable("TZ", "Etc/GMT-2");
-                    TimeZoneInfo.ClearCachedData();
+                    zone.Set("Etc/GMT-2");
                     provider.RefreshData();
                     elapsed.Stop();
                     provider.Stop();
 
                     Assert.InRange(machine.NetReceived, 60000 / elapsed.Elapsed.TotalSeconds, double.MaxValue);
-                }
-                finally
-                {
-                    Environment.SetEnvironmentVariable("TZ", zone);
-                    TimeZoneInfo.ClearCachedData();
                 }
             }
         }

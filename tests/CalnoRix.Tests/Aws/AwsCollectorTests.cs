@@ -223,20 +223,10 @@ namespace CalnoRix.Tests.Aws
             var end = DateTime.UtcNow.AddDays(1).AddMinutes(30).ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", System.Globalization.CultureInfo.InvariantCulture);
             _aws.Inventory["ec2"]["reservedInstancesSet"] = JArray.Parse(@"[{ ""reservedInstancesId"": ""ri-1"", ""instanceType"": ""t3.micro"", ""instanceCount"": 1,
                 ""usagePrice"": 0.004, ""fixedPrice"": 87.6, ""state"": ""active"", ""scope"": ""Region"", ""start"": ""2024-01-01T00:00:00Z"", ""end"": """ + end + @""" }]");
-            var zone = Environment.GetEnvironmentVariable("TZ");
-            Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
-            TimeZoneInfo.ClearCachedData();
             var folder = new FolderUnit();
             AwsUnit web;
-            try
-            {
+            using (new LocalZone("Europe/Berlin"))
                 web = Provider().GetData(folder)["i-0web"];
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("TZ", zone);
-                TimeZoneInfo.ClearCachedData();
-            }
 
             Assert.Equal((1, 1), (web.NumberOfDaysToExperation, folder.DaysToExpiration));
         }
@@ -244,27 +234,18 @@ namespace CalnoRix.Tests.Aws
         [Fact]
         public void GetData_SecondsAfterTheLastRunWhenTheLocalClockMovedOnAnHour_ReusesTheReservationsItRead()
         {
-            var zone = Environment.GetEnvironmentVariable("TZ");
-            try
+            // Winter time, then summer time: the local clock skips an hour as at the spring change.
+            using (var zone = new LocalZone("Etc/GMT-1"))
             {
-                // Winter time, then summer time: the local clock skips an hour as at the spring change.
-                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-1");
-                TimeZoneInfo.ClearCachedData();
                 var provider = Provider();
                 provider.GetData(new FolderUnit());
-                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-2");
-                TimeZoneInfo.ClearCachedData();
+                zone.Set("Etc/GMT-2");
                 var asked = _aws.Calls.Count(c => c == "DescribeReservedInstances");
 
                 provider.GetData(new FolderUnit());
 
                 // Reservations, images and snapshots are read at most once every 300 seconds.
                 Assert.Equal(asked, _aws.Calls.Count(c => c == "DescribeReservedInstances"));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("TZ", zone);
-                TimeZoneInfo.ClearCachedData();
             }
         }
 

@@ -49,25 +49,22 @@ namespace CalnoRix.Tests.CommonLibraries
         [Fact]
         public void TimerRunsATaskAtItsDueTimeWhenTheLocalClockIsSetBackAnHour()
         {
-            var zone = Environment.GetEnvironmentVariable("TZ");
             var timer = new MultiTaskTimer("test");
             var done = new ManualResetEvent(false);
-            try
+            // Summer time, then winter time: the local clock goes back an hour as at the autumn change.
+            using (var zone = new LocalZone("Etc/GMT-2"))
             {
-                // Summer time, then winter time: the local clock goes back an hour as at the autumn change.
-                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-2");
-                TimeZoneInfo.ClearCachedData();
-                timer.AddGenericTask<int>(DateTime.Now.AddSeconds(1), d => done.Set(), 0);
-                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-1");
-                TimeZoneInfo.ClearCachedData();
+                try
+                {
+                    timer.AddGenericTask<int>(DateTime.Now.AddSeconds(1), d => done.Set(), 0);
+                    zone.Set("Etc/GMT-1");
 
-                Assert.True(done.WaitOne(5000));
-            }
-            finally
-            {
-                timer.Dispose();
-                Environment.SetEnvironmentVariable("TZ", zone);
-                TimeZoneInfo.ClearCachedData();
+                    Assert.True(done.WaitOne(5000));
+                }
+                finally
+                {
+                    timer.Dispose();
+                }
             }
         }
     }

@@ -17,19 +17,7 @@ namespace CalnoRix.Tests.CommonLibraries
         {
             var runspace = RunspaceFactory.Create<ThrottleThreadPoolRunspace>("throttle");
             runspace.SetCapacity(1);
-            int running = 0, most = 0;
-            var jobs = new List<Job>();
-            for (int i = 0; i < 4; i++)
-            {
-                jobs.Add(runspace.Create(() =>
-                {
-                    int now = Interlocked.Increment(ref running);
-                    most = Math.Max(most, now);
-                    Thread.Sleep(30);
-                    Interlocked.Decrement(ref running);
-                }).Begin());
-            }
-            jobs.ForEach(j => j.WaitForCompletion());
+            int most = MostAtOnce(runspace, out var jobs);
             runspace.Dispose();
 
             Assert.Equal(1, most);
@@ -126,19 +114,7 @@ namespace CalnoRix.Tests.CommonLibraries
             delayed.Begin().WaitForCompletion();
             Thread.Sleep(100);
 
-            int running = 0, most = 0;
-            var jobs = new List<Job>();
-            for (int i = 0; i < 4; i++)
-            {
-                jobs.Add(runspace.Create(() =>
-                {
-                    int now = Interlocked.Increment(ref running);
-                    most = Math.Max(most, now);
-                    Thread.Sleep(30);
-                    Interlocked.Decrement(ref running);
-                }).Begin());
-            }
-            jobs.ForEach(j => j.WaitForCompletion());
+            int most = MostAtOnce(runspace, out _);
             runspace.Dispose();
 
             Assert.Equal(1, most);
@@ -192,6 +168,25 @@ namespace CalnoRix.Tests.CommonLibraries
             runspace.Dispose();
 
             Assert.Equal(1, most);
+        }
+
+        // Begins four short jobs at once, waits for them, and answers the most that ran together.
+        private static int MostAtOnce(ThrottleThreadPoolRunspace runspace, out List<Job> jobs)
+        {
+            int running = 0, most = 0;
+            jobs = new List<Job>();
+            for (int i = 0; i < 4; i++)
+            {
+                jobs.Add(runspace.Create(() =>
+                {
+                    int now = Interlocked.Increment(ref running);
+                    most = Math.Max(most, now);
+                    Thread.Sleep(30);
+                    Interlocked.Decrement(ref running);
+                }).Begin());
+            }
+            jobs.ForEach(j => j.WaitForCompletion());
+            return most;
         }
     }
 }

@@ -153,22 +153,14 @@ namespace CalnoRix.Tests.Horizon
         [Fact]
         public async Task Start_WithAListFailingFromTheFirstCycle_GivesTheLocalPodItsLastFreshTimeInUtc()
         {
-            var zone = Environment.GetEnvironmentVariable("TZ");
-            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
-            TimeZoneInfo.ClearCachedData();
             SampleEventArgs sample = null;
             var before = DateTime.UtcNow;
-            try
+            using (new LocalZone("Asia/Tokyo"))
             {
                 var collector = Collector(failPath: "/licenses/usage-metrics");
                 collector.DataSampled += e => sample = e;
                 Assert.True(await collector.Start());
                 await collector.Stop();
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("TZ", zone);
-                TimeZoneInfo.ClearCachedData();
             }
 
             var diagnostics = sample.ToAdd.OfType<Pod>().Single().HZCollectDiagnostics;
@@ -531,17 +523,13 @@ namespace CalnoRix.Tests.Horizon
         [Fact]
         public async Task ScoredConnection_FailuresAfterTheLocalClockWentBackAnHour_StillExpireAfterTheirDelay()
         {
-            var zone = Environment.GetEnvironmentVariable("TZ");
-            try
+            // Summer time, then winter time: the local clock goes back an hour as at the autumn change.
+            using (var zone = new LocalZone("Etc/GMT-2"))
             {
-                // Summer time, then winter time: the local clock goes back an hour as at the autumn change.
-                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-2");
-                TimeZoneInfo.ClearCachedData();
                 var server = new Answers { Code = 0 };
                 var scored = new global::ZalriVio.Horizon.API.DaevreMex.ScoredConnection(server, 3, TimeSpan.FromSeconds(1));
                 await scored.GetData<string>(new DataRequest("q"));
-                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-1");
-                TimeZoneInfo.ClearCachedData();
+                zone.Set("Etc/GMT-1");
                 server.Code = 503;
                 for (var i = 0; i < 3; i++)
                     await scored.GetData<string>(new DataRequest("q"));
@@ -549,11 +537,6 @@ namespace CalnoRix.Tests.Horizon
 
                 await Task.Delay(2500);
                 Assert.False(scored.IsFaulty());
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("TZ", zone);
-                TimeZoneInfo.ClearCachedData();
             }
         }
     }

@@ -81,27 +81,18 @@ namespace CalnoRix.Tests.Horizon
         public void QueryServiceObjects_WhenTheServerIsGoneJustAfterTheLocalClockMovedOnAnHour_ServesTheLastObjectsAsStaleData()
         {
             _server.Inventory["MachineNamesView"] = _server.Inventory["Machine"];
-            var zone = Environment.GetEnvironmentVariable("TZ");
-            try
+            // Winter time, then summer time: the local clock skips an hour as at the spring change.
+            using (var zone = new LocalZone("Etc/GMT-1"))
             {
-                // Winter time, then summer time: the local clock skips an hour as at the spring change.
-                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-1");
-                TimeZoneInfo.ClearCachedData();
                 var provider = Provider();
                 provider.Start();
                 provider.QueryServiceObjects("MachineNamesView", out _);
                 _server.Stop();
-                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-2");
-                TimeZoneInfo.ClearCachedData();
+                zone.Set("Etc/GMT-2");
 
                 var machines = provider.QueryServiceObjects("MachineNamesView", out _).Cast<MachineNamesView>();
 
                 Assert.Equal("win10-01", machines.Single().@base.name);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("TZ", zone);
-                TimeZoneInfo.ClearCachedData();
             }
         }
 

@@ -89,27 +89,18 @@ namespace CalnoRix.Tests.Nutanix
         [Fact]
         public void Start_AfterTheLocalClockWentBackAnHour_CollectsTheChangedInventory()
         {
-            var zone = Environment.GetEnvironmentVariable("TZ");
             var collector = Collector();
             collector.RepositoryRefreshed += (s, e) => { };
-            try
+            // Summer time, then winter time: the local clock goes back an hour as at the autumn change.
+            using (var zone = new LocalZone("Etc/GMT-2"))
             {
-                // Summer time, then winter time: the local clock goes back an hour as at the autumn change.
-                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-2");
-                TimeZoneInfo.ClearCachedData();
                 collector.Start();
                 collector.Stop();
                 _prism.Inventory["vms"][0]["name"] = "web-02";
-                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-1");
-                TimeZoneInfo.ClearCachedData();
+                zone.Set("Etc/GMT-1");
 
                 collector.Start();
                 collector.Stop();
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("TZ", zone);
-                TimeZoneInfo.ClearCachedData();
             }
 
             Assert.Equal("web-02", collector.GetAllVMs().Single(v => v.Uuid == "v1").VMName);

@@ -72,12 +72,9 @@ namespace CalnoRix.Tests.XenServer
         [Fact]
         public void Start_UnderADaylightSavingZone_GivesAVmStartedInTheOtherSeasonItsUptimeSinceItsStartTime()
         {
-            var zone = Environment.GetEnvironmentVariable("TZ");
-            Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
-            TimeZoneInfo.ClearCachedData();
             xaVMWrapper web;
             DateTime started;
-            try
+            using (new LocalZone("Europe/Berlin"))
             {
                 // A start in summer if now is winter time, in winter if now is summer time.
                 started = TimeZoneInfo.Local.IsDaylightSavingTime(DateTime.UtcNow)
@@ -91,11 +88,6 @@ namespace CalnoRix.Tests.XenServer
                 collector.Stop();
                 web = refreshed.SyncResult.NewItems.OfType<xaVMWrapper>().Single(v => v.UUID == "vm-1");
                 Assert.NotNull(web.LastBoot);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("TZ", zone);
-                TimeZoneInfo.ClearCachedData();
             }
 
             double sinceStart = (DateTime.UtcNow - started).TotalSeconds;
