@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -11,6 +12,7 @@ using AwsCollector.Models;
 using AwsCollector.Workspaces;
 using AwsStandIn;
 using CalnoRix.ZalriVio.ValvaRex.Contracts;
+using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -605,6 +607,37 @@ namespace CalnoRix.Tests.Aws
 
             Assert.False(provider.CheckConnection(null, null, out string message, out string account, null, null));
             Assert.Equal("The security token included in the request is invalid.", message);
+        }
+
+        // The data collector's cycle: the first run at Start reports the account's instances as
+        // added; the next, on the collector's timer (5 seconds here), reports an instance gone from
+        // the account as deleted under the id it was added with.
+        [Fact]
+        public void DataCollector_ReportsAnInstanceGoneFromTheAccountAsDeletedUnderTheIdItWasAddedWith()
+        {
+            const string IntervalKey = @"SOFTWARE\CalnoRix\ZalriVio\Agent\AWS\AWS Metadata Data Collection";
+            using (var key = Registry.LocalMachine.CreateSubKey(IntervalKey))
+                key.SetValue("Data Collection Interval (seconds)", 5);
+            var cycles = new BlockingCollection<AWSAccessor.AWSRepositoryRefreshEventArgs>();
+            var collector = new AWSAccessor.AwsDataCollector(new AWSAccessor.AwsDataCollectorCreationParams(AccessKey, SecretKey, "USEast1", _aws.BaseAddress, false));
+            collector.RepositoryRefreshed += (sender, e) => cycles.Add(e);
+            try
+            {
+                collector.Start();
+                var added = cycles.Take().CollectionChanges.Single(c => c.Data.InstanceId == "i-0db");
+                ((JArray)_aws.Inventory["ec2"]["reservationSet"][0]["instancesSet"]).RemoveAt(1);
+
+                Assert.True(cycles.TryTake(out var next, TimeSpan.FromSeconds(30)));
+                Assert.Equal(AWSAccessor.EnumClass.AWSChangesType.Add, added.Type);
+                var deleted = next.CollectionChanges.Single(c => c.Data.InstanceId == "i-0db");
+                Assert.Equal((AWSAccessor.EnumClass.AWSChangesType.Delete, added.Data.GUID), (deleted.Type, deleted.Data.GUID));
+                Assert.Equal(AWSAccessor.EnumClass.AWSChangesType.Update, next.CollectionChanges.Single(c => c.Data.InstanceId == "i-0web").Type);
+            }
+            finally
+            {
+                collector.Stop();
+                Registry.LocalMachine.DeleteSubKey(IntervalKey, false);
+            }
         }
     }
 }
