@@ -180,6 +180,40 @@ namespace CalnoRix.Tests.Azure
             Assert.Equal(new[] { "rg2" }, added.OfType<ResourceGroup>().Select(g => g.Name));
         }
 
+        // With virtual desktop collection on, a resource group's application groups are walked to
+        // their remote apps, each given the host pool, workspace and group it is published through.
+        [Fact]
+        public async Task AVirtualDesktopRemoteAppIsCollectedWithItsHostPoolWorkspaceAndApplicationGroup()
+        {
+            const string Avd = "/subscriptions/s1/resourceGroups/rg1/providers/Microsoft.DesktopVirtualization";
+            Server.Lists["/subscriptions"] = new List<JObject> { JObject.FromObject(new { id = "/subscriptions/s1", subscriptionId = "s1", displayName = "Subscription 1", tenantId = "t1" }) };
+            Server.Lists[Groups] = new List<JObject> { JObject.FromObject(new { id = Groups + "/rg1", name = "rg1", location = "westeurope", type = "Microsoft.Resources/resourceGroups" }) };
+            Server.Lists[(Avd + "/applicationGroups").ToLowerInvariant()] = new List<JObject> { JObject.FromObject(new { id = Avd + "/applicationGroups/ag1", name = "ag1", location = "westeurope",
+                properties = new { applicationGroupType = "RemoteApp", hostPoolArmPath = Avd + "/hostPools/hp1", workspaceArmPath = Avd + "/workspaces/ws1" } }) };
+            Server.Lists[(Avd + "/applicationGroups/ag1/applications").ToLowerInvariant()] = new List<JObject> { JObject.FromObject(new { id = Avd + "/applicationGroups/ag1/applications/calc", name = "ag1/calc",
+                properties = new { friendlyName = "Calculator", filePath = @"C:\Windows\calc.exe", showInPortal = true } }) };
+            var rules = new AzureCollectingRulesSettingsItem { ConnectionId = "c1", PrimaryConnection = true, SelectedAllRegions = true };
+            var connection = new AzureConnectionSettings
+            {
+                ConnectionId = "c1",
+                IdentityType = IdentityType.SystemAssignedManagedIdentity,
+                CollectingRulesSettings = new AzureCollectingRulesSettings { CollectingRules = new[] { rules } },
+                AdditionalAzureSourceItems = new Type[0],
+                IsAvdCollectionDisabled = false,
+            };
+            var added = new List<AzureBaseDataItem>();
+
+            using (var accessor = new AzureCloudAccessorFactory().Create(connection))
+            {
+                accessor.ItemsReceived += (s, e) => { lock (added) added.AddRange(e.ToAdd); };
+                await accessor.StartWithSnapshot();
+            }
+
+            var app = added.OfType<AzureCloud.API.Models.AzureApplications.AzureApplication>().Single();
+            Assert.Equal(("hp1", "ws1", "ag1", Avd + "/applicationGroups/ag1", "rg1", "Subscription 1"),
+                (app.HostPoolName, app.WorkspaceName, app.ApplicationGroupName, app.ApplicationGroupId, app.ResourceGroupName, app.SubscriptionName));
+        }
+
         [Fact]
         public void GroupNamesInOtherCaseAreExcludedAndMatchedUnderATurkishCulture()
         {
