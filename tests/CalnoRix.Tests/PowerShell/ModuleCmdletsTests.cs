@@ -1,12 +1,15 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Management.Automation;
 using Xunit;
+using ZalriVio.PowerShell.Common;
 using ZalriVio.PowerShell.Common.ApiToken;
 using ZalriVio.PowerShell.Common.Contract.Permissions.Data;
 using ZalriVio.PowerShell.Configuration;
 using ZalriVio.PowerShell.User;
 using ZalriVio.PowerShell.User.Cmdlets;
+using ZalriVio.PowerShell.User.Cmdlets.QueryMonitorService.Results;
 using ZalriVio.PowerShell.User.Services.Proxies;
 
 namespace CalnoRix.Tests.PowerShell
@@ -132,6 +135,33 @@ namespace CalnoRix.Tests.PowerShell
 
                 var machine = ((System.Collections.IEnumerable)output.GetType().GetProperty("Data").GetValue(output)).Cast<object>().Single();
                 Assert.Equal(@"Lab Hosts\Rack2", machine.GetType().GetProperty("folderPath").GetValue(machine));
+            }
+        }
+
+        [Fact]
+        public void ExportedQueryFileIsMovedFromTheMonitorsFolderIntoTheOutputFolder()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "calnorix-export-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var written = Path.Combine(Path.GetTempPath(), "Machines-" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllText(written, "sName\npc1\n");
+            var result = "<ExecuteQueryResponse xmlns=\"http://tempuri.org/\"><ExecuteQueryResult xmlns:a=\"http://schemas.datacontract.org/2004/07/ZalriVio.PowerShell.Common\">"
+                + $"<a:DataFilePath>{written}</a:DataFilePath><a:Returned>1</a:Returned><a:Success>true</a:Success><a:Total>1</a:Total></ExecuteQueryResult></ExecuteQueryResponse>";
+            try
+            {
+                using (var monitor = new MonitorServiceListener(typeof(QueryMonitorServiceProxy), result))
+                {
+                    var output = (ExportQueryResult)ModuleHost.Command("Export-CUQuery", "Table", "Machines", "Fields", new[] { "sName" }, "OutputFolder", folder, "FileFormat", FormatType.Csv).Invoke().Single().BaseObject;
+
+                    Assert.Contains("TakeAll>true<", monitor.Request.Result.Body);
+                    Assert.Equal(Path.Combine(folder, Path.GetFileName(written)), output.FullFilePath);
+                    Assert.Equal("sName\npc1\n", File.ReadAllText(output.FullFilePath));
+                    Assert.False(File.Exists(written));
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
             }
         }
 
