@@ -11,6 +11,7 @@ using Xunit;
 using ZalriVio.Horizon.API;
 using ZalriVio.Horizon.API.Interfaces;
 using ZalriVio.Horizon.API.Models;
+using ZalriVio.Horizon.API.Uag;
 
 namespace CalnoRix.Tests.Horizon
 {
@@ -462,6 +463,68 @@ namespace CalnoRix.Tests.Horizon
 
             Assert.Contains("127.0.0.1", clients.Servers);
             Assert.DoesNotContain("localhost", clients.Servers);
+        }
+
+        /// <summary>
+        /// The gateway's own REST interface for the gateway named uag1, signed in with basic
+        /// credentials; the connection server's requests go on to the stand-in.
+        /// </summary>
+        private class GatewayClients : IHttpClientFactory
+        {
+            private readonly StandInClients _connectionServer;
+
+            public GatewayClients(StandInClients connectionServer) => _connectionServer = connectionServer;
+
+            public HttpClient CreateHttpClient(bool ignoreSslErrors, string server) =>
+                server.StartsWith("uag1") ? new HttpClient(new Gateway()) : _connectionServer.CreateHttpClient(ignoreSslErrors, server);
+
+            private class Gateway : HttpMessageHandler
+            {
+                protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token)
+                {
+                    if (request.Headers.Authorization?.ToString() != "Basic " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("uagadmin:uagpw")))
+                        return Task.FromResult(new HttpResponseMessage(System.Net.HttpStatusCode.Unauthorized));
+                    var stats = request.RequestUri.AbsolutePath == "/rest/v1/monitor/stats";
+                    var body = stats ? "<accessPointStatusAndStats><sessionCount>3</sessionCount><uagVersion>23.12</uagVersion></accessPointStatusAndStats>"
+                        : request.RequestUri.AbsolutePath == "/rest/v1/config/nic" ? "{'nicSettingsList':[{'nic':'eth0','ipv4Address':'10.0.0.5'}]}"
+                        : "{}";
+                    return Task.FromResult(new HttpResponseMessage(System.Net.HttpStatusCode.OK) { Content = new StringContent(body, System.Text.Encoding.UTF8, stats ? "application/xml" : "application/json") });
+                }
+            }
+        }
+
+        private IDataCollector GatewayCollector()
+        {
+            var setting = new ConnectionSetting
+            {
+                ConnectionServers = new Collection<string> { "127.0.0.1" },
+                Credentials = new ConnectionCredentials { Domain = "CORP", Username = "admin", Password = "secret" },
+                UagSettings = new UagSettings
+                {
+                    Credentials = new ConnectionCredentials { Username = "uagadmin", Password = "uagpw" },
+                    Gateways = new[] { new GatewaySettings { Id = "g-1", Name = "UAG1", Address = "uag1.corp.local" } }
+                }
+            };
+            var clients = new GatewayClients(new StandInClients(int.Parse(_server.Address.Split(':')[1])));
+            return new HorizonDataCollectorFactory().CreateHorizonDataCollector(new Configuration(), setting, clients);
+        }
+
+        [Fact]
+        public async Task Start_WithGateways_SamplesEachGatewayWithItsStatusStatsAndInterfaces()
+        {
+            _server.Inventory["/rest/monitor/gateways"] = JArray.Parse("[{'id':'gw-1','name':'uag1','status':'OK','details':{'type':'UAG','address':'uag1.corp.local'}}]");
+            var collector = GatewayCollector();
+            SampleEventArgs sample = null;
+            collector.DataSampled += e => sample = e;
+
+            Assert.True(await collector.Start());
+            await collector.Stop();
+
+            var gateway = sample.ToAdd.OfType<UagRecord>().Single();
+            Assert.Equal("OK", gateway.MonitorGatewayData.MonitorGatewayInfo.Status);
+            Assert.Equal(3, gateway.Stats.SessionCount);
+            var nic = sample.ToAdd.OfType<UagNicRecord>().Single();
+            Assert.Equal(("g-1-eth0", "10.0.0.5"), (nic.Id, nic.NicData.IpV4Address));
         }
 
         // The collectors run at once, so their failed requests report their servers at once.
