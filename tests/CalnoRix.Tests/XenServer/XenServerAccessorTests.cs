@@ -118,6 +118,30 @@ namespace CalnoRix.Tests.XenServer
         }
 
         [Fact]
+        public void Start_WithAnInterval_RefreshesThePoolOnItsTimerAndReportsAVmGoneSince()
+        {
+            var collector = Collector();
+            collector.Interval = 1;
+            var deleted = new System.Threading.ManualResetEventSlim();
+            XenServerRepositoryRefreshEventArgs refreshed = null;
+            collector.RepositoryRefreshed += (s, e) =>
+            {
+                if (e.SyncResult.DeletedItems.Count > 0)
+                {
+                    refreshed = e;
+                    deleted.Set();
+                }
+            };
+            collector.Start();
+            ((JObject)_xen.Inventory["VM"]).Remove("OpaqueRef:vm2");
+            bool seen = deleted.Wait(TimeSpan.FromSeconds(10));
+            collector.Stop();
+
+            Assert.True(seen);
+            Assert.Equal("vm-2", refreshed.SyncResult.DeletedItems.OfType<xaVMWrapper>().Single().UUID);
+        }
+
+        [Fact]
         public void Poweron_StartsAHaltedVmAndRefusesARunningOne()
         {
             var collector = Collector();
