@@ -160,6 +160,16 @@ namespace CalnoRix.Tests.XenServer
         }
 
         [Fact]
+        public void TestConcurrentSessions_ReadsThePoolIntoANewRepository()
+        {
+            var repository = Collector().TestConcurrentSessions();
+
+            Assert.Equal("pool-1", repository.GetCollection<XenAPI.Pool>().Single().uuid);
+            Assert.Equal(new[] { "vm-1", "vm-2" }, repository.GetCollection<XenAPI.VM>().Select(v => v.uuid).OrderBy(u => u));
+            Assert.Equal("xen-1", repository.GetCollection<XenAPI.Host>().Single().name_label);
+        }
+
+        [Fact]
         public void Start_WithWrongPassword_FailsAtLogin()
         {
             var ex = Assert.Throws<XenServerDataCollectionException>(() => Collector("wrong").Start());
