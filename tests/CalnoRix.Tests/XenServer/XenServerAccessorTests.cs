@@ -160,6 +160,18 @@ namespace CalnoRix.Tests.XenServer
         }
 
         [Fact]
+        public void Disable_TakesTheHostOutOfServiceAndEnableBringsItBack()
+        {
+            var collector = Collector();
+            collector.Disable("host-1", "", "");
+            bool disabled = !(bool)_xen.Inventory["host"]["OpaqueRef:h1"]["enabled"];
+            collector.Enable("host-1", "", "");
+
+            Assert.True(disabled);
+            Assert.True((bool)_xen.Inventory["host"]["OpaqueRef:h1"]["enabled"]);
+        }
+
+        [Fact]
         public void TestConcurrentSessions_ReadsThePoolIntoANewRepository()
         {
             var repository = Collector().TestConcurrentSessions();
