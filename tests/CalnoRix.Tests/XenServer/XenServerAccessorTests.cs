@@ -160,6 +160,18 @@ namespace CalnoRix.Tests.XenServer
         }
 
         [Fact]
+        public void TestConnection_NamesAPoolWithoutANameAfterItsMaster()
+        {
+            _xen.Inventory["pool"]["OpaqueRef:p1"]["name_label"] = "";
+
+            var info = Collector().TestConnection();
+
+            Assert.Equal("pool-1", info.UUID);
+            Assert.Equal("xen-1", info.Name);
+            Assert.Equal("OpaqueRef:h1", info.Master);
+        }
+
+        [Fact]
         public void Disable_TakesTheHostOutOfServiceAndEnableBringsItBack()
         {
             var collector = Collector();
