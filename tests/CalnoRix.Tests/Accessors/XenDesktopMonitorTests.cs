@@ -122,6 +122,31 @@ namespace CalnoRix.Tests.Accessors
             Assert.Null(session.InstancesRunningOnSession);
         }
 
+        // A site on the v1 API (forced by ApiVersion 1) answers Atom feeds; a machine created anew
+        // under its old name comes back twice, and only the record created last is kept.
+        [Fact]
+        public void OnAV1SiteAMachineListedTwiceUnderItsNameKeepsItsNewestRecord()
+        {
+            using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
+                key.SetValue("ApiVersion", "1");
+            const string Recreated = "66666666-6666-6666-6666-666666666666";
+            string Machine(string id, string created) => "<entry><id>http://e/" + id + "</id><title/><updated>" + Now + "</updated><author><name/></author>" +
+                "<link rel=\"http://schemas.microsoft.com/ado/2007/08/dataservices/related/DesktopGroup\" type=\"application/atom+xml;type=entry\" title=\"DesktopGroup\" href=\"http://e/g\"><m:inline>" +
+                "<entry><id>http://e/g</id><title/><updated>" + Now + "</updated><author><name/></author><content type=\"application/xml\"><m:properties><d:Id m:type=\"Edm.Guid\">" + Group + "</d:Id><d:Name>Finance</d:Name></m:properties></content></entry></m:inline></link>" +
+                "<content type=\"application/xml\"><m:properties><d:Id m:type=\"Edm.Guid\">" + id + "</d:Id><d:Name>CORP\\VDA01</d:Name><d:DnsName>vda01.corp</d:DnsName>" +
+                "<d:CreatedDate m:type=\"Edm.DateTime\">" + created + "</d:CreatedDate></m:properties></content></entry>";
+            host.Answer = r => new ODataReply(200, r.Path.EndsWith("$count") ? "2" : "<feed xmlns=\"http://www.w3.org/2005/Atom\" xmlns:d=\"http://schemas.microsoft.com/ado/2007/08/dataservices\" " +
+                "xmlns:m=\"http://schemas.microsoft.com/ado/2007/08/dataservices/metadata\"><id>http://f</id><title/><updated>" + Now + "</updated>" +
+                (r.Path.EndsWith("/Machines()") ? Machine(MachineId, "2024-01-01T00:00:00Z") + Machine(Recreated, "2024-03-01T00:00:00Z") : "") + "</feed>");
+            var collector = Collector("secret");
+            collector.CollectionSettingsCollector.GetMachines = true;
+
+            var machine = collector.GetData(null).Machines.Values.Single();
+
+            Assert.Equal((Recreated, "CORP\\VDA01", "Finance", Group), (machine.Id, machine.Name, machine.DesktopGroupName, machine.DesktopGroupID));
+            Assert.StartsWith("/Citrix/Monitor/OData/v1/Data/", host.Requests.Last().Path);
+        }
+
         [Fact]
         public void UnderAFinnishCultureTheDateFiltersKeepTheirIsoTimes()
         {
