@@ -114,6 +114,18 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void TestConnection_GivesTheSiteOfTheBrokerAtTheAdminAddressAndListsTheBrokers()
+        {
+            var site = Guid.NewGuid();
+            var collector = Collector(("Get-BrokerSite", new[] { Record(("Name", "Main"), ("BrokerServiceGroupUid", site)) }), ("Get-BrokerDesktopGroup", new PSObject[0]),
+                ("Get-BrokerController", new[] { Record(("DNSName", "ddc1.corp.local"), ("UUID", Guid.NewGuid()), ("State", 2)), Record(("DNSName", "ddc2.corp.local"), ("UUID", Guid.NewGuid()), ("State", 2)) }));
+
+            Assert.True(collector.TestConnection(out var info, out var error, out var brokers));
+            Assert.Equal((site.ToString(), "Main", ""), (info.UUID, info.Name, error));
+            Assert.Equal(new[] { "ddc1.corp.local", "ddc2.corp.local" }, brokers.OrderBy(b => b));
+        }
+
+        [Fact]
         public void ValidateSnapIns_ListsTheRegisteredSnapIns()
         {
             var collector = new XdAdminDataCollectorAsync(new XDCollectingSettings());
