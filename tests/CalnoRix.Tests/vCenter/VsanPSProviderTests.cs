@@ -62,6 +62,31 @@ namespace CalnoRix.Tests.vCenter
             Assert.Equal(1.5f, info.ReadLatency);
         }
 
+        private static PSObject DiskGroup(string name, string host, string type)
+        {
+            var group = new PSObject();
+            group.Properties.Add(new PSNoteProperty("Name", name));
+            group.Properties.Add(new PSNoteProperty("VMHost", host));
+            group.Properties.Add(new PSNoteProperty("DiskGroupType", type));
+            return group;
+        }
+
+        [Fact]
+        public void UpdatevSANDiskGroups_GivesAHostWithAHybridGroupAHybridConfigurationAndAnotherAllFlash()
+        {
+            ScriptHost(script => script.Contains("Get-VsanDiskGroup -Server \"vc.corp.local\"")
+                ? new[] { DiskGroup("Disk group (0001)", "esx1", "AllFlash"), DiskGroup("Disk group (0002)", "esx1", "Hybrid"), DiskGroup("Disk group (0003)", "esx2", "AllFlash") }
+                : PowerCli(script));
+            var provider = VsanFactory.GetVsanProvider(DataType.PSProvider, "administrator", "secret", "corp");
+            provider.ConnenctTovSAN("https://vc.corp.local/sdk");
+
+            provider.UpdatevSANDiskGroups();
+
+            Assert.Equal("Hybrid", provider.GetDatastoreInfo("Cluster", "esx1").DiskConfiguration);
+            Assert.Equal("All Flash", provider.GetDatastoreInfo("Cluster", "esx2").DiskConfiguration);
+            Assert.Equal("", provider.GetDatastoreInfo("Cluster", "esx3").DiskConfiguration);
+        }
+
         [Fact]
         public void GetVsanDSHAInfo_ADiskGroupWithoutAReading_KeepsTheOtherGroupsLatency()
         {
