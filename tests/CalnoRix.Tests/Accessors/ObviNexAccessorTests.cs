@@ -160,6 +160,39 @@ namespace CalnoRix.Tests.Accessors
             Assert.All(dates, d => Assert.Matches(@"^\d{4}-\d\d-\d\dT\d\d:\d\d:\d\d(\.\d+)?Z$", d));
         }
 
+        // The scheduler that Start runs: after its first collection, its incremental job asks the
+        // monitor again on its interval, and that sample carries the change made since.
+        [Fact]
+        public void SchedulerCollectsAgainOnItsIncrementalIntervalWithTheChangeSince()
+        {
+            accessor.PageSize = 100;
+            accessor.DataSchedulerConfig.IncrementalUpdateIntervalInSec = 1;
+            accessor.Login("cust1", "client1", "secret").Wait();
+            accessor.GetSitesInfo().Wait();
+            var scheduler = Member(Member(Member(accessor, "_monitorDataCollector"), "lazyProviderMonitor"), "Value");
+            var samples = new System.Collections.Concurrent.BlockingCollection<DataCollectedEventArgs<MonitorSnapshot>>();
+            scheduler.GetType().GetEvent("SampleCollected").AddEventHandler(scheduler, new EventHandler<DataCollectedEventArgs<MonitorSnapshot>>((s, e) => samples.Add(e)));
+            scheduler.GetType().GetMethod("Start").Invoke(scheduler, null);
+            DataCollectedEventArgs<MonitorSnapshot> first, next;
+            try
+            {
+                Assert.True(samples.TryTake(out first, TimeSpan.FromSeconds(60)));
+                Set("Sessions", host.EntitySets["Sessions"].Single().Replace("\"ConnectionState\":5", "\"ConnectionState\":2"));
+                // Samples of requests made before the change are passed over.
+                var deadline = DateTime.UtcNow.AddSeconds(30);
+                do
+                    Assert.True(samples.TryTake(out next, TimeSpan.FromSeconds(30)));
+                while (next.Snapshot.Sessions[SessionKey].ConnectionState != 2 && DateTime.UtcNow < deadline);
+            }
+            finally
+            {
+                scheduler.GetType().GetMethod("Stop").Invoke(scheduler, null);
+            }
+
+            Assert.Equal((true, 5), (first.IsFullReload, first.Snapshot.Sessions[SessionKey].ConnectionState));
+            Assert.Equal((true, false, 2), (next.IsLastSnapshotSuccessful, next.IsFullReload, next.Snapshot.Sessions[SessionKey].ConnectionState));
+        }
+
         [Fact]
         public void DeltaCollectionLinksAnUnchangedSessionToItsChangedMachine()
         {
