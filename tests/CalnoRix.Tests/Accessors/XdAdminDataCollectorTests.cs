@@ -126,6 +126,22 @@ namespace CalnoRix.Tests.Accessors
         }
 
         [Fact]
+        public void GetData_WithPublishedAppsOnASiteWithoutOData_ReadsTheAppsAndNamesEachInstanceAfterItsApp()
+        {
+            Guid app = Guid.NewGuid(), group = Guid.NewGuid(), session = Guid.NewGuid();
+            var collector = Collector(("Get-BrokerSite", new PSObject[0]), ("Get-BrokerDesktopGroup", new PSObject[0]), ("Get-BrokerController", new PSObject[0]),
+                ("Get-BrokerApplication", new[] { Record(("Name", "Calc"), ("PublishedName", "Calculator"), ("Enabled", true), ("UUID", app), ("AllAssociatedDesktopGroupUUIDs", new[] { group })) }),
+                ("Get-BrokerApplicationInstance", new[] { Record(("ApplicationUUID", app), ("Uid", 12L), ("Instances", 1), ("SessionKey", session), ("MachineName", "CORP\\VDA01")) }));
+
+            var data = collector.GetData(true, true, false);
+
+            var published = data.Applications[app.ToString()];
+            Assert.Equal(("Calculator", true, group.ToString()), (published.PublishedName, published.Enabled, published.DesktopGroups.Single()));
+            var instance = data.ApplicationInstances[12];
+            Assert.Equal(("Calc", "Calculator", session, "CORP\\VDA01"), (instance.Name, instance.PublishedName, instance.SessionKey, instance.MachineName));
+        }
+
+        [Fact]
         public void ValidateSnapIns_ListsTheRegisteredSnapIns()
         {
             var collector = new XdAdminDataCollectorAsync(new XDCollectingSettings());
@@ -260,6 +276,12 @@ namespace CalnoRix.Tests.Accessors
 
     [Cmdlet(VerbsCommon.Get, "BrokerServiceStatus")]
     public class GetBrokerServiceStatusCommand : SiteCmdlet { }
+
+    [Cmdlet(VerbsCommon.Get, "BrokerApplication")]
+    public class GetBrokerApplicationCommand : SiteCmdlet { }
+
+    [Cmdlet(VerbsCommon.Get, "BrokerApplicationInstance")]
+    public class GetBrokerApplicationInstanceCommand : SiteCmdlet { }
 
     [Cmdlet(VerbsCommon.Get, "ConfigSite")]
     public class GetConfigSiteCommand : SiteCmdlet { }
