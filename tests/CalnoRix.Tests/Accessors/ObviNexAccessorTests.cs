@@ -271,6 +271,19 @@ namespace CalnoRix.Tests.Accessors
             Assert.Equal("{\"InMaintenanceMode\":true}", patch.Body);
         }
 
+        [Fact]
+        public void DeliveryGroupIsDisabledOnItsSite()
+        {
+            var answer = host.Answer;
+            host.Answer = r => r.Method == "PATCH" ? new ODataReply(204, "") : answer(r);
+            Collect();
+
+            accessor.EnableDisableDesktopGroup("Finance", false).Wait();
+
+            var patch = host.Requests.Single(r => r.Method == "PATCH");
+            Assert.Equal(("/cvad/manage/DeliveryGroups/" + Group, "{\"Enabled\":false}"), (patch.Path, patch.Body));
+        }
+
         // Under Mono the refusal is logged through ETW, which fails in its turn (see above), so the
         // test holds to what the refusal leaves: no collector, so no site can be read.
         [Fact]
