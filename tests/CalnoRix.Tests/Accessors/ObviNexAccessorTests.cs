@@ -284,6 +284,20 @@ namespace CalnoRix.Tests.Accessors
             Assert.Equal(("/cvad/manage/DeliveryGroups/" + Group, "{\"Enabled\":false}"), (patch.Path, patch.Body));
         }
 
+        [Fact]
+        public void ApplicationIsDisabledOnTheSiteOfItsDeliveryGroup()
+        {
+            var answer = host.Answer;
+            host.Answer = r => r.Method == "PATCH" ? new ODataReply(204, "") : answer(r);
+            Set("Applications", host.EntitySets["Applications"].Single().Replace("\"Name\":\"Calc\"", "\"Name\":\"Calc\",\"PublishedName\":\"Calculator\""));
+            Collect();
+
+            accessor.EnableDisableApplication("Calculator", false).Wait();
+
+            var patch = host.Requests.Single(r => r.Method == "PATCH");
+            Assert.Equal(("/cvad/manage/Applications/" + AppId, "{\"Enabled\":false}"), (patch.Path, patch.Body));
+        }
+
         // Under Mono the refusal is logged through ETW, which fails in its turn (see above), so the
         // test holds to what the refusal leaves: no collector, so no site can be read.
         [Fact]
