@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Security;
 using CommonLibrary.CommonClass;
+using CommonLibrary.ConvertedCommonClasses;
 using Microsoft.Win32;
 using ODataHost;
 using XenDesktopAccessor;
@@ -83,6 +84,27 @@ namespace CalnoRix.Tests.Accessors
             Assert.Equal(1, data.SessionsFailuresCount[Group]);
             Assert.Equal(4, data.ConnectionFailureLogs["3"].ConnectionFailureEnumValue);
             Assert.Equal(1, data.DeliveryGroupConnectionStatistics[Group].Statistics15Min.SuccessfulConnections);
+        }
+
+        // Without OData instances the admin snap-ins' applications and instances are handed in; each
+        // instance is joined to the monitor's session, and one gone by the next cycle is reported ended.
+        [Fact]
+        public void WithTheSnapInsAppsTheInstancesJoinTheirSessionsAndAClosedOneIsReportedEnded()
+        {
+            var collector = Collector("secret");
+            var apps = new List<PSApplication> { new PSApplication
+                { ApplicationId = new Guid(AppId), Name = "Calc", PublishedName = "Calculator", Enabled = true, DesktopGroups = new List<string> { Group } } };
+            var instance = new PSApplicationInstance
+                { ApplicationId = new Guid(AppId), InstanceId = 12, Instances = 1, SessionKey = new Guid(SessionKey), MachineName = "CORP\\VDA01", Name = "Calc", PublishedName = "Calculator" };
+
+            var first = collector.GetData(new PSClasses { Applications = apps, ApplicationInstances = new List<PSApplicationInstance> { instance } }, getPublishedApps: true);
+            var joined = first.ApplicationInstances.Values.Single();
+            Assert.Equal(("Calc", MachineId, "Finance", (long?)9, (DateTime?)null), (joined.Name, joined.MachineId, joined.DeliveryGroupName, joined.UserId, joined.EndDate));
+            Assert.Equal(1, first.PublishedApps[AppId].InstancesCount);
+
+            var next = collector.GetData(new PSClasses { Applications = apps, ApplicationInstances = new List<PSApplicationInstance>() }, getPublishedApps: true);
+
+            Assert.Equal(("12", true), (next.ApplicationInstances.Keys.Single(), next.ApplicationInstances.Values.Single().EndDate.HasValue));
         }
 
         // An application closed in a session that goes on comes back with its EndDate.
