@@ -87,6 +87,26 @@ namespace CalnoRix.Tests.vCenter
             Assert.Equal("", provider.GetDatastoreInfo("Cluster", "esx3").DiskConfiguration);
         }
 
+        private static vCenterAccessor.Records.vmClusterRecord Cluster(string id, string name) => new vCenterAccessor.Records.vmClusterRecord(new Vim25Api.ObjectContent
+        {
+            obj = new Vim25Api.ManagedObjectReference { type = "ClusterComputeResource", Value = id },
+            propSet = new[] { new Vim25Api.DynamicProperty { name = "name", val = name } },
+        });
+
+        [Fact]
+        public void checkStorageViewPrivilege_IsRefusedForAClusterWhoseVsanStatsTheUserMayNotView()
+        {
+            ScriptHost(script => script.Contains("-Entity \"Restricted\" -Name vmconsumption.readiops")
+                ? throw new InvalidOperationException("Permission to perform this operation was denied. Required privilege 'StorageProfile.View' on managed object with id 'ClusterComputeResource-domain-c9'.")
+                : PowerCli(script));
+            var provider = VsanFactory.GetVsanProvider(DataType.PSProvider, "administrator", "secret", "corp");
+            provider.ConnenctTovSAN("https://vc.corp.local/sdk");
+
+            Assert.False(provider.checkStorageViewPrivilege(Cluster("domain-c9", "Restricted")));
+            Assert.True(provider.checkStorageViewPrivilege(Cluster("domain-c8", "Cluster")));
+            Assert.Contains(_scripts, s => s.Contains("Get-VsanStat -Server \"vc.corp.local\" -Entity \"Cluster\" -Name vmconsumption.readiops"));
+        }
+
         [Fact]
         public void GetVsanDSHAInfo_ADiskGroupWithoutAReading_KeepsTheOtherGroupsLatency()
         {
