@@ -193,6 +193,30 @@ namespace CalnoRix.Tests.Accessors
             Assert.Equal((true, false, 2), (next.IsLastSnapshotSuccessful, next.IsFullReload, next.Snapshot.Sessions[SessionKey].ConnectionState));
         }
 
+        // With UseODataPagination 0 the monitor reads by offset, each page of 100 starting 5 items
+        // back so that its first items overlap the page before.
+        [Fact]
+        public void OffsetPagingReadsEveryMachineAcrossOverlappingPages()
+        {
+            var machine = host.EntitySets["Machines"].Single();
+            Set("Machines", Enumerable.Range(0, 120).Select(i => i == 0 ? machine : machine.Replace(MachineId, "22222222-2222-2222-2222-" + i.ToString("D12")).Replace("VDA01", "VDA" + i.ToString("D3"))).ToArray());
+            using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
+                key.SetValue("UseODataPagination", 0, RegistryValueKind.DWord);
+            ObviNexSnapshot snapshot;
+            try
+            {
+                snapshot = Collect();
+            }
+            finally
+            {
+                using (var key = Registry.LocalMachine.CreateSubKey(SettingsKey))
+                    key.DeleteValue("UseODataPagination", false);
+            }
+
+            Assert.Equal(120, snapshot.Monitor.Machines.Count);
+            Assert.Equal(new[] { null, "95" }, host.Requests.Where(r => r.Path.EndsWith("/Machines")).Select(r => r.Query["$skip"]).Distinct());
+        }
+
         [Fact]
         public void DeltaCollectionLinksAnUnchangedSessionToItsChangedMachine()
         {
