@@ -107,6 +107,23 @@ namespace CalnoRix.Tests.Accessors
             Assert.Equal(("12", true), (next.ApplicationInstances.Keys.Single(), next.ApplicationInstances.Values.Single().EndDate.HasValue));
         }
 
+        // A site whose connections have no failure log property refuses that expansion; the
+        // connections are asked again without it and still counted.
+        [Fact]
+        public void ASiteWithoutTheConnectionsFailureLogGivesTheConnectionsWithoutIt()
+        {
+            host.EntitySets.TryRemove("Connections", out var connections);
+            host.Answer = r => !r.Path.EndsWith("/Connections") ? null
+                : (r.Query["$expand"] ?? "").Contains("ConnectionFailureLog")
+                ? new ODataReply(400, "{\"error\":{\"code\":\"\",\"message\":\"Could not find a property named 'ConnectionFailureLog' on type 'Citrix.Monitor.Repository.V2.Model.Connection'.\"}}")
+                : new ODataReply(200, "{\"@odata.count\":1,\"value\":[" + ((r.Query["$skip"] ?? "0") == "0" ? connections.Single() : "") + "]}");
+
+            var data = Collector("secret").GetData(null, getPublishedApps: true);
+
+            Assert.Equal(1, data.DeliveryGroupConnectionStatistics[Group].Statistics15Min.SuccessfulConnections);
+            Assert.Equal("Session($expand=Machine,User)", host.Requests.Last(r => r.Path.EndsWith("/Connections")).Query["$expand"]);
+        }
+
         // An application closed in a session that goes on comes back with its EndDate.
         [Fact]
         public void AnEndedInstanceIsNotInUse()
