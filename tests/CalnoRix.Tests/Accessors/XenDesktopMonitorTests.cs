@@ -124,6 +124,24 @@ namespace CalnoRix.Tests.Accessors
             Assert.Equal("Session($expand=Machine,User)", host.Requests.Last(r => r.Path.EndsWith("/Connections")).Query["$expand"]);
         }
 
+        // A site that cannot expand a failure's session refuses the failure logs' expansion; they are
+        // asked again unexpanded and still counted for the machine's delivery group.
+        [Fact]
+        public void ASiteThatCannotExpandTheFailuresSessionGivesTheFailureLogsUnexpanded()
+        {
+            host.EntitySets.TryRemove("ConnectionFailureLogs", out var failures);
+            host.Answer = r => !r.Path.EndsWith("/ConnectionFailureLogs") ? null
+                : r.Query["$expand"] != null
+                ? new ODataReply(400, "{\"error\":{\"code\":\"\",\"message\":\"Could not find a property named 'CurrentConnection' on type 'Citrix.Monitor.Model.Session'.\"}}")
+                : new ODataReply(200, "{\"@odata.count\":1,\"value\":[" + ((r.Query["$skip"] ?? "0") == "0" ? failures.Single() : "") + "]}");
+
+            var data = Collector("secret").GetData(null, getPublishedApps: true);
+
+            Assert.Equal(4, data.ConnectionFailureLogs["3"].ConnectionFailureEnumValue);
+            Assert.Equal(1, data.SessionsFailuresCount[Group]);
+            Assert.Null(host.Requests.Last(r => r.Path.EndsWith("/ConnectionFailureLogs")).Query["$expand"]);
+        }
+
         // An application closed in a session that goes on comes back with its EndDate.
         [Fact]
         public void AnEndedInstanceIsNotInUse()
