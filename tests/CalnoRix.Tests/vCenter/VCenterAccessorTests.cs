@@ -120,6 +120,22 @@ namespace CalnoRix.Tests.vCenter
         }
 
         [Fact]
+        public void CreateRecords_WithADatastoreFilter_LeavesOutTheDatastoreAndItsVirtualDisksUnlessItIsVsan()
+        {
+            using (var session = Connect())
+            {
+                var filtered = vCenterFactory.CreateRecords(session.QueryContainerView(new[] { vCenterFactory.VMSpec, vCenterFactory.DatastoreSpec }), new DataStoreVDiskFilter(new[] { "DS1" }, null), out var vsanClusters);
+                session.DestroyView();
+                _vcenter.Inventory.SetProperty(_vcenter.Inventory.Find(Ref("Datastore", "datastore-1")), "summary.type", "vsan");
+                var onVsan = vCenterFactory.CreateRecords(session.QueryContainerView(new[] { vCenterFactory.VMSpec, vCenterFactory.DatastoreSpec }), new DataStoreVDiskFilter(new[] { "DS1" }, null), out vsanClusters);
+                session.DestroyView();
+
+                Assert.Equal(new[] { "vm-1" }, filtered.Keys);
+                Assert.Equal(new[] { "4201-aa@scsi0:1", "datastore-1", "vm-1" }, onVsan.Keys.OrderBy(k => k));
+            }
+        }
+
+        [Fact]
         public void CollectObjectMetrics_ReadsTheLatestSamplesOfTheCountersLookedUp()
         {
             using (var session = Connect())
