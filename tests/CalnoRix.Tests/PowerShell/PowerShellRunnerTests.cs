@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 using ZalriVio.PowerShell.Runner;
@@ -17,8 +18,10 @@ namespace CalnoRix.Tests.PowerShell
             public void Connect(string url) { }
             public Task<ExecutionParams> GetActionExecutionParamsAsync(string actionId) => Task.FromResult(new ExecutionParams { ScriptBody = Script });
             public Task SetExecutionResultAsync(string actionId, ExecutionResult result) { Result = result; return Task.CompletedTask; }
-            public event EventHandler<AbortedArgs> ActionAborted { add { } remove { } }
+            public event EventHandler<AbortedArgs> ActionAborted;
             public void Abort(string actionId) { }
+            // What the host's abort callback raises on the runner's side.
+            public void AbortedByHost(string actionId) => ActionAborted?.Invoke(this, new AbortedArgs(actionId));
         }
 
         [Fact]
@@ -49,6 +52,31 @@ namespace CalnoRix.Tests.PowerShell
             await client.UpdateResult("2", await client.RunAction("2"));
 
             Assert.Equal((ExecutionStatus.Error, "Script cannot be empty."), (service.Result.Status, service.Result.Error));
+        }
+
+        [Fact]
+        public async Task RunAction_AbortedByTheHostWhileTheScriptRunsSendsAborted()
+        {
+            var started = new ManualResetEventSlim();
+            var release = new ManualResetEventSlim();
+            vCenter.VsanPSProviderTests.ScriptHost(script => { started.Set(); release.Wait(TimeSpan.FromSeconds(30)); return new object[] { "late" }; });
+            var service = new ActionService { Script = "Start-Sleep 600" };
+            try
+            {
+                var client = new PSRunnerClient(service, new PowerShellRunnerAllOutput());
+                client.Init("runner");
+                var run = client.RunAction("3");
+                Assert.True(started.Wait(TimeSpan.FromSeconds(30)));
+                service.AbortedByHost("3");
+                await client.UpdateResult("3", await run);
+            }
+            finally
+            {
+                release.Set();
+                vCenter.VsanPSProviderTests.ScriptHost(null);
+            }
+
+            Assert.Equal((ExecutionStatus.Aborted, null), (service.Result.Status, service.Result.Output));
         }
     }
 }
