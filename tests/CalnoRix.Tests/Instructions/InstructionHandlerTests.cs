@@ -125,5 +125,40 @@ namespace CalnoRix.Tests.Instructions
             var started = Assert.IsType<DateTime>(late.GetProperty("startTime"));
             Assert.InRange(DateTime.UtcNow - started, TimeSpan.Zero, TimeSpan.FromMinutes(1));
         }
+
+        private class RecordingSender : ISendActions
+        {
+            public readonly List<paAction> Sent = new List<paAction>();
+            public void SendAction(paAction oAction) { Sent.Add(oAction); }
+        }
+
+        private static paAction Reported(paAction sent, eActionResult result, string message)
+        {
+            return new paAction { ActionId = sent.ActionId, sPath = sent.sPath, eExecutionStatus = eActionState.Done, eResult = result, sMessage = message, PropertyBag = sent.PropertyBag };
+        }
+
+        [Fact]
+        public void ASyncedProcedureSendsItsActionsInOrderAsEachIsDoneAndStopsAtTheFirstFailure()
+        {
+            var sender = new RecordingSender();
+            var procedure = new SyncedProcedure(sender, null);
+            var stop = new paAction { ActionId = Guid.NewGuid().ToString(), InstructionId = StartService, iExecutionOrder = 1, PropertyBag = new ActionPropertyBag() };
+            var start = new paAction { ActionId = Guid.NewGuid().ToString(), InstructionId = StartService, iExecutionOrder = 2, PropertyBag = new ActionPropertyBag() };
+            var restart = new paAction { ActionId = Guid.NewGuid().ToString(), InstructionId = StartService, iExecutionOrder = 3, PropertyBag = new ActionPropertyBag() };
+            procedure.Add(start);
+            procedure.Add(stop);
+            procedure.Add(restart);
+
+            procedure.Start();
+            Assert.Equal(new[] { stop }, sender.Sent);
+            procedure.UpdateStatus(Reported(stop, eActionResult.Success, ""));
+            Assert.Equal(new[] { stop, start }, sender.Sent);
+            Assert.Equal(eActionState.Waiting, procedure.eExecutionStatus);
+            procedure.UpdateStatus(Reported(start, eActionResult.Error, "Access is denied"));
+
+            Assert.Equal(new[] { stop, start }, sender.Sent);
+            Assert.Equal((eActionState.Done, eActionResult.Error, "Access is denied", 100),
+                (procedure.eExecutionStatus, procedure.eResult, procedure.sMessage, procedure.iProgress));
+        }
     }
 }
