@@ -160,5 +160,25 @@ namespace CalnoRix.Tests.Instructions
             Assert.Equal((eActionState.Done, eActionResult.Error, "Access is denied", 100),
                 (procedure.eExecutionStatus, procedure.eResult, procedure.sMessage, procedure.iProgress));
         }
+
+        [Fact]
+        public void AnASyncProcedureSendsAllItsActionsAtOnceAndEndsCompleteWithErrorWhenOnlySomeFail()
+        {
+            var sender = new RecordingSender();
+            var procedure = new ASyncProcedure(sender, null);
+            var pc1 = new paAction { ActionId = Guid.NewGuid().ToString(), InstructionId = StartService, sTargetAgent = "pc1", PropertyBag = new ActionPropertyBag() };
+            var pc2 = new paAction { ActionId = Guid.NewGuid().ToString(), InstructionId = StartService, sTargetAgent = "pc2", PropertyBag = new ActionPropertyBag() };
+            procedure.Add(pc1);
+            procedure.Add(pc2);
+
+            procedure.Start();
+            Assert.Equal(new[] { pc1, pc2 }, sender.Sent);
+            procedure.UpdateStatus(Reported(pc2, eActionResult.Error, "The service did not respond"));
+            Assert.Equal((eActionState.Waiting, 50), (procedure.eExecutionStatus, procedure.iProgress));
+            procedure.UpdateStatus(Reported(pc1, eActionResult.Success, ""));
+
+            Assert.Equal((eActionState.Done, eActionResult.CompleteWithError, "The service did not respond", 100),
+                (procedure.eExecutionStatus, procedure.eResult, procedure.sMessage, procedure.iProgress));
+        }
     }
 }
