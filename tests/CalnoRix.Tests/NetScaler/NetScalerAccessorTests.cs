@@ -144,6 +144,19 @@ namespace CalnoRix.Tests.NetScaler
         }
 
         [Fact]
+        public void KillICASession_EndsTheUsersHdxSessionOnly()
+        {
+            var config = (JObject)_appliance.Inventory["config"];
+            config["vpnicaconnection"] = JArray.Parse(@"[{ ""username"": ""alice"", ""domain"": ""corp"", ""srcip"": ""192.168.1.5"", ""srcport"": 50001, ""destip"": ""10.0.1.7"", ""destport"": 1494 },
+                { ""username"": ""bob"", ""domain"": ""corp"", ""srcip"": ""192.168.1.6"", ""srcport"": 50002, ""destip"": ""10.0.1.8"", ""destport"": 2598 }]");
+            var provider = LoggedIn();
+            provider.KillICASession("alice", "", "");
+
+            var stats = provider.GetOnlyStatsData();
+            Assert.Equal(("bob", "10.0.1.8", (int?)1), (stats.HDXSessions.Single().RecordName, stats.HDXSessions.Single().DestinationIP, stats.HDXSessionsNumber));
+        }
+
+        [Fact]
         public void GetOnlyStatsData_AfterTheSessionExpires_LogsInAgain()
         {
             var provider = LoggedIn();
