@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using NetScaler;
+using Microsoft.Win32;
 using NetScalerStandIn;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -195,6 +197,44 @@ namespace CalnoRix.Tests.NetScaler
 
             Assert.False(provider.LoginService(out NetScalerErrorType errorType));
             Assert.Equal(NetScalerErrorType.Url, errorType);
+        }
+
+        private const string IntervalsKey = @"SOFTWARE\CalnoRix\ZalriVio\Agent\NetScaler Data Collection";
+
+        // Starts a collector whose named timer comes round every 5 seconds (the others keep their
+        // 10, 30 and 60 seconds), hands its first sample and the cycles after it to the test, and
+        // stops it.
+        private void Cycle(string interval, Action<nsSmapleEventArgs, BlockingCollection<nsSmapleEventArgs>> test)
+        {
+            using (var key = Registry.LocalMachine.CreateSubKey(IntervalsKey))
+                key.SetValue(interval, 5);
+            var collector = new NetScalerDataCollector("ns-1", _appliance.Address, "http", "nsroot", "secret");
+            var cycles = new BlockingCollection<nsSmapleEventArgs>();
+            collector.DataSampled += cycles.Add;
+            try
+            {
+                Assert.True(collector.Start(out _));
+                test(cycles.Take(), cycles);
+            }
+            finally
+            {
+                collector.Stop();
+                Registry.LocalMachine.DeleteSubKey(IntervalsKey, false);
+            }
+        }
+
+        [Fact]
+        public void ConsumptionCycle_ReportsANewNicAndTheApplianceTrafficWithIt()
+        {
+            Cycle("Resources Consumption Interval (seconds)", (first, cycles) =>
+            {
+                ((JArray)_appliance.Inventory["stat"]["Interface"]).Add(JObject.Parse(@"{ ""id"": ""1/1"", ""rxbytesrate"": 200, ""txbytesrate"": 100 }"));
+
+                Assert.True(cycles.TryTake(out var next, TimeSpan.FromSeconds(30)));
+                Assert.Equal("1/1", next.ToAdd.OfType<NIC>().Single().RecordName);
+                var appliance = next.ToUpdate.OfType<NetScalerAppliance>().Single();
+                Assert.Equal(((long?)2400, (long?)1200), (appliance.BytesIn, appliance.BytesOut));
+            });
         }
     }
 }
