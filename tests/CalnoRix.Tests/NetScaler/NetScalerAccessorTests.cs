@@ -236,5 +236,21 @@ namespace CalnoRix.Tests.NetScaler
                 Assert.Equal(((long?)2400, (long?)1200), (appliance.BytesIn, appliance.BytesOut));
             });
         }
+
+        [Fact]
+        public void StatisticsCycle_ReportsANewHdxSessionAndTheLoadBalancerConnections()
+        {
+            Cycle("General Info and Statistics Interval (seconds)", (first, cycles) =>
+            {
+                _appliance.Inventory["config"]["vpnicaconnection"] = JArray.Parse(@"[{ ""username"": ""alice"", ""domain"": ""corp"", ""srcip"": ""192.168.1.5"", ""srcport"": 50001, ""destip"": ""10.0.1.7"", ""destport"": 1494 }]");
+                _appliance.Inventory["stat"]["lbvserver"][0]["curclntconnections"] = 9;
+
+                Assert.True(cycles.TryTake(out var next, TimeSpan.FromSeconds(30)));
+                var session = next.ToAdd.OfType<HDXSession>().Single();
+                Assert.Equal(("alice", first.ToAdd.OfType<NetScalerAppliance>().Single().GetGuidString()), (session.RecordName, session.ParentGuid));
+                Assert.Equal(9, next.ToUpdate.OfType<LoadBalancer>().Single().Connections);
+                Assert.Equal(1, next.ToUpdate.OfType<NetScalerAppliance>().Single().HDXSessionsNumber);
+            });
+        }
     }
 }
