@@ -252,5 +252,19 @@ namespace CalnoRix.Tests.NetScaler
                 Assert.Equal(1, next.ToUpdate.OfType<NetScalerAppliance>().Single().HDXSessionsNumber);
             });
         }
+
+        [Fact]
+        public void AdvancedCycle_ReportsAServiceBoundToTheLoadBalancerUnderIt()
+        {
+            Cycle("Advanced data Interval (seconds)", (first, cycles) =>
+            {
+                _appliance.Inventory["config"]["lbvserver_service_binding"] = JArray.Parse(@"[{ ""name"": ""lb-web"", ""servicename"": ""svc-1"", ""curstate"": ""UP"" }]");
+
+                Assert.True(cycles.TryTake(out var next, TimeSpan.FromSeconds(30)));
+                var service = next.ToAdd.OfType<LBService>().Single();
+                Assert.Equal(("svc-1", "UP"), (service.RecordName, service.State));
+                Assert.Equal(first.ToAdd.OfType<LoadBalancer>().Single().GetGuidString(), service.ParentGuid);
+            });
+        }
     }
 }
