@@ -266,5 +266,16 @@ namespace CalnoRix.Tests.NetScaler
                 Assert.Equal(first.ToAdd.OfType<LoadBalancer>().Single().GetGuidString(), service.ParentGuid);
             });
         }
+
+        [Fact]
+        public void DisableGateway_TakesItOutOfService()
+        {
+            var provider = LoggedIn();
+            provider.DisableGateway("gw-1", "", "");
+
+            var stats = provider.GetOnlyStatsData();
+            Assert.Equal("OUT OF SERVICE", stats.Gateways.Single().State);
+            Assert.Equal(0, stats.PercentageOfGwsUp);
+        }
     }
 }
