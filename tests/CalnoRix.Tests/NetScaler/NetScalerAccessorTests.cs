@@ -277,5 +277,14 @@ namespace CalnoRix.Tests.NetScaler
             Assert.Equal("OUT OF SERVICE", stats.Gateways.Single().State);
             Assert.Equal(0, stats.PercentageOfGwsUp);
         }
+
+        [Fact]
+        public void DataCollectorTestConnection_LogsInAndGivesTheManagementAddress()
+        {
+            var collector = new NetScalerDataCollector("ns-1", _appliance.Address, "http", "nsroot", "secret");
+
+            Assert.True(collector.TestConnection(out NetScalerErrorType errorType, out string ip));
+            Assert.Equal((NetScalerErrorType.Connected, _appliance.Address), (errorType, ip));
+        }
     }
 }
