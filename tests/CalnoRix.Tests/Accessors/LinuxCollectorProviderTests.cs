@@ -342,5 +342,30 @@ namespace CalnoRix.Tests.Accessors
                 Assert.Equal("Failed to copy file to 127.0.0.1: No SCP installed", message);
             }
         }
+
+        // The script's overall run failing (exit 1) makes Install try each package on its own,
+        // counting the ones that failed and naming the last with the script's error.
+        [Fact]
+        public void InstallWhenTheScriptFailsRetriesEachPackageAndNamesTheOneThatFailed()
+        {
+            var asked = new List<string>();
+            using (var host = new SshServer("root", "secret", command =>
+            {
+                asked.Add(command);
+                if (command.Contains("-c repo"))
+                    return new SshReply(1, "", "");
+                if (command.Contains("-r sysstat"))
+                    return new SshReply(1, "", "No package sysstat available.");
+                return new SshReply(0, command == "which scp" ? "/usr/bin/scp\n" : command.StartsWith("rpm -E") ? "7\n" : "");
+            }).Start())
+            {
+                var provider = new LinuxCollectorProvider();
+
+                Assert.True(provider.Install("127.0.0.1", host.Port, "root", "secret", false, out var message, out var failed));
+                Assert.Equal(("Failed to install 'sysstat'. No package sysstat available.", 1), (message, failed));
+                Assert.Equal(new[] { "bc", "sed", "gawk", "coreutils", "sysstat", "net-tools", "procps-ng", "util-linux" },
+                    asked.Where(c => c.Contains(" -c package -r ")).Select(c => c.Substring(c.LastIndexOf(' ') + 1)));
+            }
+        }
     }
 }
