@@ -88,6 +88,21 @@ namespace CalnoRix.Tests.NetScaler
         }
 
         [Fact]
+        public void GetOnlyAdvancedData_TakesTheGatewaySessionSettingsFromItsFirstPriorityPolicy()
+        {
+            var config = (JObject)_appliance.Inventory["config"];
+            config["vpnvserver_vpnsessionpolicy_binding"] = JArray.Parse(@"[{ ""name"": ""gw-1"", ""policy"": ""pol-all"", ""priority"": 100 },
+                { ""name"": ""gw-1"", ""policy"": ""pol-receiver"", ""priority"": 10 }]");
+            config["vpnsessionpolicy"] = JArray.Parse(@"[{ ""name"": ""pol-all"", ""action"": ""act-all"" }, { ""name"": ""pol-receiver"", ""action"": ""act-receiver"" }]");
+            config["vpnsessionaction"] = JArray.Parse(@"[{ ""name"": ""act-all"", ""wihome"": ""https://sf-old.corp.example/Citrix/StoreWeb"", ""ntdomain"": ""OLD"", ""icaproxy"": ""OFF"" },
+                { ""name"": ""act-receiver"", ""wihome"": ""https://sf.corp.example/Citrix/StoreWeb"", ""ntdomain"": ""CORP"", ""icaproxy"": ""ON"" }]");
+
+            var gateway = LoggedIn().GetOnlyAdvancedData().Gateways.Single();
+
+            Assert.Equal(("pol-receiver", "https://sf.corp.example/Citrix/StoreWeb", "CORP", "ON"), (gateway.PolicyName, gateway.StoreFrontAddress, gateway.SSODomain, gateway.ICAProxy));
+        }
+
+        [Fact]
         public void GetOnlyAdvancedData_UnderAnArabicCulture_StillReadsTheLicenceExpiry()
         {
             var license = "INCREMENT CNS_V1000_SERVER CITRIX 2024.0101 15-aug-2027 1 \\\n\tHOSTID=hostid-1 SIGN=\"0\"\n";
