@@ -103,6 +103,14 @@ namespace CalnoRix.Tests.NetScaler
         }
 
         [Fact]
+        public void GetOnlyAdvancedData_ReadsTheApplianceVersionUpToItsBuild()
+        {
+            _appliance.Inventory["config"]["nsversion"] = JObject.Parse(@"{ ""version"": ""NetScaler NS13.1: Build 49.15.nc, Date: Jul 10 2023, 09:34:52   (64-bit)"" }");
+
+            Assert.Equal("NetScaler NS13.1: Build 49.15.nc", LoggedIn().GetOnlyAdvancedData().Version);
+        }
+
+        [Fact]
         public void GetOnlyAdvancedData_UnderAnArabicCulture_StillReadsTheLicenceExpiry()
         {
             var license = "INCREMENT CNS_V1000_SERVER CITRIX 2024.0101 15-aug-2027 1 \\\n\tHOSTID=hostid-1 SIGN=\"0\"\n";
