@@ -493,8 +493,10 @@ namespace CalnoRix.Tests.Horizon
             }
         }
 
-        private IDataCollector GatewayCollector()
+        [Fact]
+        public async Task Start_WithGateways_SamplesEachGatewayWithItsStatusStatsAndInterfaces()
         {
+            _server.Inventory["/rest/monitor/gateways"] = JArray.Parse("[{'id':'gw-1','name':'uag1','status':'OK','details':{'type':'UAG','address':'uag1.corp.local'}}]");
             var setting = new ConnectionSetting
             {
                 ConnectionServers = new Collection<string> { "127.0.0.1" },
@@ -506,14 +508,7 @@ namespace CalnoRix.Tests.Horizon
                 }
             };
             var clients = new GatewayClients(new StandInClients(int.Parse(_server.Address.Split(':')[1])));
-            return new HorizonDataCollectorFactory().CreateHorizonDataCollector(new Configuration(), setting, clients);
-        }
-
-        [Fact]
-        public async Task Start_WithGateways_SamplesEachGatewayWithItsStatusStatsAndInterfaces()
-        {
-            _server.Inventory["/rest/monitor/gateways"] = JArray.Parse("[{'id':'gw-1','name':'uag1','status':'OK','details':{'type':'UAG','address':'uag1.corp.local'}}]");
-            var collector = GatewayCollector();
+            var collector = new HorizonDataCollectorFactory().CreateHorizonDataCollector(new Configuration(), setting, clients);
             SampleEventArgs sample = null;
             collector.DataSampled += e => sample = e;
 
